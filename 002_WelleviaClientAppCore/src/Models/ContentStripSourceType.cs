@@ -1,0 +1,12 @@
+namespace Wellevia.ClientApp.Core.Models
+{
+    /// <summary>
+    /// Origin of a content strip shown on the discovery pages.
+    /// </summary>
+    public enum ContentStripSourceType
+    {
+        RelatedMusic,
+        RecentlyPlayed,
+        VisitedPlaylist
+    }
+}

@@ -1,0 +1,49 @@
+using MvvmCross;
+using Wellevia.ClientApp.Core.Localization;
+using Wellevia.ClientApp.Core.Security;
+using Wellevia.ClientApp.Core.Services.Websocket.RequestParams;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.ScoreViewer.Shared.Statics;
+using Wellevia.Shared;
+
+namespace Wellevia.ClientApp.Core.Models
+{
+    /// <summary>
+    /// Mutable state carried through the sign-up and login steps.
+    /// </summary>
+    public class OnboardingModel
+    {
+        #region Properties
+
+        public string Email { set; get; }
+
+        public string Name { set; get; }
+
+        public string Password { set; get; }
+
+        /// <summary>
+        /// Kept beside Password for comparison; this class does not check that they match.
+        /// </summary>
+        public string ConfirmPassword { set; get; }
+
+        public bool TermsAndConditions { set; get; }
+
+        public bool IsSocialLogin { set; get; }
+
+        public EmailSignUpStep CurrentStep { set; get; }
+
+        /// <summary>
+        /// Only code within this assembly can set the provider; other callers can only read it.
+        /// </summary>
+        public AuthenticationMode AuthenticationProvider { get; internal set; }
+
+        public LoginContext LoginContext { set; get; }
+
+        public bool ShouldConvertAutoProfile { set; get; }
+
+        public NavLink PostAuthNavLink { set; get; }
+
+        #endregion
+    }
+}

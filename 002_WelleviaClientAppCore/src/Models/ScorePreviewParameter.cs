@@ -1,0 +1,25 @@
+using MvvmCross;
+using Wellevia.Platform.Contracts.Licensing;
+using Wellevia.ClientApp.Core.Services.Authentication;
+using Wellevia.ClientApp.Core.Services.LanguageService;
+
+namespace Wellevia.ClientApp.Core.Models
+{
+    /// <summary>
+    /// Mutable parameter bag for a score preview; both values default to null and false.
+    /// </summary>
+    public class ScorePreviewParameter
+    {
+        public string InstrumentId
+        {
+            get;
+            set;
+        }
+
+        public bool IsFreeTrial
+        {
+            get;
+            set;
+        }
+    }
+}

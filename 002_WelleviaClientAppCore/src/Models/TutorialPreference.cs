@@ -1,0 +1,22 @@
+using Wellevia.ClientApp.Core.Services.Tutorials;
+
+namespace Wellevia.ClientApp.Core.Models
+{
+    /// <summary>
+    /// Links a tutorial id with the area it belongs to.
+    /// </summary>
+    public class TutorialPreference
+    {
+        public string Id
+        {
+            get;
+            set;
+        }
+
+        public TutorialArea TutorialArea
+        {
+            get;
+            set;
+        }
+    }
+}

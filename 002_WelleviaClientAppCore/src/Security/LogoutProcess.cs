@@ -1,0 +1,124 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using MvvmCross.Logging;
+using MvvmCross.Plugin.Messenger;
+using Wellevia.ClientApp.Core.Enums;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Messages;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Services.UserProfile;
+using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+
+namespace Wellevia.ClientApp.Core.Security
+{
+    public partial class LogoutProcess : ILogoutProcess
+    {
+        public LogoutProcess(IUserProfileManager userProfileManager, ITokenStorage tokenStorage,
+            IMvxMessenger messenger, IKdaProcessor kdaProcessor, ISyncProcess syncProcess,
+            NavigatorPopupOptions navigatorPopupOptions, IDeviceSettings deviceSettings,
+            IUserProfileService userProfileService,
+            IUserSettingsService userSettingsService)
+        {
+            _userProfileManager = userProfileManager;
+            _messenger = messenger;
+            _tokenStorage = tokenStorage;
+            _kdaProcessor = kdaProcessor;
+            _syncProcess = syncProcess;
+            _deviceSettings = deviceSettings;
+            _userProfileService = userProfileService;
+            _userSettingsService = userSettingsService;
+            _navigatorPopupOptions = navigatorPopupOptions;
+
+        }
+
+        /// <summary>
+        /// The semaphore lets only one logout run at a time; a second call waits, then runs the
+        /// full sequence again.
+        /// </summary>
+        public async Task<OperationResult> LogoutAsync(bool initedByUser)
+        {
+            await _syncRoot.WaitAsync();
+            try
+            {
+                // A logout with no current user throws instead of returning a failed result; the
+                // semaphore is still released in finally.
+                var currentUserProfile = _userProfileManager.CurrentUser ?? throw new Exception($"{nameof(IUserProfileManager.CurrentUser)} Cannot be null during logout.");
+
+                // The installation-status sync runs only for user-started logouts on mobile, so
+                // automatic logouts skip the server round trip.
+                if (initedByUser && _deviceSettings.IsMobile)
+                {
+                    var res = await _syncProcess.ManuallyTriggerGetInstallationStatusSync(ManualSyncTrigger.UserInitiated, CancellationToken.None);
+                    if (!res)
+                    {
+                        _log.Warn($"{nameof(SyncNotebooksAsync)} there was a problem with the sync process. Installation status was not synced");
+
+                    }
+
+                    var localProfile = await _userProfileService.GetCurrentLocalUserProfileAsync();
+                    // only if sync response was okay
+                    if (res)
+                    {
+                        // AzureUserProfileId is placed inside a quoted SQL literal, so any single
+                        // quotes in it are doubled first.
+                        var unSyncedNotebooks = await _userSettingsService.GetDistinctAsync<string>("NotebookId",
+                            $"applied = 0 AND type = 'Install' AND deviceUserId = '{EscapeSqlLiteral(localProfile.AzureUserProfileId)}'");
+                        if (unSyncedNotebooks.Count > 0)
+                        {
+                            _log.Warn($"{nameof(SyncNotebooksAsync)} [installation-status] calls are missing. {unSyncedNotebooks.Count} NotebookId-s => {string.Join(",", unSyncedNotebooks)} are not going to be synced with the server. No internet or sync problem.");
+                            if (_navigatorPopupOptions.Type == SystemPopupType.Logout)
+                            {
+                                // The token comes from a source that is never cancelled or kept,
+                                // so this message can never be cancelled from here.
+                                _messenger.Publish(new ShowByPassMessage() { CancelationToken = new CancellationTokenSource().Token });
+                            }
+                            // delete changes / trust local installation status record - server sync bypass
+                            await _userSettingsService.RemoveAsync($"applied = 0 AND type = 'Install' AND deviceUserId = '{EscapeSqlLiteral(localProfile.AzureUserProfileId)}'");
+                        }
+                    }
+                }
+
+                // Notebook sync runs before the logout message and the clearing of tokens and
+                // settings, while the profile and credentials are still there.
+                await SyncNotebooksAsync(currentUserProfile.AzureUserProfileId,initedByUser);
+
+                _messenger.Publish(new LogoutMessage(this, initedByUser));
+
+                _tokenStorage.ResetCache();
+
+                await _deviceSettings.ClearSettings();
+
+                _kdaProcessor.Dispose();
+
+                return OperationResult.Successful;
+            }
+            finally
+            {
+                _syncRoot.Release();
+            }
+        }
+
+        /// <summary>
+        /// Doubles single quotes, e.g. O'Neil becomes O''Neil; null input gives null.
+        /// </summary>
+        private static string EscapeSqlLiteral(object value)
+        {
+            return value?.ToString().Replace("'", "''");
+        }
+
+        private readonly IUserProfileManager _userProfileManager;
+        private readonly IMvxMessenger _messenger;
+        private readonly ITokenStorage _tokenStorage;
+        private readonly IMvxLog _log = MvxLog.Instance;
+        private readonly IKdaProcessor _kdaProcessor;
+        private readonly ISyncProcess _syncProcess;
+        private readonly IDeviceSettings _deviceSettings;
+        private readonly IUserProfileService _userProfileService;
+        private readonly IUserSettingsService _userSettingsService;
+        private readonly SemaphoreSlim _syncRoot = new SemaphoreSlim(1);
+        private readonly NavigatorPopupOptions _navigatorPopupOptions;
+    }
+
+}

@@ -1,0 +1,297 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.Logging;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.ClientApp.Core.Events;
+using Wellevia.ClientApp.Core.Services.KdaAction;
+using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.ScoreViewer.Shared.Selection.Parameters;
+using System.Linq;
+using Wellevia.ClientApp.Core.Exceptions.Extensions;
+using Wellevia.Platform.Contracts;
+using Wellevia.Platform.Contracts.ApiErrors;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Music;
+using Wellevia.Platform.Contracts.Profiles;
+
+namespace Wellevia.ClientApp.Core.Services.Commands
+{
+    /// <summary>
+    /// Shares the item types the app lists as links through the share platform, and falls back to a
+    /// local share when the platform call fails.
+    /// </summary>
+    public class ShareCommand
+    {
+        private readonly IDialogService _dialogService;
+        private readonly IShareProvider _shareProvider;
+        private readonly IMvxLog _log;
+        private readonly IPlatformInvoke<IShareApi> _sharePlatform;
+        private readonly IUploadService _uploadService;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ShareCommand(
+            IDialogService dialogService,
+            IShareProvider shareProvider,
+            IPlatformInvoke<IShareApi> sharePlatform,
+            IUploadService uploadService)
+        {
+            _dialogService = dialogService;
+            _shareProvider = shareProvider;
+            _sharePlatform = sharePlatform;
+            _uploadService = uploadService;
+        }
+
+        /// <summary>
+        /// Tries the known view model types in order and returns false for any other item,
+        /// including null, so callers can treat false as "nothing shared".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> ShareAnnotation(object item)
+        {
+            if (item is AnnotationInfoViewModel annotationViewModel)
+            {
+                return await ShareAnnotation(annotationViewModel);
+            }
+
+            if (item is UploadsInfoViewModel uploadsInfoViewModel) return await ShareUploads(uploadsInfoViewModel);
+
+            if (item is MusicItemViewModel musicItemViewModel)
+            {
+                return await ShareMusicItem(musicItemViewModel);
+            }
+
+            if (item is ContentItemViewModel playlistItemViewModel)
+            {
+                return await SharePlaylist(playlistItemViewModel);
+            }
+
+            return false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> ShareMusicItem(MusicItemViewModel musicItem)
+        {
+            // Packages are never shared here; only a non-package item whose model is a link goes
+            // on to the share flow.
+            if (!musicItem.IsPackage && musicItem.ItemModel.Item is LinkModel link)
+            {
+                return await SharingExtentions.ShareItem(_dialogService, _shareProvider, link,
+                    () => { InitiateAnnotationsSync(); });
+            }
+
+            return false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> SharePlaylist(ContentItemViewModel playlistItemViewModel)
+        {
+            if (playlistItemViewModel.Item is LinkModel link)
+            {
+                return await SharingExtentions.ShareItem(_dialogService, _shareProvider, link,
+                    () => { InitiateAnnotationsSync(); });
+            }
+
+            return false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> ShareUploads(UploadsInfoViewModel uploadsInfoViewModel)
+        {
+            // Without a server-side file reference there is nothing to share, so the method
+            // returns false.
+            var userFileRef = await _uploadService.SingleOrDefaultUserFileRefAsync(uploadsInfoViewModel.Upload);
+
+            // share
+            if (userFileRef != null)
+            {
+                var valueTuple = await _sharePlatform.RunAsync(a => a.PostAsync(userFileRef.Ref));
+                if (valueTuple.Error == null)
+                {
+                    var shareInfo = valueTuple.Result;
+                    return await ShareUserFileAndSync(userFileRef, shareInfo);
+                }
+                else
+                {
+                    // If the platform post fails, the reference is shared locally and annotation
+                    // sync starts once that share completes.
+                    return await _shareProvider.ShareUserFileOrPackageRefCommand(userFileRef,
+                        () => { InitiateAnnotationsSync(); });
+                }
+            }
+
+            return false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> ShareAnnotation(AnnotationInfoViewModel annotationViewModel)
+        {
+            // The server's copy of the annotation is preferred; the view model's own annotation is
+            // used only when the lookup returns null.
+            var annotation = await _uploadService.SingleOrDefaultAnnotationAsync(annotationViewModel.Annotation) ??
+                             annotationViewModel.Annotation;
+            if (annotation != null)
+            {
+                // The file reference may be null; the fallback reads it without a null check, so
+                // it must exist when the annotation platform post fails.
+                var userFileRef = await _uploadService.SingleOrDefaultUserFileRefAsync(annotationViewModel.UploadModel);
+                var valueTask = await _sharePlatform.RunAsync(a => a.PostAsync(annotation.Ref));
+                return valueTask.Error == null
+                    ? await ShareAnnotationAndSync(annotation, valueTask.Result)
+                    : await ShareAnnotationForNormalItem(annotation, userFileRef);
+            }
+            else
+            {
+                await _dialogService.ShowDefaultOkAsync(Strings.ShareAnnotationNotuploadedTitle,
+                    Strings.ShareAnnotationNotuploadedMessage);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Same flow as the private overload, but the caller supplies the annotation and file
+        /// reference directly.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> Share(AnnotationModel annotation, UserFileRefModel userFileRef)
+        {
+            var valueTask = await _sharePlatform.RunAsync(a => a.PostAsync(annotation.Ref));
+            return valueTask.Error == null
+                ? await ShareAnnotationAndSync(annotation, valueTask.Result)
+                : await ShareAnnotationForNormalItem(annotation, userFileRef);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> ShareAnnotationForNormalItem(AnnotationModel annotation,
+            UserFileRefModel userFileRef)
+        {
+            // Stays false whenever the user declines, dismisses the prompt, or the copy or its
+            // post fails.
+            bool success = false;
+
+            // Some annotations are of normal messages
+            if (annotation.FeatureDescriptor == null && userFileRef.NormalItem)
+            {
+                var result = await _dialogService.CanShareAnnotationOfNormalItem(userFileRef);
+                // A null answer means the prompt was dismissed and is treated the same as a
+                // refusal.
+                if (result.HasValue)
+                {
+                    if (result.Value)
+                    {
+                        // USER GAVE PERMISSION
+
+                        // Ideally, you do not want to copy an annotation and instead create a new one. 
+                        // But this is not supported by the backend, yet. And we don't want to explain our users 
+                        // that this copy of the user file might get lost if you synchronize your instruments with
+                        // the backend (because that's the current logic with userFileReferences and mappings from guid to ref).
+                        // So, in the future, we need to substitute this piece of code with some server-side code which
+                        // creates a new item (if it's a normal item) and otherwise get's refs from already synchronized 
+                        // user files.
+
+                        var copyUserFileRef = await _sharePlatform.RunAsync(a =>
+                            a.PostCopyUserFileRefAsync(userFileRef.OwnerUserRef, userFileRef.Ref,
+                                userFileRef.Title));
+                        // The share post runs only after the copy exists, because the copy's own
+                        // ref is what gets shared.
+                        if (copyUserFileRef.Error == null)
+                        {
+                            var copyUserFileRef2 = copyUserFileRef.Result;
+                            var valueTuple2 = await _sharePlatform.RunAsync(async a =>
+                                                  await a.PostAsync(copyUserFileRef2.Ref));
+                            if (valueTuple2.Error == null)
+                            {
+                                var shareInfo = valueTuple2.Result;
+                                success = await ShareForNewItemAndSync(copyUserFileRef2, shareInfo);
+                                // The "item created" notice is shown even if the share step
+                                // returned false, since the copy already exists by then.
+                                await _dialogService.ShowOkAsync(Strings.ShareItemCreatedTitle,
+                                    Strings.ShareItemCreatedMessage);
+                            }
+                        }
+                        else
+                        {
+                            await _dialogService.ShowErrorAsync(copyUserFileRef.Error, copyUserFileRef.RawError,
+                                copyUserFileRef.RawResponse);
+                        }
+                    }
+                }
+            }
+
+            return success;
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> ShareUserFileAndSync(
+            UserFileRefModel userFileRef,
+            ShareInfo shareInfo)
+        {
+            ShareModel share = new ShareModel
+            {
+                Id = $"{shareInfo.Id}",
+                Title = $"{shareInfo.Title}",
+                Param = shareInfo.Ref,
+                Type = nameof(UserFileRefModel).ToLowerInvariant()
+            };
+            // Only this path persists the share with the provider; the annotation and copied-file
+            // paths pass false.
+            shareInfo = await _shareProvider.PersistShareInfo(share, shareProviderPersist: true);
+            return await _shareProvider.Share(shareInfo);
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> ShareForNewItemAndSync(UserFileRefModel assetRef, ShareInfo shareInfo)
+        {
+            // The title comes from the copied file reference rather than the share info.
+            ShareModel share = new ShareModel
+            {
+                Id = $"{shareInfo.Id}",
+                Title = $"{assetRef.Title}",
+                Param = shareInfo.Ref,
+                Type = nameof(UserFileRefModel).ToLowerInvariant()
+            };
+            shareInfo = await _shareProvider.PersistShareInfo(share, shareProviderPersist: false);
+            return await _shareProvider.Share(shareInfo);
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> ShareAnnotationAndSync(
+            AnnotationModel annotation,
+            ShareInfo shareInfo)
+        {
+            ShareModel share = new ShareModel
+            {
+                Id = $"{shareInfo.Id}",
+                Title = $"{shareInfo.Title}",
+                Param = shareInfo.Ref,
+                Type = nameof(AnnotationModel).ToLowerInvariant()
+            };
+            shareInfo = await _shareProvider.PersistShareInfo(share, shareProviderPersist: false);
+            return await _shareProvider.Share(shareInfo);
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitiateAnnotationsSync()
+        {
+            // remove of old local ones and sync of remote 
+            Task.Run(async () =>
+            {
+                var pageSyncService = Mvx.IoCProvider.Resolve<ISyncService<InstrumentPageAnnotationDto,
+                    InstrumentPageAnnotationModel, ISyncApi<InstrumentPageAnnotationModel>>>();
+
+                var annotationSyncService = Mvx.IoCProvider.Resolve<ISyncService<InstrumentAnnotationDto,
+                    InstrumentAnnotationModel, ISyncApi<InstrumentAnnotationModel>>>();
+
+                // Page annotations are synced before instrument annotations.
+                await pageSyncService.SyncAsync();
+                await annotationSyncService.SyncAsync();
+            });
+        }
+    }
+}

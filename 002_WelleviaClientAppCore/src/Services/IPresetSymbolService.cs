@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Platform.Contracts.Search;
+using Wellevia.Shared;
+
+namespace Wellevia.ClientApp.Core.Services
+{
+    /// <summary>
+    /// Preset annotation symbols, covering the shared common set, search and the user's favourites.
+    /// </summary>
+    public interface IPresetSymbolService
+    {
+        /// <summary>
+        /// Clearing the sync date makes the next load fetch the common set again.
+        /// </summary>
+        Task ResetCommonSymbolsSyncDate();
+        /// <summary>
+        /// The argument is the wait in milliseconds between retries of a failed load.
+        /// </summary>
+        Task LoadCommonPresetSymbols(int retryTimeoutInMilliseconds);
+
+        Task<PagedResultModel<PresetSymbolSearchViewModel>> SearchPresetSymbols(PageableQuery searchTerm, CancellationToken cancelationToken = default);
+
+        Task<IEnumerable<PresetSymbolModel>> GetFavoriteSymbols();
+
+        Task<bool> IsSymbolFavourite(string id);
+
+        Task<bool> AddToFavourite(PresetSymbolModel item);
+
+        Task<bool> RemoveFromFavourite(string id);
+
+        /// <summary>
+        /// Reads only the local cache and does not call the server.
+        /// </summary>
+        Task<IEnumerable<PresetSymbolStoreItem>> GetCachedCommonPresetSymbols();
+
+        Task<PresetSymbolStoreItem> GetFirstCachedCommonPresetSymbol();
+    }
+}

@@ -1,0 +1,13 @@
+using Wellevia.Shared;
+using Wellevia.ClientApp.Core.Services.DialogService;
+
+namespace Wellevia.ClientApp.Core.Services.Library
+{
+    public interface ILibraryMusicProviderFactory
+    {
+        /// <summary>
+        /// Activity and Library tabs can get different providers for the same link type.
+        /// </summary>
+        ILibraryMusicProvider Get(LinkType linkType, TabCategory tabCategory);
+    }
+}

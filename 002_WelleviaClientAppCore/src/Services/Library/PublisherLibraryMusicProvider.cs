@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.Platform.Contracts.Music;
+using Wellevia.Shared;
+
+namespace Wellevia.ClientApp.Core.Services.Library
+{
+    /// <summary>
+    /// Pages through music in a publisher's library by calling the publisher API.
+    /// </summary>
+    public class PublisherLibraryMusicProvider : ILibraryMusicProvider
+    {
+        private readonly IPlatformInvoke<IPublisherApi> _publisherPlatform;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PublisherLibraryMusicProvider(IPlatformInvoke<IPublisherApi> publisherPlatform)
+        {
+            // Every request goes through this invoker, which is the only dependency.
+            _publisherPlatform = publisherPlatform;
+        }
+    }
+}

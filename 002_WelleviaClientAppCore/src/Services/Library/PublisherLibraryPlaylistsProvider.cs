@@ -1,0 +1,22 @@
+using System.Runtime.CompilerServices;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.Shared;
+
+namespace Wellevia.ClientApp.Core.Services.Library
+{
+    /// <summary>
+    /// Pages through playlists in a publisher's library, using the same publisher API as the music
+    /// provider.
+    /// </summary>
+    public class PublisherLibraryPlaylistsProvider : ILibraryPlaylistsProvider
+    {
+        private readonly IPlatformInvoke<IPublisherApi> _publisherPlatform;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PublisherLibraryPlaylistsProvider(IPlatformInvoke<IPublisherApi> publisherPlatform)
+        {
+            _publisherPlatform = publisherPlatform;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Resources.Fonts;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+
+namespace Wellevia.ClientApp.Core.Services.Menu
+{
+    public partial class CachedItemContextMenuProvider : IContextMenuProvider
+    {
+        public CachedItemContextMenuProvider()
+        {
+            // The list is built once per instance, so every read of Items returns the same object.
+            Items = Create();
+        }
+
+        public List<ContextMenuItem> Items { get; }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Threading.Tasks;
+using MvvmCross.Plugin.PictureChooser;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Services.Commands;
+using Wellevia.ClientApp.Core.Services.Photo;
+using Wellevia.ClientApp.Core.Services.Security;
+using Wellevia.ClientApp.Core.Services.Social;
+using Wellevia.ClientApp.Core.Services.Upload;
+using Wellevia.ClientApp.Core.Utility;
+using Wellevia.ClientApp.Core.ViewModels.Interfaces;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.Platform.Contracts.Comments;
+using Wellevia.Platform.Contracts.Content;
+using Plugin.Settings.Abstractions;
+
+namespace Wellevia.ClientApp.Core.Services.Menu
+{
+    public partial class UploadCommandsProvider : ICommandsProvider
+    {
+        /// <summary>
+        /// Returns true only when this provider handled the choice; false lets the caller try
+        /// another provider.
+        /// </summary>
+        public async Task<bool> ExecuteCommandAsync(ContextMenuItemType item, LinkModel link)
+        {
+            switch (item)
+            {
+                case ContextMenuItemType.UploadMore:
+                    // The upload request finishes before true is returned, so the caller sees
+                    // completion rather than a pending task.
+                    await RequestUploadClicked();
+                    return true;
+
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// No choice is handled for an item context; this overload always returns false.
+        /// </summary>
+        public async Task<bool> ExecuteCommandAsync(ContextMenuItemType menuType, ItemContext item)
+        {
+            switch (menuType)
+            {
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// Same as above for untyped items: always false, so callers must fall through to other
+        /// providers.
+        /// </summary>
+        public async Task<bool> ExecuteCommandAsync(ContextMenuItemType menuType, object item)
+        {
+            switch (menuType)
+            {
+                default:
+                    return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+
+namespace Wellevia.ClientApp.Core.Services.Menu
+{
+    /// <summary>
+    /// Single-entry menu whose only choice is handled by UploadCommandsProvider.
+    /// </summary>
+    public class UploadContextMenuProvider : IContextMenuProvider
+    {
+        public UploadContextMenuProvider()
+        {
+            var resource = Strings.ResourceManager;
+            Items = new List<ContextMenuItem>
+            {
+                new ContextMenuItem(resource.GetString("UploadMore"), ContextMenuItemType.UploadMore)
+            };
+        }
+
+        public List<ContextMenuItem> Items { get; }
+    }
+}

@@ -1,0 +1,77 @@
+using MvvmCross;
+using MvvmCross.Logging;
+using Newtonsoft.Json;
+using Wellevia.ClientApp.Core.Managers;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Services.Tutorials;
+using Wellevia.Platform.Contracts.App.Settings;
+using Plugin.Settings;
+using Plugin.Settings.Abstractions;
+using System;
+using System.Collections.Generic;
+
+namespace Wellevia.ClientApp.Core.Services
+{
+    public class TutorialPreferenceManagerService : ITutorialPreferenceManager
+    {
+        private const string TutorialPreferenceKey = "TutorialPreferenceData";
+        private readonly IMvxLog _log;
+        private readonly string TutorialPreferenceDefault;
+
+        public TutorialPreferenceManagerService(IMvxLog log)
+        {
+            // Reset value kept for when the preference list cannot be serialized.
+            TutorialPreferenceDefault = SettingsDefaults.GetFactoryDefaultResetValue(SettingsKeys.Tutorial);
+            _log = log;
+        }
+
+        /// <summary>
+        /// Resolved on every access, so each read or write uses the global settings the provider
+        /// returns at that moment.
+        /// </summary>
+        private static ISettings AppSettings => Mvx.IoCProvider.Resolve<ISettingsProvider>().GetSettings(SettingType.Global);
+
+        private List<TutorialPreference> TutorialPreferenceData
+        {
+            set
+            {
+                try
+                {
+                    var data = JsonConvert.SerializeObject(value);
+                    AppSettings.AddOrUpdateValue(TutorialPreferenceKey, data);
+                }
+                catch (Exception ex)
+                {
+                    _log.Error($"Error serializing data: {ex.GetType()}, exception msg({ex.Message}), " +
+                               $"stackTrace: {ex.StackTrace}, {Environment.NewLine}");
+                    // On a serialization failure the stored list is replaced with the reset value
+                    // instead of being left as it was.
+                    AppSettings.AddOrUpdateValue(TutorialPreferenceKey, TutorialPreferenceDefault);
+                }
+            }
+        }
+
+        public void SavePreferences(List<TutorialPreference> tutorialPreferences)
+        {
+            // A null or empty list is logged and ignored, leaving the stored preferences as they
+            // are.
+            if (tutorialPreferences == null || tutorialPreferences.Count == 0)
+            {
+                _log.Error("No tutorial preferences to save in tutorial preferences", "UserHintPreferenceManagerService");
+                return;
+            }
+
+            tutorialPreferences.ForEach((x) =>
+            {
+                var tutorialAreaFilter = TutorialPreferencesManager.GetTutorialAreaFilter(x.TutorialArea);
+
+                // FilterName is set only when the area's filter has the same hint key; otherwise
+                // the incoming value stays.
+                if (tutorialAreaFilter?.Filter.UserHintKey == x.UserHintKey)
+                    x.FilterName = tutorialAreaFilter.Name;
+
+            });
+            TutorialPreferenceData = tutorialPreferences;
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.Logging;
+using Newtonsoft.Json;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Models.Settings;
+
+namespace Wellevia.ClientApp.Core.Services.UserProfile {
+    public partial class UserSettingsService : IUserSettingsService {
+        /// <summary>
+        /// One-slot gate shared by InitUserSettings and InitDefaults so loading and writing
+        /// defaults do not overlap.
+        /// </summary>
+        private readonly SemaphoreSlim _semaphoreSlim;
+        private readonly IMvxLog _log;
+        private IUserProfileDataStore _dataStore;
+        private UserProfileEntry _settingsEntry;
+        private UserSettingsModel _settingsModel;
+
+        private const double DefaultFullWidthScoreSrollSpeedMultiplier = 1d;
+        private const double DefaultFullWidthScoreMeaninglesSectionRatio = 0.3d;
+
+        /// <inheritdoc />
+        public UserSettingsService(IMvxLogProvider logProvider) {
+            _log = logProvider.GetLogFor<UserSettingsService>();
+            _semaphoreSlim = new SemaphoreSlim(1, 1);
+
+            //load user profile from the database
+            InitUserSettings();
+        }
+
+        /// <inheritdoc cref="IUserSettingsService.FullWidthScoreScrollSpeedMultiplier" />
+        public double FullWidthScoreScrollSpeedMultiplier { set { } }
+
+        /// <inheritdoc cref="IUserSettingsService.MeaninglessPageSectionRatio" />
+        public double MeaninglessPageSectionRatio { set { } }
+
+        /// <inheritdoc />
+        public void Reset() {
+            // Clearing the model first is needed, otherwise InitDefaults returns early and no
+            // defaults are written back.
+            _dataStore.EraseAll();
+            _settingsModel = null;
+            InitDefaults();
+        }
+
+        #region UserProfile
+
+        private void InitDefaults() {
+            // Checked outside the lock, so a second caller that passes this test still writes
+            // defaults again after the first releases.
+            if(_settingsModel != null) {
+                return;
+            }
+
+            // Blocking wait and GetResult here make this method synchronous; it runs on whatever
+            // thread calls Reset or finishes InitUserSettings.
+            _semaphoreSlim.Wait();
+            _log.Info($"Enter lock in {nameof(InitDefaults)}");
+            try {
+                _settingsModel = LoadDefaults();
+                var savedLanguages = _dataStore.AddOrUpdateEntryAsync(UserProfileModel.UserSettings, _settingsModel)
+                    .GetAwaiter().GetResult();
+                _settingsEntry = savedLanguages.First();
+            }
+            finally {
+                _semaphoreSlim.Release();
+                _log.Info($"Release lock in {nameof(InitDefaults)}");
+            }
+        }
+
+        private async Task InitUserSettings() {
+            // The store is resolved here rather than injected, so it is null until this line runs
+            // and Reset before it would fail.
+            _dataStore = Mvx.IoCProvider.Resolve<IUserProfileDataStore>();
+            await _semaphoreSlim.WaitAsync();
+            _log.Info($"Enter lock in {nameof(InitUserSettings)}");
+            try {
+                var savedSettings = await _dataStore.GetEntriesByKeyAsync(UserProfileModel.UserSettings);
+                // The last stored entry wins when several exist under the settings key.
+                _settingsEntry = savedSettings?.LastOrDefault();
+                if(_settingsEntry != null && _settingsEntry.Value != null) {
+                    _settingsModel = JsonConvert.DeserializeObject<UserSettingsModel>(_settingsEntry.Value.ToString());
+                    // Returning inside try still runs finally, so the lock is released before
+                    // leaving; defaults are skipped only on a successful load.
+                    return;
+                }
+            }
+            catch(System.Exception ex) {
+                _log.Error($"Error on getting user settings: {ex.Message}");
+            }
+            finally {
+                _semaphoreSlim.Release();
+                _log.Info($"Release lock in {nameof(InitUserSettings)}");
+            }
+
+            // Called after the lock is released because InitDefaults takes the same non-reentrant
+            // semaphore.
+            InitDefaults();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using Wellevia.ClientApp.Core.Models.PhoneVerification;
+using Wellevia.Platform.Contracts.Services.Localization;
+
+namespace Wellevia.ClientApp.Core.Utils
+{
+    public static class CountryInfos
+    {
+        /// <summary>
+        /// This is the distance from an ASCII capital letter to its Unicode regional indicator
+        /// symbol, as used for flag emoji. For example 'A' (65) + 127397 = 127462.
+        /// </summary>
+        const int UnicodeRegionalIndicatorSymbolOffset = 127397;
+
+        public static IEnumerable<CountryPhoneInfo> PhoneCodes { get; }
+    }
+}

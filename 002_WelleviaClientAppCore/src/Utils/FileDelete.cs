@@ -1,0 +1,12 @@
+using Wellevia.ClientApp.Core.Infrastructure;
+
+namespace Wellevia.ClientApp.Core.Utils
+{
+    public class FileDelete : Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IFileDelete
+    {
+        /// <summary>
+        /// The file storage used for deletions.
+        /// </summary>
+        private readonly IFileStorage _fileStoare;
+    }
+}

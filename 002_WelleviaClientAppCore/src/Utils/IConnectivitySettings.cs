@@ -1,0 +1,20 @@
+using System.Runtime.CompilerServices;
+
+using Plugin.Connectivity.Abstractions;
+
+namespace Wellevia.ClientApp.Core.Utils
+{
+    /// <summary>
+    /// Exposes connectivity state and changes through the Plugin.Connectivity event type.
+    /// </summary>
+    public interface IConnectivitySettings
+    {
+        event ConnectivityChangedEventHandler ConnectivityChanged;
+
+        bool IsConnected
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using Wellevia.ClientApp.Core.ViewModels;
+
+namespace Wellevia.ClientApp.Core.Utils
+{
+    public class NavigatorPopupOptions
+    {
+        private bool _isAutoplayPlaylistParts;
+        private bool _isAutoplayEditionParts;
+
+        /// <summary>
+        /// The bool argument is the new autoplay value.
+        /// </summary>
+        public event EventHandler<bool> OnAutoplayChanged;
+
+        public bool IsAutoplayEditionParts
+        {
+            set { }
+        }
+
+        public bool IsAutoplayPlaylistParts
+        {
+            set { }
+        }
+
+        public string SelectedPlaylistId { get; set; }
+
+        public string SelectedPlaylistTitle { get; set; }
+
+        public NavigatorTabType SelectedTab { get; set; }
+
+        /// <summary>
+        /// Returns the popup options to their initial state.
+        /// </summary>
+        public void Reset()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Wellevia.ClientApp.Core.Utils
+{
+    class PrintPaymentRequestBuilder
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using Wellevia.ClientApp.Core.Localization;
+using Wellevia.ClientApp.Core.Validation.Messages;
+
+namespace Wellevia.ClientApp.Core.Validation.Annonations
+{
+    public partial class StringLengthValidationAttribute : ValidationAttribute
+    {
+        /// <summary>
+        /// Placeholders in order: {0} is the field, {1} the minimum, {2} the maximum.
+        /// </summary>
+        private const string DefaultMessageFormat = "{0} length must be between {1} and {2} characters";
+        public int MaximumLength { get; private set; }
+        public int MinimumLength { get; private set; } = 0;
+    }
+}

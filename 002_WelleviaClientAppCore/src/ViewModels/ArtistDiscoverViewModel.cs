@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.Platform.Contracts;
+using Wellevia.Platform.Contracts.Content;
+
+namespace Wellevia.ClientApp.Core.ViewModels
+{
+  public class ArtistDiscoverViewModel : MvxViewModel
+  {
+    protected readonly IMvxNavigationService _navigationService;    
+    private readonly IMvxLog _log;
+    private readonly IContentProvider _contentProvider;
+    private readonly IContentViewModelFactory _contentViewModelFactory;
+    private readonly MvxObservableCollection<IContentStripViewModel> _contentStrips;
+
+    public ArtistDiscoverViewModel(IMvxNavigationService navigationService, IContentProvider contentProvider,
+      IContentViewModelFactory contentViewModelFactory)
+    {
+      _navigationService = navigationService;
+      _contentProvider = contentProvider;
+      _contentViewModelFactory = contentViewModelFactory;
+      _contentStrips = new MvxObservableCollection<IContentStripViewModel>();
+    }
+
+    /// <summary>
+    /// Not re-raised when strips are added, so bindings keep the first value read.
+    /// </summary>
+    public bool HasItems => ContentStrips.Count > 0;
+
+    public MvxObservableCollection<IContentStripViewModel> ContentStrips => _contentStrips;
+
+    /// <summary>
+    /// Loading is started without awaiting; the strips appear later and a faulted load is ignored,
+    /// leaving the list empty.
+    /// </summary>
+    public void Populate(ArtistModel model)
+    {
+      var contentLinks = model.Links;
+      // No links means nothing to load and the strip list stays as it is.
+      if (contentLinks == null)
+      {
+        return;
+      }
+
+      LoadContentStrips(model)
+        .ContinueWith(t =>
+          {
+            if (t.IsFaulted)
+            {
+              return;
+            }
+
+            // The continuation may run off the UI thread, and strips are added again on every call
+            // to Populate.
+            _contentStrips.AddRange(t.Result);
+          });
+    }
+
+    private async Task<IEnumerable<IContentStripViewModel>> LoadContentStrips(ArtistModel model)
+    {
+      var tasks = model.Links.Select(link => (_contentProvider.GetContentByLink(link), link)).ToArray();
+
+      // All links are fetched concurrently; one failing fetch faults the whole load, and null
+      // results are dropped.
+      var contentStrips = await Task.WhenAll(tasks.Select(t => t.Item1));
+      var viewModels = new List<IContentStripViewModel>();
+
+      foreach (var contentStrip in contentStrips.Where(cs => cs != null))
+      {
+        // Results that the factory does not give as a BaseViewModel are skipped; the remaining
+        // ones must also implement IContentStripViewModel or the cast throws.
+        var viewModel = _contentViewModelFactory.Create(contentStrip) as BaseViewModel;
+        if (viewModel == null)
+        {
+          continue;
+        }
+
+        viewModels.Add((IContentStripViewModel)viewModel);
+      }
+
+      return viewModels;
+    }
+  }
+}

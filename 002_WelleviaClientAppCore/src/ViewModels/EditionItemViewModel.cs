@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.ClientApp.Core.ViewModels.Search;
+using Wellevia.Platform.Contracts.Common;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Search;
+using Wellevia.Shared;
+using MvvmCross.Commands;
+
+namespace Wellevia.ClientApp.Core.ViewModels
+{
+    /// <summary>
+    /// View model for one edition row, shared by the library list and the search list; each list
+    /// has its own constructor.
+    /// </summary>
+    public class EditionItemViewModel : BaseItemViewModel, ICommonContentItemViewModel, ISearchItemViewModel
+    {
+        #region private fields
+
+        private readonly ILibraryService _libraryService;
+        private Platform.Contracts.Music.MusicItemModel _item;
+        private Func<NavLink, Task> _navigateHandler;
+
+        #endregion
+
+        #region constructors
+
+        /// <summary>
+        /// Edition item constructor for Library
+        /// </summary>
+        /// <param name="item"></param>
+        /// <param name="navigateHandler"></param>
+        public EditionItemViewModel(Platform.Contracts.Music.MusicItemModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
+        {
+            // Library entries have no seat priority, so the opus slot gets an empty string and the
+            // multiple-instruments flag is always false.
+            Populate(item.EditionId, item.Title, item.ArtistRef, item.Artist, item.Instrumentation, item.InstrumentationIcons, item.Genre, "", false, new PublisherLink(item.PublisherPage, item.PublisherPageLink, item.IsPublisherPageExternalLink), item.Link, item.Cover, navigateHandler, item.IsIpRestricted);
+
+            // Populate runs first and captures navigateHandler only through this field, which is
+            // read when the publisher command runs, not when it is built.
+            _navigateHandler = navigateHandler;
+            // Only the library constructor keeps the source model; for a search entry _item stays
+            // null.
+            _item = item;
+            _libraryService = libraryService;
+        }
+
+        /// <summary>
+        /// Edition Item Constructor for Search
+        /// </summary>
+        /// <param name="item"></param>
+        /// <param name="navigateHandler"></param>
+        public EditionItemViewModel(EditionSearchViewModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
+        {
+            // For a search entry the opus slot carries a seat label, e.g. 3 seats gives "Seat
+            // Priority 3".
+            Populate(item.EditionId, item.Title, item.ArtistRef, item.Artist, item.Instrumentation, item.InstrumentationIcons, item.Genre, "Seat Priority " + item.Seats, item.HasMultipleInstruments, new PublisherLink(item.PublisherPage, item.PublisherPageLink, item.IsPublisherPageExternalLink), item.Link, item.Cover, navigateHandler, item.IsIpRestricted);
+
+            _navigateHandler = navigateHandler;
+            _libraryService = libraryService;
+        }
+
+        #endregion
+
+        #region public properties
+
+        /// <summary>
+        /// Gets the edition title
+        /// </summary>
+        public string Title { get; private set; }
+
+        /// <summary>
+        /// Gets the artist reference
+        /// </summary>
+        public string ArtistRef { get; private set; }
+
+        /// <summary>
+        /// Gets the artist name
+        /// </summary>
+        public string Artist { get; private set; }
+
+        /// <summary>
+        /// Gets the edition Instrumentation
+        /// </summary>
+        public string Instrumentation { get; private set; }
+
+        /// <summary>
+        /// Instrumentation Icons
+        /// </summary>
+        public IList<InstrumentationModel> InstrumentationIcons { get; private set; }
+
+        /// <summary>
+        /// Gets the edition publisher
+        /// </summary>
+        public string Publisher { get; private set; }
+
+        /// <summary>
+        /// Gets the genre of the edition
+        /// </summary>
+        public string Genre { get; private set; }
+
+        /// <summary>
+        /// Get the opus of the edition
+        /// </summary>
+        public string Opus { get; private set; }
+
+        public bool HasMultiInstruments { get; private set; }
+
+        /// <summary>
+        /// Indicates if the edition has IP restriction.
+        /// </summary>
+        public bool IsIpRestricted { get; private set; }
+
+        public string Cover { get; private set; }
+
+        public string HeaderCover { get; private set; }
+
+        public IMvxCommand ShowPublisherCommand { get; set; }
+
+        #endregion
+
+        #region ISearchItemViewModel Properties
+
+        /// <summary>
+        /// Get the item type
+        /// </summary>
+        public SearchItemType ItemType
+        {
+            get
+            {
+                return SearchItemType.Edition;
+            }
+        }
+        #endregion
+
+        #region private methods
+
+        /// <summary>
+        /// Sets the backing fields
+        /// </summary>
+        /// <param name="id"></param>
+        /// <param name="title"></param>
+        /// <param name="artistRef"></param>
+        /// <param name="artistName"></param>
+        /// <param name="instrumentation"></param>
+        /// <param name="instrumentationIcons"></param>
+        /// <param name="opus"></param>
+        /// <param name="hasMultipleInstruments"></param>
+        /// <param name="publisherLink"></param>
+        /// <param name="linkModel"></param>
+        /// <param name="cover"></param>
+        private void Populate(string id, string title, string artistRef, string artistName, string instrumentation,
+            IList<string> instrumentationIcons, IList<string> genre, string opus, bool hasMultipleInstruments, PublisherLink publisherLink,
+            LinkModel linkModel, AssetModel cover, Func<NavLink, Task> navigateHandler, bool isIpRestricted)
+        {
+            MixcloudId = id;
+            Title = title;
+            ArtistRef = artistRef;
+            Artist = artistName;
+            Instrumentation = instrumentation;
+            InstrumentationIcons = InstrumentationModel.CreateInstance(instrumentationIcons);
+            ReferenceLink = linkModel;
+
+            // The genre list is flattened into one bullet-delimited string for display.
+            Genre = genre.ToBulletDelimittedList();
+
+            Opus = opus;
+
+            HasMultiInstruments = hasMultipleInstruments;
+            IsIpRestricted = isIpRestricted;
+
+            // Without a cover, Cover and HeaderCover stay null; the small asset serves the list
+            // and the original serves the header.
+            if (cover != null)
+            {
+                Cover = cover.Small;
+                HeaderCover = cover.Original;
+            }
+
+            // The command does nothing when there is no publisher link or the link is blank, so a
+            // row without a publisher page can still bind to it.
+            ShowPublisherCommand = new MvxAsyncCommand(async () =>
+            {
+                if (publisherLink != null && !string.IsNullOrWhiteSpace(publisherLink.PublisherPageLink))
+                {
+                    // The loading flag is set before navigation and is not cleared here.
+                    publisherLink.IsLoadingLink = true;
+
+                    // External links also pass the page name; internal links navigate by link
+                    // alone.
+                    if (publisherLink.IsExternalLink)
+                        await _navigateHandler(new ExternalLink(publisherLink.PublisherPage, publisherLink.PublisherPageLink));
+                    else
+                        await _navigateHandler(new InternalLink(publisherLink.PublisherPageLink));
+                }
+            });
+        }
+
+        #endregion
+    }
+}

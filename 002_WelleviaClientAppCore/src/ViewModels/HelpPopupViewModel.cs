@@ -1,0 +1,51 @@
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Services.Localization;
+using Wellevia.ClientApp.Core.Services.Tutorials;
+using Wellevia.Platform.Contracts.Localization;
+using Wellevia.Platform.Contracts.Tutorials;
+using Wellevia.Shared.Constants;
+
+namespace Wellevia.ClientApp.Core.ViewModels
+{
+    /// <summary>
+    /// Help popup that shows a help page and offers video tutorials for one tutorial area.
+    /// </summary>
+    public class HelpPopupViewModel : BasePopupViewModel
+    {
+        private readonly ITutorialPopupService _tutorialPopupService;
+        private readonly TutorialArea _tutorialArea;
+
+        private bool _isTutorialVisible = false;
+
+        /// <summary>
+        /// Protected, so it is created only through a subclass that supplies the tutorial area and
+        /// the help address.
+        /// </summary>
+        protected HelpPopupViewModel(ITutorialPopupService tutorialPopupService, TutorialArea tutorialArea, string helpUrl)
+        {
+            _tutorialPopupService = tutorialPopupService;
+            _tutorialArea = tutorialArea;
+            Url = helpUrl;
+        }
+
+        public IMvxCommand OpenTutorialsCommand { get; }
+
+        public string Url { get; }
+
+        public string VideoTutorialsBannerTextImage { get; }
+
+        /// <summary>
+        /// Write-only; the value is stored only when it changes and nothing else is updated.
+        /// </summary>
+        public bool IsTutorialVisible
+        {
+            set
+            {
+                if (_isTutorialVisible != value)
+                {
+                    _isTutorialVisible = value;
+                }
+            }
+        }
+    }
+}

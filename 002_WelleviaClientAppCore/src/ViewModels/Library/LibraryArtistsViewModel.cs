@@ -1,0 +1,53 @@
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Utils.Extensions;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.Shared;
+using Wellevia.Platform.Contracts;
+using MvvmCross.ViewModels;
+using Newtonsoft.Json;
+using static Wellevia.ClientApp.Core.ViewModels.Library.ArtistInfoViewModel;
+
+namespace Wellevia.ClientApp.Core.ViewModels.Library
+{
+    public partial class LibraryArtistsViewModel : BaseLibraryViewModel
+    {
+        private readonly IPlatformInvoke<IUserProfileApi> _userPlatform;
+
+        private string _entityId;
+        private string _name;
+
+        /// <summary>
+        /// Only keeps the link and its title here; _requestData marks that the list still has to be
+        /// fetched.
+        /// </summary>
+        public override void Prepare(NavLink link)
+        {
+            NavLink = link;
+            _name = NavLink.Title;
+
+            _requestData = true;
+        }
+
+        protected override SortMenuType MenuType => SortMenuType.Artists;
+
+        /// <summary>
+        /// The NavLink is stored as JSON so that ReloadModelState can rebuild the screen after the
+        /// view model is recreated.
+        /// </summary>
+        protected override void SaveModelState(IMvxBundle bundle)
+        {
+            bundle.Data[NavLinkKey] = JsonConvert.SerializeObject(NavLink);
+        }
+
+        protected override void ReloadModelState(IMvxBundle bundle)
+        {
+            // Throws if the bundle has no NavLinkKey entry, because the dictionary indexer is used
+            // rather than TryGetValue.
+            var navLink = bundle.Data[NavLinkKey];
+            NavLink = JsonConvert.DeserializeObject<NavLink>(navLink);
+        }
+    }
+}

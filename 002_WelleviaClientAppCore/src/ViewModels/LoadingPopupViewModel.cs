@@ -1,0 +1,36 @@
+using System;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Services.Analytics;
+using Wellevia.ClientApp.Core.ViewModels.Navigator;
+
+namespace Wellevia.ClientApp.Core.ViewModels
+{
+    public class LoadingPopupViewModel : BasePopupViewModel
+    {
+        public Func<Task> Callback { private get; set; }
+
+        public LoadingPopupViewModel(string title) :base(title)
+        {
+        }
+
+        /// <summary>
+        /// Runs the callback once each time the view appears; async void, so failures must be
+        /// caught here or they escape to the synchronization context.
+        /// </summary>
+        public override async void ViewAppearing()
+        {
+            base.ViewAppearing();
+
+            try
+            {
+                // A null Callback throws here and is only logged, so set it before the popup is
+                // shown.
+                await Callback();
+            }
+            catch (Exception ex)
+            {
+                this.LogWarning(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Reactive.Subjects;
+using System.Threading.Tasks;
+using MvvmCross.Commands;
+using MvvmCross.ViewModels;
+
+namespace Wellevia.ClientApp.Core.ViewModels.Menu
+{
+    /// <summary>
+    /// A single menu entry with title, icon, type and enabled state, plus a completion source that
+    /// ends when the user confirms.
+    /// </summary>
+    public class ContextMenuItem : MvxNotifyPropertyChanged
+    {
+        public TaskCompletionSource<bool> CompletionSource;
+        private bool _isSelected;
+
+        /// <summary>
+        /// Title, icon, type and enabled state cannot change after construction.
+        /// </summary>
+        public ContextMenuItem(ContextMenuItemType type, string title, string icon, bool enabled, bool isDestructive = false)
+        {
+            Title = title;
+            Icon = icon;
+            MenuType = type;
+            Enabled = enabled;
+            IsDestructive = isDestructive;
+        }
+
+        /// <summary>
+        /// Leaves icon, type, enabled and destructive at their defaults.
+        /// </summary>
+        public ContextMenuItem(string title)
+        {
+            Title = title;
+        }
+
+        public string Title { get; set; }
+
+        public string Icon { get; set; }
+
+        public ContextMenuItemType MenuType { get; set; }
+
+        public Action OnSuccess { get; set; }
+
+        public IMvxCommand OkCommand { get; set; }
+
+        public bool IsDestructive { get; private set; }
+
+        public bool Enabled { get; private set; }
+
+        public virtual bool IsSelected
+        {
+            set => SetProperty(ref _isSelected, value);
+        }
+
+        private void Ok()
+        {
+            // Clearing the source after setting its result keeps a second call from completing the
+            // same task twice.
+            CompletionSource?.SetResult(true);
+            CompletionSource = null;
+        }
+    }
+}

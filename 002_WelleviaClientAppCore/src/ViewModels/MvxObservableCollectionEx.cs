@@ -1,0 +1,53 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using MvvmCross.ViewModels;
+
+namespace Wellevia.ClientApp.Core.ViewModels
+{
+    /// <summary>
+    /// sort of fix for MvvmCross 6.3.0 - AddRange is not supported and will result in java.lang.IndexOutOfBoundsException
+    /// </summary>
+    public class MvxObservableCollectionEx<T> : MvxObservableCollection<T>
+    {
+        public MvxObservableCollectionEx()
+        {
+        }
+
+        public MvxObservableCollectionEx(IEnumerable<T> items) : base(items)
+        {
+        }
+
+        /// <summary>
+        /// Adds all items and then raises a single Add notification carrying the whole batch and
+        /// its start index.
+        /// </summary>
+        public void AddRange(IEnumerable<T> items)
+        {
+            // A list argument is used as it is; any other sequence is copied once so it is
+            // enumerated only one time.
+            var toNotify = items as IList<T> ?? new List<T>(items);
+
+            // Throws if a collection-changed handler is still running, as for the other changes in
+            // this collection.
+            CheckReentrancy();
+
+            var startIndex = Count;
+            foreach (var i in toNotify)
+            {
+                // Adding to the inner list raises no events; the notifications below stand in for
+                // all of them.
+                Items.Add(i);
+            }
+
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new List<T>(toNotify), startIndex));
+            // Count is raised by hand because adding to the inner list does not raise it.
+            OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Count"));
+        }
+
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            base.OnCollectionChanged(e);
+        }
+    }
+}

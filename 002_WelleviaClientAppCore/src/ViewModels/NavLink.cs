@@ -1,0 +1,37 @@
+using Wellevia.Shared;
+
+namespace Wellevia.ClientApp.Core.ViewModels
+{
+    /// <summary>
+    /// Target for navigation: an untyped id and the link type, plus an optional title.
+    /// </summary>
+    public class NavLink
+    {
+        public NavLink(object id, LinkType linkType)
+        {
+            Id = id;
+            LinkType = linkType;
+        }
+
+        protected NavLink()
+        {
+        }
+
+        /// <summary>
+        /// Anyone can set these, but only subclasses can read them back.
+        /// </summary>
+        public object Id { set; protected get; }
+        public LinkType LinkType { set; protected get; }
+        public string Title { set; get; }
+    }
+
+    /// <summary>
+    /// Link to an annotation that also carries an edition reference.
+    /// </summary>
+    public class AnnotationNavLink : NavLink
+    {
+        public AnnotationNavLink(object id, LinkType linkType) : base(id, linkType) { }
+
+        public string EditionRef { set; get; }
+    }
+}

@@ -1,0 +1,92 @@
+using MvvmCross.Commands;
+using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Security;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.Shared.Models;
+using System;
+using System.Linq;
+using System.Collections.Generic;
+
+namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
+{
+    [Onboarding]
+    public class FlowAPricingViewModel : BasePricingViewModel
+    {
+        private readonly ISignInManager _signInManager;
+        private MvxObservableCollection<OnboardingCarouselItem> _onboardingCarouselItems;
+        private IEnumerable<LinkTextModel> _alreadyHaveAccountSource;
+        private IEnumerable<LinkTextModel> _restoreSubscriptionSource;
+
+        public MvxObservableCollection<OnboardingCarouselItem> OnboardingCarouselItems
+        {
+            get
+            {
+                return _onboardingCarouselItems;
+            }
+            // Unlike the link sources, this setter raises no change notification, so views see a
+            // new collection only if they read it again.
+            private set
+            {
+                _onboardingCarouselItems = value;
+            }
+        }
+
+        public IEnumerable<LinkTextModel> AlreadyHaveAccountSource
+        {
+            get
+            {
+                return _alreadyHaveAccountSource;
+            }
+
+            // SetProperty notifies bound views only when the reference changes, so reassigning the
+            // same link list raises nothing.
+            private set
+            {
+                SetProperty(ref _alreadyHaveAccountSource, value);
+            }
+        }
+
+        public IEnumerable<LinkTextModel> RestoreSubscriptionSource
+        {
+            get
+            {
+                return _restoreSubscriptionSource;
+            }
+
+            private set
+            {
+                SetProperty(ref _restoreSubscriptionSource, value);
+            }
+        }
+
+        /// <summary>
+        /// Raises the carousel-view event only for an index inside the current items and a non-null
+        /// item, so out-of-range or early calls before the items are set are ignored rather than
+        /// throwing.
+        /// </summary>
+        public void CarouselItemShown(int index)
+        {
+            // track onboarding_carousel_view
+            if (OnboardingCarouselItems != null && index >= 0 && index < OnboardingCarouselItems.Count)
+            {
+                var carouselItem = OnboardingCarouselItems[index];
+
+                if (carouselItem != null)
+                {
+                    // The event carries the zero-based page index and the item's title as "theme";
+                    // e.g. showing the third page sends index 2.
+                    var additionalArgs = new Dictionary<string, object>()
+                    {
+                        { "index", index},
+                        { "theme", carouselItem.Title}
+                    };
+
+                    Services.Analytics.Event("onboarding_carousel_view", EventCategoryType.EventCategory_Costomer, additionalArgs);
+                }
+            }
+        }
+    }
+}

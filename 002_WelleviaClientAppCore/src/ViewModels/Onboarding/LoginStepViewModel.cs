@@ -1,0 +1,41 @@
+using MvvmCross.Commands;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Properties;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Services.Billing;
+using Wellevia.ClientApp.Core.Validation.Annonations;
+
+namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
+{
+    [Core.Validation.Annonations.Onboarding]
+    public class LoginStepViewModel : LoginStepBaseViewModel
+    {
+        private readonly IMvxAsyncCommand _forgotPasswordCommand;
+
+        /// <summary>
+        /// Never assigned after initialisation, so CanRestore is always false for this step.
+        /// </summary>
+        private readonly bool _canRestore = false;
+
+        public IMvxAsyncCommand ForgotPasswordCommand
+        {
+            get { return _forgotPasswordCommand; }
+        }
+
+        public string ForgotMyPasswordLabel
+        {
+            get
+            {
+
+                // A fixed English string, not a localised resource.
+                return "Forgot my password";
+            }
+        }
+
+        public bool CanRestore
+        {
+            get { return _canRestore; }
+        }
+    }
+}

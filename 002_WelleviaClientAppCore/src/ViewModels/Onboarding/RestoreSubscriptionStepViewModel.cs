@@ -1,0 +1,82 @@
+using MvvmCross.Commands;
+using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Services.Billing;
+using Wellevia.ClientApp.Core.Validation.Annonations;
+using Wellevia.Shared;
+using System;
+
+namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
+{
+    /// <summary>
+    /// Marks this step as part of onboarding, in the same way as the login step.
+    /// </summary>
+    [Core.Validation.Annonations.Onboarding]
+    public class RestoreSubscriptionStepViewModel : MvxViewModelResult<SubscriptionRestoreResult>, IClosableViewModel
+    {
+        #region properties
+
+        /// <summary>
+        /// A fixed message shown in place of a store-specific one.
+        /// </summary>
+        public string PlatformStoreSubscriptionMessage => "Subscription restore is not supported without applying a promo code first";
+
+        /// <summary>
+        /// Always empty, so there is no store icon path to show.
+        /// </summary>
+        public string StoreIconPath => string.Empty;
+
+        private IMvxNavigationService _mvxNavigationService;
+        private IDialogService _dialogService;
+        private IReceiptManager _receiptManager;
+        private IDefaultImagesProvider _defaultImagesProvider;
+        private IBillingRestore _billingRestore;
+        private IUserProfileManager _userProfileManager;
+        private IMvxLog _log;
+        private bool _isRestoreRequested;
+
+        /// <summary>
+        /// Write-only and without change notification, so bindings never see updates.
+        /// </summary>
+        private bool IsRestoreRequested
+        {
+            set { _isRestoreRequested = value; }
+        }
+
+        public IMvxAsyncCommand RestoreCommand { get; }
+
+        public IMvxAsyncCommand BackCommand { get; }
+
+        #endregion
+
+
+        /// <summary>
+        /// Stores the services for later use; only BackCommand is created here.
+        /// </summary>
+        public RestoreSubscriptionStepViewModel(
+            IMvxNavigationService mvxNavigationService,
+            IDialogService dialogService,
+            IReceiptManager receiptManager,
+            IDefaultImagesProvider imageProvider,
+            IBillingRestore billingRestore,
+            IUserProfileManager userProfileManager)
+        {
+            _mvxNavigationService = mvxNavigationService;
+            _dialogService = dialogService;
+            _receiptManager = receiptManager;
+            _defaultImagesProvider = imageProvider;
+            _billingRestore = billingRestore;
+            _userProfileManager = userProfileManager;
+
+            // Closing through the navigation service ends this result view model without setting a
+            // restore result.
+            BackCommand = new MvxAsyncCommand(async () =>
+            {
+                await _mvxNavigationService.Close(this);
+            });
+        }
+    }
+}

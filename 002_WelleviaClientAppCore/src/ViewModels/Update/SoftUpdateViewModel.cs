@@ -1,0 +1,8 @@
+using MvvmCross.ViewModels;
+
+namespace Wellevia.ClientApp.Core.ViewModels.Update
+{
+    public class SoftUpdateViewModel : MvxViewModel
+    {
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.Logging;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Dialogs;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Shared;
+using ILibraryService = Wellevia.ClientApp.Core.Services.ILibraryService;
+
+namespace Wellevia.ClientApp.Core.ViewModels
+{
+  /// <summary>
+  /// List item for one of the user's own uploads; processing and availability flags raise change
+  /// notifications for the view.
+  /// </summary>
+  public class UploadsInfoViewModel : BaseItemViewModel
+  {
+    private readonly Func<UserFileRefModel, Task> _navigateHandler;
+    private UserFileRefModel _item;
+    private bool _isCompleted;
+    private bool _isAvailable;
+
+    public UploadsInfoViewModel(UserFileRefModel item, Func<UserFileRefModel, Task> navigateHandler)
+    {
+      _navigateHandler = navigateHandler;
+      PreviewCommand = new MvxAsyncCommand(Command.FromAsync(Preview));
+
+      _item = item;
+      UpdateOptions();
+    }
+
+    public UserFileRefModel Item => _item;
+
+    public string Cover => $"{Link.ApiRoot}/uploads/{_item.Id}/artifacts/thumbnail";
+
+    public string Title => _item.FileName;
+
+    public string Artist => _item.Artist;
+
+    public string Instruments => string.Join(", ", _item.Instruments);
+
+    public DateTime CreatedAt => _item.CreatedAt.UtcDateTime;
+
+    public string CreatedBy => "Uploaded by me";
+
+    public bool IsProcessed
+    {
+      get => _isCompleted;
+      set => SetProperty(ref _isCompleted, value);
+    }
+
+    public bool IsAvailable
+    {
+      get => _isAvailable;
+      set => SetProperty(ref _isAvailable, value);
+    }
+
+    /// <summary>
+    /// Only CreatedAt is announced after the swap; the other properties read the new item but raise
+    /// no notification.
+    /// </summary>
+    public void UpdateItem(UserFileRefModel userFileModel)
+    {
+      _item = userFileModel;      
+      RaisePropertyChanged(nameof(CreatedAt));
+    }
+
+    private async Task Preview()
+    {
+      // A null handler makes the preview command do nothing.
+      if (_navigateHandler != null)
+      {
+        await _navigateHandler(_item);
+      }
+    }
+  }
+}

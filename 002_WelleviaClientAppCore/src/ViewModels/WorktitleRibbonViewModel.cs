@@ -1,0 +1,27 @@
+using Wellevia.ClientApp.Core.Static;
+
+namespace Wellevia.ClientApp.Core.ViewModels
+{
+    /// <summary>
+    /// Ribbon for a work's title, holding whether performance permission is required and the
+    /// zinfonia id.
+    /// </summary>
+    public class WorktitleRibbonViewModel : RibbonViewModel
+    {
+        private bool _isPerformancePermissonRequired;
+
+        private string _zinfoniaId;
+
+        /// <summary>
+        /// Both values are only stored together; neither is read in this class.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void SetPerformancePermissonInfo(
+            bool isPerformancePermissonRequired,
+            string zinfoniaId)
+        {
+            _isPerformancePermissonRequired = isPerformancePermissonRequired;
+            _zinfoniaId = zinfoniaId;
+        }
+    }
+}

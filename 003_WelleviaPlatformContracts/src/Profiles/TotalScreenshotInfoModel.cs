@@ -1,0 +1,21 @@
+namespace Wellevia.Platform.Contracts.Profiles
+{
+    /// <summary>
+    /// TotalScreenshotInfoModel  as used in the REST APIs
+    /// </summary>
+    public class TotalScreenshotInfoModel
+    {
+        /// <summary>
+        ///  Sets the UserScreenshotInfo 
+        /// </summary>
+        /// <value>The UserScreenshotInfo </value>
+        public UserScreenshotInfoModel UserScreenshotInfo { private get; set; }
+
+        /// <summary>
+        ///  Sets the TotalLimit
+        /// </summary>
+        /// <value>The TotalLimit</value>
+        public int TotalLimit { private get; set; }
+
+    }
+}

@@ -1,0 +1,27 @@
+using Newtonsoft.Json;
+using System.Runtime.CompilerServices;
+
+namespace Wellevia.Platform.Contracts.Search
+{
+    /// <summary>
+    /// Artist section of an aggregate search.
+    /// </summary>
+    public class ArtistSearchResult : GenericSearchResult<ArtistProfileSearchViewModel>
+    {
+        /// <summary>
+        /// Not serialized. It is derived from Total, so it reports true even if Items were somehow
+        /// set while Total is 0.
+        /// </summary>
+        [JsonIgnore]
+        public bool IsEmpty => base.Total == 0;
+
+        /// <summary>
+        /// Single shared instance that hides the base Empty. Changing it would affect every caller
+        /// that uses it.
+        /// </summary>
+        public static readonly new ArtistSearchResult Empty = new ArtistSearchResult();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ArtistSearchResult() { }
+    }
+}

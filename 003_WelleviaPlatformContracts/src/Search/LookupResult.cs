@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+
+namespace Wellevia.Platform.Contracts.Search
+{
+
+
+    /// <summary>
+    /// Suggestion list for lookups. Items are stored as given, without deduplication.
+    /// </summary>
+    public class LookupResult
+    {
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private List<LookupResultItem> _items;
+
+        public List<LookupResultItem> Items
+        {
+            set
+            {
+                _items = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+namespace Wellevia.DynamicSymbols.Models
+{
+    public struct Rect
+    {
+        private float _left;
+        private float _top;
+        private float _right;
+        private float _bottom;
+
+        public float Left
+        {
+            set => _left = value;
+        }
+
+        public float Right
+        {
+            set => _right = value;
+        }
+
+        public float Top
+        {
+            set => _top = value;
+        }
+
+        public float Bottom
+        {
+            set => _bottom = value;
+        }
+
+        public Point Start => new Point(_left, _top);
+        public Point End => new Point(_right, _bottom);
+
+        /// <summary>
+        /// Corner order is top-left, bottom-left, bottom-right, bottom-right again, because End
+        /// repeats (right, bottom); (right, top) is never listed.
+        /// </summary>
+        public Point[] Points => new Point[] {Start, new Point(_left, _bottom), new Point(_right, _bottom), End};
+
+        /// <summary>
+        /// Edges are stored as given, without checking that left is less than right or that top is
+        /// less than bottom.
+        /// </summary>
+        public Rect(float left, float top, float right, float bottom)
+        {
+            this._left = left;
+            this._top = top;
+            this._right = right;
+            this._bottom = bottom;
+        }
+    }
+}

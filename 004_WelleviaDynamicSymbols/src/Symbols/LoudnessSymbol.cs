@@ -1,0 +1,12 @@
+using Wellevia.DynamicSymbols.Models;
+
+namespace Wellevia.DynamicSymbols.Symbols
+{
+    internal class LoudnessSymbol : SingleElementDynamicSymbol
+    {
+        /// <summary>
+        /// Not bound to one axis, so stroke width and scale follow the handler while drawing.
+        /// </summary>
+        public override bool IsSymbolBoundToOneAxis => false;
+    }
+}

@@ -1,0 +1,12 @@
+namespace Wellevia.Shared
+{
+	/// <summary>
+	/// Query is 0 and the default location.
+	/// </summary>
+	public enum RequestDataType
+	{
+		Query,
+		Headers,
+		Body
+	}
+}

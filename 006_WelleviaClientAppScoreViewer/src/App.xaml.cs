@@ -1,0 +1,30 @@
+using Wellevia.ClientApp.Core.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Wellevia.ClientApp.ScoreViewer
+{
+    public partial class App : Application
+    {
+        public App()
+        {
+            // Loads the XAML resources before anything else uses the app.
+            InitializeComponent();        
+        }
+
+        /// <summary>
+        /// The lifecycle hooks are empty, so start, sleep and resume need no extra handling.
+        /// </summary>
+        protected override void OnStart()
+        {
+        }
+
+        protected override void OnSleep()
+        {
+        }
+
+        protected override void OnResume()
+        {
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using SkiaSharp;
+using System.Runtime.CompilerServices;
+
+namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
+{
+    /// <summary>
+    /// Indicator drawer for navigation mode; Draw and its helpers have empty bodies, so this draws
+    /// nothing.
+    /// </summary>
+    public class NavModeBookmarkIndicatorDrawer: IBookmarkIndicatorDrawer
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Draw(SKCanvas canvas, SKImageInfo info, BookmarkIndicatorDrawParams @params)
+        {
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DrawDownloadProgress(SKCanvas canvas, SKImageInfo info, BookmarkIndicatorDrawParams @params)
+        {
+        }
+
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DrawBookMarks(SKCanvas canvas, SKImageInfo info, BookmarkIndicatorDrawParams @params)
+        {
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.ComponentModel;
+
+namespace Wellevia.ClientApp.ScoreViewer.Enums
+{
+    /// <summary>
+    /// The score layout mode.
+    /// </summary>
+    public enum LayoutMode
+    {
+        /// <summary>
+        /// The Description text is what users see; Fill means fit to width.
+        /// </summary>
+        [Description("Fit to screen")]
+        Fit = 1,
+        [Description("Fit to width")]
+        Fill = 2,
+        [Description("2 pages")]
+        TwoPages = 3,
+        [Description("4 pages")]
+        Grid = 4
+    }
+}

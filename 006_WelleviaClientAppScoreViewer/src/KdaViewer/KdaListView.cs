@@ -1,0 +1,112 @@
+using System;
+using System.Runtime.CompilerServices;
+using Wellevia.ClientApp.ScoreViewer.KdaViewer;
+using Wellevia.ClientApp.ScoreViewer.Models;
+using Wellevia.ClientApp.ScoreViewer.WelleviaEventArgs;
+using Wellevia.ClientApp.ScoreViewer.ViewModels.Thumbnail;
+using Xamarin.Forms;
+using Point = Xamarin.Forms.Point;
+using Size = Xamarin.Forms.Size;
+
+namespace KdaViewer
+{
+    /// <summary>
+    /// Scrolling list of score pages. It also acts as an IThumbnailProvider and reports finished
+    /// thumbnails through ThumbnailAvailable.
+    /// </summary>
+    public class KdaListView : Xamarin.Forms.ListView, IThumbnailProvider
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public KdaListView()
+        {
+        }     
+
+        /// <summary>
+        /// NoInlining on the event accessors keeps each one a separate method that the JIT does not
+        /// inline.
+        /// </summary>
+        [method: MethodImpl(MethodImplOptions.NoInlining)]
+        public event EventHandler<KdaListViewScrolledEventArgs> Scrolled;
+
+        [method: MethodImpl(MethodImplOptions.NoInlining)]
+        public event EventHandler<KdaPageSelectedEventArgs> PageSelected;
+
+        [method: MethodImpl(MethodImplOptions.NoInlining)]
+        public event EventHandler BookmarksUpdated;
+
+        [method: MethodImpl(MethodImplOptions.NoInlining)]
+        public event EventHandler<ThumbnailModel> ThumbnailAvailable;
+
+        [method: MethodImpl(MethodImplOptions.NoInlining)]
+
+        public event EventHandler<ListScrollArgs> ScrollToPositionRequested;
+
+        /// <summary>
+        /// Public, so callers outside the list can forward scroll arguments through the same path
+        /// that raises Scrolled.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnScrolled(KdaListViewScrolledEventArgs args)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Init()
+        {
+        }
+
+        /// <summary>
+        /// disposeViews decides whether cleanup also disposes the views.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Cleanup(bool disposeViews)
+        {
+        }
+
+        /// <summary>
+        /// Receives the page model whose thumbnail is wanted.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RequestThumbnailDownloading(Models.PageModel pageModel)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnBookmarksModified(object sender, EventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnThumbnailAvailable(object sender, ThumbnailModel e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void KdaList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void KdaListView_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Value_BookmarksModified(object sender, PageSkipStateChangedArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ScrollToPage(int pageNumber)
+        {
+        }
+
+        /// <summary>
+        /// Takes a list position, while ScrollToPage takes a page number. Keep the two apart.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SmoothScrollTo(int position, bool animate)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+
+namespace Wellevia.ClientApp.ScoreViewer.Models
+{
+    /// <summary>
+    /// Sent when the set of annotation layers or the active layer changes.
+    /// </summary>
+    public class AnnotationLayersUpdatedEventArgs : EventArgs
+    {
+        public LayerDto ActiveLayer { set; get; }
+        public List<LayerDto> Layers { set; get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Wellevia.ClientApp.ScoreViewer.Models
+{
+    public class PresetSymbol
+    {
+    }
+}

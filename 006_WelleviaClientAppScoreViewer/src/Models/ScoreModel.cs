@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using KdaViewer.Models;
+using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using PageModel = KdaViewer.Models.PageModel;
+
+namespace Wellevia.ClientApp.ScoreViewer.Models
+{
+    /// <summary>
+    /// Represents additional data for a <see cref="LocalStoreItem"/> for the view.
+    /// </summary>
+    public class ScoreModel
+    {
+        /// <summary>
+        /// The page list is stored as passed, not copied, so changes made through it by the caller
+        /// show up in Pages.
+        /// </summary>
+        private readonly IList<PageModel> _pages;
+        private readonly KdaStoreItem _item;
+        private readonly ScoreSourceType _sourceType;
+        private bool _isDownloaded;
+
+        /// <summary>
+        /// No argument is checked; null pages or item pass through to Pages and Item unchanged.
+        /// </summary>
+        public ScoreModel(IList<PageModel> pages, KdaStoreItem item, ScoreSourceType sourceType)
+        {
+            _pages = pages;
+            _item = item;
+            _sourceType = sourceType;
+        }
+
+        public IList<PageModel> Pages => _pages;
+
+        public KdaStoreItem Item => _item;
+
+        public ScoreSourceType SourceType => _sourceType;
+
+        public bool IsDownloaded
+        {
+            set => _isDownloaded = value;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace Wellevia.ClientApp.ScoreViewer.Models
+{
+    public class ShapePrediction : ShapeResponse
+    {
+        private double _confidence;
+
+        /// <summary>
+        /// Only the confidence is stored here; nothing from the shapeResponse argument is carried
+        /// onto this instance.
+        /// </summary>
+        public ShapePrediction(ShapeResponse shapeResponse, double confidence)
+        {
+            _confidence = confidence;
+        }
+
+        public double Confidence
+        {
+            set => _confidence = value;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Wellevia.ClientApp.ScoreViewer.Models
+{
+    public class ShapeResponse
+    {
+        private int _shapeId;
+        private string _shapeVector;
+
+        public int ShapeId
+        {
+            set => _shapeId = value;
+        }
+
+        public string ShapeVector
+        {
+            set => _shapeVector = value;
+        }
+
+        /// <summary>
+        /// Get-only with no assignment anywhere in this class, so it keeps its default value.
+        /// </summary>
+        public string SvgData { get; }
+    }
+}

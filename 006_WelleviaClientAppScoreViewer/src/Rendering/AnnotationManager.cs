@@ -1,0 +1,311 @@
+namespace Wellevia.ClientApp.ScoreViewer.Rendering
+{
+  using System;
+  using System.Collections.Generic;
+  using System.Collections.ObjectModel;
+  using System.IO;
+  using System.Linq;
+  using KdaViewer.Models;
+  using Controls.AnnotationLayers;
+  using Models;
+  using MvvmCross.Logging;
+  using PriorityQueue;
+  using SkiaSharp;
+  using UndoRedo;
+  using Shared.KdaViewer;
+  using Utils;
+  using ViewModels;
+
+  /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+  /// <inheritdoc cref="Rendering.IAnnotationProvider"/>
+  public class AnnotationManager : IAnnotationManager, IAnnotationProvider
+  {
+    private const int ProgressPathChunkSize = 100;
+
+    private readonly IScoreContext _scoreContext;
+    private readonly Func<AnnotationXamarinViewModel> _annotationViewModelProvider;
+    private readonly Func<AnnotationLayerViewModel> _layerViewModelProvider;
+    private readonly ScoreHistory _scoreHistory;
+    private readonly IKdaViewState _viewState;
+    private readonly IDrawElementFactory _drawElementFactory;
+    private readonly SKSize _moveHitTestInflation;
+
+    /// <summary>
+    /// Keyed by stroke id, so several strokes can be drawn at once; the last path in each list is
+    /// the one still being drawn.
+    /// </summary>
+    private IDictionary<long, List<SKPath>> inProgressPaths;
+    private ISet<int> _persistPendingPages;
+
+    private readonly IMvxLog _log;
+
+    /// <summary>
+    /// The view model is fetched through the provider on every access, so a replaced view model is
+    /// picked up without rebuilding this manager.
+    /// </summary>
+    private AnnotationXamarinViewModel _annotationViewModel => _annotationViewModelProvider();
+
+    private AnnotationLayerViewModel _layerViewModel => _layerViewModelProvider();
+
+
+    /// <summary>
+    /// Initializes an instance of type <see cref="Rendering.AnnotationManager"/>
+    /// </summary>
+    internal AnnotationManager(
+      Func<AnnotationXamarinViewModel> annotationXamarinViewModelProvider,
+      Func<AnnotationLayerViewModel> layerViewModelProvider,
+      IMvxLogProvider logProvider,
+      ScoreHistory scoreHistory,
+      IScoreContext scoreContext,
+      IKdaViewState viewState,
+      IDrawElementFactory drawElementFactory)
+    {
+      _annotationViewModelProvider = annotationXamarinViewModelProvider ?? throw new ArgumentNullException(nameof(annotationXamarinViewModelProvider));
+      _layerViewModelProvider = layerViewModelProvider ?? throw new ArgumentNullException(nameof(layerViewModelProvider));
+      _log = logProvider?.GetLogFor<AnnotationManager>() ?? throw new ArgumentNullException(nameof(logProvider));
+      _scoreHistory = scoreHistory ?? throw new ArgumentNullException(nameof(scoreHistory));
+      _scoreContext = scoreContext ?? throw new ArgumentNullException(nameof(scoreContext));
+      _viewState = viewState ?? throw new ArgumentNullException(nameof(viewState));
+      _drawElementFactory = drawElementFactory ?? throw new ArgumentNullException(nameof(drawElementFactory));
+
+      _moveHitTestInflation = new SKSize(16, 16);
+      inProgressPaths = new Dictionary<long, List<SKPath>>();
+      // A SortedSet ignores duplicate page numbers and keeps them in ascending order.
+      _persistPendingPages = new SortedSet<int>();
+    }
+
+
+
+    public string CurrentLayerId => _layerViewModel.CurrentLayerId;
+
+    public SKTypeface CurrentTypeface => _layerViewModel.CurrentTypeface;
+
+    public SKBlendMode CurrentBlendMode => _layerViewModel.CurrentBlendMode;
+
+
+
+    /// <summary>
+    /// Resets the buffer of points that existed before the path started.
+    /// </summary>
+    public void ResetInProgressPaths()
+    {
+      inProgressPaths.Clear();
+    }
+
+    /// <summary>
+    /// Cleanup the props and resources
+    /// </summary>
+    public void Cleanup()
+    {
+      _scoreHistory.Clear();
+      _persistPendingPages.Clear();
+      ResetInProgressPaths();
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void StartNewPath(long id, SKPoint point)
+    {
+      // The list for an id is created on first use; later starts with the same id append a new
+      // path rather than replacing the old one.
+      if (!inProgressPaths.ContainsKey(id))
+        inProgressPaths[id] = new List<SKPath>();
+      var path = new SKPath();
+      path.MoveTo(point);
+      inProgressPaths[id].Add(path);
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void MoveToPath(long id, SKPoint point)
+    {
+      // Points that arrive for an id with no started path are dropped silently.
+      if (inProgressPaths == null || inProgressPaths.Count == 0 || !inProgressPaths.ContainsKey(id) || inProgressPaths[id] == null || inProgressPaths[id].Count == 0)
+      {
+        return;
+      }
+
+      var path = inProgressPaths[id].Last();
+      // RLineTo treats the point as an offset from the previous point, not as an absolute
+      // position.
+      path.RLineTo(point);
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void ClosePath(long id, SKPoint point)
+    {
+      if (inProgressPaths == null || !inProgressPaths.ContainsKey(id) || inProgressPaths[id] == null || inProgressPaths[id].Count == 0) return;
+      // The closing point argument is not added to the path.
+      var path = inProgressPaths[id].Last();
+      path.Close();
+      // The path leaves the in-progress buffer before it becomes a DrawElement, so it is not kept
+      // in both places.
+      inProgressPaths[id].RemoveAt(inProgressPaths[id].Count - 1);
+
+      var drawElement = _drawElementFactory.Create(path, _viewState, _scoreContext, id);
+      AddWithHistory(drawElement);
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void CancelPath(long id)
+    {
+      // This clears the buffers of every id, not only the one passed in.
+      ResetInProgressPaths();
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void Remove(DrawElement drawElement)
+    {
+      if (drawElement == null) return;
+      foreach (var layer in _annotationViewModel.Layers)
+      {
+        // Stops at the first layer that held the element; the page cache is refreshed only when
+        // something was actually removed.
+        if (layer.DrawElements.Remove(drawElement))
+        {
+          _scoreContext.PageCacheBehavior?.ProcessPage(drawElement.PageNumber);
+          break;
+        }
+      }
+    }
+
+    public void RemoveWithHistory(DrawElement drawElement)
+    {
+      Remove(drawElement);
+      // The first delegate restores the state before this call and the second applies it again;
+      // AddWithHistory uses the same order.
+      _scoreHistory.Push(() => Add(drawElement), () => Remove(drawElement));
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void Move(DrawElement drawElement, SKPoint moveDelta)
+    {
+      if (drawElement == null) return;
+
+      // moving logic is dumb. Regardless of the elements current or original page, 
+      // searches for an element in all layers.
+      void MoveInternal()
+      {
+        foreach (var layer in _annotationViewModel.Layers)
+        {
+          foreach (var elem in layer.DrawElements)
+          {
+            if (elem.Equals(drawElement))
+            {
+              // Bounds are recomputed from the moved path so that later hit tests and culling see
+              // the new position.
+              elem.Path.Move(moveDelta.X, moveDelta.Y);
+              elem.Bounds = elem.Path.TightBounds;
+              // This break leaves only the inner loop, so the search goes on through the remaining
+              // layers.
+              break;
+            }
+          }
+        }
+        _scoreContext.PageCacheBehavior?.ProcessPage(drawElement.PageNumber);
+      }
+
+      MoveInternal();
+      _scoreHistory.Push(MoveInternal, () => Move(drawElement, new SKPoint(-moveDelta.X, -moveDelta.Y)));
+    }
+
+    public void AddWithHistory(DrawElement drawElement)
+    {
+      Add(drawElement);
+      _scoreHistory.Push(() => Remove(drawElement), () => Add(drawElement));
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void Add(DrawElement drawElement)
+    {
+      if (drawElement == null) return;
+      // Falls back to the first layer when no layer matches the current id; with no layers at all
+      // nothing is added.
+      var activeLayer = _annotationViewModel.Layers.FirstOrDefault(layer => layer.Id == CurrentLayerId) ?? _annotationViewModel.Layers.FirstOrDefault();
+      if (activeLayer == null) return;
+      activeLayer.DrawElements.Add(drawElement);
+      _scoreContext.PageCacheBehavior?.ProcessPage(drawElement.PageNumber);
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void RemoveLastFromHistory()
+    {
+      // first find the current layer element
+      ObservableCollection<DrawElement> currentLayer = null;
+
+      foreach (var layer in _annotationViewModel.Layers)
+      {
+        if (layer.IsCurrent)
+        {
+          currentLayer = layer.DrawElements;
+          break;
+        }
+      }
+
+      if (currentLayer == null) return;
+
+      // find the latest element  
+      DrawElement lastElement = null;
+      // Elements whose LastUpdate equals DateTime.MinValue are never picked, and on equal times
+      // the first one wins; if none is found, Remove(null) does nothing.
+      var lastUpdate = DateTime.MinValue;
+      foreach (var element in currentLayer)
+      {
+        if (element.LastUpdate <= lastUpdate) continue;
+        lastUpdate = element.LastUpdate;
+        lastElement = element;
+      }
+
+      Remove(lastElement);
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void RemoveById(string elementId, int pageNumber)
+    {
+      if (_annotationViewModel.Layers == null || _annotationViewModel.Layers.Count == 0)
+      {
+        return;
+      }
+      foreach (var layer in _annotationViewModel.Layers)
+      {
+        foreach (var element in layer.DrawElements)
+        {
+          if (element.Id != elementId) continue;
+          // Remove changes DrawElements while it is being enumerated, so the loop must break right
+          // after it.
+          lock (element.Locker)
+          {
+            Remove(element);
+            _log.Debug($"Removed text annotation communicated through cosmos change feed | RemoveById(@elementId) \n" +
+              $"Score Id : {element.ScoreId} | Page Number :  {element.PageNumber} | Layer : {layer.Order} \n" +
+              $"Element Id : {elementId}");
+          }
+          break;
+        }
+      }
+    }
+
+    /// <inheritdoc cref="Rendering.IAnnotationManager"/>
+    public void RequirePersistanceForPage(int pageNumber)
+    {
+      try
+      {
+        // Adding a page that is already pending has no effect.
+        _persistPendingPages.Add(pageNumber);
+      }
+      catch (Exception ex)
+      {
+        _log.ErrorWithStackTrace(ex);
+      }
+    }
+
+    /// <summary>
+    /// Sets the current layer to draw on
+    /// </summary>
+    /// <param name="layerId">Layer Id</param>
+    /// <param name="temporary">Should the current layer be set temporarily without persisting it</param>
+    public void SetCurrentLayer(string layerId, bool temporary)
+    {
+      _layerViewModel.SetCurrentLayer(layerId, temporary);
+    }
+  }
+
+}

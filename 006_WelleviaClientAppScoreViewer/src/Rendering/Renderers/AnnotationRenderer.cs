@@ -1,0 +1,108 @@
+namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
+{
+  using System.Collections.Generic;
+  using KdaViewer.Models;
+  using Core.Extensions;
+  using Models;
+  using SkiaSharp;
+  using Utils;
+
+  /// <summary>
+  /// Renders score annotations
+  /// </summary>
+  public class AnnotationRenderer : IRenderer<IEnumerable<DrawElement>>
+  {
+    private readonly IScoreContext _scoreContext;
+    private readonly IAnnotationProvider _annotationProvider;
+
+    /// <summary>
+    /// Initializes an instance of type <see cref="AnnotationRenderer"/>.
+    /// </summary>
+    public AnnotationRenderer(IScoreContext scoreContext, IAnnotationProvider annotationProvider)
+    {
+      _scoreContext = scoreContext;
+      _annotationProvider = annotationProvider;
+    }
+
+    public void Render(SKCanvas canvas, IEnumerable<DrawElement> data, SkiaRenderingOptions renderingOptions)
+    {
+      if (data == null) return;
+
+      foreach (var dr in data)
+      {
+        // An element whose page cannot be resolved is skipped by the bounds check below.
+        DrawSingleDrawElement(canvas, dr, _scoreContext.PageContentBehavior?.GetPage(dr.PageNumber));
+      }
+    }
+
+    private void DrawSingleDrawElement(SKCanvas canvas, DrawElement drawPath, PageModel pageData)
+    {
+      var dePath = drawPath.Path;
+
+      // Synchronization of DrawElement on Max Page Size Change
+      var renderingFactor = pageData?.RenderingFactor ?? 1;
+
+      var originalPageBounds = pageData?.OriginalBounds;
+      var currentPageBounds = _scoreContext.PageContentBehavior?.GetContentBounds(drawPath.PageNumber);
+
+      if (originalPageBounds == null || currentPageBounds == null)
+        return;
+
+      // The path is transformed in place. Example: factor 2 and original top 50 map y 100 to
+      // 100*2-100 = 100.
+      if (pageData?.RenderingFactor > 0)
+        dePath.Transform(SKMatrix.CreateScaleTranslation(renderingFactor, renderingFactor, 0, -(float)originalPageBounds.Value.Top * renderingFactor), dePath);
+
+      // Elements lying wholly above or below the current content bounds are not drawn.
+      if (drawPath.Bounds.Bottom < currentPageBounds.Value.Top || drawPath.Bounds.Top > currentPageBounds.Value.Bottom)
+        return;
+
+      using var ptn = _annotationProvider.CreateBaseSkPaint(drawPath);
+      ptn.Typeface = _scoreContext.Settings.SelectedSkFont;
+
+      // Duplicate point handling 
+      if (dePath.PointCount > 1)
+      {
+        PurgeDuplicatePoint(drawPath, ptn.StrokeWidth);
+      }
+      canvas.DrawPath(dePath, ptn);
+
+      if (dePath.VerbCount > 1)
+      {
+        MigrateDrawElement(pageData, drawPath, dePath, ptn);
+      }
+    }
+
+    private void PurgeDuplicatePoint(DrawElement drawElement, float strokeWidth)
+    {
+      var (a, a1) = drawElement.Path.Points.GetTail();
+      // When the last two points are more than a stroke width apart, the bounds are resynced;
+      // otherwise the last point is dropped as a duplicate.
+      if (a1 - a > strokeWidth)
+        drawElement.SyncBoundsI();
+      else
+        drawElement.Path.Points.RemoveAt(drawElement.Path.Points.Count - 1);
+    }
+
+    private void MigrateDrawElement(PageModel pageData, DrawElement drawPath, SKPath dePath, SKPaint ptn)
+    {
+      // The path is rebuilt from its points only, so any curve segments become straight lines.
+      var pPath = new SKPath();
+      foreach (var point in dePath.Points)
+      {
+        if (pPath.PointCount == 0)
+          pPath.MoveTo(point);
+        else
+          pPath.LineTo(point);
+      }
+
+      pPath.FillType = dePath.FillType;
+      drawPath.Path = pPath;
+      double originalPageTop = pageData.OriginalBounds?.Top ?? 0;
+      drawPath.Path.Transform(SKMatrix.CreateScaleTranslation(pageData.RenderingFactor ?? 1, pageData.RenderingFactor ?? 1, 0, -(float)originalPageTop * (float)(pageData.RenderingFactor ?? 1)));
+      drawPath.SyncBoundsI();
+      using var directPaint = _annotationProvider.CreateBaseSkPaint(drawPath);
+      directPaint.Typeface = _scoreContext.Settings.SelectedSkFont;
+    }
+  }
+}

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Threading.Tasks.Dataflow;
+using KdaReader.Skia;
+using KdaReader.Skia.Writers;
+using KdaViewer.Models;
+using MvvmCross.Logging;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.ScoreViewer.Infrastructure;
+using Wellevia.ClientApp.ScoreViewer.Models;
+using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.Shared;
+using SkiaSharp;
+
+namespace Wellevia.ClientApp.ScoreViewer.Services
+{
+    /// <summary>
+    /// Renders chosen score pages into a temporary PDF with progress events and passes the file to
+    /// the platform printer.
+    /// </summary>
+    public abstract class BasePdfPrintService : IPrintService
+    {
+        /// <summary>
+        /// Default dpi is 72. Increasing the default dpi allows us to print a higher quality image
+        /// </summary>
+        private const int PageDefaultDpi = 300;
+
+        /// <summary>
+        /// Every print overwrites this same file.
+        /// </summary>
+        private const string TemporaryFileName = "temp_print.pdf"; 
+
+        private readonly IFileStorage _fileStorage;
+        private readonly IPrintDatasourceFactory _printDatasourceFactory;
+        private EventHandler<PrintProgressEventArgs> _progressHandlerField;
+        protected IMvxLog Log { get; }
+        protected IDialogService DialogService { get; }
+
+        public BasePdfPrintService(
+            IFileStorage fileStorage,
+            IDialogService dialogService,
+            IPrintDatasourceFactory printDatasourceFactory,
+            IMvxLogProvider logProvider)
+        {
+            _fileStorage = fileStorage ?? throw new ArgumentNullException(nameof(fileStorage));
+            Log = logProvider.GetLogFor(GetType());
+            DialogService = dialogService ?? throw new ArgumentNullException(nameof(dialogService));
+            _printDatasourceFactory = printDatasourceFactory ?? throw new ArgumentNullException(nameof(printDatasourceFactory));
+        }
+
+        public event EventHandler<PrintProgressEventArgs> PrintProgressChanged
+        {
+            // The handler is kept in an explicit field so PostProgress can raise it from this
+            // class and subclasses.
+            add { _progressHandlerField = (EventHandler<PrintProgressEventArgs>) Delegate.Combine(_progressHandlerField, value); }
+            remove { _progressHandlerField = (EventHandler<PrintProgressEventArgs>) Delegate.Remove(_progressHandlerField, value); }
+        }
+
+        public async Task<PrintTaskInfo> TryPrintAsync(
+            string instrumentVersionId,
+            IList<int> pageNumbers = null,
+            IList<string> layers = null,
+            PrintScaleMode scaleMode = PrintScaleMode.FitPage)
+        {
+            LoadingPopupViewModel loadingPopup = null;
+            var printTaskInfo = await Task.Run(async () =>
+                {
+                    // Null or empty page lists end before any dialog is shown.
+                    if (pageNumbers == null || pageNumbers?.Count == 0)
+                    {
+                        return new PrintTaskInfo(TaskCompletionType.NoContent);
+                    }
+
+                    if (!(await DialogService.ShowYesNoDialogAsync("Print",
+                        $"Do you want to print page{(pageNumbers?.Count > 1 ? "s" : string.Empty)} {string.Join(", ", pageNumbers)}?")))
+                    {
+                        return new PrintTaskInfo(TaskCompletionType.Cancelled);
+                    }
+
+                    // A handler is added on every print and never removed, so handlers accumulate
+                    // across calls; they use the captured loadingPopup, which stays null until the
+                    // popup is shown.
+                    PrintProgressChanged += (o, args) => loadingPopup?.PostProgress(progress: args.Progress);
+                    loadingPopup = await DialogService.ShowLoadingPopupAsync($"Preparing to print page{(pageNumbers?.Count > 1 ? "s" : string.Empty)} {string.Join(", ", pageNumbers)}...");
+                    return await TryPrintToDeviceAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
+                }
+            );
+            // The popup exists only when the user confirmed; it is disposed after the print call
+            // returns.
+            if (loadingPopup != null)
+            {
+                await loadingPopup.DisposeAsync();
+            }
+            return printTaskInfo;
+        }
+
+        private async Task<string> FetchPdfAsync(IPrintDatasource printDatasource, IList<PageModel> pages)
+        {
+            var source = await printDatasource.FetchPdfAsync();
+            // Reports zero finished pages so progress is visible before the first page renders.
+            PostProgress(pages.Count, 0);
+
+            using (var writeStream = _fileStorage.OpenWrite(TemporaryFileName))
+            using (var document = SKDocument.CreatePdf(writeStream))
+            {
+                var totalPages = pages.Count;
+                var finishedPages = 0;
+                // Receives pages as the dataflow source produces them and stops when the source
+                // completes or the requested count is reached.
+                while (await source.OutputAvailableAsync())
+                {
+                    var fetchResult = source.Receive();
+                    // Each PDF page is sized to the rendered page bounds, in points.
+                    var canvas = document.BeginPage((float) fetchResult.PageBounds.Width, (float) fetchResult.PageBounds.Height, SKRect.Create((float) fetchResult.PageBounds.Width, (float) fetchResult.PageBounds.Height));
+
+                    using (var contentPaint = new SKPaint())
+                    {
+                        fetchResult.PageSurface.Draw(
+                            canvas,
+                            0,
+                            0,
+                            contentPaint);
+                    }
+
+                    document.EndPage();
+                    
+                    finishedPages++;
+                    PostProgress(totalPages, finishedPages);
+                    
+                    // Ends the loop after the requested count even if the source has not completed
+                    // yet.
+                    if (finishedPages >= pages.Count)
+                    {
+                        break;
+                    }
+                }
+
+                // Close writes out the PDF before the stream is disposed.
+                document.Close();
+                return TemporaryFileName;
+            }
+        }
+
+        private async Task<PrintTaskInfo> TryPrintToDeviceAsync(string instrumentVersionId, IList<int> pageNumbers, IList<string> layers, PrintScaleMode scaleMode)
+        {
+            var printDatasource = _printDatasourceFactory.Create(instrumentVersionId);
+            await printDatasource.LoadAsync();
+            // Page numbers are one-based; 1 maps to Pages[0]. A number outside the page range
+            // throws.
+            var pages = pageNumbers.Select(n => printDatasource.Score.Pages[n - 1]).ToList();
+            
+            var path = await FetchPdfAsync(printDatasource, pages);
+
+            var printTaskInfo = new PrintTaskInfo(TaskCompletionType.Ok, _fileStorage, path);
+            await InvokePlatformPrinting(printTaskInfo);
+            return printTaskInfo;
+        }
+
+        protected void PostProgress(int totalPages, int finishedPages) => _progressHandlerField?.Invoke(this, new PrintProgressEventArgs(totalPages, finishedPages));
+
+        protected abstract Task InvokePlatformPrinting(PrintTaskInfo printTaskInfo);
+    }
+}

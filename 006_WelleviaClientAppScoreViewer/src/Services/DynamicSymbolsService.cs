@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Extensions;
+using Wellevia.ClientApp.ScoreViewer.Infrastructure.Observables;
+using Wellevia.ClientApp.ScoreViewer.Platform;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols;
+using Wellevia.DynamicSymbols.Models;
+using Wellevia.DynamicSymbols.Services;
+using Xamarin.Forms;
+
+namespace Wellevia.ClientApp.ScoreViewer.Services
+{
+    public partial class DynamicSymbolsService : IDynamicSymbolsService
+    {
+        /// <summary>
+        /// SelectedStrokeWidth returns the stored width times this factor, e.g. a stored 4 gives
+        /// 10.
+        /// </summary>
+        private float StrokeWidthScaleFactor = 2.5f;
+        
+        internal const int MinimalStrokeWidth = 1;
+        internal const int DefaultStrokeWidth = 4;
+        internal const string DefaultSymbolColor = "#000000";        
+
+        private const string DynamicSymbolFileExtension = ".svg";
+
+        private readonly IDataStore<DynamicSymbolsSettings> _dataStoreSettings;
+        private readonly Dictionary<DynamicSymbolType, string> _dynamicSymbolSvgDictionary;
+
+        private DynamicSymbolsSettings _settings;
+
+        private readonly MvxObservableCollectionEx<DynamicSymbolCollectionItemViewModel> _dynamicSymbols = new MvxObservableCollectionEx<DynamicSymbolCollectionItemViewModel>();
+        private EventHandler<DynamicSymbolType> _selectedSymbolTypeChanged;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DynamicSymbolsService(IDataStore<DynamicSymbolsSettings> dataStoreSettings)
+        {
+            _dataStoreSettings = dataStoreSettings;
+
+            _dynamicSymbolSvgDictionary = SvgDynamicSymbolService.DynamicSymbols;
+
+            // Fire and forget. _settings is null until initialization completes, so the setters
+            // can throw if called before then.
+            Task.Run(InitializeAsync);
+        }
+
+        public string SelectedColor
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Blank values and unchanged colors are not saved, to avoid pointless store
+                // writes.
+                if (!string.IsNullOrWhiteSpace(value)
+                    && string.CompareOrdinal(value, _settings.SelectedSymbolHexColorValue) != 0)
+                {
+                    _settings.SelectedSymbolHexColorValue = value;
+                    _dataStoreSettings.Save(_settings);
+                }
+            }
+        }
+
+        public MvxObservableCollectionEx<DynamicSymbolCollectionItemViewModel> DynamicSymbols { [MethodImpl(MethodImplOptions.NoInlining)] get { return _dynamicSymbols; } }
+
+        public DynamicSymbolType SelectedSymbolType
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                if (_settings.SelectedSymbolType != value)
+                {
+                    _settings.SelectedSymbolType = value;
+                    _dataStoreSettings.Save(_settings);
+                    // Also updates IsSelected on every menu item, through the handlers added in
+                    // PopulateItemsPart.
+                    _selectedSymbolTypeChanged?.Invoke(this, _settings.SelectedSymbolType);
+                }
+            }
+        }
+
+        public int SelectedSize
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Clamped to 0..100 before comparing, so out-of-range inputs that clamp to the
+                // stored value save nothing.
+                value = value.InBoundaryOf(0, 100);
+                if (_settings.SelectedSizeValue != value)
+                {
+                    _settings.SelectedSizeValue = value;
+                    _dataStoreSettings.Save(_settings);
+                }
+            }
+        }
+
+        public float SelectedStrokeWidth
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return _settings.SelectedStrokeWidthValue * StrokeWidthScaleFactor;
+            }
+        }
+
+        public event EventHandler<DynamicSymbolType> SelectedSymbolTypeChanged
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+                _selectedSymbolTypeChanged += value;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+                _selectedSymbolTypeChanged -= value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        /// <summary>
+        /// Creates collection of dynamic symbols to be used in the menu.
+        /// Every symbol item contains SVG image source
+        /// </summary>
+        private void PopulateItems()
+        {
+            // Clears the items, but the IsSelected handlers added by earlier runs stay on the
+            // event.
+            _dynamicSymbols.Clear();
+
+            PopulateItemsPart("Wellevia.ClientApp.ScoreViewer.nkodaresources.DynamicSymbols.Adagio.*");
+            PopulateItemsPart("Wellevia.ClientApp.ScoreViewer.nkodaresources.DynamicSymbols.Accent.*");
+            PopulateItemsPart("Wellevia.ClientApp.ScoreViewer.nkodaresources.DynamicSymbols.Dynamics.*");
+            PopulateItemsPart("Wellevia.ClientApp.ScoreViewer.nkodaresources.DynamicSymbols.Pedal.*");
+            PopulateItemsPart("Wellevia.ClientApp.ScoreViewer.nkodaresources.DynamicSymbols.Arpeggio.*");
+            // The second pattern excludes the hairpin-above image from the Music group.
+            PopulateItemsPart("Wellevia.ClientApp.ScoreViewer.nkodaresources.DynamicSymbols.Music.*", "Wellevia.ClientApp.ScoreViewer.nkodaresources.DynamicSymbols.Music.dynamics_hairpin_above.svg");
+            PopulateItemsPart("Wellevia.ClientApp.ScoreViewer.nkodaresources.DynamicSymbols.Slash.*");
+        }
+
+        private void PopulateItemsPart(string dynamicSymbolsResourceFilter, string dynamicSymbolsResourceFilterExclusion = null)
+        {
+            async Task<string> ResourceToString(Assembly asm, string res)
+            {
+                using (var stream = asm.GetManifestResourceStream(res))
+                using (var sr = new StreamReader(stream))
+                    return await sr.ReadToEndAsync();
+            }
+
+            var selectedDynamicSymbols = _dynamicSymbolSvgDictionary
+                .Where(kvp =>
+                    CodeResourceExtensions
+                        .WildCardToRegexCaseInsensitive(
+                            (string.IsNullOrWhiteSpace(dynamicSymbolsResourceFilterExclusion)
+                                ? dynamicSymbolsResourceFilter
+                                : $"({dynamicSymbolsResourceFilter})|~({dynamicSymbolsResourceFilterExclusion})")
+                        ).IsMatch(kvp.Value)
+                    && kvp.Value.EndsWith(DynamicSymbolFileExtension, StringComparison.OrdinalIgnoreCase));
+
+            // Max throws on an empty sequence, so every filter must match at least one SVG.
+            var selectedDynamicSymbolsMaxTextLength =
+                selectedDynamicSymbols.Max(kvp => kvp.Value.Length);
+
+            Assembly thisAssembly = typeof(DynamicSymbolsService).Assembly;
+            foreach (var dynamicSymbolKeyValuePair in selectedDynamicSymbols)
+            {
+                var dynamicSymbolKey = dynamicSymbolKeyValuePair.Key;
+                var dynamicSymbol = (DynamicSymbolCollectionItemViewModel)null;
+
+                // Reads the resource synchronously; the embedded SVG text becomes the image
+                // source.
+                dynamicSymbol = new DynamicSymbolCollectionItemViewModel(new SvgImageSource
+                {
+                    Svg = Task
+                        .Run(() => ResourceToString(thisAssembly, dynamicSymbolKeyValuePair.Value))
+                        .GetAwaiter()
+                        .GetResult(),
+                    Padding = (selectedDynamicSymbolsMaxTextLength - dynamicSymbolKeyValuePair.Value.Length) / 2
+                },
+                !_settings.SelectedSymbolType.HasFlag(dynamicSymbolKey)
+                    ? item => SelectedSymbolType = dynamicSymbolKey
+                    : (Action<DynamicSymbolCollectionItemViewModel>)(item => SelectedSymbolType = DynamicSymbolType.None));
+
+                // Raised at once so the new item's IsSelected matches the saved selection.
+                _selectedSymbolTypeChanged += (sender, e) => dynamicSymbol.IsSelected = e.HasFlag(dynamicSymbolKey);
+                _selectedSymbolTypeChanged?.Invoke(this, _settings.SelectedSymbolType);
+
+                if (!_dynamicSymbols.Contains(dynamicSymbol))
+                    _dynamicSymbols.Add(dynamicSymbol);
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
+    /// <summary>
+    /// Event data for a key press; Ignored is write-only here and nothing in this type reads it
+    /// back.
+    /// </summary>
+    public class KeyPressEventArgs : EventArgs {
+        private readonly KeyPressActionType _type;
+        private bool _ignored;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public KeyPressEventArgs(KeyPressActionType type) {
+            // The action type is fixed at construction.
+            _type = type;
+        }
+
+        public KeyPressActionType Type { [MethodImpl(MethodImplOptions.NoInlining)] get => _type; }
+        public bool Ignored { [MethodImpl(MethodImplOptions.NoInlining)] set => _ignored = value; }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Runtime.CompilerServices;
+using Xamarin.Forms;
+
+namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
+    /// <summary>
+    /// Event data for one raw pointer event; Id is used to match a pointer across its Pressed,
+    /// Moved and Released events.
+    /// </summary>
+    public class TouchActionEventArgs : EventArgs {
+        private readonly long _id;
+        private readonly TouchActionType _type;
+        private readonly bool _isInContact;
+        private readonly long _type2;
+        private readonly float _scaleDelta;
+        private readonly float _scrollDelta;
+        private TouchAttributes _touchAttributes;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TouchActionEventArgs(long id, TouchActionType type, Point location, bool isInContact, long pointerDeviceType = 0, float scaleDelta = 0, float scrollDelta = 0) {
+            _id = id;
+            _type = type;
+            _isInContact = isInContact;
+            // The device type is kept as a raw number and is not interpreted here.
+            _type2 = pointerDeviceType;
+            _scaleDelta = scaleDelta;
+            _scrollDelta = scrollDelta;
+        }
+
+        public long Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; }
+        public TouchActionType Type { [MethodImpl(MethodImplOptions.NoInlining)] get => _type; }
+        public bool IsInContact { [MethodImpl(MethodImplOptions.NoInlining)] get => _isInContact; }
+        public long PointerDeviceType { [MethodImpl(MethodImplOptions.NoInlining)] get => _type2; }
+        public float ScaleDelta { [MethodImpl(MethodImplOptions.NoInlining)] get => _scaleDelta; }
+        public float ScrollDelta { [MethodImpl(MethodImplOptions.NoInlining)] get => _scrollDelta; }
+        /// <summary>
+        /// Touch attributes can be set but not read through this type.
+        /// </summary>
+        public TouchAttributes TouchAttributes { [MethodImpl(MethodImplOptions.NoInlining)] set => _touchAttributes = value; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Wellevia.ClientApp.ScoreViewer.TouchTracking
+{
+    /// <summary>
+    /// Whether manipulation applies to everything or only to the lasso selection.
+    /// </summary>
+    public enum TouchManipulationArea
+    {
+        All,
+        SelectedArea
+    }
+}

@@ -1,0 +1,15 @@
+namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms
+{
+    /// <summary>
+    /// Unknown is used when no dominant direction was detected.
+    /// </summary>
+    public enum FlingDirection
+    {
+        Unknown,
+
+        Up,
+        Down,
+        Left,
+        Right
+    }
+}

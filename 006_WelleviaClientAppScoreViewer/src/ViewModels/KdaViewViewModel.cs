@@ -1,0 +1,82 @@
+using System;
+using System.Threading.Tasks;
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.ScoreViewer.Controls;
+using Wellevia.ClientApp.ScoreViewer.Localization;
+using Wellevia.ClientApp.ScoreViewer.Messages;
+using Wellevia.ClientApp.ScoreViewer.Utils;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+
+namespace Wellevia.ClientApp.ScoreViewer.ViewModels
+{
+	/// <summary>
+	/// Drives the preparing-download popup: its visibility flag and the progress text shown in it.
+	/// </summary>
+	public class KdaViewViewModel : BaseViewModel
+	{
+		#region Services
+		
+		private readonly Lazy<ITrackingInfoService> _trackingInfoService;
+
+		#endregion
+		
+		private bool _isPreparingPopupVisible;
+		private string _progressValue;
+		private Entity _trackingDto;
+		
+		#region Constructor
+
+		public KdaViewViewModel()
+		{
+		}
+		
+		#endregion
+		
+		#region Commands
+
+		public bool IsPreparingPopupVisible
+		{
+			set
+			{
+				// Raises PropertyChanged only on a real change, so repeated writes of the same
+				// value cause no rebinding.
+				if (_isPreparingPopupVisible != value)
+				{
+					_isPreparingPopupVisible = value;
+					RaisePropertyChanged();
+				}
+			}
+		}
+		public string DownloadLabel { get; }
+
+		public string ProgressValue
+		{
+			set 
+			{
+				// Same equality guard as the popup flag, so pushing identical progress text does
+				// not notify the view.
+				if(_progressValue != value)
+				{
+					_progressValue = value;
+					RaisePropertyChanged();
+				}
+			}
+		}
+
+		public void EnablePopup()
+		{
+			
+		}
+		
+		public void DisablePopup()
+		{
+		}
+		
+		#endregion
+
+		private async Task GoToPageAsync(int pageNumber)
+		{
+		}
+	}
+}

@@ -1,0 +1,230 @@
+using System;
+using System.Linq;
+using System.Threading;
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.ClientApp.ScoreViewer.Localization;
+using Wellevia.ClientApp.ScoreViewer.Utils;
+using Wellevia.ClientApp.ScoreViewer.Controls;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Platform.Contracts.Search;
+using Wellevia.Shared;
+using System.Collections.Generic;
+using Wellevia.ClientApp.ScoreViewer.Utils.Extensions;
+using Wellevia.Shared.Exceptions;
+using Xamarin.Forms;
+using Wellevia.ClientApp.Core.Services.Exceptions;
+
+namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
+{
+    public partial class PresetSymbolsAllViewModel : BasePresetSymbolViewModel
+    {
+        /// <summary>
+        /// Accepts a term with at least one digit, or a run of two or more word characters or
+        /// spaces, e.g. "12" or "ab".
+        /// </summary>
+        private const string SearchTermValidationPattern = @"(\d+)|([\w ]{2,})";
+
+        private readonly SemaphoreSlim _semaphore;
+
+        private IConnectivitySettings _connectivitySettings;
+        private bool _isMoreDataAvailable;
+        private Lazy<Core.Utils.Timer> _debounceTimer;
+
+        private Action<bool> _allSearchCallback;
+        private Action _internetConnectionCallback;
+        private CancellationTokenSource _cts;
+
+        public string _searchTerm;
+        public bool _isDataAvailable;
+        public bool _isInternetAvailable;
+        private PageViewModel _viewOptionsByDefault;
+        private PageViewModel _viewOptionsBySearch;
+        private ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>> _items;
+        private bool _isSearchRequired;
+        private PageViewModel _viewOptions;
+
+        public bool IsMoreDataAvailable { get => _isMoreDataAvailable; private set => RaiseAndSetIfChanged(ref _isMoreDataAvailable, value); }
+
+        #region Collection properties
+
+        public Action<bool> AllSearchCallback
+        {
+            // A null callback is replaced by a no-op, so later invocations never need a null
+            // check.
+            set => _allSearchCallback = value ?? (_ => { });
+        }
+
+        public Action InternetConnectionCallback
+        {
+            // Null becomes a no-op for the same reason as the search callback.
+            set => _internetConnectionCallback = value ?? (() => { });
+        }
+
+		public string NoResults => $"{Literal.NoResultsForSymbol} {_searchTerm}";
+
+        public string SearchTerm
+        {
+            set
+            {
+                if (_searchTerm != value)
+                {
+                    _searchTerm = value;
+
+                    // A changed term does not search at once; the debounce timer collects quick
+                    // keystrokes first.
+                    TriggerSearchDebounce();
+                }
+            }
+        }
+
+        public bool IsDataAvailable
+        {
+            set => RaiseAndSetIfChanged(ref _isDataAvailable, value);
+        }
+
+        public bool IsInternetAvailable
+        {
+            set
+            {
+                if (_isInternetAvailable != value)
+                {
+                    _isInternetAvailable = value;
+                    // The callback fires only when connectivity actually flips.
+                    _internetConnectionCallback();
+
+                    // Losing connectivity cancels the request in flight, if any.
+                    if (!value)
+                        _cts?.Cancel();
+                }
+            }
+        }
+
+        public string SearchPlaceHolder => Literal.PresetToolPresetSymbolSearch;
+
+        public IMvxCommand ClearSearchFieldCommand { get; }
+
+        public PageViewModel ViewOptions
+        {
+            get => _viewOptions;
+            set => _viewOptions = value;
+        }
+
+        public ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>> Items { get => _items; private set => RaiseAndSetIfChanged(ref _items, value); }
+
+        #endregion
+
+        protected override void ReselectLastChosenPresetSymbol()
+        {
+			// Flattens all categories into one sequence so the selection can be searched across
+			// groups.
+			var allItems = Items.Values.ToList().SelectMany(category => category);
+
+			// Only a selected item with an empty or null Description is cleared here before the
+			// remembered symbol is marked again.
+			var lastItemSelected = allItems.FirstOrDefault(p => string.IsNullOrEmpty(p.Description) && p.IsSelected);
+			if (lastItemSelected is { })
+			{
+				lastItemSelected.IsSelected = false;
+			}
+
+			//INFO After unselecting previous symbol, then select the current Symbol
+			MarkAsSelectedLastChosenPresetSymbol(allItems.ToList());
+        }
+
+        public override void ChangePresetSymbolVisualType(PresetSymbolChangeType changeType, object changeValue)
+            => ApplyVisualChangesOnPresetSymbols(Items.Values.SelectMany(vpc => vpc).ToList(), changeType, changeValue);
+
+        protected void PrepareForRequest()
+            => IsDataAvailable = ViewOptions.Data.Count <= 0 || _isDataAvailable;
+
+        private void SetupContinuationToken(string continuationToken, bool isSearchRequired)
+        {
+            // An empty token means no further page, so the default view options are restored
+            // instead of storing a token.
+            if (string.IsNullOrWhiteSpace(continuationToken))
+            {
+            	ViewOptions = _viewOptionsByDefault;
+                return;
+            }
+
+            // Search and default browsing keep separate tokens, so paging one does not disturb the
+            // position of the other.
+            if (isSearchRequired)
+            {
+                _viewOptionsBySearch.ContinuationToken = continuationToken;
+            }
+            else
+            {
+                _viewOptionsByDefault.ContinuationToken = continuationToken;
+            }
+        }
+
+        private void AddPresetSymbols(PagedResultModel<PresetSymbolSearchViewModel> presetSymbolsAllResult,
+            PresetToolWindowSettings settings)
+        {
+            //1. Order and manage continuation token - start
+
+            //When in search required: Keep last loaded method as DEFAULT view options and to have access to its continuation token
+            //Before presenting new data..
+            //-configures ViewOptions to cover required data to load in the following short scroll down to bottom of the list
+            //-collects the continuation token required for subsequent requests
+            var required = presetSymbolsAllResult.ContinuationToken;
+            SetupContinuationToken(required, _isSearchRequired);
+
+            //2. Order and manage continuation token - end
+
+            //3. Groups paginated list of symbol view models by their category start
+
+            var placementComparer = Comparer<PresetSymbolSearchViewModel>.
+                Create((x, y) => ((int)settings.SortBy).CompareTo((int)settings.Sequence));
+
+            ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>> items = new ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>>();
+            foreach (var item in presetSymbolsAllResult.Data.OrderBy(o => o, placementComparer))
+            {
+                var categoryName = item.PresetSymbolCategoryModel.Name;
+                var symbolViewModel = new PresetSymbolCollectionItemViewModel(item,
+                    settings.Size,
+                    settings.Color,
+                    ItemSelectionCommand);
+
+                // Builds a per-category list keyed by category name, keeping items in the order
+                // produced above.
+                if (items.TryGetValue(categoryName, out var current))
+                {
+                    current.Add(symbolViewModel);
+                }
+                else
+                {
+                    var @default = new List<IPresetSymbolCollectionItemViewModel>
+                    {
+                        symbolViewModel
+                    };
+                    items.Add(categoryName, @default);
+                }
+            }
+
+            //3. Groups paginated list of symbol view models by their category - end
+
+            //4. Based on a search criteria (not required):
+            //- Show the search results
+            //- Hide the loading in case it's not the first Default page
+            //By default:
+            //- add to the already displayed ones
+            //- Hide the loading in case it's not the first Default page
+            Items = _isSearchRequired ? items : new ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>>(Items
+                          .SelectMany(dict => dict.Value)
+                          .Concat(items.SelectMany(dict => dict.Value))
+                          .GroupBy(x => x.PresetSymbolCategoryRef)
+                          .ToDictionary(d => _presetSymbolService.PresetSymbolsAll.Data.First(x => x.PresetSymbolCategoryId == d.Key).PresetSymbolCategoryModel.Name, d => d.ToList()));
+
+            // New item view models start unselected, so the remembered symbol is marked again
+            // after every rebuild.
+            MarkAsSelectedLastChosenPresetSymbol(Items.Values.ToList()
+                .SelectMany(category => category).ToList());
+        }
+    }
+}

@@ -1,0 +1,123 @@
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Data.DataAccess;
+using Wellevia.ClientApp.ScoreViewer.Data.Services;
+using Wellevia.ClientApp.ScoreViewer.Messages;
+using Wellevia.ClientApp.ScoreViewer.Messages.PresetTool;
+using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.Platform.Contracts.Profiles;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross.Presenters.Hints;
+using Wellevia.ClientApp.Core.Commands;
+using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbol;
+using Wellevia.Shared.Messages;
+using Wellevia.ClientApp.ScoreViewer.Enums;
+using Wellevia.Shared.Messages.Enums;
+
+namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
+{
+    /// <summary>
+    /// Lists only the symbols saved as favourites, in the order their ids are stored.
+    /// </summary>
+    public class PresetSymbolsFavoritesViewModel : BasePresetSymbolViewModel
+    {
+        private readonly MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel> _items;
+        private bool _isFavoritePresetSymbolsExists;
+
+        public MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel> Items { get; }
+        public IMvxCommand<IPresetSymbolCollectionItemViewModel> RemoveFromFavoritesCommand;
+        public string AddToFavorites { get; }
+
+        public bool IsFavoritePresetSymbolsExists
+        {
+            set => _isFavoritePresetSymbolsExists = value;
+        }
+
+        protected override void ReselectLastChosenPresetSymbol()
+        {
+            var recentElement =  Items.FirstOrDefault(x => (x as PresetSymbolCollectionItemViewModel)?.Model.Id == (CurrentlyChosenPresetSymbol as Chord)?.Source.PresetSymbol?.Id);
+
+            if (recentElement != null)
+                this.ChangePresetSymbol(recentElement, true);
+        }
+
+        public override async void ChangePresetSymbolVisualType(PresetSymbolChangeType changeType, object changeValue)
+        {
+            var settings = await PresetToolDataContext.GetSettingsAsync();
+            var favoriteSymbolIds = settings.FavoritePresetSymbols;
+
+            switch (changeType)
+            {
+                case PresetSymbolChangeType.Favorites:
+                    // Throws if the settings hold no favourites list; there is no null check here,
+                    // unlike in Mark.
+                    var favoritePresetSymbols = favoriteSymbolIds.Select(x => PresetSymbolCollection.Get(x)).ToList();
+                    var itemsFavorites = favoritePresetSymbols.Select(CreatePresetSymbol).ToList();
+
+                    void Mark(IEnumerable<PresetSymbolCollectionItemViewModel> presetSymbols)
+                    {
+                        foreach (var presetSymbol in presetSymbols)
+                        {
+                            // Every listed id is already a favourite, so isMarked is always true
+                            // and the removal below never runs here.
+                            var isMarked = (favoriteSymbolIds?.Contains(presetSymbol.Model.Id) ?? false) || (bool)changeValue;
+
+                            presetSymbol.Update(FilterType, isMarked);
+
+                            if(!isMarked)
+                                this.RemovePresetSymbolFromSettingsFavorites(presetSymbol.Model);
+                        }
+                    }
+
+                    Mark(itemsFavorites);
+
+                    // Replaced on the calling thread, not through RunOnMainThread.
+                    _items.ReplaceWith(itemsFavorites);
+                    this.Bus.TriggerPublish(new PresetSymbolsChangeVisualTypeMessage(new PresetSymbolsChangeVisualTypeEventArgs(changeType, changeValue)));
+                    break;
+                case PresetSymbolChangeType.PointerOverClickArea:
+                    ChangePointerOverClickArea((int)changeValue);
+                    break;
+                case PresetSymbolChangeType.OneClickSelect:
+                    OneClickSelect = (bool)changeValue;
+                    break;
+                case PresetSymbolChangeType.FromStartEnd:
+
+                    if ((bool)changeValue == false)
+                        this.Bus.TriggerPublish(new PresetSymbolsChangeVisualTypeMessage(new PresetSymbolsChangeVisualTypeEventArgs(changeType, changeValue)));
+                    else
+                        GetPresetSymbols().Ignore();
+
+                    break;
+            }
+
+            // Written back after every change type, as in the common list.
+            await PresetToolDataContext.UpdateSettingsPresetSymbolAsync(settings);
+        }
+
+        private async Task GetPresetSymbols()
+        {
+            // An empty or missing favourites list gives an empty list, so the view is cleared
+            // instead of left holding old items.
+            async Task<IEnumerable<PresetSymbolModel>> GetSource()
+            {
+                var settings = await PresetToolDataContext.GetSettingsAsync();
+                if (settings.FavoritePresetSymbols?.Count > 0)
+                {
+                    return settings.FavoritePresetSymbols.Select(x => PresetSymbolCollection.Get(x));
+                }
+
+                return new List<PresetSymbolModel>();
+            }
+
+            // Deferred query: symbols are looked up and created only when ReplaceWith enumerates
+            // them.
+            var items = (await GetSource()).Select(CreatePresetSymbol);
+
+            _items.ReplaceWith(items);
+        }
+    }
+}

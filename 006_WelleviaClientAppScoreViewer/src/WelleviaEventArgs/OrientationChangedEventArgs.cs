@@ -1,0 +1,20 @@
+using System;
+
+namespace Wellevia.ClientApp.ScoreViewer.WelleviaEventArgs
+{
+    /// <summary>
+    /// Carries the orientation the viewer has switched to.
+    /// </summary>
+    public class OrientationChangedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// The orientation is fixed at construction and cannot be changed afterwards.
+        /// </summary>
+        public OrientationChangedEventArgs(KdaViewer.Orientation newOrientation)
+        {
+            NewOrientation = newOrientation;
+        }
+
+        public KdaViewer.Orientation NewOrientation { get; }
+    }
+}

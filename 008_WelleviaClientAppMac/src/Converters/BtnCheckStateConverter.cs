@@ -1,0 +1,14 @@
+using AppKit;
+using Cirrious.FluentLayouts.Mac.Extensions;
+using MvvmCross.Converters;
+using System.Runtime.CompilerServices;
+
+namespace Wellevia.ClientApp.Mac.Converters
+{
+    /// <summary>
+    /// MvvmCross converter from a bool to a button cell state.
+    /// </summary>
+    public class BtnCheckStateConverter : MvxValueConverter<bool, NSCellStateValue>
+    {
+    }
+}

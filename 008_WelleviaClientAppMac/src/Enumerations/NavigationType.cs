@@ -1,0 +1,12 @@
+namespace Wellevia.ClientApp.Mac.Enumerations
+{
+    /// <summary>
+    /// Tells a page how it was reached, so that transitions can differ.
+    /// </summary>
+    public enum NavigationType
+    {
+        NavigateForward,
+        NavigateBackwards,
+        TabChange
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using Wellevia.ClientApp.ScoreViewer.Controls;
+
+namespace Wellevia.ClientApp.Mac.Helpers.Models
+{
+    /// <summary>
+    /// Event data for a slider move, built from an integer slider value.
+    /// </summary>
+    public class SliderPositionArgs : EventArgs
+    {
+        public SliderPositionArgs(int sliderValue)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Event data for a chosen text colour.
+    /// </summary>
+    public class ColorChosenArgs : EventArgs
+    {
+        public ColorChosenArgs(TextColorItem chosenColor)
+        {
+        }
+    }
+}

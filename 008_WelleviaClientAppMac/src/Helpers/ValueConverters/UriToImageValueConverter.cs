@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using MvvmCross.Converters;
+using AppKit;
+using SkiaSharp;
+using Foundation;
+using FFImageLoading;
+using FFImageLoading.Transformations;
+using FFImageLoading.Work;
+
+namespace Wellevia.ClientApp.Mac.Helpers.ValueConverters
+{
+    public class UriToImageValueConverter : MvxValueConverter<string, NSImage>
+    {
+        private string _defaultImagePath;
+        /// <summary>
+        /// Marks a resource-path prefix, with loading.png as the placeholder.
+        /// </summary>
+        string ResSubstring = "res:";
+        string LoadingPlaceholder = "loading.png";
+
+        public UriToImageValueConverter()
+        {
+        }
+
+        /// <summary>
+        /// A default of null, with the parameterless constructor, makes a call with no arguments
+        /// ambiguous.
+        /// </summary>
+        public UriToImageValueConverter(string defaultImagePath = null)
+        {
+        }
+        /// <summary>
+        /// The properties are write-only, so values set here cannot be read back through them.
+        /// </summary>
+        public class UriToImageParams
+        {
+            AppKit.NSImageView targetImage;
+            Action<AppKit.NSImageView> loadingFinishHandler;
+            IList<ITransformation> transformations;
+
+            public AppKit.NSImageView TargetImage { set => this.targetImage = value; }
+            public Action<NSImageView> LoadingFinishHandler { set => this.loadingFinishHandler = value; }
+            public IList<ITransformation> Transformations { set => this.transformations = value; }
+        }
+
+    }
+}

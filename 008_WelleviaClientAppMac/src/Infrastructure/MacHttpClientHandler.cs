@@ -1,0 +1,36 @@
+using System;
+using Foundation;
+
+namespace Wellevia.ClientApp.Mac.Infrastructure
+{
+    /// <summary>
+    /// Needed to validate the certificate themselves.
+    /// This forces the certificate to be pinned to our currently used certificate.
+    /// Prevents issues with third-party authorites suddenly changing.
+    /// </summary>
+    public class MacHttpClientHandler : NSUrlSessionHandler
+    {
+        /// <summary>
+        /// Base64 text of a pinned server certificate. Any change must be the exact encoding, with
+        /// no line breaks or padding removed.
+        /// </summary>
+        const string _certificate2025 = "MIIGiDCCBXCgAwIBAgIIP5MrQ6QIM2YwDQYJKoZIhvcNAQELBQAwgbQxCzAJBgNVBAYTAlVTMRAwDgYDVQQIEwdBcml6b25hMRMwEQYDVQQHEwpTY290dHNkYWxlMRowGAYDVQQKExFHb0RhZGR5LmNvbSwgSW5jLjEtMCsGA1UECxMkaHR0cDovL2NlcnRzLmdvZGFkZHkuY29tL3JlcG9zaXRvcnkvMTMwMQYDVQQDEypHbyBEYWRkeSBTZWN1cmUgQ2VydGlmaWNhdGUgQXV0aG9yaXR5IC0gRzIwHhcNMjUwMTI5MTU0MzQ1WhcNMjYwMTI5MTU0MzQ1WjAWMRQwEgYDVQQDDAsqLm5rb2RhLmNvbTCCASIwDQYJKoZIhvcNAQEBBQADggEPADCCAQoCggEBAMy2uGb5qo69aD+LBwR6raY9holHanuQQkGiLtGdLqYTkM8nxjoF7NjBkMH60wT9SwiARQD7GltuUYjbDO6P8Z+T0OIAtFSO4qs9Z+Ga2aF4KRQuZCf/JAGOZtehGsc5RHWu5ANtCT2Qj4645+bEL56+JAS+cGfAydNyOnUmIqCp9ZYCMXD4LfsPrpshC0QH96HpMMsDm/hubgN8v8NXDzJwsmwwUGHhgQdWTJa13hcK81haPwY4T6EaWbrRAc48e19np6PygwpPIx1/X9Mjg9HRA2iqUTPsPY81FNACBN3dI721jPIoLQ089v45P5IeU02BDFWkbno5lGucsUQyNoECAwEAAaOCAzkwggM1MAwGA1UdEwEB/wQCMAAwHQYDVR0lBBYwFAYIKwYBBQUHAwEGCCsGAQUFBwMCMA4GA1UdDwEB/wQEAwIFoDA5BgNVHR8EMjAwMC6gLKAqhihodHRwOi8vY3JsLmdvZGFkZHkuY29tL2dkaWcyczEtMzgzNDkuY3JsMF0GA1UdIARWMFQwSAYLYIZIAYb9bQEHFwEwOTA3BggrBgEFBQcCARYraHR0cDovL2NlcnRpZmljYXRlcy5nb2RhZGR5LmNvbS9yZXBvc2l0b3J5LzAIBgZngQwBAgEwdgYIKwYBBQUHAQEEajBoMCQGCCsGAQUFBzABhhhodHRwOi8vb2NzcC5nb2RhZGR5LmNvbS8wQAYIKwYBBQUHMAKGNGh0dHA6Ly9jZXJ0aWZpY2F0ZXMuZ29kYWRkeS5jb20vcmVwb3NpdG9yeS9nZGlnMi5jcnQwHwYDVR0jBBgwFoAUQMK9J47MNIMwojPX+2yz8LQsgM4wIQYDVR0RBBowGIILKi5ua29kYS5jb22CCW5rb2RhLmNvbTAdBgNVHQ4EFgQU6DadGP5ZDRuss0/+5WspnJKXfnEwggF/BgorBgEEAdZ5AgQCBIIBbwSCAWsBaQB3AA5XlLzzrqk+MxssmQez95Dfm8I9cTIl3SGpJaxhxU4hAAABlLK7mMQAAAQDAEgwRgIhANywcs6cpXmE1dJhuf8GuQp+bUXc0jawQvm1gZzkWYNxAiEAlLHoh1b0sJ71gkonr/YBQYnxubIFHJTrpcEG4k05Qi4AdwBkEcRspBLsp4kcogIuALyrTygH1B41J6vq/tUDyX3N8AAAAZSyu5m6AAAEAwBIMEYCIQCZrxmYivCMFM/CV2U0M2HczMjJYMWRr2SXn59Lwx4wbQIhALZDg/vYEEEZ3rZl/EW0ZznphdcKKS9sq2jyvd2NXfq0AHUAyzj3FYl8hKFEX1vB3fvJbvKaWc1HCmkFhbDLFMMUWOcAAAGUsruaaAAABAMARjBEAiBOU4Dr2UcMKU9dr9kuedQpYRgOnOaCjh4ZR1Hj+cDPsAIga7aF7bV8cbLOD33+LD68B1srw/iGmYwimyiigjBK+S8wDQYJKoZIhvcNAQELBQADggEBAE1gXaG5TzyzpPI6ryuMO1p5Npl0B3p4KoBFuohKF85+iynKO14ryIxtsXJbbs7TKYSGCBsxUG7kV/kcEy3Z/8wYI8X5YpDG3ybeP+x/WOR2XhKkKf/lsFsgPvg/3ohHVFHZLgxyp2JBddwsHcQoxPhVm+0lIwos7QeaQi33zwFzegQpsaCPj9EMNSsvZ8Pkr0bJtYRjHr8bBbiRtzyCf9JLjX0Of+a2EUuoiWY6/WUOKGVNOJZDxm1ZXRLgVMIu0rlEA717rUIjw1FCCaoxGhURy8N/OcFh+4C3PxiWqq3LJ/5NW/RnzRPdAcbWngjfOPYsuZ6Bb2bgY+lX078FCE0=";
+        /// <summary>
+        /// A second pinned certificate is kept beside the first, so that either one can be matched
+        /// while the server certificate is being replaced.
+        /// </summary>
+        const string _certificate2026 = "MIIGiDCCBXCgAwIBAgIJAKjgYVqqR8mQMA0GCSqGSIb3DQEBCwUAMIG0MQswCQYDVQQGEwJVUzEQMA4GA1UECBMHQXJpem9uYTETMBEGA1UEBxMKU2NvdHRzZGFsZTEaMBgGA1UEChMRR29EYWRkeS5jb20sIEluYy4xLTArBgNVBAsTJGh0dHA6Ly9jZXJ0cy5nb2RhZGR5LmNvbS9yZXBvc2l0b3J5LzEzMDEGA1UEAxMqR28gRGFkZHkgU2VjdXJlIENlcnRpZmljYXRlIEF1dGhvcml0eSAtIEcyMB4XDTI2MDExMzExMDAxNFoXDTI3MDExMzExMDAxNFowFjEUMBIGA1UEAwwLKi5ua29kYS5jb20wggEiMA0GCSqGSIb3DQEBAQUAA4IBDwAwggEKAoIBAQDby+qtw2QStbSAwbbsz3TsaIPy2MxhMFZzm/yAvWPskuE6LjkAQPvS/Rz9cgi5NqLsHax9EliQFT/q8Ugky7VFDZpP1MH+ecl5Q5YBZDdEQooIxr0HGcuGu+r9rHDzmstWL2F3LazYELSwK7ixbX2ZMzKejZ1ru2yHdbgCoXVBLlH6hUJDlnPvqs9DXnh/aEmMhXp5XrzbLOhuKUShByLWT5sVC1ylVNLR0AqxEyxG9MGqJxwfGZbE2sJYkRMC4+6WeiP9y8O+opdvgkidlnOlJ5R3sisrh5is9CnvCISmPTd6mFMXrIBKeuygaMq/eWGK9CrvCDjrrHLnltkBhQF9AgMBAAGjggM4MIIDNDAMBgNVHRMBAf8EAjAAMB0GA1UdJQQWMBQGCCsGAQUFBwMBBggrBgEFBQcDAjAOBgNVHQ8BAf8EBAMCBaAwOQYDVR0fBDIwMDAuoCygKoYoaHR0cDovL2NybC5nb2RhZGR5LmNvbS9nZGlnMnMxLTcyMDc3LmNybDBdBgNVHSAEVjBUMAgGBmeBDAECATBIBgtghkgBhv1tAQcXATA5MDcGCCsGAQUFBwIBFitodHRwOi8vY2VydGlmaWNhdGVzLmdvZGFkZHkuY29tL3JlcG9zaXRvcnkvMHYGCCsGAQUFBwEBBGowaDAkBggrBgEFBQcwAYYYaHR0cDovL29jc3AuZ29kYWRkeS5jb20vMEAGCCsGAQUFBzAChjRodHRwOi8vY2VydGlmaWNhdGVzLmdvZGFkZHkuY29tL3JlcG9zaXRvcnkvZ2RpZzIuY3J0MB8GA1UdIwQYMBaAFEDCvSeOzDSDMKIz1/tss/C0LIDOMCEGA1UdEQQaMBiCCyoubmtvZGEuY29tgglua29kYS5jb20wHQYDVR0OBBYEFC1x2WbODHjoCTsqAjU7Txhw0o6kMIIBfgYKKwYBBAHWeQIEAgSCAW4EggFqAWgAdgDW1Y2p0BdT82pKoMdXSQKv68fcLNOM2fdkyAyJGR6fAgAAAZu3A3INAAAEAwBHMEUCIAc1bm+b9KafBd9i/TtwKeO4PqFOw0rb0W/FUbBzK8O0AiEAo1yB/V+9NxqxqtFQTkQHl/R3zJk/EHMtkx8H97L/mZ8AdwBgTJqven93XwHUBvySDciZ6wscffjJUhv6+hd3O5eLyQAAAZu3A3QdAAAEAwBIMEYCIQDeh6XxByixQ30EMf/a8ulyYYSMz0OmFF1WmJd4giq9awIhAOabq2fvQ1Pe0sEIktjWV4V17KzdTThRUkpslFefsagcAHUATGPcmOWcHauI9h6KPd6uj6tEozd7X5uUw/uhnPzBviYAAAGbtwN1ogAABAMARjBEAiB7KNvIOWeoGSrMWrZpmA+NV+2+Cehq2TO57mVAjjE+EQIgLJPDJWwUGwBkxnx1IcsgwLSYno1lDdonvv76xVltxIkwDQYJKoZIhvcNAQELBQADggEBAA9IismrRAp1pvyBV12JGcv+vzGGvaBn35iHZMW59psEKvkBdiWPJ8kVPeiBZ7rl50Moe65LkeX+8Y+SaGLVCm0gZaAcO5ol96Ps0ty0BoCAI3Cx2kh0aWG3qSrI/bvoTb7xI54GuqXmXdJpTmhd8MQ7sUVmgxCjmHqgjaaLTbq/iymeOEVzOg0RFYbRGuj6Gvz/likvms71l/YhUPpxK+YxXZoj77KEe5EMFqn5W5MGePHr6tzc3iDcG1bffeFMO1PNOanoKBMl5X1OBvy+TKKOij+r9useYvuNVz+rWSrCNwk5CODiKVCG7ZQTpFNWwBYS/TDAlnTVWz975vGifCE=";
+
+        /// <summary>
+        /// Lazy defers decoding each base64 constant to NSData until it is first used, so it
+        /// happens once for each handler.
+        /// </summary>
+        private readonly Lazy<NSData> _cert2025;
+        private readonly Lazy<NSData> _cert2026;
+        
+        public MacHttpClientHandler()
+        {
+            
+        }
+    }
+}

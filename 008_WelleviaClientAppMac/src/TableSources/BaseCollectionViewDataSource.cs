@@ -1,0 +1,150 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using AppKit;
+using CoreGraphics;
+using Foundation;
+using MvvmCross.Binding;
+using MvvmCross.Binding.Attributes;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.WeakSubscription;
+using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
+
+namespace Wellevia.ClientApp.Mac.TableSources {
+    public abstract class BaseCollectionViewDataSource<TModel, TView> : NSObject, INSCollectionViewDataSource
+        where TView : BaseCollectionView {
+        protected readonly Action _onDataReloaded;
+        private IDisposable _subscription;
+        private IEnumerable _itemsSource;
+
+        private ConcurrentDictionary<TModel, TView> _modelViewPairs =
+            new ConcurrentDictionary<TModel, TView>();
+
+        private bool _reloadOnAllItemsSourceSets;
+        private bool _useAnimations;
+        private IMvxBindingContext _bindingContext;
+        private int _lastLoadedItemsCount;
+        private readonly NSCollectionView _collectionView;
+
+        public abstract void SetupView(TModel model, TView view);
+
+        public bool ReloadOnAllItemsSourceSets {
+            set { _reloadOnAllItemsSourceSets = value; }
+        }
+
+        public bool UseAnimations {
+            set { _useAnimations = value; }
+        }
+
+        public IMvxBindingContext BindingContext {
+            set { _bindingContext = value; }
+        }
+        protected int LastLoadedItemsCount {
+            set { _lastLoadedItemsCount = value; }
+        }
+
+        protected NSCollectionView CollectionView {
+            get { return _collectionView; }
+        }
+
+        /// <summary>
+        /// Ignores a set to the same reference. Any other value must hold at least as many items as
+        /// the last loaded count, so a shrinking source throws; null counts as zero items and
+        /// passes only while that count is zero.
+        /// </summary>
+        [MvxSetToNullAfterBinding]
+        public IEnumerable ItemsSource {
+            set {
+                if (value == _itemsSource) {
+                    return;
+                }
+
+                // Enumerates the whole sequence once just to count it, so a lazy source is walked
+                // here and again by the view.
+                var itemsCount = value?.Cast<object>().Count() ?? 0;
+
+                if (itemsCount >= _lastLoadedItemsCount) {
+                    _itemsSource = value;
+                    ReloadTableData();
+
+                    return;
+                }
+
+                throw new ArgumentException($"ItemsSource count is {itemsCount}");
+            }
+        }
+
+        /// <summary>
+        /// Only a source passed here gets a change subscription; later values set through
+        /// ItemsSource are not subscribed.
+        /// </summary>
+        protected BaseCollectionViewDataSource(NSCollectionView collectionView, Action onDataReloaded = null,
+            IEnumerable dataSource = null) {
+            _collectionView = collectionView;
+            if (dataSource != null) {
+                ItemsSource = dataSource;
+            }
+
+            _onDataReloaded = onDataReloaded;
+
+            // In a constructor the subscription is always null, so this only guards against a
+            // leftover handle.
+            _subscription?.Dispose();
+            _subscription = null;
+
+            // The weak subscription lets the collection be collected without this data source
+            // unhooking first.
+            if (dataSource is INotifyCollectionChanged newChangedCollection) {
+                _subscription =
+                    newChangedCollection.WeakSubscribe(CollectionChangedOnCollectionChanged);
+            }
+        }
+
+        protected virtual void CollectionChangedOnCollectionChanged(object sender,
+            NotifyCollectionChangedEventArgs args) {
+        }
+
+        /// <summary>
+        /// A strong handler: the model keeps this data source alive until it is unsubscribed, and
+        /// nothing here removes it.
+        /// </summary>
+        protected void SubscribeToModelChange(INotifyPropertyChanged model) {
+            model.PropertyChanged += Model_PropertyChanged;
+        }
+
+        /// <summary>
+        /// Property changes may come from any thread, so the view update is posted to the main
+        /// thread. Models without a recorded view are skipped.
+        /// </summary>
+        private void Model_PropertyChanged(object sender, PropertyChangedEventArgs e) {
+            NSApplication.SharedApplication.BeginInvokeOnMainThread(() => {
+                if (_modelViewPairs.TryGetValue((TModel) sender, out var typedView)) {
+                    TView viewToUpdate = typedView;
+
+                    SetupView((TModel) sender, viewToUpdate);
+                    viewToUpdate.SetNeedsDisplayInRect(viewToUpdate.Bounds);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The model-to-view map is replaced at once, so changes arriving before the reload finds
+        /// no view and are dropped.
+        /// </summary>
+        protected virtual void ReloadTableData() {
+            _modelViewPairs = new ConcurrentDictionary<TModel, TView>();
+
+            // Reload, layout and the callback run together on the main thread, so the callback
+            // sees the reloaded view.
+            NSApplication.SharedApplication.BeginInvokeOnMainThread(() => {
+                CollectionView.ReloadData();
+                CollectionView.NeedsLayout = true;
+                _onDataReloaded?.Invoke();
+            });
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using AppKit;
+using Wellevia.ClientApp.Core.Validation.Messages;
+using Wellevia.ClientApp.Mac.Effects.TextViews;
+
+namespace Wellevia.ClientApp.Mac.TextViews.ValidationViews
+{
+    /// <summary>
+    /// Text field tied to validation errors, held per string key as observable collections of
+    /// messages.
+    /// </summary>
+    public class ValidationTextView : NSTextField
+    {
+        private Dictionary<string, ObservableCollection<Message>> _validationErrors;
+
+        public Dictionary<string, ObservableCollection<Message>> ValidationErrors 
+        {
+            set
+            {
+            }
+        }
+
+        public event EventHandler SetErrorMessage;
+    }
+}

@@ -1,0 +1,290 @@
+using System;
+using System.Linq;
+using AppKit;
+using Foundation;
+using Wellevia.ClientApp.Core.Music;
+using Wellevia.ClientApp.Core.Music.Artist;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Main.Items.Artist;
+using Wellevia.ClientApp.Mac.Stylesheets;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
+using Wellevia.ClientApp.Mac.Views.Skeletons;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library.Tables;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library.TableSource;
+using Wellevia.MacOSUtils;
+using MvvmCross.Platforms.Mac.Binding.BindingContext;
+using System.ComponentModel;
+using Wellevia.ClientApp.Mac.ValueConverters;
+
+namespace Wellevia.ClientApp.Mac.Views
+{
+    /// <summary>
+    /// Artist screen with a Discover tab (the artist's tracks) and a Library tab (the user's
+    /// playlists for this artist), plus a header and a track search field.
+    /// </summary>
+    [Register(nameof(ArtistView))]
+    public class ArtistView : BaseViewController
+    {
+        /// <summary>
+        /// Starts true. Its setter always switches to the Library tab before recomputing the
+        /// tab-button visibility.
+        /// </summary>
+        private bool _shouldHideDiscoverTab = true;
+        private ArtistHeader _header;
+        private TabbedButton _btnTabDiscover;
+        private TabbedButton _btnTabLibrary;
+        private RoundedSearchField _searchField;
+        private LibraryMusicSectionTabView _libraryView;
+        private ArtistSkeletonView _skeletonView;
+
+        protected override bool IsToolbarContextMenuVisible => true;
+
+        protected override void InitializeCustomViews()
+        {
+            _header = new ArtistHeader();
+            viewHeaderContainer.AddSubview(_header);
+            viewHeaderContainer.ConstraintEdgesTo(_header);
+
+            _btnTabDiscover = new TabbedButton
+            {
+                Title = Strings.Discover
+            };
+            viewBtnDiscoverContainer.AddSubview(_btnTabDiscover);
+            viewBtnDiscoverContainer.ConstraintEdgesTo(_btnTabDiscover);
+
+            _btnTabLibrary = new TabbedButton
+            {
+                Title = Strings.YourMusic
+            };
+            viewBtnLibraryContainer.AddSubview(_btnTabLibrary);
+            viewBtnLibraryContainer.ConstraintEdgesTo(_btnTabLibrary);
+
+            _searchField = new RoundedSearchField(Strings.SearchForTracks);
+            viewContainerSearch.AddSubview(_searchField);
+            viewContainerSearch.ConstraintEdgesTo(_searchField, new EdgeOffsets(0, 4, 4, 4));
+
+            _skeletonView = new ArtistSkeletonView();
+            this.libraryTabView.AddSubview(_skeletonView);
+            this.libraryTabView.ConstraintEdgesTo(_skeletonView);
+
+            // Starts on the Discover tab, both in the button's visual state and in the tab view.
+            _btnTabDiscover.HandleClick();
+            SelectTab(0);
+        }
+
+        /// <summary>
+        /// Builds the library tab and its table source here. InitializeBindings assigns
+        /// _libraryView.ViewModel, so it relies on this having run first.
+        /// </summary>
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+
+            _libraryView = new LibraryMusicSectionTabView();
+            _libraryView.ListView.Source = new PlaylistTableSource(_libraryView.ListView, ViewModel.MySections, ViewModel.Strings, false);
+            _libraryView.ListView.Delegate = new LibraryPlaylistTableViewDelegate(_libraryView.ListView);
+
+            AddTab(tabItemLibrary, _libraryView);
+            // Changes to either the view model sections or the library playlists re-evaluate which
+            // tab is shown.
+            ViewModel.MySections.CollectionChanged += delegate {
+                UpdateTabMenu();
+            };
+
+            _libraryView.Playlists.CollectionChanged += delegate {
+                UpdateTabMenu();
+            };
+
+            _searchField.SearchFieldDelegate = new SimpleSearchFieldDelegate(_searchField, (sender) => {
+                if (ViewModel != null) ViewModel.SearchTermText = sender.StringValue;
+            });
+
+            // Applies the current display state once, since later changes arrive only through
+            // notifications.
+            DisplayDidChange(ViewModel.State.Display);
+        }
+
+        protected override void InitializeBindings()
+        {
+            this._libraryView.ViewModel = this.ViewModel;
+
+            tblViewDiscover.BackgroundColor = WelleviaColors.MainBackgroundColor;
+            tblViewDiscover.Source = new ArtistTableSource(tblViewDiscover, ViewModel.Tracks);
+            PlaylistTableStyle.SetTableDefaults(tblViewDiscover);
+
+            _header.ViewModel = ViewModel;
+
+            ViewModel.MusicSection.PropertyChanged += MusicSectionVm_PropertyChanged;
+            ViewModel.Playlists.CollectionChanged += delegate
+            {
+                UpdateTabViewVisibility();
+            };
+        }
+
+        /// <summary>
+        /// The Discover button is hidden when Discover is not being hidden, or when there is at
+        /// most one playlist. For example, with Playlists holding one item, Skip(1) leaves zero and
+        /// the button hides. The assignment is made only when the value actually changes.
+        /// </summary>
+        void UpdateTabViewVisibility()
+        {
+            bool shouldHideTabBarButtons = !ShouldHideDiscoverTab || ViewModel.Playlists.Skip(1).Count() == 0;
+            if (_btnTabDiscover.Hidden != shouldHideTabBarButtons)
+            {
+                _btnTabDiscover.Hidden = shouldHideTabBarButtons;
+            }
+        }
+
+        /// <summary>
+        /// Tab choice: with Discover shown and no library playlists, go to tab 0. With any library
+        /// playlists, go to tab 1. Otherwise the current tab is kept.
+        /// </summary>
+        void UpdateTabMenu()
+        {
+            UpdateTabViewVisibility();
+
+            // Select Tab
+            if (!ShouldHideDiscoverTab && _libraryView.Playlists.Count == 0)
+            {
+                SelectTab(0);
+                return;
+            }
+
+            if (_libraryView.Playlists.Count > 0)
+            {
+                SelectTab(1);
+                return;
+            }
+        }
+
+        public bool ShouldHideDiscoverTab
+        {
+            get => _shouldHideDiscoverTab;
+            set
+            {
+                _shouldHideDiscoverTab = value;
+                SelectTab(1);
+                UpdateTabViewVisibility();
+            }
+        }
+
+        #region Subviews
+        /// <summary>
+        /// Each tab button's constraints are toggled on when its own tab item is the one selected.
+        /// </summary>
+        void TabView_DidSelect(object sender, NSTabViewItemEventArgs e)
+        {
+            _btnTabDiscover.ToggleConstraints(e.TabViewItem == tabItemDiscover);
+            _btnTabLibrary.ToggleConstraints(e.TabViewItem == tabItemLibrary);
+        }
+
+        /// <summary>
+        /// When the made-music state changes while the Library tab is open and empty, the browse
+        /// command runs so the user is led to find music.
+        /// </summary>
+        void MusicSectionVm_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if(e.PropertyName == nameof(IPlaylistMusicSection.HasMade) && tabView.SelectedIndex == 1 && _libraryView.Playlists.Count == 0)
+            {
+                ViewModel.BrowseMusicCommand.Execute();
+            }
+        }
+
+        #endregion
+
+        [Outlet]
+        AppKit.NSView libraryTabView { get; set; }
+
+        [Outlet]
+        AppKit.NSTabViewItem tabItemDiscover { get; set; }
+
+        [Outlet]
+        AppKit.NSTabViewItem tabItemLibrary { get; set; }
+
+        [Outlet]
+        AppKit.NSTabView tabView { get; set; }
+
+        [Outlet]
+        AppKit.NSTableView tblViewDiscover { get; set; }
+
+        [Outlet]
+        AppKit.NSView viewBtnDiscoverContainer { get; set; }
+
+        [Outlet]
+        AppKit.NSView viewBtnLibraryContainer { get; set; }
+
+        [Outlet]
+        AppKit.NSView viewContainerSearch { get; set; }
+
+        [Outlet]
+        AppKit.NSView viewHeaderContainer { get; set; }
+
+        [Outlet]
+        AppKit.NSView viewTabButtonContainer { get; set; }
+
+        void ReleaseDesignerOutlets()
+        {
+            if (libraryTabView != null)
+            {
+                libraryTabView.Dispose();
+                libraryTabView = null;
+            }
+
+            if (tabItemDiscover != null)
+            {
+                tabItemDiscover.Dispose();
+                tabItemDiscover = null;
+            }
+
+            if (tabItemLibrary != null)
+            {
+                tabItemLibrary.Dispose();
+                tabItemLibrary = null;
+            }
+
+            if (tabView != null)
+            {
+                tabView.Dispose();
+                tabView = null;
+            }
+
+            if (tblViewDiscover != null)
+            {
+                tblViewDiscover.Dispose();
+                tblViewDiscover = null;
+            }
+
+            if (viewBtnDiscoverContainer != null)
+            {
+                viewBtnDiscoverContainer.Dispose();
+                viewBtnDiscoverContainer = null;
+            }
+
+            if (viewBtnLibraryContainer != null)
+            {
+                viewBtnLibraryContainer.Dispose();
+                viewBtnLibraryContainer = null;
+            }
+
+            if (viewContainerSearch != null)
+            {
+                viewContainerSearch.Dispose();
+                viewContainerSearch = null;
+            }
+
+            if (viewHeaderContainer != null)
+            {
+                viewHeaderContainer.Dispose();
+                viewHeaderContainer = null;
+            }
+
+            if (viewTabButtonContainer != null)
+            {
+                viewTabButtonContainer.Dispose();
+                viewTabButtonContainer = null;
+            }
+        }
+    }
+}

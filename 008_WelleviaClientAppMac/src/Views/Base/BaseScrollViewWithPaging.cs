@@ -1,0 +1,137 @@
+using System;
+using AppKit;
+using CoreGraphics;
+using Foundation;
+
+namespace Wellevia.ClientApp.Mac.Views.Base
+{
+    public abstract partial class BaseScrollViewWithPaging : NSScrollView
+    {
+        /// <summary>
+        /// Raised with an array of positions; the scroll view itself never raises it.
+        /// </summary>
+        public event EventHandler<ScrollPosition[]> Scrolled;
+
+        // null = not determined / enough dead zone
+        private bool? _isScrollingHorizontally = null;
+
+        /// <summary>
+        /// Gives the horizontal offset of the clip view's frame, not of its bounds.
+        /// </summary>
+        protected nfloat CurrentScrollPosition
+        {
+            get { return this.ContentView.Frame.X; }
+        }
+
+        #region Constructors
+
+        public BaseScrollViewWithPaging(CGRect frameRect)
+            : base(frameRect)
+        {
+            Initialize();
+        }
+
+        protected BaseScrollViewWithPaging(NSObjectFlag t)
+            : base(t)
+        {
+            Initialize();
+        }
+
+        protected internal BaseScrollViewWithPaging(IntPtr handle) : base(handle)
+        {
+            Initialize();
+        }
+
+        public BaseScrollViewWithPaging()
+        {
+            Initialize();
+        }
+
+        public BaseScrollViewWithPaging(NSCoder coder) : base(coder)
+        {
+            Initialize();
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void Initialize()
+        {
+            // So we get notified when a clip view sent a changing content view region
+            this.ContentView.PostsBoundsChangedNotifications = true;
+            // Every bounds change resets the direction lock, so the next wheel event decides the
+            // direction again.
+            NSView.Notifications.ObserveBoundsChanged(this.ContentView, HandleEventHandler);
+        }
+
+        #region Mouse Events
+
+        /// <summary>
+        /// Wheel events are passed on only while the gesture is locked as horizontal. For example,
+        /// DeltaX 3 and DeltaY 1 pass, while DeltaX 0.05 with DeltaY 0 is dropped as too small.
+        /// </summary>
+        public override void ScrollWheel(NSEvent theEvent)
+        {
+            if (!_isScrollingHorizontally.HasValue)
+            {
+                // spin up until we break either threshold
+                _isScrollingHorizontally = Math.Abs(theEvent.DeltaX) >
+                                           Math.Abs(theEvent.DeltaY) &&
+                                           Math.Abs(theEvent.DeltaX) > 0.1;
+            }
+            if (_isScrollingHorizontally.Value)
+            {
+                base.ScrollWheel(theEvent);
+            }
+        }
+
+        #endregion
+
+        #region NSView Events
+
+        private void HandleEventHandler(object sender, NSNotificationEventArgs e)
+        {
+            _isScrollingHorizontally = null;
+        }
+
+        /// <summary>
+        /// Left empty, so the scrollers are not updated from the clip view when it scrolls.
+        /// </summary>
+        public override void ReflectScrolledClipView(NSClipView cView)
+        {
+        }
+
+        public void ScrollPageForward()
+        {
+            CGPoint scrollPoint = CenteredScrollPoint(ContentView);
+
+            scrollPoint.X = ContentView.Frame.X;
+
+            ScrollToPosition(scrollPoint);
+        }
+
+        public void ScrollPageBackward()
+        {
+            var scrollPoint = CenteredScrollPoint(ContentView);
+
+            scrollPoint.X = ContentView.Frame.X;
+
+            ScrollToPosition(scrollPoint);
+        }
+
+        /// <summary>
+        /// The bounds origin is set directly and then handed to ReflectScrolledClipView, which does
+        /// nothing here.
+        /// </summary>
+        private void ScrollToPosition(CGPoint scrollPoint)
+        {
+            ContentView.SetBoundsOrigin(scrollPoint);
+            ReflectScrolledClipView(ContentView);
+        }
+
+        #endregion
+
+        #endregion
+    }
+}

@@ -1,0 +1,132 @@
+using AppKit;
+using Foundation;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.TableSources;
+using Wellevia.ClientApp.Mac.Utils;
+using Wellevia.ClientApp.Mac.Views.Converters;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Carousel;
+using Wellevia.ClientApp.Mac.Views.Base;
+
+namespace Wellevia.ClientApp.Mac.Views.Carousel
+{
+    /// <summary>
+    /// A horizontally scrolling carousel. SetupView must be called once after the outlets load,
+    /// because none of the constructors wire anything.
+    /// </summary>
+    [Register("CarouselView")]
+    public class CarouselView : CustomViewBase<CarouselView>
+    {
+        public NSCollectionView CollectionView => collectionView;
+
+        /// <summary>
+        /// The frame argument is ignored and the view starts with the base default frame.
+        /// </summary>
+        public CarouselView(CoreGraphics.CGRect frameRect) : base() { }
+        public CarouselView() : base() { }
+        public CarouselView(NSCoder coder) : base(coder) { }
+        protected internal CarouselView(System.IntPtr handle) : base(handle) { }
+        protected CarouselView(NSObjectFlag t) : base(t) { }
+
+        /// <summary>
+        /// Calling this more than once adds another Scrolled handler and creates another data
+        /// source and binding set.
+        /// </summary>
+        public void SetupView()
+        {
+
+            // Sets CollectionView Source
+            collectionView.DataSource = new CarouselSource();
+
+            // Sets ScrollView Delegate
+            var scrollView = collectionView.SetupScrollView();
+
+            // Sets ScrollView Public Event
+            scrollView.Scrolled += ScrollView_Scrolled;
+
+            // Binds Data
+            var set = this.CreateBindingSet<CarouselView, IContentCarouselsViewModel>();
+            // OneWay binding, so changes the collection view makes are never written back to
+            // TypedCarousels.
+            set.Bind(collectionView).For("ItemsSource").To(vm => vm.TypedCarousels).Mode(MvvmCross.Binding.MvxBindingMode.OneWay);
+            set.Bind(btnPrev).To(x => x.MovePreviousCommand);
+            set.Bind(btnNext).To(x => x.MoveNextCommand);
+            set.Bind(btnPrev).For(v => v.Hidden).To(x => x.CanGoPrev).WithConversion(new BoolInverterInvertConverter());
+            set.Bind(btnNext).For(v => v.Hidden).To(x => x.CanGoNext).WithConversion(new BoolInverterInvertConverter());
+            set.Apply();
+        }
+
+        /// <summary>
+        /// Both buttons are driven from e[1] alone: they are shown when its Position exceeds 1 and
+        /// hidden otherwise, which overrides the CanGoPrev and CanGoNext bindings until those next
+        /// change. The array needs at least two entries or this throws.
+        /// </summary>
+        private void ScrollView_Scrolled(object sender, Wellevia.ClientApp.Mac.Views.Base.ScrollPosition[] e)
+        {
+            btnNext.Hidden = !(e[1] != null && e[1].Position > 1);
+            btnPrev.Hidden = !(e[1] != null && e[1].Position > 1);
+        }
+
+        [Outlet]
+        ViewWithCommand btnNext { get; set; }
+
+        [Outlet]
+        ViewWithCommand btnPrev { get; set; }
+
+        [Outlet]
+        NSCollectionView collectionView { get; set; }
+
+        private void ReleaseDesignerOutlets()
+        {
+            if (btnNext != null)
+            {
+                btnNext.Dispose();
+                btnNext = null;
+            }
+
+            if (btnPrev != null)
+            {
+                btnPrev.Dispose();
+                btnPrev = null;
+            }
+
+            if (collectionView != null)
+            {
+                collectionView.Dispose();
+                collectionView = null;
+            }
+        }
+
+
+    }
+
+    /// <summary>
+    /// Binds each carousel cell to its content item, with the score placeholder image used when the
+    /// cover cannot be converted.
+    /// </summary>
+    public class CarouselSource : BaseCollectionViewDataSource<IContentItemViewModel, CarouselCellView>
+    {
+        /// <summary>
+        /// Resolved once for each source instance from the app container at construction, so the
+        /// container must be built before a CarouselView is set up.
+        /// </summary>
+        private readonly Core.Infrastructure.IDefaultImagesProvider _defaultImagesProvider = Core.MvxApp<Core.Bootstrap.UiApp>.KernelResolver.Container.Resolve<Core.Infrastructure.IDefaultImagesProvider>();
+
+        public override void SetupView(IContentItemViewModel model, CarouselCellView view)
+        {
+            // Score items are reset to not playing whenever a cell is set up, so a reused or
+            // re-shown cell never starts in the playing state.
+            if (model is ScoreItemViewModel scoreItemViewModel)
+                scoreItemViewModel.IsPlaying = false;
+            var set = view.CreateBindingSet<CarouselCellView, IContentItemViewModel>();
+            set.Bind(view.imageView).To(cell => cell.Cover).WithConversion(new Converters.StringImageUrlToRequestConverter(), _defaultImagesProvider.ScorePlaceholder);
+            set.Bind(view.titleLabel).To(cell => cell.Title);
+            set.Bind(view.subtitleLabel).To(cell => cell.SubTitle);
+            set.Bind(view.clickedCommandView).To(cell => cell.ClickedCommand);
+            set.Apply();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using AppKit;
+using CoreGraphics;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Controls.Tables.ContentStripAll;
+using Wellevia.ClientApp.ScorePlayer.Mac.Helpers;
+
+using RoundedBoxViewMac;
+using Foundation;
+
+namespace Wellevia.ClientApp.Mac.Views
+{
+    public class ContentStripAllView : LibraryTableView<ContentStripAllViewModel>
+    {
+        /// <summary>
+        /// Turns on column sorting and the toolbar context menu for the full strip list.
+        /// </summary>
+        protected override bool SortEnabled => true;
+        protected override bool IsToolbarContextMenuVisible => true;
+
+        /// <summary>
+        /// Builds a ContentStripAllViewSource bound to this view model and table.
+        /// </summary>
+        protected override Func<NSTableView, ContentStripAllViewModel, NSTableViewSource> GetTableSource =>
+            (arg1, vm) => new ContentStripAllViewSource(vm, arg1);
+    }
+}

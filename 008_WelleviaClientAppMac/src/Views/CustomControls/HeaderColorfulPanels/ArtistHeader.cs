@@ -1,0 +1,48 @@
+using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base;
+
+using AppKit;
+using Com.Wellevia.App.Mac;
+using Com.Wellevia.App.Mac.Utils;
+using MvvmCross.Platforms.Mac.Views;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Extensions.Kda;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
+{
+	public class ArtistHeader : BaseHeader
+	{
+		public override void SetUpView()
+		{
+			Root = new PlaylistHeaderView();
+			ImageCover = Root.Content.ImageCover;
+			Title = Root.Content.Title;
+			TotalDuration = Root.Content.TotalDuration;
+			TitleOffset = DescriptionOffset = DurationOffset = NSLayoutConstraint.Create(Root.Content.Description, NSLayoutAttribute.Left, NSLayoutRelation.Equal,
+																						 Root.Content.ImageCover, NSLayoutAttribute.Right, 1, 25);
+
+			// This header never shows a remove button.
+			RemoveButton.Hidden = true;
+		}
+
+		public override void Bind<THostingView,TViewModel>(THostingView view, TViewModel viewModel)
+		{
+			var artistViewModel = (ArtistDetailsPageViewModel)viewModel;
+
+			artistViewModel.WhenAnyValue(vm => vm.Artist.Image)
+						   .Where(image => image != null)
+						   .SubscribeTo(ImageCover, image => ImageCover.Image = Extensions.RoundCorners(ImageCover, image.GetBytes(), 4));
+			
+			artistViewModel.WhenAnyValue(vm => vm.Artist.Name)
+						   .Where(name => name != null)
+						   .SubscribeTo(Title, name => Title.StringValue = name);
+
+			artistViewModel.WhenAnyValue(vm => vm.AggregatedDescriptions)
+						   .Where(description => description != null)
+						   .SubscribeTo(Description, description => Description.StringValue = description);
+
+			// Shows whole seconds with at least two digits, so 9 000 ms gives "09".
+			artistViewModel.WhenAnyValue(vm => vm.Artist.TotalDurationInMs)
+						   .SubscribeTo(TotalDuration, totalDurationInMs => TotalDuration.StringValue = $"{(ulong)totalDurationInMs.ToTimeSpan().TotalSeconds:00}");
+		}
+	}
+}

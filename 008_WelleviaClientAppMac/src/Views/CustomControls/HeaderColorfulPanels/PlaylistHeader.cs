@@ -1,0 +1,62 @@
+using MvvmCross.Platforms.Mac.Views;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Extensions.Kda;
+using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base;
+
+using AppKit;
+using Com.Wellevia.App.Mac;
+using Com.Wellevia.App.Mac.Utils;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
+{
+	public class PlaylistHeader : BaseHeader
+	{
+		public override void SetUpView()
+		{
+			Root = new PlaylistHeaderView();
+			ImageCover = Root.Content.ImageCover;
+			Title = Root.Content.Title;
+			TotalDuration = Root.Content.TotalDuration;
+			// One constraint object is shared by all three offsets, placing Description 25 points
+			// right of the cover.
+			TitleOffset = DescriptionOffset = DurationOffset = NSLayoutConstraint.Create(Root.Content.Description, NSLayoutAttribute.Left, NSLayoutRelation.Equal,
+																						 Root.Content.ImageCover, NSLayoutAttribute.Right, 1, 25);
+			RemoveButton = Root.Content.RemoveButton;
+		}
+
+		public override void Bind<THostingView,TViewModel>(THostingView view, TViewModel viewModel)
+		{
+			var playlistViewModel = (PlaylistDetailsPageViewModel)viewModel;
+
+			// Null covers are skipped so the previous image stays. Covers get a corner radius of
+			// 4.
+			playlistViewModel.WhenAnyValue(vm => vm.Playlist.Cover)
+							 .Where(cover => cover != null)
+							 .SubscribeTo(ImageCover, cover => ImageCover.Image = Extensions.RoundCorners(ImageCover, cover.GetBytes(), 4));
+			
+			playlistViewModel.WhenAnyValue(vm => vm.Playlist.Name)
+							 .Where(name => name != null)
+							 .SubscribeTo(Title, name => Title.StringValue = name);
+
+			playlistViewModel.WhenAnyValue(vm => vm.Playlist.TotalDuration)
+							 .SubscribeTo(TotalDuration, totalDuration => TotalDuration.StringValue = $"{totalDuration.MMSSStandardFormatted()}");
+
+			// Updates are applied only after the list has loaded, and the value is read when
+			// IsLocallySaved changes.
+			playlistViewModel.WhenAnyValue(vm => vm.IsLocallySaved)
+							 .Where(_ => playlistViewModel.ListIsLoaded)
+							 .SubscribeTo(RemoveButton, isLocallySaved =>
+							 {
+								 RemoveButton.IsLocallySaved = isLocallySaved;
+								 RemoveButton.IsFavoriteList = false;
+								 RemoveButton.ToolTip = playlistViewModel.PlaylistRemoveTooltip;
+								 RemoveButton.Image = ClientApp.Core.Resources.Images.Icons.TrashIcon.ToNSImage();
+								 RemoveButton.Hidden =  playlistViewModel.RemoveButtonHidden;
+
+								 // RemoveButtonHidden is read for Hidden above and then
+								 // overwritten here, so the new value shows on the next emission.
+								 playlistViewModel.RemoveButtonHidden = playlistViewModel.HeaderRemoveButtonHidden;
+							 });
+		}
+	}
+}

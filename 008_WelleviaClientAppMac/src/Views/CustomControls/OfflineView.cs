@@ -1,0 +1,98 @@
+using System;
+using AppKit;
+using CoreGraphics;
+using Foundation;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Mac.Binding.Views;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls
+{
+    /// <summary>
+    /// Full-screen notice shown when offline, with a button that triggers the view model's
+    /// reconnect.
+    /// </summary>
+    [Register("OfflineView")]
+    public class OfflineView : MvxView
+    {
+        public OfflineView(IntPtr handle) : base(handle)
+        {
+        }
+
+        [Export("initWithCoder:")]
+        public OfflineView(NSCoder coder) : base(coder)
+        {
+        }
+
+        [Outlet]
+        AppKit.NSTextField lblButton { get; set; }
+
+        [Outlet]
+        AppKit.NSTextField lblDescription { get; set; }
+
+        [Outlet]
+        AppKit.NSTextField lblTitle { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewCommand { get; set; }
+
+        /// <summary>
+        /// Does nothing; nothing shown here calls it or InitializeBindings.
+        /// </summary>
+        private void Initialize()
+        {
+        }
+
+        /// <summary>
+        /// Labels get fixed localized texts; only the command is bound, so the texts do not change
+        /// with the view model.
+        /// </summary>
+        private void InitializeBindings()
+        {
+            var set = this.CreateBindingSet<OfflineView, OfflineViewModel>();
+
+            lblTitle.StringValue = AppLanguage.LabelNoConnectionTitle;
+
+            lblDescription.StringValue = AppLanguage.LabelNoConnectionText;
+
+            lblButton.StringValue = AppLanguage.LabelNoConnectionCheckConnection;
+
+            // Clicking the command view runs ReconnectCommand.
+            set.Bind(viewCommand)
+                .For(v => v.Command)
+                .To(vm => vm.ReconnectCommand);
+
+            // Bindings take effect only after Apply.
+            set.Apply();
+        }
+
+
+        private void ReleaseDesignerOutlets()
+        {
+            if (lblButton != null)
+            {
+                lblButton.Dispose();
+                lblButton = null;
+            }
+
+            if (lblDescription != null)
+            {
+                lblDescription.Dispose();
+                lblDescription = null;
+            }
+
+            if (lblTitle != null)
+            {
+                lblTitle.Dispose();
+                lblTitle = null;
+            }
+
+            if (viewCommand != null)
+            {
+                viewCommand.Dispose();
+                viewCommand = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using AppKit;
+using CoreAnimation;
+using CoreGraphics;
+using Foundation;
+using SkiaSharp;
+using SkiaSharp.Views.Mac;
+using Svg.Skia;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
+{
+    [Register(nameof(SvgDrawerView))]
+    public class SvgDrawerView : SKCanvasView
+    {
+        #region Member Variables
+        string _svgPath;
+        SKColor _SymbolColor;
+        float _scaleSize = 1;
+        double _svgStrokeWidth = 1;
+        #endregion
+
+        #region Constructors
+        public SvgDrawerView()
+        {
+        }
+
+        protected internal SvgDrawerView(IntPtr handle) : base(handle)
+        {
+        }
+
+        public SvgDrawerView(CGRect frame) : base(frame)
+        {
+        }
+        #endregion
+
+        #region Properties
+        public SKColor SymbolColor
+        {
+            set
+            {
+                _SymbolColor = value;
+            }
+        }
+
+        public float ScaleSize
+        {
+            set
+            {
+                _scaleSize = value;
+            }
+        }
+
+        public string SvgPath
+        {
+            set
+            {
+                _svgPath = value;
+            }
+        }
+
+        public double SvgStrokeWidth
+        {
+            set
+            {
+                _svgStrokeWidth = value;
+            }
+        }
+        #endregion
+
+        #region Drawing
+        public override void DrawInSurface(SKSurface surface, SKImageInfo info)
+        {
+            using (SKPaint paint = new SKPaint
+            {
+                Style = SKPaintStyle.Fill,
+                Color = _SymbolColor,
+                StrokeWidth = (float)(_svgStrokeWidth * _scaleSize),
+                IsStroke = _SymbolColor != SkiaSharp.SKColor.Parse("#2C323A") //Condition is added to avoid affecting currently working symbols
+            })
+            using (var stream = File.OpenRead(_svgPath))
+            {
+                var svg = new SKSvg();
+                svg.Load(stream, paint);
+              
+				NSAnimationContext.RunAnimation(context =>
+				{
+					context.Duration = 0.2;
+					context.TimingFunction = CAMediaTimingFunction.FromName(CAMediaTimingFunction.EaseOut);
+					this.WantsLayer = true;
+					this.Layer.BackgroundColor = NSColor.Clear.CGColor;
+					// The view is resized to the picture's bounds times the scale; a 20 by 30
+					// picture at scale 1.5 gives 30 by 45.
+					this.Frame = new CGRect(0, 0, svg.Picture.CullRect.Width  * _scaleSize, svg.Picture.CullRect.Height * _scaleSize);
+				}, async () =>
+				{
+					//change frame after layer changed
+					surface.Canvas.SetMatrix(SKMatrix.MakeScale(_scaleSize, _scaleSize));
+					surface.Canvas.DrawPicture(svg.Picture);
+				});
+			}
+        }
+        #endregion
+    }
+}

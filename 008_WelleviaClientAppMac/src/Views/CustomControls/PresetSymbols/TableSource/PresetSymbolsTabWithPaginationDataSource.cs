@@ -1,0 +1,46 @@
+using AppKit;
+using Wellevia.ClientApp.Mac.Controllers;
+using Wellevia.ClientApp.Mac.SimpleMessenger;
+using Wellevia.ClientApp.Mac.TableSources;
+using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
+using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
+{
+    /// <summary>
+    /// Paged data source: plain symbols are added to the score, groups are opened.
+    /// </summary>
+    public class PresetSymbolsTabWithPaginationDataSource : BaseCollectionViewDataSourceWithPagination<IPresetSymbolCollectionItemViewModel, PresetSymbolCellView>
+    {
+        public override void SetupView(IPresetSymbolCollectionItemViewModel model, PresetSymbolCellView view)
+        {
+            if (model is PresetSymbolViewModel presetVm)
+            {
+                view.PresetSymbolDrawerView.SvgViewModel = presetVm.PresetVm;
+                // The remove badge is hidden here; the common tab uses it instead.
+                view.PresetRemoveImg.Hidden = true;
+
+                // Called only for plain symbols, so a page made only of groups does not ask for
+                // more.
+                PerformLoadMore(model);
+
+                view.PresetSymbolClickView.SelectCommand = new MvvmCross.Commands.MvxCommand<object>((value) =>
+                {
+                    var symbolMessage = new SymbolsActionMessage(presetVm, true, SymbolsActionType.Add);
+                    PresetSymbolNavigationController.displayController.ExecuteAction(symbolMessage);
+                });
+            }
+            else if (model is PresetSymbolGroupViewModel presetGroupVm)
+            {
+                view.PresetSymbolDrawerView.CollectionViewModel = presetGroupVm;
+
+                view.PresetSymbolClickView.SelectCommand = new MvvmCross.Commands.MvxCommand<object>((value) =>
+                {
+                    var symbolMessage = new SymbolsActionMessage(presetGroupVm, true, SymbolsActionType.Open);
+                    // Groups go to the group controller, not the display controller.
+                    PresetSymbolNavigationController.symbolGroupController.ExecuteAction(symbolMessage);
+                });
+            }
+        }
+    }
+}

@@ -1,0 +1,401 @@
+using System;
+using System.Linq;
+using AppKit;
+using CoreGraphics;
+using Foundation;
+using Wellevia.ClientApp.Mac.Config;
+using Wellevia.ClientApp.Mac.Views.Base;
+using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
+using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl;
+using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl.Implementation;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls
+{
+    /// <summary>
+    /// Rounded button built from designer outlets; nothing is styled until SetupView receives
+    /// settings.
+    /// </summary>
+    [Register("RoundedButton")]
+    public class RoundedButton : CustomRoundedViewBase<RoundedButton>
+    {
+        protected bool BackgroundHasColorValues => _settings.BackgroundColor != NSColor.Clear;
+
+        protected bool BorderHasColorValues => _settings.BorderColor != NSColor.Clear;
+
+        private IRoundedButtonSettings _settings;
+        private bool _isUnderlined;
+
+        protected override bool RoundCornersByDefault => true;
+        
+        public RoundedButton(CGRect frameRect) : base(frameRect)
+        {
+        }
+
+        public RoundedButton()
+        {
+        }
+        
+        public RoundedButton(NSCoder coder) : base(coder)
+        {
+        }
+
+        protected internal RoundedButton(IntPtr handle) : base(handle)
+        {
+        }
+
+        protected RoundedButton(NSObjectFlag t) : base(t)
+        {
+        }
+
+        /// <summary>
+        /// Null settings return before any layout or styling, so the button keeps its designer
+        /// look.
+        /// </summary>
+        public void SetupView(IRoundedButtonSettings settings)
+        {
+            _settings = settings;
+
+            if (_settings == null)
+            {
+                return;
+            }
+
+            // Width constraints are removed first so that the height-to-width constraint added in
+            // Configure can size the button without a conflict.
+            foreach (var constraintToRemove in Constraints.Where(c => c.FirstAttribute == NSLayoutAttribute.Width).ToList())
+            {
+                RemoveConstraint(constraintToRemove);
+            }
+            Configure();
+            // Configure already applied the enabled or disabled colours; this call also re-applies
+            // the underline if Underline was called earlier.
+            SetEnabledStateDependentSettings();
+        }
+
+        private void Configure()
+        {
+            var normalBackground = _settings.NormalBackgroundColor;
+            var disabledBackground = _settings.DisabledBackgroundColor;
+            var normalTextColor = _settings.NormalTextColor;
+            var disabledTextColor = _settings.DisabledTextColor;
+
+            var leftImage = _settings.LeftImage;
+            var rightImage = _settings.RightImage;
+
+            var fieldText = _settings.ButtonText;
+
+            var cornerRadius = _settings.CornerRadius;
+            
+            var border = _settings.Border;
+            var borderColor = _settings.BorderColor;
+
+            // The view itself is made transparent so only the layer background and the rounded
+            // corners show.
+            MakeViewTransparent();
+
+            WantsLayer = true;
+
+            // The stack view and the content view need their own layers, because the corner radius
+            // and border are set on the layers.
+            view.WantsLayer = true;
+            viewContent.WantsLayer = true;
+
+            this.SetCornerRadiusForLayers(cornerRadius);
+            // Without a border, null is passed for both width and colour.
+            this.SetBorderForLayers(border ? (nfloat?)NSBorderConfig.Width : null, border ? borderColor : null);
+            
+            var currentBackgroundColor = !Enabled ? disabledBackground : normalBackground;
+            var currentTextColor = !Enabled ? disabledTextColor : normalTextColor;
+            
+            SetBackgroundColorForLayers(currentBackgroundColor);
+            
+            SetEnabledAnimation(true);
+            SetDisabledAnimation(true);
+
+            // A missing image removes both the image view and its gap view, so the stack view
+            // collapses that side instead of leaving empty space.
+            if (leftImage != null)
+            {
+                imgLeft.Image = leftImage;
+            }
+            else
+            {
+                // Removal is permanent, so a later SetupView with an image cannot bring this side
+                // back.
+                imgLeft.RemoveFromSuperview();
+                viewLeftDummyGap.RemoveFromSuperview();
+            }
+
+            if (rightImage != null)
+            {
+                imgRight.Image = rightImage;
+            }
+            else
+            {
+                imgRight.RemoveFromSuperview();
+                viewRightDummyGap.RemoveFromSuperview();
+            }
+
+            lblButtonText.StringValue = fieldText;
+            lblButtonText.TextColor = currentTextColor;
+            lblButtonText.Font = NSFont.FromFontName(FontConfig.WelleviaUIMediumWT, _settings.FontSize);
+
+            if (_settings.ExplicitHorizontalMarginsToLabel.HasValue)
+            {
+                SetExplicitHorizontalMarginsToLabel(_settings.ExplicitHorizontalMarginsToLabel.Value);
+            }
+
+            // Each SetupView call adds these constraints again, so calling it twice on one button
+            // leaves duplicate constraints.
+            if (_settings.VerticalMargin.HasValue)
+            {    
+                view.AddConstraint(NSLayoutConstraint.Create(viewContent, NSLayoutAttribute.Height, NSLayoutRelation.Equal, view, NSLayoutAttribute.Height, 1, 0));
+            
+                // The constant is added to the width, so the content is always Height points
+                // taller than it is wide (width 80 with Height 30 gives 110).
+                viewContent.AddConstraint(NSLayoutConstraint.Create(viewContent, NSLayoutAttribute.Height, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Width, 1, (nfloat)_settings.Height));
+            }
+            else
+            {
+                viewContent.AddConstraint(NSLayoutConstraint.Create(viewContent, NSLayoutAttribute.Height, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Width, 1, (nfloat)_settings.Height));
+            }
+
+            UpdateConstraints();
+            UpdateConstraintsForSubtreeIfNeeded();
+            
+            SetNeedsDisplayInRect(Bounds);
+        }
+
+        /// <summary>
+        /// Follow button for the artist library; its colours follow the enabled state at the time
+        /// of the call and change only through StateEnabledChanged.
+        /// </summary>
+        public void StyleCountButtonForArtistLibray(NSView container)
+        {
+            var backgroundColor = Enabled ? CommonColors.BackGround : Colors.ActionButtonDisabled;
+            var fontColor = Enabled ? NSColor.White : CommonColors.FontGray;            
+            var fontSize = 13.0f;
+            var leftMargin = 20.0f;
+            var rightMargin = 5.0f;
+            var corners = 9.0f;
+            
+            var settings = new DefaultRedButtonSettings(frame: container.Frame,
+                                    backgroundColor: backgroundColor,
+                                    fontColor: fontColor,
+                                    buttonText: LocalizedStrings.ActionLabelFollow,
+                                    fontSize: fontSize,
+                                    leftMargin: leftMargin,
+                                    rightMargin: rightMargin,
+                                    cornerRadius: corners).ToFollowButtonRedButtonSettings(); 
+            
+            SetupView(settings);
+        }
+
+        public void StyleButtonForPopupForgotten()
+        {
+            var textColor = CommonColors.GrayParagraph;
+
+            var settings = new DefaultRedButtonSettings()
+                                    .ToForgottenPasswordButtonRedButtonSettings(textColor);
+            
+            SetupView(settings);
+        }
+
+        public void StyleLogoutButtonForUser()
+        {
+            var settings = new DefaultRedButtonSettings()
+                                    .ToLogoutSessionButtonRedButtonSettings(CommonColors.FontGray);
+            
+            SetupView(settings);
+        }
+        
+        public string StringValue
+        {
+            set => lblButtonText.StringValue = value;
+        }
+        
+        public void SetLeftImage(string imageName)
+        {
+            imgLeft.Image = NSImage.ImageNamed(imageName);
+        }
+
+        public void SetRightImage(string imageName)
+        {
+            imgRight.Image = NSImage.ImageNamed(imageName);
+        }
+
+        /// <summary>
+        /// Rotating needs an image already set; with none, the call goes to a null Image.
+        /// </summary>
+        public void RotateLeftImageByAngle(nfloat angle)
+        {
+            imgLeft.Image.Rotate(angle);
+        }
+
+        public void RotateRightImageByAngle(nfloat angle)
+        {
+            imgRight.Image.Rotate(angle);
+        }
+
+        /// <summary>
+        /// Adds a view to the content area and pins it with fixed margins of 4 and 8 points.
+        /// </summary>
+        public void AddViewInContent(NSView view)
+        {
+            viewContent.AddSubview(view);
+
+            view.TranslatesAutoresizingMaskIntoConstraints = false;
+
+            // Minimum height of 4 points.
+            view.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Height, NSLayoutRelation.GreaterThanOrEqual, 20.0f, 4.0f));
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Height, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Height, 1.0f, 8.0f));
+            
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Left, NSLayoutRelation.GreaterThanOrEqual, viewContent, NSLayoutAttribute.Left, 1.0f, 4.0f));
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Left, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Left, 1.0f, 8.0f));
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Right, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Right, 1.0f, 8.0f));
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Right, NSLayoutRelation.LessThanOrEqual, viewContent, NSLayoutAttribute.Right, 1.0f, 4.0f));
+            
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Bottom, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Top, 1.0f, 0.0f));
+        }
+
+        /// <summary>
+        /// Adds a fixed gap on each side of the label, measured from the image containers; the
+        /// constraints add up on every call.
+        /// </summary>
+        public void SetExplicitHorizontalMarginsToLabel(int pixels)
+        {
+            var left = NSLayoutConstraint.Create(lblButtonText, NSLayoutAttribute.Left, NSLayoutRelation.Equal, viewImgLeftContainer, NSLayoutAttribute.Right, 1, pixels); 
+            var right = NSLayoutConstraint.Create(viewImgRightContainer, NSLayoutAttribute.Left, NSLayoutRelation.Equal, lblButtonText, NSLayoutAttribute.Right, 1, pixels);
+            AddConstraints(new [] { left, right });
+        }
+
+        /// <summary>
+        /// Replaces the label text with a centred, single-underlined white string, so the label no
+        /// longer uses the colour set by SetupView.
+        /// </summary>
+        public void Underline()
+        {
+            _isUnderlined = true;
+            var paragraphStyle = new NSMutableParagraphStyle { Alignment = NSTextAlignment.Center };
+            lblButtonText.AttributedStringValue = new NSAttributedString(lblButtonText.StringValue, new NSStringAttributes {  ParagraphStyle = paragraphStyle, UnderlineStyle = (int) NSUnderlineStyle.Single, ForegroundColor = NSColor.White });
+            lblButtonText.CanDrawSubviewsIntoLayer = true;
+        }
+
+        private void SetEnabledStateDependentSettings()
+        {
+            if (_settings == null) return;
+
+            var currentBackgroundColor = !Enabled ? _settings.DisabledBackgroundColor : _settings.NormalBackgroundColor;
+            var currentTextColor = !Enabled ? _settings.DisabledTextColor : _settings.NormalTextColor;
+
+            SetBackgroundColorForLayers(currentBackgroundColor);
+            
+            lblButtonText.TextColor = currentTextColor;
+            
+            // Underline is redone because changing the text colour can drop the underline
+            // attributes.
+            if (_isUnderlined)
+            {
+                Underline();
+            }
+        }
+
+        /// <summary>
+        /// The redraw is queued on the main thread, since the enabled state may change off it.
+        /// </summary>
+        protected override void StateEnabledChanged(bool currentValue)
+        {
+            SetEnabledStateDependentSettings();
+            
+            InvokeOnMainThread(() => NeedsDisplay = true);
+        }
+
+        [Outlet]
+        private NSImageView imgLeft { get; set; }
+
+        [Outlet]
+        private NSImageView imgRight { get; set; }
+
+        [Outlet]
+        private NSTextField lblButtonText { get; set; }
+
+        [Outlet]
+        private NSStackView view { get; set; }
+
+        [Outlet]
+        private NSView viewContent { get; set; }
+
+        [Outlet]
+        private NSView viewImgLeftContainer { get; set; }
+
+        [Outlet]
+        private NSView viewImgRightContainer { get; set; }
+
+        [Outlet]
+        private NSView viewLeftDummyGap { get; set; }
+
+        [Outlet]
+        private NSView viewRightDummyGap { get; set; }
+        
+        #region IDisposable
+
+        private void ReleaseDesignerOutlets()
+        {
+            if (imgLeft != null)
+            {
+                imgLeft.Dispose();
+                imgLeft = null;
+            }
+
+            if (imgRight != null)
+            {
+                imgRight.Dispose();
+                imgRight = null;
+            }
+
+            if (lblButtonText != null)
+            {
+                lblButtonText.Dispose();
+                lblButtonText = null;
+            }
+
+            if (view != null)
+            {
+                view.Dispose();
+                view = null;
+            }
+
+            if (viewContent != null)
+            {
+                viewContent.Dispose();
+                viewContent = null;
+            }
+
+            if (viewImgLeftContainer != null)
+            {
+                viewImgLeftContainer.Dispose();
+                viewImgLeftContainer = null;
+            }
+
+            if (viewImgRightContainer != null)
+            {
+                viewImgRightContainer.Dispose();
+                viewImgRightContainer = null;
+            }
+            
+            if (viewLeftDummyGap != null)
+            {
+                viewLeftDummyGap.Dispose();
+                viewLeftDummyGap = null;
+            }
+
+            if (viewRightDummyGap != null)
+            {
+                viewRightDummyGap.Dispose();
+                viewRightDummyGap = null;
+            }
+        }
+
+        #endregion
+    }
+}

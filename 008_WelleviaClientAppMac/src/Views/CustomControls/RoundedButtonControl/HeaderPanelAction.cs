@@ -1,0 +1,91 @@
+using AppKit;
+using Foundation;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
+{
+    /// <summary>
+    /// Preset for header-panel rounded buttons, and the base of the variant without a title. Each
+    /// setter only stores its value, with no check, so a null colour or font is kept as given.
+    /// Enabled and disabled states have separate colour fields. The visibility flags default to
+    /// false until set.
+    /// </summary>
+    public class HeaderPanelAction : IRoundedButtonSettings
+    {
+        NSColor _borderColor;
+        NSColor _backgroundColor;
+        NSColor _textColor;
+        NSColor _imageColor;
+        NSColor _borderColorDisabled;
+        NSColor _backgroundColorDisabled;
+        NSColor _textColorDisabled;
+        NSColor _imageColorDisabled;
+        bool _isLeftImageVisible;
+        bool _isRightImageVisible;
+        bool _isContentVisible;
+        NSFont _font;
+
+        public NSColor BorderColor
+        {
+            set => _borderColor = value;
+        }
+
+        public NSColor BackgroundColor
+        {
+            set => _backgroundColor = value;
+        }
+
+        public NSColor TextColor
+        {
+            set => _textColor = value;
+        }
+
+        public NSColor ImageColor
+        {
+            set => _imageColor = value;
+        }
+
+        public NSColor BorderColorDisabled
+        {
+            set => _borderColorDisabled = value;
+        }
+
+        public NSColor BackgroundColorDisabled
+        {
+            set => _backgroundColorDisabled = value;
+        }
+
+        public NSColor TextColorDisabled
+        {
+            set => _textColorDisabled = value;
+        }
+
+        public NSColor ImageColorDisabled
+        {
+            set => _imageColorDisabled = value;
+        }
+
+        public bool IsLeftImageVisible
+        {
+            set => _isLeftImageVisible = value;
+        }
+
+        public bool IsRightImageVisible
+        {
+            set => _isRightImageVisible = value;
+        }
+
+        /// <summary>
+        /// Virtual so that a subclass can intercept content visibility. Changing it to non-virtual
+        /// breaks the override in HeaderPanelActionWitoutTitle.
+        /// </summary>
+        public virtual bool IsContentVisible
+        {
+            set => _isContentVisible = value;
+        }
+
+        public NSFont Font
+        {
+            set => _font = value;
+        }
+    }
+}

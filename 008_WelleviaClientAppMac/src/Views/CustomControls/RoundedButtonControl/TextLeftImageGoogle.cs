@@ -1,0 +1,61 @@
+using AppKit;
+using CoreGraphics;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
+{
+    /// <summary>
+    /// Every member is write-only, so values go in through IRoundedButtonSettings and are read back
+    /// only from inside this class. Until a setter runs, each colour and the font stay null and
+    /// each visibility flag stays false.
+    /// </summary>
+    public class TextLeftImageGoogle : IRoundedButtonSettings
+    {
+        NSColor borderColor;
+        public NSColor BorderColor { set { borderColor = value; } }
+
+        NSColor backgroundColor;
+        public NSColor BackgroundColor { set { backgroundColor = value; } }
+
+        NSColor textColor;
+        public NSColor TextColor { set { textColor = value; } }
+
+        NSColor imageColor;
+        public NSColor ImageColor { set { imageColor = value; } }
+
+        NSColor borderColorDisabled;
+        public NSColor BorderColorDisabled { set { borderColorDisabled = value; } }
+
+        NSColor backgroundColorDisabled;
+        public NSColor BackgroundColorDisabled { set { backgroundColorDisabled = value; } }
+
+        NSColor textColorDisabled;
+        public NSColor TextColorDisabled { set { textColorDisabled = value; } }
+
+        NSColor imageColorDisabled;
+        public NSColor ImageColorDisabled { set { imageColorDisabled = value; } }
+
+        /// <summary>
+        /// Left image, right image and content visibility are separate flags, and all three default
+        /// to false.
+        /// </summary>
+        bool isLeftImageVisible;
+        public bool IsLeftImageVisible { set { isLeftImageVisible = value; } }
+
+        bool isRightImageVisible;
+        public bool IsRightImageVisible { set { isRightImageVisible = value; } }
+
+        bool isContentVisible;
+        public bool IsContentVisible { set { isContentVisible = value; } }
+
+        NSFont font;
+        public NSFont Font { set { font = value; } }
+
+        /// <summary>
+        /// Nothing is assigned here, so a new instance holds no colours, font or visibility of its
+        /// own.
+        /// </summary>
+        public TextLeftImageGoogle()
+        {
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using Foundation;
+using System;
+using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
+using AppKit;
+using CoreAnimation;
+using CoreGraphics;
+using Wellevia.Platform.Contracts.Helpers;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
+{
+    /// <summary>
+    /// Registered under this name so XIB files can create it.
+    /// </summary>
+    [Register("RoundedTextField")]
+    public class RoundedTextField : TextFieldWithKeyEvents
+    {
+        /// <summary>
+        /// Every constructor calls SetLayer, so the same styling applies however the field is
+        /// created, in code or from a XIB.
+        /// </summary>
+        public RoundedTextField()
+        {
+            SetLayer();
+        }
+
+        public RoundedTextField(CGRect frame)
+            : base(frame)
+        {
+            SetLayer();
+        }
+
+        protected internal RoundedTextField(IntPtr handle)
+            : base(handle)
+        {
+            SetLayer();
+        }
+
+        public RoundedTextField(NSCoder coder)
+            : base(coder)
+        {
+            SetLayer();
+        }
+
+        private void SetLayer()
+        {
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using System;
+using AppKit;
+using CoreGraphics;
+using Foundation;
+using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls
+{
+	[Register("SearchTabbedButton")]
+	public partial class SearchTabbedButton : CustomViewBase<SearchTabbedButton>
+	{
+		/// <summary>
+		/// Tab-style button whose label colour and font change with StateEnabled.
+		/// </summary>
+		NSColor _activeColor;
+		NSColor _inactiveColor;
+		NSFont _activeFont;
+		NSFont _inactiveFont;
+
+		[Outlet]
+		NSTextField lbl { get; set; }
+
+		[Outlet]
+		NSBox underlineBox { get; set; }
+
+		#region Constructors
+
+		// We need the coder constructor for the designer to work
+		public SearchTabbedButton(NSCoder coder) : base(coder)
+		{
+		}
+
+		// We need the handle constructor
+		protected internal SearchTabbedButton(IntPtr handle) : base(handle)
+		{
+		}
+
+		// We need the CGRect constructor for the DesignTime
+		public SearchTabbedButton(CGRect frameRect) : base(frameRect)
+		{
+		}
+
+		// We need the NoArgs constructors for the FormsRenderer
+		public SearchTabbedButton() : base()
+		{
+		}
+
+		// We need the NSObjectFlag constructor for our subclasses
+		protected SearchTabbedButton(NSObjectFlag t) : base(t)
+		{
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Write-only; any exception from ChangeColor, such as when the outlets are not connected
+		/// yet, is swallowed so the value is still stored.
+		/// </summary>
+		public NSColor ActiveColor
+		{
+			set
+			{
+				_activeColor = value;
+				try
+				{
+					ChangeColor();
+				}
+				catch (Exception ex)
+				{
+
+				}
+			}
+		}
+
+		public NSColor InactveColor
+		{
+			set
+			{
+				_inactiveColor = value;
+				try
+				{
+					ChangeColor();
+				}
+				catch (Exception ex)
+				{
+
+				}
+			}
+		}
+
+		public NSFont ActiveFont
+		{
+			set
+			{
+				_activeFont = value;
+				try
+				{
+					ChangeColor();
+				}
+				catch (Exception ex)
+				{
+
+				}
+			}
+		}
+
+		public NSFont InactveFont
+		{
+			set
+			{
+				_inactiveFont = value;
+				try
+				{
+					ChangeColor();
+				}
+				catch (Exception ex)
+				{
+
+				}
+			}
+		}
+
+		#region NSView
+		/// <summary>
+		/// Each time the button is placed in a superview it starts with the inactive colour and no
+		/// underline, whatever its previous state was.
+		/// </summary>
+		public override void ViewDidMoveToSuperview()
+		{
+			TrackMouse = true;
+			lbl.TextColor = _inactiveColor;
+			underlineBox.Hidden = true;
+		}
+		#endregion
+
+		#region CustomViewBase
+		protected override void StateEnabledChanged(bool currentValue)
+		{
+			ChangeColor();
+		}
+		#endregion
+
+		#region NSResponder
+		/// <summary>
+		/// Clicks are passed on to the base only while the button is enabled, so a disabled tab
+		/// does not react.
+		/// </summary>
+		public override void MouseDown(NSEvent theEvent)
+		{
+			if (this.StateEnabled)
+	            base.MouseDown(theEvent);
+		}
+		#endregion
+
+		public string StringValue
+		{
+			set
+			{
+				this.lbl.StringValue = value;
+			}
+		}
+
+		void ReleaseDesignerOutlets()
+		{
+			if (lbl != null)
+			{
+				lbl.Dispose();
+				lbl = null;
+			}
+
+			if (underlineBox != null)
+			{
+				underlineBox.Dispose();
+				underlineBox = null;
+			}
+		}
+	}
+}

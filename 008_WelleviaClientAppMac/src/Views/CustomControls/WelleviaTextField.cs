@@ -1,0 +1,132 @@
+using System;
+using System.Windows.Input;
+using AppKit;
+using CoreGraphics;
+using Foundation;
+using ObjCRuntime;
+
+namespace Wellevia.ClientApp.Mac.Views.CustomControls
+{
+    /// <summary>
+    /// Borderless, transparent text field that can also run a command on click.
+    /// </summary>
+    [Register("WelleviaTextField")]
+    public class WelleviaTextField : NSTextField
+    {
+        private const float TopIdent = 2;
+        
+        public ICommand Command
+        {
+            set => _command = value;
+        }
+        
+        public bool EnabledCommand
+        {
+            set => _enabledCommand = value;
+        }
+        
+        /// <summary>
+        /// Setting the value trims it and stores it as attributed text that keeps the field's
+        /// alignment and line break mode; an equal value does nothing.
+        /// </summary>
+        public override String StringValue
+        {
+            set
+            {
+                if (base.StringValue != value)
+                {
+                    var paragraphStyle = new NSMutableParagraphStyle
+                    {
+                        Alignment = Alignment,
+                        LineBreakMode = LineBreakMode
+                    };
+
+                    // The width is captured before the string is set, so wrapping uses the current
+                    // bounds.
+                    PreferredMaxLayoutWidth = Bounds.Width;
+                    AttributedStringValue = new NSAttributedString(value.Trim(), new NSStringAttributes
+                        {
+                            ParagraphStyle = paragraphStyle
+                        }
+                    );
+
+                    NeedsDisplay = true;
+                }
+            }
+        }
+        
+        private bool _enabledCommand;
+
+        private ICommand _command;
+
+        [Export("initWithFrame:")]
+        public WelleviaTextField(CGRect frameRect) : base(frameRect)
+        {
+            Initialize();
+        }
+
+        [Export("init")]
+        public WelleviaTextField()
+        {
+            Initialize();
+        }
+
+        [Export("initWithCoder:")]
+        public WelleviaTextField(NSCoder coder) : base(coder)
+        {
+            Initialize();
+        }
+
+        protected internal WelleviaTextField(IntPtr handle) : base(handle)
+        {
+            Initialize();
+        }
+
+        protected WelleviaTextField(NSObjectFlag t) : base(t)
+        {
+            Initialize();
+        }
+
+        private void Initialize()
+        {
+            BackgroundColor = NSColor.Clear;
+            Bordered = false;
+            TextColor = CommonColors.PrimaryDarkGray;
+            Font = NSFont.FromFontName("FuturaPT-Book", 12f);
+            DrawsBackground = false;
+            LineBreakMode = NSLineBreakMode.ByTruncatingTail;
+        }
+
+        private void SetMaximumHeight()
+        {
+            try
+            {
+                if (Frame.Height < 15)
+                {
+                    var heightConstraint = NSLayoutConstraint.Create(this, NSLayoutAttribute.Height, NSLayoutRelation.LessThanOrEqual, 0, 15);
+                    AddConstraint(heightConstraint);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        protected virtual void StateEnabledChanged(bool currentValue)
+        {
+        }
+
+        /// <summary>
+        /// Editing does not start on click here, because mouse down runs only the command and base
+        /// is not called.
+        /// </summary>
+        public override void MouseDown(NSEvent theEvent)
+        {
+            // The command runs only when EnabledCommand is true; it is false by default.
+            if (_enabledCommand && _command != null && _command.CanExecute(null))
+            {
+                _command.Execute(null);
+            }
+        }
+    }
+}

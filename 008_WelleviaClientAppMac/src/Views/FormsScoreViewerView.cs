@@ -1,0 +1,245 @@
+using System;
+using System.Threading.Tasks;
+using AppKit;
+using Cirrious.FluentLayouts.Mac;
+using Foundation;
+using MvvmCross.Base;
+using MvvmCross.Platforms.Mac.Presenters.Attributes;
+using Wellevia.ClientApp.Core.Analytics;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Services.Multilogin;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Enumerations;
+using Wellevia.ClientApp.Mac.EventArgs;
+using Wellevia.ClientApp.Mac.Services;
+using Wellevia.ClientApp.Mac.Views.Dialogs;
+using Wellevia.ClientApp.ScoreViewer.Infrastructure;
+using Wellevia.ClientApp.ScoreViewer.Services;
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
+using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.ClientApp.ScorePlayer.Mac.Helpers;
+using Wellevia.Fonts;
+using Wellevia.SmartPen.iOS.Services;
+using ObjCRuntime;
+using RoundedBoxViewMac;
+using SkiaSharp;
+using SkiaSharp.Views.Mac;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.MacOS;
+
+namespace Wellevia.ClientApp.Mac.Views
+{
+    [Register("FormsScoreViewerView")]
+    public class FormsScoreViewerView : BaseViewController
+    {
+        private NSView _scoreView;
+        private FluentLayout _viewHeight;
+        private NSWindow _mainWindow;
+        private NSObject _windowResizeObserver;
+
+        private IErrorReporter _errorReporter;
+        private IDialogService _dialogService;
+        private IMultiloginService _multiloginService;
+        private KdaSettings _settings;
+        private ScorePage _scorePage;
+        private IMvxMainThreadDispatcher _mvxMainThreadDispatcher;
+        private IUserProfileManager _userProfileManager;
+        private Wellevia.ClientApp.Core.Services.DynamicSeats.IDynamicSeatsService _dynamicSeatsService;
+
+        public override void ViewWillAppear()
+        {
+            using (var a = new NSAutoreleasePool())
+            {
+#if MAC_APPSTORE
+            _userProfileManager.SendStatusUpdate(User.Activity.Break);
+#else
+                NSApplication.SharedApplication.Activate(true);
+                _userProfileManager.SendStatusUpdate(User.Activity.Active);
+#endif
+
+                _windowResizeObserver = NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidResizeNotification, (x) => ScreenHelper.ScreenDidChange());
+                ViewModelChanged(ViewModel, null);
+            }
+            base.ViewWillAppear();
+        }
+
+        public override async void ViewDidAppear()
+        {
+            NSApplication.SharedApplication.MainMenu =
+                await ViewModel.AppMenu.CreateMacMenu();
+            base.ViewDidAppear();
+        }
+
+        protected override bool IsToolbarHelpPossiblyVisible => true;
+
+        protected override void InitializeCustomViews()
+        {
+            _scoreView = View.AddForms(ViewModel.Player, string.Empty, this);
+
+            View.AddViewConstraints(
+                _scoreView.Width().EqualTo().WidthOf(View),
+                _scoreView.CenterYWithin().LayoutMargins(View),
+                _viewHeight = _scoreView.HeightWithin());
+
+            _scorePage.BindingContextChanged += ScorePage_BindingContextChangedHandler;
+            _dialogService.SupplyScreenshot = ScoreScreenshotExtension.CreateScreenShot;
+
+            if (ViewModel.IsLoggedIn)
+            {
+                EnableCapture();
+            }
+        }
+
+        protected override void InitializeBindings()
+        {
+            ViewModel.HelpButtonVisibility += HelpButtonVisibility;
+            _errorReporter.DiskStorageFull += ErrorReporter_DiskStorageFull;
+            SetView(_scoreView, ViewModel.Name);
+        }
+
+        public override async void ViewDidDisappear()
+        {
+            _errorReporter.DiskStorageFull -= ErrorReporter_DiskStorageFull;
+            _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
+
+            await ViewModel.CloseScore();
+            ViewModel.Dispose();
+
+            ReleaseDesignerOutlets();
+            SubviewsDispose();
+            base.ViewDidDisappear();
+        }
+
+        protected override void ConfigToolbar(MainWindow mainWindow)
+        {
+            mainWindow.PreviousSongEnabled = false;
+            mainWindow.NextSongEnabled = false;
+        }
+
+        public override void ViewWillDisappear()
+        {
+            if (_windowResizeObserver != null)
+            {
+                NSNotificationCenter.DefaultCenter.RemoveObserver(_windowResizeObserver);
+                _windowResizeObserver = null;
+            }
+
+            ViewModel.HelpButtonVisibility -= HelpButtonVisibility;
+
+            _userProfileManager.SendStatusUpdate(User.Activity.Break);
+
+            base.ViewWillDisappear();
+        }
+
+        public void InitSmartPen()
+        {
+            ViewModel.ScorePageBindingContext.InitializeSmartPenAsync(null);
+        }
+
+        #region Control events
+
+        private void ViewModelChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (_scoreView is NSView nsView)
+            {
+                _scoreView.Hidden = ViewModel.Player == null;
+            }
+        }
+
+        private void HelpButtonVisibility(object sender, bool e)
+        {
+            if (ToolbarController.Window.IsMainWindow)
+            {
+                ToolbarController.IconHelpEnabled = e;
+                ToolbarController.ToolbarHelpIsHidden = !e;
+            }
+        }
+
+        private void ErrorReporter_DiskStorageFull(object sender, System.EventArgs e)
+        {
+            _mvxMainThreadDispatcher.RequestMainThreadAction(async () =>
+            {
+                if (!ViewModel.IsScorePageInitInProgress)
+                {
+                    return;
+                }
+                var alert = new NSAlert
+                {
+                    AlertStyle = NSAlertStyle.Critical,
+                    MessageText = "Disk Full",
+                    InformativeText = "There is no more space on the disk, please free up some space.",
+                };
+
+                alert.AddButton("OK");
+                InvokeOnMainThread(() =>
+                {
+                    alert.RunSheetModal(View.Window);
+                    ViewModel.CommandNavigateToDashboardCommand.Execute();
+                });
+
+                await Task.CompletedTask;
+            });
+        }
+
+        private void ScorePage_BindingContextChangedHandler(object sender, System.EventArgs e)
+        {
+            var score = _scorePage.BindingContext as ScoreViewModel;
+            _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
+
+            ViewModel.ScorePageBindingContext = score;
+        }
+
+        private void SubscribeToBindingContext()
+        {
+            if (_scorePage.BindingContext is ScoreViewModel)
+            {
+                ScorePage_BindingContextChangedHandler(_scorePage, System.EventArgs.Empty);
+            }
+        }
+
+        private void UnsubscribeFromBindingContext()
+        {
+            _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
+        }
+
+        private void DisableCapture(NSNotification notification = null)
+        {
+            if (View.Hidden || ViewModel.ScorePageBindingContext == null)
+            {
+                return;
+            }
+
+            ViewModel.ScorePageBindingContext.DisableCapture();
+        }
+
+        private void EnableCapture()
+        {
+            ViewModel.ScorePageBindingContext.EnableCapture();
+        }
+
+        public async Task<bool> ShouldNavigateAsync(NavigationType navigationType)
+        {
+            if (navigationType != NavigationType.Back && navigationType != NavigationType.Forward)
+            {
+                return true;
+            }
+
+            await ViewModel.CloseScore();
+
+            return true;
+        }
+
+        [Outlet]
+        private NSImageView backgroundImage { get; set; }
+        private void ReleaseDesignerOutlets()
+        {
+            if (backgroundImage != null)
+            {
+                backgroundImage.Dispose();
+                backgroundImage = null;
+            }
+        }
+		#endregion
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using AppKit;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Mac.Extensions.Helper;
+
+namespace Wellevia.ClientApp.Mac.Views.MyLibrary
+{
+    /// <summary>
+    /// Annotated scores list; sorting is off.
+    /// </summary>
+    public class UserAnnotationsView : MyLibraryTableView
+    {
+        protected override bool SortEnabled => false;
+        protected override bool IsToolbarContextMenuVisible => false;
+        protected override Func<NSTableView, IMvxViewModel, NSTableViewSource> GetTableSource => AnnotationsViewHelper.GetItemSetSource;
+    }
+}

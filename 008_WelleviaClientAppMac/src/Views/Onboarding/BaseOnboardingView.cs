@@ -1,0 +1,50 @@
+using AppKit;
+using CoreGraphics;
+using MvvmCross.Platforms.Mac.Binding.Views;
+using MvvmCross.Platforms.Mac.Views;
+using MvvmCross.Platforms.Mac.Views.Presenters.Attributes;
+using Wellevia.ClientApp.Core;
+using Wellevia.ClientApp.Mac.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
+using Wellevia.ClientApp.Mac.Views.Onboarding;
+
+namespace Wellevia.ClientApp.Mac.Views.Onboarding
+{
+    public abstract partial class BaseOnboardingView : MvxViewController
+    {
+        public BaseOnboardingView() : base()
+        {
+
+        }
+
+        public BaseOnboardingView(nint handle) : base ((System.IntPtr)handle)
+        {
+
+        }
+
+        public BaseOnboardingView(Foundation.NSCoder coder) : base (coder)
+        {
+
+        }
+
+        public BaseOnboardingView(string viewName) : base (viewName)
+        {
+
+        }
+
+        public BaseOnboardingView(string viewName, Foundation.NSBundle bundle) : base (viewName, bundle)
+        {
+
+        }
+
+        public override void ViewDidAppear()
+        {
+            base.ViewDidAppear();
+
+            // Each onboarding screen puts its window back to the normal level once shown, so the
+            // window no longer floats above other windows.
+            Window.Level = NSWindowLevel.Normal;
+        }
+    }
+}

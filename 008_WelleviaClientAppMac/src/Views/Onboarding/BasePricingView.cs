@@ -1,0 +1,78 @@
+using AppKit;
+using CoreGraphics;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
+using Wellevia.ClientApp.Mac.Views.Onboarding;
+using Wellevia.ClientApp.ScoreViewer.Colors;
+using Wellevia.Shared;
+using Foundation;
+using MvvmCross.Plugin.Color.Platforms.Ios;
+using MvvmCross.Platforms.Mac.Binding.BindingContext;
+
+namespace Wellevia.ClientApp.Mac.Views.Onboarding
+{
+    /// <summary>
+    /// Shared base for pricing screens; each subclass supplies its layout's controls through the
+    /// abstract members below.
+    /// </summary>
+    public abstract class BasePricingView : BaseOnboardingView
+    {
+        protected abstract NSBox MonthlyPlanBtnContainer { get; }
+        protected abstract NSBox YearlyPlanBtnContainer { get; }
+        protected abstract NSImageView MonthlyPlanTick { get; }
+        protected abstract NSImageView YearlyPlanTick { get; }
+        protected abstract NSTextField PolicyCancellationAlertLabel { get; }
+        protected abstract NSTextField MonthlyPlanPrice { get; }
+        protected abstract NSTextField YearlyPlanPrice { get; }
+        protected abstract ViewWithCommand YearlyPlanBtn { get; }
+        protected abstract ViewWithCommand MonthlyPlanBtn { get; }
+        protected abstract NSTextField YearlyDiscountLabel { get; }
+        protected abstract NSTextField CancelAnyTimeLabel { get; }
+        protected abstract CustomAreaClickableTextField TermsAndConditionsLabel { get; }
+        protected abstract NSView NavigationView { get; }
+        protected abstract NSTextField PolicyFreeLabel { get; }
+        protected abstract NSTextField AMonthLabel { get; }
+        protected abstract NSTextField AYearLabel { get; }
+        protected abstract ViewWithCommand TrialBtn { get; }
+
+        /// <summary>
+        /// Created in code by the base class, unlike the nib-supplied NavigationView of the
+        /// subclass.
+        /// </summary>
+        private OnboardingNavigationView _navigationView;
+        private RoundedButton _startFreeTrialBtn;
+
+        /// <summary>
+        /// Write-only so a binding can push the chosen plan into the view.
+        /// </summary>
+        public SubscriptionType SelectedPlan
+        {
+            set
+            {
+            }
+        }
+
+        /// <summary>
+        /// The nib name is passed up so each subclass loads its own layout.
+        /// </summary>
+        protected BasePricingView(string nibName) : base(nibName)
+        {
+        }
+
+        public override void ViewDidLoad()
+        {
+
+        }
+
+        protected virtual void ApplyStyleToViews()
+        {
+        }
+
+        protected virtual void InitializeBindings()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,133 @@
+using System.CodeDom.Compiler;
+using Foundation;
+using AppKit;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+
+namespace Wellevia.ClientApp.Mac.Views.Onboarding
+{
+    [Register("EmailSignUpView")]
+    public partial class EmailSignUpView : BaseOnboardingView
+    {
+        /// <summary>
+        /// Built in InitializeViews; InitializeBindings binds _nextBth, so it has to run after
+        /// InitializeViews.
+        /// </summary>
+        private EmailSignUpContentView _contentView;
+        private RoundedButton _nextBth;
+        private OnboardingNavigationView _navigationView;
+
+        public EmailSignUpView() : base()
+        {
+        }
+
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+
+            InitializeViews();
+            InitializeBindings();
+        }
+
+        public override void ViewWillAppear()
+        {
+            // Set before base.ViewWillAppear so the base logic sees this screen's navigation bar,
+            // and cleared again on disappear.
+            ViewModel.CurrentNavigationView = _navigationView;
+            base.ViewWillAppear();
+            SettingsViewModel.ApplyDarkModeOnUIIfSelected();
+        }
+
+        public override void ViewWillDisappear()
+        {
+            ViewModel.CurrentNavigationView = null;
+            base.ViewWillDisappear();
+        }
+
+        private void InitializeBindings()
+        {
+            var bindingSet = this.CreateBindingSet<EmailSignUpView, EmailSignUpViewModel>();
+
+            bindingSet.Bind(TrackPadHelper)
+                     .For(x => x.Command)
+                     .To(x => x.TapOnBackgroundCommand);
+
+            bindingSet.Bind(_nextBth)
+                     .For(x => x.Title)
+                     .To(x => x.ActionButtonTitle);
+
+            bindingSet.Bind(_nextBth)
+                      .For(v => v.Command)
+                      .To(vm => vm.RequestMagicLinkCommand);
+
+            bindingSet.Apply();
+        }
+
+        private void InitializeViews()
+        {
+            _navigationView = new OnboardingNavigationView();
+            navigationBarPlaceholder.AddAndFillSuperView(_navigationView);
+
+            _contentView = new EmailSignUpContentView();
+            contentView.AddAndFillSuperView(_contentView);
+
+            // The consent checkbox is the only thing that enables the next button; it starts
+            // disabled.
+            _contentView.OnCheckBoxClicked += OnCheckBoxClicked;
+
+            _nextBth = new RoundedButton
+            {
+                IsEnabled = false,
+                IsDefaultButton = true,
+            };
+            actionBtn.AddAsTopViewAndFillWithSuperview(_nextBth);
+
+
+            // Making the next button the window default lets Return request the magic link, but
+            // only after consent has enabled it.
+            this.Window.SetDefaultButtonCell(_nextBth.Handle);
+        }
+
+        private void OnCheckBoxClicked(object sender, bool selected)
+        {
+            _nextBth.IsEnabled = selected;
+        }
+
+        [Outlet]
+        Wellevia.ClientApp.Mac.Views.CustomControls.ViewWithCommand actionBtn { get; set; }
+
+        [Outlet]
+        AppKit.NSView contentView { get; set; }
+
+        [Outlet]
+        AppKit.NSView navigationBarPlaceholder { get; set; }
+
+        [Outlet]
+        AppKit.NSTextField titleLabel { get; set; }
+
+        void ReleaseDesignerOutlets ()
+        {
+            if (actionBtn != null) {
+                actionBtn.Dispose ();
+                actionBtn = null;
+            }
+
+            if (contentView != null) {
+                contentView.Dispose ();
+                contentView = null;
+            }
+
+            if (navigationBarPlaceholder != null) {
+                navigationBarPlaceholder.Dispose ();
+                navigationBarPlaceholder = null;
+            }
+
+            if (titleLabel != null) {
+                titleLabel.Dispose ();
+                titleLabel = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using AppKit;
+using Foundation;
+using MvvmCross.Base;
+using MvvmCross.IoC;
+using MvvmCross.Logging;
+using wellevia.Resources;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Services.ClientServices;
+using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Serilog;
+
+namespace Wellevia.ClientApp.Mac.Views.Popups
+{
+    /// <summary>
+    /// Base for overlay popups; closing reports back through PopupClosed with whether the caller's
+    /// task should complete.
+    /// </summary>
+    public abstract class BasePopupView : BaseViewController
+    {
+        private Action<BasePopupView, bool> _popupClosed;
+
+        /// <summary>
+        /// Kept as a weak reference so the popup does not keep the main window alive.
+        /// </summary>
+        private WeakReference<MainWindow> _mainWindow;
+
+        private Lazy<IMvxLog> _lazyLog;
+
+        /// <summary>
+        /// The background view covers the top most layer and indicate that it's Popup situation. 
+        /// </summary>
+        protected abstract ViewWithCommand ViewContent { get; }
+
+        /// <summary>
+        /// Write-only; only the last callback assigned is called, and a null one makes closing
+        /// report nothing.
+        /// </summary>
+        public Action<BasePopupView, bool> PopupClosed
+        {
+            set
+            {
+                _popupClosed = value;
+            }
+        }
+
+        protected virtual NSColor ContentBackgroundColor => NSColor.DarkGray;
+
+        protected virtual NSColor BackgroundTintColor => NSColor.DarkGray.ColorWithAlphaComponent(0.7f);
+
+        /// <summary>
+        /// Dismiss the popup when touching outside.
+        /// </summary>
+        protected virtual bool CancelOnTouchOutside => true;
+
+        protected override void InitializeBindings()
+        {
+
+        }
+
+        public override void ViewDidAppear()   
+        {   
+            base.ViewDidAppear();
+            // Only a MainWindow host is remembered; in any other window the earlier reference
+            // stays as it was.
+            if (View.Window is MainWindow mainWindow)
+            {
+                _mainWindow = new WeakReference<MainWindow>(mainWindow);
+            }
+
+
+        }
+
+        public override void ViewWillDisappear()
+        {
+            base.ViewWillDisappear();
+            if (View.Window is MainWindow mainWindow)
+            {
+                _mainWindow = new WeakReference<MainWindow>(mainWindow);
+            }
+
+
+        }
+
+        protected override void ConfigWindow()
+        {
+        }
+
+        private void PrepareBackgroundView()
+        {
+            if (View.Window is MainWindow mainWindow)
+            {
+                _mainWindow = new WeakReference<MainWindow>(mainWindow);
+            }
+        
+        }
+
+        /// <summary>
+        /// Focus is reset before the callback runs, so the receiver sees the restored focus.
+        /// </summary>
+        public void ClosePopup(bool isCompleteTaskRequired)
+        {
+            ResetPreviousFocus();
+            _popupClosed?.Invoke(this, isCompleteTaskRequired);
+        }
+
+        private void ResetPreviousFocus()
+        {
+        }
+    }
+}

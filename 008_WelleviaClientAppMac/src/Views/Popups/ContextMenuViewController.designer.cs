@@ -1,0 +1,25 @@
+// WARNING
+//
+// This file has been generated automatically by Visual Studio to store outlets and
+// actions made in the UI designer. If it is removed, they will be lost.
+// Manual changes to this file may not be handled correctly.
+//
+using Foundation;
+using System.CodeDom.Compiler;
+
+namespace Wellevia.ClientApp.Mac.Views.Popups
+{
+	[Register ("ContextMenuViewController")]
+	partial class ContextMenuViewController
+	{
+		[Outlet]
+		AppKit.NSLayoutConstraint constraintTblViewHeight { get; set; }
+
+		[Outlet]
+		AppKit.NSTableView tblView { get; set; }
+
+		void ReleaseDesignerOutlets ()
+		{
+		}
+	}
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using AppKit;
+using Foundation;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Plugin.Color.Platform;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Services.Theme;
+using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.ClientApp.Mac.Binding;
+using Wellevia.ClientApp.Mac.Resources;
+using Wellevia.ClientApp.Mac.ViewTemplates;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.Buttons;
+
+namespace Wellevia.ClientApp.Mac.Views.Popups
+{
+	public partial class PrintRequestPopup : BasePopupView
+    {
+		private OnboardingCheckBox _checkBox;
+
+		private RoundedButton _sendRequestBtn;
+
+		public PrintRequestPopupViewModel ViewModel => DataContext as PrintRequestPopupViewModel;
+
+		protected override Views.CustomControls.ViewWithCommand ViewContent => contentView;
+
+		#region Public methods
+
+		public override void ViewWillAppear()
+		{
+			base.ViewWillAppear();
+			// The handler is attached in ViewWillAppear and detached in ViewWillDisappear, so each
+			// appearance adds exactly one subscription and a hidden view sends no edits.
+			noteTextView.TextDidChange += NoteTextView_TextDidChange;
+		}
+
+		public override void ViewWillDisappear()
+		{
+			base.ViewWillDisappear();
+			noteTextView.TextDidChange -= NoteTextView_TextDidChange;
+		}
+        #endregion
+
+        #region Protected methods
+
+        protected override void InitializeBindings()
+		{
+			base.InitializeBindings();
+
+			// The rounded button sits inside the outlet of the same name; the outlet carries the
+			// accessibility identifier and the field keeps the inner button.
+			sendRequestBtn.AddSubview(_sendRequestBtn = new RoundedButton(
+				new RoundedButtonParameters(0, 0, ThemeService.Current.CommandsRoundedButtonBackgroundColors,
+					ThemeService.Current.CommandsRoundedButtonTextColors, Core.Resources.Constants.SendRequestLabel, ViewModel.SendRequestCommand)));
+
+			// The check box starts from the current terms value; later changes flow back only
+			// through UpdateTermsAndConditionsState.
+			_checkBox = new OnboardingCheckBox(ViewModel.TermsAndConditions.Value, "accept_print_terms_and_conditions");
+			_checkBox.SelectionChanged += UpdateTermsAndConditionsState;
+			checkboxContainer.AddSubview(_checkBox);
+			
+			var bindingSet = this.CreateBindingSet<PrintRequestPopup, PrintRequestPopupViewModel>();
+
+			bindingSet.Bind(closeBtn).To(viewModel => viewModel.CancelCommand);
+			bindingSet.Bind(closeBtn.AssistiveFocus()).For(ViewA11YHelper.A11yIdentifierKey).To(viewModel => viewModel.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(),AccessibilityIdentifiers.PrintRequestCloseBtn);
+			bindingSet.Bind(contentView.AssistiveFocus()).For(ViewA11YHelper.A11yIdentifierKey).To(viewModel => viewModel.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.PrintRequestContentContainer);
+			bindingSet.Bind(editionTitle).For(control => control.StringValue).To(viewModel => viewModel.EditionTitle);
+			bindingSet.Bind(editionTitle.AssistiveFocus()).For(ViewA11YHelper.A11yIdentifierKey).To(viewModel => viewModel.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.PrintRequestEditionTitle);
+			// This binding fills the text view from Note; typing reaches Note through the
+			// TextDidChange handler, not through this binding.
+			bindingSet.Bind(noteTextView).For(control => control.String).To(viewModel => viewModel.Note);
+			bindingSet.Bind(noteLabel.AssistiveFocus()).For(ViewA11YHelper.A11yIdentifierKey).To(viewModel => viewModel.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.PrintRequestNoteLabel);
+			bindingSet.Bind(noteTextView.AssistiveFocus()).For(ViewA11YHelper.A11yIdentifierKey).To(viewModel => viewModel.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.PrintRequestNoteTextView);
+			bindingSet.Bind(sendRequestBtn.AssistiveFocus()).For(ViewA11YHelper.A11yIdentifierKey).To(viewModel => viewModel.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.PrintRequestSendBtn);
+			bindingSet.Bind(policiesLabel).For(ViewA11YHelper.A11yIdentifierKey).To(viewModel => viewModel.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.PrintRequestPoliciesLabel);
+			bindingSet.Bind(this).For(v => v.ViewType).To(viewModel => viewModel.ViewType);
+
+			bindingSet.Apply();
+		}
+
+		protected override void InitializeCustomViews()
+		{
+			closeIcon.Image = ClientImagesProvider.CloseX();
+
+			// Builds the full label in the theme font and color, then recolors one character.
+			var policiesText = new NSAttributedString(Constants.PrintPoliciesAndTermsAndConditionsLabel,
+				new NSStringAttributes { Font = ThemeService.Current.LeagueGothicFontMeduim18,
+					ForegroundColor = ThemeService.Current.TextColor.ToNSColor() });
+
+            var stringRange = new NSStringAttributes { ForegroundColor = NoteListView.GetNoteColor() };
+			var attributedString = new NSMutableAttributedString();
+			attributedString.Append(policiesText);
+			// LastIndexOf(Last()) is the index of the final character, so only the last character
+			// gets the note color. An empty label string makes Last() throw.
+			attributedString.AddAttributes(stringRange.Dictionary, new NSRange(Constants.PrintPoliciesAndTermsAndConditionsLabel.LastIndexOf(Constants.PrintPoliciesAndTermsAndConditionsLabel.Last()), 1));
+		    // The link target is the service's policy page, taken as an absolute URL string.
+		    policiesLabel.Link = Core.Services.Http.WelleviaHttpClient.PolicyPageUrl.AbsoluteUri;
+			policiesLabel.FinalAttribute = new NSStringAttributes { ForegroundColor = ThemeService.Current.TextColor.ToNSColor() };
+			policiesLabel.AttributedStringValue = attributedString;
+
+			noteLabel.TextColor = NoteListView.GetNoteColor();
+		}
+
+		#endregion
+
+		#region Private methods
+
+		private void NoteTextView_TextDidChange(object sender, EventArgs e)
+		{
+			ViewModel.Note = noteTextView.String;
+		}
+
+		/// <summary>
+		/// Writes the check box state straight into the view model's observable value, which is the
+		/// only path from the control back to the view model.
+		/// </summary>
+		private void UpdateTermsAndConditionsState(object sender, bool selected)
+		{
+			ViewModel.TermsAndConditions.Value = selected;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,61 @@
+using AppKit;
+using Foundation;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.ViewModels.Popups;
+using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using WebKit;
+
+namespace Wellevia.ClientApp.Mac.Views.Popups
+{
+    [Register(nameof(WebViewPopup))]
+    public class WebViewPopup : BasePopupView, IWKUIDelegate
+    {
+        #region Properties
+                
+        protected override ViewWithCommand ViewContent => viewContent;
+
+        [Outlet]
+        private ViewWithCommand btnClose { set; get; }
+
+        [Outlet]
+        private NSImageView imgBtnClose { set; get; }
+
+        [Outlet]
+        private WelleviaTextField lblTitle { set; get; }
+
+        [Outlet]
+        private ViewWithCommand viewContent { set; get; }
+
+        [Outlet]
+        private WKWebView webView { set; get; }
+
+        #endregion
+
+        #region Overrides
+
+        protected override void InitializeCustomViews()
+        {
+        }
+
+        /// <summary>
+        /// The web view, title and close button each have their own hidden flag, so a popup can
+        /// show any mix of page, title and close control.
+        /// </summary>
+        protected override void InitializeBindings()
+        {
+            var bindingSet = this.CreateBindingSet<WebViewPopup, PopupViewModel>();
+            // Loading is driven only by binding the view model's Url to the web view.
+            bindingSet.Bind(webView).For(w => w.Url).To(vm => vm.Url);
+            bindingSet.Bind(webView).For(w => w.Hidden).To(vm => vm.IsWebViewHidden);
+            // The close control runs the view model's CloseCommand; hiding it leaves no close
+            // button in the popup.
+            bindingSet.Bind(btnClose).For(v => v.CommandSource).To(vm => vm.CloseCommand);
+            bindingSet.Bind(btnClose).For(v => v.Hidden).To(vm => vm.IsCloseButtonHidden);
+            bindingSet.Bind(lblTitle).For(v => v.StringValue).To(vm => vm.Title);
+            bindingSet.Bind(lblTitle).For(v => v.Hidden).To(vm => vm.IsTitleHidden);
+            bindingSet.Apply();
+        }
+        #endregion
+    }
+}

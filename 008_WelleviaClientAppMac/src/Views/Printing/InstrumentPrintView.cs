@@ -1,0 +1,184 @@
+using System.Diagnostics.CodeAnalysis;
+using AppKit;
+using CoreAnimation;
+using CoreGraphics;
+using Foundation;
+using Wellevia.ClientApp.Core.DataModels;
+using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.ClientApp.Mac.Utils.Mvvm.Printing;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Printing;
+using Wellevia.Shared.DataModels;
+using ObjCRuntime;
+
+namespace Wellevia.ClientApp.Mac.Views.Printing
+{
+    /// <summary>
+    /// The Objective-C runtime registers this controller under its own class name, so the
+    /// storyboard or XIB can refer to it by that name.
+    /// </summary>
+    [Register(nameof(InstrumentPrintView))]
+    public class InstrumentPrintView : BaseViewController
+    {
+        private RoundedButton _callPrintApiButton;
+
+        protected override bool IsToolbarVisible => false;
+
+        /// <summary>
+        /// This is null when the bound view model is a different type, so callers must handle a
+        /// null result.
+        /// </summary>
+        protected Wellevia.ClientApp.Core.ViewModels.Printing.InstrumentPrintViewModel TypedViewModel =>
+            ViewModel as Wellevia.ClientApp.Core.ViewModels.Printing.InstrumentPrintViewModel;
+
+        [SuppressMessage("ReSharper", "RedundantNameQualifier")]
+        protected override void InitializeBindings()
+        {
+            base.InitializeBindings();
+            // The print button does nothing unless the current view model implements
+            // IPrintBackForwardFlowViewModel. When it does, the click runs its NextCommand with no
+            // parameter.
+            _callPrintApiButton.Click = () =>
+            {
+                var nextViewModel = ViewModel as IPrintBackForwardFlowViewModel;
+
+                nextViewModel?.NextCommand.Execute(null);
+            };
+        }
+
+        protected override void SetElementsAppearance()
+        {
+            // The parent layer's background is set before this view is made layer-backed and
+            // before the base styling runs.
+            SetParentLayerBackroundColor();
+            View.WantsLayer = true;
+
+            base.SetElementsAppearance();
+            SetBodyLabel(lblTime);
+            // A dark background style lets the cell draw its text for a dark backdrop.
+            layersLabel.Cell.BackgroundStyle = NSBackgroundStyle.Dark;
+            lblPrintPeriod.TextColor = NSColor.White;
+            lblPrintPeriod.Cell.BackgroundStyle = lblPrintPeriod.Cell.BackgroundStyle = NSBackgroundStyle.Dark;
+            lblExpiresIn.TextColor = NSColor.White;
+            lblExpiresIn.Alignment = NSTextAlignment.Center;
+            lblExpiresIn.SizeFont();
+            // The expiry text is centred and may wrap onto several lines instead of being clipped.
+            lblExpiresIn.Cell.Wraps = true;
+
+            worktitleLabel.Font = Fonts.FontMedium(15);
+            worktitleLabel.TextColor = A4ScoreColors.ArticleLinkColor;
+            lblSelectAll.Font = Fonts.FontRegular(15);
+            lblSelectAll.TextColor = A4ScoreColors.SelectAllLabelColor;
+            // A custom box type is needed for the fill, border and corner settings below to take
+            // effect.
+            boxCheckMarkSelectAll.BoxType = NSBoxType.Custom;
+            boxCheckMarkSelectAll.FillColor = A4ScoreColors.BackgroundColor;
+            boxCheckMarkSelectAll.BorderWidth = 2;
+            boxCheckMarkSelectAll.BorderColor = A4ScoreColors.SelectedItemColor;
+            boxCheckMarkSelectAll.CornerRadius = 5;
+            boxCheckMarkSelectAll.Hidden = false;
+            goToWorktitleIcon.Image = NSImage.ImageNamed(AssetCatalogImageNames.ARTICLE_ARROW);
+            // The two cast lines below assume each backing layer is a CAShapeLayer, and the cast
+            // throws if it is not. Each path is built from the current bounds, so it is not
+            // recomputed if the view is resized later.
+            layersIcon.Image = A4ScoreImages.ImageName("layers-4");
+            ((CAShapeLayer) boxCheckMarkSelectAll.Layer).Path =
+                BezierPathForSelectAllBox(boxCheckMarkSelectAll.Bounds).CGPath;
+            ((CAShapeLayer) imgCoverFrame.Layer).Path = BezierPathForSelectAllBox(imgCoverFrame.Bounds).CGPath;
+
+
+            // Long work titles break between characters and are limited to two lines.
+            worktitleLabel.LineBreakMode = NSLineBreakMode.CharWrapping;
+            worktitleLabel.MaximumNumberOfLines = 2;
+
+            // This requests a layout pass so the font, wrapping and line-limit changes are
+            // measured.
+            View.NeedsLayout = true;
+        }
+
+        protected override void InitializeCustomViews()
+        {
+        }
+
+        [Outlet]
+        private NSBox boxCheckMarkSelectAll { get; set; }
+
+        [Outlet]
+        private NSImageView goToWorktitleIcon { get; set; }
+
+        [Outlet]
+        private MvxCachedImageView imgCover { get; set; }
+
+        [Outlet]
+        private NSImageView imgCoverFrame { get; set; }
+
+        [Outlet]
+        private NSCollectionView instrumentsCollectionView { get; set; }
+
+        [Outlet]
+        private NSLayoutConstraint instrumentsWidthConstraint { get; set; }
+
+        [Outlet]
+        private NSImageView layersIcon { get; set; }
+
+        [Outlet]
+        private NSTextField layersLabel { get; set; }
+
+        [Outlet]
+        private WelleviaTextField lblExpiresIn { get; set; }
+
+        [Outlet]
+        private WelleviaTextField lblPrice { get; set; }
+
+        [Outlet]
+        private WelleviaTextField lblPrintFor { get; set; }
+
+        [Outlet]
+        private WelleviaTextField lblPrintPeriod { get; set; }
+
+        [Outlet]
+        private NSTextField lblSelectAll { get; set; }
+
+        [Outlet]
+        private WelleviaTextField lblTime { get; set; }
+
+        [Outlet]
+        private WelleviaTextField lblTitle { get; set; }
+
+        [Outlet]
+        private NSTextField navigateHintLabel { get; set; }
+
+        [Outlet]
+        private NSTextField pageSelectorLabel { get; set; }
+
+        [Outlet]
+        private NSLayoutConstraint tableHeightConstraint { get; set; }
+
+        [Outlet]
+        private NSTableView tbl { get; set; }
+
+        [Outlet]
+        private ViewWithCommand viewButton { get; set; }
+
+        [Outlet]
+        private ViewWithCommand viewCommandSelectAll { get; set; }
+
+        [Outlet]
+        private NSView viewLayersContainer { get; set; }
+
+        [Outlet]
+        private ViewWithCommand viewPageSelection { get; set; }
+
+        [Outlet]
+        private NSStackView viewPriceGroupContainer { get; set; }
+
+        [Outlet]
+        private NSStackView viewTimeWindowContainer { get; set; }
+
+        [Outlet]
+        private ViewWithCommand worktitleContainer { get; set; }
+
+        [Outlet]
+        private NSTextField worktitleLabel { get; set; }
+    }
+}

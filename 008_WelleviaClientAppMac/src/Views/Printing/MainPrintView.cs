@@ -1,0 +1,114 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using AppKit;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.ClientApp.Core.Views;
+using Wellevia.ClientApp.Mac.Utils.Logging;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+
+namespace Wellevia.ClientApp.Mac.Views.Printing
+{
+    [Foundation.Register(nameof(MainPrintView))]
+    public class MainPrintView : BaseViewController
+    {
+        public PrintWindowOption Option { set; private get; }
+        protected override bool IsToolbarVisible => false;
+
+        protected Wellevia.ClientApp.Core.ViewModels.Printing.MainPrintViewModel TypedViewModel =>
+            ViewModel as Wellevia.ClientApp.Core.ViewModels.Printing.MainPrintViewModel;
+
+        /// <summary>
+        /// Each time this screen is shown, its window and parent window are excluded from screen
+        /// capture.
+        /// </summary>
+        public override void ViewDidAppear()
+        {
+            base.ViewDidAppear();
+            SetScreenshotSharing(NSWindowSharingType.None);
+        }
+
+        /// <summary>
+        /// Sharing is set back to read-only when the screen goes away, so other windows can be
+        /// captured again.
+        /// </summary>
+        public override void ViewDidDisappear()
+        {
+            base.ViewDidDisappear();
+            SetScreenshotSharing(NSWindowSharingType.ReadOnly);
+        }
+
+        protected override void InitializeBindings()
+        {
+            base.InitializeBindings();
+
+            // Both casts throw if the view model is not a MainPrintViewModel.
+            this.SetCommand(back, ((MainPrintViewModel) ViewModel).BackCommand);
+            this.SetCommand(cancel, ((MainPrintViewModel) ViewModel).CancelCommand);
+        }
+
+        protected override void SetElementsAppearance()
+        {
+            base.SetElementsAppearance();
+            this.titleLabel.Cell.BackgroundStyle = NSBackgroundStyle.Dark;
+            this.backLabel.Cell.BackgroundStyle = NSBackgroundStyle.Dark;
+            this.cancelLabel.Cell.BackgroundStyle = NSBackgroundStyle.Dark;
+        }
+
+        protected override void InitializeCustomViews()
+        {
+        }
+
+        private void SetStyleForNavigationTabLabels(NSTextField label, string text)
+        {
+            label.TextColor = A4ScoreColors.PrintWindowHeaderLabelColor;
+            label.Font = Fonts.FontRegular(20);
+            label.Alignment = NSTextAlignment.Right;
+            label.Cell.LineBreakMode = NSLineBreakMode.CharWrapping;
+            label.Cell.Wraps = true;
+            label.MaximumNumberOfLines = 2;
+            label.StringValue = text;
+        }
+
+        /// <summary>
+        /// This sets the sharing type on this view's window and on its parent window.
+        /// </summary>
+        [SuppressMessage("ReSharper", "RedundantExplicitArrayCreation")]
+        private void SetScreenshotSharing(NSWindowSharingType type)
+        {
+            // This assumes the view is already in a window. Window is dereferenced here with no
+            // null check.
+            View.Window.SharingType = type;
+
+            // The query keeps only application windows that are this window or its parent. A null
+            // parent matches no window.
+            NSApplication.SharedApplication.Windows
+                .Where(w => new NSWindow[] {View.Window, View.Window.ParentWindow}.Contains(w))
+                .Select(w =>
+                {
+                    w.SharingType = type;
+                    return 0;
+                })
+                .ToArray();
+        }
+
+        [Foundation.Outlet]
+        private ViewWithCommand back { get; set; }
+
+        [Foundation.Outlet]
+        private NSTextField backLabel { get; set; }
+
+        [Foundation.Outlet]
+        private ViewWithCommand cancel { get; set; }
+
+        [Foundation.Outlet]
+        private NSTextField cancelLabel { get; set; }
+
+        [Foundation.Outlet]
+        private NSTabView tabView { get; set; }
+
+        [Foundation.Outlet]
+        private NSTextField titleLabel { get; set; }
+    }
+}

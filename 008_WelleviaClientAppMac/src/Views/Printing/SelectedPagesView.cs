@@ -1,0 +1,156 @@
+using Foundation;
+using System;
+using System.Linq;
+using AppKit;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Infrastructure.Printing;
+using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.ClientApp.Mac.TableSources;
+using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using System.Threading.Tasks;
+using static Wellevia.ClientApp.Mac.Utils.UIKitConstants;
+using MvvmCross.Commands;
+
+namespace Wellevia.ClientApp.Mac.Views.Printing
+{
+    /// <summary>
+    /// A page-range chip that runs one command on a single click and an async command on a double
+    /// click.
+    /// </summary>
+    [Register("PagesRangeCell")]
+    public class PagesRangeCell : BaseCollectionView
+    {
+        NSClickGestureRecognizer _singleClickRecognizer;
+        NSClickGestureRecognizer _doubleClickRecognizer;
+
+        public PagesRangeCell()
+        {
+            Initialize();
+        }
+
+        [Export("initWithCoder:")]
+        public PagesRangeCell(NSCoder coder) : base(coder)
+        {
+            Initialize();
+        }
+
+        // Call to load from the XIB/NIB file
+        protected internal PagesRangeCell (IntPtr handle) : base (handle)
+        {
+            Initialize ();
+        }
+
+        #region Props
+        /// <summary>
+        /// Write-only and never null-checked, so both commands must be assigned before the first
+        /// click or the handlers throw NullReferenceException.
+        /// </summary>
+        public IMvxCommand SingleClick { set; private get; }
+        public IMvxAsyncCommand DoubleClick { set; private get; }
+        public NSTextField PagesNumberLabel => pagesNumberLabel;
+        #endregion
+
+        #region Private Methods
+
+        void Initialize()
+        {
+            _singleClickRecognizer = new NSClickGestureRecognizer(() =>
+               {
+                  SingleClick.Execute();
+               });
+            // The double-click recogniser is added first, but the single-click one has no failure
+            // dependency on it, so a double click also fires SingleClick.
+            _doubleClickRecognizer = new NSClickGestureRecognizer(async () => await DoubleClick.ExecuteAsync()) { NumberOfClicksRequired = 2 };
+            AddGestureRecognizer(_doubleClickRecognizer);
+            AddGestureRecognizer(_singleClickRecognizer);
+        }
+        #endregion
+
+        #region Outlets
+
+        [Outlet]
+        NSTextField pagesNumberLabel { get; set; }
+
+        #endregion
+
+        #region Special Methods
+
+        /// <summary>
+        /// Besides the outlet, this disposes the two recognisers built in Initialize, so clicks
+        /// stop working after release.
+        /// </summary>
+        void ReleaseDesignerOutlets()
+        {
+            if (_singleClickRecognizer != null)
+            {
+                _singleClickRecognizer.Dispose();
+                _singleClickRecognizer = null;
+            }
+
+            if (_doubleClickRecognizer != null)
+            {
+                _doubleClickRecognizer.Dispose();
+                _doubleClickRecognizer = null;
+            }
+
+            if (pagesNumberLabel != null)
+            {
+                pagesNumberLabel.Dispose();
+                pagesNumberLabel = null;
+            }
+
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Sets up the range chips, restyling the label each time an item's IsSelected changes.
+    /// </summary>
+    public class SelectedPagesSource : BaseCollectionViewDataSource<PagesRangeItemModel, PagesRangeCell>
+    {
+        #region Private Fields
+        private Action<PagesRangeItemModel> _onItemClicked;
+        private Func<PagesRangeItemModel, Task> _onItemDoubleClicked;
+        #endregion
+
+        #region Overrides of BaseCollectionViewDataSource<PagesRangeItemModel,PagesRangeCell>
+
+        public override void SetupView(PagesRangeItemModel model, PagesRangeCell view)
+        {
+            base.SetupView(model, view);
+
+            // A new handler is attached on every SetupView and never detached. A reused cell or a
+            // re-run setup adds handlers that keep old views alive and restyle them.
+            model.IsSelectedChanged += (s, e) =>
+            {
+                if (view?.PagesNumberLabel != null)
+                {
+                    // The label keeps its current text. A selected item gets gray fill, white
+                    // stroke and a single underline, and an unselected item gets the reverse with
+                    // no underline.
+                    view.PagesNumberLabel.AttributedStringValue = (model.IsSelected) ? new NSAttributedString(view.PagesNumberLabel.StringValue, PagesNumberLabelAttributes) : new NSAttributedString(view.PagesNumberLabel.StringValue,
+                         underlineStyle: NSUnderlineStyle.None,
+                         strokeColor: NSColor.Gray,
+                         backgroundColor: NSColor.White,
+                         paragraphStyle: new NSMutableParagraphStyle { Alignment = NSTextAlignment.Center }
+                    );
+                }
+            };
+        }
+
+        /// <summary>
+        /// Computed on every access, so each call returns a new attributes object and paragraph
+        /// style.
+        /// </summary>
+        public static NSStringAttributes PagesNumberLabelAttributes => new NSStringAttributes()
+        {
+            UnderlineStyle = (int)NSUnderlineStyle.Single,
+            StrokeColor = NSColor.White,
+            BackgroundColor = NSColor.Gray,
+            ParagraphStyle = new NSMutableParagraphStyle { Alignment = NSTextAlignment.Center }
+        };
+        #endregion
+    }
+}

@@ -1,0 +1,147 @@
+using AppKit;
+using Foundation;
+using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.ClientApp.Mac.Common.Constants;
+using Wellevia.ClientApp.Mac.Views.Base;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+
+namespace Wellevia.ClientApp.Mac.Views.Printing
+{
+    [Register("WorktitlePrintView")]
+    public class WorktitlePrintView : BaseViewController
+    {
+        #region Private Fields
+        Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButton _btn;
+        #endregion
+
+        #region Outlets
+
+        [Outlet]
+        NSStackView viewPriceGroupContainer { get; set; }
+
+        [Outlet]
+        NSStackView viewTimeWindowContainer { get; set; }
+
+        [Outlet]
+        NSTextField editionIncludesLabel { get; set; }
+
+        [Outlet]
+        NSTextField printIndividualPartsLabel { get; set; }
+
+        [Outlet]
+        MvxCachedImageView imgCover { get; set; }
+
+        [Outlet]
+        NSImageView imgCoverFrame { get; set; }
+
+        [Outlet]
+        NSTableView layersTableView { get; set; }
+
+        [Outlet]
+        WelleviaTextField lblArtist { get; set; }
+
+        [Outlet]
+        WelleviaTextField lblExpiresIn { get; set; }
+
+        [Outlet]
+        WelleviaTextField lblPrice { get; set; }
+
+        [Outlet]
+        WelleviaTextField lblPrintFor { get; set; }
+
+        [Outlet]
+        WelleviaTextField lblPrintPeriod { get; set; }
+
+        [Outlet]
+        WelleviaTextField lblTime { get; set; }
+
+        [Outlet]
+        WelleviaTextField lblTitle { get; set; }
+
+        [Outlet]
+        NSLayoutConstraint tableViewHeightConstraint { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewButton { get; set; }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// The toolbar is always shown for this screen.
+        /// </summary>
+        protected override bool IsToolbarVisible
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        protected WorktitlePrintViewModel TypedViewModel
+        {
+            // Returns null when the view model is not a WorktitlePrintViewModel.
+            get { return ViewModel as WorktitlePrintViewModel; }
+        }
+
+        #endregion
+
+        #region Overridden Methods
+
+        protected override void SetElementsAppearance ()
+        {
+            base.SetElementsAppearance ();
+            printIndividualPartsLabel.TextColor = NSColor.Black;
+            editionIncludesLabel.TextColor = NSColor.Black;
+        }
+
+        protected override void InitializeBindings ()
+        {
+            base.InitializeBindings();
+        }
+
+        protected override void InitializeCustomViews ()
+        {
+            // _btn is never assigned in this class, so this line depends on something else setting
+            // it before custom views are set up.
+            _btn.BackgroundColor = UiColorConstants.MenuBackgroundColor;
+
+            // Required as after dragging the stack, and then dragging the scrollview with content
+            // makes unrestrainable increase in size of stack.
+            viewPriceGroupContainer.TranslatesAutoresizingMaskIntoConstraints = false;
+            viewTimeWindowContainer.TranslatesAutoresizingMaskIntoConstraints = false;
+
+            // A corner radius of 0 keeps square edges, and the background fills any area the cover
+            // image leaves uncovered.
+            imgCover.Layer.BackgroundColor = UiColorConstants.CanvasBackgroundColor.CGColor;
+            imgCover.Layer.MasksToBounds = true;
+            imgCover.Layer.CornerRadius = 0;
+
+            imgCoverFrame.Layer.BackgroundColor = UiColorConstants.CanvasBackgroundColor.CGColor;
+            imgCoverFrame.Layer.BorderColor = UiColorConstants.WelleviaRedColor.CGColor;
+            imgCoverFrame.Layer.MasksToBounds = true;
+            imgCoverFrame.Layer.CornerRadius = 0;
+            // Draws a 1-point red border around the cover frame.
+            imgCoverFrame.Layer.BorderWidth = 1;
+            imgCoverFrame.Layer.BorderColor = UiColorConstants.WelleviaRedColor.CGColor;
+            // Pressing the button sends OpenPrintMessage, which the view model receives.
+            viewButton.Message = WorktitlePrintViewModel.OpenPrintMessage;
+        }
+
+        #endregion
+
+        #region Private and Protected Methods
+
+        /// <summary>
+        /// Only _btn is released here; the outlets are left alone.
+        /// </summary>
+        private void ReleaseDesignerOutlets()
+        {
+            if (_btn != null)
+                _btn.Dispose();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Foundation;
+using AppKit;
+using MvvmCross.Binding.BindingContext;
+using Plugin.Settings;
+using Plugin.Settings.Abstractions;
+
+using wellevia.Mac.Views.Cells;
+
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core;
+using Wellevia.ClientApp.Mac.Services;
+using Wellevia.ClientApp.Mac.Views.Cells;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Skeletons;
+using Wellevia.ClientApp.Mac.Helpers.Extensions;
+using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library;
+
+namespace Wellevia.ClientApp.Mac.Views
+{
+	[Register ("PublisherView")]
+	public partial class PublisherView : BaseViewController
+    {
+        PublisherHeader _header;
+
+        TabbedButton _btnTabDiscover;
+        TabbedButton _btnTabLibrary;
+        RoundedSearchField _searchField;
+        LibraryMusicSectionTabView _libraryView;
+        bool _shouldHideDiscoverTab = false;
+        ArtistSkeletonView _skeletonView;
+
+        protected override bool IsToolbarContextMenuVisible => false;
+
+        protected override void InitializeCustomViews ()
+        {
+			// The header fills the container's current bounds, so the container must already be
+			// laid out when custom views are created.
+			_header = new PublisherHeader (viewHeaderContainer.Bounds);
+			viewHeaderContainer.Subviews = new NSView [] { _header };
+			_header.Layer.CornerRadius = 5;
+            
+			_btnTabLibrary = new TabbedButton () { Title = "LIBRARY", Font = NSFont.FromFontName (FontnameConst.OpenSansBold, 16) };
+			viewBtnLibraryContainer.Subviews = new NSView[] { _btnTabLibrary };
+			_btnTabDiscover = new TabbedButton () { Title = "DISCOVER", Font = NSFont.FromFontName(FontnameConst.OpenSansBold, 16) };
+			viewBtnDiscoverContainer.Subviews = new NSView [] { _btnTabDiscover };
+
+            _searchField = new RoundedSearchField (viewContainerSearch.Bounds) { OverrideDeleteBackward = false };
+            viewContainerSearch.Subviews = new NSView [] { _searchField };
+            // The search text is bound to the music section's filter, and the placeholder follows
+            // that section's search placeholder.
+            _searchField.Bind(v => v.StringValue, ((PublisherViewModel)ViewModel).MusicSectionVM, vm => vm.FilterText);
+            _searchField.MvxBind(vm => vm.Placeholder, ((PublisherViewModel)ViewModel).MusicSectionVM, vm => vm.SearchPlaceholder);
+
+            // Map part of tabitems to be clickable
+            tabView.TabViewItems[0].View.AddGestureRecognizer(new NSClickGestureRecognizer(() => _btnTabDiscover.PerformClick(this)));
+            // Clicks on the tab pages are routed to the matching tab buttons, so selection goes
+            // through the button's bound Selected state.
+            tabView.TabViewItems[1].View.AddGestureRecognizer(new NSClickGestureRecognizer(() => _btnTabLibrary.PerformClick(this)));
+		}
+        public override void ViewDidLoad ()
+		{
+            // Created before the binding sets so InitializeBindings can bind it to the library
+            // view model.
+            _libraryView = new LibraryMusicSectionTabView() { ViewModel = ((PublisherViewModel)ViewModel).LibraryViewModel};
+
+			MvxFluentBindingDescriptionSet<PublisherView, PublisherViewModel> set;
+			set = this.CreateBindingSet<PublisherView, PublisherViewModel> ();
+
+			set.Bind (_header).For (v => v.Title).To (vm => vm.Title).WithConversion("StringValue");
+            set.Bind(_header).For(v => v.Image).To(vm => vm.HeaderImageUrl);
+            set.Bind(_header).For(v => v.HeaderGradientClicked).To(vm => vm.HeaderClickCommand);
+            set.Bind(_header).For(v => v.HeaderSubTitle).To(vm => vm.HeaderSubTitle);
+            set.Bind(_header).For(v => v.BackgroundGradient).To(vm => vm.BackgroundGradientViewModel);
+            set.Bind(_header).For(v => v.BackgroundGradientData).To(vm => vm.BackgroundGradient);
+            set.Bind(_header).For(v => v.ActionButtonVisibility).For(v => v.Hidden).To(vm => vm.SubscribeButtonVisibility).WithConversion("BoolInvert");
+            set.Bind(_header).For(v => v.FollowingButton).For("Subviews").To(vm => vm.FollowingButton).WithConversion("ViewToSubViews");
+            set.Bind(_header).For(v => v.FollowersTitle).To(vm => vm.FollowersTitle).WithConversion("StringValue");
+            set.Apply ();
+
+            // A missing or unparsable setting parses as false, which hides the Discover tab.
+            Boolean.TryParse(CrossSettings.Current.GetValueOrDefault("CanShowDiscoverTab", string.Empty), out bool canShow);
+            _shouldHideDiscoverTab = !canShow;
+
+            viewBtnLibraryContainer.Hidden = _shouldHideDiscoverTab;
+            // Index 1 is chosen when Discover is hidden or the publisher has music, otherwise
+            // index 0.
+            tabView.SelectAt((_shouldHideDiscoverTab || ((PublisherViewModel)ViewModel).HasMusic) ? 1 : 0);
+
+            ((PublisherViewModel)ViewModel).MusicSectionVM.PropertyChanged += MusicSectionVm_PropertyChanged;
+
+            // Hide / Show skeleton loading
+            if (((PublisherViewModel)ViewModel).SkeletonIsVisible)
+            {
+                // The skeleton is a fixed 260 by 260 square drawn over the header while loading.
+                _skeletonView = new ArtistSkeletonView(new CoreGraphics.CGRect(0f, 0f, 260f, 260f));
+                _header.AddSubview(_skeletonView);
+
+                _skeletonView.StartAnimating();
+            }
+
+            // Base is called last, after the header exists and bindings are applied, since the
+            // view load in the base class may depend on them.
+            base.ViewDidLoad ();
+		}
+
+        protected override void InitializeBindings ()
+        {
+            base.InitializeBindings();
+
+            var set = this.CreateBindingSet<PublisherView, PublisherViewModel>();
+
+            set.Bind (_btnTabLibrary).For (v => v.Selected).To (vm => vm.MusicSectionVM.IsLibraryTabVisible).TwoWay ();
+            set.Bind (_btnTabDiscover).For (v => v.Selected).To (vm => vm.MusicSectionVM.IsDiscoverTabVisible).TwoWay ();
+
+            set.Bind (_libraryView).To (vm => vm.LibraryViewModel);
+
+            // Whenever HasMusic changes this overrides the settings-based choice made in
+            // ViewDidLoad.
+            set.Bind (this).For ("ShouldHideDiscoverTab").To (vm => vm.HasMusic).WithConversion("BoolInvert");
+
+            set.Apply ();
+		}
+
+		public bool ShouldHideDiscoverTab {
+			set
+			{
+				_shouldHideDiscoverTab = value;
+                viewBtnLibraryContainer.Hidden = _shouldHideDiscoverTab;
+				// Selects the second tab when hiding, otherwise the first.
+				tabView.SelectAt (_shouldHideDiscoverTab ? 1 : 0);
+			}
+		}
+
+        void TabView_DidSelect(object sender, NSTabViewItemEventArgs e)
+        {
+            // Identifiers other than the two section names, or a null identifier, are ignored.
+            switch(e.TabViewItem.Identifier?.ToString())
+            {
+                case "DiscoverSection":
+                    _btnTabDiscover.PerformClick(this);
+                    break;
+                case "LibrarySection":
+                    _btnTabLibrary.PerformClick(this);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Any property change on the music section re-syncs the selected tab page with the library
+        /// flag.
+        /// </summary>
+        private void MusicSectionVm_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var isLibrary = ((PublisherViewModel)ViewModel).MusicSectionVM.IsLibraryTabVisible;
+            tabView.SelectTabViewItem(isLibrary ? tabItemLibrary : tabItemDiscover);
+        }
+    }
+}

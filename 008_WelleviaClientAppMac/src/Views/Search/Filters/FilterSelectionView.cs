@@ -1,0 +1,368 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using AppKit;
+using Foundation;
+using MvvmCross.Platforms.Mac.Binding.BindingContext;
+using MvvmCross.Platforms.Mac.Views.Presenters.Attributes;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Localisation;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.CompositionPlayer;
+using Wellevia.ClientApp.Core.ViewModels.Instructions;
+using Wellevia.ClientApp.Core.ViewModels.Search;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+
+namespace Wellevia.ClientApp.Mac.Views.Search.Filters
+{
+    [Register(nameof(FilterSelectionView))]
+    public partial class FilterSelectionView : BaseViewController, INotifyPropertyChanged
+    {
+        /// <summary>
+        /// Shows the toolbar Done button; its click arrives in DoneHandler.
+        /// </summary>
+        protected override bool IsToolbarBtnDoneVisible => true;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public FilterSelectionViewModel TypedViewModel => ViewModel as FilterSelectionViewModel;
+
+        /// <summary>
+        /// Write-only target bound to the view model's CurrentState. Every state leaves the four
+        /// command views enabled; only Resettable turns on the reset button.
+        /// </summary>
+        public FilterState CurrentState
+        {
+            set
+            {
+                switch (value)
+                {
+                    case FilterState.Inactive:
+                        btnReset.Enabled = false;
+                        viewCommandGroup.Enabled = true;
+                        viewCommandInstrument.Enabled = true;
+                        viewCommandSaveFilters.Enabled = true;
+                        viewCommandViewSavedFilters.Enabled = true;
+                        break;
+                    case FilterState.Active:
+                        btnReset.Enabled = false;
+                        viewCommandGroup.Enabled = true;
+                        viewCommandInstrument.Enabled = true;
+                        viewCommandSaveFilters.Enabled = true;
+                        viewCommandViewSavedFilters.Enabled = true;
+                        break;
+                    case FilterState.Resettable:
+                        btnReset.Enabled = true;
+                        viewCommandGroup.Enabled = true;
+                        viewCommandInstrument.Enabled = true;
+                        viewCommandSaveFilters.Enabled = true;
+                        viewCommandViewSavedFilters.Enabled = true;
+                        break;
+                }
+            }
+        }
+
+        public bool IsBtnDoneVisible
+        {
+            set => ViewToolbarContext.Hidden = !value;
+        }
+
+        /// <summary>
+        /// The shared toolbar is hidden while this view is on screen and shown again in
+        /// ViewWillDisappear, so the two overrides must stay paired.
+        /// </summary>
+        public override void ViewWillAppear()
+        {
+            base.ViewWillAppear();
+
+            ViewToolbar.Hidden = true;
+        }
+
+        public override void ViewWillDisappear()
+        {
+            base.ViewWillDisappear();
+
+            ViewToolbar.Hidden = false;
+        }
+
+        /// <summary>
+        /// The command views need TypedViewModel, so this must run after the view model is set. All
+        /// command views after the first join viewCommandGroup.
+        /// </summary>
+        protected override void InitializeCustomViews()
+        {
+            // ReSharper disable once UseObjectOrCollectionInitializer
+            viewCommandGroup = new ViewWithCommand(boxGroup, TypedViewModel.GroupsCommand, "GROUP FILTERS".ToUpperInvariant(), ViewWithCommand.JustifiedText, Color.AppBackgroundGroups);
+
+            viewCommandInstrument = new ViewWithCommand(boxInstrument, TypedViewModel.InstrumentsCommand, "INSTRUMENT FILTERS".ToUpperInvariant(), ViewWithCommand.JustifiedText, Color.AppBackgroundInstruments);
+            viewCommandInstrument.Group = viewCommandGroup;
+
+            viewCommandSaveFilters = new ViewWithCommand(boxGroupCount, TypedViewModel.SavedFiltersCommand, LocalisationSets.SaveThisFilter, ViewWithCommand.CenteredText, Color.AppBackgroundFilters);
+            viewCommandSaveFilters.Group = viewCommandGroup;
+
+            viewCommandViewSavedFilters = new ViewWithCommand(boxInstrumentCount, TypedViewModel.ViewSavedFiltersCommand, LocalisationSets.ViewSavedFilters, ViewWithCommand.CenteredText, Color.AppBackgroundFilters);
+            viewCommandViewSavedFilters.Group = viewCommandGroup;
+
+            // The clear command reuses boxInstrumentCount, the same box as the view saved filters
+            // command.
+            viewCommandClear = new ViewWithCommand(boxInstrumentCount, TypedViewModel.ResetCommand, LocalisationSets.ClearFilter, ViewWithCommand.CenteredText, Color.AppBackgroundFilters);
+            viewCommandClear.Group = viewCommandGroup;
+
+            SetupFilterButtonText(lblGroup, "GROUP FILTERS".ToUpperInvariant());
+            SetupFilterButtonText(lblInstrument, "INSTRUMENT FILTERS".ToUpperInvariant());
+
+            SetupFilterLinkText(lblSaveFilters, LocalisationSets.SaveThisFilter);
+            SetupFilterLinkText(lblViewSavedFilters, LocalisationSets.ViewSavedFilters);
+            SetupFilterLinkText(lblClear, LocalisationSets.ClearFilter);
+
+            // Also shows the toolbar context view through IsBtnDoneVisible.
+            IsBtnDoneVisible = true;
+
+            // Remove Tabs
+            while (tabView.Count > 0)
+            {
+                var item = tabView.Items.FirstOrDefault();
+
+                if (item != null)
+                {
+                    tabView.Remove(item);
+                }
+            }
+        }
+
+        protected override void InitializeBindings()
+        {
+            // Both results are thrown away; these calls change no state that this view reads.
+            LocalisationSets.LocalisedTextFor(LocalisationSets.ViewSavedFilters).ToNSString();
+            LocalisationSets.LocalisedTextFor(LocalisationSets.NumActiveFilters).ToNSString();
+
+            var b = this.CreateBindingSet<FilterSelectionView, FilterSelectionViewModel>();
+
+            b.Bind(this)
+                .For(nameof(CurrentState))
+                .To(v => v.CurrentState);
+
+            b.Apply();
+        }
+
+        /// <summary>
+        /// After the base setup, the view model is handed this view to configure the Done button.
+        /// </summary>
+        protected override void ConfigToolbar(MainWindow mainWindow)
+        {
+            base.ConfigToolbar(mainWindow);
+
+            TypedViewModel.SetToolbarButtonDone(this);
+        }
+
+        /// <summary>
+        /// Exceptions from the done command are logged and swallowed so a failing command does not
+        /// escape the toolbar event handler.
+        /// </summary>
+        protected override void DoneHandler(object sender, EventArgs e)
+        {
+            try
+            {
+                TypedViewModel.DoneCommand.Execute();
+            }
+            catch (Exception exception)
+            {
+                DiagnosticLog.Warning(exception, "FIXME: Exception done handler");
+            }
+        }
+
+
+        /// <summary>
+        /// A null translation shows as an empty label instead of null text.
+        /// </summary>
+        private void SetupFilterButtonText(NSTextField lbl, string translation = null)
+        {
+            lbl.StringValue = translation ?? string.Empty;
+            lbl.TextColor = Color.LabelTextColor;
+        }
+        private void SetupFilterLinkText(NSTextField lbl, string translation = null)
+        {
+            lbl.StringValue = translation ?? string.Empty;
+            lbl.TextColor = Color.LinkGreen;
+        }
+
+        /// <summary>
+        /// The chained tuple assignment gives both the group and instrument outlets the set picked
+        /// by whether the chosen tab is at index 0. Listeners are then told that all eight names
+        /// changed.
+        /// </summary>
+        private void TabView_DidSelect(object sender, NSTabViewItemEventArgs e)
+        {
+            (lblGroup, lblGroupCount, boxGroup, boxGroupCount) =
+                (lblInstrument, lblInstrumentCount, boxInstrument, boxInstrumentCount) =
+                (tabView.IndexOf(e.Item) == 0 ? (lblGroup, lblGroupCount, boxGroup, boxGroupCount) : (lblInstrument, lblInstrumentCount, boxInstrument, boxInstrumentCount));
+
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(nameof(lblGroup)));
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(nameof(lblGroupCount)));
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(nameof(boxGroup)));
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(nameof(boxGroupCount)));
+
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(nameof(lblInstrument)));
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(nameof(lblInstrumentCount)));
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(nameof(boxInstrument)));
+            if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(nameof(boxInstrumentCount)));
+        }
+
+        [Outlet]
+        private NSBox boxGroup { get; set; }
+
+        [Outlet]
+        private NSBox boxGroupCount { get; set; }
+
+        [Outlet]
+        private NSBox boxInstrument { get; set; }
+
+        [Outlet]
+        private NSBox boxInstrumentCount { get; set; }
+
+        [Outlet]
+        private NSTextField lblClear { get; set; }
+
+        [Outlet]
+        private NSTextField lblGroup { get; set; }
+
+        [Outlet]
+        private NSTextField lblGroupCount { get; set; }
+
+        [Outlet]
+        private NSTextField lblInstrument { get; set; }
+
+        [Outlet]
+        private NSTextField lblInstrumentCount { get; set; }
+
+        [Outlet]
+        private NSTextField lblSaveFilters { get; set; }
+
+        [Outlet]
+        private NSTextField lblViewSavedFilters { get; set; }
+
+        [Outlet]
+        private NSTabView tabView { get; set; }
+
+        [Outlet]
+        private ViewWithCommand viewCommandClear { get; set; }
+
+        [Outlet]
+        private ViewWithCommand viewCommandGroup { get; set; }
+
+        [Outlet]
+        private ViewWithCommand viewCommandInstrument { get; set; }
+
+        [Outlet]
+        private ViewWithCommand viewCommandSaveFilters { get; set; }
+
+        [Outlet]
+        private ViewWithCommand viewCommandViewSavedFilters { get; set; }
+
+        private void ReleaseDesignerOutlets()
+        {
+            if (boxGroup != null)
+            {
+                boxGroup.Dispose();
+                boxGroup = null;
+            }
+
+            if (boxGroupCount != null)
+            {
+                boxGroupCount.Dispose();
+                boxGroupCount = null;
+            }
+
+            if (boxInstrument != null)
+            {
+                boxInstrument.Dispose();
+                boxInstrument = null;
+            }
+
+            if (boxInstrumentCount != null)
+            {
+                boxInstrumentCount.Dispose();
+                boxInstrumentCount = null;
+            }
+
+            if (lblClear != null)
+            {
+                lblClear.Dispose();
+                lblClear = null;
+            }
+
+            if (lblGroup != null)
+            {
+                lblGroup.Dispose();
+                lblGroup = null;
+            }
+
+            if (lblGroupCount != null)
+            {
+                lblGroupCount.Dispose();
+                lblGroupCount = null;
+            }
+
+            if (lblInstrument != null)
+            {
+                lblInstrument.Dispose();
+                lblInstrument = null;
+            }
+
+            if (lblInstrumentCount != null)
+            {
+                lblInstrumentCount.Dispose();
+                lblInstrumentCount = null;
+            }
+
+            if (lblSaveFilters != null)
+            {
+                lblSaveFilters.Dispose();
+                lblSaveFilters = null;
+            }
+
+            if (lblViewSavedFilters != null)
+            {
+                lblViewSavedFilters.Dispose();
+                lblViewSavedFilters = null;
+            }
+
+            if (tabView != null)
+            {
+                tabView.Dispose();
+                tabView = null;
+            }
+
+            if (viewCommandClear != null)
+            {
+                viewCommandClear.Dispose();
+                viewCommandClear = null;
+            }
+
+            if (viewCommandGroup != null)
+            {
+                viewCommandGroup.Dispose();
+                viewCommandGroup = null;
+            }
+
+            if (viewCommandInstrument != null)
+            {
+                viewCommandInstrument.Dispose();
+                viewCommandInstrument = null;
+            }
+
+            if (viewCommandSaveFilters != null)
+            {
+                viewCommandSaveFilters.Dispose();
+                viewCommandSaveFilters = null;
+            }
+
+            if (viewCommandViewSavedFilters != null)
+            {
+                viewCommandViewSavedFilters.Dispose();
+                viewCommandViewSavedFilters = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,235 @@
+using System.Linq;
+using AppKit;
+using Foundation;
+using MvvmCross.Platforms.Mac.Binding.BindingContext;
+using MvvmCross.Platforms.Mac.Views.Presenters.Attributes;
+using Wellevia.ClientApp.Core.Localisation;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Instructions;
+using Wellevia.ClientApp.Core.ViewModels.Search;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+
+namespace Wellevia.ClientApp.Mac.Views.Search
+{
+    [Register(nameof(SearchExView))]
+    public partial class SearchExView : BaseViewController
+    {
+        /// <summary>
+        /// Last tab pushed by the binding or a tab click; InternalSelectTab reads it to pick the
+        /// matching NSTabView item. Before any value arrives it holds the enum's default.
+        /// </summary>
+        private Wellevia.ClientApp.Core.ViewModels.SearchOption _currentTab;
+        private SearchTabbedButton _tabButton1;
+        private SearchTabbedButton _tabButton2;
+
+        /// <summary>
+        /// Write-only target of the binding to the view model's Selected. Tab items are matched by
+        /// comparing their Identifier text with the enum name, so the tab identifiers set in the
+        /// storyboard must equal the SearchOption member names.
+        /// </summary>
+        public SearchOption CurrentTab
+        {
+            set
+            {
+                // Clear both buttons first so at most one stays highlighted after the loop below.
+                ResetTabButtons();
+                
+                for (int i = 0; i < tabView.Items.Length; i++)
+                {
+                    var item = tabView.Items[i];
+                    
+                    if (item.Identifier.ToString() == value.ToString())
+                    {
+                        tabView.Select(item);
+                    }
+                }
+
+                // Each button's Tag holds the integer of its SearchOption, set in
+                // InitializeCustomViews; this setter must run after those buttons exist or the
+                // loop dereferences null.
+                foreach (var button in new[] {_tabButton1, _tabButton2})
+                {
+                    if (button.Tag == (int) value)
+                    {
+                        button.IsSelected = true;
+                    }
+                }
+
+                _currentTab = value;
+            }
+        }
+
+        public bool IsContextMenuVisible
+        {
+            // The context toolbar is shown only when the second view is available, mirroring the
+            // filter buttons binding.
+            set => ViewToolbarContext.Hidden = !value;
+        }
+
+        protected Wellevia.ClientApp.Core.ViewModels.SearchExViewModel TypedViewModel => ViewModel as Wellevia.ClientApp.Core.ViewModels.SearchExViewModel;
+
+        protected override bool IsToolbarHelpPossiblyVisible => true;
+
+        protected override bool IsToolbarContextMenuVisible => false;
+
+
+        /// <summary>
+        /// Buttons are wrapped around placeholder views from the storyboard, and their Tags carry
+        /// the SearchOption they stand for.
+        /// </summary>
+        protected override void InitializeCustomViews()
+        {
+            // Setup tab buttons for PlaceHolder-NSView
+            _tabButton1 = new SearchTabbedButton(tabBtnPlaceholder1, OnTabButtonClick);
+            _tabButton1.ButtonText.StringValue = LocalisationSets.UiSearchInstructionButton;
+            _tabButton1.Tag = (int) Wellevia.ClientApp.Core.ViewModels.SearchOption.Instruction;
+
+            _tabButton2 = new SearchTabbedButton(tabBtnPlaceholder2, OnTabButtonClick);
+            _tabButton2.ButtonText.StringValue = LocalisationSets.UiSearchEnsembleButton;
+            _tabButton2.Tag = (int) Wellevia.ClientApp.Core.ViewModels.SearchOption.Ensemble;
+
+            // Select Tab1
+            InternalSelectTab();
+        }
+
+        protected override void InitializeBindings()
+        {
+            var b = this.CreateBindingSet<SearchExView, SearchExViewModel>();
+
+            // The filter buttons row is hidden whenever IsView2Available is false.
+            b.Bind(viewFilterButtonsContainer)
+                .For(v => v.Hidden)
+                .To(v => v.IsView2Available)
+                .WithConversion("InverseBool");
+
+            b.Bind(btnResetFilter)
+                .For("Activated")
+                .To(v => v.ResetCommand);
+
+            b.Bind(this)
+                .For(nameof(IsContextMenuVisible))
+                .To(v => v.IsView2Available);
+
+
+            // The view model's Selected drives CurrentTab, which selects both the tab item and the
+            // matching button.
+            b.Bind(this)
+                .For(nameof(CurrentTab))
+                .To(v => v.Selected);
+
+
+            // Only one of the active and inactive filter buttons is expected to be visible, each
+            // following its own flag.
+            b.Bind(btnFilterInactive)
+                .For("Visibility")
+                .To(v => v.Inactive)
+                .WithConversion("Visibility");
+
+            b.Bind(btnFilterActive)
+                .For("Visibility")
+                .To(v => v.Active)
+                .WithConversion("Visibility");
+
+            b.Apply();
+        }
+
+        protected override void ConfigToolbar(MainWindow mainWindow)
+        {
+            base.ConfigToolbar(mainWindow);
+        }
+
+
+        /// <summary>
+        /// Sets CurrentTab from the clicked button's Tag, which also updates _currentTab before
+        /// InternalSelectTab reads it.
+        /// </summary>
+        private void OnTabButtonClick(SearchTabbedButton sender)
+        {
+            ResetTabButtons();
+            sender.IsSelected = true;
+
+            CurrentTab = (Wellevia.ClientApp.Core.ViewModels.SearchOption) sender.Tag;
+
+            InternalSelectTab();
+        }
+
+        /// <summary>
+        /// Picks the tab whose Identifier matches the name of _currentTab. If none match,
+        /// FirstOrDefault gives null and that null is passed to Select.
+        /// </summary>
+        private void InternalSelectTab()
+        {
+            // Choose the actually visible Tab
+            var newTabItem = tabView.Items.FirstOrDefault(v => v.Identifier.ToString() == _currentTab.ToString());
+
+            tabView.Select(newTabItem);
+        }
+
+        [Outlet]
+        private NSButton btnFilterActive { get; set; }
+
+        [Outlet]
+        private NSButton btnFilterInactive { get; set; }
+
+        [Outlet]
+        private NSButton btnResetFilter { get; set; }
+
+        [Outlet]
+        private NSView tabBtnPlaceholder1 { get; set; }
+
+        [Outlet]
+        private NSView tabBtnPlaceholder2 { get; set; }
+
+        [Outlet]
+        private NSTabView tabView { get; set; }
+
+        [Outlet]
+        private NSStackView viewFilterButtonsContainer { get; set; }
+
+        private void ReleaseDesignerOutlets()
+        {
+            if (btnFilterActive != null)
+            {
+                btnFilterActive.Dispose();
+                btnFilterActive = null;
+            }
+
+            if (btnFilterInactive != null)
+            {
+                btnFilterInactive.Dispose();
+                btnFilterInactive = null;
+            }
+
+            if (btnResetFilter != null)
+            {
+                btnResetFilter.Dispose();
+                btnResetFilter = null;
+            }
+
+            if (tabBtnPlaceholder1 != null)
+            {
+                tabBtnPlaceholder1.Dispose();
+                tabBtnPlaceholder1 = null;
+            }
+
+            if (tabBtnPlaceholder2 != null)
+            {
+                tabBtnPlaceholder2.Dispose();
+                tabBtnPlaceholder2 = null;
+            }
+
+            if (tabView != null)
+            {
+                tabView.Dispose();
+                tabView = null;
+            }
+
+            if (viewFilterButtonsContainer != null)
+            {
+                viewFilterButtonsContainer.Dispose();
+                viewFilterButtonsContainer = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using AppKit;
+using Wellevia.ClientApp.Core.Converters;
+using Wellevia.ClientApp.Mac.TableSources;
+using Wellevia.ClientApp.Mac.Utils;
+using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
+using Wellevia.ClientApp.Resources;
+using MvvmCross.Platforms.Mac.Binding.Binders;
+using MvvmCross.Platforms.Mac.Binding.Views;
+
+namespace Wellevia.ClientApp.Mac.Views.Search
+{
+    [Foundation.Register("SearchRecentView")]
+    public partial class SearchRecentView : CustomViewBase<SearchRecentView>
+    {
+        void Initialize()
+        {
+        }
+
+        public MvxTableViewSource TableSource
+        {
+            get
+            {
+                // Casts the recent table's delegate; throws if it is another type, null if none is
+                // set.
+                return (MvxTableViewSource)tblRecent.Delegate;
+            }
+        }
+
+        internal void InitializeCustomViews()
+        {
+        }
+
+    }
+}

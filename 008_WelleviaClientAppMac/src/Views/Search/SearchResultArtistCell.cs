@@ -1,0 +1,117 @@
+using System.Runtime.CompilerServices;
+using AppKit;
+using Foundation;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Navigation;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Navigation;
+using Wellevia.ClientApp.Mac.Services;
+using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.ViewModels.Contracts;
+using Wellevia.Shared;
+using Wellevia.Shared.Extensions;
+using Wellevia.ClientApp.Core.Extensions;
+
+namespace Wellevia.ClientApp.Mac.Views.Search
+{
+	/// <summary>
+	/// Search result cell for an artist, with thumbnail click and saved state.
+	/// </summary>
+	[Register("SearchResultArtistCell")]
+    public class SearchResultArtistCell : BaseTableViewCell<ArtistInfoViewModel>
+	{
+        private bool isInitialized;
+        /// <summary>
+        /// On first call, subscribes and adds one click recognizer. Later calls unsubscribe then
+        /// resubscribe, so handlers stay single.
+        /// </summary>
+        private void Initialize()
+        {
+            if (isInitialized)
+            {
+                this.UnsubscribeCellEvents();
+                this.SubscribeCellEvents();
+                return;
+            }
+
+            this.SubscribeCellEvents();
+
+            this.viewCheckMarkContainer.AddGestureRecognizer(new NSClickGestureRecognizer((s) =>
+            {
+                this.ViewModel.ThumbnailClickedCommand?.Execute(ViewModel);
+            }));
+
+            isInitialized = true;
+        }
+
+        /// <summary>
+        /// Initialization happens only when the style becomes dark; until then, cell events and the
+        /// thumbnail click are not wired.
+        /// </summary>
+        public override NSBackgroundStyle BackgroundStyle
+        {
+            set
+            {
+                base.BackgroundStyle = value;
+                if (value == NSBackgroundStyle.Dark)
+                    this.Initialize();
+            }
+        }
+
+        #region Cell View Setup
+        protected override void SetupCellView()
+        {
+            base.SetupCellView();
+            imgView.SetHiddenIfNoUrl();
+        }
+        #endregion
+
+        #region Binding
+        protected override void SetBindings()
+        {
+            base.SetBindings();
+            this.txtFldDescription1.ChangeAttribForNonLinkedText();
+            this.txtFldDescription2.ChangeAttribForNonLinkedText();
+        }
+        #endregion
+
+        #region Outlets
+        [Outlet]
+        NSImageView imgAction { get; set; }
+
+        [Outlet]
+        NSImageView imgCheckMark { get; set; }
+
+        [Outlet]
+        MvxCachedImageView imgView { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldDescription1 { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldDescription2 { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldTitle { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewActionContainer { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewCheckMarkContainer { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewContentClickable { get; set; }
+        #endregion
+
+        #region ReleaseOutlets
+        void ReleaseDesignerOutlets()
+        {
+            // Removes the subscriptions made in Initialize.
+            this.UnsubscribeCellEvents();
+        }
+        #endregion
+	}
+}

@@ -1,0 +1,200 @@
+using System.Linq;
+using Wellevia.ClientApp.Mac.Presenters;
+using Wellevia.ClientApp.Core.Models;
+using AppKit;
+using Foundation;
+using Wellevia.ClientApp.Core.ViewModels;
+using MvvmCross;
+using Wellevia.ClientApp.Mac.Navigation;
+using Wellevia.ClientApp.Core.Navigation;
+using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.ViewModels.Contracts;
+using Wellevia.Platform.Contracts;
+using Wellevia.Shared;
+using Wellevia.Shared.Extensions;
+
+namespace Wellevia.ClientApp.Mac.Views.Search
+{
+    /// <summary>
+    /// Search result cell for an edition, with composer link, instrumentation links and saved mark.
+    /// </summary>
+    [Register("SearchResultMusicCell")]
+    public class SearchResultMusicCell : BaseTableViewCell<EditionItemViewModel>
+    {
+        /// <summary>
+        /// Write-only; a null or empty list leaves the previous links in place, since it returns
+        /// before they are cleared.
+        /// </summary>
+        public System.Collections.Generic.IList<InstrumentationModel> DescriptionImages
+        {
+            set
+            {
+                if (value.IsNullOrEmpty())
+                    return;
+
+                var lst = value.Select(m => m.Abbreviation).ToList();
+
+                txtFldDescription2.CleanButtonNote();
+                txtFldDescription3.CleanButtonNote();
+                txtFldDescription4.CleanButtonNote();
+
+                // Links fill from the right: the first item goes to field 4, the second to 3, the
+                // third to 2. With two items, field 2 stays empty after cleaning. Items past the
+                // third are not shown.
+                if (lst.Count >= 3)
+                {
+                    txtFldDescription2.HREFWithType(lst[2], LinkType.Instrumentation, value[2].Id);
+                }
+                if (lst.Count >= 2)
+                {
+                    txtFldDescription3.HREFWithType(lst[1], LinkType.Instrumentation, value[1].Id);
+                }
+                if (lst.Count >= 1)
+                    txtFldDescription4.HREFWithType(lst[0], LinkType.Instrumentation, value[0].Id);
+            }
+
+        }
+
+        /// <summary>
+        /// Write-only; each set subscribes to property changes once, then updates the action image
+        /// and shows the check mark only when saved.
+        /// </summary>
+        public bool IsUnderlyingItemSaved
+        {
+            set
+            {
+                this.Initialize();
+
+                this.UpdateActionImage(value);
+
+                if (value)
+                    imgCheckMark.Hidden = false;
+                else
+                    imgCheckMark.Hidden = true;
+            }
+        }
+
+        /// <summary>
+        /// Only a true value changes anything; false does not unhide the containers, so a reused
+        /// cell keeps them hidden.
+        /// </summary>
+        public bool IsRestricted
+        {
+            set
+            {
+                if(value)
+                {
+                    viewContentClickable.Hidden = true;
+                    viewCheckContainer.Hidden = true;
+                    viewActionContainer.Hidden = true;
+                }
+            }
+        }
+
+        #region Cell View Setup
+        protected override void SetupCellView()
+        {
+            base.SetupCellView();
+            imgDescription1.SetHiddenIfNoUrl();
+        }
+        #endregion
+
+        #region Binding
+        protected override void SetBindings()
+        {
+            base.SetBindings();
+
+            // Clicking the composer image navigates to the composer. With premium and no paywall
+            // open, the flyout closes first and navigation happens only for read rights; otherwise
+            // it navigates without that check.
+            this.imgDescription1.AddGestureRecognizer(new NSClickGestureRecognizer((s) =>
+            {
+                // The view model is read at click time, so a reused cell uses its current item.
+                var viewModel = ViewModel;
+                var navDataModel = new NavigationContextModel() { ModelId = viewModel.Composer.Id, NavigationType = NavigationType.None, LinkType = LinkType.Composer };
+                if (Mvx.IoCProvider.GetSingleton<IUserSubscriptionService>().HasPremium() && MainWindowPresenter.Instance.PaywallIsOpened().IsFalse())
+                {
+                    Mvx.IoCProvider.GetSingleton<INavigationService>().CloseFlyout();
+                    if (viewModel.Composer.Rights == UserRights.Read)
+                        navDataModel.ValidateAndNavigate();
+                }
+                else
+                    navDataModel.ValidateAndNavigate();
+            }));
+
+            this.txtFldDescription1.ChangeAttribForNonLinkedText();
+        }
+
+        /// <summary>
+        /// Guards against subscribing to PropertyChanged more than once per cell.
+        /// </summary>
+        private bool isInitialized;
+        private void Initialize()
+        {
+            if (isInitialized)
+                return;
+
+            ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+            isInitialized = true;
+        }
+        #endregion
+
+        #region Outlets
+        [Outlet]
+        WelleViaImageView imgAction { get; set; }
+
+        [Outlet]
+        WelleViaImageView imgCheckMark { get; set; }
+
+        [Outlet]
+        MvxCachedImageView imgDescription1 { get; set; }
+
+        [Outlet]
+        NSImageView imgDescription2 { get; set; }
+
+        [Outlet]
+        NSImageView imgDescription3 { get; set; }
+
+        [Outlet]
+        MvxCachedImageView imgView { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldDescription1 { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldDescription2 { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldDescription3 { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldDescription4 { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldSubtitle { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldTitle { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewActionContainer { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewCheckContainer { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewContentClickable { get; set; }
+        #endregion
+
+        #region ReleaseOutlets
+        void ReleaseDesignerOutlets()
+        {
+            // Detaches from the current view model; a handler added to an earlier view model is
+            // not removed here.
+            this.ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+        }
+        #endregion
+    }
+}

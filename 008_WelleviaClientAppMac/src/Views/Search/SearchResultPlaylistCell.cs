@@ -1,0 +1,175 @@
+using AppKit;
+using Foundation;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Mac.Navigation;
+using Wellevia.ClientApp.Mac.Presenters;
+using Wellevia.ClientApp.Mac.Services;
+using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.ViewModels.Contracts;
+using Wellevia.Shared;
+using Wellevia.Shared.Extensions;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.Navigation;
+
+namespace Wellevia.ClientApp.Mac.Views.Search
+{
+    [Register("SearchResultPlaylistCell")]
+    public class SearchResultPlaylistCell : BaseTableViewCell<PlaylistInfoViewModel>
+    {
+        /// <summary>
+        /// Write-only. Any type other than the superior playlist sets the daily text, marks the
+        /// view model as having an image and restacks the subviews.
+        /// </summary>
+        public LinkType ModelLinkType
+        {
+            set
+            {
+                if (value == LinkType.WelleViaSuperiorPlaylist)
+                    this.txtFldDescription1.HREFWithType("Updated all year long", LinkType.WelleViaSuperiorPlaylist);
+                else
+                {
+                    this.txtFldDescription1.HREFWithType("Updated at 12am, every day", LinkType.WelleViaCanYouNameThesePlaylist);
+                    this.ViewModel.HasImage = true;
+                    this.ConfigCellAsSharedMusic();
+                }
+            }
+        }
+
+        public bool IsUnderlyingItemSaved
+        {
+            set
+            {
+                this.Initialize();
+
+                this.UpdateActionImage(value);
+
+                if (value)
+                    imgCheckMark.Hidden = false;
+                else
+                    imgCheckMark.Hidden = true;
+            }
+        }
+
+        #region Cell View Setup
+        protected override void SetupCellView()
+        {
+            base.SetupCellView();
+            imgDescription.SetHiddenIfNoUrl();
+            imgView.SetHiddenIfNoUrl();
+            imgViewForeground.SetHiddenIfNoUrl();
+        }
+        #endregion
+
+        #region Binding
+        protected override void SetBindings()
+        {
+            base.SetBindings();
+            this.txtFldDescription1.ChangeAttribForNonLinkedText();
+            this.txtFldDescription2.ChangeAttribForNonLinkedText();
+        }
+
+        /// <summary>
+        /// Configs the cell as shared music.
+        /// </summary>
+        private void ConfigCellAsSharedMusic()
+        {
+            imgViewForeground.RemoveFromSuperview();
+            imgView.RemoveFromSuperview();
+            txtFldDescription2.RemoveFromSuperview();
+            imgCheckMark.RemoveFromSuperview();
+            txtFldDescription1.RemoveFromSuperview();
+            this.AddSubview(txtFldDescription1);
+            imgView.InsertAfter(imgView, null);
+            imgViewForeground.InsertAfter(imgViewForeground, null);
+            txtFldDescription2.InsertAfter(txtFldDescription2, null);
+            imgCheckMark.InsertAfter(imgCheckMark, null);
+        }
+
+        private bool isInitialized;
+        /// <summary>
+        /// On first call, subscribes to cell events and adds the thumbnail click recognizer once.
+        /// Later calls resubscribe, so handlers are not duplicated.
+        /// </summary>
+        private void Initialize()
+        {
+            if (isInitialized)
+            {
+                this.UnsubscribeCellEvents();
+                this.SubscribeCellEvents();
+                return;
+            }
+
+            this.SubscribeCellEvents();
+
+            this.viewCheckMarkContainer.AddGestureRecognizer(new NSClickGestureRecognizer((s) =>
+            {
+                this.ViewModel.ThumbnailClickedCommand?.Execute(ViewModel);
+            }));
+
+            isInitialized = true;
+        }
+        #endregion
+
+        /// <summary>
+        /// A dark background style is taken as the trigger to initialize, so the cell may not be
+        /// subscribed until it is first shown that way.
+        /// </summary>
+        public override NSBackgroundStyle BackgroundStyle
+        {
+            set
+            {
+                base.BackgroundStyle = value;
+                if (value == NSBackgroundStyle.Dark)
+                    this.Initialize();
+            }
+        }
+
+        #region Outlets
+        [Outlet]
+        WelleViaImageView imgAction { get; set; }
+
+        [Outlet]
+        WelleViaImageView imgCheckMark { get; set; }
+
+        [Outlet]
+        MvxCachedImageView imgDescription { get; set; }
+
+        [Outlet]
+        MvxCachedImageView imgView { get; set; }
+
+        [Outlet]
+        ImageFillAspectView imgViewForeground { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldDescription1 { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldDescription2 { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldSubtitle { get; set; }
+
+        [Outlet]
+        WelleviaTextField txtFldTitle { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewActionContainer { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewCheckMarkContainer { get; set; }
+
+        [Outlet]
+        ViewWithCommand viewContentClickable { get; set; }
+        #endregion
+
+        #region ReleaseOutlets
+        void ReleaseDesignerOutlets()
+        {
+            // Unsubscribes the cell events added in Initialize.
+            this.UnsubscribeCellEvents();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,26 @@
+using AppKit;
+using Foundation;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Languages;
+using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Utils;
+using Wellevia.ClientApp.Mac.Views.Converters;
+using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
+using Wellevia.ClientApp.Core.ViewModels;
+using static Wellevia.ClientApp.Mac.Utils.UIKitConstants;
+
+namespace Wellevia.ClientApp.Mac.Views.Skeletons
+{
+    [Register("UserProfileSkeletonView")]
+    public partial class UserProfileSkeletonView : CustomViewBase<UserProfileSkeletonView>
+    {
+        private void Initialize()
+        {
+            // The skeleton is visible only while IsPublicProfileLoading is true; it needs a
+            // UserProfileItemModel as its DataContext.
+            var set = this.CreateBindingSet<UserProfileSkeletonView, UserProfileItemModel>();
+            set.Bind(skeletonView).For(v => v.Hidden).To(x => x.IsPublicProfileLoading).WithConversion(new BoolInverterInvertConverter());
+            set.Apply();
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using AppKit;
+using CoreGraphics;
+using Foundation;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Mac.Views;
+using MvvmCross.Binding.ExtensionMethods;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
+using Wellevia.ClientApp.Mac.TableSources.Collections;
+using Wellevia.ClientApp.Mac.Views.Base;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+
+namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
+{
+    /// <summary>
+    /// Discover strip row holding a collection view with previous and next buttons and a view-all
+    /// label.
+    /// </summary>
+    [Register("StripCell")]
+    public class StripCell : BaseTableViewCell<IContentStripViewModel>
+    {
+        protected override void SetBindings()
+        {
+        }
+
+        void ScrollView_Scrolled(object sender, ScrollPosition[] e)
+        {
+        }
+
+        [Outlet]
+        ViewWithCommand btnNext { get; set; }
+
+        [Outlet]
+        ViewWithCommand btnPrev { get; set; }
+
+        [Outlet]
+        NSCollectionView collectionView { get; set; }
+
+        [Outlet]
+        NSTextField lbl { get; set; }
+
+        [Outlet]
+        WelleviaTextField lblViewAll { get; set; }
+
+        /// <summary>
+        /// Disposes and nulls each outlet, including the collection view. The null checks make
+        /// repeated calls harmless.
+        /// </summary>
+        void ReleaseDesignerOutlets()
+        {
+            if (btnNext != null)
+            {
+                btnNext.Dispose();
+                btnNext = null;
+            }
+
+            if (btnPrev != null)
+            {
+                btnPrev.Dispose();
+                btnPrev = null;
+            }
+
+            if (collectionView != null)
+            {
+                collectionView.Dispose();
+                collectionView = null;
+            }
+
+            if (lbl != null)
+            {
+                lbl.Dispose();
+                lbl = null;
+            }
+
+            if (lblViewAll != null)
+            {
+                lblViewAll.Dispose();
+                lblViewAll = null;
+            }
+        }
+    }
+}

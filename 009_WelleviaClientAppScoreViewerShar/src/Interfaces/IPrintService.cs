@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Wellevia.Shared;
+
+namespace Wellevia.ClientApp.ScoreViewer.Shared.Interfaces
+{
+    public interface IPrintService
+    {
+        /// <summary>
+        /// Null layers or pageNumbers mean no filter is given by the caller.
+        /// </summary>
+        Task Print(string instrumentVersionId, IList<string> layers = null, IList<int> pageNumbers = null, PrintScaleMode scaleMode = PrintScaleMode.Default);
+    }
+}

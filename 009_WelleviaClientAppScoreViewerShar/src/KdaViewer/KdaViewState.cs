@@ -1,0 +1,209 @@
+using System;
+ using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+ 
+ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer
+ {
+     public partial class KdaViewState : IKdaViewState, IKdaViewMode
+     {
+         private int? _currentPage;
+         private int _currentFocusedPageIndex;
+         private int[] _visiblePageNumbers;
+         private string _bookmarkLayerId;
+         private string _activeLayerId;
+
+         public event EventHandler<NavigationModeChangeEventArgs> NavigationModeChanged;
+
+         public event EventHandler<CurrentPageChangedEventArgs> CurrentPageChanged;
+
+         public event EventHandler<BookmarkLayerChangedEventArgs> BookmarkLayerChanged;
+
+         public event EventHandler<ScoreDocumentChangedArgs> ScoreDocumentChanged;
+
+         public int CurrentPage { get; private set; }
+
+         public int? CurrentFocusedPageNumber { get; private set; }
+
+         public int CurrentFocusedPageIndex { get; private set; }
+
+         public bool IsNavigationMode { get; private set; }
+
+         public bool IsScrollSuppressed { set; private get; } = true;
+
+         public string BookmarkLayerId { get; private set; }
+
+         public string ActiveLayerId { get; private set; }
+
+         public int[] CurrentVisiblePages { get; private set; }
+
+         public bool IgnoreUpdateThumb { set; private get; }
+
+         /// <summary>
+         /// Sets up state for a newly opened score; startingPage is a zero-based index, so the
+         /// current page number becomes startingPage + 1.
+         /// </summary>
+         public void Init(int startingPage, string activeLayerId, bool isNavigationMode)
+         {
+             // The bookmark layer is seeded from the active layer id passed in; the active layer
+             // itself is only recomputed when navigation mode is on.
+             BookmarkLayerId = activeLayerId;
+             IsNavigationMode = isNavigationMode;
+
+             // Focus and visible pages are set before the current page so that subscribers to
+             // CurrentPageChanged see a consistent state.
+             UpdateCurrentFocusedPageIndex(startingPage);
+             UpdateVisiblePageNumbers(new[] { startingPage });
+             UpdateCurrentPage(startingPage + 1);
+
+             if (IsNavigationMode)
+             {
+                 UpdateActiveLayerId(false);
+             }
+         }
+
+         /// <summary>
+         /// Resets every backing field and property to its initial value, including
+         /// IsScrollSuppressed back to true, so the instance can be reused for another score.
+         /// </summary>
+         public void Cleanup()
+         {
+             _currentPage = null;
+             _currentFocusedPageIndex = 0;
+             _visiblePageNumbers = null;
+             _bookmarkLayerId = null;
+             _activeLayerId = null;
+
+             CurrentPage = 0;
+             CurrentFocusedPageNumber = null;
+             CurrentFocusedPageIndex = 0;
+             IsNavigationMode = false;
+             IsScrollSuppressed = true;
+             BookmarkLayerId = null;
+             ActiveLayerId = null;
+             CurrentVisiblePages = null;
+             IgnoreUpdateThumb = false;
+         }
+
+         /// <summary>
+         /// Updates the active layer before raising NavigationModeChanged, so handlers read the new
+         /// layer.
+         /// </summary>
+         public void ChangeMode(bool enableNavigation)
+         {
+             IsNavigationMode = enableNavigation;
+
+             UpdateActiveLayerId(false);
+             NavigationModeChanged?.Invoke(this, new NavigationModeChangeEventArgs(IsNavigationMode));
+         }
+
+         public void ChangeDocument(string id)
+         {
+             ScoreDocumentChanged?.Invoke(this, new ScoreDocumentChangedArgs(id));
+         }
+
+         /// <summary>
+         /// Raises CurrentPageChanged only when the page differs from the last one set, unless
+         /// force is true; after Cleanup the stored value is null, so the first call always fires.
+         /// </summary>
+         public void UpdateCurrentPage(int pageNumber, bool force = false)
+         {
+             if (_currentPage == pageNumber && !force)
+             {
+                 return;
+             }
+
+             _currentPage = pageNumber;
+
+             CurrentPage = pageNumber;
+
+             CurrentPageChanged?.Invoke(this, new CurrentPageChangedEventArgs(pageNumber));
+         }
+
+         /// <summary>
+         /// Compares against the last index set; because that starts at 0, an initial call with
+         /// index 0 changes nothing and leaves CurrentFocusedPageNumber null.
+         /// </summary>
+         public void UpdateCurrentFocusedPageIndex(int focusedPageIndex)
+         {
+             if (_currentFocusedPageIndex == focusedPageIndex)
+             {
+                 return;
+             }
+
+             _currentFocusedPageIndex = focusedPageIndex;
+
+             CurrentFocusedPageIndex = focusedPageIndex;
+             // The page number is one-based, e.g. index 2 gives page 3.
+             CurrentFocusedPageNumber = CurrentFocusedPageIndex + 1;
+
+             UpdateActiveLayerId();
+         }
+
+         public void UpdateVisiblePageNumbers(int[] visiblePageNumbers)
+         {
+             _visiblePageNumbers = visiblePageNumbers;
+
+             // A null array is exposed as an empty array so readers of CurrentVisiblePages need no
+             // null check.
+             CurrentVisiblePages = visiblePageNumbers == null ? Array.Empty<int>() : visiblePageNumbers;
+
+             UpdateActiveLayerId();
+         }
+
+         /// <summary>
+         /// Duplicate layer ids are ignored; the event fires before the active layer is recomputed.
+         /// </summary>
+         public void ChangeBookmarkLayer(string layerId)
+         {
+             if (_bookmarkLayerId == layerId)
+             {
+                 return;
+             }
+
+             BookmarkLayerId = layerId;
+             _bookmarkLayerId = layerId;
+
+             BookmarkLayerChanged?.Invoke(this, new BookmarkLayerChangedEventArgs(layerId));
+
+             UpdateActiveLayerId();
+         }
+     }
+
+     public class ScoreDocumentChangedArgs : EventArgs
+     {
+         public ScoreDocumentChangedArgs(string id)
+         {
+             Id = id;
+         }
+
+         public string Id { get; }
+     }
+
+     public class CurrentPageChangedEventArgs : EventArgs
+     {
+         public CurrentPageChangedEventArgs(int currentPage)
+         {
+             CurrentPage = currentPage;
+         }
+
+         public int CurrentPage { get; private set; }
+     }
+
+     public class NavigationModeChangeEventArgs : EventArgs
+     {
+         public NavigationModeChangeEventArgs(bool isNavigationMode)
+         {
+             IsNavigationMode = isNavigationMode;
+         }
+
+         public bool IsNavigationMode { get; private set; }
+     }
+
+     public class BookmarkLayerChangedEventArgs : EventArgs
+     {
+         public BookmarkLayerChangedEventArgs(string layerId)
+         {
+             LayerId = layerId;
+         }
+         public string LayerId { get; private set; }
+     }
+ }
