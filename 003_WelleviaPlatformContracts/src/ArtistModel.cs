@@ -59,29 +59,29 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _mclEnabled;
 
-        public string Description { [MethodImpl(MethodImplOptions.NoInlining)] set => _description = value; }
+        public string Description { [MethodImpl(MethodImplOptions.NoInlining)] get => _description; [MethodImpl(MethodImplOptions.NoInlining)] set => _description = value; }
 
-        public AssetModel CoverImage { [MethodImpl(MethodImplOptions.NoInlining)] set => _coverImage = value; }
+        public AssetModel CoverImage { [MethodImpl(MethodImplOptions.NoInlining)] get => _coverImage; [MethodImpl(MethodImplOptions.NoInlining)] set => _coverImage = value; }
 
-        public int Followers { [MethodImpl(MethodImplOptions.NoInlining)] set => _followers = value; }
+        public int Followers { [MethodImpl(MethodImplOptions.NoInlining)] get => _followers; [MethodImpl(MethodImplOptions.NoInlining)] set => _followers = value; }
 
-        public IList<ContentStripLinkModel> ContentStrips { [MethodImpl(MethodImplOptions.NoInlining)] set => _contentStrips = value; }
+        public IList<ContentStripLinkModel> ContentStrips { [MethodImpl(MethodImplOptions.NoInlining)] get => _contentStrips; [MethodImpl(MethodImplOptions.NoInlining)] set => _contentStrips = value; }
 
-        public string Role { [MethodImpl(MethodImplOptions.NoInlining)] set => _role = value; }
+        public string Role { [MethodImpl(MethodImplOptions.NoInlining)] get => _role; [MethodImpl(MethodImplOptions.NoInlining)] set => _role = value; }
 
-        public int TotalNumberOfWorks { [MethodImpl(MethodImplOptions.NoInlining)] set => _totalNumberOfWorks = value; }
+        public int TotalNumberOfWorks { [MethodImpl(MethodImplOptions.NoInlining)] get => _totalNumberOfWorks; [MethodImpl(MethodImplOptions.NoInlining)] set => _totalNumberOfWorks = value; }
 
-        public bool IsSaved { [MethodImpl(MethodImplOptions.NoInlining)] set => _isSaved = value; }
+        public bool IsSaved { [MethodImpl(MethodImplOptions.NoInlining)] get => _isSaved; [MethodImpl(MethodImplOptions.NoInlining)] set => _isSaved = value; }
 
-        public DateTime? DateOfBirth { [MethodImpl(MethodImplOptions.NoInlining)] set => _dateOfBirth = value; }
+        public DateTime? DateOfBirth { [MethodImpl(MethodImplOptions.NoInlining)] get => _dateOfBirth; [MethodImpl(MethodImplOptions.NoInlining)] set => _dateOfBirth = value; }
 
-        public int? DateOfBirthParts { [MethodImpl(MethodImplOptions.NoInlining)] set => _dateOfBirthParts = value; }
+        public int? DateOfBirthParts { [MethodImpl(MethodImplOptions.NoInlining)] get => _dateOfBirthParts; [MethodImpl(MethodImplOptions.NoInlining)] set => _dateOfBirthParts = value; }
 
-        public DateTime? DateOfDeath { [MethodImpl(MethodImplOptions.NoInlining)] set => _dateOfDeath = value; }
+        public DateTime? DateOfDeath { [MethodImpl(MethodImplOptions.NoInlining)] get => _dateOfDeath; [MethodImpl(MethodImplOptions.NoInlining)] set => _dateOfDeath = value; }
 
-        public int? DateOfDeathParts { [MethodImpl(MethodImplOptions.NoInlining)] set => _dateOfDeathParts = value; }
+        public int? DateOfDeathParts { [MethodImpl(MethodImplOptions.NoInlining)] get => _dateOfDeathParts; [MethodImpl(MethodImplOptions.NoInlining)] set => _dateOfDeathParts = value; }
 
-        public bool MCLEnabled { [MethodImpl(MethodImplOptions.NoInlining)] set => _mclEnabled = value; }
+        public bool MCLEnabled { [MethodImpl(MethodImplOptions.NoInlining)] get => _mclEnabled; [MethodImpl(MethodImplOptions.NoInlining)] set => _mclEnabled = value; }
 
     }
 }

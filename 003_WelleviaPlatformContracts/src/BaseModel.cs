@@ -15,8 +15,8 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _name;
 
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
 
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set => _name = value; }
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get => _name; [MethodImpl(MethodImplOptions.NoInlining)] set => _name = value; }
     }
 }

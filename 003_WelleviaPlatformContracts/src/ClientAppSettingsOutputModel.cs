@@ -23,8 +23,8 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private IDictionary<string, string> _settings;
 
-        public int Version { [MethodImpl(MethodImplOptions.NoInlining)] set => _version = value; }
+        public int Version { [MethodImpl(MethodImplOptions.NoInlining)] get => _version; [MethodImpl(MethodImplOptions.NoInlining)] set => _version = value; }
 
-        public IDictionary<string, string> Settings { [MethodImpl(MethodImplOptions.NoInlining)] set => _settings = value; }
+        public IDictionary<string, string> Settings { [MethodImpl(MethodImplOptions.NoInlining)] get => _settings; [MethodImpl(MethodImplOptions.NoInlining)] set => _settings = value; }
      }
 }

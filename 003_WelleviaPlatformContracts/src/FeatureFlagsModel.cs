@@ -15,7 +15,7 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _id;
 
-        public Dictionary<string, string> Flags { [MethodImpl(MethodImplOptions.NoInlining)] set => _flags = value; }
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
+        public Dictionary<string, string> Flags { [MethodImpl(MethodImplOptions.NoInlining)] get => _flags; [MethodImpl(MethodImplOptions.NoInlining)] set => _flags = value; }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
     }
 }

@@ -13,9 +13,9 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _displayText;
 
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
 
-        public string DisplayText { [MethodImpl(MethodImplOptions.NoInlining)] set => _displayText = value; }
+        public string DisplayText { [MethodImpl(MethodImplOptions.NoInlining)] get => _displayText; [MethodImpl(MethodImplOptions.NoInlining)] set => _displayText = value; }
     }
 
     /// <summary>
@@ -40,9 +40,9 @@ namespace Wellevia.Platform.Contracts
         /// wire format.
         /// </summary>
         [JsonProperty("UserLanguage")]
-        public string UserLanguage { [MethodImpl(MethodImplOptions.NoInlining)] set => _userLanguage = value; }
+        public string UserLanguage { [MethodImpl(MethodImplOptions.NoInlining)] get => _userLanguage; [MethodImpl(MethodImplOptions.NoInlining)] set => _userLanguage = value; }
 
         [JsonProperty("Items")]
-        public List<FilterInstrumentItem> Items { [MethodImpl(MethodImplOptions.NoInlining)] set => _items = value; }
+        public List<FilterInstrumentItem> Items { [MethodImpl(MethodImplOptions.NoInlining)] get => _items; [MethodImpl(MethodImplOptions.NoInlining)] set => _items = value; }
     }
 }

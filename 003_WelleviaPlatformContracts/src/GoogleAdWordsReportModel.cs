@@ -18,10 +18,10 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _dateTime;
 
-        public string GCLID { [MethodImpl(MethodImplOptions.NoInlining)] set => _gclid = value; }
+        public string GCLID { [MethodImpl(MethodImplOptions.NoInlining)] get => _gclid; [MethodImpl(MethodImplOptions.NoInlining)] set => _gclid = value; }
 
-        public string Event { [MethodImpl(MethodImplOptions.NoInlining)] set => _event = value; }
+        public string Event { [MethodImpl(MethodImplOptions.NoInlining)] get => _event; [MethodImpl(MethodImplOptions.NoInlining)] set => _event = value; }
 
-        public string DateTime { [MethodImpl(MethodImplOptions.NoInlining)] set => _dateTime = value; }
+        public string DateTime { [MethodImpl(MethodImplOptions.NoInlining)] get => _dateTime; [MethodImpl(MethodImplOptions.NoInlining)] set => _dateTime = value; }
     }
 }

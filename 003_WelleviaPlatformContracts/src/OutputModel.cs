@@ -15,8 +15,8 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _errorText;
 
-        public int ErrorCode { [MethodImpl(MethodImplOptions.NoInlining)] set => _errorCode = value; }
+        public int ErrorCode { [MethodImpl(MethodImplOptions.NoInlining)] get => _errorCode; [MethodImpl(MethodImplOptions.NoInlining)] set => _errorCode = value; }
 
-        public string ErrorText { [MethodImpl(MethodImplOptions.NoInlining)] set => _errorText = value; }
+        public string ErrorText { [MethodImpl(MethodImplOptions.NoInlining)] get => _errorText; [MethodImpl(MethodImplOptions.NoInlining)] set => _errorText = value; }
     }
 }

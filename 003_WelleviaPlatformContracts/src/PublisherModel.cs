@@ -23,12 +23,12 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private IList<ContentStripLinkModel> _contentStrips;
 
-        public string Description { [MethodImpl(MethodImplOptions.NoInlining)] set => _description = value; }
+        public string Description { [MethodImpl(MethodImplOptions.NoInlining)] get => _description; [MethodImpl(MethodImplOptions.NoInlining)] set => _description = value; }
 
-        public AssetModel CoverImage { [MethodImpl(MethodImplOptions.NoInlining)] set => _coverImage = value; }
+        public AssetModel CoverImage { [MethodImpl(MethodImplOptions.NoInlining)] get => _coverImage; [MethodImpl(MethodImplOptions.NoInlining)] set => _coverImage = value; }
 
-        public int Followers { [MethodImpl(MethodImplOptions.NoInlining)] set => _followers = value; }
+        public int Followers { [MethodImpl(MethodImplOptions.NoInlining)] get => _followers; [MethodImpl(MethodImplOptions.NoInlining)] set => _followers = value; }
 
-        public IList<ContentStripLinkModel> ContentStrips { [MethodImpl(MethodImplOptions.NoInlining)] set => _contentStrips = value; }
+        public IList<ContentStripLinkModel> ContentStrips { [MethodImpl(MethodImplOptions.NoInlining)] get => _contentStrips; [MethodImpl(MethodImplOptions.NoInlining)] set => _contentStrips = value; }
     }
 }

@@ -21,14 +21,14 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private List<PublisherProfileModel> _subPublishers;
 
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set => _name = value; }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get => _name; [MethodImpl(MethodImplOptions.NoInlining)] set => _name = value; }
 
         /// <summary>
         /// Serialized as "sub_publishers", and omitted entirely when null, so a leaf publisher
         /// produces no such key instead of a null.
         /// </summary>
         [JsonProperty(PropertyName = "sub_publishers", NullValueHandling = NullValueHandling.Ignore)]
-        public List<PublisherProfileModel> SubPublishers { [MethodImpl(MethodImplOptions.NoInlining)] set => _subPublishers = value; }
+        public List<PublisherProfileModel> SubPublishers { [MethodImpl(MethodImplOptions.NoInlining)] get => _subPublishers; [MethodImpl(MethodImplOptions.NoInlining)] set => _subPublishers = value; }
     }
 }

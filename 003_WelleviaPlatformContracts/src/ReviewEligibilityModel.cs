@@ -22,10 +22,10 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private DateTimeOffset _nextPlannedEligibilityCheck;
 
-        public bool IsEligibleToShowPrompt { [MethodImpl(MethodImplOptions.NoInlining)] set => _isEligibleToShowPrompt = value; }
+        public bool IsEligibleToShowPrompt { [MethodImpl(MethodImplOptions.NoInlining)] get => _isEligibleToShowPrompt; [MethodImpl(MethodImplOptions.NoInlining)] set => _isEligibleToShowPrompt = value; }
 
-        public int HourSpentInProduct { [MethodImpl(MethodImplOptions.NoInlining)] set => _hourSpentInProduct = value; }
+        public int HourSpentInProduct { [MethodImpl(MethodImplOptions.NoInlining)] get => _hourSpentInProduct; [MethodImpl(MethodImplOptions.NoInlining)] set => _hourSpentInProduct = value; }
 
-        public DateTimeOffset NextPlannedEligibilityCheck { [MethodImpl(MethodImplOptions.NoInlining)] set => _nextPlannedEligibilityCheck = value; }
+        public DateTimeOffset NextPlannedEligibilityCheck { [MethodImpl(MethodImplOptions.NoInlining)] get => _nextPlannedEligibilityCheck; [MethodImpl(MethodImplOptions.NoInlining)] set => _nextPlannedEligibilityCheck = value; }
     }
 }

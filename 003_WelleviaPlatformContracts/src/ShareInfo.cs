@@ -36,10 +36,10 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private IDictionary<int, string> _details;
 
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
 
-        public Wellevia.Platform.Contracts.Content.LinkModel Link { [MethodImpl(MethodImplOptions.NoInlining)] set => _link = value; }
+        public Wellevia.Platform.Contracts.Content.LinkModel Link { [MethodImpl(MethodImplOptions.NoInlining)] get => _link; [MethodImpl(MethodImplOptions.NoInlining)] set => _link = value; }
 
-        public IDictionary<int, string> Details { [MethodImpl(MethodImplOptions.NoInlining)] set => _details = value; }
+        public IDictionary<int, string> Details { [MethodImpl(MethodImplOptions.NoInlining)] get => _details; [MethodImpl(MethodImplOptions.NoInlining)] set => _details = value; }
     }
 }

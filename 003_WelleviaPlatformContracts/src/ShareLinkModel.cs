@@ -11,6 +11,6 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _link;
 
-        public string Link { [MethodImpl(MethodImplOptions.NoInlining)] set => _link = value; }
+        public string Link { [MethodImpl(MethodImplOptions.NoInlining)] get => _link; [MethodImpl(MethodImplOptions.NoInlining)] set => _link = value; }
     }
 }

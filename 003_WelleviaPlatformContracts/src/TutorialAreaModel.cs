@@ -27,9 +27,9 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _areaKey;
 
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set => _name = value; }
-        public List<TutorialModel> Tutorials { [MethodImpl(MethodImplOptions.NoInlining)] set => _tutorials = value; }
-        public string AreaKey { [MethodImpl(MethodImplOptions.NoInlining)] set => _areaKey = value; }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get => _name; [MethodImpl(MethodImplOptions.NoInlining)] set => _name = value; }
+        public List<TutorialModel> Tutorials { [MethodImpl(MethodImplOptions.NoInlining)] get => _tutorials; [MethodImpl(MethodImplOptions.NoInlining)] set => _tutorials = value; }
+        public string AreaKey { [MethodImpl(MethodImplOptions.NoInlining)] get => _areaKey; [MethodImpl(MethodImplOptions.NoInlining)] set => _areaKey = value; }
     }
 }

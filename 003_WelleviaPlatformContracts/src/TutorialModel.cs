@@ -52,24 +52,24 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private TutorialPlatform _platform;
 
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
 
-        public string TutorialAreaRef { [MethodImpl(MethodImplOptions.NoInlining)] set => _tutorialAreaRef = value; }
+        public string TutorialAreaRef { [MethodImpl(MethodImplOptions.NoInlining)] get => _tutorialAreaRef; [MethodImpl(MethodImplOptions.NoInlining)] set => _tutorialAreaRef = value; }
 
-        public string Title { [MethodImpl(MethodImplOptions.NoInlining)] set => _title = value; }
+        public string Title { [MethodImpl(MethodImplOptions.NoInlining)] get => _title; [MethodImpl(MethodImplOptions.NoInlining)] set => _title = value; }
 
-        public string Description { [MethodImpl(MethodImplOptions.NoInlining)] set => _description = value; }
+        public string Description { [MethodImpl(MethodImplOptions.NoInlining)] get => _description; [MethodImpl(MethodImplOptions.NoInlining)] set => _description = value; }
 
-        public string Url { [MethodImpl(MethodImplOptions.NoInlining)] set => _url = value; }
+        public string Url { [MethodImpl(MethodImplOptions.NoInlining)] get => _url; [MethodImpl(MethodImplOptions.NoInlining)] set => _url = value; }
 
-        public bool IsActive { [MethodImpl(MethodImplOptions.NoInlining)] set => _isActive = value; }
+        public bool IsActive { [MethodImpl(MethodImplOptions.NoInlining)] get => _isActive; [MethodImpl(MethodImplOptions.NoInlining)] set => _isActive = value; }
 
-        public bool IsMandatory { [MethodImpl(MethodImplOptions.NoInlining)] set => _isMandatory = value; }
+        public bool IsMandatory { [MethodImpl(MethodImplOptions.NoInlining)] get => _isMandatory; [MethodImpl(MethodImplOptions.NoInlining)] set => _isMandatory = value; }
 
-        public int DisplayOrder { [MethodImpl(MethodImplOptions.NoInlining)] set => _displayOrder = value; }
+        public int DisplayOrder { [MethodImpl(MethodImplOptions.NoInlining)] get => _displayOrder; [MethodImpl(MethodImplOptions.NoInlining)] set => _displayOrder = value; }
 
-        public string AppVersion { [MethodImpl(MethodImplOptions.NoInlining)] set => _appVersion = value; }
+        public string AppVersion { [MethodImpl(MethodImplOptions.NoInlining)] get => _appVersion; [MethodImpl(MethodImplOptions.NoInlining)] set => _appVersion = value; }
 
-        public TutorialPlatform Platform { [MethodImpl(MethodImplOptions.NoInlining)] set => _platform = value; }
+        public TutorialPlatform Platform { [MethodImpl(MethodImplOptions.NoInlining)] get => _platform; [MethodImpl(MethodImplOptions.NoInlining)] set => _platform = value; }
     }
 }

@@ -16,8 +16,8 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _resourceRef;
 
-        public string ResourceOwnerRef { [MethodImpl(MethodImplOptions.NoInlining)] set => _resourceOwnerRef = value; }
+        public string ResourceOwnerRef { [MethodImpl(MethodImplOptions.NoInlining)] get => _resourceOwnerRef; [MethodImpl(MethodImplOptions.NoInlining)] set => _resourceOwnerRef = value; }
 
-        public string ResourceRef { [MethodImpl(MethodImplOptions.NoInlining)] set => _resourceRef = value; }
+        public string ResourceRef { [MethodImpl(MethodImplOptions.NoInlining)] get => _resourceRef; [MethodImpl(MethodImplOptions.NoInlining)] set => _resourceRef = value; }
     }
 }

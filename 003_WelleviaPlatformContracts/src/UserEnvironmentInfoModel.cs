@@ -17,15 +17,15 @@ namespace Wellevia.Platform.Contracts
         /// <summary>
         /// Kept as a plain string, so any product name is accepted.
         /// </summary>
-        public string ProductType { [MethodImpl(MethodImplOptions.NoInlining)] set { this._productType = value; } }
+        public string ProductType { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._productType; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._productType = value; } }
 
-        public string ProductVersion { [MethodImpl(MethodImplOptions.NoInlining)] set { this._productVersion = value; } }
+        public string ProductVersion { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._productVersion; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._productVersion = value; } }
 
-        public string ClientPlatform { [MethodImpl(MethodImplOptions.NoInlining)] set { this._clientPlatform = value; } }
+        public string ClientPlatform { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._clientPlatform; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._clientPlatform = value; } }
 
-        public string ClientPlatformVersion { [MethodImpl(MethodImplOptions.NoInlining)] set { this._clientPlatformVersion = value; } }
+        public string ClientPlatformVersion { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._clientPlatformVersion; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._clientPlatformVersion = value; } }
 
-        public string ClientPlatformIdiom { [MethodImpl(MethodImplOptions.NoInlining)] set { this._clientPlatformIdiom = value; } }
+        public string ClientPlatformIdiom { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._clientPlatformIdiom; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._clientPlatformIdiom = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UserEnvironmentInfoModel()

@@ -12,17 +12,17 @@ namespace Wellevia.Platform.Contracts
         private string _userFileRef;
         private string _assetRef;
         private string _temporaryFileUri;
-        public string UserRef { [MethodImpl(MethodImplOptions.NoInlining)] set { this._userRef = value; } }
+        public string UserRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._userRef; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._userRef = value; } }
 
-        public string UserFileRef { [MethodImpl(MethodImplOptions.NoInlining)] set { this._userFileRef = value; } }
+        public string UserFileRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._userFileRef; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._userFileRef = value; } }
 
-        public string AssetRef { [MethodImpl(MethodImplOptions.NoInlining)] set { this._assetRef = value; } }
+        public string AssetRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._assetRef; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._assetRef = value; } }
 
         /// <summary>
         /// Points to the uploaded content before it is processed, so it is only meaningful while
         /// that temporary copy exists.
         /// </summary>
-        public string TemporaryFileUri { [MethodImpl(MethodImplOptions.NoInlining)] set { this._temporaryFileUri = value; } }
+        public string TemporaryFileUri { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._temporaryFileUri; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._temporaryFileUri = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UserFileQueueMessage()

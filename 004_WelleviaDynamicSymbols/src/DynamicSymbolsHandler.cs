@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Wellevia.DynamicSymbols.Symbols;
 using Wellevia.DynamicSymbols.Models;
 
@@ -138,6 +139,14 @@ namespace Wellevia.DynamicSymbols
         {
             _currentSymbol = null;
             IsDrawing = false;
+        }
+
+        /// <summary>
+        /// Throws NullReferenceException if called before Start or after Cancel.
+        /// </summary>
+        public IEnumerable<Path> GetPaths()
+        {
+            return _currentSymbol!.GetPaths();
         }
 
     }

@@ -24,6 +24,65 @@ namespace Wellevia.DynamicSymbols
             {
                 _settings = new Settings();
             }
+
+            public Builder SetArrowAngle(int arrowAngle)
+            {
+                _settings.ArrowAngle = arrowAngle;
+                return this;
+            }
+
+            public Builder SetHeadLength(int headLength)
+            {
+                _settings.HeadLength = headLength;
+                return this;
+            }
+
+            public Builder SetBracketEdgeLength(int bracketEdgeLength)
+            {
+                _settings.BracketEdgeLength = bracketEdgeLength;
+                return this;
+            }
+
+            public Builder SetDefaultSlurHeight(int defaultSlurHeight)
+            {
+                _settings.DefaultSlurHeight = defaultSlurHeight;
+                return this;
+            }
+
+            public Builder SetMaxSlurHeightMultiplier(float maxSlurHeightMultiplier)
+            {
+                _settings.MaxSlurHeightMultiplier = maxSlurHeightMultiplier;
+                return this;
+            }
+
+            public Builder SetMinSlurHeightMultiplier(float minSlurHeightMultiplier)
+            {
+                _settings.MinSlurHeightMultiplier = minSlurHeightMultiplier;
+                return this;
+            }
+
+            public Builder SetSlurFuncCoefficient(float slurFuncCoefficient)
+            {
+                _settings.SlurFuncCoefficient = slurFuncCoefficient;
+                return this;
+            }
+
+            public Builder SetSlurPullCoefficient(float slurPullCoefficient)
+            {
+                _settings.SlurPullCoefficient = slurPullCoefficient;
+                return this;
+            }
+
+            public Builder SetSlurDefaultRange(float slurDefaultRange)
+            {
+                _settings.SlurDefaultRange = slurDefaultRange;
+                return this;
+            }
+
+            public Settings Build()
+            {
+                return _settings;
+            }
         }
         
         /// <summary>

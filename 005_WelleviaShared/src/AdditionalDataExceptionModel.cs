@@ -13,6 +13,6 @@ namespace Wellevia.Shared
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Dictionary<string, string> _additionalData;
-        public Dictionary<string, string> AdditionalData { set => _additionalData = value; }
+        public Dictionary<string, string> AdditionalData { get => _additionalData; set => _additionalData = value; }
     }
 }

@@ -10,6 +10,6 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _titleQuery;
-        public string TitleQuery { set => _titleQuery = value; }
+        public string TitleQuery { get => _titleQuery; set => _titleQuery = value; }
     }
 }

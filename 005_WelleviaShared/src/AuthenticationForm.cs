@@ -9,21 +9,21 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _inputName;
-        public string InputName { set => _inputName = value; }
+        public string InputName { get => _inputName; set => _inputName = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _inputDisplayedName;
         /// <summary>
         /// Label shown to the user, separate from the InputName used as the field key.
         /// </summary>
-        public string InputDisplayedName { set => _inputDisplayedName = value; }
+        public string InputDisplayedName { get => _inputDisplayedName; set => _inputDisplayedName = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private InputType _inputType;
-        public InputType InputType { set => _inputType = value; }
+        public InputType InputType { get => _inputType; set => _inputType = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _isRequired;
         /// <summary>
         /// Marks the field as mandatory; the check itself is not done in this class.
         /// </summary>
-        public bool IsRequired { set => _isRequired = value; }
+        public bool IsRequired { get => _isRequired; set => _isRequired = value; }
     }
 }

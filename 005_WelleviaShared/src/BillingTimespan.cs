@@ -9,12 +9,12 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private SubscriptionInterval _interval;
-        public SubscriptionInterval Interval { set => _interval = value; }
+        public SubscriptionInterval Interval { get => _interval; set => _interval = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _intervalCount;
         /// <summary>
         /// Not range-checked, so zero or a negative count is accepted as set.
         /// </summary>
-        public int IntervalCount { set => _intervalCount = value; }
+        public int IntervalCount { get => _intervalCount; set => _intervalCount = value; }
     }
 }

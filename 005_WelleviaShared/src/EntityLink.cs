@@ -9,12 +9,12 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private T _id;
-        public T Id { set => _id = value; }
+        public T Id { get => _id; set => _id = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _name;
         /// <summary>
         /// Display name travels with the id so no second lookup is needed to show it.
         /// </summary>
-        public string Name { set => _name = value; }
+        public string Name { get => _name; set => _name = value; }
     }
 }

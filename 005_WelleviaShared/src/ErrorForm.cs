@@ -13,9 +13,9 @@ namespace Wellevia.Shared
         /// <summary>
         /// Key names the field; ErrorMessage holds the text shown for it.
         /// </summary>
-        public string Key { set => _key = value; }
+        public string Key { get => _key; set => _key = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _errorMessage;
-        public string ErrorMessage { set => _errorMessage = value; }
+        public string ErrorMessage { get => _errorMessage; set => _errorMessage = value; }
     }
 }

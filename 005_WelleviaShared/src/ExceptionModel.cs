@@ -9,12 +9,12 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _message;
-        public string Message { set => _message = value; }
+        public string Message { get => _message; set => _message = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _statusCode;
         /// <summary>
         /// Held as int, so any status code value fits, not only defined ones.
         /// </summary>
-        public int StatusCode { set => _statusCode = value; }
+        public int StatusCode { get => _statusCode; set => _statusCode = value; }
     }
 }

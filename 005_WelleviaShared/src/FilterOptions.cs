@@ -12,9 +12,9 @@ namespace Wellevia.Shared
         /// <summary>
         /// UICs and Genres are separate lists with nothing pairing their entries.
         /// </summary>
-        public string[] UICs { set => _uics = value; }
+        public string[] UICs { get => _uics; set => _uics = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string[] _genres;
-        public string[] Genres { set => _genres = value; }
+        public string[] Genres { get => _genres; set => _genres = value; }
     }
 }

@@ -14,16 +14,16 @@ namespace Wellevia.Shared
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private string _uic;
-            public string Uic { set => _uic = value; }
+            public string Uic { get => _uic; set => _uic = value; }
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private PlayLevel _difficultyLevel;
-            public PlayLevel DifficultyLevel { set => _difficultyLevel = value; }
+            public PlayLevel DifficultyLevel { get => _difficultyLevel; set => _difficultyLevel = value; }
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Filter[] _filters;
         /// <summary>
         /// An empty or null array is accepted; no entry count is enforced.
         /// </summary>
-        public Filter[] Filters { set => _filters = value; }
+        public Filter[] Filters { get => _filters; set => _filters = value; }
     }
 }

@@ -9,12 +9,12 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _artistRef;
-        public string ArtistRef { set => _artistRef = value; }
+        public string ArtistRef { get => _artistRef; set => _artistRef = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _pageNr;
         /// <summary>
         /// Page number sits beside the inherited continuation token, so both can be set at once.
         /// </summary>
-        public int PageNr { set => _pageNr = value; }
+        public int PageNr { get => _pageNr; set => _pageNr = value; }
     }
 }

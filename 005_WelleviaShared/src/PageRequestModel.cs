@@ -9,9 +9,9 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _page;
-        public int Page { set => _page = value; }
+        public int Page { get => _page; set => _page = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int _pageSize;
-        public int PageSize { set => _pageSize = value; }
+        public int PageSize { get => _pageSize; set => _pageSize = value; }
     }
 }

@@ -31,12 +31,12 @@ namespace Wellevia.Shared
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private IList<T> _items;
-        public IList<T> Items { set => _items = value; }
+        public IList<T> Items { get => _items; set => _items = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _continuationToken;
-        public string ContinuationToken { set => _continuationToken = value; }
+        public string ContinuationToken { get => _continuationToken; set => _continuationToken = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private long _totalNumberOfItems;
-        public long TotalNumberOfItems { set => _totalNumberOfItems = value; }
+        public long TotalNumberOfItems { get => _totalNumberOfItems; set => _totalNumberOfItems = value; }
     }
 }

@@ -9,13 +9,13 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private PriceSpecType _type;
-        public PriceSpecType Type { set => _type = value; }
+        public PriceSpecType Type { get => _type; set => _type = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private decimal _value;
         /// <summary>
         /// Decimal keeps base-ten amounts exact, so 0.10 plus 0.20 gives 0.30 with no rounding
         /// drift.
         /// </summary>
-        public decimal Value { set => _value = value; }
+        public decimal Value { get => _value; set => _value = value; }
     }
 }

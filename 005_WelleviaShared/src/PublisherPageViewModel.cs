@@ -9,12 +9,12 @@ namespace Wellevia.Shared
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string _artistRef;
-        public string ArtistRef { set => _artistRef = value; }
+        public string ArtistRef { get => _artistRef; set => _artistRef = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _isEducational;
         /// <summary>
         /// Plain bool, so false is both the default and an explicit choice.
         /// </summary>
-        public bool IsEducational { set => _isEducational = value; }
+        public bool IsEducational { get => _isEducational; set => _isEducational = value; }
     }
 }

@@ -1,4 +1,3 @@
-using Wellevia.Shared.Exceptions;
 
 namespace Wellevia.Shared
 {

@@ -40,32 +40,56 @@ public class Picture
 	public byte Version
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return version;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		set
 		{
+			version = value;
 		}
 	}
 
 	public int Width
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return width;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		set
 		{
+			width = value;
 		}
 	}
 
 	public int Height
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return height;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		set
 		{
+			height = value;
 		}
 	}
 
 	public List<SKPath> PathList
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return pathList;
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		set
 		{
+			pathList = value;
 		}
 	}
 

@@ -5,8 +5,8 @@ using SkiaSharp;
 namespace Wellevia.DynamicSymbols.SkiaSharp.Extensions
 {
     /// <summary>
-    /// Holds one drawable element's outline and style. Its properties are write-only, and each
-    /// setter skips the store when the incoming value matches the current one.
+    /// Holds one drawable element's outline and style. Each setter skips the store when the
+    /// incoming value matches the current one.
     /// </summary>
     public class SKDrawElement
     {
@@ -17,6 +17,8 @@ namespace Wellevia.DynamicSymbols.SkiaSharp.Extensions
         
         public SKPath Path
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _path; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -31,6 +33,8 @@ namespace Wellevia.DynamicSymbols.SkiaSharp.Extensions
         public SKColor Color
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _color; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
 
             set
             {
@@ -43,6 +47,8 @@ namespace Wellevia.DynamicSymbols.SkiaSharp.Extensions
         
         public float StrokeWidth
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _strokeWidth; }
             [MethodImpl(MethodImplOptions.NoInlining)]
 
             set
@@ -58,6 +64,8 @@ namespace Wellevia.DynamicSymbols.SkiaSharp.Extensions
 
         public SKPaintStyle Style
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _style; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

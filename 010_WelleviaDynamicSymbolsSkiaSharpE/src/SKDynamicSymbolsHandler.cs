@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Wellevia.DynamicSymbols.Models;
 using SkiaSharp;
@@ -98,6 +100,79 @@ namespace Wellevia.DynamicSymbols.SkiaSharp.Extensions
         public void Cancel()
         {
             _dynamicSymbolsHandler.Cancel();
+        }
+
+        /// <summary>
+        /// The symbol in progress as Skia paths, one element for each of its paths, with the
+        /// path's colour, stroke width and style.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<SKDrawElement> GetDrawElements()
+        {
+            return _dynamicSymbolsHandler.GetPaths().Select(path => new SKDrawElement
+            {
+                Path = ToSKPath(path),
+                Color = new SKColor(path.Color.Red, path.Color.Green, path.Color.Blue, path.Color.Alpha),
+                StrokeWidth = path.StrokeWidth,
+                Style = path.Style == PathStyle.Fill ? SKPaintStyle.Fill : SKPaintStyle.Stroke
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Lines and curves that do not begin where the last one ended start a new contour.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static SKPath ToSKPath(Path path)
+        {
+            var skPath = new SKPath();
+            SKPoint? penPosition = null;
+
+            foreach (var segment in path.Segments)
+            {
+                switch (segment.SegmentType)
+                {
+                    case PathSegmentType.Point:
+                        penPosition = ToSKPoint(segment.Point.Value);
+                        skPath.MoveTo(penPosition.Value);
+                        break;
+                    case PathSegmentType.Line:
+                    case PathSegmentType.Cubic:
+                        var start = ToSKPoint(segment.Start);
+                        if (penPosition != start)
+                        {
+                            skPath.MoveTo(start);
+                        }
+
+                        if (segment.SegmentType == PathSegmentType.Line)
+                        {
+                            skPath.LineTo(ToSKPoint(segment.End));
+                        }
+                        else
+                        {
+                            var cubic = segment.Cubic.Value;
+                            skPath.CubicTo(ToSKPoint(cubic.FirstControl), ToSKPoint(cubic.SecondControl), ToSKPoint(cubic.End));
+                        }
+
+                        penPosition = ToSKPoint(segment.End);
+                        break;
+                    case PathSegmentType.Rect:
+                        var rect = segment.Rect.Value;
+                        skPath.AddRect(new SKRect(rect.Left, rect.Top, rect.Right, rect.Bottom));
+                        penPosition = null;
+                        break;
+                    case PathSegmentType.Close:
+                        skPath.Close();
+                        penPosition = null;
+                        break;
+                }
+            }
+
+            return skPath;
+        }
+
+        private static SKPoint ToSKPoint(Point point)
+        {
+            return new SKPoint(point.X, point.Y);
         }
     }
 }

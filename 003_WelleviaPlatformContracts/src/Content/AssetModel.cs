@@ -27,17 +27,17 @@ namespace Wellevia.Platform.Contracts.Content
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private long m_ContentLength;
 
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Id = value; } }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Id; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Id = value; } }
 
-        public string Url { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Url = value; } }
+        public string Url { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Url; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Url = value; } }
 
         /// <summary>
         /// Free text rather than an enum, so new asset kinds need no contract change.
         /// </summary>
-        public string AssetType { [MethodImpl(MethodImplOptions.NoInlining)] set { m_AssetType = value; } }
+        public string AssetType { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_AssetType; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_AssetType = value; } }
 
-        public string ContentType { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentType = value; } }
+        public string ContentType { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ContentType; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentType = value; } }
 
-        public long ContentLength { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentLength = value; } }
+        public long ContentLength { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ContentLength; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentLength = value; } }
     }
 }

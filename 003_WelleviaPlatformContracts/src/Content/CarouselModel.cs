@@ -15,6 +15,6 @@ namespace Wellevia.Platform.Contracts.Content
         /// <summary>
         /// The list is stored by reference; null and empty are both accepted.
         /// </summary>
-        public IList<StripItemModel> Items { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Items = value; } }
+        public IList<StripItemModel> Items { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Items; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Items = value; } }
     }
 }

@@ -25,10 +25,10 @@ namespace Wellevia.Platform.Contracts.Content
         /// <summary>
         /// Should match ContentStripModel.ContentStripRef for the strip it points to.
         /// </summary>
-        public string ContentStripRef { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentStripRef = value; } }
+        public string ContentStripRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ContentStripRef; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentStripRef = value; } }
 
-        public string Title { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Title = value; } }
+        public string Title { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Title; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Title = value; } }
 
-        public StripType StripType { [MethodImpl(MethodImplOptions.NoInlining)] set { m_StripType = value; } }
+        public StripType StripType { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_StripType; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_StripType = value; } }
     }
 }

@@ -35,14 +35,14 @@ namespace Wellevia.Platform.Contracts.Content
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private DiscoverArea m_Area;
 
-        public string ContentStripRef { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentStripRef = value; } }
+        public string ContentStripRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ContentStripRef; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentStripRef = value; } }
 
-        public string Title { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Title = value; } }
+        public string Title { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Title; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Title = value; } }
 
-        public StripType StripType { [MethodImpl(MethodImplOptions.NoInlining)] set { m_StripType = value; } }
+        public StripType StripType { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_StripType; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_StripType = value; } }
 
-        public IList<StripItemModel> Items { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Items = value; } }
+        public IList<StripItemModel> Items { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Items; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Items = value; } }
 
-        public DiscoverArea Area { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Area = value; } }
+        public DiscoverArea Area { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Area; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Area = value; } }
     }
 }

@@ -94,42 +94,42 @@ namespace Wellevia.Platform.Contracts.DataEnrichment
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool m_NonMapped;
 
-        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Id = value; } }
+        public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Id; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Id = value; } }
 
-        public DataCardEntityType EntityType { [MethodImpl(MethodImplOptions.NoInlining)] set { m_EntityType = value; } }
+        public DataCardEntityType EntityType { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_EntityType; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_EntityType = value; } }
 
-        public string PublishPath { [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublishPath = value; } }
+        public string PublishPath { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_PublishPath; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublishPath = value; } }
 
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Name = value; } }
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Name; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Name = value; } }
 
-        public string Description { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Description = value; } }
+        public string Description { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Description; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Description = value; } }
 
-        public string InstructionsText { [MethodImpl(MethodImplOptions.NoInlining)] set { m_InstructionsText = value; } }
+        public string InstructionsText { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_InstructionsText; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_InstructionsText = value; } }
 
-        public int? DisplayOrder { [MethodImpl(MethodImplOptions.NoInlining)] set { m_DisplayOrder = value; } }
+        public int? DisplayOrder { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_DisplayOrder; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_DisplayOrder = value; } }
 
-        public DataCardFieldUIType UIType { [MethodImpl(MethodImplOptions.NoInlining)] set { m_UIType = value; } }
+        public DataCardFieldUIType UIType { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_UIType; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_UIType = value; } }
 
-        public DataCardFieldDataType DataType { [MethodImpl(MethodImplOptions.NoInlining)] set { m_DataType = value; } }
+        public DataCardFieldDataType DataType { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_DataType; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_DataType = value; } }
 
-        public List<string> PredefinedOptions { [MethodImpl(MethodImplOptions.NoInlining)] set { m_PredefinedOptions = value; } }
+        public List<string> PredefinedOptions { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_PredefinedOptions; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_PredefinedOptions = value; } }
 
-        public DataCardFieldDataSource? OptionsDataSource { [MethodImpl(MethodImplOptions.NoInlining)] set { m_OptionsDataSource = value; } }
+        public DataCardFieldDataSource? OptionsDataSource { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_OptionsDataSource; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_OptionsDataSource = value; } }
 
-        public bool AllowCustomOptions { [MethodImpl(MethodImplOptions.NoInlining)] set { m_AllowCustomOptions = value; } }
+        public bool AllowCustomOptions { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_AllowCustomOptions; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_AllowCustomOptions = value; } }
 
-        public string ComponentReference { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ComponentReference = value; } }
+        public string ComponentReference { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ComponentReference; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ComponentReference = value; } }
 
-        public string FieldGroupId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_FieldGroupId = value; } }
+        public string FieldGroupId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_FieldGroupId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_FieldGroupId = value; } }
 
-        public bool IsRequired { [MethodImpl(MethodImplOptions.NoInlining)] set { m_IsRequired = value; } }
+        public bool IsRequired { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_IsRequired; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_IsRequired = value; } }
 
-        public string ValidationRegex { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ValidationRegex = value; } }
+        public string ValidationRegex { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ValidationRegex; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ValidationRegex = value; } }
 
-        public string ValidationErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ValidationErrorMessage = value; } }
+        public string ValidationErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ValidationErrorMessage; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ValidationErrorMessage = value; } }
 
-        public int? CreditValue { [MethodImpl(MethodImplOptions.NoInlining)] set { m_CreditValue = value; } }
+        public int? CreditValue { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_CreditValue; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_CreditValue = value; } }
 
-        public bool NonMapped { [MethodImpl(MethodImplOptions.NoInlining)] set { m_NonMapped = value; } }
+        public bool NonMapped { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_NonMapped; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_NonMapped = value; } }
     }
 }

@@ -26,15 +26,15 @@ namespace Wellevia.Platform.Contracts.DeepLinks
         /// Bound to the "eid" key; changing the attribute breaks clients that already use it.
         /// </summary>
         [JsonProperty("eid")]
-        public string PublisherCatalogId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublisherCatalogId = value; } }
+        public string PublisherCatalogId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_PublisherCatalogId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublisherCatalogId = value; } }
 
         [JsonProperty("ref")]
-        public string EditionRef { [MethodImpl(MethodImplOptions.NoInlining)] set { m_EditionRef = value; } }
+        public string EditionRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_EditionRef; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_EditionRef = value; } }
 
         /// <summary>
         /// Reads "is_available". If the key is absent, the value stays false.
         /// </summary>
         [JsonProperty("is_available")]
-        public bool IsAvailable { [MethodImpl(MethodImplOptions.NoInlining)] set { m_IsAvailable = value; } }
+        public bool IsAvailable { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_IsAvailable; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_IsAvailable = value; } }
     }
 }

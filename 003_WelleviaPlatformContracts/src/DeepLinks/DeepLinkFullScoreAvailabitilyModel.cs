@@ -22,9 +22,9 @@ namespace Wellevia.Platform.Contracts.DeepLinks
         /// Uses the same "eid" key as the other deep-link models, so the payloads line up.
         /// </summary>
         [JsonProperty("eid")]
-        public string PublisherCatalogId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublisherCatalogId = value; } }
+        public string PublisherCatalogId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_PublisherCatalogId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublisherCatalogId = value; } }
 
         [JsonProperty("ref")]
-        public string EditionRef { [MethodImpl(MethodImplOptions.NoInlining)] set { m_EditionRef = value; } }
+        public string EditionRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_EditionRef; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_EditionRef = value; } }
     }
 }

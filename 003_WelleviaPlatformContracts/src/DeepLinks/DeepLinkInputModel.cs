@@ -27,12 +27,12 @@ namespace Wellevia.Platform.Contracts.DeepLinks
         /// "eid" holds a JSON array here, unlike the single string in the availability models.
         /// </summary>
         [JsonProperty("eid")]
-        public List<string> PublisherCatalogIds { [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublisherCatalogIds = value; } }
+        public List<string> PublisherCatalogIds { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_PublisherCatalogIds; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublisherCatalogIds = value; } }
 
         /// <summary>
         /// Stays null when "pid" is absent.
         /// </summary>
         [JsonProperty("pid")]
-        public string PublisherId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublisherId = value; } }
+        public string PublisherId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_PublisherId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_PublisherId = value; } }
     }
 }

@@ -36,21 +36,21 @@ namespace Wellevia.Platform.Contracts.Definitions
         /// <summary>
         /// Each setter keeps NoInlining, so every assignment remains a real method call.
         /// </summary>
-        public IList<DefinitionAttributeModel> Attributes { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Attributes = value; } }
+        public IList<DefinitionAttributeModel> Attributes { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Attributes; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Attributes = value; } }
 
-        public string CategoryId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_CategoryId = value; } }
+        public string CategoryId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_CategoryId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_CategoryId = value; } }
 
-        public string ComponentId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ComponentId = value; } }
+        public string ComponentId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ComponentId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ComponentId = value; } }
 
         /// <summary>
         /// Whatever list reference is passed in is stored as is; null is accepted.
         /// </summary>
-        public IList<string> Tags { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Tags = value; } }
+        public IList<string> Tags { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Tags; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Tags = value; } }
 
-        public string DescriptionId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_DescriptionId = value; } }
+        public string DescriptionId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_DescriptionId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_DescriptionId = value; } }
         /// <summary>
         /// Stores the activation state exactly as given, with no checks.
         /// </summary>
-        public ToolActivationState ToolActivationState { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ToolActivationState = value; } }
+        public ToolActivationState ToolActivationState { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ToolActivationState; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ToolActivationState = value; } }
     }
 }

@@ -16,6 +16,6 @@ namespace Wellevia.Platform.Contracts.Definitions
         /// <summary>
         /// Stored as given; null is accepted.
         /// </summary>
-        public string DescriptionId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_DescriptionId = value; } }
+        public string DescriptionId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_DescriptionId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_DescriptionId = value; } }
     }
 }

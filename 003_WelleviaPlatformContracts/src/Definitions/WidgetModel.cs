@@ -40,21 +40,21 @@ namespace Wellevia.Platform.Contracts.Definitions
         /// The list reference is stored without copying or validation, so later changes to the
         /// caller's list show through.
         /// </summary>
-        public IList<DefinitionAttributeModel> Attributes { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Attributes = value; } }
+        public IList<DefinitionAttributeModel> Attributes { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Attributes; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Attributes = value; } }
 
-        public string CategoryId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_CategoryId = value; } }
+        public string CategoryId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_CategoryId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_CategoryId = value; } }
 
-        public string ComponentId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ComponentId = value; } }
+        public string ComponentId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ComponentId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ComponentId = value; } }
 
-        public IList<string> Tags { [MethodImpl(MethodImplOptions.NoInlining)] set { m_Tags = value; } }
+        public IList<string> Tags { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Tags; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Tags = value; } }
 
-        public string DescriptionId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_DescriptionId = value; } }
+        public string DescriptionId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_DescriptionId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_DescriptionId = value; } }
 
-        public bool IsVisible { [MethodImpl(MethodImplOptions.NoInlining)] set { m_IsVisible = value; } }
+        public bool IsVisible { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_IsVisible; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_IsVisible = value; } }
 
         /// <summary>
         /// If this is never set, it keeps the enum's default value.
         /// </summary>
-        public WidgetType WidgetType { [MethodImpl(MethodImplOptions.NoInlining)] set { m_WidgetType = value; } }
+        public WidgetType WidgetType { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_WidgetType; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_WidgetType = value; } }
     }
 }

@@ -15,6 +15,6 @@ namespace Wellevia.Platform.Contracts.Definitions
         /// <summary>
         /// No check is made that the parent exists or that parents do not form a cycle.
         /// </summary>
-        public string ParentId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ParentId = value; } }
+        public string ParentId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ParentId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ParentId = value; } }
     }
 }

@@ -18,10 +18,10 @@ namespace Wellevia.Platform.Contracts.Search
         }
 
 
-        public ArtistSearchResult Artists { [MethodImpl(MethodImplOptions.NoInlining)] set { this._artists = value; } }
+        public ArtistSearchResult Artists { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._artists; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._artists = value; } }
 
-        public EditionSearchResult Editions { [MethodImpl(MethodImplOptions.NoInlining)] set { this._editions = value; } }
+        public EditionSearchResult Editions { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._editions; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._editions = value; } }
 
-        public PlaylistsSearchResult Playlist { [MethodImpl(MethodImplOptions.NoInlining)] set { this._playlist = value; } }
+        public PlaylistsSearchResult Playlist { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._playlist; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._playlist = value; } }
     }
 }

@@ -9,11 +9,11 @@ namespace Wellevia.Platform.Contracts.Search
     public class ArtistSearchResult : GenericSearchResult<ArtistProfileSearchViewModel>
     {
         /// <summary>
-        /// Not serialized. It is derived from Total, so it reports true even if Items were somehow
-        /// set while Total is 0.
+        /// Not serialized. It is derived from TotalItems, so it reports true even if Items were somehow
+        /// set while TotalItems is 0.
         /// </summary>
         [JsonIgnore]
-        public bool IsEmpty => base.Total == 0;
+        public bool IsEmpty => base.TotalItems == 0;
 
         /// <summary>
         /// Single shared instance that hides the base Empty. Changing it would affect every caller

@@ -19,6 +19,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _compositionId;
         public string CompositionId
         {
+            get { return _compositionId; }
             set
             {
                 // Only strings that Guid.TryParse accepts are stored. The original string is kept,
@@ -31,6 +32,7 @@ namespace Wellevia.Platform.Contracts.Search
         private AssetModel _coverImage;
         public AssetModel CoverImage
         {
+            get { return _coverImage; }
             set
             {
                 // An image with no Id is dropped, so a stored cover always has a non-null Id.
@@ -44,6 +46,7 @@ namespace Wellevia.Platform.Contracts.Search
         {
             // A null value is stored as an empty string, so the field is never null once this
             // setter has run.
+            get { return _title; }
             set { _title = value ?? string.Empty; }
         }
 
@@ -51,6 +54,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _subTitle;
         public string SubTitle
         {
+            get { return _subTitle; }
             set { _subTitle = value ?? string.Empty; }
         }
 
@@ -58,6 +62,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _description;
         public string Description
         {
+            get { return _description; }
             set { _description = value ?? string.Empty; }
         }
 
@@ -65,6 +70,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _composerArtistRef;
         public string ComposerArtistRef
         {
+            get { return _composerArtistRef; }
             set { _composerArtistRef = value ?? string.Empty; }
         }
 
@@ -72,6 +78,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _composerArtistName;
         public string ComposerArtistName
         {
+            get { return _composerArtistName; }
             set { _composerArtistName = value ?? string.Empty; }
         }
 
@@ -79,6 +86,7 @@ namespace Wellevia.Platform.Contracts.Search
         private double _score;
         public double Score
         {
+            get { return _score; }
             set
             {
                 // NaN, zero and negative scores are ignored. For example, 0.0 or -1.5 leaves the

@@ -15,6 +15,7 @@ namespace Wellevia.Platform.Contracts.Search
         {
             // Duplicates are removed, so ["Jazz","Jazz","Pop"] becomes two entries. A null value
             // stays null rather than becoming an empty list.
+            get { return _styles; }
             set { _styles = value?.Distinct().ToList(); }
         }
     }

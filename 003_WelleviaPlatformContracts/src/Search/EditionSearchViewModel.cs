@@ -22,6 +22,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _editionId;
         public string EditionId
         {
+            get { return _editionId; }
             set
             {
                 // The Guid check applies to both identifiers. A malformed id such as "abc" is
@@ -34,6 +35,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _worktitleId;
         public string WorktitleId
         {
+            get { return _worktitleId; }
             set
             {
                 if (Guid.TryParse(value, out var k)) _worktitleId = value;
@@ -44,6 +46,7 @@ namespace Wellevia.Platform.Contracts.Search
         private double _score;
         public double Score
         {
+            get { return _score; }
             set
             {
                 // Only positive, non-NaN scores are stored. A new instance that receives no valid
@@ -56,6 +59,7 @@ namespace Wellevia.Platform.Contracts.Search
         private AssetModel _coverImage;
         public AssetModel CoverImage
         {
+            get { return _coverImage; }
             set
             {
                 // The null-conditional operator rejects both a null image and an image without an
@@ -68,6 +72,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _worktitleTitle;
         public string WorktitleTitle
         {
+            get { return _worktitleTitle; }
             set { _worktitleTitle = value ?? string.Empty; }
         }
 
@@ -75,6 +80,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _workTitleSubTitle;
         public string WorkTitleSubTitle
         {
+            get { return _workTitleSubTitle; }
             set { _workTitleSubTitle = value ?? string.Empty; }
         }
 
@@ -84,6 +90,7 @@ namespace Wellevia.Platform.Contracts.Search
         {
             // Each list setter stores a new deduplicated copy. Later changes to the caller's list
             // do not reach this field, and null stays null.
+            get { return _workTitleContributerRefs; }
             set { _workTitleContributerRefs = value?.Distinct().ToList(); }
         }
 
@@ -91,6 +98,7 @@ namespace Wellevia.Platform.Contracts.Search
         private List<string> _workTitleContributers;
         public List<string> WorkTitleContributers
         {
+            get { return _workTitleContributers; }
             set { _workTitleContributers = value?.Distinct().ToList(); }
         }
 
@@ -98,6 +106,7 @@ namespace Wellevia.Platform.Contracts.Search
         private List<string> _instrumentationIcons;
         public List<string> InstrumentationIcons
         {
+            get { return _instrumentationIcons; }
             set { _instrumentationIcons = value?.Distinct().ToList(); }
         }
 
@@ -105,6 +114,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _editionInstrumentation;
         public string EditionInstrumentation
         {
+            get { return _editionInstrumentation; }
             set { _editionInstrumentation = value ?? string.Empty; }
         }
 
@@ -112,11 +122,12 @@ namespace Wellevia.Platform.Contracts.Search
         private PublisherLink _publisher;
         public PublisherLink Publisher
         {
+            get { return _publisher; }
             set
             {
                 // A publisher is kept if it has an Id or a name that is not blank. A link whose
                 // name is only whitespace and whose Id is null is dropped.
-                if (value != null && (value.PublisherId != null || !string.IsNullOrWhiteSpace(value.PublisherName))) _publisher = value;
+                if (value != null && (value.Id != null || !string.IsNullOrWhiteSpace(value.Name))) _publisher = value;
             }
         }
 
@@ -124,6 +135,7 @@ namespace Wellevia.Platform.Contracts.Search
         private List<string> _genre;
         public List<string> Genre
         {
+            get { return _genre; }
             set { _genre = value?.Distinct().ToList(); }
         }
 
@@ -131,6 +143,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _workTitleOpus;
         public string WorkTitleOpus
         {
+            get { return _workTitleOpus; }
             set { _workTitleOpus = value ?? string.Empty; }
         }
 
@@ -138,6 +151,7 @@ namespace Wellevia.Platform.Contracts.Search
         private bool _hasMultiInstruments;
         public bool HasMultiInstruments
         {
+            get { return _hasMultiInstruments; }
             set { _hasMultiInstruments = value; }
         }
 
@@ -145,6 +159,7 @@ namespace Wellevia.Platform.Contracts.Search
         private bool _isIpRestricted;
         public bool IsIpRestricted
         {
+            get { return _isIpRestricted; }
             set { _isIpRestricted = value; }
         }
 
@@ -154,6 +169,7 @@ namespace Wellevia.Platform.Contracts.Search
         public string Slug
         {
             // Stored as given, including null, with no cleanup unlike the string fields above.
+            get { return _slug; }
             set { _slug = value; }
         }
 
@@ -162,6 +178,7 @@ namespace Wellevia.Platform.Contracts.Search
 
         public bool IsFeatured
         {
+            get { return _isFeatured; }
             set { _isFeatured = value; }
         }
 
@@ -171,6 +188,7 @@ namespace Wellevia.Platform.Contracts.Search
         public int FeaturedDisplayOrder
         {
             // Any int is accepted, including zero and negative values.
+            get { return _featuredDisplayOrder; }
             set { _featuredDisplayOrder = value; }
         }
     }

@@ -17,6 +17,7 @@ namespace Wellevia.Platform.Contracts.Search
         {
             // Distinct compares items with T's default equality, so only items that compare equal
             // under it are merged.
+            get { return _items; }
             set { _items = value?.Distinct().ToList(); }
         }
 
@@ -24,6 +25,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _continuationToken;
         public string ContinuationToken
         {
+            get { return _continuationToken; }
             set
             {
                 // A null token or count is ignored, so a value that has already been set cannot be
@@ -36,6 +38,7 @@ namespace Wellevia.Platform.Contracts.Search
         private long? _totalItems;
         public long? TotalItems
         {
+            get { return _totalItems; }
             set
             {
                 if (value != null) _totalItems = value;

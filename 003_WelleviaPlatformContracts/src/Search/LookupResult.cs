@@ -16,6 +16,7 @@ namespace Wellevia.Platform.Contracts.Search
 
         public List<LookupResultItem> Items
         {
+            get { return _items; }
             set
             {
                 _items = value;

@@ -14,6 +14,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _id;
         public string Id
         {
+            get { return _id; }
             set
             {
                 // Id must parse as a Guid, or the previous value stays. Text, DisplayText and
@@ -26,6 +27,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _text;
         public string Text
         {
+            get { return _text; }
             set
             {
                 _text = value;
@@ -36,6 +38,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _displayText;
         public string DisplayText
         {
+            get { return _displayText; }
             set
             {
                 _displayText = value;
@@ -46,6 +49,7 @@ namespace Wellevia.Platform.Contracts.Search
         private List<string> _instrumentIcons;
         public List<string> InstrumentIcons
         {
+            get { return _instrumentIcons; }
             set
             {
                 _instrumentIcons = value;
@@ -56,6 +60,7 @@ namespace Wellevia.Platform.Contracts.Search
         private bool _mclEnabled;
         public bool MCLEnabled
         {
+            get { return _mclEnabled; }
             set
             {
                 _mclEnabled = value;

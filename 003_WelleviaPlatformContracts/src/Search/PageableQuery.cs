@@ -16,8 +16,8 @@ namespace Wellevia.Platform.Contracts.Search
         {
             // A null pageViewModel throws NullReferenceException here. Both values are copied with
             // no validation, and null is allowed.
-            this.QueryStr = pageViewModel.QsParameters;
-            this.ContinuationToken = pageViewModel.CurrentToken;
+            this.QueryStr = pageViewModel.Filter;
+            this.ContinuationToken = pageViewModel.ContinuationToken;
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -25,6 +25,7 @@ namespace Wellevia.Platform.Contracts.Search
 
         public string QueryStr
         {
+            get { return _queryStr; }
             set { _queryStr = value; }
         }
 
@@ -34,6 +35,7 @@ namespace Wellevia.Platform.Contracts.Search
 
         public string ContinuationToken
         {
+            get { return _continuationToken; }
             set { _continuationToken = value; }
         }
     }

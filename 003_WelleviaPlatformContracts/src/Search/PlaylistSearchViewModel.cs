@@ -21,6 +21,7 @@ namespace Wellevia.Platform.Contracts.Search
         public string PlaylistId
         {
             // No Guid check is made on this id, so any string, including null, is kept.
+            get { return _playlistId; }
             set { _playlistId = value; }
         }
 
@@ -30,6 +31,7 @@ namespace Wellevia.Platform.Contracts.Search
         {
             // NaN, zero and negative scores are all accepted here, unlike the composition and
             // edition hits.
+            get { return _score; }
             set { _score = value; }
         }
 
@@ -38,6 +40,7 @@ namespace Wellevia.Platform.Contracts.Search
         public AssetModel CoverImage
         {
             // A null image or one without an Id is stored, so readers must handle both.
+            get { return _coverImage; }
             set { _coverImage = value; }
         }
 
@@ -45,6 +48,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _title;
         public string Title
         {
+            get { return _title; }
             set { _title = value; }
         }
 
@@ -52,6 +56,7 @@ namespace Wellevia.Platform.Contracts.Search
         private string _description;
         public string Description
         {
+            get { return _description; }
             set { _description = value; }
         }
 
@@ -59,6 +64,7 @@ namespace Wellevia.Platform.Contracts.Search
         private EntityLink<string> _owner;
         public EntityLink<string> Owner
         {
+            get { return _owner; }
             set { _owner = value; }
         }
 
@@ -66,6 +72,7 @@ namespace Wellevia.Platform.Contracts.Search
         private AssetModel _ownerImage;
         public AssetModel OwnerImage
         {
+            get { return _ownerImage; }
             set { _ownerImage = value; }
         }
 
@@ -73,6 +80,7 @@ namespace Wellevia.Platform.Contracts.Search
         private PlaylistOwnerType _ownerType;
         public PlaylistOwnerType OwnerType
         {
+            get { return _ownerType; }
             set { _ownerType = value; }
         }
 
@@ -81,6 +89,7 @@ namespace Wellevia.Platform.Contracts.Search
         public List<string> Artists
         {
             // Lists keep duplicates and the caller's list reference.
+            get { return _artists; }
             set { _artists = value; }
         }
 
@@ -88,6 +97,7 @@ namespace Wellevia.Platform.Contracts.Search
         private List<string> _instruments;
         public List<string> Instruments
         {
+            get { return _instruments; }
             set { _instruments = value; }
         }
     }

@@ -12,9 +12,9 @@ namespace Wellevia.Platform.Contracts.Subscription
         private ReceiptModel _receipt;
         private StripeSubscriptionStatus _status;
 
-        public ReceiptModel Receipt { [MethodImpl(MethodImplOptions.NoInlining)] set { this._receipt = value; } }
+        public ReceiptModel Receipt { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._receipt; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._receipt = value; } }
 
-        public StripeSubscriptionStatus Status { [MethodImpl(MethodImplOptions.NoInlining)] set { this._status = value; } }
+        public StripeSubscriptionStatus Status { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._status; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._status = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StripeSubscriptionCreateResponse()

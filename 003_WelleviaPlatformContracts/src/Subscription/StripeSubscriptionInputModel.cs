@@ -13,16 +13,16 @@ namespace Wellevia.Platform.Contracts.Subscription
         private string _stripeCouponId;
         private string _stripeProductId;
 
-        public string StripeTokenId { [MethodImpl(MethodImplOptions.NoInlining)] set { this._stripeTokenId = value; } }
+        public string StripeTokenId { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._stripeTokenId; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._stripeTokenId = value; } }
 
-        public string StripePlanId { [MethodImpl(MethodImplOptions.NoInlining)] set { this._stripePlanId = value; } }
+        public string StripePlanId { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._stripePlanId; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._stripePlanId = value; } }
 
         /// <summary>
         /// Optional discount coupon. Leave it null when no promotion applies.
         /// </summary>
-        public string StripeCouponId { [MethodImpl(MethodImplOptions.NoInlining)] set { this._stripeCouponId = value; } }
+        public string StripeCouponId { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._stripeCouponId; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._stripeCouponId = value; } }
 
-        public string StripeProductId { [MethodImpl(MethodImplOptions.NoInlining)] set { this._stripeProductId = value; } }
+        public string StripeProductId { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._stripeProductId; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._stripeProductId = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StripeSubscriptionInputModel()

@@ -13,14 +13,14 @@ namespace Wellevia.Platform.Contracts.Subscription
         private string _subscriptionId;
         private string _paymentIntentClientSecret;
 
-        public StripeSubscriptionStatus Status { [MethodImpl(MethodImplOptions.NoInlining)] set { this._status = value; } }
+        public StripeSubscriptionStatus Status { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._status; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._status = value; } }
 
-        public string SubscriptionId { [MethodImpl(MethodImplOptions.NoInlining)] set { this._subscriptionId = value; } }
+        public string SubscriptionId { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._subscriptionId; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._subscriptionId = value; } }
 
         /// <summary>
         /// Treat this value as sensitive and pass it only to the owning user's client.
         /// </summary>
-        public string PaymentIntentClientSecret { [MethodImpl(MethodImplOptions.NoInlining)] set { this._paymentIntentClientSecret = value; } }
+        public string PaymentIntentClientSecret { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._paymentIntentClientSecret; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._paymentIntentClientSecret = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StripeSubscriptionStatusModel()

@@ -21,21 +21,21 @@ namespace Wellevia.Platform.Contracts.UserAuthorization
         private DateTime? _expiresAt;
         private IList<UserRequiredAction> _requiredActions;
 
-        public bool IsAuthorized { [MethodImpl(MethodImplOptions.NoInlining)] set { this._isAuthorized = value; } }
+        public bool IsAuthorized { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._isAuthorized; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._isAuthorized = value; } }
 
-        public string DenialReason { [MethodImpl(MethodImplOptions.NoInlining)] set { this._denialReason = value; } }
+        public string DenialReason { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._denialReason; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._denialReason = value; } }
 
-        public bool IsPreviewToken { [MethodImpl(MethodImplOptions.NoInlining)] set { this._isPreviewToken = value; } }
+        public bool IsPreviewToken { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._isPreviewToken; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._isPreviewToken = value; } }
 
-        public StoreType SubscriptionType { [MethodImpl(MethodImplOptions.NoInlining)] set { this._subscriptionType = value; } }
+        public StoreType SubscriptionType { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._subscriptionType; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._subscriptionType = value; } }
 
-        public DateTime? ExpiresAt { [MethodImpl(MethodImplOptions.NoInlining)] set { this._expiresAt = value; } }
+        public DateTime? ExpiresAt { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._expiresAt; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._expiresAt = value; } }
 
         /// <summary>
         /// May be null or empty when nothing further is required. Each entry carries its own Order
         /// for sequencing.
         /// </summary>
-        public IList<UserRequiredAction> RequiredActions { [MethodImpl(MethodImplOptions.NoInlining)] set { this._requiredActions = value; } }
+        public IList<UserRequiredAction> RequiredActions { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._requiredActions; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._requiredActions = value; } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UserAuthorizationResult()

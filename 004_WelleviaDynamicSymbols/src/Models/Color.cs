@@ -1,7 +1,7 @@
 namespace Wellevia.DynamicSymbols.Models
 {
     /// <summary>
-    /// Stores channels as bytes 0–255; properties are write-only.
+    /// Stores channels as bytes 0–255.
     /// </summary>
     public struct Color
     {
@@ -14,10 +14,10 @@ namespace Wellevia.DynamicSymbols.Models
         private byte _green;
         private byte _blue;
 
-        public byte Red { set => _red = value; }
-        public byte Green { set => _green = value; }
-        public byte Blue { set => _blue = value; }
-        public byte Alpha { set => _alpha = value; }
+        public byte Red { get => _red; set => _red = value; }
+        public byte Green { get => _green; set => _green = value; }
+        public byte Blue { get => _blue; set => _blue = value; }
+        public byte Alpha { get => _alpha; set => _alpha = value; }
 
         public Color(byte red, byte green, byte blue)
         {

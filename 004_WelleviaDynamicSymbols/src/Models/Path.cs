@@ -26,11 +26,13 @@ namespace Wellevia.DynamicSymbols.Models
 
         public PathStyle Style
         {
+            get => _style;
             set => _style = value;
         }
 
         public Color Color
         {
+            get => _color;
             set => _color = value;
         }
 
@@ -42,6 +44,7 @@ namespace Wellevia.DynamicSymbols.Models
 
         public float StrokeWidth
         {
+            get => _strokeWidth;
             set => _strokeWidth = value;
         }
 

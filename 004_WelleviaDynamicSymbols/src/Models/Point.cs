@@ -1,7 +1,7 @@
 namespace Wellevia.DynamicSymbols.Models
 {
     /// <summary>
-    /// Coordinates are write-only; the default value is (0, 0).
+    /// The default value is (0, 0).
     /// </summary>
     public struct Point
     {
@@ -10,11 +10,13 @@ namespace Wellevia.DynamicSymbols.Models
 
         public float X
         {
+            get => _x;
             set => _x = value;
         }
 
         public float Y
         {
+            get => _y;
             set => _y = value;
         }
 

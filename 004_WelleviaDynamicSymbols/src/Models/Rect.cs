@@ -9,21 +9,25 @@ namespace Wellevia.DynamicSymbols.Models
 
         public float Left
         {
+            get => _left;
             set => _left = value;
         }
 
         public float Right
         {
+            get => _right;
             set => _right = value;
         }
 
         public float Top
         {
+            get => _top;
             set => _top = value;
         }
 
         public float Bottom
         {
+            get => _bottom;
             set => _bottom = value;
         }
 

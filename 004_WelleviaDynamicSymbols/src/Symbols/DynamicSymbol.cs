@@ -20,16 +20,19 @@ namespace Wellevia.DynamicSymbols.Symbols
 
         public float StrokeWidth
         {
+            get => _strokeWidth;
             set => _strokeWidth = value;
         }
 
         public Color Color
         {
+            get => _color;
             set => _color = value;
         }
 
         public float Scale
         {
+            get => _scale;
             set => _scale = value;
         }
 
@@ -52,6 +55,19 @@ namespace Wellevia.DynamicSymbols.Symbols
         public virtual void UpdateControlPosition(Point controlPoint)
         {
             this.ControlPoint = controlPoint;
+        }
+
+        /// <summary>
+        /// An empty path in this symbol's colour and stroke width.
+        /// </summary>
+        protected Path CreatePath(PathStyle style)
+        {
+            return new Path
+            {
+                Style = style,
+                Color = _color,
+                StrokeWidth = _strokeWidth
+            };
         }
     }
 }

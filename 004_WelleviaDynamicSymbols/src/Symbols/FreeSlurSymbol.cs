@@ -17,5 +17,21 @@ namespace Wellevia.DynamicSymbols.Symbols
         }
 
         public override bool IsSymbolBoundToOneAxis => false;
+
+        public FreeSlurSymbol(Settings settings, Point startPoint, float radius) : base(settings, startPoint)
+        {
+            _radius = radius;
+        }
+
+        /// <summary>
+        /// The slur's curve from the start to the control point at any angle.
+        /// </summary>
+        protected override Path GetPath()
+        {
+            var path = CreatePath(PathStyle.Stroke);
+            SlurSymbol.AddCurve(path, Settings, Scale, _radius, StartPoint, ControlPoint);
+
+            return path;
+        }
     }
 }

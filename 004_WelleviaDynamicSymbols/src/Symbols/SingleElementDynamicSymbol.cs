@@ -8,6 +8,10 @@ namespace Wellevia.DynamicSymbols.Symbols
     /// </summary>
     internal abstract class SingleElementDynamicSymbol : DynamicSymbol
     {
+        protected SingleElementDynamicSymbol(Settings settings, Point startPoint) : base(settings, startPoint)
+        {
+        }
+
         protected abstract Path GetPath();
 
         public override IEnumerable<Path> GetPaths()

@@ -1,5 +1,4 @@
 using System;
-using Wellevia.Shared.Exceptions;
 
 namespace Wellevia.Shared.Primitives
 {

@@ -40,6 +40,12 @@ namespace Wellevia.Shared.Primitives
 		public float ScaleX
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.scaleX;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.scaleX = value;
@@ -48,6 +54,12 @@ namespace Wellevia.Shared.Primitives
 
 		public float SkewX
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.skewX;
+			}
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -58,6 +70,12 @@ namespace Wellevia.Shared.Primitives
 		public float TransX
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.transX;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.transX = value;
@@ -66,6 +84,12 @@ namespace Wellevia.Shared.Primitives
 
 		public float SkewY
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.skewY;
+			}
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -76,6 +100,12 @@ namespace Wellevia.Shared.Primitives
 		public float ScaleY
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.scaleY;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.scaleY = value;
@@ -84,6 +114,12 @@ namespace Wellevia.Shared.Primitives
 
 		public float TransY
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.transY;
+			}
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -94,6 +130,12 @@ namespace Wellevia.Shared.Primitives
 		public float Pers0
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.pers0;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.pers0 = value;
@@ -103,6 +145,12 @@ namespace Wellevia.Shared.Primitives
 		public float Pers1
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.pers1;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.pers1 = value;
@@ -111,6 +159,12 @@ namespace Wellevia.Shared.Primitives
 
 		public float Pers2
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.pers2;
+			}
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

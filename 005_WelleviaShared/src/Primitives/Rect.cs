@@ -25,6 +25,12 @@ namespace Wellevia.Shared.Primitives
 		public float Left
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.left;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.left = value;
@@ -33,6 +39,12 @@ namespace Wellevia.Shared.Primitives
 
 		public float Top
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.top;
+			}
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -43,6 +55,12 @@ namespace Wellevia.Shared.Primitives
 		public float Right
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.right;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.right = value;
@@ -51,6 +69,12 @@ namespace Wellevia.Shared.Primitives
 
 		public float Bottom
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.bottom;
+			}
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

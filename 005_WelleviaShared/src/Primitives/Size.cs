@@ -18,6 +18,12 @@ namespace Wellevia.Shared.Primitives
 		public float Width
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.width;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.width = value;
@@ -26,6 +32,12 @@ namespace Wellevia.Shared.Primitives
 
 		public float Height
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.height;
+			}
+
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

@@ -19,8 +19,8 @@ namespace Wellevia.Platform.Contracts.Definitions.Base
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private int m_DisplayOrder;
 
-        public string TitleId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_TitleId = value; } }
+        public string TitleId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_TitleId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_TitleId = value; } }
 
-        public int DisplayOrder { [MethodImpl(MethodImplOptions.NoInlining)] set { m_DisplayOrder = value; } }
+        public int DisplayOrder { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_DisplayOrder; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_DisplayOrder = value; } }
     }
 }

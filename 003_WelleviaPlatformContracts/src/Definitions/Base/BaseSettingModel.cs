@@ -14,11 +14,11 @@ namespace Wellevia.Platform.Contracts.Definitions.Base
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private string m_ParentId;
 
-        public string DescriptionId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_DescriptionId = value; } }
+        public string DescriptionId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_DescriptionId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_DescriptionId = value; } }
 
         /// <summary>
         /// Stored as given; null is accepted.
         /// </summary>
-        public string ParentId { [MethodImpl(MethodImplOptions.NoInlining)] set { m_ParentId = value; } }
+        public string ParentId { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ParentId; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ParentId = value; } }
     }
 }

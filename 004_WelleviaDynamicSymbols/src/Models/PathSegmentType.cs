@@ -1,0 +1,14 @@
+namespace Wellevia.DynamicSymbols.Models
+{
+    /// <summary>
+    /// Tells which field of a PathSegment is set.
+    /// </summary>
+    public enum PathSegmentType
+    {
+        Point,
+        Line,
+        Cubic,
+        Rect,
+        Close
+    }
+}
