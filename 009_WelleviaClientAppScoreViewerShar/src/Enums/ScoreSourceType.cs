@@ -9,6 +9,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Enums
          User,
          Preview,
          LocalUpload,
-         UserFileRef
+         UserFileRef,
+         KnownSource
      }
  }

@@ -9,6 +9,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Interfaces
         /// <summary>
         /// Null layers or pageNumbers mean no filter is given by the caller.
         /// </summary>
-        Task Print(string instrumentVersionId, IList<string> layers = null, IList<int> pageNumbers = null, PrintScaleMode scaleMode = PrintScaleMode.Default);
+        Task Print(string instrumentVersionId, IList<string> layers = null, IList<int> pageNumbers = null, PrintScaleMode scaleMode = PrintScaleMode.Content);
     }
 }

@@ -22,5 +22,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer
         Task CloseAsync();
 
         Task RemoveAsync(string key);
+
+        /// <summary>
+        /// Removes this cache's entries unless it is the cache of the given instrument version
+        /// (null keeps none); true when entries were removed.
+        /// </summary>
+        Task<bool> Cleanup(string instrumentVersion);
     }
 }

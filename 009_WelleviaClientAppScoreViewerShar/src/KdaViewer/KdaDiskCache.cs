@@ -53,7 +53,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
 					stream.Position = 0;
 				}
 
-				bytes = await _cryptoService.EncryptAsync(stream);
+				var content = new MemoryStream ();
+				await stream.CopyToAsync (content);
+				bytes = await _cryptoService.Encrypt (content.ToArray ());
 			} catch (Exception e) {
 				_log.Error ($"{nameof(AddFileAsync)} {e.Message}");
 				return false;
@@ -77,6 +79,38 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
 		    });
 
 		    return true;
+		}
+
+		/// <summary>
+		/// Does nothing when the key already has an entry; the callback then runs at once.
+		/// </summary>
+		public async Task AddToSavingQueueIfNotExistsAsync (string key, byte[] bytes, Action writeFinished = null) {
+			if (await ExistsAsync (key)) {
+				writeFinished?.Invoke ();
+				return;
+			}
+
+			await AddFileAsync (key, new MemoryStream (bytes), writeFinished);
+		}
+
+		public Task<Stream> TryGetStreamAsync (string key) =>
+			GetFileAsync (key);
+
+		public Task CloseAsync () =>
+			Connection.CloseAsync ();
+
+		Task IScoreDiskCache.RemoveAsync (string key) =>
+			RemoveAsync (key);
+
+		public async Task<bool> Cleanup (string instrumentVersion) {
+			if (instrumentVersion == _instrumentVersion) {
+				return false;
+			}
+
+			var prefix = $"{_instrumentVersion}_";
+			var rowsChanged = await Connection.ExecuteAsync ($"DELETE FROM {nameof(KdaFile)} WHERE substr(Id, 1, ?) = ?", prefix.Length, prefix);
+
+			return rowsChanged > 0;
 		}
 
 		/// <summary>
@@ -137,7 +171,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
 
             _log.Trace ($"{nameof(GetFileAsync)} found {newId}");
 
-			return await _cryptoService.DecryptAsync(kdaFile.Content);
+			return new MemoryStream (await _cryptoService.Decrypt (kdaFile.Content));
 		}
 
 		public async Task<string> GetFileLocationAsync (string key) {
@@ -187,7 +221,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
                 lock (_syncObject) {
                     // Created lazily on first use, under the lock so concurrent callers share one
                     // connection.
-                    return _connection ?? (_connection = new SQLiteAsyncConnection (Helper.ScoreDatabasePath));
+                    if (_connection == null) {
+                        _connection = new SQLiteAsyncConnection (Helper.ScoreDatabasePath);
+                        _connection.GetConnection ().CreateTable<KdaFile> ();
+                    }
+
+                    return _connection;
                 }
             }
         }

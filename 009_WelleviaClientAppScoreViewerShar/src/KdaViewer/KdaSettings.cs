@@ -3,7 +3,7 @@ using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 
 namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
     /// <summary>
-    /// Settings used to open a score. The properties are write-only; only Clear resets the fields.
+    /// Settings used to open a score; only Clear resets the fields.
     /// </summary>
     public class KdaSettings {
         KdaStoreItem _model;
@@ -23,34 +23,42 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
         string _scoreSessionId;
 
         public KdaStoreItem Model {
+            get => _model;
             set => _model = value;
         }
 
         public string ApiUrl {
+            get => _apiUrl;
             set => _apiUrl = value;
         }
 
         public int StartingPage {
+            get => _startingPage;
             set => _startingPage = value;
         }
 
         public string LayerId {
+            get => _layerId;
             set => _layerId = value;
         }
 
         public ScoreSourceType Source {
+            get => _source;
             set => _source = value;
         }
 
         public bool IsTemporary {
+            get => _isTemporary;
             set => _isTemporary = value;
         }
 
         public ScoreConfig Config {
+            get => _scoreConfig;
             set => _scoreConfig = value;
         }
 
         public string ScoreSessionId {
+            get => _scoreSessionId;
             set => _scoreSessionId = value;
         }
 

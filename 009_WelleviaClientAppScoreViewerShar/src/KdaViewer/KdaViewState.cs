@@ -27,7 +27,7 @@ using System;
 
          public bool IsNavigationMode { get; private set; }
 
-         public bool IsScrollSuppressed { set; private get; } = true;
+         public bool IsScrollSuppressed { get; set; } = true;
 
          public string BookmarkLayerId { get; private set; }
 
@@ -35,7 +35,7 @@ using System;
 
          public int[] CurrentVisiblePages { get; private set; }
 
-         public bool IgnoreUpdateThumb { set; private get; }
+         public bool IgnoreUpdateThumb { get; set; }
 
          /// <summary>
          /// Sets up state for a newly opened score; startingPage is a zero-based index, so the
@@ -165,6 +165,21 @@ using System;
              BookmarkLayerChanged?.Invoke(this, new BookmarkLayerChangedEventArgs(layerId));
 
              UpdateActiveLayerId();
+         }
+
+         /// <summary>
+         /// In navigation mode the active layer is the bookmark layer, otherwise there is none;
+         /// by default it is only recomputed while navigation mode is on.
+         /// </summary>
+         private void UpdateActiveLayerId(bool onlyInNavigationMode = true)
+         {
+             if (onlyInNavigationMode && !IsNavigationMode)
+             {
+                 return;
+             }
+
+             _activeLayerId = IsNavigationMode ? BookmarkLayerId : null;
+             ActiveLayerId = _activeLayerId;
          }
      }
 

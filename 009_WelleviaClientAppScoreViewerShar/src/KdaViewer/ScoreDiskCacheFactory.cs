@@ -1,6 +1,7 @@
 using System;
  using System.Collections.Concurrent;
  using System.Threading.Tasks;
+ using MvvmCross;
  using MvvmCross.Logging;
  using Wellevia.ClientApp.ScoreViewer.Shared.Constants;
  using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
@@ -39,6 +40,35 @@ using System;
              }
  
              return true;
+         }
+
+         public IScoreDiskCache Get(string instrumentVersion)
+         {
+             return _caches.GetOrAdd(instrumentVersion,
+                 version => new KdaDiskCache(version, Mvx.IoCProvider.Resolve<ICryptoService>()));
+         }
+
+         /// <summary>
+         /// Removes the version's cache and its entries; true when entries were removed.
+         /// </summary>
+         public Task<bool> Delete(string instrumentVersion)
+         {
+             var cache = Get(instrumentVersion);
+             _caches.TryRemove(instrumentVersion, out _);
+             return cache.Cleanup(null);
+         }
+
+         /// <summary>
+         /// Closes every cache and forgets them; their entries stay on disk.
+         /// </summary>
+         public async Task Reset()
+         {
+             foreach (IScoreDiskCache value in _caches.Values)
+             {
+                 await value.CloseAsync();
+             }
+
+             _caches.Clear();
          }
      }
  }

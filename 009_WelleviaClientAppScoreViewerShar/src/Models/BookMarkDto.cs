@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Wellevia.ClientApp.ScoreViewer.Shared.Models.Enums;
 
 namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
 {

@@ -127,6 +127,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
     /// </summary>
     public class PresetSymbolDataStore : SqliteDataStore<PresetSymbolStoreItem>, IPresetSymbolDataStore
     {
+        public System.Threading.Tasks.Task<PresetSymbolStoreItem> GetFirstFeaturedItemAsync()
+            => GetFirstItemAsync(t => t.IsFeatured);
     }
 
     public class PresetSymbolStoreItem : Entity

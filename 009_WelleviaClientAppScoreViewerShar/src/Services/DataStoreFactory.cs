@@ -2,6 +2,7 @@ using System.IO;
 using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 
 namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
 {
@@ -27,6 +28,43 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
         public void Reset()
             => _connection = null;
 
+        public IDataStore<T> Get<T>() where T : Entity, new()
+            => Init(new SqliteDataStore<T>(null), UserConnection);
+
+        public T GetDataStore<T>() where T : IDataStore, new()
+            => Init(new T(), UserConnection);
+
+        public IDataStore<T> GetUserIrrelevant<T>() where T : Entity, new()
+            => Init(new SqliteDataStore<T>(null), UserIrrelevantConnection);
+
+        public T GetUserIrrelevantDataStore<T>() where T : IDataStore, new()
+            => Init(new T(), UserIrrelevantConnection);
+
+        private SQLite.SQLiteConnection UserConnection
+        {
+            get
+            {
+                EnsureConnection();
+                return _connection;
+            }
+        }
+
+        private SQLite.SQLiteConnection UserIrrelevantConnection
+        {
+            get
+            {
+                EnsureUserIrrelevantConnection();
+                return _userIrrelevantConnection;
+            }
+        }
+
+        private static TStore Init<TStore>(TStore store, SQLite.SQLiteConnection connection)
+            where TStore : IDataStore
+        {
+            store.Init(connection);
+            return store;
+        }
+
         private void EnsureUserIrrelevantConnection()
         {
             if (_userIrrelevantConnection != null)
@@ -36,8 +74,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
                 if (_userIrrelevantConnection != null)
                     return;
 
-                var storePath = Mvx.IoCProvider.Resolve<IPathProvider>()
-                    .GetStoreFileFolder();
+                var storePath = Mvx.IoCProvider.Resolve<IDataFolder>()
+                    .GetUserIrrelevantDataPath();
                 var dbPath = Path.Combine(storePath, DatabaseName + DatabaseExtension);
                 _userIrrelevantConnection = new SQLite.SQLiteConnection(dbPath);
 
@@ -69,8 +107,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
                 if (indentityService.UserId != UserIrrelevant.UserId)
                     dbFileName = $"_{indentityService.UserId}";
 
-                var storePath = Mvx.IoCProvider.Resolve<IPathProvider>()
-                    .GetStoreFileFolder();
+                var storePath = Mvx.IoCProvider.Resolve<IDataFolder>()
+                    .GetUserIrrelevantDataPath();
                 var dbPath = Path.Combine(storePath, dbFileName + DatabaseExtension);
                 _connection = new SQLite.SQLiteConnection(dbPath);
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 
@@ -20,11 +21,34 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
             // The query runs synchronously; the result is only wrapped in a task.
             var entities = await Task.FromResult<IEnumerable<InstrumentPageAnnotationDto>>(
                     Table.Where(
-                        t => t.ResourceRef == resourceRef && t.Page == page)
+                        t => t.ResourceRef == resourceRef && t.PageNumber == page)
                 );
 
             // Null when no annotation exists for that resource and page.
             return entities.FirstOrDefault();
         }
+
+        public Task<IEnumerable<InstrumentPageAnnotationDto>> FindBy(string resourceRef)
+            => FindBy(t => t.ResourceRef == resourceRef);
+
+        public async Task<InstrumentPageAnnotationDto> FindBy(string resourceRef, int page)
+        {
+            var entity = await GetEntity(resourceRef, page);
+            if (entity != null)
+                OnLoaded(entity);
+            return entity;
+        }
+
+        /// <summary>
+        /// DrawElements is stored as DrawElementsJson.
+        /// </summary>
+        protected override void OnSaving(InstrumentPageAnnotationDto item)
+        {
+            if (item.DrawElements != null)
+                item.DrawElementsJson = JsonConvert.SerializeObject(item.DrawElements);
+        }
+
+        protected override void OnLoaded(InstrumentPageAnnotationDto item)
+            => item.DrawElements = item.DrawElementsJson == null ? null : JsonConvert.DeserializeObject<List<DrawElementDto>>(item.DrawElementsJson);
     }
 }

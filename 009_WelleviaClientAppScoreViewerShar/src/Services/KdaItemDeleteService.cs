@@ -24,17 +24,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
             _fileDelete = fileDelete;
             _kdaItemStore = kdaItemStore;
             _scoreDiskCacheFactory = scoreDiskCacheFactory;
+            _log = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<KdaItemDeleteService>();
         }
 
-        public async Task PurgeTemporaryViewedItems()
+        public async Task DeleteOldUnavailableOfflineItems()
         {
-            var items = await _kdaItemStore.GetItems(item =>
-                  item.IsTemporary);
+            var items = await _kdaItemStore.FindBy(item =>
+                  !item.IsOfflineAvailable);
             // Keeps the newest three temporary items; with five, the two earliest to expire go.
             // With three or fewer this is zero or negative, and Take then yields nothing.
             var removeCount = items.Count() - _totalTemporaryViewedItems;
             var itemsToRemove = items
-                .OrderBy(item => item.ExpirationTime)
+                .OrderBy(item => item.ExpireTime)
                 .Take(removeCount);
             // A failing item is logged and skipped so the rest are still purged.
             foreach (var item in itemsToRemove)
@@ -55,7 +56,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
         /// </summary>
         public async Task<bool> DeleteItemFromStore(string itemId)
         {
-            var item = await _kdaItemStore.GetItem(itemId);
+            var item = await _kdaItemStore.GetItemAsync(itemId);
             if (item == null)
                 return false;
             await DeleteItemFromStore(item);
@@ -66,12 +67,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
         {
             // Files go first, then the gallery cache, then the record and its sync data; if an
             // earlier step throws, the record stays, so a later purge can find it again.
-            var directory = _scoreDiskCacheFactory.GetDirectoryPathFor(item.Id);
-            await _fileDelete.RemoveAsync(directory);
+            await DeleteInstrumentDatabase(item.Id);
             await Mvx.IoCProvider.Resolve<Interfaces.IAppGalleryCacheService>()
                 .Remove(item.Id);
-            await _kdaItemStore.DeleteItem(item.Id);
-            await _kdaItemStore.ClearSyncData(item.Id);
+            await _kdaItemStore.DeleteItemAsync(item, softDelete: false);
         }
+
+        /// <summary>
+        /// Removes the item's entries from the score disk cache.
+        /// </summary>
+        public Task<bool> DeleteInstrumentDatabase(string itemId)
+            => _scoreDiskCacheFactory.Delete(itemId);
     }
 }

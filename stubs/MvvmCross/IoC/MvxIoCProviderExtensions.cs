@@ -1,0 +1,27 @@
+// Stand-in for MvvmCross (not served): registration helpers over any IMvxIoCProvider.
+using System;
+
+namespace MvvmCross.IoC
+{
+    public static class MvxIoCProviderExtensions
+    {
+        /// <summary>Registers a singleton of TType, constructed with injection on the first resolve.</summary>
+        public static void LazyConstructAndRegisterSingleton<TInterface, TType>(this IMvxIoCProvider ioc)
+            where TInterface : class
+            where TType : class, TInterface
+        {
+            ioc.RegisterSingleton<TInterface>(() => (TInterface)ioc.IoCConstruct(typeof(TType)));
+        }
+
+        public static void LazyConstructAndRegisterSingleton<TInterface>(this IMvxIoCProvider ioc, Func<TInterface> constructor)
+            where TInterface : class
+        {
+            ioc.RegisterSingleton(constructor);
+        }
+
+        public static void LazyConstructAndRegisterSingleton(this IMvxIoCProvider ioc, Type interfaceType, Type type)
+        {
+            ioc.RegisterSingleton(interfaceType, () => ioc.IoCConstruct(type));
+        }
+    }
+}

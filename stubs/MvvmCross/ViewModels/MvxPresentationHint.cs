@@ -1,0 +1,8 @@
+// Stand-in for MvvmCross (not served): base of the hints handed to the presenter through
+// IMvxNavigationService.ChangePresentation.
+namespace MvvmCross.ViewModels
+{
+    public abstract class MvxPresentationHint
+    {
+    }
+}
