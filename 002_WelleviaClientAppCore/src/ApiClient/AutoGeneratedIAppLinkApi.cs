@@ -3,6 +3,9 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.AppLinks;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +24,14 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<AppLinkModel> Attribute(RemoteInfoModel remoteInfoModel)
+        {
+            var arguments = new object[] { remoteInfoModel };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Attribute", new Type[] { typeof(RemoteInfoModel) });
+            return (Task<AppLinkModel>)func(Client, arguments);
         }
     }
 }

@@ -3,6 +3,11 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Shared;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -25,6 +30,22 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<ApplicationProfileModel> GetApplicationProfile(CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetApplicationProfile", new Type[] { typeof(CancellationToken) });
+            return (Task<ApplicationProfileModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<ApplicationProfileModel> GetApplicationProfile(FilterOptionsV2 filterOptions, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { filterOptions, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetApplicationProfile", new Type[] { typeof(FilterOptionsV2), typeof(CancellationToken) });
+            return (Task<ApplicationProfileModel>)func(Client, arguments);
         }
     }
 }

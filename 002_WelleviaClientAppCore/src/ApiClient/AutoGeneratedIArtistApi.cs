@@ -3,6 +3,15 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts;
+using Wellevia.Platform.Contracts.Music;
+using Wellevia.Platform.Contracts.Playlists;
+using Wellevia.Platform.Contracts.Search;
+using Wellevia.Shared;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +30,54 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<ArtistModel> Get(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Get", new Type[] { typeof(string) });
+            return (Task<ArtistModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<IList<MusicItemModel>> GetLibrary(string id, FilterOptions filterOptions)
+        {
+            var arguments = new object[] { id, filterOptions };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetLibrary", new Type[] { typeof(string), typeof(FilterOptions) });
+            return (Task<IList<MusicItemModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PagedResultModel<MusicItemModel>> GetLibraryPaged(string id, PageViewModel viewOptions)
+        {
+            var arguments = new object[] { id, viewOptions };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetLibraryPaged", new Type[] { typeof(string), typeof(PageViewModel) });
+            return (Task<PagedResultModel<MusicItemModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<IList<PlaylistModel>> GetPlaylists(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetPlaylists", new Type[] { typeof(string) });
+            return (Task<IList<PlaylistModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PagedResultModel<MusicItemModel>> SearchArtistEditions(string id, Wellevia.Platform.Contracts.Search.PageableQuery viewOptions)
+        {
+            var arguments = new object[] { id, viewOptions };
+            var func = requestBuilder.BuildRestResultFuncForMethod("SearchArtistEditions", new Type[] { typeof(string), typeof(Wellevia.Platform.Contracts.Search.PageableQuery) });
+            return (Task<PagedResultModel<MusicItemModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PagedResultModel<PlaylistModel>> GetPlaylistsPaged(string id, PageViewModel viewOptions, CancellationToken token)
+        {
+            var arguments = new object[] { id, viewOptions, token };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetPlaylistsPaged", new Type[] { typeof(string), typeof(PageViewModel), typeof(CancellationToken) });
+            return (Task<PagedResultModel<PlaylistModel>>)func(Client, arguments);
         }
     }
 }

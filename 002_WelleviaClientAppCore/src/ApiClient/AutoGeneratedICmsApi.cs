@@ -3,6 +3,11 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Models.Cms;
+using Wellevia.ClientApp.Core.Models.Cms.Release;
+using Wellevia.ClientApp.Core.Services.Caching;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +26,22 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<CmsOnboarding> Onboarding()
+        {
+            var arguments = new object[] {  };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Onboarding", new Type[] {  });
+            return (Task<CmsOnboarding>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<CmsSettings> AppSettings(string platform, string version)
+        {
+            var arguments = new object[] { platform, version };
+            var func = requestBuilder.BuildRestResultFuncForMethod("AppSettings", new Type[] { typeof(string), typeof(string) });
+            return (Task<CmsSettings>)func(Client, arguments);
         }
     }
 }

@@ -3,6 +3,11 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Shared;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +26,30 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<ContentStripModel> GetContentStrip(string id, FilterOptions filterOptions)
+        {
+            var arguments = new object[] { id, filterOptions };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetContentStrip", new Type[] { typeof(string), typeof(FilterOptions) });
+            return (Task<ContentStripModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<ContentStripModel> GetContentStrip(string id, FilterOptionsV2 filterOptions)
+        {
+            var arguments = new object[] { id, filterOptions };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetContentStrip", new Type[] { typeof(string), typeof(FilterOptionsV2) });
+            return (Task<ContentStripModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PagedResultModel<StripItemModel>> GetContentStripPaged(string id, PageViewModel viewOptions, CancellationToken token)
+        {
+            var arguments = new object[] { id, viewOptions, token };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetContentStripPaged", new Type[] { typeof(string), typeof(PageViewModel), typeof(CancellationToken) });
+            return (Task<PagedResultModel<StripItemModel>>)func(Client, arguments);
         }
     }
 }

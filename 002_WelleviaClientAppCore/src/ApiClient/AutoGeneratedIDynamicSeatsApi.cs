@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.DynamicSeats;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,46 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<SeatGroupWithSeatModel> GetInstitutionGroupInfo()
+        {
+            var arguments = new object[] {  };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetInstitutionGroupInfo", new Type[] {  });
+            return (Task<SeatGroupWithSeatModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<DynamicSeatModel> Claim(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { inputModel, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Claim", new Type[] { typeof(DynamicSeatInputModel), typeof(CancellationToken) });
+            return (Task<DynamicSeatModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<DynamicSeatModel> LeaveScore(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { inputModel, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("LeaveScore", new Type[] { typeof(DynamicSeatInputModel), typeof(CancellationToken) });
+            return (Task<DynamicSeatModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<DynamicSeatModel> ExtendSession(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { inputModel, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("ExtendSession", new Type[] { typeof(DynamicSeatInputModel), typeof(CancellationToken) });
+            return (Task<DynamicSeatModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<DynamicSeatModel> ReleaseSession(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { inputModel, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("ReleaseSession", new Type[] { typeof(DynamicSeatInputModel), typeof(CancellationToken) });
+            return (Task<DynamicSeatModel>)func(Client, arguments);
         }
     }
 }

@@ -3,6 +3,12 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Music;
+using Wellevia.Shared;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +27,70 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<EditionModel> Get(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Get", new Type[] { typeof(string) });
+            return (Task<EditionModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<EditionModel> GetByWorktitle(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetByWorktitle", new Type[] { typeof(string) });
+            return (Task<EditionModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<IList<InstrumentModel>> GetParts(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetParts", new Type[] { typeof(string) });
+            return (Task<IList<InstrumentModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<IList<InstrumentModel>> GetPartsByWorktitle(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetPartsByWorktitle", new Type[] { typeof(string) });
+            return (Task<IList<InstrumentModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<ContentStripModel> GetRelated(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetRelated", new Type[] { typeof(string) });
+            return (Task<ContentStripModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PagedResultModel<StripItemModel>> GetRelatedPaged(string id, PageViewModel viewOptions, System.Threading.CancellationToken token)
+        {
+            var arguments = new object[] { id, viewOptions, token };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetRelatedPaged", new Type[] { typeof(string), typeof(PageViewModel), typeof(System.Threading.CancellationToken) });
+            return (Task<PagedResultModel<StripItemModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<InstrumentEditionModel> GetEditionByInstrument(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetEditionByInstrument", new Type[] { typeof(string) });
+            return (Task<InstrumentEditionModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<InstrumentEditionModel> GetEditionByInstrumentVersion(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetEditionByInstrumentVersion", new Type[] { typeof(string) });
+            return (Task<InstrumentEditionModel>)func(Client, arguments);
         }
     }
 }

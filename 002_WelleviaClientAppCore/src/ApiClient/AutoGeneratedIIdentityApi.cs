@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Identity;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,38 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<bool> CheckIfEmailAvaiable(string email)
+        {
+            var arguments = new object[] { email };
+            var func = requestBuilder.BuildRestResultFuncForMethod("CheckIfEmailAvaiable", new Type[] { typeof(string) });
+            return (Task<bool>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<bool> SignUp(string apiKey, RegisterModel model, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { apiKey, model, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("SignUp", new Type[] { typeof(string), typeof(RegisterModel), typeof(CancellationToken) });
+            return (Task<bool>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<bool> ResetPassword(string email, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { email, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("ResetPassword", new Type[] { typeof(string), typeof(CancellationToken) });
+            return (Task<bool>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<bool> GetMagicLink(string email, string returnUrl, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { email, returnUrl, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetMagicLink", new Type[] { typeof(string), typeof(string), typeof(CancellationToken) });
+            return (Task<bool>)func(Client, arguments);
         }
     }
 }

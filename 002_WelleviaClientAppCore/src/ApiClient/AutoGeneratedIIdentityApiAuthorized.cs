@@ -3,6 +3,11 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using Wellevia.ClientApp.Core.Models.PhoneVerification;
+using Wellevia.Platform.Contracts.Identity;
+using System.Threading.Tasks;
+using System.Threading;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +26,46 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<string> GetAuthToken()
+        {
+            var arguments = new object[] {  };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetAuthToken", new Type[] {  });
+            return (Task<string>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PhoneNumberUpdateOutputModel> CheckPhoneNumberUsed(UserPhoneNumberModel model)
+        {
+            var arguments = new object[] { model };
+            var func = requestBuilder.BuildRestResultFuncForMethod("CheckPhoneNumberUsed", new Type[] { typeof(UserPhoneNumberModel) });
+            return (Task<PhoneNumberUpdateOutputModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<CodeVerificationOutputModel> RequestCode(UserPhoneNumberModel model)
+        {
+            var arguments = new object[] { model };
+            var func = requestBuilder.BuildRestResultFuncForMethod("RequestCode", new Type[] { typeof(UserPhoneNumberModel) });
+            return (Task<CodeVerificationOutputModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PhoneNumberUpdateOutputModel> UpdatePhoneNumber(UserPhoneNumberModel model)
+        {
+            var arguments = new object[] { model };
+            var func = requestBuilder.BuildRestResultFuncForMethod("UpdatePhoneNumber", new Type[] { typeof(UserPhoneNumberModel) });
+            return (Task<PhoneNumberUpdateOutputModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<string> UpdateAutoRegistered(RegisterModel model, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { model, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("UpdateAutoRegistered", new Type[] { typeof(RegisterModel), typeof(CancellationToken) });
+            return (Task<string>)func(Client, arguments);
         }
     }
 }

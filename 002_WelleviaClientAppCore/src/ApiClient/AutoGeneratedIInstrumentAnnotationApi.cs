@@ -3,6 +3,9 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Profiles;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +24,14 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<AnnotationShareInfoModel> GetAnnotationShareInfo(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetAnnotationShareInfo", new Type[] { typeof(string) });
+            return (Task<AnnotationShareInfoModel>)func(Client, arguments);
         }
     }
 }

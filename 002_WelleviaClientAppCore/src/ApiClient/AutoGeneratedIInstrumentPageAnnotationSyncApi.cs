@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Profiles;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,22 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<SyncResult<InstrumentPageAnnotationModel>> Pull(System.DateTime lastSyncDate)
+        {
+            var arguments = new object[] { lastSyncDate };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Pull", new Type[] { typeof(System.DateTime) });
+            return (Task<SyncResult<InstrumentPageAnnotationModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<bool> Push(IEnumerable<InstrumentPageAnnotationModel> items)
+        {
+            var arguments = new object[] { items };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Push", new Type[] { typeof(IEnumerable<InstrumentPageAnnotationModel>) });
+            return (Task<bool>)func(Client, arguments);
         }
     }
 }

@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Shared;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,14 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<UserContentStripModel> GetMyLibraryRecentlyPlayedItems(string id, FilterOptionsV2 filter)
+        {
+            var arguments = new object[] { id, filter };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetMyLibraryRecentlyPlayedItems", new Type[] { typeof(string), typeof(FilterOptionsV2) });
+            return (Task<UserContentStripModel>)func(Client, arguments);
         }
     }
 }

@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Models.OneSignal.Request;
+using Wellevia.ClientApp.Core.Models.OneSignal.Response;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,54 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<OneSignalDeviceUpdatedModel> CreateDevice(OneSignalDeviceRequest request)
+        {
+            var arguments = new object[] { request };
+            var func = requestBuilder.BuildRestResultFuncForMethod("CreateDevice", new Type[] { typeof(OneSignalDeviceRequest) });
+            return (Task<OneSignalDeviceUpdatedModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<OneSignalDeviceUpdatedModel> UpdateDevice(string id, OneSignalDeviceRequest request)
+        {
+            var arguments = new object[] { id, request };
+            var func = requestBuilder.BuildRestResultFuncForMethod("UpdateDevice", new Type[] { typeof(string), typeof(OneSignalDeviceRequest) });
+            return (Task<OneSignalDeviceUpdatedModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<OneSignalDeviceInfoModel> GetDeviceInfo(string id, string appId)
+        {
+            var arguments = new object[] { id, appId };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetDeviceInfo", new Type[] { typeof(string), typeof(string) });
+            return (Task<OneSignalDeviceInfoModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<OneSignalApiResultModel> StartNewSession(string id, OneSignalNewSessionRequest request)
+        {
+            var arguments = new object[] { id, request };
+            var func = requestBuilder.BuildRestResultFuncForMethod("StartNewSession", new Type[] { typeof(string), typeof(OneSignalNewSessionRequest) });
+            return (Task<OneSignalApiResultModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<OneSignalApiResultModel> ExtendSession(string id, OneSignalExtendSessionRequest request)
+        {
+            var arguments = new object[] { id, request };
+            var func = requestBuilder.BuildRestResultFuncForMethod("ExtendSession", new Type[] { typeof(string), typeof(OneSignalExtendSessionRequest) });
+            return (Task<OneSignalApiResultModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<OneSignalApiResultModel> TrackNotificationOpened(string id, OneSignalNotificationTrackRequest request)
+        {
+            var arguments = new object[] { id, request };
+            var func = requestBuilder.BuildRestResultFuncForMethod("TrackNotificationOpened", new Type[] { typeof(string), typeof(OneSignalNotificationTrackRequest) });
+            return (Task<OneSignalApiResultModel>)func(Client, arguments);
         }
     }
 }

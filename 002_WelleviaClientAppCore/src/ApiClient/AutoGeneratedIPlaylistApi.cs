@@ -3,6 +3,12 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Playlists;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +27,70 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PlaylistModel> Get(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Get", new Type[] { typeof(string) });
+            return (Task<PlaylistModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<IList<PlaylistItemModel>> GetItems(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetItems", new Type[] { typeof(string) });
+            return (Task<IList<PlaylistItemModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PlaylistModel> Create(PlaylistCreateModel playlistCreateModel)
+        {
+            var arguments = new object[] { playlistCreateModel };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Create", new Type[] { typeof(PlaylistCreateModel) });
+            return (Task<PlaylistModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PlaylistModel> Update(PlaylistUpdateModel playlistCreateModel)
+        {
+            var arguments = new object[] { playlistCreateModel };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Update", new Type[] { typeof(PlaylistUpdateModel) });
+            return (Task<PlaylistModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<AssetModel> UpdateCoverImage(string id, byte[] cover, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { id, cover, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("UpdateCoverImage", new Type[] { typeof(string), typeof(byte[]), typeof(CancellationToken) });
+            return (Task<AssetModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<bool> Delete(string id, CancellationToken token)
+        {
+            var arguments = new object[] { id, token };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Delete", new Type[] { typeof(string), typeof(CancellationToken) });
+            return (Task<bool>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<bool> UpdateItems(string id, IList<PlaylistItemLinkModel> newItems)
+        {
+            var arguments = new object[] { id, newItems };
+            var func = requestBuilder.BuildRestResultFuncForMethod("UpdateItems", new Type[] { typeof(string), typeof(IList<PlaylistItemLinkModel>) });
+            return (Task<bool>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<bool> PlaylistAdd(string id, IList<PlaylistItemLinkModel> items)
+        {
+            var arguments = new object[] { id, items };
+            var func = requestBuilder.BuildRestResultFuncForMethod("PlaylistAdd", new Type[] { typeof(string), typeof(IList<PlaylistItemLinkModel>) });
+            return (Task<bool>)func(Client, arguments);
         }
     }
 }

@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Shared;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,22 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PresetSymbolModel> Get(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Get", new Type[] { typeof(string) });
+            return (Task<PresetSymbolModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PagedResultModel<PresetSymbolModel>> GetFeaturedPaged(PageViewModel pageViewModel, ulong lastUpdateDateUnixTimeStamp)
+        {
+            var arguments = new object[] { pageViewModel, lastUpdateDateUnixTimeStamp };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetFeaturedPaged", new Type[] { typeof(PageViewModel), typeof(ulong) });
+            return (Task<PagedResultModel<PresetSymbolModel>>)func(Client, arguments);
         }
     }
 }

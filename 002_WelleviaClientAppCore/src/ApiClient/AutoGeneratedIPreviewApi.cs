@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Music;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,22 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<IList<InstrumentPageMetadataModel>> GetInstrumentPages(string instrumentRef)
+        {
+            var arguments = new object[] { instrumentRef };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetInstrumentPages", new Type[] { typeof(string) });
+            return (Task<IList<InstrumentPageMetadataModel>>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<HttpContent> PreviewPage(string pageId, string tokenid, int pageQuality)
+        {
+            var arguments = new object[] { pageId, tokenid, pageQuality };
+            var func = requestBuilder.BuildRestResultFuncForMethod("PreviewPage", new Type[] { typeof(string), typeof(string), typeof(int) });
+            return (Task<HttpContent>)func(Client, arguments);
         }
     }
 }

@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Print;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,30 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintDemandModel> GetById(string printDemandId)
+        {
+            var arguments = new object[] { printDemandId };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetById", new Type[] { typeof(string) });
+            return (Task<PrintDemandModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintDemandModel> GetByLink(LinkModel linkModel)
+        {
+            var arguments = new object[] { linkModel };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetByLink", new Type[] { typeof(LinkModel) });
+            return (Task<PrintDemandModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintDemandModel> Create(PrintDemandModel model)
+        {
+            var arguments = new object[] { model };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Create", new Type[] { typeof(PrintDemandModel) });
+            return (Task<PrintDemandModel>)func(Client, arguments);
         }
     }
 }

@@ -3,6 +3,9 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Print;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +24,30 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintPaymentResponse> Create(PrintPaymentRequest request)
+        {
+            var arguments = new object[] { request };
+            var func = requestBuilder.BuildRestResultFuncForMethod("Create", new Type[] { typeof(PrintPaymentRequest) });
+            return (Task<PrintPaymentResponse>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintPaymentResponse> GetStatus(string printTransactionId)
+        {
+            var arguments = new object[] { printTransactionId };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetStatus", new Type[] { typeof(string) });
+            return (Task<PrintPaymentResponse>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintPaymentResponse[]> GetActive(string worktitleRef, string editionRef)
+        {
+            var arguments = new object[] { worktitleRef, editionRef };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetActive", new Type[] { typeof(string), typeof(string) });
+            return (Task<PrintPaymentResponse[]>)func(Client, arguments);
         }
     }
 }

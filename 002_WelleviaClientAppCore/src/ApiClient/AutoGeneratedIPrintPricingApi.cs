@@ -3,6 +3,10 @@ using Refit;
 using RefitInternalGenerated;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Print;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
 {
@@ -21,6 +25,38 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintPaymentResponse> GetEditionPrice(string worktitleRef, string editionRef)
+        {
+            var arguments = new object[] { worktitleRef, editionRef };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetEditionPrice", new Type[] { typeof(string), typeof(string) });
+            return (Task<PrintPaymentResponse>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintPaymentResponse[]> GetInstrumentPrice(string editionRef)
+        {
+            var arguments = new object[] { editionRef };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetInstrumentPrice", new Type[] { typeof(string) });
+            return (Task<PrintPaymentResponse[]>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintPaymentResponse[]> GetInstrumentPages(string instrumentRef)
+        {
+            var arguments = new object[] { instrumentRef };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetInstrumentPages", new Type[] { typeof(string) });
+            return (Task<PrintPaymentResponse[]>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PrintPaymentResponse[]> GetInstrumentPages(string instrumentRef, PrintPricingPagesModel pages, CancellationToken cancellationToken)
+        {
+            var arguments = new object[] { instrumentRef, pages, cancellationToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetInstrumentPages", new Type[] { typeof(string), typeof(PrintPricingPagesModel), typeof(CancellationToken) });
+            return (Task<PrintPaymentResponse[]>)func(Client, arguments);
         }
     }
 }

@@ -1,5 +1,8 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Print;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +26,33 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PrintRequestResponse> Create(PrintRequestRequest @request)
+        {
+            var ______arguments = new object[] { @request };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Create", new global::System.Type[] { typeof(PrintRequestRequest) } );
+            return await ((Task<PrintRequestResponse>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<string> GetPrintPreviewToken(string @instrumentVersionId)
+        {
+            var ______arguments = new object[] { @instrumentVersionId };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetPrintPreviewToken", new global::System.Type[] { typeof(string) } );
+            return await ((Task<string>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PrintRequestResponse> GetStatus(string @printRequestId)
+        {
+            var ______arguments = new object[] { @printRequestId };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetStatus", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PrintRequestResponse>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

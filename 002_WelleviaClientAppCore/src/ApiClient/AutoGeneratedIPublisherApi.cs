@@ -1,5 +1,15 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Collections.Generic;
+using System.Threading;
+using Wellevia.Platform.Contracts;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Music;
+using Wellevia.Platform.Contracts.Playlists;
+using Wellevia.Platform.Contracts.Search;
+using Wellevia.Shared;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +33,69 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PublisherModel> Get(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Get", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PublisherModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<EditionModel> GetEdition(string @id, string @editionCatalogId)
+        {
+            var ______arguments = new object[] { @id, @editionCatalogId };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetEdition", new global::System.Type[] { typeof(string), typeof(string) } );
+            return await ((Task<EditionModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<IList<MusicItemModel>> GetLibrary(string @id, FilterOptions @filterOptions)
+        {
+            var ______arguments = new object[] { @id, @filterOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetLibrary", new global::System.Type[] { typeof(string), typeof(FilterOptions) } );
+            return await ((Task<IList<MusicItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<MusicItemModel>> GetLibraryPaged(string @id, PageViewModel @viewOptions)
+        {
+            var ______arguments = new object[] { @id, @viewOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetLibraryPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel) } );
+            return await ((Task<PagedResultModel<MusicItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<IList<PlaylistModel>> GetPlaylists(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetPlaylists", new global::System.Type[] { typeof(string) } );
+            return await ((Task<IList<PlaylistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<PlaylistModel>> GetPlaylistsPaged(string @id, PageViewModel @viewOptions, CancellationToken @token)
+        {
+            var ______arguments = new object[] { @id, @viewOptions, @token };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetPlaylistsPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel), typeof(CancellationToken) } );
+            return await ((Task<PagedResultModel<PlaylistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<MusicItemModel>> SearchPublisherEditions(string @id, PageableQuery @viewOptions)
+        {
+            var ______arguments = new object[] { @id, @viewOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchPublisherEditions", new global::System.Type[] { typeof(string), typeof(PageableQuery) } );
+            return await ((Task<PagedResultModel<MusicItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

@@ -1,5 +1,8 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Net.Http;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +26,33 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<HttpContent> InstrumentPage(string @id, string @pageId, int @pageQuality)
+        {
+            var ______arguments = new object[] { @id, @pageId, @pageQuality };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("InstrumentPage", new global::System.Type[] { typeof(string), typeof(string), typeof(int) } );
+            return await ((Task<HttpContent>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<HttpContent> UserInstrumentPage(string @id, string @pageId)
+        {
+            var ______arguments = new object[] { @id, @pageId };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("UserInstrumentPage", new global::System.Type[] { typeof(string), typeof(string) } );
+            return await ((Task<HttpContent>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<HttpContent> UserUploadedPage(string @id, string @pageId)
+        {
+            var ______arguments = new object[] { @id, @pageId };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("UserUploadedPage", new global::System.Type[] { typeof(string), typeof(string) } );
+            return await ((Task<HttpContent>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

@@ -1,5 +1,12 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using Wellevia.ClientApp.Core.Services.Caching;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Shared;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +30,42 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ScoreSessionLimitModel> GetCurrentScoreSession(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetCurrentScoreSession", new global::System.Type[] { typeof(string) } );
+            return await ((Task<ScoreSessionLimitModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<bool> ReleaseScoreSessions(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("ReleaseScoreSessions", new global::System.Type[] { typeof(string) } );
+            return await ((Task<bool>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<bool> OpenScoreSession(ScoreSessionLimitModel @model)
+        {
+            var ______arguments = new object[] { @model };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("OpenScoreSession", new global::System.Type[] { typeof(ScoreSessionLimitModel) } );
+            return await ((Task<bool>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<string> GetEditionTitle(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetEditionTitle", new global::System.Type[] { typeof(string) } );
+            return await ((Task<string>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

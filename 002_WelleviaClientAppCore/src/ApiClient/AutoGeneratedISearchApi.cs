@@ -1,5 +1,14 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Wellevia.ClientApp.Core.Services.Caching;
+using Wellevia.Platform.Contracts;
+using Wellevia.Platform.Contracts.Search;
+using Wellevia.Shared;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +32,114 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<AggregateSearchResult> SearchAll(SimpleQuery @query)
+        {
+            var ______arguments = new object[] { @query };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchAll", new global::System.Type[] { typeof(SimpleQuery) } );
+            return await ((Task<AggregateSearchResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ArtistSearchResult> SearchArtist(PageableQuery @query)
+        {
+            var ______arguments = new object[] { @query };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchArtist", new global::System.Type[] { typeof(PageableQuery) } );
+            return await ((Task<ArtistSearchResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<EditionSearchResult> SearchEdition(PageableQuery @query)
+        {
+            var ______arguments = new object[] { @query };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchEdition", new global::System.Type[] { typeof(PageableQuery) } );
+            return await ((Task<EditionSearchResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PlaylistsSearchResult> SearchPlaylist(PageableQuery @query)
+        {
+            var ______arguments = new object[] { @query };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchPlaylist", new global::System.Type[] { typeof(PageableQuery) } );
+            return await ((Task<PlaylistsSearchResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ArtistSearchResult> SearchArtistWithCancelation(PageableQuery @query, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @query, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchArtistWithCancelation", new global::System.Type[] { typeof(PageableQuery), typeof(CancellationToken) } );
+            return await ((Task<ArtistSearchResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<EditionSearchResult> SearchEditionWithCancelation(PageableQuery @query, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @query, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchEditionWithCancelation", new global::System.Type[] { typeof(PageableQuery), typeof(CancellationToken) } );
+            return await ((Task<EditionSearchResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PlaylistsSearchResult> SearchPlaylistWithCancelation(PageableQuery @query, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @query, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchPlaylistWithCancelation", new global::System.Type[] { typeof(PageableQuery), typeof(CancellationToken) } );
+            return await ((Task<PlaylistsSearchResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<AggregateSearchResult> Find(TitleQuery @query, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @query, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Find", new global::System.Type[] { typeof(TitleQuery), typeof(CancellationToken) } );
+            return await ((Task<AggregateSearchResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<LookupResult> LookupArtist(string @artist, int? @top, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @artist, @top, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("LookupArtist", new global::System.Type[] { typeof(string), typeof(int?), typeof(CancellationToken) } );
+            return await ((Task<LookupResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<List<ArtistProfileSearchViewModel>> FindAllArtists(TitleQuery @query, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @query, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("FindAllArtists", new global::System.Type[] { typeof(TitleQuery), typeof(CancellationToken) } );
+            return await ((Task<List<ArtistProfileSearchViewModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<FilterInstrumentResult> GetAllFilterInstruments(CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetAllFilterInstruments", new global::System.Type[] { typeof(CancellationToken) } );
+            return await ((Task<FilterInstrumentResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<PresetSymbolSearchViewModel>> GetAllFilteredPresetSymbols(PageableQuery @query, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @query, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetAllFilteredPresetSymbols", new global::System.Type[] { typeof(PageableQuery), typeof(CancellationToken) } );
+            return await ((Task<PagedResultModel<PresetSymbolSearchViewModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

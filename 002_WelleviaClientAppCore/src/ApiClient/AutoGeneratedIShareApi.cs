@@ -1,5 +1,9 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Runtime.CompilerServices;
+using Wellevia.Platform.Contracts;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +27,24 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ShareInfo> Save(ShareInfo @shareInfo)
+        {
+            var ______arguments = new object[] { @shareInfo };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Save", new global::System.Type[] { typeof(ShareInfo) } );
+            return await ((Task<ShareInfo>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ShareInfo> Get(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Get", new global::System.Type[] { typeof(string) } );
+            return await ((Task<ShareInfo>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

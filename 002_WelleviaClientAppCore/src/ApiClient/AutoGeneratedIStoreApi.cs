@@ -1,5 +1,9 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Runtime.CompilerServices;
+using Wellevia.Shared;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +27,15 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<string> GetPublisherToken()
+        {
+            var ______arguments = global::System.Array.Empty<object>();
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetPublisherToken", new global::System.Type[] {  } );
+            return await ((Task<string>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

@@ -1,5 +1,10 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Wellevia.Platform.Contracts.Subscription;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +28,33 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<IEnumerable<PromotionPlanModel>> GetPlans()
+        {
+            var ______arguments = global::System.Array.Empty<object>();
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetPlans", new global::System.Type[] {  } );
+            return await ((Task<IEnumerable<PromotionPlanModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<StripeCheckoutSessionCreateModel> CreateCheckoutSession(StripeCheckoutSessionCreateModel @inputModel)
+        {
+            var ______arguments = new object[] { @inputModel };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("CreateCheckoutSession", new global::System.Type[] { typeof(StripeCheckoutSessionCreateModel) } );
+            return await ((Task<StripeCheckoutSessionCreateModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<StripeSubscriptionCreateResponse> CompleteCheckoutSession(string @checkoutSessionId)
+        {
+            var ______arguments = new object[] { @checkoutSessionId };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("CompleteCheckoutSession", new global::System.Type[] { typeof(string) } );
+            return await ((Task<StripeSubscriptionCreateResponse>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

@@ -1,5 +1,12 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Shared;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +30,60 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ReceiptModel> GetValidatedReceipt(ReceiptModel @receipt)
+        {
+            var ______arguments = new object[] { @receipt };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetValidatedReceipt", new global::System.Type[] { typeof(ReceiptModel) } );
+            return await ((Task<ReceiptModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ReceiptModel> GetMostRecentSubsciption(CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetMostRecentSubsciption", new global::System.Type[] { typeof(CancellationToken) } );
+            return await ((Task<ReceiptModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<bool> Assign(ReceiptModel @receipt, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @receipt, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Assign", new global::System.Type[] { typeof(ReceiptModel), typeof(CancellationToken) } );
+            return await ((Task<bool>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<IList<SubscriptionProduct>> GetProducts(StoreType @storeType)
+        {
+            var ______arguments = new object[] { @storeType };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetProducts", new global::System.Type[] { typeof(StoreType) } );
+            return await ((Task<IList<SubscriptionProduct>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<bool> CheckIfScoreAvailable(LinkModel @link)
+        {
+            var ______arguments = new object[] { @link };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("CheckIfScoreAvailable", new global::System.Type[] { typeof(LinkModel) } );
+            return await ((Task<bool>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ReceiptModel> GetReceiptWithOrderId(StoreType @storeType, string @orderId)
+        {
+            var ______arguments = new object[] { @storeType, @orderId };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetReceiptWithOrderId", new global::System.Type[] { typeof(StoreType), typeof(string) } );
+            return await ((Task<ReceiptModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

@@ -1,5 +1,12 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Wellevia.ClientApp.Core.Services.Caching;
+using Wellevia.Platform.Contracts;
+using Wellevia.Shared;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +30,15 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<TutorialAreaModel> GetByArea(string @tutorialAreaRef, TutorialPlatform @platform, string @appVersion, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @tutorialAreaRef, @platform, @appVersion, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetByArea", new global::System.Type[] { typeof(string), typeof(TutorialPlatform), typeof(string), typeof(CancellationToken) } );
+            return await ((Task<TutorialAreaModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

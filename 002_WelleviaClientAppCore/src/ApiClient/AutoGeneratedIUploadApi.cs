@@ -1,5 +1,12 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Shared;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +30,78 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<UserFileRefModel>> GetUserUploadsPaged(PageViewModel @pageViewModel, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @pageViewModel, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetUserUploadsPaged", new global::System.Type[] { typeof(PageViewModel), typeof(CancellationToken) } );
+            return await ((Task<PagedResultModel<UserFileRefModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserFileRefModel> GetUploadInfo(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetUploadInfo", new global::System.Type[] { typeof(string) } );
+            return await ((Task<UserFileRefModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserFileRefModel> SearchReferenced(string @userFileId)
+        {
+            var ______arguments = new object[] { @userFileId };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("SearchReferenced", new global::System.Type[] { typeof(string) } );
+            return await ((Task<UserFileRefModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserFileRefModel> CreateFile(UserFileCreateModel @userFileCreateModel)
+        {
+            var ______arguments = new object[] { @userFileCreateModel };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("CreateFile", new global::System.Type[] { typeof(UserFileCreateModel) } );
+            return await ((Task<UserFileRefModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserFileRefModel> UploadFileContent(string @id, HttpContent @content, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @id, @content, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("UploadFileContent", new global::System.Type[] { typeof(string), typeof(HttpContent), typeof(CancellationToken) } );
+            return await ((Task<UserFileRefModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserFileRefModel> Refer(UserFileReferenceModel @referenceModel)
+        {
+            var ______arguments = new object[] { @referenceModel };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Refer", new global::System.Type[] { typeof(UserFileReferenceModel) } );
+            return await ((Task<UserFileRefModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<object> RemoveUpload(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("RemoveUpload", new global::System.Type[] { typeof(string) } );
+            return await ((Task<object>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<object> UpdateUserFilleAsync(string @id, UserFileUpdateModel @userFileUpdateModel, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @id, @userFileUpdateModel, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("UpdateUserFilleAsync", new global::System.Type[] { typeof(string), typeof(UserFileUpdateModel), typeof(CancellationToken) } );
+            return await ((Task<object>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

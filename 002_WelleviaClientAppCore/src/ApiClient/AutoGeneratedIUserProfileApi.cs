@@ -1,5 +1,15 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using Wellevia.Platform.Contracts.Content;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Wellevia.Platform.Contracts;
+using Wellevia.Platform.Contracts.Music;
+using Wellevia.Platform.Contracts.Playlists;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Shared;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +33,294 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<ClientInfoModel> GetClientInfo()
+        {
+            var ______arguments = global::System.Array.Empty<object>();
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetClientInfo", new global::System.Type[] {  } );
+            return await ((Task<ClientInfoModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserProfileModel> GetUserProfile(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetUserProfile", new global::System.Type[] { typeof(string) } );
+            return await ((Task<UserProfileModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<bool> CheckIfUserProfileExists()
+        {
+            var ______arguments = global::System.Array.Empty<object>();
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("CheckIfUserProfileExists", new global::System.Type[] {  } );
+            return await ((Task<bool>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserProfileModel> Grab(CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Grab", new global::System.Type[] { typeof(CancellationToken) } );
+            return await ((Task<UserProfileModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserProfileCreateModel> CreateUser(UserProfileCreateModel @model, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @model, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("CreateUser", new global::System.Type[] { typeof(UserProfileCreateModel), typeof(CancellationToken) } );
+            return await ((Task<UserProfileCreateModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserProfileEditModel> UpdateUser(UserProfileEditModel @model, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @model, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("UpdateUser", new global::System.Type[] { typeof(UserProfileEditModel), typeof(CancellationToken) } );
+            return await ((Task<UserProfileEditModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<AssetModel> UpdateCoverImage(string @id, byte[] @cover, CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @id, @cover, @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("UpdateCoverImage", new global::System.Type[] { typeof(string), typeof(byte[]), typeof(CancellationToken) } );
+            return await ((Task<AssetModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<MusicItemModel>> GetLibrary(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetLibrary", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PagedResultModel<MusicItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<MusicItemModel>> GetLibraryPaged(string @id, PageViewModel @viewOptions)
+        {
+            var ______arguments = new object[] { @id, @viewOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetLibraryPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel) } );
+            return await ((Task<PagedResultModel<MusicItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<PlaylistModel>> GetPlaylists(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetPlaylists", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PagedResultModel<PlaylistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<PlaylistModel>> GetPlaylistsPaged(string @id, PageViewModel @viewOptions)
+        {
+            var ______arguments = new object[] { @id, @viewOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetPlaylistsPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel) } );
+            return await ((Task<PagedResultModel<PlaylistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<PlaylistModel>> GetFollowedPlaylistsPaged(string @id, PageViewModel @viewOptions)
+        {
+            var ______arguments = new object[] { @id, @viewOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetFollowedPlaylistsPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel) } );
+            return await ((Task<PagedResultModel<PlaylistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<PlaylistModel>> GetAllPlaylistsPaged(string @id, PageViewModel @viewOptions, CancellationToken @token)
+        {
+            var ______arguments = new object[] { @id, @viewOptions, @token };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetAllPlaylistsPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel), typeof(CancellationToken) } );
+            return await ((Task<PagedResultModel<PlaylistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<ArtistModel>> GetArtists(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetArtists", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PagedResultModel<ArtistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<ArtistModel>> GetArtistsPaged(string @id, PageViewModel @viewOptions)
+        {
+            var ______arguments = new object[] { @id, @viewOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetArtistsPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel) } );
+            return await ((Task<PagedResultModel<ArtistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<MusicItemModel>> GetRecentlyPlayed(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetRecentlyPlayed", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PagedResultModel<MusicItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<MusicItemModel>> GetRecentlyPlayedPaged(string @id, PageViewModel @viewOptions, CancellationToken @token)
+        {
+            var ______arguments = new object[] { @id, @viewOptions, @token };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetRecentlyPlayedPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel), typeof(CancellationToken) } );
+            return await ((Task<PagedResultModel<MusicItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<StripItemModel>> GetVisitedPlaylists(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetVisitedPlaylists", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PagedResultModel<StripItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<PlaylistModel>> GetVisitedPlaylistsPaged(string @id, PageViewModel @viewOptions, CancellationToken @token)
+        {
+            var ______arguments = new object[] { @id, @viewOptions, @token };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetVisitedPlaylistsPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel), typeof(CancellationToken) } );
+            return await ((Task<PagedResultModel<PlaylistModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<StripItemModel>> GetSharedMusic(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetSharedMusic", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PagedResultModel<StripItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<StripItemModel>> GetSharedMusicPaged(string @id, PageViewModel @viewOptions)
+        {
+            var ______arguments = new object[] { @id, @viewOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetSharedMusicPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel) } );
+            return await ((Task<PagedResultModel<StripItemModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<AnnotationModel>> GetAnnotations(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetAnnotations", new global::System.Type[] { typeof(string) } );
+            return await ((Task<PagedResultModel<AnnotationModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<PagedResultModel<AnnotationModel>> GetAnnotationsPaged(string @id, PageViewModel @viewOptions)
+        {
+            var ______arguments = new object[] { @id, @viewOptions };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetAnnotationsPaged", new global::System.Type[] { typeof(string), typeof(PageViewModel) } );
+            return await ((Task<PagedResultModel<AnnotationModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<System.Collections.Generic.IList<LibraryItemRefModel>> LibraryAdd(System.Collections.Generic.IList<LinkModel> @items)
+        {
+            var ______arguments = new object[] { @items };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("LibraryAdd", new global::System.Type[] { typeof(System.Collections.Generic.IList<LinkModel>) } );
+            return await ((Task<System.Collections.Generic.IList<LibraryItemRefModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<bool> LibraryRemove(System.Collections.Generic.IList<LinkModel> @items)
+        {
+            var ______arguments = new object[] { @items };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("LibraryRemove", new global::System.Type[] { typeof(System.Collections.Generic.IList<LinkModel>) } );
+            return await ((Task<bool>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<System.Collections.Generic.IList<LibraryItemRefModel>> LibraryList()
+        {
+            var ______arguments = global::System.Array.Empty<object>();
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("LibraryList", new global::System.Type[] {  } );
+            return await ((Task<System.Collections.Generic.IList<LibraryItemRefModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<LibraryItemRefModel> PlaylistFollow(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("PlaylistFollow", new global::System.Type[] { typeof(string) } );
+            return await ((Task<LibraryItemRefModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<LibraryItemRefModel> PlaylistUnfollow(string @id)
+        {
+            var ______arguments = new object[] { @id };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("PlaylistUnfollow", new global::System.Type[] { typeof(string) } );
+            return await ((Task<LibraryItemRefModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<LibraryItemRefModel> Accept(ShareLinkModel @link)
+        {
+            var ______arguments = new object[] { @link };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Accept", new global::System.Type[] { typeof(ShareLinkModel) } );
+            return await ((Task<LibraryItemRefModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserScreenshotInfoModel> UpdateScreenshotInfo(string @id, UserScreenshotInfoModel @screenshotInfo)
+        {
+            var ______arguments = new object[] { @id, @screenshotInfo };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("UpdateScreenshotInfo", new global::System.Type[] { typeof(string), typeof(UserScreenshotInfoModel) } );
+            return await ((Task<UserScreenshotInfoModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<TotalScreenshotInfoModel> GetScreenshotInfo(CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetScreenshotInfo", new global::System.Type[] { typeof(CancellationToken) } );
+            return await ((Task<TotalScreenshotInfoModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<UserDependenciesCheckOutputModel> CheckUserHasDependencies(CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("CheckUserHasDependencies", new global::System.Type[] { typeof(CancellationToken) } );
+            return await ((Task<UserDependenciesCheckOutputModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

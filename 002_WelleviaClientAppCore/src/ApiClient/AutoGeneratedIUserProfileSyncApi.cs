@@ -1,5 +1,11 @@
 #pragma warning disable 108
 #nullable disable
+using System.Threading.Tasks;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Wellevia.Platform.Contracts.Profiles;
+using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
@@ -23,6 +29,24 @@ namespace Wellevia.ClientApp.Core.ApiClient
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<bool> Push(IEnumerable<UserProfileEntryModel> @items)
+        {
+            var ______arguments = new object[] { @items };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Push", new global::System.Type[] { typeof(IEnumerable<UserProfileEntryModel>) } );
+            return await ((Task<bool>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<SyncResult<UserProfileEntryModel>> Pull(DateTime @lastSyncDate)
+        {
+            var ______arguments = new object[] { @lastSyncDate };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("Pull", new global::System.Type[] { typeof(DateTime) } );
+            return await ((Task<SyncResult<UserProfileEntryModel>>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
     }
 }

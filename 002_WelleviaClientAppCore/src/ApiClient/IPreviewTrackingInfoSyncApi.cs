@@ -6,13 +6,15 @@ using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     /// <summary>
-    /// Only Push has a route. Pull carries no HTTP attribute, so it is not a mapped endpoint.
+    /// Push sends the collected preview-token tracking items; Pull reads back those updated since
+    /// the given date.
     /// </summary>
     public interface IPreviewTrackingInfoSyncApi : ISyncApi<PreviewTokenTrackingItemModel>
     {
         [Post("/v3/sync/previewtokens/collection")]
         Task<bool> Push([Body] IEnumerable<PreviewTokenTrackingItemModel> items);
 
-        Task<SyncResult<PreviewTokenTrackingItemModel>> Pull(System.DateTime lastSyncDate);
+        [Post("/v3/sync/previewtokens/pull")]
+        Task<SyncResult<PreviewTokenTrackingItemModel>> Pull([Body] System.DateTime lastSyncDate);
     }
 }

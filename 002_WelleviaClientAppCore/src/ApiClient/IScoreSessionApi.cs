@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.Services.Caching;
 using Wellevia.Platform.Contracts.Profiles;
-using Wellevia.Platform.Contracts.Score;
 using Wellevia.Shared;
 using Refit;
 

@@ -8,8 +8,7 @@ using System.Threading.Tasks;
 namespace Wellevia.ClientApp.Core.ApiClient
 {
     /// <summary>
-    /// Push and Pull are redeclared with "new" so Refit sees a route on Push; Pull still has no
-    /// route attribute.
+    /// Push and Pull are redeclared with "new" so Refit sees their routes.
     /// </summary>
     public interface ITrackingInfoSyncApi : ISyncApi<TrackingModel>
     {
@@ -21,9 +20,9 @@ namespace Wellevia.ClientApp.Core.ApiClient
         new Task<bool> Push([Body] IEnumerable<TrackingModel> items);
 
         /// <summary>
-        /// Carries no HTTP attribute, unlike Push.
+        /// Fetches the tracking info updated after the given date.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        new Task<SyncResult<TrackingModel>> Pull(DateTime lastSyncDate);
+        [MethodImpl(MethodImplOptions.NoInlining), Post("/v3/sync/trackinginfo/pull"), Headers("Authorization: Bearer")]
+        new Task<SyncResult<TrackingModel>> Pull([Body] DateTime lastSyncDate);
     }
 }

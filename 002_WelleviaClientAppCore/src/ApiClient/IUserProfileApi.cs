@@ -6,7 +6,6 @@ using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Platform.Contracts.Profiles;
-using Wellevia.Platform.Contracts.Worktitle;
 using Wellevia.Shared;
 using Refit;
 

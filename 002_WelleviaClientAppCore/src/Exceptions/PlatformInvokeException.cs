@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Http;
+using Wellevia.Platform.Contracts;
 
 namespace Wellevia.ClientApp.Core.Exceptions
 {
@@ -23,6 +26,48 @@ namespace Wellevia.ClientApp.Core.Exceptions
         public PlatformInvokeException(string message, Exception innerException)
             : base(message, innerException)
         { }
+
+        public PlatformInvokeException(HttpStatusCode statusCode)
+            : this(statusCode.ToString(), null, statusCode, null, false)
+        { }
+
+        public PlatformInvokeException(int? statusCode, string message)
+            : this(message, null, (HttpStatusCode?)statusCode, null, false)
+        { }
+
+        /// <summary>
+        /// A failure with no server reply (no connection, timeout) is local; one with a reply keeps
+        /// its status, body and the output model read from that body.
+        /// </summary>
+        public PlatformInvokeException(string message, Exception innerException, HttpStatusCode? statusCode, string content, bool isLocal,
+            OutputModel output = null, bool showErrorNotification = false, int? errorCode = null)
+            : base(message, innerException)
+        {
+            StatusCode = statusCode;
+            Content = content;
+            IsLocal = isLocal;
+            Output = output;
+            ShowErrorNotification = showErrorNotification;
+            ErrorCode = errorCode ?? output?.ErrorCode;
+        }
+
+        #endregion
+
+        #region Properties
+
+        public HttpStatusCode? StatusCode { get; }
+
+        public string Content { get; }
+
+        public bool IsLocal { get; }
+
+        public OutputModel Output { get; }
+
+        public bool ShowErrorNotification { get; }
+
+        public int? ErrorCode { get; }
+
+        public HttpRequestMessage RequestMessage { get; set; }
 
         #endregion
     }

@@ -1,4 +1,3 @@
-using Wellevia.Platform.Contracts.Models.Assets;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Wellevia.ClientApp.Core.Infrastructure

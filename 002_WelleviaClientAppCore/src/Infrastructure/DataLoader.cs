@@ -1,5 +1,6 @@
 using MvvmCross.Logging;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.Infrastructure
 {
@@ -41,6 +42,35 @@ namespace Wellevia.ClientApp.Core.Infrastructure
                     ShouldContinueRequests = false;
                     IsRequesting = false;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Runs one load at a time: a call made while another is running, or after a load asked to
+        /// stop, returns without loading.
+        /// </summary>
+        public async Task LoadData(DataLoadDelegate loadAction)
+        {
+            lock (_lock)
+            {
+                if (IsRequesting || !ShouldContinueRequests)
+                    return;
+                IsRequesting = true;
+            }
+
+            try
+            {
+                var result = await loadAction();
+                lock (_lock)
+                {
+                    if (result == DataLoaderResult.StopLoading)
+                        ShouldContinueRequests = false;
+                }
+            }
+            finally
+            {
+                lock (_lock)
+                    IsRequesting = false;
             }
         }
     }

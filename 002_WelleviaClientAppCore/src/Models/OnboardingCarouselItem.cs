@@ -1,9 +1,7 @@
 using MvvmCross;
 using Newtonsoft.Json;
 
-using Wellevia.ClientApp.Core.Localization;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.ScoreViewer.Shared.Statics;
 
 namespace Wellevia.ClientApp.Core.Models
 {

@@ -1,6 +1,5 @@
 using MvvmCross;
 using Wellevia.ClientApp.Core.Security;
-using Wellevia.ClientApp.Core.Services.Authentication;
 
 
 namespace Wellevia.ClientApp.Core.Models

@@ -1,4 +1,3 @@
-using Plugin.InAppBilling;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Security

@@ -11,7 +11,7 @@ namespace Wellevia.ClientApp.Core.Security
         /// <summary>
         /// Token endpoint address is handed to the base TokenClient unchanged.
         /// </summary>
-        public TokenClientEx(string address) : base(address)
+        public TokenClientEx(string address) : base(new HttpClient(), new TokenClientOptions { Address = address })
         {
         }
     }

@@ -4,6 +4,8 @@ using System.Linq;
 using Wellevia.ClientApp.Core.Validation.Messages;
 using Wellevia.ClientApp.Core.Validation.Provider;
 using Message = Wellevia.ClientApp.Core.Validation.Messages.Message;
+using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Validation.Extensions;
 
 namespace Wellevia.ClientApp.Core.Validation
 {
@@ -15,6 +17,8 @@ namespace Wellevia.ClientApp.Core.Validation
         /// Validation errors of <see cref="Validator"/>.
         /// </summary>
         private Dictionary<string, ObservableCollection<Message>> _validationErrors;
+
+        private MvxViewModel _viewModel;
 
         public Validator(IValidationProvider validationProvider)
         {
@@ -38,5 +42,32 @@ namespace Wellevia.ClientApp.Core.Validation
             }
         }
 
+
+        /// <summary>
+        /// Validates the view model's annotated properties and keeps the messages per field; the
+        /// rules of a view model are set up on its first check.
+        /// </summary>
+        public bool IsValid(MvxViewModel viewModel)
+        {
+            if (!ReferenceEquals(_viewModel, viewModel))
+            {
+                _validationProvider.SetupValidation(viewModel);
+                _viewModel = viewModel;
+            }
+
+            _validationErrors = _validationProvider.PerformValidation()
+                .ToDictionary(e => e.Key, e => new ObservableCollection<Message>(e.Value));
+            return !_validationErrors.Values.Any(messages => messages.Any(m => m.Severity == MessageSeverity.Error));
+        }
+
+        /// <summary>
+        /// The field's messages of the last check, or null when it had none.
+        /// </summary>
+        public string GetValidationErrorForField(string field)
+        {
+            return _validationErrors != null && _validationErrors.TryGetValue(field, out var messages) && messages.Count > 0
+                ? messages.Text()
+                : null;
+        }
     }
 }

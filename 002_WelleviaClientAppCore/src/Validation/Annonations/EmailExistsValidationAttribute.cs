@@ -1,5 +1,6 @@
 using MvvmCross;
 using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Validation.Messages;
 
 namespace Wellevia.ClientApp.Core.Validation.Annonations
 {
@@ -10,5 +11,24 @@ namespace Wellevia.ClientApp.Core.Validation.Annonations
         /// </summary>
         private const string DefaultMessageFormat = "{0} is already registered";
         private bool _emailIsAvailable;
+
+        public EmailExistsValidationAttribute(string messageText = DefaultMessageFormat, MessageSeverity messageSeverity = MessageSeverity.Error)
+            : base(messageText, messageSeverity)
+        {
+        }
+
+        /// <summary>
+        /// Asks the identity API whether the address is still free; the answer is kept for the
+        /// last address checked.
+        /// </summary>
+        public override bool IsValid(object value, object parent)
+        {
+            var email = (value as string)?.Trim();
+            if (string.IsNullOrEmpty(email))
+                return true;
+            var identityApi = Mvx.IoCProvider.Resolve<IPlatformInvoke<IIdentityApi>>();
+            _emailIsAvailable = identityApi.Invoke(api => api.CheckIfEmailAvaiable(email)).GetAwaiter().GetResult();
+            return _emailIsAvailable;
+        }
     }
 }

@@ -18,5 +18,23 @@ namespace Wellevia.ClientApp.Core.Validation.Annonations
         /// A new Regex is built on every access, using the shared pattern and the current options.
         /// </summary>
         private Regex EmailRegex => new Regex(RequestUri.EmailRegex, _regexOptions);
+
+        public EmailValidationAttribute(string messageText = DefaultMessageFormat, MessageSeverity messageSeverity = MessageSeverity.Error)
+            : base(messageText, messageSeverity)
+        {
+            _regexOptions = RegexOptions.IgnoreCase;
+        }
+
+        /// <summary>
+        /// Leading and trailing blanks are not part of the address; an empty value passes only when
+        /// the field is optional.
+        /// </summary>
+        public override bool IsValid(object value, object parent)
+        {
+            var email = (value as string)?.Trim();
+            if (string.IsNullOrEmpty(email))
+                return IsOptional;
+            return EmailRegex.IsMatch(email);
+        }
     }
 }

@@ -22,5 +22,16 @@ namespace Wellevia.ClientApp.Core.Validation.Annonations
         /// Defaults to 0, and the private setter means only the attribute itself can change it.
         /// </summary>
         public int Minimum { get; private set; } = 0;
+
+        public GreaterThanValidationAttribute(int minimum, string messageText = DefaultMessageFormat, MessageSeverity messageSeverity = MessageSeverity.Error)
+            : base(messageText, messageSeverity)
+        {
+            Minimum = minimum;
+        }
+
+        public override bool IsValid(object value, object parent)
+        {
+            return value != null && Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture) > Minimum;
+        }
     }
 }

@@ -12,5 +12,23 @@ namespace Wellevia.ClientApp.Core.Validation.Annonations
         private string _regexValue;
 
         public bool IsOptional { get; set; }
+
+        public RegexValidationAttribute(string messageText, string regexValue, MessageSeverity messageSeverity = MessageSeverity.Error)
+            : base(messageText ?? DefaultMessageFormat, messageSeverity)
+        {
+            _regexValue = regexValue;
+        }
+
+        /// <summary>
+        /// An absent value is left to the required rule, and an empty one passes when the field is
+        /// optional.
+        /// </summary>
+        public override bool IsValid(object value, object parent)
+        {
+            var text = value as string;
+            if (text == null || (IsOptional && text.Length == 0))
+                return true;
+            return System.Text.RegularExpressions.Regex.IsMatch(text, _regexValue);
+        }
     }
 }

@@ -23,5 +23,26 @@ namespace Wellevia.ClientApp.Core.Validation.Annonations
         private readonly bool _isOptional;
 
         public Type ResourceType { get; set; }
+
+        public RequiredIntTypeValidationAttribute(int minimum, int maximum, bool isOptional = false, string messageText = DefaultMessageFormat, MessageSeverity messageSeverity = MessageSeverity.Error)
+            : base(messageText, messageSeverity)
+        {
+            _minimum = minimum;
+            _maximum = maximum;
+            _isOptional = isOptional;
+        }
+
+        /// <summary>
+        /// The value must be a whole number (or its text) between the bounds; an empty one passes
+        /// when optional.
+        /// </summary>
+        public override bool IsValid(object value, object parent)
+        {
+            var text = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            if (string.IsNullOrWhiteSpace(text))
+                return _isOptional;
+            return int.TryParse(text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var number)
+                && number >= _minimum && number <= _maximum;
+        }
     }
 }

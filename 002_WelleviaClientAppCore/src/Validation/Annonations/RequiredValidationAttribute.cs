@@ -11,5 +11,15 @@ namespace Wellevia.ClientApp.Core.Validation.Annonations
         private const string DefaultMessageFormat = "ThisCannotBeBlank";
 
         public Type ResourceType { get; set; }
+
+        public RequiredValidationAttribute(string messageText = DefaultMessageFormat, MessageSeverity messageSeverity = MessageSeverity.Error)
+            : base(messageText, messageSeverity)
+        {
+        }
+
+        public override bool IsValid(object value, object parent)
+        {
+            return value is string text ? !string.IsNullOrWhiteSpace(text) : value != null;
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using Wellevia.ClientApp.Core.Validation.Messages;
+using Wellevia.ClientApp.Core.Resources;
 
 namespace Wellevia.ClientApp.Core.Validation.Annonations
 {
@@ -25,8 +26,24 @@ namespace Wellevia.ClientApp.Core.Validation.Annonations
 
         protected ValidationAttribute(string messageText, MessageSeverity messageSeverity)
         {
-            MessageText = messageText;
+            MessageText = Localize(messageText);
             MessageSeverity = messageSeverity;
+        }
+
+        /// <summary>
+        /// Fills the message with the field's name where it has a placeholder for it.
+        /// </summary>
+        public string FormatMessage(string name)
+        {
+            return string.Format(MessageText ?? string.Empty, name);
+        }
+
+        /// <summary>
+        /// A message given as a resource name is replaced by that resource's text.
+        /// </summary>
+        protected static string Localize(string messageText)
+        {
+            return messageText == null ? null : AppResource.ResourceManager.GetString(messageText) ?? messageText;
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Reflection;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.ClientApp.Core.Validation.Messages;
 using Message = Wellevia.ClientApp.Core.Validation.Messages.Message;
+using System.Linq.Expressions;
 
 namespace Wellevia.ClientApp.Core.Validation.Provider.Impl
 {
@@ -61,6 +62,38 @@ namespace Wellevia.ClientApp.Core.Validation.Provider.Impl
                     _validationRules[propertyInfo.Name].Add(validateAction);
                 }
             }
+        }
+
+        public bool ContainErrors<T>(Expression<Func<T>> property)
+        {
+            var name = ((MemberExpression)property.Body).Member.Name;
+            return _allValidationMessages != null
+                   && _allValidationMessages.TryGetValue(name, out var messages)
+                   && messages.Errors.Any();
+        }
+
+        /// <summary>
+        /// Each property's rules run in order until the first one fails, so a property reports at
+        /// most one message; properties whose rules all pass are left out.
+        /// </summary>
+        public Dictionary<string, MessageList> PerformValidation()
+        {
+            _allValidationMessages = new Dictionary<string, MessageList>();
+            foreach (var rules in _validationRules)
+            {
+                var message = rules.Value.Select(rule => rule()).FirstOrDefault(m => m != null);
+                if (message != null)
+                {
+                    _allValidationMessages[rules.Key] = new MessageList { message };
+                }
+            }
+
+            return _allValidationMessages;
+        }
+
+        public Dictionary<string, MessageList> GetValidationMessages()
+        {
+            return _allValidationMessages ?? new Dictionary<string, MessageList>();
         }
     }
 }
