@@ -21,13 +21,13 @@ namespace Wellevia.ClientApp.Core.Extensions
             {
                 if (i == 0)
                 {
-                    item.IsFirstRow = true;
+                    item.IsFirst = true;
                     item.IsLastRow = false;
                     i++;
                     continue;
                 }
 
-                item.IsFirstRow = false;
+                item.IsFirst = false;
                 if (previous != null)
                 {
                     previous.IsLastRow = false;

@@ -9,9 +9,9 @@ namespace Wellevia.ClientApp.Core.Factory
     {
         /// <summary>
         /// startingPage is nullable so the caller can leave the page unset; the link type defaults
-        /// to Score.
+        /// to Instrument.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        Task<InstrumentNavLink> CreateBy(string instrumentId, bool isInstrumentVersion, int? startingPage, string layerId = null, LinkType linkType = LinkType.Score, string shareId = null);
+        Task<InstrumentNavLink> CreateBy(string instrumentId, bool isInstrumentVersion, int? startingPage, string layerId = null, LinkType linkType = LinkType.Instrument, string shareId = null);
     }
 }

@@ -21,14 +21,14 @@ namespace Wellevia.ClientApp.Core.Factory
 		}
 
 		/// <summary>
-		/// Only instrumentId, linkType and shareId reach the request; the other parameters are
-		/// accepted but not used.
+		/// Only instrumentId and isInstrumentVersion reach the request; the other parameters are
+		/// set on the link. Null when the instrument could not be loaded.
 		/// </summary>
-		public async Task<InstrumentNavLink> CreateInstrumentNavLink(string instrumentId = null, bool isInstrumentVersion = false,
-			int? startingPage = null, string layerId = null, LinkType linkType = LinkType.StudyMaterial, string shareId = null)
+		public async Task<InstrumentNavLink> CreateBy(string instrumentId = null, bool isInstrumentVersion = false,
+			int? startingPage = null, string layerId = null, LinkType linkType = LinkType.Instrument, string shareId = null)
 		{
-			var instrument = await _kdaSoreItemService.RequestInstrument(instrumentId, linkType, shareId);
-			return new InstrumentNavLink(instrument);
+			var instrument = await _kdaSoreItemService.GetInstrumentEditionById(instrumentId, isInstrumentVersion);
+			return instrument?.Instrument == null ? null : new InstrumentNavLink(instrument.Instrument, instrument.Edition, layerId, linkType) { StartingPage = startingPage ?? 0, ShareId = shareId };
 		}
 	}
 }

@@ -5,8 +5,9 @@ using System.Threading.Tasks;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using MvvmCross.Base;
-using Wellevia.ClientApp.Core.Helpers.IoC;
-using Wellevia.Platform.Contracts.Exceptions;
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Infrastructure {
     /// <summary>
@@ -15,10 +16,16 @@ namespace Wellevia.ClientApp.Core.Infrastructure {
     /// </summary>
     public class AzureStorageAssetService : IAssetService {
 
+        public Task Download(AssetLink assetLink, Stream targetStream)
+            => Download(assetLink, targetStream, CancellationToken.None);
+
+        public Task Download(AssetLink assetLink, Stream targetStream, CancellationToken cancellationToken = default)
+            => DownloadAsset(default(AssetType), assetLink, targetStream, null, cancellationToken);
+
         public Task<int?> GetAssetSize(
             AssetType assetType,
             AssetLink assetLink,
-            IMvxAsyncAction progressHandler = null,
+            IMvxAsyncCommand progressHandler = null,
             CancellationToken cancellationToken = default
         ) {
             // Size is never known up front here, so callers always get null.
@@ -29,16 +36,16 @@ namespace Wellevia.ClientApp.Core.Infrastructure {
             AssetType assetType,
             AssetLink assetLink,
             Stream targetStream,
-            IMvxAsyncAction progressHandler = null,
+            IMvxAsyncCommand progressHandler = null,
             CancellationToken cancellationToken = default
         ) {
             // A missing link and a missing URL both throw the same ArgumentException.
-            if (assetLink?.AbsoluteUrl == null)
+            if (assetLink?.Url == null)
                 throw new ArgumentException(nameof(assetLink));
 
             // A relative or malformed URL throws UriFormatException from the Uri constructor,
             // before any request is made.
-            var blob = new CloudBlockBlob(new Uri(assetLink.AbsoluteUrl));
+            var blob = new CloudBlockBlob(new Uri(assetLink.Url));
 
             var accessCondition = AccessCondition.GenerateEmptyCondition();
             // A 30-minute ceiling lets large score files finish on slow connections.
@@ -50,10 +57,9 @@ namespace Wellevia.ClientApp.Core.Infrastructure {
                 await blob.DownloadToStreamAsync(targetStream, accessCondition, options, context,
                     cancellationToken);
             } catch (StorageException storageException) {
-                throw new ServiceErrorException(
-                    ErrorCode.FileDownloadError,
-                    $"AzureStorageAssetService.DownloadAsset {assetLink.AbsoluteUrl}",
-                    dynamicMessage: storageException.Message
+                throw new AssetException(
+                    $"AzureStorageAssetService.DownloadAsset {assetLink.Url}: {storageException.Message}",
+                    storageException
                 );
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using MvvmCross;
 using MvvmCross.IoC;
@@ -84,14 +85,14 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         }
 
         /// <summary>
-        /// An open generic definition skips the assignability check, and only interfaceType reaches
-        /// its resolver. That resolver gets its type arguments through SetGenericTypeParameters.
+        /// An open generic definition skips the assignability check, and constructType is what its
+        /// resolver builds. That resolver gets its type arguments through SetGenericTypeParameters.
         /// </summary>
         public void RegisterType(Type interfaceType, Type constructType)
         {
             if (interfaceType.GetTypeInfo().IsGenericTypeDefinition)
             {
-                this.InternalSetResolver(interfaceType, new ConstructingOpenGenericResolver(interfaceType, (IMvxIoCProvider)this));
+                this.InternalSetResolver(interfaceType, new ConstructingOpenGenericResolver(constructType, (IMvxIoCProvider)this));
             }
             else
             {
@@ -112,7 +113,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
             // Follows the same rules as RegisterType(Type, Type), but with Scoped lifetime.
             if (interfaceType.GetTypeInfo().IsGenericTypeDefinition)
             {
-                this.InternalSetResolver(interfaceType, new ConstructingScopedOpenGenericResolver(interfaceType, (IMvxIoCProvider)this));
+                this.InternalSetResolver(interfaceType, new ConstructingScopedOpenGenericResolver(constructType, (IMvxIoCProvider)this));
             }
             else
             {
@@ -209,9 +210,143 @@ namespace Wellevia.ClientApp.Core.Infrastructure
                 this._resolvers.Clear();
         }
 
+        public bool CanResolve<T>() where T : class
+        {
+            return this.CanResolve(typeof(T));
+        }
+
+        public bool CanResolve(Type type)
+        {
+            lock (this._lockObject)
+                return this.FindResolver(type) != null;
+        }
+
+        public T Resolve<T>() where T : class
+        {
+            return (T)this.Resolve(typeof(T));
+        }
+
+        public object Resolve(Type type)
+        {
+            object resolved;
+            if (!this.TryResolve(type, out resolved))
+                throw new MvxIoCResolveException(string.Format("Failed to resolve type {0}", type.FullName));
+            return resolved;
+        }
+
+        public bool TryResolve<T>(out T resolved) where T : class
+        {
+            object item;
+            var found = this.TryResolve(typeof(T), out item);
+            resolved = item as T;
+            return found;
+        }
+
+        /// <summary>
+        /// A scoped resolver hands out the instance of the scope made last by CreateScope.
+        /// </summary>
+        public bool TryResolve(Type type, out object resolved)
+        {
+            lock (this._lockObject)
+            {
+                var resolver = this.FindResolver(type);
+                if (resolver == null)
+                {
+                    resolved = null;
+                    return false;
+                }
+
+                var scopedResolver = resolver as IScopedResolver;
+                resolved = scopedResolver != null ? scopedResolver.Resolve(this._scope) : resolver.Resolve();
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Uses the public constructor with the most parameters that can all be resolved (or have
+        /// a default value), then injects the properties of the new object.
+        /// </summary>
+        public object IoCConstruct(Type type)
+        {
+            lock (this._lockObject)
+            {
+                if (this._circularTypeDetection.ContainsKey(type))
+                    throw new MvxIoCResolveException(string.Format("Circular reference found while constructing {0}", type.FullName));
+                this._circularTypeDetection[type] = true;
+                try
+                {
+                    var constructors = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public)
+                        .OrderByDescending(c => c.GetParameters().Length);
+                    foreach (var constructor in constructors)
+                    {
+                        object[] arguments;
+                        if (!this.TryGetArguments(constructor, out arguments))
+                            continue;
+
+                        var toReturn = constructor.Invoke(arguments);
+                        this.InjectProperties(toReturn);
+                        return toReturn;
+                    }
+
+                    throw new MvxIoCResolveException(string.Format("Failed to construct {0}: no public constructor whose parameters can all be resolved", type.FullName));
+                }
+                catch (TargetInvocationException exception)
+                {
+                    throw new MvxIoCResolveException(string.Format("Failed to construct {0}", type.FullName), exception.InnerException);
+                }
+                finally
+                {
+                    this._circularTypeDetection.Remove(type);
+                }
+            }
+        }
+
+        private bool TryGetArguments(ConstructorInfo constructor, out object[] arguments)
+        {
+            var parameters = constructor.GetParameters();
+            arguments = new object[parameters.Length];
+            foreach (var parameter in parameters)
+            {
+                if (this.TryResolve(parameter.ParameterType, out arguments[parameter.Position]))
+                    continue;
+                if (!parameter.HasDefaultValue)
+                    return false;
+                arguments[parameter.Position] = parameter.DefaultValue;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Scoped registrations hand out new instances from here on; the instances of the earlier
+        /// scope go when that scope is disposed.
+        /// </summary>
+        public IIoCScope CreateScope()
+        {
+            var scope = new Scope();
+            lock (this._lockObject)
+                this._scope = scope;
+            return scope;
+        }
+
         protected virtual void InjectProperties(object toReturn)
         {
             this._propertyInjector.Inject(toReturn);
+        }
+
+        /// <summary>
+        /// A closed generic type without its own registration falls back to the resolver of its
+        /// generic definition, which gets the type arguments. Call under the lock.
+        /// </summary>
+        private IResolver FindResolver(Type type)
+        {
+            IResolver resolver;
+            if (this._resolvers.TryGetValue(type, out resolver))
+                return resolver;
+            if (!type.GetTypeInfo().IsGenericType || !this._resolvers.TryGetValue(type.GetGenericTypeDefinition(), out resolver))
+                return null;
+            resolver.SetGenericTypeParameters(type.GetGenericArguments());
+            return resolver;
         }
 
         /// <summary>
@@ -270,6 +405,11 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 
             public ResolverType ResolveType => ResolverType.DynamicPerResolve;
 
+            public object Resolve()
+            {
+                return this._parent.IoCConstruct(this._type);
+            }
+
             public void SetGenericTypeParameters(Type[] genericTypeParameters)
             {
             }
@@ -291,6 +431,11 @@ namespace Wellevia.ClientApp.Core.Infrastructure
             }
 
             public ResolverType ResolveType => ResolverType.DynamicPerResolve;
+
+            public object Resolve()
+            {
+                return this._parent.IoCConstruct(this._genericTypeDefinition.MakeGenericType(this._genericTypeParameters));
+            }
 
             public void SetGenericTypeParameters(Type[] genericTypeParameters)
             {
@@ -317,6 +462,29 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 
             public ResolverType ResolveType => ResolverType.Scoped;
 
+            public object Resolve()
+            {
+                return this.Resolve(this._scope);
+            }
+
+            /// <summary>
+            /// One instance per scope: a new scope gets a new instance, which the scope disposes.
+            /// </summary>
+            public object Resolve(Scope scope)
+            {
+                lock (this._syncObject)
+                {
+                    if (this._theObject == null || this._scope != scope)
+                    {
+                        this._theObject = this._parent.IoCConstruct(this._type);
+                        this._scope = scope;
+                        scope?.Add(this._theObject);
+                    }
+
+                    return this._theObject;
+                }
+            }
+
             public void SetGenericTypeParameters(Type[] genericTypeParameters)
             {
             }
@@ -342,8 +510,40 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 
             public ResolverType ResolveType => ResolverType.Scoped;
 
+            public object Resolve()
+            {
+                return this.Resolve(this._scope);
+            }
+
+            /// <summary>
+            /// One instance per closed type and scope; a new scope starts an empty cache.
+            /// </summary>
+            public object Resolve(Scope scope)
+            {
+                lock (this._syncObject)
+                {
+                    if (this._cache == null || this._scope != scope)
+                    {
+                        this._cache = new Dictionary<Type, object>();
+                        this._scope = scope;
+                    }
+
+                    var closedType = this._genericTypeDefinition.MakeGenericType(this._genericTypeParameters);
+                    object theObject;
+                    if (!this._cache.TryGetValue(closedType, out theObject))
+                    {
+                        theObject = this._parent.IoCConstruct(closedType);
+                        this._cache[closedType] = theObject;
+                        scope?.Add(theObject);
+                    }
+
+                    return theObject;
+                }
+            }
+
             public void SetGenericTypeParameters(Type[] genericTypeParameters)
             {
+                this._genericTypeParameters = genericTypeParameters;
             }
         }
 
@@ -357,6 +557,11 @@ namespace Wellevia.ClientApp.Core.Infrastructure
             }
 
             public ResolverType ResolveType => ResolverType.DynamicPerResolve;
+
+            public object Resolve()
+            {
+                return this._constructor();
+            }
 
             public void SetGenericTypeParameters(Type[] genericTypeParameters)
             {
@@ -380,6 +585,26 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 
             public ResolverType ResolveType => ResolverType.Scoped;
 
+            public object Resolve()
+            {
+                return this.Resolve(this._scope);
+            }
+
+            public object Resolve(Scope scope)
+            {
+                lock (this._syncObject)
+                {
+                    if (this._theObject == null || this._scope != scope)
+                    {
+                        this._theObject = this._constructor();
+                        this._scope = scope;
+                        scope?.Add(this._theObject);
+                    }
+
+                    return this._theObject;
+                }
+            }
+
             public void SetGenericTypeParameters(Type[] genericTypeParameters)
             {
             }
@@ -395,6 +620,11 @@ namespace Wellevia.ClientApp.Core.Infrastructure
             }
 
             public ResolverType ResolveType => ResolverType.Singleton;
+
+            public object Resolve()
+            {
+                return this._theObject;
+            }
 
             public void SetGenericTypeParameters(Type[] genericTypeParameters)
             {
@@ -413,6 +643,15 @@ namespace Wellevia.ClientApp.Core.Infrastructure
             }
 
             public ResolverType ResolveType => ResolverType.Singleton;
+
+            /// <summary>
+            /// The constructor runs on the first resolve only.
+            /// </summary>
+            public object Resolve()
+            {
+                lock (this._syncObject)
+                    return this._theObject ?? (this._theObject = this._constructor());
+            }
 
             public void SetGenericTypeParameters(Type[] genericTypeParameters)
             {

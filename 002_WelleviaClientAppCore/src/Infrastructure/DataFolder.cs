@@ -28,6 +28,33 @@ namespace Wellevia.ClientApp.Core.Infrastructure
        
         #endregion
 
+        #region Public methods
+
+        /// <summary>
+        /// The folder of the signed-in user under the storage root; the root itself while no user
+        /// is known.
+        /// </summary>
+        public string GetDataPath()
+        {
+            var userId = _userProfileManager.Profile?.UserId;
+            var path = string.IsNullOrEmpty(userId)
+                ? _fileStorage.IsolatedStoragePath
+                : Path.Combine(_fileStorage.IsolatedStoragePath, userId);
+            lock (_syncRoot)
+                EnsurePathExists(path);
+            return path;
+        }
+
+        public string GetUserIrrelevantDataPath()
+        {
+            var path = _fileStorage.IsolatedStoragePath;
+            lock (_syncRoot)
+                EnsurePathExists(path);
+            return path;
+        }
+
+        #endregion
+
         #region Private methods
 
         private void EnsurePathExists(string newPath)

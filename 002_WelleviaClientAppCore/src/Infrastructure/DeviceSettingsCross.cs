@@ -30,35 +30,42 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         }
 
         public int HintDisplayCount {
+            get => AppSettings.GetValueOrDefault(nameof(HintDisplayCount), HintDisplayedCountDefault);
             set => AppSettings.AddOrUpdateValue(nameof(HintDisplayCount), value);
         }
 
         public bool IsFirstRun {
+            get => AppSettings.GetValueOrDefault(nameof(IsFirstRun), IsFirstRunDefault);
             set => AppSettings.AddOrUpdateValue(nameof(IsFirstRun), value);
         }
 
         public string VersionSkipped
         {
+            get => AppSettings.GetValueOrDefault(nameof(VersionSkipped), VersionSkippedDefault);
             set => AppSettings.AddOrUpdateValue(nameof(VersionSkipped), value);
         }
 
         public bool OpenInstrumentSelection
         {
+            get => AppSettings.GetValueOrDefault(nameof(OpenInstrumentSelection), OpenInstrumentSelectionDefault);
             set => AppSettings.AddOrUpdateValue(nameof(OpenInstrumentSelection), value);
         }
 
         public string DeviceToken
         {
+            get => AppSettings.GetValueOrDefault(nameof(DeviceToken), default(string));
             set => AppSettings.AddOrUpdateValue(nameof(DeviceToken), value);
         }
 
         public string OneSignalPlayerId
         {
+            get => AppSettings.GetValueOrDefault(nameof(OneSignalPlayerId), default(string));
             set => AppSettings.AddOrUpdateValue(nameof(OneSignalPlayerId), value);
         }
 
         public string LoginProvidersJson
         {
+            get => AppSettings.GetValueOrDefault(nameof(LoginProvidersJson), default(string));
             set => AppSettings.AddOrUpdateValue(nameof(LoginProvidersJson), value);
         }
 

@@ -29,7 +29,9 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         /// and again on each new enumeration. Attachments are named log0, log1, and so on, by
         /// position in LogFilePaths.
         /// </summary>
-        IEnumerable<T> IErrorAttachmentsProvider<T>.Attachments
+        IEnumerable<T> IErrorAttachmentsProvider<T>.GetAttachments() => Attachments;
+
+        protected IEnumerable<T> Attachments
         {
             get
             {

@@ -60,6 +60,34 @@ namespace Wellevia.ClientApp.Core.Infrastructure
             EnsureConnection();
         }
 
+        /// <summary>
+        /// Builds a new connection when the last one was closed or dropped.
+        /// </summary>
+        public HubConnection GetHubConnection()
+        {
+            lock (_syncRoot)
+            {
+                EnsureConnection();
+                return _connection;
+            }
+        }
+
+        public async System.Threading.Tasks.Task CloseConnectionAsync()
+        {
+            HubConnection connection;
+            lock (_syncRoot)
+            {
+                connection = _connection;
+                _connection = null;
+            }
+
+            if (connection != null)
+            {
+                await connection.StopAsync();
+                await connection.DisposeAsync();
+            }
+        }
+
         #endregion
 
         #region Private methods

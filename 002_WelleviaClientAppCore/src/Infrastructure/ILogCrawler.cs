@@ -13,5 +13,16 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         string GetCurrentLog();
         [MethodImpl(MethodImplOptions.NoInlining)]
         Stream GetLog(string filename);
+
+        /// <summary>
+        /// Writes buffered entries to the log files.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void FlushLog();
+
+        /// <summary>
+        /// Full paths of the log files, oldest first.
+        /// </summary>
+        string[] LogFilePaths { [MethodImpl(MethodImplOptions.NoInlining)]get; }
     }
 }

@@ -28,7 +28,15 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 
         public string IsolatedStoragePath => _fileStorage.IsolatedStoragePath;
 
-        public async Task<Stream> GetFileStreamAsync(string fileType, string filename)
+        public Task Init() => _fileStorage.Init();
+
+        public Task<string> GetPath(string fileType, string fileName) => _fileStorage.GetPath(fileType, fileName);
+
+        public bool FileExists(string fileType, string filename) => _fileStorage.FileExists(fileType, filename);
+
+        public bool Delete(string path) => _fileStorage.Delete(path);
+
+        public async Task<Stream> Read(string fileType, string filename)
         {
             try
             {
@@ -36,7 +44,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
                 // KeyedSemaphoreSlim must tolerate that.
                 await _keyedSemaphore.WaitAsync(filename);
                 // The lock covers only obtaining the stream, not its later reads by the caller.
-                return await _fileStorage.GetFileStreamAsync(fileType, filename);
+                return await _fileStorage.Read(fileType, filename);
             }
             finally
             {
@@ -48,12 +56,12 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         /// Locking by file name alone means the same name under different file types shares one
         /// lock.
         /// </summary>
-        public async Task<string> StoreFileAsync(string filename, Stream stream)
+        public async Task<string> AddOrUpdateLocalTempFile(string filename, Stream stream)
         {
             try
             {
                 await _keyedSemaphore.WaitAsync(filename);
-                return await _fileStorage.StoreFileAsync(filename, stream);
+                return await _fileStorage.AddOrUpdateLocalTempFile(filename, stream);
             }
             finally
             {
@@ -65,12 +73,12 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         /// Uses the same filename key as the other members, so reads and writes of one name never
         /// overlap.
         /// </summary>
-        public async Task<string> StoreFileAsync(string fileType, string filename, Stream stream)
+        public async Task<string> Write(string fileType, string filename, Stream stream)
         {
             try
             {
                 await _keyedSemaphore.WaitAsync(filename);
-                return await _fileStorage.StoreFileAsync(fileType, filename, stream);
+                return await _fileStorage.Write(fileType, filename, stream);
             }
             finally
             {

@@ -1,6 +1,5 @@
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.ViewModels.Subscription;
 using Wellevia.ClientApp.ScoreViewer.Shared;
 using Wellevia.Shared;
 using PhoneNumbers;

@@ -35,6 +35,10 @@ namespace Wellevia.ClientApp.Core.Models
             PropertyChangedEventHandler childPropertyChanged,
             int value = 0)
         {
+            this._name = name;
+            this._resourceName = resourcesPrefix + name;
+            this.Value = value;
+            this.PropertyChanged += childPropertyChanged;
         }
 
         /// <summary>
@@ -54,6 +58,8 @@ namespace Wellevia.ClientApp.Core.Models
             }
         }
 
+        public bool IsLastRow { get; set; }
+
         /// <summary>
         /// This is a public auto-property with a default of 0. The constructor's optional value
         /// argument also defaults to 0.
@@ -72,7 +78,7 @@ namespace Wellevia.ClientApp.Core.Models
 
             set
             {
-                this._isSelected = value;
+                this.SetProperty(ref this._isSelected, value);
             }
         }
 

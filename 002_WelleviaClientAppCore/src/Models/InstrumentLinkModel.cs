@@ -1,5 +1,4 @@
 using System.Linq;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Music;
 
@@ -21,26 +20,24 @@ namespace Wellevia.ClientApp.Core.Models
             this.Part = part;
             this.Edition = editionModel;
             this.Cover = cover;
-            // This reads part.Ref.Id, so a null part or a null Ref throws NullReferenceException
-            // during construction.
-            this.InstrumentRef = part.Ref.Id;
+            // This reads part.InstrumentRef, so a null part throws NullReferenceException during
+            // construction.
+            this.InstrumentRef = part.InstrumentRef;
         }
 
         public bool IsPrintable
         {
             get
             {
-                // This is recomputed on every read. First() throws InvalidOperationException when
-                // Part.Ensembles is empty, and only the first ensemble is used.
-                return LibraryGroupNameHelper.IsPrintable(
-                    this.Part.Ensembles.First(),
-                    this.Edition.Labels.PublicationType);
+                // This is recomputed on every read: both the part and its edition must allow
+                // printing.
+                return this.Part.IsPrintable && this.Edition.IsPrintable;
             }
         }
 
         /// <summary>
         /// This is copied once when the object is built and does not follow later changes to
-        /// Part.Ref.
+        /// Part.InstrumentRef.
         /// </summary>
         public string InstrumentRef { get; }
 

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.ScoreViewer.Shared.SharedLogic.Models;
 using Wellevia.Platform.Contracts.DynamicSeats;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Shared;
-using Wellevia.Shared.Extensions;
-using Wellevia.Shared.Utils;
 
 namespace Wellevia.ClientApp.Core.Models
 {

@@ -1,10 +1,7 @@
 using MvvmCross;
-using Wellevia.ClientApp.Core.Localization;
 using Wellevia.ClientApp.Core.Security;
-using Wellevia.ClientApp.Core.Services.Websocket.RequestParams;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
-using Wellevia.ClientApp.ScoreViewer.Shared.Statics;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Models

@@ -1,7 +1,4 @@
 using MvvmCross;
-using Wellevia.Platform.Contracts.Licensing;
-using Wellevia.ClientApp.Core.Services.Authentication;
-using Wellevia.ClientApp.Core.Services.LanguageService;
 
 namespace Wellevia.ClientApp.Core.Models
 {

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MvvmCross;
 using Polly;
-using Wellevia.ClientApp.Core.LanguageProvider;
-using Wellevia.ClientApp.Core.Models.Search;
-using Wellevia.ClientApp.Core.Services.AnalyticsService;
-using Wellevia.ClientApp.Core.Services.LanguageService;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 
 namespace Wellevia.ClientApp.Core.Models
@@ -19,9 +16,9 @@ namespace Wellevia.ClientApp.Core.Models
         private List<EnsembleItem> _ensembles;
 
         /// <summary>
-        /// Write-only from outside; callers may reset it, but only this class reads it.
+        /// Set by every edit here; callers read it and may reset it.
         /// </summary>
-        public bool IsChanged { private get; set; }
+        public bool IsChanged { get; set; }
 
         public IReadOnlyCollection<InstrumentItem> Instruments => _instruments;
         public IReadOnlyCollection<EnsembleItem> Ensembles => _ensembles;
@@ -80,11 +77,11 @@ namespace Wellevia.ClientApp.Core.Models
         public void AddEnsemble(string ensembleId, string name)
         {
             if (!string.IsNullOrWhiteSpace(ensembleId) &&
-                _ensembles.Count(i => i.EnsembleId == ensembleId) == 0)
+                _ensembles.Count(i => i.Id == ensembleId) == 0)
             {
                 _ensembles.Add(new EnsembleItem
                 {
-                    EnsembleId = ensembleId,
+                    Id = ensembleId,
                     Name = !string.IsNullOrWhiteSpace(name) ? name : ensembleId
                 });
                 IsChanged = true;
@@ -95,7 +92,7 @@ namespace Wellevia.ClientApp.Core.Models
         {
             if (!string.IsNullOrWhiteSpace(ensembleId))
             {
-                var items = _ensembles.Where(i => i.EnsembleId == ensembleId).ToList();
+                var items = _ensembles.Where(i => i.Id == ensembleId).ToList();
                 foreach (var item in items)
                 {
                     _ensembles.Remove(item);
@@ -112,13 +109,13 @@ namespace Wellevia.ClientApp.Core.Models
         /// </summary>
         public void AddOrUpdateInstrument(int uic, string name, int count = 1)
         {
-            var ins = _instruments.FirstOrDefault(i => i.UIC == uic);
+            var ins = _instruments.FirstOrDefault(i => i.Uic == uic);
             if (ins == null)
             {
                 _instruments.Add(new InstrumentItem
                 {
-                    UIC = uic,
-                    Name = !string.IsNullOrWhiteSpace(name) ? name : string.Format(Mvx.IoCProvider.Resolve<ILanguageService>().Localize(LocalizedResources.defaultUIC), uic),
+                    Uic = uic,
+                    Name = !string.IsNullOrWhiteSpace(name) ? name : string.Format(AppResource.ResourceManager.GetString("defaultUIC"), uic),
                     Count = count
                 });
             }
@@ -141,7 +138,7 @@ namespace Wellevia.ClientApp.Core.Models
             // UICs of zero or below are never removed, though AddOrUpdateInstrument accepts them.
             if (uic > 0)
             {
-                var items = _instruments.Where(i => i.UIC == uic).ToList();
+                var items = _instruments.Where(i => i.Uic == uic).ToList();
                 foreach (var item in items)
                 {
                     _instruments.Remove(item);

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Constants.Navigation;
 
 namespace Wellevia.ClientApp.Core.Navigation
 {

@@ -1,18 +1,13 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using System.Reactive.Disposables;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
-using Wellevia.ClientApp.Core.Constants.Navigation;
-using Wellevia.ClientApp.Core.Managers;
 using Wellevia.ClientApp.Core.Messages;
-using Wellevia.ClientApp.Core.Objects;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Instruments;
 using Wellevia.ClientApp.Core.ViewModels.Library;
-using Wellevia.ClientApp.Core.ViewModels.Login;
-using Wellevia.ClientApp.Core.ViewModels.Profile;
 using Wellevia.Platform.Contracts.Music;
 
 namespace Wellevia.ClientApp.Core.Navigation
@@ -45,12 +40,40 @@ namespace Wellevia.ClientApp.Core.Navigation
 
         public static IMvxCommand<MenuItem> MenuItemClickCommand { get; set; }
 
+        /// <summary>
+        /// Selects the tab's menu item and runs the click command for it; a change asked for while
+        /// the previous one is still navigating, or for a tab without an item, is dropped.
+        /// </summary>
         public static void ChangeTab(TabType type)
         {
+            MenuItem item;
+            lock (_syncRoot)
+            {
+                item = MenuItems.FirstOrDefault(i => i.Type == type);
+                if (item == null || _isNavigating)
+                {
+                    return;
+                }
+
+                _isNavigating = true;
+                if (SelectedItem != null)
+                {
+                    SelectedItem.IsSelected = false;
+                }
+
+                item.IsSelected = true;
+                SelectedItem = item;
+            }
+
+            MenuItemClickCommand?.Execute(item);
         }
 
         public static void SetNavigationCompleted()
         {
+            lock (_syncRoot)
+            {
+                _isNavigating = false;
+            }
         }
     }
 }

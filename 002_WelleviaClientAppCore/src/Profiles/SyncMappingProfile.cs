@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Wellevia.ClientApp.Core.Objects.Sync;
-using Wellevia.ClientApp.Core.Syncing.Contracts.Models;
 using Wellevia.Platform.Contracts.Music;
 
 namespace Wellevia.ClientApp.Core.Profiles

@@ -41,7 +41,7 @@ namespace Wellevia.ClientApp.Core.Utils
 			await Task.WhenAll(tasks);
 		}
 
-		public System.Func<T, Task> Subscribe<T>(System.Func<T, Task> handler)
+		public System.Action Subscribe<T>(System.Func<T, Task> handler)
 		{
 			var type = typeof(T);
 			// The wrapper casts back to T. Publish looks up by typeof(T), so the cast holds for
@@ -60,8 +60,12 @@ namespace Wellevia.ClientApp.Core.Utils
 				handlers.Add(innerHandler);
 			}
 
-			// The caller's delegate is returned, not the stored wrapper.
-			return handler;
+			// The returned action unsubscribes by removing the stored wrapper.
+			return () =>
+			{
+				lock (_lock)
+					subscribers[type].Remove(innerHandler);
+			};
 		}
 	}
 }

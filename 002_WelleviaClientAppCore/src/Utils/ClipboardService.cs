@@ -14,6 +14,11 @@ namespace Wellevia.ClientApp.Core.Utils
             return await Clipboard.GetTextAsync();
         }
 
+        public bool ClipboardHasText()
+        {
+            return Clipboard.HasText;
+        }
+
         public async Task SetTextAsync(string text)
         {
             await Clipboard.SetTextAsync(text);

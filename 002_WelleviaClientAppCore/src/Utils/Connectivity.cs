@@ -2,15 +2,16 @@ using System;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.Platform.Contracts.Services.Localization;
+using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 
 namespace Wellevia.ClientApp.Core.Utils
 {
     public class Connectivity : IConnectivitySettings
     {
-		public event ConnectivityChangedEventHandler ConnectivityChanged { add {  } remove {  } }
+		public event ConnectivityChangedEventHandler ConnectivityChanged { add { CrossConnectivity.Current.ConnectivityChanged += value; } remove { CrossConnectivity.Current.ConnectivityChanged -= value; } }
 
-		public bool IsConnected { get; }
+		public bool IsConnected => CrossConnectivity.Current.IsConnected;
 
         /// <summary>
         /// Returns false when IsConnected is false, or when resolving or showing the dialog throws.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using FFImageLoading.Transformations;
 using FFImageLoading.Work;
+using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Core.Utils
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Wellevia.ClientApp.Core.Models.PhoneVerification;
-using Wellevia.Platform.Contracts.Services.Localization;
 
 namespace Wellevia.ClientApp.Core.Utils
 {

@@ -8,5 +8,15 @@ namespace Wellevia.ClientApp.Core.Utils
         /// The file storage used for deletions.
         /// </summary>
         private readonly IFileStorage _fileStoare;
+
+        public FileDelete(IFileStorage fileStorage)
+        {
+            _fileStoare = fileStorage;
+        }
+
+        public bool Delete(string path)
+        {
+            return _fileStoare.Delete(path);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.Platform.Contracts.Profiles;
 
@@ -14,12 +15,12 @@ namespace Wellevia.ClientApp.Core.Utils
 		{
 			var culture = new CultureInfo("en");
 			var codeTranslator = new CodeTranslator(culture);
-			var instrumentOption = userInstrumentOption.GenreType != null 
-				? codeTranslator.Translate(userInstrumentOption.GenreType) 
+			var instrumentOption = userInstrumentOption.Genres != null 
+				? string.Join(", ", userInstrumentOption.Genres.Select(codeTranslator.Translate)) 
 				: null;
 
-			var difficultyOption = userInstrumentOption.Difficulty != null 
-				? codeTranslator.Translate(userInstrumentOption.Difficulty)
+			var difficultyOption = userInstrumentOption.Level != null 
+				? codeTranslator.Translate(userInstrumentOption.Level)
 				: null;
 
 			return $"{instrumentOption} - {difficultyOption}";

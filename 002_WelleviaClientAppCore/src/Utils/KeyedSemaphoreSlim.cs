@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.Utils
 {
@@ -12,6 +13,32 @@ namespace Wellevia.ClientApp.Core.Utils
         readonly Queue<SemaphoreSlim> _pool = new Queue<SemaphoreSlim>();
         readonly Dictionary<string, SemaphoreSlim> _semaphoreMap = new Dictionary<string, SemaphoreSlim>();
         private readonly object _lock = new object();
+
+        /// <summary>
+        /// Returns once the caller holds the key; it is held until Release. Release drops the
+        /// holder's semaphore from the map, so a waiter woken by it passes the signal on and
+        /// claims the key again.
+        /// </summary>
+        public async Task WaitAsync(string key)
+        {
+            while (true)
+            {
+                SemaphoreSlim semaphoreSlim;
+                lock (_lock)
+                {
+                    if (!_semaphoreMap.TryGetValue(key, out semaphoreSlim))
+                    {
+                        semaphoreSlim = new SemaphoreSlim(1, 1);
+                        semaphoreSlim.Wait();
+                        _semaphoreMap[key] = semaphoreSlim;
+                        return;
+                    }
+                }
+
+                await semaphoreSlim.WaitAsync();
+                semaphoreSlim.Release();
+            }
+        }
 
         /// <summary>
         /// Releasing an unknown key does nothing. A released key is removed from the map, so a

@@ -1,6 +1,5 @@
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.Platform.Contracts.Services.Localization;
 
 namespace Wellevia.ClientApp.Core.Utils
 {

@@ -15,12 +15,20 @@ namespace Wellevia.ClientApp.Core.Utils
 
         public bool IsAutoplayEditionParts
         {
-            set { }
+            set
+            {
+                _isAutoplayEditionParts = value;
+                OnAutoplayChanged?.Invoke(this, value);
+            }
         }
 
         public bool IsAutoplayPlaylistParts
         {
-            set { }
+            set
+            {
+                _isAutoplayPlaylistParts = value;
+                OnAutoplayChanged?.Invoke(this, value);
+            }
         }
 
         public string SelectedPlaylistId { get; set; }
@@ -34,6 +42,11 @@ namespace Wellevia.ClientApp.Core.Utils
         /// </summary>
         public void Reset()
         {
+            IsAutoplayEditionParts = false;
+            IsAutoplayPlaylistParts = false;
+            SelectedPlaylistId = null;
+            SelectedPlaylistTitle = null;
+            SelectedTab = NavigatorTabType.Parts;
         }
     }
 }

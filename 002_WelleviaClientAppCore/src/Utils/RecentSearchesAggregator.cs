@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
@@ -26,12 +27,29 @@ namespace Wellevia.ClientApp.Core.Utils
 
         public MvxObservableCollection<SearchRecentModel> RecentSearches { get; } = new MvxObservableCollection<SearchRecentModel>();
 
+        /// <summary>
+        /// Fills RecentSearches with the terms stored in the profile, newest first.
+        /// </summary>
         public void Load()
         {
+            RecentSearches.Clear();
+            var terms = _userProfileManager.Profile?.RecentSearches;
+            if (terms == null)
+                return;
+            foreach (var term in terms.Take(MaxRecent))
+                RecentSearches.Add(new SearchRecentModel(term, OnRecentSearchSelected) { Persisted = true });
         }
 
+        /// <summary>
+        /// Stores the terms added since the last load in the profile.
+        /// </summary>
         public void FixRecents()
         {
+            if (RecentSearches.All(x => x.Persisted))
+                return;
+            foreach (var recent in RecentSearches)
+                recent.Persisted = true;
+            RefreshRecentSearchesInProfile();
         }
 
         /// <summary>
@@ -39,14 +57,26 @@ namespace Wellevia.ClientApp.Core.Utils
         /// </summary>
         public void AddSearchTermToRecent(string searchTerm)
         {
+            if (string.IsNullOrWhiteSpace(searchTerm))
+                return;
+            var term = searchTerm.Trim();
+            // A repeated term moves to the top instead of appearing twice.
+            var existing = RecentSearches.FirstOrDefault(x => string.Equals(x.SearchTerm, term, StringComparison.OrdinalIgnoreCase));
+            if (existing != null)
+                RecentSearches.Remove(existing);
+            RecentSearches.Insert(0, new SearchRecentModel(term, OnRecentSearchSelected));
+            while (RecentSearches.Count > MaxRecent)
+                RecentSearches.RemoveAt(RecentSearches.Count - 1);
         }
 
         private void RefreshRecentSearchesInProfile()
         {
+            _userProfileManager.UpdateProfile(RecentSearches.Select(x => x.SearchTerm).ToList());
         }
 
         private void OnRecentSearchSelected(string x)
         {
+            _searchAction?.Invoke(x);
         }
     }
 }

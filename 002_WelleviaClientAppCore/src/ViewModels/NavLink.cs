@@ -1,3 +1,4 @@
+using MvvmCross.ViewModels;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -5,12 +6,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
     /// <summary>
     /// Target for navigation: an untyped id and the link type, plus an optional title.
     /// </summary>
-    public class NavLink
+    public class NavLink : MvxNotifyPropertyChanged
     {
         public NavLink(object id, LinkType linkType)
         {
             Id = id;
             LinkType = linkType;
+        }
+
+        public NavLink(object id, LinkType linkType, string title) : this(id, linkType)
+        {
+            Title = title;
         }
 
         protected NavLink()
@@ -23,6 +29,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public object Id { set; protected get; }
         public LinkType LinkType { set; protected get; }
         public string Title { set; get; }
+
+        /// <summary>
+        /// Stores the value and raises PropertyChanged for the named property when it differs.
+        /// </summary>
+        protected void ChangePropertyValue<T>(string propertyName, ref T field, T value)
+        {
+            SetProperty(ref field, value, propertyName);
+        }
     }
 
     /// <summary>

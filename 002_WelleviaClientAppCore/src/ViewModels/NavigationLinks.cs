@@ -106,7 +106,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public SearchNavLink(string searchTerm, LinkType type)
         {
             SearchTerm = searchTerm;
-            Type = type;
+            LinkType = type;
         }
 
         public string SearchTerm
@@ -129,7 +129,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             PublisherId = publisherId;
             EditionCatalogId = editionCatalogId;
-            Type = linkType;
+            LinkType = linkType;
         }
 
         public string PublisherId
@@ -215,7 +215,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// A plain field, so assigning it raises no change notification, unlike the properties
         /// below; the same holds for EditionModel.
         /// </summary>
-        public InstrumentModel InstrumentModel;
+        public Platform.Contracts.Music.InstrumentModel InstrumentModel;
         private string _editionRef;
         private int _startingPage;
         private string _layerId;
@@ -224,8 +224,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// <summary>
         ///     Instrument link thread
         /// </summary>
-        public InstrumentNavLink(InstrumentModel instrumentModel, EditionModel editionModel, string layerId = null,
-            LinkType linkType = LinkType.SubLink)
+        public InstrumentNavLink(Platform.Contracts.Music.InstrumentModel instrumentModel, EditionModel editionModel, string layerId = null,
+            LinkType linkType = LinkType.Instrument)
             : base(instrumentModel.InstrumentVersionRef, linkType)
         {
             InstrumentModel = instrumentModel;
@@ -237,7 +237,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// The empty default id means a link built with no arguments carries "" rather than null;
         /// InstrumentModel and EditionModel stay null in that case.
         /// </summary>
-        public InstrumentNavLink(string instrumentVersionRef = "", LinkType linkType = LinkType.SubLink) : base(
+        public InstrumentNavLink(string instrumentVersionRef = "", LinkType linkType = LinkType.Instrument) : base(
             instrumentVersionRef, linkType)
         {
         }
@@ -282,7 +282,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public UploadNavLink(string id, string title, string cover, string artist, string instrument,
             string userFileRefId,
             string layerId)
-            : base(id, LinkType.SubLink, title)
+            : base(id, LinkType.Uploads, title)
         {
             Cover = cover;
             Artist = artist;
@@ -369,7 +369,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         private DateTime _previewTokenExpireAt;
         private EditionModel _editionModel;
-        private InstrumentModel _instrumentModel;
+        private Platform.Contracts.Music.InstrumentModel _instrumentModel;
 
         /// <summary>
         ///     Main ctor with campaign id/
@@ -448,7 +448,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             internal set { ChangePropertyValue("EditionModel", ref _editionModel, value); }
         }
 
-        public InstrumentModel InstrumentModel
+        public Platform.Contracts.Music.InstrumentModel InstrumentModel
         {
             get { return _instrumentModel; }
             internal set { ChangePropertyValue("InstrumentModel", ref _instrumentModel, value); }
