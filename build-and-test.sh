@@ -12,4 +12,10 @@ for _ in $(seq 1 60); do
   curl -s -o /dev/null "$WELLEVIA_API_URL/" && break
   sleep 1
 done
-dotnet test Wellevia.sln -c Release --no-build
+log=$(mktemp)
+set +e
+dotnet test Wellevia.sln -c Release --no-build 2>&1 | tee "$log"
+status=${PIPESTATUS[0]}
+set -e
+sed -nE 's/.*Failed: +([0-9]+), Passed: +([0-9]+), Skipped: +([0-9]+).*/\2 passed, \1 failed, \3 skipped/p' "$log"
+exit "$status"

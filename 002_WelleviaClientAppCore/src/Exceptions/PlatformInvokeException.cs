@@ -70,5 +70,33 @@ namespace Wellevia.ClientApp.Core.Exceptions
         public HttpRequestMessage RequestMessage { get; set; }
 
         #endregion
+
+        /// <summary>
+        /// The kind of failure, read from StatusCode; a failure without a server reply is Other.
+        /// </summary>
+        public ResultType ResultType
+        {
+            get
+            {
+                switch ((int?)StatusCode)
+                {
+                    case 400:
+                    case 422:
+                        return ResultType.ModelInvalid;
+                    case 401:
+                        return ResultType.Unauthorized;
+                    case 409:
+                        return ResultType.Conflict;
+                    case 410:
+                        return ResultType.Superseded;
+                    case 429:
+                        return ResultType.TooManyRequests;
+                    case int code when code >= 500:
+                        return ResultType.Error;
+                    default:
+                        return ResultType.Other;
+                }
+            }
+        }
     }
 }

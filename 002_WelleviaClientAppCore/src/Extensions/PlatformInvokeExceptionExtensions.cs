@@ -1,5 +1,7 @@
 using System;
 using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
@@ -30,21 +32,18 @@ namespace Wellevia.ClientApp.Core.Extensions
 				case ResultType.Unauthorized:
 					if (string.IsNullOrEmpty(ex.Message))
 					{
-						await dialogService.ShowErrorAsync(errorStr);
+						await dialogService.ShowError(errorStr);
 					}
 					else
 					{
 						// The title is errorStr; the server message is not shown here.
-						await dialogService.ShowAcceptAsync(errorStr!, 
-							UtilsStrings.UnauthorizedOperationDescription, 
-							UtilsStrings.ProceedToLogin, 
-							async t => { await NavigationService.NavigateToRootAsync(); },
-							UtilsStrings.Exit,
-							t =>
-							{
-								dialogService.CloseDialog();
-								return Task.CompletedTask;
-							});
+						// Proceeding to the login starts the app over, which shows the first screen.
+						if (await dialogService.ShowAsync(AppResource.AccountRequired, errorStr!, AppResource.Login, AppResource.Cancel) == true)
+						{
+							var appStart = Mvx.IoCProvider.Resolve<IMvxAppStart>();
+							appStart.ResetStart();
+							appStart.Start();
+						}
 					}
 
 					return true;
@@ -52,11 +51,11 @@ namespace Wellevia.ClientApp.Core.Extensions
 				case ResultType.Conflict:
 					if (string.IsNullOrEmpty(ex.Message))
 					{
-						await dialogService.ShowErrorAsync(errorStr);
+						await dialogService.ShowError(errorStr);
 					}
 					else
 					{
-						await dialogService.ShowAcceptAsync(UtilsStrings.Warning_Upper, ex.Message);
+						await dialogService.ShowAsync(ex.Message, AppResource.Warning, AppResource.Ok);
 					}
 
 					return true;
@@ -64,37 +63,37 @@ namespace Wellevia.ClientApp.Core.Extensions
 				case ResultType.ModelInvalid:
 					if (string.IsNullOrEmpty(ex.Message))
 					{
-						await dialogService.ShowErrorAsync(errorStr);
+						await dialogService.ShowError(errorStr);
 					}
 					else
 					{
-						await dialogService.ShowAcceptAsync(errorStr!, ex.Message);
+						await dialogService.ShowAsync(ex.Message, errorStr!, AppResource.Ok);
 					}
 
 					return true;
                 case ResultType.TooManyRequests:
-                    await dialogService.ShowDeviceLimitExceeded();
+                    await dialogService.ShowAsync(AppResource.BusyScoreMessage, AppResource.BusyScoreTitle, AppResource.Ok);
                     return true;
 
 				case ResultType.Superseded:
 					// Uses the message directly, so a null message throws here.
-					await dialogService.ShowAcceptAsync(UtilsStrings.Error_Upper, ex.Message.ToUpperInvariant());
+					await dialogService.ShowAsync(ex.Message.ToUpperInvariant(), AppResource.Error, AppResource.Ok);
 
 					return true;
 				case ResultType.Error:
-					var genericErrorMessage = AppStrings.GenericErrorOccurred_Upper;
+					var genericErrorMessage = AppResource.SomethingWentWrong;
 					// If both inner-exception checks could match, the later one wins.
 					if (ex.InnerException is GeoblockingRequestException geoblockingRequestException)
 					{
-						genericErrorMessage = AppStrings.OutsideApplicationAreaError_Ucase;
+						genericErrorMessage = AppResource.BlockedContent;
 					}
 
 					if (ex.InnerException is ExtensionsNotAvailableException)
 					{
-						genericErrorMessage = AppStrings.RejectedByServer_Upper;
+						genericErrorMessage = AppResource.ServerRequestHasFailed;
 					}
 
-					await dialogService.ShowErrorAsync(AppStrings.Error_Upper, genericErrorMessage);
+					await dialogService.ShowAsync(genericErrorMessage, AppResource.Error, AppResource.Ok);
 
 					return true;
 

@@ -69,6 +69,8 @@ namespace Wellevia.ClientApp.Core.Infrastructure
             set => AppSettings.AddOrUpdateValue(nameof(LoginProvidersJson), value);
         }
 
+        public bool IsMobile => System.OperatingSystem.IsAndroid() || System.OperatingSystem.IsIOS();
+
         /// <summary>
         /// Removes every key in AppSettings. Getters then fall back to their defaults.
         /// </summary>

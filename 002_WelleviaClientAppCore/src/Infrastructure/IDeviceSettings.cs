@@ -34,6 +34,11 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         string LoginProvidersJson { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]set; }
 
         /// <summary>
+        /// True on a phone or tablet operating system.
+        /// </summary>
+        bool IsMobile { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+
+        /// <summary>
         /// Clears every stored value, including the tokens and the push id.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

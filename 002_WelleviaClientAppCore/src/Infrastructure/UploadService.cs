@@ -9,15 +9,16 @@ using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Resource.Text;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Shared;
-using Refit;
+using MvvmCross;
 
 namespace Wellevia.ClientApp.Core.Infrastructure
 {
@@ -28,6 +29,10 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 	public class UploadService : IUploadService
 	{
 		private const int MaximumNumberOfFilesAllowed = 20;
+		/// <summary>
+		/// Uploads are scores, which the server pages as PDF.
+		/// </summary>
+		private static readonly string[] SelectablePickerFilters = { ".pdf" };
 		private readonly IMvxLog _log;
 		private readonly IMvxNavigationService _navigationService;
 		private readonly IDialogService _dialogService;
@@ -70,12 +75,12 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 		/// Returns the number of files kept after the limit check, or 0 when the picker was
 		/// cancelled or returned nothing.
 		/// </summary>
-		public async Task<int> UploadScoresAsync(Action<UserFileRefModel> onApiFileCreated = null, Action<string> onFileUploadQueued = null)
+		public async Task<int> UploadPieceOfMusic(Action<UserFileRefModel> onApiFileCreated = null, Action<string> onFileUploadQueued = null)
 		{
 			var pickerResult = await _filePicker
-				.GetFiles(FilePickingFlowViewModel.SelectablePickerFilters, true);
-			var files = pickerResult.PickedFiles?.ToList();
-			var isCancelled = pickerResult.IsCancelled;
+				.Pick(SelectablePickerFilters);
+			var files = pickerResult?.Values?.ToList();
+			var isCancelled = pickerResult == null || !pickerResult.Succeeded;
 			// An empty or null pick ends here with 0, before any dialog is shown.
 			if (files == null || !files.Any()) return 0;
 			if (files.Count > MaximumNumberOfFilesAllowed)
@@ -85,7 +90,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 				const string ok = "App.UploadScoresOrStudyMaterials.UploadLimitExceededAlertOk";
 				const string cancel = "App.UploadScoresOrStudyMaterials.UploadLimitExceededAlertCancel";
 
-				var uploadLimitCheck = await _dialogService.ShowAlertDialogAsync(title, limitMessage, ok, cancel);
+				var uploadLimitCheck = await _dialogService.ShowAsync(limitMessage, title, ok, cancel);
 				// A dismissed dialog returns the full picked count without uploading anything.
 				if (!uploadLimitCheck.HasValue)
 					return files.Count;
@@ -115,27 +120,22 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 					var fileReference = await PerformUpload(file);
 					if (fileReference == null)
 					{
-						_log.Error($"Problem uploading file in pull request to server (null response), {file.FileUri}");
+						_log.Error($"Problem uploading file in pull request to server (null response), {file.FileName}");
 						continue;
 					}
 
 					onApiFileCreated?.Invoke(fileReference);
+					onFileUploadQueued?.Invoke(fileReference.Id);
 				}
 				catch (Exception ex)
 				{
-					_log.Error($"Failed to upload file: {file.FileUri}. {ex.ToLongString()}");
+					_log.Error($"Failed to upload file: {file.FileName}. {ex.ToString()}");
 				}
 				finally
 				{
-					// The picked URI may be percent-escaped, so it is unescaped before LocalPath
-					// is taken; the temporary copy is deleted whether the upload succeeded or
-					// threw.
-					var fileUri = new Uri(Uri.UnescapeDataString(file.FileUri)).LocalPath;
-					if (!string.IsNullOrWhiteSpace(fileUri))
-					{
-						_log.Info($"Deleting temporary uploaded file {fileUri}");
-						await _fileStorage.CheckAndDeleteFile(fileUri);
-					}
+					// The picked stream is closed whether the upload succeeded or threw; the
+					// queue reads its own copy.
+					file.FileStream?.Dispose();
 				}
 			}
 
@@ -163,7 +163,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 					}
 					catch (Exception e)
 					{
-						_log.Error($"Failed to upload file: {file.FileUri}. {e.ToLongString()}");
+						_log.Error($"Failed to upload file: {file.FileName}. {e.ToString()}");
 					}
 				}
 			}
@@ -196,9 +196,9 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 			// above have already run.
 			if (!isCancelled)
 			{
-				await _dialogService.ShowAlertDialogAsync(
-					"App.AddElementsPopup.UploadScoresStudyMaterial",
+				await _dialogService.ShowAsync(
 					message,
+					"App.AddElementsPopup.UploadScoresStudyMaterial",
 					"Global.Okay"
 				);
 			}
@@ -207,159 +207,98 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 		}
 
 		/// <summary>
-		/// Wraps the upload so that any failure shows an offline alert, removes the picked file and
+		/// Wraps the upload so that any failure shows an offline alert, removes the queued copy and
 		/// returns null instead of throwing.
 		/// </summary>
 		private async Task<UserFileRefModel> PerformUpload(PickedFileModel file) {
+			string queuedFilePath = null;
 			try
 			{
-				var referenceModel = new UserFileReferenceModel()
+				var createModel = file.ApiContractModel ?? new UserFileCreateModel()
 				{
-					FilePath = file.OfflineFileUri,
-					DisplayName = file.FileName
+					Title = Path.GetFileNameWithoutExtension(file.FileName)
 				};
 
-				var uploadResult = await UploadReferenceAsync(referenceModel);
-				if (uploadResult.Result != null)
+				var userFileRef = await _uploadPlatform.Invoke(api => api.CreateFile(createModel));
+				if (userFileRef == null)
 				{
-					return uploadResult.Result;
+					return null;
 				}
 
-				// An existing file only gets its library item rebuilt; the result is still null,
-				// so callers treat it as not uploaded.
-				if (uploadResult.Error == UploadReferenceResult.ErrorCode.FileAlreadyExists)
-				{
-					_log.Trace($"A file for upload was found to already exist {referenceModel.FilePath}");
+				file.ApiGeneratedId = userFileRef.Id;
+				file.UserFileId = userFileRef.UserFileId;
+				_log.Trace($"Created upload {userFileRef.Id} for file {file.FileName}");
 
-					try
-					{
-						_log.Trace($"Fetching details for existing file {referenceModel.FilePath} to regenerate the deep link");
+				// The queue sends the content later from its own copy, named after the upload.
+				var queuedFileName = userFileRef.Id + Path.GetExtension(file.FileName ?? "");
+				queuedFilePath = await _fileStorage.Write(FileTypes.Uploads, queuedFileName, file.FileStream);
+				await _scoreUpload.AddToUploadQueue(userFileRef.Id, queuedFileName);
+				await CreateDeepLinkDto(userFileRef, file.FileName);
 
-						var userFileRef = await _uploadPlatform.Value.GetUserFileRef(referenceModel.FilePath);
-						await CreateDeepLinkDto(userFileRef, file.FileName);
-
-						// This scenario (a file already uploaded) is currently regarded as an upload error.
-						// Don't inform client of that reference.
-					}
-					catch (ApiException apiException)
-					{
-						_log.Error($"Failed to perform additional network operations for file upload {file.FileUri}. {apiException.ToLongString()}");
-					}
-				}
-
-				return null;
+				return userFileRef;
 			}
 			catch (Exception e)
 			{
 				const string title = "App.UploadScoresOrStudyMaterials.ProgressTitle";
 				const string message = "App.UploadScoresOrStudyMaterials.OfflineAlertMessage";
 
-				var dialogResult = await _dialogService.ShowAlertDialogAsync(title, message, "Global.Okay");
+				var dialogResult = await _dialogService.ShowAsync(message, title, "Global.Okay");
 				if (!dialogResult.HasValue)
 				{
 					_log.Error(
-						$"An exception occured while trying to show the dialog after uploading a file. {e.ToLongString()}");
+						$"An exception occured while trying to show the dialog after uploading a file. {e.ToString()}");
 				}
 
-				await _fileStorage.CheckAndDeleteFile(file.FileUri);
+				if (queuedFilePath != null)
+				{
+					_fileStorage.Delete(queuedFilePath);
+				}
 				return null;
 			}
 		}
 
-		/// <summary>
-		/// Looks the file up on the platform first; a NotFound response switches to creating and
-		/// uploading a new reference.
-		/// </summary>
-		private async Task<UploadReferenceResult> UploadReferenceAsync(UserFileReferenceModel referenceModel)
+		public Task<UserFileRefModel> GetUploadInfo(string userFileRefId)
 		{
-			Task<UserFileRefModel> existingFileRefTask = null;
+			return _uploadPlatform.Invoke(api => api.GetUploadInfo(userFileRefId));
+		}
+
+		/// <summary>
+		/// The signed-in user's reference to the user file; the platform answers NotFound when
+		/// there is none.
+		/// </summary>
+		public Task<UserFileRefModel> SearchReferenced(string userFileId)
+		{
+			return _uploadPlatform.Invoke(api => api.SearchReferenced(userFileId));
+		}
+
+		/// <summary>
+		/// Refers a user file into the signed-in user's uploads (the platform hands back the
+		/// reference the user already has) and saves a library item for it. A conflict becomes an
+		/// error result; every other platform error is rethrown.
+		/// </summary>
+		public async Task<UploadReferenceResult> Refer(UserFileReferenceModel referenceModel)
+		{
 			try
 			{
-				// The lookup uses the unescaped local path, while the create path below sends the
-				// model's original FilePath.
-				var tmpUri = new Uri(Uri.UnescapeDataString(referenceModel.FilePath)).LocalPath;
-				
-				_log.Trace($"Started getting user file refs by Filepath: {tmpUri}");
+				_log.Trace($"Started referring user file: {referenceModel.UserFileId}");
 
-				existingFileRefTask = _uploadPlatform.Value.GetUserFileRef(tmpUri);
-				var existingRef = await existingFileRefTask;
-				
-				_log.Trace($"Finished getting user file refs. Result => {existingRef}");
+				var result = await _uploadPlatform.Invoke(api => api.Refer(referenceModel));
 
-				// A missing deep link means a new reference is created and a library item saved
-				// for it before the file details are fetched.
-				if (existingRef.IsDeepLinkAvailable == false)
+				_log.Trace($"Finished referring user file. Result => {result?.Id}");
+
+				// NOTE: Output Model might be null
+				if (result == null)
 				{
-					var result =
-						await _uploadPlatform.Value.CreateReferenceAsync(existingRef.Id, _userProfileManager.ActiveUserReference);
-					await CreateDeepLinkDto(result, referenceModel.DisplayName);
-				}
-				else
-				{
-					await _kdaStoreItemService.GetItemByRefIdAsync(existingRef.Id);
+					return UploadReferenceResult.NotProcessed;
 				}
 
-				var referenceFileDetails = await _uploadPlatform.Value.GetUserFileReference(existingRef.Id, _userProfileManager.ActiveUserReference);
-				// The wifi-only flag follows the profile setting here, while new uploads below are
-				// always queued wifi-only.
-				var uploadOnWifiOnly = !_userProfileManager.CurrentProfile.AllowDownloadOverMobileData;
-
-				// Without reference details the existing reference is still returned, but nothing
-				// is queued.
-				if (referenceFileDetails == null)
-				{
-					_log.Trace($"Failed to fetch existing ref details for file {referenceModel.DisplayName}");
-					return new UploadReferenceResult { Result = existingRef };
-				}
-
-				_scoreUpload.AddFileToUploadQueue(referenceFileDetails, new NavLink(_uploadPlatform, _fileStorage, _log),
-					uploadOnWifiOnly);
-				return new UploadReferenceResult { Result = existingRef };
+				await CreateDeepLinkDto(result, referenceModel.Title);
+				return new UploadReferenceResult(result);
 			}
-			catch (ApiException apiException)
+			catch (PlatformInvokeException platformInvokeException) when (platformInvokeException.StatusCode == System.Net.HttpStatusCode.Conflict)
 			{
-				if (apiException.StatusCode == System.Net.HttpStatusCode.NotFound)
-				{
-					try
-					{
-						var result = await _uploadPlatform.Value.CreateReferenceAndUploadAsync(_userProfileManager.ActiveUserReference, referenceModel);
-
-						// NOTE: Output Model might be null, if it is replaced by a file with the same hash
-						var userFileRef = result.Result;
-						if (userFileRef != null)
-						{
-							await CreateDeepLinkDto(userFileRef, referenceModel.DisplayName);
-						}
-
-						if (userFileRef != null)
-						{
-							const bool uploadOnWifiOnly = true;
-							_scoreUpload.AddFileToUploadQueue(userFileRef, new NavLink(_uploadPlatform, _fileStorage, _log), uploadOnWifiOnly);
-						}
-
-						return result;
-					}
-					catch (PlatformInvokeException platformInvokeException)
-					{
-						// A file conflict becomes a FileAlreadyExists result; every other platform
-						// error is rethrown.
-						if (platformInvokeException.IsFileConflictError())
-						{
-							return new UploadReferenceResult
-							{
-								Error = UploadReferenceResult.ErrorCode.FileAlreadyExists
-							};
-						}
-						else
-						{
-							throw;
-						}
-					}
-				}
-				else
-				{
-					throw;
-				}
+				_log.Warn($"The user file {referenceModel.UserFileId} could not be referred. {platformInvokeException.ToString()}");
+				return UploadReferenceResult.UnknownError;
 			}
 		}
 
@@ -371,111 +310,125 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 		{
 			try
 			{
-				var kdaStoreItem = new KdaStoreItem
-				{
-					FileId = userFileRef.Id,
-					InstrumentId = userFileRef.Id,
-					LinkType = LinkType.StudyMaterial,
-					DisplayName = userFileRef.DisplayName ?? fileName,
-					DisplayInstrumentName = userFileRef.DisplayName ?? fileName,
-					Type = KdaItemType.UploadFile,
-					Filename = userFileRef.FileName ?? fileName,
-					IsDefault = false,
-					IsFavorite = false,
-					IsNotPermanent = false,
-					IsOffline = userFileRef.RefType == UserFileRefType.Local,
-					IsInstrumentNameCustom = false
-				};
+				var navLink = new UploadNavLink(userFileRef.Id, userFileRef.Title ?? fileName, userFileRef.CoverImage?.Url,
+					userFileRef.Artist, userFileRef.Instrument, userFileRef.Id, null);
 
-				await _kdaStoreItemService.SaveItem(kdaStoreItem);
+				await _kdaStoreItemService.GetOrCreate(navLink, new KdaSettings { Source = ScoreSourceType.UserFileRef });
 
-				_log.Trace($"Created new KDA StoreItem for 'Upload File'. Ref id: {userFileRef.Id}, FileName: {userFileRef.FileName}, DisplayName: {userFileRef.DisplayName ?? fileName}");
+				_log.Trace($"Created new KDA StoreItem for 'Upload File'. Ref id: {userFileRef.Id}, FileName: {fileName}, DisplayName: {userFileRef.Title ?? fileName}");
 			}
 			catch (Exception e)
 			{
-				_log.Error($"Failed to save KdaStoreItem for offline file {userFileRef.Id} ({fileName}). {e.ToLongString()}");
+				_log.Error($"Failed to save KdaStoreItem for offline file {userFileRef.Id} ({fileName}). {e.ToString()}");
 			}
 		}
 
 		/// <summary>
-		/// Registers an existing platform file for the active user and stamps the given owner on
-		/// the result; returns null on any error code.
+		/// Looks the user file up among the signed-in user's references first and refers it only
+		/// when none is found; the given owner is stamped on the result. Null on any error code.
 		/// </summary>
-		public async Task<UserFileRefModel> UploadFileAsync(string ownerUserRef, string userFileId)
+		public async Task<UserFileRefModel> GetOrReferUserFile(string ownerUserRef, string userFileId)
 		{
-			var userFileRef = await _uploadPlatform.Value.GetUserFileRef(userFileId);
-			var uploadReferenceResult = await UploadReferenceAsync(new UserFileReferenceModel
+			try
 			{
-				FilePath = userFileRef.FilePath,
-				DisplayName = userFileRef.DisplayName
+				var existingRef = await SearchReferenced(userFileId);
+				if (existingRef != null)
+				{
+					existingRef.OwnerUserRef = ownerUserRef;
+					return existingRef;
+				}
+			}
+			catch (PlatformInvokeException platformInvokeException) when (platformInvokeException.StatusCode == System.Net.HttpStatusCode.NotFound)
+			{
+				_log.Trace($"No reference to user file {userFileId} yet");
+			}
+
+			var uploadReferenceResult = await Refer(new UserFileReferenceModel
+			{
+				UserFileId = userFileId,
+				OwnerUserRef = ownerUserRef
 			});
 
-			if (uploadReferenceResult.Result != null)
+			if (uploadReferenceResult.UserFileRef != null)
 			{
-				uploadReferenceResult.Result.OwnerUserRef = ownerUserRef;
-				return uploadReferenceResult.Result;
+				uploadReferenceResult.UserFileRef.OwnerUserRef = ownerUserRef;
+				return uploadReferenceResult.UserFileRef;
 			}
 
 			var code = uploadReferenceResult.Error;
-			if (uploadReferenceResult.Error.HasValue)
+			switch (code)
 			{
-				switch (code)
-				{
-					// Only the already-exists case gets a dialog; other error codes return null
-					// silently.
-					case UploadReferenceResult.ErrorCode.FileAlreadyExists:
+				// Only the refused reference gets a dialog; other error codes return null
+				// silently.
+				case UploadReferenceResult.ErrorCode.Unknown:
 
-						_log.Warn($"Failed to save file {userFileRef.DisplayName}. It already exists.");
-						const string title = "App.Upload.FileExistsAlertTitle";
-						const string message = "App.Upload.FileExistsAlertMessage";
-						await _dialogService.ShowAlertDialogAsync(title, message, "Global.Cancel");
+					_log.Warn($"Failed to save file {userFileId}. It already exists.");
+					const string title = "App.Upload.FileExistsAlertTitle";
+					const string message = "App.Upload.FileExistsAlertMessage";
+					await _dialogService.ShowAsync(message, title, "Global.Cancel");
 
-						return null;
-				}
+					return null;
 			}
 			return null;
 		}
 
 		/// <summary>
-		/// Same flow as the lookup branch of UploadReferenceAsync but keyed by a stored library
-		/// item's file id, with no create-on-NotFound fallback.
+		/// Refreshes the stored library item of an upload from the platform's record of the file
+		/// and returns that record, or null when the platform has none; no create-on-NotFound
+		/// fallback.
 		/// </summary>
-		public async Task<UserFileRefModel> UploadStoreFileAsync(string storeItemId)
+		public async Task<UserFileRefModel> UpdateLocalUploadState(string storeItemId)
 		{
-			var storeItem = await _kdaStoreItemService.GetItemAsync(storeItemId);
-			Task<UserFileRefModel> existingFileRefTask = null;
+			var storeItem = await _kdaStoreItemService.GetItem(storeItemId);
 
 			try
 			{
-				existingFileRefTask = _uploadPlatform.Value.GetUserFileRef(storeItem.FileId);
-				var existingRef = await existingFileRefTask;
-
-				if (existingRef.IsDeepLinkAvailable == false)
+				var existingRef = await GetUploadInfo(storeItem.UserFileRefId ?? storeItem.Id);
+				if (existingRef == null)
 				{
-					var result = await _uploadPlatform.Value.CreateReferenceAsync(existingRef.Id, _userProfileManager.ActiveUserReference);
-					await CreateDeepLinkDto(result, storeItem.DisplayName);
-				}
-				else
-				{
-					await _kdaStoreItemService.GetItemByRefIdAsync(existingRef.Id);
+					_log.Trace($"Failed to fetch existing ref details for file {storeItem.Title}");
+					return null;
 				}
 
-				var referenceFileDetails = await _uploadPlatform.Value.GetUserFileReference(existingRef.Id, _userProfileManager.ActiveUserReference);
-				var uploadOnWifiOnly = !_userProfileManager.CurrentProfile.AllowDownloadOverMobileData;
-
-				if (referenceFileDetails == null)
-				{
-					_log.Trace($"Failed to fetch existing ref details for file {storeItem.Filename}");
-					return existingRef;
-				}
-
-				_scoreUpload.AddFileToUploadQueue(referenceFileDetails, new NavLink(_uploadPlatform, _fileStorage, _log),
-					uploadOnWifiOnly);
+				storeItem.Title = existingRef.Title ?? storeItem.Title;
+				storeItem.Artist = existingRef.Artist;
+				storeItem.Instrumentation = existingRef.Instrument;
+				storeItem.Cover = existingRef.CoverImage?.Url ?? storeItem.Cover;
+				storeItem.UpdatedAt = DateTime.UtcNow;
+				await _kdaStoreItemService.Update(storeItem);
 				return existingRef;
 			}
 			catch (PlatformInvokeException)
 			{
 				throw;
+			}
+		}
+
+		/// <summary>
+		/// Opens the signed-in user's upload of the user file through the service that opens
+		/// uploads; that service is looked up on use, since it depends on this one.
+		/// </summary>
+		public async Task NavigateToUpload(string userFileId)
+		{
+			var upload = await SearchReferenced(userFileId);
+			if (upload == null)
+			{
+				_log.Warn($"No upload of user file {userFileId} to open");
+				return;
+			}
+
+			var opened = await Mvx.IoCProvider.Resolve<IOpenShareService>().OpenUpload(new UploadShareInfo
+			{
+				UserFileId = upload.UserFileId,
+				OwnerUserRef = upload.OwnerUserRef,
+				Owner = upload.OwnerName,
+				Title = upload.Title,
+				Artist = upload.Artist,
+				Instrumentation = upload.Instrument
+			});
+			if (!opened)
+			{
+				_log.Warn($"The upload {upload.Id} could not be opened");
 			}
 		}
 	}

@@ -7,7 +7,6 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.Platform.Contracts.Music;
 
 namespace Wellevia.ClientApp.Core.Navigation

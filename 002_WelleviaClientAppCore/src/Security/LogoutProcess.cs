@@ -37,14 +37,14 @@ namespace Wellevia.ClientApp.Core.Security
         /// The semaphore lets only one logout run at a time; a second call waits, then runs the
         /// full sequence again.
         /// </summary>
-        public async Task<OperationResult> LogoutAsync(bool initedByUser)
+        public async Task<OperationResult> Run(bool initedByUser = false)
         {
             await _syncRoot.WaitAsync();
             try
             {
                 // A logout with no current user throws instead of returning a failed result; the
                 // semaphore is still released in finally.
-                var currentUserProfile = _userProfileManager.CurrentUser ?? throw new Exception($"{nameof(IUserProfileManager.CurrentUser)} Cannot be null during logout.");
+                var currentUserProfile = _userProfileManager.Profile ?? throw new Exception($"{nameof(IUserProfileManager.Profile)} Cannot be null during logout.");
 
                 // The installation-status sync runs only for user-started logouts on mobile, so
                 // automatic logouts skip the server round trip.
@@ -57,14 +57,14 @@ namespace Wellevia.ClientApp.Core.Security
 
                     }
 
-                    var localProfile = await _userProfileService.GetCurrentLocalUserProfileAsync();
+                    var localProfile = _userProfileManager.Profile;
                     // only if sync response was okay
                     if (res)
                     {
                         // AzureUserProfileId is placed inside a quoted SQL literal, so any single
                         // quotes in it are doubled first.
                         var unSyncedNotebooks = await _userSettingsService.GetDistinctAsync<string>("NotebookId",
-                            $"applied = 0 AND type = 'Install' AND deviceUserId = '{EscapeSqlLiteral(localProfile.AzureUserProfileId)}'");
+                            $"applied = 0 AND type = 'Install' AND deviceUserId = '{EscapeSqlLiteral(localProfile.UserId)}'");
                         if (unSyncedNotebooks.Count > 0)
                         {
                             _log.Warn($"{nameof(SyncNotebooksAsync)} [installation-status] calls are missing. {unSyncedNotebooks.Count} NotebookId-s => {string.Join(",", unSyncedNotebooks)} are not going to be synced with the server. No internet or sync problem.");
@@ -75,28 +75,44 @@ namespace Wellevia.ClientApp.Core.Security
                                 _messenger.Publish(new ShowByPassMessage() { CancelationToken = new CancellationTokenSource().Token });
                             }
                             // delete changes / trust local installation status record - server sync bypass
-                            await _userSettingsService.RemoveAsync($"applied = 0 AND type = 'Install' AND deviceUserId = '{EscapeSqlLiteral(localProfile.AzureUserProfileId)}'");
+                            await _userSettingsService.RemoveAsync($"applied = 0 AND type = 'Install' AND deviceUserId = '{EscapeSqlLiteral(localProfile.UserId)}'");
                         }
                     }
                 }
 
                 // Notebook sync runs before the logout message and the clearing of tokens and
                 // settings, while the profile and credentials are still there.
-                await SyncNotebooksAsync(currentUserProfile.AzureUserProfileId,initedByUser);
+                await SyncNotebooksAsync(currentUserProfile.UserId,initedByUser);
 
-                _messenger.Publish(new LogoutMessage(this, initedByUser));
+                _messenger.Publish(new UserLogoutMessage(this, initedByUser));
 
-                _tokenStorage.ResetCache();
+                await _tokenStorage.Delete();
 
-                await _deviceSettings.ClearSettings();
+                _deviceSettings.ClearAllData();
 
-                _kdaProcessor.Dispose();
+                _kdaProcessor.Stop();
 
                 return OperationResult.Successful;
             }
             finally
             {
                 _syncRoot.Release();
+            }
+        }
+
+        /// <summary>
+        /// Runs one more sync pass, so the user's annotations reach the server while the session
+        /// still holds its tokens; a failed pass is logged and does not stop the logout.
+        /// </summary>
+        private async Task SyncNotebooksAsync(string userId, bool initedByUser)
+        {
+            try
+            {
+                await _syncProcess.Restart();
+            }
+            catch (Exception ex)
+            {
+                _log.Warn($"{nameof(SyncNotebooksAsync)} the last sync of user {userId} failed (logout started by the user: {initedByUser}): {ex.Message}");
             }
         }
 

@@ -1,4 +1,6 @@
+using System.Threading;
 using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Enums;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -13,5 +15,11 @@ namespace Wellevia.ClientApp.Core.Services
         Task Start(bool isMultiloginRequest = false);
 
         Task Restart();
+
+        /// <summary>
+        /// Fetches the installation status from the server outside the background schedule; false
+        /// when the sync did not get through.
+        /// </summary>
+        Task<bool> ManuallyTriggerGetInstallationStatusSync(ManualSyncTrigger trigger, CancellationToken cancellationToken);
     }
 }

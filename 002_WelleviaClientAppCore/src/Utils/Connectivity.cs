@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.Platform.Contracts.Services.Localization;
+using Wellevia.ClientApp.Core.Resources;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 
@@ -24,14 +24,14 @@ namespace Wellevia.ClientApp.Core.Utils
             {
                 // The dialog service is resolved before the connection check, so a failed resolve
                 // gives false even when connected.
-                dialogService = Wellevia.Shared.Resolver.Instance.Resolver.Resolve<IDialogService>();
+                dialogService = MvvmCross.Mvx.IoCProvider.Resolve<IDialogService>();
 
                 if (!IsConnected)
                 {
                     if (displayError)
                     {
-						await dialogService.ShowDialog(LocalizationKeys.ErrorMessage.No_internet_connection,
-							LocalizationKeys.ErrorMessage.No_internet_text, LocalizationKeys.ErrorMessage.Ok);
+						await dialogService.ShowAsync(AppResource.OfflineState_PleaseCheckYourConnection,
+							AppResource.NoInternetConnection, AppResource.Ok);
                     }
 
                     return false;

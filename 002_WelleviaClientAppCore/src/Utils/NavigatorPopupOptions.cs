@@ -1,4 +1,5 @@
 using System;
+using Wellevia.ClientApp.Core.Enums;
 using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Core.Utils
@@ -36,6 +37,8 @@ namespace Wellevia.ClientApp.Core.Utils
         public string SelectedPlaylistTitle { get; set; }
 
         public NavigatorTabType SelectedTab { get; set; }
+
+        public SystemPopupType Type { get; set; }
 
         /// <summary>
         /// Returns the popup options to their initial state.

@@ -13,10 +13,10 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
 using FFImageLoading.Work;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.Services.ApiWrappers.BlobStorageClient;
 using Wellevia.ClientApp.Core.Validation;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -38,6 +38,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         private Dictionary<string, ObservableCollection<Message>> _validationMessages;
 
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
         protected BaseViewModel()
         {
         }
@@ -51,7 +53,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
         }
 
-        public IMvxLanguageBinder TextSource => Localization.Localization.Default;
+        public IMvxLanguageBinder TextSource => Utils.Localization.Default;
 
         public Dictionary<string, ObservableCollection<Message>> ValidationMessages
         {
@@ -113,6 +115,27 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         protected virtual void AddAdditionalErrors(Dictionary<string, MessageList> validationMessages)
         {
+        }
+
+        /// <summary>
+        /// Starts a fluent set of the calling property (see PropertySetter).
+        /// </summary>
+        protected PropertySetter Set([CallerMemberName] string propertyName = null)
+        {
+            return new PropertySetter(this, propertyName);
+        }
+
+        /// <summary>
+        /// Stores a value under a key; raises PropertyChanged for the key when raisePropertyChanged
+        /// is set.
+        /// </summary>
+        protected void Set<T>(string key, T value, bool raisePropertyChanged = true)
+        {
+            _values[key] = value;
+            if (raisePropertyChanged)
+            {
+                RaisePropertyChanged(key);
+            }
         }
 
         /// <summary>

@@ -23,11 +23,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
         }
 
-        /// <summary>
-        /// Anyone can set these, but only subclasses can read them back.
-        /// </summary>
-        public object Id { set; protected get; }
-        public LinkType LinkType { set; protected get; }
+        public object Id { set; get; }
+        public LinkType LinkType { set; get; }
         public string Title { set; get; }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The identifier
         /// </value>
-        public string Id { private get; set; }
+        public string Id { get; set; }
 
         /// <summary>
         /// Sets the title
@@ -19,7 +19,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The title
         /// </value>
-        public string Title { private get; set; }
+        public string Title { get; set; }
 
         /// <summary>
         /// Sets the description
@@ -27,7 +27,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The description
         /// </value>
-        public string Description { private get; set; }
+        public string Description { get; set; }
 
         /// <summary>
         /// Sets the display order
@@ -35,6 +35,6 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The display order
         /// </value>        
-        public int DisplayOrder { private get; set; }
+        public int DisplayOrder { get; set; }
     }
 }

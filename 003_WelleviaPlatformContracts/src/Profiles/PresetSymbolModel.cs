@@ -11,7 +11,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The title
         /// </value>
-        public string Title { private get; set; }
+        public string Title { get; set; }
 
         /// <summary>
         /// Sets the description
@@ -19,7 +19,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The description
         /// </value>
-        public string Description { private get; set; }
+        public string Description { get; set; }
 
         /// <summary>
         /// Sets the is featured
@@ -27,7 +27,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The is featured
         /// </value>
-        public bool IsFeatured { private get; set; }
+        public bool IsFeatured { get; set; }
 
         /// <summary>
         /// Sets the SVG path
@@ -35,7 +35,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The SVG path
         /// </value>
-        public string SvgPath { private get; set; }
+        public string SvgPath { get; set; }
 
         /// <summary>
         /// Sets the preset symbol category reference
@@ -43,7 +43,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The preset symbol category reference
         /// </value>
-        public string PresetSymbolCategoryRef { private get; set; }
+        public string PresetSymbolCategoryRef { get; set; }
 
         /// <summary>
         /// Sets the featured display order
@@ -51,7 +51,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The featured display order
         /// </value>
-        public int? FeaturedDisplayOrder { private get; set; }
+        public int? FeaturedDisplayOrder { get; set; }
 
         /// <summary>
         /// Sets the category display order
@@ -59,6 +59,6 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The category display order
         /// </value>
-        public int? CategoryDisplayOrder { private get; set; }
+        public int? CategoryDisplayOrder { get; set; }
     }
 }

@@ -16,7 +16,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The preview token reference
         /// </value>
-        public string PreviewTokenRef { private get; set; }
+        public string PreviewTokenRef { get; set; }
 
         /// <summary>
         /// Sets the resource
@@ -24,7 +24,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The resource
         /// </value>
-        public LinkModel Resource { private get; set; }
+        public LinkModel Resource { get; set; }
 
         /// <summary>
         /// Sets the start logging
@@ -32,7 +32,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The start logging
         /// </value>
-        public DateTime StartLogging { private get; set; }
+        public DateTime StartLogging { get; set; }
 
         /// <summary>
         /// Sets the end logging
@@ -40,7 +40,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The end logging
         /// </value>
-        public DateTime EndLogging { private get; set; }
+        public DateTime EndLogging { get; set; }
 
         /// <summary>
         /// Sets the viewed in seconds
@@ -48,7 +48,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The viewed in seconds
         /// </value>
-        public int ViewedInSeconds { private get; set; }
+        public int ViewedInSeconds { get; set; }
 
         /// <summary>
         /// Sets the pages
@@ -56,7 +56,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The pages
         /// </value>
-        public string Pages { private get; set; }
+        public string Pages { get; set; }
         
         /// <summary>
         /// Sets the ip address
@@ -64,7 +64,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The ip address
         /// </value>
-        public string IpAddress { private get; set; }
+        public string IpAddress { get; set; }
         
         /// <summary>
         /// Sets the last ip address
@@ -72,7 +72,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The last ip address
         /// </value>
-        public string LastIpAddress { private get; set; }
+        public string LastIpAddress { get; set; }
 
         /// <summary>
         /// Sets the is offline when opening
@@ -80,7 +80,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The is offline when opening
         /// </value>
-        public bool IsOfflineWhenOpening { private get; set; }
+        public bool IsOfflineWhenOpening { get; set; }
 
         /// <summary>
         /// Sets the is offline when closing
@@ -88,6 +88,6 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The is offline when closing
         /// </value>
-        public bool IsOfflineWhenClosing { private get; set; }
+        public bool IsOfflineWhenClosing { get; set; }
     }
 }

@@ -9,24 +9,24 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// Sets the current instrument id.
         /// </summary>
         /// <value>The current instrument id.</value>
-        public string CurrentInstrumentId { private get; set; }
+        public string CurrentInstrumentId { get; set; }
 
         /// <summary>
         /// Sets the device ID.
         /// </summary>
         /// <value>The device ID.</value>
-        public string DeviceId { private get; set; }
+        public string DeviceId { get; set; }
 
         /// <summary>
         /// Sets the name of the device.
         /// </summary>
         /// <value>The name of the device.</value>
-        public string DeviceName { private get; set; }
+        public string DeviceName { get; set; }
 
         /// <summary>
         /// Sets the SignalR connection ID
         /// </summary>
         /// <value>The SignalR connection ID.</value>
-        public string SignalrConnectionId { private get; set; }
+        public string SignalrConnectionId { get; set; }
     }
 }

@@ -10,12 +10,12 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// Sets a value indicating whether [force open].
         /// </summary>
         /// <value><c>true</c> if [force open]; otherwise, <c>false</c>.</value>
-        public bool ForceOpen { private get; set; }
+        public bool ForceOpen { get; set; }
 
         /// <summary>
         /// Sets the user guid.
         /// </summary>
         /// <value>The user GUID.</value>
-        public string UserId { private get; set; }
+        public string UserId { get; set; }
     }
 }

@@ -10,15 +10,15 @@ namespace Wellevia.Platform.Contracts.Profiles
         where T : EntityModel, new()
     {
         /// <summary>
-        /// Sets the server last sync.
+        /// Gets or sets the server last sync.
         /// </summary>
         /// <value>The server last sync.</value>
-        public DateTime ServerLastSync { private get; set; }
+        public DateTime ServerLastSync { get; set; }
 
         /// <summary>
-        /// Sets the data.
+        /// Gets or sets the data.
         /// </summary>
         /// <value>The data.</value>
-        public IEnumerable<T> Data { private get; set; }
+        public IEnumerable<T> Data { get; set; }
     }
 }

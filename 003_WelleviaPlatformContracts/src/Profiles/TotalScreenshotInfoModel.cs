@@ -9,13 +9,13 @@ namespace Wellevia.Platform.Contracts.Profiles
         ///  Sets the UserScreenshotInfo 
         /// </summary>
         /// <value>The UserScreenshotInfo </value>
-        public UserScreenshotInfoModel UserScreenshotInfo { private get; set; }
+        public UserScreenshotInfoModel UserScreenshotInfo { get; set; }
 
         /// <summary>
         ///  Sets the TotalLimit
         /// </summary>
         /// <value>The TotalLimit</value>
-        public int TotalLimit { private get; set; }
+        public int TotalLimit { get; set; }
 
     }
 }

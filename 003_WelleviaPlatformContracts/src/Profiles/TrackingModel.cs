@@ -16,7 +16,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The user reference
         /// </value>
-        public string UserRef { private get; set; }
+        public string UserRef { get; set; }
 
         /// <summary>
         /// Sets the resource
@@ -24,7 +24,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The resource
         /// </value>
-        public LinkModel Resource { private get; set; }
+        public LinkModel Resource { get; set; }
 
         /// <summary>
         /// Sets the start logging
@@ -32,7 +32,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The start logging
         /// </value>
-        public DateTime StartLogging { private get; set; }
+        public DateTime StartLogging { get; set; }
 
         /// <summary>
         /// Sets the end logging
@@ -40,7 +40,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The end logging
         /// </value>
-        public DateTime EndLogging { private get; set; }
+        public DateTime EndLogging { get; set; }
 
         /// <summary>
         /// Sets the viewed in seconds
@@ -48,7 +48,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The viewed in seconds
         /// </value>
-        public int ViewedInSeconds { private get; set; }
+        public int ViewedInSeconds { get; set; }
 
         /// <summary>
         /// Sets the pages
@@ -56,7 +56,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The pages
         /// </value>
-        public string Pages { private get; set; }
+        public string Pages { get; set; }
 
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The ip address
         /// </value>
-        public string IpAddress { private get; set; }
+        public string IpAddress { get; set; }
 
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The last ip address
         /// </value>
-        public string LastIpAddress { private get; set; }
+        public string LastIpAddress { get; set; }
 
         /// <summary>
         /// Sets the is offline when opening
@@ -82,7 +82,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The is offline when opening
         /// </value>
-        public bool IsOfflineWhenOpening { private get; set; }
+        public bool IsOfflineWhenOpening { get; set; }
 
         /// <summary>
         /// Sets the is offline when closing
@@ -90,13 +90,13 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The is offline when closing
         /// </value>
-        public bool IsOfflineWhenClosing { private get; set; }
+        public bool IsOfflineWhenClosing { get; set; }
 
         /// <summary>
         /// Sets the idle in seconds
         /// </summary>
         /// <value>The idle in seconds.</value>
-        public int IdleInSeconds { private get ; set; }
+        public int IdleInSeconds { get; set; }
 
         /// <summary>
         /// Sets the dynamic seat session reference
@@ -104,13 +104,13 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The dynamic seat session reference
         /// </value>
-        public string DynamicSeatSessionRef { private get; set; }
+        public string DynamicSeatSessionRef { get; set; }
 
         /// <summary>
         /// Sets the correlation identifier. It is a plain string with no format check, so any value
         /// a caller sends is accepted as it stands.
         /// </summary>
-        public string CorrelationId { private get; set; }
+        public string CorrelationId { get; set; }
 
         /// <summary>
         /// Sets the screensharing enabled
@@ -118,7 +118,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The screensharing enabled
         /// </value>
-        public bool? ScreenSharingEnabled { private get; set; }
+        public bool? ScreenSharingEnabled { get; set; }
 
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// offline flags sit alongside it on this model.
         /// </summary>
         [Obsolete("Property is deprecated")]
-        public bool IsOffline { private get; set; }
+        public bool IsOffline { get; set; }
 
     }
 }

@@ -15,7 +15,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The edition reference
         /// </value>
-        public string EditionRef { private get; set; }
+        public string EditionRef { get; set; }
 
         /// <summary>
         /// Sets the edition title
@@ -23,7 +23,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The edition title
         /// </value>
-        public string EditionTitle { private get; set; }
+        public string EditionTitle { get; set; }
 
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The edition instrumentation
         /// </value>
-        public string EditionInstrumentation { private get; set; }
+        public string EditionInstrumentation { get; set; }
 
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The artist reference
         /// </value>
-        public string ArtistRef { private get; set; }
+        public string ArtistRef { get; set; }
 
         /// <summary>
         /// Sets the artist name
@@ -49,7 +49,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The artist name
         /// </value>
-        public string ArtistName { private get; set; }
+        public string ArtistName { get; set; }
 
         /// <summary>
         /// Sets the publisher name
@@ -57,7 +57,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The publisher name
         /// </value>
-        public string PublisherName { private get; set; }
+        public string PublisherName { get; set; }
 
         /// <summary>
         /// Sets the publisher reference
@@ -65,7 +65,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The publisher reference
         /// </value>
-        public string PublisherRef { private get; set; }
+        public string PublisherRef { get; set; }
 
         /// <summary>
         /// Sets the cover URL
@@ -73,7 +73,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The cover URL
         /// </value>
-        public string CoverUrl { private get; set; }
+        public string CoverUrl { get; set; }
 
         /// <summary>
         /// Sets the link
@@ -81,7 +81,7 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The link
         /// </value>
-        public LinkModel Link { private get; set; }
+        public LinkModel Link { get; set; }
 
         /// <summary>
         /// Sets the annotations
@@ -89,6 +89,6 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// <value>
         /// The annotations
         /// </value>
-        public List<AnnotationInfoModel> Annotations { private get; set; }
+        public List<AnnotationInfoModel> Annotations { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.Platform.Contracts.Content.Committee.Contracts;
 
 namespace Wellevia.ClientApp.Core.Models.MyLibrary {
     /// <summary>

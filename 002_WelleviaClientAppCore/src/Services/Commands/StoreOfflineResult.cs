@@ -14,7 +14,7 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         public bool IsError
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Result != null && Result.Status == AssetStorageStatus.Error; }
+            get { return Result == StoreResult.Error; }
         }
 
         public StoreResult Result

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Wellevia.ClientApp.Core.ViewModels.ArtistOrPublisherWorktitleSection;
-using Wellevia.ClientApp.Core.ViewModels.WorktitleMetadata;
-using Wellevia.ClientApp.ScoreViewer.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Menu
 {

@@ -1,0 +1,10 @@
+namespace Wellevia.ClientApp.Core.Enums
+{
+    /// <summary>
+    /// What started a sync that runs outside the background schedule.
+    /// </summary>
+    public enum ManualSyncTrigger
+    {
+        UserInitiated
+    }
+}
