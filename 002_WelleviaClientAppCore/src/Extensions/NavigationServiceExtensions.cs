@@ -1,3 +1,4 @@
+using MvvmCross;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
@@ -5,23 +6,17 @@ using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
 using Wellevia.ClientApp.Core.Navigation;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Auth;
 using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
-using Wellevia.ClientApp.Core.Services.Notifications;
-using Wellevia.ClientApp.Core.Services.ApiClient;
 using Wellevia.ClientApp.Core.Services.PhoneVerification;
 using Wellevia.ClientApp.Core.Services.PreviewScore;
 using Wellevia.ClientApp.Core.Services.Settings;
-using Wellevia.ClientApp.Core.Services.Tokens;
-using Wellevia.ClientApp.Core.Services.Upload;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.AcceptInvite;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
-using Wellevia.ClientApp.Core.ViewModels.Score;
-using Wellevia.ClientApp.Core.ViewModels.ShareView;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.Shared;
 using Wellevia.Platform.Contracts;
@@ -29,7 +24,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
-using Wellevia.ClientApp.Core.Extensions.DynamicSeats;
 using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;
 
 namespace Wellevia.ClientApp.Core.Extensions
@@ -38,32 +32,15 @@ namespace Wellevia.ClientApp.Core.Extensions
     {
         /// <summary>
         /// Maps a link type to the screen shown for content-strip items; each entry is a function
-        /// so the choice can depend on the concrete link, as the Score entry does.
+        /// so the choice can depend on the concrete link.
         /// </summary>
         static readonly IDictionary<LinkType, Func<NavLink, Type>> contentStripTargets = new Dictionary<LinkType, Func<NavLink, Type>>
         {
-            // default (url)
-            [LinkType.Url] = (nav) => typeof(ExternalLinkViewModel),
-            [LinkType.Annotation] = (nav) => typeof(ScoreAnnotationDetailsViewModel),
-            [LinkType.Share] = (nav) => typeof(ShareViewModel),
-            [LinkType.Score] = (nav) =>
-            {
-                // Only an InstrumentNavLink can select the preview screen; any other link for a
-                // score, including a plain ScoreNavLink, always opens ScoreDetailsViewModel.
-                if (nav is InstrumentNavLink instrumentNav)
-                {
-                    if (instrumentNav.preview)
-                    {
-                        return typeof(PreviewScoreViewModel);
-                    }
-                    else
-                    {
-                        return typeof(ScoreDetailsViewModel);
-                    }
-                }
-
-                return typeof(ScoreDetailsViewModel);
-            }
+            [LinkType.Edition] = (nav) => typeof(EditionViewModel),
+            [LinkType.WorkTitle] = (nav) => typeof(WorktitleViewModel),
+            [LinkType.Playlist] = (nav) => typeof(PlaylistViewModel),
+            [LinkType.Artist] = (nav) => typeof(ArtistViewModel),
+            [LinkType.Publisher] = (nav) => typeof(PublisherViewModel),
         };
 
         private static IMvxLog _logger;
@@ -75,7 +52,7 @@ namespace Wellevia.ClientApp.Core.Extensions
                 // Created on first use rather than in a static initializer, so the log factory is
                 // only touched once logging actually happens; not guarded against concurrent first
                 // calls, so two loggers may be created, which is harmless.
-                return _logger ?? (_logger = MvxSupportLogFactory.Create(nameof(NavigationServiceExtensions)));
+                return _logger ?? (_logger = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor(nameof(NavigationServiceExtensions)));
             }
         }
 
@@ -87,7 +64,7 @@ namespace Wellevia.ClientApp.Core.Extensions
             {
                 // Resolved lazily because the DI container may not be built when this static class
                 // is first loaded; the resolved instance is then kept for the life of the process.
-                return _dialogService ?? (_dialogService = Bootstrap.DiContainer.Container.Resolve<IDialogService>());
+                return _dialogService ?? (_dialogService = Mvx.IoCProvider.Resolve<IDialogService>());
             }
         }
 
@@ -97,44 +74,22 @@ namespace Wellevia.ClientApp.Core.Extensions
         /// </summary>
         static readonly IDictionary<Type, Type> linkTargets = new Dictionary<Type, Type>
         {
-            [typeof(AnnotationNavLink)] = typeof(ScoreAnnotationDetailsViewModel),
-            [typeof(PinsNavLink)] = typeof(EditPinCodeViewModel),
-            [typeof(SettingsNavLink)] = typeof(AccountSettingsViewModel),
-            // for dynamic seats: show seat occupation screen on score opening, when response 409 conflict is raised
-            [typeof(SeatOccupationNavLink)] = typeof(SeatOccupationViewModel),
         };
 
         /// <summary>
-        /// Entries are functions so the Welcome choice is made at navigation time and follows the
-        /// current UI setting instead of the value at startup.
+        /// Entries are functions so the choice is made at navigation time.
         /// </summary>
         static readonly IDictionary<TabType, Func<Type>> tabTargets = new Dictionary<TabType, Func<Type>>
         {
-            [TabType.Scores] = () => typeof(MyScoresViewModel),
-            [TabType.Library] = () => typeof(MyLibraryViewModel),
-            // context-dependent (isFbf is true || tutorials is false)
-            [TabType.Welcome] = () =>
-            {
-                // A missing settings service or a false flag both fall back to ExploreViewModel.
-                if (Bootstrap.DiContainer.Container.Resolve<IUISettingsAccessorService>()?.IsFbfModeEnabled == true)
-                {
-                    return typeof(ForwardAndBackScoreViewModel);
-                }
-
-                return typeof(ExploreViewModel);
-            }
+            [TabType.User] = () => typeof(MyLibraryViewModel),
         };
 
         /// <summary>
-        /// Only Url, Share and Score links have an external handler; other link types find no entry
-        /// here.
+        /// Link types without an external handler find no entry here.
         /// </summary>
         static IDictionary<LinkType, Func<NavLink, string, IMvxNavigationService, Task>> externalLinkTarget =
             new Dictionary<LinkType, Func<NavLink, string, IMvxNavigationService, Task>>
             {
-                [LinkType.Url] = OpenExternalUrlAction,
-                [LinkType.Share] = OpenShareFromUriAction,
-                [LinkType.Score] = OpenScoreAction
             };
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -153,20 +108,63 @@ namespace Wellevia.ClientApp.Core.Extensions
             }
         }
 
+        /// <summary>
+        /// Opens the screen of a link: an entry for the link's own class wins over the entry for its
+        /// link type; a link with neither only logs.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Task NavigateToLink(this IMvxNavigationService navigationService, NavLink link)
+        {
+            Type target = null;
+            if (link != null && linkTargets.TryGetValue(link.GetType(), out var linkTarget))
+            {
+                target = linkTarget;
+            }
+            else if (link != null && contentStripTargets.TryGetValue(link.LinkType, out var stripTarget))
+            {
+                target = stripTarget(link);
+            }
+
+            if (target == null)
+            {
+                Logger.Error($"Extensions.NavigateToLink()... Couldn't figure out which VM to use for {link?.LinkType}");
+                return Task.CompletedTask;
+            }
+
+            TrackAnalyticsForVm(target, link);
+            return navigationService.Navigate(target, link);
+        }
+
+        /// <summary>
+        /// Shows the loading popup and hands it back, so the caller can close it when its work ends.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static async Task<LoadingPopupViewModel> NavigateToLoadingPopup(this IMvxNavigationService navigationService, string title = null)
+        {
+            var loadingPopup = new LoadingPopupViewModel(title)
+            {
+                Callback = () => Task.CompletedTask
+            };
+            await navigationService.Navigate(loadingPopup);
+            return loadingPopup;
+        }
+
+        /// <summary>
+        /// Shows a warning message with a continue button and hands the popup back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static async Task<MessageWhiteViewModel> NavigateToMessageWhitePopup(this IMvxNavigationService navigationService, string message)
+        {
+            var messageDialog = new MessageWhiteViewModel(MessageWhiteViewModel.DialogType.Warning, AppResource.Warning, message, AppResource.Ok);
+            await navigationService.Navigate(messageDialog);
+            return messageDialog;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void EnableTracking(NavLink nav)
         {
             try
             {
-                // Only score links start tracking; any other link is ignored without logging.
-                if (nav is ScoreNavLink scoreNav)
-                {
-                    Logger.Debug($"Enabling analytics for {scoreNav.instrumentId} (page {scoreNav.startingPage})...");
-
-                    // Enable analytics
-                    Bootstrap.DiContainer.Container.Resolve<IAnalyticsService>()?.EnableScoreTracking(scoreNav.instrumentId, "stream");
-                    Logger.Debug($"Analytics enabled for score.");
-                }
             }
             catch (Exception e)
             {
@@ -189,37 +187,6 @@ namespace Wellevia.ClientApp.Core.Extensions
                 // namespace would be tracked the same way.
                 switch (trackingStr)
                 {
-                    case nameof(ScoreAnnotationDetailsViewModel):
-                        {
-                            break;
-                        }
-                    case nameof(ScoreReplyViewModel):
-                        {
-                            // Eg. annotationRef = "d-16-20"
-                            if (navLink is ScoreReplyNavLink scoreReplyNavLink)
-                            {
-                                var annotationRef = scoreReplyNavLink.annotationRef;
-                                // The annotation reference becomes part of the page name, e.g.
-                                // "d-16-20" gives "Annotation_d-16-20".
-                                Bootstrap.DiContainer.Container.Resolve<IAnalyticsService>()?.TrackPage($"Annotation_{annotationRef}");
-                            }
-
-                            break;
-                        }
-                    case nameof(ScoreDetailsViewModel):
-                        {
-                            if (navLink is ScoreNavLink scoreNavLink)
-                            {
-                                // Page name carries instrument id and version, e.g. id 42, version
-                                // 3 gives "PdfViewer_42_3"; the id is also passed as the data
-                                // value.
-                                Bootstrap.DiContainer.Container.Resolve<IAnalyticsService>()?.TrackPage($"PdfViewer_{scoreNavLink.instrumentId}_{scoreNavLink.version}", data: scoreNavLink.instrumentId);
-                            }
-
-                            break;
-                        }
-                    case nameof(PreviewScoreViewModel):
-                        break;
                     default:
                         break;
                 }

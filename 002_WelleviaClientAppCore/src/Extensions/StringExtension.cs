@@ -48,5 +48,13 @@ namespace Wellevia.ClientApp.Core.Extensions
                     TitleAndSubtitleSeparator, 
                     subtitle);
 
+        /// <summary>
+        /// Joins the entries with a bullet between them, e.g. "Jazz • Pop"; null for no entries.
+        /// </summary>
+        public static string ToBulletDelimittedList(this System.Collections.Generic.IEnumerable<string> items) =>
+            items == null || !items.Any()
+                ? null
+                : string.Join(" \u2022 ", items.Where(item => !string.IsNullOrWhiteSpace(item)));
+
     }
 }

@@ -11,6 +11,12 @@ namespace Wellevia.ClientApp.Core.Messages
         /// <summary>
         /// Setters are private, so subscribers only read these values.
         /// </summary>
+        public OfflineChangedMessage(object sender, KdaStoreItem item, MessageType messageType) : base(sender)
+        {
+            Item = item;
+            MessageType = messageType;
+        }
+
         public KdaStoreItem Item { get; private set; }
         public MessageType MessageType { get; private set; }
     }

@@ -11,6 +11,13 @@ namespace Wellevia.ClientApp.Core.Messages
         /// <summary>
         /// Setters are private, so subscribers only read these values.
         /// </summary>
+        public UploadsChangedMessage(object sender, CRUDType updateType, string resourceRef, string userFileId) : base(sender)
+        {
+            UpdateType = updateType;
+            ResourceRef = resourceRef;
+            UserFileId = userFileId;
+        }
+
         public CRUDType UpdateType { get; private set; }
 
         public string ResourceRef { get; private set; }

@@ -38,6 +38,6 @@ namespace Wellevia.ClientApp.Core.Models
         /// <summary>
         /// Gets a value indicating whether entry is expired.
         /// </summary>
-        public bool IsExpired { get; }
+        public bool IsExpired => DateTime.UtcNow >= ExpiresAt;
     }
 }

@@ -9,6 +9,7 @@ namespace Wellevia.ClientApp.Core.Models
         /// Values start at 1, so a default of zero means no flow has been selected.
         /// </summary>
         FlowA = 1,
-        FlowB = 2
+        FlowB = 2,
+        SimpleSignUp = 3
     }
 }

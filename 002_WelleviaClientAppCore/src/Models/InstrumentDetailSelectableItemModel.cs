@@ -60,6 +60,17 @@ namespace Wellevia.ClientApp.Core.Models
 
         public bool IsLastRow { get; set; }
 
+        private bool _enabled = true;
+
+        /// <summary>
+        /// False while the item may not be picked, e.g. when the selection limit is reached.
+        /// </summary>
+        public bool Enabled
+        {
+            get => _enabled;
+            set => SetProperty(ref _enabled, value);
+        }
+
         /// <summary>
         /// This is a public auto-property with a default of 0. The constructor's optional value
         /// argument also defaults to 0.

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Wellevia.ClientApp.Core.Models
 {
     /// <summary>
@@ -16,6 +19,14 @@ namespace Wellevia.ClientApp.Core.Models
             // Null or empty strings are stored without being checked.
             this.Icon = icon;
             this.IconColor = iconColor;
+        }
+
+        /// <summary>
+        /// One model per icon name, with no colour; null for a null list.
+        /// </summary>
+        public static IList<InstrumentationModel> CreateInstance(IEnumerable<string> icons)
+        {
+            return icons?.Select(icon => new InstrumentationModel(icon, null)).ToList();
         }
 
         /// <summary>

@@ -41,6 +41,14 @@ namespace Wellevia.ClientApp.Core.Models
 
         public NavLink PostAuthNavLink { set; get; }
 
+        public string NameValidationMessage { set; get; }
+
+        public string EmailValidationMessage { set; get; }
+
+        public string PasswordValidationMessage { set; get; }
+
+        public string ConfirmPasswordValidationMessage { set; get; }
+
         #endregion
     }
 }

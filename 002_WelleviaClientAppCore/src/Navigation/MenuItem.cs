@@ -26,6 +26,8 @@ namespace Wellevia.ClientApp.Core.Navigation
 
         public IMvxCommand ClickCommand { get; set; }
 
+        public Action<MenuItem> OnDeselected { get; set; }
+
         /// <summary>
         /// This assigns the backing field directly. Bindings get a change notification only if
         /// something raises PropertyChanged for this property.

@@ -3373,6 +3373,18 @@ namespace Wellevia.ClientApp.Core.Resources {
             }
         }
         
+        public static string Settings_Short {
+            get {
+                return ResourceManager.GetString("Settings_Short", resourceCulture);
+            }
+        }
+        
+        public static string Settings_Long {
+            get {
+                return ResourceManager.GetString("Settings_Long", resourceCulture);
+            }
+        }
+        
         public static string Settings_Version {
             get {
                 return ResourceManager.GetString("Settings_Version", resourceCulture);

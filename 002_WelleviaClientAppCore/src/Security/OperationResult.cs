@@ -25,10 +25,19 @@ namespace Wellevia.ClientApp.Core.Security
             Errors = errors;
         }
 
+        /// <summary>
+        /// A failed result that carries the code the server gave for the failure.
+        /// </summary>
+        public OperationResult(int failureCode)
+        {
+            FailureCode = failureCode;
+        }
+
 
         #region Properties
         public bool IsSuccessful { get; protected set; }
         public bool IsCanceled { get; protected set; }
+        public int? FailureCode { get; private set; }
 
         public IList<string> Errors { get; private set; }
         #endregion

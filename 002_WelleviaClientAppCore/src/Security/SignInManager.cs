@@ -1,12 +1,16 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Security
@@ -32,123 +36,130 @@ namespace Wellevia.ClientApp.Core.Security
         }
 
         /// <summary>
-        /// Signs in through a social provider, asks the user to confirm, then logs in with a
-        /// seat-based mode; cancel or failure shows an alert and stops.
+        /// Signs in with a token a provider issued (an app link or the magic link mail); failure
+        /// shows an alert and stops.
         /// </summary>
-        public async Task PerformProviderLogin(string authToken, string provider)
+        public async Task LoginWithAuthToken(string authToken, string provider)
         {
-            var shouldHookSubscriptionToAccount = false;
-            var loader = await _dialogService.LoadingDialog();
-            loader.Message = LocalizedStrings.ValidatingSocialRegistrationMessage;
-            var result = await ValidateProviderTokenAndRegister(authToken, provider);
-            await loader.CancelAsync();
-            if (result.IsSuccessful)
+            await _dialogService.ShowSpinner();
+            OperationResult result;
+            try
             {
-                var indexViewModel = await _dialogService.ShowPopupAndWaitAsync(new AccountValidatedViewModel(result.Model, _postAuthNavLink));
-                // Subscription hook-up is skipped only when the popup leads on to registration; a
-                // null popup result counts as hook-up.
-                shouldHookSubscriptionToAccount = indexViewModel?.NavigateToAction?.Target != typeof(RegistrationViewModel).Name;
+                result = await _userService.LoginWithAuthToken(authToken, provider, _shouldHookSubscriptionToAccount, CancellationToken.None);
             }
-            else if (result.IsCanceled)
+            finally
             {
-                await _dialogService.Alert(LocalizedStrings.RegistrationCanceled);
-                return;
+                await _dialogService.HideSpinner();
             }
-            else
+
+            if (result.IsCanceled)
             {
-                await _dialogService.Alert(LocalizedStrings.AccountRegistrationFailed);
                 return;
             }
 
-            // A successfully hooked seat turns the login into Buyout, otherwise it is Free.
-            var authenticationMode = await _dynamicSeatsService.TryHookUserSeat()
-                ? AuthenticationMode.Buyout : AuthenticationMode.Free;
-
-            await PerformLogin(authenticationMode, shouldHookSubscriptionToAccount);
-        }
-
-        private async Task<OperationResult<LoginContext>> ValidateProviderTokenAndRegister(string authToken, string provider)
-        {
-            var claims = new SocialAuthenticationModel(string.Empty, string.Empty, authToken, provider, null);
-            var signupResult = await _userService.SignupAsync(claims);
-            var shouldHookSubscriptionToAccount = false;
-            // An "exists" error means the account is already there, so it is marked for
-            // subscription hook-up; any errors are still returned to the caller.
-            if (signupResult.Errors != null && signupResult.Errors.Count > 0)
+            if (!result.IsSuccessful)
             {
-                if (signupResult.Errors.Contains("exists"))
-                {
-                    shouldHookSubscriptionToAccount = true;
-                }
+                await _dialogService.ShowError(result.Errors?.FirstOrDefault() ?? AppResource.CreateAccountSomethingWentWrong);
+                return;
             }
 
-            // Saved on every call, so a later sign-in overwrites the earlier flag.
-            await _appSettingsService.SaveSettingsAsync(new LocalAppSettings() { ShouldHookSubscriptionToAccount = shouldHookSubscriptionToAccount, SubmittedSetDate = DateTimeOffset.UtcNow });
-            return signupResult;
+            await NavigateAfterAuthentication();
         }
 
-        public async Task PerformAuthentication(AuthenticationMode authenticationMode, bool shouldHookSubscriptionToAccount)
+        /// <summary>
+        /// Creates the account through the provider, then opens the app like after a sign-in.
+        /// </summary>
+        public async Task SocialSignup(AuthenticationMode authenticationMode, bool shouldHookSubscriptionToAccount)
         {
-            var result = await PerformLogin(authenticationMode, shouldHookSubscriptionToAccount);
+            _shouldHookSubscriptionToAccount = shouldHookSubscriptionToAccount;
+
+            await _dialogService.ShowSpinner();
+            OperationResult result;
+            try
+            {
+                result = await _userService.SignupWithExternalProvider(new OnboardingModel { AuthenticationProvider = authenticationMode },
+                    shouldHookSubscriptionToAccount, CancellationToken.None);
+            }
+            finally
+            {
+                await _dialogService.HideSpinner();
+            }
+
             if (result.IsSuccessful)
             {
-                await _mvxNavigationService.Navigate<AccountViewModel>();
+                await NavigateAfterAuthentication();
+            }
+            else if (!result.IsCanceled)
+            {
+                await _dialogService.ShowError(result.Errors?.FirstOrDefault() ?? AppResource.CreateAccountSomethingWentWrong);
             }
         }
 
-        public async Task PerformLoginWithMode(AuthenticationMode mode, bool shouldHookSubscriptionToAccount)
+        /// <summary>
+        /// E-mail sign-in has its own screen; every other mode signs in through its provider.
+        /// </summary>
+        public async Task LoginWith(AuthenticationMode mode, bool shouldHookSubscriptionToAccount)
         {
-            var hookedToSubscription = await _dynamicSeatsService.TryHookUserSeat();
+            _shouldHookSubscriptionToAccount = shouldHookSubscriptionToAccount;
 
-            // The caller's flag is used only when no seat was hooked and the mode is Buyout;
-            // otherwise the hook outcome decides.
-            var shouldHookToSubs = (!hookedToSubscription && mode == AuthenticationMode.Buyout)
-                ? shouldHookSubscriptionToAccount
-                : hookedToSubscription;
+            if (mode == AuthenticationMode.Custom)
+            {
+                await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams
+                {
+                    Flags = LoginFlags.CanNavigateBack | (shouldHookSubscriptionToAccount ? LoginFlags.HookSubscriptionToAccount : 0),
+                    PostAuthNavLink = _postAuthNavLink
+                });
+                return;
+            }
 
-            var result = await PerformLogin(mode, shouldHookToSubs);
+            var result = await PerformLogin(mode, shouldHookSubscriptionToAccount);
             if (result.IsSuccessful)
             {
-                if (_postAuthNavLink != null)
-                {
-                    var navToTrigger = _postAuthNavLink;
-                    _postAuthNavLink = null;
-                    _mvxNavigationService.Do(navToTrigger);
-                }
-                else
-                {
-                    await _mvxNavigationService.Navigate<AccountViewModel>();
-                }
+                await NavigateAfterAuthentication();
             }
+            else if (!result.IsCanceled)
+            {
+                await _dialogService.ShowError(result.Errors?.FirstOrDefault() ?? AppResource.SomethingWentWrong);
+            }
+        }
+
+        /// <summary>
+        /// Signs in silently with the profile that owns the receipt.
+        /// </summary>
+        public async Task<bool> CreateOrLoginAutoProfile(ReceiptModel receipt)
+        {
+            _loginCancellation = new CancellationTokenSource();
+            var result = await _userService.LoginWithReceipt(receipt, _loginCancellation.Token);
+            _loginCancellation = null;
+
+            return result.IsSuccessful;
+        }
+
+        /// <summary>
+        /// The stored link is opened once; without one the discover screen is shown.
+        /// </summary>
+        private async Task NavigateAfterAuthentication()
+        {
+            var navToTrigger = _postAuthNavLink;
+            _postAuthNavLink = null;
+            await _mvxNavigationService.Navigate<MainViewModel, NavLink>(navToTrigger);
         }
 
         private async Task<OperationResult> PerformLogin(AuthenticationMode authenticationMode, bool shouldHookSubscriptionToAccount)
         {
-            // The sign-in dialog is closed first so the loading popup is not shown over it.
-            await _mvxNavigationService.Close<ISignInDialog>();
+            // The spinner stays up until the sign-in has finished.
+            await _dialogService.ShowSpinner();
 
-            var loadingPopupViewModel = new LoadingPopupViewModel();
-            // The popup task is not awaited here; it is awaited after the cancel so the popup has
-            // closed before returning.
-            var loadingTask = _dialogService.ShowPopupAndWaitAsync(loadingPopupViewModel);
-            
-            // _loginCancellation is never assigned in this class, so the token is always None.
-            var result = await _userService.LoginAsync(authenticationMode, _loginCancellation?.Token ?? CancellationToken.None);
-            if (result.IsSuccessful)
+            _loginCancellation = new CancellationTokenSource();
+            try
             {
-                await _userService.InitializeAsync();
-                // call to update tags
-                await _billingService.UpdateUserCrmStatus();
-                
-                await loadingPopupViewModel.CancelAsync();
-                await loadingTask;
+                return await _userService.LoginWithExternalProvider(authenticationMode, shouldHookSubscriptionToAccount, _loginCancellation.Token);
             }
-            else
+            finally
             {
-                await loadingPopupViewModel.CancelAsync();
-                await loadingTask;
+                _loginCancellation = null;
+                await _dialogService.HideSpinner();
             }
-            return result;
         }
 
         private readonly IDialogService _dialogService;

@@ -1,6 +1,14 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using MvvmCross.Logging;
+using Newtonsoft.Json;
 using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Profiles;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Shared;
@@ -35,6 +43,60 @@ namespace Wellevia.ClientApp.Core.Services
             IAnnotationService annotationService,
             IPlatformInvoke<IInstrumentAnnotationApi> instrumentAnnotationPlatform)
         {
+            _dialogService = dialogService;
+            _annotationService = annotationService;
+            _instrumentAnnotationPlatform = instrumentAnnotationPlatform;
+            _log = MvvmCross.Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<AnnotationDownloader>();
+        }
+
+        /// <summary>
+        /// Adds the shared layer to the local annotation of the shared score as a new active layer,
+        /// with the shared pages' elements on it. Fails when the share cannot be loaded or carries
+        /// no layer.
+        /// </summary>
+        public async Task<AnnotationDownloadResult> Download(AnnotationDownloadRequest request)
+        {
+            _shareId = request.ShareId;
+
+            try
+            {
+                _shareInfoModel = await _instrumentAnnotationPlatform.Invoke(api => api.GetAnnotationShareInfo(_shareId));
+            }
+            catch (PlatformInvokeException ex)
+            {
+                _log.Error(ex, $"The shared annotation {_shareId} could not be loaded");
+                await ex.ShowDialogAsync(_dialogService, AppResource.ErrorCompletingDownload);
+                return AnnotationDownloadResult.Failed;
+            }
+
+            if (_shareInfoModel?.Layer == null)
+            {
+                return AnnotationDownloadResult.Failed;
+            }
+
+            var resourceRef = _shareInfoModel.Link?.ResourceRef ?? request.InstrumentId;
+            var annotation = await _annotationService.GetBy(resourceRef)
+                ?? await _annotationService.CreateInstrumentAnnotation(
+                    new KdaStoreItem { Id = resourceRef, ResourceType = (int)(_shareInfoModel.Link?.LinkType ?? LinkType.Instrument) },
+                    addDefaultLayer: false);
+
+            var layer = await _annotationService.AddLayer(annotation, true, true, _shareInfoModel.Layer.Name);
+            // Bookmarks carry the same members on both sides, so they are copied through JSON.
+            layer.Bookmarks = _shareInfoModel.Layer.Bookmarks == null
+                ? new List<BookMarkDto>()
+                : JsonConvert.DeserializeObject<List<BookMarkDto>>(JsonConvert.SerializeObject(_shareInfoModel.Layer.Bookmarks));
+            await _annotationService.UpdateInstrumentAnnotation(annotation);
+
+            // The new layer is the active one, so each page's shared elements are stored on it and
+            // the elements of the other layers stay.
+            foreach (var page in _shareInfoModel.Pages ?? new List<Wellevia.Platform.Contracts.Profiles.InstrumentPageAnnotationModel>())
+            {
+                var pageDto = SyncMappingProfile.Map<InstrumentPageAnnotationDto>(page);
+                await _annotationService.PersistDrawElements(annotation, page.PageNumber, pageDto.DrawElements ?? Enumerable.Empty<DrawElementDto>());
+            }
+
+            _log.Info($"Shared annotation {_shareId} stored as layer {layer.Id}");
+            return new AnnotationDownloadResult(layer.Id);
         }
     }
 }

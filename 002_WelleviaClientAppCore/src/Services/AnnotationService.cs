@@ -13,6 +13,11 @@ namespace Wellevia.ClientApp.Core.Services
 {
     public class AnnotationService : IAnnotationService
     {
+        /// <summary>
+        /// Name of the viewer's skip-page bookmark type, as bookmarks store it.
+        /// </summary>
+        private const string SkipPageBookMarkType = "SkipPage";
+
         private readonly IMvxLog _log;
         private readonly IInstrumentAnnotationDataStore _instrumentAnnotationStore;
         private readonly IInstrumentPageAnnotationDataStore _instrumentPageAnnotationStore;
@@ -27,35 +32,121 @@ namespace Wellevia.ClientApp.Core.Services
             _instrumentPageAnnotationStore = instrumentPageAnnotationStore;
         }
 
+        public async Task<IList<AnnotationModel>> GetAnnotations()
+        {
+            return ToAnnotationModels(await _instrumentAnnotationStore.GetItemsAsync());
+        }
+
         public async Task<IList<AnnotationModel>> GetAnnotationsAsync(string resourceRef)
         {
-            var annotations = await _instrumentAnnotationStore.GetAsync(resourceRef);
+            return ToAnnotationModels(await _instrumentAnnotationStore.FindBy(resourceRef));
+        }
 
-            // Layers are listed newest first by their annotation's last-modified date. Bookmark
-            // page numbers are stored zero-based and shown one-based, so a stored page 0 becomes
-            // 1. A bookmark with no pages gives FirstOrDefault 0 and so shows as page 1.
+        /// <summary>
+        /// One entry per layer; layers are listed newest first by their annotation's last-modified
+        /// date.
+        /// </summary>
+        private static IList<AnnotationModel> ToAnnotationModels(IEnumerable<InstrumentAnnotationDto> annotations)
+        {
             return annotations
-                .SelectMany(x => x.Layers, (a, l) => new Tuple<LayerDto, InstrumentAnnotationDto>(l, a))
-                .OrderByDescending(x => x.Item2.LastModifiedDate)
+                .SelectMany(x => x.Layers ?? new List<LayerDto>(), (a, l) => new Tuple<LayerDto, InstrumentAnnotationDto>(l, a))
+                .OrderByDescending(x => x.Item2.UpdatedAt)
                 .Select(x => new AnnotationModel
                 {
-                    Name = x.Item1.Name,
-                    IsVisible = x.Item1.IsVisible,
-                    IsActive = x.Item1.IsActive,
-                    LmdTicks = x.Item2.LastModifiedDate.Ticks,
                     Id = x.Item1.Id,
-                    BookmarkPageNumbers = x.Item1.BookMarks.Where(b => b.IsBookmarked).Select(b => b.Pages.FirstOrDefault())
-                        .OrderBy(the => the).Select(p => p + 1).ToList()
+                    LayerId = x.Item1.Id,
+                    LayerName = x.Item1.Name,
+                    EditedAt = x.Item1.UpdatedAt > x.Item2.UpdatedAt ? x.Item1.UpdatedAt : x.Item2.UpdatedAt,
+                    ArtistName = x.Item2.ArtistName,
+                    Opus = x.Item2.Opus,
+                    InstrumentId = x.Item2.ResourceRef,
+                    CoverImage = x.Item2.Cover == null ? null : new Platform.Contracts.Content.AssetModel { Url = x.Item2.Cover },
+                    Title = x.Item2.Title,
+                    Instrument = x.Item2.Instrumentation,
+                    ResourceType = x.Item2.ResourceType
                 })
                 .ToList();
         }
 
+        /// <summary>
+        /// Creates one default layer unless layers are passed in or addDefaultLayer is false.
+        /// </summary>
+        public async Task<InstrumentAnnotationDto> CreateInstrumentAnnotation(KdaStoreItem resource, IList<LayerDto> layers = null, bool addDefaultLayer = true)
+        {
+            var annotation = new InstrumentAnnotationDto
+            {
+                Id = Guid.NewGuid().ToString(),
+                ResourceRef = resource.Id,
+                ResourceType = resource.ResourceType,
+                ArtistName = resource.Artist,
+                Title = resource.Title,
+                Opus = resource.Opus,
+                Instrumentation = resource.Instrumentation,
+                Cover = resource.Cover,
+                Layers = layers ?? new List<LayerDto>()
+            };
+
+            if (layers == null && addDefaultLayer)
+            {
+                annotation.Layers.Add(NewLayer(true, true, "Layer 1"));
+            }
+
+            await _instrumentAnnotationStore.AddOrUpdateItemAsync(annotation);
+            return annotation;
+        }
+
+        /// <summary>
+        /// An active new layer takes over from the layer that was active before.
+        /// </summary>
+        public async Task<LayerDto> AddLayer(InstrumentAnnotationDto annotaion, bool isActive = true, bool isVisible = true, string name = "Layer 1")
+        {
+            var layer = NewLayer(isActive, isVisible, name);
+            annotaion.Layers = annotaion.Layers ?? new List<LayerDto>();
+
+            if (isActive)
+            {
+                foreach (var other in annotaion.Layers)
+                {
+                    other.IsActive = false;
+                }
+            }
+
+            annotaion.Layers.Add(layer);
+            await _instrumentAnnotationStore.AddOrUpdateItemAsync(annotaion);
+            return layer;
+        }
+
+        private static LayerDto NewLayer(bool isActive, bool isVisible, string name)
+        {
+            var now = DateTime.UtcNow;
+            return new LayerDto
+            {
+                Id = Guid.NewGuid().ToString(),
+                Name = name,
+                IsActive = isActive,
+                IsVisible = isVisible,
+                CreatedAt = now,
+                UpdatedAt = now,
+                Bookmarks = new List<BookMarkDto>()
+            };
+        }
+
+        public Task<InstrumentAnnotationDto> GetBy(string resourceRef)
+        {
+            return GetAnnotationAsync(resourceRef);
+        }
+
+        public Task UpdateInstrumentAnnotation(InstrumentAnnotationDto annotation)
+        {
+            return _instrumentAnnotationStore.AddOrUpdateItemAsync(annotation);
+        }
+
         public async Task<string> GetAnnotationNameAsync(string resourceRef, string layerId)
         {
-            var annotations = await _instrumentAnnotationStore.GetAsync(resourceRef);
+            var annotations = await _instrumentAnnotationStore.FindBy(resourceRef);
 
             return annotations
-                .SelectMany(x => x.Layers, (a, l) => new Tuple<LayerDto, InstrumentAnnotationDto>(l, a))
+                .SelectMany(x => x.Layers ?? new List<LayerDto>(), (a, l) => new Tuple<LayerDto, InstrumentAnnotationDto>(l, a))
                 .FirstOrDefault(x => x.Item1.Id == layerId)
                 ?.Item1.Name;
         }
@@ -67,7 +158,7 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         public async Task<LayerDto> SaveAnnotation(InstrumentAnnotationDto annotation, string name, bool isActive, bool isVisible)
         {
-            var existAnnotation = await _instrumentAnnotationStore.GetSingleAsync(annotation.ResourceRef);
+            var existAnnotation = await GetAnnotationAsync(annotation.ResourceRef);
             var toSave = existAnnotation ?? annotation;
 
             LayerDto layer;
@@ -96,21 +187,21 @@ namespace Wellevia.ClientApp.Core.Services
             // discarding it as provisional.
             layer.IsProvisional = false;
 
-            await _instrumentAnnotationStore.SaveAsync(toSave);
+            await _instrumentAnnotationStore.AddOrUpdateItemAsync(toSave);
 
             return layer;
         }
 
-        public Task<InstrumentAnnotationDto> GetAnnotationAsync(string resourceRef)
+        public async Task<InstrumentAnnotationDto> GetAnnotationAsync(string resourceRef)
         {
-            return _instrumentAnnotationStore.GetSingleAsync(resourceRef);
+            return (await _instrumentAnnotationStore.FindBy(resourceRef)).FirstOrDefault();
         }
 
         public async Task DeleteAnnotation(string resourceRef, string layerId)
         {
             // A missing annotation, or one without layers, or an unknown layer id is a silent
             // no-op.
-            var annotation = await _instrumentAnnotationStore.GetSingleAsync(resourceRef);
+            var annotation = await GetAnnotationAsync(resourceRef);
             if (annotation?.Layers == null)
             {
                 return;
@@ -125,12 +216,123 @@ namespace Wellevia.ClientApp.Core.Services
 
             annotation.Layers.Remove(layer);
 
-            await _instrumentAnnotationStore.SaveAsync(annotation);
+            await _instrumentAnnotationStore.AddOrUpdateItemAsync(annotation);
         }
 
-        public Task<IList<DrawElementDto>> GetDrawElementsInPage(string resourceRef, int pageNumber)
+        public async Task<bool> DeleteLayer(string resourceRef, string layerId)
         {
-            return _instrumentPageAnnotationStore.GetDrawElementsAsync(resourceRef, pageNumber);
+            var annotation = await GetAnnotationAsync(resourceRef);
+            if (annotation?.Layers == null || annotation.Layers.All(x => x.Id != layerId))
+            {
+                return false;
+            }
+
+            await DeleteAnnotation(resourceRef, layerId);
+            return true;
+        }
+
+        public async Task<IList<DrawElementDto>> GetDrawElementsInPage(string resourceRef, int pageNumber)
+        {
+            var page = await _instrumentPageAnnotationStore.FindBy(resourceRef, pageNumber);
+            return page?.DrawElements ?? new List<DrawElementDto>();
+        }
+
+        public Task<IList<DrawElementDto>> GetDrawElements(string resourceRef, int pageNumber)
+        {
+            return GetDrawElementsInPage(resourceRef, pageNumber);
+        }
+
+        public async Task DeleteDrawElement(InstrumentAnnotationDto annotation, string drawElementId, int pageNumber)
+        {
+            var page = await _instrumentPageAnnotationStore.FindBy(annotation.ResourceRef, pageNumber);
+            var element = page?.DrawElements?.FirstOrDefault(e => e.Id == drawElementId);
+            if (element == null)
+            {
+                return;
+            }
+
+            page.DrawElements.Remove(element);
+            await _instrumentPageAnnotationStore.AddOrUpdateItemAsync(page);
+        }
+
+        /// <summary>
+        /// Replaces the element with the same id, or adds it when the page does not hold it yet.
+        /// </summary>
+        public async Task UpdateDrawElement(InstrumentAnnotationDto annotation, DrawElementDto drawElementDto, int pageNumber)
+        {
+            var page = await GetOrCreatePage(annotation, pageNumber);
+            var index = page.DrawElements.ToList().FindIndex(e => e.Id == drawElementDto.Id);
+            if (index < 0)
+            {
+                page.DrawElements.Add(drawElementDto);
+            }
+            else
+            {
+                page.DrawElements[index] = drawElementDto;
+            }
+
+            await _instrumentPageAnnotationStore.AddOrUpdateItemAsync(page);
+        }
+
+        public Task PersistDrawElements(InstrumentAnnotationDto annotationDto, int pageNumber, IEnumerable<DrawElementDto> freshDrawElements)
+        {
+            return UpdateDrawElementsAsync(annotationDto.ResourceRef, annotationDto, pageNumber, freshDrawElements);
+        }
+
+        /// <summary>
+        /// Elements without a layer go to the given layer, else to the active layer, else to the
+        /// first layer of the annotation.
+        /// </summary>
+        public async Task AddInstrumentPageAnnotation(InstrumentAnnotationDto annotation, IList<InstrumentPageAnnotationDto> pages, string layerId = null)
+        {
+            var targetLayerId = layerId
+                ?? annotation.Layers?.FirstOrDefault(l => l.IsActive)?.Id
+                ?? annotation.Layers?.FirstOrDefault()?.Id;
+
+            foreach (var page in pages)
+            {
+                page.Id = page.Id ?? Guid.NewGuid().ToString();
+                page.ResourceRef = annotation.ResourceRef;
+                page.ResourceType = annotation.ResourceType;
+                page.DrawElements = page.DrawElements ?? new List<DrawElementDto>();
+
+                foreach (var element in page.DrawElements.Where(e => e.LayerId == null))
+                {
+                    element.LayerId = targetLayerId;
+                }
+
+                await _instrumentPageAnnotationStore.AddOrUpdateItemAsync(page);
+            }
+        }
+
+        /// <summary>
+        /// Pages carrying a skip-page bookmark in any layer, in ascending order.
+        /// </summary>
+        public async Task<IList<int>> GetSkippedPageNumbersBy(string resourceRef)
+        {
+            var annotation = await GetAnnotationAsync(resourceRef);
+
+            return (annotation?.Layers ?? new List<LayerDto>())
+                .SelectMany(l => l.Bookmarks ?? new List<BookMarkDto>())
+                .Where(b => b.BookMarkType == SkipPageBookMarkType)
+                .Select(b => b.PageNumber)
+                .Distinct()
+                .OrderBy(p => p)
+                .ToList();
+        }
+
+        private async Task<InstrumentPageAnnotationDto> GetOrCreatePage(InstrumentAnnotationDto annotation, int pageNumber)
+        {
+            var page = await _instrumentPageAnnotationStore.FindBy(annotation.ResourceRef, pageNumber)
+                ?? new InstrumentPageAnnotationDto
+                {
+                    Id = Guid.NewGuid().ToString(),
+                    ResourceRef = annotation.ResourceRef,
+                    ResourceType = annotation.ResourceType,
+                    PageNumber = pageNumber
+                };
+            page.DrawElements = page.DrawElements ?? new List<DrawElementDto>();
+            return page;
         }
 
         public async Task SaveDrawElementAsync(string resourceRef, InstrumentAnnotationDto annotationDto,
@@ -139,8 +341,8 @@ namespace Wellevia.ClientApp.Core.Services
             // Failures are logged and swallowed, so callers never see a save error here.
             try
             {
-                var savedPageDto = await _instrumentPageAnnotationStore.GetAsync(resourceRef, pageNumber);
-                await _instrumentPageAnnotationStore.SaveAsync(annotationDto, pageNumber,
+                var savedPageDto = await GetOrCreatePage(annotationDto, pageNumber);
+                await _instrumentPageAnnotationStore.AddOrUpdateItemAsync(
                     SetLayerDrawElements(savedPageDto, drawElementDto, layerId));
             }
             catch (Exception ex)
@@ -151,13 +353,17 @@ namespace Wellevia.ClientApp.Core.Services
 
         public async Task UpdateDrawElementsAsync(string resourceRef, InstrumentAnnotationDto annotationDto, int pageNumber, IEnumerable<DrawElementDto> freshDrawElements)
         {
-            var freshPageDto = SetPageDrawElements(annotationDto, pageNumber, freshDrawElements);
-            await _instrumentPageAnnotationStore.SaveAsync(freshPageDto, pageNumber);
+            var savedPageDto = await GetOrCreatePage(annotationDto, pageNumber);
+            var freshPageDto = SetPageDrawElements(annotationDto, savedPageDto, freshDrawElements);
+            if (freshPageDto != null)
+            {
+                await _instrumentPageAnnotationStore.AddOrUpdateItemAsync(freshPageDto);
+            }
         }
 
-        public Task<int> GetPageCount(string resourceRef)
+        public async Task<int> GetPageCount(string resourceRef)
         {
-            return _instrumentPageAnnotationStore.GetPageCount(resourceRef);
+            return (await _instrumentPageAnnotationStore.FindBy(resourceRef)).Count();
         }
 
         /// <summary>
@@ -166,57 +372,46 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         public async Task<IList<int>> GetFilledPages(string resourceRef)
         {
-            var instrumentAnnotationDto = await _instrumentAnnotationStore.GetSingleAsync(resourceRef);
-            var layer = instrumentAnnotationDto?.Layers.FirstOrDefault(l => l.IsActive);
+            var instrumentAnnotationDto = await GetAnnotationAsync(resourceRef);
+            var layer = instrumentAnnotationDto?.Layers?.FirstOrDefault(l => l.IsActive);
 
-            // The arguments 1 and -1 are passed as the page range to read all pages.
-            var pages = await _instrumentPageAnnotationStore.GetAsync(resourceRef, 1, -1);
+            var pages = await _instrumentPageAnnotationStore.FindBy(resourceRef);
 
-            return pages.Where(p => p.Layers.Any(l => l.Id == layer?.Id))
+            return pages.Where(p => p.DrawElements != null && p.DrawElements.Any(l => l.LayerId == layer?.Id))
                 .Select(p => p.PageNumber).ToList();
         }
 
         /// <summary>
-        /// Returns null when the page or its active layer is missing; the null is still passed on
-        /// to the store's save.
+        /// Returns null when the annotation or its active layer is missing; nothing is saved then.
         /// </summary>
-        private InstrumentAnnotationDto SetPageDrawElements(InstrumentAnnotationDto annotationDto, int numberOfPage, IEnumerable<DrawElementDto> elements)
+        private InstrumentPageAnnotationDto SetPageDrawElements(InstrumentAnnotationDto annotationDto, InstrumentPageAnnotationDto savingPage, IEnumerable<DrawElementDto> elements)
         {
             if (annotationDto == null)
             {
                 return null;
             }
-            var savingPage = annotationDto.PageAnnotations.FirstOrDefault(p => p.PageNumber == numberOfPage);
-            if (savingPage == null)
-            {
-                return null;
-            }
-            var activeLayer = savingPage.Layers.FirstOrDefault(l => l.IsActive);
+            var activeLayer = annotationDto.Layers?.FirstOrDefault(l => l.IsActive);
             if (activeLayer == null)
             {
                 return null;
             }
-            activeLayer.DrawElements = elements.ToList();
-            return annotationDto;
+            // The active layer's elements are replaced; those of the other layers stay.
+            var freshElements = elements.ToList();
+            freshElements.ForEach(e => e.LayerId = activeLayer.Id);
+            savingPage.DrawElements = savingPage.DrawElements.Where(e => e.LayerId != activeLayer.Id).Concat(freshElements).ToList();
+            return savingPage;
         }
 
         /// <summary>
         /// Applies one toggle on a layer's elements. An element that matches the current last
-        /// non-selector element is removed; a new id is appended; a selector is kept at most once
-        /// and always placed last.
+        /// element of the layer is removed; a new id is appended.
         /// </summary>
         private InstrumentPageAnnotationDto SetLayerDrawElements(InstrumentPageAnnotationDto savedInstrumentPageAnnotationDto,
             DrawElementDto elements,
             string layerId)
         {
-            var layer = savedInstrumentPageAnnotationDto.Layers.FirstOrDefault(l => l.Id == layerId);
-            if (layer == null)
-                return null;
-
-            // The selector is taken out here and added back at the end, so it always stays after
-            // the drawn elements.
-            var drawElements = layer.DrawElements.Where(el => el.Type != Model.Drawing.Type.Selector.ToString()).ToList();
-            var selector = layer.DrawElements.FirstOrDefault(el => el.Type == Model.Drawing.Type.Selector.ToString());
+            var drawElements = savedInstrumentPageAnnotationDto.DrawElements.Where(el => el.LayerId == layerId).ToList();
+            var otherElements = savedInstrumentPageAnnotationDto.DrawElements.Where(el => el.LayerId != layerId).ToList();
             // if delete action 
             if (elements == null)
             {
@@ -227,23 +422,18 @@ namespace Wellevia.ClientApp.Core.Services
             }
 
             // delete action
-            if (string.Equals(drawElements.LastOrDefault()?.Id, elements.Id) &&
-                elements.Type != Model.Drawing.Type.Selector.ToString())
+            if (string.Equals(drawElements.LastOrDefault()?.Id, elements.Id))
             {
                 drawElements.RemoveAt(drawElements.Count - 1);
             }
-            else if (!drawElements.Any(e => e.Id == elements.Id || elements.Type == Model.Drawing.Type.Selector.ToString()))
+            else if (!drawElements.Any(e => e.Id == elements.Id))
             {
                 // Add new element
+                elements.LayerId = layerId;
                 drawElements.Add(elements);
             }
 
-            if (selector != null)
-            {
-                drawElements.Add(selector);
-            }
-            
-            layer.DrawElements = drawElements;
+            savedInstrumentPageAnnotationDto.DrawElements = otherElements.Concat(drawElements).ToList();
             return savedInstrumentPageAnnotationDto;
         }
     }

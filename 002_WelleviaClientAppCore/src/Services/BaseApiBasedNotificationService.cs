@@ -52,12 +52,70 @@ namespace Wellevia.ClientApp.Core.Services
         protected bool IsRegistered { get; }
 
 
+        private readonly System.Collections.Generic.Dictionary<string, string> _tags = new System.Collections.Generic.Dictionary<string, string>();
+        private string _userProfileRef;
+
+        public Task Initialize()
+        {
+            lock (_syncRoot)
+            {
+                _isInForeground = true;
+            }
+
+            _log.Info($"Notifications initialized for app {AppId} on {DeviceModel} ({DeviceOs}, app {AppVersion})");
+            return Task.CompletedTask;
+        }
+
+        public Task AttachUserProfile(string userProfileRef)
+        {
+            lock (_syncRoot)
+            {
+                _userProfileRef = userProfileRef;
+            }
+
+            return AddTag("userProfileRef", userProfileRef);
+        }
+
+        public Task DetachUserProfile()
+        {
+            lock (_syncRoot)
+            {
+                _userProfileRef = null;
+            }
+
+            return RemoveTag("userProfileRef");
+        }
+
+        public Task AddTag(string key, string value)
+        {
+            lock (_syncRoot)
+            {
+                _tags[key] = value;
+            }
+
+            _log.Trace($"Notification tag {key} set");
+            return Task.CompletedTask;
+        }
+
+        public Task RemoveTag(string key)
+        {
+            lock (_syncRoot)
+            {
+                _tags.Remove(key);
+            }
+
+            _log.Trace($"Notification tag {key} removed");
+            return Task.CompletedTask;
+        }
+
         public void OnBecomeActive()
         {
+            _isInForeground = true;
         }
 
         public void OnBecomeInactive()
         {
+            _isInForeground = false;
         }
 
         public void OnFailedToRegisterForNotifications()

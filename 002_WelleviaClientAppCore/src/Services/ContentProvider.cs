@@ -1,16 +1,17 @@
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Infrastructure.Logging;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Shared;
-using Wellevia.Shared.FilterOptions.Filters;
-using Wellevia.Shared.FilterOptionsV2;
+using MvvmCross;
 using MvvmCross.Logging;
 using Refit;
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -47,6 +48,8 @@ namespace Wellevia.ClientApp.Core.Services
             _contentPlatform = contentPlatform;
             _applicationProfileApi = applicationProfileApi;
             _userProfileManager = userProfileManager;
+            _pendingRequests = new ConcurrentDictionary<string, Task<ContentStripModel>>();
+            _log = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor(typeof(ContentProvider));
         }
 
         /// <summary>
@@ -56,6 +59,103 @@ namespace Wellevia.ClientApp.Core.Services
 
         public void Reset()
         {
+            lock (_syncRoot)
+            {
+                _applicationProfileModel = null;
+                _profileRequestTask = null;
+                _lastFailedApiRequest = null;
+                _pendingRequests.Clear();
+            }
+        }
+
+        public async Task<IList<StripItemModel>> GetPromo(CancellationToken cancellationToken)
+        {
+            await LoadApplicationProfile(cancellationToken);
+
+            return _applicationProfileModel?.Carousel?.Items ?? new List<StripItemModel>();
+        }
+
+        public async Task<IList<ContentStripLinkModel>> GetContentStrips(CancellationToken cancellationToken)
+        {
+            await LoadApplicationProfile(cancellationToken);
+
+            return _applicationProfileModel?.ContentStrips ?? new List<ContentStripLinkModel>();
+        }
+
+        /// <summary>
+        /// A second caller for a strip that is still loading gets the task already running.
+        /// </summary>
+        public async Task<ContentStripModel> GetContentStrip(string id)
+        {
+            var request = _pendingRequests.GetOrAdd(id, key => _contentPlatform.Invoke(a => a.GetContentStrip(key, CreateFilter())));
+            try
+            {
+                return await request;
+            }
+            finally
+            {
+                _pendingRequests.TryRemove(id, out _);
+            }
+        }
+
+        /// <summary>
+        /// Loads the profile once; concurrent callers share the running request.
+        /// </summary>
+        Task LoadApplicationProfile(CancellationToken cancellationToken)
+        {
+            lock (_syncRoot)
+            {
+                if (_applicationProfileModel != null)
+                    return Task.CompletedTask;
+
+                if (_profileRequestTask == null || _profileRequestTask.IsCompleted)
+                {
+                    if (ShouldInvokeApi == false)
+                        return Task.CompletedTask;
+
+                    _profileRequestTask = RequestApplicationProfile(cancellationToken);
+                }
+
+                return _profileRequestTask;
+            }
+        }
+
+        async Task RequestApplicationProfile(CancellationToken cancellationToken)
+        {
+            try
+            {
+                var filter = CreateFilter();
+                var profile = filter == null
+                    ? await _applicationProfileApi.GetApplicationProfile(cancellationToken)
+                    : await _applicationProfileApi.GetApplicationProfile(filter, cancellationToken);
+
+                _applicationProfileModel = profile;
+                _lastFailedApiRequest = null;
+            }
+            catch (Exception ex) when (ex is ApiException || ex is HttpRequestException || ex is OperationCanceledException)
+            {
+                _lastFailedApiRequest = DateTime.Now;
+                _log.Error(ex, "Failed to load the application profile");
+            }
+        }
+
+        /// <summary>
+        /// The user's instruments filter the profile and the strips; without instruments there is
+        /// no filter.
+        /// </summary>
+        FilterOptionsV2 CreateFilter()
+        {
+            var instruments = _userProfileManager?.Profile?.Instruments;
+            if (instruments == null || instruments.Count == 0)
+                return null;
+
+            return new FilterOptionsV2
+            {
+                Filters = instruments
+                    .Where(i => !string.IsNullOrEmpty(i.Uic))
+                    .Select(i => new FilterOptionsV2.Filter { Uic = i.Uic, DifficultyLevel = i.Level })
+                    .ToArray()
+            };
         }
 
         /// <summary>

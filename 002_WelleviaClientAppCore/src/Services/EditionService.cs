@@ -2,7 +2,7 @@ using Wellevia.Platform.Contracts.Music;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
 using MvvmCross.Logging;
-using Wellevia.ClientApp.Core.Infrastructure.Logging;
+using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -17,6 +17,19 @@ namespace Wellevia.ClientApp.Core.Services
 		public EditionService(IPlatformInvoke<IEditionApi> editionApi)
 		{
 			_editionApi = editionApi;
+		}
+
+		/// <summary>
+		/// The version endpoint resolves an instrument id as well as a version id.
+		/// </summary>
+		public Task<InstrumentEditionModel> GetInstrumentEdition(string instrumentIdOrVersionId)
+		{
+			return _editionApi.Invoke(api => api.GetEditionByInstrumentVersion(instrumentIdOrVersionId));
+		}
+
+		public Task<InstrumentEditionModel> GetInstrumentEditionByInstrumentId(string instrumentId)
+		{
+			return _editionApi.Invoke(api => api.GetEditionByInstrument(instrumentId));
 		}
 	}
 }

@@ -10,11 +10,11 @@ namespace Wellevia.ClientApp.Core.Services
     /// </summary>
     interface IScoreLinkTypePreparer
     {
-        Task<ScoreRequest> Prepare(ScoreOpenInfoModel info);
+        Task<ScoreRequest> GetScoreRequest(ScoreOpenInfoModel info);
 
         /// <summary>
         /// Runs after the viewer settings are known, with the model produced during preparation.
         /// </summary>
-        Task<bool> Continue(KdaSettings settings, object model);
+        Task<bool> SetModelModifiedAsync(KdaSettings settings, object model);
     }
 }

@@ -5,16 +5,16 @@ using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 namespace Wellevia.ClientApp.Core.Services
 {
     /// <summary>
-    /// Opens a score in two steps: Prepare builds the request, then Continue finishes with the
-    /// settings.
+    /// Opens a score in two steps: LoadResourceModelAsync builds the request, then
+    /// SaveModifiedResourceAsync finishes with the settings.
     /// </summary>
     public interface IScorePrepareService
     {
-        Task<ScoreRequest> Prepare(ScoreOpenInfoModel openInfo);
+        Task<ScoreRequest> LoadResourceModelAsync(ScoreOpenInfoModel openInfo);
 
         /// <summary>
-        /// Continue needs the request returned by Prepare.
+        /// SaveModifiedResourceAsync needs the request returned by LoadResourceModelAsync.
         /// </summary>
-        Task<bool> Continue(ScoreRequest scoreRequest, KdaSettings settings);
+        Task<bool> SaveModifiedResourceAsync(ScoreRequest scoreRequest, KdaSettings settings);
     }
 }

@@ -1,10 +1,10 @@
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Infrastructure.Logging;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Security;
 using MvvmCross.Logging;
 using Refit;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -23,25 +23,24 @@ namespace Wellevia.ClientApp.Core.Services
 			_identityPlatform = identityPlatform;
 		}
 
-		public async Task<OperationResult> RequestLoginCodeAsync(string email, CancellationToken cancellationToken)
+		public async Task<OperationResult> GetMagicLink(string email, CancellationToken cancellationToken)
 		{
 			OperationResult result;
 			try
 			{
-				var response = await _identityPlatform.Instance.RequestLoginCode(email, cancellationToken);
-				// The result is built from the negated response flag, so a true response becomes
-				// the argument false.
-				result = new OperationResult(!response);
+				var response = await _identityPlatform.Invoke2(api => api.GetMagicLink(email, Utils.Constants.BrowserAuth.RedirectUri, cancellationToken));
+				// The server answers false when no account has this address.
+				result = response ? OperationResult.Successful : new OperationResult((int)HttpStatusCode.NotFound);
 			}
 			catch (PlatformInvokeException platformInvokeException)
 			{
-				// The retry gets its own time limit from the hedging duration and ignores the
+				// The retry gets its own time limit from the request timeout and ignores the
 				// caller's token, so cancelling the caller does not stop it; a second failure
 				// propagates.
-				using (var cts = new CancellationTokenSource(Settings.HedgingDuration))
+				using (var cts = new CancellationTokenSource(Utils.Constants.RequestOptions.CancellationTokenSourceTimespan))
 				{
-					var response = await _identityPlatform.Instance.RequestLoginCode(email, cts.Token);
-					result = new OperationResult(!response);
+					var response = await _identityPlatform.Invoke2(api => api.GetMagicLink(email, Utils.Constants.BrowserAuth.RedirectUri, cts.Token));
+					result = response ? OperationResult.Successful : new OperationResult((int)HttpStatusCode.NotFound);
 				}
 			}
 
@@ -49,14 +48,14 @@ namespace Wellevia.ClientApp.Core.Services
 
 		}
 
-		public async Task<OperationResult> CheckLoginCode(string email, CancellationToken cancellationToken)
+		public async Task<OperationResult> ResetPassword(string email, CancellationToken cancellationToken)
 		{
 			OperationResult result;
 
 			try
 			{
-				var response = await _identityPlatform.Instance.CheckLoginCode(email, cancellationToken);
-				result = new OperationResult(!response);
+				var response = await _identityPlatform.Invoke2(api => api.ResetPassword(email, cancellationToken));
+				result = response ? OperationResult.Successful : new OperationResult((int)HttpStatusCode.NotFound);
 			}
 			catch (PlatformInvokeException platformInvokeException)
 			{
@@ -72,7 +71,7 @@ namespace Wellevia.ClientApp.Core.Services
 				if ((int)innerException.StatusCode >= 400 && (int)innerException.StatusCode < 500)
 				{
 					var resultString = await innerException.GetContentAsAsync<ErrorModel>();
-                    result = new OperationResult((int) resultString.Type);
+                    result = new OperationResult(resultString?.ErrorCode > 0 ? resultString.ErrorCode : (int)innerException.StatusCode);
 				}
 				else
                     throw ;

@@ -1,13 +1,12 @@
+using System;
+using System.IO;
+using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Data;
 using Wellevia.Shared;
 using System.Net.Http;
 using FFImageLoading;
 using MvvmCross.Logging;
-using Wellevia.ClientApp.ScoreViewer.Infrastructure.Authentication;
 using MvvmCross;
-using FFImageLoading.Extensions;
-using FFImageLoading.Cache;
 using Xamarin.Essentials;
 
 namespace Wellevia.ClientApp.Core.Services
@@ -21,6 +20,23 @@ namespace Wellevia.ClientApp.Core.Services
         public ImageDataProvider()
         {
             
+        }
+
+        /// <summary>
+        /// Reads the item placeholder image named by the default images provider, as given or
+        /// beside the app; null when it is not there.
+        /// </summary>
+        public byte[] LoadScoreLoadingPlaceholder()
+        {
+            if (Mvx.IoCProvider.TryResolve(out IDefaultImagesProvider defaultImagesProvider) == false
+                || string.IsNullOrEmpty(defaultImagesProvider.ItemPlaceholder))
+                return null;
+
+            var path = defaultImagesProvider.ItemPlaceholder;
+            if (File.Exists(path) == false)
+                path = Path.Combine(AppContext.BaseDirectory, defaultImagesProvider.ItemPlaceholder);
+
+            return File.Exists(path) ? File.ReadAllBytes(path) : null;
         }
 
         

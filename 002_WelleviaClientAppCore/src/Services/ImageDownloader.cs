@@ -1,11 +1,11 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using MvvmCross.Logging;
 using System.Threading;
-using FFImageLoading.Extensions;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -40,7 +40,9 @@ namespace Wellevia.ClientApp.Core.Services
                 {
                     using (var stream = await httpResponse.Content.ReadAsStreamAsync())
                     {
-                        imageData = stream.ReadAllBytes();
+                        var memoryStream = new MemoryStream();
+                        await stream.CopyToAsync(memoryStream, cancellationToken);
+                        imageData = memoryStream.ToArray();
                     }
                 }
             }
@@ -52,6 +54,14 @@ namespace Wellevia.ClientApp.Core.Services
             }
 
             return imageData;
+        }
+
+        /// <summary>
+        /// Downloads without a token, for images that need no sign-in.
+        /// </summary>
+        public Task<byte[]> TryDownloadImageAsync(string url, CancellationToken cancellationToken)
+        {
+            return DownloadImageAsync(url, null, cancellationToken);
         }
 
         

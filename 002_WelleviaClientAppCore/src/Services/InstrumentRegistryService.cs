@@ -1,4 +1,11 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using MvvmCross;
+using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.Platform.Contracts;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -8,5 +15,31 @@ namespace Wellevia.ClientApp.Core.Services
         /// Static, so one registry is shared by every instance of the service.
         /// </summary>
         private static InstrumentRegistry _list;
+
+        /// <summary>
+        /// The registry is filled once from the server's instrument list, in the server's order;
+        /// entries whose id is not a number are left out.
+        /// </summary>
+        public IList<InstrumentRecord> List()
+        {
+            if (_list != null)
+                return _list;
+
+            var searchApi = Mvx.IoCProvider.Resolve<IPlatformInvoke<ISearchApi>>();
+            var result = Task.Run(() => searchApi.Invoke(api => api.GetAllFilterInstruments(default(CancellationToken)))).GetAwaiter().GetResult();
+
+            var list = new InstrumentRegistry();
+            var order = 0;
+            foreach (var item in result?.Items ?? Enumerable.Empty<FilterInstrumentItem>())
+            {
+                if (int.TryParse(item.Id, out var uic))
+                    list.Add(item.DisplayText, uic, order++);
+            }
+
+            // An empty answer is not kept, so the next call asks the server again.
+            if (list.Count > 0)
+                _list = list;
+            return list;
+        }
     }
 }

@@ -7,10 +7,9 @@ using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.Cms;
-using Wellevia.Platform.Contracts.Net.Errors;
-using Wellevia.Platform.Contracts.Net.Errors.Core;
 using MvvmCross;
 using MvvmCross.Logging;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -49,14 +48,14 @@ namespace Wellevia.ClientApp.Core.Services
 			{
 				// A result that is not a CmsOnboarding becomes null, so First below throws and the
 				// failure is only traced.
-				var onboarding = await _cms.InvokeAsync(_ => _.GetOnboardingAsync()) as CmsOnboarding;
-				_onboardingPages = onboarding?.Pages;
+				var onboarding = await _cms.Invoke(_ => _.Onboarding());
+				_onboardingPages = onboarding?.OnBoardingPages;
 
-				var defaultOb = _onboardingPages.First(_ => _.Name == "default");
+				var defaultOb = _onboardingPages.First(_ => _.ScreenId == "default");
 
 				// Explicit carousels are only used when their active item count equals this
 				// default count.
-				_defaultCarouselItemCount = defaultOb.CarouselItems.Count(_ => _.IsActive);
+				_defaultCarouselItemCount = defaultOb.Screen.Count(_ => _.IsActive);
 
 			}
 			catch (PlatformInvokeException plex)
@@ -76,11 +75,11 @@ namespace Wellevia.ClientApp.Core.Services
 
 		public OnBoardingPage GetExplicitOnboardingPage(string screeenId)
 		{
-			var explicitOnboarding = _onboardingPages?.SingleOrDefault(_ => _.Name == screeenId);
+			var explicitOnboarding = _onboardingPages?.SingleOrDefault(_ => _.ScreenId == screeenId);
 
 			// An explicit page is rejected unless it has exactly as many active items as the
 			// default page.
-			if (explicitOnboarding == null || explicitOnboarding.CarouselItems == null || explicitOnboarding.CarouselItems.Count(im => im.IsActive) != _defaultCarouselItemCount)
+			if (explicitOnboarding == null || explicitOnboarding.Screen == null || explicitOnboarding.Screen.Count(im => im.IsActive) != _defaultCarouselItemCount)
 			{
 				return null; // we go with the default one
 			}
@@ -90,99 +89,94 @@ namespace Wellevia.ClientApp.Core.Services
 
 		public string GetTitleContent(OnBoardingPage page)
 		{
-			var explicitTitle = string.IsNullOrEmpty(page.Title) ? GetExplicitOnboardingPage(page.Name)?.Title : page.Title;
+			var explicitTitle = string.IsNullOrEmpty(page.Caption) ? GetExplicitOnboardingPage(page.ScreenId)?.Caption : page.Caption;
 			// Strips the "no tranlation" marker placed in untranslated titles.
 			return explicitTitle?.Replace("no tranlation", string.Empty).Trim();
 		}
 
 		public OnboardingCarouselItem[] GetCarouselItems()
 		{
-			var flowA = _onboardingPages.FirstOrDefault(_ => _.Name == OnboardingPageName_FlowASignup);
-			var flowB = _onboardingPages.FirstOrDefault(_ => _.Name == OnboardingPageName_FlowBSignup);
+			var flowA = _onboardingPages.FirstOrDefault(_ => _.ScreenId == OnboardingPageName_FlowASignup);
+			var flowB = _onboardingPages.FirstOrDefault(_ => _.ScreenId == OnboardingPageName_FlowBSignup);
 
 			// First throws InvalidOperationException when no "default" page exists or the pages
 			// were never loaded.
-			var defaultItems = _onboardingPages.First(_ => _.Name == "default").CarouselItems;
+			var defaultItems = _onboardingPages.First(_ => _.ScreenId == "default").Screen;
 
 			// Union removes duplicates; flow B alone is ignored when flow A is missing.
-			var explicitItems = flowA?.CarouselItems.Union(flowB?.CarouselItems ?? new OnBoardingCarouselItem[0]).ToArray();
+			var explicitItems = flowA?.Screen.Union(flowB?.Screen ?? new OnboardingCarouselItem[0]).ToArray();
 
-			IEnumerable<OnBoardingCarouselItem> result = defaultItems;
-
-			if (explicitItems != null && explicitItems.Count(_ => _.IsActive) == _defaultCarouselItemCount)
-			{
-				result = explicitItems;
-			}
-
-			// new Uri throws UriFormatException for a relative or invalid path.
-			var items = result.Where(_ => _.IsActive).Select(_ => new OnboardingCarouselItem
-			{
-				IsFallback = false,
-				CloseOnboardingAfterSwipeRight = _.CloseOnboardingAfterSwipeRight,
-				IsFirstAppStart = _.IsFirstAppStart,
-				IsInfo = _.IsInfo,
-				IsLocalFile = false,
-				SortOrder = _.SortOrder,
-				Path = new Uri(_.Path)
-			}).ToArray();
-
-			return items;
-		}
-
-		public async Task<OnboardingCarouselItem[]> GetPreloadedCarouselItems(IEnumerable<CarouselContent> contents)
-		{
-			// Contents without data are skipped; images are stored concurrently.
-			var items = await Task.WhenAll(contents.Where(_ => _.Content != null).Select(async _ => new OnboardingCarouselItem
-			{
-				IsFallback = true,
-				CloseOnboardingAfterSwipeRight = true,
-				IsInfo = false,
-				IsLocalFile = true,
-				Path = new Uri(await _defaultImagesProvider.StoreImage(_)),
-				SortOrder = _.SortOrder
-			}));
-
-			return items;
-		}
-
-
-		public string[] GetInfoContent()
-		{
-			var flowA = _onboardingPages.FirstOrDefault(_ => _.Name == OnboardingPageName_FlowAPrice);
-			var flowB = _onboardingPages.FirstOrDefault(_ => _.Name == OnboardingPageName_FlowBPrice);
-
-			var defaultItems = _onboardingPages.First(_ => _.Name == "default").CarouselItems;
-
-			var explicitItems = flowA?.CarouselItems.Union(flowB?.CarouselItems ?? new OnBoardingCarouselItem[0]).ToArray();
-
-			IEnumerable<OnBoardingCarouselItem> result = defaultItems;
+			IEnumerable<OnboardingCarouselItem> result = defaultItems;
 
 			if (explicitItems != null && explicitItems.Count(_ => _.IsActive) == _defaultCarouselItemCount)
 			{
 				result = explicitItems;
 			}
 
-			// Only the sort orders of active info items are taken; paths come from the unfiltered
-			// list below.
-			var infoItems = result.Where(_ => _.IsInfo && _.IsActive).Select(_ => _.SortOrder).ToArray();
+			// Active items only, in their display order.
+			var items = result.Where(_ => _.IsActive).OrderBy(_ => _.DisplayOrder).ToArray();
 
-			// the sort order for explicit carousels seems to yield the same value, which leads to problems in the viewmodel
-			var items = (explicitItems ?? defaultItems).Where(_ => infoItems.Contains(_.SortOrder)).OrderBy(_ => _.SortOrder).ToArray();
+			return items;
+		}
 
-			return items.Select(_ => _.Path).ToArray();
+		public Task Initialize()
+		{
+			return EnsureOnboardingsLoaded();
+		}
+
+		public OnBoardingPage GetPricingPageFlowAContent()
+		{
+			return GetFlowPage(OnboardingPageName_FlowAPrice);
+		}
+
+		public OnBoardingPage GetPricingPageFlowBContent()
+		{
+			return GetFlowPage(OnboardingPageName_FlowBPrice);
+		}
+
+		public OnBoardingPage GetSignUpPageFlowAContent()
+		{
+			return GetFlowPage(OnboardingPageName_FlowASignup);
+		}
+
+		public OnBoardingPage GetSignUpPageFlowBContent()
+		{
+			return GetFlowPage(OnboardingPageName_FlowBSignup);
+		}
+
+		/// <summary>
+		/// The pricing page's PriceDefault holds the pricing flags the flow starts with.
+		/// </summary>
+		public PricingFlags GetPredifinedPricingFlagForFlowA()
+		{
+			return (PricingFlags)(GetPricingPageFlowAContent()?.PriceDefault ?? 0);
+		}
+
+		public PricingFlags GetPredifinedPricingFlagForFlowB()
+		{
+			return (PricingFlags)(GetPricingPageFlowBContent()?.PriceDefault ?? 0);
+		}
+
+		/// <summary>
+		/// The flow's own page when it fits, else the default page; null before the pages are
+		/// loaded.
+		/// </summary>
+		OnBoardingPage GetFlowPage(string screenId)
+		{
+			return GetExplicitOnboardingPage(screenId) ?? _onboardingPages?.FirstOrDefault(_ => _.ScreenId == "default");
 		}
 
 		public async Task InitializeTaggingAsync()
 		{
 			try
 			{
-				var onboarding = await _cms.InvokeAsync(_ => _.GetOnboardingAsync()) as CmsOnboarding;
-				_onboardingPages = onboarding?.Pages;
+				var onboarding = await _cms.Invoke(_ => _.Onboarding());
+				_onboardingPages = onboarding?.OnBoardingPages;
 
-				var defaultOb = _onboardingPages?.First(_ => _.Name == "default");
+				var defaultOb = _onboardingPages?.First(_ => _.ScreenId == "default");
 
 				// Falls back to 4 expected carousel items when no default page is present.
-				_defaultCarouselItemCount = defaultOb?.CarouselItems.Count(_ => _.IsActive) ?? 4;
+				_defaultCarouselItemCount = defaultOb?.Screen.Count(_ => _.IsActive) ?? 4;
 			}
 			catch (PlatformInvokeException plex)
 			{

@@ -1,7 +1,4 @@
 using Wellevia.ClientApp.Core.ApiClient;
-using Wellevia.Platform.Contracts.Account;
-using Wellevia.Platform.Contracts.Core.Validations;
-using Wellevia.Platform.Contracts.Users;
 
 namespace Wellevia.ClientApp.Core.Services
 {

@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+
 namespace Wellevia.ClientApp.Core.Services
 {
 	/// <summary>
@@ -5,6 +7,16 @@ namespace Wellevia.ClientApp.Core.Services
 	/// </summary>
 	public class NotificationServiceStub : INotificationService
 	{
+		public Task Initialize() => Task.CompletedTask;
+
+		public Task AttachUserProfile(string userProfileRef) => Task.CompletedTask;
+
+		public Task DetachUserProfile() => Task.CompletedTask;
+
+		public Task AddTag(string key, string value) => Task.CompletedTask;
+
+		public Task RemoveTag(string key) => Task.CompletedTask;
+
 		public void AskPermissionsIfNeeded()
 		{
 		}

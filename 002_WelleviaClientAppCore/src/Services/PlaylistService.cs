@@ -1,5 +1,7 @@
-using Wellevia.Analytics;
-using Wellevia.Analytics.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -35,6 +37,37 @@ namespace Wellevia.ClientApp.Core.Services
             _dialogService = dialogService;
             _playlistApi = playlistApi;
         }
+        #endregion
+
+        #region IPlaylistService
+
+        /// <summary>
+        /// Shows the playlist popup; a confirmed popup with a valid name and genre choice creates
+        /// the playlist with the given items.
+        /// </summary>
+        public async Task<(bool isSuccessful, PlaylistModel playlist)> CreatePlaylist(Action<PlaylistPopupViewModel> viewModelSetup = null, IList<PlaylistItemLinkModel> items = null)
+        {
+            var viewModel = new PlaylistPopupViewModel();
+            viewModelSetup?.Invoke(viewModel);
+
+            var confirmed = await _dialogService.ShowPopup(viewModel);
+            if (!confirmed || !viewModel.HasValidState)
+            {
+                return (false, null);
+            }
+
+            var createModel = new PlaylistCreateModel
+            {
+                Title = viewModel.Name.Trim(),
+                Mode = viewModel.Mode,
+                Genre = viewModel.Genres.Where(genre => genre.IsSelected).Select(genre => genre.Name).Distinct().ToList(),
+                Items = items ?? new List<PlaylistItemLinkModel>()
+            };
+
+            var playlist = await _playlistApi.Invoke(api => api.Create(createModel));
+            return (playlist != null, playlist);
+        }
+
         #endregion
     }
 }

@@ -11,7 +11,9 @@ using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Platform.Contracts.Search;
 using Wellevia.Shared;
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.Services
@@ -30,6 +32,11 @@ namespace Wellevia.ClientApp.Core.Services
 
         private IMvxLog _log = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<PresetSymbolService>();
 
+        /// <summary>
+        /// Id of the sync record that holds the last sync date of the common symbols.
+        /// </summary>
+        private const string PresetSymbolSyncId = nameof(PresetSymbolStoreItem);
+
         public PresetSymbolService(
             IPlatformInvoke<IPresetSymbolsApi> presetSymbolsApi,
             IPlatformInvoke<ISearchApi> searchApi,
@@ -47,23 +54,23 @@ namespace Wellevia.ClientApp.Core.Services
         }
 
         async Task<AppSyncInfo> GetSyncInfoAsync() =>
-            await _appSyncInfoDataStore.GetAsync(AppSyncInfoIDResource.PresetSymbolID);
+            await _appSyncInfoDataStore.GetItemAsync(PresetSymbolSyncId) ?? new AppSyncInfo { Id = PresetSymbolSyncId, EntityType = nameof(PresetSymbolStoreItem) };
 
         /// <summary>
         /// Reads the existing record first so its other fields, such as the version, survive the
         /// replace.
         /// </summary>
-        async Task SetUpdateSyncInfoAsync(ulong lastSyncUnixDateTime)
+        async Task SetUpdateSyncInfoAsync(DateTime lastSync)
         {
             var syncInfo = await GetSyncInfoAsync().ConfigureAwait(false);
-            syncInfo.LastSyncUnixDateTime = lastSyncUnixDateTime;
+            syncInfo.LastSync = lastSync;
 
-            await _appSyncInfoDataStore.InsertOrReplaceAsync(syncInfo).ConfigureAwait(false);
+            await _appSyncInfoDataStore.AddOrUpdateItemAsync(syncInfo).ConfigureAwait(false);
         }
 
         /// <summary>
-        /// Fetches only the first page of up to 250 symbols newer than the stored sync point; a
-        /// longer backlog is picked up by later calls. The timeout parameter is not used here.
+        /// Fetches the common symbols changed since the stored sync point, page by page, up to 250
+        /// a page. The timeout parameter is not used here.
         /// </summary>
         public async Task RetrivePagedResultAsync(int retryTimeoutInMilliseconds)
         {
@@ -77,46 +84,49 @@ namespace Wellevia.ClientApp.Core.Services
 
             var pageViewModel = new PageViewModel()
             {
-                IncludingTotalCount = false,
-                StartIndex = 0,
                 PageSize = SyncPageSize,
-                Context = new SignalRPageModel(syncInfo.Version, syncInfo.LastSyncUnixDateTime),
             };
+            var since = syncInfo.LastSync == default(DateTime) ? 0UL : (ulong)new DateTimeOffset(DateTime.SpecifyKind(syncInfo.LastSync, DateTimeKind.Utc)).ToUnixTimeSeconds();
 
             // Starts from the stored sync point so an empty page leaves it unchanged rather than
             // resetting it.
-            ulong lastSyncUnixDateTime = syncInfo.LastSyncUnixDateTime;
+            DateTime lastSync = syncInfo.LastSync;
             try
             {
-                var pageOfSymbols = await _presetSymbolsApi.Invoke(x => x.GetPresetSymbolsAsync(pageViewModel)).ConfigureAwait(false);
-
-                _log?.Info($"get.{DiffInMs(startTime).ms,5}ms Recv: Count = {pageOfSymbols.TotalCount}; version {syncInfo.Version}; LastSyncUnixDateTime {syncInfo.LastSyncUnixDateTime}");
-
-                // Each symbol is saved before the sync point advances past it, so a failure part
-                // way leaves later symbols to be fetched again.
-                foreach (var item in pageOfSymbols)
+                do
                 {
-                    await PostAFontAsync(item).ConfigureAwait(false);
+                    var pageOfSymbols = await _presetSymbolsApi.Invoke(x => x.GetFeaturedPaged(pageViewModel, since)).ConfigureAwait(false);
 
-                    // Keeps the newest timestamp seen, in Unix milliseconds; items arriving out of
-                    // order cannot move the sync point backwards.
-                    var itemLastUpdated = (ulong)item.LastUpdatedDateTime.ToUnixTimeMilliseconds();
-                    if (lastSyncUnixDateTime < itemLastUpdated)
-                        lastSyncUnixDateTime = itemLastUpdated;
+                    _log?.Info($"get.{DiffInMs(startTime).ms,5}ms Recv: Count = {pageOfSymbols?.Items?.Count}; LastSync {syncInfo.LastSync:o}");
 
-                    _log?.Debug($"save.{DiffInMs(startTime).ms,5}ms {item.Id} v{item.Version} Done");
+                    // Each symbol is saved before the sync point advances past it, so a failure part
+                    // way leaves later symbols to be fetched again.
+                    foreach (var item in pageOfSymbols?.Items ?? new List<PresetSymbolModel>())
+                    {
+                        await PostAFontAsync(item).ConfigureAwait(false);
+
+                        // Keeps the newest timestamp seen; items arriving out of order cannot move
+                        // the sync point backwards.
+                        if (lastSync < item.UpdatedAt)
+                            lastSync = item.UpdatedAt;
+
+                        _log?.Debug($"save.{DiffInMs(startTime).ms,5}ms {item.Id} Done");
+                    }
+
+                    pageViewModel.ContinuationToken = pageOfSymbols?.ContinuationToken;
                 }
+                while (!string.IsNullOrEmpty(pageViewModel.ContinuationToken));
             }
             catch (PlatformInvokeException ex)
             {
-                _log?.Info($"get.{DiffInMs(startTime).ms,5}ms PlatformInvokeException: {ex.ErrorResponse?.Status}: {ex.ErrorResponse?.Title}");
+                _log?.Info($"get.{DiffInMs(startTime).ms,5}ms PlatformInvokeException: {ex.StatusCode}: {ex.Content}");
                 throw;
             }
 
             _log?.Debug($"get.{DiffInMs(startTime).ms,5}ms Finally: Saved the last updated date");
 
-            // Written only after every item on the page was saved.
-            await SetUpdateSyncInfoAsync(lastSyncUnixDateTime);
+            // Written only after every item was saved.
+            await SetUpdateSyncInfoAsync(lastSync);
         }
 
         /// <summary>
@@ -127,25 +137,66 @@ namespace Wellevia.ClientApp.Core.Services
         {
             var storeItem = new PresetSymbolStoreItem
             {
+                Id = item.Id,
+                Title = item.Title,
                 Description = item.Description,
-                ID = item.Id,
-                LinkType = (int)item.LinkType,
-                RevisionId = item.CurrentRevisionId,
-                Categories = item.Categories,
-                SubCategories = item.SubCategories,
-                Version = item.Version,
-                Text = item.Text,
-                Tags = item.Tags,
-                AvailableToUsers = item.AvailableToUsers,
-                LastUpdatedDateTime = item.LastUpdatedDateTime.ToUnixTimeMilliseconds(),
-                Called = item.Called,
-                PresetSymbolCallOrder = item.PresetSymbolCallOrder,
-                PresetSymbolGroup = item.PresetSymbolGroup,
-                PresetSymbolSubGroup = item.PresetSymbolSubGroup,
+                IsFeatured = item.IsFeatured,
+                SvgPath = item.SvgPath,
+                PresetSymbolCategoryRef = item.PresetSymbolCategoryRef,
+                FeaturedDisplayOrder = item.FeaturedDisplayOrder,
+                CategoryDisplayOrder = item.CategoryDisplayOrder,
+                CreatedAt = item.CreatedAt,
+                UpdatedAt = item.UpdatedAt,
+                IsDeleted = item.IsDeleted,
             };
 
-            await _presetSymbolDataStore.InsertOrReplaceAsync(storeItem).ConfigureAwait(false);
+            await _presetSymbolDataStore.AddOrUpdateItemAsync(storeItem, true).ConfigureAwait(false);
         }
+
+        /// <summary>
+        /// Clearing the sync date makes the next load fetch the common set again.
+        /// </summary>
+        public Task ResetCommonSymbolsSyncDate() => SetUpdateSyncInfoAsync(default(DateTime));
+
+        /// <summary>
+        /// A failed load is tried again after the given wait, three times at most.
+        /// </summary>
+        public async Task LoadCommonPresetSymbols(int retryTimeoutInMilliseconds)
+        {
+            const int MaxAttempts = 3;
+            for (var attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    await RetrivePagedResultAsync(retryTimeoutInMilliseconds);
+                    return;
+                }
+                catch (Exception ex) when (attempt < MaxAttempts)
+                {
+                    _log?.Warn($"Loading the common preset symbols failed (attempt {attempt})", ex);
+                    await Task.Delay(retryTimeoutInMilliseconds);
+                }
+            }
+        }
+
+        public Task<PagedResultModel<PresetSymbolSearchViewModel>> SearchPresetSymbols(PageableQuery searchTerm, CancellationToken cancelationToken = default) =>
+            _searchApi.Invoke(api => api.GetAllFilteredPresetSymbols(searchTerm, cancelationToken));
+
+        public Task<IEnumerable<PresetSymbolModel>> GetFavoriteSymbols() => _userProfileService.GetFavoritePresetSymbols();
+
+        public async Task<bool> IsSymbolFavourite(string id) => await _userProfileService.GetFavoritePresetSymbol(id) != null;
+
+        public Task<bool> AddToFavourite(PresetSymbolModel item) => _userProfileService.SaveFavoritePresetSymbol(item);
+
+        public Task<bool> RemoveFromFavourite(string id) => _userProfileService.DeleteEntry(id);
+
+        /// <summary>
+        /// Only the stored common symbols that are not deleted, in their featured order.
+        /// </summary>
+        public async Task<IEnumerable<PresetSymbolStoreItem>> GetCachedCommonPresetSymbols() =>
+            (await _presetSymbolDataStore.GetItemsAsync()).Where(x => x.IsFeatured).OrderBy(x => x.FeaturedDisplayOrder ?? int.MaxValue).ToList();
+
+        public Task<PresetSymbolStoreItem> GetFirstCachedCommonPresetSymbol() => _presetSymbolDataStore.GetFirstFeaturedItemAsync();
 
         /// <summary>
         /// Strips every ".json" occurrence, not only a trailing one; null input gives null.
@@ -169,22 +220,24 @@ namespace Wellevia.ClientApp.Core.Services
         /// Returns the first stored settings row, creating and saving defaults on first use so
         /// callers never get null.
         /// </summary>
-        async Task<PresetToolWindowSettings> InitializeSettingAsync()
+        public async Task<PresetToolWindowSettings> LoadPresetToolSettings()
         {
-            var presetToolWindowSetting = (await _presetToolWindowSettings.GetAllAsync()).FirstOrDefault();
+            var presetToolWindowSetting = (await _presetToolWindowSettings.GetItemsAsync()).FirstOrDefault();
             if (presetToolWindowSetting == null)
             {
                 presetToolWindowSetting = new PresetToolWindowSettings
                 {
-                    SymbolSize = DefaultSymbolSize,
-                    SymbolColor = DefaultSymbolColor,
-                    InvertedMode = false,
+                    Id = nameof(PresetToolWindowSettings),
+                    Size = DefaultSymbolSize,
+                    Color = DefaultSymbolColor,
                 };
 
-                await _presetToolWindowSettings.InsertOrReplaceAsync(presetToolWindowSetting);
+                await _presetToolWindowSettings.AddOrUpdateItemAsync(presetToolWindowSetting);
             }
 
             return presetToolWindowSetting;
         }
+
+        public Task<int> SavePresetToolSettings(PresetToolWindowSettings model) => _presetToolWindowSettings.AddOrUpdateItemAsync(model);
     }
 }

@@ -9,5 +9,10 @@ namespace Wellevia.ClientApp.Core.Services
     public class PromoStreamService : IPromoStreamService
     {
         private static IList<StripItemModel> _promoList;
+
+        public IList<StripItemModel> Get()
+        {
+            return _promoList ?? (_promoList = new List<StripItemModel>());
+        }
     }
 }

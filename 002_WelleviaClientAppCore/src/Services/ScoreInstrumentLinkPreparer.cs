@@ -32,14 +32,14 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         public async Task<ScoreRequest> GetScoreRequest(ScoreOpenInfoModel info)
         {
-            var scoreId = info.LinkTypeValue;
-            var model = await _editionService.GetInstrumentEditionModelAsync(scoreId);
+            var scoreId = info.ResourceId;
+            var model = await _editionService.GetInstrumentEdition(scoreId);
 
             return new ScoreRequest(LinkType.Instrument, scoreId, model);
         }
 
         /// <summary>
-        /// Repersists the edition only when a local copy exists and its version differs; returns
+        /// Repersists the edition only when a local copy exists and its instrument version differs; returns
         /// true only when a save happened.
         /// </summary>
         public async Task<bool> SetModelModifiedAsync(KdaSettings settings, object model)
@@ -54,14 +54,17 @@ namespace Wellevia.ClientApp.Core.Services
 
             try
             {
-                var kdaStoreItem = await _kdaItemDatastore.GetByIdAsync(settings.ResourceUid);
+                var kdaStoreItem = await _kdaItemDatastore.GetItemAsync(settings.Model?.Id);
                 // No local copy means nothing to update, so nothing is written.
-                if (kdaStoreItem != null && editionModel.Version != kdaStoreItem.EditionVersion)
+                if (kdaStoreItem != null && editionModel.Instrument?.InstrumentVersionRef != kdaStoreItem.Id)
                 {
-                    _log.Debug($"Score has version={editionModel.Version}. Repersist score");
-                    await _kdaItemDatastore.PersistScoreEditionAsync(settings.ResourceUid, editionModel);
+                    _log.Debug($"Score has version={editionModel.Instrument?.InstrumentVersionRef}. Repersist score");
+                    kdaStoreItem.Id = editionModel.Instrument.InstrumentVersionRef;
+                    kdaStoreItem.Title = editionModel.Edition?.Title ?? editionModel.Instrument.Title;
+                    kdaStoreItem.UpdatedAt = DateTime.UtcNow;
+                    await _kdaItemDatastore.AddOrUpdateItemAsync(kdaStoreItem);
 
-                    _log.Info($"Score saved. Score version={editionModel.Version}");
+                    _log.Info($"Score saved. Score version={editionModel.Instrument.InstrumentVersionRef}");
                     return true;
                 }
             }

@@ -38,12 +38,10 @@ namespace Wellevia.ClientApp.Core.Services
             _kdaItemDatastore = kdaItemDataStore;
             _uploadService = uploadService;
 
-            // Only these four link types are supported; any other type fails to open and throws on
+            // Only these two link types are supported; any other type fails to open and throws on
             // save.
             _linkLoaders = new System.Collections.Generic.Dictionary<LinkType, IScoreLinkTypePreparer>
             {
-                {LinkType.Score, new ScoreScoreLinkPreparer(editionService, kdaItemDataStore, _log)},
-                {LinkType.Movement, new ScoreMovementLinkPreparer(editionService, kdaItemDataStore, _log)},
                 {
                     LinkType.Instrument,
                     new ScoreInstrumentLinkPreparer(editionService, kdaItemDataStore, _log)
@@ -63,26 +61,26 @@ namespace Wellevia.ClientApp.Core.Services
         {
             var success = false;
 
-            if (openInfo.LinkType.HasValue)
+            if (openInfo.LinkType != LinkType.Unknown)
             {
                 try
                 {
-                    success = _linkLoaders.TryGetValue(openInfo.LinkType.Value, out var loader);
+                    success = _linkLoaders.TryGetValue(openInfo.LinkType, out var loader);
 
                     if (success)
                     {
                         return await loader.GetScoreRequest(openInfo);
                     }
 
-                    return ScoreRequest.FromError(ScorePrepareError.LinkType);
+                    return ScoreRequest.FromError(ScorePrepareError.LinkTypeError);
                 }
                 catch (FileNotFoundException)
                 {
-                    return ScoreRequest.FromError(ScorePrepareError.LinkType);
+                    return ScoreRequest.FromError(ScorePrepareError.LinkTypeError);
                 }
             }
 
-            return ScoreRequest.FromError(ScorePrepareError.LinkType);
+            return ScoreRequest.FromError(ScorePrepareError.LinkTypeError);
         }
 
         /// <summary>

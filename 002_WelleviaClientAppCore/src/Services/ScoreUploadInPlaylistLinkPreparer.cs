@@ -28,17 +28,16 @@ namespace Wellevia.ClientApp.Core.Services
 
         public async Task<ScoreRequest> GetScoreRequest(ScoreOpenInfoModel info)
         {
-            // Unlike instrument links, the raw link value is parsed first; the parsed value
-            // becomes the request id.
-            var parsedLinkValue = UrlResourceParser.ParseKnownTypeLinkValue(info.LinkTypeValue);
+            // The link value is the id of the shared upload reference and becomes the request id.
+            var parsedLinkValue = info.ResourceId;
 
-            var file = await _uploadService.DownloadUploadFileByResourceId<UserFileRefModel>(parsedLinkValue);
+            var file = await _uploadService.GetUploadInfo(parsedLinkValue);
             return new ScoreRequest(LinkType.UploadInPlaylist, parsedLinkValue, file);
         }
 
         /// <summary>
-        /// Saves the upload again only when a local copy exists and its version differs from the
-        /// stored edition version; returns true only when it did.
+        /// Saves the upload again only when a local copy exists and its title, artist or instrument
+        /// differ from the stored item; returns true only when it did.
         /// </summary>
         public async Task<bool> SetModelModifiedAsync(KdaSettings settings, object model)
         {
@@ -52,11 +51,15 @@ namespace Wellevia.ClientApp.Core.Services
 
             try
             {
-                var kdaStoreItem = await _kdaItemDatastore.GetByIdAsync(settings.ResourceUid);
-                if (kdaStoreItem != null && score.Version != kdaStoreItem.EditionVersion)
+                var kdaStoreItem = await _kdaItemDatastore.GetItemAsync(settings.Model?.Id);
+                if (kdaStoreItem != null && (score.Title != kdaStoreItem.Title || score.Artist != kdaStoreItem.Artist || score.Instrument != kdaStoreItem.Instrumentation))
                 {
-                    _log.Debug($"Score has version={score.Version}");
-                    await _kdaItemDatastore.PersistUploadInPlaylistAsync(settings.ResourceUid, score);
+                    _log.Debug($"Upload changed: {score.Title}");
+                    kdaStoreItem.Title = score.Title;
+                    kdaStoreItem.Artist = score.Artist;
+                    kdaStoreItem.Instrumentation = score.Instrument;
+                    kdaStoreItem.UserFileRefId = score.Id;
+                    await _kdaItemDatastore.AddOrUpdateItemAsync(kdaStoreItem);
                     return true;
                 }
             }

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.Core.Models;
 
@@ -37,6 +40,9 @@ namespace Wellevia.ClientApp.Core.Services
             IUserProfileManager userProfileManager,
             IInstrumentRegistryService instrumentRegistryService)
         {
+            _userProfileManager = userProfileManager;
+            _instrumentRegistryService = instrumentRegistryService;
+            _currentFilter = new SearchFilter();
         }
         #endregion
 
@@ -47,9 +53,51 @@ namespace Wellevia.ClientApp.Core.Services
         /// service.
         /// </summary>
         public event EventHandler FilterChanged;
+
+        /// <summary>
+        /// Ensembles are the registry's group entries (ensembles, choirs, orchestras, quartets...),
+        /// in registry display order.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<IList<EnsembleItem>> GetEnsembles()
+        {
+            IList<EnsembleItem> ensembles = (_instrumentRegistryService.List() ?? new List<InstrumentRecord>())
+                .Where(IsEnsemble)
+                .OrderBy(x => x.DisplayOrder)
+                .Select(x => new EnsembleItem { Id = x.Name, Name = x.Name })
+                .ToList();
+            return Task.FromResult(ensembles);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<IList<InstrumentRecord>> GetInstruments()
+        {
+            IList<InstrumentRecord> instruments = (_instrumentRegistryService.List() ?? new List<InstrumentRecord>())
+                .Where(x => !IsEnsemble(x))
+                .OrderBy(x => x.DisplayOrder)
+                .ToList();
+            return Task.FromResult(instruments);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ISearchFilter GetCurrentFilter()
+        {
+            return _currentFilter;
+        }
+
+        /// <summary>
+        /// Only a filter that selects something is worth saving.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CanSaveFilter(ISearchFilter filter)
+        {
+            return filter != null && filter.HasAnyItems;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RefreshCurrentFilter()
         {
+            FilterChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -59,12 +107,23 @@ namespace Wellevia.ClientApp.Core.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetCurrentFilter(SearchFilterData filterData)
         {
+            _currentFilter = new SearchFilter(filterData);
+            FilterChanged?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reset()
         {
+            _currentFilter = new SearchFilter();
+            FilterChanged?.Invoke(this, EventArgs.Empty);
         }
         #endregion
+
+        private static bool IsEnsemble(InstrumentRecord record)
+        {
+            var name = record?.Name ?? string.Empty;
+            return new[] { "ensemble", "choir", "orchestra", "quartet", "trio", "quintet", "duo" }
+                .Any(x => name.IndexOf(x, StringComparison.OrdinalIgnoreCase) >= 0);
+        }
     }
 }

@@ -7,8 +7,7 @@ namespace Wellevia.ClientApp.Core.Services
         private string uri;
         public string Uri
         {
-            // Only a setter exists; the value is parsed for its deep link type and not kept.
-            set => StartupContextHelper.ParseVoltDeepLinkType(value);
+            set => uri = value;
         }
     }
 }

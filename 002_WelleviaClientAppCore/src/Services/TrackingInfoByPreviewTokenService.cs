@@ -1,4 +1,7 @@
+using System;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.Services.Tracking;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
@@ -42,11 +45,43 @@ namespace Wellevia.ClientApp.Core.Services
             IDataStore<PreviewTrackingDto> trackingStore,
             IConnectivitySettings connectivitySettings)
         {
+            _trackingStore = trackingStore;
+            _connectivitySettings = connectivitySettings;
         }
 
         #endregion
 
         #region ITrackingInfoByPreviewTokenService implementation
+
+        /// <summary>
+        /// A preview has no signed-in session: the preview token names the session.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<Entity> Create(string resourceRef, string ScoreSessionId, string originIpAddress, int resourceType, int pageNumber = 1)
+        {
+            var trackingInfo = new PreviewTrackingDto
+            {
+                Id = Guid.NewGuid().ToString("n"),
+                StartLogging = DateTime.UtcNow,
+                EndLogging = DateTime.UtcNow,
+                ResourceRef = resourceRef,
+                ResourceType = resourceType,
+                PreviewTokenRef = ScoreSessionId,
+                CorrelationId = ScoreSessionId,
+                IpAddress = originIpAddress,
+                Pages = pageNumber.ToString(),
+                IsOfflineWhenOpening = !_connectivitySettings.IsConnected
+            };
+
+            await _trackingStore.AddItemAsync(trackingInfo);
+            return new Entity { Id = ScoreSessionId };
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task Track(Entity track, int pageNumber)
+        {
+            return TrackingInfoByUserService.Track(_trackingStore, track, pageNumber, !_connectivitySettings.IsConnected);
+        }
         #endregion
     }
 }

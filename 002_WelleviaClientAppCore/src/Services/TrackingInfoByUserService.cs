@@ -1,11 +1,12 @@
-using Wellevia.ApiClient;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.Services.Tracking;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using System;
-using Wellevia.Platform.Enums;
+using System.Linq;
+using MvvmCross;
+using Wellevia.Shared;
 using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.Services
@@ -27,43 +28,76 @@ namespace Wellevia.ClientApp.Core.Services
             _dynamicSeatsService = dynamicSeatsService;
         }
 
-        public async Task<Entity> GetEntity(string resourceRef, string ScoreSessionId, string originIpAddress, ResourceType resourceType, int pageNumber)
+        public async Task<Entity> Create(string resourceRef, string ScoreSessionId, string originIpAddress, int resourceType, int pageNumber = 1)
         {
-            IIpAddressTracker ipAddressTracker = UiResolver.GetUi<IIpAddressTracker>();
+            IIpAddressTracker ipAddressTracker = Mvx.IoCProvider.Resolve<IIpAddressTracker>();
             // Two addresses are stored: the one the caller passes in as the origin, and the one
             // the UI-side tracker reports for this device.
-            string ipAddress = await ipAddressTracker.GetIpAddress();
-
-            // search for any requests where pageNumber <0 , to map the page number to the pdf, and resourceRef is a WUPC
-            if (pageNumber < 0 && resourceRef?.Length == 8)
-            {
-                // Only negative page numbers with an 8-character reference are resolved; any other
-                // negative value is stored as given.
-                pageNumber = await _dynamicSeatsService.GetDynamicSeats(resourceRef);
-            }
+            string ipAddress = ipAddressTracker.CurrentIpInfo?.IpAddress;
 
             var trackingInfo = new TrackingDto
             {
                 Id = Guid.NewGuid().ToString("n"),
-                TimeStamp = DateTime.UtcNow,
+                StartLogging = DateTime.UtcNow,
+                EndLogging = DateTime.UtcNow,
                 ResourceRef = resourceRef,
-                SessionId = ScoreSessionId,
-                OriginIpAddress = originIpAddress,
+                CorrelationId = ScoreSessionId,
+                LastIpAddress = originIpAddress,
                 IpAddress = ipAddress,
                 ResourceType = resourceType,
-                PageNumber = pageNumber
+                Pages = pageNumber.ToString(),
+                IsOfflineWhenOpening = !_connectivitySettings.IsConnected,
+                DynamicSeatSessionRef = _dynamicSeatsService.CurrentSessionId
             };
 
             // The record is written before the entity is returned, so a failing store call means
             // no entity reaches the caller.
-            await _trackingStore.CreateItem(trackingInfo);
+            await _trackingStore.AddItemAsync(trackingInfo);
 
             var entity = new Entity
             {
-                EntityId = ScoreSessionId
+                Id = ScoreSessionId
             };
 
             return entity;
+        }
+
+        /// <summary>
+        /// Adds the page to the session's record and moves its end to now.
+        /// </summary>
+        public Task Track(Entity track, int pageNumber)
+        {
+            return Track(_trackingStore, track, pageNumber, !_connectivitySettings.IsConnected);
+        }
+
+        /// <summary>
+        /// Adds the page to the session's record in the store and moves its end to now; the preview
+        /// tracking keeps its records the same way.
+        /// </summary>
+        internal static async Task Track<T>(IDataStore<T> trackingStore, Entity track, int pageNumber, bool isOffline) where T : TrackingDto, new()
+        {
+            if (track?.Id == null)
+            {
+                return;
+            }
+
+            var trackingInfo = (await trackingStore.FindBy(x => x.CorrelationId == track.Id)).FirstOrDefault();
+            if (trackingInfo == null)
+            {
+                return;
+            }
+
+            var pages = (trackingInfo.Pages ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            if (!pages.Contains(pageNumber.ToString()))
+            {
+                pages.Add(pageNumber.ToString());
+            }
+
+            trackingInfo.Pages = string.Join(",", pages);
+            trackingInfo.EndLogging = DateTime.UtcNow;
+            trackingInfo.ViewedInSeconds = (int)(trackingInfo.EndLogging - trackingInfo.StartLogging).TotalSeconds;
+            trackingInfo.IsOfflineWhenClosing = isOffline;
+            await trackingStore.AddOrUpdateItemAsync(trackingInfo);
         }
     }
 }

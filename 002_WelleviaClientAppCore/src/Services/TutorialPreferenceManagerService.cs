@@ -1,14 +1,13 @@
 using MvvmCross;
 using MvvmCross.Logging;
 using Newtonsoft.Json;
-using Wellevia.ClientApp.Core.Managers;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Tutorials;
-using Wellevia.Platform.Contracts.App.Settings;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -21,7 +20,7 @@ namespace Wellevia.ClientApp.Core.Services
         public TutorialPreferenceManagerService(IMvxLog log)
         {
             // Reset value kept for when the preference list cannot be serialized.
-            TutorialPreferenceDefault = SettingsDefaults.GetFactoryDefaultResetValue(SettingsKeys.Tutorial);
+            TutorialPreferenceDefault = JsonConvert.SerializeObject(new List<TutorialPreference>());
             _log = log;
         }
 
@@ -29,10 +28,24 @@ namespace Wellevia.ClientApp.Core.Services
         /// Resolved on every access, so each read or write uses the global settings the provider
         /// returns at that moment.
         /// </summary>
-        private static ISettings AppSettings => Mvx.IoCProvider.Resolve<ISettingsProvider>().GetSettings(SettingType.Global);
+        private static ISettings AppSettings => CrossSettings.Current;
 
         private List<TutorialPreference> TutorialPreferenceData
         {
+            get
+            {
+                // A stored value that cannot be read gives an empty list.
+                try
+                {
+                    var data = AppSettings.GetValueOrDefault(TutorialPreferenceKey, TutorialPreferenceDefault);
+                    return JsonConvert.DeserializeObject<List<TutorialPreference>>(data) ?? new List<TutorialPreference>();
+                }
+                catch (Exception ex)
+                {
+                    _log.Error($"Error deserializing data: {ex.GetType()}, exception msg({ex.Message})");
+                    return new List<TutorialPreference>();
+                }
+            }
             set
             {
                 try
@@ -61,17 +74,12 @@ namespace Wellevia.ClientApp.Core.Services
                 return;
             }
 
-            tutorialPreferences.ForEach((x) =>
-            {
-                var tutorialAreaFilter = TutorialPreferencesManager.GetTutorialAreaFilter(x.TutorialArea);
-
-                // FilterName is set only when the area's filter has the same hint key; otherwise
-                // the incoming value stays.
-                if (tutorialAreaFilter?.Filter.UserHintKey == x.UserHintKey)
-                    x.FilterName = tutorialAreaFilter.Name;
-
-            });
             TutorialPreferenceData = tutorialPreferences;
+        }
+
+        public List<TutorialPreference> GetListForTutorialArea(TutorialArea tutorialAreaFilter)
+        {
+            return TutorialPreferenceData.Where(x => x.TutorialArea == tutorialAreaFilter).ToList();
         }
     }
 }

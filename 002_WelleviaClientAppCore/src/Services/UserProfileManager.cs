@@ -2,10 +2,8 @@ using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.ResourceAccess;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.UserProfile;
-using Wellevia.ClientApp.Core.Shared;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.DynamicSeats;
@@ -20,12 +18,11 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
+using Newtonsoft.Json;
 using Polly;
-using FilePath = Wellevia.ClientApp.Core.Infrastructure.FilePath;
 using ClientContracts = Wellevia.ClientApp.Core.Models;
 using Xamarin.Essentials;
-
-using static Wellevia.ClientApp.Core.Shared.RetryStrategyFactory;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -56,20 +53,20 @@ namespace Wellevia.ClientApp.Core.Services
         /// <summary>
         /// Reads Profile without a null check, so this requires a stored profile.
         /// </summary>
-        public bool IsRegistered => Profile.UpdatedAt != null;
+        public bool IsRegistered => !string.IsNullOrEmpty(Profile.UserId);
 
-        public int ScreenshotCount => Profile?.TotalScreenshotInfo?.ScreenshotCount ?? 0;
+        public int ScreenshotCount => Profile?.ScreenshotInfo?.TotalScreenshotsCount ?? 0;
 
         /// <summary>
         /// Null when there is no profile, no screenshot info or no retrieved message.
         /// </summary>
-        public string LastMaintenanceMessageId => Profile?.TotalScreenshotInfo?.LastRetrievedMessage?.MessageId ?? null;
+        public string LastMaintenanceMessageId => Profile?.LastMaintenanceMessageId ?? null;
 
         /// <summary>
         /// Local copy of the person's profile, which is updated on CRUD device and from the server.
         /// </summary>
         /// <value>The profile.</value>
-        public LocalUserProfile Profile => _localProfile ?? (_localProfile = _fileStorage.Load<LocalUserProfile>(ProfileFilename));
+        public LocalUserProfile Profile => _localProfile ?? (_localProfile = LoadProfile());
 
         public UserProfileManager(
             IFileStorage fileStorage,
@@ -108,12 +105,12 @@ namespace Wellevia.ClientApp.Core.Services
             var recentSearches = new List<string> { publicationId };
             // Stored searches are only appended when the user has at least one screenshot; with a
             // count of zero only the new id is sent.
-            if (ScreenshotCount != 0 && Profile.TotalScreenshotInfo != null && 
-                Profile.TotalScreenshotInfo.RecentSearches.Count != 0)
+            if (ScreenshotCount != 0 && Profile.RecentSearches != null && 
+                Profile.RecentSearches.Count != 0)
             {
-                recentSearches.AddRange(Profile.TotalScreenshotInfo.RecentSearches);
+                recentSearches.AddRange(Profile.RecentSearches);
             }
-            var result = await AddRecentSearchesAsync(recentSearches, cancellationToken);
+            var result = await AddRecentSearchesAsyncInternal(recentSearches, cancellationToken);
             return result;
         }
 
@@ -157,44 +154,24 @@ namespace Wellevia.ClientApp.Core.Services
         {
             var profile = await LoadProfileFromServerAsync(cancellationToken);
 
-            if (profile?.Cover != null && profile.Cover.HasMedium)
+            if (!string.IsNullOrEmpty(profile?.Cover))
             {
-                // The image is downloaded when the server filename differs from the requested one
-                // or no bytes were passed in; a download failure is tracked and the old bytes are
-                // kept.
-                if (profile.Cover.MediumFilename != filename || cover == null)
+                // The local record is updated when the server cover differs from the stored one,
+                // so the next read shows the server's cover.
+                if (Profile.Cover != profile.Cover)
                 {
-                    try
-                    {
-                        var assetLink = new AssetLink {AssetUrl = profile.Cover.Medium.Url, Token = profile.Cover.Medium.Token};
-                        var dataStream = await _imageService.DownloadImageAsync(assetLink);
-                        var ms = new MemoryStream();
-                        dataStream.CopyTo(ms);
-                        cover = ms.ToArray();
-                    }
-                    catch (Exception ex)
-                    {
-                        _errorTrackingService.TrackError(ex);
-                    }
+                    Profile.Cover = profile.Cover;
+                    await SaveProfileAsync(Profile, cancellationToken);
                 }
 
-                if (_localProfile.Cover == null || _localProfile.Cover.MediumFilename != filename)
-                {
-                    if (_localProfile.Cover == null)
-                    {
-                        _localProfile.Cover = new ProfilePictureInfoModel();
-                    }
-                    _localProfile.Cover.MediumFilename = filename;
-                    _localProfile.Cover.Medium.LastChanged = DateTime.UtcNow;
-                    await _fileStorage.SaveAsync(_localProfile, ProfileFilename, cancellationToken);
-                }
-
-                // The link always points at the server's medium cover, whether or not the download
-                // above succeeded.
-                return new AssetLink{AssetUrl = profile.Cover.Medium.Url, Token = profile.Cover.Medium.Token};
+                // Without bytes from the caller the link points at the server's cover; with bytes
+                // they are kept as the named local file.
+                return cover == null
+                    ? new AssetLink(profile.Cover)
+                    : await UpdateTempCoverImage(filename, cover);
             }
 
-            // Null means the server profile could not be loaded or has no medium cover.
+            // Null means the server profile could not be loaded or has no cover.
             return null;
         }
 
@@ -226,80 +203,6 @@ namespace Wellevia.ClientApp.Core.Services
             return null;
         }
 
-        public async Task<bool> SetTotalScreenshotInfoAsync(Wellevia.Platform.Contracts.Profiles.TotalScreenshotInfoModel totalScreenshotInfo, CancellationToken cancellationToken)
-        {
-            // This is read before the local count is updated further down, so the notification and
-            // the log line both compare against the value from before this sync.
-            var currentScreenshotCount = Profile.TotalScreenshotInfo.ScreenshotCount;
-            // The notification is scheduled only when the incoming count grew, for example local 3
-            // and incoming 4 gives one new screenshot and the singular title, while local 3 and
-            // incoming 6 gives three and the plural title.
-            if (totalScreenshotInfo.ScreenshotCount > currentScreenshotCount)
-            {
-                var addedScreenshotCount = totalScreenshotInfo.ScreenshotCount - currentScreenshotCount;
-                var notificationTitle = addedScreenshotCount == 1 ? _dialogService.MusicIsPlaying : _dialogService.MusicAreReady;
-                _notificationService.ScheduleDailyNotification(NotificationCategoryEnum.ImagesUploaded, notificationTitle, _dialogService.MusicOnWellevia, Profile.TotalScreenshotInfo.ScreenshotCount);
-            }
-
-            // The outer loop polls the server total until the retry policy gives up or returns
-            // null, then the inner loop pages screenshot infos using the continuation token from
-            // that total; the method only returns after a break out of the outer loop.
-            while (true)
-            {
-                // The policy retries while the server count is not above the local count, up to 5
-                // times, 5 seconds apart; after the last attempt it returns the final result as
-                // is, even if it is still not higher.
-                var totalScreenshotInfoFromServerResult = await Policy
-                    .HandleResult<Wellevia.Platform.Contracts.Profiles.TotalScreenshotInfoModel>(x =>
-                        x.ScreenshotCount <= Profile.TotalScreenshotInfo.ScreenshotCount)
-                    .WaitAndRetryAsync(Simple(TimeSpan.FromSeconds(5), 5), (result, timespan, context) =>
-                    {
-                    })
-                    .ExecuteAsync(async () => await GetTotalScreenshotInfoAsync(cancellationToken));
-
-                if (totalScreenshotInfoFromServerResult == null || cancellationToken.IsCancellationRequested)
-                {
-                    break;
-                }
-
-                while (true)
-                {
-                    // The policy retries while a page comes back with no screenshot infos, 5
-                    // times, 5 seconds apart; an empty final page is still passed on to the code
-                    // below.
-                    var screenshotInfoResult = await Policy
-                        .HandleResult<Wellevia.Platform.Contracts.Profiles.UserScreenshotInfoModel>(x => x.ScreenshotInfos == null || x.ScreenshotInfos.Count == 0)
-                        .WaitAndRetryAsync(Simple(TimeSpan.FromSeconds(5), 5), (result, timespan, context) =>
-                        {
-                        })
-                        .ExecuteAsync(async () => await GetUserScreenshotInfoAsync(
-
-#pragma warning disable DF0027
-                            takeFullAmount: true, continuationToken: totalScreenshotInfoFromServerResult.ContinuationToken, cancellationToken: cancellationToken));
-#pragma warning restore DF0027
-
-                    if (screenshotInfoResult == null || cancellationToken.IsCancellationRequested)
-                    {
-                        break;
-                    }
-
-                    // This takes the lock on its own, so this method must not be called while the
-                    // caller already holds _syncRoot; SemaphoreSlim is not reentrant and would
-                    // deadlock.
-                    await SetTotalScreenshotInfoAsyncInternal(screenshotInfoResult, cancellationToken);
-
-                    _log.Info(
-                        $"Screenshot Count | UserProfile: {currentScreenshotCount},    AA: {totalScreenshotInfo.ScreenshotCount},    Server: {screenshotInfoResult.TotalScreenshotInfo.ScreenshotCount}");
-
-                    await AddRecentSearchesAsync(screenshotInfoResult.TotalScreenshotInfo.RecentSearches, cancellationToken);
-
-                    await SetLastMaintenanceMessageIdAsync(screenshotInfoResult.TotalScreenshotInfo.LastRetrievedMessage?.MessageId, cancellationToken);
-                }
-            }
-
-            return true;
-        }
-
         public async Task<bool> SetTotalScreenshotInfoAsyncInternal(Wellevia.Platform.Contracts.Profiles.UserScreenshotInfoModel screenshotInfo, CancellationToken cancellationToken)
         {
             using (await _syncRoot.AcquireAsync())
@@ -308,7 +211,7 @@ namespace Wellevia.ClientApp.Core.Services
                 {
                     // The same reset and single retry as for the cover upload is applied when the
                     // server reports the profile as not found.
-                    await _localScreenshotInfoManager.UpsertLocalScreenshotsAndSettingsAsync(screenshotInfo, cancellationToken);
+                    await _userProfilePlatform.Invoke2(api => api.UpdateScreenshotInfo(Profile.UserId, screenshotInfo), maskCancelled: false);
                 }
                 catch (PlatformInvokeException ex) when (ex.StatusCode == System.Net.HttpStatusCode.NotFound)
                 {
@@ -319,8 +222,12 @@ namespace Wellevia.ClientApp.Core.Services
 
                     // Then initialize the new profile and retry
                     await TryInitializeProfileAsyncInternal(cancellationToken);
-                    await _localScreenshotInfoManager.UpsertLocalScreenshotsAndSettingsAsync(screenshotInfo, cancellationToken);
+                    await _userProfilePlatform.Invoke2(api => api.UpdateScreenshotInfo(Profile.UserId, screenshotInfo), maskCancelled: false);
                 }
+
+                Profile.ScreenshotInfo = screenshotInfo;
+                await _localScreenshotInfoManager.SaveScreenshotInfo(Profile.UserId, screenshotInfo);
+                await SaveProfileAsync(Profile, cancellationToken);
             }
 
             return true;
@@ -345,8 +252,8 @@ namespace Wellevia.ClientApp.Core.Services
         public async Task<bool> ResetCoverImageAsync(CancellationToken cancellationToken)
         {
             // Only the local cover record is cleared; nothing is sent to the server.
-            Profile.Cover = new ProfilePictureInfoModel();
-            await _fileStorage.SaveAsync(Profile, ProfileFilename, cancellationToken);
+            Profile.Cover = null;
+            await SaveProfileAsync(Profile, cancellationToken);
             return true;
         }
 
@@ -355,23 +262,19 @@ namespace Wellevia.ClientApp.Core.Services
             _localProfile = null;
             // Both the cached instance and the stored file are cleared, so the next Profile read
             // loads from storage again instead of returning the stale object.
-            LocalUserProfile.Delete();
+            _fileStorage.Delete(_fileStorage.GetPath(FileTypes.Profile, ProfileFilename).GetAwaiter().GetResult());
         }
 
         private async Task<bool> SetLastMaintenanceMessageIdAsyncInternal(string messageId, CancellationToken cancellationToken)
         {
             // Saving is skipped when the id is unchanged, including when both are null.
-            if (messageId == Profile.TotalScreenshotInfo.LastRetrievedMessage?.MessageId)
+            if (messageId == Profile.LastMaintenanceMessageId)
             {
                 return true;
             }
             
-            if (Profile.TotalScreenshotInfo.LastRetrievedMessage == null)
-            {
-                Profile.TotalScreenshotInfo.LastRetrievedMessage = new MaintenanceMessageModel();
-            }
-            Profile.TotalScreenshotInfo.LastRetrievedMessage.MessageId = messageId;
-            await _fileStorage.SaveAsync(Profile, ProfileFilename, cancellationToken);
+            Profile.LastMaintenanceMessageId = messageId;
+            await SaveProfileAsync(Profile, cancellationToken);
 
             return true;
         }
@@ -384,12 +287,12 @@ namespace Wellevia.ClientApp.Core.Services
                 return false;
             }
 
-            if (Profile.TotalScreenshotInfo.RecentSearches != null)
+            if (Profile.RecentSearches != null)
             {
                 // New searches come first, so Union keeps their order and drops duplicates already
                 // stored, then the list is capped at 10; for example 2 new plus 10 stored with 1
                 // overlap gives the 2 new and the first 8 remaining old ones.
-                recentSearches = recentSearches.Union(Profile.TotalScreenshotInfo.RecentSearches).Take(10).ToList();
+                recentSearches = recentSearches.Union(Profile.RecentSearches).Take(10).ToList();
             }
 
             if (recentSearches.Count == 0)
@@ -408,89 +311,43 @@ namespace Wellevia.ClientApp.Core.Services
         {
             try
             {
-                var deviceToken = _deviceUserTokenService.GetDeviceUniqueIdentifier();
-
-                var userProfileNewModel = new UserProfileNewModel {DeviceToken = deviceToken};
-                // The device's unique identifier is sent as the token, and the server response
-                // carries both the user profile and the screenshot totals used below.
-                var result = await _userProfilePlatform.PlatformRequest(api => api.UpdateUserProfileNotificationTokenAsync(userProfileNewModel, cancellationToken));
+                // The server answers for the signed-in user, whose token the client handler adds.
+                var result = await _userProfilePlatform.Invoke2(api => api.Grab(cancellationToken), maskCancelled: false);
 
                 // The profile must be set before the recent searches and screenshot info are
-                // merged, because those steps read and write Profile.TotalScreenshotInfo.
-                await SetProfileAsync(result.UserProfile, cancellationToken).ConfigureAwait(false);
+                // merged, because those steps read and write Profile.
+                await SetProfileAsync(result, cancellationToken).ConfigureAwait(false);
 
-                await AddRecentSearchesAsyncInternal(result.TotalScreenshotInfo?.RecentSearches, cancellationToken);
-                
+                var localScreenshotInfo = await _localScreenshotInfoManager.GetScreenshotInfo(Profile.UserId);
 
-                // The screenshot counter function app maintains the users screenshot counter for faster retrieving
-                // Here we're retrieving the screenshotCountInfo. If it doesn't exist for that user, 
-                // a new info for the user will be created at the server side and returned.
-                var updatedCsp = await _localScreenshotInfoManager.Get(cancellationToken) ?? new CountablePurchaseInfoModel();
-
-                // We're performing an early check to update the screenshot count earlier just in case if it's not updated yet
-                // Normally the later check should handle the case but as it also might not be updated yet at the time
-                // of the comparison, we're performing this check. If we don't perform this check, App is always 
-                // working with 0 screenshot info on every new startup attempt of the app and has to wait for the update of
-                // screenshot counter
-                await TryUpdateScreenshotInfoAsync(result.TotalScreenshotInfo, updatedCsp.ScreenshotCountInfo, updatedCsp.Countables, cancellationToken);
-
-                // A changed non-zero count between server and local profile means the cached
-                // scores no longer match this user, so the whole score disk cache is emptied; a
-                // zero on either side skips this.
-                if (result.TotalScreenshotInfo.ScreenshotCount > 0 &&
-                    Profile.TotalScreenshotInfo.ScreenshotCount > 0 &&
-                    result.TotalScreenshotInfo.ScreenshotCount != Profile.TotalScreenshotInfo.ScreenshotCount)
+                // The server count is taken when it is ahead of the count kept on this device.
+                if (localScreenshotInfo != null &&
+                    localScreenshotInfo.TotalScreenshotsCount > (Profile.ScreenshotInfo?.TotalScreenshotsCount ?? 0))
                 {
-                    Mvx.IoCProvider.Resolve<IScoreDiskCacheFactory>().RemoveAllScores();
+                    Profile.ScreenshotInfo = localScreenshotInfo;
+                    await SaveProfileAsync(Profile, cancellationToken);
                 }
 
-
-                // A NotFound or InternalServerError here is treated as the counter not yet
-                // existing on the server; after a 3 second pause the total is polled up to 5 more
-                // times, 10 seconds apart, until it exceeds the local count.
                 try
                 {
 #pragma warning disable DF0027
-                    await TryGetTotalScreenshotInfoAsync();
+                    await TryGetTotalScreenshotInfoAsyncInternal(cancellationToken);
 #pragma warning restore DF0027
                 }
-                catch (Exception e) when ((e as PlatformInvokeException)?.StatusCode == System.Net.HttpStatusCode.NotFound ||
-                                          (e as PlatformInvokeException)?.StatusCode == System.Net.HttpStatusCode.InternalServerError)
+                catch (PlatformInvokeException e) when (e.StatusCode == System.Net.HttpStatusCode.NotFound ||
+                                                        e.StatusCode == System.Net.HttpStatusCode.InternalServerError)
                 {
-                    await Task.Delay(TimeSpan.FromSeconds(3));
-
-                    await Policy
-                        .HandleResult<Wellevia.Platform.Contracts.Profiles.TotalScreenshotInfoModel>(x =>
-                            x.ScreenshotCount <= Profile.TotalScreenshotInfo.ScreenshotCount)
-                        .WaitAndRetryAsync(Simple(TimeSpan.FromSeconds(10), 5), (outcome, timespan, context) => { })
-                        .ExecuteAsync(async () => await GetTotalScreenshotInfoAsync(cancellationToken));
+                    // A missing screenshot counter on the server leaves the local totals as they are.
+                    _log.Warn($"Screenshot totals are not available: {e.StatusCode}");
                 }
 
             }
             catch (PlatformInvokeException ex)
             {
                 _log.Warn($"Could not synchronize UserProfile, PlatformInvoke has returned {ex.StatusCode}");
-                _log.Warn($"Will retry in {TimeInterval.Default.Value}: {cancellationToken.IsCancellationRequested}");
-                await Task.Delay(TimeInterval.Default.Value, cancellationToken);
             }
 
             return Profile != null;
-        }
-
-        /// <summary>
-        /// Stores the two flags from the dependency check together with the current UTC time of the
-        /// check.
-        /// </summary>
-        private async Task<bool> UpdateInYourHandsInternalAsync(UserDependenciesCheckOutputModel userDependenciesCheckOutputModel, CancellationToken cancellationToken)
-        {
-            var profile = Profile;
-            profile.HasInYourHandsTuning = userDependenciesCheckOutputModel.HasTuningHistoryResults;
-            profile.HasInYourHandsResult = userDependenciesCheckOutputModel.HasFormativeMomentsResult;
-            profile.InYourHandsLastCheckedAt = DateTime.UtcNow;
-
-            await _fileStorage.SaveAsync(profile, ProfileFilename, cancellationToken);
-            
-            return true;
         }
 
         /// <summary>
@@ -502,10 +359,6 @@ namespace Wellevia.ClientApp.Core.Services
             using (await _syncRoot.AcquireAsync())
             {
                 var result = await TryInitializeProfileAsyncInternal(cancellationToken).ConfigureAwait(false);
-
-                // Settings are fetched only after initialization, while still inside the lock,
-                // whether or not a profile was created.
-                await _userSettingsService.GetSettings();
 
                 return result;
             }
@@ -523,9 +376,7 @@ namespace Wellevia.ClientApp.Core.Services
             {
                 using (await _syncRoot.AcquireAsync())
                 {
-                    var updatedCsp = await _localScreenshotInfoManager.Get(default) ?? new CountablePurchaseInfoModel();
-
-                    await TryUpdateScreenshotInfoAsync(profile.TotalScreenshotInfo, updatedCsp.ScreenshotCountInfo, updatedCsp.Countables, default);
+                    await TryGetTotalScreenshotInfoAsyncInternal(default);
                 }
 
                 return new UpdatedScreenshotCountResult
@@ -533,7 +384,7 @@ namespace Wellevia.ClientApp.Core.Services
 #pragma warning disable DF0027
                     Success = true,
 #pragma warning restore DF0027
-                    NoScreenshots = Profile.TotalScreenshotInfo.ScreenshotCount == 0,
+                    NoScreenshots = ScreenshotCount == 0,
                     NumberOfNewScreenshots = 0
                 };
             }
@@ -552,24 +403,15 @@ namespace Wellevia.ClientApp.Core.Services
 
             // A fresh profile is used when none is stored, but it is only saved after the server
             // call succeeds.
-            var localProfile = Profile ?? new LocalUserProfile();
-            var screenshotInfo = new UserScreenshotInfoModel
-            {
-                TotalScreenshotInfo = new TotalScreenshotInfoModel
-                {
-                    RecentSearches = recentSearches
-                }
-            };
+            var localProfile = Profile ?? new LocalUserProfile(null);
                 
                 
-            // The local list is changed only after the server accepted it, so a failed call leaves
-            // the stored searches untouched and returns false.
+            // Recent searches are kept on this device only; a failed save leaves the stored
+            // searches untouched and returns false.
             try
             {
-                await _userProfilePlatform.PlatformRequest(api => api.UpdateUserAsync(screenshotInfo, cancellationToken));
-
-                localProfile.TotalScreenshotInfo.RecentSearches = recentSearches;
-                await _fileStorage.SaveAsync(localProfile, ProfileFilename, cancellationToken);
+                localProfile.RecentSearches = recentSearches;
+                await SaveProfileAsync(localProfile, cancellationToken);
 
                 _log.Debug($"Updated recent searches locally. Saved to user profile file.");
 
@@ -596,9 +438,9 @@ namespace Wellevia.ClientApp.Core.Services
 
             try
             {
-                var userProfileUpdateError = await _userProfilePlatform.PlatformRequest(api => api.ValidateUserProfileNamesAsync(editProfileModel, cancellationToken));
+                var userProfileUpdate = await _userProfilePlatform.Invoke2(api => api.UpdateUser(editProfileModel, cancellationToken), maskCancelled: false);
 
-                if (userProfileUpdateError.ErrorCode != UserProfileEditFunctionErrorCode.Success)
+                if (userProfileUpdate == null)
                 {
                     return false;
                 }
@@ -606,21 +448,19 @@ namespace Wellevia.ClientApp.Core.Services
                 Profile.FirstName = firstName;
                 Profile.LastName = lastName;
                 Profile.Description = description;
-                await _fileStorage.SaveAsync(Profile, ProfileFilename, cancellationToken);
+                await SaveProfileAsync(Profile, cancellationToken);
             }
             catch (PlatformInvokeException pie)
             {
-                // The missing or gone profile is detected by matching text in the exception
-                // message, not by status code; only then is the profile rebuilt and the edited
+                // Only a missing or gone profile makes the profile be rebuilt and the edited
                 // names written onto the new local copy.
-                if (pie.Message.Contains("GoneHTTPS") || pie.Message.Contains("NotFoundHTTPS"))
+                if (pie.StatusCode == System.Net.HttpStatusCode.Gone || pie.StatusCode == System.Net.HttpStatusCode.NotFound)
                 {
                     ResetProfile();
                     // Initialization runs through Task.Run, but it is still awaited before the
                     // edited values are saved, so the save always sees the reinitialized file.
                     await Task.Run(async () => await TryInitializeProfileAsyncInternal(cancellationToken));
-                    // This reloads the profile from storage rather than using the cached Profile,
-                    // and also stamps UpdatedAt, which makes IsRegistered true afterwards.
+                    // This reloads the profile from storage rather than using the cached Profile.
                     await SaveEditedProfileInformation(editProfileModel, cancellationToken);
 
                     return true;
@@ -640,10 +480,16 @@ namespace Wellevia.ClientApp.Core.Services
             {
                 // Only a "NotValid" message turns into a false result; every other platform
                 // failure is tracked and rethrown to the caller.
-                await _userProfilePlatform.PlatformRequest(api => api.ValidateUserProfileInstrumentsAsync(instruments, cancellationToken));
+                await _userProfilePlatform.Invoke2(api => api.UpdateUser(new UserProfileEditModel
+                {
+                    FirstName = Profile.FirstName,
+                    LastName = Profile.LastName,
+                    Description = Profile.Description,
+                    Instruments = instruments.ToList()
+                }, cancellationToken), maskCancelled: false);
 
                 Profile.Instruments = instruments;
-                await _fileStorage.SaveAsync(Profile, ProfileFilename, cancellationToken);
+                await SaveProfileAsync(Profile, cancellationToken);
             }
             catch (PlatformInvokeException pie)
             {
@@ -665,17 +511,17 @@ namespace Wellevia.ClientApp.Core.Services
             try
             {
                 var profile = await _userProfilePlatform
-                    .PlatformRequest(api => api.GetUserProfileAsync(cancellationToken: cancellationToken))
+                    .Invoke2(api => api.Grab(cancellationToken), maskCancelled: false)
                     .ConfigureAwait(false);
 
-                return new LocalUserProfile(profile.UserProfile, profile.TotalScreenshotInfo);
+                return ToLocalProfile(profile);
             }
             catch (PlatformInvokeException pie)
             {
                 // When the server no longer knows the profile, it is reset and reinitialized, and
                 // the fresh local profile is returned in place of the server one; any other
                 // failure gives null.
-                if (pie.Message.Contains("GoneHTTPS") || pie.Message.Contains("NotFoundHTTPS"))
+                if (pie.StatusCode == System.Net.HttpStatusCode.Gone || pie.StatusCode == System.Net.HttpStatusCode.NotFound)
                 {
                     ResetProfile();
                     // TryInitializeProfileAsync takes _syncRoot, so this path must not run under
@@ -695,103 +541,398 @@ namespace Wellevia.ClientApp.Core.Services
         {
             var profile = await LoadProfileFromServerAsync(cancellationToken);
 
-            // The cover filename is derived from the MD5 hash of the image bytes, so the same
-            // image always maps to the same filename.
-            string filename = PictureFileHelper.GetCoverFilename(_cryptoService.ComputeMD5Hash(cover));
-            var uploadUserProfileImageResult = await _userProfilePlatform.PlatformRequest(api => api.UploadUserProfileImageAsync(
-                                                                           new UserProfileImageUploadModel { ImageExtension = "jpeg", Medium = 1 },
-                                                                           cancellationToken));
+            // The bytes go to the server as they are; the server keeps the image and answers with
+            // its asset.
+            var uploadUserProfileImageResult = await _userProfilePlatform.Invoke2(api => api.UpdateCoverImage(
+                                                                           profile?.UserId ?? Profile.UserId, cover,
+                                                                           cancellationToken), maskCancelled: false);
 
-            if (profile?.Cover != null && profile.Cover.HasMedium)
+            // The cached image of the old cover is removed so the new one is downloaded fresh.
+            if (!string.IsNullOrEmpty(Profile?.Cover))
             {
-                var assetLink = new AssetLink { AssetUrl = profile.Cover.Medium.Url, Token = profile.Cover.Medium.Token };
-                // The cached asset files for the current server cover are removed only when the
-                // new image has the same filename as the local cover, so a re-upload of identical
-                // bytes is downloaded fresh.
-                if (filename == _localProfile?.Cover?.MediumFilename)
-                {
-                    await _imageDownloader.DeleteAssetFilesAsync(assetLink, default);
-                }
+                await _imageService.InvalidateMemoryCache(Profile.Cover);
             }
 
-            // The local record is written before the image bytes are uploaded, so a failed upload
-            // leaves the new filename stored locally.
-            if (_localProfile.Cover == null)
-            {
-                _localProfile.Cover = new ProfilePictureInfoModel();
-            }
-
-            _localProfile.Cover.MediumFilename = filename;
-            _localProfile.Cover.Medium.LastChanged = DateTime.UtcNow;
-            await _fileStorage.SaveAsync(_localProfile, ProfileFilename, cancellationToken);
-
-            string accountName = null;
-            string credential = null;
-
-            // With no Medium target in the result, the upload is still attempted with a null
-            // account name and credential.
-            if (uploadUserProfileImageResult.Medium != null)
-            {
-                accountName = uploadUserProfileImageResult.Medium.AccountName;
-                credential = uploadUserProfileImageResult.Medium.Credentials.FirstOrDefault();
-            }
-
-            await _imageService.UploadImageAsync(cover, accountName, credential);
+            Profile.Cover = uploadUserProfileImageResult?.Url;
+            await SaveProfileAsync(Profile, cancellationToken);
 
             return uploadUserProfileImageResult;
         }
 
         private async Task<bool> SaveEditedProfileInformation(UserProfileEditModel editProfileModel, CancellationToken cancellationToken)
         {
-            var localProfile = await _fileStorage
-                .LoadAsync<LocalUserProfile>(ProfileFilename, cancellationToken)
+            var localProfile = await Task.Run(LoadProfile, cancellationToken)
                 .ConfigureAwait(false);
 
             localProfile.FirstName = editProfileModel.FirstName;
             localProfile.LastName = editProfileModel.LastName;
             localProfile.Description = editProfileModel.Description;
-            localProfile.UpdatedAt = DateTime.UtcNow;
 
-            await _fileStorage.SaveAsync(localProfile, ProfileFilename, cancellationToken);
+            await SaveProfileAsync(localProfile, cancellationToken);
 
             return true;
         }
 
-        private async Task<bool> TryUpdateScreenshotInfoAsync(TotalScreenshotInfoModel totalScreenshotInfoModel, CountablePurchaseCountInfoModel spi, List<CountablePurchaseModel> cps, CancellationToken cancellationToken)
+        /// <summary>
+        /// Takes the screenshot totals and the limit from the server; the caller holds _syncRoot.
+        /// </summary>
+        private async Task<bool> TryGetTotalScreenshotInfoAsyncInternal(CancellationToken cancellationToken)
         {
-            // A new count info is built from copies of the given values, so the saved model does
-            // not share the caller's version list.
-            var newCountablePurchaseInfoModel = new CountablePurchaseInfoModel();
-            newCountablePurchaseInfoModel.ScreenshotCountInfo = new CountablePurchaseCountInfoModel
-            {
-                ScreenshotVersion = spi.ScreenshotVersion,
-                ScreenshotCountPerVersion = spi.ScreenshotCountPerVersion.ToList(),
-                Limit = spi.Limit
-            };
+            var totalScreenshotInfoModel = await _userProfilePlatform.Invoke2(api => api.GetScreenshotInfo(cancellationToken), maskCancelled: false);
 
-            var profile = await LoadProfileFromServerAsync(cancellationToken);
-            // The local totals are overwritten only when the server profile could be loaded;
-            // otherwise nothing changes and the method still returns true.
-            if (profile != null)
+            // The local totals are overwritten only when the server answered; otherwise nothing
+            // changes and the method still returns true.
+            if (totalScreenshotInfoModel != null && Profile != null)
             {
-                Profile.TotalScreenshotInfo.ScreenshotCount = totalScreenshotInfoModel.ScreenshotCount;
-                Profile.TotalScreenshotInfo.RecentSearches = totalScreenshotInfoModel.RecentSearches.ToList();
-                Profile.TotalScreenshotInfo.LastRetrievedMessage = totalScreenshotInfoModel.LastRetrievedMessage;
+                await _localScreenshotInfoManager.UpdateScreenshotLimitInfo(totalScreenshotInfoModel);
 
-                // Countable purchases are saved only for a positive screenshot version; a missing
-                // or zero version leaves the stored purchase info as it was.
-                if (spi.ScreenshotVersion.HasValue && spi.ScreenshotVersion.Value > 0)
+                if (totalScreenshotInfoModel.UserScreenshotInfo != null)
                 {
-                    newCountablePurchaseInfoModel.Countables = cps;
-
-                    _localScreenshotInfoManager.Save(newCountablePurchaseInfoModel);
+                    Profile.ScreenshotInfo = totalScreenshotInfoModel.UserScreenshotInfo;
+                    await _localScreenshotInfoManager.SaveScreenshotInfo(Profile.UserId, totalScreenshotInfoModel.UserScreenshotInfo);
                 }
 
-                await _fileStorage.SaveAsync(Profile, ProfileFilename, cancellationToken);
+                await SaveProfileAsync(Profile, cancellationToken);
             }
 
             return true;
         }
+
+        /// <summary>
+        /// Turns the server profile into the local one; null stays null.
+        /// </summary>
+        private LocalUserProfile ToLocalProfile(UserProfileModel userProfile)
+        {
+            if (userProfile == null)
+            {
+                return null;
+            }
+
+            var localProfile = _localProfile ?? LoadProfile();
+
+            return new LocalUserProfile(localProfile?.DeviceUserToken ?? _deviceUserTokenService.GetDeviceId())
+            {
+                UserId = userProfile.Id,
+                ProfileType = userProfile.ProfileType,
+                FirstName = userProfile.FirstName,
+                LastName = userProfile.LastName,
+                Description = userProfile.Description,
+                Cover = userProfile.Cover?.Url,
+                Instruments = userProfile.Instruments,
+                ScreenshotInfo = userProfile.ScreenshotInfo,
+                IsScreenCaptureAllowed = userProfile.IsScreenCaptureAllowed,
+                IsFreeTrialRequired = userProfile.IsSubscriptionRequired,
+                CountryCode = userProfile.CountryCode,
+                // What only this device knows is kept from the stored profile of the same user.
+                RecentSearches = localProfile?.UserId == userProfile.Id ? localProfile.RecentSearches : null,
+                LastMaintenanceMessageId = localProfile?.UserId == userProfile.Id ? localProfile.LastMaintenanceMessageId : null,
+                SubscriptionReceipt = localProfile?.UserId == userProfile.Id ? localProfile.SubscriptionReceipt : null,
+                LastSavedSession = localProfile?.UserId == userProfile.Id ? localProfile.LastSavedSession : null,
+                DeviceSavedUtcTime = localProfile?.UserId == userProfile.Id ? localProfile.DeviceSavedUtcTime : default(DateTime)
+            };
+        }
+
+        private async Task SetProfileAsync(UserProfileModel userProfile, CancellationToken cancellationToken)
+        {
+            var localProfile = ToLocalProfile(userProfile);
+            if (localProfile != null)
+            {
+                await SaveProfileAsync(localProfile, cancellationToken);
+            }
+        }
+
+        /// <summary>
+        /// Reads the stored profile; null when none is stored or it cannot be read.
+        /// </summary>
+        private LocalUserProfile LoadProfile()
+        {
+            if (!_fileStorage.FileExists(FileTypes.Profile, ProfileFilename))
+            {
+                return null;
+            }
+
+            try
+            {
+                using (var stream = _fileStorage.Read(FileTypes.Profile, ProfileFilename).GetAwaiter().GetResult())
+                using (var reader = new StreamReader(stream))
+                {
+                    return JsonConvert.DeserializeObject<LocalUserProfile>(reader.ReadToEnd());
+                }
+            }
+            catch (Exception ex) when (ex is IOException || ex is JsonException)
+            {
+                _log.Warn($"The stored profile could not be read: {ex.Message}");
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Writes the profile, makes it the current one and tells the views.
+        /// </summary>
+        private async Task SaveProfileAsync(LocalUserProfile profile, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+
+            var json = JsonConvert.SerializeObject(profile);
+            using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(json)))
+            {
+                await _fileStorage.Write(FileTypes.Profile, ProfileFilename, stream);
+            }
+
+            _localProfile = profile;
+            ProfileUpdated?.Invoke(this, EventArgs.Empty);
+        }
+
+        #region IUserProfileManager
+
+        /// <summary>
+        /// Only a valid receipt that has not expired counts.
+        /// </summary>
+        public bool HasValidSubscription()
+        {
+            var receipt = Profile?.SubscriptionReceipt;
+            return receipt != null && receipt.State == ReceiptState.Valid && receipt.ExpiredAt > DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// A free trial or a receipt from no store is valid but not paid.
+        /// </summary>
+        public bool HasValidPaidSubscription()
+        {
+            var receipt = Profile?.SubscriptionReceipt;
+            return HasValidSubscription() && receipt.Type != StoreType.FreeTrial && receipt.Type != StoreType.None;
+        }
+
+        /// <summary>
+        /// Loads the stored profile, then brings it up to date with the server.
+        /// </summary>
+        public async Task Init()
+        {
+            await _fileStorage.Init();
+            _localProfile = LoadProfile();
+
+            await UpdateLocalProfileWithServerChangesAsync(default(CancellationToken));
+        }
+
+        public async Task ClearSubscriptionInfo()
+        {
+            using (await _syncRoot.AcquireAsync())
+            {
+                if (Profile == null)
+                {
+                    return;
+                }
+
+                Profile.SubscriptionReceipt = null;
+                await SaveProfileAsync(Profile, default(CancellationToken));
+            }
+        }
+
+        /// <summary>
+        /// Adds the instruments the profile does not have yet and sends the whole list.
+        /// </summary>
+        public async Task AddInstruments(IList<UserInstrumentModel> instruments)
+        {
+            var merged = (Profile?.Instruments ?? new List<UserInstrumentModel>()).ToList();
+            merged.AddRange(instruments.Where(i => merged.All(m => m.Uic != i.Uic)));
+
+            await ReplaceInstrumentListAsync(merged, default(CancellationToken));
+        }
+
+        public async Task UpdateProfile(string firstName, string lastName, string description, CancellationToken cancellationToken)
+        {
+            await UpdateProfileAsync(firstName, lastName, description, cancellationToken);
+        }
+
+        public async Task UpdateProfile(IList<UserInstrumentModel> instruments, CancellationToken cancellationToken)
+        {
+            await ReplaceInstrumentListAsync(instruments, cancellationToken);
+        }
+
+        public async Task UpdateProfile(IList<string> recentSearches)
+        {
+            await UpdateRecentSearchesAsync(recentSearches, default(CancellationToken));
+        }
+
+        /// <summary>
+        /// Keeps the picked cover as a local temp file and links to it.
+        /// </summary>
+        public async Task<AssetLink> UpdateTempCoverImage(string filename, byte[] cover)
+        {
+            using (var stream = new MemoryStream(cover))
+            {
+                var path = await _fileStorage.AddOrUpdateLocalTempFile(filename ?? Utils.Constants.Image.FileName.ProfileTemp, stream);
+                return new AssetLink(path);
+            }
+        }
+
+        public async Task<AssetModel> UpdateCoverImage(byte[] cover, CancellationToken cancellationToken)
+        {
+            using (await _syncRoot.AcquireAsync())
+            {
+                return await UploadProfileCoverImageAsyncInternal(cover, cancellationToken);
+            }
+        }
+
+        /// <summary>
+        /// Creates the server profile from the sign-up info, then loads it.
+        /// </summary>
+        public async Task<bool> RegisterProfile(ISignupInfo signupInfo, CancellationToken cancellationToken)
+        {
+            try
+            {
+                var created = await _userProfilePlatform.Invoke2(api => api.CreateUser(new UserProfileCreateModel
+                {
+                    DeviceToken = _deviceUserTokenService.GetDeviceId(),
+                    FirstName = signupInfo.FirstName,
+                    LastName = signupInfo.LastName,
+                    CoverUrl = signupInfo.CoverUrl
+                }, cancellationToken), maskCancelled: false);
+
+                if (created == null)
+                {
+                    return false;
+                }
+            }
+            catch (PlatformInvokeException ex)
+            {
+                _errorTrackingService.TrackError(ex);
+                return false;
+            }
+
+            return await TryInitializeProfileAsync(cancellationToken) && IsRegistered;
+        }
+
+        public async Task UpdateScreenshotInfo(UserScreenshotInfoModel screenshotInfo)
+        {
+            await SetTotalScreenshotInfoAsyncInternal(screenshotInfo, default(CancellationToken));
+        }
+
+        public async Task UpdateMaintenanceMessageId(string messageId)
+        {
+            using (await _syncRoot.AcquireAsync())
+            {
+                await SetLastMaintenanceMessageIdAsyncInternal(messageId, default(CancellationToken));
+            }
+        }
+
+        public UserScreenshotInfoModel GetScreenshotInfo()
+        {
+            return Profile?.ScreenshotInfo;
+        }
+
+        public async Task SaveSubscriptionReceiptLocal(ReceiptModel receipt)
+        {
+            using (await _syncRoot.AcquireAsync())
+            {
+                if (Profile == null)
+                {
+                    return;
+                }
+
+                Profile.SubscriptionReceipt = receipt;
+                await SaveProfileAsync(Profile, default(CancellationToken));
+            }
+        }
+
+        public Task<bool> RefreshLocal(CancellationToken cancellationToken = default)
+        {
+            return TryInitializeProfileAsync(cancellationToken);
+        }
+
+        public Task DeleteProfile()
+        {
+            ResetProfile();
+            ProfileUpdated?.Invoke(this, EventArgs.Empty);
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Allowed while the user's count is below the limit; an allowed screenshot is counted
+        /// unless updateInfo is false.
+        /// </summary>
+        public async Task<bool> IsScreenshotingAllowed(bool updateInfo = true)
+        {
+            var limit = await _localScreenshotInfoManager.GetScreenshotLimit();
+            var isAllowed = ScreenshotCount < limit;
+
+            if (isAllowed && updateInfo && Profile != null)
+            {
+                var screenshotInfo = new UserScreenshotInfoModel
+                {
+                    TotalScreenshotsCount = ScreenshotCount + 1,
+                    LastScreenshotDate = DateTime.UtcNow,
+                    IsSynced = false
+                };
+
+                try
+                {
+                    await UpdateScreenshotInfo(screenshotInfo);
+                }
+                catch (PlatformInvokeException ex)
+                {
+                    // The count is kept on this device and sent again with the next screenshot.
+                    _log.Warn($"Screenshot count could not be sent: {ex.Message}");
+                    Profile.ScreenshotInfo = screenshotInfo;
+                    await _localScreenshotInfoManager.SaveScreenshotInfo(Profile.UserId, screenshotInfo);
+                    await SaveProfileAsync(Profile, default(CancellationToken));
+                }
+            }
+
+            return isAllowed;
+        }
+
+        public async Task ClearUserData()
+        {
+            using (await _syncRoot.AcquireAsync())
+            {
+                ResetProfile();
+            }
+
+            ProfileUpdated?.Invoke(this, EventArgs.Empty);
+        }
+
+        public Task<bool> CheckScreenCaptureAllowed()
+        {
+            return Task.FromResult(Profile?.IsScreenCaptureAllowed ?? false);
+        }
+
+        public async Task UpdateExtendableDynamicSession(SeatGroupWithSeatModel sessionModel)
+        {
+            using (await _syncRoot.AcquireAsync())
+            {
+                if (Profile == null)
+                {
+                    return;
+                }
+
+                Profile.LastSavedSession = sessionModel;
+                await SaveProfileAsync(Profile, default(CancellationToken));
+            }
+        }
+
+        public async Task SaveDeviceTime()
+        {
+            using (await _syncRoot.AcquireAsync())
+            {
+                if (Profile == null)
+                {
+                    return;
+                }
+
+                Profile.DeviceSavedUtcTime = DateTime.UtcNow;
+                await SaveProfileAsync(Profile, default(CancellationToken));
+            }
+        }
+
+        public async Task<bool> CheckHasDependencies(CancellationToken cancellationToken = default)
+        {
+            var result = await _userProfilePlatform.Invoke2(api => api.CheckUserHasDependencies(cancellationToken), maskCancelled: false);
+            return result?.UserHasDependencies ?? false;
+        }
+
+        #endregion
     }
 
     public class UpdatedScreenshotCountResult

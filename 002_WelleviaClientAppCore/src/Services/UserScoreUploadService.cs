@@ -1,6 +1,9 @@
 namespace Wellevia.ClientApp.Core.Services
 {
     using System;
+    using System.IO;
+    using System.Net.Http;
+    using System.Net.Http.Headers;
     using System.Threading;
     using System.Threading.Tasks;
 
@@ -40,6 +43,7 @@ namespace Wellevia.ClientApp.Core.Services
             _dataStore = dataStore;
             _fileStorage = fileStorage;
             _uploadPlatform = uploadPlatform;
+            _startLock = new object();
         }
 
         public event EventHandler<UploadItemDto> DocumentContentUploaded;
@@ -52,7 +56,7 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         public async void StartUploadingQueuedTask(string userId)
         {
-            var uploadItem = await _dataStore.GetOldestInQueue(userId);
+            var uploadItem = await _dataStore.GetOldestNotUploadedItem();
             // An empty queue for this user ends the call with no change to the current upload.
             if (uploadItem == null)
             {
@@ -75,6 +79,104 @@ namespace Wellevia.ClientApp.Core.Services
             await EnsureUserScoreUploaded(uploadItem, _cancellationTokenSource.Token);
         }
 
+        /// <summary>
+        /// Stores the document in the queue and starts sending the queue.
+        /// </summary>
+        public async Task AddToUploadQueue(string documentId, string filename)
+        {
+            var uploadItem = await _dataStore.GetSingleItemAsync(documentId) ?? new UploadItemDto { DocumentId = documentId };
+            uploadItem.DocumentFilename = filename;
+            uploadItem.IsUploaded = false;
+            await _dataStore.AddOrUpdateItemAsync(uploadItem);
+
+            StartUploadingQueuedTask(uploadItem.UserId);
+        }
+
+        /// <summary>
+        /// Stops the document's upload when it is the one in progress and drops it from the queue.
+        /// </summary>
+        public async Task CancelDocumentUplaod(string documentId)
+        {
+            lock (_startLock)
+            {
+                if (documentId == _currentlyUploadingDocumentId)
+                {
+                    _cancellationTokenSource?.Cancel();
+                }
+            }
+
+            await _dataStore.DeleteItemAsync(documentId);
+        }
+
         #endregion Public Methods and Operators
+
+        #region Private Methods
+
+        /// <summary>
+        /// Sends the queued copy of the document as the upload's content, marks it uploaded and goes
+        /// on with the next queued document. A failed or cancelled upload stays in the queue.
+        /// </summary>
+        private async Task EnsureUserScoreUploaded(UploadItemDto uploadItem, CancellationToken cancellationToken)
+        {
+            lock (_startLock)
+            {
+                if (_isRunning && _currentlyUploadingDocumentId == uploadItem.DocumentId)
+                {
+                    return;
+                }
+
+                _isRunning = true;
+                _currentlyUploadingDocumentId = uploadItem.DocumentId;
+            }
+
+            var isUploaded = false;
+            try
+            {
+                _uploadTask = SendContent(uploadItem, cancellationToken);
+                await _uploadTask;
+
+                uploadItem.IsUploaded = true;
+                await _dataStore.AddOrUpdateItemAsync(uploadItem);
+                isUploaded = true;
+            }
+            catch (Exception)
+            {
+                // The item stays queued and is sent again on the next start.
+            }
+            finally
+            {
+                lock (_startLock)
+                {
+                    _isRunning = false;
+                    _currentlyUploadingDocumentId = null;
+                }
+            }
+
+            if (isUploaded)
+            {
+                DocumentContentUploaded?.Invoke(this, uploadItem);
+                StartUploadingQueuedTask(uploadItem.UserId);
+            }
+        }
+
+        private async Task SendContent(UploadItemDto uploadItem, CancellationToken cancellationToken)
+        {
+            using (var stream = await _fileStorage.Read(FileTypes.Uploads, uploadItem.DocumentFilename))
+            using (var content = new MultipartFormDataContent(WelleviaBoundary))
+            {
+                if (stream == null)
+                {
+                    throw new FileNotFoundException("Queued upload file is missing", uploadItem.DocumentFilename);
+                }
+
+                var fileContent = new StreamContent(stream);
+                fileContent.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
+                content.Add(fileContent, PUTFileName, uploadItem.DocumentFilename);
+
+                await _uploadPlatform.Invoke2(api => api.UploadFileContent(uploadItem.DocumentId, content, cancellationToken), false);
+            }
+        }
+
+        #endregion Private Methods
     }
 }

@@ -1,21 +1,20 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Services.UserProfile;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.Platform.Contracts.Constants;
 using Wellevia.Platform.Contracts.Identity;
 using Wellevia.Shared;
-using Wellevia.Shared.Exceptions;
 using MvvmCross.Base;
 using System.Runtime.CompilerServices;
-using Wellevia.ClientApp.Core.Constants;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -77,122 +76,11 @@ namespace Wellevia.ClientApp.Core.Services
         /// <param name="password">User's password</param>
         /// <param name="shouldHookSubscriptionToAccount">Restore purchase on app store and connect it to server</param>
         /// <param name="cancellationToken">token to cancel request</param>
-        public async Task<OperationResult> LoginAsync(string email, string password, bool shouldHookSubscriptionToAccount, CancellationToken cancellationToken)
+        public async Task<OperationResult> LoginWithEmail(string email, string password, bool shouldHookSubscriptionToAccount, CancellationToken cancellationToken)
         {
-            OperationResult result;
+            var result = await _authenticationHandler.LoginWithCredentials(email, password, IsSafeToTransferReceipt, cancellationToken);
 
-            if (shouldHookSubscriptionToAccount && !_billingService.AppMigrationMade)
-            {
-                // login needs a valid purchase to work. this path is executed only if user is migrating his account
-                result = await _billingService.PurchaseAnonymously(
-                    _authenticationHandler.AnonymousLifetimePlan, _authenticationHandler.UserId, cancellationToken);
-
-                try
-                {
-                    // test if this account is already registered. in this case we do not send the receipt to avoid an already registered receipt error
-                    var emailExistResult = await _userProfileApi.InvokeAsync(f => f.ExistUserAsync(new UserModel { Email = email }), cancellationToken);
-
-                    if (emailExistResult.ExistUsername)
-                    {
-                        shouldHookSubscriptionToAccount = false;
-                    }
-                }
-                catch (Exception e)
-                {
-                    _log.Trace(e, "Trying to test if email already exist in Wellevia");
-                }
-                
-            }
-            else
-            {
-                result = OperationResult.Success();
-            }
-
-            if (result.IsValid())
-            {
-                result = await _authenticationHandler.LoginWithPasswordAsync(email, password, cancellationToken);
-
-                if(result.IsValid())
-                {
-                    AnswersHelper.Log(new AnswersLoginEvent("Wellevia", result.Context.AuthMode == AuthenticationMode.Server));
-
-                    if (result.Context.AuthMode == AuthenticationMode.Server) // just update data if server mode
-                    {
-                        try
-                        {
-                            await RegisterProfileAsync(cancellationToken);
-                        }
-                        catch (Exception e)
-                        {
-                            _log.Trace(e, "Trying to register profile. This should mean that user has anonymous / timlimited");
-                            result.Fail(ErrorRegisterProfile);
-                        }
-                        
-                    }
-                    else
-                    {
-                        result.Fail(LocalizationKeys.AuthWelleviaLoginAccountAlreadyExistsTitle);
-                    }
-                }
-            }
-
-            // if there were purchases, user added them in anonymous profile
-            if (result.Context.Data is LoginContext loginContext && loginContext.PreviousAuthMode == AuthenticationMode.Anonymous)
-            {
-                if (result.Context.AuthMode == AuthenticationMode.Server)
-                {
-                    result = (await _billingRestore.RestorePurchasesAsync()).GetSubscriptionResult();
-
-                    if (result.IsValid() || !shouldHookSubscriptionToAccount)
-                    {
-                        return result;
-                    }
-                    
-                    _log.Trace("Auto-Login new user with failed subscription rescue!");
-
-                    result = await RestoreSubscriptionWithInAppReceiptAsync();
-
-                    if (result.IsValid())
-                    {
-                        return result;
-                    }
-                    
-                    // subscription conversion but no purchase?
-                    if (result.Context.Data is RestoreSubscriptionResult restoreSubscriptionResult)
-                    {
-                        switch (restoreSubscriptionResult.Status)
-                        {
-                            case RestoreSubscriptionStatus.NotReceipt:
-                                _log.Warn("NO PURCHASE TO TRANSFER 1");
-                                return result;
-
-                            case RestoreSubscriptionStatus.Ok:
-                                _log.Warn("Account already had purchase!");
-                                return OperationResult.Success(new Context(new LoginContext(loginContext.Token), result.Message));
-
-                           case RestoreSubscriptionStatus.Transfered:
-                                _log.Warn("TRANSFERRED STATUS");
-                                return result;
-
-                            default:
-                                _log.Fatal("UNKNOWN STATUS!" + restoreSubscriptionResult.Status.ToString());
-                                return OperationResult.Fail("UNKNOWN STATUS:" + restoreSubscriptionResult.Status.ToString());
-                        }
-                    }
-                    else
-                    {
-                        _log.Warn("ANOTHER TYPE");
-                        return result;
-                    }
-                }
-                else
-                {
-                    _log.Warn("MODE IS NOT SERVER?");
-                    return result;
-                }
-            }
-
-            return result;
+            return await CompleteLoginAsync(result, shouldHookSubscriptionToAccount, cancellationToken);
         }
 
         /// <summary>
@@ -201,231 +89,212 @@ namespace Wellevia.ClientApp.Core.Services
         /// <param name="authenticationMode">Expected authentication mode</param>
         /// <param name="shouldHookSubscriptionToAccount">Restore purchase on app store and connect it to server</param>
         /// <param name="cancellationToken">token to cancel request</param>
-        private async Task<OperationResult> LoginAsync(
-            AuthenticationMode authenticationMode = AuthenticationMode.Server,
+        public async Task<OperationResult> LoginWithExternalProvider(
+            AuthenticationMode authenticationMode,
             bool shouldHookSubscriptionToAccount = false,
             CancellationToken cancellationToken = new CancellationToken())
         {
-            var result = await _authenticationHandler.LoginAutoAsync(authenticationMode, cancellationToken);
+            var result = await _authenticationHandler.SocialLogin(authenticationMode, IsSafeToTransferReceipt, cancellationToken);
 
-            if (result.IsValid())
-            {
-                AnswersHelper.Log(new AnswersLoginEvent(AuthenticationModeExt.Login, result.Context.AuthMode == AuthenticationMode.Server));
-
-                if (!result.Context.AuthMode.SubscriptionRestorePerformed() && shouldHookSubscriptionToAccount)
-                {
-                    var restoreReceipt = await RestoreSubscriptionWithInAppReceiptAsync();
-                    if (restoreReceipt.IsValid())
-                    {
-                        return restoreReceipt;
-                    }
-
-                    await _dialogService.ShowAlert(restoreReceipt.Message, Strings.Common_Error);
-                }
-
-                if (result.Context.AuthMode == AuthenticationMode.Server)
-                {
-                    try
-                    {
-                        _userProfileManager.SetIsTemp(false);
-                    }
-                    catch (Exception e)
-                    {
-                        _log.Trace(e, "Trying to set IsTemp to false");
-                        result.Fail(ErrorRegisterProfile);
-                    }
-                }
-
-                // just update data if server mode
-                if (result.Context.AuthMode == AuthenticationMode.Server)
-                {
-                    var registerResult = OperationResult.Success();
-                    try
-                    {
-                        registerResult = await RegisterProfileAsync(cancellationToken);
-                    }
-                    catch (Exception e)
-                    {
-                        _log.Trace(e, "Trying to register profile.  This should mean that user has anonymous / timlimited");
-                        result.Fail(ErrorRegisterProfile);
-                    }
-                    // Note that this method may fail but login could have succeeded
-                    // case like email not verified or not found in server (unrecoupled import, continue without it)
-                    return registerResult;
-                }
-            }
-
-            return result;
+            return await CompleteLoginAsync(result, shouldHookSubscriptionToAccount, cancellationToken);
         }
 
-        public async Task<OperationResult> SignupAsync(OnboardingModel onboardingModel, bool shouldHookSubscriptionToAccount,
+        /// <summary>
+        /// The receipt's profile comes back from the sign-in and is registered when the server
+        /// has none yet.
+        /// </summary>
+        public async Task<OperationResult> LoginWithReceipt(ReceiptModel receiptModel, CancellationToken cancellationToken = default)
+        {
+            var result = await _authenticationHandler.LoginWithReceipt(receiptModel, cancellationToken);
+
+            if (!result.IsSuccessful)
+            {
+                return result;
+            }
+
+            // Note that this method may fail but login could have succeeded
+            var registerResult = await RegisterProfileAsync(result.Model, cancellationToken);
+            if (registerResult.IsSuccessful)
+            {
+                // The receipt kept on this device is the one the server holds for the account.
+                await _receiptManager.UpdateLocalReceipt(cancellationToken);
+            }
+
+            return registerResult;
+        }
+
+        /// <summary>
+        /// Creates the account (or turns the automatic profile into it), then signs in with it.
+        /// </summary>
+        public async Task<OperationResult> SignUpWithEmail(ISignupInfo signupInfo, bool shouldConvertAutoProfile, CancellationToken cancellationToken)
+        {
+            var registerModel = new RegisterModel
+            {
+                Email = signupInfo.Email,
+                FirstName = signupInfo.FirstName,
+                LastName = signupInfo.LastName,
+                Password = signupInfo.Password ?? Guid.NewGuid().ToString("N")
+            };
+
+            try
+            {
+                if (shouldConvertAutoProfile)
+                {
+                    await _identityApiAuthorized.Invoke2(f => f.UpdateAutoRegistered(registerModel, cancellationToken), maskCancelled: false);
+                }
+                else if (await _identityApi.Invoke2(f => f.SignUp(Utils.Constants.ApiKeys.SignUpApiKey, registerModel, cancellationToken), maskCancelled: false) == false)
+                {
+                    return new OperationResult<LoginContext>(new List<string> { AppResource.CreateAccountSomethingWentWrong });
+                }
+            }
+            catch (PlatformInvokeException e)
+            {
+                _log.Warn($"Sign up failed: {e.Message}");
+                return new OperationResult<LoginContext>(new List<string> { e.Output?.ErrorText ?? e.Message });
+            }
+
+            var result = await _authenticationHandler.LoginWithCredentials(registerModel.Email, registerModel.Password, IsSafeToTransferReceipt, cancellationToken);
+
+            if (!result.IsSuccessful)
+            {
+                return result;
+            }
+
+            return await RegisterProfileAsync(signupInfo, cancellationToken);
+        }
+
+        /// <summary>
+        /// Signs in through the provider chosen during onboarding and registers the profile with
+        /// the name given there.
+        /// </summary>
+        public async Task<OperationResult> SignupWithExternalProvider(OnboardingModel onboardingModel, bool shouldHookSubscriptionToAccount,
             CancellationToken cancellationToken)
         {
-            var isTemp = _userProfileManager.IsTemp();
-#if WINDOWS || WIN32
-            if (isTemp) return OperationResult.Success();
-#else
-            if (isTemp) return OperationResult.Success();
+            var result = await _authenticationHandler.SocialLogin(onboardingModel.AuthenticationProvider, IsSafeToTransferReceipt, cancellationToken);
 
-            if (!isTemp)
+            if (!result.IsSuccessful)
             {
-                if (FCMTokenService.Instance == null)
-                    await Task.Delay(1000);
-                await AppContainer.Locator.Resolve<FCMTokenService>().InitializeAsync();
+                return result;
             }
-#endif
 
-            var result = OperationResult.Success();
-
-            var signupInfo = onboardingModel.GetSignupInfo();
-
-            if (signupInfo != null)
+            var names = (onboardingModel.Name ?? string.Empty).Trim().Split(new[] { ' ' }, 2);
+            var signupInfo = new SignupInfo
             {
-                var isLurker = string.IsNullOrEmpty(onboardingModel.UserName);
+                Email = onboardingModel.Email,
+                FirstName = names[0],
+                LastName = names.Length > 1 ? names[1] : null,
+                Mode = onboardingModel.AuthenticationProvider
+            };
 
-                var registerModel = new RegisterModel
-                {
-                    Email = signupInfo.Email,
-                    Subscribe = signupInfo.SubscribeNewsletter,
-                    UserName = isLurker ? _billingService.Profile.AnonymousUsername : onboardingModel.UserName,
-                    Password = signupInfo.Password ?? Guid.NewGuid().ToString("N")
-                };
+            var registerResult = await RegisterProfileAsync(signupInfo, cancellationToken);
 
-                registerModel.UpdateTitle();
-                
-                if (await _identityApi.InvokeAsync(f => f.RegisterAsync(registerModel), cancellationToken) == false)
-                {
-                    return result;
-                }
-                
-                AnswersHelper.Log(
-                    new AnswersLoginEvent(AuthenticationModeExt.RegisterProfile, shouldHookSubscriptionToAccount));
-                MvxInAppAppsFlyerSDK.Instance.CreateSignatureOptions(signupInfo.Email);
-
-                if (!shouldHookSubscriptionToAccount)
-                {
-                    _authenticationHandler.ForceLogout = false;
-
-                    return result;
-                }
-                
-                result = await LoginAsync(signupInfo.Email, signupInfo.Password, shouldHookSubscriptionToAccount,
-                        cancellationToken);
-
-                // we force it to be false here to be sure and WAIT for the confirmation
-                _authenticationHandler.ForceLogout = false;
+            if (registerResult.IsSuccessful && shouldHookSubscriptionToAccount)
+            {
+                await RestoreSubscriptionWithInAppReceiptAsync(cancellationToken);
             }
- 
-            return result;
+
+            return registerResult;
         }
 
-        internal async Task<OperationResult> RestoreSubscriptionWithInAppReceiptAsync(bool isReceiptTransferIntended = false,
+        /// <summary>
+        /// The restore only counts when a receipt was found and assigned; after that the data is
+        /// synchronized again.
+        /// </summary>
+        internal async Task<OperationResult> RestoreSubscriptionWithInAppReceiptAsync(
             CancellationToken cancellationToken = default(CancellationToken))
         {
-            bool isReceiptTransferredToAuthenticatedAccount = false;
+            var restorePurchasesInAppResult = await _billingRestore.RestoreAsync(true, cancellationToken);
 
-            // is it conversion path, where it is necessary to move the receipt to the server first, if it exists?
-            // if this check passes, then the current ui is waiting for confirmation and can't continue without it
-            if (_authenticationHandler.AuthenticationMode == AuthenticationMode.Server)
+            if (restorePurchasesInAppResult.FetchResult == PurchaseFetchResult.Fetched &&
+                restorePurchasesInAppResult.AssignResult == AssignReceiptResult.NoError)
             {
-                if (isReceiptTransferIntended)
-                {
-                    var receiptState = _receiptManager.GetReceiptState();
+                await _receiptManager.UpdateLocalReceipt(cancellationToken);
+                await _syncProcess.Restart();
 
-                    if (receiptState == BackendReceiptState.Available)
-                    {
-                        var receiptResultCheck = await _receiptManager.GetReceiptFromBackendAsync(string.Empty);
-
-                        if (receiptResultCheck.Status != RestoreSubscriptionStatus.NotReceipt)
-                        {
-                            _log.Trace("Conversion problem: receipt was in another account, but is not of the same type");
-
-                            return OperationResult.Fail(Strings.Billing_ReceiptAlreadyAssociatedWithAnAccount);
-                        }
-
-                        _log.Trace("receipt is available, but what we have to do first is move it to the auth account");
-
-                        var transferReceiptResult =
-                            await _receiptManager.TransferReceiptFromAnonymousProfileAsync();
-
-                        if (transferReceiptResult.IsValid())
-                        {
-                            _log.Trace("success. now the last receipt should be still available to be retrieved properly");
-
-                            isReceiptTransferredToAuthenticatedAccount = true;
-                        }
-                        else
-                        {
-                            _log.Trace("something went wrong. this is not the right path, so the operation fails");
-
-                            return transferReceiptResult;
-                        }
-                    }
-                }
+                return OperationResult.Successful;
             }
 
-            var restorePurchasesInAppResult = await _billingRestore.RestorePurchasesAsync(isReceiptTransferredToAuthenticatedAccount);
-
-            if (restorePurchasesInAppResult.Status == RestoreSubscriptionStatus.Ok ||
-                restorePurchasesInAppResult.Status == RestoreSubscriptionStatus.Transfered)
-            {
-                await _syncProcess.RunForceSyncAndWaitAsync();
-            }
-
-            return restorePurchasesInAppResult.GetSubscriptionResult();
+            return new OperationResult<ReceiptModel>(new List<string> { AppResource.RestorePurchaseError });
         }
 
-        public async Task<OperationResult> LoginWithProviderAsync(string authToken, string provider, bool shouldHookSubscriptionToAccount,
-            CancellationToken cancellationToken)
+        public async Task<OperationResult> LoginWithAuthToken(string authToken, string provider, bool shouldHookSubscriptionToAccount,
+            CancellationToken cancellationToken = default)
         {
-            var result = await _authenticationHandler.LoginAutoAsync();
+            // An unknown provider name signs in as the app's own accounts.
+            var authenticationMode = Enum.TryParse(provider, true, out AuthenticationMode mode) ? mode : AuthenticationMode.Custom;
+            var result = await _authenticationHandler.SignInWithAuthToken(authToken, authenticationMode, cancellationToken);
 
-            if (result.IsValid())
+            return await CompleteLoginAsync(result, shouldHookSubscriptionToAccount, cancellationToken);
+        }
+
+        /// <summary>
+        /// After a successful sign-in the profile is loaded (or registered) and, when asked, the
+        /// store subscription is attached to the account; a failed restore does not undo the
+        /// sign-in.
+        /// </summary>
+        private async Task<OperationResult> CompleteLoginAsync(OperationResult result, bool shouldHookSubscriptionToAccount, CancellationToken cancellationToken)
+        {
+            if (!result.IsSuccessful)
             {
-                AnswersHelper.Log(new AnswersLoginEvent(provider, result.Context.AuthMode == AuthenticationMode.Server));
+                return result;
+            }
 
-                if (!result.Context.AuthMode.SubscriptionRestorePerformed() && shouldHookSubscriptionToAccount)
+            var loginContext = (result as OperationResult<LoginContext>)?.Model;
+            var signupInfo = new SignupInfo
+            {
+                Email = loginContext?.Email,
+                FirstName = loginContext?.FirstName,
+                LastName = loginContext?.LastName,
+                Mode = loginContext?.AuthenticationMode ?? AuthenticationMode.Custom
+            };
+
+            var registerResult = await RegisterProfileAsync(signupInfo, cancellationToken);
+            if (!registerResult.IsSuccessful)
+            {
+                return registerResult;
+            }
+
+            if (shouldHookSubscriptionToAccount)
+            {
+                var restoreReceipt = await RestoreSubscriptionWithInAppReceiptAsync(cancellationToken);
+                if (!restoreReceipt.IsSuccessful)
                 {
-                    var restoreReceipt = await RestoreSubscriptionWithInAppReceiptAsync();
-                    if (restoreReceipt.IsValid())
-                    {
-                        return restoreReceipt;
-                    }
-                }
-
-                if (result.Context.AuthMode == AuthenticationMode.Server)
-                {
-                    try
-                    {
-                        _userProfileManager.SetIsTemp(false);
-                    }
-                    catch (Exception e)
-                    {
-                        _log.Trace(e, "Trying to set IsTemp to false");
-                        result.Fail(ErrorRegisterProfile);
-                    }
-                }
-
-                // just update data if server mode
-                if (result.Context.AuthMode == AuthenticationMode.Server)
-                {
-                    try
-                    {
-                        result = await RegisterProfileAsync(cancellationToken);
-                    }
-                    catch (Exception e)
-                    {
-                        _log.Trace(e, "Trying to register profile.");
-                        result.Fail(ErrorRegisterProfile);
-                    }
-
-                    // Note that this method may fail but login could have succeeded
-                    // case like email not verified or not found in server (unrecoupled import, continue without it)
-                    return result;
+                    _log.Warn("No subscription could be attached to the account");
                 }
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Loads the signed-in user's profile, creating it on the server first when there is none.
+        /// </summary>
+        private async Task<OperationResult> RegisterProfileAsync(ISignupInfo signupInfo, CancellationToken cancellationToken)
+        {
+            try
+            {
+                var exists = await _userProfileApi.Invoke2(f => f.CheckIfUserProfileExists(), maskCancelled: false);
+                var registered = exists
+                    ? await _userProfileManager.RefreshLocal(cancellationToken)
+                    : await _userProfileManager.RegisterProfile(signupInfo, cancellationToken);
+
+                return registered
+                    ? OperationResult.Successful
+                    : new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
+            }
+            catch (PlatformInvokeException e)
+            {
+                _log.Warn($"Trying to register profile failed: {e.Message}");
+                return new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
+            }
+        }
+
+        /// <summary>
+        /// A store receipt may move to the signed-in account only when no other account holds it.
+        /// </summary>
+        private Task<bool> IsSafeToTransferReceipt()
+        {
+            return Task.FromResult(!_receiptManager.ReceiptIsUsedByOtherUser());
         }
     }
 }

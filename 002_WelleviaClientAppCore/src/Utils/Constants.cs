@@ -427,5 +427,13 @@ namespace Wellevia.ClientApp.Core.Utils
 			/// </summary>
 			public const string PhysicalPartsRequest = "https://www.zinfonia.com/zRequestParts.aspx?WID={0}&wellevia=parts";
 		}
+
+		public static class Collection
+		{
+			/// <summary>
+			/// Most genres a playlist may carry.
+			/// </summary>
+			public const int CollectionGenreTypesMax = 5;
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using Wellevia.ClientApp.Core.Enums;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Utils
 {
@@ -39,6 +40,11 @@ namespace Wellevia.ClientApp.Core.Utils
         public NavigatorTabType SelectedTab { get; set; }
 
         public SystemPopupType Type { get; set; }
+
+        /// <summary>
+        /// How the open score was reached; uploads take their parts from the open item only.
+        /// </summary>
+        public LinkType LinkType { get; set; }
 
         /// <summary>
         /// Returns the popup options to their initial state.

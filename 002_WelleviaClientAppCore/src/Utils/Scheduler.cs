@@ -18,6 +18,27 @@ namespace Wellevia.ClientApp.Core.Utils
 
         public CancellationToken CancellationToken { get; }
 
+        private readonly Action _action;
+
+        public Scheduler()
+        {
+            _cts = new CancellationTokenSource();
+            CancellationToken = _cts.Token;
+        }
+
+        /// <summary>
+        /// Binds one action, so Schedule(msDelay) runs it after the delay.
+        /// </summary>
+        public Scheduler(Action action) : this()
+        {
+            _action = action;
+        }
+
+        public void Schedule(int msDelay)
+        {
+            Schedule(0, msDelay, ct => Task.Run(_action, ct));
+        }
+
         public void Schedule(int requestToken, int msDelay, Func<CancellationToken, Task> invokeSearchApi)
         {
             object syncRoot = _syncRoot;

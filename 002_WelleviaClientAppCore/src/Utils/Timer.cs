@@ -23,10 +23,18 @@ namespace Wellevia.ClientApp.Core.Utils
 
         public void Dispose()
         {
+            _cts?.Cancel();
+            _cts?.Dispose();
+            _cts = null;
         }
 
+        /// <summary>
+        /// Cancels the pending call and readies a fresh token for the next Reset.
+        /// </summary>
         internal void Cancel()
         {
+            _cts?.Cancel();
+            _cts = new CancellationTokenSource();
         }
     }
 }

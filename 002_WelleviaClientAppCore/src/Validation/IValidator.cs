@@ -16,5 +16,11 @@ namespace Wellevia.ClientApp.Core.Validation
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ClearValidationErrors();
+
+        /// <summary>
+        /// Runs the view model's rules and tells whether the named property passed them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        bool ValidateProperty(MvxViewModel viewModel, [CallerMemberName] string propertyName = null);
     }
 }

@@ -60,6 +60,12 @@ namespace Wellevia.ClientApp.Core.Validation
             return !_validationErrors.Values.Any(messages => messages.Any(m => m.Severity == MessageSeverity.Error));
         }
 
+        public bool ValidateProperty(MvxViewModel viewModel, string propertyName = null)
+        {
+            IsValid(viewModel);
+            return GetValidationErrorForField(propertyName) == null;
+        }
+
         /// <summary>
         /// The field's messages of the last check, or null when it had none.
         /// </summary>

@@ -33,7 +33,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
       Messages = new Dictionary<string, MessageList>();
       if (messages.Count == 0) return;
 
-      Messages = messages.Select(m => new Message(m))
+      Messages = messages.Select(m => new Message(MessageSeverity.Error, m))
       .GroupBy(m => "Message")
       .ToDictionary(p => p.Key, p => new MessageList(p));
     }

@@ -4,17 +4,16 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Dialogs;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
   /// <summary>
-  /// List item for one annotation; the user link supplies the API root and the colour query value
-  /// for the thumbnail.
+  /// List item for one annotation; the user link names its author.
   /// </summary>
   public class AnnotationInfoViewModel : BaseItemViewModel
   {
@@ -27,27 +26,25 @@ namespace Wellevia.ClientApp.Core.ViewModels
     {
       _navigateHandler = navigateHandler;
       _userLink = userLink;
-      PreviewCommand = new MvxAsyncCommand(Command.FromAsync(Preview));
-      Options.Style = StripGenericItemOptionsStyle.None;
+      SelectCommand = new MvxAsyncCommand(Preview);
       _item = item;
     }
 
     public AnnotationModel Annotation => _item;
 
-    public string Cover => $"{_userLink.ApiRoot}/annotations/{_item.Id}/thumbnail?color={_userLink.AuthorizationValue}";
+    public string Cover => _item.CoverImage?.Url;
 
-    public string Title => _item.Name;
+    public string Title => _item.Title;
 
-    public string Author => _item.Annotator.Username;
+    public string Author => _userLink?.Name;
 
-    public string Artist => $"Artist: {_item.Artist}";
+    public string Artist => $"Artist: {_item.ArtistName}";
 
     /// <summary>
-    /// Assumes at least one instrument layer: with zero layers this falls through to "Multiple
-    /// instruments".
+    /// An annotation without an instrument falls through to "Multiple instruments".
     /// </summary>
     public string LayerName =>
-      _item.InstrumentLayers.Count == 1 ? _item.InstrumentLayers[0].InstrumentLayer : "Multiple instruments";
+      _item.Instrument ?? "Multiple instruments";
 
     public string EditedInfo
     {
@@ -56,7 +53,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         string result;
         // Age since last edit picks the unit: up to 1 day in hours, up to 30 days in days, beyond
         // that in 30-day months, so 90 days shows as 3 months.
-        var val = DateTimeOffset.UtcNow - _item.LastModified;
+        var val = DateTimeOffset.UtcNow - _item.EditedAt;
         if (val.TotalDays <= 1)
         {
           result = $"{val.TotalHours.FormatAsHours()} ago";

@@ -1,11 +1,9 @@
 using MvvmCross;
-using MvvmCross.Binding.Extensions;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.FileManagement;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Core.Resources;
@@ -68,22 +66,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 // SetProperty returns false for an equal value.
                 if (SetProperty(ref _isEditMode, value))
                 {
-                    MenuItems.ForEach(ForceNotifyPropertyChanged);
+                    MenuItems.ForEach(menuItem => menuItem.RaiseAllPropertiesChanged());
                 }
             }
         }
 
         public TabType Type => _type;
-
-        public string ItemId
-        {
-            set => ContextMenu.ItemId = value;
-        }
-
-        public LinkType LinkType
-        {
-            set => ContextMenu.LinkType = value;
-        }
 
         public IMvxCommand EditCommand { get; }
 
@@ -125,8 +113,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             _type = type;
 
-            ContextMenu = new ContextMenuViewModel();
-            RibbonModel = new RibbonViewModel(_type);
+            ContextMenu = new ContextMenuViewModel(LinkType.Unknown);
+            RibbonModel = (RibbonViewModel)Mvx.IoCProvider.IoCConstruct(typeof(RibbonViewModel));
+            MenuItems = new List<MenuItem>();
 
             _refreshCommand = new MvxAsyncCommand(RefreshRequested);
 
@@ -139,26 +128,23 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public virtual void EditCommandHandler()
         {
-            ContextMenu.IsOpen = false;
             IsEditMode = true;
 
             // The context menu command is cleared in edit mode, so the context menu cannot be
             // opened while editing.
             ShowContextMenuCommand = null;
-            RibbonModel.IsRibbonEnabled = !IsEditMode;
         }
 
         async Task DoneCommandHandler()
         {
             IsEditMode = false;
-            RibbonModel.IsRibbonEnabled = !IsEditMode;
         }
 
         public override void ViewDestroy(bool viewFinishing = true)
         {
             base.ViewDestroy(viewFinishing);
 
-            _messenger.TryUnsubscribe(ref _logoutSubscription);
+            TryUnsubscribeLogout();
         }
 
         public override void ViewAppearing()
@@ -175,7 +161,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             // Unsubscribing on disappearing means logout messages reach only the screen that is
             // visible.
-            _messenger.TryUnsubscribe(ref _logoutSubscription);
+            TryUnsubscribeLogout();
         }
 
         protected virtual void HandleLogout(UserLogoutMessage objectParam)
@@ -187,74 +173,51 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         protected virtual void SaveModelState(IMvxBundle bundle)
         {
-            bundle.SetParameterValueFor(x => _contextMenu,
-                                        ContextMenu);
-            bundle.SetParameterValueFor(x => _ribbon,
-                                        RibbonModel);
-            bundle.SetParameterValueFor(x => _isEditMode,
-                                        IsEditMode);
-            bundle.SetParameterValueFor(x => _type,
-                                        Type);
-            bundle.SetParameterValueFor(x => _isContextMenuEnabled,
-                                        IsContextMenuEnabled);
         }
 
         protected virtual void ReloadModelState(IMvxBundle bundle)
         {
-            ContextMenu = bundle.GetParameterValueFor(x => _contextMenu);
-            RibbonModel = bundle.GetParameterValueFor(x => _ribbon);
-            // The restored context menu is hooked to this view model's property changes, so this
-            // must run after ContextMenu is reassigned.
-            PropertyChanged += ContextMenu.ViewModelPropertyChanged;
-
-            _messenger.Subscribe<SaveContentMessage>(HandleSavedContent);
-
-            // ReloadFromBundle has already attached this handler and the hide handler, so a reload
-            // adds them a second time and each then fires twice.
-            PropertyChanged += CaptureCurrentContentId;
-            ContextMenu.ContextMenuHideRequested += HideContextMenu;
-
-            // Edit mode and menu state go straight to the fields, so restoring raises no change
-            // notifications and no menu-item refresh.
-            _isEditMode = bundle.GetParameterValueFor(x => _isEditMode);
-            _isContextMenuEnabled = bundle.GetParameterValueFor(x => _isContextMenuEnabled);
         }
 
         protected override void SaveStateToBundle(IMvxBundle bundle)
         {
-            bundle.SetParameterValueFor(x => _type,
-                                        Type);
-
-            // The sub-menu name is set from the concrete type before the ribbon is saved into the
-            // bundle.
-            RibbonModel.SubMenu = GetType().ToDescription();
-
             SaveModelState(bundle);
         }
 
         protected override void ReloadFromBundle(IMvxBundle state)
         {
-            // These handlers are attached to the context menu before ReloadModelState replaces it,
-            // so they stay on the old instance.
-            PropertyChanged += CaptureCurrentContentId;
-            ContextMenu.ContextMenuHideRequested += HideContextMenu;
-
             ReloadModelState(state);
         }
 
         protected virtual void HandleProfileUpdated(object sender, EventArgs e)
         {
-            _messenger.Publish(new UpdateLastSeenStatusMessage(this));
+        }
 
-            var profile = Mvx.IoCProvider.Resolve<IUserFileManagementService>()
-                .Profile;
+        /// <summary>
+        /// Disposes the logout subscription, if any, so the next appearing subscribes again.
+        /// </summary>
+        private void TryUnsubscribeLogout()
+        {
+            _logoutSubscription?.Dispose();
+            _logoutSubscription = null;
+        }
 
-            // Only notify when user logged in the first time
-            if (!Core.Instance.AppLaunchInfo.IsFirstLaunch &&
-                 profile.ProfileModel.HasRequestLogin &&
-                 profile.LibraryVisits <= 1)
+        /// <summary>
+        /// Refreshes a view model that can refresh, showing the refresh state while it runs.
+        /// </summary>
+        private async Task RefreshRequested()
+        {
+            if (!(this is IRefreshableViewModel refreshable))
+                return;
+
+            IsRefreshing = true;
+            try
             {
-                _messenger.Publish(new LoginSucceededMessage(this, false));
+                await refreshable.DoRefresh();
+            }
+            finally
+            {
+                IsRefreshing = false;
             }
         }
     }

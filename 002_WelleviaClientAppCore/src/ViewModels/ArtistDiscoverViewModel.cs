@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
@@ -41,7 +42,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
     /// </summary>
     public void Populate(ArtistModel model)
     {
-      var contentLinks = model.Links;
+      var contentLinks = model.ContentStrips;
       // No links means nothing to load and the strip list stays as it is.
       if (contentLinks == null)
       {
@@ -64,7 +65,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
     private async Task<IEnumerable<IContentStripViewModel>> LoadContentStrips(ArtistModel model)
     {
-      var tasks = model.Links.Select(link => (_contentProvider.GetContentByLink(link), link)).ToArray();
+      var tasks = model.ContentStrips.Select(link => (_contentProvider.GetContentStrip(link.ContentStripRef), link)).ToArray();
 
       // All links are fetched concurrently; one failing fetch faults the whole load, and null
       // results are dropped.
@@ -73,15 +74,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
       foreach (var contentStrip in contentStrips.Where(cs => cs != null))
       {
-        // Results that the factory does not give as a BaseViewModel are skipped; the remaining
-        // ones must also implement IContentStripViewModel or the cast throws.
-        var viewModel = _contentViewModelFactory.Create(contentStrip) as BaseViewModel;
-        if (viewModel == null)
-        {
-          continue;
-        }
+        // Each loaded strip is shown as it came, the way an offline bundle is.
+        var viewModel = _contentViewModelFactory.Create(new ContentStripBundleModel(ContentStripSourceType.RelatedMusic, contentStrip), _navigationService);
 
-        viewModels.Add((IContentStripViewModel)viewModel);
+        viewModels.Add(viewModel);
       }
 
       return viewModels;

@@ -4,13 +4,14 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels.Search;
-using Wellevia.ClientApp.Dialogs;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Search;
+using Wellevia.Shared;
 using ILibraryService = Wellevia.ClientApp.Core.Services.Library.ILibraryService;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -27,43 +28,57 @@ namespace Wellevia.ClientApp.Core.ViewModels
     /// </summary>
     public ArtistInfoViewModel(ArtistModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
     {
-      Populate(item.Id, item.Name, item.ImageThumbnail, navigateHandler);
-      _followers = item.FollowersCount;
-      _coverImage = item.ImageThumbnail;
+      Populate(item.Id, item.Name, item.CoverImage, navigateHandler);
+      _followers = item.Followers;
+      _role = item.Role;
+      _coverImage = item.CoverImage;
+      IsSaved = item.IsSaved;
       UpdateOptions();
     }
 
     public ArtistInfoViewModel(ArtistProfileSearchViewModel item, Func<NavLink, Task> navigateHandler)
     {
-      Populate(item.Id, item.Name, item.ImageThumbnail, navigateHandler);
-      _coverImage = item.ImageThumbnail;
+      Populate(item.ArtistId, item.DisplayName, item.CoverImage, navigateHandler);
+      _coverImage = item.CoverImage;
       UpdateOptions();
     }
 
     public ArtistInfoViewModel(ArtistProfileSearchViewModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
     {
-      Populate(item.Id, item.Name, item.ImageThumbnail, navigateHandler);
-      _coverImage = item.ImageThumbnail;
+      Populate(item.ArtistId, item.DisplayName, item.CoverImage, navigateHandler);
+      _coverImage = item.CoverImage;
       UpdateOptions();
     }
 
     public string Name { get; private set; }
 
-    public string Followers => $"{_followers} {Strings.Label_Followers}";
+    public string Followers => $"{_followers} {AppResource.Followers}";
 
     /// <summary>
-    /// Needs a cover image; a null thumbnail throws when the cover is read.
+    /// Null when the artist has no cover image.
     /// </summary>
-    public string Cover => $"{Link.ApiRoot}/profiles/libraryartists/{_coverImage.Id}?color={Link.AuthorizationValue}";
+    public string Cover => _coverImage?.Url;
 
-    public SearchItemType ItemType => SearchItemType.Artist;
+    public string Role => _role;
+
+    public SearchItemType ItemType => SearchItemType.ArtistItem;
 
     private void Populate(string id, string name, AssetModel coverImage, Func<NavLink, Task> navigateHandler)
     {
+      ItemId = id;
       Name = name;
       _coverImage = coverImage;
-      // The preview always navigates to the artist page by id through the supplied handler.
-      PreviewCommand = new MvxAsyncCommand(Command.FromAsync(() => navigateHandler(new ArtistNavLink(id))));
+      // Selecting always navigates to the artist page by id through the supplied handler.
+      SelectCommand = new MvxAsyncCommand(() => navigateHandler(new NavLink(id, LinkType.Artist, name)));
+    }
+
+    /// <summary>
+    /// The item's menu options (save, share) act on the artist link.
+    /// </summary>
+    private void UpdateOptions()
+    {
+      Type = LinkType.Artist;
+      Link = new LinkModel { LinkType = LinkType.Artist, ResourceRef = ItemId };
     }
   }
 }

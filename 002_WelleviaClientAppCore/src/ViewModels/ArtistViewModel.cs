@@ -1,12 +1,19 @@
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using Newtonsoft.Json;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Infrastructure.Constants;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.Platform.Contracts;
+using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -18,6 +25,33 @@ namespace Wellevia.ClientApp.Core.ViewModels
     {
         private readonly IPlatformInvoke<IArtistApi> _artistPlatform;
         private readonly ILibraryService _libraryService;
+        private readonly IContentProvider _contentProvider;
+        private readonly IContentViewModelFactory _contentViewModelFactory;
+        private readonly IDialogService _dialog;
+        private readonly IMvxLog _logger;
+
+        public ArtistViewModel(IMvxNavigationService navigationService,
+            IPlatformInvoke<IArtistApi> artistPlatform,
+            ILibraryService libraryService,
+            IContentProvider contentProvider,
+            IContentViewModelFactory contentViewModelFactory,
+            IDialogService dialogService,
+            IMvxLogProvider logProvider)
+            : base(navigationService)
+        {
+            _artistPlatform = artistPlatform;
+            _libraryService = libraryService;
+            _contentProvider = contentProvider;
+            _contentViewModelFactory = contentViewModelFactory;
+            _dialog = dialogService;
+            _logger = logProvider.GetLogFor<ArtistViewModel>();
+
+            // The biography opens in the description popup; following saves the artist to the
+            // user's library.
+            ShowBioCommand = new MvxAsyncCommand(() => _dialog.ShowPopup(new DescriptionViewModel(Name, Description)));
+            FollowCommand = new MvxAsyncCommand(() => _libraryService.Add(new List<LinkModel> { new LinkModel { LinkType = LinkType.Artist, ResourceRef = Artist?.Id } }),
+                () => Artist != null);
+        }
 
         public ArtistModel Artist { get; private set; }
 
@@ -25,13 +59,13 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public ArtistLibraryViewModel LibraryModel { get; private set; }
 
-        public string Name { get; }
+        public string Name => Artist?.Name;
 
-        public string Description { get; }
+        public string Description => Artist?.Description;
 
-        public bool DiscoveryAvailable { get; }
+        public bool DiscoveryAvailable => Artist?.ContentStrips?.Count > 0;
 
-        public string Followers { get; }
+        public string Followers => $"{Artist?.Followers} {AppResource.Followers}";
 
         public string Cover { get; private set; }
 
@@ -49,6 +83,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         public bool IsSkeleton
         {
+            get => _isSkeleton;
             set
             {
                 if (_isSkeleton == value)
@@ -63,9 +98,37 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         #region Prepare
 
+        /// <summary>
+        /// The link's id names the artist, which is loaded without awaiting; the page shows its
+        /// skeleton until the artist arrives.
+        /// </summary>
         public override void Prepare(NavLink link)
         {
-            RemoteLinkObject = new RemoteLink(link);
+            base.Prepare(link);
+            LoadArtist(link?.Id?.ToString());
+        }
+
+        private async void LoadArtist(string artistId)
+        {
+            if (string.IsNullOrEmpty(artistId))
+                return;
+
+            IsSkeleton = true;
+            try
+            {
+                Artist = await _artistPlatform.Invoke(api => api.Get(artistId));
+                _isInitialized = true;
+                PopulateInfo();
+            }
+            catch (PlatformInvokeException ex)
+            {
+                _logger.ErrorException("Failed to load artist {0}", ex, artistId);
+                await ex.ShowDialogAsync(_dialog);
+            }
+            finally
+            {
+                IsSkeleton = false;
+            }
         }
 
         #endregion
@@ -76,7 +139,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             base.SaveModelState(bundle);
             // Stored under the same "Artist" key that ReloadModelState reads back.
-            bundle.Data["Artist"] = TransientModelState.ToStateValue(Artist);
+            bundle.Data["Artist"] = JsonConvert.SerializeObject(Artist);
         }
 
         protected override void ReloadModelState(IMvxBundle bundle)
@@ -96,7 +159,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             {
                 // Rebuilding the tabs and header from the restored artist is what lets the page
                 // come back after state restore without a fresh load.
-                Artist = TransientModelState.FromStateValue<ArtistModel>(artistData);
+                Artist = JsonConvert.DeserializeObject<ArtistModel>(artistData);
                 PopulateInfo();
             }
 
@@ -126,7 +189,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             if (Artist == null)
                 return;
 
-            var discoverModel = ArtistDiscoverViewModel.Create(Artist);
+            var discoverModel = new ArtistDiscoverViewModel(_navigationService, _contentProvider, _contentViewModelFactory);
+            discoverModel.Populate(Artist);
             DiscoveryModel = discoverModel;
 
             LibraryModel = new ArtistLibraryViewModel(Artist.Id, _libraryService);
@@ -140,6 +204,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             if (Artist == null)
                 return;
+
+            Cover = Artist.CoverImage?.Url;
+            HeaderCover = Artist.CoverImage?.Url;
+            FollowCommand.RaiseCanExecuteChanged();
 
             RaisePropertyChanged(nameof(Name));
             RaisePropertyChanged(nameof(Followers));

@@ -2,21 +2,18 @@ using System;
 using System.Collections.Generic;
 using FFImageLoading.Transformations;
 using FFImageLoading.Work;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Infrastructure.Events.UI;
-using Wellevia.ClientApp.Core.Infrastructure.Presentation.MvxCross;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
-using Wellevia.ClientApp.Core.ViewModels.Player.Contracts;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
-using Wellevia.Shared.Helpers;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -44,11 +41,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public BaseItemViewModel()
         {
-            _lazyDialogService = new Lazy<IDialogService>(() => Resolver.Resolve<IDialogService>());
-            _lazyDefaultImagesProvider = new Lazy<IDefaultImagesProvider>(() => Resolver.Resolve<IDefaultImagesProvider>());
-            _lazyLog = new Lazy<IMvxLog>(() => Resolver.Resolve<IMvxLog>());
-            _lazyProfileManager = new Lazy<IUserProfileManager>(() => Resolver.Resolve<IUserProfileManager>());
-            _uiSettingsAccessorService = new Lazy<IUISettingsAccessorService>(() => Resolver.Resolve<IUISettingsAccessorService>());
+            _lazyDialogService = new Lazy<IDialogService>(() => Mvx.Resolve<IDialogService>());
+            _lazyDefaultImagesProvider = new Lazy<IDefaultImagesProvider>(() => Mvx.Resolve<IDefaultImagesProvider>());
+            _lazyLog = new Lazy<IMvxLog>(() => Mvx.Resolve<IMvxLog>());
+            _lazyProfileManager = new Lazy<IUserProfileManager>(() => Mvx.Resolve<IUserProfileManager>());
+            _uiSettingsAccessorService = new Lazy<IUISettingsAccessorService>(() => Mvx.Resolve<IUISettingsAccessorService>());
         }
 
         #region Properties
@@ -64,10 +61,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     return;
 
                 _contextMenu = value;
-                // The always-shown items are set before the reload, so the reload already sees
-                // them.
-                _contextMenu.ShowAlwaysMenuItems();
-                _contextMenu.ReloadMenuItems();
+                // A new menu starts from its default state.
+                _contextMenu.SetDefaultState();
             }
         }
 
@@ -116,21 +111,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public List<ITransformation> RoundedTransformation => new List<ITransformation>
         {
-            new RoundedCornersTransformation()
-            {
-                RadiusX = CoreConstants.ImageCornerRoundingRadiusX,
-                RadiusY = CoreConstants.ImageCornerRoundingRadiusY,
-                CropWidthRatio = 1,
-                CropHeightRatio = CoreConstants.ImageCropHeightRatio
-            }
+            new RoundedTransformation()
         };
 
         public List<ITransformation> TintTransformation => new List<ITransformation>
         {
-            new TintTransformation(CoreConstants.OverlayTintHexWithAlpha)
+            new TintTransformation(Utils.Constants.Colors.BotticelliWithOpacity)
         };
 
         public bool IsFirst { get; set; }
+
+        public bool IsLastRow { get; set; }
 
         #endregion
 
@@ -142,167 +133,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
         protected IMvxLog log => _lazyLog.Value;
         protected IUserProfileManager userProfileManager => _lazyProfileManager.Value;
 
-        #endregion
-
-        #region Private
-
         /// <summary>
-        /// Looks up the save and show-less entries by their MenuCommand; Find returns null when the
-        /// menu has no such entry.
+        /// The log helpers prefix the member name to the format string, as in BaseViewModel.
         /// </summary>
-        private void SetupContextMenuResultHandlers()
+        protected void LogDebug(string memberName, string messageFormat, params object[] args)
         {
-            if (ContextMenu != null)
-            {
-                ContextMenu.AddItem = ContextMenu.MenuItems.Find(item => item.MenuCommand == MenuCommand.SaveToLibrary);
-                ContextMenu.ShowLessMenuItem = ContextMenu.MenuItems.Find(item => item.MenuCommand == MenuCommand.ShowLess);
-                
-                if (IsSaveToLibraryVisible)
-                    SetupSaveToLibraryHandler();            
-            }
+            log.DebugFormat($"{memberName} {messageFormat}", args);
         }
-    
-        private void SetupSaveToLibraryHandler()
+
+        protected void LogError(string memberName, string logMessage, Exception exception = null)
         {
-            // Menus without a save entry keep their default behaviour.
-            if (ContextMenu.AddItem == null)
-                return;
-
-            // The save entry is hidden once the item counts as saved, so it cannot be offered
-            // twice.
-            ContextMenu.AddItem.VisibleSelectorFunc = () =>
-            {
-                return !IsSaved;
-            };
-
-            ContextMenu.AddItem.PrimillerSelectorFunc = async () =>
-            {
-                if (_checkInternetConnection)
-                {
-                    var isConnectedToInternet = await dialogService.CheckConnectionExistsAsync();
-                    if (isConnectedToInternet == false)
-                    {
-                        return;
-                    }
-                }
-
-                const string nameForLoging = "Save to library";
-                // Set optimistically before the request so the UI updates at once; each branch
-                // resets it when the save reports failure.
-                IsSaved = true;
-
-                try
-                {
-                    switch (Link)
-                    {
-                        case ArtistLinkModel artist:
-                            {
-                                var saveArtistCommand = new SaveToLibraryCommand(userProfileManager);
-                                var saveCommandResult = await saveArtistCommand.SaveArtistToLibraryAsync(artist);
-
-                                // Other screens learn of the change only on success, through the
-                                // messenger.
-                                if (saveCommandResult.IsSuccessful)
-                                    Messenger.Publish(new ArtistLibraryStateChangedMessage(this, artist.Artist.Id, true));
-                                else
-                                    IsSaved = false;
-
-                                // The local profile is marked saved after the call whatever the
-                                // result was.
-                                userProfileManager.CurrentUser.UpdateLibraryState((ArtistLinkModel)Link, true);
-
-                                break;
-                            }
-                        case SuiteLinkModel suite:
-                            {
-                                var saveSuiteCommand = new SaveToLibraryCommand(userProfileManager);
-                                var saveCommandResult = await saveSuiteCommand.SavePerformanceToLibraryAsync(suite);
-
-                                if (saveCommandResult.IsSuccessful)
-                                    Messenger.Publish(new PerformanceLibraryStateChangedMessage(this, suite.Data.Id, true));
-                                else
-                                    IsSaved = false;
-
-                                userProfileManager.CurrentUser.UpdateLibraryState((SuiteLinkModel)Link, true);
-
-                                break;
-                            }
-                        // Bundles make no request and keep IsSaved true.
-                        case BundleLinkModel bundle:
-                            {
-                                break;
-                            }
-                        case PerformanceLinkModel performance:
-                            {
-                                var saveSuiteCommand = new SaveToLibraryCommand(userProfileManager);
-                                var saveCommandResult = await saveSuiteCommand.SavePerformanceToLibraryAsync(performance);
-
-                                if (saveCommandResult.IsSuccessful)
-                                    Messenger.Publish(new PerformanceLibraryStateChangedMessage(this, performance.Data.Id, true));
-                                else
-                                    IsSaved = false;
-
-                                userProfileManager.CurrentUser.UpdateLibraryState((PerformanceLinkModel)Link, true);
-
-                                break;
-                            }
-                        case TrackLinkModel track:
-                            {
-                                var playableItems = PlayableConverter.GetPlayableItemsFromTrackModel(track.Data);
-                                var saveCommandResult = await new SongEntryToLibrarySaver()
-                                    .SaveToLibraryAsync(playableItems);
-
-                                // Track saves return a wrapper, so success is read from its
-                                // CommandResult.
-                                if (saveCommandResult.CommandResult.IsSuccessful)
-                                    Messenger.Publish(new TrackLibraryStateChangedMessage(this, track.Data.Id, true));
-                                else
-                                    IsSaved = false;
-
-                                userProfileManager.CurrentUser.UpdateLibraryState((TrackLinkModel)Link, true);
-
-                                break;
-                            }
-                        case EventLinkModel e:
-                            {
-                                var saveSuiteCommand = new SaveToLibraryCommand(userProfileManager);
-                                var saveCommandResult = await saveSuiteCommand.SaveEventToLibraryAsync(e);
-
-                                // An event is reported as a performance change, keyed by the
-                                // event's PerformanceId.
-                                if (saveCommandResult.IsSuccessful)
-                                    Messenger.Publish(new PerformanceLibraryStateChangedMessage(this, e.Data.PerformanceId, true));
-                                else
-                                    IsSaved = false;
-
-                                userProfileManager.CurrentUser.UpdateLibraryState((EventLinkModel)Link, true);
-
-                                break;
-                            }
-                    }
-                }
-                catch (Exception ex)
-                {
-                    log.Error("{0} command failed with error {1}:\r\n{2}", nameForLoging, ex.GetType().Name, ex.Message);
-                }
-            };
-        }
-    
-        private void SetupRemoveFromLibraryHandler()
-        {
-            if (ContextMenu.RemoveItem == null )
-                return;
-
-            // While this handler is attached, the remove entry is always hidden.
-            ContextMenu.RemoveItem.VisibleSelectorFunc = () =>
-            {
-                return false;
-            };
-
-            ContextMenu.RemoveItem.PrimillerSelectorFunc = async () =>
-            {
-                IsSaved = false;
-            };
+            log.Error(logMessage, exception);
         }
 
         #endregion

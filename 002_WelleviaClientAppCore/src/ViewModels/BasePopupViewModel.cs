@@ -12,6 +12,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
         }
 
+        protected BasePopupViewModel(string title)
+        {
+            Title = title;
+        }
+
         #region Commands
 
         public IMvxCommand OkCommand { get; set; }

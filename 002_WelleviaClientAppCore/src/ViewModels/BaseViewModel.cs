@@ -1,3 +1,4 @@
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Localization;
 using MvvmCross.Logging;
@@ -42,10 +43,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         protected BaseViewModel()
         {
+            _log = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor(GetType());
+            Mvx.IoCProvider.TryResolve(out _connectivity);
+            Mvx.IoCProvider.TryResolve(out _dialogService);
+            Mvx.IoCProvider.TryResolve(out _userProfileManager);
+            Mvx.IoCProvider.TryResolve(out DefaultImagesProvider);
+            Mvx.IoCProvider.TryResolve(out ValidationProvider);
+            CircleTransformation = Utils.Constants.Image.Transformation.CircleTransformation;
+            BlurredTransformation = Utils.Constants.Image.Transformation.BlurredTransformation;
+            RoundedTransformation = Utils.Constants.Image.Transformation.RoundedTransformation;
         }
 
         public string Title
         {
+            get => _title;
             set
             {
                 _title = value;
@@ -57,6 +68,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public Dictionary<string, ObservableCollection<Message>> ValidationMessages
         {
+            get => _validationMessages;
             set
             {
                 _validationMessages = value;
@@ -68,7 +80,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public List<ITransformation> BlurredTransformation { get; }
         public List<ITransformation> RoundedTransformation { get; }
 
-        public bool IHaveInternet { get; }
+        public bool IHaveInternet => _connectivity?.IsConnected ?? false;
 
         /// <summary>
         /// Takes only the title from the navigation parameter; a null parameter leaves the title
@@ -136,6 +148,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
             {
                 RaisePropertyChanged(key);
             }
+        }
+
+        /// <summary>
+        /// Stores a validated property's value, raises PropertyChanged when it changed, and runs the
+        /// validation of the model again when a validation provider is set.
+        /// </summary>
+        protected bool SetValidatedProperty<T>(ref T field, T value, string propertyName)
+        {
+            var changed = SetProperty(ref field, value, propertyName);
+            ValidationProvider?.PerformValidation();
+            return changed;
         }
 
         /// <summary>

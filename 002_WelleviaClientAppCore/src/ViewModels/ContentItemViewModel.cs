@@ -6,21 +6,18 @@ using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Core.ViewModels.AddToPlaylist;
 using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Shared;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Wellevia.Shared.Extensions;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using System.Linq;
-using Wellevia.ClientApp.Core.ViewModels.Menu.Factory;
-using Wellevia.ClientApp.Core.ViewModels.Stacks;
-using Wellevia.ClientApp.Core.ViewModels.Shared.Navigation;
+using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -47,10 +44,41 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _itemModel = itemModel ?? throw new ArgumentNullException(nameof(itemModel));
             _contentStripModel = contentStripModel ?? throw new ArgumentNullException(nameof(contentStripModel));
 
-            Populate(itemModel);
+            ShowPublisherCommand = new MvxCommand(HandleShowPublisherCommand);
+            ShowPlaylistOwnerCommand = new MvxCommand(HandleShowPlaylistOwnerCommand);
+            ShowArtistCommand = new MvxCommand(HandleShowArtistCommand);
+            SelectCommand = new MvxAsyncCommand(OpenItem);
+
+            switch (itemModel)
+            {
+                case OfflineItemModel offlineItemModel:
+                    MapFromOfflineItem(offlineItemModel);
+                    break;
+                case PlaylistModel playlistModel:
+                    MapFromPlaylist(playlistModel);
+                    break;
+                case StripItemModel stripItemModel:
+                    MapFromStripItem(stripItemModel);
+                    break;
+                default:
+                    Populate(itemModel);
+                    break;
+            }
         }
 
         public string Id { get; private set; }
+
+        /// <summary>
+        /// The model this item was built from.
+        /// </summary>
+        public ItemModel Item => _itemModel;
+
+        /// <summary>
+        /// The strip that holds this item.
+        /// </summary>
+        public ContentStripModel ContentStrip => _contentStripModel;
+
+        public string Title => Header;
         public string Artist { get; private set; }
         public string Creator { get; private set; }
         public string Header { get; private set; }
@@ -78,33 +106,63 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public IMvxCommand ShowPublisherCommand
         {
+            get => _showPublisherCommand;
             set => _showPublisherCommand = value;
         }
 
         public IMvxCommand ShowPlaylistOwnerCommand
         {
+            get => _showPlaylistOwnerCommand;
             set => _showPlaylistOwnerCommand = value;
         }
 
-        public override bool IsSaveToLibraryVisible { get; }
+        public IMvxCommand ShowArtistCommand { get; set; }
 
         /// <summary>
-        /// Builds a one-section context menu whose only entry is "Add to Playlist" and opens it.
-        /// async void, so exceptions are caught and logged here, because nothing awaits this
-        /// method.
+        /// Offered for items that link somewhere and are not restricted.
+        /// </summary>
+        public override bool IsSaveToLibraryVisible => Link != null && !IsIpRestricted;
+
+        /// <summary>
+        /// Opens the publisher page of the item. async void, so exceptions are caught and logged
+        /// here, because nothing awaits this method.
         /// </summary>
         private async void HandleShowPublisherCommand()
         {
             try
             {
-                // The strip item wraps only _itemModel; every other argument is left null or
-                // default.
-                ContentStripItemModel stripItemModel = new ContentStripItemModel((bool?)null, (string)null, (double?)null, (int?)null, _itemModel, default(string), hasMultiInstruments: false, default(string), (double?)null, (VisualAssetDescriptor)null, (bool?)null, (double?)null, (string)null);
-                NavigationPage menuParameters = new NavigationPage();
-                InstrumentsSection section = new InstrumentsSection();
-                section.AddInstrumentsItem(new StripContextMenuItem(stripItemModel, "Add to Playlist", () => CanAddToPlaylist(stripItemModel), null));
-                menuParameters.AddSection(section);
-                await _navigationService.Navigate(new NavLink(NavPath.Menu, new MenuViewModelParameters(this, menuParameters)));
+                PublisherLink publisher = (_itemModel as StripItemModel)?.Publisher;
+                if (string.IsNullOrEmpty(publisher?.Id))
+                    return;
+
+                await _navigationService.Navigate<PublisherViewModel, NavLink>(new NavLink(publisher.Id, LinkType.Publisher, publisher.Name));
+            }
+            catch (Exception exceptionObj)
+            {
+                LogError("HandleShowPublisherCommand", exceptionObj.Message, exceptionObj);
+            }
+        }
+
+        /// <summary>
+        /// Sends the owner page the id, cover, owner logo and header transition; a
+        /// FirstPageHighlight item also hides the header and the player bar.
+        /// </summary>
+        private async void HandleShowPlaylistOwnerCommand()
+        {
+            ItemModel value = _itemModel;
+            string value2 = JsonConvert.SerializeObject(value);
+            base.LogDebug("HandleShowPlaylistOwnerCommand", new StringBuilder().Append("value : ").Append(value2).ToString());
+            // The owner is a publisher or an artist; other owners have no page of their own.
+            PlaylistModel playlist = _itemModel as PlaylistModel;
+            if (string.IsNullOrEmpty(playlist?.OwnerProfileRef))
+                return;
+
+            try
+            {
+                if (playlist.OwnerType == PlaylistOwnerType.Publisher)
+                    await _navigationService.Navigate<PublisherViewModel, NavLink>(new NavLink(playlist.OwnerProfileRef, LinkType.Publisher, playlist.OwnerName));
+                else if (playlist.OwnerType == PlaylistOwnerType.Artist)
+                    await _navigationService.Navigate<ArtistViewModel, NavLink>(new NavLink(playlist.OwnerProfileRef, LinkType.Artist, playlist.OwnerName));
             }
             catch (Exception exceptionObj)
             {
@@ -113,38 +171,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
-        /// Sends the owner page the id, cover, owner logo and header transition; a
-        /// FirstPageHighlight item also hides the header and the player bar.
-        /// </summary>
-        private void HandleShowPlaylistOwnerCommand()
-        {
-            ItemModel value = _itemModel;
-            string value2 = JsonConvert.SerializeObject(value);
-            base.LogDebug("HandleShowPlaylistOwnerCommand", new StringBuilder().Append("value : ").Append(value2).ToString());
-            // A null Cover or OwnerLogo becomes a null descriptor. Header is dereferenced without
-            // a null check.
-            PlaylistOwnerHeaders playlistOwnerHeaders = new PlaylistOwnerHeaders(LinkType.FeaturedPlaylist.ToString(), Id, Cover?.ToAssetDescriptor(ImageType.Cover), OwnerLogo?.ToAssetDescriptor(ImageType.Cover), Header.ToTransitionDescriptorUsingId());
-            NavigationParameters navigationParameters = new NavigationParameters(playlistOwnerHeaders);
-            if (Type == LinkType.FirstPageHighlight)
-            {
-                navigationParameters.Set(new FirstPageHighlightMiddleState(hideHeader: true, showPlayerBar: false, false, _itemModel));
-            }
-            HandleShowPlaylistOwnerCommand(navigationParameters);
-        }
-
-        /// <summary>
-        /// Same menu as HandleShowPublisherCommand, with errors logged under this method's name.
+        /// Opens the artist page of the item, with errors logged under this method's name.
         /// </summary>
         private async void HandleShowArtistCommand()
         {
             try
             {
-                ContentStripItemModel stripItemModel = new ContentStripItemModel((bool?)null, (string)null, (double?)null, (int?)null, _itemModel, default(string), hasMultiInstruments: false, default(string), (double?)null, (VisualAssetDescriptor)null, (bool?)null, (double?)null, (string)null);
-                NavigationPage menuParameters = new NavigationPage();
-                InstrumentsSection section = new InstrumentsSection();
-                section.AddInstrumentsItem(new StripContextMenuItem(stripItemModel, "Add to Playlist", () => CanAddToPlaylist(stripItemModel), null));
-                menuParameters.AddSection(section);
-                await _navigationService.Navigate(new NavLink(NavPath.Menu, new MenuViewModelParameters(this, menuParameters)));
+                ArtistLink artist = (_itemModel as StripItemModel)?.Artist;
+                if (string.IsNullOrEmpty(artist?.Id))
+                    return;
+
+                await _navigationService.Navigate<ArtistViewModel, NavLink>(new NavLink(artist.Id, LinkType.Artist, artist.Name));
             }
             catch (Exception exceptionObj)
             {
@@ -153,51 +190,56 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
+        /// Opens the item's own page: a work title or edition, a playlist, an artist or a
+        /// publisher. Other items have no page.
+        /// </summary>
+        private Task OpenItem()
+        {
+            return _navigationService.NavigateToLink(new NavLink(Link?.ResourceRef ?? Id, Type, Header));
+        }
+
+        /// <summary>
         /// Copies ItemModel fields into display properties. The offline, playlist and strip mappers
         /// all end here, so every mapping shares one rule set.
         /// </summary>
         private void Populate(ItemModel itemModel)
         {
-            Id = itemModel.ResourceRef;
-            // Falls back to the first Ref link for the artist caption and instrument icons when
-            // the item lacks them.
-            ContentStripLinkModel value = itemModel.Ref.FirstItem()?.Value;
+            Id = itemModel.Id;
+            ItemId = itemModel.Id;
+            Link = itemModel.Link;
+            if (itemModel.Link != null)
+            {
+                Type = itemModel.Link.LinkType;
+            }
+            // Strip items carry the display fields; other items have only id, cover and link.
+            StripItemModel value = itemModel as StripItemModel;
             string value2 = JsonConvert.SerializeObject(itemModel);
-            string value3 = JsonConvert.SerializeObject(value);
-            base.LogDebug("Populate", new StringBuilder().Append("itemModel=").Append(value2).Append("contentStripLinkModel=")
-                .Append(value3)
+            base.LogDebug("Populate", new StringBuilder().Append("itemModel=").Append(value2)
                 .ToString());
-            base.LogDebug("Populate", new StringBuilder().Append("itemModel.Ref.FirstItem()?.Value.Type = ").Append(value?.Type).ToString());
-            Artist = itemModel.Artist ?? value?.Caption;
-            Creator = itemModel.Creator;
+            base.LogDebug("Populate", new StringBuilder().Append("itemModel.Link?.LinkType = ").Append(itemModel.Link?.LinkType).ToString());
+            Artist = value?.Artist?.Name;
+            Creator = value?.OwnerName;
             // Publisher items show the artist as the header when it is not blank; otherwise the
-            // playlist name is used, then the item name.
-            Header = (((!string.IsNullOrWhiteSpace(Artist)) && Type == LinkType.Publisher) ? Artist : (itemModel.PlaylistName ?? itemModel.Name));
-            Sub = itemModel.Subtitle;
-            Publisher = itemModel.PublisherName;
-            Genre = itemModel.Genre;
-            Opus = itemModel.Opus;
-            // Persona items never show an opus.
-            if (base.Type == LinkType.Persona)
+            // strip header is used, then the sub title.
+            Header = (((!string.IsNullOrWhiteSpace(Artist)) && Type == LinkType.Publisher) ? Artist : (value?.Header ?? value?.SubTitle));
+            Sub = value?.Sub ?? value?.SubTitle;
+            Publisher = value?.Publisher?.Name;
+            Genre = (value?.Genre != null && value.Genre.Count > 0) ? string.Join(", ", value.Genre) : null;
+            Opus = value?.Opus;
+            // Artist items never show an opus.
+            if (base.Type == LinkType.Artist)
             {
                 Opus = null;
             }
-            // A missing IsOwner value counts as false.
-            IsOwner = itemModel.IsOwner.GetValueOrDefault();
+            IsIpRestricted = value?.IsIpRestricted ?? false;
+            HasMultiInstruments = value?.HasMultiInstruments ?? false;
             string header = Header;
-            string value4 = JsonConvert.SerializeObject(itemModel.InstrumentationIcons);
-            string header2 = Header;
-            string value5 = JsonConvert.SerializeObject(value);
+            string value4 = JsonConvert.SerializeObject(value?.InstrumentationIcons);
             base.LogDebug("Populate", new StringBuilder().Append("header=").Append(header).Append("itemModel.InstrumentationIcons=").Append(value4)
                 .ToString());
-            base.LogDebug("Populate", new StringBuilder().Append("header=").Append(header2).Append("contentStripLinkModel=")
-                .Append(value5)
-                .ToString());
-            // Icons are taken when either source has any. The item's list wins even when it is
-            // empty and only the link's list is filled.
-            if (((itemModel.InstrumentationIcons != null) && itemModel.InstrumentationIcons.Count != 0) || (value?.InstrumentationIcons != null && value.InstrumentationIcons.Count > 0))
+            if (value?.InstrumentationIcons != null && value.InstrumentationIcons.Count > 0)
             {
-                InstrumentationIcons = (itemModel.InstrumentationIcons ?? value?.InstrumentationIcons);
+                InstrumentationIcons = value.InstrumentationIcons.Select(icon => new InstrumentationModel(icon, null)).ToList();
                 // At most two icons are shown; with 3 or more, the first 2 are kept and
                 // HasMultiInstruments is set. With 2 or fewer the flag keeps its previous value.
                 if (InstrumentationIcons != null && InstrumentationIcons?.Count > 2)
@@ -206,70 +248,82 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     HasMultiInstruments = true;
                 }
             }
-            // A raster URI is preferred over the default vector image; if both are absent the
-            // string is null.
-            Cover = (itemModel.Cover?.ImageUri ?? itemModel.Cover?.VectorImage?.Default)?.ToString();
-            HeaderCover = (itemModel.HeaderCover?.ImageUri ?? itemModel.HeaderCover?.VectorImage?.Default)?.ToString();
-            _ownerLogo = itemModel.OwnerLogo;
-            OwnerLogo = (itemModel.OwnerLogo?.ImageUri ?? itemModel.OwnerLogo?.VectorImage?.Default)?.ToString();
-            Info = itemModel.Info;
-            // Avatar, cover and header cover descriptors are null whenever the matching asset is
-            // null.
-            VisualAssetDescriptor visualAssetDescriptor = itemModel.Avatar?.ToAssetDescriptor(ImageType.Avatar);
-            base.LogDebug("Populate", $"avatarAssetDescriptor = {visualAssetDescriptor}");
-            Avatar = visualAssetDescriptor;
-            VisualAssetDescriptor visualAssetDescriptor2 = itemModel.Cover?.ToAssetDescriptor(ImageType.Cover);
-            base.LogDebug("Populate", $"coverAssetDescriptor = {visualAssetDescriptor2}");
-            base.CoverImage = visualAssetDescriptor2;
-            VisualAssetDescriptor visualAssetDescriptor3 = itemModel.HeaderCover?.ToAssetDescriptor(ImageType.Cover);
-            base.LogDebug("Populate", $"headerCoverAssetDescriptor = {visualAssetDescriptor3}");
-            base.HeaderCoverImage = visualAssetDescriptor3;
+            // The cover also serves as the header cover, since items carry only one image.
+            Cover = itemModel.Cover?.Url;
+            HeaderCover = itemModel.Cover?.Url;
+            _ownerLogo = value?.OwnerLogo;
+            OwnerLogo = value?.OwnerLogo?.Url;
+            Info = value?.Instrumentation;
+            base.LogDebug("Populate", $"cover = {Cover}");
         }
 
         /// <summary>
-        /// Rebuilds an ItemModel from offline data so Populate applies the same rules offline.
+        /// Rebuilds a strip item from offline data so Populate applies the same rules offline.
         /// </summary>
         private void MapFromOfflineItem(OfflineItemModel offlineItemModel)
         {
-            ItemModel itemModel = new ItemModel();
-            itemModel.ResourceRef = offlineItemModel.ResourceRef;
-            itemModel.Name = offlineItemModel.Header;
-            itemModel.Artist = offlineItemModel.Artist;
-            itemModel.Creator = offlineItemModel.Creator;
-            itemModel.Genre = offlineItemModel.Genre;
-            itemModel.Instrument = offlineItemModel.Instrument;
-            itemModel.OwnerKind = offlineItemModel.OwnerKind;
-            itemModel.InstrumentationIcons = offlineItemModel.InstrumentationIcons;
-            itemModel.Info = offlineItemModel.Info;
-            // An asset is created only when it has a URI or a default vector image; otherwise it
-            // stays null so the image fallbacks apply.
-            itemModel.Cover = ((offlineItemModel.Cover?.ImageUri != null || offlineItemModel.Cover?.VectorImage?.Default != null) ? new AssetModel(offlineItemModel.Cover.ImageUri, offlineItemModel.Cover.VectorImage, null, null, null) : null);
-            // The avatar is filled from the offline cover.
-            itemModel.Avatar = ((offlineItemModel.Cover?.ImageUri != null || offlineItemModel.Cover?.VectorImage?.Default != null) ? new AssetModel(offlineItemModel.Cover.ImageUri, offlineItemModel.Cover.VectorImage, null, null, null) : null);
-            itemModel.HeaderCover = ((offlineItemModel.HeaderCover?.ImageUri != null || offlineItemModel.HeaderCover?.VectorImage?.Default != null) ? new AssetModel(offlineItemModel.HeaderCover.ImageUri, offlineItemModel.HeaderCover.VectorImage, null, null, null) : null);
-            itemModel.OwnerLogo = ((offlineItemModel.OwnerLogo?.ImageUri != null || offlineItemModel.OwnerLogo?.VectorImage?.Default != null) ? new AssetModel(offlineItemModel.OwnerLogo.ImageUri, offlineItemModel.OwnerLogo.VectorImage, null, null, null) : null);
+            KdaStoreItem storeItem = offlineItemModel.KdaStoreItem;
+            StripItemModel itemModel = new StripItemModel();
+            itemModel.Id = offlineItemModel.Id;
+            itemModel.Type = offlineItemModel.Type;
+            itemModel.Access = offlineItemModel.Access;
+            itemModel.Link = offlineItemModel.Link;
+            itemModel.Header = storeItem.Title;
+            itemModel.Artist = storeItem.Artist != null ? new ArtistLink { Name = storeItem.Artist } : null;
+            itemModel.Publisher = storeItem.Publisher != null ? new PublisherLink { Id = storeItem.PublisherId, Name = storeItem.Publisher } : null;
+            itemModel.Genre = string.IsNullOrEmpty(storeItem.Genre) ? new List<string>() : new List<string> { storeItem.Genre };
+            itemModel.Opus = storeItem.Opus;
+            itemModel.Instrumentation = storeItem.Instrumentation;
+            // The stored icons are one comma separated string.
+            itemModel.InstrumentationIcons = string.IsNullOrEmpty(storeItem.InstrumentationIcons)
+                ? new List<string>()
+                : storeItem.InstrumentationIcons.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(icon => icon.Trim()).ToList();
+            // An asset is created only when it has a URI; otherwise it stays null so the image
+            // fallbacks apply.
+            itemModel.Cover = offlineItemModel.Cover ?? (storeItem.Cover != null ? new AssetModel { Url = storeItem.Cover } : null);
             ItemModel itemModel2 = itemModel;
             Populate(itemModel2);
         }
 
         /// <summary>
-        /// A playlist has one background image, used for avatar, cover and header cover alike.
+        /// A playlist has one cover, and its owner stands in the creator and owner logo fields.
         /// </summary>
         private void MapFromPlaylist(PlaylistModel playlistModel)
         {
-            ItemModel itemModel = new ItemModel();
-            itemModel.ResourceRef = playlistModel.Id;
-            itemModel.Name = playlistModel.Caption;
-            itemModel.Avatar = playlistModel.BackgroundImage;
-            itemModel.Cover = playlistModel.BackgroundImage;
-            itemModel.HeaderCover = playlistModel.BackgroundImage;
+            StripItemModel itemModel = new StripItemModel();
+            itemModel.Id = playlistModel.PlaylistRef ?? playlistModel.Id;
+            itemModel.Type = playlistModel.Type;
+            itemModel.Access = playlistModel.Access;
+            itemModel.Link = playlistModel.Link ?? new LinkModel { LinkType = LinkType.Playlist, ResourceRef = playlistModel.PlaylistRef ?? playlistModel.Id };
+            itemModel.Header = playlistModel.Title;
+            itemModel.Sub = playlistModel.Description;
+            itemModel.OwnerName = playlistModel.OwnerName;
+            itemModel.OwnerLogo = playlistModel.OwnerLogo;
+            itemModel.Followers = playlistModel.Followers;
+            itemModel.Cover = playlistModel.Cover;
             ItemModel itemModel2 = itemModel;
             Populate(itemModel2);
+            IsOwner = playlistModel.OwnerType == PlaylistOwnerType.User;
         }
 
         private void MapFromStripItem(StripItemModel stripItemModel)
         {
-            Populate(stripItemModel.Item);
+            Populate(stripItemModel);
         }
+
+        /// <summary>
+        /// Two items are the same entry when they have the same id and link type.
+        /// </summary>
+        public bool Equals(ContentItemViewModel other)
+        {
+            if (other is null)
+                return false;
+
+            return ReferenceEquals(this, other) || (Id == other.Id && Type == other.Type);
+        }
+
+        public override bool Equals(object obj) => Equals(obj as ContentItemViewModel);
+
+        public override int GetHashCode() => HashCode.Combine(Id, Type);
     }
 }

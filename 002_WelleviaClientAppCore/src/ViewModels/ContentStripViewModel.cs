@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Errors;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.Platform.Contracts.Content;
@@ -50,9 +50,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
             Func<Task<ContentStripModel>> dataFunc,
             IContentViewModelFactory contentViewModelFactory,
             IMvxNavigationService navigationService)
-            : this(area, contentStripLinkModel.Title, contentStripLinkModel.Type, dataFunc, contentViewModelFactory,
+            : this(area, contentStripLinkModel.Title, contentStripLinkModel.StripType, dataFunc, contentViewModelFactory,
                 navigationService)
         {
+            ContentStripRef = contentStripLinkModel.ContentStripRef;
+            _contentStripHandlerTask = ContentStripHandler();
         }
 
         /// <summary>
@@ -66,12 +68,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
             ContentStripBundleModel contentStripBundleModel,
             IContentViewModelFactory contentViewModelFactory,
             IMvxNavigationService navigationService)
-            : this(area, contentStripBundleModel.ContentStrip.Title, contentStripBundleModel.StripType(),
+            : this(area, contentStripBundleModel.ContentStripModel.Title, contentStripBundleModel.ContentStripModel.StripType,
                 null, contentViewModelFactory, navigationService)
         {
             // _dataFunc is null on this path, so ContentStripHandler falls through to building the
             // strip from this bundle.
             _contentStripBundleModel = contentStripBundleModel;
+            ContentStripRef = contentStripBundleModel.ContentStripModel.ContentStripRef;
+            _contentStripHandlerTask = ContentStripHandler();
         }
 
         protected ContentStripViewModel(DiscoverArea? area,
@@ -81,9 +85,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             IContentViewModelFactory contentViewModelFactory,
             IMvxNavigationService navigationService)
         {
-            // A missing area becomes Unknown, so Area is never null and equality checks such as
-            // the Search test stay valid.
-            _area = area ?? DiscoverArea.Unknown;
+            // A missing area becomes Other, so Area is never null and equality checks stay valid.
+            _area = area ?? DiscoverArea.Other;
             // An empty title also throws ArgumentNullException, not only a null one.
             if (string.IsNullOrEmpty(title)) throw new ArgumentNullException(nameof(title));
             _contentViewModelFactory = contentViewModelFactory;
@@ -92,6 +95,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             Title = title;
             _stripType = stripType;
             _dataFunc = dataFunc;
+            _log = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor(typeof(ContentStripViewModel));
+            ViewAllCommand = new MvxAsyncCommand(ViewAll, () => _contentStripModel?.Items?.Any() == true);
         }
 
         public string ContentStripRef { get; }
@@ -135,34 +140,33 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             if (stripItems == null) return;
 
-            _contentStripModel.StripItems = stripItems;
+            _contentStripModel.Items = stripItems.ToList();
 
-            UpdateStripItems(_contentStripModel.StripItems, true);
+            UpdateStripItems(_contentStripModel.Items, true);
         }
 
         private async Task ContentStripHandler()
         {
-            if (_dataFunc != null)
+            try
             {
-                var contentStripModel = await _dataFunc();
-                // When the online call returns null, the strip stays as it was and no items are
-                // shown.
-                if (contentStripModel == null) return;
-
-                PopulateContentStrip(contentStripModel);
-            }
-            else if (_contentStripBundleModel != null)
-            {
-                //For offline stripbuilders we need a strip model
-                //from a bundle model
-                var contentStripModel = new ContentStripModel
+                if (_dataFunc != null)
                 {
-                    CreatedOn = _contentStripBundleModel.ContentStrip.CreatedOn,
-                    StripItems = _contentStripBundleModel.Items,
-                    Title = _contentStripBundleModel.ContentStrip.Title,
-                    Type = _contentStripBundleModel.ContentStrip.Type
-                };
-                PopulateContentStrip(contentStripModel);
+                    var contentStripModel = await _dataFunc();
+                    // When the online call returns null, the strip stays as it was and no items are
+                    // shown.
+                    if (contentStripModel == null) return;
+
+                    PopulateContentStrip(contentStripModel);
+                }
+                else if (_contentStripBundleModel != null)
+                {
+                    //For offline stripbuilders the bundle already holds the strip model
+                    PopulateContentStrip(_contentStripBundleModel.ContentStripModel);
+                }
+            }
+            catch (Exception ex)
+            {
+                _log.ErrorException("Failed to load content strip {0}", ex, Title);
             }
         }
 
@@ -172,75 +176,45 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             _contentStripModel = contentStripModel;
             // The type from the loaded model overrides the one given to the constructor. This
-            // changes the grid layout and the type parameter used by ViewAll.
-            _stripType = contentStripModel.Type;
+            // changes the layout the view picks for the strip.
+            _stripType = contentStripModel.StripType;
 
-            UpdateStripItems(_contentStripModel.StripItems, false);
+            UpdateStripItems(_contentStripModel.Items, false);
         }
 
         /// <summary>
-        /// With replace false the items go to Update as an append or merge. Replacing is only used
-        /// by ReplaceStripItems.
+        /// With replace false the items are appended. Replacing is only used by
+        /// ReplaceStripItems.
         /// </summary>
         private void UpdateStripItems(IEnumerable<StripItemModel> stripItems, bool replace = false)
         {
-            var gridViewFor = GridViewFor(_stripType);
-            // The navigation target depends on whether the model has any items, including null
-            // ones, and on whether the row sits in Search. For example, an empty strip in Search
-            // opens ContentStripAllSearchNoItems.
-            var openCommand = _area == DiscoverArea.Search
-                ? NavigateCommand.Format(_contentStripModel.StripItems.Any()
-                    ? Wellevia.Shared.NavLinkType.ContentStripAllSearch
-                    : Wellevia.Shared.NavLinkType.ContentStripAllSearchNoItems)
-                : NavigateCommand.Format(_contentStripModel.StripItems.Any()
-                    ? Wellevia.Shared.NavLinkType.ContentStripAll
-                    : Wellevia.Shared.NavLinkType.ContentStripAllEmpty);
-
             // Null entries are dropped before view models are built, and a null sequence becomes
             // an empty list.
             var stripItemsList = stripItems?.Where(x => x != null).ToList() ?? new List<StripItemModel>();
 
-            // The dictionary is built inside a lambda, so the parameters are read when the command
-            // runs and reflect the model at that moment.
-            ViewAllCommand = new MvxNavigatingCommand(_navigationService,
-                () => new Dictionary<string, object>
-                {
-                    {"area", _area.ToString()},
-                    {"type", _stripType.ToString()},
-                    {"contentStripId", _contentStripModel.Id},
-                    {"_navLinkType", ((ContentStripSourceType) Enum.Parse(typeof(ContentStripSourceType), _contentStripModel.Type.ToString())).ToString()}
-                }, openCommand);
-            // This query is deferred. The factory runs once inside Update and again for Any, so at
-            // least one view model is built twice.
-            var contentItemViewModels = stripItemsList.Select(x =>
-                _contentViewModelFactory.Create(new StripItemArgs(x, _area), gridViewFor));
-            _stripItems.Update(contentItemViewModels, replace);
-            IsEmpty = !contentItemViewModels.Any();
+            var contentItemViewModels = stripItemsList
+                .Select(x => _contentViewModelFactory.Create(x, _contentStripModel, _navigationService))
+                .ToList();
+            if (replace)
+                _stripItems.ReplaceWith(contentItemViewModels);
+            else
+                _stripItems.AddRange(contentItemViewModels);
+            IsEmpty = !_stripItems.Any();
+            ViewAllCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
-        /// Every type not listed falls back to Square. Only BlogPost uses Full and only
-        /// FeatureBlock uses Hero.
+        /// Opens the paged list of the whole strip; the parameters are read when the command runs
+        /// and reflect the model at that moment.
         /// </summary>
-        private GridViewType GridViewFor(StripType stripType)
+        private Task ViewAll()
         {
-            switch (stripType)
-            {
-                case StripType.Editions:
-                    return GridViewType.Square;
-                case StripType.Music:
-                    return GridViewType.Square;
-                case StripType.Event:
-                    return GridViewType.Square;
-                case StripType.Artist:
-                    return GridViewType.Square;
-                case StripType.BlogPost:
-                    return GridViewType.Full;
-                case StripType.FeatureBlock:
-                    return GridViewType.Hero;
-                default:
-                    return GridViewType.Square;
-            }
+            return _navigationService.Navigate<ContentStripAllViewModel, NavLink>(
+                new ContentStripNavLink(_contentStripModel?.ContentStripRef ?? ContentStripRef, LinkType.Unknown)
+                {
+                    Area = _area,
+                    Title = Title
+                });
         }
     }
 }

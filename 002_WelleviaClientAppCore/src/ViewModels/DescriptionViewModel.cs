@@ -1,4 +1,3 @@
-using Wellevia.Shared.ViewModels;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -13,6 +12,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             TitleHeader = title;
             Description = description;
         }
+
+        public string TitleHeader { get; private set; }
 
         public string Description { get; private set; }
     }

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels.Search;
-using Wellevia.Platform.Contracts.Common;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Search;
 using Wellevia.Shared;
@@ -39,7 +39,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             // Library entries have no seat priority, so the opus slot gets an empty string and the
             // multiple-instruments flag is always false.
-            Populate(item.EditionId, item.Title, item.ArtistRef, item.Artist, item.Instrumentation, item.InstrumentationIcons, item.Genre, "", false, new PublisherLink(item.PublisherPage, item.PublisherPageLink, item.IsPublisherPageExternalLink), item.Link, item.Cover, navigateHandler, item.IsIpRestricted);
+            Populate(item.Id, item.Title, item.Artist?.Id, item.Artist?.Name, item.Instrumentation, item.InstrumentationIcons, item.Genre, "", false, item.Publisher, item.Link, item.Cover, navigateHandler, item.IsIpRestricted);
 
             // Populate runs first and captures navigateHandler only through this field, which is
             // read when the publisher command runs, not when it is built.
@@ -57,9 +57,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// <param name="navigateHandler"></param>
         public EditionItemViewModel(EditionSearchViewModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
         {
-            // For a search entry the opus slot carries a seat label, e.g. 3 seats gives "Seat
-            // Priority 3".
-            Populate(item.EditionId, item.Title, item.ArtistRef, item.Artist, item.Instrumentation, item.InstrumentationIcons, item.Genre, "Seat Priority " + item.Seats, item.HasMultipleInstruments, new PublisherLink(item.PublisherPage, item.PublisherPageLink, item.IsPublisherPageExternalLink), item.Link, item.Cover, navigateHandler, item.IsIpRestricted);
+            // A search entry names its first contributor as the artist and links to the edition.
+            Populate(item.EditionId, item.WorktitleTitle, item.WorkTitleContributerRefs?.FirstOrDefault(), item.WorkTitleContributers?.FirstOrDefault(), item.EditionInstrumentation, item.InstrumentationIcons, item.Genre, item.WorkTitleOpus, item.HasMultiInstruments, item.Publisher, new LinkModel { LinkType = LinkType.Edition, ResourceRef = item.EditionId }, item.CoverImage, navigateHandler, item.IsIpRestricted);
 
             _navigateHandler = navigateHandler;
             _libraryService = libraryService;
@@ -133,7 +132,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             get
             {
-                return SearchItemType.Edition;
+                return SearchItemType.MusicItem;
             }
         }
         #endregion
@@ -158,13 +157,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
             IList<string> instrumentationIcons, IList<string> genre, string opus, bool hasMultipleInstruments, PublisherLink publisherLink,
             LinkModel linkModel, AssetModel cover, Func<NavLink, Task> navigateHandler, bool isIpRestricted)
         {
-            MixcloudId = id;
+            ItemId = id;
             Title = title;
             ArtistRef = artistRef;
             Artist = artistName;
             Instrumentation = instrumentation;
             InstrumentationIcons = InstrumentationModel.CreateInstance(instrumentationIcons);
-            ReferenceLink = linkModel;
+            Link = linkModel;
+            Type = linkModel?.LinkType ?? LinkType.Edition;
 
             // The genre list is flattened into one bullet-delimited string for display.
             Genre = genre.ToBulletDelimittedList();
@@ -174,29 +174,21 @@ namespace Wellevia.ClientApp.Core.ViewModels
             HasMultiInstruments = hasMultipleInstruments;
             IsIpRestricted = isIpRestricted;
 
-            // Without a cover, Cover and HeaderCover stay null; the small asset serves the list
-            // and the original serves the header.
+            // Without a cover, Cover and HeaderCover stay null; the one asset serves the list and
+            // the header.
             if (cover != null)
             {
-                Cover = cover.Small;
-                HeaderCover = cover.Original;
+                Cover = cover.Url;
+                HeaderCover = cover.Url;
             }
 
             // The command does nothing when there is no publisher link or the link is blank, so a
             // row without a publisher page can still bind to it.
             ShowPublisherCommand = new MvxAsyncCommand(async () =>
             {
-                if (publisherLink != null && !string.IsNullOrWhiteSpace(publisherLink.PublisherPageLink))
+                if (publisherLink != null && !string.IsNullOrWhiteSpace(publisherLink.Id))
                 {
-                    // The loading flag is set before navigation and is not cleared here.
-                    publisherLink.IsLoadingLink = true;
-
-                    // External links also pass the page name; internal links navigate by link
-                    // alone.
-                    if (publisherLink.IsExternalLink)
-                        await _navigateHandler(new ExternalLink(publisherLink.PublisherPage, publisherLink.PublisherPageLink));
-                    else
-                        await _navigateHandler(new InternalLink(publisherLink.PublisherPageLink));
+                    await _navigateHandler(new NavLink(publisherLink.Id, LinkType.Publisher, publisherLink.Name));
                 }
             });
         }

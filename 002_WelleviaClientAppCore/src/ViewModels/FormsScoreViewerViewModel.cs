@@ -1,41 +1,18 @@
 using System;
 using System.Diagnostics;
+using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json;
-using Wellevia.ClientApp.Core.Services.AppActions;
-using Wellevia.ClientApp.Core.Services.AppDisposing;
-using Wellevia.ClientApp.Core.Services.AppInfo;
-using Wellevia.ClientApp.Core.Services.ContentDownload;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
-using Wellevia.ClientApp.Core.Services.Logging;
-using Wellevia.ClientApp.Core.Services.Network;
-using Wellevia.ClientApp.Core.Services.Parts;
-using Wellevia.ClientApp.Core.Services.Playback;
 using Wellevia.ClientApp.Core.Services.Settings;
-using Wellevia.ClientApp.Core.Services.SingleSessionSignalR;
-using Wellevia.ClientApp.Core.Services.StartupActions;
 using Wellevia.ClientApp.Core.Services.Tutorials;
-using Wellevia.ClientApp.Core.Services.Versions;
-using Wellevia.ClientApp.Core.ViewModels.Parts;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
-using Wellevia.ClientApp.ScoreViewer.Shared.PartLists;
-using Wellevia.ClientApp.ScoreViewer.Shared.Vibration;
-using Wellevia.Platform.Contracts.Actions;
-using Wellevia.Platform.Contracts.ContentDownload;
-using Wellevia.Platform.Contracts.Devices;
 using Wellevia.Platform.Contracts.Enums;
-using Wellevia.Platform.Contracts.Parts;
-using Wellevia.Platform.Contracts.SingleSessionSignalR;
-using Wellevia.Platform.Contracts.Tutorials;
-using Wellevia.Platform.Contracts.Versions;
 using Wellevia.Shared;
-using Wellevia.Shared.Constants;
-using Wellevia.Shared.Enums;
-using Wellevia.Shared.Messenger;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -88,7 +65,23 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             // Seats are released on every disappearance of the view, not only when the user closes
             // it on purpose.
-            await _dynamicSeatsService.UnblockDynamicSeatsSync();
+            await _dynamicSeatsService.LeaveScore();
+        }
+
+        /// <summary>
+        /// Closes the score viewer page; the viewer's own close button calls it.
+        /// </summary>
+        public async Task ClosePage()
+        {
+            await _navigationService.Close(this);
+        }
+
+        /// <summary>
+        /// Clears offline items that can no longer be opened, once the viewer is left.
+        /// </summary>
+        private void ClosableViewModelAction()
+        {
+            _ = _kdaItemDeleteService.DeleteOldUnavailableOfflineItems();
         }
 
         /// <summary>

@@ -1,9 +1,5 @@
 using MvvmCross.Commands;
-using Wellevia.ClientApp.Core.Services.Localization;
 using Wellevia.ClientApp.Core.Services.Tutorials;
-using Wellevia.Platform.Contracts.Localization;
-using Wellevia.Platform.Contracts.Tutorials;
-using Wellevia.Shared.Constants;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {

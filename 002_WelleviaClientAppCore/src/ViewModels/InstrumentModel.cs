@@ -64,8 +64,6 @@ namespace Wellevia.ClientApp.Core.ViewModels
       set
       {
         _options = value;
-        // Setting Options to null throws here; IconTag changes without a change notification.
-        IconTag = value.Icon;
       }
     }
 

@@ -2,21 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
+using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Services.Analytics;
 using Wellevia.ClientApp.Core.Services.Printing;
-using Wellevia.ClientApp.Core.Services.Subscriptions;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
-using Wellevia.ClientApp.Core.ViewModels.Subscription;
 using Wellevia.Platform.Contracts.Music;
-using Wellevia.IoC;
 using System.Diagnostics;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Services.Commands;
-using Wellevia.ClientApp.Core.Services.Resources;
-using Wellevia.Contracts.Analytics;
+using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -30,12 +27,29 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private readonly Func<NavLink, Task> _navigateHandler;
         private readonly PrintTimeUpdater _printTimeUpdater;
         private readonly EditionModel _editionModel;
+        private readonly Platform.Contracts.Music.InstrumentModel _part;
         private bool _isExpanded;    
         private bool _isRestricted;
 
+        /// <summary>
+        /// The part's edition comes along for the print screens; movements and print
+        /// availability are read from the part itself.
+        /// </summary>
+        public InstrumentViewModel(Platform.Contracts.Music.InstrumentModel part, EditionModel editionModel, Func<NavLink, Task> navigateHandler)
+            : base(part)
+        {
+            _part = part;
+            _editionModel = editionModel;
+            _navigateHandler = navigateHandler;
+            _printTimeUpdater = new PrintTimeUpdater();
+            PrintCommand = new MvxAsyncCommand(OnClick);
+            ExpandCommand = new MvxCommand(HandleExpandCommand);
+            PopulateMovements();
+        }
+
         public IMvxAsyncCommand<int> SelectMovementCommand { private get; set; }
 
-        public bool IsPrintAvailable => _editionModel.IsPrintAvailable;
+        public bool IsPrintAvailable => _part.IsPrintable;
 
         public IList<MovementViewModel> Movements { get; private set; }
 
@@ -62,7 +76,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// Reads the updater's current text on each access; binding only sees a new value if
         /// something raises a change for this property.
         /// </summary>
-        public string RemainedPrintTime => _printTimeUpdater.PrintTime;
+        public string RemainedPrintTime => _printTimeUpdater.RemainedPrintTimeLabel;
 
         public IMvxCommand PrintCommand { get; private set; }
 
@@ -74,7 +88,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         public void StartPrintTimer(TimeSpan remainedPrintTime)
         {
-            _printTimeUpdater.Start(remainedPrintTime);
+            _printTimeUpdater.Start(remainedPrintTime, () => RaisePropertyChanged(nameof(RemainedPrintTime)));
         }
 
         public void StopPrintTimer()
@@ -92,12 +106,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // Replaces the list rather than clearing it, so callers holding the old list keep
             // stale thumbnails.
             Movements = new List<MovementViewModel>();
-            foreach(var movement in _editionModel.Movements)
+            foreach(var movement in _part.Movements ?? new List<MovementModel>())
             {
-                var thumb = new MovementViewModel(movement);
                 // SelectMovementCommand is read at click time, so it may be assigned after
                 // population; while unset, a tap completes without doing anything.
-                thumb.ActionCommand = new MvxAsyncCommand(async () => await (SelectMovementCommand?.ExecuteAsync(thumb.MovementNumber) ?? Task.CompletedTask));
+                var thumb = new MovementViewModel(movement, new MvxAsyncCommand<int>(async order => await (SelectMovementCommand?.ExecuteAsync(order) ?? Task.CompletedTask)));
                 Movements.Add(thumb);
             }
         }
@@ -106,14 +119,24 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             try
             {
-                // A malformed link throws here and is logged as a warning, so a bad link never
-                // crashes the tap.
-                var link = new BackLinkWithPath(NavigationPath.FromUri(_editionModel.LinkToGo));
+                // A failing handler is logged as a warning, so a bad link never crashes the tap.
+                var link = new PrintNavLink
+                {
+                    EditionId = _editionModel?.Id,
+                    InstrumentId = _part.Id,
+                    InstrumentVersionId = _part.InstrumentVersionRef ?? _part.Id,
+                    InstrumentTitle = _part.Title,
+                    InstrumentPageCount = _part.PageCount,
+                    IsInstrumentPrintable = _part.IsPrintable,
+                    IsPageLevelPrintingAllowed = _part.IsPageLevelPrintingAllowed,
+                    IsEditionPrintable = _editionModel?.IsPrintable ?? false,
+                    Option = PrintWindowOption.Instrument
+                };
                 await _navigateHandler(link);
             }
             catch (Exception ex)
             {
-                this.LogWarning(ex);
+                MvvmCross.Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<InstrumentViewModel>().Warn("Opening the part's print window failed", ex);
             }
         }        
     }

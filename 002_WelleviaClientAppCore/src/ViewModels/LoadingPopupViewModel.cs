@@ -29,7 +29,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
             catch (Exception ex)
             {
-                this.LogWarning(ex);
+                LogWarn(nameof(ViewAppearing), "{0}", ex);
             }
         }
     }

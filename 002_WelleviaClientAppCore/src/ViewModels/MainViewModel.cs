@@ -1,39 +1,21 @@
 using System;
+using System.Threading.Tasks;
+using Plugin.Connectivity;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Analytics;
-using Wellevia.ClientApp.Core.Services.Connectivity;
 using Wellevia.ClientApp.Core.Services.Discovery;
 using Wellevia.ClientApp.ScoreViewer.Shared.Helpers;
-using Wellevia.ClientApp.Core.Services.Navigation;
-using Wellevia.ClientApp.Core.Services.Profiles;
 using Wellevia.ClientApp.Core.Services.Tutorials;
-using Wellevia.ClientApp.Core.ViewModels.Billing;
 using Wellevia.ClientApp.Core.ViewModels.Instrument;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
-using Wellevia.ClientApp.Core.ViewModels.Quickstart;
-using Wellevia.ClientApp.Core.ViewModels.Repertoire;
-using Wellevia.ClientApp.Core.ViewModels.Tutorials;
-using Wellevia.ContractsV2.Discovery;
-using Wellevia.IoC;
-using Wellevia.Exceptions;
-using Wellevia.ClientApp.Core.ViewModels.Tutorials.Steps;
-using Wellevia.ClientApp.Core.Services.Analytics.Consolidated;
-using Wellevia.ClientApp.Core.Services.Features;
-using Wellevia.Themes;
-using Wellevia.ClientApp.Core.Services.InapBilling;
-using Wellevia.ClientApp.Core.Services.Subscriptions;
-using Wellevia.ClientApp.Core.Services.Preview;
-using Wellevia.ClientApp.Core.Services.Resources;
-using Wellevia.Contracts.Analytics;
-using Wellevia.Contracts.Billing;
 using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
-using Wellevia.ClientApp.Core.ViewModels.DynamicSeats;
+using Wellevia.ClientApp.Core.Navigation;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -45,10 +27,32 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private readonly INotificationService _notificationService;
         private readonly IBillingService _billingService;
         private readonly IDynamicSeatsService _dynamicSeatsService;
+        private readonly IUserProfileManager _profileManager;
 
         private bool _iHaveInternet;
         private NavLink _link;
         private bool _isVisible;
+
+        public MainViewModel(IMvxNavigationService navigationService, IContentLoader contentLoader,
+            ITutorialPopupService tutorialPopupService, IDeviceSettings deviceSettings,
+            INotificationService notificationService, IBillingService billingService,
+            IDynamicSeatsService dynamicSeatsService, IUserProfileManager profileManager)
+            : base(navigationService, TabType.Discovery)
+        {
+            _contentLoader = contentLoader;
+            _tutorialPopupService = tutorialPopupService;
+            _deviceSettings = deviceSettings;
+            _notificationService = notificationService;
+            _billingService = billingService;
+            _dynamicSeatsService = dynamicSeatsService;
+            _profileManager = profileManager;
+
+            CarouselPages = new MvxObservableCollection<IContentItemViewModel>();
+            ContentStrips = new MvxObservableCollection<IContentStripViewModel>();
+            OfflineStateViewModel = new OfflineStateViewModel(DoRefresh);
+            HelpCommand = new MvxAsyncCommand(() => _tutorialPopupService.ShowTutorialPopupAsync(TutorialArea.Discover));
+            OpenInstrumentSelectionPopup = new MvxAsyncCommand(() => _navigationService.Navigate<InstrumentSelection2ViewModel>());
+        }
 
         /// <summary>
         /// DisplaySubscription and IsHelpVisible write the same field, so whichever is set last
@@ -71,12 +75,32 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public bool IHaveInternet
         {
+            get => _iHaveInternet;
             set => SetProperty(ref _iHaveInternet, value);
         }
 
         public bool IsHelpVisible
         {
             set => SetProperty(ref _isVisible, value);
+        }
+
+        /// <summary>
+        /// True when the user's profile holds at least one instrument.
+        /// </summary>
+        private bool HasSelectedInstruments => _profileManager.Profile?.Instruments?.Count > 0;
+
+        public override async Task Initialize()
+        {
+            await base.Initialize();
+            await DoRefresh();
+        }
+
+        /// <summary>
+        /// Loads the discover strips and carousel pages into this view.
+        /// </summary>
+        public async Task DoRefresh()
+        {
+            await _contentLoader.Load(this);
         }
     
         public override async void ViewAppearing()
@@ -87,8 +111,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             {
                 // The handler is added on every appearance with no matching removal here, so
                 // repeated appearances stack handlers and each change refreshes once per handler.
-                var connection = base.GetService<IConnectivity>();
-                this.IHaveInternet = connection.IsOnline;
+                var connection = CrossConnectivity.Current;
+                this.IHaveInternet = connection.IsConnected;
                 connection.ConnectivityChanged += Connectivity_ConnectivityChanged;
                 
                 // Subscription display follows whether any instruments are selected at the moment
@@ -97,7 +121,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
             catch (Exception ex)
             {
-                this.LogWarning(ex);
+                LogWarn(nameof(ViewAppearing), "{0}", ex);
             }
         }
 
@@ -110,7 +134,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // Updates the flag before refreshing so content loads against the new connection
             // state.
             this.IHaveInternet = e.IsConnected;
-            await this.Refresh();
+            await this.DoRefresh();
         }
 
         public override void Prepare(NavLink link)

@@ -31,7 +31,6 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         public MessageWhiteViewModel(DialogType dialogType, string title, string message, string continueLabel, string cancelLabel = null)
         {
-            Interaction = PopupViewInteraction.Message;
             _dialogType = dialogType;
             Title = title;
             _message = message;

@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.Platform.Contracts.Music;
+using Wellevia.Shared;
 using Refit;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -25,13 +27,18 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _navigateHandler = navigateHandler;
             _libraryService = libraryService;
             _item = item;
+            ItemId = item.Id;
+            Link = item.Link;
+            Type = item.Link?.LinkType ?? LinkType.Edition;
+            InstrumentationIcons = InstrumentationModel.CreateInstance(item.InstrumentationIcons);
+            IsIpRestricted = item.IsIpRestricted;
             ShowPublisherCommand = new MvxAsyncCommand(async () =>
             {
-                // Navigation and saving the recent publisher start together, so neither waits for
-                // the other; if either fails, the awaited task fails.
-                await Task.WhenAll(
-                    navigateHandler(new NavLink(item.Publisher.IdForNav, _item.Publisher.LinkType)),
-                    _libraryService.SaveRecentPublisher(item.Publisher));
+                // Items without a publisher have no page to open.
+                if (string.IsNullOrEmpty(item.Publisher?.Id))
+                    return;
+
+                await navigateHandler(new NavLink(item.Publisher.Id, LinkType.Publisher, item.Publisher.Name));
             });
         }
 
@@ -42,9 +49,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public string Title => _item.Title;
 
         /// <summary>
-        /// Null when the item has no composer.
+        /// Null when the item has no artist.
         /// </summary>
-        public string Artist => _item.Composer?.Name;
+        public string Artist => _item.Artist?.Name;
 
         public string Instrumentation => _item.Instrumentation;
 
@@ -55,7 +62,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
         public string Publisher => _item.Publisher?.Name;
 
-        public string Genre => _item.Genre?.Name;
+        public string Genre => _item.Genre.ToBulletDelimittedList();
 
         public string Opus => _item.Opus;
 
@@ -67,10 +74,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool IsIpRestricted { get; private set; } = false;
 
         /// <summary>
-        /// Offered only when the item is not in the library and is not restricted; an InLibrary of
-        /// false, not just "not true", is required.
+        /// Offered only when the item is not saved to the library and is not restricted.
         /// </summary>
-        public override bool IsSaveToLibraryVisible => _item.InLibrary == false && !IsIpRestricted;
+        public override bool IsSaveToLibraryVisible => !IsSaved && !IsIpRestricted;
 
         public bool IsSelected
         {
@@ -79,12 +85,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
-        /// The cover path is appended to the API base URL as given, so it must fit that URL's form.
+        /// The cover asset's URL; null when the item has no cover.
         /// </summary>
-        public string HeaderCover => ApiConstants.ApiUrl + _item.Cover;
+        public string HeaderCover => _item.Cover?.Url;
 
         public IMvxCommand ShowPublisherCommand { get; set; }
 
-        public string Cover => CoverPath;
+        public string Cover => _item.Cover?.Url;
     }
 }

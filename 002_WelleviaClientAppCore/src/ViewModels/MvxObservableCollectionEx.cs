@@ -45,6 +45,56 @@ namespace Wellevia.ClientApp.Core.ViewModels
             OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Count"));
         }
 
+        /// <summary>
+        /// Makes the collection hold the given items in their order: entries that match an item
+        /// stay in place of it, the others are removed, and new items are inserted.
+        /// </summary>
+        public void SynchronizeWith(IEnumerable<T> items, System.Func<T, T, bool> match)
+        {
+            var target = items as IList<T> ?? new List<T>(items);
+
+            for (var i = Count - 1; i >= 0; i--)
+            {
+                var existing = this[i];
+                var isKept = false;
+                foreach (var item in target)
+                {
+                    if (match(existing, item))
+                    {
+                        isKept = true;
+                        break;
+                    }
+                }
+
+                if (!isKept)
+                {
+                    RemoveAt(i);
+                }
+            }
+
+            for (var index = 0; index < target.Count; index++)
+            {
+                var existingIndex = -1;
+                for (var j = index; j < Count; j++)
+                {
+                    if (match(this[j], target[index]))
+                    {
+                        existingIndex = j;
+                        break;
+                    }
+                }
+
+                if (existingIndex < 0)
+                {
+                    Insert(index, target[index]);
+                }
+                else if (existingIndex != index)
+                {
+                    Move(existingIndex, index);
+                }
+            }
+        }
+
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             base.OnCollectionChanged(e);

@@ -1,11 +1,13 @@
 using System;
 using Wellevia.Platform.Contracts.Music;
-using Wellevia.ClientApp.Core.Events;
 using Wellevia.ClientApp.Core.Messages;
 using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using Wellevia.ClientApp.Core.Services.ScoreViewerNavigation;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Utils;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -16,13 +18,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
     public class NavigatorPopupViewModel : BasePopupViewModel
     {
         private readonly IScoreNavigationService _scoreNavigationService;
+        private readonly IMvxNavigationService _navigationService;
+        private readonly IConnectivitySettings _connectivitySettings;
         private PartsNavigatorTabViewModel _parts;
         private PlaylistsNavigatorTabViewModel _playlists;
 
-        public NavigatorPopupViewModel(IScoreNavigationService scoreNavigationService)
+        public NavigatorPopupViewModel(IScoreNavigationService scoreNavigationService, IMvxNavigationService navigationService, IConnectivitySettings connectivitySettings)
         {
             _scoreNavigationService = scoreNavigationService;
+            _navigationService = navigationService;
+            _connectivitySettings = connectivitySettings;
+            CloseCommand = new MvxAsyncCommand(() => _navigationService.Close(this));
         }
+
+        public IMvxAsyncCommand CloseCommand { get; }
 
         public PartsNavigatorTabViewModel Parts
         {
@@ -37,9 +46,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
-        /// Read each time it is bound, from the current app context.
+        /// Read each time it is bound, from the current connection state.
         /// </summary>
-        public bool IsOffline => App.CurrentContext.IsOfflineStorageContext;
+        public bool IsOffline => !_connectivitySettings.IsConnected;
 
         public NavigatorTabType Option
         {

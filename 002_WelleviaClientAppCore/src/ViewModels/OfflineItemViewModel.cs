@@ -1,13 +1,12 @@
 using System;
+using System.Linq;
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Utils.Http;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Profiles;
 using System.Threading.Tasks;
-using Wellevia.Platform.Contracts.Offline;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -20,11 +19,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
     {
         private readonly IUploadService _uploadService;
         private readonly Func<NavLink, Task> _navigateHandler;
-        private DorvoliaStoreItem _item;
+        private KdaStoreItem _item;
         private bool _statusIsVisible;
         private string _status;
+        private bool _loaded;
 
-        public OfflineItemViewModel(IUploadService uploadService, DorvoliaStoreItem item, Func<NavLink, Task> navigateHandler)
+        public OfflineItemViewModel(IUploadService uploadService, KdaStoreItem item, Func<NavLink, Task> navigateHandler)
         {
             _uploadService = uploadService;
             _navigateHandler = navigateHandler;
@@ -33,30 +33,33 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // _item at execution time, so it follows later SetItem calls.
             ShowPublisherCommand = new MvxAsyncCommand(async () =>
             {
-                // Does nothing while links are disabled or the item has no publisher, so an
+                // Does nothing while the row is disabled or the item has no publisher, so an
                 // unpublished item never navigates.
-                if (LinkIsAvailable == false || _item?.Model?.Publisher == null)
+                if (IsEnabled == false || _item?.PublisherId == null)
                     return;
 
-                // The link is marked as followed and verified regardless of the user's real state.
                 var publisherLink = new PublisherLink
                 {
-                    Id = _item.Model.Publisher.Id,
-                    Url = _item.Model.Publisher.Url,
-                    FollowingState = FollowingStates.Following,
-                    Title = _item.Model.Publisher.Name,
-                    WelleviaId = _item.Model.Publisher.Id,
-                    Verified = true,
-                    CoverUrl = _item.Model.Assets.CoverImage.Path
+                    Id = _item.PublisherId,
+                    Name = _item.Publisher
                 };
 
-                await _navigateHandler(new UploadPublisherNavLink(publisherLink));
+                await _navigateHandler(new NavLink(publisherLink.Id, LinkType.Publisher, publisherLink.Name));
             });
 
             SetItem(item);
         }
 
         public IMvxCommand ShowPublisherCommand { get; set; }
+
+        /// <summary>
+        /// Setting the item rewrites all display fields through SetItem.
+        /// </summary>
+        public KdaStoreItem Item
+        {
+            get => _item;
+            set => SetItem(value);
+        }
 
         public string Title { get; private set; }
         public string Instrumentation { get; private set; }
@@ -79,7 +82,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get => _statusIsVisible;
             set
             {
-                RaiseAndSetIfChanged(ref _statusIsVisible, value);
+                SetProperty(ref _statusIsVisible, value);
             }
         }
 
@@ -88,17 +91,23 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get => _status;
             set
             {
-                RaiseAndSetIfChanged(ref _status, value);
+                SetProperty(ref _status, value);
             }
         }
 
         public override bool IsSaveToLibraryVisible { get; }
 
+        public bool Loaded
+        {
+            get => _loaded;
+            private set => SetProperty(ref _loaded, value);
+        }
+
         /// <summary>
         /// Loaded is false while fields are rewritten and true afterwards, so observers can ignore
         /// the intermediate values.
         /// </summary>
-        public void SetItem(DorvoliaStoreItem item)
+        public void SetItem(KdaStoreItem item)
         {
             Loaded = false;
             _item = item;
@@ -117,24 +126,24 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
             else
             {
-                Title = item.Model.Title;
-                Instrumentation = string.Join(" ", item.Model.Assets.InstrumentationScoreList);
+                Title = item.Title;
+                Instrumentation = item.Instrumentation;
 
-                InstrumentationIcons = item.Model.Assets.InstrumentationScoreList;
-                var publisher = item.Model.Publisher;
-                Publisher = publisher != null ? $"Distributed by {item.Model.Publisher?.Name}" : string.Empty;
-                Genre = item.Model.Genre?.Name;
+                // The store item keeps the icons as one comma-separated text.
+                InstrumentationIcons = item.InstrumentationIcons?.Split(',').Select(icon => new InstrumentationModel(icon, null)).ToList();
+                var publisher = item.Publisher;
+                Publisher = publisher != null ? $"Distributed by {item.Publisher}" : string.Empty;
+                Genre = item.Genre;
                 // An item without an opus number still yields "Op." with nothing after it.
-                Opus = $"Op.{item.Model.OpusNumber}";
-                Cover = item.Model.Assets.CoverImage.Path;
-                // With both names set this gives "by Jane Doe"; a missing first name leaves a
-                // leading space, as in "by  Doe".
-                Artist = item.Model.Publisher?.Person == null ? null : $"by {string.Join(" ", new[] { item.Model.Publisher?.Person.FirstName, item.Model.Publisher?.Person.LastName })}";
+                Opus = $"Op.{item.Opus}";
+                Cover = item.Cover;
+                // An item without an artist shows no artist line.
+                Artist = item.Artist == null ? null : $"by {item.Artist}";
             }
 
             // Only an item already in the Downloading state shows its status line; otherwise the
             // line is hidden until progress arrives.
-            StatusIsVisible = item?.Status == DorvoliaStoreItemStatus.Downloading;
+            StatusIsVisible = item?.DownloadStatus == (int)DownloadStatus.InProgress;
 
             Loaded = true;
         }

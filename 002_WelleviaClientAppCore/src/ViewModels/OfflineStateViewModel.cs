@@ -2,7 +2,8 @@ using System;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Properties;
+using Plugin.Connectivity;
+using Wellevia.ClientApp.Core.Resources;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -11,6 +12,16 @@ namespace Wellevia.ClientApp.Core.ViewModels
     /// </summary>
     public class OfflineStateViewModel : MvxNotifyPropertyChanged
     {
+        private bool _isOverlayVisible;
+
+        /// <summary>
+        /// Without a retry action, trying again refreshes the online state.
+        /// </summary>
+        public OfflineStateViewModel()
+        {
+            ReconnectCommand = new MvxAsyncCommand(UpdateStatusIfOnlineAsync);
+        }
+
         /// <summary>
         /// The task returned by the async retry is discarded, so its completion and exceptions are
         /// not observed by the command.
@@ -30,12 +41,30 @@ namespace Wellevia.ClientApp.Core.ViewModels
             });
         }
 
-        public string YouAreOfflineLabel => Localization.YouAreOffline;
+        public string YouAreOfflineLabel => AppResource.OfflineState_YouAreOffline;
 
-        public string PleaseCheckConnectionLabel => Localization.PleaseCheckYourConnection;
+        public string PleaseCheckConnectionLabel => AppResource.OfflineState_PleaseCheckYourConnection;
 
-        public string TryAgainLabel => Localization.TryAgain;
+        public string TryAgainLabel => AppResource.OfflineState_TryAgain;
 
         public IMvxCommand ReconnectCommand { get; }
+
+        public bool IsOnline => CrossConnectivity.Current.IsConnected;
+
+        public bool IsOverlayVisible
+        {
+            get => _isOverlayVisible;
+            set => SetProperty(ref _isOverlayVisible, value);
+        }
+
+        /// <summary>
+        /// Shows the offline overlay while there is no connection and hides it once online again.
+        /// </summary>
+        public Task UpdateStatusIfOnlineAsync()
+        {
+            IsOverlayVisible = !IsOnline;
+            RaisePropertyChanged(nameof(IsOnline));
+            return Task.CompletedTask;
+        }
     }
 }

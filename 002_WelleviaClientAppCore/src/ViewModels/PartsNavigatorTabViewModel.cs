@@ -47,14 +47,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             // The popup also subscribes this handler, so the tab can have it twice while both are
             // active and both add and remove must stay in pairs.
-            _scoreNavigationService.OnAutoplayOptionChanged += ScoreNavigationService_OnAutoplayOptionChanged;
+            _scoreNavigationService.OnAutoplayChanged += ScoreNavigationService_OnAutoplayOptionChanged;
             _scoreNavigationService.EditionPartsLoaded += EditionParts_CollectionChanged;
             ImportPartsFromService();
         }
 
         public override void ViewDisappearing()
         {
-            _scoreNavigationService.OnAutoplayOptionChanged -= ScoreNavigationService_OnAutoplayOptionChanged;
+            _scoreNavigationService.OnAutoplayChanged -= ScoreNavigationService_OnAutoplayOptionChanged;
             _scoreNavigationService.EditionPartsLoaded -= EditionParts_CollectionChanged;
         }
 
@@ -83,12 +83,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public void SubscribeOnAutoplayChanged()
         {
-            _scoreNavigationService.OnAutoplayOptionChanged += ScoreNavigationService_OnAutoplayOptionChanged;
+            _scoreNavigationService.OnAutoplayChanged += ScoreNavigationService_OnAutoplayOptionChanged;
         }
 
         public void UnsubscribeFromAutoplayChanged()
         {
-            _scoreNavigationService.OnAutoplayOptionChanged -= ScoreNavigationService_OnAutoplayOptionChanged;
+            _scoreNavigationService.OnAutoplayChanged -= ScoreNavigationService_OnAutoplayOptionChanged;
         }
     }
 }

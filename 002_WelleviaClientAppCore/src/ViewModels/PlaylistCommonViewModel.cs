@@ -2,18 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Infrastructure.Navigation;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.Utils.Http;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
-using Wellevia.ClientApp.Core.ViewModels.Player;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Playlists;
@@ -36,7 +35,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         protected int _followers;
 
         private readonly object _updateLock = new object();
-        private readonly ILibraryService _libraryService;
+        protected readonly ILibraryService _libraryService;
         private string _description;
         private string _ownerName;
         private string _ownerLogo;
@@ -47,12 +46,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private string _headarCover;
         private bool _isOwner;
 
+        private const string StateBundleSelectedItemsKey = "_selectedPlaylistItems";
+
+        public PlaylistCommonViewModel()
+        {
+            _playlistPlatform = Mvx.IoCProvider.Resolve<IPlatformInvoke<IPlaylistApi>>();
+            _libraryService = Mvx.IoCProvider.Resolve<ILibraryService>();
+        }
+
         [RequiredValidation("TitleIsRequired", Validation.Messages.MessageSeverity.Error, Order = 1)]
         [StringLengthValidation(1, 250, "NameLengthValidation", Validation.Messages.MessageSeverity.Error, Order = 2)]
         public string Title
         {
             get => _title;
-            set => RaiseAndSetIfChanged(ref _title, value);
+            set => SetProperty(ref _title, value);
         }
 
         public string Cover
@@ -60,7 +67,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get => _cover;
             set
             {
-                RaiseAndSetIfChanged(ref _cover, value);
+                SetProperty(ref _cover, value);
                 RaisePropertyChanged(nameof(HasCover));
             }
         }
@@ -68,25 +75,25 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public string HeaderCover
         {
             get => _headarCover;
-            set => RaiseAndSetIfChanged(ref _headarCover, value);
+            set => SetProperty(ref _headarCover, value);
         }
 
         public string Description
         {
             get => _description;
-            set => RaiseAndSetIfChanged(ref _description, value);
+            set => SetProperty(ref _description, value);
         }
 
         public string OwnerName
         {
             get => _ownerName;
-            set => RaiseAndSetIfChanged(ref _ownerName, value);
+            set => SetProperty(ref _ownerName, value);
         }
 
         public string OwnerLogo
         {
             get => _ownerLogo;
-            set => RaiseAndSetIfChanged(ref _ownerLogo, value);
+            set => SetProperty(ref _ownerLogo, value);
         }
 
 
@@ -100,7 +107,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool IsOwner
         {
             get => _isOwner;
-            set => RaiseAndSetIfChanged(ref _isOwner, value);
+            set => SetProperty(ref _isOwner, value);
         }
 
         public bool HasCover => !string.IsNullOrEmpty(_cover);
@@ -118,9 +125,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public string PlaylistMode
         {
+            get => PlaylistModel?.Mode.ToString();
             // The value must be an exact PlaylistMode member name, otherwise Enum.Parse throws;
             // PlaylistModel must already be loaded.
-            set => PlaylistModel.Mode = (Wellevia.Platform.Contracts.Playlists.PlaylistMode) Enum.Parse(typeof(Wellevia.Platform.Contracts.Playlists.PlaylistMode), value);
+            set => PlaylistModel.Mode = (Wellevia.Shared.PlaylistMode) Enum.Parse(typeof(Wellevia.Shared.PlaylistMode), value);
         }
 
         public PlaylistModel PlaylistModel
@@ -132,10 +140,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool IsSkeleton
         {
             get => _isSkeleton;
-            set => RaiseAndSetIfChanged(ref _isSkeleton, value);
+            set => SetProperty(ref _isSkeleton, value);
         }
 
-        protected override SortMenuType MenuType => SortMenuType.Playlist;
+        protected override SortMenuType MenuType => SortMenuType.Playlists;
 
         /// <summary>
         /// async void, so exceptions rethrown below reach the synchronization context instead of
@@ -144,26 +152,25 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public override async void Prepare(NavLink link)
         {
             base.Prepare(link);
-            // Uses the link parsed by the base Prepare rather than the raw one passed in.
-            link = ParsedLink;
+            // Kept for the item loads and the share link.
+            NavLink = link;
             try
             {
-                ShowActivity();
-                await LoadMixCloudSettingsAsync();
+                IsSkeleton = true;
 
-                PlaylistModel playlist = await _playlistPlatform.SafeInvokeAsync(t => t.GetAsync(link.Id), link.Id);
+                PlaylistModel playlist = await _playlistPlatform.Invoke2(t => t.Get(link.Id?.ToString()));
                 PlaylistModel = playlist;
                 _followers = playlist.Followers;
                 // Allows the single refresh that UpdateItems performs when no cover is set.
                 _requiresRefresh = true;
 
                 Title = playlist.Title;
-                Description = playlist.MoreDetails;
-                Cover = playlist.Cover;
+                Description = playlist.Description;
+                Cover = playlist.Cover?.Url;
 
                 // Without an owner, ShowPlaylistOwnerCommand stays null and OnOwnerSet is not
                 // called.
-                if (playlist.PlaylistOwner != null)
+                if (playlist.OwnerProfileRef != null)
                 {
                     SetOwner(playlist);
                     OnOwnerSet();
@@ -173,12 +180,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
             {
                 //Handle 404 as for some cases 404 is handled in PlatformService.
                 //As PlatformService is not able to know for sure some 404 cases was actual statuses of PE call.
-                if (e.Response.StatusCode != System.Net.HttpStatusCode.NotFound)
+                if (e.StatusCode != System.Net.HttpStatusCode.NotFound)
                 {
                     throw e;
                 }
                 // A missing playlist closes this dialog instead of surfacing an error.
-                await MvxNavigationService.ChangePresentation(new MvxDialogClosePresentationHint(this));
+                await _navigationService.Close(this);
             }
             catch (ApiException e)
             {
@@ -186,11 +193,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 {
                     throw e;
                 }
-                await MvxNavigationService.ChangePresentation(new MvxDialogClosePresentationHint(this));
+                await _navigationService.Close(this);
             }
             finally
             {
-                HideActivity();
+                IsSkeleton = false;
             }
         }
 
@@ -210,7 +217,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // item ids are stored.
             if (_isOwner)
             {
-                bundle.Data.BundleListValues(SelectedItems.Where(m => m is MusicItemViewModel).Cast<MusicItemViewModel>(), item => item.PlaylistItemId, StateBundleSelectedItemsKey);
+                bundle.Data[StateBundleSelectedItemsKey] = string.Join(",", Items.OfType<MusicItemViewModel>().Where(m => m.IsSelected).Select(item => item.Model.Id));
             }
         }
 
@@ -220,25 +227,24 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             if (_isOwner)
             {
-                var selectedItemIds = bundle.Data.ReadListValues<string>(StateBundleSelectedItemsKey);
+                var selectedItemIds = bundle.Data.TryGetValue(StateBundleSelectedItemsKey, out var ids) && !string.IsNullOrEmpty(ids) ? ids.Split(',') : null;
                 if (selectedItemIds != null)
                 {
                     foreach (var itemId in selectedItemIds)
                     {
                         // Assumes every item is a MusicItemViewModel; ids no longer in the list
                         // are skipped.
-                        var itemState = Items.Cast<MusicItemViewModel>().FirstOrDefault(item => item.PlaylistItemId == itemId);
+                        var itemState = Items.Cast<MusicItemViewModel>().FirstOrDefault(item => item.Model.Id == itemId);
                         if (itemState != null)
                         {
-                            itemState.IsChecked = true;
+                            itemState.IsSelected = true;
                         }
                     }
 
                     if (selectedItemIds.Any())
                     {
-                        // Re-enters selection mode only when at least one id was saved; the task
-                        // is not awaited.
-                        ToggleToSelectionMode().Forget();
+                        // Re-enters selection mode only when at least one id was saved.
+                        IsEditMode = true;
                     }
                 }
             }
@@ -247,65 +253,51 @@ namespace Wellevia.ClientApp.Core.ViewModels
         protected async void ShareCommandHandler()
         {
             await Share.RequestAsync(new ShareTextRequest {
-                Uri = $"https://www.{ConstValues.SchemeNavigationUriRoot}/playlist/{ParsedLink.Id}",
+                Uri = $"{UrlLinkParser.Schema}{UrlLinkParser.PlaylistKey}/{NavLink?.Id}",
                 Title = "Share Playlist",
             });
         }
 
         private void SetOwner(PlaylistModel playlist)
         {
-            OwnerName = playlist.PlaylistOwner.UserName;
-            CheckAvatarAsProperty(playlist.PlaylistOwner.ProfileImage, o => OwnerLogo = o);
+            OwnerName = playlist.OwnerName;
+            OwnerLogo = playlist.OwnerLogo?.Url;
             // A null current account never matches the owner id, so anonymous users are never
             // owners.
-            IsOwner = playlist.PlaylistOwner.Id == _accountService.CurrentAccount?.UserId;
+            IsOwner = playlist.OwnerProfileRef == Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile?.UserId;
 
             ShowPlaylistOwnerCommand = new MvxAsyncCommand(async () =>
             {
-                if (LinkIsAvailable == false) return;
+                if (IHaveInternet == false) return;
 
-                var entityLink = playlist.PlaylistOwner;
-                var link = ParserUtil.Parse(entityLink.Url);
-                if (link != null)
-                {
-                    // A presented link closes this dialog only after navigation has succeeded, so
-                    // it does not sit beneath the new screen.
-                    await Navigate.Execute(link).ContinueWith(t =>
-                    {
-                        if (link.NavigationEvent == NavLinkNavigationEvent.Present && t.IsSuccessful())
-                        {
-                            return MvxNavigationService.ChangePresentation(new MvxDialogClosePresentationHint(this));
-                        }
-
-                        return Task.FromResult(false);
-                    });
-                }
+                // A publisher owns publisher playlists; any other owner is an artist or user page.
+                var link = new NavLink(playlist.OwnerProfileRef,
+                    playlist.OwnerType == PlaylistOwnerType.Publisher ? LinkType.Publisher : LinkType.Artist,
+                    playlist.OwnerName);
+                await NavigateToLink(link);
             });
         }
 
-        private async void PopulateInfo()
+        protected override Task GetItems()
         {
-            ShowActivity();
+            return PopulateInfo();
+        }
+
+        private async Task PopulateInfo()
+        {
+            IsSkeleton = true;
 
             try
             {
-                var playlistItems = await GetPlaylistItemsAsync();
+                var playlistItems = await _playlistPlatform.Invoke2(t => t.GetItems(NavLink?.Id?.ToString())) ?? new List<PlaylistItemModel>();
                 // Set once from the raw count and again after filtering, so Pieces ends up
                 // counting only items that have media.
                 _pieces = playlistItems.Count;
                 RaisePropertyChanged(() => Pieces);
 
                 var musicItems = playlistItems
-                                 .Where(o => o.Media != null)
-                                 .Select(o =>
-                                 {
-                                     // Each platform falls back to the other platform's link when
-                                     // its own is missing.
-                                     LinkModel android = o.Media.Links["android"] ?? o.Media.Links["ios"];
-                                     LinkModel ios = o.Media.Links["ios"] ?? o.Media.Links["android"];
-
-                                     return new MusicItemViewModel(o, android, ios, Navigate, Analytics);
-                                 })
+                                 .Where(o => o != null)
+                                 .Select(o => new MusicItemViewModel(o, NavigateToLink, _libraryService))
                                  .Cast<BaseItemViewModel>()
                                  .ToList();
 
@@ -324,38 +316,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     _initialItems.AddRange(musicItems);
                 }
 
-                // Clears the alphabet filter so the new Items show the full unfiltered list.
-                PhoneticAlphabet = null;
-                PhoneticAlphabetFilter = null;
-                Items = new MvxObservableCollection<BaseItemViewModel>(_initialItems);
+                Items.ReplaceWith(_initialItems);
             }
             finally
             {
-                HideActivity();
+                IsSkeleton = false;
             }
         }
 
         private void BrowseCommandHandler()
         {
-            if (!LinkIsAvailable) return;
+            if (!IHaveInternet) return;
 
-            // Produces the "browse/array" category.
-            string category = $@"{nameof(ConductorType.Browse).ToLower()}/{nameof(ConductorContentType.array).ToLower()}";
-
-            var conductorLink = new ConductorLink
-                {
-                    Category = category,
-                    Title = PlaylistModel.Title,
-                    Description = PlaylistModel.MoreDetails,
-                    IsPlaylist = true,
-                    Cover = new AssetModel { Path = PlaylistModel.Cover, Description = PlaylistModel.Title },
-                    Content = _initialItems,
-                    PlaylistId = PlaylistModel.Id,
-                    IsPlaylistOwned = _isOwner,
-                    WelleviaId = PlaylistModel.Id
-                };
-
-            Navigate.Execute(conductorLink);
+            // An empty playlist offers the search screen to find music for it.
+            _navigationService.Navigate<SearchExViewModel>();
         }
 
         private async void UpdateItems(IEnumerable<MusicItemViewModel> musicItems)
@@ -364,10 +338,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
             if (HasCover == false && _requiresRefresh)
             {
                 _requiresRefresh = false;
-                await GetPlaylistItemsAsync();
+                await PopulateInfo();
             }
 
-            await ReloadItems();
+            await FilterBySearchTerm(System.Threading.CancellationToken.None);
         }
     }
 }

@@ -3,16 +3,10 @@ using System.Threading.Tasks;
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.Utils.Http;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Playlists;
-using Wellevia.Platform.Contracts.Artists;
-using Wellevia.Platform.Contracts.Landings;
-using Wellevia.Platform.Contracts.Preview;
 using Wellevia.Platform.Contracts.Profiles;
-using Wellevia.Platform.Contracts.Publishers;
-using Wellevia.Platform.Contracts.Searches;
 using Wellevia.Platform.Contracts.Search;
 using Wellevia.Shared;
 
@@ -38,23 +32,25 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             _libraryService = libraryService;
 
-            // A playlist model has no owner link, so the playlist's own path stands in as the
-            // owner entry.
+            // A playlist without an owner reference stands in as its own owner entry.
             var publisher = new EntityLink<string>
             {
-                Url = $"/playlists/{item.Id}",
-                Id = item.Id,
-                Title = item.Title
+                Id = item.OwnerProfileRef ?? item.Id,
+                Name = item.OwnerName ?? item.Title
             };
 
-            // The playlist cover is used both as the owner image and as the cover.
-            Populate(item.Link, item.Title, item.MoreDetails, publisher, item.CoverImage, item.CoverImage, navigateHandler);
+            _followers = item.Followers;
+
+            // Without an owner logo the playlist cover is used both as the owner image and as the
+            // cover.
+            Populate(item.Link, item.Title, item.Description, publisher, item.OwnerType, item.Cover, item.OwnerLogo ?? item.Cover, navigateHandler);
         }
 
         public PlaylistInfoViewModel(PlaylistSearchViewModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
         {
             _libraryService = libraryService;
-            Populate(item.Link, item.Title, item.Description, item.Publisher, item.PublisherImage, item.Image, navigateHandler);
+            var link = item.PlaylistId == null ? null : new LinkModel { LinkType = LinkType.Playlist, ResourceRef = item.PlaylistId };
+            Populate(link, item.Title, item.Description, item.Owner ?? new EntityLink<string>(), item.OwnerType, item.CoverImage, item.OwnerImage, navigateHandler);
         }
 
         public IMvxCommand ShowPlaylistOwnerCommand { get; set; }
@@ -64,7 +60,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public string Cover
         {
             get => _cover;
-            set => RaiseAndSetIfChanged(ref _cover, value);
+            set => SetProperty(ref _cover, value);
         }
 
         public string HeaderCover {
@@ -75,25 +71,25 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public string Title
         {
             get => _title;
-            set => RaiseAndSetIfChanged(ref _title, value);
+            set => SetProperty(ref _title, value);
         }
 
         public string Description
         {
             get => _description;
-            set => RaiseAndSetIfChanged(ref _description, value);
+            set => SetProperty(ref _description, value);
         }
 
         public string OwnerName
         {
             get => _ownerFullName;
-            set => RaiseAndSetIfChanged(ref _ownerFullName, value);
+            set => SetProperty(ref _ownerFullName, value);
         }
 
         public string OwnerLogo
         {
             get => _ownerLogo;
-            set => RaiseAndSetIfChanged(ref _ownerLogo, value);
+            set => SetProperty(ref _ownerLogo, value);
         }
 
         public bool IsOwner
@@ -101,6 +97,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
             private set;
             get;
         }
+
+        /// <summary>
+        /// The playlist's own link, set once the item's link could be read.
+        /// </summary>
+        public NavLink ParsedLink { get; private set; }
 
         public string Followers
         {
@@ -115,7 +116,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
         }
 
-        public SearchItemType ItemType => SearchItemType.Playlist;
+        public SearchItemType ItemType => SearchItemType.PlaylistItem;
 
         public override bool IsSaveToLibraryVisible => !IsOwner;
 
@@ -123,13 +124,13 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// async void called from constructors, so the fields below fill in after construction and
         /// its exceptions are not observed by callers.
         /// </summary>
-        private async void Populate(LinkModel link, string title, string description, EntityLink<string> owner, AssetModel coverImage, AssetModel ownerImage, Func<NavLink, Task> navigateHandler)
+        private async void Populate(LinkModel link, string title, string description, EntityLink<string> owner, PlaylistOwnerType ownerType, AssetModel coverImage, AssetModel ownerImage, Func<NavLink, Task> navigateHandler)
         {
             // Commands are created before the early returns, so they exist even when the link
             // cannot be parsed.
             ShowPlaylistOwnerCommand = new MvxAsyncCommand(async () =>
             {
-                NavLink ownerLink = ParserUtil.Parse(owner.Url);
+                NavLink ownerLink = owner.Id == null ? null : new NavLink(owner.Id, OwnerLinkType(ownerType), owner.Name);
                 if (ownerLink != null)
                 {
                     await navigateHandler(ownerLink);
@@ -138,17 +139,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             AddToPlaylistCommand = new MvxAsyncCommand(async () =>
             {
-                // Id is set only when the link parses; the toggle is a no-op for playlists not in
-                // the library.
-                PlaylistModel item = await _libraryService.GetPlaylistAsync(Id);
-
-                if (item != null)
+                // Link is set only when it parses; the toggle is a no-op without it. A playlist is
+                // kept in the library by following it.
+                if (Link != null)
                 {
-                    item.LabelModel.IsSelected = !item.LabelModel.IsSelected;
+                    var isChanged = IsSaved
+                        ? await _libraryService.UnfollowPlaylist(Link)
+                        : await _libraryService.FollowPlaylist(Link);
 
-                    await _libraryService.UpdateAsync(item);
+                    if (isChanged)
+                    {
+                        IsSaved = !IsSaved;
+                    }
 
-                    RaisePropertyChanged(() => IsSelected);
+                    RaisePropertyChanged(() => IsSaved);
                 }
             });
 
@@ -158,7 +162,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 return;
             }
 
-            ParsedLink = ParserUtil.Parse(link.Id);
+            ParsedLink = string.IsNullOrEmpty(link.ResourceRef) ? null : new NavLink(link.ResourceRef, LinkType.Playlist, title);
 
             if (ParsedLink is null)
             {
@@ -166,31 +170,44 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
 
             _navigateHandler = navigateHandler;
+            SelectCommand = new MvxAsyncCommand(() => _navigateHandler(ParsedLink));
 
-            Id = ParsedLink.Id;
+            Link = link;
+            ItemId = link.ResourceRef;
 
             Title = title;
             Description = description;
-            CheckAvatarAsProperty(ownerImage, o => OwnerLogo = o);
-            CheckAvatarAsField(coverImage, o => Cover = o);
+            OwnerLogo = ownerImage?.Url;
+            Cover = coverImage?.Url;
 
-            PlaylistModel existing = await _libraryService.GetPlaylistAsync(ParsedLink.Id);
+            IsSaved = await _libraryService.CheckIsInLibrary(link);
 
-            SetSelected(existing?.LabelModel?.IsSelected ?? false);
-
-            if (_accountService.CurrentAccount != null)
+            var userId = userProfileManager.Profile?.UserId;
+            if (userId != null)
             {
-                // Ownership is inferred from the owner URL containing this user's profile
-                // playlists path, compared in lower case.
-                IsOwner = owner.Url.ToLower().Contains($"/profiles/{_accountService.CurrentAccount?.UserId}/playlists");
-                OwnerName = IsOwner ? "You" : owner.Title;
+                // Ownership is a user owner whose id is this user's.
+                IsOwner = ownerType == PlaylistOwnerType.User && owner.Id == userId;
+                OwnerName = IsOwner ? "You" : owner.Name;
 
                 return;
             }
 
             // no account, so it is not owner
             IsOwner = false;
-            OwnerName = owner.Title;
+            OwnerName = owner.Name;
+        }
+
+        private static LinkType OwnerLinkType(PlaylistOwnerType ownerType)
+        {
+            switch (ownerType)
+            {
+                case PlaylistOwnerType.Publisher:
+                    return LinkType.Publisher;
+                case PlaylistOwnerType.Artist:
+                    return LinkType.Artist;
+                default:
+                    return LinkType.User;
+            }
         }
     }
 }

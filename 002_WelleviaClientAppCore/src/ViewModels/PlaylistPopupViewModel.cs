@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MvvmCross.Commands;
-using Wellevia.ClientApp.Core.Localization;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.Shared;
 
@@ -31,10 +31,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
         [RequiredValidation("NameIsRequired", Validation.Messages.MessageSeverity.Error)]
         public string Name { get => _name; set => SetProperty(ref _name, value); }
         public PlaylistMode Mode { get => _mode; set => SetProperty(ref _mode, value); }
-        public List<GenreType> GenreTypes;
+        public List<GenreType> GenreTypes = Enum.GetValues(typeof(GenreType)).Cast<GenreType>().ToList();
         public bool IsPublicModeDisabled { get => _isPublicModeDisabled; set => SetProperty(ref _isPublicModeDisabled, value); }
 
-        public string CreatePlaylistLabelText => TranslationSource.Instance.GetText("CreatePlaylistLabelText");
+        public string CreatePlaylistLabelText => Localization.Default.GetText("CreatePlaylistLabelText");
 
         public IList<InstrumentDetailSelectableItemModel> Genres { get; private set; }
 
@@ -73,7 +73,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         private void SetupViewModel()
         {
-            Genres = GenreTypes.Select(genre => new InstrumentDetailSelectableItemModel(genre.Name, genre, ChildPropertyChanged)).ToList();
+            Genres = GenreTypes.Select(genre => new InstrumentDetailSelectableItemModel(genre.ToString(), string.Empty, ChildPropertyChanged, (int)genre)).ToList();
         }
 
         private void ChildPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -87,7 +87,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     // Fires once the selected count reaches CollectionGenreTypesMax. With a max of
                     // 5, the fifth pick disables every unselected item so no sixth can be chosen.
                     // Dropping back to four re-enables all items.
-                    if (selectedTypes > Constants.Collection.CollectionGenreTypesMax - 1)
+                    if (selectedTypes > Utils.Constants.Collection.CollectionGenreTypesMax - 1)
                     {
                         Genres.Where(model => !model.IsSelected).ToList().ForEach(model => model.Enabled = false);
                     }

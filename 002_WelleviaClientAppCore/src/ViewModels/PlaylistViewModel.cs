@@ -1,8 +1,11 @@
 using System;
+using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.Logging;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Localization;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
@@ -13,8 +16,28 @@ namespace Wellevia.ClientApp.Core.ViewModels
     public class PlaylistViewModel : PlaylistCommonViewModel
     {
         private readonly IUISettingsAccessorService _uiSettingsAccessorService;
+        private readonly IUserProfileManager _userProfileManager;
+        private bool _isManagable;
+        private bool _honeyComb;
 
-        public string Followers => TranslationSource.Instance.GetText("followers");
+        public PlaylistViewModel()
+        {
+            _uiSettingsAccessorService = Mvx.IoCProvider.Resolve<IUISettingsAccessorService>();
+            _userProfileManager = Mvx.IoCProvider.Resolve<IUserProfileManager>();
+        }
+
+        public string Followers => $"{_followers} {AppResource.Followers}";
+
+        public bool IsManagable => _isManagable;
+
+        /// <summary>
+        /// True for a public playlist that others see; an owner's own view keeps it false.
+        /// </summary>
+        public bool HoneyComb => _honeyComb;
+
+        public bool IsPublic => PlaylistModel?.Mode == Wellevia.Shared.PlaylistMode.Public;
+
+        public IMvxCommand EditDetailsCommand { get; private set; }
 
         /// <summary>
         /// Needs both ownership and _isManagable, which ViewAppearing refreshes from the in-app
@@ -48,12 +71,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 var currentPlaylistElement = PlaylistModel;
                 if (currentPlaylistElement != null)
                 {
-                    var canEdit = await this._inAppStoreService.HasProduct(currentPlaylistElement.PlaylistInApp, RefreshType.CacheElseLive);
+                    var canEdit = _userProfileManager.HasValidSubscription();
 
                     // Only owned playlists can be edited.
                     if (canEdit)
                     {
-                        Share = new MvxCommand(CreateInviteCommand);
+                        Share = new MvxCommand(ShareCommandHandler);
                     }
                 }
             }
@@ -78,7 +101,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     {
                         // The result goes into _isManagable but is raised as CanEdit, so bindings
                         // on CanEdit refresh.
-                        var canEdit = await this._inAppStoreService.HasProduct(currentPlaylistElement.PlaylistInApp, RefreshType.CacheElseLive);
+                        var canEdit = _userProfileManager.HasValidSubscription();
 
                         // Only owned playlists can be edited.
                         SetProperty(ref _isManagable, canEdit, nameof(CanEdit));
@@ -87,7 +110,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
             catch (Exception ex)
             {
-                LoggingService.LogException(ex);
+                _log?.ErrorException("PlaylistViewModel.ViewAppearing", ex);
             }
         }
 
@@ -99,27 +122,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             try
             {
-                var instruments = await this._instrumentLookupService.GetCachedInstumentsList();
-                var data = new PlaylistEditViewModel()
-                {
-                    Genres = instruments,
-                    Mode = PlaylistModel.Mode,
-                    GenreTypes = PlaylistModel.GenreTypes,
-                    Name = PlaylistModel.Name,
-                    Description = PlaylistModel.Description
-                };
-
-                if (await _dialog.TriggerDialog(data))
-                {
-                    PlaylistUpdateState state = new PlaylistUpdateState() { GenreTypes = data.GenreTypes, Mode = data.Mode, Name = data.Name, Description = data.Description, ArtWorkUrl = data.ArtworkUrl, PlaylistId = this.PlaylistModel.Id };
-
-                    // Update state of Playlist model
-                    await this._libraryService.UpdatePlaylistState(state);
-                }
+                // The edit screen loads the same playlist and saves the changes itself.
+                await _navigationService.Navigate<PlaylistEditViewModel, NavLink>(NavLink);
             }
             catch (Exception ex) 
             {
-                await ManageExcetionAsync(ex);
+                _log?.ErrorException("PlaylistViewModel.EditCommandHandler", ex);
             }
 
         }
@@ -131,18 +139,22 @@ namespace Wellevia.ClientApp.Core.ViewModels
             SetProperty(ref _honeyComb, false, nameof(HoneyComb));
         }
 
-        [NotifyChanges(nameof(IsPublic))]
-        [NotifyChanges(nameof(CanEdit))]
         private void SetupPublicSettings()
         {
-            SetProperty(ref _honeyComb, PlaylistModel?.Mode == PlaylistMode.Public, nameof(HoneyComb));
+            SetProperty(ref _honeyComb, PlaylistModel?.Mode == Wellevia.Shared.PlaylistMode.Public, nameof(HoneyComb));
+            RaisePropertyChanged(nameof(IsPublic));
+            RaisePropertyChanged(nameof(CanEdit));
         }
 
         #endregion
 
-        void FollowCommandHandler()
+        async void FollowCommandHandler()
         {
-            ShowGenreBar = _uiSettingsAccessorService.GetPlaylistShowGenreBar();
+            if (PlaylistModel?.Link != null && await _libraryService.FollowPlaylist(PlaylistModel.Link))
+            {
+                _followers++;
+                RaisePropertyChanged(nameof(Followers));
+            }
         }
 
         /// <summary>
@@ -152,7 +164,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             get => new MvxAsyncCommand(async () => 
                 {
-                    var result = await _dialog.TriggerDialog(new DescriptionViewModel(Description));
+                    var result = await Mvx.IoCProvider.Resolve<IDialogService>().ShowPopup(new DescriptionViewModel(Title, Description));
                 });
         }
     }

@@ -80,7 +80,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             // The popup also adds this handler, so it can be attached twice at once; adding and
             // removing must match.
-            _scoreNavigationService.OnAutoplayOptionChanged += ScoreNavigationService_OnAutoplayOptionChanged;
+            _scoreNavigationService.OnAutoplayChanged += ScoreNavigationService_OnAutoplayOptionChanged;
             _scoreNavigationService.PlaylistSelected += ScoreNavigationService_PlaylistSelected;
             _scoreNavigationService.PlaylistsLoaded += ScoreNavigationService_PlaylistsLoaded;
             _scoreNavigationService.PlaylistPartsLoaded += ScoreNavigationService_PlaylistPartsLoaded;
@@ -89,7 +89,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public override void ViewDisappearing()
         {
-            _scoreNavigationService.OnAutoplayOptionChanged -= ScoreNavigationService_OnAutoplayOptionChanged;
+            _scoreNavigationService.OnAutoplayChanged -= ScoreNavigationService_OnAutoplayOptionChanged;
             _scoreNavigationService.PlaylistSelected -= ScoreNavigationService_PlaylistSelected;
             _scoreNavigationService.PlaylistsLoaded -= ScoreNavigationService_PlaylistsLoaded;
             _scoreNavigationService.PlaylistPartsLoaded -= ScoreNavigationService_PlaylistPartsLoaded;
@@ -154,12 +154,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public void SubscribeOnAutoplayChanged()
         {
-            _scoreNavigationService.OnAutoplayOptionChanged += ScoreNavigationService_OnAutoplayOptionChanged;
+            _scoreNavigationService.OnAutoplayChanged += ScoreNavigationService_OnAutoplayOptionChanged;
         }
 
         public void UnsubscribeFromAutoplayChanged()
         {
-            _scoreNavigationService.OnAutoplayOptionChanged -= ScoreNavigationService_OnAutoplayOptionChanged;
+            _scoreNavigationService.OnAutoplayChanged -= ScoreNavigationService_OnAutoplayOptionChanged;
         }
     }
 }

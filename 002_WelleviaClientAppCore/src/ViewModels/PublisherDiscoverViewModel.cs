@@ -1,29 +1,17 @@
 using System;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.CardDeck;
-using Wellevia.ClientApp.Core.CardDeck.ViewModels;
-using Wellevia.ClientApp.Core.CardDeck.ViewModels.Discover;
-using Wellevia.ClientApp.Core.CardDeck.ViewModels.Singles;
-using Wellevia.ClientApp.Core.ContentDiscovery;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Localization;
-using Wellevia.ClientApp.Core.MessageContracts;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.ArgumentsPresentation;
-using Wellevia.ClientApp.Core.Services.ContentMetadata;
-using Wellevia.ClientApp.Core.Services.Playback;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.Utils.InApp;
-using Wellevia.ClientApp.Core.ViewModels.Navigation;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer.Single;
-using Wellevia.ClientApp.Core.ViewModels.Single;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer.Multi;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -51,6 +39,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _contentProvider = contentProvider;
             _contentViewModelFactory = contentViewModelFactory;
             _navigationService = navigationService ?? throw new ArgumentNullException(nameof(navigationService));
+            _log = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<PublisherDiscoverViewModel>();
         }
 
         #endregion
@@ -78,8 +67,36 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         #region Methods
 
-        public void Populate(PublisherModel model)
+        /// <summary>
+        /// Loads the publisher's strips without awaiting; DiscoveryLoaded tells whether any strip
+        /// came back. A publisher without strips, or a page built without a content provider, has
+        /// no discovery.
+        /// </summary>
+        public async void Populate(PublisherModel model)
         {
+            var contentLinks = model?.ContentStrips;
+            if (contentLinks == null || contentLinks.Count == 0 || _contentProvider == null || _contentViewModelFactory == null)
+            {
+                HasItems = false;
+                DiscoveryLoaded?.Invoke(this, new DiscoveryLoadedEventArgs(false));
+                return;
+            }
+
+            try
+            {
+                var contentStrips = await Task.WhenAll(contentLinks.Select(link => _contentProvider.GetContentStrip(link.ContentStripRef)));
+                foreach (var contentStrip in contentStrips.Where(cs => cs != null))
+                {
+                    ContentStrips.Add(_contentViewModelFactory.Create(new ContentStripBundleModel(ContentStripSourceType.RelatedMusic, contentStrip), _navigationService));
+                }
+            }
+            catch (PlatformInvokeException ex)
+            {
+                _log.ErrorException("Failed to load the publisher's strips", ex);
+            }
+
+            HasItems = ContentStrips.Count > 0;
+            DiscoveryLoaded?.Invoke(this, new DiscoveryLoadedEventArgs(HasItems));
         }
 
         #endregion

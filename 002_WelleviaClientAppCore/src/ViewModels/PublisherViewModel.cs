@@ -1,18 +1,21 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Services.Navigation;
+using Newtonsoft.Json;
 using Wellevia.Platform.Contracts;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Core.Visitors;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Localization;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Utils;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -25,8 +28,34 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         private readonly ILibraryService _libraryService;
         private readonly IPlatformInvoke<IPublisherApi> _publisherPlatform;
+        private readonly IContentProvider _contentProvider;
+        private readonly IContentViewModelFactory _contentViewModelFactory;
+        private readonly IDialogService _dialog;
+        private readonly IMvxLog _logger;
         private PublisherModel _publisher;
+        private string _publisherId;
         private bool _isSkeleton;
+
+        #endregion
+
+        #region Init
+
+        public PublisherViewModel(IMvxNavigationService navigationService,
+            IPlatformInvoke<IPublisherApi> publisherPlatform,
+            ILibraryService libraryService,
+            IContentProvider contentProvider,
+            IContentViewModelFactory contentViewModelFactory,
+            IDialogService dialogService,
+            IMvxLogProvider logProvider)
+            : base(navigationService)
+        {
+            _publisherPlatform = publisherPlatform;
+            _libraryService = libraryService;
+            _contentProvider = contentProvider;
+            _contentViewModelFactory = contentViewModelFactory;
+            _dialog = dialogService;
+            _logger = logProvider.GetLogFor<PublisherViewModel>();
+        }
 
         #endregion
 
@@ -42,7 +71,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             get
             {
-                var desciption = _publisher?.Description ?? TranslationSource.Instance.GetText("PublisherEmptyPage");
+                var desciption = _publisher?.Description ?? Localization.Default.GetText("PublisherEmptyPage");
                 // A null description falls back to the translated empty-page text. Text longer
                 // than 50 characters is cut to 50 plus "...", so an 80-character text shows 53
                 // characters.
@@ -50,7 +79,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
         }
 
-        public string Folowers => TranslationSource.Instance.GetText("followers");
+        public string Folowers => $"{_publisher?.Followers} {Localization.Default.GetText("Followers")}";
 
         public string Cover { get; set; }
 
@@ -63,11 +92,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             get => new MvxAsyncCommand(async () => 
                 {
-                    var result = await _dialog.TriggerDialog(new DescriptionViewModel(Description));
+                    var result = await _dialog.ShowPopup(new DescriptionViewModel(Name, Description));
                 });
         }
 
-        public bool DiscoveryAvailable { get; }
+        public bool DiscoveryAvailable => _publisher?.ContentStrips?.Count > 0;
 
         public string ActiveViewTag { get; set; }
 
@@ -80,16 +109,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
         #region Overrides
 
         /// <summary>
-        /// _publisher must be set first because PopulateInfo and InitializeTabs both read it. A
-        /// link that is not a PublisherModel leaves it null.
+        /// The link's id names the publisher; PopulateInfo loads it and then builds the tabs.
         /// </summary>
         public override void Prepare(NavLink link)
         {
-            _publisher = link as PublisherModel;
+            base.Prepare(link);
+            _publisherId = link?.Id?.ToString();
 
             PopulateInfo();
-
-            InitializeTabs();
         }
 
         /// <summary>
@@ -101,21 +128,21 @@ namespace Wellevia.ClientApp.Core.ViewModels
             base.SaveModelState(bundle);
             if (_publisher != null)
             {
-                var serializedData = JsonObjectSerializer.Instance.Serialize(this._publisher);
-                this.LoggingService.LogInformation($"PublisherViewModel StoreReload - bundle.Data length {serializedData.Length}");
-                this.LoggingService.LogInformation($"PublisherViewModel StoreReload - bundle.Data {serializedData}");
+                var serializedData = JsonConvert.SerializeObject(this._publisher);
+                this._logger.Info($"PublisherViewModel StoreReload - bundle.Data length {serializedData.Length}");
+                this._logger.Info($"PublisherViewModel StoreReload - bundle.Data {serializedData}");
 
                 bundle.Data[BundleKeyModelState] = serializedData;
             }
 
             if (!String.IsNullOrEmpty(ActiveViewTag))
             {
-                this.LoggingService.LogInformation($"PublisherViewModel StoreReload - bundle.Data {ActiveViewTag}");
+                this._logger.Info($"PublisherViewModel StoreReload - bundle.Data {ActiveViewTag}");
                 bundle.Data[BundleKeyActiveView] = ActiveViewTag;
             }
             else
             {
-                this.LoggingService.LogWarning($"PublisherViewModel - ActiveViewTag is empty");
+                this._logger.Warn($"PublisherViewModel - ActiveViewTag is empty");
             }
         }
 
@@ -129,16 +156,16 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             if (serializedPublisherData != null)
             {
-                this.LoggingService.LogInformation($"PublisherViewModel RestoreReload- bundle.Data length {serializedPublisherData.Length}");
-                this.LoggingService.LogInformation($"PublisherViewModel RestoreReload - bundle.Data {ActiveViewTag}");
+                this._logger.Info($"PublisherViewModel RestoreReload- bundle.Data length {serializedPublisherData.Length}");
+                this._logger.Info($"PublisherViewModel RestoreReload - bundle.Data {ActiveViewTag}");
 
-                _publisher = JsonObjectSerializer.Instance.Deserialize<PublisherModel>(serializedPublisherData);
+                _publisher = JsonConvert.DeserializeObject<PublisherModel>(serializedPublisherData);
                 bundle.Data.TryGetValue(BundleKeyActiveView, out var activeViewTag);
                 this.ActiveViewTag = activeViewTag;
             }
             else
             {
-                this.LoggingService.LogWarning($"PublisherViewModel No bundle.Data found");
+                this._logger.Warn($"PublisherViewModel No bundle.Data found");
             }
         }
 
@@ -157,7 +184,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             Exception exception = null;
             if (this._publisher != null)
             {
-                this.LoggingService.LogInformation($"PublisherViewModel boke PopulateInfo state from prepared obkect - PublisherId {this._publisher.PublisherId}");
+                this._logger.Info($"PublisherViewModel boke PopulateInfo state from prepared obkect - PublisherId {this._publisher.Id}");
                 model = this._publisher;
                 exception = null;
             }
@@ -166,7 +193,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 try
                 {
                     this.IsSkeleton = true;
-                    model = await this._publisherPlatform.InVainAsync(o => o.GetById(_publisher.PublisherId));
+                    model = await this._publisherPlatform.Invoke(o => o.Get(_publisherId));
                 }
                 catch (PlatformInvokeException e)
                 {
@@ -180,29 +207,30 @@ namespace Wellevia.ClientApp.Core.ViewModels
             switch ((model, exception))
             {
                 case (null, PlatformInvokeException pex):
-                    await this.ManageExcetionAsync(pex);
+                    await pex.ShowDialogAsync(_dialog);
                     break;
                 case (null, _):
-                    await this.ManageExcetionAsync(exception);
+                    await _dialog.ShowError(exception?.Message ?? Localization.Default.GetText("PublisherEmptyPage"));
                     break;
                 default:
                     this.NotifyHeaderChanged();
-                    this.Cover = model.Logo;
-                    this.HeaderCover = model.Cover;
-                    this.FollowCommand = new MvxCommand(()=>{ });
+                    this.Cover = model.CoverImage?.Url;
+                    this.HeaderCover = model.CoverImage?.Url;
+                    // Following saves the publisher to the user's library.
+                    this.FollowCommand = new MvxAsyncCommand(() => _libraryService.Add(new List<LinkModel> { new LinkModel { LinkType = LinkType.Publisher, ResourceRef = model.Id } }));
+                    this.InitializeTabs();
                     this.RaiseAllPropertiesChanged();
                     break;
             }
         }
 
         /// <summary>
-        /// The body is empty; the attributes drive the change notifications.
+        /// Raises the header values that change with the loaded publisher.
         /// </summary>
-        [NotifyChanges(nameof(Name))]
-        [NotifyChanges(nameof(HeaderCover))]
         private void NotifyHeaderChanged()
         {
-            return;
+            RaisePropertyChanged(nameof(Name));
+            RaisePropertyChanged(nameof(HeaderCover));
         }
 
         /// <summary>
@@ -210,8 +238,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         void InitializeTabs()
         {
-            this.LibraryModel = new PublisherLibraryViewModel(this._navigationService, this._libraryService, this.LoggingService, _publisher);
-            this.DiscoveryModel = new PublisherDiscoverViewModel(this._navigationService, null, null);
+            this.LibraryModel = new PublisherLibraryViewModel(this._navigationService, this._libraryService, _publisher);
+            this.DiscoveryModel = new PublisherDiscoverViewModel(this._navigationService, _contentProvider, _contentViewModelFactory);
+            this.DiscoveryModel.Populate(_publisher);
 
         }
 

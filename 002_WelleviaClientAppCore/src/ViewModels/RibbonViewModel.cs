@@ -6,27 +6,16 @@ using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Analytics;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Models.Seats;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
-using Wellevia.ClientApp.Core.Services.Notification;
 using Wellevia.ClientApp.Core.Services.PreviewScore;
-using Wellevia.ClientApp.Core.Services.UserGroup;
-using Wellevia.ClientApp.Core.Services.UserGroups;
 using Wellevia.ClientApp.Core.Services.UserProfile;
-using Wellevia.ClientApp.Core.ViewModels.Account;
-using Wellevia.ClientApp.Core.ViewModels.Login;
-using Wellevia.ClientApp.Core.ViewModels.Search.Result;
-using Wellevia.Platform.Contracts.LinkPages;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.Platform.Contracts.Subscription;
-using Wellevia.Platform.Contracts.User.Profile;
 using Wellevia.Shared;
-using Wellevia.Shared.Enums.Analystic;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -48,24 +37,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private bool _isIconVisible;
 
         /// <summary>
-        /// A missing user state counts as anonymous, so the banner falls back to the sign-in prompt
-        /// rather than throwing.
+        /// A user who is not registered counts as anonymous, so the banner falls back to the
+        /// sign-in prompt.
         /// </summary>
         private bool _isRegistered =>
-            (_userProfileManager.UserState?.AuthenticationStatus ?? AuthenticationStatus.Anonymous) ==
-            AuthenticationStatus.Registered;
+            _userProfileManager.IsRegistered;
 
         private bool _hasSubscription =>
-            _userProfileManager.UserState?.HasValidSubscription == true;
+            _userProfileManager.HasValidSubscription();
 
-        /// <summary>
-        /// Equals is called on the constant so a null user state or status simply compares false.
-        /// </summary>
         private bool _isLimitedSubscription =>
-            SubscriptionStatus.Nkl.Equals(_userProfileManager.UserState?.SubscriptionStatus);
-
-        private bool _isInGroup =>
-            _userProfileManager.UserState?.UserDetails?.IsInGroup ?? false;
+            _scoreAccessLimitationService.CheckIfSubscriptionIsLimited();
 
 
         public RibbonViewModel(IDialogService dialogService,
@@ -81,8 +63,6 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _userProfileManager = userProfileManager;
             _scoreAccessLimitationService = scoreAccessLimitationService;
             _authenticationHandler = authenticationHandler;
-            // Subscribed for the lifetime of this instance; the handler is never detached here.
-            _authenticationHandler.OnAuthCallback += OnAuthCallbackReceived;
         }
 
 
@@ -105,85 +85,48 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
 
         /// <summary>
-        /// Rebuilds Source from scratch each call. When limitation is disabled the ribbon gets an
-        /// empty list, not null.
+        /// Rebuilds Source from scratch each call. A registered user with a full subscription gets
+        /// an empty list, not null, and no ribbon.
         /// </summary>
         public virtual void Refresh()
         {
             var links = new List<LinkTextModel>();
 
-            if (!_scoreAccessLimitationService.IsLimitationEnabled)
+            if (_isRegistered && _hasSubscription && !_isLimitedSubscription)
             {
                 Source = links;
+                IsRibbonVisible = false;
+                IsIconVisible = false;
                 return;
             }
 
             // Registered users get one link whose text depends on subscription: none means trial,
-            // the limited status means upgrade, any other valid subscription keeps the register
-            // text.
+            // the limited status means activating the subscription.
             if (_isRegistered)
             {
-                var linkMessage = AppResources.RedirectToRegister;
+                var linkMessage = _hasSubscription
+                    ? AppResource.ActivateYourSubscription
+                    : AppResource.Onboarding_StartTrial;
 
-                if (!_hasSubscription)
-                {
-                    linkMessage = AppResources.FreeTrialAvailableMessage;
-                }
-                else if (_isLimitedSubscription)
-                {
-                    linkMessage = AppResources.FreeUpgradeMessage;
-                }
-
-                var accessToPerformsMessage = new LinkTextModel(linkMessage, async () => await GetPremiumAccess());
+                var accessToPerformsMessage = new LinkTextModel { Text = linkMessage, Command = new MvxAsyncCommand(GetPremiumAccess) };
                 links.Add(accessToPerformsMessage);
-                Source = links;
             }
             else
             {
-                // Anonymous users get two parts: a tappable start that opens the get-started
-                // screen and a plain middle part with no action.
-                var searchMessage = new LinkTextModel(AppResources.RedirectToLoginMessageStart,
-                    async () => await _navigationService.Navigate<GetStartedViewModel, GetStartedParameters>(new GetStartedParameters()));
-                var andMoreMessage = new LinkTextModel(AppResources.RedirectToLoginMessageMiddle);
+                // Anonymous users get a tappable link that opens the sign-in screen.
+                var searchMessage = new LinkTextModel
+                {
+                    Text = AppResource.Onboarding_LogInToWellevia,
+                    Command = new MvxAsyncCommand(() => _navigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams()))
+                };
                 links.Add(searchMessage);
-                links.Add(andMoreMessage);
             }
 
             Source = links;
+            IsRibbonVisible = links.Count > 0;
+            IsIconVisible = links.Count > 0;
         }
 
-
-        /// <summary>
-        /// Runs off the calling thread; only a cancelled login while this screen is in the
-        /// foreground reloads the ribbon, and any failure shows the generic error dialog.
-        /// </summary>
-        private void OnAuthCallbackReceived(object sender, EventArgs e)
-        {
-            var localTask = Task.Run(async () =>
-            {
-                if (IsInForeground && _authenticationHandler.IsLoginCancel)
-                {
-                    await ResetMenuLink();
-                }
-            });
-            localTask.RunForegroundSafe(exceptionAction: ex => _dialogService.ShowWelleviaOops());
-        }
-
-        private async Task ResetMenuLink()
-        {
-            // Only a ribbon entry keyed "Menu" holding exactly one link is used; otherwise nothing
-            // changes. UserState itself is assumed non-null here.
-            var url = _userProfileManager.UserState.AllLinks?.Ribbon?.FirstOrDefault(x => x.Value.Count == 1 && x.Key == "Menu");
-
-            if (url != null)
-            {
-                // Visibility of both the ribbon and its icon follows the checked result together.
-                var getLinkPageResult = await _userProfileManager.CheckLinkRibbon(url.Value.FirstOrDefault());
-                Source = getLinkPageResult.linkTextModels;
-                IsRibbonVisible = getLinkPageResult.isVisible;
-                IsIconVisible = getLinkPageResult.isVisible;
-            }
-        }
 
         /// <summary>
         /// Navigation failures are swallowed into a dialog so a tap on the banner never surfaces an
@@ -193,11 +136,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             try
             {
-                await _navigationService.Navigate<UpgradeMobileAccountViewModel>();
+                await _navigationService.Navigate<FlowAPricingViewModel, PricingParams>(new PricingParams());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                await _dialogService.ShowWelleviaOops(AppResources.UnableToOpen, AppResources.UnableToOpenSubscriptionPurchaseMessage);
+                await _dialogService.ShowError(ex.Message);
             }
         }
     }

@@ -3,13 +3,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using MvvmCross;
+using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Tutorials;
 using Wellevia.ClientApp.Core.ViewModels.Search;
-using Wellevia.ClientApp.Core.Services.Extensions;
-using Wellevia.ClientApp.Core.Strings;
-using Wellevia.ClientApp.Core.Translation;
 using Wellevia.Platform.Contracts;
 
 namespace Wellevia.ClientApp.Core.ViewModels {
@@ -68,6 +67,8 @@ namespace Wellevia.ClientApp.Core.ViewModels {
 
         public bool IsHelpVisible {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _isHelpVisible;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set => SetProperty(ref _isHelpVisible, value);
         }
 
@@ -76,8 +77,34 @@ namespace Wellevia.ClientApp.Core.ViewModels {
         #endregion
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public SearchExViewModel(
+            IMvxNavigationService navigationService,
+            ISearchFiltersService searchFiltersService,
+            ITutorialPopupService tutorialPopupService)
+            : base(navigationService, TabType.Search)
+        {
+            _searchFiltersService = searchFiltersService;
+            _tutorialPopupService = tutorialPopupService;
+            _searchFiltersService.FilterChanged += (sender, e) => OnCurrentFilterChanged();
+
+            TitleSearch = new TitleSearchViewModel();
+            FreeTextSearch = new FreeTextSearchViewModel();
+
+            HelpCommand = new MvvmCross.Commands.MvxCommand(() => IsHelpVisible = !_isHelpVisible);
+            FilterOptionsCommand = new MvvmCross.Commands.MvxAsyncCommand(() => _navigationService.Navigate<FilterSelectionViewModel>());
+            ClearFiltersCommand = new MvvmCross.Commands.MvxAsyncCommand(() =>
+            {
+                _searchFiltersService.Reset();
+                return Task.CompletedTask;
+            });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Prepare(NavLink parameter)
-        { }
+        {
+            base.Prepare(parameter);
+            Option = SearchOption.Title;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [SuppressMessage("Usage", "VSTHRD100:Avoid async void methods", Justification = "<Pending>")]
@@ -86,18 +113,7 @@ namespace Wellevia.ClientApp.Core.ViewModels {
             base.ViewAppearing();
 
             // Async void, so an exception after the await is not observed by the caller.
-            var shouldDissmissTutorialPopup = await _tutorialPopupService.Show(
-                TutorialItem.SearchExterne01,
-                TutorialItem.SearchExterne02,
-                TutorialItem.SearchExterne03,
-                TutorialItem.SearchExterne04);
-
-            // A true result leaves HasPopupToShow untouched; null or false clears it.
-            if (shouldDissmissTutorialPopup.HasValue
-                && shouldDissmissTutorialPopup.Value)
-                return;
-
-            HasPopupToShow = false;
+            await _tutorialPopupService.ShowTutorialPopupAsync(TutorialArea.Search);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -114,72 +130,16 @@ namespace Wellevia.ClientApp.Core.ViewModels {
             if (_option == null)
                 throw new ArgumentException("Cannot show search without specifying the options");
 
-            var hasSelectedFilter = _searchFiltersService.HasSelectedProtocols();
+            var hasSelectedFilter = _searchFiltersService.GetCurrentFilter().HasAnyItems;
 
             // Always false here, whatever the option says.
             IsContextMenuAvailable = false;
-            IsFilteringAvailable = _option.Browse;
+            IsFilteringAvailable = _option == SearchOption.Title;
 
             // The two flags are mutually exclusive and both false when browsing is off; e.g.
             // Browse true with no selected protocol gives Selected false, Unselected true.
             IsFilterSelectedAndAvailable = hasSelectedFilter && IsFilteringAvailable;
             IsFilterUnselectedAndAvailable = !hasSelectedFilter && IsFilteringAvailable;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        [SuppressMessage("Usage", "VSTHRD100:Avoid async void methods", Justification = "<Pending>")]
-        private async void CheckConnectivity()
-        {
-            // Offered to the connectivity check as the help action; it always returns false,
-            // whether or not the user chose to open the help popup.
-            var helpFn = new Func<Task<bool>>(async () =>
-            {
-                var options = new AlertOkCancelOptions
-                {
-                    Title = Resource._System_LblAlert,
-                    Message = Resource.Lbl_Connectivity_Help,
-                    OkButton = Resource._System_LblYes
-                };
-                var tillClosed = await DialogService.AlertAsync(options);
-                if (tillClosed == AlertOkCancelResult.Ok)
-                {
-                    HelpPopup(HelpTutorialItem.WifiOnly);
-                }
-                return false;
-            });
-
-            try
-            {
-                // The null result returns early without hiding the loading dialog or changing
-                // IsAuthorized.
-                var shouldRetry = await ConnectivityService.EnsureConnectivity(3, 2, helpFn);
-
-                if (shouldRetry == null)
-                    return;
-
-                // A false result also re-runs the appearing logic; true only hides the dialog and
-                // resets the flags.
-                if (!shouldRetry.Value)
-                {
-                    // ConfigureAwait(false) means the property setters after it may run off the UI
-                    // thread.
-                    await LoadingDialogService.HideAsync().ConfigureAwait(false);
-                    IsAuthorized = true;
-                    HasPopupToShow = false;
-                    ViewModelAppearing();
-                    return;
-                }
-
-                await LoadingDialogService.HideAsync().ConfigureAwait(false);
-                IsAuthorized = true;
-                HasPopupToShow = false;
-            }
-            catch (Exception)
-            {
-                await LoadingDialogService.HideAsync().ConfigureAwait(false);
-                IsAuthorized = true;
-                HasPopupToShow = false;
-            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Wellevia.Shared;
@@ -21,7 +22,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// Show-all is available exactly when an action was supplied at construction.
         /// </summary>
         public virtual bool CanViewAllItems => ViewAllCommand != null;
-        public bool HasItems => Items.HasAny();
+        public bool HasItems => Items.Any();
 
         public string NoItemsMessage { get; private set; }
 
@@ -49,7 +50,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         /// <summary>
         /// Matches are collected first and removed afterwards, because removing while enumerating
-        /// Items would throw. Only edition and artist items are matched by Ref; other types are
+        /// Items would throw. Only edition and artist items are matched by ItemId; other types are
         /// never removed.
         /// </summary>
         public void Remove(string resourceRef)
@@ -59,14 +60,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
             {
                 switch (t)
                 {
-                    case AudioEditionItemViewModel item:
-                        if (item.Ref == resourceRef)
+                    case EditionItemViewModel item:
+                        if (item.ItemId == resourceRef)
                         {
                             toRemove.Add(item);
                         }
                         break;
-                    case ArtistProfileItemViewModel item:
-                        if (item.Ref == resourceRef)
+                    case ArtistInfoViewModel item:
+                        if (item.ItemId == resourceRef)
                         {
                             toRemove.Add(item);
                         }

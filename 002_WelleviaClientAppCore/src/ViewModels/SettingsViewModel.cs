@@ -12,7 +12,6 @@ using Wellevia.ClientApp.ScoreViewer.Shared;
 using Wellevia.Platform.Contracts.Enums;
 using Wellevia.Shared;
 using Xamarin.Essentials;
-using LanguageModel = Wellevia.Shared.LanguageModel;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -34,24 +33,26 @@ namespace Wellevia.ClientApp.Core.ViewModels
             : base(navigationService)
         {
             _settingsService = settingsService;
+            _fullWidthScoreScrollSpeedSliderCurrentValue = _settingsService.FullWidthScoreScrollSpeedMultiplier;
+            _meaninglessPageTurnSliderCurrentValue = _settingsService.MeaninglessPageSectionRatio;
         }
 
-        public string ScoreViewerSectionLabel { get; } = LocalizationKeys.Section_ScoreViewer.Localize();
+        public string ScoreViewerSectionLabel { get; } = AppResource.Settings_Section_ScoreViewer;
 
-        public string ScrollSpeedForFullWidthLabel { get; } = LocalizationKeys.Label_ScrollSpeedForFullWidth.Localize();
+        public string ScrollSpeedForFullWidthLabel { get; } = AppResource.Settings_ScrollSpeedForFitToWidth;
 
         public string[] ScrollSpeedForFullWidthValueLabels { get; } =
         {
-            LocalizationKeys.Label_Slower.Localize(),
-            LocalizationKeys.Label_Faster.Localize()
+            AppResource.Settings_Slow,
+            AppResource.Settings_Fast
         };
 
-        public string IgnorePageSectionsLabel { get; } = LocalizationKeys.Label_IgnorePageSections.Localize();
+        public string IgnorePageSectionsLabel { get; } = AppResource.Settings_AvoidSectionsForFitToWidth;
 
         public string[] IgnorePageSectionsVlueLabels { get; } =
         {
-            LocalizationKeys.Label_Short.Localize(),
-            LocalizationKeys.Label_Long.Localize()
+            AppResource.Settings_Short,
+            AppResource.Settings_Long
         };
 
         /// <summary>
@@ -67,6 +68,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         double _fullWidthScoreScrollSpeedSliderCurrentValue;
         public double FullWidthScoreScrollSpeedSliderCurrentValue
         {
+            get => _fullWidthScoreScrollSpeedSliderCurrentValue;
             set
             {
                 // Any write counts as a change, even one that is clamped or equal to the previous
@@ -87,6 +89,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         double _meaninglessPageTurnSliderCurrentValue;
         public double MeaninglessPageTurnSliderCurrentValue
         {
+            get => _meaninglessPageTurnSliderCurrentValue;
             set => _meaninglessPageTurnSliderCurrentValue = value;
         }
 
@@ -97,15 +100,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         public override void ViewDisappearing()
         {
+            if (_hasUnsavedChanges)
+            {
+                _settingsService.FullWidthScoreScrollSpeedMultiplier = _fullWidthScoreScrollSpeedSliderCurrentValue;
+            }
+
             // Both values are turned into whole 0.05 steps before comparing, so slider jitter
             // within one step does not rewrite the setting. For example, 0.21 and 0.24 both give
             // step 4 and nothing is saved, while 0.26 gives step 5 and is saved.
             if (_hasUnsavedChanges &&
                 (int)(_meaninglessPageTurnSliderCurrentValue / FullWidthScoreMeaninglesPageTurnSliderStep) !=
-                 (int)(_settingsService.FullWidthScoreMeaninglessPageTurn / FullWidthScoreMeaninglesPageTurnSliderStep)
+                 (int)(_settingsService.MeaninglessPageSectionRatio / FullWidthScoreMeaninglesPageTurnSliderStep)
                 )
             {
-                _settingsService.FullWidthScoreMeaninglessPageTurn = _meaninglessPageTurnSliderCurrentValue;
+                _settingsService.MeaninglessPageSectionRatio = _meaninglessPageTurnSliderCurrentValue;
             }
         }
     }

@@ -8,7 +8,6 @@ using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Storage;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts;
@@ -17,7 +16,8 @@ using Wellevia.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Wellevia.ClientApp.Core.ContextIcons;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Utils;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -29,22 +29,31 @@ namespace Wellevia.ClientApp.Core.ViewModels
         readonly MvxObservableCollection<ContentItemViewModel> _stripItems;
         string _contentStripId;
 
-        public string TextHintResource { get; }
-            = LocalizationKeys.Hint_NoSharedMusic.Localize();
+        public SharedMusicViewModel(IPlatformInvoke<IUserProfileApi> contentPlaftorm, IContentViewModelFactory contentViewModelFactory)
+        {
+            _contentPlaftorm = contentPlaftorm;
+            _contentViewModelFactory = contentViewModelFactory;
+            _stripItems = new MvxObservableCollection<ContentItemViewModel>();
+        }
+
+        public override string TextHintResource { get; }
+            = Localization.Default.GetText("Hint_NoSharedMusic");
 
         protected override SortMenuType MenuType
-            => SortMenuType.SharedMusicSortMenu;
+            => SortMenuType.Music;
 
         public override void Prepare(NavLink link)
         {
             base.Prepare(link);
 
-            // The strip id must be in the link parameters; a missing key throws here rather than
-            // failing later when the strip is loaded.
-            if (!link.Parameters.ContainsKey(GetName(x => Keys.ContentStripId, false)))
+            // The strip id must be the link's id; a missing id throws here rather than failing
+            // later when the strip is loaded.
+            if (link?.Id == null)
                 throw new ArgumentNullException($"Content strip id is not provided.");
 
-            _contentStripId = link.Parameters[GetName(x => Keys.ContentStripId, false)];
+            NavLink = link;
+            _contentStripId = link.Id.ToString();
+            _requestData = true;
         }
 
         /// <summary>
@@ -60,15 +69,39 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             // With no subset given, the whole current paged result is used; a subset narrows the
             // refresh to those items.
-            var temp = subset ?? _pagedResult.Result.PagingResult;
+            var temp = subset ?? _stripItems;
 
             // Only items with non-null available content are kept; the available list is fully
             // replaced, never appended to.
             var availableItems = (from playlist in temp
-                                  where playlist.AvailableContent != null
+                                  where playlist.Item != null
                                   select playlist).ToList();
 
-            _availableItems.ReplaceWith(availableItems);
+            Items.ReplaceWith(availableItems);
+        }
+
+        /// <summary>
+        /// Fetches the next page of the music shared with the user and lists what is available.
+        /// </summary>
+        protected override async Task GetItems()
+        {
+            // A first page starts the list again.
+            if (_viewOptions.ContinuationToken == null)
+                _stripItems.Clear();
+
+            var page = await _contentPlaftorm.Invoke(api => api.GetSharedMusicPaged(_contentStripId, _viewOptions));
+
+            foreach (var item in page?.Items ?? new List<StripItemModel>())
+            {
+                var viewModel = _contentViewModelFactory.Create(item, _navigationService);
+                if (viewModel != null)
+                    _stripItems.Add(viewModel);
+            }
+
+            PopulateAvailableItems();
+
+            _viewOptions.ContinuationToken = page?.ContinuationToken;
+            _requestData = !LoadAllItems && !string.IsNullOrEmpty(page?.ContinuationToken);
         }
     }
 }

@@ -1,12 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Services.Tutorials;
-using Wellevia.ClientApp.Core.Static;
-using Wellevia.ClientApp.Core.Strings;
 using Wellevia.Platform.Contracts;
-using static Wellevia.ClientApp.Core.Translation.Resource;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -31,14 +29,16 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public MvxObservableCollection<TutorialItemViewModel> Tutorials { get; private set; }
 
         public string CurrentUrl
-        { set => _currentUrl = value; }
+        { get => _currentUrl; set => SetProperty(ref _currentUrl, value); }
 
         public void Initialize(TutorialAreaModel tutorialAreaModel, CancellationToken cancellationToken)
         {
-            // Only when new tutorials are reported is the first unviewed row preselected.
-            var showAreaTutorial = _tutorialService.CheckNewTutorials();
+            Enum.TryParse(tutorialAreaModel.AreaKey, true, out _currentTutorialArea);
+            var availableTutorials = tutorialAreaModel.Tutorials?.ToList() ?? new List<TutorialModel>();
 
-            var availableTutorials = tutorialAreaModel.Tutorials.ToList();
+            // Only when new tutorials are reported is the first unviewed row preselected.
+            var showAreaTutorial = _tutorialService.IsAvailableUnviewedTutorialForArea(availableTutorials, _currentTutorialArea);
+
             // The rows are rebuilt from a copy, so the list passed later is not shared with this
             // call.
             SetupTutorials(availableTutorials.ToList());
@@ -76,21 +76,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
             CurrentUrl = currentItem.Url;
             _currentUrl = currentItem.Url;
             // Records the chosen tutorial with the service.
-            _tutorialService.SetLocalTutorial(currentItem.Model);
+            _tutorialService.SetViewed(currentItem.Model, _currentTutorialArea);
         }
 
         private void SetupTutorials(List<TutorialModel> availableTutorials)
         {
-            var currentPackageTutorials = _tutorialService.GetTutorialAreaState();
+            var currentPackageTutorials = _tutorialService.GetAvailableTutorialForArea(_currentTutorialArea);
 
             Tutorials = new MvxObservableCollection<TutorialItemViewModel>(
                 availableTutorials
-                    .OrderBy(currenItem => currenItem.Order)
+                    .OrderBy(currenItem => currenItem.DisplayOrder)
                     .Select(currenItem =>
                         new TutorialItemViewModel(
                             currentPackageTutorials.LastOrDefault(c =>
-                                c.TutorialUrl == currenItem.Url &&
-                                c.Version == currenItem.Version) != null,
+                                c.Id == currenItem.Id) != null,
                             currenItem,
                             (tutorial) => SelectTutorialItem(tutorial),
                             () => Tutorials.FirstOrDefault(t => t.IsSelected) ?? Tutorials.FirstOrDefault()

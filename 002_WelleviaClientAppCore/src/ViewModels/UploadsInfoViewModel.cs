@@ -7,10 +7,8 @@ using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
-using Wellevia.ClientApp.Dialogs;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Shared;
-using ILibraryService = Wellevia.ClientApp.Core.Services.ILibraryService;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -28,23 +26,27 @@ namespace Wellevia.ClientApp.Core.ViewModels
     public UploadsInfoViewModel(UserFileRefModel item, Func<UserFileRefModel, Task> navigateHandler)
     {
       _navigateHandler = navigateHandler;
-      PreviewCommand = new MvxAsyncCommand(Command.FromAsync(Preview));
+      PreviewCommand = new MvxAsyncCommand(Preview);
 
       _item = item;
       UpdateOptions();
     }
 
+    public IMvxAsyncCommand PreviewCommand { get; }
+
     public UserFileRefModel Item => _item;
 
-    public string Cover => $"{Link.ApiRoot}/uploads/{_item.Id}/artifacts/thumbnail";
+    public string Id => _item.Id;
 
-    public string Title => _item.FileName;
+    public string Cover => _item.CoverImage?.Url;
+
+    public string Title => _item.Title;
 
     public string Artist => _item.Artist;
 
-    public string Instruments => string.Join(", ", _item.Instruments);
+    public string Instruments => _item.Instrument;
 
-    public DateTime CreatedAt => _item.CreatedAt.UtcDateTime;
+    public DateTime CreatedAt => _item.CreatedAt.ToUniversalTime();
 
     public string CreatedBy => "Uploaded by me";
 
@@ -68,6 +70,15 @@ namespace Wellevia.ClientApp.Core.ViewModels
     {
       _item = userFileModel;      
       RaisePropertyChanged(nameof(CreatedAt));
+    }
+
+    /// <summary>
+    /// An upload is available once the server has finished processing its file.
+    /// </summary>
+    private void UpdateOptions()
+    {
+      IsProcessed = _item.ProcessingStatus == ProcessingStatus.Completed;
+      IsAvailable = IsProcessed && _item.TotalPages > 0;
     }
 
     private async Task Preview()

@@ -1,4 +1,8 @@
-using Wellevia.ClientApp.Core.Static;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Security;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Services.DynamicSeats;
+using Wellevia.ClientApp.Core.Services.PreviewScore;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -11,6 +15,16 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private bool _isPerformancePermissonRequired;
 
         private string _zinfoniaId;
+
+        public WorktitleRibbonViewModel(IDialogService dialogService,
+            IUserProfileManager userProfileManager,
+            IScoreAccessLimitationService scoreAccessLimitationService,
+            IMvxNavigationService navigationService,
+            IDynamicSeatsService dynamicSeatsService,
+            IAuthenticationHandler authenticationHandler)
+            : base(dialogService, userProfileManager, scoreAccessLimitationService, navigationService, dynamicSeatsService, authenticationHandler)
+        {
+        }
 
         /// <summary>
         /// Both values are only stored together; neither is read in this class.

@@ -2,25 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using Newtonsoft.Json;
 using Wellevia.ClientApp.Core.ApiClient;
-using Wellevia.ClientApp.Core.Commands;
-using Wellevia.ClientApp.Core.Contracts.Factories;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Collections;
-using Wellevia.ClientApp.Core.Configuration.LinkParameters;
-using Wellevia.ClientApp.Core.Models.Messages;
 using Wellevia.ClientApp.Core.Models.Printing;
-using Wellevia.ClientApp.Core.Persistence.Interfaces;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services.Analytics;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Core.Services.Wellevia.Music;
 using Wellevia.ClientApp.Core.Services.PreviewScore;
 using Wellevia.ClientApp.Core.Services.Printing;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.ViewModels.ContentStrips.ContentStripFactory;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
@@ -29,9 +26,8 @@ using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Print;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Contracts.ViewModels;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
-using Wellevia.Platform.Contracts.User;
+using Wellevia.Shared;
 using System.Runtime.CompilerServices;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -83,6 +79,35 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private readonly PrintTimeUpdater _printUpdater;
         private bool _isPrintAvailable;
         private PrintPaymentResponse[] _activePrintRequests;
+        private readonly IDialogService _dialog;
+
+        public WorktitleViewModel(IMvxNavigationService navigationService,
+            IPlatformInvoke<IEditionApi> editionPlatform,
+            IPlatformInvoke<IPublisherApi> publisherPlatform,
+            IPrintPaymentService printPaymentService,
+            IContentViewModelFactory contentViewModelFactory,
+            ILibraryService libraryService,
+            IPartsProvider partsProvider,
+            IDialogService dialogService)
+            : base(navigationService)
+        {
+            _editionPlatform = editionPlatform;
+            _publisherPlatform = publisherPlatform;
+            _printPaymentService = printPaymentService;
+            _contentViewModelFactory = contentViewModelFactory;
+            _libraryService = libraryService;
+            _partsProvider = partsProvider;
+            _dialog = dialogService;
+            _cachedParts = new List<InstrumentViewModel>();
+            _parts = new List<InstrumentViewModel>();
+            _previewService = new Lazy<IPreviewService>(() => Mvx.IoCProvider.Resolve<IPreviewService>());
+
+            ViewAllPartsCommand = new MvxCommand(ToggleViewAllParts);
+            ShowDescriptionCommand = new MvxAsyncCommand(() => _dialog.ShowPopup(new DescriptionViewModel(_worktitleTitle, _description)));
+            ShowPublisherCommand = new MvxAsyncCommand(() => NavigateToLink(_itemModel?.Publisher?.Id == null ? null : new NavLink(_itemModel.Publisher.Id, LinkType.Publisher, _itemModel.Publisher.Name)));
+            ShowArtistCommand = new MvxAsyncCommand(() => NavigateToLink(_itemModel?.Artist?.Id == null ? null : new NavLink(_itemModel.Artist.Id, LinkType.Artist, _itemModel.Artist.Name)));
+            SaveCommand = new MvxAsyncCommand(SaveFavouriteItem);
+        }
 
         public IList<InstrumentViewModel> Parts => _parts;
 
@@ -94,63 +119,74 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public bool IsSkeleton
         {
-            set => this.RaiseAndSetIfChanged(ref _isSkeleton, value);
+            get => _isSkeleton;
+            set => SetProperty(ref _isSkeleton, value);
         }
 
         public string WorkTitleViewAllParts
         {
-            set => this.RaiseAndSetIfChanged(ref _workTitleViewAllTitle, value);
+            get => _workTitleViewAllTitle;
+            set => SetProperty(ref _workTitleViewAllTitle, value);
         }
 
         public string PartsTitle
         {
-            set => this.RaiseAndSetIfChanged(ref _partsTitle, value);
+            get => _partsTitle;
+            set => SetProperty(ref _partsTitle, value);
         }
 
         public string WorktitleTitle
         {
-            set => this.RaiseAndSetIfChanged(ref _worktitleTitle, value);
+            get => _worktitleTitle;
+            set => SetProperty(ref _worktitleTitle, value);
         }
 
         public string SubTitle
         {
-            set => this.RaiseAndSetIfChanged(ref _subTitle, value);
+            get => _subTitle;
+            set => SetProperty(ref _subTitle, value);
         }
 
         public string CopyrightTitle
         {
-            set => this.RaiseAndSetIfChanged(ref _copyright, value);
+            get => _copyright;
+            set => SetProperty(ref _copyright, value);
         }
 
         public string Artist
         {
-            set => this.RaiseAndSetIfChanged(ref _artist, value);
+            get => _artist;
+            set => SetProperty(ref _artist, value);
         }
 
         public IList<InstrumentationModel> InstrumentationIcons
         {
             get => _instrumentationIcons;
-            private set => this.RaiseAndSetIfChanged(ref _instrumentationIcons, value);
+            private set => SetProperty(ref _instrumentationIcons, value);
         }
 
         public string Instrumentation
         {
-            set => this.RaiseAndSetIfChanged(ref _instrumentation, value);
+            get => _instrumentation;
+            set => SetProperty(ref _instrumentation, value);
         }
 
         public string Publisher
         {
-            set => this.RaiseAndSetIfChanged(ref _publisher, value);
+            get => _publisher;
+            set => SetProperty(ref _publisher, value);
         }
 
         public string Genre
         {
-            set => this.RaiseAndSetIfChanged(ref _genre, value);
+            get => _genre;
+            set => SetProperty(ref _genre, value);
         }
 
         public string Edition
         {
-            set => this.RaiseAndSetIfChanged(ref _edition, value);
+            get => _edition;
+            set => SetProperty(ref _edition, value);
         }
 
         /// <summary>
@@ -162,7 +198,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get => _coverImage?.Url;
             private set
             {
-                if (value.IsNotNullOrEmpty() && _coverImage == null)
+                if (!string.IsNullOrEmpty(value) && _coverImage == null)
                 {
                     _coverImage = new AssetModel() { Url = value };
                 }
@@ -174,29 +210,33 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public string HeaderCover
         {
             get => _headerCover;
-            private set => this.RaiseAndSetIfChanged(ref _headerCover, value);
+            private set => SetProperty(ref _headerCover, value);
         }
 
         public MvxAsyncCommand ShowDescriptionCommand { get; }
 
         public bool IsSaved
         {
-            set => this.RaiseAndSetIfChanged(ref _isSaved, value);
+            get => _isSaved;
+            set => SetProperty(ref _isSaved, value);
         }
 
         public ContentStripViewModel RelatedMusic
         {
-            set => this.RaiseAndSetIfChanged(ref _relatedMusic, value);
+            get => _relatedMusic;
+            set => SetProperty(ref _relatedMusic, value);
         }
 
         public string Description
         {
-            set => this.RaiseAndSetIfChanged(ref _description, value);
+            get => _description;
+            set => SetProperty(ref _description, value);
         }
 
         public bool IsPrintAvailable
         {
-            set => this.RaiseAndSetIfChanged(ref _isPrintAvailable, value);
+            get => _isPrintAvailable;
+            set => SetProperty(ref _isPrintAvailable, value);
         }
 
         /// <summary>
@@ -207,7 +247,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool HasMultiInstruments
         {
             get => _displayAllParts;
-            set => this.RaiseAndSetIfChanged(ref _displayAllParts, value);
+            set => SetProperty(ref _displayAllParts, value);
         }
 
         public bool IsRestricted { get; set; }
@@ -224,7 +264,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// True only when there are no active print requests, because the label is "print" exactly
         /// when the request array is null or empty.
         /// </summary>
-        public bool IsPrintPaid => PrintButtonLabel == Strings.Print_PRINT;
+        public bool IsPrintPaid => PrintButtonLabel == AppResource.Print;
 
         /// <summary>
         /// One or more active print requests switch the label to the printed text. The paid flag
@@ -232,8 +272,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         public string PrintButtonLabel =>
             _activePrintRequests != null && _activePrintRequests.Length > 0
-                ? Strings.Print_PRINTED
-                : Strings.Print_PRINT;
+                ? AppResource.PrintedMusic
+                : AppResource.Print;
 
         public string PrintButtonColor => IsPrintPaid ? "White" : "Orange";
 
@@ -242,177 +282,186 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public IMvxCommand ShowArtistCommand { get; }
         public IMvxCommand InstrumentationSearchCommand { get; }
 
-        protected virtual PartsSource PartsSource => PartsSource.Other;
+        /// <summary>
+        /// Saves the edition to the library, or removes it when it is saved.
+        /// </summary>
+        public IMvxAsyncCommand SaveCommand { get; }
+
+        protected virtual PartsSource PartsSource => PartsSource.Worktitle;
 
         public IMvxAsyncCommand PrintCommand { get; }
         /// <summary>
-        /// This is async void, so exceptions from the awaited calls, including the
-        /// InvalidOperationException for a link that is neither a sequence link nor an
-        /// EditionNavLink, are not returned to the caller. The parts provider is switched into
-        /// Zinfonia mode for sequence parameters and out of it for edition links.
+        /// This is async void, so exceptions from the awaited calls are not returned to the caller;
+        /// platform errors are shown in a dialog. An EditionNavLink names the edition by its
+        /// publisher catalog id; any other link names it by its id.
         /// </summary>
         public override async void Prepare(NavLink link)
         {
             base.Prepare(link);
             _link = link;
 
-            // Zinfonia edition
-            if (link.Parameters is SimpleSequenceParameters wts)
+            IsSkeleton = true;
+            try
             {
-                _zinfoniaId = wts.Sequence;
-                _partsProvider.Zinfonia = true;
-            }
-            // Regular edition
-            else
-            {
-                var editionNavLink = link as EditionNavLink;
-                if (editionNavLink != null)
+                EditionModel editionModel;
+                // An edition link is read as an edition even when it opens the work title page.
+                var partsSource = link?.LinkType == LinkType.Edition ? PartsSource.Edition : PartsSource;
+                var partsId = link?.Id?.ToString();
+                if (link is EditionNavLink editionNavLink && editionNavLink.EditionCatalogId != null)
                 {
-                    _partsProvider.Zinfonia = false;
-
-                    // A link carrying a model reuses it. Otherwise the edition is fetched by Id.
-                    // In both cases the active print requests are looked up by the edition's
-                    // EnsembleId before the model is stored.
-                    if (editionNavLink.EditionModel != null)
-                    {
-                        var editionModel = await _partsProvider.SetInstrumentMetadataAndGetEditionAsync(editionNavLink.EditionModel);
-                        _activePrintRequests = await _printPaymentService.GetCurrentActiveRequestsPerEdition(editionModel.EnsembleId);
-                        _itemModel = editionModel;
-                    }
-                    else
-                    {
-                        var editionModel = await _partsProvider.SetInstrumentMetadataAndGetEditionAsync(editionNavLink.Id);
-                        _activePrintRequests = await _printPaymentService.GetCurrentActiveRequestsPerEdition(editionModel.EnsembleId);
-                        _itemModel = editionModel;
-                    }
+                    editionModel = await _publisherPlatform.Invoke(api => api.GetEdition(editionNavLink.PublisherId, editionNavLink.EditionCatalogId));
+                    partsSource = PartsSource.Edition;
+                    partsId = editionModel?.Id;
                 }
                 else
                 {
-                    throw new InvalidOperationException("NavLink type is not an EditionNavLink");
+                    editionModel = await _partsProvider.GetModel(partsSource, partsId);
                 }
+
+                if (editionModel == null)
+                    return;
+
+                _itemModel = editionModel;
+                _editionId = editionModel.Id;
+                _activePrintRequests = await _printPaymentService.GetActive(editionModel.Link?.ResourceOwnerRef, editionModel.Id);
+                await PopulateAsync(editionModel, partsId, partsSource);
             }
-        }
-
-        public override void ViewAppearing()
-        {
-            base.ViewAppearing();
-
-            _partsProvider.UserChanged += RefreshPaymentStatus;
-            _partsProvider.InstrumentDownloadsChanged += RefreshPaymentStatus;
-            // Removing the handler before adding it keeps it attached once, even when
-            // ViewAppearing runs several times without a matching ViewDisappeared.
-            _partsProvider.InstrumentsLoaded -= _partsProvider.DownloadContentCheckPartsLoaded;
-            _partsProvider.InstrumentsLoaded += _partsProvider.DownloadContentCheckPartsLoaded;
-        }
-
-        public override void ViewDisappeared()
-        {
-            // Every handler attached in ViewAppearing is detached here, so the provider's events
-            // stop reaching this page while it is hidden.
-            _partsProvider.UserChanged -= RefreshPaymentStatus;
-            _partsProvider.InstrumentDownloadsChanged -= RefreshPaymentStatus;
-            _partsProvider.InstrumentsLoaded -= _partsProvider.DownloadContentCheckPartsLoaded;
-
-            base.ViewDisappeared();
+            catch (PlatformInvokeException ex)
+            {
+                await ex.ShowDialogAsync(_dialog);
+            }
+            finally
+            {
+                IsSkeleton = false;
+            }
         }
 
         /// <summary>
-        /// The model and the link are persisted when an edition model is loaded. For a Zinfonia
-        /// edition only the link is stored, and nothing is stored when neither is set.
+        /// Fills the page from the edition: header, parts, saved state and related music.
         /// </summary>
-        protected override void SaveModelState(IMvxBundle bundle)
+        private async Task PopulateAsync(EditionModel model, string partsId, PartsSource partsSource)
         {
-            if (_itemModel != null)
+            var partsList = await _partsProvider.GetParts(partsId, partsSource);
+
+            _cachedParts.Clear();
+            foreach (var part in partsList)
             {
-                // Persist the item model
-                bundle.Data.AddSerializableValue(_modelStateKey, _itemModel);
-                // Persist the parameter
-                bundle.Data.AddSerializableValue(_linkStateKey, this._link);
+                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink));
             }
-            else if (_zinfoniaId != null)
-            {
-                // Persist the parameter
-                bundle.Data.AddSerializableValue(_linkStateKey, this._link);
-            }
+            _parts = _cachedParts.ToList();
 
-            base.SaveModelState(bundle);
-        }
+            this.Cover = (model.CoverImage ?? model.Cover)?.Url;
+            this.HeaderCover = (model.CoverImage ?? model.Cover)?.Url;
 
-        /// <summary>
-        /// Restoring runs only once per instance. After SetLoadedState, later calls go straight to
-        /// the base implementation.
-        /// </summary>
-        protected override async void ReloadModelState(IMvxBundle bundle)
-        {
-            if (this.HasLoadedState)
-            {
-                base.ReloadModelState(bundle);
-                return;
-            }
+            this.WorkTitleViewAllParts = AppResource.ViewAll;
+            this.PartsTitle = AppResource.Parts;
+            this.WorktitleTitle = model.Title;
+            this.CopyrightTitle = model.Copyright;
+            this.Artist = model.ArtistName ?? model.Artist?.Name;
+            this.InstrumentationIcons = InstrumentationModel.CreateInstance(model.InstrumentationIcons);
+            this.Instrumentation = model.Instrumentation;
+            this.SubTitle = model.SubTitle;
 
-            IEnumerable<InstrumentModel> partsList;
-            // The stored link is read as an EditionNavLink, and it is dereferenced without a null
-            // check on the next lines.
-            var link = bundle.Data.GetValueOrDefault<EditionNavLink>(_linkStateKey);
-            this._link = link;
-
-            // A link with an embedded model loads its instrumentations directly. A Zinfonia id
-            // goes through the parts provider. With neither, only the base state is restored and
-            // the loaded flag is not set.
-            if (link.EditionModel != null)
-            {
-                var model = link.EditionModel;
-                this._editionId = model.EnsembleId;
-                partsList = await model.LoadInstrumentationsAsync(false);
-            }
-            else if (_zinfoniaId != null)
-            {
-                partsList = await _partsProvider.GetPartsListAsync(id: _zinfoniaId);
-            }
-            else
-            {
-                base.ReloadModelState(bundle);
-                return;
-            }
-
-            // The edition model is read from the bundle only after the parts list is obtained, and
-            // it is needed for the instrumentation icons below.
-            _itemModel = bundle.Data.GetValueOrDefault<EditionModel>(_modelStateKey);
-
-            this.Cover = await _partsProvider.GetCoverUrlAsync(partsList);
-
-            this.WorkTitleViewAllParts = _partsProvider.ViewAllPartLabel;
-            this.PartsTitle = _partsProvider.PartsLabel;
-            this.WorktitleTitle = _partsProvider.WorkTitle;
-            this.CopyrightTitle = _partsProvider.Copyright;
-            this.Artist = _partsProvider.ArtistsConcatenated;
-            this.InstrumentationIcons = await _partsProvider.GetListOfIcons(_itemModel);
-            this.SubTitle = _partsProvider.SubTitle;
-
-            this.Description = _partsProvider.Description;
-            this.Publisher = _partsProvider.Publisher;
-            this.Genre = _partsProvider.Genre;
-            this.Edition = _partsProvider.Edition;
-            this.HasMultiInstruments = _partsProvider.HasMultipleParts;
-            // Only an explicit false marks the page as restricted. A null or true Accessible value
-            // leaves it unrestricted.
-            this.IsRestricted = link.Accessible == false;
+            this.Description = model.Description;
+            this.Publisher = model.Publisher?.Name;
+            this.Genre = model.Genre.ToBulletDelimittedList();
+            this.Edition = model.Edition;
+            this.HasMultiInstruments = model.HasMultiInstruments || _cachedParts.Count > 1;
+            this.IsRestricted = model.IsIpRestricted;
+            this.IsPrintAvailable = model.IsPrintable;
 
             this.SetRestrictionsOnParts();
 
             // These properties are computed and have no setters that notify, so the view must be
-            // told about them explicitly once the inputs have been restored.
+            // told about them explicitly once the inputs are set.
+            RaisePropertyChanged(nameof(Parts));
             RaisePropertyChanged(nameof(CanViewAllParts));
             RaisePropertyChanged(nameof(PartsCount));
             RaisePropertyChanged(nameof(PrintButtonLabel));
             RaisePropertyChanged(nameof(PrintButtonColor));
             RaisePropertyChanged(nameof(IsPrintButtonVisible));
 
-            // Calls the provider's loaded handler directly, with no sender or arguments, so
-            // download and payment state is checked after a restore without waiting for an event.
-            _partsProvider.DownloadContentCheckPartsLoaded(sender: null, e: null);
+            this.IsSaved = await _libraryService.CheckIsInLibrary(EditionLink());
 
-            this.SetLoadedState();
+            var related = await _editionPlatform.Invoke(api => api.GetRelated(model.Id));
+            if (related != null)
+            {
+                this.RelatedMusic = _contentViewModelFactory.Create(new ContentStripBundleModel(ContentStripSourceType.RelatedMusic, related), _navigationService);
+            }
+        }
+
+        /// <summary>
+        /// The library link of the loaded edition; a model without its own link gets an edition
+        /// link by id.
+        /// </summary>
+        private LinkModel EditionLink()
+        {
+            return _itemModel?.Link ?? new LinkModel { LinkType = LinkType.Edition, ResourceRef = _editionId };
+        }
+
+        /// <summary>
+        /// Opens the page of the publisher or artist of the edition; no link does nothing.
+        /// </summary>
+        private Task NavigateToLink(NavLink link)
+        {
+            return _navigationService.NavigateToLink(link);
+        }
+
+        /// <summary>
+        /// The model and the link are persisted when an edition model is loaded; nothing is stored
+        /// before that.
+        /// </summary>
+        protected override void SaveModelState(IMvxBundle bundle)
+        {
+            if (_itemModel != null)
+            {
+                // Persist the item model
+                bundle.Data[_modelStateKey] = JsonConvert.SerializeObject(_itemModel);
+                // Persist the parameter
+                bundle.Data[_linkStateKey] = JsonConvert.SerializeObject(this._link);
+            }
+
+            base.SaveModelState(bundle);
+        }
+
+        /// <summary>
+        /// Restoring runs only while no edition is loaded; after that, later calls go straight to
+        /// the base implementation.
+        /// </summary>
+        protected override async void ReloadModelState(IMvxBundle bundle)
+        {
+            if (_itemModel != null || bundle?.Data == null)
+            {
+                base.ReloadModelState(bundle);
+                return;
+            }
+
+            // With no stored model only the base state is restored.
+            if (bundle.Data.TryGetValue(_modelStateKey, out var modelState) == false)
+            {
+                base.ReloadModelState(bundle);
+                return;
+            }
+
+            if (bundle.Data.TryGetValue(_linkStateKey, out var linkState))
+            {
+                this._link = JsonConvert.DeserializeObject<NavLink>(linkState);
+            }
+
+            _itemModel = JsonConvert.DeserializeObject<EditionModel>(modelState);
+            _editionId = _itemModel?.Id;
+
+            try
+            {
+                if (_itemModel != null)
+                {
+                    await PopulateAsync(_itemModel, _itemModel.Id, PartsSource.Edition);
+                }
+            }
+            catch (PlatformInvokeException ex)
+            {
+                await ex.ShowDialogAsync(_dialog);
+            }
 
             base.ReloadModelState(bundle);
         }
@@ -428,34 +477,27 @@ namespace Wellevia.ClientApp.Core.ViewModels
             SetRestrictionsOnParts();
         }
         /// <summary>
-        /// Both user changes and download changes re-run the same check of the loaded parts.
-        /// </summary>
-        private void RefreshPaymentStatus(object sender, EventArgs e)
-        {
-            _partsProvider.DownloadContentCheckPartsLoaded(sender: null, e: null);
-        }
-
-        /// <summary>
-        /// Resets every part's paid state to unknown and forgets the active requests, which turns
-        /// the print label back to its unpaid text.
+        /// Forgets the active requests, which turns the print label back to its unpaid text.
         /// </summary>
         private void DisableViewPrintStatus()
         {
-            Parts.ForEach(x => { x.IsPaid = null; });
             _activePrintRequests = null;
+            RaisePropertyChanged(nameof(PrintButtonLabel));
+            RaisePropertyChanged(nameof(PrintButtonColor));
         }
 
         private void SetRestrictionsOnParts()
         {
-            // A part is restricted only when the user is restricted and the part's view type is
-            // not one of the accessible types. Unrestricted users never get restricted parts.
-            var userRestricted = AppViewModel.IsUserRestricted(_user);
+            // A part is restricted only when the user is restricted, that is has no valid
+            // subscription. Unrestricted users never get restricted parts.
+            var userProfileManager = Mvx.IoCProvider.Resolve<IUserProfileManager>();
+            var userRestricted = userProfileManager.HasValidSubscription() == false;
 
             // Works on the cached parts, so entries missing from the displayed list are updated
             // too.
             foreach (var part in _cachedParts)
             {
-                part.IsRestricted = userRestricted && NavLink.s_accessibleTypes.Contains(part.ContentModel.View) == false;
+                part.IsRestricted = userRestricted;
             }
         }
 
@@ -473,51 +515,26 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
         }
 
-        private void OnPrintTimeUpdated()
-        {
-            // The congratulations link replaces the current one only when both a price and a page
-            // limit are present. An empty value for either leaves the link unchanged.
-            if (_printUpdater != null && _printUpdater.PrintPrice.IsNotNullOrEmpty() && _printUpdater.PrintPageLimit.IsNotNullOrEmpty())
-            {
-                // This flag is static, so once set it applies across all instances of
-                // CongratsNavLink.
-                CongratsNavLink.IsPrintRequested = true;
-                _link = new CongratsNavLink()
-                {
-                    Id = _editionId,
-                    ConfigurationParameters = new CongratsConfigurationParameters()
-                    {
-                        PrintPageLimit = _printUpdater.PrintPageLimit,
-                        PrintPrice = _printUpdater.PrintPrice,
-                    },
-                    Accessible = _link.Accessible
-                };
-            }
-        }
-
+        /// <summary>
+        /// Saves the edition to the library, or removes it when it is already saved; the result
+        /// of the call becomes the saved state.
+        /// </summary>
         protected async Task<bool> SaveFavouriteItem()
         {
-            EditionNavLink editionNavLink = _link as EditionNavLink;
+            var link = EditionLink();
+            var items = new List<LinkModel> { link };
 
-            // Prefers the content model's id and falls back to the edition link's Id. For other
-            // link types without a content model, the id is null.
-            string editionId = _link.ContentModel?.Id ?? (_link as EditionNavLink)?.Id;
-            // The callback logs analytics with the toggled value. The result of the toggle becomes
-            // the saved state.
-            var isSaved = (await _browseContentProvider.ToggleFavouriteItem(editionId, value =>
+            bool isSaved;
+            if (_isSaved)
             {
-                AnalyticsLogger.OnEventButtonSaveItemOrToggle(_link.Label, _link.Group,
-                    Analytics_FromModel(_link.ContentModel) ?? editionNavLink?.AnalyticsFrom, value);
-            }));
+                isSaved = !await _libraryService.Remove(items);
+            }
+            else
+            {
+                isSaved = await _libraryService.Add(items);
+            }
 
             IsSaved = isSaved;
-
-            // partsProvider relies on viewModel.FavoriteItemSaved - has to be set after the Toggle call.
-            if (_partsProvider.DownStateType == DownStateType.Ensemble && editionNavLink?.EditionModel != null)
-            {
-                _partsProvider.FavoriteItemSaved = isSaved;
-                await _partsProvider.SetInstrumentMetadataAndGetEditionAsync(editionNavLink.EditionModel);
-            }
 
             return isSaved;
         }

@@ -15,18 +15,14 @@ namespace Wellevia.Platform.Contracts.DynamicSeats
 
         public SeatGroupInfoModel SeatGroupInfo
         {
-            // ReSharper disable once ValueParameterNotUsed
-            set
-            {
-            }
+            get => seatGroupInfo;
+            set => seatGroupInfo = value;
         }
 
         public DynamicSeatModel DynamicSeat
         {
-            // ReSharper disable once ValueParameterNotUsed
-            set
-            {
-            }
+            get => dynamicSeat;
+            set => dynamicSeat = value;
         }
     }
 }

@@ -97,6 +97,18 @@ namespace Wellevia.Platform.Contracts.Print
                         get;
                         set;
         }
+
+        public DateTime CreatedOn
+        {
+                        get;
+                        set;
+        }
+
+        public DateTime ModifiedOn
+        {
+                        get;
+                        set;
+        }
         #endregion
     }
 }

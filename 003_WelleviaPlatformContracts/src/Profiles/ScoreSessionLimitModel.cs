@@ -28,5 +28,10 @@ namespace Wellevia.Platform.Contracts.Profiles
         /// </summary>
         /// <value>The SignalR connection ID.</value>
         public string SignalrConnectionId { get; set; }
+
+        /// <summary>
+        /// True when the session belongs to another device that holds the user's score session.
+        /// </summary>
+        public bool HasReachedLimits { get; set; }
     }
 }

@@ -90,6 +90,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
 
         public bool IsVisible { get; set; }
 
+        /// <summary>
+        /// A layer that is drawn on but not yet saved under a name.
+        /// </summary>
+        public bool IsProvisional { get; set; }
+
         public DateTime CreatedAt { get; set; }
 
         public DateTime UpdatedAt { get; set; }

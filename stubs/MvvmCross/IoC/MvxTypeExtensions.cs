@@ -28,5 +28,25 @@ namespace MvvmCross.IoC
         {
             return types.Select(t => new ServiceTypeAndImplementationTypePair(t.GetInterfaces().ToList(), t));
         }
+
+        /// <summary>
+        /// Registers one lazily created instance of each implementation under all its service types.
+        /// </summary>
+        public static void RegisterAsLazySingleton(this IEnumerable<ServiceTypeAndImplementationTypePair> pairs)
+        {
+            var ioc = MvxSingleton<IMvxIoCProvider>.Instance;
+            foreach (var pair in pairs)
+            {
+                var sync = new object();
+                object instance = null;
+                Func<object> shared = () =>
+                {
+                    lock (sync)
+                        return instance ?? (instance = ioc.IoCConstruct(pair.ImplementationType));
+                };
+                foreach (var serviceType in pair.ServiceTypes)
+                    ioc.RegisterSingleton(serviceType, shared);
+            }
+        }
     }
 }

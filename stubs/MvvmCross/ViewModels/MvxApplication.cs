@@ -19,6 +19,12 @@ namespace MvvmCross.ViewModels
             return GetType().GetTypeInfo().Assembly.CreatableTypes();
         }
 
+        /// <summary>Registers the app start that the platform resolves and starts.</summary>
+        protected void RegisterAppStart<TMvxAppStart>() where TMvxAppStart : class, IMvxAppStart
+        {
+            Mvx.IoCProvider.LazyConstructAndRegisterSingleton<IMvxAppStart, TMvxAppStart>();
+        }
+
         /// <summary>One TType, constructed with injection when first resolved, serves TInterface.</summary>
         protected void RegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface
         {

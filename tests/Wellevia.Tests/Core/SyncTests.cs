@@ -41,7 +41,7 @@ namespace Wellevia.Tests.Core
         {
             CoreTestServices.Setup();
             Mvx.IoCProvider.RegisterSingleton<IMvxLogProvider>(new MvxSerilogLogProvider());
-            Mvx.IoCProvider.RegisterSingleton<IIdentityService>(new TestIdentity());
+            Mvx.IoCProvider.RegisterSingleton<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IIdentityService>(new TestIdentity());
             Assert.True((await CoreTestServices.Authentication.LoginWithCredentials("anna@example.com", "violin123", null, CancellationToken.None)).IsSuccessful);
             var id = Guid.NewGuid().ToString();
 

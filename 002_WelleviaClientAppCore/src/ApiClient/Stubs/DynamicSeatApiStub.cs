@@ -24,7 +24,15 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
         /// </summary>
         private const int MaxSessionSeconds = 60;
 
+        /// <summary>
+        /// Fake network latency of every call.
+        /// </summary>
+        private const int FakeLatencyInMilliseconds = 200;
+        private const string SeatGroupRef = "stub-seat-group";
+
         private string _seatCode;
+        private string _sessionId;
+        private bool _isSessionExtended;
         private DateTime _sessionMaxTimeExpiration;
         private DateTime _idleTimeExpiration;
         private readonly IConnectivitySettings _connectivitySettings;
@@ -41,17 +49,17 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
         public async Task<DynamicSeatModel> RenewAsync(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
         {
             var random = new Random();
-            var result = random.Next(20) > 1
-                ? DynamicSeatClaimResult.Success
-                : DynamicSeatClaimResult.AlreadyClaimed;
+            var result = random.Next(20) > 1 && _connectivitySettings.IsConnected
+                ? DynamicSeatClaimResult.SeatIsAvailable
+                : DynamicSeatClaimResult.NoSeat;
 
             // The fake latency is not cancellable, so cancellation is only seen in the later
             // delay.
-            await Task.Delay(_connectivitySettings.FakeLatencyInMilliseconds);
+            await Task.Delay(FakeLatencyInMilliseconds);
 
-            if (result != DynamicSeatClaimResult.Success)
+            if (result != DynamicSeatClaimResult.SeatIsAvailable)
             {
-                return new DynamicSeatModel(result);
+                return new DynamicSeatModel { ResultCode = result, SessionId = inputModel?.SessionId };
             }
 
             // A new code is issued when there is none, or when it has passed either limit.
@@ -60,6 +68,8 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
                 || DateTime.UtcNow > _idleTimeExpiration)
             {
                 _seatCode = Guid.NewGuid().ToString();
+                _sessionId = inputModel?.SessionId ?? Guid.NewGuid().ToString("n");
+                _isSessionExtended = false;
                 // The session limit is only set for a new code, so renewals cannot extend it past
                 // 60 seconds.
                 _sessionMaxTimeExpiration = DateTime.UtcNow + TimeSpan.FromSeconds(MaxSessionSeconds);
@@ -68,7 +78,7 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
             // inside the 30-second window.
             _idleTimeExpiration = DateTime.UtcNow + TimeSpan.FromSeconds(IdleSeconds);
 
-            var model = new DynamicSeatModel(result, _seatCode, TimeSpan.FromSeconds(RenewalSeconds));
+            var model = CreateSeatModel(result);
 
             // If cancelled here, the delay throws and the built model is not returned, though the
             // seat state has already changed.
@@ -80,12 +90,90 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
         {
             var model = await RenewAsync(inputModel, cancellationToken);
             // Only failures wait, so a caller retrying on failure is held back by ConnectionDelay.
-            if (model.Result != DynamicSeatClaimResult.Success)
+            if (model.ResultCode != DynamicSeatClaimResult.SeatIsAvailable)
             {
                 await Task.Delay(TimeSpan.FromSeconds(ConnectionDelay), cancellationToken);
             }
 
             return model;
+        }
+
+        public async Task<SeatGroupWithSeatModel> GetInstitutionGroupInfo()
+        {
+            await Task.Delay(FakeLatencyInMilliseconds);
+            return new SeatGroupWithSeatModel
+            {
+                SeatGroupInfo = new SeatGroupInfoModel
+                {
+                    SeatGroupRef = SeatGroupRef,
+                    ChannelRef = SeatGroupRef,
+                    RenewTime = TimeSpan.FromSeconds(RenewalSeconds),
+                    IdleTimeOut = TimeSpan.FromSeconds(IdleSeconds),
+                    ExtensionPeriod = TimeSpan.FromSeconds(MaxSessionSeconds)
+                },
+                DynamicSeat = IsSeatLive() ? CreateSeatModel(DynamicSeatClaimResult.SeatIsAvailable) : null
+            };
+        }
+
+        public Task<DynamicSeatModel> Claim(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
+        {
+            return RenewImmediatelyAsync(inputModel, cancellationToken);
+        }
+
+        /// <summary>
+        /// Pushes the session limit out once more; only the seat's own session can extend it.
+        /// </summary>
+        public async Task<DynamicSeatModel> ExtendSession(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
+        {
+            await Task.Delay(FakeLatencyInMilliseconds, cancellationToken);
+            if (!IsSeatLive() || inputModel?.SessionId != _sessionId)
+            {
+                return new DynamicSeatModel { ResultCode = DynamicSeatClaimResult.SessionExpired, SessionId = inputModel?.SessionId };
+            }
+
+            _sessionMaxTimeExpiration = DateTime.UtcNow + TimeSpan.FromSeconds(MaxSessionSeconds);
+            _idleTimeExpiration = DateTime.UtcNow + TimeSpan.FromSeconds(IdleSeconds);
+            _isSessionExtended = true;
+            return CreateSeatModel(DynamicSeatClaimResult.SeatIsAvailable);
+        }
+
+        public Task<DynamicSeatModel> LeaveScore(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
+        {
+            return ReleaseSession(inputModel, cancellationToken);
+        }
+
+        public async Task<DynamicSeatModel> ReleaseSession(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
+        {
+            await Task.Delay(FakeLatencyInMilliseconds, cancellationToken);
+            var model = new DynamicSeatModel { ResultCode = DynamicSeatClaimResult.SessionExpired, SessionId = inputModel?.SessionId, SeatCode = _seatCode };
+            if (inputModel?.SessionId == _sessionId)
+            {
+                _seatCode = null;
+                _sessionId = null;
+            }
+
+            return model;
+        }
+
+        private bool IsSeatLive()
+        {
+            return !string.IsNullOrWhiteSpace(_seatCode)
+                   && DateTime.UtcNow <= _sessionMaxTimeExpiration
+                   && DateTime.UtcNow <= _idleTimeExpiration;
+        }
+
+        private DynamicSeatModel CreateSeatModel(DynamicSeatClaimResult result)
+        {
+            return new DynamicSeatModel
+            {
+                ResultCode = result,
+                SeatCode = _seatCode,
+                SessionId = _sessionId,
+                IdleTimeExpiration = _idleTimeExpiration,
+                SessionMaxTimeExpiration = _sessionMaxTimeExpiration,
+                SessionExpiryTime = _sessionMaxTimeExpiration < _idleTimeExpiration ? _sessionMaxTimeExpiration : _idleTimeExpiration,
+                IsSessionExtended = _isSessionExtended
+            };
         }
     }
 }

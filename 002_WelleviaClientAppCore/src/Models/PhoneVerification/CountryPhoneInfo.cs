@@ -1,4 +1,5 @@
 using System;
+using Wellevia.ClientApp.Core.Services;
 
 namespace Wellevia.ClientApp.Core.Models.PhoneVerification
 {
@@ -16,6 +17,16 @@ namespace Wellevia.ClientApp.Core.Models.PhoneVerification
             this.IsoThreeLetterCode = isoThreeLetterCode;
             this.EnglishName = englishName;
             this.PhoneCode = phoneCode;
+            this.LocalizedName = englishName;
+        }
+
+        /// <summary>
+        /// Takes the country's name in the user's language from the service.
+        /// </summary>
+        public CountryPhoneInfo(ICountryIsoToLocalizedNameService isoToLocalizedNameService, string isoTwoLetterCode, int phoneCode)
+            : this(isoTwoLetterCode, null, null, phoneCode)
+        {
+            this.LocalizedName = isoToLocalizedNameService.GetLocalizedName(isoTwoLetterCode) ?? isoTwoLetterCode;
         }
 
         /// <summary>
@@ -28,6 +39,13 @@ namespace Wellevia.ClientApp.Core.Models.PhoneVerification
         /// Stored without a leading plus sign.
         /// </summary>
         public readonly int PhoneCode { get; }
+
+        public readonly string LocalizedName { get; }
+
+        /// <summary>
+        /// The dialling code with its plus sign, so 44 becomes "+44".
+        /// </summary>
+        public string FormattedPhoneCode => $"+{this.PhoneCode}";
 
         /// <summary>
         /// Returns a fixed string for each listed code and computes one for any other code.

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Extensions;
-using Wellevia.Platform.Contracts.Logging;
 
 namespace Wellevia.ClientApp.Core.Services.Analytics
 {

@@ -10,6 +10,8 @@ namespace Wellevia.ClientApp.Core.Services.Analytics
     {
         public AnalyticsEvent(int id, string name)
         {
+            Id = id;
+            Name = name;
         }
 
         public int Id { get; set; }

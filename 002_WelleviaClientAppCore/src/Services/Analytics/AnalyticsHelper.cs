@@ -3,18 +3,11 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
-using Wellevia.ClientApp.Core.DependencyInjection;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Security;
-using Wellevia.ClientApp.Core.Services.Distribution;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
-using Wellevia.ClientApp.Core.ViewModels.Profile;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
-using Wellevia.ClientApp.Shared;
-using Wellevia.ClientApp.Shared.Analytics;
-using Wellevia.Platform.Contracts.Logging;
 
 namespace Wellevia.ClientApp.Core.Services.Analytics
 {
@@ -26,7 +19,7 @@ namespace Wellevia.ClientApp.Core.Services.Analytics
         /// </summary>
         private static readonly ISet<Type> _ignoredPopupViewModels = new HashSet<Type>
         {
-            typeof(TourPopupViewModel)
+            typeof(TutorialViewModel)
         };
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using MvvmCross;
 
 namespace Wellevia.ClientApp.Core.Services.Analytics
 {
@@ -12,6 +13,6 @@ namespace Wellevia.ClientApp.Core.Services.Analytics
         /// <summary>
         /// Created on first use of Service, not at startup.
         /// </summary>
-        private static Lazy<IAnalyticsService> _lazyAnalytics;
+        private static Lazy<IAnalyticsService> _lazyAnalytics = new Lazy<IAnalyticsService>(() => Mvx.IoCProvider.Resolve<IAnalyticsService>());
     }
 }

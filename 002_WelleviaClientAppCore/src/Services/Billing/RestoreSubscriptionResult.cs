@@ -14,11 +14,14 @@ namespace Wellevia.ClientApp.Core.Services.Billing
         public AssignReceiptResult? AssignResult { get; }
         public ReceiptModel ReceiptModel { get; }
 
-        RestoreSubscriptionResult(
+        public RestoreSubscriptionResult(
             PurchaseFetchResult fetchResult, 
             ReceiptModel receiptModel, 
             AssignReceiptResult? assignResult)
         {
+            FetchResult = fetchResult;
+            ReceiptModel = receiptModel;
+            AssignResult = assignResult;
         }
     }
 }

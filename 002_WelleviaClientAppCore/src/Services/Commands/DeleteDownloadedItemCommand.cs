@@ -4,7 +4,6 @@ using MvvmCross.Plugin.Messenger;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Music;
-using Wellevia.ClientApp.Core.ViewModels.Messages;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.Core.Infrastructure;
 

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Core.ViewModels.Messages;
 using MvvmCross.Plugin.Messenger;
 using Wellevia.ClientApp.Core.Models;
 using Polly;

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Logging;
 using Wellevia.ClientApp.Core.Services.Printing;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.Platform.Contracts.Music;

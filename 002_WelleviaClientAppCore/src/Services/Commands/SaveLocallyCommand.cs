@@ -1,16 +1,12 @@
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Analytics;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.MvxMessages;
 using Wellevia.ClientApp.Core.Services.PhoneVerification;
 using Wellevia.ClientApp.Core.Services.PreviewScore;
 using Wellevia.ClientApp.Core.Validation;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
-using Wellevia.DynamicValidation.Validators;
 using Wellevia.Platform.Contracts.Content;
 
 namespace Wellevia.ClientApp.Core.Services.Commands

@@ -1,8 +1,6 @@
 using System;
 using MvvmCross.Navigation;
-using Wellevia.ClientApp.Core.Events;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.MvxMessages;
 
 namespace Wellevia.ClientApp.Core.Services.Commands
 {

@@ -1,12 +1,8 @@
 using System;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Analytics;
-using Wellevia.ClientApp.Core.Features;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Core.Services.NonFunctionalNotifyTasks;
 using Wellevia.ClientApp.Core.Services.PreviewScore;
 using Wellevia.Platform.Contracts.Content;
 

@@ -9,17 +9,14 @@ using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
-using Wellevia.ClientApp.Core.Events;
-using Wellevia.ClientApp.Core.Services.KdaAction;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.ScoreViewer.Shared.Selection.Parameters;
 using System.Linq;
-using Wellevia.ClientApp.Core.Exceptions.Extensions;
 using Wellevia.Platform.Contracts;
-using Wellevia.Platform.Contracts.ApiErrors;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.ClientApp.Core.Utils;
+using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Services.Commands
 {
@@ -78,12 +75,10 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task<bool> ShareMusicItem(MusicItemViewModel musicItem)
         {
-            // Packages are never shared here; only a non-package item whose model is a link goes
-            // on to the share flow.
-            if (!musicItem.IsPackage && musicItem.ItemModel.Item is LinkModel link)
+            // Only an item whose model is a link goes on to the share flow.
+            if (musicItem.Model?.Link is LinkModel link)
             {
-                return await SharingExtentions.ShareItem(_dialogService, _shareProvider, link,
-                    () => { InitiateAnnotationsSync(); });
+                return await ShareItem(link, musicItem.Title, () => { InitiateAnnotationsSync(); });
             }
 
             return false;
@@ -92,10 +87,9 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task<bool> SharePlaylist(ContentItemViewModel playlistItemViewModel)
         {
-            if (playlistItemViewModel.Item is LinkModel link)
+            if (playlistItemViewModel.Item?.Link is LinkModel link)
             {
-                return await SharingExtentions.ShareItem(_dialogService, _shareProvider, link,
-                    () => { InitiateAnnotationsSync(); });
+                return await ShareItem(link, playlistItemViewModel.Title, () => { InitiateAnnotationsSync(); });
             }
 
             return false;
@@ -106,23 +100,23 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         {
             // Without a server-side file reference there is nothing to share, so the method
             // returns false.
-            var userFileRef = await _uploadService.SingleOrDefaultUserFileRefAsync(uploadsInfoViewModel.Upload);
+            var userFileRef = uploadsInfoViewModel.Item;
 
             // share
             if (userFileRef != null)
             {
-                var valueTuple = await _sharePlatform.RunAsync(a => a.PostAsync(userFileRef.Ref));
-                if (valueTuple.Error == null)
+                var shareInfo = await SaveShareInfo(LinkType.Uploads, userFileRef.Id);
+                if (shareInfo != null)
                 {
-                    var shareInfo = valueTuple.Result;
                     return await ShareUserFileAndSync(userFileRef, shareInfo);
                 }
                 else
                 {
                     // If the platform post fails, the reference is shared locally and annotation
                     // sync starts once that share completes.
-                    return await _shareProvider.ShareUserFileOrPackageRefCommand(userFileRef,
-                        () => { InitiateAnnotationsSync(); });
+                    var shared = _shareProvider.Share(CreateShareModel(LinkType.Uploads, userFileRef.Id, userFileRef.Title, null));
+                    InitiateAnnotationsSync();
+                    return shared;
                 }
             }
 
@@ -132,24 +126,15 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task<bool> ShareAnnotation(AnnotationInfoViewModel annotationViewModel)
         {
-            // The server's copy of the annotation is preferred; the view model's own annotation is
-            // used only when the lookup returns null.
-            var annotation = await _uploadService.SingleOrDefaultAnnotationAsync(annotationViewModel.Annotation) ??
-                             annotationViewModel.Annotation;
+            var annotation = annotationViewModel.Annotation;
             if (annotation != null)
             {
-                // The file reference may be null; the fallback reads it without a null check, so
-                // it must exist when the annotation platform post fails.
-                var userFileRef = await _uploadService.SingleOrDefaultUserFileRefAsync(annotationViewModel.UploadModel);
-                var valueTask = await _sharePlatform.RunAsync(a => a.PostAsync(annotation.Ref));
-                return valueTask.Error == null
-                    ? await ShareAnnotationAndSync(annotation, valueTask.Result)
-                    : await ShareAnnotationForNormalItem(annotation, userFileRef);
+                return await Share(annotation, null);
             }
             else
             {
-                await _dialogService.ShowDefaultOkAsync(Strings.ShareAnnotationNotuploadedTitle,
-                    Strings.ShareAnnotationNotuploadedMessage);
+                await _dialogService.ShowAsync(AppResource.ShareAnnotationNotFound,
+                    AppResource.ShareAnnotationDialogTitle, "OK");
                 return false;
             }
         }
@@ -161,121 +146,77 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<bool> Share(AnnotationModel annotation, UserFileRefModel userFileRef)
         {
-            var valueTask = await _sharePlatform.RunAsync(a => a.PostAsync(annotation.Ref));
-            return valueTask.Error == null
-                ? await ShareAnnotationAndSync(annotation, valueTask.Result)
-                : await ShareAnnotationForNormalItem(annotation, userFileRef);
+            var shareInfo = await SaveShareInfo(LinkType.Annotation, annotation.Id);
+            return shareInfo != null
+                ? await ShareAnnotationAndSync(annotation, shareInfo)
+                : _shareProvider.Share(CreateShareModel(LinkType.Annotation, annotation.Id, annotation.Title ?? userFileRef?.Title, null));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task<bool> ShareAnnotationForNormalItem(AnnotationModel annotation,
-            UserFileRefModel userFileRef)
+        private async Task<bool> ShareItem(LinkModel link, string title, Action onShared)
         {
-            // Stays false whenever the user declines, dismisses the prompt, or the copy or its
-            // post fails.
-            bool success = false;
-
-            // Some annotations are of normal messages
-            if (annotation.FeatureDescriptor == null && userFileRef.NormalItem)
-            {
-                var result = await _dialogService.CanShareAnnotationOfNormalItem(userFileRef);
-                // A null answer means the prompt was dismissed and is treated the same as a
-                // refusal.
-                if (result.HasValue)
-                {
-                    if (result.Value)
-                    {
-                        // USER GAVE PERMISSION
-
-                        // Ideally, you do not want to copy an annotation and instead create a new one. 
-                        // But this is not supported by the backend, yet. And we don't want to explain our users 
-                        // that this copy of the user file might get lost if you synchronize your instruments with
-                        // the backend (because that's the current logic with userFileReferences and mappings from guid to ref).
-                        // So, in the future, we need to substitute this piece of code with some server-side code which
-                        // creates a new item (if it's a normal item) and otherwise get's refs from already synchronized 
-                        // user files.
-
-                        var copyUserFileRef = await _sharePlatform.RunAsync(a =>
-                            a.PostCopyUserFileRefAsync(userFileRef.OwnerUserRef, userFileRef.Ref,
-                                userFileRef.Title));
-                        // The share post runs only after the copy exists, because the copy's own
-                        // ref is what gets shared.
-                        if (copyUserFileRef.Error == null)
-                        {
-                            var copyUserFileRef2 = copyUserFileRef.Result;
-                            var valueTuple2 = await _sharePlatform.RunAsync(async a =>
-                                                  await a.PostAsync(copyUserFileRef2.Ref));
-                            if (valueTuple2.Error == null)
-                            {
-                                var shareInfo = valueTuple2.Result;
-                                success = await ShareForNewItemAndSync(copyUserFileRef2, shareInfo);
-                                // The "item created" notice is shown even if the share step
-                                // returned false, since the copy already exists by then.
-                                await _dialogService.ShowOkAsync(Strings.ShareItemCreatedTitle,
-                                    Strings.ShareItemCreatedMessage);
-                            }
-                        }
-                        else
-                        {
-                            await _dialogService.ShowErrorAsync(copyUserFileRef.Error, copyUserFileRef.RawError,
-                                copyUserFileRef.RawResponse);
-                        }
-                    }
-                }
-            }
-
-            return success;
+            var shareInfo = await SaveShareInfo(link.LinkType, link.ResourceRef);
+            var shared = _shareProvider.Share(CreateShareModel(link.LinkType, link.ResourceRef, title, shareInfo?.Id));
+            if (shared)
+                onShared?.Invoke();
+            return shared;
         }
-        
+
+        /// <summary>
+        /// Stores the share on the server; null when the server could not be reached or refused.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<ShareInfo> SaveShareInfo(LinkType linkType, string resourceRef)
+        {
+            try
+            {
+                return await _sharePlatform.Invoke2(a => a.Save(new ShareInfo
+                {
+                    Link = new LinkModel { LinkType = linkType, ResourceRef = resourceRef }
+                }));
+            }
+            catch (PlatformInvokeException ex)
+            {
+                _log?.Warn($"share of {linkType} {resourceRef} not saved: {ex.Message}");
+                return null;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ShareModel CreateShareModel(LinkType linkType, string resourceRef, string title, string shareId)
+        {
+            var linkParser = Mvx.IoCProvider.Resolve<IUrlLinkParser>();
+            return new ShareModel
+            {
+                Link = linkParser.GetSaveShareLink(resourceRef, linkType),
+                ResourceRef = resourceRef,
+                LinkType = linkType.ToString(),
+                Title = title,
+                Message = shareId
+            };
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task<bool> ShareUserFileAndSync(
             UserFileRefModel userFileRef,
             ShareInfo shareInfo)
         {
-            ShareModel share = new ShareModel
-            {
-                Id = $"{shareInfo.Id}",
-                Title = $"{shareInfo.Title}",
-                Param = shareInfo.Ref,
-                Type = nameof(UserFileRefModel).ToLowerInvariant()
-            };
-            // Only this path persists the share with the provider; the annotation and copied-file
-            // paths pass false.
-            shareInfo = await _shareProvider.PersistShareInfo(share, shareProviderPersist: true);
-            return await _shareProvider.Share(shareInfo);
+            ShareModel share = CreateShareModel(LinkType.Uploads, shareInfo.Link?.ResourceRef ?? userFileRef.Id, userFileRef.Title, shareInfo.Id);
+            var shared = _shareProvider.Share(share);
+            if (shared)
+                InitiateAnnotationsSync();
+            return await Task.FromResult(shared);
         }
-        
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task<bool> ShareForNewItemAndSync(UserFileRefModel assetRef, ShareInfo shareInfo)
-        {
-            // The title comes from the copied file reference rather than the share info.
-            ShareModel share = new ShareModel
-            {
-                Id = $"{shareInfo.Id}",
-                Title = $"{assetRef.Title}",
-                Param = shareInfo.Ref,
-                Type = nameof(UserFileRefModel).ToLowerInvariant()
-            };
-            shareInfo = await _shareProvider.PersistShareInfo(share, shareProviderPersist: false);
-            return await _shareProvider.Share(shareInfo);
-        }
-        
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task<bool> ShareAnnotationAndSync(
             AnnotationModel annotation,
             ShareInfo shareInfo)
         {
-            ShareModel share = new ShareModel
-            {
-                Id = $"{shareInfo.Id}",
-                Title = $"{shareInfo.Title}",
-                Param = shareInfo.Ref,
-                Type = nameof(AnnotationModel).ToLowerInvariant()
-            };
-            shareInfo = await _shareProvider.PersistShareInfo(share, shareProviderPersist: false);
-            return await _shareProvider.Share(shareInfo);
+            ShareModel share = CreateShareModel(LinkType.Annotation, shareInfo.Link?.ResourceRef ?? annotation.Id, annotation.Title, shareInfo.Id);
+            return await Task.FromResult(_shareProvider.Share(share));
         }
-        
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitiateAnnotationsSync()
         {
@@ -289,8 +230,10 @@ namespace Wellevia.ClientApp.Core.Services.Commands
                     InstrumentAnnotationModel, ISyncApi<InstrumentAnnotationModel>>>();
 
                 // Page annotations are synced before instrument annotations.
-                await pageSyncService.SyncAsync();
-                await annotationSyncService.SyncAsync();
+                await pageSyncService.PushAsync();
+                await pageSyncService.PullAsync();
+                await annotationSyncService.PushAsync();
+                await annotationSyncService.PullAsync();
             });
         }
     }

@@ -1,9 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Threading;
 using MvvmCross.Plugin.Messenger;
-using Wellevia.ClientApp.Core.Events;
 using Wellevia.ClientApp.Core.ViewModels.Instrument;
-using Wellevia.Platform.Contracts.Help;
 using Wellevia.Platform.Contracts.Profiles;
 
 namespace Wellevia.ClientApp.Core.Services.Commands

@@ -3,18 +3,13 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Exceptions.Extensions;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Shared;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
-using Wellevia.ClientApp.ScoreViewer.Shared.Models.Exceptions;
-using Wellevia.ClientApp.ScoreViewer.Shared.Models.Kda;
 using Wellevia.Platform.Contracts;
-using Wellevia.Platform.Contracts.ApiErrors;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.Shared.Error;
 
 namespace Wellevia.ClientApp.Core.Services.Commands
 {

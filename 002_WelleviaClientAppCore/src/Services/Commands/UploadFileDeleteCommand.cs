@@ -5,11 +5,8 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 
-using Wellevia.Platform.Contracts.App;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.Platform.Contracts.Connect;
 using Wellevia.Platform.Contracts.Profiles;
-using Wellevia.Platform.Contracts.Incident;
 
 using MvvmCross.Base;
 using MvvmCross.Logging;
@@ -17,18 +14,12 @@ using MvvmCross.Navigation;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 
-using Wellevia.Shared.Messages;
-using Wellevia.Shared.Interfaces;
-using Wellevia.ClientApp.Core.Services.Navigation;
 using Wellevia.ClientApp.Core.Messages;
-using Wellevia.ClientApp.Core.Messages.Download;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Models.UserFile;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels.User;
-using Wellevia.ClientApp.Resources;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 
 using PhoneNumbers;
@@ -86,28 +77,16 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         {
             // The file record is fetched before the dialog because its file name is shown as the
             // dialog's heading; a failure here means no prompt is ever shown.
-            var userFile = await _uploadPlatform.Invoke(api => api.GetById(userFileId));
-
-            var result = await _dialogService.DisplayAlertWithPreparation(
-                userFile.FileName,
-                LocalizedText.Book_Delete_UploadConfirmationPrompt_Title,
-                ""
-                , LocalizedText.Book_Delete_Prepare_Description
-                 , LocalizedText.Book_Delete_UploadConfirmationPrompt_Message
-                 , LocalizedText.Label_Cancel
-                 , LocalizedText.Label_Delete);
+            var userFile = await _uploadPlatform.Invoke(api => api.GetUploadInfo(userFileId));
 
             // Only an explicit cancel stops the deletion; any other dialog result, such as a
             // dismissal, falls through to the delete call.
-            switch (result)
+            if (await ConfirmDelete(userFile) == false)
             {
-                case ConfirmActionResult.NegativeAction:
-                    return false;
+                return false;
             }
 
-            // The server reports success by returning exactly 1; any other count is treated as a
-            // failed delete.
-            return 1 == await _uploadPlatform.Invoke(api => api.Delete(userFileId));
+            return await DeleteOnServer(userFileId);
         }
 
         /// <summary>
@@ -122,62 +101,19 @@ namespace Wellevia.ClientApp.Core.Services.Commands
                 return false;
             }
 
-            var userFile = await _uploadPlatform.Invoke(api => api.GetById(uploadsInfo.UploadId));
+            var userFile = await _uploadPlatform.Invoke(api => api.GetUploadInfo(uploadsInfo.Id));
 
-            var result = await _dialogService.DisplayAlertWithPreparation(
-                userFile.FileName,
-                LocalizedText.Book_Delete_UploadConfirmationPrompt_Title,
-                ""
-                , LocalizedText.Book_Delete_Prepare_Description
-                 , LocalizedText.Book_Delete_UploadConfirmationPrompt_Message
-                 , LocalizedText.Label_Cancel
-                 , LocalizedText.Label_Delete);
-
-            switch (result)
+            if (await ConfirmDelete(userFile) == false)
             {
-                case ConfirmActionResult.NegativeAction:
-                    return false;
+                return false;
             }
 
-            // Local cleanup below runs only when the server delete returned 1, so a failed server
+            // Local cleanup below runs only when the server delete succeeded, so a failed server
             // delete leaves annotations and local copies untouched.
-            var res = 1 == await _uploadPlatform.Invoke(api => api.Delete(uploadsInfo.UploadId));
+            var res = await DeleteOnServer(uploadsInfo.Id);
             if (res)
             {
-                // Assumes RenownedIds has at least one entry; the first id is the document whose
-                // annotations are removed.
-                await _annoDataStore.DeleteByDocumentIdAsync(uploadsInfo.RenownedIds[0]);
-                long totalFileSize = 0;
-                // The size is recomputed after the delete, so it counts whatever annotation data
-                // is still stored for that document plus the upload's own bytes.
-                IEnumerable<InstrumentAnnotationDto> documentAnnotations = await _annoDataStore.GetByDocumentIdAsync(uploadsInfo.RenownedIds[0]);
-                foreach (InstrumentAnnotationDto documentAnnotation in documentAnnotations)
-                {
-                    if (documentAnnotation.Data != null)
-                    {
-                        totalFileSize += documentAnnotation.Data.LongCount();
-                    }
-                }
-
-                // A missing byte count adds 0, so the size text reflects annotations only, e.g.
-                // 2048 annotation bytes and null Bytes gives 2048.
-                totalFileSize += userFile.Bytes == null ? 0 : userFile.Bytes.Value;
-                uploadsInfo.Size = Utils.Utils.GetBytesReadable(totalFileSize);
-
-                // Only the first local file reference and its first document are removed; further
-                // references are left as they are.
-                var userUpload = await _userScoreUploadService.GetUserFileRefsByIdAsync(uploadsInfo.UploadId);
-                var userUploadCount = userUpload.Count();
-                if (userUploadCount > 0)
-                {
-                    var docId = userUpload.First().DocumentId;
-                    var UserUploadScores = await _userScoreUploadService.GetUserDocumentsByIdAsync(docId);
-                    if (UserUploadScores.Count() > 0)
-                    {
-                        var data = UserUploadScores.First().GetData();
-                        await _kdaDelete.Execute(new KdaItemRefModel(data, docId));
-                    }
-                }
+                await DeleteLocalCopies(uploadsInfo.Item?.UserFileId ?? uploadsInfo.Id);
             }
 
             return res;
@@ -191,7 +127,7 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         /// <returns>The <see cref="Task{bool}"/>.</returns>
         public async Task<bool> Execute(UserFileRefModel userFileRef)
         {
-            var userFile = await _uploadPlatform.Invoke(api => api.GetById(userFileRef.UserFileId));
+            var userFile = await _uploadPlatform.Invoke(api => api.GetUploadInfo(userFileRef.Id));
 
             // A missing record returns false before any dialog is shown.
             if (userFile == null)
@@ -199,45 +135,61 @@ namespace Wellevia.ClientApp.Core.Services.Commands
                 return false;
             }
 
-            var result = await _dialogService.DisplayAlert(
-                userFile.FileName,
-                LocalizedText.Book_Delete_UploadConfirmationPrompt_Title,
-                LocalizedText.Book_Delete_UploadConfirmationPrompt_Message,
-                LocalizedText.Label_Cancel, LocalizedText.Label_Delete);
-
-            switch (result)
+            if (await ConfirmDelete(userFile) == false)
             {
-                case ConfirmActionResult.NegativeAction:
-                    return false;
+                return false;
             }
 
             // Unlike the other overloads, true is returned only when the server delete succeeded
-            // and a local document was found and handed to the delete service.
-            int deleteResult = await _uploadPlatform.Invoke(api => api.Delete(userFileRef.UserFileId));
-
-            if (deleteResult == 1)
+            // and the local copy was handed to the delete service.
+            if (await DeleteOnServer(userFileRef.Id))
             {
-                var userUpload = await _userScoreUploadService.GetUserFileRefsByIdAsync(userFileRef.UserFileId);
-
-                var userUploadCount = userUpload.Count();
-                if (userUploadCount > 0)
-                {
-                    var docId = userUpload.First().DocumentId;
-
-                    var UserUploadScores = await _userScoreUploadService.GetUserDocumentsByIdAsync(docId);
-
-                    if (UserUploadScores.Count() > 0)
-                    {
-                        var data = UserUploadScores.First().GetData();
-                        _ = await _kdaDelete.Execute(new KdaItemRefModel(data, docId));
-
-                        // The delete service's own result is discarded, so true here does not
-                        // depend on whether the local removal succeeded.
-                        return true;
-                    }
-                }
+                return await DeleteLocalCopies(userFileRef.UserFileId);
             }
             return false;
+        }
+
+        /// <summary>
+        /// Asks before deleting; false only when the user cancels.
+        /// </summary>
+        private async Task<bool> ConfirmDelete(UserFileRefModel userFile)
+        {
+            var result = await _dialogService.ShowAsync(
+                userFile?.Title,
+                AppResource.UploadFileDelete,
+                AppResource.Delete,
+                AppResource.Cancel);
+            return result != false;
+        }
+
+        private async Task<bool> DeleteOnServer(string uploadId)
+        {
+            try
+            {
+                await _uploadPlatform.Invoke2(api => api.RemoveUpload(uploadId));
+                _messenger.Publish(new UploadsChangedMessage(this, CRUDType.Delete, uploadId, null));
+                return true;
+            }
+            catch (Exceptions.PlatformInvokeException ex)
+            {
+                _log?.Warn($"upload {uploadId} not deleted: {ex.Message}");
+                await _dialogService.ShowError(AppResource.UploadFileRemoveFailed);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Removes the annotations stored for the upload and its offline copy.
+        /// </summary>
+        private async Task<bool> DeleteLocalCopies(string userFileId)
+        {
+            var documentAnnotations = await _annoDataStore.FindBy(userFileId);
+            foreach (InstrumentAnnotationDto documentAnnotation in documentAnnotations ?? Enumerable.Empty<InstrumentAnnotationDto>())
+            {
+                await _annoDataStore.DeleteItemAsync(documentAnnotation);
+            }
+
+            return await _kdaDelete.DeleteInstrumentDatabase(userFileId);
         }
     }
 }

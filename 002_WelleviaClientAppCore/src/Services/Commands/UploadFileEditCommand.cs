@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
-using Wellevia.Platform.Contracts.App;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Profiles;
 
@@ -11,15 +11,12 @@ using MvvmCross.ViewModels;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 
-using Wellevia.ClientApp.Core.Services.Navigation;
-using Wellevia.ClientApp.Core.Messages.User;
-using Wellevia.ClientApp.Core.Messages.Download;
 using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.Cms.Release;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.User;
-using Wellevia.ClientApp.Resources;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 
@@ -63,67 +60,56 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         public async Task<CommandResult> Execute(LinkModel link, KdaStoreItem selectedItem)
         {
 
-            // A null link or a link whose label matches no upload yields EmptyResult without
+            // A null link or a link that matches no upload yields an empty result without
             // showing the popup.
             if (link == null)
             {
-                return CommandResult.EmptyResult;
+                return new CommandResult();
             }
 
             var uploadInfo = await GetUserFileRefModel(link);
             if (uploadInfo == null)
             {
-                return CommandResult.EmptyResult;
+                return new CommandResult();
             }
 
-            var popupResult = await _dialogService.DisplayAlertWithCustomLayout(
-                uploadInfo.FileNameWithoutExtension.Trim(), 
-                LocalizedText.Score_Edit_DialogTitle,
-                LocalizedText.Score_Edit_DialogDescription, 
-                LocalizedText.Label_Cancel, 
-                LocalizedText.Label_Save,
-                ViewModelLocator.UploadPopup, 
-                _uploadPlatform,
-                _messenger
-            );
-
-            // The popup is expected to be backed by UploadPopupViewModel; any other view model
-            // ends the command with EmptyResult.
-            var uploadViewModel = popupResult.ViewModel as UploadPopupViewModel;
-            if (uploadViewModel == null)
+            var uploadViewModel = new UploadPopupViewModel
             {
-                return CommandResult.EmptyResult;
-            }
+                Title = uploadInfo.Title?.Trim(),
+                Artist = uploadInfo.Artist,
+                Instruments = uploadInfo.Instrument
+            };
 
-            // The typed title is used only on the positive action; cancel or dismissal leaves the
-            // name unchanged.
-            var changedTitle = popupResult.DialogResult == ConfirmActionResult.PositiveAction ? uploadViewModel.TitleText : null;
-            if (popupResult.DialogResult != ConfirmActionResult.Dismissed && changedTitle != null)
+            // The typed values are used only when the popup is saved; cancel or dismissal leaves
+            // the upload unchanged.
+            var saved = await _dialogService.ShowPopup(uploadViewModel);
+            if (saved && !string.IsNullOrWhiteSpace(uploadViewModel.Title))
             {
-                // The extension is kept from the stored file type, e.g. title "Etude" with type
-                // "pdf" becomes "Etude.pdf".
-                uploadInfo.FileName = changedTitle + "." + uploadInfo.FileType;
-
-                var userFileUpdateModel = new UserFileUpdateModel(uploadInfo);
+                var userFileUpdateModel = new UserFileUpdateModel
+                {
+                    Id = uploadInfo.Id,
+                    Title = uploadViewModel.Title.Trim(),
+                    Artist = uploadViewModel.Artist,
+                    Instrument = uploadViewModel.Instruments
+                };
                 // The server is updated before the local item, so a failing update leaves the
                 // stored item as it was.
-                await _uploadPlatform.Invoke(api => api.Update(userFileUpdateModel));
+                await _uploadPlatform.Invoke2(api => api.UpdateUserFilleAsync(uploadInfo.Id, userFileUpdateModel, CancellationToken.None));
 
-                // The renamed upload is added to the item's upload list with this item's id as its
-                // only RenownedIds entry, which the delete path later reads at index 0.
-                selectedItem.UploadInfo.AddRange<UserFileRefModel, UploadsInfoViewModel>(
-                    new List<UserFileRefModel> { uploadInfo },
-                    x => new UploadsInfoViewModel() { FileName = x.FileNameWithoutExtension, Url = x.FileName, UploadId = x.UserFileId, Size = x.Bytes?.ToString(), RenownedIds = new List<string>() { selectedItem.Id } }
-                );
+                uploadInfo.Title = userFileUpdateModel.Title;
+                uploadInfo.Artist = userFileUpdateModel.Artist;
+                uploadInfo.Instrument = userFileUpdateModel.Instrument;
 
-                await _kdaItemDataStore.UpdateAsync(selectedItem);
+                if (selectedItem != null)
+                {
+                    selectedItem.Title = uploadInfo.Title;
+                    await _kdaItemDataStore.AddOrUpdateItemAsync(selectedItem);
+                }
+
+                _messenger.Publish(new UploadsChangedMessage(this, CRUDType.Update, link.ResourceRef, uploadInfo.UserFileId));
             }
 
-            return new CommandResult
-            {
-                DialogResult = popupResult.DialogResult,
-                UploadedFile = uploadInfo
-            };
+            return new CommandResult();
         }
 
 
@@ -134,11 +120,7 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         /// <returns>The <see cref="Task{UserFileRefModel}"/>.</returns>
         private async Task<UserFileRefModel> GetUserFileRefModel(LinkModel link)
         {
-            var fileRefs = await _uploadPlatform.Invoke(api => api.GetUploads());
-            // Matches by exact file name against the link label, so a renamed file or two uploads
-            // sharing a name pick the first match or none.
-            var uploadedFile = fileRefs.FirstOrDefault(x => x.FileName == link.Label); 
-            return uploadedFile;
+            return await _uploadPlatform.Invoke(api => api.GetUploadInfo(link.ResourceRef));
         }
     }
 }

@@ -1,21 +1,14 @@
 using System;
 using System.Threading.Tasks;
 
-using Wellevia.Platform.Contracts.App;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.Platform.Contracts.Connect;
 using Wellevia.Platform.Contracts.Search;
-using static Wellevia.Platform.Contracts.Content.RenderMode;
 
 using MvvmCross.Navigation;
 
-using Wellevia.Shared.Extensions;
-using Wellevia.ClientApp.Core.Services.Navigation;
-using Wellevia.ClientApp.Core.Services.Learning;
-using Wellevia.ClientApp.Core.Messages.Download;
-using Wellevia.Platform.Contracts.Cms.Release;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Search;
 
 namespace Wellevia.ClientApp.Core.Services.Commands
 {
@@ -42,11 +35,8 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         /// <returns>The <see cref="Task"/>.</returns>
         public async Task Execute(LinkModel link)
         {
-            // The link is converted to a filter preset that becomes the navigation parameter of
-            // the catalog screen.
-            CatalogFilterPresetModel presetModel = link.ToModel();
-
-            await _navigationService.Navigate<InstrumentCatalogViewModel, CatalogFilterPresetModel>(presetModel);
+            // The saved filter presets are listed on their own screen.
+            await _navigationService.Navigate<SavedFiltersViewModel>();
 
         }
     }

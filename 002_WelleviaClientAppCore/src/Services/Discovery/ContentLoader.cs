@@ -4,11 +4,11 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Logging;
 using Wellevia.ClientApp.Core.Services.Tutorials;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.Platform.Contracts.Content;
@@ -50,7 +50,7 @@ namespace Wellevia.ClientApp.Core.Services.Discovery
             _mainThreadDispatcher = mainThreadDispatcher;
             _tutorialService = tutorialService;
             _syncRoot = new SemaphoreSlim(1, 1);
-            _log = LogProvider.GetLogFor(typeof(ContentLoader));
+            _log = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor(typeof(ContentLoader));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -58,27 +58,61 @@ namespace Wellevia.ClientApp.Core.Services.Discovery
         {
             try
             {
-                await discoveryView.Initialize(null, null, false, false);
+                // Blank: no strips and no carousel pages until the profile is loaded.
+                await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() =>
+                {
+                    discoveryView.ContentStrips.Clear();
+                    discoveryView.CarouselPages.Clear();
+                });
 
                 // Fake loading
                 await Task.Delay(1000);
 
-                // Profile loading and promo pages are only added when the view has no discovery
-                // data. A view that already has a profile skips straight to the promo pages.
-                if (discoveryView.Profile?.Discovery == null)
+                // Profile loading and promo pages are only added when no profile is loaded yet.
+                if (_contentProvider.IsApplicationProfileLoaded == false)
                 {
-                    if (discoveryView.Profile == null)
-                    {
-                        // The three loads run at the same time, and the combined task only
-                        // finishes when all of them do.
-                        var profileLoadTask = Task.WhenAll(discoveryView.LoadProfile(), discoveryView.LoadTutorialState(), _tutorialService.GetOrUpdateTutorials());
-                        await WaitForLoadProfileTimeoutOrSuccess(profileLoadTask, ApplicationProfileRequestTimeoutSeconds);
-                    }
+                    // The two loads run at the same time, and the combined task only
+                    // finishes when both do.
+                    var profileLoadTask = Task.WhenAll(_contentProvider.GetContentStrips(CancellationToken.None), _tutorialService.GetTutorialsByAreaAsync(TutorialArea.Discover));
+                    await WaitForLoadProfileTimeoutOrSuccess(profileLoadTask, ApplicationProfileRequestTimeoutSeconds);
 
-                    // An empty promo list is passed here, so carousels are only topped up by the
-                    // filling loop below.
-                    AddPromoPages(discoveryView.Pages, new List<StripItemModel>());
+                    // An empty promo list is passed here, so the carousel stays empty.
+                    await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() => AddPromoPages(discoveryView.CarouselPages, new List<StripItemModel>()));
                 }
+            }
+            catch (Exception e)
+            {
+                _log.Error(e);
+            }
+        }
+
+        /// <summary>
+        /// Loads the profile's strips and promo pages and puts them in the view; the wait gives
+        /// up after the profile timeout, and Reset ends it early.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task Load(IDiscoveryView discoveryView)
+        {
+            try
+            {
+                var stripsTask = _contentProvider.GetContentStrips(CancellationToken.None);
+                var promoTask = _contentProvider.GetPromo(CancellationToken.None);
+                await WaitForLoadProfileTimeoutOrSuccess(Task.WhenAll(stripsTask, promoTask), ApplicationProfileRequestTimeoutSeconds);
+                if (stripsTask.IsCompleted == false || promoTask.IsCompleted == false)
+                {
+                    _log.Warn("The application profile did not load in {0} seconds", ApplicationProfileRequestTimeoutSeconds);
+                    return;
+                }
+
+                var contentStrips = await stripsTask;
+                var promoPages = await promoTask;
+                var stripViewModels = contentStrips.Select(strip => (IContentStripViewModel)_contentItemViewModelFactory.Create(strip, _navigationService)).ToList();
+
+                await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() =>
+                {
+                    discoveryView.ContentStrips.ReplaceWith(stripViewModels);
+                    AddPromoPages(discoveryView.CarouselPages, promoPages);
+                });
             }
             catch (Exception e)
             {
@@ -118,36 +152,21 @@ namespace Wellevia.ClientApp.Core.Services.Discovery
             }
         }
 
+        /// <summary>
+        /// The promo pages make up the carousel; each page is one item of the carousel strip.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPromoPages(MvxObservableCollection<IContentItemViewModel> target, IList<StripItemModel> promoPages)
         {
-            var carouselPages = target.OfType<ContentItemViewModel>().Where(p => p.ContentStrip.IsCarousel);
+            var carousel = new ContentStripModel { Items = promoPages?.ToList() ?? new List<StripItemModel>() };
 
-            foreach (var cp in carouselPages)
-            {
-                // A new set is made for each carousel so strips never share item instances.
-                var stripItems = _contentItemViewModelFactory.CreateStripItems(promoPages);
+            // A new set is made for each call so views never share item instances.
+            var stripItems = carousel.Items
+                .Where(p => p != null)
+                .Select(p => (IContentItemViewModel)_contentItemViewModelFactory.Create(p, carousel, _navigationService))
+                .ToList();
 
-                // Fill the carousel with at least 2 strip items
-                while (cp.ContentStrip.StripItems.Count + stripItems.Count < 2)
-                {
-                    var next = _contentItemViewModelFactory.CreateStripItems(promoPages).First();
-                    next.PageIndex = 0;
-
-                    stripItems.Insert(0, next);
-                }
-
-                // Track current slide to preserve position and delay updating slide count
-                var currentSlide = cp.ContentStrip.CurrentSlide;
-                int slideCount = cp.ContentStrip.SlideCount;
-
-                // AddRange can change CurrentSlide and SlideCount, so both are put back right
-                // after.
-                cp.ContentStrip.StripItems.AddRange(stripItems);
-
-                cp.ContentStrip.CurrentSlide = currentSlide;
-                cp.ContentStrip.SlideCount = slideCount;
-            }
+            target.ReplaceWith(stripItems);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
@@ -10,9 +11,8 @@ using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.Platform.Contracts.DynamicSeats;
 using Wellevia.Shared;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Base;
 using Wellevia.ClientApp.Core.Messages;
-using Wellevia.Platform.Contracts.Shared;
+using Wellevia.ClientApp.Core.Resources;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Logging;
@@ -21,17 +21,14 @@ using MvvmCross.Navigation.EventArguments;
 using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.Shared.Resources;
 using Polly;
 using Timer = System.Timers.Timer;
 using Polly.Retry;
-using Wellevia.ClientApp.ScoreViewer.Shared.Exceptions;
 using System.Linq;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.Shared.Services;
 using Newtonsoft.Json.Serialization;
-using Wellevia.ClientApp.Core.Utils.PlatformInvoke;
 
 namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 {
@@ -61,6 +58,10 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		private CancellationTokenSource _leaveCancellationTokenSource;
 		private bool _wasSessionExpirationWarningShowed;
 		private SemaphoreSlim _semaphoreSlim;
+		/// <summary>
+		/// Guards the timers; a lock, so the timer helpers may call each other while holding it.
+		/// </summary>
+		private readonly object _timerLock = new object();
 		private const int SystemTimerDefaultIntervalMilliseconds = 100;
 		private bool _isSeatExtendable;
 		private const int MaxSessionTimeoutDialogDelay = 5000;
@@ -90,6 +91,8 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 			_asyncMessenger = asyncMessenger;
 			_mvxMessenger = mvxMessenger;
 			_dataStoreFactory = dataStoreFactory;
+			_semaphoreSlim = new SemaphoreSlim(1, 1);
+			_idleMessageHandler = _mvxMessenger.Subscribe<AppIdleChangedMessage>(ApplicationVisibilityChanged);
 		}
 
 		/// <summary>
@@ -97,25 +100,25 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		/// </summary>
 		public DynamicSeatGroupStatus CurrentSeatGroupStatus { get; private set; }
 
-        public string CurrentInstitutionName => _currentInstitutionInfo?.General.Name;
+        public string CurrentInstitutionName => _currentInstitutionInfo?.ChannelName;
 
-        public string CurrentSeatGroupRef => _currentInstitutionInfo?.Seats.SeatGroupRef;
+        public string CurrentSeatGroupRef => _currentInstitutionInfo?.SeatGroupRef;
 
-        public bool CurrentInstitutionCanSkipPhoneVerification => _currentInstitutionInfo?.General.CanSkipPhoneVerification ?? default;
+        public bool CurrentInstitutionCanSkipPhoneVerification => _currentInstitutionInfo?.SkipPhoneVerification ?? default;
 
         public string CurrentSessionId => _occupiedSeatModel?.SessionId;
 
 		public bool IsSeatOccupied =>
             _occupiedSeatModel != null &&
-            _occupiedSeatModel.ExtendCount != null &&
-            _occupiedSeatModel.SessionDurationMinutes != null &&
-            _occupiedSeatModel.SessionDurationMinutes >= TimeLeftToSessionExpiration.TotalMinutes;
+            _occupiedSeatModel.SeatCode != null &&
+            _occupiedSeatModel.ResultCode == DynamicSeatClaimResult.SeatIsAvailable &&
+            TimeLeftToSessionExpiration > TimeSpan.Zero;
 
         private TimeSpan TimeLeftToSessionExpiration =>
 			_occupiedSeatModel == null
 				? new TimeSpan()
-				: _occupiedSeatModel.SessionExpirationDateUtc.ToClientDateTime()
-				  - DateTime.UtcNow.ToClientDateTime();
+				: _occupiedSeatModel.SessionExpiryTime.ToUniversalTime()
+				  - DateTime.UtcNow;
 
 		public TimeSpan SessionTimeLeft
 		{
@@ -127,18 +130,18 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		}
 
         public bool CanExtendOrReleaseSeat => IsSeatOccupied &&
-                                              _occupiedSeatModel.ExtendCount < _occupiedSeatModel.MaxExtendAllowed;
+                                              !_occupiedSeatModel.IsSessionExtended;
 
-        public bool IsSeatExtended => CurrentSeatGroupStatus == DynamicSeatGroupStatus.Available &&
-                                      CanExtendOrReleaseSeat;
+        public bool IsSeatExtended => CurrentSeatGroupStatus == DynamicSeatGroupStatus.InsideGroup &&
+                                      IsSeatOccupied && _occupiedSeatModel.IsSessionExtended;
 
         private double SeatRenewInterval =>
-	        _occupiedSeatModel?.SessionDurationMinutes == null
-		        ? TimeSpan.FromSeconds(_occupiedSeatModel?.SessionDurationInSeconds ?? 0).TotalMilliseconds / 2
-		        : TimeSpan.FromMinutes(_occupiedSeatModel?.SessionDurationMinutes ?? 0).TotalMilliseconds / 2;
+	        _currentInstitutionInfo == null || _currentInstitutionInfo.RenewTime <= TimeSpan.Zero
+		        ? SystemTimerDefaultIntervalMilliseconds
+		        : _currentInstitutionInfo.RenewTime.TotalMilliseconds / 2;
 
         private bool DidUserReverseTime =>
-            TimeSpan.FromMinutes(_occupiedSeatModel.SessionDurationMinutes.Value) < TimeLeftToSessionExpiration;
+            _occupiedSeatModel.SessionMaxTimeExpiration.ToUniversalTime() - DateTime.UtcNow < TimeLeftToSessionExpiration;
 
         /// <summary>
         /// Resets institution and the seat.
@@ -153,8 +156,9 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 
 			try
 			{
-				_userProfileManager.ClearInstitution();
-				_userProfileManager.ClearOccupiedSeatSecure();
+				_occupiedSeatModel = null;
+				CurrentSeatGroupStatus = DynamicSeatGroupStatus.OutsideGroup;
+				_userProfileManager.UpdateExtendableDynamicSession(null);
 			}
 			catch (Exception exception)
 			{
@@ -191,8 +195,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		/// </summary>
 		public void StopSeatTimers()
 		{
-			_idleMessageHandler = _asyncMessenger.Subscribe<AppIdleChangedMessage>(ApplicationVisibilityChanged);
-			_semaphoreSlim?.Wait();
+			Monitor.Enter(_timerLock);
 			try
 			{
 				_seatRenewTimer?.Dispose();
@@ -207,7 +210,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 			}
 			finally
 			{
-				_semaphoreSlim?.Release();
+				Monitor.Exit(_timerLock);
 			}
 		}
 
@@ -228,7 +231,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 
 		private async void TryRenewSeat(object sender, System.Timers.ElapsedEventArgs e)
 		{
-			if (CurrentSeatGroupStatus != DynamicSeatGroupStatus.Unavailable && _seatRenewCancellationTokenSource == null)
+			if (CurrentSeatGroupStatus == DynamicSeatGroupStatus.InsideGroup && _seatRenewCancellationTokenSource == null)
 			{
 				_seatRenewCancellationTokenSource = new CancellationTokenSource();
 				await _semaphoreSlim.WaitAsync(_seatRenewCancellationTokenSource.Token);
@@ -241,7 +244,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 				}
 				finally
 				{
-					_seatRenewCancellationTokenSource.Cancel();
+					_seatRenewCancellationTokenSource?.Cancel();
 					_seatRenewCancellationTokenSource = null;
 					// Allow further renews of the seat
 					_semaphoreSlim.Release();
@@ -255,7 +258,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 			var viewModel = navigatedEventArgs.ViewModel;
 
 			// Skip if we still received the message after the user already logged out
-			if (!(viewModel is FormsScoreViewerViewModel scoreViewerViewModel) || ResetIfPerpetualLogin(viewModel))
+			if (!(viewModel is FormsScoreViewerViewModel scoreViewerViewModel))
 			{
 				return;
 			}
@@ -281,15 +284,14 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 
 		private void ShowDialogForSeatLoss(object obj, IMvxNavigateEventArgs navigatedEventArgs)
 		{
-			var viewModel = navigatedEventArgs.ViewModel;
-			// Skip if we still received the message after the user already logged out
-			if (ResetIfPerpetualLogin(viewModel))
+			// Skip if we still received the message after the seat was given up
+			if (_occupiedSeatModel == null || IsSeatOccupied)
 			{
 				return;
 			}
 
 			_navigationService.AfterNavigate -= ShowDialogForSeatLoss;
-			_mainThreadDispatcher.ExecuteOnMainThreadAsync(() => _dialogService.ShowErrorDialog(AppResources.SeatLossTitle, AppResources.SeatLossMessage.Fmt(CurrentSeatGroupRef)));
+			_mainThreadDispatcher.ExecuteOnMainThreadAsync(() => _dialogService.ShowAsync(AppResource.DynamicSeats_SeatIsNotAvailable, AppResource.DynamicSeats_YourSessionExpired, AppResource.Ok));
 		}
 
 		#region Idle Message Handlers
@@ -299,7 +301,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		/// </summary>
 		private void SetupSessionExpirationWarning()
 		{
-			_semaphoreSlim.Wait();
+			Monitor.Enter(_timerLock);
 			try
 			{
 				StopSessionExpirationWarningTimer();
@@ -310,12 +312,12 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 					AutoReset = false, // Never restart the timer since we will be changing Intervals
 				};
 				_sessionExpirationTimer.Elapsed += ShowSessionExpirationDialog;
-				StopSeatTimers();
+				_navigationService.AfterNavigate -= ShowDialogForSeatLoss;
 				_navigationService.AfterNavigate += ShowDialogForSeatLoss;
 			}
 			finally
 			{
-				_semaphoreSlim.Release();
+				Monitor.Exit(_timerLock);
 			}
 		}
 
@@ -324,7 +326,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		/// </summary>
 		private void ShowSessionExpirationDialog(object sender, System.Timers.ElapsedEventArgs e)
 		{
-			_semaphoreSlim.Wait();
+			Monitor.Enter(_timerLock);
 			try
 			{
 				if (!(_sessionExpirationTimer is null) && _sessionExpirationTimer.Interval < 1000)
@@ -336,21 +338,24 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 			}
 			finally
 			{
-				_semaphoreSlim.Release();
+				Monitor.Exit(_timerLock);
 			}
 
-			if (CurrentSeatGroupStatus == DynamicSeatGroupStatus.Unavailable)
+			_timeLeftForSessionExpirationChanged?.Invoke(this, EventArgs.Empty);
+
+			if (CurrentSeatGroupStatus != DynamicSeatGroupStatus.InsideGroup)
 			{
 				_log.Trace("Won't try to extend/release a seat while we are offline");
 				return;
 			}
 
 			if (SessionTimeLeft.TotalMinutes <= MinutesBeforeSessionExpirationToWarn &&
-			    SessionTimeLeft.TotalMinutes >= 0 && IsSeatOccupied)
+			    SessionTimeLeft.TotalMinutes >= 0 && IsSeatOccupied && !_wasSessionExpirationWarningShowed)
 			{
+				_wasSessionExpirationWarningShowed = true;
 				_mainThreadDispatcher.ExecuteOnMainThreadAsync(async () =>
 				{
-					var shouldExtendSession = await _dialogService.ShowMessageAsync(AppResources.SessionExpirationTitle, AppResources.SessionExtensionMessage);
+					var shouldExtendSession = await _dialogService.ShowAsync(string.Format(AppResource.DynamicSeats_SessionWillExpire, (int)Math.Ceiling(SessionTimeLeft.TotalMinutes)), AppResource.DynamicSeats_YourSessionWillExpire, AppResource.DynamicSeats_ExtendSeat, AppResource.Cancel);
 					if (shouldExtendSession ?? default)
 					{
 						await ExtendSession();
@@ -370,7 +375,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 			{
 				var interval = Math.Min(MaxSessionTimeoutDialogDelay, SeatRenewInterval);
 
-				_semaphoreSlim.Wait();
+				Monitor.Enter(_timerLock);
 				try
 				{
 					// setup a new one so that we don't interfere with extend/release renewals
@@ -382,11 +387,11 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 					};
 
 					_sessionExpirationTimer.Elapsed += ShowSessionExpirationDialog;
-					_log.Trace($"Seat expiration event subscription started for {AppResources.TimeSpanStringFormat.Fmt(TimeSpan.FromMilliseconds(SeatRenewInterval))}");
+					_log.Trace($"Seat expiration event subscription started for {TimeSpan.FromMilliseconds(interval)}");
 				}
 				finally
 				{
-					_semaphoreSlim.Release();
+					Monitor.Exit(_timerLock);
 				}
 			}
 		}
@@ -408,53 +413,6 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		#region Handlers
 
 		/// <summary>
-		/// Logout the user in case it is a perpetual login, returning TRUE is logout was executed
-		/// </summary>
-		/// <param name="viewModelName">The current view model name loaded.</param>
-		private bool ResetIfPerpetualLogin(object viewModelName)
-		{
-			var viewModelNamesWhichNeedLogin = new List<string>
-			{
-				nameof(SearchListViewModel),
-				nameof(FavouriteComposersViewModel),
-				nameof(UserProfileUpdateViewModel),
-				nameof(FormsScoreViewerViewModel)
-			};
-
-			var userManager = Mvx.IoCProvider.Resolve<IUserManager>();
-
-			if (!viewModelNamesWhichNeedLogin.Contains(viewModelName.GetType().Name) &&
-			    !userManager.IsOpenedAsSpectator &&
-			    userManager.Identity?.IsPerpetual == true)
-			{
-				_uiSettingsModifierService.SwitchProfileUISettingValue(default(bool), UISettingType.SeatSecureLoginAutoShareScores);
-
-				ResetUserSettings();
-				userManager.Logout();
-				_userProfileManager.ClearInstitution();
-			}
-
-			return userManager.Identity == null;
-		}
-
-		private void ResetUserSettings()
-		{
-			var preferredInstrumentUiSettingValue = _uiSettingsModifierService.GetUserUISetting(UISettingType.UserPreferredInstrument);
-			var autoLogin = _uiSettingsModifierService.GetUserUISetting(UISettingType.AutoLogin);
-
-			_uiSettingsModifierService.ResetSettings();
-
-			_uiSettingsModifierService.ApplyGlobalFeatureSettings();
-
-			_uiSettingsModifierService.UpdateUserUISetting(autoLogin.UserProfileId, UISettingType.AutoLogin, autoLogin.Value);
-			_uiSettingsModifierService.UpdateUserUISetting(preferredInstrumentUiSettingValue.UserProfileId, UISettingType.UserPreferredInstrument, preferredInstrumentUiSettingValue.Value);
-
-			_dataStoreFactory
-				.GetDataStore<ScorePageStateDataStore>(StoreType.ScorePageState)
-				.ResetScorePageSettings();
-		}
-
-		/// <summary>
 		/// Renews the seat if needed based on the occupied seat time left. 
 		/// </summary>
 		private async Task ExtendSession()
@@ -462,6 +420,8 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 			var isTokenLocked = await _semaphoreSlim.WaitAsync(MaxSessionTimeoutDialogDelay);
 			if (isTokenLocked)
 			{
+				try
+				{
 				_sessionExpirationTimer?.Dispose();
 				_sessionExpirationTimer = null;
 				_seatRenewCancellationTokenSource?.Cancel();
@@ -471,12 +431,17 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 				if (_leaveCancellationTokenSource?.IsCancellationRequested != true)
 				{
 					// Only renew the seat if needed
-					var isClaimedSuccessfully = await ClaimSeat(CurrentSeatGroupRef);
+					var isClaimedSuccessfully = await ExtendSeat(CurrentSeatGroupRef);
 					if (isClaimedSuccessfully == true)
 					{
 						_isSeatExtendable = true;
 						StartCancelationSupportedTimer();
 					}
+				}
+				}
+				finally
+				{
+					_semaphoreSlim.Release();
 				}
 			}
 		}
@@ -493,43 +458,29 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		private async Task<SeatGroupWithSeatModel> GetSeatGroupInfo(string seatGroupRef)
 		{
 			var institutionInfo = default(SeatGroupWithSeatModel);
-			var overriddenSettings = default(IDictionary<UISettingType, UISettingValue>);
 
 			try
 			{
-                overriddenSettings = _dynamicSeatsApi.IsAnonymous
-                    ? default
-                    : _userProfileManager.GetProfileUiSettings();
-
-				institutionInfo = await _dynamicSeatsApi.Execute(
-					api => api.GetSeatGroupInfo(seatGroupRef),
-
-					new HttpInvokeConfig
-					{
-						Timeout = TimeSpan.FromSeconds(8),
-					});
+				institutionInfo = await _dynamicSeatsApi.Invoke(
+					api => api.GetInstitutionGroupInfo(), maskCancelled: false);
 			}
 			catch (PlatformInvokeException exception) when (!exception.IsLocal)
 			{
 				throw;
 			}
 
-			if (_userProfileManager.GetInstitution() is null)
-			{
-				_userProfileManager.SaveInstitution(institutionInfo);
-			}
-			
-			if (overriddenSettings == default)
+			if (institutionInfo?.SeatGroupInfo == null)
 			{
 				return institutionInfo;
 			}
 
-			_currentInstitutionInfo = institutionInfo;
+			if (seatGroupRef != null && institutionInfo.SeatGroupInfo.SeatGroupRef != seatGroupRef)
+			{
+				_log.Trace($"Seat group {seatGroupRef} was replaced by {institutionInfo.SeatGroupInfo.SeatGroupRef}");
+			}
 
-			overriddenSettings = HandleSpecialSettings(institutionInfo, overriddenSettings);
-			
-			// only intersect profile settings with institution provided app settings.
-			_uiSettingsModifierService.UpdateUISettingsBulk(overriddenSettings);
+			_currentInstitutionInfo = institutionInfo.SeatGroupInfo;
+			await _userProfileManager.UpdateExtendableDynamicSession(institutionInfo);
 
 			return institutionInfo;
 		}
@@ -547,45 +498,42 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 
 			// Because Polly is not providing any way to stop retrying the RetryPolicy while yielding to the real exception we are passing the exception around
 			var lastPlatformInvokeException = default(PlatformInvokeException);
-			var retryPolicy = Helpers.GetWaitAndRetryPolicy(ex =>
-				ex is PlatformInvokeException pe &&
-				pe.IsLocal &&
-				pe.Type != PlatformInvokeException.ErrorType.SeatOccupied,
+			var retryPolicy = Policy
+				.Handle<PlatformInvokeException>(pe =>
+					pe.IsLocal &&
+					pe.ResultType != ResultType.Conflict)
+				.WaitAndRetryAsync(3, attempt => TimeSpan.FromSeconds(attempt),
                 (ex, ts, cn, ct) => lastPlatformInvokeException = ex as PlatformInvokeException);
-
-			var claimSeatResult = default(DynamicSeatClaimResult);
-            var seatGroupInstitution = await GetSeatGroupInfo(seatGroupRef);
 
 			try
 			{
-				var sessionInfo = await retryPolicy.ExecuteAsync(
-					async () => await ClaimSeatInternal(seatGroupRef, token, seatGroupInstitution));
+				var seatGroupInstitution = await GetSeatGroupInfo(seatGroupRef);
+				seatGroupRef = seatGroupInstitution?.SeatGroupInfo?.SeatGroupRef ?? seatGroupRef;
 
-				if (sessionInfo != default && sessionInfo.DisplayRecentUserBoardOnSpeedyCue)
+				var claimResult = await retryPolicy.ExecuteAsync(
+					async () => await ClaimSeatInternal(seatGroupRef, token, seatGroupInstitution));
+				occupiedSeat = claimResult.sessionInfo;
+
+				if (occupiedSeat != default)
 				{
-					await Task.Run(async () => await PrepopulateRecentScoresArchive());
+					return SeatOccupationResult.SeatOccupied;
 				}
 
-				return new SeatOccupationResult(sessionInfo, claimSeatResult?.GetExceptionIfFailed());
+				return claimResult.claimResult == DynamicSeatClaimResult.NoSeat
+					? SeatOccupationResult.NoSeatsAvailable
+					: SeatOccupationResult.Failure;
 			}
-			catch (PlatformInvokeException ex) when (ex.IsLocal)
+			catch (PlatformInvokeException ex)
 			{
 				_log.ErrorException($"{nameof(OccupySeat)} platform invoke failure ", ex);
 
-				if (ex.Type == PlatformInvokeException.ErrorType.Unauthorized)
+				if (ex.ResultType == ResultType.Unauthorized)
 				{
-					_log.Error($"{nameof(PlatformInvokeException.ErrorType.Unauthorized)} while {nameof(OccupySeat)}.");
-					return new SeatOccupationResult(default(DynamicSeatModel), claimSeatResult?.GetExceptionIfFailed());
+					_log.Error($"{nameof(ResultType.Unauthorized)} while {nameof(OccupySeat)}.");
+					return SeatOccupationResult.NotEligible;
 				}
 
-				if (occupiedSeat == default(DynamicSeatModel) ||
-				    ex.Type == PlatformInvokeException.ErrorType.TransientFailure)
-				{
-					occupiedSeat = new DynamicSeatModel(seatGroupInstitution);
-					occupiedSeat.Offline(ex.Message);
-				}
-
-				return new SeatOccupationResult(occupiedSeat, claimSeatResult?.GetExceptionIfFailed());
+				return SeatOccupationResult.Failure;
 			}
         }
 
@@ -597,75 +545,68 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         /// <param name="seatGroupRef">The seat group reference.</param>
         /// <param name="token">The cancellation token.</param>
         /// <param name="seatGroupInstitution">The institution the seat group belongs to.</param>
-        private async Task<DynamicSeatModel> ClaimSeatInternal(string seatGroupRef, CancellationToken token, SeatGroupWithSeatModel seatGroupInstitution)
+        private async Task<(DynamicSeatModel sessionInfo, DynamicSeatClaimResult? claimResult)> ClaimSeatInternal(string seatGroupRef, CancellationToken token, SeatGroupWithSeatModel seatGroupInstitution)
 		{
 			var occupyingSeatResult = await TryClaimSeat(seatGroupRef, token);
 			if (token.IsCancellationRequested)
 			{
 				_log.Error("Failed to occupy seat. OperationCancelled");
-				return default;
+				return (default, occupyingSeatResult.claimResult);
 			}
 
 			var sessionInfo = occupyingSeatResult.sessionInfo;
 			if (sessionInfo == default)
 			{
-				if (occupyingSeatResult.claimResult == DynamicSeatClaimStatusEnum.AlreadyOccupied)
-				{
-                    return occupyingSeatResult.occupiedSeat ?? default(DynamicSeatModel);
-				}
-
-                return default;
+                return (default, occupyingSeatResult.claimResult);
 			}
 
-            _isSeatExtendable = sessionInfo.SessionDurationMinutes != null;
+            _isSeatExtendable = seatGroupInstitution?.SeatGroupInfo?.ExtensionPeriod != null;
 			_occupiedSeatModel = sessionInfo;
-			_occupiedSeatModel.LastRenewed = DateTime.UtcNow;
-			_occupiedSeatModel.Institution = seatGroupInstitution;
 
-            _userProfileManager.SaveOccupiedSeatSecure(occupyingSeatResult.sessionInfo);
+            await _userProfileManager.UpdateExtendableDynamicSession(new SeatGroupWithSeatModel { SeatGroupInfo = _currentInstitutionInfo, DynamicSeat = sessionInfo });
 			SetupSessionExpirationWarning();
-			return occupyingSeatResult.sessionInfo;
+			await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() =>
+			{
+				_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, true));
+			});
+			return (occupyingSeatResult.sessionInfo, occupyingSeatResult.claimResult);
 		}
 
-		private async Task<(DynamicSeatModel sessionInfo, DynamicSeatClaimStatusEnum? claimResult, DynamicSeatModel occupiedSeat)>
+		private async Task<(DynamicSeatModel sessionInfo, DynamicSeatClaimResult? claimResult, DynamicSeatModel occupiedSeat)>
             TryClaimSeat(string seatGroupRef, CancellationToken token)
 		{
-			var claimResult = default(DynamicSeatClaimStatusEnum?);
-			var claimSeatResult = default(DynamicSeatClaimResult);
-            var occupiedSeatResult = default(DynamicSeatModel);
+			var claimResult = default(DynamicSeatClaimResult?);
 
-			var occupiedSeat = new DynamicSeatModel();
+			var occupiedSeat = default(DynamicSeatModel);
 			DynamicSeatModel claimResponse = null;
-			try
+			claimResponse = await _dynamicSeatsApi.Invoke(api => api.Claim(CreateInput(seatGroupRef), token), maskCancelled: false);
+			claimResult = claimResponse?.ResultCode;
+
+			if (claimResult != DynamicSeatClaimResult.SeatIsAvailable)
 			{
-				claimResponse = await _dynamicSeatsApi.Execute(api => api.ClaimSeat(seatGroupRef));
-			}
-			catch (PlatformInvokeException exception) when (!exception.IsLocal
-			                                                && exception.Type == PlatformInvokeException.ErrorType.SeatOccupied
-			                                                && !String.IsNullOrWhiteSpace(exception.Content))
-			{
-				claimSeatResult = JsonConvert.DeserializeObject<DynamicSeatClaimResult>(exception.Content);
-
-				claimResult = claimSeatResult.Status;
-				occupiedSeatResult = claimSeatResult.Seat;
-
-				if (token.IsCancellationRequested)
-				{
-					_log.Error("Failed to occupy seat. OperationCancelled");
-					return (claimResponse, claimResult, occupiedSeat);
-				}
-
-				_log.Debug($"You are trying to occupy someone else's seat for {seatGroupRef}, returning seat's session info");
-				return (claimResponse, claimResult, occupiedSeatResult);
+				_log.Debug($"No seat could be claimed for {seatGroupRef}: {claimResult}");
+				return (default, claimResult, claimResponse);
 			}
 
 			if (token.IsCancellationRequested)
 			{
 				_log.Error("Failed to occupy seat. OperationCancelled");
-				return (claimResponse, claimResult, occupiedSeat);
+				return (default, claimResult, occupiedSeat);
 			}
 
-			return (claimResponse, claimResult, occupiedSeat);
+			return (claimResponse, claimResult, claimResponse);
+		}
+
+		/// <summary>
+		/// The input of every seat call: the group, and the session of the seat held, if any.
+		/// </summary>
+		private DynamicSeatInputModel CreateInput(string seatGroupRef)
+		{
+			return new DynamicSeatInputModel
+			{
+				SeatGroupRef = seatGroupRef,
+				SessionId = _occupiedSeatModel?.SessionId
+			};
 		}
 
 		/// <summary>
@@ -676,23 +617,6 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		/// <returns>Was the seat claimed for the specific seat reference</returns>
 		private async Task<bool?> ClaimSeat(string seatGroupRef, CancellationToken token = default)
 		{
-			var platformApi = default(IDynamicSeatsApi);
-
-			try
-			{
-				platformApi = _dynamicSeatsApi.Invoke();
-			}
-			catch (PlatformInvokeException ex) when (ex.IsLocal)
-			{
-				if (ex.Type == PlatformInvokeException.ErrorType.Unauthorized)
-				{
-					_log.Error($"{nameof(PlatformInvokeException.ErrorType.Unauthorized)} while {nameof(OccupySeat)}.");
-					return null;
-				}
-
-				throw;
-			}
-
 			try
 			{
 				if (_occupiedSeatModel == default)
@@ -700,21 +624,34 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 					return false;
 				}
 
-				await Task.Run(async () => await platformApi.ClaimSeat(seatGroupRef));
+				var renewed = await _dynamicSeatsApi.Invoke(api => api.Claim(CreateInput(seatGroupRef), token), maskCancelled: false);
 				if (token.IsCancellationRequested)
 				{
 					_log.Error("Failed to occupy seat. OperationCancelled");
 					return default(bool?);
 				}
 
-				_occupiedSeatModel.LastRenewed = DateTime.UtcNow;
+				if (renewed?.ResultCode != DynamicSeatClaimResult.SeatIsAvailable)
+				{
+					_log.Error($"The seat could not be renewed: {renewed?.ResultCode}");
+					_occupiedSeatModel = default(DynamicSeatModel);
+					_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, false));
+					return default(bool?);
+				}
+
+				_occupiedSeatModel = renewed;
 				await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() =>
 				{
 					_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, true));
 				});
 				return true;
 			}
-			catch (PlatformInvokeException exception) when (!exception.IsLocal && exception.Type == PlatformInvokeException.ErrorType.SeatOccupied)
+			catch (PlatformInvokeException exception) when (exception.ResultType == ResultType.Unauthorized)
+			{
+				_log.Error($"{nameof(ResultType.Unauthorized)} while {nameof(ClaimSeat)}.");
+				return null;
+			}
+			catch (PlatformInvokeException exception) when (!exception.IsLocal && exception.ResultType == ResultType.Conflict)
 			{
 				_log.Error("The seat is occupied by someone else", exception);
 				_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, false));
@@ -742,14 +679,14 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 
 			try
 			{
-				await _dynamicSeatsApi.Invoke().ReleaseSeat(seatGroupRef);
+				await _dynamicSeatsApi.Invoke(api => api.ReleaseSession(CreateInput(seatGroupRef), token), maskCancelled: false);
 				if (token.IsCancellationRequested)
 				{
 					_log.Error("Failed to occupy seat. OperationCancelled");
 					return;
 				}
 
-				_userProfileManager.ClearOccupiedSeatSecure();
+				await _userProfileManager.UpdateExtendableDynamicSession(new SeatGroupWithSeatModel { SeatGroupInfo = _currentInstitutionInfo });
 				_occupiedSeatModel = default(DynamicSeatModel);
 
 				await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() =>
@@ -772,241 +709,11 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         
         #region ScoreViewer spectator handling
 
-        /// <summary>
-        /// Filters only a relevant settings. Only the one related to the app features.
-        /// </summary>
-        private IDictionary<UISettingType, UISettingValue> HandleSpecialSettings(SeatGroupWithSeatModel institution, IDictionary<UISettingType, UISettingValue> settings)
-        {
-	        // filter isolated app settings on get call
-            settings = settings.Where(s => _uiSettingsModifierService.FeatureSettings.GetitionaryValues()
-                                                              .SelectMany(f => f.Keys)
-                                                              .Contains(s.Key))
-                               .ToDictionary(s => s.Key, s => s.Value);
-
-            var featureSettingStates = institution?.General?.FeatureSettingStates? // institutional feature settings override or mix local in case of preferences exist
-                                       .SelectMany(f => _uiSettingsModifierService.MapFeatureSettingState(f))
-                                       .ToDictionary(i => i.type, i => i.value)
-                                       .SanitizeInvalidSettings()
-                                       .Where(s => IsOverridden(s))
-                                       .ToList();
-
-            if (featureSettingStates == default)
-            {
-                return settings;
-            }
-
-            _uiSettingsModifierService.UpdateAutoShareSetting(ref featureSettingStates);
-            featureSettingStates.ForEach(s => settings[s.Key] = s.Value);
-            return settings;
-
-            bool IsOverridden(KeyValuePair<UISettingType, UISettingValue> s)
-            {
-                return settings.Keys.Contains(s.Key);
-            }
-        }
-
-        /// <summary>
-        /// Retries 3 times each for 1-2-3 minutes.
-        /// Re-download the last 8 scores, based on the current time and what is stored locally in the KdaDb.
-        /// </summary>
-        private async Task PrepopulateRecentScoresArchive()
-        {
-            try
-            {
-                var taskCompletionSource = new TaskCompletionSource<bool>();
-                await ExecutePolicyAsync();
-                
-                try
-                {
-                    var retryPolicy = _dynamicSeatsApi.Policy.WaitAndRetryAsync(new[]
-                    {
-                        TimeSpan.FromMinutes(60 / 60),
-                        TimeSpan.FromMinutes(120 / 60),
-                        TimeSpan.FromMinutes(180 / 60),
-                    }, (exception, timeSpan) => { taskCompletionSource.TrySetResult(true); });
-
-                    await retryPolicy.ExecuteAsync(DownloadScoresIfNeeded);
-                }
-                catch (OutOfSeatsException)
-                {
-                    _log.Error($"{nameof(OutOfSeatsException)} detected while downloading last 8 original scores for seat");
-                    taskCompletionSource.TrySetResult(true);
-                }
-                catch (DynamicSeatNotFoundException)
-                {
-                    _log.Error($"Seat invalidation detected");
-                }
-
-                taskCompletionSource.TrySetResult(true);
-                await taskCompletionSource.Task;
-            }
-            catch (Exception e)
-            {
-                _log.Error(e.Message, e);
-            }
-        }
-
-        private async Task ExecutePolicyAsync()
-        {
-            try
-            {
-                var lastPlatformInvokeException = default(PlatformInvokeException);
-
-                var retryPolicy = Helpers.GetWaitAndRetryPolicy(
-                    ex => ex is PlatformInvokeException pe
-                          && pe.IsLocal
-                          && pe.Type != PlatformInvokeException.ErrorType.SeatOccupied, 
-                    (ex, ts, cn, ct) => lastPlatformInvokeException = ex as PlatformInvokeException);
-
-                _log.Error("DownloadScoresContent failed to verify seat occupation");
-                await retryPolicy.ExecuteAsync(EnsurePolicyAsync);
-            }
-            catch (Exception e)
-            {
-                _log.Error(e.Message, e);
-            }
-
-            async Task EnsurePolicyAsync()
-            {
-                await _semaphoreSlim.WaitAsync();
-                try
-                {
-                    var claimSeatResult = await _dynamicSeatsApi.Execute(api => api.VerifySeat(CurrentSeatGroupRef));
-
-                    if (claimSeatResult?.Status != DynamicSeatClaimStatusEnum.Claimed)
-                    {
-                        _log.Error("GetScoresMetadata verification re-run with failed result");
-                        throw new DynamicSeatNotFoundException();
-                    }
-                }
-                finally
-                {
-                    _semaphoreSlim.Release();
-                }
-            }
-        }
-
-        private async Task DownloadScoresIfNeeded()
-        {
-            var courseApi = _dynamicSeatsApi.Invoke();
-            
-            var localFavorites = _dataStoreFactory
-                .GetDataStore<ScoreViewerDataStore>(StoreType.ScoreViewer)
-                .RecentArchive
-                .Select(DownloadStatus.Create(ScoreCatalogueItemDownloadState.InStore))
-                .ToList();
-
-            int toDownload;
-            if (
-                DateTime.UtcNow.ToClientDateTime()
-                <= _occupiedSeatModel.SessionStartDate.Subtract(TimeSpan.FromMinutes(PermissableErrorInMinutes))
-                    .ToClientDateTime()
-                || DateTime.UtcNow.ToClientDateTime()
-                >= _occupiedSeatModel
-                    .SessionExpirationDateUtc
-                    .Subtract(TimeSpan.FromMinutes(PermissableErrorInMinutes))
-                    .ToClientDateTime()
-            )
-            {
-                _log.Error(
-                    $"Persisted seat is expired/mistimed upon query for conversion from session date {_occupiedSeatModel.SessionExpirationDateUtc}, local value {_occupiedSeatModel.SessionExpirationDateUtc.ToClientDateTime()}");
-                OccupySeatTimeSyncError();
-                return;
-            }
-
-            // Get the difference of the current seat, and the max cached seats
-            toDownload = _occupiedSeatModel.MaxSeatedScoreViewerSessions - localFavorites.Count;
-            // If we are over the max (very rare since we passed max to the locals in the ui), then grab the first X items based on max allowed
-            localFavorites = localFavorites.Take(_occupiedSeatModel.MaxSeatedScoreViewerSessions).ToList();
-
-            _log.Error($"Downloading {toDownload} recently-played scores (seat maximum {_occupiedSeatModel.MaxSeatedScoreViewerSessions})");
-            if (toDownload > 0)
-            {
-                var lastScores = await courseApi.GetSeatGroupRecentScores(CurrentSeatGroupRef);
-                if (lastScores == null)
-                {
-                    _log.Error("Recent scores list came out empty. Will try later or won't have any score to roll for.");
-                    return;
-                }
-
-                // The recent-scores endpoint already returns items in descending modified order, but in case that changes...
-                var scoresToDownload = lastScores
-                    .OrderByDescending(course => new[] { course.SessionStartDate, course.PublishDate, course.LastModifiedDateUtc }.Max())
-                    .Where(course => CurrentSeatGroupRef.Contains(course.Institution.InstitutionRef))
-                    .ToList();
-
-                var sessionCourseIds = new List<string>();
-
-                foreach (var course in scoresToDownload)
-                {
-                    if (course.SessionDurationMinutes == null)
-                    {
-                        if (course.SessionDurationInSeconds == null)
-                        {
-                            course.SessionDurationInSeconds = _occupiedSeatModel.SessionDurationInSeconds;
-                            course.SessionStartDate = _occupiedSeatModel.CreatedOn.DateTime;
-                            course.PublishDate = _occupiedSeatModel.CreatedOn.DateTime;
-                        }
-                    }
-                    else
-                    {
-                        _log.Error(
-                            $"Received date from API service: {course.SessionStartDate}, local value {course.SessionStartDate.ToClientDateTime()}");
-                        course.SessionStartDate = course.SessionStartDate.ToClientDateTime();
-                    }
-
-                    var alreadyDownloaded = localFavorites.Any(origin => origin.Item.CourseId == course.CourseId);
-                    // Courses from older sessions are skipped
-                    var isOldCourse = !alreadyDownloaded && course.SessionDurationMinutes != _occupiedSeatModel.SessionDurationMinutes;
-                    // Checking and adding the course instrument as well with the course id.
-                    alreadyDownloaded = localFavorites.Any(origin => origin.Item.CourseId == course.CourseId 
-                                                                                && origin.Item.InstrumentId == course.InstrumentId);
-                    
-                    if (alreadyDownloaded)
-                    {
-                        continue;
-                    }
-
-                    if (isOldCourse)
-                    {
-                        continue;
-                    }
-
-                    var datastore = _dataStoreFactory.GetDataStore<ScoreViewerDataStore>(StoreType.ScoreViewer);
-                    var refreshedCourse = await courseApi.GetSeatGroupCourseLastModified(CurrentSeatGroupRef, course.CourseId, course.InstrumentId);
-                    if (refreshedCourse != null)
-                    {
-                        await datastore.RecentArchive.DownloadsQueue.AddAsync(refreshedCourse);
-                    }
-
-                    _log.Error("Sending a request for a scores metadata.");
-                    sessionCourseIds.Add(course.CourseId);
-
-                    if (sessionCourseIds.Count == toDownload)
-                    {
-                        _log.Error($"all {sessionCourseIds.Count} of scoresToDownload elements have been mapped. Readings sleep.");
-                        break;
-                    }
-                }
-
-                if (sessionCourseIds.Count > 0)
-                {
-                    _log.Error("Sending a request for RECENT scores metadata validation.");
-                    await _dataStoreFactory.GetDataStore<ScoreViewerDataStore>(StoreType.ScoreViewer).StoreUserCourses(_occupiedSeatModel.SessionDurationMinutes, sessionCourseIds);
-                }
-            }
-        }
-
         /// <summary> Sets the occupied seat secure and stores scores. </summary>
         /// <param name="sessionInfo"> Information about the session. </param>
         /// <typeparam name="T">The type of the sessionInfo.</typeparam>
         public async Task SetOccupiedSeatSecure<T>(T sessionInfo)
         {
-            // Set the profile as a seating profile (by default it's created with Registered_User)
-            var userManager = Mvx.IoCProvider.Resolve<IUserManager>();
-            var userProfile = userManager.Profile;
-            userProfile.Type = ProfileType.Seating;
-
             // Set the seat, and persist the session info in local encrypted persistence
             DynamicSeatModel seatGroupWithSeatModel;
             if (sessionInfo is DynamicSeatModel)
@@ -1018,14 +725,13 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
                 seatGroupWithSeatModel = JsonConvert.DeserializeObject<DynamicSeatModel>(sessionInfo.ToString());
 
             }
-            if (seatGroupWithSeatModel.Institution == null)
+            if (_currentInstitutionInfo == null)
             {
-                var institution = await GetSeatGroupInfo(CurrentSeatGroupRef ?? _currentInstitutionInfo.Seats.SeatGroupRef);
-                seatGroupWithSeatModel.Institution = institution;
+                await GetSeatGroupInfo(CurrentSeatGroupRef);
             }
 
             _occupiedSeatModel = seatGroupWithSeatModel;
-            _userProfileManager.SaveOccupiedSeatSecure(seatGroupWithSeatModel);
+            await _userProfileManager.UpdateExtendableDynamicSession(new SeatGroupWithSeatModel { SeatGroupInfo = _currentInstitutionInfo, DynamicSeat = seatGroupWithSeatModel });
 
             StopTimers();
             SetupSessionExpirationWarning();
@@ -1033,16 +739,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             StartSeatAutoRenew();
             SetupSessionExtensionTimer();
 
-            // Only prepopulate the recent scores while online
-            if (!_occupiedSeatModel.IsOffline)
-            {
-                await PrepopulateRecentScoresArchive();
-            }
-
-            var datastore = _dataStoreFactory.GetDataStore<BadgeStore>(StoreType.Badge);
-            await datastore.RefreshDisplayAll();
-
-            _mvxMessenger.Publish(new PreventScreenshotsChangedMessage(this, _scoreViewModel != null));
+            _mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, IsSeatOccupied));
         }
 
         #endregion
@@ -1066,7 +763,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         /// </summary>
         private void StopExtendableSessionTimer()
         {
-            _semaphoreSlim?.Wait();
+            Monitor.Enter(_timerLock);
 
             try
             {
@@ -1076,7 +773,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             }
             finally
             {
-                _semaphoreSlim?.Release();
+                Monitor.Exit(_timerLock);
             }
         }
 
@@ -1106,23 +803,20 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             _extendableSessionTimer.Stop();
             _extendableSessionTimer.Interval = SeatRenewInterval;
 
-            _semaphoreSlim.Wait();
+            Monitor.Enter(_timerLock);
             try
             {
-                // Reset push interaction end event
-                var interaction = Mvx.IoCProvider.Resolve<IInteractionWatcherService>();
-                interaction.StopWatching(InteractionWatcherModelType.Push);
-
                 // Update seat release flags
-                _isSeatExtendable &= _occupiedSeatModel.IsExtendable ?? true;
+                _isSeatExtendable &= !_occupiedSeatModel.IsSessionExtended;
                 _extendableSessionTimer.Enabled = _isSeatExtendable;
 
                 _extendableSessionTimer.Start();
+                _extendableSessionTimer.Elapsed -= ScoreViewerOnRelease;
                 _extendableSessionTimer.Elapsed += ScoreViewerOnRelease;
             }
             finally
             {
-                _semaphoreSlim.Release();
+                Monitor.Exit(_timerLock);
             }
         }
 
@@ -1136,7 +830,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         /// </summary>
         private void StopCancelationSupportedTimer()
         {
-            _semaphoreSlim.Wait();
+            Monitor.Enter(_timerLock);
             try
             {
                 _extendableSessionTimer?.Stop();
@@ -1144,7 +838,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             }
             finally
             {
-                _semaphoreSlim.Release();
+                Monitor.Exit(_timerLock);
             }
         }
 
@@ -1156,7 +850,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             // Ensure seat keeps auto-renewing while viewing a page
             StartSeatAutoRenew();
 
-            _semaphoreSlim.Wait();
+            Monitor.Enter(_timerLock);
             try
             {
                 if (_extendableSessionTimer == null)
@@ -1169,7 +863,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             }
             finally
             {
-                _semaphoreSlim.Release();
+                Monitor.Exit(_timerLock);
             }
         }
 
@@ -1185,7 +879,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         /// </summary>
         private void StopSessionExpirationWarningTimer()
         {
-            _semaphoreSlim.Wait();
+            Monitor.Enter(_timerLock);
             try
             {
                 _sessionExpirationTimer?.Stop();
@@ -1193,7 +887,168 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             }
             finally
             {
-                _semaphoreSlim.Release();
+                Monitor.Exit(_timerLock);
+            }
+        }
+
+        #endregion
+
+        #region IDynamicSeatsService
+
+        /// <summary>
+        /// Asks the server for the user's seat group; a seat the user still holds there is taken
+        /// over. Without a server answer the status stays as it was.
+        /// </summary>
+        public async Task<DynamicSeatGroupStatus> TryInviteToGroup([CallerMemberName] string callerMamberName = "")
+        {
+            _log.Trace($"{nameof(TryInviteToGroup)} called from {callerMamberName}");
+            var previousStatus = CurrentSeatGroupStatus;
+            try
+            {
+                var groupInfo = await GetSeatGroupInfo(CurrentSeatGroupRef);
+                if (groupInfo?.SeatGroupInfo == null)
+                {
+                    CurrentSeatGroupStatus = DynamicSeatGroupStatus.NotEligibleForGroup;
+                    return CurrentSeatGroupStatus;
+                }
+
+                CurrentSeatGroupStatus = DynamicSeatGroupStatus.InsideGroup;
+                if (groupInfo.DynamicSeat != null && !IsSeatOccupied)
+                {
+                    await SetOccupiedSeatSecure(groupInfo.DynamicSeat);
+                }
+            }
+            catch (PlatformInvokeException exception) when (!exception.IsLocal)
+            {
+                _log.Trace($"Not a member of a seat group: {exception.Message}");
+                CurrentSeatGroupStatus = previousStatus == DynamicSeatGroupStatus.InsideGroup
+                    ? DynamicSeatGroupStatus.RejectedGroup
+                    : DynamicSeatGroupStatus.OutsideGroup;
+
+                if (CurrentSeatGroupStatus == DynamicSeatGroupStatus.RejectedGroup)
+                {
+                    StopTimers();
+                    _occupiedSeatModel = null;
+                    _currentInstitutionInfo = null;
+                    await _userProfileManager.UpdateExtendableDynamicSession(null);
+                    await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() => _dialogService.ShowAsync(AppResource.DynamicSeats_NotInGroupAnymoreMessage, AppResource.DynamicSeats_NotInGroupAnymoreTitle, AppResource.Ok));
+                }
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.ErrorException($"{nameof(TryInviteToGroup)} failed", exception);
+            }
+
+            return CurrentSeatGroupStatus;
+        }
+
+        public async Task<SeatOccupationResult> TryOccupySeat()
+        {
+            if (CurrentSeatGroupStatus != DynamicSeatGroupStatus.InsideGroup)
+            {
+                return SeatOccupationResult.NotEligible;
+            }
+
+            if (IsSeatOccupied)
+            {
+                return SeatOccupationResult.SeatOccupied;
+            }
+
+            var result = await OccupySeat(CurrentSeatGroupRef, CancellationToken.None);
+            if (result == SeatOccupationResult.SeatOccupied)
+            {
+                StartSeatAutoRenew();
+                SetupSessionExtensionTimer();
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Gives the seat back when the user leaves the score.
+        /// </summary>
+        public async Task LeaveScore()
+        {
+            if (_occupiedSeatModel == null || CurrentSeatGroupRef == null)
+            {
+                return;
+            }
+
+            _leaveCancellationTokenSource?.Cancel();
+            StopTimers();
+            try
+            {
+                await _dynamicSeatsApi.Invoke(api => api.LeaveScore(CreateInput(CurrentSeatGroupRef), CancellationToken.None), maskCancelled: false);
+                _occupiedSeatModel = default(DynamicSeatModel);
+                await _userProfileManager.UpdateExtendableDynamicSession(new SeatGroupWithSeatModel { SeatGroupInfo = _currentInstitutionInfo });
+                _mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, false));
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.ErrorException($"{nameof(LeaveScore)} failed", exception);
+            }
+        }
+
+        public async Task TryExtendSeat()
+        {
+            if (!CanExtendOrReleaseSeat)
+            {
+                return;
+            }
+
+            await ExtendSession();
+
+            var message = IsSeatExtended
+                ? AppResource.DynamicSeats_SessionHasBeenExtended
+                : AppResource.DynamicSeats_SessionHasNotBeenExtended;
+            await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() => _dialogService.ShowAsync(message, AppResource.DynamicSeats_ExtendSeat, AppResource.Ok));
+        }
+
+        public async Task TryReleaseSeat()
+        {
+            if (!CanExtendOrReleaseSeat)
+            {
+                return;
+            }
+
+            StopTimers();
+            var message = AppResource.DynamicSeats_SessionHasBeenReleased;
+            try
+            {
+                await ReleaseSeat(CurrentSeatGroupRef, CancellationToken.None);
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.ErrorException($"{nameof(TryReleaseSeat)} failed", exception);
+                message = AppResource.DynamicSeats_SessionHasNotBeenReleased;
+            }
+
+            await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() => _dialogService.ShowAsync(message, AppResource.DynamicSeats_ReleaseSeat, AppResource.Ok));
+        }
+
+        /// <summary>
+        /// Extends the session of the seat held; null when the server could not be asked.
+        /// </summary>
+        private async Task<bool?> ExtendSeat(string seatGroupRef)
+        {
+            try
+            {
+                var extended = await _dynamicSeatsApi.Invoke(api => api.ExtendSession(CreateInput(seatGroupRef), CancellationToken.None), maskCancelled: false);
+                if (extended?.ResultCode != DynamicSeatClaimResult.SeatIsAvailable)
+                {
+                    _log.Error($"The session could not be extended: {extended?.ResultCode}");
+                    return false;
+                }
+
+                _occupiedSeatModel = extended;
+                await _userProfileManager.UpdateExtendableDynamicSession(new SeatGroupWithSeatModel { SeatGroupInfo = _currentInstitutionInfo, DynamicSeat = extended });
+                _timeLeftForSessionExpirationChanged?.Invoke(this, EventArgs.Empty);
+                return true;
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.ErrorException($"{nameof(ExtendSeat)} failed", exception);
+                return null;
             }
         }
 

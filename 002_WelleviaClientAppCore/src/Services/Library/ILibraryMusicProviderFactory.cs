@@ -1,5 +1,4 @@
 using Wellevia.Shared;
-using Wellevia.ClientApp.Core.Services.DialogService;
 
 namespace Wellevia.ClientApp.Core.Services.Library
 {

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.Platform.Contracts.Music;
@@ -18,6 +19,12 @@ namespace Wellevia.ClientApp.Core.Services.Library
         {
             // Every request goes through this invoker, which is the only dependency.
             _publisherPlatform = publisherPlatform;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<PagedResultModel<MusicItemModel>> GetLibraryMusicItems(string entityId, PageViewModel request)
+        {
+            return _publisherPlatform.Invoke(a => a.GetLibraryPaged(entityId, request));
         }
     }
 }

@@ -1,6 +1,9 @@
 using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Services.Library
@@ -17,6 +20,12 @@ namespace Wellevia.ClientApp.Core.Services.Library
         public PublisherLibraryPlaylistsProvider(IPlatformInvoke<IPublisherApi> publisherPlatform)
         {
             _publisherPlatform = publisherPlatform;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<PagedResultModel<PlaylistModel>> GetLibraryPlaylistsItems(string entityId, PageViewModel request, CancellationToken token)
+        {
+            return _publisherPlatform.Invoke(a => a.GetPlaylistsPaged(entityId, request, token));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
@@ -18,6 +19,12 @@ namespace Wellevia.ClientApp.Core.Services.Library
         public UserLibraryMusicProvider(IPlatformInvoke<IUserProfileApi> userPlatform)
         {
             _userPlatform = userPlatform;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<PagedResultModel<MusicItemModel>> GetLibraryMusicItems(string entityId, PageViewModel request)
+        {
+            return _userPlatform.Invoke(a => a.GetLibraryPaged(entityId, request));
         }
     }
 }

@@ -1,10 +1,6 @@
-using Wellevia.ClientApp.Core.ViewModels.Music;
-using Wellevia.ClientApp.Core.ViewModels.Settings;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using System.Collections.Generic;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.FirebaseAnalyticsBindings;
-using Wellevia.ClientApp.Core.Resources.Fonts;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
 {
@@ -16,5 +12,14 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         /// CreateMenu runs on every read of Items, so each caller may get a freshly built list.
         /// </summary>
         public List<ContextMenuItem> Items => CreateMenu();
+
+        private static List<ContextMenuItem> CreateMenu()
+        {
+            return new List<ContextMenuItem>
+            {
+                new ContextMenuItem(ContextMenuItemType.Share, AppResource.Share, null, true),
+                new ContextMenuItem(ContextMenuItemType.DeleteLayer, AppResource.Delete, null, true, isDestructive: true)
+            };
+        }
     }    
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Resources.Fonts;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
@@ -14,5 +13,13 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         }
 
         public List<ContextMenuItem> Items { get; }
+
+        private static List<ContextMenuItem> Create()
+        {
+            return new List<ContextMenuItem>
+            {
+                new ContextMenuItem(ContextMenuItemType.CachedItemSave, AppResource.Save, null, true)
+            };
+        }
     }
 }

@@ -11,28 +11,33 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         /// param is only forwarded to the Edition and Instrument providers; for every other type it
         /// is ignored.
         /// </summary>
-        public ICommandsProvider Create(ContextMenuProviderType menuType, object param = null)
+        public ICommandsProvider CreateProvider(ContextMenuType menuType, object param = null)
         {
             switch (menuType)
             {
-                case ContextMenuProviderType.PlaylistItem:
+                case ContextMenuType.PlaylistAsItem:
+                case ContextMenuType.PlaylistAsItemOwned:
                     return new PlaylistCommandsProvider();
-                case ContextMenuProviderType.Edition:
+                case ContextMenuType.Edition:
                     return new EditionCommandsProvider(param);
-                case ContextMenuProviderType.Annotation:
+                case ContextMenuType.Annotation:
                     return new AnnotationCommandsProvider();
-                case ContextMenuProviderType.Instrument:
+                case ContextMenuType.Instrument:
                     return new InstrumentCommandsProvider(param);
                 // Downloaded, cached and playlist items share one provider, so a command added
                 // here applies to all three.
-                case ContextMenuProviderType.DownloadedItem:
-                case ContextMenuProviderType.CachedItem:
-                case ContextMenuProviderType.Playlist:
+                case ContextMenuType.Downloaded:
+                case ContextMenuType.Cached:
+                case ContextMenuType.Playlist:
                     return new CommonCommandsProvider();
-                case ContextMenuProviderType.CustomSearchTabItem:
+                case ContextMenuType.CustomSearchTab:
                     return new CustomSearchTabContextCommandsProvider();
-                case ContextMenuProviderType.OfflineManagerItem:
-                    return new OfflineCommandsProvider();
+                case ContextMenuType.Upload:
+                    return new UploadCommandsProvider();
+                case ContextMenuType.PlaylistUploadItem:
+                    return new PlaylistUploadItemCommandsProvider();
+                case ContextMenuType.UserProfileTab:
+                    return new UserProfileTabCommandsProvider();
                 // Unlisted types get a provider instead of null, so callers never need a null
                 // check.
                 default:

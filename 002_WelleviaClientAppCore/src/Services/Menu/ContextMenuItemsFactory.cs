@@ -1,11 +1,9 @@
+using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Resources.Fonts;
-using Wellevia.ClientApp.Core.Resources.Fonts.Helpers;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.Platform.Contracts.Enumerations;
 using Wellevia.ClientApp.Core.Services.Settings;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
@@ -22,6 +20,38 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         {
             _libraryService = libraryService;
             _userProfileManager = userProfileManager;
+        }
+
+        /// <summary>
+        /// Starts as save; once the library answers that the item is already there, the entry turns
+        /// into remove.
+        /// </summary>
+        public ContextMenuItem SaveOrRemoveFromLibraryMenuItem(LinkModel link)
+        {
+            var item = new ContextMenuItem(ContextMenuItemType.SaveToLibrary, AppResource.SaveToLibrary, null, _userProfileManager.IsRegistered);
+            if (link != null)
+            {
+                _libraryService.CheckIsInLibrary(link).ContinueWith(t =>
+                {
+                    if (t.Status == TaskStatus.RanToCompletion && t.Result)
+                    {
+                        item.MenuType = ContextMenuItemType.RemoveFromLibrary;
+                        item.Title = AppResource.RemoveFromLibrary;
+                    }
+                });
+            }
+
+            return item;
+        }
+
+        public ContextMenuItem AddToPlaylistMenuItem()
+        {
+            return new ContextMenuItem(ContextMenuItemType.AddToPlaylist, AppResource.AddToPlaylist, null, _userProfileManager.IsRegistered);
+        }
+
+        public ContextMenuItem PrintMenuItem(LinkModel link, bool isPrintable = true)
+        {
+            return new ContextMenuItem(ContextMenuItemType.Print, AppResource.Print, null, isPrintable);
         }
     }
 }

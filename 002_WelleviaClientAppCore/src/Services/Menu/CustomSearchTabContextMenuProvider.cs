@@ -1,11 +1,7 @@
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using System.Collections.Generic;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.FirebaseAnalyticsBindings;
-using Wellevia.ClientApp.Core.Resources.Fonts;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.Platform.Contracts.Enumerations;
-using Wellevia.Platform.Contracts.FilterSort;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 
@@ -20,5 +16,14 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         private static readonly List<ContextMenuItem> _items = Create();
         
         public List<ContextMenuItem> Items => _items;
+
+        private static List<ContextMenuItem> Create()
+        {
+            return new List<ContextMenuItem>
+            {
+                new ContextMenuItem(ContextMenuItemType.SaveNewFilterPreset, AppResource.FilterContext_SaveNewPreset, null, true),
+                new ContextMenuItem(ContextMenuItemType.ViewFilterPresetList, AppResource.FilterContext_ViewMyPresetLists, null, true)
+            };
+        }
     }
 }

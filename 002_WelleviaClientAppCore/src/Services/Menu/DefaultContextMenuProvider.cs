@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.Platform.Contracts.Enumerations;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
 {

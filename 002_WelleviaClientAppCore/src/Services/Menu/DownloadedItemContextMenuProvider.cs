@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Resources.Fonts;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
@@ -14,5 +13,13 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         private static List<ContextMenuItem> _items = Create();
 
         public List<ContextMenuItem> Items => _items;
+
+        private static List<ContextMenuItem> Create()
+        {
+            return new List<ContextMenuItem>
+            {
+                new ContextMenuItem(ContextMenuItemType.DownloadedItemDelete, AppResource.Delete, null, true, isDestructive: true)
+            };
+        }
     }
 }

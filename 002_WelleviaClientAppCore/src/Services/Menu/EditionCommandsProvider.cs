@@ -1,10 +1,7 @@
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.ClientApp.Core.Services.Connectivity;
 using Wellevia.Platform.Contracts.Music;
-using Wellevia.ClientApp.Core.Services.Permission;
-using Wellevia.Platform.Contracts.Permissions;
 using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Core.Services.Menu

@@ -3,6 +3,8 @@ using MvvmCross;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.Platform.Contracts.Content;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
 {
@@ -24,11 +26,17 @@ namespace Wellevia.ClientApp.Core.Services.Menu
 
             // The edition items come first; instrument items are added only when a parameter is
             // given, and they follow a divider.
-            Items = _factory.CreateContextMenu(ContextMenuProviderType.Edition);
+            Items = new List<ContextMenuItem>
+            {
+                _factory.AddToPlaylistMenuItem(),
+                new ContextMenuItem(ContextMenuItemType.PrintAllParts, AppResource.PrintAllParts, null, true),
+                new ContextMenuItem(ContextMenuItemType.Share, AppResource.Share, null, true),
+                new ContextMenuItem(ContextMenuItemType.GoToArtist, AppResource.GoToArtist, null, true)
+            };
             if (paramater != null)
             {
-                Items.Add(_factory.CreateContextMenutem(ContextMenuItemType.Divider));
-                Items.AddRange(_factory.CreateContextMenu(ContextMenuProviderType.Instrument, paramater));
+                Items.Add(new ContextMenuItem(ContextMenuItemType.Divider, string.Empty, null, false));
+                Items.AddRange(new InstrumentContextMenuProvider(paramater as LinkModel).Items);
             }
         }
 

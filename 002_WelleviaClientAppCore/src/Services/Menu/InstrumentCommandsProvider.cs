@@ -4,8 +4,6 @@ using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Content;
-using Wellevia.ClientApp.Core.Services.Permission;
-using Wellevia.Platform.Contracts.Permissions;
 using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
@@ -26,8 +24,6 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         /// </summary>
         public async new Task<bool> ExecuteCommand(ContextMenuItemType itemType, LinkModel link)
         {
-            var command = Mvx.Resolve<ICommandService>();
-
             var result = await base.ExecuteCommand(itemType, link);
             // The base result is only passed through, since the switch has just a default case
             // that returns true.

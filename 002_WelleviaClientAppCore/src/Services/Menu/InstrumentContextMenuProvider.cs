@@ -5,8 +5,6 @@ using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Resources.Fonts;
-using Wellevia.ClientApp.Core.Resources.Fonts.Helpers;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
 {
@@ -31,5 +29,15 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         /// GetDefaultMenu runs on every read of Items.
         /// </summary>
         public List<ContextMenuItem> Items => GetDefaultMenu();
+
+        private List<ContextMenuItem> GetDefaultMenu()
+        {
+            return new List<ContextMenuItem>
+            {
+                _factory.AddToPlaylistMenuItem(),
+                _factory.PrintMenuItem(null),
+                new ContextMenuItem(ContextMenuItemType.StoreItemOffline, AppResource.StoreOffline, null, true)
+            };
+        }
     }
 }

@@ -1,12 +1,12 @@
+using System.Threading;
 using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.ApiClient;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
-using Wellevia.ClientApp.Core.Services.Permission;
-using Wellevia.Platform.Contracts.Permissions;
 using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
@@ -30,16 +30,18 @@ namespace Wellevia.ClientApp.Core.Services.Menu
        
         public async Task<bool> ExecuteCommand(ContextMenuItemType itemType, LinkModel link)
         {
-            var command = Mvx.Resolve<ICommandService>();
+            var playlistApi = Mvx.Resolve<IPlatformInvoke<IPlaylistApi>>();
 
             switch (itemType)
             {
-                case ContextMenuItemType.DeletePlaylist:
-                    var deletePlaylistLinkModel = GetPlaylistLinkModel(link);
-                    var result = await command.ExecuteAsync<CommandResult>(CommandTitle.DeletePlaylist, deletePlaylistLinkModel);
-                    // Returns false, so the caller stops, only when the delete succeeded and the
-                    // target is not MyProfile; on any failure it returns true.
-                    return result.Status == CommandStatus.Success && result.TargetViewName != GeneralTabs.MyProfile;
+                case ContextMenuItemType.PlaylistDelete:
+                    // Only an owner can delete the playlist.
+                    if (!UserIsPlaylistOwner || link == null)
+                        return true;
+                    var result = await playlistApi.Invoke2(api => api.Delete(link.ResourceRef, CancellationToken.None));
+                    // Returns false, so the caller stops, only when the delete succeeded; on any
+                    // failure it returns true.
+                    return !result;
                 default:
                     return true;
             }
@@ -47,23 +49,19 @@ namespace Wellevia.ClientApp.Core.Services.Menu
 
         public async Task<bool> ExecuteCommand(ContextMenuItemType menuType, ItemContext item)
         {
-            var command = Mvx.Resolve<ICommandService>();
-
             switch (menuType)
             {
-                case ContextMenuItemType.RemoveFromPlaylist:
-                    // Removal only runs when the context is a PlaylistMusicListItemViewModel; any
-                    // other context returns true without sending a command.
-                    if (item is PlaylistMusicListItemViewModel itemViewModel)
-                    {
-                        var result = await command.ExecuteAsync<CommandResult>(CommandTitle.RemoveFromPlaylist, itemViewModel.Model.BaseParentLink, new ContentInfo(itemViewModel.Model.ItemCode));
-                        // A failed removal gives true, so the caller goes on handling the command.
-                        return result.Status == CommandStatus.Success;
-                    }
-                    return true;
+                case ContextMenuItemType.PlaylistDelete:
+                    return await ExecuteCommand(menuType, item?.Link);
                 default:
                     return true;
             }
         }
+
+        public Task<bool> Execute(ContextMenuItemType item, LinkModel id) => ExecuteCommand(item, id);
+
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, ItemContext item) => ExecuteCommand(menuType, item);
+
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, object item) => item is LinkModel link ? ExecuteCommand(menuType, link) : ExecuteCommand(menuType, item as ItemContext);
     }
 }

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.Platform.Contracts.Content;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -10,19 +13,15 @@ namespace Wellevia.ClientApp.Core.Services.Menu
     {
         public async Task<bool> ExecuteCommand(ContextMenuItemType menuType, object item)
         {
-            var command = Mvx.Resolve<ICommandService>();
-
             switch (menuType)
             {
-                case ContextMenuItemType.RemoveUploadedFile:
+                case ContextMenuItemType.UploadFileDelete:
                     if (item is MusicItemViewModel itemViewModel)
                     {
-                        // The item code goes in as a bare argument, while the playlist removal
-                        // wraps it in ContentInfo.
-                        var result = await command.ExecuteAsync<CommandResult>(CommandTitle.RemoveUploadedFile, itemViewModel.Model.BaseParentLink, itemViewModel.Model.ItemCode);
-                        // Returns false only after a successful removal; a failure or a
-                        // non-MusicItemViewModel item returns true.
-                        return result.Status == CommandStatus.Success;
+                        // The upload leaves the library; false only after a successful removal, a
+                        // failure or a non-MusicItemViewModel item returns true.
+                        var removed = await Mvx.Resolve<ILibraryService>().Remove(new List<LinkModel> { itemViewModel.Model.Link });
+                        return !removed;
                     }
 
                     return true;
@@ -30,5 +29,11 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                     return true;
             }
         }
+
+        public Task<bool> Execute(ContextMenuItemType item, LinkModel id) => ExecuteCommand(item, (object)id);
+
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, ItemContext item) => ExecuteCommand(menuType, (object)item);
+
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, object item) => ExecuteCommand(menuType, item);
     }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
-using Wellevia.Platform.Contracts.FilterSort;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
 {
@@ -10,5 +10,15 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         /// GetMenu runs on every read of Items.
         /// </summary>
         public List<ContextMenuItem> Items => GetMenu();
+
+        private List<ContextMenuItem> GetMenu()
+        {
+            var resource = AppResource.ResourceManager;
+            return new List<ContextMenuItem>
+            {
+                new SortMenuItem(SortMenuItemType.ArtistAscending, resource.GetString("Artist_Ascending")),
+                new SortMenuItem(SortMenuItemType.RecentFirst, resource.GetString("RecentFirst"))
+            };
+        }
     } 
 }

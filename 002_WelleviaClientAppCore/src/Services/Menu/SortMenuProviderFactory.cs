@@ -14,21 +14,18 @@ namespace Wellevia.ClientApp.Core.Services.Menu
             // SortMenuType missing from this table has no provider.
             this.providers = new Dictionary<SortMenuType, Func<ISortMenuProvider>>
             {
-                { SortMenuType.My, () => new SortMyMenuProvider() },
-                { SortMenuType.Default, () => new SortDefaultMenuProvider() },
-                { SortMenuType.Publisher, () => new SortPublisherMenuProvider() },
-                { SortMenuType.Recordings, () => new SortRecordingsMenuProvider() },
+                { SortMenuType.Music, () => new SortMusicMenuProvider() },
                 { SortMenuType.Artists, () => new SortArtistsMenuProvider() },
-                { SortMenuType.Editions, () => new SortEditionsMenuProvider() },
-                { SortMenuType.Instruments, () => new SortInstrumentsMenuProvider() },
                 { SortMenuType.Playlists, () => new SortPlaylistsMenuProvider() },
-                { SortMenuType.Annotations, () => new SortAnnotationsMenuProvider() },
-                { SortMenuType.Artworks, () => new SortArtworksMenuProvider() },
-                { SortMenuType.Voices, () => new SortVoicesMenuProvider() },
-                { SortMenuType.Playable, () => new SortPlayableMenuProvider() },
-                { SortMenuType.Downloaded, () => new SortDownloadedMenuProvider() },
-                { SortMenuType.NotDownloaded, () => new SortNotDownloadedMenuProvider() },
             }; 
+        }
+
+        /// <summary>
+        /// A new provider on every call; null for a type without one.
+        /// </summary>
+        public ISortMenuProvider CreateProvider(SortMenuType menuType)
+        {
+            return providers.TryGetValue(menuType, out var create) ? create() : null;
         }
         
     }

@@ -5,8 +5,8 @@ using Wellevia.ClientApp.Core.ViewModels.Menu;
 namespace Wellevia.ClientApp.Core.Services.Menu
 {
     /// <summary>
-    /// Sort choices for the music list; menu order follows list order, alphabetical first, then the
-    /// four descending sorts.
+    /// Sort choices for the music list; menu order follows list order, title first, then the
+    /// most recent and the artist sorts.
     /// </summary>
     public class SortMusicMenuProvider : ISortMenuProvider, IContextMenuProvider
     {
@@ -14,16 +14,14 @@ namespace Wellevia.ClientApp.Core.Services.Menu
 
         public SortMusicMenuProvider()
         {
-            var resource = Strings.ResourceManager;
+            var resource = AppResource.ResourceManager;
             // Labels come from the resource manager at construction, so they keep the culture
             // current when this provider is created.
             Items = new List<ContextMenuItem>
             {
-                new ContextMenuItem(resource.GetString("Alphabetically"), ContextMenuItemType.AlphabeticallySortContent),
-                new ContextMenuItem(resource.GetString("DateDownloadedDescending"), ContextMenuItemType.SortMusicByLatest),
-                new ContextMenuItem(resource.GetString("DateTakenDescending"), ContextMenuItemType.SortMusicByPhotoDateTaken),
-                new ContextMenuItem(resource.GetString("FileSizeDescending"), ContextMenuItemType.SortMusicByFileSize),
-                new ContextMenuItem(resource.GetString("HighRating"), ContextMenuItemType.SortMusicByHighRanking)
+                new SortMenuItem(SortMenuItemType.TitleAscending, resource.GetString("Title_Ascending")),
+                new SortMenuItem(SortMenuItemType.RecentFirst, resource.GetString("RecentFirst")),
+                new SortMenuItem(SortMenuItemType.ArtistAscending, resource.GetString("Artist_Ascending"))
             };
         }
     }

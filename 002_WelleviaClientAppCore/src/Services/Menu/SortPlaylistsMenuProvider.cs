@@ -14,17 +14,14 @@ namespace Wellevia.ClientApp.Core.Services.Menu
 
         public SortPlaylistsMenuProvider()
         {
-            var resource = Strings.ResourceManager;
+            var resource = AppResource.ResourceManager;
 
             // Entry order is the display order; keep it in step with the music sort menu so both
             // lists offer choices in the same sequence.
             Items = new List<ContextMenuItem>
             {
-                new ContextMenuItem(resource.GetString("Alphabetically"), ContextMenuItemType.AlphabeticallySortContent),
-                new ContextMenuItem(resource.GetString("DateDownloadedDescending"), ContextMenuItemType.SortPlaylistsByDate),
-                new ContextMenuItem(resource.GetString("DateTakenDescending"), ContextMenuItemType.SortPlaylistsByPhotoDateTaken),
-                new ContextMenuItem(resource.GetString("FileSizeDescending"), ContextMenuItemType.SortPlaylistsByFileSize),
-                new ContextMenuItem(resource.GetString("HighRating"), ContextMenuItemType.SortPlaylistsByHighRanking)
+                new SortMenuItem(SortMenuItemType.TitleAscending, resource.GetString("Title_Ascending")),
+                new SortMenuItem(SortMenuItemType.RecentFirst, resource.GetString("RecentFirst"))
             };
         }
     }

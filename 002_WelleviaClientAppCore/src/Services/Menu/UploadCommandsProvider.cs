@@ -2,16 +2,10 @@ using System;
 using System.Threading.Tasks;
 using MvvmCross.Plugin.PictureChooser;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services.Commands;
-using Wellevia.ClientApp.Core.Services.Photo;
-using Wellevia.ClientApp.Core.Services.Security;
-using Wellevia.ClientApp.Core.Services.Social;
-using Wellevia.ClientApp.Core.Services.Upload;
-using Wellevia.ClientApp.Core.Utility;
-using Wellevia.ClientApp.Core.ViewModels.Interfaces;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
-using Wellevia.Platform.Contracts.Comments;
 using Wellevia.Platform.Contracts.Content;
 using Plugin.Settings.Abstractions;
 
@@ -61,6 +55,20 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                 default:
                     return false;
             }
+        }
+
+        public Task<bool> Execute(ContextMenuItemType item, LinkModel id) => ExecuteCommandAsync(item, id);
+
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, ItemContext item) => ExecuteCommandAsync(menuType, item);
+
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, object item) => ExecuteCommandAsync(menuType, item);
+
+        /// <summary>
+        /// Picks a file and uploads it; ends once the upload is queued.
+        /// </summary>
+        private async Task RequestUploadClicked()
+        {
+            await MvvmCross.Mvx.Resolve<IUploadService>().UploadPieceOfMusic(null, null);
         }
     }
 }

@@ -11,10 +11,10 @@ namespace Wellevia.ClientApp.Core.Services.Menu
     {
         public UploadContextMenuProvider()
         {
-            var resource = Strings.ResourceManager;
+            var resource = AppResource.ResourceManager;
             Items = new List<ContextMenuItem>
             {
-                new ContextMenuItem(resource.GetString("UploadMore"), ContextMenuItemType.UploadMore)
+                new ContextMenuItem(resource.GetString("UploadPopupButton"), ContextMenuItemType.UploadMore)
             };
         }
 

@@ -13,10 +13,13 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         {
             switch (menuType)
             {
-                case ContextMenuItemType.PlayCollected:
+                case ContextMenuItemType.EditProfile:
+                case ContextMenuItemType.Settings:
+                case ContextMenuItemType.Support:
+                case ContextMenuItemType.Logout:
                 {
-                    // The item must be an MvvmCross command that can run now; otherwise nothing
-                    // runs and false tells the caller it was not handled.
+                    // The item must be the tab's MvvmCross command for the entry, runnable now;
+                    // otherwise nothing runs and false tells the caller it was not handled.
                     if (item is IMvxCommand command && command.CanExecute())
                     {
                         command.Execute();
@@ -30,5 +33,11 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                     return false;
             }
         }
+
+        public Task<bool> Execute(ContextMenuItemType item, LinkModel id) => ExecuteCommandAsync(item, id);
+
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, ItemContext item) => ExecuteCommandAsync(menuType, item);
+
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, object item) => ExecuteCommandAsync(menuType, item);
     }
 }

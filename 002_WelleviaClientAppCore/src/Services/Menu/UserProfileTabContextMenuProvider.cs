@@ -7,26 +7,20 @@ namespace Wellevia.ClientApp.Core.Services.Menu
     internal class UserProfileTabContextMenuProvider : IContextMenuProvider
     {
         /// <summary>
-        /// The menu may end up empty when play-collected is hidden.
+        /// Settings and support are always listed.
         /// </summary>
         public UserProfileTabContextMenuProvider(MyLibraryContextMenuParamModel paramModel)
         {
-            var resource = Strings.ResourceManager;
+            var resource = AppResource.ResourceManager;
             Items = new List<ContextMenuItem>();
 
-            // Hiding drops the entry entirely, while Excluded below keeps it in the list with that
-            // flag set.
-            if (paramModel.IsPlayCollectedHidden == false)
-            {
-                var playCollected = new ContextMenuItem(resource.GetString("PlayCollected"), ContextMenuItemType.PlayCollected)
-                {
-                    Checkable = false,
-                    Excluded = paramModel.IsMusicPlaylistHidden,
-                    ItemContext = paramModel.HasSelectedMusicPlaylists ? null : paramModel.MusicPlaylistWebLinkModel
-                };
-
-                Items.Add(playCollected);
-            }
+            // Profile and sign-out entries need an account; settings and support are always there.
+            if (paramModel.IsRegistered && paramModel.IsAutoProfile == false)
+                Items.Add(new ContextMenuItem(resource.GetString("ContextMenu_EditUserProfile"), ContextMenuItemType.EditProfile));
+            Items.Add(new ContextMenuItem(resource.GetString("ContextMenu_Settings"), ContextMenuItemType.Settings));
+            Items.Add(new ContextMenuItem(resource.GetString("ContextMenu_Support"), ContextMenuItemType.Support));
+            if (paramModel.IsRegistered)
+                Items.Add(new ContextMenuItem(resource.GetString("Logout"), ContextMenuItemType.Logout));
         }
 
         public List<ContextMenuItem> Items { get; }

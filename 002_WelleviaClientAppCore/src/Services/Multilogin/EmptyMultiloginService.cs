@@ -14,5 +14,11 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         public void Initialize(string instrumentId, Func<Task> closeScoreAction)
         {
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task OpenScoreSession() => Task.CompletedTask;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task ReleaseScoreSession() => Task.CompletedTask;
     }
 }

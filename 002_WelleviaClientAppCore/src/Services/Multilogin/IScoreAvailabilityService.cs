@@ -11,5 +11,6 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         /// </summary>
         Task ForceCloseScoreViewer(Func<Task> closeScoreAction, string deviceName = "", string instrumentId = "", bool displayHubError = false);
         Task<bool> VerifyAndCloseScore(Func<Task> closeScoreAction);
+        Task<bool> AreScoreSessionsAvailable(string deviceName, string instrumentId, string instrumentName, Func<Task> closeScoreAction);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Wellevia.Platform.Contracts.Profiles;
 
@@ -12,5 +13,7 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         Task<bool> OpenScoreSession(ScoreSessionLimitResponseModel scoreSessionLimitModel);
         Task ReleaseScoreSession();
         Task<string> GetCurrentSessionInstrumentName(string id);
+        Task<ScoreSessionLimitModel> CheckScoreSessionAsync(string deviceName, string instrumentId, string instrumentName, Func<Task> closeScoreAction);
+        Task<bool> EstablishSessionCheck(string id);
     }
 }

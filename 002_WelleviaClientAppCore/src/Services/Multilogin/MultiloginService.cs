@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Logging;
-using Wellevia.ClientApp.Core.Api.ScoreSession;
 using Wellevia.Shared;
 using Plugin.Connectivity.Abstractions;
 using Wellevia.ClientApp.Core.Infrastructure;
@@ -45,15 +44,76 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             IDeviceInfoService deviceInfoService,
             IHubService hubService)
         {
+            _connectivitySettings = connectivitySettings;
+            _syncProcess = syncProcess;
+            _signalrMultiloginService = signalrMultiloginService;
+            _deviceInfoService = deviceInfoService;
+            _hubService = hubService;
+            _log = MvvmCross.Mvx.Log;
         }
 
-        public string DeviceId { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public string DeviceId { [MethodImpl(MethodImplOptions.NoInlining)] get => _deviceInfoService.GetDeviceId(); }
 
-        public string DeviceName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public string DeviceName { [MethodImpl(MethodImplOptions.NoInlining)] get => _deviceInfoService.GetDeviceName(); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Initialize(string instrumentId, Func<Task> closeScoreAction)
         {
+            _closeScoreAction = closeScoreAction;
+            _scoreSessionLimitResponseModel = new Wellevia.Platform.Contracts.Profiles.ScoreSessionLimitResponseModel
+            {
+                DeviceId = DeviceId,
+                DeviceName = DeviceName,
+                CurrentInstrumentId = instrumentId
+            };
+
+            _signalrMultiloginService.Initialize(_scoreSessionLimitResponseModel, closeScoreAction);
+            _connectivitySettings.ConnectivityChanged -= ConnectivityChanged;
+            _connectivitySettings.ConnectivityChanged += ConnectivityChanged;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task OpenScoreSession()
+        {
+            if (_scoreSessionLimitResponseModel == null || !_connectivitySettings.IsConnected)
+            {
+                return;
+            }
+
+            _openSessionCts?.Cancel();
+            _openSessionCts = new CancellationTokenSource();
+            try
+            {
+                await _signalrMultiloginService.OpenConnection(_openSessionCts.Token);
+            }
+            catch (Exception exception)
+            {
+                _log.ErrorException("Opening the score session failed", exception);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task ReleaseScoreSession()
+        {
+            _openSessionCts?.Cancel();
+            _openSessionCts = null;
+            _connectivitySettings.ConnectivityChanged -= ConnectivityChanged;
+            if (_scoreSessionLimitResponseModel == null)
+            {
+                return;
+            }
+
+            try
+            {
+                await _signalrMultiloginService.CloseAsync(DeviceId);
+            }
+            catch (Exception exception)
+            {
+                _log.ErrorException("Releasing the score session failed", exception);
+            }
+
+            _scoreSessionLimitResponseModel = null;
+            _closeScoreAction = null;
         }
 
         /// <summary>
@@ -63,6 +123,15 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
+            if (!e.IsConnected)
+            {
+                _openSessionCts?.Cancel();
+                return;
+            }
+
+            // Back online: changes made offline go up first, then the session is asked for again.
+            await _syncProcess.Start();
+            await OpenScoreSession();
         }
     }
 }

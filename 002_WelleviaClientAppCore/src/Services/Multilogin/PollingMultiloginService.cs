@@ -3,7 +3,6 @@ using System.Reactive.Concurrency;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using Wellevia.ClientApp.Core.Api.ScoreSession;
 using Wellevia.ClientApp.Core.Infrastructure;
 
 namespace Wellevia.ClientApp.Core.Services.Multilogin
@@ -17,6 +16,11 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         private readonly IScoreAvailabilityService _scoreAvailabilityService;
         private readonly IHubService _hubService;
 
+        /// <summary>
+        /// How often the score session is asked for while the hub can't tell us.
+        /// </summary>
+        private static readonly TimeSpan PollingInterval = TimeSpan.FromSeconds(30);
+
         private Timer _scoreSessionPollingTimer;
         /// <summary>
         /// Guards against starting a second polling timer.
@@ -28,11 +32,27 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             IScoreAvailabilityService scoreAvailabilityService,
             IHubService hubService)
         {
+            _scoreAvailabilityService = scoreAvailabilityService;
+            _hubService = hubService;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartPolling(Func<Task> closeScoreAction)
         {
+            if (_pollingInitiated)
+            {
+                return;
+            }
+
+            _pollingInitiated = true;
+            _scoreSessionPollingTimer = new Timer(async state =>
+            {
+                var isAvailable = await _scoreAvailabilityService.VerifyAndCloseScore(closeScoreAction);
+                if (!isAvailable)
+                {
+                    Cleanup();
+                }
+            }, null, PollingInterval, PollingInterval);
         }
 
         /// <summary>
@@ -41,6 +61,9 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Cleanup()
         {
+            _scoreSessionPollingTimer?.Dispose();
+            _scoreSessionPollingTimer = null;
+            _pollingInitiated = false;
         }
     }
 }

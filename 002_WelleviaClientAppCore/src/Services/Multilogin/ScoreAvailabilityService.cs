@@ -1,10 +1,13 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Constants;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.ClientApp.Core.Utils;
 using Polly;
@@ -21,6 +24,13 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         private readonly IDialogService _dialogService;
         private readonly IMvxLog _log;
         private readonly IMvxMainThreadAsyncDispatcher _mvxMainThreadDispatcher;
+
+        /// <summary>
+        /// The device and score of the last check, so later checks ask for the same score.
+        /// </summary>
+        private string _deviceName;
+        private string _instrumentId;
+        private string _instrumentName;
 
         public ScoreAvailabilityService(IScoreSessionService scoreSessionService, IDialogService dialogService, IMvxMainThreadAsyncDispatcher mvxMainThreadDispatcher)
         {
@@ -68,10 +78,10 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
                 
                 // An unregistered device cannot be fixed by retrying, so the score is closed and
                 // the code dialog shown instead.
-                if (platformInvokeException.ErrorCode == ErrorCode.UserDeviceNotRegistered)
+                if (platformInvokeException.ResultType == ResultType.Unauthorized)
                 {
                     await closeScoreAction();
-                    await _dialogService.ShowQuicklyForgotTheCodeView();
+                    await _dialogService.ShowError(platformInvokeException.Message);
                     return null;
                 }
                 
@@ -80,7 +90,7 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
                 var totalRetryTimeInMinutes = Math.Ceiling(totalRetryTime.TotalMinutes);
                 // failCount above zero means at least one retry saw the limit reached, so the
                 // no-session text is added. The hub error text appears only on the first call.
-                var displayMessage = await _dialogService.ShowErrorDialog(displayHubErrorMessage ? Application.Messages.SignalRConnectionLostMessage : string.Empty, (failCount > 0 ? string.Format(Application.Messages.NoScoreSessionAvailable, $"{(totalRetryTimeInMinutes > 0 ? totalRetryTimeInMinutes : 1)} minutes") : " ") + Application.Messages.ContactWelleviaSupport, Application.Buttons.RetryCaption, Application.Buttons.CloseCaption);
+                var displayMessage = await _dialogService.ShowAsync((failCount > 0 ? string.Format(AppResource.BusyScoreMessage, $"{(totalRetryTimeInMinutes > 0 ? totalRetryTimeInMinutes : 1)} minutes") : " ") + AppResource.PleaseTryAgainLater, displayHubErrorMessage ? AppResource.OfflineState_PleaseCheckYourConnection : string.Empty, AppResource.OfflineState_TryAgain, AppResource.Close);
                 if (displayMessage is true)
                 {
                     // Retry starts a fresh round of attempts; passing false hides the hub error
@@ -100,6 +110,9 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         
         public async Task<bool> AreScoreSessionsAvailable(string deviceName, string instrumentId, string instrumentName, Func<Task> closeScoreAction)
         {
+            _deviceName = deviceName;
+            _instrumentId = instrumentId;
+            _instrumentName = instrumentName;
             var session = await CheckScoreAvailabilityAsync(deviceName, instrumentId, instrumentName, closeScoreAction, true);
             
             // Only a definite limit-reached result blocks the score; null counts as available.
@@ -109,13 +122,58 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
                 // navigation completes.
                 await _mvxMainThreadDispatcher.ExecuteOnMainThreadAsync(async () =>
                 {
-                    await _dialogService.NavigateToAlienSession(session);
+                    await _dialogService.ShowAsync(AppResource.BusyScoreMessage, session.DeviceName, AppResource.Ok);
                 });
                 await closeScoreAction();
                 return false;
             }
             
             return true;
+        }
+
+        public async Task<bool> VerifyScoreAvailability()
+        {
+            try
+            {
+                var session = await _scoreSessionService.CheckScoreSessionAsync(_deviceName, _instrumentId, _instrumentName, () => Task.CompletedTask);
+                return session?.HasReachedLimits != true;
+            }
+            catch (PlatformInvokeException exception)
+            {
+                // Without an answer the score stays open; the next check asks again.
+                _log.Warn($"{LoggingConstants.ScoreSessionException} - {LoggingConstants.Message}: {exception.Message}", exception);
+                return true;
+            }
+        }
+
+        public async Task ForceCloseScoreViewer(Func<Task> closeScoreAction, string deviceName = "", string instrumentId = "", bool displayHubError = false)
+        {
+            await closeScoreAction();
+
+            var instrumentName = string.IsNullOrEmpty(instrumentId)
+                ? string.Empty
+                : await _scoreSessionService.GetCurrentSessionInstrumentName(instrumentId);
+            var message = displayHubError
+                ? AppResource.OfflineState_PleaseCheckYourConnection
+                : AppResource.BusyScoreMessage;
+            var title = string.Join(" - ", new[] { instrumentName, deviceName }.Where(x => !string.IsNullOrEmpty(x)));
+
+            await _mvxMainThreadDispatcher.ExecuteOnMainThreadAsync(async () =>
+            {
+                await _dialogService.ShowAsync(message, title, AppResource.Ok);
+            });
+        }
+
+        public async Task<bool> VerifyAndCloseScore(Func<Task> closeScoreAction)
+        {
+            if (await VerifyScoreAvailability())
+            {
+                return true;
+            }
+
+            var session = await _scoreSessionService.GetCurrentScoreSession();
+            await ForceCloseScoreViewer(closeScoreAction, session?.DeviceName, session?.CurrentInstrumentId);
+            return false;
         }
     }
 }

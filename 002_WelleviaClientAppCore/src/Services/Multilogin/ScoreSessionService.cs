@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Constants;
@@ -33,15 +34,24 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             {
                 DeviceId = _deviceId,
                 DeviceName = deviceName,
-                InstrumentId = instrumentId,
-                InstrumentName = instrumentName
+                CurrentInstrumentId = instrumentId
             };
 
             try
             {
-                return await _scoreSessionApi.Invoke((c, t) => c.CheckAvailableScoreSessionAsync(scoreSessionLimitResponseModel, t));
+                // The session the server holds for this user; the limit is reached while it belongs to
+                // another device that has the score open.
+                var current = await _scoreSessionApi.Invoke(c => c.GetCurrentScoreSession(scoreSessionLimitResponseModel.DeviceId));
+                if (current != null)
+                {
+                    current.HasReachedLimits = current.DeviceId != scoreSessionLimitResponseModel.DeviceId
+                                               && !string.IsNullOrEmpty(current.CurrentInstrumentId);
+                }
+
+                _log.Trace($"Score session check for {instrumentName}: {(current?.HasReachedLimits == true ? "held by " + current.DeviceName : "available")}");
+                return current;
             }
-            catch (PlatformInvokeException pe) when(pe.ErrorCode == ErrorCode.UserDeviceNotRegistered)
+            catch (PlatformInvokeException pe) when(pe.ResultType == ResultType.Unauthorized)
             {
                 _log.Warn($"{LoggingConstants.ScoreSessionException} - {LoggingConstants.Message}: {pe.Message}", pe);
                 await closeScoreAction();
@@ -58,7 +68,8 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             try
             {
                 // Runs without the profile timeout, so a slow server is not cut short by it.
-                return await _scoreSessionApi.InvokeWithoutProfileTimeout((c, t) => c.EstablishConnectionCheck(id, t));
+                await _scoreSessionApi.Invoke(c => c.GetCurrentScoreSession(id), maskCancelled: false);
+                return true;
             }
             catch (PlatformInvokeException exception)
             {
@@ -67,6 +78,43 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             }
         }
         
+        public async Task<ScoreSessionLimitModel> GetCurrentScoreSession()
+        {
+            return await _scoreSessionApi.Invoke(c => c.GetCurrentScoreSession(_deviceId));
+        }
+
+        /// <summary>
+        /// Opens the session for this device; the server then pushes out the oldest session over the
+        /// user's limit.
+        /// </summary>
+        public async Task<bool> OpenScoreSession(ScoreSessionLimitResponseModel scoreSessionLimitModel)
+        {
+            scoreSessionLimitModel.DeviceId = scoreSessionLimitModel.DeviceId ?? _deviceId;
+            return await _scoreSessionApi.Invoke(c => c.OpenScoreSession(scoreSessionLimitModel));
+        }
+
+        public async Task ReleaseScoreSession()
+        {
+            try
+            {
+                await _scoreSessionApi.Invoke(c => c.ReleaseScoreSessions(_deviceId));
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.Warn($"{LoggingConstants.ScoreSessionException} - {LoggingConstants.Message}: {exception.Message}", exception);
+            }
+        }
+
+        public async Task<string> GetCurrentSessionInstrumentName(string id)
+        {
+            if (string.IsNullOrEmpty(id))
+            {
+                return string.Empty;
+            }
+
+            return await _scoreSessionApi.Invoke(c => c.GetEditionTitle(id));
+        }
+
         private string _deviceId => _deviceInfoService.GetDeviceId();
     }
 }

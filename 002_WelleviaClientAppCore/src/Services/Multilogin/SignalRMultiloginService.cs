@@ -2,11 +2,12 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.SignalR.Client;
+using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Constants;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Services.Logger;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.ClientApp.Core.Utils;
 using Plugin.Connectivity.Abstractions;
@@ -32,6 +33,11 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         private ScoreSessionLimitResponseModel _sessionModel;
         private bool _didReceiveDisconnectMessage = false;
 
+        /// <summary>
+        /// The hub method the server calls on the device whose session was taken over.
+        /// </summary>
+        private const string MultiLoginMethod = "MultiLogin";
+
         public SignalRMultiloginService(IConnectivitySettings connectivitySettings, IDialogService dialogService, IScoreSessionService scoreSessionService,
             IHubService hubService,
             IScoreAvailabilityService scoreAvailabilityService, 
@@ -50,18 +56,18 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         public void Initialize(ScoreSessionLimitResponseModel scoreSessionLimitResponseModel, Func<Task> closeScoreAction)
         {
             _sessionModel = scoreSessionLimitResponseModel;
-            _log.Trace($"{Wellevia.ClientApp.Core.Application.SignalR} - Device Id: {_sessionModel?.DeviceId}, Instrument Id: {_sessionModel?.InstrumentId}");
+            _log.Trace($"{LoggingConstants.SignalR} - Device Id: {_sessionModel?.DeviceId}, Instrument Id: {_sessionModel?.CurrentInstrumentId}");
 
             // += adds to any earlier delegate, so calling Initialize again makes one close run
             // every registered action.
             _closeScoreAction += closeScoreAction;
-            _hubService.MultiLoginCallback = () => OnMultiLoginCallback(_sessionModel);
+            _hubService.GetHubConnection().On<ScoreSessionLimitResponseModel>(MultiLoginMethod, OnMultiLoginCallback);
             // A closed hub connection triggers a new check, which reconnects the hub or starts
             // polling.
-            _hubService.ConnectionClosed = EstablishConnectionCheckAsync;
+            _hubService.GetHubConnection().Closed += async exception => await EstablishConnectionCheckAsync();
             if (_connectivitySettings.IsConnected)
             {
-                _hubService.Connect(_sessionModel.DeviceId, new CancellationToken());
+                _ = ConnectAsync(new CancellationToken());
             }
 
             // Subscribes on each Initialize call, so calling it again adds another handler.
@@ -78,7 +84,7 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
                 _log.Trace($"establishConnectionCheck: {establishConnectionCheck}");
                 if (establishConnectionCheck)
                 {
-                    _hubService.Connect(_sessionModel.DeviceId, new CancellationToken());
+                    await ConnectAsync(new CancellationToken());
                 }                
             }
         }
@@ -89,15 +95,16 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         /// </summary>
         private async void OnMultiLoginCallback(ScoreSessionLimitResponseModel model)
         {
-            await _pollingMultiloginService.StopPollingAsync();
+            _pollingMultiloginService.Cleanup();
 
             if (model != null)
             {
-                _log.Trace($"{Wellevia.ClientApp.Core.Application.SignalR} - Device Id from server: {model.DeviceId}");
+                _log.Trace($"{LoggingConstants.SignalR} - Device Id from server: {model.DeviceId}");
                     
-                var hasReachedLimit = await _scoreAvailabilityService.AreScoreSessionsAvailable(model.DeviceName, model.InstrumentId, model.InstrumentName, closeScoreAction: async () => await _closeScoreAction());
+                var instrumentName = await _scoreSessionService.GetCurrentSessionInstrumentName(model.CurrentInstrumentId);
+                var hasReachedLimit = await _scoreAvailabilityService.AreScoreSessionsAvailable(model.DeviceName, model.CurrentInstrumentId, instrumentName, closeScoreAction: async () => await _closeScoreAction());
 
-                _log.Trace($"{Wellevia.ClientApp.Core.Application.SignalR} - Session Allowed: {hasReachedLimit}");
+                _log.Trace($"{LoggingConstants.SignalR} - Session Allowed: {hasReachedLimit}");
                     
                 // The variable is true when the score may stay open; false means the score was
                 // closed, so later network changes must not reconnect.
@@ -116,7 +123,7 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             var retryPolicy = Policy
                 .Handle<Exception>(exception =>
                 {
-                    if(exception is PlatformInvokeException pe && pe.ErrorCode == ErrorCode.UserDeviceNotRegistered)
+                    if(exception is PlatformInvokeException pe && pe.ResultType == ResultType.Unauthorized)
                         return false;
                     return true;
                 })
@@ -132,9 +139,9 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
                 if (establishSessionCheck)
                 {
                     // A working connection replaces polling and clears the pushed-out flag.
-                    _pollingMultiloginService.StopPolling();
+                    _pollingMultiloginService.Cleanup();
                     _didReceiveDisconnectMessage = false;
-                    _log.Trace($"{Wellevia.ClientApp.Core.Application.SignalR}: Successfully established Check");
+                    _log.Trace($"{LoggingConstants.SignalR}: Successfully established Check");
                     return true;
                 }
 
@@ -145,13 +152,13 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             }
             catch (Exception exception)
             {
-                var message = exception.GetException();
+                var message = exception.GetBaseException().Message;
                 _log.Warn($"{LoggingConstants.ScoreSessionException}- {LoggingConstants.Message}: {message}", exception);
                 // Any exception that gets past the retries closes the score before the dialog is
                 // shown.
                 await _closeScoreAction();
-                if(exception is PlatformInvokeException pe && pe.ErrorCode == ErrorCode.UserDeviceNotRegistered) _dialogService.ShowQuicklyForgotTheCodeView();
-                else await _dialogService.ShowError(Application.Messages.ErrorTitle, message, Application.Buttons.OkCaption);
+                if(exception is PlatformInvokeException pe && pe.ResultType == ResultType.Unauthorized) await _dialogService.ShowError(pe.Message);
+                else await _dialogService.ShowAsync(message, AppResource.Error, AppResource.Ok);
                 return false;
             }
         }
@@ -165,7 +172,76 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             var retryPolicy = Policy
                 .HandleResult<PolicyResult>(pollingResult => pollingResult.Outcome != OutcomeType.Successful && !cancellationToken.IsCancellationRequested)
                 .WaitAndRetryAsync(5, attempt => TimeSpan.FromSeconds(Math.Pow(2, attempt)));
-            await retryPolicy.ExecuteAndCaptureAsync(async () => await _pollingMultiloginService.StartPollingAsync(_closeScoreAction));
+            await retryPolicy.ExecuteAndCaptureAsync(() => Policy.Handle<Exception>().RetryAsync(0).ExecuteAndCaptureAsync(() =>
+            {
+                _pollingMultiloginService.StartPolling(_closeScoreAction);
+                return Task.CompletedTask;
+            }));
+        }
+
+        /// <summary>
+        /// Starts the hub connection when it is not running yet; the session then names its
+        /// connection, so the server can tell this device when another one takes the score.
+        /// </summary>
+        private async Task ConnectAsync(CancellationToken cancellationToken)
+        {
+            var connection = _hubService.GetHubConnection();
+            try
+            {
+                if (connection.State == HubConnectionState.Disconnected)
+                {
+                    await connection.StartAsync(cancellationToken);
+                }
+
+                if (_sessionModel != null)
+                {
+                    _sessionModel.SignalrConnectionId = connection.ConnectionId;
+                }
+            }
+            catch (Exception exception)
+            {
+                _log.Warn($"{LoggingConstants.SignalR} - {LoggingConstants.Message}: {exception.Message}", exception);
+                await StartPollingAsync(cancellationToken);
+            }
+        }
+
+        public async Task OpenConnection(CancellationToken cancellationToken)
+        {
+            if (_sessionModel == null)
+            {
+                return;
+            }
+
+            if (_connectivitySettings.IsConnected)
+            {
+                await ConnectAsync(cancellationToken);
+            }
+
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return;
+            }
+
+            // The newest session wins: the server tells the device that held the score before, and
+            // that device closes it.
+            var isOpened = await _scoreSessionService.OpenScoreSession(_sessionModel);
+            _log.Trace($"{LoggingConstants.SignalR} - Session opened: {isOpened}");
+            if (!_hubService.IsConnected)
+            {
+                await StartPollingAsync(cancellationToken);
+            }
+        }
+
+        public async Task CloseAsync(string deviceId)
+        {
+            _log.Trace($"{LoggingConstants.SignalR} - Closing session of device {deviceId}");
+            _connectivitySettings.ConnectivityChanged -= ConnectivityChanged;
+            _pollingMultiloginService.Cleanup();
+            _closeScoreAction = null;
+            _didReceiveDisconnectMessage = false;
+
+            await _scoreSessionService.ReleaseScoreSession();
+            await _hubService.CloseConnectionAsync();
         }
     }
 }

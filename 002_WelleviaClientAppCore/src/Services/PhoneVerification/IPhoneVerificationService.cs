@@ -13,5 +13,20 @@ namespace Wellevia.ClientApp.Core.Services.PhoneVerification
         Task<CodeVerificationOutputModel> RequestPinCode(string phoneNumber);
         Task<PhoneNumberUpdateOutputModel> CheckPhoneNumberUsed(string phoneNumber);
         Task<PhoneNumberUpdateOutputModel> UpdatePhoneNumber(UserPhoneNumberModel userPhoneNumberModel);
+
+        /// <summary>
+        /// True for the countries whose numbers the phone number library can check.
+        /// </summary>
+        bool IsValidCountryCode(string twoLetterCountryCode);
+
+        /// <summary>
+        /// The country of the device's region settings with its dialling code.
+        /// </summary>
+        CountryPhoneInfo GetLocaleCountryCode();
+
+        /// <summary>
+        /// Null when the country is not one the phone number library knows.
+        /// </summary>
+        CountryPhoneInfo? GetCountryPhoneInfo(string twoLetterCountryCode);
     }
 }

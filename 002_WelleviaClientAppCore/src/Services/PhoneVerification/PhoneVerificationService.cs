@@ -1,9 +1,11 @@
+using System.Globalization;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models.PhoneVerification;
 using MvvmCross.Logging;
+using PhoneNumbers;
 
 namespace Wellevia.ClientApp.Core.Services.PhoneVerification
 {
@@ -22,37 +24,82 @@ namespace Wellevia.ClientApp.Core.Services.PhoneVerification
             _identityApi = identityApi;
         }
 
-        public async Task<PhoneNumberUpdateOutputModel> UpdatePhoneAsync(string phoneNumber)
+        public async Task<PhoneNumberUpdateOutputModel> CheckPhoneNumberUsed(string phoneNumber)
         {
             try
             {
-                // The raw number is converted to the mobile form before every request, including
-                // in the error paths.
-                var userPhoneNumberModel = phoneNumber.ToMobile().ToUserPhoneNumberModel();
+                var userPhoneNumberModel = new UserPhoneNumberModel(phoneNumber);
 
-                var model = await _identityApi.Run(cl => cl.RequestPhoneNumberAsync(userPhoneNumberModel));
+                var model = await _identityApi.Invoke2(cl => cl.CheckPhoneNumberUsed(userPhoneNumberModel));
 
                 return model;
             }
-            catch (PlatformInvokeException e) when (e.PhoneNumberAlreadyExists)
+            catch (PlatformInvokeException e) when (e.ResultType == ResultType.Conflict)
             {
-                return phoneNumber.ToMobile().ToPhoneNumberConflictModel();
+                return new PhoneNumberUpdateOutputModel { PhoneNumberUsed = true, ErrorCode = e.ErrorCode, ErrorText = e.Message };
             }
         }
 
-        public async Task<CodeVerificationOutputModel> VerifyCodeAsync(string phoneNumber)
+        public async Task<CodeVerificationOutputModel> RequestPinCode(string phoneNumber)
         {
             try
             {
-                var userPhoneNumberModel = phoneNumber.ToMobile().ToUserPhoneNumberModel();
+                var userPhoneNumberModel = new UserPhoneNumberModel(phoneNumber);
 
-                var model = await _identityApi.Run(cl => cl.VerifyPhoneNumberConfirmationCodeAsync(userPhoneNumberModel));
+                var model = await _identityApi.Invoke2(cl => cl.RequestCode(userPhoneNumberModel));
 
                 return model;
             }
-            catch (PlatformInvokeException e) when (e.CodeVerificationLimitreached)
+            catch (PlatformInvokeException e) when (e.ResultType == ResultType.TooManyRequests)
             {
-                return phoneNumber.ToMobile().ToCodeLimitReachedModel();
+                return new CodeVerificationOutputModel { IsValid = false, ErrorCode = e.ErrorCode, ErrorText = e.Message };
+            }
+        }
+
+        public bool IsValidCountryCode(string twoLetterCountryCode)
+        {
+            return twoLetterCountryCode != null && PhoneNumberUtil.GetInstance().GetSupportedRegions().Contains(twoLetterCountryCode);
+        }
+
+        public CountryPhoneInfo GetLocaleCountryCode()
+        {
+            var region = RegionInfo.CurrentRegion;
+            return new CountryPhoneInfo(region.TwoLetterISORegionName, region.ThreeLetterISORegionName, region.EnglishName,
+                PhoneNumberUtil.GetInstance().GetCountryCodeForRegion(region.TwoLetterISORegionName));
+        }
+
+        public CountryPhoneInfo? GetCountryPhoneInfo(string twoLetterCountryCode)
+        {
+            if (!IsValidCountryCode(twoLetterCountryCode))
+            {
+                return null;
+            }
+
+            string threeLetterCode = null, englishName = null;
+            try
+            {
+                var region = new RegionInfo(twoLetterCountryCode);
+                threeLetterCode = region.ThreeLetterISORegionName;
+                englishName = region.EnglishName;
+            }
+            catch (System.ArgumentException)
+            {
+                // Some dialling regions (e.g. Ascension) have no .NET region; the names stay empty.
+            }
+
+            return new CountryPhoneInfo(twoLetterCountryCode, threeLetterCode, englishName,
+                PhoneNumberUtil.GetInstance().GetCountryCodeForRegion(twoLetterCountryCode));
+        }
+
+        public async Task<PhoneNumberUpdateOutputModel> UpdatePhoneNumber(UserPhoneNumberModel userPhoneNumberModel)
+        {
+            try
+            {
+                return await _identityApi.Invoke2(cl => cl.UpdatePhoneNumber(userPhoneNumberModel));
+            }
+            catch (PlatformInvokeException e) when (e.ResultType == ResultType.Conflict)
+            {
+                return new PhoneNumberUpdateOutputModel { PhoneNumberUsed = true, ErrorCode = e.ErrorCode, ErrorText = e.Message };
             }
         }
     }

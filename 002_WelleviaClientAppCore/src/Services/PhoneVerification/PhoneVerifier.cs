@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;
-using Wellevia.ClientApp.Core.ViewModels.PhoneVerification.Interfaces;
 using Wellevia.Shared;
 using MvvmCross.Navigation;
 
@@ -41,44 +40,28 @@ namespace Wellevia.ClientApp.Core.Services.PhoneVerification
         }
 
         /// <summary>
-        /// Returns false when no cached token exists or the number could not be confirmed. Returns
-        /// true when no check is needed or verification succeeded.
+        /// True when the signed-in user's token says the phone number is verified.
         /// </summary>
-        public async Task<bool> VerifyAsync()
+        public async Task<bool> IsVerified()
         {
-            var tokenData = await _tokenStorage.TryGetCachedAsync();
+            var tokenData = await _tokenStorage.Get();
+            return tokenData.HasValue && tokenData.Value.Claims.IsPhoneVerified;
+        }
+
+        /// <summary>
+        /// Returns false when no cached token exists or the number could not be confirmed. Returns
+        /// true when verification succeeded.
+        /// </summary>
+        public async Task<bool> ShowPhoneVerification()
+        {
+            var tokenData = await _tokenStorage.Get();
             if (!tokenData.HasValue) return false;
 
-            // Only Latvian, Lithuanian and Finnish UI languages require phone verification; every
-            // other language passes without showing the screen.
-            if (
-                !Language.IsLatvian(tokenData.Value.UiLanguage) &&
-                !Language.IsLithuanian(tokenData.Value.UiLanguage) &&
-                !Language.IsFinnish(tokenData.Value.UiLanguage)
-            ) return true;
-
-            var phoneVerificationResult = await _navigationService.Navigate<IEnterPhoneNumberViewModel, PhoneVerificationResult>();
-            // A Default result means the screen closed without a confirmed number.
-            if (phoneVerificationResult != PhoneVerificationResult.Default)
+            var phoneVerificationResult = await _navigationService.Navigate<PhoneVerificationViewModel, PhoneVerificationResult>();
+            // Only a Valid result means the screen closed with a confirmed number.
+            if (phoneVerificationResult == PhoneVerificationResult.Valid)
             {
                 // We have a valid phone number
-                var userProfile = await _userProfileManager.GetAsync();
-
-                // Without a seat licence for the sector there is nothing to upgrade, so a verified
-                // number is enough. A null profile counts the same way.
-                if (userProfile?.SeatsLicenseForSector == null) return true;
-                var response = await _dynamicSeatsService.TryUpgradeToDynamicSeatsIfEligible();
-
-                // A failed upgrade fails the whole verification even though the phone number was
-                // confirmed.
-                if (response != DynamicSeatsLicenseResponse.Success)
-                    return false;
-
-                // The seats message is shown only after a successful upgrade, and the method waits
-                // for it to be dismissed before returning.
-                await _dialogService.DialogOkAsync(Resources.PhoneVerification.SeatsMessageTitle,
-                    Resources.PhoneVerification.SeatsMessageBody);
-
                 return true;
 
             }

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
-using Wellevia.ClientApp.Core.Constants;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Factory;
-using Wellevia.ClientApp.Core.Models.StreamTokens;
 using Wellevia.ClientApp.Core.Services.Multilogin;
 using Wellevia.ClientApp.Core.Services.UserProfile;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -15,6 +14,8 @@ using MvvmCross.Logging;
 using Wellevia.Shared;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 
 namespace Wellevia.ClientApp.Core.Services.PreviewScore
 {
@@ -55,102 +56,111 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
         }
 
         /// <summary>
-        /// Returns an ActionResult with LinkIsValid false when the link is null, has no LinkType,
-        /// or has a type not handled below.
+        /// Prepares the local store item of a preview link, so the viewer can open its pages.
+        /// Fails when the link carries no token or an error from the link parser.
         /// </summary>
-        public async Task<ActionResult> PreparePreviewAccess(PreviewNavLink link)
+        public async Task<ActionResult> SetPreviewData(PreviewNavLink link)
         {
-            OpenInstrumentResult openInstrumentResult = null;
-
-            // The instrument ref wins over the version ref when both are set; the bool tells the
-            // API which kind the ref is.
-            if (link is { LinkType: { Value: LinkType.InstrumentVersion or LinkType.Instrument } })
+            if (string.IsNullOrEmpty(link?.PreviewTokenId))
             {
-                openInstrumentResult = await PrepareInstrumentAccess(
-                    link.InstrumentRef ?? link.InstrumentVersionRef,
-                    link.LinkType.Value == LinkType.InstrumentVersion);
-            }
-            else if (link is { LinkType: { Value: LinkType.Layer or LinkType.PublicInstrument or LinkType.PublicInstrumentVersion } })
-            {
-                openInstrumentResult = await PrepareLayerAccessAsync(
-                    link.Identifier,
-                    link.StartingPageIndex,
-                    link.LayerId,
-                    link.LinkType.Value,
-                    link is WelleviaNavLink { IsPublicInstrument: true }, 
-                    link.ShareId,
-                    null);
-            }
-            else if (link is { LinkType: { Value: LinkType.InstrumentUploadAttempt } })
-            {
-                var settings = KdaSettingsFactory.NewKdaSettings(
-                    mode: KdaMode.LocalUploadedInstrument,
-                    instrumentRef: link.InstrumentRef ?? link.InstrumentVersionRef);
-
-                // Throws when the uploaded file is missing on the device, so no result is returned
-                // for a pending upload without a local file.
-                await PrepareDownloadPendingInstrumentAsync(settings);
-
-                openInstrumentResult =  new OpenInstrumentResult { LinkIsValid = true, KdaSettings = settings };
+                return new ActionResult(new List<string> { AppResource.ErrorCode_GetPages_Preview_1 });
             }
 
-            return openInstrumentResult ?? new ActionResult{LinkIsValid = false};
+            if (link.ErrorCode != 0)
+            {
+                return new ActionResult(new List<string> { link.ErrorText ?? AppResource.ErrorCode_GetPages_Preview_1 });
+            }
+
+            // A token past its end time opens nothing.
+            if (link.PreviewTokenExpireAt != default && link.PreviewTokenExpireAt < DateTime.UtcNow)
+            {
+                return new ActionResult(new List<string> { AppResource.ErrorCode_GetPages_Preview_4 });
+            }
+
+            try
+            {
+                var settings = new KdaSettings { Source = ScoreSourceType.Preview, IsTemporary = true };
+                settings.Model = await _kdaStoreItemService.GetAndUpdate(link, settings);
+                return settings.Model == null ? ActionResult.Failed : ActionResult.Succeeded;
+            }
+            catch (PlatformInvokeException e)
+            {
+                _log.ErrorException($"Preparing the preview {link.PreviewTokenId} failed", e);
+                return new ActionResult(new List<string> { e.Message });
+            }
         }
-        
-        public async Task<PreviewTokenSettingsModel> PreparePreviewTokenAccess(PreviewNavLink link)
+
+        /// <summary>
+        /// A preview is read only: no annotations, bookmarks or offline copy, for as long as the
+        /// token lasts.
+        /// </summary>
+        public Task<PreviewTokenSettingsModel> GetSettings(PreviewNavLink link)
         {
             PreviewTokenSettingsModel settingsModel = null;
 
-            if (link is WelleviaNavLink {LinkType: { Value: LinkType.PreviewToken } })
+            if (link?.PreviewTokenId != null)
             {
-                try
+                settingsModel = new PreviewTokenSettingsModel
                 {
-                    settingsModel = await _previewApi.Run(async cl => await cl.PostPreviewTokenAsync(link.StreamToken));
-                }
-                catch(PlatformInvokeException e)
-                {
-                    // A server problem with a non-empty title is surfaced as a ValueException
-                    // carrying that title; anything else is rethrown unchanged.
-                    if (e.Problem is {Title: not null and not ""})
-                    {
-                        throw new ValueException(e.Problem.Title);
-                    } 
-                    else 
-                    {
-                        throw;
-                    }
-                }
+                    AnnotationOff = true,
+                    BookmarksOff = true,
+                    StoreOfflineOff = true,
+                    TutorialsAutomaticOpeningOff = true,
+                    TokenDuration = link.PreviewTokenExpireAt == default
+                        ? TimeSpan.Zero
+                        : link.PreviewTokenExpireAt - DateTime.UtcNow,
+                    WatermarkText = $"{_userProfileManager.Profile?.FirstName} {_userProfileManager.Profile?.LastName}".Trim()
+                };
             }
 
-            // Null for any link that is not a WelleviaNavLink of type PreviewToken.
-            return settingsModel;
+            // Null for any link without a preview token.
+            return Task.FromResult(settingsModel);
+        }
+
+        public async Task<OpenInstrumentResult> CanPreviewInstrument(KdaSettings kdaSettings, PreviewNavLink previewLink, string instrumentRef, bool isInstrumentVersion)
+        {
+            var previewResult = await SetPreviewData(previewLink);
+            if (!previewResult.IsSuccessful)
+            {
+                return new OpenInstrumentResult();
+            }
+
+            var instrumentResult = await PrepareInstrumentAccess(instrumentRef ?? previewLink.InstrumentRef, isInstrumentVersion);
+            if (instrumentResult.Link is InstrumentNavLink instrumentLink)
+            {
+                previewLink.InstrumentModel = instrumentLink.InstrumentModel;
+                previewLink.EditionModel = instrumentLink.EditionModel;
+            }
+
+            kdaSettings.Source = ScoreSourceType.Preview;
+            kdaSettings.IsTemporary = true;
+            return new OpenInstrumentResult(previewLink);
         }
 
         private async Task<OpenInstrumentResult> PrepareInstrumentAccess(string instrumentRef, bool isInstrumentVersion)
         {
-            WelleviaStreamTokenModel welleviaStream = await _previewApi.Run(async cl => await cl.PostCreateWelleviaStreamAsync(instrumentRef, isInstrumentVersion));
-
-            // A null stream token, or one the nav link cannot be built from, yields null, which
-            // the caller reports as an invalid link.
-            var link = welleviaStream == null ? null : WelleviaNavLink.FromWelleviaInstrumentToken(welleviaStream);
-
-            if (link == null)
+            if (string.IsNullOrEmpty(instrumentRef))
             {
-                return null;
+                return new OpenInstrumentResult();
             }
 
-            var welleviaLink = (WelleviaNavLink)link;
+            var instrumentEdition = await _kdaStoreItemService.GetInstrumentEditionById(instrumentRef, isInstrumentVersion, showDialogOnError: false);
 
-            KdaSettings kdaSettings = await GetKdaSettingsForInstrumentAsync(welleviaLink, isInstrumentVersion);
-
-            return new OpenInstrumentResult
+            // No instrument, or one the nav link cannot be built from, is reported as an invalid
+            // link.
+            if (instrumentEdition?.Instrument == null)
             {
-                LinkIsValid = true,
-                KdaSettings = kdaSettings
-            };
+                return new OpenInstrumentResult();
+            }
+
+            return new OpenInstrumentResult(new InstrumentNavLink(instrumentEdition.Instrument, instrumentEdition.Edition));
         }
 
-        private async Task<OpenInstrumentResult> PrepareLayerAccessAsync(
+        /// <summary>
+        /// Builds the link of an instrument, a layer or a share; it opens only when the user may
+        /// access the score.
+        /// </summary>
+        public async Task<OpenInstrumentResult> CanOpenInstrument(
             string linkId,
             int? startingPage,
             string layerId,
@@ -159,149 +169,68 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
             string shareId,
             KdaSettings settings)
         {
-            // Unlike PrepareInstrumentAccess, a null stream token is passed straight to
-            // FromWelleviaInstrumentToken here.
-            WelleviaStreamTokenModel welleviaStream = await _previewApi.Run(async cl => await cl.PostCreateWelleviaStreamAsync(linkId, isInstrumentVersion));
+            var link = await _instrumentNavLinkFactory.CreateBy(linkId, isInstrumentVersion, startingPage, layerId, linkType, shareId);
 
-            var initialLink = WelleviaNavLink.FromWelleviaInstrumentToken(welleviaStream);
-
-            if (initialLink == null)
+            if (link == null || !await _kdaStoreItemService.HasAccessToItem(link))
             {
-                return null;
+                return new OpenInstrumentResult();
             }
 
-            var link = (WelleviaNavLink)initialLink;
-
-            link.StartingPageIndex = startingPage;
-            link.LayerId = layerId;          
-            link.ShareId = shareId;
-          
-            if (isInstrumentVersion)
+            if (settings != null)
             {
-                link.InstrumentVersionRef = linkId;
-                link.LinkType = LinkType.InstrumentVersion;
-            }
-            else
-            {
-                link.InstrumentRef = linkId;
-                link.LinkType = LinkType.Instrument;
+                settings.StartingPage = startingPage ?? 0;
+                settings.LayerId = layerId;
             }
 
-            // This requests a second stream token for the same ref and runs the full instrument
-            // preparation; only its null check is used, and the returned settings are rebuilt
-            // below from the layer data.
-            OpenInstrumentResult instrumentResult = await PrepareInstrumentAccess(linkId, isInstrumentVersion);
-
-            if (instrumentResult == null)
-            {
-                return null;
-            }
-
-            var kdaSettings = KdaSettingsFactory.NewKdaSettings(
-                layerId ?? LayerId.WelleviaActiveScoreLayer.ToString(),
-                startingPage,
-                linkId);
-
-            return new OpenInstrumentResult { LinkIsValid = true, KdaSettings = kdaSettings };
+            return new OpenInstrumentResult(link);
         }
 
-        private async Task<KdaSettings> GetKdaSettingsForInstrumentAsync(WelleviaNavLink welleviaLink, bool isInstrumentVersion)
+        /// <summary>
+        /// Checks access and the score session, then prepares the store item the viewer opens.
+        /// </summary>
+        public async Task<bool> PerformChecksAndPrepareScore(KdaSettings settings, NavLink link = null)
         {
-            // Identifier is copied into the matching ref and LinkType is set before the factory
-            // call, which receives this link.
-            if (isInstrumentVersion)
+            link = link ?? (settings.Model == null ? null : new NavLink(settings.Model.Id, LinkType.Instrument, settings.Model.Title));
+            if (link == null)
             {
-                welleviaLink.InstrumentVersionRef = welleviaLink.Identifier;
-                welleviaLink.LinkType = LinkType.InstrumentVersion;
-            }
-            else
-            {
-                welleviaLink.InstrumentRef = welleviaLink.Identifier;
-                welleviaLink.LinkType = LinkType.Instrument;
+                return false;
             }
 
-            InstrumentNavLink instrumentNavLink = await _instrumentNavLinkFactory.CreateAsync(welleviaLink);
-
-            var annotationMode = instrumentNavLink.GetUserKdaMode();
-
-            // The full store item is prepared only when the score cannot be downloaded, or the
-            // user owns, collaborates on, subscribes to, or has Plus for it; otherwise only a
-            // placeholder item is made and Preview mode is used.
-            if (!instrumentNavLink.Instrument.CanDownload 
-                || instrumentNavLink.IsOwnerOrCollaborator 
-                || instrumentNavLink.Instrument.IsSubscribed 
-                || instrumentNavLink.Instrument.IsWelleviaPlus)
+            try
             {
-                IEnumerable<KdaStoreItem> kdaStoreItems = await _kdaStoreItemService.GetKdaStoreItemsByInstrumentRefAsync(welleviaLink.Identifier);
-
-                // The most recently updated local item is passed on for merging; null when there
-                // are none.
-                KdaStoreItem kdaStoreItem = kdaStoreItems == null ? null : kdaStoreItems.GetMostRecentUpdatedItem();
-                
-                try
+                if (link.LinkType != LinkType.Preview && !await _kdaStoreItemService.HasAccessToItem(link))
                 {
-                    await OpenInstrumentWithMergeAsync(instrumentNavLink, kdaStoreItem);
-
-                    return KdaSettingsFactory.NewKdaSettings(
-                        mode: annotationMode, instrumentRef: welleviaLink.Identifier);
+                    return false;
                 }
-                catch (Exception e)
+
+                if (!await _scoreAvailabilityService.VerifyScoreAvailability())
                 {
-                    // A failed merge is logged and shown, then falls through so the score still
-                    // opens in Preview mode instead of the user's mode.
-                    _log.Error("ScanPreview merge::", e);
-                    await _dialogService.ShowConfirmAsync(AppResources.PreviewError);
+                    return false;
                 }
-            }
-            else
-            {
-                await _kdaStoreItemService.PrepareFakeStoreItemAsync(instrumentNavLink.Instrument.Ref, welleviaLink.Title, welleviaLink.ArtistName);
-            }
 
-            return KdaSettingsFactory.NewKdaSettings(
-                mode: KdaMode.Preview, instrumentRef: welleviaLink.Identifier);
+                settings.Model = await _kdaStoreItemService.GetOrCreate(link, settings);
+                return settings.Model != null;
+            }
+            catch (PlatformInvokeException e)
+            {
+                // A failed preparation is logged and shown; the score is not opened.
+                _log.Error("ScanPreview merge::", e);
+                await _dialogService.ShowError(e.Message);
+                return false;
+            }
         }
 
-        private async Task OpenInstrumentWithMergeAsync(NavLink link, KdaStoreItem kdaStoreItem)
+        /// <summary>
+        /// The most recently updated stored item of the instrument that has not run out.
+        /// </summary>
+        public KdaStoreItem LookUpForValidCachedKdaItem(IEnumerable<KdaStoreItem> items, string instrumentRef)
         {
-            bool isScoreAvailableForUser = await _scoreAvailabilityService.IsScoreAvailableForUserAsync(link);
-
-            // Instrument-version links and uploaded versions are prepared in full even when the
-            // availability check says no.
-            if (isScoreAvailableForUser
-                || link is WelleviaNavLink { IsInstrumentVersionRef: true }
-                || link is WelleviaNavLink { LinkType: { Value: LinkType.UploadedInstrumentVersion } })
-            {
-                await _kdaStoreItemService.PrepareKdaStoreItemAsync(link, kdaStoreItem);
-            }
-            else
-            {
-                await _kdaStoreItemService.PrepareFakeStoreItemAsync(link.Identifier, link.Title, link.ArtistName);
-            }
-        }
-        
-        private async Task PrepareDownloadPendingInstrumentAsync(KdaSettings settings)
-        {
-            UserProfileSettingModel settingsModel = await _userSettingsService.GetSettingAsync();
-
-            // The queued entry may be absent; only an existing entry is reset below.
-            settingsModel.DownloadQueue.TryGetValue(settings.PendingInstrumentVersionGuid, out var queuedFile);
-
-            ScoreViewer.Shared.Models.KdaStoreItem item = await _kdaStoreItemService.GetKdaStoreItemByInstrumentRefAsync(settings.Ref);
-
-            if (!FileExtensions.FileExists(item.GetDownloadPath()))
-            {
-                throw new Exception("Instrument file not found on the device");
-            }
-
-            // The flag is changed only after the file check, so a failed check leaves the queue
-            // entry as it was.
-            if (queuedFile is not null)
-            {
-                queuedFile.IsUploaded = false;
-            }
-            
-            settings.PendingInstrumentVersionPath = item.GetDownloadPath();
+            return items?
+                .Where(item => item.Id == instrumentRef
+                               && !item.IsDeleted
+                               && (item.ExpireTime == default || item.ExpireTime > DateTime.UtcNow))
+                .OrderByDescending(item => item.UpdatedAt)
+                .FirstOrDefault();
         }
     }
 }

@@ -1,14 +1,12 @@
 using System;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
-using Wellevia.ClientApp.Core.Constants;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.UserProfile;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
-using Wellevia.ClientApp.ScoreViewer.Shared.KdaView;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
 
@@ -36,53 +34,62 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
             _log = log;
         }
 
+        /// <summary>
+        /// A paid subscription opens every score; without one the free parts quota limits them.
+        /// </summary>
+        public bool CheckIfSubscriptionIsLimited()
+        {
+            return !_userProfileManager.HasValidSubscription();
+        }
+
+        public async Task<bool> CanAccessScore(LinkModel linkModel)
+        {
+            if (!CheckIfSubscriptionIsLimited())
+            {
+                return true;
+            }
+
+            return await ValidateSubscriptionAsync(linkModel);
+        }
+
+        public Task<bool> CanAccessScore(LinkType linkType, string instrumentVersionId)
+        {
+            return CanAccessScore(new LinkModel { LinkType = linkType, ResourceRef = instrumentVersionId });
+        }
+
         public async Task<bool> ValidateSubscriptionAsync(LinkModel link)
         {
-            // The local item is read first; an explicit CanAccess of false denies access without
-            // calling the server.
-            var kdaStoreItem = await _kdaItemDataStore.FindAsync(link.KdaSettings.InstrumentRef, true);
+            // The local item is read first; without an answer from the server only a score stored
+            // offline stays open.
+            var kdaStoreItem = await _kdaItemDataStore.GetItemAsync(link.ResourceRef);
 
-            if (kdaStoreItem.CanAccess == false)
-                return false;
-
-            // Plus scores stay available; subscribed scores count only if the server reports the
-            // score was visited before.
-            bool wasInstrumentSubscribed (bool wasScoreEverVisited) =>
-                kdaStoreItem.IsWelleviaPlus || (kdaStoreItem.IsSubscribed && wasScoreEverVisited);
-
-            var linkType = link.KdaSettings.LinkType;
-            ValidationModel verificationModel;
+            var linkType = link.LinkType;
             bool? isInstrumentSubscribed = null;
 
             try
             {
                 switch (linkType)
                 {
-                    case LinkType.Layer or LinkType.InstrumentVersion or LinkType.Instrument:
-                        verificationModel = await _subscriptionApi.Run(cl =>
-                            cl.IsLinkOrInstrumentAvailableAsync(
-                                linkType == LinkType.Layer ? link.KdaSettings.LinkId : null,
-                                link.KdaSettings.InstrumentRef,
-                                linkType == LinkType.InstrumentVersion));
-
-                        // Already opened scores use the local flags plus the visit history;
-                        // unopened ones take the server's availability answer directly.
-                        isInstrumentSubscribed = kdaStoreItem.IsOpened ? 
-                            wasInstrumentSubscribed(verificationModel.WasScoreEverVisited) : 
-                            verificationModel.IsScoreAvailable;
+                    case LinkType.Annotation or LinkType.Instrument:
+                        // The server counts the score against the user's free parts quota; a score
+                        // opened before does not count again.
+                        isInstrumentSubscribed = await _subscriptionApi.Invoke(cl =>
+                            cl.CheckIfScoreAvailable(link));
 
                         return isInstrumentSubscribed.Value;
-                    case LinkType.UploadedInstrumentVersion:
-                        // Uploaded versions are always allowed without a server check.
+                    case LinkType.Uploads or LinkType.LocalUploads or LinkType.UploadInPlaylist or LinkType.Preview:
+                        // Uploaded versions, and the pages a preview token grants, are always
+                        // allowed without a server check.
                         return true;
                     default:
                         _log?.Warn($"ScoreAccessLimitationService: unexpected link type '{linkType}'");
                         return false;
                 }
             }
-            catch (PlatformInvokeException e) when (e.Problem?.Title == KnownErrors.InstrumentIsNotLongerAvailableTitle)
+            catch (PlatformInvokeException e) when (e.IsLocal)
             {
-                throw new InstrumentNotAvailableException(link.KdaSettings.InstrumentRef, e);
+                _log?.Warn($"ScoreAccessLimitationService: the quota could not be checked: {e.Message}");
+                return kdaStoreItem?.IsOfflineAvailable == true;
             }
         }
     }

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
-using Wellevia.ClientApp.Core.Constants;
-using Wellevia.ClientApp.Core.Models.StreamTokens;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.Core.Extensions;
@@ -32,114 +31,100 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
             _previewService = previewService;
         }
 
+        /// <summary>
+        /// Sets how the viewer opens the link: its source, first page and layer; a preview is
+        /// temporary.
+        /// </summary>
+        public async Task SetMode(NavLink navLink, KdaSettings kdaSettings)
+        {
+            _navLink = navLink;
+            switch (navLink)
+            {
+                case UploadNavLink _:
+                    await PrepareUploadedInstrumentAccessAsync(navLink, kdaSettings);
+                    break;
+                case PreviewNavLink previewNavLink:
+                    await PreparePreviewShareAccessAsync(previewNavLink, kdaSettings);
+                    break;
+                default:
+                    await PrepareInstrumentAccessAsync(kdaSettings);
+                    break;
+            }
+        }
+
         public async Task PrepareUploadedInstrumentAccessAsync(
             NavLink navLink, 
             KdaSettings kdaSettings)
         {
             if (navLink is UploadNavLink link)
             {
-                var instrumentNavLink = await _previewService.PrepareInstrumentUploadAttemptAccessAsync(link);
-
-                await SetUploadedInstumentRelevantPropertiesAsync(kdaSettings, instrumentNavLink, link.UploadId, link);
+                await SetUploadedInstumentRelevantPropertiesAsync(kdaSettings, link);
             }
         }
 
         public async Task PrepareInstrumentAccessAsync(
             KdaSettings kdaSettings)
         {
-            // Passes IsInstrumentPublished as the instrument-version flag of
-            // PrepareInstrumentAccess.
-            await SetKdaSettingsAsync(Task.Run(() => _previewService.PrepareInstrumentAccess(kdaSettings.InstrumentRef, kdaSettings.IsInstrumentPublished)), kdaSettings, LinkType.Instrument);
+            var instrumentNavLink = _navLink as InstrumentNavLink;
+            var result = _navLink == null
+                ? null
+                : await _previewService.CanOpenInstrument(_navLink.Id?.ToString(), instrumentNavLink?.StartingPage, instrumentNavLink?.LayerId, _navLink.LinkType, false, null, kdaSettings);
+            await SetKdaSettingsAsync(result, kdaSettings, LinkType.Instrument);
         }
 
         public async Task PreparePreviewShareAccessAsync(
+            PreviewNavLink previewNavLink,
             KdaSettings kdaSettings)
         {
-            await SetKdaSettingsAsync(_previewService.PreparePreviewTokenAccess(
-                    kdaSettings.StreamToken,
-                    kdaSettings.ShareLinkUserId,
-                    kdaSettings.StartingPage), kdaSettings, LinkType.PreviewShareLink);
-        }
-        
-        public async Task PrepareViralShareAccessAsync(KdaSettings kdaSettings)
-        {
-            // The stream token is decrypted locally; no server call is made for viral shares.
-            WelleviaStreamTokenModel welleviaStream = _cryptoService.DecryptStreamToken<WelleviaStreamTokenModel>(kdaSettings.StreamToken);
-            
-            _navLink = WelleviaNavLink.FromWelleviaInstrumentToken(welleviaStream);
-
-            // A default task yields no result, so only the nav link fields are copied.
-            await SetKdaSettingsAsync(default,  kdaSettings);
+            await SetKdaSettingsAsync(await _previewService.CanPreviewInstrument(
+                    kdaSettings,
+                    previewNavLink,
+                    previewNavLink.InstrumentRef,
+                    false), kdaSettings, LinkType.Preview);
         }
 
-        private async Task SetUploadedInstumentRelevantPropertiesAsync(KdaSettings kdaSettings, InstrumentNavLink instrumentNavLink, string guid, UploadNavLink link)
+        private Task SetUploadedInstumentRelevantPropertiesAsync(KdaSettings kdaSettings, UploadNavLink link)
         {
-            kdaSettings.IsInstrumentVersion = true;
-            kdaSettings.Ref = instrumentNavLink.Identifier;
-            kdaSettings.LinkType = LinkType.UploadedInstrumentVersion;
-            kdaSettings.Title = instrumentNavLink.Title;
-            kdaSettings.ArtistName = instrumentNavLink.ArtistName;
-            kdaSettings.LayerId = LayerId.WelleviaActiveScoreLayer.ToString();
+            kdaSettings.Source = link.LinkType == LinkType.LocalUploads
+                ? ScoreSourceType.LocalUpload
+                : ScoreSourceType.UserFileRef;
+            kdaSettings.LayerId = link.LayerId;
             kdaSettings.StartingPage = 0;
-            kdaSettings.LinkId = guid;
-            // _navLink is normally null here, making both annotation flags false and Mode
-            // LocalUploadedInstrument.
-            kdaSettings.KdaUserAnnotationMode = _navLink is InstrumentNavLink;
-            kdaSettings.EncapsulatedUserAnnotationMode = (_navLink as EncapsulatedUserLayersNavLink)?.IsOwnerOrCollaborator ?? false;
-            // The upload guid serves as both LinkId and InstrumentVersionRef.
-            kdaSettings.InstrumentVersionRef = guid;
-            kdaSettings.Mode = kdaSettings.EncapsulatedUserAnnotationMode
-                ? KdaMode.EncapsulateUserLayers
-                : KdaMode.LocalUploadedInstrument;
-            kdaSettings.OriginalInstrumentUri = link.OriginalInstrumentUri;
-            kdaSettings.ResultingInstrumentVersionModel = link.ResultingInstrumentVersionModel;
-            kdaSettings.PendingInstrumentVersionGuid = link.UploadId;
+            kdaSettings.IsTemporary = false;
 
             _navLink = null;
+            return Task.CompletedTask;
         }
         
-        private async Task SetKdaSettingsAsync(Task<OpenInstrumentResult> task, KdaSettings kdaSettings, LinkType? linkType = null)
+        private Task SetKdaSettingsAsync(OpenInstrumentResult instrumentResult, KdaSettings kdaSettings, LinkType? linkType = null)
         {
-            OpenInstrumentResult instrumentResult = task == null ? null : await task;
-
-            // Only these flags come from the preview result; the remaining fields come from the
-            // nav link below.
-            if (instrumentResult?.KdaSettings != null)
+            // Only a successful result's link is used; otherwise the link given to SetMode is.
+            if (instrumentResult?.IsSuccessful == true && instrumentResult.Link != null)
             {
-                kdaSettings.Ultimatum = instrumentResult.KdaSettings.Ultimatum;
-                kdaSettings.TelemetryContext = instrumentResult.KdaSettings.TelemetryContext;
-                kdaSettings.IsInstrumentVersion = instrumentResult.KdaSettings.IsInstrumentVersion;
-                kdaSettings.KdaUserAnnotationMode = instrumentResult.KdaSettings.KdaUserAnnotationMode;
-                kdaSettings.EncapsulatedUserAnnotationMode = instrumentResult.KdaSettings.EncapsulatedUserAnnotationMode;
+                _navLink = instrumentResult.Link;
             }
 
-            // Fields are copied only when _navLink is a PreviewNavLink; otherwise kdaSettings
-            // keeps what it had apart from the flags above.
             if (_navLink is PreviewNavLink previewNavLink)
             {
-                // An explicit link type overrides the one on the nav link before it is copied.
+                // An explicit link type overrides the one on the nav link.
                 if (linkType.HasValue)
                 {
                     previewNavLink.LinkType = linkType.Value;
                 }
-                
-                kdaSettings.BranchName = previewNavLink.BranchName;
-                kdaSettings.AuthorizationTokenType = previewNavLink.AuthorizationTokenType;
-                kdaSettings.AccessToken = previewNavLink.AccessToken;
-                kdaSettings.AccessKey = previewNavLink.AccessKey;
-                kdaSettings.InstrumentRef = previewNavLink.InstrumentRef;
-                kdaSettings.LinkType = previewNavLink.LinkType;
-                kdaSettings.Title = previewNavLink.Title;
-                kdaSettings.ArtistName = previewNavLink.ArtistName;
-                kdaSettings.StartingPage = previewNavLink.StartingPageIndex;
-                kdaSettings.InstrumentVersionRef = previewNavLink.InstrumentVersionRef;
-                // Ref is set from InstrumentRef, not from InstrumentVersionRef.
-                kdaSettings.Ref = previewNavLink.InstrumentRef;
-                kdaSettings.IsUnavailable = previewNavLink.IsUnavailable;
-                kdaSettings.Mode = previewNavLink.Mode;
+
+                kdaSettings.Source = ScoreSourceType.Preview;
+                kdaSettings.IsTemporary = true;
+                kdaSettings.StartingPage = 0;
+            }
+            else if (_navLink is InstrumentNavLink instrumentNavLink)
+            {
+                kdaSettings.Source = ScoreSourceType.Publisher;
+                kdaSettings.StartingPage = instrumentNavLink.StartingPage;
+                kdaSettings.LayerId = instrumentNavLink.LayerId;
             }
 
             _navLink = null;
+            return Task.CompletedTask;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 using Wellevia.Platform.Contracts.Print;
 
@@ -17,5 +18,21 @@ namespace Wellevia.ClientApp.Core.Services.Printing
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         Task<PrintPaymentResponse[]> GetActive(string worktitleRef, string editionRef);
+
+        /// <summary>
+        /// Price quotes: the whole edition, each printable instrument of an edition, and each page
+        /// of an instrument (all pages, or the chosen ones).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<PrintPaymentResponse> PrintEditionPrice(string worktitleRef, string editionRef);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<PrintPaymentResponse[]> PrintInstrumentPrice(string editionRef);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<PrintPaymentResponse[]> PrintPagesPrice(string instrumentRef);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<PrintPaymentResponse[]> PrintPagesPrice(string instrumentRef, PrintPricingPagesModel printPrincingModel, CancellationToken token);
     }
 }

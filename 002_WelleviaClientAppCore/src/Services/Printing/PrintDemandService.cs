@@ -1,6 +1,8 @@
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Print;
 using System;
 using System.Threading.Tasks;
@@ -22,75 +24,67 @@ namespace Wellevia.ClientApp.Core.Services.Printing
             _dialogService = dialogService;
         }
 
-        public async Task<bool> ShowPopup(
+        public async Task<bool> CreateDemand(
             string itemId,
             string worktitleTitle,
             Shared.LinkType linkType)
         {
             bool readyToPrint = false;
-            // Search and work lists ask for demand at the work-list level; every other link type
-            // asks at the instrument level.
-            var demandModel = await _printDemand.ExecuteApiAsync((printDemandApi) =>
-            {
-                Shared.LinkType instrumentLinkType = Shared.LinkType.Instrument;
-                switch (linkType)
-                {
-                    case Shared.LinkType.SearchList:
-                    case Shared.LinkType.WorkList:
-                        instrumentLinkType = Shared.LinkType.WorkList;
-                        break;
-                }
-                var printRequestDto = new PrintRequestDto { RefId = itemId, LinkType = instrumentLinkType };
-                return printDemandApi.GetDemand(printRequestDto);
-            });
+            var link = new LinkModel { LinkType = linkType, ResourceRef = itemId };
 
-            var printRequestPopupViewModel = new PrintRequestPopupViewModel(this, linkType)
+            // An earlier demand for the same item is looked up first; none found leaves it null.
+            PrintDemandModel demandModel = null;
+            try
+            {
+                demandModel = await _printDemand.Invoke2((printDemandApi) =>
+                {
+                    return printDemandApi.GetByLink(link);
+                });
+            }
+            catch (PlatformInvokeException)
+            {
+            }
+
+            if (demandModel != null)
+            {
+                await _dialogService.ShowAsync(AppResource.Print_RequestAlreadyCreated, AppResource.Print_PrintRequest, AppResource.Ok);
+                return false;
+            }
+
+            var printRequestPopupViewModel = new PrintRequestPopupViewModel()
             {
                 Title = worktitleTitle,
-                ItemId = itemId
+                EditionTitle = worktitleTitle,
+                EditionId = itemId
             };
 
-            // The dialog returns the confirmed demand model, or null when the user dismisses it.
-            printRequestPopupViewModel.SetModels(demandModel, "", "");
-            var created = await _dialogService.ShowCustomDialogAsync<PrintRequestPopupViewModel, PrintDemandModel>(printRequestPopupViewModel);
+            // The dialog reports whether the user confirmed; a dismissed dialog or a form without
+            // accepted terms sends nothing.
+            var created = await _dialogService.ShowPopup(printRequestPopupViewModel);
 
-            if (created != null)
+            if (created && printRequestPopupViewModel.HasValidState)
             {
-                // Only the pending per-instrument-version type submits a demand; the other types
-                // close without a request and return false.
-                switch (created.DemandPriceType)
+                try
                 {
-                    case PrintDemandPriceType.QuestionPerInstrument:
-                        break;
-                    case PrintDemandPriceType.QuestionPerInstrumentVersion:
-                        break;
-                    case PrintDemandPriceType.PendingQuestionPerInstrument:
-                        break;
-                    case PrintDemandPriceType.PendingQuestionPerInstrumentVersion:
-                        {
-                            if (created != null)
-                            {
-                                PrintPaymentResponse[] paymentResponses = await _printDemand.ExecuteApiAsync((printDemandApi) =>
-                                {
-                                    return printDemandApi.CreateDemand(new PrintPaymentRequest { ItemId = created.RefOrItemId });
-                                });
-                                // Set before the response is checked, so this returns true even
-                                // when the alert below reports a failed payment.
-                                readyToPrint = true;
-                                // A null or empty response array is shown as a failed payment.
-                                if (paymentResponses?.Length > 0)
-                                {
-                                    await _dialogService.ShowAlertAsync("Request Sent!", Wellevia.Resources.Resource.PrintRequestConfirmation);
-                                }
-                                else
-                                {
-                                    await _dialogService.ShowAlertAsync(
-                                        Wellevia.Resources.Resource.PrintPaymentFailedTitle,
-                                        Wellevia.Resources.Resource.PrintPaymentFailedDescription);
-                                }
-                            }
-                        }
-                        break;
+                    var createdDemand = await _printDemand.Invoke2((printDemandApi) =>
+                    {
+                        return printDemandApi.Create(new PrintDemandModel { Link = link, Note = printRequestPopupViewModel.Note });
+                    });
+                    // A demand the server did not return is reported as unavailable.
+                    readyToPrint = createdDemand != null;
+                }
+                catch (PlatformInvokeException)
+                {
+                    readyToPrint = false;
+                }
+
+                if (readyToPrint)
+                {
+                    await _dialogService.ShowAsync("Request Sent!", AppResource.Print_PrintRequest, AppResource.Ok);
+                }
+                else
+                {
+                    await _dialogService.ShowAsync(AppResource.server_unavailable, AppResource.Warning, AppResource.Ok);
                 }
             }
 

@@ -2,12 +2,11 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Questions;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Print;
-using Wellevia.Resources;
 using Wellevia.Shared;
 using System;
 using System.Threading.Tasks;
@@ -15,8 +14,8 @@ using System.Threading.Tasks;
 namespace Wellevia.ClientApp.Core.Services.Printing
 {
     /// <summary>
-    /// Resolves an edition into a print navigation link and opens its details, stopping background
-    /// sync while the edition is fetched.
+    /// Resolves an instrument version into a print navigation link and opens the print window on
+    /// its page selector.
     /// </summary>
     public class PrintNavigationService : IPrintNavigationService
     {
@@ -39,151 +38,163 @@ namespace Wellevia.ClientApp.Core.Services.Printing
             _printPaymentService = printPaymentService;
             _editionApi = editionApi;
             _syncProcess = syncProcess;
+            _log = MvvmCross.Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<PrintNavigationService>();
         }
 
         /// <summary>
         /// Returns an empty link when the edition cannot be loaded; callers must handle that
         /// result.
         /// </summary>
-        public async Task<PrintNavLink> GetPrintDemand(string instrumentVersionId)
+        public async Task<PrintNavLink> CreatePrintNavLink(string instrumentVersionId)
         {
             var navLink = new PrintNavLink();
             try
             {
-                Platform.Contracts.Music.InstrumentEditionModel instrumentVersion = await _editionApi.ExecuteApiAsync((editionApi) =>
+                Platform.Contracts.Music.InstrumentEditionModel instrumentVersion = await _editionApi.Invoke2((editionApi) =>
                 {
-                    return editionApi.GetEdition(instrumentVersionId);
+                    return editionApi.GetEditionByInstrumentVersion(instrumentVersionId);
                 });
 
-                navLink = new PrintNavLink
-                {
-                    LinkType = LinkType.PrintDemand,
-                    WorktitleRef = instrumentVersion.Publication.Worktitle.RefId,
-                    EditionRef = instrumentVersion.RefId
-                };
+                navLink = ToPrintNavLink(instrumentVersion, instrumentVersionId);
             }
             catch (PlatformInvokeException invokeEx)
             {
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::GetPrintDemand call, because {invokeEx.Message}",
+                    $"Exception occured while PrintNavigationService::CreatePrintNavLink call, because {invokeEx.Message}",
                     invokeEx);
 
                 // A 503 error is not shown in an alert here; any other platform error brings up
                 // the warning.
-                if (invokeEx.HttpStatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
+                if (invokeEx.StatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
                 {
-                    await _dialogService.ShowAlertAsync("Warning", Resource.RemoveInstrumentSubsriptionUnavailableAlert);
+                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
                 }
             }
             catch (Exception ex)
             {
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::GetPrintDemand call, because {ex.Message}",
+                    $"Exception occured while PrintNavigationService::CreatePrintNavLink call, because {ex.Message}",
                     ex);
 
-                await _dialogService.ShowAlertAsync("Warning", Resource.RemoveInstrumentSubsriptionUnavailableAlert);
+                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
             }
 
             return navLink;
         }
 
         /// <summary>
-        /// Tells whether an edition is accountable for print; any failure yields false after
-        /// logging.
+        /// Tells whether pages of the instrument version can be printed one by one; any failure
+        /// yields false after logging.
         /// </summary>
-        public async Task<bool> IsPrintDemand(string instrumentVersionId)
+        public async Task<bool> IsPageLevelPrintAvailable(string instrumentVersionId)
         {
             try
             {
-                Platform.Contracts.Music.InstrumentEditionModel instrumentVersion = await _editionApi.ExecuteApiAsync((editionApi) =>
+                Platform.Contracts.Music.InstrumentEditionModel instrumentVersion = await _editionApi.Invoke2((editionApi) =>
                 {
-                    return editionApi.GetEdition(instrumentVersionId);
+                    return editionApi.GetEditionByInstrumentVersion(instrumentVersionId);
                 });
-                return instrumentVersion.Accountable;
+                return instrumentVersion?.Instrument != null && instrumentVersion.Instrument.IsPrintable && instrumentVersion.Instrument.IsPageLevelPrintingAllowed;
             }
             catch (PlatformInvokeException invokeEx)
             {
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::IsPrintDemand call, because {invokeEx.Message}",
+                    $"Exception occured while PrintNavigationService::IsPageLevelPrintAvailable call, because {invokeEx.Message}",
                     invokeEx);
 
-                if (invokeEx.HttpStatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
+                if (invokeEx.StatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
                 {
-                    await _dialogService.ShowAlertAsync("Warning", Resource.RemoveInstrumentSubsriptionUnavailableAlert);
+                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
                 }
             }
             catch (Exception ex)
             {
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::IsPrintDemand call, because {ex.Message}",
+                    $"Exception occured while PrintNavigationService::IsPageLevelPrintAvailable call, because {ex.Message}",
                     ex);
 
-                await _dialogService.ShowAlertAsync("Warning", Resource.RemoveInstrumentSubsriptionUnavailableAlert);
+                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
             }
 
             return default(bool);
         }
 
-        public async Task NavigateToPrintDemand(string instrumentVersionId)
+        public async Task NavigateToPageSelector(string instrumentVersionId)
         {
-            // The loading popup must be closed on every path, so each catch below closes it as
-            // well.
-            var loadingViewPopup = await _dialogService.ShowPopupAsync<LoadingPopupViewModel, bool>(
-                $"{Resource.PrintRequestPushNotificationLoadingText}...");
+            // The spinner must be hidden on every path, so each catch below hides it as well.
+            await _dialogService.ShowSpinner();
 
             try
             {
-                // Sync is paused only around the edition fetch; each catch restarts it so a failed
-                // fetch leaves sync running.
-                _syncProcess.Stop();
-                Platform.Contracts.Music.InstrumentEditionModel instrumentVersion = await _editionApi.ExecuteApiAsync((editionApi) =>
+                Platform.Contracts.Music.InstrumentEditionModel instrumentVersion = await _editionApi.Invoke2((editionApi) =>
                 {
-                    return editionApi.GetEdition(instrumentVersionId);
+                    return editionApi.GetEditionByInstrumentVersion(instrumentVersionId);
                 });
-                _syncProcess.Start();
 
-                await _dialogService.TryCloseAsync(loadingViewPopup, false);
+                await _dialogService.HideSpinner();
 
-                // Editions that are not accountable get an alert and no navigation.
-                if (!instrumentVersion.Accountable)
+                // Instruments that cannot be printed get an alert and no navigation.
+                if (instrumentVersion?.Instrument == null || !instrumentVersion.Instrument.IsPrintable)
                 {
-                    await _dialogService.ShowAlertAsync(Resource.PrintRequestPushNotificationNotAccountable, string.Empty);
+                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, string.Empty, AppResource.Ok);
                     return;
                 }
 
-                var printNavLink = new PrintNavLink
-                {
-                    LinkType = LinkType.PrintDemand,
-                    WorktitleRef = instrumentVersion.Publication.Worktitle.RefId,
-                    EditionRef = instrumentVersion.RefId
-                };
+                var printNavLink = ToPrintNavLink(instrumentVersion, instrumentVersionId);
+                printNavLink.Option = PrintWindowOption.PageSelector;
 
-                await _navigationService.NavigateToDetails(printNavLink);
+                await _navigationService.Navigate<MainPrintViewModel, NavLink>(printNavLink);
             }
             catch (PlatformInvokeException invokeEx)
             {
-                _syncProcess.Start();
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::NavigateToPrintDemand call, because {invokeEx.Message}",
+                    $"Exception occured while PrintNavigationService::NavigateToPageSelector call, because {invokeEx.Message}",
                     invokeEx);
-                await _dialogService.TryCloseAsync(loadingViewPopup, false);
+                await _dialogService.HideSpinner();
 
                 // As in the other methods, a 503 error shows no alert.
-                if (invokeEx.HttpStatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
+                if (invokeEx.StatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
                 {
-                    await _dialogService.ShowAlertAsync("Warning", Resource.PrintActionUnavailableAlert);
+                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
                 }
             }
             catch (Exception ex)
             {
-                _syncProcess.Start();
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::NavigateToPrintDemand call, because {ex.Message}",
+                    $"Exception occured while PrintNavigationService::NavigateToPageSelector call, because {ex.Message}",
                     ex);
-                await _dialogService.TryCloseAsync(loadingViewPopup, false);
+                await _dialogService.HideSpinner();
 
-                await _dialogService.ShowAlertAsync("Warning", Resource.PrintActionUnavailableAlert);
+                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
             }
+        }
+
+        /// <summary>
+        /// The link carries the edition and the instrument version, with their print flags.
+        /// </summary>
+        private static PrintNavLink ToPrintNavLink(Platform.Contracts.Music.InstrumentEditionModel instrumentVersion, string instrumentVersionId)
+        {
+            var edition = instrumentVersion.Edition;
+            var instrument = instrumentVersion.Instrument;
+
+            return new PrintNavLink
+            {
+                Id = instrumentVersionId,
+                LinkType = LinkType.Print,
+                Title = edition?.Title,
+                Artist = edition?.ArtistName,
+                Cover = edition?.CoverImage?.Url,
+                Icons = instrument?.Icons,
+                EditionId = edition?.Id,
+                InstrumentId = instrument?.Id,
+                InstrumentVersionId = instrument?.InstrumentVersionRef ?? instrumentVersionId,
+                InstrumentTitle = instrument?.Title,
+                InstrumentPageCount = instrument?.PageCount ?? 0,
+                IsEditionPrintable = edition?.IsPrintable ?? false,
+                IsInstrumentPrintable = instrument?.IsPrintable ?? false,
+                IsPageLevelPrintingAllowed = instrument?.IsPageLevelPrintingAllowed ?? false,
+                Option = PrintWindowOption.Instrument
+            };
         }
     }
 }

@@ -34,24 +34,25 @@ namespace Wellevia.ClientApp.Core.Services.Printing
             _userProfileManager = userProfileManager;
             _printPricing = printPricing;
             _printPayment = printPayment;
+            _log = MvvmCross.Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<PrintPaymentService>();
         }
 
         /// <summary>
         /// Create Print Payment
         /// </summary>
         /// <param name="paymentRequest"></param>
-        public async Task<string> ProcessPayment(PrintPaymentRequest paymentRequest)
+        public async Task<string> CreatePayment(PrintPaymentRequest paymentRequest)
         {
             try
             {
-                PrintPaymentResponse paymentResponse = await _printPayment.ExecuteApiAsync((printPaymentApi) =>
+                PrintPaymentResponse paymentResponse = await _printPayment.Invoke2((printPaymentApi) =>
                 {
-                    return printPaymentApi.CreatePayment(paymentRequest);
+                    return printPaymentApi.Create(paymentRequest);
                 });
 
-                if (paymentResponse?.ExternalRedirectUrl != null)
+                if (paymentResponse?.StripeSessionId != null)
                 {
-                    return paymentResponse.ExternalRedirectUrl;
+                    return paymentResponse.StripeSessionId;
                 }
             }
             catch (Refit.ApiException refitEx)
@@ -60,13 +61,12 @@ namespace Wellevia.ClientApp.Core.Services.Printing
                     $"Exception from Print CreatePayment, because {refitEx.Message}",
                     refitEx);
 
-                // A 403 whose body reports a missing billing address becomes its own exception so
-                // the caller can ask for an address.
+                OutputModel output = null;
+
+                // A 403 body is read as the platform output and handed on with the error.
                 if (refitEx.StatusCode == System.Net.HttpStatusCode.Forbidden &&
                     !string.IsNullOrEmpty(refitEx.Content))
                 {
-                    OutputModel output = null;
-
                     // A body that cannot be parsed is only logged, and handling carries on with
                     // the general platform error.
                     try
@@ -79,17 +79,7 @@ namespace Wellevia.ClientApp.Core.Services.Printing
                             $"Exception occured while PrintPaymentService::ProcessPayment call, because {ex.Message}",
                             ex);
                     }
-
-                    if (output != null && output.ErrorCode == OutputErrorCode.MissingBillingAddress)
-                    {
-                        throw new MissingBillingAddressException(
-                            output.Msg,
-                            refitEx.InnerException);
-                    }
                 }
-
-                // Runs before the rethrow so a membership problem behind the failure is handled.
-                await _userProfileManager.EnsureActiveMembership(refitEx);
 
                 // Other Refit errors are wrapped with status and content and marked to show an
                 // error notification.
@@ -99,7 +89,7 @@ namespace Wellevia.ClientApp.Core.Services.Printing
                     refitEx.StatusCode,
                     refitEx.Content,
                     false,
-                    output: null,
+                    output: output,
                     showErrorNotification: true,
                     errorCode: null)
                 {
@@ -108,8 +98,7 @@ namespace Wellevia.ClientApp.Core.Services.Printing
             }
             catch (Exception ex)
             {
-                // Non-Refit errors, including MissingBillingAddressException thrown above, are
-                // logged and rethrown unchanged.
+                // Non-Refit errors are logged and rethrown unchanged.
                 _log.InfoException(
                     $"Exception occured while PrintPaymentService::ProcessPayment call, because {ex.Message}",
                     ex);
@@ -119,9 +108,17 @@ namespace Wellevia.ClientApp.Core.Services.Printing
             return null;
         }
 
+        public Task<PrintPaymentResponse[]> GetActive(string worktitleRef, string editionRef)
+        {
+            return _printPayment.Invoke2((printPaymentApi) =>
+            {
+                return printPaymentApi.GetActive(worktitleRef, editionRef);
+            });
+        }
+
         public Task<PrintPaymentResponse> PrintEditionPrice(string worktitleRef, string editionRef)
         {
-            return _printPricing.ExecuteApiAsync((printPricingApi) =>
+            return _printPricing.Invoke2((printPricingApi) =>
             {
                 return printPricingApi.GetEditionPrice(worktitleRef, editionRef);
             });
@@ -129,7 +126,7 @@ namespace Wellevia.ClientApp.Core.Services.Printing
 
         public Task<PrintPaymentResponse[]> PrintInstrumentPrice(string editionRef)
         {
-            return _printPricing.ExecuteApiAsync((printPricingApi) =>
+            return _printPricing.Invoke2((printPricingApi) =>
             {
                 return printPricingApi.GetInstrumentPrice(editionRef);
             });
@@ -137,7 +134,7 @@ namespace Wellevia.ClientApp.Core.Services.Printing
 
         public Task<PrintPaymentResponse[]> PrintPagesPrice(string instrumentRef)
         {
-            return _printPricing.ExecuteApiAsync((printPricingApi) =>
+            return _printPricing.Invoke2((printPricingApi) =>
             {
                 return printPricingApi.GetInstrumentPages(instrumentRef);
             });
@@ -148,7 +145,7 @@ namespace Wellevia.ClientApp.Core.Services.Printing
         /// </summary>
         public Task<PrintPaymentResponse[]> PrintPagesPrice(string instrumentRef, PrintPricingPagesModel printPrincingModel, CancellationToken token)
         {
-            return _printPricing.ExecuteApiAsync((printPricingApi) =>
+            return _printPricing.Invoke2((printPricingApi) =>
             {
                 return printPricingApi.GetInstrumentPages(instrumentRef, printPrincingModel, token);
             });

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
@@ -18,7 +19,6 @@ using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Shared;
-using Wellevia.Shared.Constants;
 
 namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
 {
@@ -45,6 +45,15 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
         private bool _isLoadingTaskCompleted;
         private int _editionPartIndex;
         private int _playlistPartIndex;
+        private bool _isAutoplayEditionParts;
+        private bool _isAutoplayPlaylistParts;
+        private string _selectedPlaylistId;
+        private string _selectedPlaylistTitle;
+
+        /// <summary>
+        /// Most playlists the navigator lists at once.
+        /// </summary>
+        private readonly int _operationLimit = 50;
 
         public ScoreNavigationService(
             IMvxLog log,
@@ -77,7 +86,7 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
             // Every score opening resets the completion flag; preview mode or missing open info
             // also clears autoplay and the selected playlist.
             IsLoadingTaskCompleted = false;
-            if (e == null || e.OpenInPreviewMode)
+            if (e == null || e.LinkType == LinkType.Preview)
             {
                 IsAutoplayEditionParts = false;
                 IsAutoplayPlaylistParts = false;
@@ -125,7 +134,7 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
                 // earlier parts keep their IsCurrent flag.
                 if (EditionParts != null && value < EditionParts.Count && value >= 0)
                 {
-                    EditionParts[value].IsCurrent = true;
+                    EditionParts[value].IsCurrentOpened = true;
                 }
             }
         }
@@ -138,7 +147,7 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
                 _playlistPartIndex = value;
                 if (PlaylistParts != null && value < PlaylistParts.Count && value >= 0)
                 {
-                    PlaylistParts[value].IsCurrent = true;
+                    PlaylistParts[value].IsCurrentOpened = true;
                 }
             }
         }
@@ -192,43 +201,6 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
         {
             _scorePage = scorePage;
             _currentKdaStoreItem = kdaStoreItem;
-
-            // Runs in the background without being awaited, so a failed preload surfaces nowhere
-            // and this method returns before any image is cached.
-            _ = Task.Run(
-                async () =>
-                {
-                    // Precache the first few images so that preview mode
-                    // already has some images to show when user enters AW.
-                    var firstKdaImages = kdaStoreItem.KdaStoreParts.Take(2).ToList();
-                    // The first two parts are preloaded again by the batch loop below, so they are
-                    // requested twice.
-                    await _scorePage.ImageProvider.PreloadAsync(firstKdaImages).ConfigureAwait(false);
-
-                    // Start pre-caching all images
-                    const int maxConcurrentOperations = 3;
-                    var operations = new List<Task>();
-                    for (var i = 0; i < kdaStoreItem.KdaStoreParts.Count; i++)
-                    {
-                        var image = kdaStoreItem.KdaStoreParts[i];
-                        operations.Add(_scorePage.ImageProvider.PreloadAsync(new List<KdaStoreItemImage> { image }));
-                        // Waits after every third image, or at the last image, so at most three
-                        // single-image preloads run at once; with 7 parts that gives batches of 3,
-                        // 3 and 1.
-                        if (operations.Count == maxConcurrentOperations
-                            || i == (kdaStoreItem.KdaStoreParts.Count - 1))
-                        {
-                            // The list is cleared after every wait, so it never holds more than
-                            // three tasks and the Take branch passes along the same three.
-                            var caller = operations.Count < maxConcurrentOperations
-                                ? operations
-                                : operations.Take(maxConcurrentOperations);
-                            await Task.WhenAll(caller).ConfigureAwait(false);
-                            operations.Clear();
-                        }
-                    }
-                }
-            ).ConfigureAwait(false);
         }
 
         public void StartPartsLoaderTask()
@@ -255,8 +227,8 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
                         // Uploaded items take their parts from the current store item only; no
                         // edition or playlist loading runs and IsLoadingTaskCompleted stays false
                         // on this path.
-                        if (LinkType == LinkType.From_ForUploadsPlaylist ||
-                            LinkType == LinkType.From_ForUploadsEditionPart)
+                        if (LinkType == LinkType.UploadInPlaylist ||
+                            LinkType == LinkType.Uploads)
                         {
                             PopulatePartsForUploads();
                             return;
@@ -290,22 +262,14 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
         {
             // With no store item or no parts, nothing is assigned and no loaded event fires, so
             // the lists stay as the empty lists set when the load started.
-            if (_currentKdaStoreItem == null || !_currentKdaStoreItem.KdaStoreParts.Any())
+            if (_currentKdaStoreItem == null)
             {
                 return;
             }
 
-            var parts = _currentKdaStoreItem.KdaStoreParts?.Select(
-                            p => new DefaultPartModel
-                            {
-                                Image = p.Url
-                            }
-                        )
-                        .Cast<IPartModel>()
-                        .ToList() ??
-                        new List<IPartModel>();
+            var parts = new List<IPartModel> { new UploadPartModel(_currentKdaStoreItem) };
 
-            if (LinkType == LinkType.From_ForUploadsPlaylist)
+            if (LinkType == LinkType.UploadInPlaylist)
             {
                 PlaylistParts = parts;
                 // Setting index 0 also marks the first part as current; the index setters skip
@@ -322,5 +286,151 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
         }
 
         protected LinkType LinkType => _navigatorPopupOptions.LinkType;
+
+        public int CurrentPartIndex => _lastSelectedItemTab == NavigatorTabType.Playlists
+            ? CurrentPlaylistPartIndex
+            : CurrentEditionPartIndex;
+
+        public async Task NavigationTabChanged(NavigatorTabType tab)
+        {
+            SelectedTab = tab;
+            _navigatorPopupOptions.SelectedTab = tab;
+            if (tab == NavigatorTabType.Playlists && _selectedPlaylistId != null && PlaylistParts?.Count == 0)
+            {
+                await LoadPlaylistPartsAsync(_cts?.Token ?? CancellationToken.None);
+            }
+        }
+
+        /// <summary>
+        /// Back from a playlist's parts to the list of playlists.
+        /// </summary>
+        public void NavigationRequested()
+        {
+            SelectedPlaylistId = null;
+            SelectedPlaylistTitle = null;
+            _navigatorPopupOptions.SelectedPlaylistId = null;
+            _navigatorPopupOptions.SelectedPlaylistTitle = null;
+            PlaylistParts = new List<IPartModel>();
+            PlaylistPartsLoaded?.Invoke(this, true);
+        }
+
+        private async Task OpenPartAsync(ScoreOpenInfoModel openInfo)
+        {
+            ScorePageOpening?.Invoke(this, openInfo);
+            if (_scorePage != null)
+            {
+                await _scorePage.Open(openInfo);
+            }
+        }
+
+        private async Task SelectPlaylistAsync(PlaylistModel playlist)
+        {
+            SelectedPlaylistId = playlist.Id;
+            SelectedPlaylistTitle = playlist.Title;
+            _navigatorPopupOptions.SelectedPlaylistId = playlist.Id;
+            _navigatorPopupOptions.SelectedPlaylistTitle = playlist.Title;
+            PlaylistSelected?.Invoke(this, playlist.Title);
+            await LoadPlaylistPartsAsync(_cts?.Token ?? CancellationToken.None);
+        }
+
+        /// <summary>
+        /// Parts of the edition the open part belongs to; the open part is marked current.
+        /// </summary>
+        private async Task LoadEditionPartsAsync(CancellationToken cancellationToken)
+        {
+            var instrumentId = _currentKdaStoreItem?.Id;
+            if (instrumentId == null)
+            {
+                EditionPartsLoaded?.Invoke(this, false);
+                return;
+            }
+
+            try
+            {
+                _instrumentEditionModel = await _partsProvider.GetInstrumentEdition(instrumentId).ConfigureAwait(false);
+                var edition = _instrumentEditionModel?.Edition;
+                var parts = edition == null
+                    ? new List<Wellevia.Platform.Contracts.Music.InstrumentModel>()
+                    : await _partsProvider.GetParts(edition.Id, PartsSource.Edition).ConfigureAwait(false);
+                cancellationToken.ThrowIfCancellationRequested();
+
+                EditionParts = parts
+                    .Select(part => (IPartModel) new PartViewModel(part, edition) { SelectHandler = OpenPartAsync })
+                    .ToList();
+                CurrentEditionPartIndex = parts.ToList().FindIndex(part => part.Id == instrumentId || part.InstrumentRef == instrumentId);
+                EditionPartsLoaded?.Invoke(this, true);
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.ErrorException($"Loading the parts of {instrumentId} failed", exception);
+                EditionPartsLoaded?.Invoke(this, false);
+            }
+        }
+
+        /// <summary>
+        /// The user's playlists; true when they loaded.
+        /// </summary>
+        private async Task<bool> LoadPlaylistInfoAsync(CancellationToken cancellationToken, int limit, NavigatorTabType selectedTab)
+        {
+            var userId = _userProfileManager.Profile?.UserId;
+            if (userId == null)
+            {
+                Playlists = new List<PlaylistInfoViewModel>();
+                PlaylistsLoaded?.Invoke(this, false);
+                return false;
+            }
+
+            try
+            {
+                var result = await _userProfilePlatform.Invoke(api => api.GetPlaylistsPaged(userId, new PageViewModel { PageSize = limit })).ConfigureAwait(false);
+                cancellationToken.ThrowIfCancellationRequested();
+
+                var libraryService = Mvx.IoCProvider.Resolve<ILibraryService>();
+                Playlists = (result?.Items ?? new List<PlaylistModel>())
+                    .Select(playlist => new PlaylistInfoViewModel(playlist, link => SelectPlaylistAsync(playlist), libraryService))
+                    .ToList();
+                _log.Trace($"{Playlists.Count} playlists loaded for the {selectedTab} tab");
+                PlaylistsLoaded?.Invoke(this, true);
+                return true;
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.ErrorException("Loading the playlists failed", exception);
+                PlaylistsLoaded?.Invoke(this, false);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Parts of the selected playlist, in the playlist's order; none while no playlist is chosen.
+        /// </summary>
+        private async Task LoadPlaylistPartsAsync(CancellationToken cancellationToken)
+        {
+            var playlistId = _selectedPlaylistId;
+            if (playlistId == null)
+            {
+                PlaylistParts = new List<IPartModel>();
+                PlaylistPartsLoaded?.Invoke(this, true);
+                return;
+            }
+
+            try
+            {
+                var items = await _playlistPlatform.Invoke(api => api.GetItems(playlistId)).ConfigureAwait(false)
+                            ?? new List<PlaylistItemModel>();
+                cancellationToken.ThrowIfCancellationRequested();
+
+                PlaylistParts = items
+                    .Select((item, position) => (IPartModel) new PlaylistPartModel(item, position) { SelectHandler = OpenPartAsync })
+                    .ToList();
+                CurrentPlaylistPartIndex = items.ToList().FindIndex(item => item.Id == _currentKdaStoreItem?.Id);
+                PlaylistPartsLoaded?.Invoke(this, true);
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.ErrorException($"Loading the parts of playlist {playlistId} failed", exception);
+                PlaylistPartsLoaded?.Invoke(this, false);
+            }
+        }
     }
 }

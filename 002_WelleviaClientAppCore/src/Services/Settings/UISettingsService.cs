@@ -11,18 +11,20 @@ namespace Wellevia.ClientApp.Core.Services.Settings
 
         public UISettingsService()
         {
-            // Defaults: zoom-out of the multi-part view is on and its dark theme is off until a
-            // batch overrides them.
             _currentSettings = new Dictionary<UISettingType, UISettingValue>
             {
-                [UISettingType.ZoomOutMultiPartView] = UISettingValue.Enabled,
-                [UISettingType.MultiPartViewDarkTheme] = UISettingValue.Disabled
             };
         }
 
         public event EventHandler<IDictionary<UISettingType, UISettingValue>> SettingsChanged;
 
-        public IUISettingsFluentModifier BeginModification()
+        public UISettingValue GetSettingValue(UISettingType settingType)
+        {
+            // A setting no batch has set yet counts as visible.
+            return _currentSettings.TryGetValue(settingType, out var value) ? value : UISettingValue.Visible;
+        }
+
+        public IUISettingsFluentModifier Modify()
         {
             var modifier = new UISettingsFluentModifier(this);
             return modifier;
@@ -60,6 +62,22 @@ namespace Wellevia.ClientApp.Core.Services.Settings
             {
                 _modifierService = modifierService;
                 _changedSettings = new Dictionary<UISettingType, UISettingValue>();
+            }
+
+            public IUISettingsFluentModifier SetSettingValue(UISettingType settingType, UISettingValue newValue)
+            {
+                _changedSettings[settingType] = newValue;
+                return this;
+            }
+
+            public IUISettingsFluentModifier SetSettingValues(IDictionary<UISettingType, UISettingValue> changedSettings)
+            {
+                foreach (var changedSetting in changedSettings)
+                {
+                    _changedSettings[changedSetting.Key] = changedSetting.Value;
+                }
+
+                return this;
             }
 
             public void Apply()

@@ -16,23 +16,24 @@ namespace Wellevia.ClientApp.Core.Services.Tutorials {
             _dialogService = dialogService;
         }
 
-        /// <inheritdoc cref="ITutorialPopupService.GetAvailableTutorialModelAsync" />
-        public async Task<TutorialAreaModel> GetAvailableTutorialModelAsync(TutorialArea toturialArea) {
-            return await _tutorialService.GetAvailableTutorialAreaAsync(toturialArea);
+        /// <inheritdoc cref="ITutorialPopupService.GetTutorialAreaAync" />
+        public async Task<TutorialAreaModel> GetTutorialAreaAync(TutorialArea toturialArea) {
+            return await _tutorialService.GetTutorialsByAreaAsync(toturialArea);
         }
 
-        /// <inheritdoc cref="ITutorialPopupService.ShowTutorialModal" />
-        public async Task ShowTutorialModal(TutorialArea currentTutorial, CancellationToken cancellationToken){
-            var availableTutorial = await GetAvailableTutorialModelAsync(currentTutorial);
+        /// <inheritdoc cref="ITutorialPopupService.ShowTutorialPopupAsync" />
+        public async Task ShowTutorialPopupAsync(TutorialArea currentTutorial, CancellationToken cancellationToken = default(CancellationToken)){
+            var availableTutorial = await _tutorialService.GetTutorialsByAreaAsync(currentTutorial, cancellationToken);
             // No dialog is shown when nothing is available or the area has no items left.
-            if (availableTutorial== null || !availableTutorial.Items.Any())
+            if (availableTutorial== null || availableTutorial.Tutorials == null || !availableTutorial.Tutorials.Any())
                 return;
 
             // A new view model is built for each call from the area model returned by the tutorial
             // service.
-            TutorialViewModel tutorialViewModel = new TutorialViewModel(availableTutorial);
+            TutorialViewModel tutorialViewModel = new TutorialViewModel(_tutorialService);
+            tutorialViewModel.Initialize(availableTutorial, cancellationToken);
 
-            await _dialogService.ShowModalTutorialAsync(tutorialViewModel, cancellationToken);
+            await _dialogService.ShowPopup(tutorialViewModel);
         }
     }
 }

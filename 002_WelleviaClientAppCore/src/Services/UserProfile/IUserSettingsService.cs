@@ -10,6 +10,23 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
     public interface IUserSettingsService
     {
         /// <summary>
+        /// How fast the full-width score view scrolls; 1 is the normal speed.
+        /// </summary>
+        double FullWidthScoreScrollSpeedMultiplier { get; set; }
+
+        /// <summary>
+        /// The share of a page that the full-width score view treats as a meaningless section when
+        /// it turns the page.
+        /// </summary>
+        double MeaninglessPageSectionRatio { get; set; }
+
+        /// <summary>
+        /// Removes the stored settings and writes the defaults back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Reset();
+
+        /// <summary>
         /// The distinct values of one column among the records that match the condition.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

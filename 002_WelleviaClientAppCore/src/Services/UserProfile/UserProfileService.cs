@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.Platform.Contracts.Profiles;
 
@@ -28,44 +29,87 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
         /// <inheritdoc />
         public void Reset()
         {
-            _userProfileDataStore.EraseAll();
+            _userProfileDataStore.DeleteAllCompletely().GetAwaiter().GetResult();
         }
 
-        public async Task<IEnumerable<PresetSymbolModel>> GetPresetSymbolsAsync()
+        public Task<bool> DeleteEntry(string entryId)
+        {
+            return _userProfileDataStore.Delete(entryId);
+        }
+
+        public async Task<IEnumerable<PresetSymbolModel>> GetFavoritePresetSymbols()
         {
             var allEntries = await _userProfileDataStore
-                .GetEntriesByKeyAsync(UserProfileModel.PresetSymbols);
+                .GetAll(nameof(PresetSymbolModel));
 
             // Sorting newest first before Distinct keeps each symbol at the position of its latest
             // use, so a repeated symbol moves up instead of taking two slots; at most 9 come back.
             return allEntries
                 //order descending and deduplicate the entries
-                .OrderByDescending(_ => _.DateCreated)
-                .Select(_ => _.Value)
+                .OrderByDescending(_ => _.CreatedAt)
+                .Select(_ => _.Data)
                 .Distinct()
                 //take the 9 most recent entries
-                .Take(9);
+                .Take(9)
+                .Select(JsonConvert.DeserializeObject<PresetSymbolModel>)
+                .ToList();
         }
 
-        public async Task<PresetSymbolModel> GetPresetSymbolAsync(string symbolId)
+        public async Task<PresetSymbolModel> GetFavoritePresetSymbol(string symbolId)
         {
-            var result = await _userProfileDataStore.GetEntryByNameAsync(UserProfileModel.PresetSymbols, symbolId);
+            var result = await _userProfileDataStore.GetFirstItemAsync(e => e.EntryType == nameof(PresetSymbolModel) && e.Name == symbolId);
             
             // A missing entry yields null rather than throwing.
-            return result?.Value;
+            return result == null ? null : JsonConvert.DeserializeObject<PresetSymbolModel>(result.Data);
         }
 
-        public async Task<IList<SearchFilterModel>> GetSearchFilterHistory()
+        /// <summary>
+        /// The symbol id names the entry, so saving a symbol again updates its entry.
+        /// </summary>
+        public Task<bool> SaveFavoritePresetSymbol(PresetSymbolModel symbolModel)
         {
-            var cachedValues = await _userProfileDataStore.GetEntriesByKeyAsync(UserProfileModel.SearchFilter);
+            return _userProfileDataStore.SaveOrUpdate(new UserProfileEntry
+            {
+                EntryType = nameof(PresetSymbolModel),
+                Name = symbolModel.Id,
+                Data = JsonConvert.SerializeObject(symbolModel)
+            });
+        }
+
+        public Task<bool> QueryFavoriteSymbols()
+        {
+            return _userProfileDataStore.QueryExists(nameof(PresetSymbolModel));
+        }
+
+        public async Task<IList<SearchFilterModel>> GetFilters()
+        {
+            var cachedValues = await _userProfileDataStore.GetAll(nameof(SearchFilterModel));
             
             // Oldest first, so the newest filter ends the list; a null result from the store
             // becomes an empty list.
             return cachedValues?
-                       .OrderBy(_ => _.DateCreated)
-                       .Select(_ => _.Value)
+                       .OrderBy(_ => _.CreatedAt)
+                       .Select(_ => new SearchFilterModel(_.Id, _.Name, _.CreatedAt, _.Data))
                        .ToList()
                    ?? new List<SearchFilterModel>();
+        }
+
+        /// <summary>
+        /// The name the user gave names the entry, so saving under the same name replaces it.
+        /// </summary>
+        public Task<bool> SaveFilter(string name, SearchFilterData filter)
+        {
+            return _userProfileDataStore.SaveOrUpdate(new UserProfileEntry
+            {
+                EntryType = nameof(SearchFilterModel),
+                Name = name,
+                Data = JsonConvert.SerializeObject(filter)
+            });
+        }
+
+        public Task<bool> QuerySavedFilters()
+        {
+            return _userProfileDataStore.QueryExists(nameof(SearchFilterModel));
         }
 
         #endregion

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -32,16 +33,40 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
         }
 
         /// <inheritdoc cref="IUserSettingsService.FullWidthScoreScrollSpeedMultiplier" />
-        public double FullWidthScoreScrollSpeedMultiplier { set { } }
+        public double FullWidthScoreScrollSpeedMultiplier {
+            get => _settingsModel?.FullWidthScoreScrollSpeedMultiplier ?? DefaultFullWidthScoreSrollSpeedMultiplier;
+            set {
+                InitDefaults();
+                _settingsModel.FullWidthScoreScrollSpeedMultiplier = value;
+                SaveSettings();
+            }
+        }
 
         /// <inheritdoc cref="IUserSettingsService.MeaninglessPageSectionRatio" />
-        public double MeaninglessPageSectionRatio { set { } }
+        public double MeaninglessPageSectionRatio {
+            get => _settingsModel?.MeaninglessPageSectionRatio ?? DefaultFullWidthScoreMeaninglesSectionRatio;
+            set {
+                InitDefaults();
+                _settingsModel.MeaninglessPageSectionRatio = value;
+                SaveSettings();
+            }
+        }
+
+        /// <inheritdoc />
+        public Task<IList<T>> GetDistinctAsync<T>(string column, string condition) {
+            return _dataStore.QueryDistinct<T>(column, condition);
+        }
+
+        /// <inheritdoc />
+        public Task RemoveAsync(string condition) {
+            return _dataStore.DeleteWhere(condition);
+        }
 
         /// <inheritdoc />
         public void Reset() {
             // Clearing the model first is needed, otherwise InitDefaults returns early and no
             // defaults are written back.
-            _dataStore.EraseAll();
+            _dataStore.DeleteAllCompletely().GetAwaiter().GetResult();
             _settingsModel = null;
             InitDefaults();
         }
@@ -60,10 +85,16 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             _semaphoreSlim.Wait();
             _log.Info($"Enter lock in {nameof(InitDefaults)}");
             try {
-                _settingsModel = LoadDefaults();
-                var savedLanguages = _dataStore.AddOrUpdateEntryAsync(UserProfileModel.UserSettings, _settingsModel)
-                    .GetAwaiter().GetResult();
-                _settingsEntry = savedLanguages.First();
+                _settingsModel = new UserSettingsModel {
+                    FullWidthScoreScrollSpeedMultiplier = DefaultFullWidthScoreSrollSpeedMultiplier,
+                    MeaninglessPageSectionRatio = DefaultFullWidthScoreMeaninglesSectionRatio
+                };
+                _settingsEntry = new UserProfileEntry {
+                    EntryType = nameof(UserSettingsModel),
+                    Name = nameof(UserSettingsModel),
+                    Data = JsonConvert.SerializeObject(_settingsModel)
+                };
+                _dataStore.SaveOrUpdate(_settingsEntry).GetAwaiter().GetResult();
             }
             finally {
                 _semaphoreSlim.Release();
@@ -78,11 +109,11 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             await _semaphoreSlim.WaitAsync();
             _log.Info($"Enter lock in {nameof(InitUserSettings)}");
             try {
-                var savedSettings = await _dataStore.GetEntriesByKeyAsync(UserProfileModel.UserSettings);
+                var savedSettings = await _dataStore.GetAll(nameof(UserSettingsModel));
                 // The last stored entry wins when several exist under the settings key.
                 _settingsEntry = savedSettings?.LastOrDefault();
-                if(_settingsEntry != null && _settingsEntry.Value != null) {
-                    _settingsModel = JsonConvert.DeserializeObject<UserSettingsModel>(_settingsEntry.Value.ToString());
+                if(_settingsEntry != null && _settingsEntry.Data != null) {
+                    _settingsModel = JsonConvert.DeserializeObject<UserSettingsModel>(_settingsEntry.Data);
                     // Returning inside try still runs finally, so the lock is released before
                     // leaving; defaults are skipped only on a successful load.
                     return;
@@ -99,6 +130,14 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             // Called after the lock is released because InitDefaults takes the same non-reentrant
             // semaphore.
             InitDefaults();
+        }
+
+        /// <summary>
+        /// Writes the current settings back into their entry.
+        /// </summary>
+        private void SaveSettings() {
+            _settingsEntry.Data = JsonConvert.SerializeObject(_settingsModel);
+            _dataStore.SaveOrUpdate(_settingsEntry).GetAwaiter().GetResult();
         }
         #endregion
     }

@@ -9,6 +9,14 @@ namespace Wellevia.ClientApp.Core.Validation.Messages
     /// </summary>
     public class MessageList : List<Message>
     {
+        public MessageList()
+        {
+        }
+
+        public MessageList(IEnumerable<Message> messages) : base(messages)
+        {
+        }
+
         /// <summary>
         /// Returns all error type of <see cref="MessageList"/>.
         /// </summary>

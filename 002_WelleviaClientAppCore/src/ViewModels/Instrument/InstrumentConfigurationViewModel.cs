@@ -5,10 +5,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Bridge.Props;
-using Wellevia.ClientApp.Core.Services.Localization;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
@@ -29,17 +28,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 		public string ModeOfPlayingCaption { get; private set; }
 
 		public string SelectedInstrument {
-			set => RaiseAndSetIfChanged(ref _selectedInstrument, value);
+			get => _selectedInstrument;
+			set => SetProperty(ref _selectedInstrument, value);
 		}
 
 		public string SelectedInstrumentIcon {
-			set => RaiseAndSetIfChanged(ref _selectedInstrumentIcon, value);
+			get => _selectedInstrumentIcon;
+			set => SetProperty(ref _selectedInstrumentIcon, value);
 		}
 
 		/// <summary>
 		/// The Add action is allowed once at least one genre or one play mode is selected.
 		/// </summary>
-		public bool HasValidState => Genres.Any(model => model.Selected) || PlayModes.Any(model => model.Selected);
+		public bool HasValidState => Genres.Any(model => model.IsSelected) || PlayModes.Any(model => model.IsSelected);
 
 		public InstrumentConfigurationViewModel(InstrumentModel instrument) {
 			_instrument = instrument;
@@ -47,7 +48,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 		}
 
 		public int PlayLevel {
-			set => RaiseAndSetIfChanged(ref _selectedPlayLevel, value);
+			get => _selectedPlayLevel;
+			set => SetProperty(ref _selectedPlayLevel, value);
 		}
 
 		public ICommand AddInstrumentCommand => _addInstrument ?? (_addInstrument = new MvxCommand(AddInstrument));
@@ -55,46 +57,35 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 		public void SetupInstrumentDetailsViewModel() {
 			// Throws if the instrument has no genres; the first genre decides which entry starts
 			// selected.
-			var genreType = _instrument.Genres.First();
+			var genreType = _instrument.Options.Genres.First();
 
 			Genres = new List<InstrumentDetailSelectableItemModel>();
 
-			// Builds one entry per GenreType value from 0 through AtonalEclectic, so the enum
-			// values are assumed to be contiguous from zero.
-			for (var i = 0; i <= (int)GenreType.AtonalEclectic; i++) {
-				Genres.Add(new InstrumentDetailSelectableItemModel((GenreType)i, (GenreType)i == genreType));
+			// Builds one entry per GenreType value, named after the value so that its resource
+			// name is GenreType_<name>.
+			foreach (GenreType genre in Enum.GetValues(typeof(GenreType))) {
+				Genres.Add(new InstrumentDetailSelectableItemModel(genre.ToString(), nameof(GenreType) + "_", null, (int)genre) { IsSelected = genre == genreType });
 			}
 
-			PlayLevel = _instrument.PlayLevel ?? 0;
+			PlayLevel = (int)_instrument.Options.Level;
 
-			// A missing IsMajorMinor counts as major/minor.
-			var isMajorMinorDiv = _instrument.IsMajorMinor ?? true;
+			SelectedInstrument = _instrument.Title;
+			SelectedInstrumentIcon = _instrument.IconTag;
 
-			var defaultMajorMinorSelection = _instrument.SupportsMajorMinor.HasValue
-											&& _instrument.SupportsMajorMinor.Value;
+			// One entry per play option; the options the instrument already has start selected.
+			PlayModes = new List<InstrumentDetailSelectableItemModel>();
+			foreach (PlayOptions option in Enum.GetValues(typeof(PlayOptions))) {
+				PlayModes.Add(new InstrumentDetailSelectableItemModel(option.ToString(), nameof(PlayOptions) + "_", null, (int)option) { IsSelected = _instrument.Options.Options.HasFlag(option) });
+			}
 
-			var isSingleDual = !isMajorMinorDiv;
+			RaisePropertyChanged(nameof(Genres));
+			RaisePropertyChanged(nameof(PlayModes));
 
-		    // For view-only string or double instruments, both play modes start selected.
-		    var defaultMajorMinorAndSingleDualSelection = _instrument is ViewInstrumentModel viewInstrumentModel
-		                                                  && (viewInstrumentModel.IsViewOnlyStringInstrumentModel()
-		                                                      || viewInstrumentModel.IsViewOnlyDoubleForInstrumentModel());
-		    
-		    PlayModes = new List<InstrumentDetailSelectableItemModel> {
-				new InstrumentDetailSelectableItemModel(DisplayString.InstrumentDetails_Reported__MajorMinor.Translate(), DisplayString.InstrumentDetails_Reported__MajorMinor_Abbreviated.Translate(), isMajorMinorDiv,
-					selected: isMajorMinorDiv == defaultMajorMinorSelection || defaultMajorMinorAndSingleDualSelection),
-				new InstrumentDetailSelectableItemModel(DisplayString.InstrumentDetails_Reported_SingleDual.Translate(), DisplayString.InstrumentDetails_Reported_SingleDual_Abbreviated.Translate(), isSingleDual,
-					selected: isSingleDual != defaultMajorMinorSelection || defaultMajorMinorAndSingleDualSelection)
-			};
+			GenreCaption = AppResource.InstrumentOptions_Genres;
+			ModeOfPlayingCaption = AppResource.InstrumentOptions_ModeOfPlaying;
 
-			OnPropertyChanged(nameof(Genres));
-			OnPropertyChanged(nameof(PlayModes));
-
-			GenreCaption = DisplayString.InstrumentDetails_Genres.Translate();
-			ModeOfPlayingCaption = DisplayString.InstrumentDetails_ModeOfPlaying.Translate();
-
-			OnPropertyChanged(nameof(GenreCaption));
-			OnPropertyChanged(nameof(ModeOfPlayingCaption));
+			RaisePropertyChanged(nameof(GenreCaption));
+			RaisePropertyChanged(nameof(ModeOfPlayingCaption));
 
 			// Handlers are attached after the lists are filled, so building the initial selection
 			// raises no change events.
@@ -113,68 +104,43 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 			}
 
 			// The play level is written even when nothing else changed.
-			_instrument.PlayLevel = _selectedPlayLevel;
-			var isMajorMinor = PlayModes.First().Selected;
+			_instrument.Options.Level = (PlayLevel)_selectedPlayLevel;
 
-			// The cache is invalidated only when the mode was unset or actually changed.
-			if (_instrument.IsMajorMinor.HasValue == false || isMajorMinor != _instrument.IsMajorMinor.Value) {
-
-			    // A view-only string or double instrument with single/dual chosen takes its
-			    // SupportsMajorMinor value instead of false.
-			    if (isMajorMinor == false 
-                    && _instrument is ViewInstrumentModel viewInstrumentModel
-		            && (viewInstrumentModel.IsViewOnlyStringInstrumentModel()
-		                || viewInstrumentModel.IsViewOnlyDoubleForInstrumentModel())) {
-			        _instrument.IsMajorMinor = _instrument.SupportsMajorMinor;
-			    }
-			    else {
-			        _instrument.IsMajorMinor = isMajorMinor;
-			    }
-
-				MessageService.Send<InstrumentRegistryCacheInvalidated>();
-			}
+			// The selected play modes are combined into the instrument's options.
+			_instrument.Options.Options = PlayModes.Where(model => model.IsSelected)
+				.Aggregate((PlayOptions)0, (options, model) => options | (PlayOptions)model.Value);
 
 			// Throws if no genre is selected, which HasValidState alone does not rule out when
 			// only a play mode is selected.
-			var selectedGenre = Genres.First(model => model.Selected).GenreType;
+			var selectedGenre = (GenreType)Genres.First(model => model.IsSelected).Value;
 
-		    if (_instrument.Genres.First() != selectedGenre) {
-		        _instrument.Genres = selectedGenre.ToItem().Yield();
-				MessageService.Send<InstrumentRegistryCacheInvalidated>();
+		    if (_instrument.Options.Genres.First() != selectedGenre) {
+		        _instrument.Options.Genres = new List<GenreType> { selectedGenre };
 			}
 
-			NavigationService.Close(this);
+			CompletionSource?.TrySetResult(true);
 		}
 
 		private void ChildPropertyChanged(object sender, PropertyChangedEventArgs e) {
 			switch (e.PropertyName) {
 
-				case nameof(InstrumentDetailSelectableItemModel.Selected):
+				case nameof(InstrumentDetailSelectableItemModel.IsSelected):
 
 					if (sender is InstrumentDetailSelectableItemModel model) {
 						// Genres behave like radio buttons: any change leaves only the sender
 						// selected.
 						if (Genres.Contains(model)) {
 							foreach (var item in Genres) {
-								item.Selected = item == model;
+								item.IsSelected = item == model;
 							}
 						}
 
-						// The two play modes are kept opposite each other, so unselecting one
-						// selects the other.
-						if (PlayModes.Contains(model)) {
-							foreach (var playMode in PlayModes) {
-								if (playMode != model) {
-									playMode.Selected = !model.Selected;
-								}
-							}
-						}
 					}
 
 					break;
 			}
 
-			OnPropertyChanged(nameof(HasValidState));
+			RaisePropertyChanged(nameof(HasValidState));
 		}
 
 		/// <summary>

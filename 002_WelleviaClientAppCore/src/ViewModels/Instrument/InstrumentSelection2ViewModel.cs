@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Bridge;
-using Wellevia.ClientApp.Core.Services.Localization;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Profiles;
@@ -24,6 +24,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument
 		private string _searchTerm;
 		private List<InstrumentModel> _allInstruments;
 		private List<InstrumentModel> _previousInstrumentsSelection;
+		private readonly IInstrumentRegistryService _instrumentRegistryService;
+		private readonly IUserProfileManager _profileManager;
+		private readonly IDialogService _popupService;
 
 		public const int ListLimit = 2000;
 
@@ -32,6 +35,28 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument
 			_previousInstrumentsSelection = new List<InstrumentModel>();
 			Instruments = new MvxObservableCollectionEx<InstrumentModel>();
 			SelectedInstruments = new MvxObservableCollectionEx<InstrumentModel>();
+			_instrumentRegistryService = instrumentRegistryService;
+			_profileManager = Mvx.IoCProvider.Resolve<IUserProfileManager>();
+			_popupService = Mvx.IoCProvider.Resolve<IDialogService>();
+		}
+
+		/// <summary>
+		/// The instrument list is read again each time the popup is about to appear.
+		/// </summary>
+		public override void ViewAppearing() {
+			base.ViewAppearing();
+			_ = ProcessScreenWillAppear();
+		}
+
+		/// <summary>
+		/// Filters the available list by title; a blank term shows every instrument.
+		/// </summary>
+		public string SearchTerm {
+			get => _searchTerm;
+			set {
+				if (SetProperty(ref _searchTerm, value))
+					PopulateAvailableInstruments();
+			}
 		}
 
 		/// <summary>
@@ -39,12 +64,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument
 		/// it.
 		/// </summary>
 		private async Task ProcessScreenWillAppear() {
-			var profile = Mvx.IoCProvider.Resolve<LocalUserProfilePersister>().LoadOrCreateProfile();
+			var profile = _profileManager.Profile;
 
-			_allInstruments = (await PlatformServices.RegistryService.GetInstrumentsAsync()).ToList();
+			_allInstruments = (await Task.Run(() => _instrumentRegistryService.List()))
+				.OrderBy(record => record.DisplayOrder)
+				.Select(record => new InstrumentModel(ToggleInstrumentSelection, EditInstrumentDetails, record.Name, record.Uic.ToString(), record.IconTag))
+				.ToList();
 			PopulateAvailableInstruments();
 
-			var previouslySelectedInstruments = profile.Instruments;
+			var previouslySelectedInstruments = profile?.Instruments ?? new List<UserInstrumentModel>();
 
 			_previousInstrumentsSelection = GetPreviouslySelectedInstruments(previouslySelectedInstruments).ToList();
 
@@ -56,31 +84,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument
 		/// succeeded and it is still selected afterwards.
 		/// </summary>
 		private async Task MarkInstrumentAsSelected(InstrumentModel instrument) {
-			instrument.Selected = true;
+			instrument.IsSelected = true;
+
+			// A newly picked instrument starts with the first genre, the easiest level and
+			// playing alone, which the configuration popup then lets the user change.
+			if (instrument.Options == null)
+				instrument.Options = new UserInstrumentModel { Uic = instrument.Source, Level = PlayLevel.Easy, Options = PlayOptions.Alone, Genres = new List<GenreType> { Enum.GetValues(typeof(GenreType)).Cast<GenreType>().First() } };
 
 			var configViewModel = new InstrumentConfigurationViewModel(instrument);
-			var navigated = await NavigationService.Navigate(configViewModel);
+			configViewModel.SetupInstrumentDetailsViewModel();
+			var navigated = await _popupService.ShowPopup(configViewModel);
 
-			if (navigated && instrument.Selected) {
+			if (navigated && instrument.IsSelected) {
 
 				// Once the list holds ListLimit instruments, the new one is unselected again and
 				// an error alert is shown.
 				if (SelectedInstruments.Count == ListLimit) {
-					instrument.Selected = false;
+					instrument.IsSelected = false;
 
-					var alert = new SimpleAlertViewModel(
-						title: DisplayString.InstrumentDetails_Selected_ExceedMax_Heading.Translate(),
-                        text: DisplayString.InstrumentDetails_Selected_ExceedMax_Body.Translate(),
-                        trueText: DisplayString.Common_CloseButtonLabel.Translate(),
-                        trueCommand: null,
-                        type: SimpleAlertViewModel.AlertType.Error);
-
-					await NavigationService.Navigate(alert);
+					await _popupService.ShowError(AppResource.InstrumentsAreRequired);
 					return;
 				}
 
 				SelectedInstruments.Add(instrument);
 				InstrumentsChanged(instrument: instrument);
+			} else {
+				instrument.IsSelected = false;
 			}
 		}
 
@@ -88,17 +117,72 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument
 		/// Unselecting needs no popup and is applied right away.
 		/// </summary>
 		private async Task UnmarkInstrument(InstrumentModel instrument) {
-			instrument.Selected = false;
+			instrument.IsSelected = false;
 
 			SelectedInstruments.Remove(instrument);
 			InstrumentsChanged(removing: true, instrument);
 		}
 
 		private async Task ToggleInstrumentSelection(InstrumentModel instrument) {
-			if (instrument.Selected) {
+			if (instrument.IsSelected) {
 				await UnmarkInstrument(instrument);
 			} else {
 				await MarkInstrumentAsSelected(instrument);
+			}
+		}
+
+		/// <summary>
+		/// Opens the configuration of an instrument that is already selected.
+		/// </summary>
+		private async Task EditInstrumentDetails(InstrumentModel instrument) {
+			if (!instrument.IsSelected)
+				return;
+
+			var configViewModel = new InstrumentConfigurationViewModel(instrument);
+			configViewModel.SetupInstrumentDetailsViewModel();
+			if (await _popupService.ShowPopup(configViewModel))
+				InstrumentsChanged(instrument: instrument);
+		}
+
+		/// <summary>
+		/// Shows the instruments whose title contains the search term, up to ListLimit entries.
+		/// </summary>
+		private void PopulateAvailableInstruments() {
+			var term = _searchTerm?.Trim();
+			Instruments.ReplaceWith(_allInstruments
+				.Where(instrument => string.IsNullOrEmpty(term) || instrument.Title?.IndexOf(term, StringComparison.OrdinalIgnoreCase) >= 0)
+				.Take(ListLimit));
+		}
+
+		/// <summary>
+		/// Matches the profile's instruments to the list by UIC; each match is marked selected and
+		/// takes the profile's options.
+		/// </summary>
+		private IEnumerable<InstrumentModel> GetPreviouslySelectedInstruments(IList<UserInstrumentModel> previouslySelectedInstruments) {
+			foreach (var userInstrument in previouslySelectedInstruments) {
+				var instrument = _allInstruments.FirstOrDefault(item => item.Source == userInstrument.Uic);
+				if (instrument == null)
+					continue;
+
+				instrument.Options = userInstrument;
+				instrument.IsSelected = true;
+				yield return instrument;
+			}
+		}
+
+		private void PopulateSelectedInstruments(IList<UserInstrumentModel> previouslySelectedInstruments) {
+			SelectedInstruments.ReplaceWith(_previousInstrumentsSelection);
+		}
+
+		/// <summary>
+		/// Saves the selected instruments with their options to the user's profile.
+		/// </summary>
+		private async void InstrumentsChanged(bool removing = false, InstrumentModel instrument = null) {
+			var instruments = SelectedInstruments.Select(item => item.Options).Where(options => options != null).ToList();
+			try {
+				await _profileManager.UpdateProfile(instruments, CancellationToken.None);
+			} catch (Exception ex) {
+				LogError(nameof(InstrumentsChanged), $"Saving the instruments failed after {(removing ? "removing" : "adding")} {instrument?.Title}", ex);
 			}
 		}
 	}

@@ -1,25 +1,22 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Reactive.Subjects;
 using System.Runtime.CompilerServices;
 using Akavache;
 using FFImageLoading;
-using FFImageLoading.Config;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Core.Services.Music;
-using Wellevia.ClientApp.Core.Services.Workstitle;
 using Wellevia.ClientApp.Core.ViewModels.ArtistOrPublisherWorktitleSection;
-using Wellevia.ClientApp.Core.ViewModels.WorktitleMetadata;
-using Wellevia.ClientApp.ScoreViewer.Core.ViewModels;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Playlists;
-using Wellevia.Platform.Contracts.User;
 using Wellevia.Shared;
+using Timer = Wellevia.ClientApp.Core.Utils.Timer;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Library
 {
@@ -36,11 +33,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         private string _searchTerm;
         private bool _isSkeleton;
         private T _entityModel;
+        private CancellationTokenSource _searchCts;
+
+        /// <summary>
+        /// Milliseconds of quiet typing before the tab searches.
+        /// </summary>
+        private const int SearchDebounceDelay = 400;
         
         protected BaseLibraryTabViewModel(IModelState state, IMvxNavigationService navigationService, ILibraryService libraryService)
         {
             _navigationService = navigationService;
             _libraryService = libraryService;
+            _debounceTimer = new Lazy<Timer>(() => new Timer());
+            Id = state?.Id;
+
+            ClearSearchFieldCommand = new MvxCommand(() => SearchTerm = string.Empty);
         }
 
         protected abstract Task<PagedResultModel<PlaylistModel>> GetPlaylists(string id, PageViewModel pageViewModel);
@@ -75,6 +82,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         
         public string SearchTerm
         {
+            get => _searchTerm;
             set
             {
                 // Each change of the term restarts the debounce, so a search runs only after
@@ -91,12 +99,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         
         public bool IsSkeleton
         {
+            get => _isSkeleton;
             set => SetProperty(ref _isSkeleton, value);
         }
 
         public void Populate(T entityModel)
         {
+            _entityModel = entityModel;
+            Id = entityModel?.Id ?? Id;
 
+            // The search debounce is ready once there is an entity to search in.
+            _ = _debounceTimer.Value;
+            InitSections();
         }
 
         protected override void SaveStateToBundle(IMvxBundle bundle)
@@ -120,6 +134,46 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             CompleteTask();
         }
 
+        /// <summary>
+        /// Ends the pending search, so its results no longer reach the tab.
+        /// </summary>
+        private void CompleteTask()
+        {
+            _searchCts?.Cancel();
+            _searchCts = null;
+        }
+
+        /// <summary>
+        /// Searches the entity's music and playlists for the term; a newer term cancels it.
+        /// </summary>
+        private async Task SearchAsync(CancellationToken token)
+        {
+            _searchCts = CancellationTokenSource.CreateLinkedTokenSource(token);
+            var searchToken = _searchCts.Token;
+
+            await Task.Delay(SearchDebounceDelay, searchToken);
+            IsSkeleton = true;
+            try
+            {
+                var pageViewModel = new PageViewModel { Filter = _searchTerm };
+                await GetMusic(Id, pageViewModel);
+                if (!searchToken.IsCancellationRequested)
+                {
+                    await GetPlaylists(Id, pageViewModel);
+                }
+            }
+            finally
+            {
+                IsSkeleton = false;
+            }
+        }
+
+        /// <summary>
+        /// Music and playlist lists of a publisher are opened with the publisher link type, all
+        /// others with the artist link type.
+        /// </summary>
+        private LinkType EntityLinkType => _entityModel is PublisherModel ? LinkType.Publisher : LinkType.Artist;
+
         private void RestartSearchDebounce()
         {
             // Until the timer has been created, a term change starts no search.
@@ -127,28 +181,26 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
             // Stopping before starting again resets the delay, so the wait counts from the latest
             // keystroke.
-            _debounceTimer.Value.Stop();
+            _debounceTimer.Value.Cancel();
             
             // The pending task is completed before the next search starts.
             PrepareForRequest();
 
-            _debounceTimer.Value.Start();
+            _debounceTimer.Value.Reset(SearchDebounceDelay, SearchAsync);
         }
 
         private async void CreateNew()
         {
             // Without a connection the error is reported and no navigation takes place.
-            if (!NetworkUtils.HasInternetConnection())
+            if (!Mvx.IoCProvider.Resolve<IConnectivitySettings>().IsConnected)
             {
-                ProgressReporter.SetError();
+                await Mvx.IoCProvider.Resolve<Services.IDialogService>().ShowError(Localization.Default.GetText("OfflineState_YouAreOffline"));
                 return;
             }
             
             CompleteTask();
             
-            var link = new NavLink(NavLink.NavLinkType.CreateNew, Id);
-
-            await PageNavigationService.MakeTransition(this, link);
+            await Mvx.IoCProvider.Resolve<Services.IPlaylistService>().CreatePlaylist();
         }
 
         private async void ExpandPlaylists()
@@ -157,9 +209,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             // This short delay lets the completed task settle before the filter changes.
             await Task.Delay(50);
 
-            var length = Counters.GetLength(LinkType.Playlist, isEmpty: true);
-            
-            CurrentFilter = length;
+            await _navigationService.Navigate<LibraryPlaylistsViewModel, NavLink>(new LibraryPlaylistsNavLink(Id, EntityLinkType, Name));
         }
         
         private async void ExpandMusic()
@@ -167,18 +217,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             CompleteTask();
             await Task.Delay(50);
 
-            var type = LinkType.Music;
-
-            // Publishers list works rather than music, so their counter length comes from
-            // LinkType.Work.
-            if(_entityModel is PublisherModel)
-            {
-                type = LinkType.Work;
-            }
-
-            var length = Counters.GetLength(type, isEmpty:true);
-            
-            CurrentFilter = length;
+            // Publishers list works rather than music, so their list is opened with the
+            // publisher link type.
+            await _navigationService.Navigate<LibraryMusicViewModel, NavLink>(new LibraryMusicNavLink(Id, EntityLinkType, Name));
         }
     }
 }

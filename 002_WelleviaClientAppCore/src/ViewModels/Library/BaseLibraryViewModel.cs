@@ -1,8 +1,10 @@
+using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.Utils.Extensions;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.Shared;
@@ -43,6 +45,23 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         private Task _loader;
         private Lazy<Timer> _debounceTimer;
 
+        /// <summary>
+        /// Milliseconds of quiet typing before the list is reloaded for the search term.
+        /// </summary>
+        private const int SearchDebounceDelay = 400;
+
+        protected BaseLibraryViewModel() : base(Mvx.IoCProvider.Resolve<IMvxNavigationService>())
+        {
+            _items = new MvxObservableCollectionEx<BaseItemViewModel>();
+            _viewOptions = new PageViewModel();
+            _syncRoot = new SemaphoreSlim(1, 1);
+            _sortMenu = new Lazy<SortMenuViewModel>(() => new SortMenuViewModel(MenuType));
+            _debounceTimer = new Lazy<Timer>(() => new Timer());
+
+            OpenSortMenu = new MvxAsyncCommand<object>(OpenSortMenuAsync);
+            ClearSearchFieldCommand = new MvxCommand(() => SearchTerm = string.Empty);
+        }
+
         protected abstract SortMenuType MenuType { get; }
 
         protected abstract Task GetItems();
@@ -65,6 +84,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
         public string SearchTerm
         {
+            get => _searchTerm;
             set
             {
                 // Null is turned into an empty string, so clearing the field and setting null
@@ -89,6 +109,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
         public PageViewModel ViewOptions
         {
+            get => _viewOptions;
             set => _viewOptions = value;
         }
 
@@ -102,11 +123,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
         protected bool LoadAllItems
         {
+            get => _loadAllItems;
             set => _loadAllItems = value;
         }
 
         protected Dictionary<SortMenuItemType, string> defaultSortFields
         {
+            get => _defaultSortFields;
             set => _defaultSortFields = value;
         }
 
@@ -132,7 +155,113 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         {
             PrepareForRequest();
 
-            _debounceTimer.Value.Restart();
+            var timer = _debounceTimer.Value;
+            timer.Cancel();
+            timer.Reset(SearchDebounceDelay, async token =>
+            {
+                await Task.Delay(SearchDebounceDelay, token);
+                if (!token.IsCancellationRequested)
+                {
+                    StartFreshList();
+                    UpdateItems();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Loads the next page unless the last one was already loaded.
+        /// </summary>
+        public async Task LoadNextItems()
+        {
+            if (!IsMoreDataAvailable())
+            {
+                return;
+            }
+
+            await _syncRoot.WaitAsync();
+            try
+            {
+                await GetItems();
+            }
+            finally
+            {
+                _syncRoot.Release();
+            }
+        }
+
+        /// <summary>
+        /// Lists the first page again for the current search term.
+        /// </summary>
+        public async Task FilterBySearchTerm(CancellationToken ct)
+        {
+            PrepareForRequest();
+            StartFreshList();
+            if (ct.IsCancellationRequested)
+            {
+                return;
+            }
+
+            await LoadNextItems();
+        }
+
+        public bool IsMoreDataAvailable()
+        {
+            return _requestData;
+        }
+
+        /// <summary>
+        /// Opens the page of a listed artist, publisher, playlist or edition.
+        /// </summary>
+        protected Task NavigateToLink(NavLink link)
+        {
+            return _navigationService.NavigateToLink(link);
+        }
+
+        /// <summary>
+        /// Empties the list so the next load starts with the first page of the current term.
+        /// </summary>
+        private void StartFreshList()
+        {
+            _items.Clear();
+            _requestData = true;
+            if (_viewOptions != null)
+            {
+                _viewOptions.Filter = _searchTerm;
+            }
+        }
+
+        /// <summary>
+        /// Shows the sort menu; a picked entry sorts the list by its field and direction from the
+        /// first page.
+        /// </summary>
+        private async Task OpenSortMenuAsync(object sender)
+        {
+            var sortMenu = SortViewModel;
+            var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+            if (!await dialogService.ShowContextMenu(sortMenu, sender) || sortMenu.SelectedItem == null)
+            {
+                return;
+            }
+
+            var sortType = sortMenu.SelectedItem.Type;
+            _viewOptions = _viewOptions ?? new PageViewModel();
+            PrepareForRequest();
+            if (_viewOptions.ContinuationToken != null)
+            {
+                throw new InvalidOperationException(ErrorCTOKEN);
+            }
+
+            if (_defaultSortFields.TryGetValue(sortType, out var sortField))
+            {
+                _viewOptions.SortField = sortField;
+            }
+
+            if (_sortDirections.TryGetValue(sortType, out var sortDirection))
+            {
+                _viewOptions.SortOrder = sortDirection;
+            }
+
+            await FilterBySearchTerm(CancellationToken.None);
         }
 
         private void UpdateItems()

@@ -7,13 +7,16 @@ using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Core.Utils.Extensions;
-using Wellevia.ClientApp.Core.ViewModels.Menu.Playlist.Dialogs;
 using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Shared;
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Library
@@ -38,16 +41,27 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         private bool _isVisibleNewPlaylist;
         public IMvxAsyncCommand CreatePlaylistCommand { get; }
 
-        public bool IsVisibleNewPlaylist
+        public LibraryPlaylistsViewModel(ILibraryPlaylistsProviderFactory playlistsProviderFactory, ILibraryService libraryService, IPlaylistService playlistService)
         {
-            set => RaisePropertyChanged(ref _isVisibleNewPlaylist, value);
+            _playlistsProviderFactory = playlistsProviderFactory;
+            _libraryService = libraryService;
+            _playlistService = playlistService;
+
+            CreatePlaylistCommand = new MvxAsyncCommand(CreatePlaylist);
         }
 
-        public string NoItemsLabel => _loc.Get("library_playlists_no_items");
+        public bool IsVisibleNewPlaylist
+        {
+            get => _isVisibleNewPlaylist;
+            set => SetProperty(ref _isVisibleNewPlaylist, value);
+        }
+
+        public string NoItemsLabel => Localization.Default.GetText("library_playlists_no_items");
 
         public bool HasAnyItems
         {
-            set => RaisePropertyChanged(ref _hasAnyItems, value);
+            get => _hasAnyItems;
+            set => SetProperty(ref _hasAnyItems, value);
         }
 
         public override string TextHintResource => "search_library_playlists";
@@ -61,7 +75,63 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             _requestData = true;
         }
 
-        protected override SortMenuType MenuType => SortMenuType.Playlist;
+        protected override SortMenuType MenuType => SortMenuType.Playlists;
+
+        /// <summary>
+        /// Fetches the next page of the owner's playlists and appends it; a newer load cancels an
+        /// older one.
+        /// </summary>
+        protected override async Task GetItems()
+        {
+            _cts?.Cancel();
+            _cts = new CancellationTokenSource();
+            var token = _cts.Token;
+
+            _entityId = NavLink?.Id?.ToString();
+            _playlistsProvider = _playlistsProvider ?? _playlistsProviderFactory.Get(NavLink?.LinkType ?? LinkType.User);
+
+            var page = await _playlistsProvider.GetLibraryPlaylistsItems(_entityId, _viewOptions, token);
+            if (token.IsCancellationRequested)
+            {
+                return;
+            }
+
+            Items.AddRange((page?.Items ?? new List<PlaylistModel>())
+                .Select(playlist => new PlaylistInfoViewModel(playlist, NavigateToLink, _libraryService)));
+
+            _viewOptions.ContinuationToken = page?.ContinuationToken;
+            _requestData = !LoadAllItems && !string.IsNullOrEmpty(page?.ContinuationToken);
+            HasAnyItems = Items.Count > 0;
+            UpdateTitleCount();
+        }
+
+        /// <summary>
+        /// Creates a playlist through the popup and lists the owner's playlists again with it.
+        /// </summary>
+        private async Task CreatePlaylist()
+        {
+            var (isSuccessful, _) = await _playlistService.CreatePlaylist();
+            if (isSuccessful)
+            {
+                await FilterBySearchTerm(CancellationToken.None);
+            }
+        }
+
+        /// <summary>
+        /// Only the signed-in user may add playlists, and only to their own list.
+        /// </summary>
+        private Task CheckCreatePlaylistButtonVisibility()
+        {
+            var userId = Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile?.UserId;
+            IsVisibleNewPlaylist = NavLink?.LinkType == LinkType.User && userId != null && Equals(NavLink.Id?.ToString(), userId);
+            return Task.CompletedTask;
+        }
+
+        private void UpdateListHeader()
+        {
+            Title = _name;
+            RaisePropertyChanged(nameof(NoItemsLabel));
+        }
 
         public override void ViewAppearing()
         {
@@ -81,8 +151,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
             _playlistUpdateSubscription = null;
 
-            // Throws if ViewDestroy runs again after the provider has already been set to null.
-            _playlistsProvider.Dispose();
             _playlistsProvider = null;
         }
 
@@ -97,92 +165,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             NavLink = JsonConvert.DeserializeObject<NavLink>(navLink);
         }
 
-        /// <summary>
-        /// async void, so an exception thrown after an await is not returned to the messenger that
-        /// called it.
-        /// </summary>
-        private async void HandlePlaylistUpdate(PlaylistUpdatedMessage obj)
-        {
-            switch (obj.Status)
-            {
-                case PlaylistUpdateStatus.Created:
-                    // Clears the service's pending new entity before the playlists are added to
-                    // the list.
-                    _playlistService.NewEntity = null;
-                    // The items are changed under the collection's reload lock, so this cannot
-                    // interleave with a list reload.
-                    await Items.ReloadWithLock(() => _playlistsProvider.TryAddPlaylists(obj.Playlists));
-                    UpdateTitleCount();
-                    break;
-                case PlaylistUpdateStatus.RemoveItem:
-                    var playlistUpdateState = new PlaylistUpdateState { IsDeleted = false };
-                    foreach (var playlist in Items.Cast<PlaylistInfoViewModel>())
-                    {
-                        // Only the first playlist in the message is checked; the loop stops at the
-                        // first list item that reports a change.
-                        if (ItemDeletedFromOnePlaylist(playlist, obj.Playlists.FirstOrDefault(), ref playlistUpdateState))
-                        {
-                            break;
-                        }
-                    }
-
-                    UpdateListAfterItemDeleted(playlistUpdateState);
-                    break;
-                case PlaylistUpdateStatus.RemoveLinks:
-                    var updateState = new PlaylistUpdateState { IsDeleted = false };
-
-                    // The message data is copied into lists once so that it is not enumerated
-                    // again for every item.
-                    var playlists = obj.Playlists.ToList();
-                    var linkIds = obj.EntityChanges.Select(linkChange => linkChange.EntityId).ToList();
-
-                    foreach (var playlist in Items.Cast<PlaylistInfoViewModel>())
-                    {
-                        if (!ItemDeletedFromPlaylists(playlist, playlists, linkIds, ref updateState))
-                        {
-                            continue;
-                        }
-
-                        // Marks the title count for refresh; the loop stops at the first playlist
-                        // that reports a removal.
-                        updateState.IsDeleted = true;
-                        break;
-                    }
-
-                    UpdateListAfterItemDeleted(updateState);
-                    break;
-                case PlaylistUpdateStatus.FollowedArtists:
-                    await CheckCreatePlaylistButtonVisibility();
-                    break;
-            }
-        }
-
-        private void UpdateListAfterItemDeleted(PlaylistUpdateState playlistUpdateState)
-        {
-            // The title count is refreshed only when something was removed from the list.
-            if (playlistUpdateState.IsDeleted)
-            {
-                UpdateTitleCount();
-            }
-
-            // The user is told only when at least one item was removed; the notification task is
-            // not awaited.
-            if (playlistUpdateState.DeletedItemsCount > 0)
-            {
-                var notificationService = Mvx.IoCProvider.Resolve<INotificationService>();
-                _ = notificationService.OnRemovedPlaylist(playlistUpdateState.DeletedItemsCount);
-            }
-        }
-
         private void UpdateTitleCount()
         {
-            // The title uses ItemsCount, which a subclass may override, while the published
-            // message uses the raw Items.Count; both equal the visible count unless ItemsCount is
-            // overridden.
-            var countForUpdate = Items.Count;
-            _name = $"{_loc.Get("playlists")} ({ItemsCount})";
-            // Other screens get the new count through the messenger, using the CountUpdate status.
-            MessengerHub.Publish(new PlaylistUpdatedMessage(PlaylistUpdateStatus.CountUpdate) { Count = countForUpdate });
+            // The title uses ItemsCount, which a subclass may override.
+            _name = $"{Localization.Default.GetText("Playlists")} ({ItemsCount})";
+            Title = _name;
         }
     }
 }

@@ -1,8 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Helpers;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Search;
 
@@ -13,80 +16,62 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
     /// </summary>
     public class SearchLibraryArtistViewModel : SearchLibraryViewModel
     {
-        protected override SortMenuType MenuType => SortMenuType.SearchArtist;
+        private readonly ILibraryService _libraryService;
+
+        public SearchLibraryArtistViewModel(ISearchPlatformService searchPlatform, ILibraryService libraryService)
+        {
+            _searchPlatform = searchPlatform;
+            _libraryService = libraryService;
+        }
+
+        protected override SortMenuType MenuType => SortMenuType.Artists;
 
         private SearchContext _searchContext;
 
         private List<ArtistProfileSearchViewModel> _cachedArtists;
 
+        /// <summary>
+        /// A search link for artists may carry a context whose terms name the artist looked for.
+        /// </summary>
         public override void Prepare(NavLink link)
         {
-            // Only an explicitly unset sort is defaulted; a null Search or Sort yields null, not
-            // false, and is left alone.
-            if (SearchData.Search?.Sort?.HasValue == false)
+            if (link is SearchArtistNavLink searchLink)
             {
-                SearchData.Search.Sort = ArtistSortOption.Relevance;
-            }
-
-            // When the link is a search link, the search context and terms come from it and the
-            // base Prepare is skipped entirely.
-            if (link.IsXOrNull<SearchNavLink>((parameter, search) =>
-            {
-                _searchContext = search.SearchParameters.Context;
-                SearchData.Search.Filters = null;
-                SearchData.Search.Terms = search.SearchParameters.Terms;
-            }))
-            {
-                // Partial terms are attached only when there are main terms to extend.
-                if (SearchData.Search.Terms.HasValue())
-                {
-                    SearchData.Search.AdditionalTerms = SearchData.CurrentPartialTerms;
-                }
-
-                // The callback clears Filters, so this always rebuilds them with deleted artists
-                // excluded before the terms are applied.
-                if (SearchData.Search.Filters == null)
-                {
-                    SearchData.Search.Filters = new ArtistSearchFilters
-                    {
-                        IncludeDeleted = false
-                    };
-                }
-
-                SearchFilteringHelper.UpdateAllArtistFilters(SearchData.Search.Terms, SearchData.Search.Filters as ArtistSearchFilters);
-                return;
+                _searchContext = searchLink.Context;
             }
 
             base.Prepare(link);
         }
 
-        public override async Task Populate()
+        /// <summary>
+        /// The artists are fetched once; later search terms filter the kept list.
+        /// </summary>
+        protected override async Task GetItems()
         {
-            await RunSafe(async () =>
+            if (_cachedArtists == null)
             {
-                // Without a context from the navigation link the plain artist context is used.
-                var context = _searchContext ?? SearchContext.Artist;
-                var term = SearchData.Search.Terms;
-                // Terms are captured first, then the shared search state is cleared so later
-                // screens start without these filters or terms.
-                SearchData.Search.Filters = null;
-                SearchData.Search.Terms = null;
-                _cachedArtists = (await UserProfileManager.Search(context, term)).Artists.Documents;
-            });
+                // Without a context from the navigation link the typed term is searched.
+                var term = _searchContext != null && _searchContext.Terms.TryGetValue(SearchContext.Artist, out var artist)
+                    ? artist
+                    : _searchTerm;
+                _cachedArtists = (await _searchPlatform.SearchArtist(term, _viewOptions))?.Items ?? new List<ArtistProfileSearchViewModel>();
+            }
+
+            SetCachedData(_searchTerm);
         }
 
         /// <summary>
-        /// A null or empty cache, or no terms, puts the full cached list into the cache unfiltered.
+        /// A null or empty cache, or no terms, puts the full cached list into the list unfiltered.
         /// </summary>
         private void SetCachedData(string terms = null)
         {
             var artists = this._cachedArtists;
-            if (_cachedArtists.HasAny() && terms.HasValue())
+            if (_cachedArtists?.Count > 0 && !string.IsNullOrWhiteSpace(terms))
             {
-                artists = SearchFilteringHelper.FilterSearchByTerms(_cachedArtists, terms);
+                artists = _cachedArtists.Where(artist => artist.DisplayName?.IndexOf(terms.Trim(), StringComparison.OrdinalIgnoreCase) >= 0).ToList();
             }
 
-            this.SearchData.SetToCache(artists);
+            AddPage(artists.Select(artist => new ArtistInfoViewModel(artist, NavigateToLink, _libraryService)), null);
         }
     }
 }

@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
@@ -14,18 +16,23 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
     {
         private readonly ILibraryService _libraryService;
 
-        protected override SortMenuType MenuType => SortMenuType.SearchEditionMusic;
-
-
-        public override async Task Populate()
+        public SearchLibraryMusicViewModel(ISearchPlatformService searchPlatform, ILibraryService libraryService)
         {
-            await RunSafe(async () =>
-            {
-                // Errors raised here are handled by RunSafe rather than escaping Populate.
-                var results = await UserProfileManager.Search(SearchContext.Edition, RequestData.Terms);
+            _searchPlatform = searchPlatform;
+            _libraryService = libraryService;
+        }
 
-                SetCachedData(results);
-            });
+        protected override SortMenuType MenuType => SortMenuType.Music;
+
+        /// <summary>
+        /// Each load queries the editions with the current search term and page options.
+        /// </summary>
+        protected override async Task GetItems()
+        {
+            var results = await _searchPlatform.SearchEdition(_searchTerm, _viewOptions);
+
+            AddPage(results?.Items?.Select(item => new EditionItemViewModel(item, NavigateToLink, _libraryService)) ?? Enumerable.Empty<BaseItemViewModel>(),
+                results?.ContinuationToken);
         }
     }
 }

@@ -1,8 +1,9 @@
 using System;
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
@@ -21,9 +22,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
         public IMvxAsyncCommand CreatePlaylistCommand { get; }
 
-        private SearchContext _searchContext;
+        public SearchLibraryPlaylistsViewModel(ISearchPlatformService searchPlatform, ILibraryService libraryService, IPlaylistService playlistService)
+        {
+            _searchPlatform = searchPlatform;
+            _libraryService = libraryService;
+            _playlistService = playlistService;
 
-        protected override SortMenuType MenuType => SortMenuType.SearchPlaylists;
+            CreatePlaylistCommand = new MvxAsyncCommand(CreatePlaylist);
+        }
+
+        protected override SortMenuType MenuType => SortMenuType.Playlists;
 
         /// <summary>
         /// The new-playlist button is shown only after base preparation has set up the search
@@ -40,7 +48,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         /// </summary>
         private async Task CreatePlaylist()
         {
-            var result = await _playlistService.AskToCreatePlaylist();
+            var (result, _) = await _playlistService.CreatePlaylist();
 
             if (result == false)
             {
@@ -48,23 +56,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             }
 
             // resetting the sort
-            RequestData.Search.Sort = PlaylistsSortOption.RecentlyUpdated;
+            _viewOptions.SortField = null;
 
             // The list is refetched so the new playlist shows up under the reset sort.
-            await Populate();
+            await FilterBySearchTerm(CancellationToken.None);
         }
 
-        public override async Task Populate()
+        protected override async Task GetItems()
         {
-            await RunSafe(async () =>
-            {
-                // Falls back to the playlist context; no terms are sent, so all playlists are
-                // listed.
-                var context = _searchContext ?? SearchContext.Playlist;
-                var searchResult = await UserProfileManager.Search(context, null);
+            var searchResult = await _searchPlatform.SearchPlaylist(_searchTerm, _viewOptions);
 
-                SetCachedData(searchResult);
-            });
+            AddPage(searchResult?.Items?.Select(item => new PlaylistInfoViewModel(item, NavigateToLink, _libraryService)) ?? Enumerable.Empty<BaseItemViewModel>(),
+                searchResult?.ContinuationToken);
         }
     }
 }

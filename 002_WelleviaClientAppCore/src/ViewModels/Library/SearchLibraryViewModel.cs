@@ -1,6 +1,6 @@
+using System.Collections.Generic;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Exceptions;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 
@@ -16,12 +16,28 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
         public bool IsVisibleNewPlaylist { get; protected set; }
 
-        protected override SortMenuType MenuType => SortMenuType.None;
+        protected override SortMenuType MenuType => SortMenuType.Music;
 
+        /// <summary>
+        /// A search link carries the term the list starts with.
+        /// </summary>
         public override void Prepare(NavLink link)
         {
             base.Prepare(link);
-            SearchData.IsVisibleFilter = _searchPlatform.OptionsAvailable(this.SearchData.Search.Context);
+            NavLink = link;
+            _searchTerm = (link as SearchNavLink)?.SearchTerm ?? string.Empty;
+            _viewOptions.Filter = _searchTerm;
+            _requestData = true;
+        }
+
+        /// <summary>
+        /// Appends a fetched page and keeps its continuation token for the next one.
+        /// </summary>
+        protected void AddPage(IEnumerable<BaseItemViewModel> items, string continuationToken)
+        {
+            Items.AddRange(items);
+            _viewOptions.ContinuationToken = continuationToken;
+            _requestData = !LoadAllItems && !string.IsNullOrEmpty(continuationToken);
         }
     }
 }

@@ -28,6 +28,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
         }
 
         /// <summary>
+        /// An enabled entry without icon.
+        /// </summary>
+        public ContextMenuItem(string title, ContextMenuItemType type) : this(type, title, null, true)
+        {
+        }
+
+        /// <summary>
         /// Leaves icon, type, enabled and destructive at their defaults.
         /// </summary>
         public ContextMenuItem(string title)
@@ -51,6 +58,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
 
         public virtual bool IsSelected
         {
+            get => _isSelected;
             set => SetProperty(ref _isSelected, value);
         }
 

@@ -30,6 +30,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
         Support,
         Logout,
         RemoveFromLibrary,
-        Account
+        Account,
+        UploadMore,
+        Divider
     }
 }

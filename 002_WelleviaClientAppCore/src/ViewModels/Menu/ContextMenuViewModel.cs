@@ -21,7 +21,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
         private readonly ICommandsProvider _commandsProvider;
         private readonly LinkType _linkType;
 
-        public ContextMenuViewModel(LinkType linkType, ContextMenuType type = ContextMenuType.None, object param = null)
+        public ContextMenuViewModel(LinkType linkType = LinkType.Unknown, ContextMenuType type = ContextMenuType.None, object param = null)
         {
             _linkType = linkType;
             var menu = new List<ContextMenuType>();
@@ -29,32 +29,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
             {
                 case LinkType.Playlist:
                     {
-                        // A playlist header request becomes the variant without delete, and any
+                        // An owned playlist request becomes the variant without delete, and any
                         // other playlist request adds the None entry.
-                        menu.Add(type == ContextMenuType.PlaylistHeader
-                            ? ContextMenuType.PlaylistHeaderWithoutDelete
+                        menu.Add(type == ContextMenuType.PlaylistAsItemOwned
+                            ? ContextMenuType.PlaylistAsItem
                             : ContextMenuType.None);
 
                         break;
                     }
-                case LinkType.Score:
+                case LinkType.Edition:
                     {
-                        // A score gets an entry only when it is a playlist score, and otherwise
-                        // the menu stays empty.
-                        if (type == ContextMenuType.PlaylistScore)
+                        // An edition gets an entry only when it is a playlist upload item, and
+                        // otherwise the menu stays empty.
+                        if (type == ContextMenuType.PlaylistUploadItem)
                         {
-                            menu.Add(ContextMenuType.PlaylistScore);
+                            menu.Add(ContextMenuType.PlaylistUploadItem);
                         }
 
                         break;
                     }
             }
 
-            _commandsProvider = Mvx.Resolve<ICommandsProvider>();
+            _commandsProvider = Mvx.Resolve<ICommandsProviderFactory>().CreateProvider(type, param);
 
             // Each ContextMenuType maps to one ContextMenuItem through the commands provider,
             // keeping the order of the list.
-            MenuItems = menu.Select(_commandsProvider.GetCommand).ToList();
+            MenuItems = menu.SelectMany(x => Mvx.Resolve<IContextMenuProviderFactory>().CreateProvider(x, param).Items).ToList();
 
             // The MenuItems setter already subscribes each item, so every item ends up with two
             // CompletionSource handlers.

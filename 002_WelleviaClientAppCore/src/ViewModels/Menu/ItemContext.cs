@@ -1,4 +1,3 @@
-using Wellevia.ClientApp.Core.ViewModels.WorktitleMetadata;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Music;

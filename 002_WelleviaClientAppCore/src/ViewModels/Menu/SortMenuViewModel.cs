@@ -15,9 +15,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
 
         public SortMenuViewModel(SortMenuType menuType)
         {
-            var commandsProvider = Mvx.Resolve<ICommandsProvider>();
-            var items = commandsProvider.GetSortCommand(menuType);
+            var sortMenuProviderFactory = Mvx.Resolve<ISortMenuProviderFactory>();
+            var items = sortMenuProviderFactory.CreateProvider(menuType)?.Items ?? new System.Collections.Generic.List<ContextMenuItem>();
 
+            // Each sort item reports its selection to this menu.
+            items.OfType<SortMenuItem>().ToList().ForEach(x => x.SortMenu = this);
             MenuItems = items;
         }
 

@@ -15,16 +15,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.Navigator
     {
         private bool _isCurrentOpened;
 
-        public PartViewModel(InstrumentModel part)
+        public PartViewModel(Wellevia.Platform.Contracts.Music.InstrumentModel part, EditionModel edition = null)
         {
             Part = part;
+            Edition = edition;
             BriefInfo = PartHelper.CreateBriefInfo(Part);
             Icons = PartHelper.CreateInstrumentationIcons(Part);
-            // A CreatedAt of 0 falls back to the id's hash code, cast to ulong. String hash codes
+            // A missing sort order falls back to the id's hash code, cast to ulong. String hash codes
             // can vary between process runs, so this fallback order is not stable across launches.
-            SortOrder = Part.CreatedAt != 0
-                ? Part.CreatedAt
+            SortOrder = ulong.TryParse(Part.SortOrder, out var sortOrder)
+                ? sortOrder
                 : (ulong) Part.Id.GetHashCode();
+            SelectCommand = new MvxAsyncCommand(() => SelectHandler(ScoreOpenInfo), () => !IsCurrentOpened && SelectHandler != null);
         }
 
         #region IPartModel
@@ -47,19 +49,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Navigator
         }
 
         /// <summary>
-        /// A new instance is built on every read, so it reflects the current Part. It throws if
-        /// Name or PartRef is null.
+        /// A new instance is built on every read, so it reflects the current Part.
         /// </summary>
         public ScoreOpenInfoModel ScoreOpenInfo =>
-            new ScoreOpenInfoModel
-            {
-                ScoreId = Part.Id,
-                InstrumentName = Part.Name.Formatted,
-                PartRefId = Part.PartRef.Id,
-                PartFileName = Part.PartFileName,
-            };
+            new ScoreOpenInfoModel(LinkType.Instrument, Part.Id);
 
-        public string Cover => Part.PreviewFileUrl;
+        public string Cover => Part.CoverImage?.Url;
 
         public string Title => Part.Title;
 
@@ -69,20 +64,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Navigator
 
         public ulong SortOrder { get; private set; }
 
-        /// <summary>
-        /// A missing IsPreselected counts as not preselected.
-        /// </summary>
-        public bool IsPreselected => Part.IsPreselected ?? false;
+        public bool IsPreselected => Part.IsPreselected;
 
         public Func<ScoreOpenInfoModel, System.Threading.Tasks.Task> SelectHandler { get; internal set; }
 
-        public string ArtistName => PartHelper.CreateArtistName(Part, composersFirst: false);
+        public string ArtistName => PartHelper.CreateArtistName(Edition, composersFirst: false);
 
         #endregion
 
         #region Properties
 
-        protected InstrumentModel Part { get; }
+        protected Wellevia.Platform.Contracts.Music.InstrumentModel Part { get; }
+
+        protected EditionModel Edition { get; }
 
         #endregion
     }

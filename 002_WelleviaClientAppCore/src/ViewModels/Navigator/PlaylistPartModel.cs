@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
+using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.ViewModels.List;
-using Wellevia.ClientApp.Core.ViewModels.Score;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Playlists;
-using Wellevia.Shared.Utils;
+using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Navigator
 {
@@ -18,12 +17,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Navigator
     {
         private bool _isCurrentOpened;
 
-        public PlaylistPartModel(PlaylistItemModel item)
+        public PlaylistPartModel(PlaylistItemModel item, int position)
         {
             Item = item;
-            Icons = PartHelper.CreateInstrumentationIcons(Item.Part);
+            Icons = PartHelper.CreateInstrumentationIcons(Item);
             // Keeps the playlist's own order, not the part's creation time.
-            SortOrder = Item.SortOrder;
+            SortOrder = (ulong) position;
+            SelectCommand = new MvxAsyncCommand(() => SelectHandler(ScoreOpenInfo), () => !IsCurrentOpened && SelectHandler != null);
         }
 
         #region IPartModel
@@ -47,34 +47,28 @@ namespace Wellevia.ClientApp.Core.ViewModels.Navigator
 
         public Func<ScoreOpenInfoModel, System.Threading.Tasks.Task> SelectHandler { get; internal set; }
 
-        public string Title => Item.Part.Title;
+        public string Title => Item.Title;
 
         /// <summary>
-        /// A new instance is built on every read. It throws if Item.Part, Name or PartRef is null.
+        /// A new instance is built on every read.
         /// </summary>
         public ScoreOpenInfoModel ScoreOpenInfo =>
-            new ScoreOpenInfoModel
-            {
-                ScoreId = Item.Part.Id,
-                InstrumentName = Item.Part.Name.Formatted,
-                PartRefId = Item.Part.PartRef.Id,
-                PartFileName = Item.Part.PartFileName,
-            };
+            new ScoreOpenInfoModel(LinkType.Instrument, Item.Id);
 
-        public string Cover => Item.Part.PreviewFileUrl;
+        public string Cover => (Item.CoverImage ?? Item.Cover)?.Url;
 
-        public string ArtistName => PartHelper.CreateArtistName(Item.Part, composersFirst: false);
+        public string ArtistName => PartHelper.CreateArtistName(Item, composersFirst: false);
 
         public IList<InstrumentationModel> Icons { get; private set; }
 
-        public string BriefInfo => Item.BriefInfo;
+        public string BriefInfo => Item.Instrumentation;
 
         public ulong SortOrder { get; private set; }
 
         /// <summary>
-        /// A missing IsPreselected on the part counts as not preselected.
+        /// A playlist item is chosen by the user, never preselected.
         /// </summary>
-        public bool IsPreselected => Item.Part.IsPreselected ?? false;
+        public bool IsPreselected => false;
 
         #endregion
 

@@ -23,12 +23,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Navigator
         public UploadPartModel(KdaStoreItem item)
         {
             // The title is shown on two lines: the score title, then the instrument text. It ends
-            // in an empty line when Instruments is null.
-            _title = item.Title + "\n" + item.Instruments?.Value;
-            _briefInfo = item.BriefInfo;
-            _icons = PartHelper.CreateInstrumentationIcons(item.Instruments);
-            ArtistName = item.ArtistName;
-            SortOrder = item.SortOrder;
+            // in an empty line when Instrumentation is null.
+            _title = item.Title + "\n" + item.Instrumentation;
+            _briefInfo = item.Publisher;
+            _icons = PartHelper.CreateInstrumentationIcons(item.InstrumentationIcons);
+            ArtistName = item.Artist;
+            SortOrder = (ulong) item.CreatedAt.Ticks;
 
             // Built once and shared, so every read of SelectCommand returns the same command.
             _getSelectCommand = new MvxAsyncCommand(() => Task.CompletedTask);

@@ -1,20 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.Localization;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Billing;
-using Wellevia.ClientApp.Core.Services.FreshChat;
+using Wellevia.ClientApp.Core.Services.Essentials;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.Shared;
-using Wellevia.Shared.Extensions;
+using Text = Wellevia.ClientApp.Core.Resources.AppResource;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 {
@@ -41,6 +42,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         private bool _shouldRedirectToDiscoverOnSkip;
         private bool _shouldAutomaticallySubscribe;
         private bool _canBuySubscription;
+        private PricingParams _pricingParams;
 
         #endregion
 
@@ -176,9 +178,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public string CaptionText { get; protected set; }
 
-        public string FreeTrialDaysLabel => string.Format(Text.StartFreeTrial, OnboardingConstants.FreeTrialDays);
+        public string FreeTrialDaysLabel => string.Format(Text.PricingView_FreeTrialDays, _appSettingsService.FreeTrialDays);
 
-        public string SubscriptionDetails => $"{Text.Subscription}: {SelectedSubscriptionType.ToString()}";
+        public string SubscriptionDetails => $"{Text.YourSubscription}: {SelectedSubscriptionType.ToString()}";
 
         #endregion
 
@@ -186,10 +188,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public override void Prepare(PricingParams param)
         {
-            _shouldAutomaticallySubscribe = param.ShouldAutomaticallySubscribe;
-            // Automatic subscription forces the discover redirect on skip; a null
-            // ShouldRedirectToDiscoverOnSkip counts as false.
-            ShouldRedirectToDiscoverOnSkip = (param.ShouldRedirectToDiscoverOnSkip ?? false) || _shouldAutomaticallySubscribe;
+            _pricingParams = param;
+            _shouldAutomaticallySubscribe = param.Flags.HasFlag(PricingFlags.AutomaticallySubscribe);
+            // Automatic subscription forces the discover redirect on skip.
+            ShouldRedirectToDiscoverOnSkip = param.Flags.HasFlag(PricingFlags.RedirectToDiscoverOnSkip) || _shouldAutomaticallySubscribe;
 
             // Only ever sets SkipCanBeExecuted to true; when the redirect is off it keeps whatever
             // value it already held.
@@ -212,6 +214,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                 await ConfigureBackCommand();
 
                 await InitializePostAuthNavLink();
+
+                await LoadPrices();
             }
             finally
             {
@@ -226,6 +230,74 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         #region Private Commands
 
         protected abstract Task Skip();
+
+        private async Task Back()
+        {
+            if (!BackCanBeExecuted)
+                return;
+
+            await _mvxNavigationService.Close(this);
+        }
+
+        /// <summary>
+        /// An existing account signs in; a store subscription bought here is hooked to it.
+        /// </summary>
+        private async Task Login()
+        {
+            await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams
+            {
+                Flags = LoginFlags.CanNavigateBack | LoginFlags.HookSubscriptionToAccount,
+                PostAuthNavLink = _postAuthNavLink
+            });
+        }
+
+        private async Task RestoreSubscription()
+        {
+            var result = await _mvxNavigationService.Navigate<RestoreSubscriptionStepViewModel, SubscriptionRestoreResult>();
+            _log.DebugConditional($"RestoreSubscription finished with {result}");
+        }
+
+        private Task ConfigureBackCommand()
+        {
+            BackCanBeExecuted = _pricingParams?.Flags.HasFlag(PricingFlags.CanNavigateBack) == true;
+            return Task.CompletedTask;
+        }
+
+        private Task InitializePostAuthNavLink()
+        {
+            _postAuthNavLink = _pricingParams?.PostAuthNavLink;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Shows the store's monthly and yearly plans; a preselect flag picks the plan shown first.
+        /// </summary>
+        private async Task LoadPrices()
+        {
+            CanBuySubscription = await _billingService.InitSubscriptionsInfoAsync();
+            MonthlyPrice = _billingService.GetSubscriptionInfo(SubscriptionType.Monthly)?.LocalizedPrice;
+            YearlyPrice = _billingService.GetSubscriptionInfo(SubscriptionType.Yearly)?.LocalizedPrice;
+            YearlyDiscount = $"{_billingService.GetYearlyDiscount():0}%";
+
+            if (_pricingParams?.Flags.HasFlag(PricingFlags.PreselectMonthlySubscription) == true)
+                SelectedSubscriptionType = SubscriptionType.Monthly;
+            else if (_pricingParams?.Flags.HasFlag(PricingFlags.PreselectYearlySubscription) == true)
+                SelectedSubscriptionType = SubscriptionType.Yearly;
+        }
+
+        /// <summary>
+        /// Buys the selected plan; a purchase that does not go through shows its message.
+        /// </summary>
+        protected async Task<bool> BuySelectedSubscription()
+        {
+            var result = await _billingService.BuySubscriptionAsync(SelectedSubscriptionType);
+            if (result.IsSuccessful)
+                return true;
+
+            var message = result.Messages?.Values.SelectMany(messages => messages).Select(m => m.Text).FirstOrDefault();
+            await _dialogService.ShowError(message ?? Text.GeneralPurchaseError);
+            return false;
+        }
 
         private void ChooseMonthlyPlan()
         {
@@ -262,23 +334,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         
         private void InitTermsSource()
         {
-            // Each entry pairs left and right text with one tappable link that opens the given
-            // page through LaunchUri.
+            // Each entry is one tappable link that opens the given page in the browser.
             TermsSource.AddRange(new List<LinkTextModel>()
             {
                 new LinkTextModel()
                 {
-                    LeftLinkText = Text.TermsConditionLabel,
-                    RightLinkText = Text.TermsConditionLabel2,
-                    HyperLinkAction = new MvxAsyncCommand(() => "https://www.sheetmusic-app.example/licence-agreement/".LaunchUri()),
-                    SkipHyperlinkHighlightedBackground = true
+                    Text = Text.TermsAndConditions,
+                    Command = new MvxAsyncCommand(() => Mvx.IoCProvider.Resolve<IBrowser>().OpenAsync(new Uri("https://www.sheetmusic-app.example/licence-agreement/")))
                 },
                 new LinkTextModel()
                 {
-                    LeftLinkText = Text.SubscriptionTermsHyperlinkLeft,
-                    RightLinkText = Text.SubscriptionTermsHyperlinkRight,
-                    HyperLinkAction = new MvxAsyncCommand(() => "https://www.sheetmusic-app.example/subscription-terms/".LaunchUri()),
-                    SkipHyperlinkHighlightedBackground = true
+                    Text = Text.TermsAndConditions_Subscription,
+                    Command = new MvxAsyncCommand(() => Mvx.IoCProvider.Resolve<IBrowser>().OpenAsync(new Uri("https://www.sheetmusic-app.example/subscription-terms/")))
                 }
             });
         }

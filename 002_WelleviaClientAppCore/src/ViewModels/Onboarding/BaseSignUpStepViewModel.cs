@@ -4,22 +4,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
     using MvvmCross.Commands;
     using MvvmCross.Navigation;
     using MvvmCross.ViewModels;
-    using Wellevia.ClientApp.Core.Constants;
     using Wellevia.ClientApp.Core.Models;
     using Wellevia.ClientApp.Core.Models.Cms;
-    using Wellevia.ClientApp.Core.Models.UserData;
+    using Wellevia.ClientApp.Core.Resources;
     using Wellevia.ClientApp.Core.Security;
     using Wellevia.ClientApp.Core.Services;
     using Wellevia.ClientApp.Core.Services.Billing;
     using Wellevia.ClientApp.Core.Services.Cms;
-    using Wellevia.ClientApp.Core.Utility;
     using Wellevia.ClientApp.Core.Validation;
     using Wellevia.ClientApp.Core.Validation.Annonations;
-    using Wellevia.Platform.Contracts.BillingManagement.Enums;
-    using Wellevia.Platform.Contracts.Domain.Account.Resources.Responses;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.Globalization;
     using System.Linq;
     using System.Threading.Tasks;
 
@@ -38,6 +35,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         private bool _skipCanBeExecuted;
         private bool _backCanBeExecuted;
         private bool _hookSubscriptionToAccount;
+        private SignUpFlags _signUpFlags;
 
         protected abstract Task Skip();
 
@@ -75,8 +73,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                                                .Navigate<CustomLoginViewModel,
                                                     LoginParams>(new LoginParams
                                                      {
-                                                        ViewType = LoginViewType.Login,
-                                                        FlowType = FlowType,
+                                                        Flags = LoginFlags.CanNavigateBack | (_hookSubscriptionToAccount ? LoginFlags.HookSubscriptionToAccount : 0),
                                                         PostAuthNavLink = _postAuthNavLink
                                                      }));
 
@@ -92,15 +89,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             {
               new LinkTextModel()
               {
-                Text = HelpTextConstants.OnboardingAuth.AlreadyHaveAnAccount,
+                Text = AppResource.IAlreadyHaveAnAccount,
                 Command = AlreadyHaveAnAccountCommand,
-                IsBold = false
               },
               new LinkTextModel()
               {
-                Text = StringConstants.HorizontalIndex.LogIn,
+                Text = AppResource.Login,
                 Command = AlreadyHaveAnAccountCommand,
-                IsBold = true
               }
             };
         }
@@ -160,144 +155,76 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public IMvxAsyncCommand RestoreSubscriptionCommand { get; }
 
-        public bool IsChinaCulture => CultureUtil.IsChinaCulture;
+        public bool IsChinaCulture => CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh";
 
-        public string SignUpWithEmailLabel => HelpTextConstants.SignUpEmail.SignUpWithEmail;
-        public string OrLabel => HelpTextConstants.HelpStrings.Or;
+        public string SignUpWithEmailLabel => AppResource.SignUpWithEmail;
+        public string OrLabel => AppResource.Or;
 
         public List<LinkTextModel> AlreadyHaveAccountSource { get; }
 
         public override void Prepare(SignUpParams param)
         {
             _postAuthNavLink = param.PostAuthNavLink;
+            _signUpFlags = param.Flags;
+            _hookSubscriptionToAccount = param.Flags.HasFlag(SignUpFlags.HookSubscriptionToAccount);
+            BackCanBeExecuted = param.Flags.HasFlag(SignUpFlags.CanNavigateBack);
+            SkipCanBeExecuted = param.Flags.HasFlag(SignUpFlags.CanSkip);
+            SignupButtonItems = new ReadOnlyCollection<LoginButtonItem>(_loginButtonItemProvider.GetSignUpButtonItems(_hookSubscriptionToAccount));
         }
 
         public override void ViewAppeared()
         {
-            // This blocks the UI thread until Hook finishes. The flag stays set while Hook returns
-            // false, so the next appearance tries again.
-            if ( _hookSubscriptionToAccount )
-            {
-                var subHooker  =
-                        Mvx.IoCProvider.Resolve<ISubscriptionHooker>();
-                _hookSubscriptionToAccount =
-                        !subHooker.Hook(true).GetAwaiter().GetResult();
-            }
-            
-            IsTrialStarted = _managedContentProviderService.IsTrialStarted;
-
-            Mvx.IoCProvider.Resolve<IBannerManager>().CheckAndShowAvailableBanner();
-            // Set on every appearance; the login screen resets it to false when it disappears.
-            ExceptionHandler.RethrowNextChanceException = true;
+            IsTrialStarted = _signUpFlags.HasFlag(SignUpFlags.IsTrialStarted);
             return;
         }
 
         private async Task Navigate()
         {
-            // Only Explore, Library and the two page-manager links lead anywhere. Any other value
-            // leaves Back with no effect.
-            switch ( _postAuthNavLink )
-            {
-                case NavLink.Explore:
-                    await _mvxNavigationService.Navigate<HorizontalIndexViewModel, SelectTabMenuParams>(new SelectTabMenuParams { Tab = TabMenuType.Explore});
-                    break;
-                case NavLink.Library:
-                    await _mvxNavigationService.Navigate<HorizontalIndexViewModel, SelectTabMenuParams>(new SelectTabMenuParams { Tab = TabMenuType.Library });
-                    break;
-                case NavLink.ArtistPageManager:
-                case NavLink.PublisherPageManager:
-                    await _mvxNavigationService.Navigate<HorizontalIndexViewModel, SelectTabMenuParams>(new SelectTabMenuParams { Tab = TabMenuType.PageManager });
-                    break;
-                default:
-                    break;
-            }
+            // Back leads to the discover screen, carrying the post-auth link along.
+            await _mvxNavigationService.Navigate<MainViewModel, NavLink>(_postAuthNavLink);
         }
 
         private async Task ExecuteSignUp()
         {
-            // The result is ignored. Sign-in handles its own navigation, and the empty string
-            // means no e-mail is prefilled.
-            var isLoggedIn = await _signInManager.SignInAsync(LoginViewType.SignupEmail,
-                                                              FlowType,
-                                                              _postAuthNavLink,
-                                                              "");
+            // The e-mail sign-up handles its own navigation; no e-mail is prefilled.
+            await _mvxNavigationService.Navigate<EmailSignUpViewModel, OnboardingModel>(new OnboardingModel
+            {
+                PostAuthNavLink = _postAuthNavLink,
+                ShouldConvertAutoProfile = _hookSubscriptionToAccount,
+                CurrentStep = EmailSignUpStep.Credentials
+            });
             return;
         }
 
         private async Task DoRestoreSubscription()
         {
             var restoreResult =
-                    await _dialogService.ShowLoadingPopUpAsync(HelpTextConstants.Loading.CheckEmailDescription,
-                                                               HelpTextConstants.Progress.PleaseWait,
-                                                               async _ =>
-                                                               {
-                                                                   var restoreSubscriptionResult =
-                                                                           await _userService
-                                                                              .RestoreSubscriptionAsync();
+                    await _mvxNavigationService.Navigate<RestoreSubscriptionStepViewModel, SubscriptionRestoreResult>();
 
-                                                                   // A purchase with no user id attached triggers
-                                                                   // exactly one more restore inside a second loading
-                                                                   // popup. That second result is returned as it is,
-                                                                   // even if it is again not account based.
-                                                                   if ( restoreSubscriptionResult
-                                                                                .IsNotAccountBased )
-                                                                   {
-                                                                       // retry once after finding purchases with no user id
-                                                                       return await _dialogService
-                                                                                 .ShowLoadingPopUpAsync(HelpTextConstants
-                                                                                                           .Loading.CheckEmailDescription,
-                                                                                                        HelpTextConstants
-                                                                                                           .Progress.PleaseWait,
-                                                                                                        __ =>
-                                                                                                            _userService
-                                                                                                               .RestoreSubscriptionAsync());
-                                                                   }
-
-                                                                   return restoreSubscriptionResult;
-                                                               });
-
-            // Auth-needed is checked before IsSubscribed, so a restore that found an e-mail always
-            // goes to sign-up with that address prefilled.
-            if ( restoreResult.IsAuthNeeded )
+            // A subscription that needs an account goes to the login, with the subscription hooked
+            // to it.
+            if ( restoreResult == SubscriptionRestoreResult.ValidSubscriptionFoundUserHasToLogin ||
+                 restoreResult == SubscriptionRestoreResult.NoValidSubscriptionFoundUserHasToLogin )
             {
-                await _signInManager.SignInAsync(LoginViewType.SignupEmail,
-                                                 FlowType,
-                                                 _postAuthNavLink,
-                                                 restoreResult.EmailAddress);
+                await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams
+                {
+                    Flags = LoginFlags.CanNavigateBack | LoginFlags.HookSubscriptionToAccount,
+                    PostAuthNavLink = _postAuthNavLink
+                });
             }
-            else if ( restoreResult.IsSubscribed )
+            else if ( restoreResult == SubscriptionRestoreResult.ValidSubscriptionFound ||
+                      restoreResult == SubscriptionRestoreResult.LoginWithReceipt )
             {
-                // The identity is read before this view closes so the greeting still has the first
-                // name once the view is gone.
-                var welleviaIdentity =
-                        (await _userService.GetAppUserAsync()).Identity;
-
-                // This view closes first, then home is opened without awaiting, so the toast
-                // appears while navigation is still running; the navigation task is awaited at the
-                // end.
+                // This view closes first, then home is opened.
                 await _mvxNavigationService.Close(this);
 
                 //redirect the user to home
-                var childTask =
-                        _mvxNavigationService.Navigate<HorizontalIndexViewModel,
-                            SelectTabMenuParams>(new SelectTabMenuParams
-                             {
-                                Tab = TabMenuType.Explore
-                             });
-
-                var greeting =
-                        $"{StringConstants.UserGreeting.YourSubscriptionFoundMessage}, {FormatUtil.FormatUserGreeting(welleviaIdentity.FirstName)}";
-                _dialogService
-                   .ShowToast(greeting,
-                              ToastType.Information);
-
-                await childTask;
+                await _mvxNavigationService.Navigate<MainViewModel, NavLink>(_postAuthNavLink);
             }
-            else if ( !restoreResult.IsSubscribed )
+            else if ( restoreResult != SubscriptionRestoreResult.Cancel )
             {
-                // Every result that is not auth-needed and not subscribed ends here.
-                _dialogService.ShowErrorDialog(HelpTextConstants.InAppBilling
-                                                                .RestoreFailedNoProductFound);
+                // Every result that is not a login and not subscribed ends here.
+                await _dialogService.ShowError(AppResource.RestoreSubscription_NoSubscriptionFound);
             }
         }
     }

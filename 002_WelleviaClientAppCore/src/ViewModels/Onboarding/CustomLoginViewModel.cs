@@ -5,13 +5,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
     using MvvmCross.Logging;
     using MvvmCross.Navigation;
     using MvvmCross.ViewModels;
-    using Wellevia.ClientApp.Core.Constants;
     using Wellevia.ClientApp.Core.Models.Cms;
+    using Wellevia.ClientApp.Core.Resources;
     using Wellevia.ClientApp.Core.Security;
     using Wellevia.ClientApp.Core.Services;
     using Wellevia.ClientApp.Core.Services.DynamicSeats;
-    using Wellevia.ClientApp.Core.Utility;
-    using Wellevia.ClientApp.Core.Utility.Extensions;
     using Wellevia.ClientApp.Core.Validation;
     using Wellevia.ClientApp.Core.Validation.Annonations;
     using Wellevia.ClientApp.Core.Validation.Messages;
@@ -35,6 +33,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         private readonly IMvxLog _log;
         private string _email;
         private string _password;
+        private string _emailValidationMessage;
+        private string _passwordValidationMessage;
         private CancellationTokenSource _customLoginCancellation;
         private LoginParams _loginParams;
 
@@ -67,11 +67,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                                         {
                                             await
                                                     _mvxNavigationService
-                                                       .Navigate<ResetPaswordViewModel,
-                                                            ForgotPasswordParams>(new ForgotPasswordParams
-                                                             {
-                                                                Email = Email
-                                                             });
+                                                       .Navigate<ForgotPasswordViewModel>();
                                         },
                                         () => IsValid(nameof(Email)));
 
@@ -80,11 +76,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                                         {
                                             await
                                                     _mvxNavigationService
-                                                       .Navigate<PasswordlessLoginViewModel,
+                                                       .Navigate<MagicLinkViewModel,
                                                             LoginParams>(new LoginParams
                                                              {
-                                                                ViewType = LoginViewType.LoginPasswordless,
-                                                                FlowType = _loginParams.FlowType,
+                                                                Flags = _loginParams.Flags,
                                                                 PostAuthNavLink = _loginParams.PostAuthNavLink,
                                                                 Email = Email.Trim()
                                                              });
@@ -117,8 +112,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public string EmailValidationMessage
         {
+            get => _emailValidationMessage;
             set
             {
+                _emailValidationMessage = value;
                 RaisePropertyChanged(nameof(EmailValidationMessage));
             }
         }
@@ -137,8 +134,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public string PasswordValidationMessage
         {
+            get => _passwordValidationMessage;
             set
             {
+                _passwordValidationMessage = value;
                 RaisePropertyChanged(nameof(PasswordValidationMessage));
             }
         }
@@ -152,8 +151,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// <inheritdoc />
         public override void ViewDisappearing()
         {
-            // Undoes the flag that the sign-up step sets when its view appears.
-            ExceptionHandler.RethrowNextChanceException = false;
             base.ViewDisappearing();
         }
 
@@ -163,9 +160,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         }
 
         /// <summary>
-        /// Any flow except Registration would hook an existing store subscription to the account.
+        /// Only a login opened with the hook flag hooks an existing store subscription to the account.
         /// </summary>
-        private bool ShouldHookSubscriptionToAccount => _loginParams.FlowType != FlowType.Registration;
+        private bool ShouldHookSubscriptionToAccount => _loginParams?.Flags.HasFlag(LoginFlags.HookSubscriptionToAccount) == true;
+
+        /// <summary>
+        /// Runs the attribute rules of this view model and tells whether the field passed them.
+        /// </summary>
+        private bool IsValid(string propertyName)
+        {
+            _validator.IsValid(this);
+            return _validator.GetValidationErrorForField(propertyName) == null;
+        }
 
         private void Skip()
         {
@@ -173,131 +179,86 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         private async System.Threading.Tasks.Task DoLogin()
         {
-            // A fresh linked source is made for each attempt; DoSigIn reads its token, so it must
-            // exist before the popup runs.
-            _customLoginCancellation = CancellationTokenSource.CreateLinkedTokenSource(Constants.ApiConstants.CancellationToken);
+            // Empty or malformed input shows the fields' validation messages instead of signing in.
+            if (!CanLogin)
+            {
+                EmailValidationMessage = _validator.GetValidationErrorForField(nameof(Email));
+                PasswordValidationMessage = _validator.GetValidationErrorForField(nameof(Password));
+                return;
+            }
+
+            EmailValidationMessage = null;
+            PasswordValidationMessage = null;
+
+            // A fresh source is made for each attempt; DoSigIn reads its token, so it must exist
+            // before the spinner runs.
+            _customLoginCancellation = new CancellationTokenSource();
             _customLoginCancellation.CancelAfter(TimeSpan.FromSeconds(LoginTimeoutSeconds));
 
-            CrashLogger.Instance.LogEvent("Sign In Executing");
+            _log.Info("Sign In Executing");
 
-            LoadingPopupViewModel loadingPopUpViewModel = _dialogService.ShowLoadingPopUp(action: async _ =>
+            await _dialogService.ShowSpinner();
+            try
             {
                 await DoSigIn();
-            });
-            
-            
-            // Waits for the popup, not for sign-in directly; the source is cleared only once the
-            // popup has closed.
-            await loadingPopUpViewModel.ClosingTask;
+            }
+            finally
+            {
+                await _dialogService.HideSpinner();
+            }
 
             _customLoginCancellation = null;
             
             return;
         }
 
-        [CancelSupport]
         private async System.Threading.Tasks.Task DoSigIn()
         {
-            // The strategy is read before the call. When the exception is not ignored it is
-            // handled here and the popup closed; otherwise it is rethrown.
-            bool shouldSwallowException = !Mvx.IoCProvider.Resolve<IExceptionStrategy>().ShouldIgnoreException;
             try
             {
                 OperationResult result =
-                        await _userService.LoginAsync(new LoginDetail
-                        {
-                            EmailAddress = Email.Trim(),
-                            Password = Password,
-                            FlowType = _loginParams.FlowType,
-                            PostAuthNavLink = _loginParams.PostAuthNavLink
-                        }, _customLoginCancellation.Token);
+                        await _userService.LoginWithEmail(Email.Trim(), Password, ShouldHookSubscriptionToAccount, _customLoginCancellation.Token);
 
-                // This is a success that carries a logic error. Only its first message is shown,
-                // with a connection hint, and the user stays on this screen.
-                if ( result.SucceedWithLogicError )
+                if ( result.IsCanceled )
                 {
-                    await _dialogService.ShowInfoDialogAsync(result.OperationSucceed.ErrorMessages.FirstOrDefault(), HelpTextConstants.HelpStrings.CheckConnection);
                     return;
                 }
 
-                if ( !result.Succeeded )
+                if ( !result.IsSuccessful )
                 {
                     string errorDescription =
-                            result.OautCustomResultError.ErrorDescription
+                            (result.Errors?.FirstOrDefault() ?? string.Empty)
                                   .ToLower();
 
                     // The error text is matched without regard to case; any error that mentions
-                    // "password" is treated as a wrong password and shown as a toast instead of a
-                    // dialog.
+                    // "password" is treated as a wrong password and shown beside the field.
                     if ( errorDescription.Contains("password"))
                     {
                         PasswordValidationMessage =
-                                HelpTextConstants.HelpStrings.IncorrectPassword;
+                                AppResource.invalid_grant;
 
-                        _dialogService
-                           .ShowToast(HelpTextConstants.HelpStrings
-                                                       .IncorrectPassword,
-                                      ToastType.Information);
+                        await _dialogService.ShowError(AppResource.invalid_grant);
                     }
                     else
                     {
-                        // A server error gives its own title and detail; otherwise the generic
-                        // failure dialog is shown.
-                        if (result.WelleviaResultError != null)
-                        {
-                            _dialogService
-                                .ShowErrorDialog(new Errors()
-                                {
-                                    Title = result.WelleviaResultError.Title,
-                                    Details = result.WelleviaResultError.Detail
-                                    
-                                });
-                        }
-                        else
-                        {
-                            await
-                                    _dialogService.ShowSomethingWentWrongDialogAsync();
-                        }
-
+                        // A server error shows its own text; otherwise the generic failure is
+                        // shown.
+                        await _dialogService.ShowError(string.IsNullOrEmpty(errorDescription) ? AppResource.SomethingWentWrong : result.Errors.First());
                     }
 
                     return;
                 }
 
-                WelleviaIdentity welleviaIdentity = result.OperationSucceed;
-
-                //first navigate to the target view (must be on heap) and then close all others.
-                string alert =
-                        $"{HelpTextConstants.HelpStrings.WelcomeBackPre}, {StringFormatter.FormatUserGreeting(welleviaIdentity.FirstName)}.";
-
                 // Home is opened before this screen closes, so the navigation stack is never left
                 // empty.
-                await
-                        _mvxNavigationService
-                           .Navigate<HorizontalIndexViewModel,
-                                SelectTabMenuParams>(
-                                                     new SelectTabMenuParams
-                                                     {
-                                                         Tab = TabMenuType.Explore
-                                                     });
+                await _mvxNavigationService.Navigate<MainViewModel, NavLink>(_loginParams?.PostAuthNavLink);
 
-                //show a message
-                _dialogService
-                   .ShowToast(alert,
-                              ToastType.Information);
-
-                // This closes the login screen last, after the welcome toast has been shown.
                 await _mvxNavigationService.Close(this);
             }
             catch ( Exception exception )
             {
-                if ( shouldSwallowException )
-                {
-                    _dialogService.CloseLoadingDialog();
-                    Mvx.IoCProvider.Resolve<IExceptionStrategy>().HandleException(GetType(), exception, true);
-                }
-                else
-                    throw;
+                _log.Error("Sign in failed: {0}", exception.Message);
+                await _dialogService.ShowError(AppResource.SomethingWentWrong);
             }
         }
     }

@@ -10,5 +10,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         Email,
         Password,
         Terms,
+        Credentials,
+        UserDetails,
     }
 }

@@ -1,26 +1,26 @@
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Helpers.Extensions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
+using Wellevia.ClientApp.Core.Services.Essentials;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.ViewModels.BasePlan;
-using Wellevia.ClientApp.Core.ViewModels.Base;
 using Wellevia.ClientApp.Core.Validation;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.ClientApp.Core.Validation.Messages;
-using Wellevia.ClientApp.Core.Validation.Rules;
-using Wellevia.Shared.Models;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using Translate = Wellevia.ClientApp.Core.Resources.AppResource;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 {
@@ -82,7 +82,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                             return;
                         }
 
-                        if (!await _dialogService.Show(Translate.DisclaimerPrivacyPolicyDialogTitle, Translate.DisclaimerPrivacyPolicyDialogMessage, Translate.IAgree, Translate.Cancel))
+                        if (await _dialogService.ShowAsync(Translate.AcceptTermsAndPlicy, Translate.PrivacyPolicy, Translate.IAgreeToThe, Translate.Cancel) != true)
                         {
                             return;
                         }
@@ -101,12 +101,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                             return;
                         }
 
-                        var isAccessCodeFlow = _onboardingModel?.IsAccessCode ?? false;
                         var cts = new CancellationTokenSource(TimeSpan.FromSeconds(35));
 
                         var loadingPopup = await _mvxNavigationService.NavigateToLoadingPopup();
 
-                        var shouldConvertAutoProfile = Wellevia.Platform.Contracts.Constants.DeviceIdLogin;
+                        var shouldConvertAutoProfile = _onboardingModel?.ShouldConvertAutoProfile ?? false;
 
                         bool signupSuccess = false;
 
@@ -116,84 +115,34 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                         {
                             var signupInfo = new SignupInfo()
                             {
-                                DisplayName = Name,
+                                FirstName = Name,
                                 Email = Email,
                                 Password = Password,
-                                ConfirmationPassword = ConfirmPassword,
-                                TermsAndConditions = TermsAndConditions,
-                                AccessCode = _onboardingModel?.AccessCodeInfo?.Data?.Code
                             };
 
-                            if (shouldConvertAutoProfile)
+                            var signupResult = await _userService.SignUpWithEmail(signupInfo, shouldConvertAutoProfile, cts.Token);
+
+                            if (!signupResult.IsSuccessful && !signupResult.IsCanceled)
                             {
-                                signupInfo.ModelIdsForConversion = await _userProfileManager.GetDeviceUserModelIds();
+                                // The server's message, such as an address already registered, is shown as it is.
+                                messageDialog = await _mvxNavigationService.NavigateToMessageWhitePopup(signupResult.Errors?.FirstOrDefault() ?? Translate.CreateAccountSomethingWentWrong);
                             }
 
-                            var signupResult = await SignUpWithRetry(signupInfo);
-
-                            await signupResult.OnSignInFailed(async exception =>
-                            {
-                                switch (exception.StatusCode)
-                                {
-#if _B2B
-                                    case HttpStatusCode.NotFound:
-#endif
-                                    case HttpStatusCode.Conflict:
-                                        {
-                                            var authProvider = isAccessCodeFlow ? AuthProvider.Otac : AuthProvider.Wellevia;
-                                            messageDialog = await _mvxNavigationService.NavigateToMessageWhitePopup($"Email <span>{Email}</span> is already<br/>assigned to " + string.Empty + " an account.", "please log in, try a<br/>different email address,<br/>or reset your password.", new LogInViewModel.NavParams { Email = Email, AuthProvider = authProvider });
-
-                                            var result = await (Task<bool?>)messageDialog.WaitForResult();
-
-                                            if (result == true)
-                                            {
-                                                await _mvxNavigationService.Close(loadingPopup);
-
-                                                return;
-                                            }
-                                        }
-                                        break;
-                                    default:
-                                        {
-                                            messageDialog = await _mvxNavigationService.NavigateToMessageWhitePopup(Translate.ErrorTryAgain);
-
-                                            var autoClosingCts = await messageDialog.StartAutoClosingTimer(TimeSpan.FromSeconds(5));
-
-                                            var result = await (Task<bool?>)messageDialog.WaitForResult();
-
-                                            if (result == true)
-                                            {
-                                                await _mvxNavigationService.Close(loadingPopup);
-
-                                                return;
-                                            }
-                                        }
-                                        break;
-                                }
-                            });
-
-                            await signupResult.OnSucceed(async result =>
-                            {
-                                await _userProfileManager.SetUserProfile(result.UserData, signupInfo.Password);
-
-                                signupSuccess = true;
-
-                                // SignUp successful, user isn't anonymous anymore
-                                _userProfileManager.IsUserAnonymous = false;
-                            });
+                            // SignUp successful, the user is signed in with the new account
+                            signupSuccess = signupResult.IsSuccessful;
                         }
                         catch (OperationCanceledException ex)
                         {
                             // in some cases user can close app, when SignUp is cancelled. ignore it.
-                            await TaskUtils.Try(async () => { await loadingPopup.Close(this); });
+                            await _mvxNavigationService.Close(loadingPopup);
 
-                            _log.Error("SignUp", ex, isAccessCodeFlow.ToString());
+                            _log.Error("SignUp", ex);
                         }
                         catch (Exception ex)
                         {
-                            _log.Error("SignUp", ex, isAccessCodeFlow.ToString());
+                            _log.Error("SignUp", ex);
 
-                            messageDialog = await _mvxNavigationService.NavigateToMessageWhitePopup(Translate.ErrorTryAgain);
+                            messageDialog = await _mvxNavigationService.NavigateToMessageWhitePopup(Translate.SomethingWentWrong);
                         }
                         finally
                         {
@@ -205,18 +154,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                         {
                             await _mvxNavigationService.Close(loadingPopup);
 
-                            // track if clean_sign_up
-                            await Services.Analytics.Event("clean_sign_up", EventCategoryType.EventCategory_Costomer, new Dictionary<string, object>() { { "email", Email } });
-
-                            if (isAccessCodeFlow)
-                            {
-                                // success flow of access code, auto login only avoids plan selection page
-                                await _mvxNavigationService.FinishOnboarding(isUserLoggedIn: true);
-
-                                return;
-                            }
-
-                            await Task.CompletedTask;
+                            // The new account goes on to the plan selection of the onboarding flow.
+                            await NavigateToPlanSelection();
                         }
 
                         break;
@@ -236,17 +175,17 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                 _onboardingModel.CurrentStep = value;
 
                 NextButtonText = string.Empty;
-                _validator.Reset();
+                _validator.ClearValidationErrors();
 
                 switch (value)
                 {
                     case EmailSignUpStep.Credentials:
-                        CurrentStepDescription = Translate.CreateAccountStep1Description;
+                        CurrentStepDescription = Translate.Onboarding_CreateAccountViaEmail;
                         break;
 
                     case EmailSignUpStep.UserDetails:
-                        CurrentStepDescription = Translate.Profile;
-                        NextButtonText = Translate.CreateAnAccountTextTrialBadge;
+                        CurrentStepDescription = Translate.YourProfile;
+                        NextButtonText = Translate.SignUpFreeTrial;
                         break;
                 }
             }
@@ -289,15 +228,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             set
             {
                 _validator.ValidateProperty(this);
-                SetProperty(ref _onboardingModel.Name, value);
+                _onboardingModel.Name = value; RaisePropertyChanged();
             }
         }
 
         public string NameValidationMessage
         {
+            get => _onboardingModel.NameValidationMessage;
             set
             {
-                SetProperty(ref _onboardingModel.NameValidationMessage, value);
+                _onboardingModel.NameValidationMessage = value; RaisePropertyChanged();
             }
         }
 
@@ -308,15 +248,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             set
             {
                 _validator.ValidateProperty(this);
-                SetProperty(ref _onboardingModel.Email, value);
+                _onboardingModel.Email = value; RaisePropertyChanged();
             }
         }
 
         public string EmailValidationMessage
         {
+            get => _onboardingModel.EmailValidationMessage;
             set
             {
-                SetProperty(ref _onboardingModel.EmailValidationMessage, value);
+                _onboardingModel.EmailValidationMessage = value; RaisePropertyChanged();
             }
         }
 
@@ -327,15 +268,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             set
             {
                 _validator.ValidateProperty(this);
-                SetProperty(ref _onboardingModel.Password, value);
+                _onboardingModel.Password = value; RaisePropertyChanged();
             }
         }
 
         public string PasswordValidationMessage
         {
+            get => _onboardingModel.PasswordValidationMessage;
             set
             {
-                SetProperty(ref _onboardingModel.PasswordValidationMessage, value);
+                _onboardingModel.PasswordValidationMessage = value; RaisePropertyChanged();
             }
         }
 
@@ -346,15 +288,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             set
             {
                 _validator.ValidateProperty(this);
-                SetProperty(ref _onboardingModel.ConfirmPassword, value);
+                _onboardingModel.ConfirmPassword = value; RaisePropertyChanged();
             }
         }
 
         public string ConfirmPasswordValidationMessage
         {
+            get => _onboardingModel.ConfirmPasswordValidationMessage;
             set
             {
-                SetProperty(ref _onboardingModel.ConfirmPasswordValidationMessage, value);
+                _onboardingModel.ConfirmPasswordValidationMessage = value; RaisePropertyChanged();
             }
         }
 
@@ -369,9 +312,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             }
         }
 
-        public string SkipLabel => string.IsNullOrWhiteSpace(_nextButtonText) && string.IsNullOrWhiteSpace(_currentStepDescription) ? Translate.Skip : string.Empty;
+        public string SkipLabel => string.IsNullOrWhiteSpace(_nextButtonText) && string.IsNullOrWhiteSpace(_currentStepDescription) ? Translate.SkipOnboardingStep : string.Empty;
 
-        public string CreateAnAccountLabel => CurrentStep == EmailSignUpStep.UserDetails ? Translate.CreateAnAccountLabel : string.Empty;
+        public string CreateAnAccountLabel => CurrentStep == EmailSignUpStep.UserDetails ? Translate.CreateAnAccount : string.Empty;
 
         public bool CanExecuteNext => CurrentStep == EmailSignUpStep.UserDetails ? TermsAndConditions : true;
 
@@ -393,9 +336,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         private void Skip()
         {
             _mvxNavigationService.Close(this);
-
-            // track onboarding_skip_sign_up
-            Services.Analytics.Event("onboarding_skip_sign_up");
         }
 
         private void RefreshCurrentStepLabels()
@@ -408,10 +348,45 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         private void InvalidateValidationLabels()
         {
-            NameValidationMessage = _onboardingModel.NameValidationMessage;
-            EmailValidationMessage = _onboardingModel.EmailValidationMessage;
-            PasswordValidationMessage = _onboardingModel.PasswordValidationMessage;
-            ConfirmPasswordValidationMessage = _onboardingModel.ConfirmPasswordValidationMessage;
+            NameValidationMessage = _validator.GetValidationErrorForField(nameof(Name));
+            EmailValidationMessage = _validator.GetValidationErrorForField(nameof(Email));
+            PasswordValidationMessage = _validator.GetValidationErrorForField(nameof(Password));
+            ConfirmPasswordValidationMessage = _validator.GetValidationErrorForField(nameof(ConfirmPassword));
+        }
+
+        /// <summary>
+        /// Accepting the terms moves on at once when the step allows it.
+        /// </summary>
+        private void TryToExecuteNextCommand()
+        {
+            RaisePropertyChanged(nameof(CanExecuteNext));
+
+            if (TermsAndConditions && CanExecuteNext && NextCommand.CanExecute())
+            {
+                NextCommand.Execute();
+            }
+        }
+
+        /// <summary>
+        /// Opens the pricing of the flow the app settings chose; it may be skipped to the discover
+        /// screen.
+        /// </summary>
+        private async Task NavigateToPlanSelection()
+        {
+            var pricingParams = new PricingParams
+            {
+                Flags = PricingFlags.CanSkip | PricingFlags.RedirectToDiscoverOnSkip,
+                PostAuthNavLink = _onboardingModel?.PostAuthNavLink
+            };
+
+            if (_appSettingsService.FlowType == FlowType.FlowB)
+            {
+                await _mvxNavigationService.Navigate<FlowBPricingViewModel, PricingParams>(pricingParams);
+            }
+            else
+            {
+                await _mvxNavigationService.Navigate<FlowAPricingViewModel, PricingParams>(pricingParams);
+            }
         }
 
         private void InitTermsSource()
@@ -420,20 +395,20 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             {
                 new LinkTextModel()
                 {
-                    Uri = new Uri(AppSettings.TermsAndConditionsLink),
-                    Text = Translate.TermsOfUse
+                    Command = new MvxAsyncCommand(() => Mvx.IoCProvider.Resolve<IBrowser>().OpenAsync(new Uri(Utils.Constants.TermsAndConditionsUrls.TermsAndConditionsUrl))),
+                    Text = Translate.TermsOfSerivice
                 },
 
                  new LinkTextModel()
                 {
-                    Uri = new Uri(AppSettings.PrivacyPolicyLink),
+                    Command = new MvxAsyncCommand(() => Mvx.IoCProvider.Resolve<IBrowser>().OpenAsync(new Uri(Utils.Constants.TermsAndConditionsUrls.PrivacyPolicyUrl))),
                     Text = Translate.PrivacyPolicy
                 },
 
                  new LinkTextModel()
                 {
-                    Uri = new Uri(AppSettings.EulaLink),
-                    Text = Translate.Eula
+                    Command = new MvxAsyncCommand(() => Mvx.IoCProvider.Resolve<IBrowser>().OpenAsync(new Uri(Utils.Constants.TermsAndConditionsUrls.TermsAndConditionsUrl))),
+                    Text = Translate.TermsAndConditions
                 }
             };
         }

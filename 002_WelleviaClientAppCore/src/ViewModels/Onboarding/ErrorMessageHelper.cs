@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Wellevia.ClientApp.Core.Resources;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 {
@@ -9,11 +10,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 		/// </summary>
 		private static readonly Dictionary<string, string> PasswordErrorsMessage = new Dictionary<string, string>
 		{
-			{"Passwords must have at least one non alphanumeric character.", OnboardingStrings.PasswordErrorNonAlphanumeric},
-			{"Passwords must have at least one digit ('0'-'9').", OnboardingStrings.PasswordErrorOneDigit},
-			{"Passwords must have at least one uppercase ('A'-'Z').", OnboardingStrings.PasswordErrorUppercase},
-			{"Passwords must have at least one lowercase ('a'-'z').", OnboardingStrings.PasswordErrorLowercase},
-			{"Passwords must be at least 6 characters.", OnboardingStrings.PasswordErrorMinimum6Characters}
+			{"Passwords must have at least one non alphanumeric character.", AppResource.PasswordComplexity},
+			{"Passwords must have at least one digit ('0'-'9').", AppResource.PasswordComplexity},
+			{"Passwords must have at least one uppercase ('A'-'Z').", AppResource.PasswordComplexity},
+			{"Passwords must have at least one lowercase ('a'-'z').", AppResource.PasswordComplexity},
+			{"Passwords must be at least 6 characters.", AppResource.PasswordLengthValidation}
 		};
 
 		/// <summary>

@@ -5,10 +5,13 @@ using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.Shared.Models;
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Services.Billing;
+using Wellevia.ClientApp.Core.Validation.Annonations;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 {
@@ -19,6 +22,22 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         private MvxObservableCollection<OnboardingCarouselItem> _onboardingCarouselItems;
         private IEnumerable<LinkTextModel> _alreadyHaveAccountSource;
         private IEnumerable<LinkTextModel> _restoreSubscriptionSource;
+
+        public FlowAPricingViewModel(IMvxNavigationService mvxNavigationService, IDialogService dialogService,
+            IMvxLogProvider mvxLogProvider, IBillingService billingService, IAppSettingsService appSettingsService,
+            IReceiptManager receiptManager, IUserProfileManager userProfileManager,
+            IManagedContentProviderService managedContentProviderService, ISignInManager signInManager)
+            : base(mvxNavigationService, dialogService, mvxLogProvider, billingService, appSettingsService,
+                receiptManager, userProfileManager, managedContentProviderService)
+        {
+            _signInManager = signInManager;
+
+            var page = _managedContentProviderService.GetPricingPageFlowAContent();
+            CaptionText = page?.Caption;
+            OnboardingCarouselItems = new MvxObservableCollection<OnboardingCarouselItem>(page?.Screen ?? new List<OnboardingCarouselItem>());
+            AlreadyHaveAccountSource = new List<LinkTextModel> { new LinkTextModel { Text = AppResource.Login, Command = LoginCommand } };
+            RestoreSubscriptionSource = new List<LinkTextModel> { new LinkTextModel { Text = AppResource.RestoreSubscription, Command = RestoreSubscriptionCommand } };
+        }
 
         public MvxObservableCollection<OnboardingCarouselItem> OnboardingCarouselItems
         {
@@ -84,9 +103,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                         { "theme", carouselItem.Title}
                     };
 
-                    Services.Analytics.Event("onboarding_carousel_view", EventCategoryType.EventCategory_Costomer, additionalArgs);
+                    _log.DebugConditional($"onboarding_carousel_view {additionalArgs["index"]} {additionalArgs["theme"]}");
                 }
             }
+        }
+
+        /// <summary>
+        /// Skipping leaves pricing; with the redirect flag the discover screen is opened first.
+        /// </summary>
+        protected override async Task Skip()
+        {
+            if (ShouldRedirectToDiscoverOnSkip)
+                await _mvxNavigationService.Navigate<MainViewModel>();
+
+            await _mvxNavigationService.Close(this);
+        }
+
+        /// <summary>
+        /// After a purchase the flow A sign-up step creates the account the subscription belongs to.
+        /// </summary>
+        protected override async Task OnSubscribed()
+        {
+            if (!await BuySelectedSubscription())
+                return;
+
+            _signInManager.InitPostAuthLink(_postAuthNavLink);
+            await _mvxNavigationService.Navigate<FlowASignUpStepViewModel, SignUpParams>(new SignUpParams { PostAuthNavLink = _postAuthNavLink });
         }
     }
 }

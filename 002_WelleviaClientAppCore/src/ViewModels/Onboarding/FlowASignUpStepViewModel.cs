@@ -1,17 +1,15 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Newtonsoft.Json;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Models.Api.Request;
-using Wellevia.ClientApp.Core.Models.Api.Response;
 using Wellevia.ClientApp.Core.Models.Cms;
-using Wellevia.ClientApp.Core.Models.Enums.Onboarding;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Analytics.Communication;
 using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Services.Cms;
 using Wellevia.ClientApp.Core.Validation.Annonations;
@@ -41,5 +39,33 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// Selects flow A for everything the base class keys on the flow type.
         /// </summary>
         protected override FlowType FlowType => FlowType.FlowA;
+
+        public FlowASignUpStepViewModel(IMvxNavigationService mvxNavigationService,
+                                        IDialogService dialogService,
+                                        IUserService userService,
+                                        IManagedContentProviderService managedContentProviderService,
+                                        ISignInManager signInManager,
+                                        ILoginButtonItemProvider loginButtonItemProvider,
+                                        IReceiptManager receiptManager,
+                                        IMvxLogProvider mvxLogProvider)
+            : base(mvxNavigationService, dialogService, userService, managedContentProviderService, signInManager, loginButtonItemProvider)
+        {
+            _receiptManager = receiptManager;
+            _log = mvxLogProvider.GetLogFor<FlowASignUpStepViewModel>();
+
+            var page = _managedContentProviderService.GetSignUpPageFlowAContent();
+            CoverModel = page?.Screen?.FirstOrDefault();
+            Title = CoverModel?.Title;
+            Subtitle = CoverModel?.Description ?? page?.Caption;
+        }
+
+        /// <summary>
+        /// Skipping the sign-up opens the discover screen and leaves this step.
+        /// </summary>
+        protected override async Task Skip()
+        {
+            await _mvxNavigationService.Navigate<MainViewModel, NavLink>(_postAuthNavLink);
+            await _mvxNavigationService.Close(this);
+        }
     }
 }

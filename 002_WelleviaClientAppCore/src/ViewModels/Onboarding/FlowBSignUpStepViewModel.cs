@@ -1,20 +1,17 @@
 using System;
 using System.Linq;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Resources;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Analytics;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Infrastructure.Extensions;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Models.Enums;
-using Wellevia.ClientApp.Core.Models.Enums.Onboarding;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Analytics.Communication;
 using Wellevia.ClientApp.Core.Services.Cms;
-using Wellevia.ClientApp.Core.Services.PlatformReporting.Search;
 using Wellevia.ClientApp.Core.Validation;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 
@@ -36,6 +33,34 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         public bool CanRestore { get; }
 
         protected override FlowType FlowType => FlowType.FlowB;
+
+        public FlowBSignUpStepViewModel(IMvxNavigationService mvxNavigationService,
+                                        IDialogService dialogService,
+                                        IUserService userService,
+                                        IManagedContentProviderService managedContentProviderService,
+                                        ISignInManager signInManager,
+                                        ILoginButtonItemProvider loginButtonItemProvider,
+                                        IAppSettingsService appSettingsService,
+                                        PlatformSettings platformSettings)
+            : base(mvxNavigationService, dialogService, userService, managedContentProviderService, signInManager, loginButtonItemProvider)
+        {
+            _appSettingsService = appSettingsService;
+            _platformSettings = platformSettings;
+
+            var page = _managedContentProviderService.GetSignUpPageFlowBContent();
+            _caption = page?.Caption;
+            OnboardingCarouselItems = new MvxObservableCollection<OnboardingCarouselItem>(page?.Screen ?? new List<OnboardingCarouselItem>());
+            RestoreSubscriptionLabel = AppResource.RestoreSubscription;
+        }
+
+        /// <summary>
+        /// Skipping the sign-up opens the discover screen and leaves this step.
+        /// </summary>
+        protected override async Task Skip()
+        {
+            await _mvxNavigationService.Navigate<MainViewModel, NavLink>(_postAuthNavLink);
+            await _mvxNavigationService.Close(this);
+        }
 
         #region OnboardingCarouselItems
 
@@ -64,26 +89,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                 return;
 
             var current = OnboardingCarouselItems[index];
-
-            // Every CMS text field is null-conditional so a partially filled item still sends an
-            // event, with nulls for the missing texts. Only the first terms document id and
-            // version are reported.
-            GetEvent<OnboardingEvents.CarouselContainerViewed>().Send(new OnboardingCarouselEventArgs
-            {
-                RowItemIndex = index,
-                Url = current.ThumbnailUri,
-                ThumbnailCaption = current.ThumbnailCaption?.Content,
-                ThumbnailMessage = current.ThumbnailMessage?.Content,
-                ThumbnailsMessage = current.ThumbnailsMessage?.Content,
-                ThumbnailsBannerMessage = current.ThumbnailsBannerMessage?.Content,
-                ThumbnailsButtonLabel = current.ThumbnailsButtonLabel?.Content,
-                TermsAndConditionsMessage = current.TermsAndConditionsMessage?.Content,
-                ButtonLabel = current.ButtonLabel?.Content,
-                DocumentId = current.TermsAndConditionsIds?.FirstOrDefault(),
-                DocumentVersion = current.TermsAndConditionsVersions?.FirstOrDefault(),
-                SubscriptionsPaneText = current.SubscriptionsPaneText?.Content,
-                TriesRemainingPaneText = current.TriesRemainingPaneText?.Content
-            });
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
@@ -8,11 +9,9 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Models.Messages;
-using Wellevia.ClientApp.Core.Models.Messages.Notification;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Analytics.Communication;
 using Wellevia.ClientApp.Core.Validation;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.ClientApp.Core.Validation.Messages;
@@ -41,6 +40,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             _identityService = identityService;
             _dialogService = dialogService;
             _validator = validator;
+
+            BackCommand = new MvxAsyncCommand(() => _mvxNavigationService.Close(this));
+            SubmitCommand = new MvxAsyncCommand(SendPasswordResetEmail);
+            SkipCommand = new MvxCommand(Skip);
         }
 
         #endregion
@@ -66,7 +69,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         [RequiredValidation("EmailIsRequired", MessageSeverity.Error, Order = 1)]
         [EmailValidation("EmailFormatIncorrect", MessageSeverity.Error, Order = 2)]
         [StringLengthValidation(6, 250, "EmailLengthValidation", MessageSeverity.Error, Order = 3)]
-        public string Email { set => SetProperty(ref _email, value); }
+        public string Email { get => _email; set => SetProperty(ref _email, value); }
 
         #endregion
 
@@ -76,7 +79,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// Reflects the last validation run, not the current text, until validation is invoked
         /// again.
         /// </summary>
-        public bool CanSubmit => IsValid;
+        public bool CanSubmit => _validator.GetValidationErrorForField(nameof(Email)) == null;
 
         #endregion
 
@@ -88,6 +91,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// </summary>
         public string EmailValidationMessage { set => Validate(nameof(Email), value); }
 
+        /// <summary>
+        /// Runs the attribute rules again, so CanSubmit and the field's message follow the value.
+        /// </summary>
+        private void Validate(string propertyName, string message)
+        {
+            _validator.IsValid(this);
+            RaisePropertyChanged(nameof(CanSubmit));
+        }
+
         #endregion
 
         #endregion
@@ -98,17 +110,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public override void ViewAppeared()
         {
-            // Forgot password always reports as flow A at ordinal 0, whichever flow opened it.
-            GetEvent<FlowEvents.FlowStepViewAppeared>().Send(new FlowStepViewAppearedEventArgs
-            {
-                FlowType = FlowType.FlowA,
-                Phase = FlowPhase.ForgotPassword,
-                StepType = FlowStepType.ForgotPassword,
-                StepOrdinal = 0
-            });
-
-            // Analytics is sent before the base call so the event precedes any base view-appeared
-            // handling.
             base.ViewAppeared();
         }
 
@@ -126,37 +127,34 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// </summary>
         private async Task SendPasswordResetEmail()
         {
-            ValidationResults = _validator.GetValidationResult();
-
-            if (ValidationResults.HasErrors)
+            if (!_validator.IsValid(this))
+            {
+                await _dialogService.ShowError(_validator.GetValidationErrorForField(nameof(Email)));
                 return;
+            }
 
             // The token source is shared with the progress dialog so the user's cancel aborts the
             // request; disposal happens only after all awaits below.
             using (var cts = new CancellationTokenSource())
             {
-                // Not awaited yet: the dialog stays open while the request runs and is awaited
-                // only once the request returns.
-                var progressResult = _dialogService.ShowProgressDialogAsync(
-                    onCancel: cts.Cancel,
-                    resourceId: "InProgressPopupCaption");
+                // The spinner stays up while the request runs and is hidden once it returns.
+                await _dialogService.ShowSpinner();
 
                 try
                 {
-                    var operationResult = await _identityService.SendResetPasswordLinkAsync(_email, cts.Token);
+                    var operationResult = await _identityService.ResetPassword(_email, cts.Token);
 
                     // After a user cancel, no result dialog is shown and the screen stays open.
                     if (cts.Token.IsCancellationRequested)
                         return;
 
-                    var closeResult = await progressResult;
+                    await _dialogService.HideSpinner();
 
                     // Success and 403 both close the screen after the alert; 404 and other
                     // failures keep it open so the address can be corrected.
                     if (operationResult.IsSuccessful)
                     {
-                        await _dialogService.ShowAlertDialogAsync(
-                            resourceId: "ForgotPasswordSubmitSuccessMessage");
+                        await _dialogService.ShowAsync(AppResource.ResetEmailSent, AppResource.Onboarding_ResetPassword, AppResource.Ok);
 
                         await _mvxNavigationService.Close(this);
                         return;
@@ -166,8 +164,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
                     if (failureCode == (int)HttpStatusCode.Forbidden)
                     {
-                        await _dialogService.ShowAlertDialogAsync(
-                            resourceId: "LoginEmailsUnsupported");
+                        await _dialogService.ShowError(operationResult.Errors?.FirstOrDefault() ?? AppResource.SomethingWentWrong);
 
                         await _mvxNavigationService.Close(this);
                         return;
@@ -175,22 +172,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
                     if (failureCode == (int)HttpStatusCode.NotFound)
                     {
-                        await _dialogService.ShowAlertDialogAsync(
-                            resourceId: "LoginEmailNotFound");
+                        await _dialogService.ShowError(AppResource.UserEmailNotFound);
                     }
                     else // BadRequest or other errors
                     {
                         // A null error is replaced by an empty string so the message formatting
                         // always gets an argument.
-                        await _dialogService.ShowAlertDialogAsync(
-                            resourceId: "ForgotPasswordSubmitFailureMessage",
-                            args: operationResult.Error ?? string.Empty);
+                        await _dialogService.ShowError(operationResult.Errors?.FirstOrDefault() ?? string.Empty);
                     }
                 }
-                catch (UserDeniedSecurityTokenRefreshException)
+                finally
                 {
-                    await _dialogService.ShowAlertDialogAsync(
-                        resourceId: "LoginDeniedError");
+                    if (_dialogService.IsSpinning)
+                        await _dialogService.HideSpinner();
                 }
             }
         }
@@ -200,19 +194,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         #region Skip
 
         /// <summary>
-        /// Reports the skip with the same flow-A identifiers as the view event so the two can be
-        /// matched.
+        /// Leaves the screen without sending a link.
         /// </summary>
         private void Skip()
         {
-            GetEvent<FlowEvents.Skipped>().Send(new FlowSkippedEventArgs
-            {
-                FlowType = FlowType.FlowA,
-                Phase = FlowPhase.ForgotPassword,
-                StepType = FlowStepType.ForgotPassword,
-                StepOrdinal = 0
-            });
-
             // The close task is not awaited, so Skip returns before navigation finishes.
             _mvxNavigationService.Close(this);
         }

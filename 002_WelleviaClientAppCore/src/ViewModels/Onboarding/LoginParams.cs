@@ -10,6 +10,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
     {
         public LoginFlags Flags { get; set; }
 
+        public string Email { get; set; }
+
         #region PostAuthNavLink
 
         public NavLink PostAuthNavLink { get; set; }

@@ -1,21 +1,18 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Infrastructure.Extensions;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.Cms;
-using Wellevia.ClientApp.Core.Models.Enums.Onboarding;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Security;
-using Wellevia.ClientApp.Core.Services.Analytics.Communication;
 using Wellevia.ClientApp.Core.Services.Cms;
-using Wellevia.ClientApp.Core.Services.PlatformReporting.Logger;
-using Wellevia.ClientApp.Core.Services.PlatformReporting.Search;
-using Wellevia.ClientApp.Core.Services.Providers;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.ClientApp.Core.Validation.Messages;
 using Xamarin.Essentials;
@@ -23,8 +20,7 @@ using Xamarin.Essentials;
 namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 {
     /// <summary>
-    /// Shared login screen base. Receives LoginParams through Prepare, and on appear and disappear
-    /// sends analytics and platform-reporting messages.
+    /// Shared login screen base. Receives LoginParams through Prepare.
     /// </summary>
     [Onboarding]
     public abstract class LoginStepBaseViewModel
@@ -52,6 +48,28 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             _mvxNavigationService = mvxNavigationService;
             _signInManager = signInManager;
             _loginButtonItemProvider = loginButtonItemProvider;
+
+            BackCommand = new MvxAsyncCommand(() => _mvxNavigationService.Close(this));
+            SkipCommand = new MvxCommand(Skip);
+            LoginCommand = new MvxAsyncCommand(() => _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(_loginParams ?? new LoginParams()));
+            RestoreSubscriptionCommand = new MvxAsyncCommand(() => _mvxNavigationService.Navigate<RestoreSubscriptionStepViewModel, SubscriptionRestoreResult>());
+            DontHaveAnAccountCommand = new MvxAsyncCommand(() => _mvxNavigationService.Navigate<SimpleSignUpStepViewModel, SignUpParams>(new SignUpParams
+            {
+                Flags = SignUpFlags.CanNavigateBack | SignUpFlags.CanSkip,
+                PostAuthNavLink = _loginParams?.PostAuthNavLink
+            }));
+
+            LoginLabel = AppResource.Login;
+            DontHaveAnAccountLabel = AppResource.CreateAnAccount;
+            SkipLabel = AppResource.SkipOnboardingStep;
+            RestoreSubscriptionLabel = AppResource.RestoreSubscription;
+            LoginWithEmailLabel = AppResource.LoginWithEmail;
+            OrLabel = AppResource.Or;
+            _dontHaveAnAccountSource = new List<LinkTextModel>
+            {
+                new LinkTextModel { Text = AppResource.CreateAnAccount, Command = DontHaveAnAccountCommand }
+            };
+            _isChinaCulture = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "zh";
         }
 
         #endregion
@@ -144,50 +162,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public override void ViewAppeared()
         {
-            // The iOS-only login events are paired with the close event in ViewDisappearing.
-            if (DeviceInfo.Platform == DevicePlatform.iOS)
-            {
-                GetEvent<OnboardingEvents.IosAppLoginViewShown>().Send(new IosAppLoginViewShown
-                {
-                    OidcType = OidcType.SignIn
-                });
-            }
-            
-            // The service is resolved from the container on each call rather than injected, so it
-            // must be registered before the view appears.
-            Mvx.IoCProvider.Resolve<ILocalNotificationService>().SendPlatformReportingViewCodeLabelMsg(PlatformReportingView.Login.GetEnumDescription(), GetType().Name,
-                PlatformReportingViewAction.Show);
-
-            // Login always reports as flow A at ordinal 0, whichever flow opened it.
-            GetEvent<FlowEvents.FlowStepViewAppeared>().Send(new FlowStepViewAppearedEventArgs
-            {
-                FlowType = FlowType.FlowA,
-                Phase = FlowPhase.Login,
-                StepType = FlowStepType.Login,
-                StepOrdinal = 0
-            });
-
             base.ViewAppeared();
         }
 
         public override void ViewDisappearing()
         {
-            if (DeviceInfo.Platform == DevicePlatform.iOS)
-            {
-                // Every disappearance, including after a successful login, is reported as a user
-                // cancel.
-                GetEvent<OnboardingEvents.IosAppLoginViewClosed>().Send(new IosLoginViewClosed
-                {
-                    OidcType = OidcType.SignIn,
-                    Status = OidcResultType.UserCancel
-                });
-            }
-            
-            // Hide message, the counterpart of the Show sent on appear, using the concrete
-            // subclass name as the label.
-            Mvx.IoCProvider.Resolve<ILocalNotificationService>().SendPlatformReportingViewCodeLabelMsg(PlatformReportingView.Login.GetEnumDescription(), GetType().Name,
-                PlatformReportingViewAction.Hide);
-
             base.ViewDisappearing();
         }
 
@@ -197,6 +176,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         public override void Prepare(LoginParams loginParams)
         {
             _loginParams = loginParams;
+            LoginButtonItems = new ReadOnlyCollection<LoginButtonItem>(_loginButtonItemProvider.GetLoginButtonItems(
+                loginParams?.Flags.HasFlag(LoginFlags.HookSubscriptionToAccount) == true));
         }
 
         #endregion
@@ -206,18 +187,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         #region Skip
 
         /// <summary>
-        /// The skip event mirrors the flow-A identifiers sent on appear.
+        /// Leaves the login without signing in.
         /// </summary>
         private void Skip()
         {
-            GetEvent<FlowEvents.Skipped>().Send(new FlowSkippedEventArgs
-            {
-                FlowType = FlowType.FlowA,
-                Phase = FlowPhase.Login,
-                StepType = FlowStepType.Login,
-                StepOrdinal = 0
-            });
-
             // The close task is not awaited.
             _mvxNavigationService.Close(this);
         }

@@ -1,7 +1,9 @@
 using MvvmCross.Commands;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Security;
+using Wellevia.ClientApp.Core.Services.Cms;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.Properties;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Validation.Annonations;
@@ -17,6 +19,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// Never assigned after initialisation, so CanRestore is always false for this step.
         /// </summary>
         private readonly bool _canRestore = false;
+
+        public LoginStepViewModel(
+            IMvxNavigationService mvxNavigationService,
+            ISignInManager signInManager,
+            ILoginButtonItemProvider loginButtonItemProvider)
+            : base(mvxNavigationService, signInManager, loginButtonItemProvider)
+        {
+            _forgotPasswordCommand = new MvxAsyncCommand(() => _mvxNavigationService.Navigate<ForgotPasswordViewModel>());
+        }
 
         public IMvxAsyncCommand ForgotPasswordCommand
         {

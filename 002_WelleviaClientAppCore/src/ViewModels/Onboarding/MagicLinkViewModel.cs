@@ -1,9 +1,13 @@
 using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Properties;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Validation;
 using Wellevia.ClientApp.Core.Validation.Annonations;
@@ -11,7 +15,7 @@ using Wellevia.ClientApp.Core.Validation.Messages;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 {
-    public partial class MagicLinkViewModel : MvxViewModel, IClosableViewModel
+    public partial class MagicLinkViewModel : MvxViewModel<LoginParams>, IClosableViewModel
     {
         private readonly IMvxNavigationService _mvxNavigationService;
         private readonly IValidator _validator;
@@ -52,6 +56,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         [StringLengthValidation(6, 250, "EmailLengthValidation", MessageSeverity.Error, Order = 3)]
         public string Email
         {
+            get => _email;
             // Each assignment revalidates Email, so GetError reflects the latest value.
             set => SetValidatedProperty(ref _email, value, nameof(Email));
         }
@@ -67,7 +72,65 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             set
             {
                 // Setting this shows an alert right away, so each assignment opens one dialog.
-                _dialogService.ShowAlert(value);
+                _dialogService.ShowError(value);
+            }
+        }
+
+        /// <summary>
+        /// The address typed on the sign-in screen, if any, fills the field.
+        /// </summary>
+        public override void Prepare(LoginParams parameter)
+        {
+            if (!string.IsNullOrWhiteSpace(parameter?.Email))
+            {
+                Email = parameter.Email;
+            }
+        }
+
+        private void SetValidatedProperty(ref string field, string value, string propertyName)
+        {
+            SetProperty(ref field, value, propertyName);
+            _validator.IsValid(this);
+            RaisePropertyChanged(nameof(CanSubmit));
+        }
+
+        private string GetError(string propertyName)
+        {
+            return _validator.GetValidationErrorForField(propertyName);
+        }
+
+        /// <summary>
+        /// Asks the identity service to mail a sign-in link to the address; invalid input shows
+        /// its validation message instead.
+        /// </summary>
+        private async Task SubmitRequest()
+        {
+            if (!CanSubmit)
+            {
+                _validator.IsValid(this);
+                EmailValidationMessage = GetError(nameof(Email)) ?? AppResource.EmailIsRequired;
+                return;
+            }
+
+            OperationResult result;
+            await _dialogService.ShowSpinner();
+            try
+            {
+                result = await _identityService.GetMagicLink(_email.Trim(), CancellationToken.None);
+            }
+            finally
+            {
+                await _dialogService.HideSpinner();
+            }
+
+            if (result.IsSuccessful)
+            {
+                await _dialogService.ShowAsync(AppResource.MagicLinkSent, AppResource.GetYourMagicLink, AppResource.Ok);
+                await _mvxNavigationService.Close(this);
+            }
+            else if (!result.IsCanceled)
+            {
+                await _dialogService.ShowError(result.Errors?.FirstOrDefault() ?? AppResource.SomethingWentWrong);
             }
         }
     }

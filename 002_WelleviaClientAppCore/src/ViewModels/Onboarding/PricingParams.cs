@@ -1,5 +1,4 @@
 using System;
-using Wellevia.ClientApp.Core.Localization;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 {

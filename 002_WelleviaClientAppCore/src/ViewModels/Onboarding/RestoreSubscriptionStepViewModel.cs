@@ -8,6 +8,7 @@ using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.Shared;
 using System;
+using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 {
@@ -54,7 +55,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
 
         /// <summary>
-        /// Stores the services for later use; only BackCommand is created here.
+        /// Stores the services for later use and creates the restore and back commands.
         /// </summary>
         public RestoreSubscriptionStepViewModel(
             IMvxNavigationService mvxNavigationService,
@@ -77,6 +78,39 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             {
                 await _mvxNavigationService.Close(this);
             });
+
+            RestoreCommand = new MvxAsyncCommand(Restore);
+        }
+
+        /// <summary>
+        /// Asks the store for the user's purchases and closes with what was found.
+        /// </summary>
+        private async Task Restore()
+        {
+            IsRestoreRequested = true;
+
+            var restoreResult = await _billingRestore.RestoreAsync();
+
+            await _mvxNavigationService.Close(this, ToSubscriptionRestoreResult(restoreResult));
+        }
+
+        private static SubscriptionRestoreResult ToSubscriptionRestoreResult(RestoreSubscriptionResult restoreResult)
+        {
+            if (restoreResult == null || restoreResult.FetchResult == PurchaseFetchResult.NoProductsPurchased)
+                return SubscriptionRestoreResult.NoValidSubscriptionFound;
+
+            switch (restoreResult.AssignResult)
+            {
+                case AssignReceiptResult.NoError:
+                    return SubscriptionRestoreResult.ValidSubscriptionFound;
+                case AssignReceiptResult.UserNotRegistered:
+                    return SubscriptionRestoreResult.ValidSubscriptionFoundUserHasToLogin;
+                case AssignReceiptResult.AutoProfileReceipt:
+                case AssignReceiptResult.UnassignedAppleReceipt:
+                    return SubscriptionRestoreResult.UnassignedSubcriptionFound;
+                default:
+                    return SubscriptionRestoreResult.NoValidSubscriptionFound;
+            }
         }
     }
 }

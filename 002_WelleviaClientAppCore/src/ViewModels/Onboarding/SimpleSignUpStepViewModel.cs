@@ -1,6 +1,9 @@
+using System.Threading.Tasks;
+using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Security;
+using Wellevia.ClientApp.Core.Services.Cms;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Properties;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Billing;
 
@@ -16,6 +19,25 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         private string _title;
         private string _subtitle;
         private OnboardingCarouselItem _coverModel;
+
+        public SimpleSignUpStepViewModel(IMvxNavigationService mvxNavigationService,
+                                         IDialogService dialogService,
+                                         IUserService userService,
+                                         IManagedContentProviderService managedContentProviderService,
+                                         ISignInManager signInManager,
+                                         ILoginButtonItemProvider loginButtonItemProvider)
+            : base(mvxNavigationService, dialogService, userService, managedContentProviderService, signInManager, loginButtonItemProvider)
+        {
+        }
+
+        /// <summary>
+        /// Skipping the sign-up opens the discover screen and leaves this step.
+        /// </summary>
+        protected override async Task Skip()
+        {
+            await _mvxNavigationService.Navigate<MainViewModel, NavLink>(_postAuthNavLink);
+            await _mvxNavigationService.Close(this);
+        }
 
         public bool CanRestore
         {

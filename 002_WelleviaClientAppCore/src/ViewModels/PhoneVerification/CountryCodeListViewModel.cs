@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using MvvmCross.Base;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
-using Wellevia.ClientApp.Core.Managers;
+using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.PhoneVerification;
 using Wellevia.ClientApp.Core.Services;
@@ -16,13 +16,13 @@ using PhoneNumbers;
 
 namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
 {
-    public class CountryCodeListViewModel : BasePopupViewModel
+    public class CountryCodeListViewModel : BasePopupViewModel, IMvxViewModelResult<CountryPhoneInfo>
     {
         private string _searchFilter;
         private CancellationTokenSource _cancellationTokenSource;
         private readonly IEnumerable<CountryPhoneInfoModel> _nonfilteredItems;
 
-        public CountryCodeListViewModel(ICountryIsoToLocalizedNameService isoToLocalizedNameService)
+        public CountryCodeListViewModel(ICountryIsoToLocalizedNameService isoToLocalizedNameService, IMvxNavigationService navigationService)
         {
             Items = new MvxObservableCollectionEx<CountryPhoneInfoModel>();
 
@@ -35,7 +35,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
                 .Select(info => new CountryPhoneInfoModel(info, new MvxAsyncCommand(() =>
                 {
                     SelectedCountryPhoneInfo = info;
-                    return Task.CompletedTask;
+                    return navigationService.Close<CountryPhoneInfo>(this, info);
                 }), isoToLocalizedNameService))
                 .OrderBy(item => item.LocalizedName);
 
@@ -104,7 +104,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
             }
             catch (OperationCanceledException)
             {
-                AppLogger.Log($"{nameof(CountryCodeListViewModel)} Filtering was canceled");
+                LogDebug(nameof(PopulateItems), "Filtering was canceled");
             }
         }
     }

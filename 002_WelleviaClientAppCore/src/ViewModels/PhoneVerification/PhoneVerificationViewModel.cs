@@ -3,16 +3,13 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.Factories;
-using Wellevia.ClientApp.Core.Localization;
 using Wellevia.ClientApp.Core.Models.PhoneVerification;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.PhoneVerification;
 using Wellevia.ClientApp.Core.Validation;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.ClientApp.Core.Validation.Messages;
-using Wellevia.ClientApp.Core.ViewModels.Nujourney;
-using Wellevia.PhoneValidation.Entity;
 using PhoneNumbers;
 using System.Threading.Tasks;
 
@@ -59,10 +56,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
             SendCommand = new MvxAsyncCommand(DoSendCommandAsync);
             ShowCountryCodeListCommand = new MvxAsyncCommand(DoShowCountryCodeListCommandAsync);
             CancelCommand = new MvxAsyncCommand(DoCancelCommandAsync);
-
-            // Registers this instance so that Validate(this) checks the attribute rules on its
-            // properties, such as the regex on Phone.
-            _validator.Add(this);
         }
 
         #region Properties
@@ -75,8 +68,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         {
             get
             {
-                return !_phoneVerificationService.IsValidCountryCode(_countryPhoneInfo.TwoLetterCountryCode) ||
-                    (!_phone?.IsNullOrEmpty() == true && _phone.Length > 0);
+                return !_phoneVerificationService.IsValidCountryCode(_countryPhoneInfo.IsoTwoLetterCode) ||
+                    (!string.IsNullOrEmpty(_phone) && _phone.Length > 0);
             }
         }
 
@@ -86,12 +79,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         public IMvxCommand ShowCountryCodeListCommand { get; }
         public IMvxCommand CancelCommand { get; }
 
-        public string HeaderTitleText => Strings.PhoneVerification_HeaderTitle;
-        public string TitleText => Strings.PhoneVerification_Title;
-        public string FirstDescriptionText => Strings.PhoneVerification_FirstDescription;
-        public string SecondDescriptionText => Strings.PhoneVerification_SecondDescription;
-        public string FooterText => Strings.PhoneVerification_Footer;
-        public string SendButtonText => Strings.PhoneVerification_SendButtonText;
+        public string HeaderTitleText => AppResource.PhoneVerification_PhoneVerification;
+        public string TitleText => AppResource.PhoneVerification_EnterYourPhone;
+        public string FirstDescriptionText => AppResource.PhoneVerification_PleaseEnterYourPhoneToReceivePin;
+        public string SecondDescriptionText => AppResource.PhoneVerification_WeWontUseYourPhone;
+        public string FooterText => AppResource.PhoneVerification_ToAccessscoreVerifyPhone;
+        public string SendButtonText => AppResource.PhoneVerification_Send;
 
         /// <summary>
         /// Only digits pass, so the prefix belongs in PhoneCountryCode and not in Phone. A Phone
@@ -120,10 +113,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         public override void ViewDestroy(bool viewFinishing = true)
         {
             base.ViewDestroy(viewFinishing);
-
-            // The view model is disposed together with its view, so it must not be reused after
-            // ViewDestroy.
-            Dispose();
         }
 
         /// <summary>
@@ -137,9 +126,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
 
             SetPhoneCodeWithFlag(_countryPhoneInfo);
 
-            if (!_phoneVerificationService.IsValidCountryCode(_countryPhoneInfo.TwoLetterCountryCode))
+            if (!_phoneVerificationService.IsValidCountryCode(_countryPhoneInfo.IsoTwoLetterCode))
             {
-                Phone = _countryPhoneInfo.FormattedPhonePrefix;
+                Phone = _countryPhoneInfo.FormattedPhoneCode;
             }
         }
         #endregion
@@ -159,16 +148,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         private async Task<bool> DoShowCountryCodeListCommandAsync()
         {
             var viewModel = await _navigationService.Navigate<CountryCodeListViewModel, CountryPhoneInfo>();
-            var countryCode = viewModel.PhoneCountryCode;
+            var countryCode = viewModel.IsoTwoLetterCode;
 
             var countryPhoneInfo = _phoneVerificationService.GetCountryPhoneInfo(countryCode);
             if (countryPhoneInfo == null)
             {
-                _dialogService.ShowErrorAlert(Strings.Error_Default_Message, Strings.Error_Default_Title);
+                await _dialogService.ShowError(AppResource.SomethingWentWrong);
                 return false;
             }
 
-            _countryPhoneInfo = countryPhoneInfo;
+            _countryPhoneInfo = countryPhoneInfo.Value;
             SetPhoneCodeWithFlag(_countryPhoneInfo);
 
             return true;
@@ -180,51 +169,44 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         /// </summary>
         private async Task<bool> DoSendCommandAsync()
         {
-            _validator.Validate(this);
-
-            if (await _validator.HasMessagesAsync())
-                return false;
-
-            // The progress HUD stays up for the whole flow, including the confirm alert and the
-            // PIN screen, because both are awaited inside this using block.
-            using (_dialogService.ProgressHud())
+            if (!_validator.IsValid(this))
             {
-                var canAddPhone = await _phoneVerificationService.SendCanVerificationPhoneNumberAsync(FullPhone, _countryPhoneInfo.TwoLetterCountryCode);
-                // A non-success code falls through and returns false with no message shown. Server
-                // messages are only applied on the success path below.
-                if (canAddPhone.Code == PhoneField.DefaultSuccessCode)
+                PhoneValidationMessage = _validator.GetValidationErrorForField(nameof(Phone));
+                return false;
+            }
+
+            // The spinner stays up for the whole flow, including the confirm alert and the PIN
+            // screen, because both are awaited inside this block.
+            await _dialogService.ShowSpinner();
+            try
+            {
+                var canAddPhone = await _phoneVerificationService.RequestPinCode(FullPhone);
+                // A refused number keeps this screen open with the server's message on the Phone
+                // field.
+                if (canAddPhone.IsValid)
                 {
-                    // A success response may still carry messages for the Phone field. Any that do
-                    // block the rest of the flow.
-                    ApplyInputValidationMessage(nameof(Phone), canAddPhone);
+                    PhoneValidationMessage = null;
 
-                    if (await _validator.HasMessagesAsync())
-                        return false;
+                    var alertResult = await _dialogService.ShowAsync($"{AppResource.PhoneVerification_WeveSentYouPinPleaseEnterPin} {FullPhone}",
+                        AppResource.Confirmation, AppResource.Ok, AppResource.Cancel);
 
-                    var alertService = _dialogService.CreateAlertViewModelBuilder()
-                        .SetTitle(Strings.Confirm_Title)
-                        .SetMessage($"{Strings.PhoneVerification_AlertMessage} {FullPhone}")
-                        .Build();
-
-                    var alertResult = await _navigationService.Navigate<AlertViewModel, AlertViewModelBuilder, bool>(alertService);
-
-                    if (alertResult)
+                    if (alertResult == true)
                     {
                         var viewModel = await _navigationService.Navigate<PinVerificationViewModel, UserPhoneNumberModel, PhoneVerificationResult>(
-                            new UserPhoneNumberModel(FullPhone, _countryPhoneInfo.TwoLetterCountryCode));
+                            new UserPhoneNumberModel(FullPhone, null, _countryPhoneInfo.IsoTwoLetterCode));
 
-                        // Any PIN result other than Success, including WrongNumber and a cancelled
-                        // null result, closes this screen as Skip.
-                        if (viewModel == PhoneVerificationResult.Success)
+                        // Any PIN result other than Valid, including ChangePhone and a cancelled
+                        // unset result, closes this screen as Cancel.
+                        if (viewModel == PhoneVerificationResult.Valid)
                         {
                             // CloseCompletionSource is dereferenced here without a null check,
                             // unlike in cancel, so a caller has to set it before this path runs.
-                            CloseCompletionSource.TrySetResult(PhoneVerificationResult.Success);
+                            CloseCompletionSource.TrySetResult(PhoneVerificationResult.Valid);
                             return await _navigationService.Close(this);
                         }
                         else
                         {
-                            CloseCompletionSource.TrySetResult(PhoneVerificationResult.Skip);
+                            CloseCompletionSource.TrySetResult(PhoneVerificationResult.Cancel);
                             return await _navigationService.Close(this);
                         }
                     }
@@ -233,6 +215,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
                         return false;
                     }
                 }
+                else
+                {
+                    PhoneValidationMessage = canAddPhone.ErrorText ?? AppResource.PhoneVerification_PhoneValidationFailed;
+                }
+            }
+            finally
+            {
+                await _dialogService.HideSpinner();
             }
 
             return false;
@@ -244,9 +234,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         /// </summary>
         private void SetPhoneCodeWithFlag(CountryPhoneInfo countryPhoneInfo)
         {
-            PhoneCountryCode = countryPhoneInfo.FormattedPhonePrefix;
-            Moji = countryPhoneInfo.Flag;
-            CountryIsoCode = countryPhoneInfo.IsoCountryCode;
+            PhoneCountryCode = countryPhoneInfo.FormattedPhoneCode;
+            Moji = countryPhoneInfo.FlagMoji;
+            CountryIsoCode = countryPhoneInfo.IsoTwoLetterCode;
 
             RaisePropertyChanged(nameof(CanSend));
         }

@@ -1,16 +1,14 @@
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.Localization;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.PhoneVerification;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.PhoneVerification;
-using Wellevia.PhoneValidation.Entity;
-using Wellevia.PhoneValidation.Response;
-using Wellevia.Platform.Contracts.ErrorHandling;
 using PhoneNumbers;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,10 +37,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
             CancelCommand = new MvxCommand(DoCancelCommand);
         }
 
-        public string HeaderTitleText => Strings.PhoneVerification_HeaderTitle;
-        public string TitleText => Strings.PhoneVerification_PinVerify_Title;
-        public string DescriptionText => Strings.PhoneVerification_PinVerify_Description;
-        public string SubmitBtnText => Strings.PhoneVerification_PinVerify_SubmitBtnText;
+        public string HeaderTitleText => AppResource.PhoneVerification_PhoneVerification;
+        public string TitleText => AppResource.PhoneVerification_EnterPin;
+        public string DescriptionText => AppResource.PhoneVerification_WeveSentYouPinPleaseEnterPin;
+        public string SubmitBtnText => AppResource.PhoneVerification_Submit;
         public IEnumerable<LinkTextModel> SendAgainSource { get; private set; }
         public IEnumerable<LinkTextModel> PhoneReenterSource { get; private set; }
 
@@ -63,40 +61,38 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
 
         public override void Prepare(UserPhoneNumberModel parameter)
         {
-            _twoLetterCountryCode = parameter.Country;
-            _fullPhoneNumber = parameter.FullPhoneNumber;
+            _twoLetterCountryCode = parameter.CountryCode;
+            _fullPhoneNumber = parameter.PhoneNumber;
         }
 
         /// <summary>
-        /// The number is added only after the PIN has been accepted. A failure at either step
-        /// leaves this screen open and puts the server's message on the PIN field.
+        /// The server adds the number only when it accepts the PIN. A failure leaves this screen
+        /// open and puts the server's message on the PIN field.
         /// </summary>
         private async Task<bool> DoSubmitCommand()
         {
-            using (ServiceContainer.Resolve<IDialogService>().ProgressHud())
+            var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+            await dialogService.ShowSpinner();
+            try
             {
-                var response = await _phoneVerificationService.VerifyPinCodeAsync(_fullPhoneNumber, PinCode, _twoLetterCountryCode);
-                if (response.Code == TwoStepVerification.TwoStepSuccessCode)
+                var addPhoneResult = await _phoneVerificationService.UpdatePhoneNumber(new UserPhoneNumberModel(_fullPhoneNumber, PinCode, _twoLetterCountryCode));
+
+                if (!addPhoneResult.PhoneNumberUsed && addPhoneResult.ErrorCode == null)
                 {
-                    var addPhoneResult = await _phoneVerificationService.AddVerificationPhoneNumberAsync(_fullPhoneNumber, _twoLetterCountryCode);
-
-                    if (addPhoneResult.Code == AddPhoneResponse.AddPhoneResponseCode.Success)
-                    {
-                        return await _navigationService.Close(this, PhoneVerificationResult.Success);
-                    }
-                    else
-                    {
-                        ApplyInputValidationMessage(nameof(PinCode), addPhoneResult);
-
-                        return false;
-                    }
+                    return await _navigationService.Close(this, PhoneVerificationResult.Valid);
                 }
                 else
                 {
-                    ApplyInputValidationMessage(nameof(PinCode), response);
+                    PinCodeValidationMessage = addPhoneResult.PhoneNumberUsed
+                        ? AppResource.PhoneVerification_PhoneNumberAlreadyUsed
+                        : addPhoneResult.ErrorText ?? AppResource.PhoneVerification_InvalidPin;
 
                     return false;
                 }
+            }
+            finally
+            {
+                await dialogService.HideSpinner();
             }
         }
 
@@ -106,29 +102,35 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         /// </summary>
         private async Task<bool> DoSendAgainCommand()
         {
-            using (ServiceContainer.Resolve<IDialogService>().ProgressHud())
+            var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+            await dialogService.ShowSpinner();
+            try
             {
-                var canAddPhone = await _phoneVerificationService.SendCanVerificationPhoneNumberAsync(_fullPhoneNumber, _twoLetterCountryCode);
-                if (canAddPhone.Code == PhoneField.DefaultSuccessCode)
+                var canAddPhone = await _phoneVerificationService.RequestPinCode(_fullPhoneNumber);
+                if (canAddPhone.IsValid)
                 {
                     return true;
                 }
                 else
                 {
-                    ApplyInputValidationMessage(nameof(PinCode), canAddPhone);
+                    PinCodeValidationMessage = canAddPhone.ErrorText ?? AppResource.PhoneVerification_PhoneValidationFailed;
 
                     return false;
                 }
             }
+            finally
+            {
+                await dialogService.HideSpinner();
+            }
         }
 
         /// <summary>
-        /// This closes with WrongNumber, and the caller then closes itself as Skip. The second
+        /// This closes with ChangePhone, and the caller then closes itself as Cancel. The second
         /// Close call here has no result.
         /// </summary>
         private async Task<bool> DoChangePhoneCommandAsync()
         {
-            await _navigationService.Close(this, PhoneVerificationResult.WrongNumber);
+            await _navigationService.Close(this, PhoneVerificationResult.ChangePhone);
 
             return await _navigationService.Close(this);
         }
@@ -138,7 +140,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         /// </summary>
         private void DoCancelCommand()
         {
-            _navigationService.Close(this, PhoneVerificationResult.Skip);
+            _navigationService.Close(this, PhoneVerificationResult.Cancel);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
@@ -12,9 +13,7 @@ using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
-using Wellevia.ClientApp.Core.Services.UserState;
-using Wellevia.ClientApp.Core.ViewModels.Resources;
-using Wellevia.ClientApp.Core.ViewModels.Results;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Shared;
@@ -50,17 +49,50 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
             _libraryService = libraryService;
             CreatePlaylistCommand = new MvxAsyncCommand(async () =>
             {
-                // A new popup is built on each run. It shares this popup's navigation controller
-                // and return result, so the create flow reports back through the same result
-                // object.
-                var createPlaylistPopup = new CreatePlaylistPopupViewModel(_userProfilePlatform);
-                createPlaylistPopup.NavigationController = NavigationController;
-                createPlaylistPopup.ReturnResult = NavigationReturnResult;
-                createPlaylistPopup.UserId = _userId;
-                createPlaylistPopup.CreationSource = ViewModels.Enums.CreationSource.Firework;
-                await NavigationController.Navigate(createPlaylistPopup);
+                // The new playlist is created with the item already in it, which ends this popup.
+                var (isSuccessful, _) = await _playlistService.CreatePlaylist(items: ItemsToAdd());
+                if (isSuccessful)
+                {
+                    Complete(true);
+                }
             });
-            PlaylistListEmptyLabelText = Strings.AddToPlaylistPopup_EmptyPlaylistInfo; 
+            PlaylistListEmptyLabelText = Localization.Default.GetText("CreatePlaylist_EmptyList"); 
+        }
+
+        public override void Prepare(NavLink parameter)
+        {
+            base.Prepare(parameter);
+            RequestData();
+        }
+
+        /// <summary>
+        /// Adds the item to the picked playlist and ends the popup with the outcome.
+        /// </summary>
+        private async Task AddToPlaylist(NavLink playlistLink)
+        {
+            var playlistId = playlistLink?.Id?.ToString();
+            if (playlistId == null || _link == null)
+            {
+                return;
+            }
+
+            var isAdded = await _playlistPlatform.Invoke(api => api.PlaylistAdd(playlistId, ItemsToAdd()));
+            Complete(isAdded);
+        }
+
+        private IList<PlaylistItemLinkModel> ItemsToAdd()
+        {
+            return _link == null
+                ? new List<PlaylistItemLinkModel>()
+                : new List<PlaylistItemLinkModel>
+                {
+                    new PlaylistItemLinkModel { LinkType = _link.LinkType, ResourceRef = _link.ResourceRef, ResourceOwnerRef = _link.ResourceOwnerRef }
+                };
+        }
+
+        private void Complete(bool isSuccessful)
+        {
+            CompletionSource?.TrySetResult(isSuccessful);
         }
 
         public IList<PlaylistInfoViewModel> Playlists
@@ -70,6 +102,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
 
         public bool IsPlaylistListEmpty
         {
+            get => _isPlaylistListEmpty;
             set => SetProperty(ref _isPlaylistListEmpty, value);
         } 
         public string PlaylistListEmptyLabelText { get; }
@@ -79,9 +112,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
         private void PopulatePlaylists(PagedResultModel<PlaylistModel> publisherPlaylists)
         {
             var result = publisherPlaylists.Items;
-            // remove the Default playlist playlist should not be added in user profile 
-            var resultWithoutDefaultPlaylist = result.Where(playlist => playlist.Type != PlaylistType.Default).ToList();
-            _playlists = new MvxObservableCollection<PlaylistInfoViewModel>(resultWithoutDefaultPlaylist.Select(y => new PlaylistInfoViewModel(y)).ToList());
+            // Only the user's own playlists take new items.
+            var resultWithoutDefaultPlaylist = (result ?? new List<PlaylistModel>()).Where(playlist => playlist.OwnerProfileRef == null || playlist.OwnerProfileRef == _userId).ToList();
+            _playlists = new MvxObservableCollection<PlaylistInfoViewModel>(resultWithoutDefaultPlaylist.Select(y => new PlaylistInfoViewModel(y, AddToPlaylist, _libraryService)).ToList());
             IsPlaylistListEmpty = _playlists.Count == 0; 
         }
 
@@ -112,20 +145,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
             
             // The user id is read before the request and kept in a field. CreatePlaylistCommand
             // also passes it to the create popup.
-            _userId = await _libraryService.GetUserId();
+            _userId = Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile?.UserId;
             // Requests the first page only, up to 200 playlists, oldest update first.
             var viewOptions = new PageViewModel()
             {
-                PageNumber = 0,
+                ContinuationToken = null,
                 PageSize = 200,
-                SortBy = new OrderClauseViewModel(field: DefaultSortField, ascending: true)
+                SortField = DefaultSortField,
+                SortOrder = SortDirectionModel.Asc
             };
 
             try
             {
                 // PopulatePlaylists replaces the collection instance rather than filling it. The
                 // change notification below lets bindings pick up the new list.
-                var response = await _userProfilePlatform.Invoke(x => x.GetPlaylists(_userId, viewOptions.ToPageArgs()));
+                var response = await _userProfilePlatform.Invoke(x => x.GetPlaylistsPaged(_userId, viewOptions));
                 PopulatePlaylists(response);
                 RaisePropertyChanged(() => Playlists);
                 RaisePropertyChanged(() => CreatePlaylistCommand);
@@ -133,48 +167,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
             }
             catch (PlatformInvokeException ex)
             {
-                
+                // An unavailable list shows the empty state.
+                _playlists = new MvxObservableCollection<PlaylistInfoViewModel>();
+                IsPlaylistListEmpty = true;
+                RaisePropertyChanged(() => Playlists);
             }
         }
 
-        private void ShowPlaylistPopup(PlaylistPopupViewModel vm) 
-        {
-            // Requires Link to have been set before this runs, because _link.Type is read here.
-            vm.Link = CustomerMessageHelper.GetCustomerMessageForPlaylistSave(_link.Type);
-            vm.AddButtonText = Strings.Playlist_Popup_AddItems;
-            vm.CancelButtonText = Strings.LeftMenu_Playlist; 
-            // A second popup is only shown when none is already visible. The result object is
-            // still assigned below in either case.
-            if (!NavigationController.IsPopupViewVisible())
-            {
-                vm.CompletionSource = new TaskCompletionSource<bool>();
-                var task = NavigationController.Navigate(vm);
-                // Runs on the captured synchronization context, so Close and navigation happen on
-                // the calling (UI) thread.
-                vm.CompletionSource.Task.ContinueWith(async (u) =>
-                {
-                    Close(this);    // Delay the closing of this popup otherwise new popup isn't added to the stack.
-                    // A false result means the playlist popup was dismissed without adding. The
-                    // cancel is then reported to the caller through NavigationReturnResult when
-                    // one is set.
-                    if (u.Result == false)
-                    {
-                        if (NavigationReturnResult != null)
-                        {
-                            NavigationReturnResult.UserInput = UserInputResult.CancelClicked;
-                            await NavigationController.Close(vm, NavigationReturnResult);
-                        }
-                        else
-                        {
-                            Close(vm);
-                        }
-                    }
-                }, TaskScheduler.FromCurrentSynchronizationContext());
-            }
-
-            vm.ReturnResult = NavigationReturnResult;
-        }
-
-        public LinkModel Link { set => _link = value; }
+        public LinkModel Link { get => _link; set => _link = value; }
     }
 }

@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.PictureChooser;
@@ -11,12 +16,9 @@ using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Messages;
-using Wellevia.ClientApp.Core.Messages.Navigation;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.UserState;
-using Wellevia.ClientApp.Core.ViewModels.Results;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.Platform.Contracts.Playlists;
-using Wellevia.ClientApp.Core.ViewModels.Resources;
 using Wellevia.Platform.Contracts.Content;
 using Refit;
 
@@ -37,10 +39,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
         byte[] _userSelectedCover;
         private bool _coverSyncRequired;
 
+        public PlaylistEditViewModel(IMvxPictureChooserTask pictureChooserTask, IImageService imageService)
+        {
+            _pictureChooserTask = pictureChooserTask;
+            _imageService = imageService;
+
+            DeletePlaylistCommand = new MvxAsyncCommand(DeletePlaylist);
+            DeleteItemsCommand = new MvxAsyncCommand(DeleteSelectedItems);
+            ChangeIconCommand = new MvxCommand(ChooseCover);
+            MoveItem = (from, to) => _ = MoveAndSaveOrder(from, to);
+        }
+
         public IMvxAsyncCommand DeletePlaylistCommand { get; }
         public IMvxAsyncCommand DeleteItemsCommand { get; }
         public IMvxCommand ChangeIconCommand { get; }
-        public byte[] UserSelectedCover { set => _userSelectedCover = value; }
+        public byte[] UserSelectedCover { get => _userSelectedCover; set => _userSelectedCover = value; }
         /// <summary>
         /// Takes two int positions and moves the item at the first to the second.
         /// </summary>
@@ -51,12 +64,113 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
         private TaskCompletionSource<bool> _completionSource;
         public TaskCompletionSource<bool> CompletionSource
         {
+            get => this._completionSource;
             set => this._completionSource = value;
         }
         private NavigationReturnResult _returnResult;
         public NavigationReturnResult ReturnResult
         {
+            get => this._returnResult;
             set => this._returnResult = value;
+        }
+
+        private string PlaylistId => NavLink?.Id?.ToString();
+
+        /// <summary>
+        /// Asks first; a confirmed delete removes the playlist on the server and closes the screen
+        /// with the deleted result.
+        /// </summary>
+        private async Task DeletePlaylist()
+        {
+            var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+            var confirmed = await dialogService.ShowAsync(AppResource.Playlist_ConfirmationRemove, AppResource.DeletePlaylist, AppResource.Delete, AppResource.Cancel);
+            if (confirmed != true || PlaylistId == null)
+            {
+                return;
+            }
+
+            var isDeleted = await _playlistPlatform.Invoke(api => api.Delete(PlaylistId, CancellationToken.None));
+            _returnResult = new NavigationReturnResult { IsDeleted = isDeleted, IsSuccedded = isDeleted };
+            _completionSource?.TrySetResult(isDeleted);
+            if (isDeleted)
+            {
+                await _navigationService.Close(this, _returnResult);
+            }
+        }
+
+        /// <summary>
+        /// Removes the selected items from the playlist and saves the items that remain.
+        /// </summary>
+        private async Task DeleteSelectedItems()
+        {
+            var selected = Items.OfType<MusicItemViewModel>().Where(item => item.IsSelected).ToList();
+            if (selected.Count == 0)
+            {
+                return;
+            }
+
+            foreach (var item in selected)
+            {
+                Items.Remove(item);
+            }
+
+            await SaveItems();
+        }
+
+        /// <summary>
+        /// Moves an item to a new position and saves the new order.
+        /// </summary>
+        private async Task MoveAndSaveOrder(int from, int to)
+        {
+            if (from < 0 || from >= Items.Count || to < 0 || to >= Items.Count || from == to)
+            {
+                return;
+            }
+
+            Items.Move(from, to);
+            await SaveItems();
+        }
+
+        private Task<bool> SaveItems()
+        {
+            var links = Items
+                .Where(item => item.Link != null)
+                .Select(item => new PlaylistItemLinkModel { LinkType = item.Link.LinkType, ResourceRef = item.Link.ResourceRef, ResourceOwnerRef = item.Link.ResourceOwnerRef })
+                .ToList();
+            return _playlistPlatform.Invoke(api => api.UpdateItems(PlaylistId, links));
+        }
+
+        /// <summary>
+        /// Lets the user pick a picture; the picked cover is sent to the playlist.
+        /// </summary>
+        private void ChooseCover()
+        {
+            _pictureChooserTask.ChoosePictureFromLibrary(1024, 80, async stream =>
+            {
+                using (var memoryStream = new MemoryStream())
+                {
+                    await stream.CopyToAsync(memoryStream);
+                    _userSelectedCover = memoryStream.ToArray();
+                }
+
+                _coverSyncRequired = true;
+                await SyncCover();
+            }, () => { });
+        }
+
+        private async Task SyncCover()
+        {
+            if (!_coverSyncRequired || _userSelectedCover == null || PlaylistId == null)
+            {
+                return;
+            }
+
+            var cover = await _playlistPlatform.Invoke(api => api.UpdateCoverImage(PlaylistId, _userSelectedCover, CancellationToken.None));
+            _coverSyncRequired = cover == null;
+            if (cover != null)
+            {
+                Cover = cover.Url;
+            }
         }
     }
 }

@@ -4,12 +4,16 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Printing;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.Platform.Contracts.Print;
+using Wellevia.Shared;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Printing
@@ -43,43 +47,46 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             get => _printService;
         }
 
-        protected abstract void SetupViewPrintStatus();
+        /// <summary>
+        /// Refreshes the print labels after the payments or the selection changed.
+        /// </summary>
+        protected virtual void SetupViewPrintStatus()
+        {
+            HandleRaisePrintProperties();
+        }
 
         public BasePrintViewModel(IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log)
         {
-            _dialogService = dialogService.NotNull(nameof(dialogService));
-            _printPaymentService = printPaymentService.NotNull(nameof(printPaymentService));
-            _webPayementService = webPayementService.NotNull(nameof(webPayementService));
-            _log = log.NotNull(nameof(log));
-            _printApiSettings = printApiSettings.NotNull(nameof(printApiSettings));
-            _printService = printService.NotNull(nameof(printService));
+            _dialogService = dialogService ?? throw new ArgumentNullException(nameof(dialogService));
+            _printPaymentService = printPaymentService ?? throw new ArgumentNullException(nameof(printPaymentService));
+            _webPayementService = webPayementService ?? throw new ArgumentNullException(nameof(webPayementService));
+            _log = log ?? throw new ArgumentNullException(nameof(log));
+            _printApiSettings = printApiSettings ?? throw new ArgumentNullException(nameof(printApiSettings));
+            _printService = printService ?? throw new ArgumentNullException(nameof(printService));
 
             _payCommand = new MvxAsyncCommand(
                 async () =>
                 {
-                    // reset the web payment refreshing routine status
-                    _webPayementService.IsAlreadStarted = false;
-
                     // The session id is the part of the returned value before the first
-                    // underscore. A missing edition sends id 0.
-                    var sessionId = (await _printPaymentService.CreatePaymentRequest((_parameters!.Edition?.Id ?? 0), IsInstrument, Price)).Split('_')[0];
-
-                    if (!await _dialogService.OpenWebPayment(
-                        _printApiSettings.GetPrintWaitMainUrl(sessionId),
-                        AccessibilityDescriptions.GetUrl(_printApiSettings.GetPrintPayUrl(sessionId))))
-                        return;
-
-                    var loadingPopup = new LoadingPopupViewModel();
-                    if (!await _dialogService.OpenLoadingPopup(loadingPopup, AccessibilityDescriptions.AwaitingForPayment))
-                        return;
-
-                    // Polling runs on a worker thread while the busy indicator shows. If payment
-                    // never succeeds, the web view and popup stay open.
-                    bool success = await Task.Run(async () => await _webPayementService.WaitUntilPaymentIsCompletedAsync(sessionId)).WithBusyIndicator();
-                    if (success)
+                    // underscore. No value means nothing has to be paid or the payment failed.
+                    var payment = await _printPaymentService.CreatePayment(CreatePaymentRequest());
+                    if (string.IsNullOrEmpty(payment))
                     {
-                        await _webPayementService.CloseWebPaymentAsync();
-                        await _dialogService.CloseLoadingPopup(loadingPopup);
+                        await RefreshActivePrintRequestsAsync();
+                        return;
+                    }
+                    var sessionId = payment.Split('_')[0];
+
+                    // The checkout page runs embedded; the result decides whether the payments
+                    // are read again.
+                    var result = await _webPayementService.PayAtWebPageEmbeded($"{_printApiSettings.StripeCheckoutPage}{sessionId}");
+                    if (result?.ResultType == PaymentResultType.Success)
+                    {
+                        await RefreshActivePrintRequestsAsync();
+                    }
+                    else if (result?.ResultType == PaymentResultType.Error)
+                    {
+                        await _dialogService.ShowError(result.ErrorMessage ?? AppResource.PurchaseItemUnavailable);
                     }
                 });
         }
@@ -87,6 +94,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public bool IsAlreadyOpened { get => _isAlreadyOpened; private set => SetProperty(ref _isAlreadyOpened, value); }
 
         public string Artist { get; private set; }
+
+        /// <summary>
+        /// Prints the selected pages and layers of the instrument version once it is paid or free.
+        /// </summary>
+        public IMvxAsyncCommand PrintCommand => new MvxAsyncCommand(PrintAsync);
 
         public string Title { get; private set; }
 
@@ -96,9 +108,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public string RemainedPrintTimeLabel { get; private set; }
 
-        public string PrintHintNavigateLabel { set => SetProperty(ref _printHintNavigateLabel, value); }
+        public string PrintHintNavigateLabel { get => _printHintNavigateLabel; set => SetProperty(ref _printHintNavigateLabel, value); }
 
-        public string PrintForLabel { set => SetProperty(ref _printForLabel, value); }
+        public string PrintForLabel { get => _printForLabel; set => SetProperty(ref _printForLabel, value); }
 
         public string PrintHintLabel { get; private set; }
 
@@ -112,215 +124,131 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// </summary>
         public virtual async void Setup(PrintNavLink parameter)
         {
-            if (PrintService.IsRunning)
-            {
-                IsAlreadyOpened = true;
-                return;
-            }
-
             _parameters = parameter;
-            PrintForLabel = string.Format(AccessibilityDescriptions.PrintForLabel, parameter.Dynamic ? AccessibilityDescriptions.PartLabel : AccessibilityDescriptions.ScoreLabel);
+            PrintForLabel = $"{(IsInstrument ? AppResource.PrintForInstrument : AppResource.PrintFor)} {(IsInstrument ? parameter.InstrumentTitle : parameter.Title)}";
 
-            Artist = _parameters.Edition?.Artist;
-            Title = _parameters.Edition?.Title;
+            Artist = _parameters.Artist;
+            Title = _parameters.Title;
 
-            Cover = _parameters.Edition?.CoverUrl;
+            Cover = _parameters.Cover;
 
             // IsInstrument must be set before Setup, because the instrument title is read only
             // here.
-            InstrumentTitle = IsInstrument ? _parameters.Title : null;
+            InstrumentTitle = IsInstrument ? _parameters.InstrumentTitle : null;
 
             try
             {
                 //show loading
-                var loadingPopup = new LoadingPopupViewModel();
-                // If the loading popup cannot open, setup stops before any session is started.
-                if (!await _dialogService.OpenLoadingPopup(loadingPopup, AccessibilityDescriptions.FetchingInfosPrintingSingle))
-                    return;
-
-                //wait a second in order for the UI to refresh and give focus
-                await Task.Delay(1000);
+                await _dialogService.ShowSpinner();
 
                 try
                 {
                     //fetch active print(s)
-                    await PrintService.StartSessionAsync();
+                    await RefreshActivePrintRequestsAsync();
                 }
                 finally
                 {
                     //close loading
-                    await _dialogService.CloseLoadingPopup(loadingPopup);
+                    await _dialogService.HideSpinner();
                 }
-
-                Task waitForMoreInfosTask = null;
 
                 this.RaisePropertyChanged(() => PayCommand);
-
-                // The old updater is disposed before a new one is made, so only one updater tracks
-                // print time.
-                _updater?.Dispose();
-                _updater = new PrintTimeUpdater(PrintService);
-
-                //display main content
-                bool mainContentOpened = await _dialogService.OpenMainContent<PrintingPopupViewModel>(async (c, t) =>
-                    {
-                        _log.Trace("selecting current print...");
-
-                        //select current print
-                        if (await PrintService.SelectCurrentDocumentAsync() == null)
-                        {
-                            _log.Trace("current print retrieved...");
-
-                            _ = _dialogService.CloseDialog<MainContentPopupViewModel>();
-
-                            //track
-                            CrashReportService.TrackEvent("NoActivePrint", new[] {
-                                new KeyValuePair<string, string>("title", parameter.Edition?.Title)
-                            });
-
-                            _ = _dialogService.OpenInfoPopup(AccessibilityDescriptions.NoSubscriptionAvailable);
-                            return;
-                        }
-
-                        _log.Trace("waiting for better network connection");
-
-                        // Network monitoring runs alongside the download and is never awaited.
-                        waitForMoreInfosTask = Task.Run(PrintService.MonitorBetterNetworkConnectionAsync);
-
-                        _log.Trace("download started...");
-                        await _dialogService.UpdatePopup(PrintingPopupViewModel.PrintingTitle, AccessibilityDescriptions.PopupIsDownloading);
-
-                        PrintStartStatus startStatus = await Task.Run(PrintService.StartNextPrintJobAsync);
-                        if (startStatus != PrintStartStatus.SUCCESS)
-                        {
-                            _log.Trace($"cannot start print: {startStatus}");
-
-                            // The error branches assume c is a MainContentPopupViewModel. Any
-                            // other type makes popup null and throws.
-                            var popup = c as MainContentPopupViewModel;
-
-                            (string title, string message) =
-                                startStatus == PrintStartStatus.CURRENT_PRINT_SHORT_DELAY ? (AccessibilityDescriptions.PrintShortDelay, AccessibilityDescriptions.WaitMoreThanPrintTimeMessage) :
-                                startStatus == PrintStartStatus.CURRENT_PRINT_UNEXPECTED_RESTART ? (AccessibilityDescriptions.PrintRestartUnexpected, AccessibilityDescriptions.PrintRestartUnexpectedText) :
-                                startStatus == PrintStartStatus.OTHER_PRINTING_USER || startStatus == PrintStartStatus.OTHER_PRINTING_DEVICE ? (AccessibilityDescriptions.PrintStartError, AccessibilityDescriptions.OtherDeviceStartedPrintingText) :
-                                (AccessibilityDescriptions.PrintStartError, AccessibilityDescriptions.WaitMoreThanPrintTimeMessage);
-
-                            popup.SetTitleAndMessage(title, message);
-                            popup.ErrorType = PrintingPopupViewModel.PrintingErrorType.START_FAILED;
-
-                            _ = popup.DownloadTask;
-                            _ = popup.SetState(PrintingPopupState.Error);
-
-                            return;
-                        }
-
-                        _log.Trace("waiting for first page to be downloaded...");
-                        bool downloadSuccessfull = await Task.Run(PrintService.WaitForFirstPagesAsync);
-                        if (!downloadSuccessfull)
-                        {
-                            _log.Trace("download failed");
-
-                            var popup = c as MainContentPopupViewModel;
-
-                            popup.SetTitleAndMessage(AccessibilityDescriptions.PrintDownloadError, AccessibilityDescriptions.RetryDownloadMessage);
-
-                            popup.PrintingViewModel.RefreshErrorMessage();
-                            popup.ErrorType = PrintingPopupViewModel.PrintingErrorType.NETWORK;
-
-                            _ = popup.SetState(PrintingPopupState.Error);
-
-                            return;
-                        }
-
-                        t.Start();
-
-                        PrintingPopupViewModel printPopup = PrintService.IsEdition ? ((PrintingPopupViewModel)_dialogService.ConfigurePrintingPopupForEdition())
-                                                           : _dialogService.ConfigurePrintingPopupForNonEdition(AccessibilityDescriptions.WaitMorePrintStartMessage);
-
-                        (c as MainContentPopupViewModel).SetDataContent(printPopup);
-                        // An index past the end of the instrument names gives an empty name
-                        // instead of an exception.
-                        printPopup.InstrumentName = PrintService.InstrumentNames.Count > PrintService.CurrentDocumentIndex ? PrintService.InstrumentNames[PrintService.CurrentDocumentIndex] : "";
-                        printPopup.RefreshInstrumentLabels();
-
-                        // The first document shows the wait time others must keep. Later documents
-                        // get the same-time message.
-                        if (PrintService.CurrentDocumentIndex == 0)
-                            await _dialogService.UpdatePopup(PrintingPopupViewModel.PrintingTitle, string.Format(AccessibilityDescriptions.FirstPrintMessage, _updater.OthersHaveToPrintTime));
-                        else
-                            await _dialogService.UpdatePopup(PrintingPopupViewModel.PrintingTitle, AccessibilityDescriptions.OthersHaveSameTimeToPrint);
-
-                        _log.Trace("ok...");
-                    },
-                    config: config =>
-                    {
-                        config.CancelAction = async () =>
-                        {
-                            var needCancel = true;
-                            var isHandlingRequest = false;
-                            var dialogConfirmation = _dialogService.PresentationConfirmation(AccessibilityDescriptions.PrintAbortionWhenDownloadText,
-                                AccessibilityDescriptions.PrintAbortion, async (confirm) =>
-                            {
-                                if (isHandlingRequest)
-                                    return;
-                                isHandlingRequest = true;
-                                needCancel = confirm;
-                                await PrintService.StopSessionAsync();
-                            });
-
-                            // needCancel is still true unless the callback already ran with false,
-                            // so the confirmation dialog is cancelled right away.
-                            if (needCancel)
-                            {
-                                _ = dialogConfirmation.Cancel();
-                            }
-                        };
-                        config.CanShowTermsLicense = true;
-                    });
-
-                // A refused main popup stops the session before closing the main content.
-                if (!mainContentOpened)
-                {
-                    _log.Trace("cancelled opening main content");
-
-                    await PrintService.StopSessionAsync();
-                    await _dialogService.CloseMainContent();
-
-                    return;
-                }
-
-                _log.Trace("close loading...");
             }
             catch (Exception exception)
             {
-                _log.ErrorException($"Error printing partition nid: {parameter.Edition?.Id}", exception);
-                // Stopping the session and showing the error can fail as well. That second failure
-                // is only logged.
-                try
+                _log.ErrorException($"Error printing partition nid: {parameter.EditionId}", exception);
+                await _dialogService.ShowError(AppResource.PurchaseItemUnavailable);
+            }
+        }
+
+        /// <summary>
+        /// The payment asked for by the pay button; the instrument screens pay for the instrument
+        /// version, the others for the whole edition.
+        /// </summary>
+        protected virtual PrintPaymentRequest CreatePaymentRequest()
+        {
+            return new PrintPaymentRequest
+            {
+                EditionRef = _parameters?.EditionId,
+                InstrumentVersionRef = IsInstrument ? _parameters?.InstrumentVersionId : null,
+                Level = (IsInstrument ? PrintTransactionLevel.Instrument : PrintTransactionLevel.Edition).ToString(),
+                Pages = new List<int>()
+            };
+        }
+
+        /// <summary>
+        /// Page numbers to print, one-based; null prints every page.
+        /// </summary>
+        protected virtual IList<int> PrintPageNumbers => null;
+
+        /// <summary>
+        /// Annotation layers to print; null prints none chosen by the user.
+        /// </summary>
+        protected virtual IList<string> PrintLayerIds => null;
+
+        /// <summary>
+        /// Reads the user's active payments for the edition and restarts the countdown of the
+        /// longest remaining one.
+        /// </summary>
+        protected async Task RefreshActivePrintRequestsAsync()
+        {
+            ActivePrintRequests = await _printPaymentService.GetActive(null, _parameters?.EditionId) ?? new PrintPaymentResponse[0];
+
+            var remaining = _activePrintRequests
+                .Where(x => x.PrintTransactionStatus == PrintTransactionStatus.Success && x.ExpiresIn.HasValue)
+                .Select(x => x.ExpiresIn.Value)
+                .DefaultIfEmpty(TimeSpan.Zero)
+                .Max();
+
+            // The old updater is stopped before a new one is made, so only one updater tracks
+            // print time.
+            _updater?.Stop();
+            _updater = new PrintTimeUpdater();
+            RemainedPrintTimeLabel = remaining > TimeSpan.Zero ? string.Format(AppResource.ExpiresIn, remaining.ToString(@"d\.hh\:mm")) : null;
+            if (remaining > TimeSpan.Zero)
+            {
+                _updater.Start(remaining, () =>
                 {
-                    await PrintService.StopSessionAsync();
-                    await _dialogService.OpenInfoPopup(AccessibilityDescriptions.ErrorPrintMessage);
-                }
-                catch (Exception e)
-                {
-                    _log.ErrorException("Error trying to stop session", e); //already handled in stopSessionAsync but still trying
-                }
+                    RemainedPrintTimeLabel = string.Format(AppResource.ExpiresIn, _updater.RemainedPrintTimeLabel);
+                    RaisePropertyChanged(() => RemainedPrintTimeLabel);
+                });
+            }
+            RaisePropertyChanged(() => RemainedPrintTimeLabel);
+
+            SetupViewPrintStatus();
+        }
+
+        private async Task PrintAsync()
+        {
+            if (!IsPaid || string.IsNullOrEmpty(_parameters?.InstrumentVersionId))
+                return;
+
+            try
+            {
+                await PrintService.Print(_parameters.InstrumentVersionId, PrintLayerIds, PrintPageNumbers);
+            }
+            catch (Exception exception)
+            {
+                _log.ErrorException($"Error printing instrument version {_parameters.InstrumentVersionId}", exception);
+                await _dialogService.ShowError(AppResource.PurchaseItemUnavailable);
             }
         }
 
         public virtual async void CleanUp()
         {
-            await _dialogService.CloseDialogIfExists<LoadingPopupViewModel>();
-            await _dialogService.CloseDialogIfExists<MainContentPopupViewModel>();
+            if (_dialogService.IsSpinning)
+                await _dialogService.HideSpinner();
 
-            _updater?.Dispose();
+            _updater?.Stop();
         }
 
-        protected PrintPaymentResponse[] ActivePrintRequests { set => _activePrintRequests = value; }
+        protected PrintPaymentResponse[] ActivePrintRequests { get => _activePrintRequests; set => _activePrintRequests = value; }
 
         protected void HandleRaisePrintProperties()
         {
             RaisePropertyChanged(() => OkButtonLabel);
+            RaisePropertyChanged(() => Price);
+            RaisePropertyChanged(() => IsPaid);
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Analytics;
 using Wellevia.ClientApp.Core.Services;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Printing
@@ -42,7 +41,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// Ids in list order, which is the instrumentation type order and then the annotation Order
         /// set when the list is loaded.
         /// </summary>
-        public IList<string> PrintIds => Items?.Where(x => x.Selected).Select(x => x.Id).ToList();
+        public IList<string> PrintIds => Items?.Where(x => x.IsSelected).Select(x => x.Id).ToList();
 
         /// <summary>
         /// When the parent checkbox is marked then all the children should be marked aswell
@@ -50,8 +49,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// </summary>
         public bool AreAllLayersSelected
         {
-            // Write-only. The property is raised before the items are changed, so each item's own
-            // change events follow the parent's.
+            get => _areAllLayersSelected;
+            // The property is raised before the items are changed, so each item's own change
+            // events follow the parent's.
             set
             {
                 if (_areAllLayersSelected != value)
@@ -60,7 +60,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                     RaisePropertyChanged();
                     // ToList takes a copy, so setting Selected cannot change the collection while
                     // it is being walked.
-                    _layers.ToList().ForEach(x => x.Selected = value);
+                    _layers.ToList().ForEach(x => x.IsSelected = value);
                 }
             }
         }
@@ -69,7 +69,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// Representation of all the layers in string format
         /// </summary>
         public string SelectedLayers => Items == null ?
-            string.Empty : string.Join(", ", Items.Select(x => x.Name).ToList());
+            string.Empty : string.Join(", ", Items.Where(x => x.IsSelected).Select(x => x.Title).ToList());
 
         public async Task Setup(string instrumentVersionId)
         {
@@ -96,12 +96,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             if (this._areAllLayersSelected)
             {
                 this._areAllLayersSelected = false;
-                _layers.ToList().ForEach(x => x.Selected = false);
+                _layers.ToList().ForEach(x => x.IsSelected = false);
             }
             else
             {
                 this._areAllLayersSelected = true;
-                _layers.ToList().ForEach(x => x.Selected = true);
+                _layers.ToList().ForEach(x => x.IsSelected = true);
             }
         }
         
@@ -119,9 +119,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             {
                 item.PropertyChanged -= OnPropertyChanged;
                 item.PropertyChanged += OnPropertyChanged;
+                item.ItemSelectedChanged -= LayerSelectedChange;
+                item.ItemSelectedChanged += LayerSelectedChange;
             }
 
-            Items.ToList().ForEach(x => x.Selected = false);
+            Items.ToList().ForEach(x => x.IsSelected = false);
         }
 
         /// <summary>
@@ -129,37 +131,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// </summary>
         private async Task GetLayerFromInstrumentVersionId()
         {
-            var potentialAnnotations = await _annotationService.GetPrintableAnnotationsAsync(_instrumentVersionId);
-            // Groups are sorted by the numeric value of the instrumentation type, so layer order
-            // is the same on every load.
-            var groups = potentialAnnotations.GroupBy(x => x.InstrumentationType).OrderBy(x => (long)x.Key).ToList();
+            var instrumentAnnotation = await _annotationService.GetBy(_instrumentVersionId);
+            // Layers keep the order the annotation stores them in, so layer order is the same on
+            // every load.
+            var layers = instrumentAnnotation?.Layers?.ToList() ?? new List<Wellevia.ClientApp.ScoreViewer.Shared.Models.LayerDto>();
 
             // Cleared after the fetch finishes, so the old layers stay visible while the request
             // is running.
             Items.Clear();
 
-            foreach (var group in groups)
+            var order = 0;
+            foreach (var layer in layers)
             {
-                var groupName = _annotationService.GetLayerNameFromInstrumentationType(group.Key);
-
-                // A type with no layer name is skipped, so none of its annotations can be printed.
-                if (groupName == null)
-                    continue;
-
-                foreach (var annotation in group.OrderBy(x => x.Order).ToList())
+                Items.Add(new PrintLayerItemModel(new Platform.Contracts.Music.AnnotationModel
                 {
-                    Items.Add(new PrintLayerItemModel
-                    {
-                        Id = annotation.AnnotationId,
-                        Name = _annotationService.GetLocalizedAnnotation(annotation.LocalizedLabel),
-                    });
-                }
+                    Id = layer.Id,
+                    Title = layer.Name,
+                    LayerId = layer.Id,
+                    LayerName = layer.Name,
+                    InstrumentId = _instrumentVersionId,
+                }, order++));
             }
 
             HookupLayersEvents(Items);
 
             // Every layer starts out unselected after a load.
-            Items.ToList().ForEach(x => x.Selected = false);
+            Items.ToList().ForEach(x => x.IsSelected = false);
         }
         /// <summary>
         /// Layer selected change.
@@ -172,14 +169,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             // any item is off, and for an empty list All returns true.
             if (sender is PrintLayerItemModel _)
             {
-                _areAllLayersSelected = Items.All(x => x.Selected);
+                _areAllLayersSelected = Items.All(x => x.IsSelected);
                 RaisePropertyChanged(nameof(AreAllLayersSelected));
             }
         }
         
         private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(PrintLayerItemModel.Selected))
+            if (e.PropertyName == nameof(PrintLayerItemModel.IsSelected))
                 RaisePropertyChanged(() => SelectedLayers);
         }
 

@@ -1,9 +1,9 @@
 using System;
+using System.Linq;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Analytics;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Printing
 {
@@ -41,6 +41,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public PrintWindowOption Option
         {
+            get => _option;
             set
             {
                 // Every assignment navigates, including the one made during ReloadFromBundle.
@@ -52,7 +53,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public override void Prepare(NavLink parameter)
         {
             _parameters = (PrintNavLink)parameter;
-            OnAppearing();
+            // The link tells which window opens first.
+            _option = _parameters?.Option ?? PrintWindowOption.Edition;
+            NavigateTo();
         }
 
         public IMvxCommand BackCommand { get; }
@@ -74,66 +77,105 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// </summary>
         private void NavigateTo()
         {
-            // Any combination of these checks can fire, since several windows may be non-null at
-            // once. Each navigate call sets all four windows back to null.
-            if (EditionPrintWindow != null) NavigateToEdition();
-            if (InstrumentPrintWindow != null && _parameters != null) NavigateToInstrument(_parameters);
-            if (PageSelectorWindow != null && _parameters != null) NavigateToPageSelector(_parameters);
-            // Zoom goes through the edition window, which is null by this point if the first check
-            // ran.
-            if (ZoomPageWindow != null) EditionPrintWindow?.ZoomPage();
+            // The instrument and page windows need the print link; without it nothing opens.
+            switch (_option)
+            {
+                case PrintWindowOption.Edition:
+                    NavigateToEdition();
+                    break;
+                case PrintWindowOption.Instrument when _parameters != null:
+                    NavigateToInstrument(_parameters);
+                    break;
+                case PrintWindowOption.PageSelector when _parameters != null:
+                    NavigateToPageSelector(_parameters);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Builds a print window through the container and sets it up with the link.
+        /// </summary>
+        private static TViewModel CreatePrintViewModel<TViewModel>() where TViewModel : BasePrintViewModel
+        {
+            return (TViewModel)Mvx.IoCProvider.IoCConstruct(typeof(TViewModel));
+        }
+
+        /// <summary>
+        /// Each navigate call cleans up and clears the four windows before it sets its own.
+        /// </summary>
+        private void ClearWindows()
+        {
+            if (PageSelectorWindow != null)
+                PageSelectorWindow.OnZoomSinglePage -= PageSelectorWindow_OnZoomSinglePage;
+            EditionPrintWindow?.CleanUp();
+            InstrumentPrintWindow?.CleanUp();
+            PageSelectorWindow?.CleanUp();
+            ZoomPageWindow?.CleanUp();
+            EditionPrintWindow = null;
+            InstrumentPrintWindow = null;
+            PageSelectorWindow = null;
+            ZoomPageWindow = null;
+        }
+
+        private void RaiseWindows()
+        {
+            RaisePropertyChanged(() => EditionPrintWindow);
+            RaisePropertyChanged(() => InstrumentPrintWindow);
+            RaisePropertyChanged(() => PageSelectorWindow);
+            RaisePropertyChanged(() => ZoomPageWindow);
+            RaisePropertyChanged(() => Option);
         }
 
         private void NavigateToEdition()
         {
-            // The handler is removed before the windows are cleared to null; once ZoomPageWindow
-            // is null it can no longer be removed.
-            if (ZoomPageWindow != null)
-                ZoomPageWindow.PageSelected -= PageSelectorWindow_OnZoomSinglePage;
-            var viewModel = PrintingViewModelFactory.GetPrintViewModel(_option, OutgoingBroadcaster, _parameters);
-            EditionPrintWindow = null;
-            InstrumentPrintWindow = null;
-            PageSelectorWindow = null;
-            ZoomPageWindow = null;
+            var viewModel = CreatePrintViewModel<WorktitlePrintViewModel>();
+            ClearWindows();
+            _option = PrintWindowOption.Edition;
+            viewModel.NavigateToInstrument = NavigateToInstrument;
+            viewModel.Setup(_parameters);
+            EditionPrintWindow = viewModel;
+            RaiseWindows();
         }
 
         private void NavigateToInstrument(PrintNavLink parameters)
         {
-            var viewModel = PrintingViewModelFactory.GetPrintViewModel(_option, OutgoingBroadcaster, parameters);
+            var viewModel = CreatePrintViewModel<InstrumentPrintViewModel>();
 
-            EditionPrintWindow = null;
-            InstrumentPrintWindow = null;
-            PageSelectorWindow = null;
-            ZoomPageWindow = null;
+            ClearWindows();
+            _option = PrintWindowOption.Instrument;
+            _parameters = parameters;
+            viewModel.NavigateToEditionWindow = _ => NavigateToEdition();
+            viewModel.NavigateToPageSelectorWindow = NavigateToPageSelector;
+            viewModel.Setup(parameters);
+            InstrumentPrintWindow = viewModel;
+            RaiseWindows();
         }
 
         private void NavigateToPageSelector(PrintNavLink @params)
         {
-            _ = new PrintingAnalyticsReporter().ReportButtonClick(
-                PageEditionAnalytics.ClickName.SelectPageClick,
-                PrintWindowId.InstrumentPrintWindow,
-                @params.InstrumentVersionId,
-                @params.PublicationId,
-                @params.PublicationEditionId,
-                false);
-            var viewModel = PrintingViewModelFactory.GetPrintViewModel(_option, OutgoingBroadcaster, @params);
-            EditionPrintWindow = null;
-            InstrumentPrintWindow = null;
-            PageSelectorWindow = null;
-            ZoomPageWindow = null;
+            var viewModel = CreatePrintViewModel<PageSelectorViewModel>();
+            ClearWindows();
+            _option = PrintWindowOption.PageSelector;
+            _parameters = @params;
+            viewModel.NavigateToInstrumentWindow = NavigateToInstrument;
+            viewModel.OnZoomSinglePage += PageSelectorWindow_OnZoomSinglePage;
+            viewModel.Setup(@params);
+            PageSelectorWindow = viewModel;
+            RaiseWindows();
         }
 
         private void PageSelectorWindow_OnZoomSinglePage(object sender, EventArgs e)
         {
-            _ = new PrintingAnalyticsReporter().ReportButtonClick(
-                PageEditionAnalytics.ClickName.ZoomPageClick,
-                PrintWindowId.InstrumentPrintWindow,
-                _parameters.InstrumentVersionId,
-                _parameters.PublicationId,
-                _parameters.PublicationEditionId,
-                false);
-            // Throws if ZoomPageWindow has already been set to null when this handler fires.
-            ZoomPageWindow.ZoomFirstSelectedPage();
+            // The zoom window pages through the covers of the listed pages, starting at the
+            // page that was clicked.
+            var pages = PageSelectorWindow?.Pages?.Items.Where(x => !x.IsSkeleton).ToList();
+            if (pages == null || !(sender is PrintPageItemModel page))
+                return;
+
+            ZoomPageWindow?.CleanUp();
+            ZoomPageWindow = new ZoomPageViewModel();
+            ZoomPageWindow.Setup(pages.Select(x => x.Cover).ToList(), Math.Max(0, pages.IndexOf(page)));
+            RaisePropertyChanged(() => ZoomPageWindow);
         }
 
         protected override void SaveStateToBundle(IMvxBundle bundle)

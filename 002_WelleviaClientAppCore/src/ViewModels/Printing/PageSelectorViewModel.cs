@@ -1,15 +1,21 @@
 #nullable enable
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Messages.Print;
-using Wellevia.ClientApp.Core.Services.Payment;
-using Wellevia.ClientApp.Core.ViewModels.Payments;
-using Wellevia.ClientApp.ScoreViewer.Shared.Data.Models.Print;
+using Wellevia.ClientApp.Core.Services.Printing;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.Platform.Contracts.Print;
+using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Printing
 {
@@ -17,17 +23,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
     {
         PageSelectorOption _pageSelectorOption;
         bool _scaleLayersToFit;
-        string _calculatedPrice;
+        string? _calculatedPrice;
         bool _paidEditionOrInstrument;
-        CancellationTokenSource _cts;
+        bool _canPrintIsProcessing;
+        CancellationTokenSource? _cts;
 
-        public event EventHandler OnZoomSinglePage;
+        public PageSelectorViewModel(IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log)
+            : base(dialogService, navigationService, webPayementService, printService, printPaymentService, printApiSettings, log)
+        {
+            IsInstrument = true;
+            NavigateToInstrumentCommand = new MvxCommand(() => NavigateToInstrumentWindow?.Invoke(_parameters));
+            ExpandPagesCommand = new MvxCommand(() => SelectorOption = PageSelectorOption.Pages);
+            ExpandLayersCommand = new MvxCommand(() => SelectorOption = PageSelectorOption.Layers);
+        }
 
-        public LayerPrintViewModel Layers { set; private get; }
+        public event EventHandler? OnZoomSinglePage;
 
-        public PagesViewModel Pages { set; get; }
+        public LayerPrintViewModel? Layers { set; get; }
 
-        public bool CanNavigateToInstrument => NavLink.HasInstrument;
+        public PagesViewModel? Pages { set; get; }
+
+        public bool CanNavigateToInstrument => !string.IsNullOrEmpty(_parameters?.InstrumentVersionId);
+
+        /// <summary>
+        /// Opens the instrument window; set by the main print window.
+        /// </summary>
+        public Action<PrintNavLink>? NavigateToInstrumentWindow { get; set; }
 
         public IMvxCommand NavigateToInstrumentCommand { get; set; }
 
@@ -45,9 +66,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             }
         }
 
-        public string TotalPages => $"{Pages.TotalPagesSelected}/{Pages.TotalPages}";
+        public string TotalPages => $"{Pages?.SelectedNumbers.Count ?? 0}/{Pages?.Items.Count ?? 0}";
 
-        public string TotalLayers => $"{Layers.TotalLayersSelected}/{Layers.TotalLayers}";
+        public string TotalLayers => $"{Layers?.PrintIds?.Count ?? 0}/{Layers?.Items.Count ?? 0}";
 
         public override string Price
         {
@@ -55,35 +76,30 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             {
                 // An unparsable price such as "abc" is not checked for a purchase and is shown as
                 // "€abc".
-                if (double.TryParse(_calculatedPrice, out double priceInEuro))
+                if (double.TryParse(_calculatedPrice, NumberStyles.Any, CultureInfo.InvariantCulture, out double priceInEuro))
                 {
-                    // A purchased edition shows as free whatever the calculated amount is.
-                    bool editionPurchased = ApplicationService.IsEditionPurchased(NavLink.InstrumentVersionId);
-                    if (editionPurchased)
+                    // A purchased edition or instrument shows as nothing to pay whatever the
+                    // calculated amount is.
+                    if (_paidEditionOrInstrument)
                     {
-                        return AppTexts.Free;
-                    }
-                    else if (priceInEuro == 0 &&
-                             ScaleLayersToFit == false &&
-                             SelectorOption == PageSelectorOption.ExtractPages &&
-                             Pages.TotalPagesSelected.Equals(Pages.TotalPages))
-                    {
-                        // This means that we're doing the pages ExtractPages and the all the pages are
-                        // selected
-                        return AppTexts.WholeScore;
-                    }
-                    else
-                    {
-                        // The price string is shown as the service returned it, so "4.5" is shown
-                        // as "€4.5".
-                        return $"€{_calculatedPrice}";
+                        return "€0";
                     }
                 }
+                // The price string is shown as it was calculated, so "4.5" is shown as "€4.5".
                 return $"€{_calculatedPrice}";
             }
         }
 
-        public override string OkButtonLabel => CanPrintIsProcessing ? AppTexts.ProcessingLabel : AppTexts.Print;
+        public override string OkButtonLabel => CanPrintIsProcessing ? AppResource.PrintPeriod : AppResource.Print;
+
+        /// <summary>
+        /// True while a price is being calculated.
+        /// </summary>
+        public bool CanPrintIsProcessing
+        {
+            get => _canPrintIsProcessing;
+            private set => SetProperty(ref _canPrintIsProcessing, value);
+        }
 
         public bool ScaleLayersToFit
         {
@@ -91,13 +107,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             set
             {
                 _scaleLayersToFit = value;
+                if (Pages != null)
+                    Pages.ScaleLayersToFit = value;
                 // Every toggle requests a new price without waiting, and the price label updates
                 // only when that request finishes.
                 _ = ReCalculate();
             }
         }
 
-        public string InstrumentVerionId => NavLink.InstrumentVersionId;
+        public string? InstrumentVerionId => _parameters?.InstrumentVersionId;
 
         public override bool IsPaid => _paidEditionOrInstrument;
 
@@ -105,17 +123,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public override void Setup(PrintNavLink parameter)
         {
+            Layers = new LayerPrintViewModel(Mvx.IoCProvider.Resolve<IAnnotationService>());
+            Pages = new PagesViewModel(Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile?.UserId);
+
             base.Setup(parameter);
-            if (NavLink.OpenConfiguration is PrintConfig config)
-            {
-                SelectorOption = config.PageSelectorOption;
-                Pages.SetOpenConfiguration(config);
-            }
-            // Runs before the page events are subscribed, so the first visibility check uses the
-            // configuration applied above.
-            ShowExpandLayers();
+
+            Pages.Setup(parameter.InstrumentVersionId, parameter.InstrumentPageCount);
+            _ = Layers.Setup(parameter.InstrumentVersionId);
             Pages.OnZoomPage += Pages_OnZoomPage;
-            Pages.OnSwitchCollection += Pages_OnSwitchCollection;
             Pages.OnChangeSelection += Pages_OnChangeSelection;
             // The price label stays empty until this first calculation finishes.
             _ = ReCalculate();
@@ -123,41 +138,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public override void CleanUp()
         {
-            // Removes the three handlers added in Setup so that Pages no longer reaches this view
+            base.CleanUp();
+            // Removes the handlers added in Setup so that Pages no longer reaches this view
             // model.
-            Pages.OnZoomPage -= Pages_OnZoomPage;
-            Pages.OnSwitchCollection -= Pages_OnSwitchCollection;
-            Pages.OnChangeSelection -= Pages_OnChangeSelection;
-        }
-
-        private void Pages_OnSwitchCollection(object sender, EventArgs e)
-        {
-            ShowExpandLayers();
-        }
-
-        private async void Pages_OnChangeSelection(object sender, EventArgs e)
-        {
-            if (!(e is ChangeSelectionEventArgs cse))
-                return;
-
-            // Both modes always need at least one selected page, so an empty selection falls back
-            // to the first page before it is reflected in the view.
-            if (SelectorOption is PageSelectorOption.ExtractPages or PageSelectorOption.JumpPage)
+            if (Pages != null)
             {
-                if (cse.SelectedPages.Count == 0)
-                    cse.SelectedPages.Add(Pages.FirstPage.PageNumber); // otherwise NO VALUE pops up when zero pages for self play
-
-                // The first page's zoom is applied to the reflected selection.
-                await Pages.ReflectSelection(cse.SelectedPages, Pages.FirstPage.ApplyZoom);
-                ShowExpandLayers();
+                Pages.OnZoomPage -= Pages_OnZoomPage;
+                Pages.OnChangeSelection -= Pages_OnChangeSelection;
+                Pages.Cleanup();
             }
+            Layers?.Cleanup();
+            _cts?.Cancel();
+        }
 
-            // Only a selection the user made changes the page order and triggers a new price, so
-            // reflected or programmatic selections never request a price.
-            if (!cse.IsUserIntended)
-                return;
-
-            Pages.AdjustPagesOrder(cse.SelectedPages);
+        private void Pages_OnChangeSelection(object? sender, EventArgs e)
+        {
             RaisePriceAndPrintButton();
 
             _ = ReCalculate();
@@ -166,169 +161,104 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         void RaisePriceAndPrintButton()
         {
             RaisePropertyChanged(() => TotalPages);
+            RaisePropertyChanged(() => TotalLayers);
             RaisePropertyChanged(() => Price);
             RaisePropertyChanged(() => OkButtonLabel);
             RaisePropertyChanged(() => CanPrintIsProcessing);
-            // Also copies the processing state into Pages so the page list agrees with the print
-            // button.
             SetupViewPrintStatus();
         }
 
-        protected override void SetupViewPrintStatus()
-        {
-            base.SetupViewPrintStatus();
-            if (Pages != null)
-                Pages.CanPrintIsProcessing = CanPrintIsProcessing;
-        }
-
-        private void Pages_OnZoomPage(object sender, EventArgs e)
+        private void Pages_OnZoomPage(object? sender, EventArgs e)
         {
             if (sender is PrintPageItemModel page)
                 OnZoomSinglePage?.Invoke(page, e);
         }
 
-        private async Task<string> CalculatePrice()
+        /// <summary>
+        /// Selected pages as the print service counts them, zero-based.
+        /// </summary>
+        private List<int> SelectedPageIndexes => Pages?.SelectedNumbers.Select(x => x - 1).ToList() ?? new List<int>();
+
+        protected override PrintPaymentRequest CreatePaymentRequest()
         {
-            // A null result tells ReCalculate to keep the previous price and skip the property
-            // notifications and telemetry.
-            if (CanPrintIsProcessing)
-                return null;
-
-            // Without a page list there is nothing to price, so "0" is returned and shown as "€0".
-            if (Pages == null) return "0";
-
-            int totalPagesItem = Pages.TotalPagesSelected;
-
-            LayerSelectionViewModel layerSelection = Layers.GetUserSelectedLayerOnly();
-
-            var req = new PrintPaymentRequest
+            return new PrintPaymentRequest
             {
-                InstrumentVersionId = NavLink.InstrumentVersionId,
-                EditionVersionId = NavLink.EditionVersionId,
-                PageItemIds = Pages.GetUserSelectedItem(),
-                LayerIds = layerSelection.SelectedLayers,
-                Markings = SelectedMarkings,
-                Tempo = ExtraTempo,
-                Annots = layerSelection.AnnotsVisible,
-                JumpPage = SelectorOption == PageSelectorOption.JumpPage,
-                IsPartOfScore = SelectorOption != PageSelectorOption.ExtractPages,
-                InitialPageSize = Pages.PageItemSize,
-                ShouldScaleToFit = ScaleLayersToFit,
-                LayerOverlayCount = layerSelection.CountLayerForOverlay
+                EditionRef = _parameters?.EditionId,
+                InstrumentVersionRef = _parameters?.InstrumentVersionId,
+                Level = PrintTransactionLevel.Page.ToString(),
+                Pages = SelectedPageIndexes
             };
+        }
 
-            PrintPaymentResponse payment = await ApplicationService.Payment.CalculateCost(req);
+        protected override IList<int>? PrintPageNumbers => Pages?.SelectedNumbers;
 
-            if (payment == null)
+        protected override IList<string>? PrintLayerIds => Layers?.PrintIds;
+
+        private async Task<string?> CalculatePrice()
+        {
+            // Without a page list there is nothing to price, so "0" is returned and shown as "€0".
+            if (Pages == null || _parameters == null) return "0";
+
+            var selectedPages = SelectedPageIndexes;
+
+            // Paid editions, instruments and pages are not charged again.
+            var editionOrInstrumentPaid = false;
+            IDictionary<int, TimeSpan> paidPages = new Dictionary<int, TimeSpan>();
+            if (ActivePrintRequests != null)
+            {
+                ActivePrintRequests.GetLatestSucceededPayments(_parameters.InstrumentId, out var editionPayment, out var instrumentPayments, out paidPages);
+                editionOrInstrumentPaid = editionPayment != null || instrumentPayments.Count > 0;
+            }
+
+            _cts?.Cancel();
+            _cts = new CancellationTokenSource();
+
+            var payments = selectedPages.Count == 0
+                ? new PrintPaymentResponse[0]
+                : await _printPaymentService.PrintPagesPrice(_parameters.InstrumentId, new PrintPricingPagesModel { Pages = selectedPages }, _cts.Token);
+
+            if (payments == null)
                 return "0";
 
-            bool editionPurchased = ApplicationService.IsEditionPurchased(NavLink.InstrumentVersionId);
-            // Stays true once set, because the previous IsPaid value is ORed in, even if a later
-            // purchase check returns false.
-            _paidEditionOrInstrument = editionPurchased || this.IsPaid;
+            // The selection counts as paid once the instrument is paid or every selected page is.
+            _paidEditionOrInstrument = editionOrInstrumentPaid || (selectedPages.Count > 0 && selectedPages.All(x => paidPages.ContainsKey(x + 1)));
 
-            return payment.Price.ToString();
+            var price = payments.Where(x => x.Pages == null || !x.Pages.All(p => paidPages.ContainsKey(p + 1))).Sum(x => x.Amount);
+            return price.ToString(CultureInfo.InvariantCulture);
         }
 
         async Task ReCalculate()
         {
-            // While the view model is busy no price is requested and the stored price and its
-            // display stay as they are.
-            if (IsBusy)
+            // While a price is being calculated no other price is requested and the stored price
+            // and its display stay as they are.
+            if (CanPrintIsProcessing)
                 return;
 
             try
             {
-                // Stays 0 when no price was stored yet or it does not parse, so the first
-                // telemetry event reads as a change from 0.
-                double previousPrice = 0;
-                double.TryParse(_calculatedPrice, out previousPrice);
+                CanPrintIsProcessing = true;
 
-                string price = await CalculatePrice();
+                string? price = await CalculatePrice();
 
                 if (price != null)
                 {
                     _calculatedPrice = price;
-                    double.TryParse(_calculatedPrice, out double parsedPrice);
-                    // Notifications run only after the new string is stored, because Price reads
-                    // the stored string.
-                    RaisePriceAndPrintButton();
-                    ApplicationService.App.Telemetry.LogPrintPriceChanged(previousPrice, parsedPrice);
                 }
+            }
+            catch (OperationCanceledException)
+            {
             }
             catch (Exception ex)
             {
-                ApplicationService.App.Log?.LogWarning(ex, "Exception while Recalculating");
+                _log.Warn("Exception while Recalculating", ex);
             }
-        }
-
-        private void ShowExpandPages()
-        {
-            bool expandVisible = false;
-
-            // Changing drop down page list to jump to precise page, no multi-select available on this option
-            if (SelectorOption == PageSelectorOption.JumpPage)
+            finally
             {
-                expandVisible = true;
+                CanPrintIsProcessing = false;
+                // Notifications run only after the new string is stored, because Price reads
+                // the stored string.
+                RaisePriceAndPrintButton();
             }
-            else
-            {
-                // Check whether all page items group is available
-                bool hasAllGroup = Pages.HasAllGroup();
-
-                // Both branches give the same count, so the number of ranges does not depend on
-                // the all-pages group.
-                int totalCount = hasAllGroup ? Pages.PageRanges.Count() : Pages.PageRanges.Count();
-
-                // Total page groups are whether 1 group and no all group
-                expandVisible = !(totalCount == 1 && !hasAllGroup);
-            }
-
-            if (expandVisible)
-            {
-                ExpandButtonVisible?.Invoke(this, ExpandButtonViewType.Pages);
-            }
-        }
-
-        private void ShowExpandLayers()
-        {
-            bool visible = false;
-
-            // Either removing all the layer annotations or turning on/off all layers are
-            // effectively the same 'UpdateForAllSelectedLayers'
-            // This is the same logic used to turn on and off all of the layers
-            if (PrintOptions.UpdateForAllSelectedLayers)
-            {
-                visible = Layers.HasMultipleGroups();
-            }
-            else
-            {
-                // A single-page context, either JumpPage or an initial page index from the
-                // navigation link, checks only the layers of the current page.
-                if (SelectorOption == PageSelectorOption.JumpPage || NavLink.InitPageIndex != null)
-                {
-                    visible = Layers.HasAnyLayersForPage(Pages.CurrentPageIndex);
-                }
-                else
-                {
-                    // Getting here means that there are and multi-selectable pages
-                    var context = new SelectionChangeContext
-                    {
-                        UserGesture = false,
-                        SelectedValues = Pages.GetUserSelectedItem()
-                    };
-                    visible = Layers.HasPagesWithMultipleGroups(context);
-                }
-            }
-
-            if (visible)
-            {
-                ExpandButtonVisible?.Invoke(this, ExpandButtonViewType.Layers);
-            }
-
-            // Refreshed here because this runs on setup and on every collection or selection
-            // change, before any price arrives.
-            _paidEditionOrInstrument = ApplicationService.IsEditionPurchased(NavLink.InstrumentVersionId) || this.IsPaid;
         }
 
         #endregion
@@ -361,16 +291,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public int FirstPage
         {
+            get { return first; }
             set { first = value; }
         }
 
         public int LastPage
         {
+            get { return last; }
             set { last = value; }
         }
 
         public IMvxCommand ClickCommand
         {
+            get { return clickHandler; }
             set
             {
                 clickHandler = value;

@@ -7,12 +7,14 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Models.Printing;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.Platform.Contracts.Music;
@@ -26,6 +28,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
     {
         //The special param that marks list of passed annotations
         private const string AnnotationParamKey = "&annotationRefs=";
+        //Skeleton pages shown on each side of the centre page while pages load
+        private const int PrepageCount = 2;
+        //Number of pages a range bubble spans
+        private const int RangeViewCount = 10;
 
         protected readonly IPlatformInvoke<IPreviewApi> _previewApi;
         protected readonly IPlatformInvoke<IPrintRequestApi> _printRequestApi;
@@ -55,8 +61,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             _defaultImageProvider = Mvx.IoCProvider.Resolve<IDefaultImagesProvider>();
             _printApiSettings = Mvx.IoCProvider.Resolve<IPrintApiSettings>();
 
-            this.SelectAllPagesCommand = this.ToAsyncNotNullCommand(this.OnClickSelectAllPages);
-            this.ClearSelectionPagesCommand = this.ToAsyncNotNullCommand(this.OnClearSelectionPages);
+            this.SelectAllPagesCommand = new MvxCommand(this.OnClickSelectAllPages);
+            this.ClearSelectionPagesCommand = new MvxCommand(this.OnClearSelectionPages);
+        }
+
+        private static IMvxMessenger EventMessenger => Mvx.IoCProvider.Resolve<IMvxMessenger>();
+
+        /// <summary>
+        /// Loads the pages of an instrument version, which has the given number of pages.
+        /// </summary>
+        public void Setup(string instrumentVersionId, int pagesCount)
+        {
+            _instrumentVersionId = instrumentVersionId;
+            _pagesCount = pagesCount;
+            this.CreateEmptyPages();
+            this.SwitchHiddenPages(_showHiddenPages);
         }
 
         public bool HasPages => this.Items.Count > 0;
@@ -117,7 +136,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                     Items.Clear();
                     // Only the first bubble is used, and End is exclusive: Start 3, End 8 shows
                     // pages 3 to 7.
-                    for (var i = value.First().Start; i < value.First().End; i++)
+                    for (var i = value.First().FirstPage; i < value.First().LastPage; i++)
                     {
                         var page = _allPages.FirstOrDefault(_ => _.Number == i);
                         if (page == null)
@@ -135,7 +154,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
                 // Calls First on RangeBubbles, so an empty collection throws here even though the
                 // fill step above was skipped.
-                var currentPage = this.Items.FirstOrDefault(x => x.Number == this.RangeBubbles.First().Start);
+                var currentPage = this.Items.FirstOrDefault(x => x.Number == this.RangeBubbles.First().FirstPage);
                 if (currentPage != null)
                     currentPage.OnZoomPage += this.PageItem_OnZoomPage;
             }
@@ -147,9 +166,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         {
             set
             {
-                // A new cache key makes every page cover reload at the new scaling, so pages are
-                // fetched again with the current hidden-page setting.
-                _defaultImageProvider.RecreateCacheKey();
+                // Pages are fetched again with the current hidden-page setting.
                 this.SwitchHiddenPages(_showHiddenPages);
             }
         }
@@ -260,13 +277,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             var skeleton = new PrintPageItemModel
             {
                 Number = 0,
-                Cover = _defaultImageProvider.GetSkeletonUrl(_printApiSettings.SkeletonPreviewWidth),
+                Cover = _defaultImageProvider.Blank,
                 IsSkeleton = true
             };
 
             // Placeholder count is one centre page plus PrepageCount on each side: PrepageCount 2
             // gives 5 skeletons. All entries are the same instance.
-            var prepageCount = _printApiSettings.PrepageCount;
+            var prepageCount = PrepageCount;
 
             Items.Clear();
             for (var i = 0; i < 1 + prepageCount * 2; i++)
@@ -287,11 +304,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
                 EventMessenger.Publish(new PageStartLoadingMessage(this, true));
 
-                var layersList = await _previewApi.PlatformService.GetPagesMetadataByInstrumentVersionIdAsync(instrumentVersionId);
-
-                // Must run before Items.Clear, since it looks for an already loaded page in Items;
-                // with only skeletons the area is Screen.Unknown.
-                Screen printableArea = await GetPrintableArea(Items.FirstOrDefault(x => !x.IsSkeleton));
+                var layersList = await _previewApi.Invoke(api => api.GetInstrumentPages(instrumentVersionId));
+                // Pages skipped in the score viewer are marked so a click blanks them.
+                var skippedPages = await _annotationService.GetSkippedPageNumbersBy(instrumentVersionId) ?? new List<int>();
 
                 // An empty metadata list goes to the general catch below and leaves skeleton
                 // pages.
@@ -306,13 +321,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                     int pn = _pn;
                     // Hidden pages are kept only when showing them; page numbers outside 1 to the
                     // page count are always dropped.
-                    if ((value || !layerItem.Hidden) && _pn > 0 && _pn <= pagesCount)
+                    if ((value || !layerItem.IsBlankPage) && _pn > 0 && _pn <= pagesCount)
                     {
                         var newItem = new PrintPageItemModel
                         {
                             Number = pn,
-                            Id = layerItem.LayerId,
-                            Cover = await _defaultImageProvider.GetPageUrlAsync(instrumentVersionId, layerItem, printableArea),
+                            Id = layerItem.PageId,
+                            Cover = $"{_printApiSettings.PreviewCoverPath}{layerItem.PageId}",
+                            IsSkipped = skippedPages.Contains(pn),
                             IsSelected = _showHiddenPages && _pn >= 1 && _pn <= 6
                         };
 
@@ -320,9 +336,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                     }
                 }
 
+                HandleRangeBubbles();
+
                 EventMessenger.Publish(new PageStartLoadingMessage(this, false));
             }
-            catch (App.ApiErrorException ex) when (ex.ErrorType == ApiErrorType.ServerException)
+            catch (PlatformInvokeException ex) when ((int?)ex.StatusCode >= 500)
             {
                 // On a server error both popups close and the message is shown after the loader
                 // has been turned off.
@@ -330,11 +348,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
                 EventMessenger.Publish(new PageStartLoadingMessage(this, false));
 
-                await NavigationService.ClosePopup<PagesViewModel>();
-                await NavigationService.ClosePopup<PrintRequestPopupViewModel>();
+                await _dialogService.CloseAllPopups();
 
-                await _dialogService.ShowMessageAsync("Apologies"
-                    , ex.Message + ": " + ex.Reason
+                await _dialogService.ShowAsync(ex.Message + ": " + ex.Content
+                    , "Apologies"
                     , "OK"
                     , null);
             }
@@ -409,7 +426,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                 }).ToList();
             }
 
-            var rangeViewCount = _printApiSettings.RangeViewCount;
+            var rangeViewCount = RangeViewCount;
             // A range is built only when there are at least RangeViewCount pages; it starts at the
             // first loaded page and spans RangeViewCount pages.
             if (Items.Count >= rangeViewCount)
@@ -420,18 +437,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             RaisePropertyChanged(() => CanSelectAll);
 
             this.OnChangeSelection?.Invoke(this, EventArgs.Empty);
-        }
-
-        private async Task<Screen> GetPrintableArea(PrintPageItemModel skeleton)
-        {
-            Screen screenSize = Screen.Unknown;
-            if (skeleton != null)
-            {
-                var printableAreaResp = await _printRequestApi.PlatformService.GetPrintingAreaAsync(_instrumentVersionId);
-                // Widths under 10 inches map to portrait printing, wider areas to landscape.
-                screenSize = printableAreaResp.WidthInInch < 10 ? Screen.PortraitPrinting : Screen.LandscapePrinting;
-            }
-            return screenSize;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.Log;
 using MvvmCross.Commands;
 using Wellevia.Platform.Contracts.Music;
 
@@ -21,7 +20,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             _item = item ?? throw new ArgumentNullException(nameof(item));
             this.Order = order;
 
-            this.Click = this.ToAsyncNotNullCommand(this.OnClick);
+            this.Click = new MvxCommand(this.OnClick);
         }
 
         public event EventHandler<bool> ItemSelectedChanged;

@@ -3,8 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using MvvmCross.ViewModels;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
-using Wellevia.ClientApp.BackgroundServices.Contract.Enums;
-using Wellevia.ClientApp.Contract.DTOs.Backend.PrintRequest;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Services;
@@ -27,9 +25,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public PrintPageItemModel()
         {
-            _printTimeUpdater = new PrintTimeUpdater(TimeSpan.Zero, this.UpdateTimeMessage);
-            ClickCommand = this.ToAsyncNotNullCommand(this.HandleClickCommand);
-            ZoomPageCommand = this.ToAsyncNotNullCommand(this.HandleZoomPage);
+            _printTimeUpdater = new PrintTimeUpdater();
+            ClickCommand = new MvxCommand(this.HandleClickCommand);
+            ZoomPageCommand = new MvxCommand(this.HandleZoomPage);
         }
 
         public string Cover
@@ -79,13 +77,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public void StartPrintTimer(TimeSpan remainedPrintTime)
         {
-            this._printTimeUpdater.UpdateRemainedTime(remainedPrintTime);
-            this._printTimeUpdater.Start();
+            this._printTimeUpdater.Stop();
+            this._printTimeUpdater.Start(remainedPrintTime, this.UpdateTimeMessage);
         }
 
         public void StopPrintTimer()
         {
             this._printTimeUpdater.Stop();
+        }
+
+        /// <summary>
+        /// Stops the countdown when the tile is dropped.
+        /// </summary>
+        public void Cleanup()
+        {
+            this.StopPrintTimer();
         }
 
         public IMvxCommand ClickCommand { get; }
@@ -166,9 +172,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public bool IsSkeleton { get; set; }
 
         /// <summary>
+        /// Marked as skipped in the score viewer; clicking such a page toggles blanking instead
+        /// of selection.
+        /// </summary>
+        public bool IsSkipped { get; set; }
+
+        /// <summary>
         /// Runs on each timer tick to refresh the remaining time text.
         /// </summary>
-        private void UpdateTimeMessage() => this.RemainedPrintTime = KnownPrintEdition.FormatTimeToString(this._printTimeUpdater.Time);
+        private void UpdateTimeMessage()
+        {
+            this.RemainedPrintTime = this._printTimeUpdater.RemainedPrintTimeLabel;
+            RaisePropertyChanged(() => RemainedPrintTime);
+        }
 
     }
 }

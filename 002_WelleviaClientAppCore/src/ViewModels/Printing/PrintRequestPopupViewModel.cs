@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Wellevia.ClientApp.Contract.DTOs.Backend.Library;
 using Wellevia.ClientApp.Core.ApiClient;
-using Wellevia.ClientApp.Core.Configuration;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Navigation;
@@ -10,6 +8,7 @@ using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.ClientApp.Core.Validation.Messages;
 using Refit;
+using MvvmCross.Commands;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Printing
 {
@@ -27,6 +26,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public PrintRequestPopupViewModel()
         {
             InitTermsSource();
+            // Sending is allowed once the terms are accepted; either button ends the dialog.
+            OkCommand = new MvxCommand(() => CompletionSource?.TrySetResult(true), () => HasValidState);
+            CancelCommand = new MvxCommand(() => CompletionSource?.TrySetResult(false));
         }
 
         #endregion
@@ -35,6 +37,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public string EditionTitle
         {
+            get => _editionTitle;
             set => this.SetProperty(ref _editionTitle, value); 
         }
 
@@ -58,6 +61,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         [StringLengthValidation(1, 300, "NameLengthValidation", MessageSeverity.Error, Order = 2)]
         public string Note
         {
+            get => _note;
             set => this.SetProperty(ref _note, value);
         }
 

@@ -21,7 +21,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// The label is built from the update interval and the remaining time, so it changes only
         /// once per minute tick.
         /// </summary>
-        public string RemainedPrintTimeLabel => UpdateInterval.EquivalentLabel(RemainedPrintTime);
+        public string RemainedPrintTimeLabel => $"{(int)RemainedPrintTime.TotalHours}:{RemainedPrintTime.Minutes:00}";
 
         private static TimeSpan UpdateInterval
         {

@@ -5,12 +5,17 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
+using MvvmCross.Logging;
+using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Printing;
 using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Print;
 using Wellevia.Shared;
@@ -25,22 +30,57 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         private MvxObservableCollection<InstrumentViewModel> _parts = new MvxObservableCollection<InstrumentViewModel>();
 
+        private PrintPaymentResponse _editionQuote;
+
+        public WorktitlePrintViewModel(IPlatformInvoke<IEditionApi> editionPlatform, IPrintNavigationService printNavigationService,
+            IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log)
+            : base(dialogService, navigationService, webPayementService, printService, printPaymentService, printApiSettings, log)
+        {
+            _editionPlatform = editionPlatform;
+            _printNavigationService = printNavigationService;
+        }
+
         public IList<InstrumentViewModel> Parts => _parts;
 
         public IMvxAsyncCommand CloseCommand { get; set; }
 
-        public bool HasParts => !Parts.IsNullOrEmpty();
+        public bool HasParts => Parts != null && Parts.Count > 0;
+
+        /// <summary>
+        /// True while the parts are being read.
+        /// </summary>
+        public bool IsLoading { get; private set; }
+
+        /// <summary>
+        /// The reason the parts could not be read, or null.
+        /// </summary>
+        public string ErrorMessage { get; private set; }
 
         public override string OkButtonLabel => "Print All";
 
         public Action<PrintNavLink> NavigateToInstrument { get; set; }
 
-        public override bool IsPaid => Parts.All(item => item.PrintStatus.IsPaid);
+        /// <summary>
+        /// Paid when the edition is free or an edition payment is still active.
+        /// </summary>
+        public override bool IsPaid
+        {
+            get
+            {
+                if (_editionQuote != null && _editionQuote.Amount == 0)
+                    return true;
+                if (ActivePrintRequests == null)
+                    return false;
+
+                ActivePrintRequests.GetLatestSucceededPayments(out var editionPayment, out _);
+                return editionPayment != null;
+            }
+        }
 
         /// <summary>
-        /// Throws on an empty parts list; use only when HasParts is true.
+        /// The edition's price and the number of parts it covers.
         /// </summary>
-        public override string Price => $"{Parts.First().PrintStatus.Price}/{Parts.Count}";
+        public override string Price => $"{_editionQuote?.Currency}{_editionQuote?.Amount}/{Parts.Count}";
 
         public override void Setup(PrintNavLink parameter)
         {
@@ -51,48 +91,39 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             _ = Task.Run(
                 async () =>
                 {
-                    await SetupViewModelForLoading(ApiErrorLabel);
+                    await SetupViewModelForLoading();
 
                     try
                     {
-                        var printNavLink = await _printNavigationService.GetVersionNavLinkAsync(parameter.InstrumentVersionRef);
+                        // A link without an edition is completed from its instrument version.
+                        var printNavLink = string.IsNullOrEmpty(parameter.EditionId)
+                            ? await _printNavigationService.CreatePrintNavLink(parameter.InstrumentVersionId)
+                            : parameter;
 
                         // The edition comes from the version link resolved above, not from the
                         // parameter directly.
-                        var editionModel = await _editionPlatform.CatchApiExceptionAsync(api => api.GetEditionAsync(printNavLink.EditionRef, printNavLink.EditionVersion));
+                        var editionModel = await _editionPlatform.Invoke2(api => api.Get(printNavLink.EditionId));
 
                         if (editionModel == null)
                             throw new PlatformInvokeException(HttpStatusCode.NotFound);
 
-                        // Parts are requested in a single page of up to 1000 items, so an edition
-                        // with more parts would get only the first 1000.
-                        var parts = await _editionPlatform.CatchApiExceptionAsync(api => api.GetInstrumentsWithParentAsync(editionModel.EditionRef.Ref, editionModel.EditionRef.Version, editionModel.Parts.Select(p => p.PartRef).ToList(), 0, 1000));
+                        var parts = await _editionPlatform.Invoke2(api => api.GetParts(editionModel.Id));
 
-                        var editionPayment = await PrintPlatformInvoke.CatchApiExceptionAsync(api => api.GetPrintStatus(editionModel.EditionRef.Ref, editionModel.EditionRef.Version));
+                        var editionPayment = await _printPaymentService.PrintEditionPrice(null, editionModel.Id);
 
                         if (editionPayment == null || parts == null)
                             throw new PlatformInvokeException(HttpStatusCode.NotFound);
 
-                        // Parts keep the edition's order; First throws if the fetched list lacks a
-                        // part, which lands in the general catch below.
-                        _parts = new MvxObservableCollection<InstrumentViewModel>(editionModel.Parts.Select(part => new
-                        {
-                            part = parts.First(item => item.InstrumentRef == part.PartRef),
-                            viewModel = this
-                        }).Select(item => new InstrumentViewModel(item.part, printNavLink, item.viewModel.NavigateToInstrument, item.viewModel.UpdatePrintStatus, item.viewModel.UpdatePrintItemStatusAction, item.viewModel._printNavigationService)));
+                        _editionQuote = editionPayment;
+
+                        // Parts keep the edition's order; only printable parts are listed.
+                        _parts = new MvxObservableCollection<InstrumentViewModel>(parts.Where(part => part.IsPrintable).Select(part => new InstrumentViewModel(part, editionModel, OpenInstrumentAsync)));
 
                         // Payment status is applied to each part only for printable editions;
                         // otherwise the parts keep their initial status.
                         if (editionModel.IsPrintable)
                         {
-                            foreach (var item in Parts)
-                            {
-                                UpdatePrintItemStatusAction(item, editionPayment);
-                            }
-
-                            // The edition status refresh is started without awaiting, so its
-                            // errors do not reach these catch blocks.
-                            _ = UpdateEditionPrintStatus(parameter);
+                            SetupViewPrintStatus();
                         }
 
                         await SetupViewModel();
@@ -119,13 +150,59 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
             foreach (var item in Parts)
             {
-                item.CleanUp();
+                item.StopPrintTimer();
             }
         }
 
         protected override void SetupViewPrintStatus()
         {
-            Parts.ForEach(item => item.PrintStatus.ViewPrintStatus());
+            base.SetupViewPrintStatus();
+
+            if (ActivePrintRequests == null)
+                return;
+
+            // Each part with an active instrument payment shows the time left to print it.
+            ActivePrintRequests.GetLatestSucceededPayments(out _, out var instrumentPayments);
+            foreach (var payment in instrumentPayments.Where(x => x.ExpiresIn.HasValue))
+            {
+                var part = Parts.FirstOrDefault(item => item.ItemId == payment.InstrumentRef || item.Title == payment.InstrumentRef);
+                part?.StartPrintTimer(payment.ExpiresIn.Value);
+            }
+        }
+
+        /// <summary>
+        /// A part's print link is completed from its instrument version before the instrument
+        /// window opens.
+        /// </summary>
+        private async Task OpenInstrumentAsync(NavLink link)
+        {
+            if (!(link is PrintNavLink partLink))
+                return;
+
+            var printNavLink = await _printNavigationService.CreatePrintNavLink(partLink.InstrumentVersionId);
+            NavigateToInstrument?.Invoke(printNavLink);
+        }
+
+        private Task SetupViewModelForLoading()
+        {
+            IsLoading = true;
+            ErrorMessage = null;
+            RaisePropertyChanged(() => IsLoading);
+            RaisePropertyChanged(() => ErrorMessage);
+            return Task.CompletedTask;
+        }
+
+        private Task SetupViewModel(string error = null)
+        {
+            IsLoading = false;
+            ErrorMessage = error;
+            RaisePropertyChanged(() => IsLoading);
+            RaisePropertyChanged(() => ErrorMessage);
+            RaisePropertyChanged(() => Parts);
+            RaisePropertyChanged(() => HasParts);
+            RaisePropertyChanged(() => Price);
+            RaisePropertyChanged(() => IsPaid);
+            return Task.CompletedTask;
         }
     }
 }

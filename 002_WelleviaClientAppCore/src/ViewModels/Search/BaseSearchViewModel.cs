@@ -1,3 +1,4 @@
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
@@ -38,6 +39,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         public BaseSearchViewModel(ILibraryService libraryService, IMvxNavigationService navigationService)
         {
+            _libraryService = libraryService;
+            _navigationService = navigationService;
+            if (Mvx.IoCProvider != null && Mvx.IoCProvider.TryResolve(out IMvxLogProvider logProvider))
+                _log = logProvider.GetLogFor(GetType());
+            _launcher = new Scheduler();
+            ViewOptions = new PageViewModel();
+            Items = new MvxObservableCollectionEx<BaseItemViewModel>();
+            SearchCommand = new MvxAsyncCommand(() => FilterBySearchTerm(CancellationToken.None));
         }
 
         #endregion Constructors
@@ -48,16 +57,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         public LayoutSearchState State
         {
-            set
-            {
-            }
+            get => _state;
+            set => SetProperty(ref _state, value);
         }
+
+        private PageViewModel _viewOptions;
 
         public PageViewModel ViewOptions
         {
-            set
-            {
-            }
+            get => _viewOptions;
+            set => SetProperty(ref _viewOptions, value);
         }
 
         public MvxObservableCollectionEx<BaseItemViewModel> Items { get; }
@@ -85,8 +94,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         #region Public Methods
 
+        /// <summary>
+        /// Starts a new search: earlier results go, then the first page loads.
+        /// </summary>
+        public async Task FilterBySearchTerm(CancellationToken ct)
+        {
+            ResetResults();
+            await LoadItemsInternal(ct);
+        }
+
+        public async Task LoadNextItems()
+        {
+            if (!IsMoreDataAvailable())
+                return;
+
+            await LoadNextItemsIntenal(ViewOptions.ContinuationToken, CancellationToken.None);
+        }
+
+        public bool IsMoreDataAvailable()
+        {
+            return !string.IsNullOrEmpty(ViewOptions?.ContinuationToken);
+        }
+
         public void Dispose()
         {
+            Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
@@ -94,10 +127,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         /// </summary>
         public void RefreshSearchState(bool hasRecentSearches = false)
         {
+            if (Items.Count > 0)
+                State = LayoutSearchState.Results;
+            else if (hasRecentSearches)
+                State = LayoutSearchState.Recent;
+            else
+                State = LayoutSearchState.NoResults;
         }
 
         protected internal virtual void ResetResults()
         {
+            if (ViewOptions != null)
+                ViewOptions = new PageViewModel { PageSize = ViewOptions.PageSize, Filter = ViewOptions.Filter };
+            Items.Clear();
         }
 
         /// <summary>
@@ -105,10 +147,34 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         /// </summary>
         protected void ScheduleSearchCall()
         {
+            _launcher.Schedule(GetRequestToken(), 300, async ct =>
+            {
+                // One search runs at a time over all search screens.
+                await _syncRoot.Value.WaitAsync(ct);
+                try
+                {
+                    _loaderTask = FilterBySearchTerm(ct);
+                    await _loaderTask;
+                }
+                catch (Exception ex) when (ex is OperationCanceledException || ex is PlatformInvokeException)
+                {
+                    _log?.Warn($"search failed: {ex.Message}");
+                }
+                finally
+                {
+                    _syncRoot.Value.Release();
+                }
+            });
         }
 
         protected virtual void Dispose(bool disposing)
         {
+            if (_disposed)
+                return;
+
+            if (disposing)
+                _launcher?.Dispose();
+            _disposed = true;
         }
 
         #endregion Public Methods

@@ -4,6 +4,8 @@ using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using System;
+using System.Linq;
+using System.Threading.Tasks;
 using System.ComponentModel;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Search
@@ -24,6 +26,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         public EnsembleFilterItem(string id, string name)
         {
+            Id = id;
+            Name = name;
         }
 
         #endregion
@@ -36,9 +40,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         public bool IsSelected
         {
-            set
-            {
-            }
+            get => _isSelected;
+            set => SetProperty(ref _isSelected, value);
         }
 
         #endregion
@@ -68,6 +71,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         public EnsemblesFilterViewModel(IMvxNavigationService navigationService, ISearchFiltersService searchFiltersService)
         {
+            _navigationService = navigationService ?? throw new ArgumentNullException(nameof(navigationService));
+            _searchFiltersService = searchFiltersService ?? throw new ArgumentNullException(nameof(searchFiltersService));
+            _items = new MvxObservableCollection<EnsembleFilterItem>();
+            ResetEnsemblesCommand = new MvxCommand(Reset);
         }
 
         #endregion Constructors
@@ -88,20 +95,63 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         /// <summary>
         /// Shows whether a reset is offered, based on the current selection.
         /// </summary>
-        public bool IsResetAvailable { get; }
+        public bool IsResetAvailable => SelectedEnsemblesCount > 0;
 
-        public int SelectedEnsemblesCount { get; }
+        public int SelectedEnsemblesCount => _items.Count(x => x.IsSelected);
 
-        public MvxObservableCollection<EnsembleFilterItem> Items { get; }
+        public MvxObservableCollection<EnsembleFilterItem> Items => _items;
 
         #endregion Properties
 
+        public override async Task Initialize()
+        {
+            await base.Initialize();
+            await LoadItems();
+        }
+
+        /// <summary>
+        /// Unselects every ensemble.
+        /// </summary>
         internal void Reset()
         {
+            ClearSelection();
+        }
+
+        internal void ClearSelection()
+        {
+            foreach (var item in _items.Where(x => x.IsSelected).ToList())
+                item.IsSelected = false;
+            OnEnsemblesChanged();
         }
 
         internal void Refresh()
         {
+            _ = LoadItems();
+        }
+
+        /// <summary>
+        /// Lists the service's ensembles, selecting those the current filter holds.
+        /// </summary>
+        private async Task LoadItems()
+        {
+            var ensembles = await _searchFiltersService.GetEnsembles();
+            lock (_syncRoot)
+            {
+                _currentFilter = _searchFiltersService.GetCurrentFilter();
+                foreach (var item in _items)
+                    item.PropertyChanged -= ItemChangedHandler;
+                _items.Clear();
+                foreach (var ensemble in ensembles)
+                {
+                    var item = new EnsembleFilterItem(ensemble.Id, ensemble.Name)
+                    {
+                        IsSelected = _currentFilter?.Ensembles.Any(x => x.Id == ensemble.Id) == true
+                    };
+                    item.PropertyChanged += ItemChangedHandler;
+                    _items.Add(item);
+                }
+            }
+            OnEnsemblesChanged();
         }
 
         #region Public methods
@@ -111,6 +161,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         /// </summary>
         protected internal void Cleanup()
         {
+            foreach (var item in _items)
+                item.PropertyChanged -= ItemChangedHandler;
         }
 
         #endregion public methods
@@ -119,6 +171,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         private void OnEnsemblesChanged()
         {
+            RaisePropertyChanged(nameof(SelectedEnsemblesCount));
+            RaisePropertyChanged(nameof(IsResetAvailable));
+            EnsemblesChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -127,6 +182,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         /// </summary>
         private void ItemChangedHandler(object sender, PropertyChangedEventArgs e)
         {
+            if (e.PropertyName != nameof(EnsembleFilterItem.IsSelected) || !(sender is EnsembleFilterItem item))
+                return;
+
+            // The selection goes straight into the filter the search reads.
+            if (item.IsSelected)
+                _currentFilter?.AddEnsemble(item.Id, item.Name);
+            else
+                _currentFilter?.RemoveEnsemble(item.Id);
+
+            OnEnsemblesChanged();
         }
 
         #endregion Private methods

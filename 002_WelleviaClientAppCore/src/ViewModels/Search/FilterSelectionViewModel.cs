@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
@@ -30,6 +32,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
             _dialogService = dialogService;
             _userProfileService = userProfileService;
 
+            EnsemblesFilter = new EnsemblesFilterViewModel(navigationService, searchFiltersService);
+            InstrumentsFilter = new InstrumentsFilterViewModel(navigationService, searchFiltersService);
+            EnsemblesFilter.EnsemblesChanged += FilterChangedHandler;
+            InstrumentsFilter.InstrumentsChanged += FilterChangedHandler;
+
             SelectEnsembleFilter = new MvxCommand(SelectEnsembleFilterHanlder);
             SelectInstrumentFilter = new MvxCommand(SelectInstrumentFilterHanlder);
             ClearFiltersCommand = new MvxCommand(ClearFiltersHandler);
@@ -44,7 +51,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
             });
             // The can-execute check is evaluated again only when RefreshCommands runs, which
             // happens each time CurrentState is assigned.
-            SaveFilterCommand = new MvxCommand(() => _dialogService.ShowInputPopup(StringResources.FilterSave, OnSaveSearchFilter),
+            SaveFilterCommand = new MvxCommand(() => _navigationService.Navigate<NewFilterViewModel>(),
                                                () => CurrentState == FilterState.Update || CurrentState == FilterState.Save);
         }
 
@@ -66,7 +73,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         /// This depends on EnsemblesFilter and InstrumentsFilter being assigned before a view
         /// binds; they have no setter, so only an initializer can set them.
         /// </summary>
-        public bool IsAnyFilterSelected => EnsemblesFilter.IsAnyEnsembleSelected || InstrumentsFilter.IsAnyInstrumentSelected;
+        public bool IsAnyFilterSelected => EnsemblesFilter.SelectedEnsemblesCount > 0 || InstrumentsFilter.SelectedInstrumentsCount > 0;
 
         /// <summary>
         /// Back is offered only once some filter has been saved, so the setter raises
@@ -109,11 +116,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         public EnsemblesFilterViewModel EnsemblesFilter { get; }
 
-        public int SelectedEnsemblesCount => EnsemblesFilter.SelectedCount;
+        public int SelectedEnsemblesCount => EnsemblesFilter.SelectedEnsemblesCount;
 
         public InstrumentsFilterViewModel InstrumentsFilter { get; }
 
-        public int SelectedInstrumentsCount => InstrumentsFilter.SelectedCount;
+        public int SelectedInstrumentsCount => InstrumentsFilter.SelectedInstrumentsCount;
 
         public TaskCompletionSource<object> CloseCompletionSource { get; set; }
 
@@ -128,14 +135,24 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
             base.ViewDestroy(viewFinishing);
         }
 
-        public override void ViewAppearing()
+        public override async Task Initialize()
+        {
+            await base.Initialize();
+            await EnsemblesFilter.Initialize();
+            await InstrumentsFilter.Initialize();
+        }
+
+        public override async void ViewAppearing()
         {
             base.ViewAppearing();
+            // The child screens may have changed the current filter; both lists read it again.
+            await EnsemblesFilter.Initialize();
+            await InstrumentsFilter.Initialize();
             // The profile's board filter is read again on every appearance, so changes made on the
             // child filter screens are picked up. A null Uic means the filter has never been
             // saved.
-            _currentFilter = _userProfileService.Preferences.BoardFilter;
-            CurrentState = _currentFilter.Uic == null ? FilterState.Save : FilterState.Update;
+            _currentFilter = _searchFiltersService.GetCurrentFilter();
+            CurrentState = IsAnyFilterSaved ? FilterState.Update : FilterState.Save;
             RaisePropertyChanged(() => IsAnyFilterSelected);
             RaisePropertyChanged(() => CanSaveFilter);
             RaisePropertyChanged(() => CanApplyFilter);
@@ -165,12 +182,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         {
             // The current state is passed on so the child screen can tell whether it is editing a
             // saved filter or building a new one.
-            _navigationService.Navigate<EnsemblesFilterViewModel, FilterStateArgument>(new FilterStateArgument { State = _currentState });
+            _navigationService.Navigate<EnsemblesFilterViewModel>();
         }
 
         private void SelectInstrumentFilterHanlder()
         {
-            _navigationService.Navigate<InstrumentsFilterViewModel, FilterStateArgument>(new FilterStateArgument { State = _currentState });
+            _navigationService.Navigate<InstrumentsFilterViewModel>();
         }
 
         private void OnFilterStateChanged(FilterState state)
@@ -188,6 +205,24 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         }
 
         private void InvalidateFilterSelectionPageState()
-        { }
+        {
+            _navigationService.Navigate<SavedFiltersViewModel>();
+        }
+
+        private void RefreshCommands()
+        {
+            SaveFilterCommand?.RaiseCanExecuteChanged();
+        }
+
+        /// <summary>
+        /// The filter screens write their selection into the current filter; applying tells the
+        /// search it changed and closes with true.
+        /// </summary>
+        private async Task ApplyFilters()
+        {
+            _searchFiltersService.RefreshCurrentFilter();
+            CloseCompletionSource?.TrySetResult(true);
+            await _navigationService.Close(this, true);
+        }
     }
 }

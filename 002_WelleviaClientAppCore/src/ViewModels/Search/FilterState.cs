@@ -10,6 +10,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         /// </summary>
         Selector,
         Ensemble,
-        Instrument
+        Instrument,
+        Save,
+        Update
     }
 }

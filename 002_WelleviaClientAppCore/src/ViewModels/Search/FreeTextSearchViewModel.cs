@@ -1,4 +1,13 @@
 using System;
+using Wellevia.ClientApp.Core.Extensions;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using MvvmCross;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.Shared;
 using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
@@ -24,10 +33,26 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         private readonly bool _searchOnChange;
         private string _freeTextString;
         private RecentSearchesAggregator _recentSearchesAggregator;
+        private string _searchTerm;
+        private bool _noContentMessageIsVisible;
+        private bool _isLoading;
+        protected readonly object ItemsLock = new object();
         public OfflineStateViewModel OfflineStateViewModel { get; } = new OfflineStateViewModel();
+
+        public FreeTextSearchViewModel()
+            : base(Mvx.Resolve<ILibraryService>(), Mvx.Resolve<IMvxNavigationService>())
+        {
+            _userProfileManager = Mvx.Resolve<IUserProfileManager>();
+            _searchPlatform = Mvx.Resolve<IPlatformInvoke<ISearchApi>>();
+            _searchOnChange = true;
+            _recentSearchesAggregator = new RecentSearchesAggregator(_userProfileManager, term => FreeTextString = term);
+            ClearFreeTextCommand = new MvxCommand(() => FreeTextString = string.Empty);
+            LoadRecents();
+        }
 
         public string FreeTextString
         {
+            get => _searchTerm;
             set
             {
                 // Each change starts a background search with the value at that moment, so several
@@ -42,6 +67,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         public MvxObservableCollection<SearchRecentModel> RecentSearches { get; } = new MvxObservableCollection<SearchRecentModel>();
 
         public IMvxCommand ClearFreeTextCommand { get; private set; }
+
+        public bool NoContentMessageIsVisible
+        {
+            get => _noContentMessageIsVisible;
+            set => SetProperty(ref _noContentMessageIsVisible, value);
+        }
+
+        public bool IsLoading
+        {
+            get => _isLoading;
+            set => SetProperty(ref _isLoading, value);
+        }
 
         public void CheckConnectivity()
         {
@@ -69,41 +106,41 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
                     return;
                 }
 
-                Settings.LastSearchTerm = term;
+                _recentSearchesAggregator.AddSearchTermToRecent(term);
 
                 Items.Clear();
                 LoadRecents();
 
                 bool added = false;
-                if (!string.IsNullOrEmpty(term) && term.Length >= TextFieldMinimumLength && artistResult != null && artistResult.Artists != null && artistResult.Artists.Items != null)
+                if (!string.IsNullOrEmpty(term) && term.Length >= TextFieldMinimumLength && artistResult != null && artistResult.Items != null)
                 {
-                    if (artistResult.Artists.TotalCount > 0)
+                    if (artistResult.Items.Count > 0)
                     {
-                        Items.Add(new SectionTitleItemViewModel { Title = StringResources.SearchArtistsHeading });
-                        foreach (ArtistSearchViewModel result in artistResult.Artists.Items)
+                        Items.Add(new SearchItemTitleViewModel { Title = AppResource.Artists });
+                        foreach (ArtistProfileSearchViewModel result in artistResult.Items)
                         {
-                            Items.Add(new ArtistItemViewModel(result));
+                            Items.Add(new ArtistInfoViewModel(result, Navigate, _libraryService));
                         }
 
                         added = true;
                     }
                 }
 
-                if (!string.IsNullOrEmpty(term) && term.Length >= TextFieldMinimumLength && playlistResult != null && playlistResult.Playlists != null && playlistResult.Playlists.Items != null)
+                if (!string.IsNullOrEmpty(term) && term.Length >= TextFieldMinimumLength && playlistResult != null && playlistResult.Items != null)
                 {
-                    if (playlistResult.Playlists.TotalCount > 0)
+                    if (playlistResult.Items.Count > 0)
                     {
                         // Sections after the first get a spacer before their heading, so "added"
                         // records whether any section has been written yet.
                         if (added)
                         {
-                            Items.Add(new SectionSpaceItemViewModel());
+                            Items.Add(new SearchItemTitleViewModel());
                         }
 
-                        Items.Add(new SectionTitleItemViewModel { Title = StringResources.SearchPlaylistsHeading });
-                        foreach (PlaylistSearchViewModel result in playlistResult.Playlists.Items)
+                        Items.Add(new SearchItemTitleViewModel { Title = AppResource.Playlists });
+                        foreach (PlaylistSearchViewModel result in playlistResult.Items)
                         {
-                            Items.Add(new PlaylistItemViewModel(result));
+                            Items.Add(new PlaylistInfoViewModel(result, Navigate, _libraryService));
                         }
 
                         added = true;
@@ -114,10 +151,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
                 {
                     if (added)
                     {
-                        Items.Add(new SectionSpaceItemViewModel());
+                        Items.Add(new SearchItemTitleViewModel());
                     }
 
-                    Items.Add(new SectionTitleItemViewModel { Title = StringResources.SearchSheetMusicHeading });
+                    Items.Add(new SearchItemTitleViewModel { Title = AppResource.Music });
 
                     foreach (BaseItemViewModel item in editionItems)
                     {
@@ -130,7 +167,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
                     // were added.
                     if (!added)
                     {
-                        Items.Add(new NoContentItemViewModel());
+                        Items.Add(new SearchItemTitleViewModel { Title = AppResource.Search_NoResult_Title });
                     }
                 }
 
@@ -138,5 +175,91 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
                 HideLoading();
             }
         }
+
+        #region Search
+
+        protected override Task LoadItemsInternal(CancellationToken cancellationToken)
+        {
+            return GetPlatformResultsAndOutputToList(_searchTerm);
+        }
+
+        /// <summary>
+        /// One call already lists every section, so there is no further page.
+        /// </summary>
+        protected override Task LoadNextItemsIntenal(string continuationToken, CancellationToken cancellationToken)
+        {
+            return Task.CompletedTask;
+        }
+
+        protected override int GetRequestToken()
+        {
+            return (_searchTerm ?? string.Empty).GetHashCode();
+        }
+
+        /// <summary>
+        /// Asks the server for artists, playlists and editions matching the term and lists them.
+        /// </summary>
+        private async Task GetPlatformResultsAndOutputToList(string term)
+        {
+            if (string.IsNullOrWhiteSpace(term) || term.Length < TextFieldMinimumLength)
+            {
+                EmptyOutputList();
+                return;
+            }
+
+            IsLoading = true;
+            try
+            {
+                var result = await _searchPlatform.Invoke2(api => api.SearchAll(new SimpleQuery { QueryStr = term }));
+                if (result == null)
+                {
+                    HideLoading();
+                    return;
+                }
+
+                IList<BaseItemViewModel> editionItems = (result.Editions?.Items ?? new List<EditionSearchViewModel>())
+                    .Select(x => (BaseItemViewModel)new EditionItemViewModel(x, Navigate, _libraryService))
+                    .ToList();
+                OutputResults(result.Artists, result.Playlist, editionItems);
+                RefreshSearchState(_recentSearchesAggregator.RecentSearches.Count > 0);
+            }
+            catch (PlatformInvokeException)
+            {
+                HideLoading();
+                NoContentMessageIsVisible = true;
+            }
+        }
+
+        private void EmptyOutputList()
+        {
+            lock (ItemsLock)
+            {
+                Items.Clear();
+            }
+            NoContentMessageIsVisible = false;
+            HideLoading();
+            RefreshSearchState(RecentSearches.Count > 0);
+        }
+
+        private void LoadRecents()
+        {
+            _recentSearchesAggregator.Load();
+            RecentSearches.ReplaceWith(_recentSearchesAggregator.RecentSearches);
+        }
+
+        private void HideLoading()
+        {
+            IsLoading = false;
+        }
+
+        /// <summary>
+        /// Opens the page of a found artist, playlist or edition.
+        /// </summary>
+        private Task Navigate(NavLink link)
+        {
+            return _navigationService.NavigateToLink(link);
+        }
+
+        #endregion
     }
 }

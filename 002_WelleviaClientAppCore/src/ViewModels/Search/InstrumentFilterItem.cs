@@ -11,6 +11,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
     public class InstrumentFilterItem : MvxNotifyPropertyChanged
     {
         private int _count;
+        private bool _isSelected;
 
         public InstrumentFilterItem(int uic, string name, int count, int displayOrder, Action clickAction)
         {
@@ -39,7 +40,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         public int DisplayOrder{ get; }
 
-        public bool IsSelected { get; }
+        public bool IsSelected
+        {
+            get => _isSelected;
+            set => SetProperty(ref _isSelected, value);
+        }
 
         public int Count
         {

@@ -1,18 +1,16 @@
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Definitions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using System;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using Wellevia.ClientApp.Core.Services.UserProfile;
 using System.ComponentModel;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.Shared.Definitions;
 using MvvmCross.Plugin.Messenger;
-using Wellevia.ClientApp.Core.Messaging;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Search
 {
@@ -94,6 +92,33 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         #region Actions
 
+        /// <summary>
+        /// Lists the service's instruments; those in the current filter start selected with their
+        /// count.
+        /// </summary>
+        public override async Task Initialize()
+        {
+            await base.Initialize();
+            var instruments = await _searchFiltersService.GetInstruments();
+            _currentFilter = _searchFiltersService.GetCurrentFilter();
+            this.Items = new MvxObservableCollection<InstrumentFilterItem>();
+            foreach (var item in this._allItems)
+                item.PropertyChanged -= ItemChangedHandler;
+            this._allItems.Clear();
+            foreach (var instrument in instruments)
+            {
+                var selected = _currentFilter?.Instruments.FirstOrDefault(x => x.Uic == instrument.Uic);
+                InstrumentFilterItem item = null;
+                item = new InstrumentFilterItem(instrument.Uic, instrument.Name, selected?.Count ?? 1, instrument.DisplayOrder, () => item.IsSelected = !item.IsSelected)
+                {
+                    IsSelected = selected != null
+                };
+                item.PropertyChanged += ItemChangedHandler;
+                this._allItems.Add(item);
+            }
+            Reset();
+        }
+
         internal void Reset()
         {
             this.SelectedItems.Clear();
@@ -110,6 +135,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         }
 
         /// <summary>
+        /// Unselects every instrument, so each one is listed again with the unselected ones.
+        /// </summary>
+        internal void ClearSelection()
+        {
+            foreach (var item in this._allItems.Where(x => x.IsSelected).ToList())
+                item.IsSelected = false;
+            Reset();
+        }
+
+        /// <summary>
         /// An empty or null SearchTerm matches every item. The match is a case-insensitive
         /// substring test, so "vio" matches "Violin" and "Viola".
         /// </summary>
@@ -117,7 +152,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         {
             var isSearchAvailable = !string.IsNullOrEmpty(this.SearchTerm);
             var data = this._allItems
-                .Where(x => isSearchAvailable? x.Title.ToLowerInvariant().Contains(this.SearchTerm.ToLowerInvariant()): true);
+                .Where(x => isSearchAvailable? x.Name.ToLowerInvariant().Contains(this.SearchTerm.ToLowerInvariant()): true);
 
             // Clear and AddRange run under one lock so that two Refresh calls do not interleave
             // and leave Items with mixed results.
@@ -163,8 +198,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
             if (!(sender is InstrumentFilterItem instrumentItem))
                 return;
 
+            // The selection goes straight into the filter the search reads.
             if (instrumentItem.IsSelected)
-                this.SelectedItems.SortedInsert(instrumentItem, o => o.DisplayOrder);
+                _currentFilter?.AddOrUpdateInstrument(instrumentItem.Uic, instrumentItem.Name, instrumentItem.Count);
+            else
+                _currentFilter?.RemoveInstrument(instrumentItem.Uic);
+
+            if (instrumentItem.IsSelected)
+                this.SelectedItems.Insert(this.SelectedItems.Count(o => o.DisplayOrder <= instrumentItem.DisplayOrder), instrumentItem);
             else
                 this.SelectedItems.Remove(instrumentItem);
 

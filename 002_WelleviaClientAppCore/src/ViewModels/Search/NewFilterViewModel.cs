@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
@@ -23,6 +26,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         private string _titleString;
         private string _validationMessage;
+        private bool _isInitialized;
 
         public NewFilterViewModel(ISearchFiltersService searchFiltersService, IDialogService dialogService, IUserProfileService userProfileService, IValidator validator, IMvxNavigationService navigationService)
         {
@@ -56,6 +60,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         [StringLengthValidation(TitleFieldMinimumLength, 250, "NameLengthValidation", MessageSeverity.Error, Order = 2)]
         public string TitleString
         {
+            get => _titleString;
             set => SetProperty(ref _titleString, value);
         }
 
@@ -69,9 +74,50 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
             set => SetProperty(ref _validationMessage, value);
         }
 
+        public bool IsInitialized
+        {
+            get => _isInitialized;
+            private set => SetProperty(ref _isInitialized, value);
+        }
+
+        #endregion
+
+        #region Lifecycle
+
+        public override async Task Initialize()
+        {
+            await base.Initialize();
+            IsInitialized = true;
+        }
+
         #endregion
 
         #region Actions
+
+        /// <summary>
+        /// Saves the current filter under the entered title; an invalid title only shows its
+        /// validation message.
+        /// </summary>
+        private async Task SaveFilter()
+        {
+            _validator.ClearValidationErrors();
+            if (!_validator.IsValid(this))
+            {
+                TitleValidationMessage = _validator.GetValidationErrorForField(nameof(TitleString));
+                return;
+            }
+
+            TitleValidationMessage = null;
+            var filter = _searchFiltersService.GetCurrentFilter();
+            var data = new SearchFilterData
+            {
+                Ensembles = filter?.Ensembles?.ToList() ?? new List<EnsembleItem>(),
+                Instruments = filter?.Instruments?.ToList() ?? new List<InstrumentItem>()
+            };
+
+            if (await _userProfileService.SaveFilter(TitleString?.Trim(), data))
+                await _navigationService.Close(this);
+        }
 
         private void Back()
         {

@@ -1,17 +1,17 @@
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Definitions;
-using Wellevia.ClientApp.Core.Messaging;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services.UserProfile;
-using Wellevia.Shared.Definitions;
 using MvxCommand = MvvmCross.Commands.MvxCommand;
 using MvvmCross.Plugin.Messenger;
-using Wellevia.ClientApp.Core.MvxResult;
-using Wellevia.Platform.Contracts.Exceptions;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Search
 {
@@ -38,9 +38,31 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
         #region Public Event Handlers
 
+        /// <summary>
+        /// Lists the saved filters, newest first.
+        /// </summary>
+        public override async Task Initialize()
+        {
+            await base.Initialize();
+            var filters = await this._userProfileService.GetFilters() ?? new List<SearchFilterModel>();
+            foreach (var filter in filters.OrderByDescending(x => x.CreatedAt))
+            {
+                var item = new SearchFilterItemViewModel(filter);
+                item.FilterSelected += SelectFilterHandler;
+                item.DeleteRequested += DeleteFilterHandler;
+                this.Items.Add(item);
+            }
+            RaisePropertyChanged(nameof(AnyFiltersSaved));
+        }
+
         public override void ViewDestroy(bool viewFinishing = true)
         {
             base.ViewDestroy(viewFinishing);
+            foreach (var item in this.Items)
+            {
+                item.FilterSelected -= SelectFilterHandler;
+                item.DeleteRequested -= DeleteFilterHandler;
+            }
 
         }
 
@@ -64,7 +86,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
                 return;
 
 
-            this._userProfileService.SelectSearchFilter(e.Model.Id);
+            this._searchFilterService.SetCurrentFilter(JsonConvert.DeserializeObject<SearchFilterData>(e.Model.Data ?? string.Empty));
             this._navigationService.Close(this);
         }
 
@@ -78,20 +100,20 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
             // Read before the removal, because deleting the filter that is currently in use clears
             // the selection and closes the screen.
-            var isFilterSelected = e.Model.IsDefault;
+            var isFilterSelected = IsCurrentFilter(e.Model);
 
             // This call runs outside the try, so a failure here skips both the profile update and
             // the list removal.
-            await this._searchFilterService.RemoveFilter(e.Model.Id);
+            await this._userProfileService.DeleteEntry(e.Model.Id);
 
             try
             {
                 // Deleting the selected filter clears the selection; deleting any other filter
                 // pushes the changed filter list.
                 if (isFilterSelected)
-                    await this._userProfileService.SelectSearchFilter(null);
+                    this._searchFilterService.Reset();
                 else
-                    await this._userProfileService.PushSearchFilters();
+                    await this._userProfileService.QuerySavedFilters();
             }
             catch (Exception exc)
             {
@@ -103,6 +125,23 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
 
             if (isFilterSelected)
                 await this._navigationService.Close(this);
+        }
+
+        /// <summary>
+        /// A saved filter is the one in use when it selects the same ensembles and instruments as
+        /// the current filter.
+        /// </summary>
+        private bool IsCurrentFilter(SearchFilterModel model)
+        {
+            var current = this._searchFilterService.GetCurrentFilter();
+            var data = JsonConvert.DeserializeObject<SearchFilterData>(model.Data ?? string.Empty);
+            if (current == null || data == null)
+                return false;
+
+            var ensembles = (data.Ensembles ?? new List<EnsembleItem>()).Select(x => x.Id).OrderBy(x => x);
+            var instruments = (data.Instruments ?? new List<InstrumentItem>()).Select(x => x.Uic).OrderBy(x => x);
+            return ensembles.SequenceEqual(current.Ensembles.Select(x => x.Id).OrderBy(x => x))
+                && instruments.SequenceEqual(current.Instruments.Select(x => x.Uic).OrderBy(x => x));
         }
 
         #endregion
@@ -140,11 +179,30 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
             public IMvxCommand SelectCommand { get; private set; }
 
             public string Name => this._searchFilterModel.Name;
-            public string CreatedAgo => this._searchFilterModel.CreatedAgo;
+            public string CreatedAgo => FormatAgo(DateTime.UtcNow - this._searchFilterModel.CreatedAt.ToUniversalTime());
 
             #endregion
 
             #region Helper Functions
+
+            private static string FormatAgo(TimeSpan age)
+            {
+                if (age.TotalDays >= 365)
+                    return AppResource.DateInterval_OneYearAgo;
+                if (age.TotalDays >= 30)
+                    return AppResource.DateInterval_OneMonthAgo;
+                if (age.TotalDays >= 7)
+                    return AppResource.DateInterval_OneWeekAgo;
+                if (age.TotalDays >= 1)
+                    return AppResource.DateInterval_OneDayAgo;
+                if (age.TotalHours >= 2)
+                    return string.Format(AppResource.DateInterval_HoursAgo, (int)age.TotalHours);
+                if (age.TotalHours >= 1)
+                    return AppResource.DateInterval_OneHourAgo;
+                if (age.TotalMinutes >= 2)
+                    return string.Format(AppResource.DateInterval_MinutesAgo, (int)age.TotalMinutes);
+                return AppResource.DateInterval_OneMinutAgo;
+            }
 
             private void OnDeleteRequest()
             {

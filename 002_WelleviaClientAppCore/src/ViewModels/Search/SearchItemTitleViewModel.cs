@@ -1,4 +1,3 @@
-using Wellevia.ClientApp.ScoreViewer.Shared.ApiContracts.Responses;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Search
 {
@@ -7,7 +6,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
     /// </summary>
     public class SearchItemTitleViewModel: BaseItemViewModel, ISearchItemViewModel
     {
-        public SearchItemType ItemType { get; } = SearchItemType.SectionTitle;
+        public SearchItemType ItemType { get; } = SearchItemType.Title;
 
         private string _title;
         public string Title { get => _title; set => SetProperty(ref _title, value); }

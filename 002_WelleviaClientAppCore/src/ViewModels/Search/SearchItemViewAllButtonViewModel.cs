@@ -1,5 +1,4 @@
 using MvvmCross.Commands;
-using Wellevia.ClientApp.ScoreViewer.Shared.ApiContracts.Responses;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Search
 {
@@ -8,13 +7,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
     /// </summary>
     public class SearchItemViewAllButtonViewModel: BaseItemViewModel, ISearchItemViewModel
     {
-        public SearchItemType ItemType { get; } = SearchItemType.ViewAllButton;
+        public SearchItemType ItemType { get; } = SearchItemType.ShowAllButton;
 
         private string _title;
         private MvxAsyncCommand _viewAllCommand;
 
         public string Title { get => _title; set => SetProperty(ref _title, value); }
 
-        public MvxAsyncCommand ViewAllCommand { set => SetProperty(ref _viewAllCommand, value); }
+        public MvxAsyncCommand ViewAllCommand { get => _viewAllCommand; set => SetProperty(ref _viewAllCommand, value); }
     }
 }

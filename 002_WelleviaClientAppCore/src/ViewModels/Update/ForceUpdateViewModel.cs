@@ -5,7 +5,6 @@ using MvvmCross.Commands;
 using MvvmCross.Localization;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Constants;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models.Cms.Release;
 using Wellevia.ClientApp.Core.Services.Essentials;
@@ -58,14 +57,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.Update
 
         public override void Prepare(CmsSettings cmsRelease)
         {
-            var res = MvxLanguageConverter.GetOrNull(LanguageService.DefaultLanguage, cmsRelease.Localisations);
-            var locRes = res ?? cmsRelease.Localisations[0];
-            Title = locRes.ForceUpdate;
-            Description = locRes.ForceUpdateDescription;
-            UpdateBtnLbl = locRes.UpdateButtonLabel;
-            ReleaseNotesHtml = locRes.ReleaseNotes;
-            CurrentVersion = _appVersion.DisplayVersion.ToString();
-            _appstoreLink = cmsRelease.Link ?? AppConstants.PlayStoreDefaultLink;
+            var locRes = cmsRelease.LastVersion;
+            Title = locRes.Title;
+            Description = locRes.Subtitle;
+            UpdateBtnLbl = locRes.CallToAction;
+            ReleaseNotesHtml = locRes.Description;
+            CurrentVersion = _appVersion.Version;
+            UpdateCanBeSkipped = !locRes.ForceUpdate;
+            _appstoreLink = cmsRelease.StoreUrl;
         }
 
         /**************************** Commands ****************************/
@@ -74,10 +73,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Update
         {
             if (!Uri.TryCreate(_appstoreLink, UriKind.Absolute, out var link))
             {
-                link = new Uri(AppConstants.HomeSiteUrl + AppConstants.HomeForceUpdatePath);
+                link = new Uri(AppLinks.Prod.AppHelp);
             }
 
-            await _browser.TryOpenAsync(link);
+            await _browser.OpenAsync(link);
         }
 
         private async Task SkipAsync()

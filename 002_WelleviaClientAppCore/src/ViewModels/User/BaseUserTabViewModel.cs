@@ -15,11 +15,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
         /// <summary>
         /// Bindings are notified only when the value changes.
         /// </summary>
-        public bool IsSkeleton { set => SetProperty(ref _isSkeleton, value); }
+        public bool IsSkeleton { get => _isSkeleton; set => SetProperty(ref _isSkeleton, value); }
         private bool _isSkeleton;
 
         public BaseUserTabViewModel()
         {
+            _syncRoot = new object();
         }
 
         public override void ViewDisappearing()
@@ -27,7 +28,36 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
             base.ViewDisappearing();
         }
 
-        public void LoadData() { }
+        /// <summary>
+        /// Loads the tab's data the first time the tab is asked; skeletons show while it loads.
+        /// </summary>
+        public void LoadData()
+        {
+            lock (_syncRoot)
+            {
+                if (_isDataLoaded)
+                {
+                    return;
+                }
+
+                _isDataLoaded = true;
+            }
+
+            _ = LoadDataAsync();
+        }
+
+        private async Task LoadDataAsync()
+        {
+            IsSkeleton = true;
+            try
+            {
+                await RepopulateData();
+            }
+            finally
+            {
+                IsSkeleton = false;
+            }
+        }
 
         /// <summary>
         /// Each subclass supplies its own way of refreshing the tab's data.

@@ -1,3 +1,4 @@
+using MvvmCross;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Services;
@@ -16,6 +17,20 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
         public NotifyViewModel(string message, NotifyIcon notifyIcon = NotifyIcon.Tick)
         {
+            _icons = new Dictionary<NotifyIcon, Func<INotifyPopupIconProvider, string>>
+            {
+                [NotifyIcon.Tick] = provider => provider.TickIcon,
+                [NotifyIcon.Heart] = provider => provider.HeartIcon
+            };
+
+            Message = message;
+            NotifyIcon = notifyIcon;
+
+            // The platform hands in the icon images; without a provider the popup shows no image.
+            if (Mvx.IoCProvider.TryResolve<INotifyPopupIconProvider>(out var iconProvider))
+            {
+                Image = _icons[notifyIcon](iconProvider);
+            }
         }
 
         /// <summary>
@@ -25,6 +40,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
         public NotifyIcon NotifyIcon
         {
+            get => _notifyIcon;
             set => SetProperty(ref _notifyIcon, value);
         }
 
@@ -36,6 +52,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
         public string Message
         {
+            get => _message;
             set => SetProperty(ref _message,value);
         }
 
@@ -44,6 +61,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
         public string Image
         {
             // SetProperty raises change notification only when the value actually changes.
+            get => _image;
             set => SetProperty(ref _image, value);
         }
 

@@ -19,6 +19,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
         [StringLengthValidation(1, 512, "NameLengthValidation", MessageSeverity.Error, Order = 2)]
         public string Title
         {
+            get => _title;
             set => SetValidatedProperty(ref _title, value, nameof(Title));
         }
 
@@ -28,6 +29,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
         [StringLengthValidation(1, 512, "NameLengthValidation", MessageSeverity.Error, Order = 2)]
         public string Artist
         {
+            get => _artist;
             set => SetValidatedProperty(ref _artist, value, nameof(Artist));
         }
 
@@ -37,6 +39,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
         [StringLengthValidation(1, 512, "NameLengthValidation", MessageSeverity.Error, Order = 2)]
         public string Instruments
         {
+            get => _instruments;
             set => SetValidatedProperty(ref _instruments, value, nameof(Instruments));
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
@@ -13,6 +14,8 @@ using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Services.Settings;
+using Wellevia.ClientApp.Core.Factory;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
@@ -23,8 +26,7 @@ using Wellevia.Shared;
 namespace Wellevia.ClientApp.Core.ViewModels.User
 {
 	/// <summary>
-	/// Lists the user's own annotations, one page at a time, with search and sorting. The ribbon's
-	/// center link points at this view model.
+	/// Lists the user's own annotations, one page at a time, with search and sorting.
 	/// </summary>
 	public class UserAnnotationsViewModel : 
 		MvxViewModel, 
@@ -58,7 +60,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			IMvxMessenger messenger,
 			IRibbonViewModel ribbonViewModel)
 		{
-			_logger = MvxLog.Instance;
+			_logger = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<UserAnnotationsViewModel>();
 			_navigationService = navigationService;
 			_editionService = editionService;
 			_dialogService = dialogService;
@@ -73,40 +75,26 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			ClearSearchFieldCommand = new MvxCommand(() => SearchTerm = string.Empty);
 
 			RibbonModel = ribbonViewModel;
-			RibbonModel.CenterLinkProvider = this;
-			_annotationsAggregator = new LibraryDataAggregator<AnnotationInfoViewModel>(annotationService.GetAllAsync);
+			_annotationsAggregator = new LibraryDataAggregator<AnnotationInfoViewModel>(FetchItemsPage);
 
 			ViewOptions = new PageViewModel();
-
-			SortViewModel = new SortMenuViewModel(_messenger);
-
-			// Subscribed once for the whole life of the view model and never disposed here, so
-			// reloads also run while the view is hidden.
-			_annotationsRefreshToken = _messenger.Subscribe<AnnotationsChangedMessage>(HandleAnnotationsChanged);
+			_title = Localization.Default.GetText("Annotations");
 		}
 		public override void Prepare()
 		{
 			// Replaces the instance made in the constructor, so bindings made to ViewOptions
 			// before Prepare see the old object.
-			ViewOptions = new PageViewModel()
-			{
-				BackLinkProvider = new NavLinkProvider(() => new NavLink("", _navigationService.Close, _uiSettingsAccessorService.AppIsLandscape)),
-				ForwardLinkProvider = (parent, token) => UserNavigationViewModel.ProvideUserLink(_userProfileManager, _dialogService, _navigationService, parent, token),
-				SearchRequested = true,
-				FavouritesModeOn = false,
-				SortOptionsProvider = new SortOptionsProvider(MenuModelSortValues.Creation | MenuModelSortValues.Published | MenuModelSortValues.Alphabetical)
-			};
+			ViewOptions = new PageViewModel();
 			base.Prepare();
 		}
 
 		public override void ViewAppearing()
 		{
-			// In landscape only the annotations link is active; in portrait the profile link is
-			// added as well.
-			_userLink = _uiSettingsAccessorService.IsLandscape ? UserLink.Annotations : UserLink.Annotations | UserLink.Profile;
-			RibbonModel.ViewModelChanged(this, CancellationToken.None);
-			SortViewModel.ViewModelChanged(ViewOptions.SortOptionsProvider);
+			// The listed annotations are the signed-in user's own, so the user is their author.
+			var profile = _userProfileManager.Profile;
+			_userLink = new UserLink { Id = profile?.UserId, Name = $"{profile?.FirstName} {profile?.LastName}".Trim() };
 			base.ViewAppearing();
+			_ = Reload();
 		}
 
 		public override void ViewDisappearing()
@@ -122,36 +110,74 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		/// Items the filter rejects are dropped after paging, so a page can hold fewer than
 		/// pageSize items. An empty result still reports success.
 		/// </summary>
-		async Task<DataAggregationResult<AnnotationInfoViewModel>> ILibraryItemsViewModel<AnnotationInfoViewModel>.FetchItemsPage(int page, int pageSize, string searchTerm, PageViewModel viewOptions, CancellationToken cancellationToken)
+		private async Task<DataAggregationResult<AnnotationInfoViewModel>> FetchItemsPage(PageViewModel viewOptions, CancellationToken cancellationToken)
 		{
-			var items = await _annotationsAggregator.FetchItemsPage(page, pageSize, searchTerm, viewOptions, cancellationToken);
+			var items = await _annotationService.GetAnnotations();
+			cancellationToken.ThrowIfCancellationRequested();
 
-			// The filter is built once from the whole page, so the services are asked once per
-			// page rather than once per item.
-			var filter = await AnnotationInfoViewModel.CreateFilter(_uploadService, _kdaStoreItemService, items.Items);
-			var result = items.Items
-				.Where(filter)
-				.Select(x => new AnnotationInfoViewModel(_navigationService, _editionService, _kdaStoreItemService, _uploadService, _annotationsAggregator, _userProfileManager, _dialogService, x))
+			// The service returns all annotations at once, so the search term filters them here.
+			var searchTerm = viewOptions?.Filter?.Trim();
+			var result = (items ?? new System.Collections.Generic.List<AnnotationModel>())
+				.Where(x => string.IsNullOrEmpty(searchTerm) || x.Title?.IndexOf(searchTerm, StringComparison.OrdinalIgnoreCase) >= 0)
+				.Select(x => new AnnotationInfoViewModel(x, OpenAnnotation, _userLink))
 				.ToList();
 
-			return new DataAggregationResult<AnnotationInfoViewModel>(true, result);
+			return new DataAggregationResult<AnnotationInfoViewModel>(false, result);
+		}
+
+		/// <summary>
+		/// Opens the annotated part in the score viewer with the annotation's layer.
+		/// </summary>
+		private async Task OpenAnnotation(AnnotationModel annotation)
+		{
+			var navLink = await Mvx.IoCProvider.Resolve<IInstrumentNavLinkFactory>()
+				.CreateBy(annotation.InstrumentId, false, null, annotation.LayerId);
+			if (navLink != null)
+			{
+				await _navigationService.Navigate<FormsScoreViewerViewModel, NavLink>(navLink);
+			}
+		}
+
+		public async Task LoadNextItems()
+		{
+			await _annotationsAggregator.LoadNextItems();
+			HasAnyItems = Items.Count > 0;
+		}
+
+		private async Task Reload()
+		{
+			try
+			{
+				await _annotationsAggregator.Search(_annotationsAggregator.SearchTerm);
+			}
+			catch (OperationCanceledException)
+			{
+			}
+			catch (Exception ex)
+			{
+				_logger.ErrorException("Loading the annotations failed", ex);
+			}
+
+			HasAnyItems = Items.Count > 0;
 		}
 
 		public PageViewModel ViewOptions { get; private set; }
 		
 		private UserLink _userLink;
 		public bool MoreItemsAvailable => _annotationsAggregator.MoreItemsAvailable;
-		public MvxObservableCollection<AnnotationInfoViewModel>  Items => _annotationsAggregator.LibraryItems;
+		public MvxObservableCollection<AnnotationInfoViewModel>  Items => _annotationsAggregator.Items;
 		public IMvxCommand<object> OpenSortMenu { get; }
 
 		public IMvxCommand ClearSearchFieldCommand { get; }
 		
-		public string Title { set => ViewOptions.Title = value; }
+		private string _title;
+		public string Title { get => _title; set => SetProperty(ref _title, value); }
 
 		public string SearchTerm
 		{
 			// Fire-and-forget: the setter returns before the search finishes, and any exception
 			// stays in the discarded task.
+			get => _annotationsAggregator.SearchTerm;
 			set => Task.Run(async () => await _annotationsAggregator.Search(value));
 		}
 
@@ -160,26 +186,24 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		{
 			// UpdateLabels runs as the change callback so that bindings to NoItemsLabel get
 			// refreshed.
-			set => UpdateProperty(ref _hasAnyItems, value, UpdateLabels);
+			get => _hasAnyItems;
+			set
+			{
+				if (SetProperty(ref _hasAnyItems, value))
+					UpdateLabels();
+			}
 		}
 
-		public string NoItemsLabel => $"{Texts.labelNoResult}s";
-
-		/// <summary>
-		/// async void because the messenger needs a void handler; an exception thrown here is not
-		/// returned to the sender.
-		/// </summary>
-		private async void HandleAnnotationsChanged(AnnotationsChangedMessage obj)
-		{
-			await _annotationsAggregator.ReloadCurrentPageAsync(CancellationToken.None);
-		}
+		public string NoItemsLabel => Localization.Default.GetText("MyLibrary_Annotations_NoItemsLabel");
 
 		public SortMenuViewModel SortViewModel { get; }
 		private async Task ExecuteOpenSortMenu(object sender)
 		{
-			// ViewOptions.SortOptions.Value is read before the null check on SortViewModel
-			// applies, so an empty SortOptions throws first.
-			await SortViewModel?.OpenSortMenuAsync(sender, ViewOptions.SortOptionsProvider, ViewOptions.SortOptions.Value);
+			// No sort menu is set for annotations, so there is nothing to open then.
+			if (SortViewModel != null)
+			{
+				await _dialogService.ShowContextMenu(SortViewModel, sender);
+			}
 		}
 
 		private void UpdateLabels()

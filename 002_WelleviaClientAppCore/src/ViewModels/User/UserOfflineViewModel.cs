@@ -10,10 +10,10 @@ using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Messages;
-using Wellevia.ClientApp.Core.Mvx.Converter;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
@@ -61,47 +61,37 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			ClearSearchFieldCommand = new MvxCommand(() => SearchTerm = string.Empty);
 			
 			RibbonModel = ribbonModel;
-			RibbonModel.CenterLinkProvider = this;
 			
 			ViewOptions = new PageViewModel();
 
 			// Pages come from the offline store of the item service, not from annotations.
-			_offlineAggregator = new LibraryDataAggregator<OfflineItemViewModel>(kdaItemService.GetOfflineItemsAsync);
-			SortViewModel = new SortMenuViewModel(_messenger);
+			_offlineAggregator = new LibraryDataAggregator<OfflineItemViewModel>(FetchItemsPage);
+			_title = Localization.Default.GetText("StoredOffline");
 		}
 
 		public string Title
 		{
-			set => ViewOptions.Title = value;
+			get => _title;
+			set => SetProperty(ref _title, value);
 		}
 
 		public IRibbonViewModel RibbonModel { get; }
 
 		public override void Prepare()
 		{
-			// Only alphabetical sorting is offered, and there is no forward link.
-			ViewOptions = new PageViewModel()
-			{
-				BackLinkProvider = new NavLinkProvider(() => new NavLink("", _navigationService.Close, AppSettingsConverter.AppIsLandscape)),
-				SearchRequested = true,
-				FavouritesModeOn = false,
-				SortOptionsProvider = new SortOptionsProvider(MenuModelSortValues.Alphabetical)
-			};
+			ViewOptions = new PageViewModel();
 				
 			base.Prepare();
 		}
 
 		public override void ViewAppearing()
 		{
-			RibbonModel.ViewModelChanged(this, CancellationToken.None);
-			SortViewModel.ViewModelChanged(ViewOptions.SortOptionsProvider);
-			
 			// Subscribed on each appearance and disposed on disappearance, so changes made while
 			// hidden are picked up by the reload of the next page fetch.
-			_itemsChangedSubscriptionToken = _messenger.Subscribe<OfflineItemChangedMessage>(ContextMenuActionHandler);
-			_offlineChangedSubscriptionToken = _messenger.Subscribe<OfflineChangedMessage>(OfflineChangedHandler);
+			_itemsChangedSubscriptionToken = _messenger.Subscribe<OfflineChangedMessage>(ContextMenuActionHandler);
 
 			base.ViewAppearing();
+			_ = Reload();
 		}
 
 		public override void ViewDisappearing()
@@ -129,38 +119,81 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
 		public PageViewModel ViewOptions { get; private set; }
 		public bool MoreItemsAvailable => _offlineAggregator.MoreItemsAvailable;
-		public MvxObservableCollection<OfflineItemViewModel> Items => _offlineAggregator.LibraryItems;
+		public MvxObservableCollection<OfflineItemViewModel> Items => _offlineAggregator.Items;
 		public IMvxCommand<object> OpenSortMenu { get; }
 		public IMvxCommand ClearSearchFieldCommand { get; }
 
 		public string SearchTerm
 		{
+			get => _offlineAggregator.SearchTerm;
 			set => Task.Run(async () => await _offlineAggregator.Search(value));
 		}
 
 		public bool HasAnyItems
 		{
-			set => UpdateProperty(ref _hasAnyItems, value, UpdateLabels);
+			get => _hasAnyItems;
+			set
+			{
+				if (SetProperty(ref _hasAnyItems, value))
+					UpdateLabels();
+			}
 		}
 
-		public string NoItemsLabel => $"{Texts.labelNoResult}s";
+		public string NoItemsLabel => Localization.Default.GetText("MyLibrary_Offline_NoItemsLabel");
 
 		public SortMenuViewModel SortViewModel { get; }
 		
-		async Task<DataAggregationResult<OfflineItemViewModel>> ILibraryItemsViewModel<OfflineItemViewModel>.FetchItemsPage(int page, int pageSize, string searchTerm, PageViewModel viewOptions, CancellationToken cancellationToken)
+		/// <summary>
+		/// The store holds every item at once; the ones kept for offline use that match the search
+		/// term are listed.
+		/// </summary>
+		private async Task<DataAggregationResult<OfflineItemViewModel>> FetchItemsPage(PageViewModel viewOptions, CancellationToken cancellationToken)
 		{
-			var items = await _offlineAggregator.FetchItemsPage(page, pageSize, searchTerm, viewOptions, cancellationToken);
+			var items = await _kdaItemService.GetItemsAsync();
+			cancellationToken.ThrowIfCancellationRequested();
 
-			var filter = await OfflineItemViewModel.CreateFilter(_kdaItemService, items.Items);
-			// Filtering happens after paging, so a page can come back shorter than pageSize.
-			var result = items.Items.Where(filter).Select(x => new OfflineItemViewModel(x, _kdaItemService)).ToList();
+			var searchTerm = viewOptions?.Filter?.Trim();
+			var result = (items ?? Enumerable.Empty<KdaStoreItem>())
+				.Where(x => x.IsOfflineAvailable || x.IsDownloaded)
+				.Where(x => string.IsNullOrEmpty(searchTerm) || x.Title?.IndexOf(searchTerm, StringComparison.OrdinalIgnoreCase) >= 0)
+				.OrderBy(x => x.Title)
+				.Select(x => new OfflineItemViewModel(_uploadService, x, OpenItem))
+				.ToList();
 
-			return new DataAggregationResult<OfflineItemViewModel>(true, result);
+			return new DataAggregationResult<OfflineItemViewModel>(false, result);
+		}
+
+		private async Task OpenItem(NavLink link)
+		{
+			await _navigationService.Navigate<FormsScoreViewerViewModel, NavLink>(link);
+		}
+
+		public async Task LoadNextItems()
+		{
+			await _offlineAggregator.LoadNextItems();
+			HasAnyItems = Items.Count > 0;
+		}
+
+		private async Task Reload()
+		{
+			try
+			{
+				await _offlineAggregator.Search(_offlineAggregator.SearchTerm);
+			}
+			catch (OperationCanceledException)
+			{
+			}
+
+			HasAnyItems = Items.Count > 0;
 		}
 
 		private async Task ExecuteOpenSortMenu(object sender)
 		{
-			await SortViewModel?.OpenSortMenuAsync(sender, ViewOptions.SortOptionsProvider, ViewOptions.SortOptions.Value);
+			// No sort menu is set for offline items, so there is nothing to open then.
+			if (SortViewModel != null)
+			{
+				await _dialogService.ShowContextMenu(SortViewModel, sender);
+			}
 		}
 
 		private void UpdateLabels()
@@ -171,15 +204,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		/// <summary>
 		/// Only update and delete actions are handled; any other action is ignored.
 		/// </summary>
-		private void ContextMenuActionHandler(OfflineItemChangedMessage message)
+		private void ContextMenuActionHandler(OfflineChangedMessage message)
 		{
-			switch (message.Action)
+			switch (message.MessageType)
 			{
-				case Options.MyLibraryUpdate:
+				case MessageType.ItemCached:
 					UpdateItem(message.Item);
 					break;
-				case Options.MyLibraryDelete:
+				case MessageType.ItemStatusChanged when !message.Item.IsOfflineAvailable && Items.Any(x => x.Item.Id == message.Item.Id):
 					DeleteItem(message);
+					break;
+				case MessageType.ItemStatusChanged:
+					UpdateItem(message.Item);
 					break;
 			}
 		}
@@ -200,7 +236,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
 		}
 
-		private void DeleteItem(OfflineItemChangedMessage message)
+		private void DeleteItem(OfflineChangedMessage message)
 		{
 			// First throws when the item is not among the loaded items, for example when it is on
 			// a page not yet fetched.

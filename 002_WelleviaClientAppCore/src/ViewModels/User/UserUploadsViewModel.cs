@@ -42,14 +42,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		public UserUploadsViewModel(IMvxMessenger messenger, IPlatformInvoke<IUploadApi> uploadPlatform, IUploadService uploadService, IRibbonViewModel ribbonModel, IDialogService dialogService)
 		{
 			RibbonModel = ribbonModel;
-			SortViewModel = SortMenuViewModel.CreateByUploadSortOptions();
+			SortViewModel = new SortMenuViewModel(SortMenuType.Uploads);
 
-			Title = LocalizedTextSource.GetText("UploadsTitle");
-			ViewOptions = new PageViewModel
-			{
-				BannerText = LocalizedTextSource.GetText("UploadsTitle"),
-				ViewStyle = ViewStyle.Grid,
-			};
+			Title = Localization.Default.GetText("UploadsTitle");
+			ViewOptions = new PageViewModel();
 
 			_dataAggregator = new LibraryDataAggregator<UploadsInfoViewModel>(GetData);
 
@@ -75,14 +71,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			_uploadsChangeSubscription = _messenger.Subscribe<UploadsChangedMessage>(
 				msg => HandleUploadsChange(msg));
 
-			_offlineChangeSubscription = _messenger.Subscribe<OfflineItemChangedMessage>(
+			_offlineChangeSubscription = _messenger.Subscribe<OfflineChangedMessage>(
 				msg => HandleOfflineChange(msg));
+
+			_ = Reload();
 		}
 
 		public override void ViewDisappearing()
 		{
 			_messenger.Unsubscribe<UploadsChangedMessage>(_uploadsChangeSubscription);
-			_messenger.Unsubscribe<OfflineItemChangedMessage>(_offlineChangeSubscription);
+			_messenger.Unsubscribe<OfflineChangedMessage>(_offlineChangeSubscription);
 		}
 
 		#endregion
@@ -90,8 +88,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		#region Model
 
 		/// <summary>
-		/// Paging fetch: Offset is the count already loaded, so with 40 items loaded and
-		/// NextPageSize 20 the request asks for items 40 to 59.
+		/// Paging fetch: the options carry the search term and the continuation token of the
+		/// page loaded before.
 		/// </summary>
 		private async Task<DataAggregationResult<UploadsInfoViewModel>> GetData(PageViewModel viewOptions, CancellationToken cancellationToken = default)
 		{
@@ -100,31 +98,29 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 				// ViewOptions is cleared both before the request and on failure, so a failed or
 				// cancelled load leaves no options set.
 				_dataAggregator.ViewOptions = null;
-				var searchResult = await _uploadPlatform.Invoke((api, ct) =>
-						api.GetFiles("all", new PagedQuery
-						{
-							Offset = _dataAggregator.SearchResult.Items.Count,
-							PageSize = viewOptions.NextPageSize,
-							Sort = viewOptions.ActiveSortMenu?.SortOption,
-							Query = _dataAggregator.SearchTerm
-						},
-						ct),
-					Priority.UserInitiated,
-					cancellationToken);
+				viewOptions.SortField = ViewOptions.SortField;
+				viewOptions.SortOrder = ViewOptions.SortOrder;
+				var searchResult = await _uploadPlatform.Invoke2(api => api.GetUserUploadsPaged(viewOptions, cancellationToken), false);
 
 				// Stops a result that arrived after cancellation from being returned.
 				cancellationToken.ThrowIfCancellationRequested();
-				var uploadsData = searchResult.Items
-					.Select((x) => _uploadService.NewBetaFileRefModelToUploadsInfoViewModel(x))
+				var uploadsData = (searchResult?.Items ?? new List<UserFileRefModel>())
+					.Select((x) => new UploadsInfoViewModel(x, OpenUpload))
 					.ToList();
 
-				// HasMore stays true while a page returns anything, so paging ends only after one
-				// empty page.
+				// HasMore stays true while a page returns anything and names a next page.
 				var dataAggregationResult = new DataAggregationResult<UploadsInfoViewModel>
 				{
 					Items = uploadsData,
-					HasMore = uploadsData.Count > 0,
-					ViewOptions = viewOptions
+					HasMore = uploadsData.Count > 0 && !string.IsNullOrEmpty(searchResult?.ContinuationToken),
+					ViewOptions = new PageViewModel
+					{
+						PageSize = viewOptions.PageSize,
+						Filter = viewOptions.Filter,
+						SortField = viewOptions.SortField,
+						SortOrder = viewOptions.SortOrder,
+						ContinuationToken = searchResult?.ContinuationToken
+					}
 				};
 
 				return dataAggregationResult;
@@ -144,14 +140,56 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		/// async void because it runs as a messenger callback; items that are not loaded are
 		/// ignored.
 		/// </summary>
-		private async void HandleOfflineChange(OfflineItemChangedMessage message)
+		private void HandleOfflineChange(OfflineChangedMessage message)
 		{
-			var id = message.ItemId;
+			var id = message.Item?.UserFileRefId;
 			var item = Items.FirstOrDefault(x => x.Id == id);
 			if (item != null)
 			{
-				item.IsOffline = await _uploadService.IsAvailableOffline(id);
+				item.IsAvailable = message.Item.IsOfflineAvailable;
 			}
+		}
+
+		private Task OpenUpload(UserFileRefModel file)
+		{
+			return _uploadService.NavigateToUpload(file.Id);
+		}
+
+		private async Task Reload()
+		{
+			try
+			{
+				await _dataAggregator.Search(_dataAggregator.SearchTerm);
+			}
+			catch (OperationCanceledException)
+			{
+			}
+			catch (Exception ex)
+			{
+				await _dialogService.ShowError(ex.Message);
+			}
+
+			HasAnyItems = Items.Count > 0;
+		}
+
+		public async Task LoadNextItems()
+		{
+			await _dataAggregator.LoadNextItems();
+			HasAnyItems = Items.Count > 0;
+		}
+
+		/// <summary>
+		/// Shows the sort menu; a picked entry sorts the uploads from the first page.
+		/// </summary>
+		private async void OpenSortViewModel(object sender)
+		{
+			if (!await _dialogService.ShowContextMenu(SortViewModel, sender) || SortViewModel.SelectedItem == null)
+			{
+				return;
+			}
+
+			ViewOptions.SortField = SortViewModel.SelectedItem.Type.ToString();
+			await Reload();
 		}
 
 		/// <summary>
@@ -159,31 +197,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		/// </summary>
 		private async void HandleUploadsChange(UploadsChangedMessage msg)
 		{
-			switch (msg.Type)
+			switch (msg.UpdateType)
 			{
 				case CRUDType.Create:
-					OnApiFileCreated(msg.FileModel as UserFileRefModel);
+					OnApiFileCreated(await _uploadService.GetUploadInfo(msg.ResourceRef));
 					break;
 				case CRUDType.Update:
-					var oldItem = msg.PreviousState as UploadsInfoViewModel;
-					var newItem = msg.ChangedState as UploadsInfoViewModel;
-
-					// Assumes PreviousState and ChangedState are UploadsInfoViewModel instances.
-					var editItem = Items.FirstOrDefault(i => i.Id == oldItem.Id);
+					// The changed upload is read again and swapped into the loaded item.
+					var editItem = Items.FirstOrDefault(i => i.Id == msg.ResourceRef);
 					if (editItem != null)
 					{
-						editItem.Title = newItem.Title;
-						editItem.Composer = newItem.Composer;
-						editItem.Arranger = newItem.Arranger;
-						editItem.Isbn = newItem.Isbn;
-						editItem.Copyright = newItem.Copyright;
-						editItem.Publisher = newItem.Publisher;
-						editItem.PublishedDate = newItem.PublishedDate;
-						editItem.Tags = newItem.Tags;
+						editItem.UpdateItem(await _uploadService.GetUploadInfo(msg.ResourceRef));
 					}
 					break;
 				case CRUDType.Delete:
-					var deleteItem = Items.FirstOrDefault(i => i.Id == msg.FileId);
+					var deleteItem = Items.FirstOrDefault(i => i.Id == msg.ResourceRef);
 					if (deleteItem != null)
 					{
 						Items.Remove(deleteItem);
@@ -201,23 +229,23 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			// set.
 			if (Items.Count == 0)
 			{
-				Title = LocalizedTextSource.GetText("UploadsTitle");
+				Title = Localization.Default.GetText("UploadsTitle");
 
 				Title += $" ({Items.Count + 1})";
 			}
 			else
 			{
-				Title = LocalizedTextSource.GetText("UploadsTitle") + $" ({Items.Count + 1})";
+				Title = Localization.Default.GetText("UploadsTitle") + $" ({Items.Count + 1})";
 			}
 
-			Items.Insert(0, _uploadService.NewBetaFileRefModelToUploadsInfoViewModel(fileModel));
+			Items.Insert(0, new UploadsInfoViewModel(fileModel, OpenUpload));
 		}
 
 		private void OnFileUploadQueued(string userFileId)
 		{
-			if (Title == LocalizedTextSource.GetText("UploadsTitle"))
+			if (Title == Localization.Default.GetText("UploadsTitle"))
 			{
-				Title = LocalizedTextSource.GetText("UploadsTitle");
+				Title = Localization.Default.GetText("UploadsTitle");
 				var userFileRef = Items.FirstOrDefault(userFileTemp => userFileTemp.Id == userFileId);
 				if (userFileRef != null)
 				{
@@ -226,7 +254,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			}
 			else
 			{
-				Title = LocalizedTextSource.GetText("UploadsTitle") + $" ({Items.Count + 1})";
+				Title = Localization.Default.GetText("UploadsTitle") + $" ({Items.Count + 1})";
 			}
 		}
 
@@ -266,8 +294,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		/// at all.
 		/// </summary>
 		public string NoItemsLabel => !string.IsNullOrEmpty(_dataAggregator.SearchTerm)
-			? LocalizedTextSource.GetText("UploadsTitle") + "."
-			: LocalizedTextSource.GetText("UploadsTitle2");
+			? Localization.Default.GetText("UploadsTitle") + "."
+			: Localization.Default.GetText("UploadsTitle2");
 
 		/// <summary>
 		/// Write-only; cancellation of an earlier search is swallowed and other errors go to the
@@ -275,6 +303,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		/// </summary>
 		public string SearchTerm
 		{
+			get => _dataAggregator.SearchTerm;
 			set
 			{
 				try
@@ -286,12 +315,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 				}
 				catch (Exception ex)
 				{
-					_dialogService.HandleException(ex);
+					_dialogService.ShowError(ex.Message);
 				}
 			}
 		}
 
-		public bool MoreItemsAvailable { get; }
+		public bool MoreItemsAvailable => _dataAggregator.MoreItemsAvailable;
 
 		public bool HasAnyItems
 		{
@@ -301,7 +330,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			{
 				SetProperty(ref _hasAnyItems, value);
 				RaisePropertyChanged(nameof(NoItemsLabel));
-				Title = LocalizedTextSource.GetText("UploadsTitle") + $" ({Items.Count})";
+				Title = Localization.Default.GetText("UploadsTitle") + $" ({Items.Count})";
 			}
 		}
 

@@ -10,6 +10,10 @@ namespace Wellevia.ClientApp.Core.Models.Cms.Release {
 
         public string PlatformName { get; set; }
         public int FreeTrialPeriod { [SuppressMessage("ReSharper", "UnusedMember.Global")] get; set; }
+        /// <summary>
+        /// May be null when the settings carry no free-trial section.
+        /// </summary>
+        public FreeTrialSettings FreeTrial { get; set; }
         public string StoreUrl { [SuppressMessage("ReSharper", "UnusedMember.Global")] get; set; }
         public ReleaseInfo LastVersion { [SuppressMessage("ReSharper", "UnusedMember.Global")] get; set;
         }

@@ -7,6 +7,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
     {
         Recommended,
         RecentlyPlayed,
-        Offline
+        Offline,
+        /// <summary>
+        /// No strip is shown yet.
+        /// </summary>
+        None,
+        Uploads,
+        Playlists,
+        /// <summary>
+        /// Playlists shown stacked rather than in a row.
+        /// </summary>
+        Stack
     }
 }

@@ -17,13 +17,11 @@ using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Infrastructure.Caching;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
 using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.Models.Settings;
-using Wellevia.ClientApp.Core.OfflineManagement.Enums;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
@@ -31,18 +29,21 @@ using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.Services.MyLibrary;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Services.Tutorials;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.Validation;
 using Wellevia.ClientApp.Core.Validation.Annonations;
 using Wellevia.ClientApp.Core.Validation.Messages;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Core.ViewModels.Instrument;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Core.ViewModels.Playlist;
+using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
-using Wellevia.Content;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Shared;
-using Wellevia.Shared.FilterOptionsV2;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 {
@@ -55,7 +56,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         private readonly IPlaylistService                     _playlistService;
         private readonly IContentViewModelFactory             _contentViewModelFactory;
         private readonly IMvxPictureChooserTask               _pictureChooserTask;
-        private readonly IDorvoliaStoreItemService                 _dorvoliaItemService;
+        private readonly IKdaStoreItemService                 _dorvoliaItemService;
         private readonly IMvxMessenger                        _messenger;
         private readonly IUserProfileManager                  _userProfileManager;
         private readonly IValidator                           _validator;
@@ -98,7 +99,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                                   IPlaylistService playlistService,
                                   IContentViewModelFactory contentViewModelFactory,
                                   IMvxPictureChooserTask pictureChooserTask,
-                                  IDorvoliaStoreItemService dorvoliaItemService,
+                                  IKdaStoreItemService dorvoliaItemService,
                                   IMvxMessenger messenger,
                                   IUserProfileManager userProfileManager,
                                   IValidator validator,
@@ -129,7 +130,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             _tutorialPopupService        = tutorialPopupService;
             _dynamicSeatsService         = dynamicSeatsService;
             _tokenStorage                = tokenStorage;
-            OfflineStateViewModel        = new OfflineStateViewModel(Section.MyLibrary);
+            OfflineStateViewModel        = new OfflineStateViewModel(SetContentStripItems);
             UploadMusicCommand           = new MvxAsyncCommand(OnCreateNewUpload);
             NewPlaylistCommand           = new MvxAsyncCommand(OnCreatePlaylistCommand);
             AlreadyHaveAnAccountCommand  = new MvxAsyncCommand(OnAlreadyHaveAnAccountCommand);
@@ -169,9 +170,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         public MvxAsyncCommand<object> ShowContextMenuCommand { get; set; }
 
-        public string MusicianLbl       => AppResources.Musician.ToUpperInvariant();
-        public string UploadMusicLabel  => AppResources.Local_Scores;
-        public string NewPlaylistlabel  => AppResources.NewPlaylist;
+        public string MusicianLbl       => AppResource.Musician.ToUpperInvariant();
+        public string UploadMusicLabel  => AppResource.YourUploads;
+        public string NewPlaylistlabel  => AppResource.NewPlaylist;
 
         /// <summary>
         /// The pattern allows digits, whitespace and '*' around letters but needs at least one
@@ -320,12 +321,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 HasStripItems                      = false;
                 IsStripViewAllVisible              = false;
                 IsSkeletonsVisible                 = true;
-                InstrumentsDescription             = AppResources.MyInstruments;
-                IsHelpVisible                      = _tutorialPopupService.ShouldDisplayMyLibraryPopup;
+                InstrumentsDescription             = Localization.Default.GetText("MyInstruments");
+                IsHelpVisible                      = (await _tutorialPopupService.GetTutorialAreaAync(TutorialArea.You))?.Tutorials?.Count > 0;
                 IsEditMode                         = false;
-                IsRegistered                       = _userProfileManager.LoggedIn;
-                IsOnline                           = OfflineManager.Instance.IsOnline;
-                OfflineStateViewModel.IsOverlayVisible = false;
+                IsRegistered                       = _userProfileManager.IsRegistered;
+                IsOnline                           = MvvmCross.Mvx.IoCProvider.Resolve<IConnectivitySettings>().IsConnected;
                 // GetUserProfile is not awaited. Its first step blocks on the profile lookup, so
                 // _localUserProfile is already set before LoadProfile runs.
                 GetUserProfile();
@@ -353,18 +353,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private async Task OnShowContextMenuCommand(object objectParam)
         {
-            // The previous items are cleared before the menu is shown with the fixed Tutorial,
-            // Support and Settings entries.
-            ContextMenu.ContextItems = null;
-            var isLiveMode    = await _uiSettingsAccessorService.GetValue<bool>(UISettingType.LiveMode);
-            var isAutoLogout  = await _uiSettingsAccessorService.GetValue<bool>(UISettingType.AutoLogout);
-            var isUserLoggedIn = _userProfileManager.LoggedIn;
-            await ContextMenu.ShowContextMenuAsync(new[]
-            {
-                ContextMenuItemType.Tutorial,
-                ContextMenuItemType.Support,
-                ContextMenuItemType.Settings
-            }).ConfigureAwait(true);
+            // The menu is shown with the Support and Settings entries of the library tab.
+            ContextMenu = ContextMenu ?? new ContextMenuViewModel(LinkType.User, ContextMenuType.None, objectParam);
+            await _dialogService.ShowContextMenu(ContextMenu, objectParam).ConfigureAwait(true);
         }
 
         private void OnUISettingsChanged(object sender, IDictionary<UISettingType, UISettingValue> e)
@@ -384,13 +375,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             _subscriptionTokens = new List<MvxSubscriptionToken>
             {
                 _messenger.Subscribe<UploadsChangedMessage>(UploadChangeHandler),
-                _messenger.Subscribe<OfflineItemChangedMessage>(OnOfflineItemChanged),
-                _messenger.Subscribe<InstrumentationChangedMessage>((a) => ReloadMenuItems()),
-                _messenger.Subscribe<MusicianChangedMessage>((a) =>
-                {
-                    InstrumentsDescription = AppResources.MyInstruments;
-                }),
-                _messenger.Subscribe<ScoreFavoriteChanged>((x) => ReloadStripWhenNeeded(x.NavLinkType))
+                _messenger.Subscribe<OfflineChangedMessage>(OnOfflineItemChanged)
             }.ToList();
         }
 
@@ -398,19 +383,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         {
             // Disposing a token removes its subscription. The list is rebuilt on the next
             // ViewAppearing.
-            _subscriptionTokens.ForEach(x => x.Dispose());
+            _subscriptionTokens?.ForEach(x => x.Dispose());
         }
 
-        private async void OnOfflineItemChanged(OfflineItemChangedMessage message)
+        private async void OnOfflineItemChanged(OfflineChangedMessage message)
         {
-            var assetTypes    = new[] { AssetType.Score, AssetType.Document };
-            var changedStatus = new[] { ItemOfflineStatus.Removed, ItemOfflineStatus.Unknown, ItemOfflineStatus.Offline };
-
-            // React only when the message carries a Removed, Unknown or Offline status and at
-            // least one changed item is a Score or Document asset. Any other offline change leaves
-            // the strip as it is.
-            if (changedStatus.None(i => message.Status.Exists(s => s == i))                   ||
-                assetTypes.None(i => message.Items.OfType<GenericAsset>().Any(a => a.AssetType == i)))
+            // React only when the message names an item whose offline state changed. Any other
+            // message leaves the strip as it is.
+            if (message.Item == null || message.MessageType != MessageType.ItemStatusChanged)
                 return;
 
             // Both strips are read with the default arguments, so isOnline is false and the items
@@ -418,11 +398,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             var (uploadsStrip, _, _) = await GetUploadsStripItems();
             var (playlistsStrip, _, _) = await GetPlaylistsStripItems();
 
-            // A plain Removed or Offline change is ignored unless one of the strips still holds an
-            // item marked Offline. An Unknown status always goes on to refresh.
-            if (message.Status.Exists(s => s == ItemOfflineStatus.Unknown) == false                      &&
-                (uploadsStrip.None(o => o.OfflineStatus    == ItemOfflineStatus.Offline) &&
-                 playlistsStrip.None(o => o.OfflineStatus  == ItemOfflineStatus.Offline)))
+            // The change is ignored unless one of the strips holds the changed item.
+            if (uploadsStrip.All(o => o.Id != message.Item.Id) && playlistsStrip.All(o => o.Id != message.Item.Id))
                 return;
 
             // None falls back to the uploads strip and Stack to the playlists strip. This matches
@@ -446,10 +423,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private void LoadProfile()
         {
-            if (_userProfileManager.LoggedIn)
+            if (_userProfileManager.IsRegistered)
             {
                 // This blocks the calling thread until the profile has been fetched and updated.
-                _localUserProfile = _userProfileManager.FetchAndUpdateProfileAsync().GetAwaiter().GetResult();
+                _userProfileManager.RefreshLocal().GetAwaiter().GetResult();
+                _localUserProfile = _userProfileManager.Profile;
                 IsRegistered      = true;
             }
             else
@@ -470,9 +448,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             // A copy of the current strip items is passed. While StripItemModels is still null, an
             // empty sequence is passed instead.
             var menuItems = _myLibraryMenuItemProvider
-                            .GetMenuItemsAsync(_localUserProfile, IsOnline, new List<ContentItemViewModel>()
-                                                                            .Concat(StripItemModels ?? Enumerable.Empty<ContentItemViewModel>()))
-                            .GetAwaiter().GetResult();
+                            .GetMyLibraryMenuItems(IsRegistered);
 
             MyLibraryMenuItems = new MvxObservableCollectionEx<MyLibraryMenuItem>(menuItems);
         }
@@ -484,21 +460,20 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private async Task GetUserProfile()
         {
-            // This is a synchronous wait on the cached profile lookup.
-            _localUserProfile = _userProfileManager.GetCurrentUserInformationAsync().GetAwaiter().GetResult();
+            // This is a synchronous read of the cached profile.
+            _localUserProfile = _userProfileManager.Profile;
 
             // With no cached profile but a signed-in user, a fetch is triggered. IsRegistered is
             // left unchanged on this branch.
-            if (_localUserProfile == null && _userProfileManager.LoggedIn)
+            if (_localUserProfile == null && _userProfileManager.IsRegistered)
             {
-                await _userProfileManager.FetchAndUpdateProfileAsync();
+                await _userProfileManager.RefreshLocal();
             }
             else
             {
-                var userInfo = _localUserProfile?.GetUserInformation();
-                // Without a user-information entry the view is shown as unregistered, even if a
+                // Without a registered profile the view is shown as unregistered, even if a
                 // profile object exists.
-                IsRegistered = userInfo != null;
+                IsRegistered = _localUserProfile?.IsProfileRegistered == true;
             }
         }
 
@@ -507,12 +482,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             try
             {
                 // The new state is the inverse of the current one. The backing field is forced to
-                // true first, so the setter below always raises a change. The toggled value is
-                // what gets persisted for the MyLibrary section.
+                // true first, so the setter below always raises a change. Turning help on shows the
+                // tutorial of the You tab.
                 var tutorialState       = !_isHelpVisible;
                 _isHelpVisible          = true;
                 IsHelpVisible           = tutorialState;
-                _tutorialPopupService.SaveAppInstallationTutorialVisibilityState(TutorialsSection.MyLibrary, _isHelpVisible);
+                if (_isHelpVisible)
+                    await _tutorialPopupService.ShowTutorialPopupAsync(TutorialArea.You);
 
                 var tasks = new List<Task>
                 {
@@ -520,15 +496,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 };
                 // The profile and menu are reloaded only for signed-in users. The strip refresh
                 // above already returns early for everyone else.
-                if (_userProfileManager.LoggedIn)
+                if (_userProfileManager.IsRegistered)
                 {
                     SetFloatingButtonsVisibility();
                     LoadProfile();
                     FillMenuItems();
                 }
-
-                // The message carries HelpCommand so the receiver can invoke the same toggle.
-                _messenger.Publish(new ShowTutorialMessage(this, HelpCommand));
 
                 await Task.WhenAll(tasks);
             }
@@ -540,136 +513,52 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private async Task AutoProfileLoginRegistrationCommand()
         {
-            // The stored token is looked up by this key. A missing entry passes a null access
-            // token to RecoverAccount.
-            var ersatzTokenData = await _tokenStorage.RetrieveExtraandTokenInMemory("ersatz1");
-            await _userProfileManager.RecoverAccount(ersatzTokenData?.AccessToken);
+            // The stored profile is read again before the account is set up.
+            await _userProfileManager.RefreshLocal();
 
             await OnLetsGetStartedCommand();
         }
 
         private async Task OnAutoProfileRegistrationCommand()
         {
-            await _mvxNavigationService.Navigate<NewAccountViewModel, AutoProfileNavLink>(new AutoProfileNavLink()
-            {
-                Title = AppResources.NewAccount
-            });
-
-            // This is a workaround to fix taskbar colors
-            if (Xamarin.Essentials.DeviceInfo.Platform == Xamarin.Essentials.DevicePlatform.Android)
-                _mvxNavigationService.NavigateAsHomePage<MyLibraryTabsPageViewModel, NavLink>(new NavLink());
+            await _mvxNavigationService.Navigate<EmailSignUpViewModel, OnboardingModel>(new OnboardingModel());
         }
 
         private async Task OnLetsGetStartedCommand()
         {
             IsRegistered = true;
 
-            var localUserProfile = await _userProfileManager.GetCurrentUserInformationAsync();
+            var localUserProfile = _userProfileManager.Profile;
             // If no profile is returned, the one already held is kept rather than cleared.
             _localUserProfile = localUserProfile ?? _localUserProfile;
-            var tryGetMusicianType = _localUserProfile?.GetUserInformation() as UserMusician;
-            var tryGetEnthousiast  = _localUserProfile?.GetUserInformation() as UserEnthusiast;
 
-            bool isNewAccount = _localUserProfile.IsFirstAccountCreation();
+            // A new account with no instruments is sent to the instrument picker. An account that
+            // already has instruments is not redirected.
+            bool isNewAccount = _localUserProfile != null && (_localUserProfile.Instruments == null || _localUserProfile.Instruments.Count == 0);
             if (isNewAccount)
             {
-                NavLink navLink;
-                // A new musician with no instruments is sent to the instrument picker, and a new
-                // enthusiast to genre selection. A new musician who already has instruments is not
-                // redirected.
-                if (tryGetMusicianType != null && tryGetMusicianType.Instruments.NullOrEmpty())
-                {
-                    navLink = new PickMyInstrumentNavLink { StringUserInfoType = UserMusician.EntityName };
-                    await _mvxNavigationService.Navigate<PickMyInstrumentViewModel, PickMyInstrumentNavLink>((PickMyInstrumentNavLink) navLink);
-                }
-                else if (tryGetEnthousiast != null)
-                {
-                    navLink = new MusicGenresNavLink { StringUserInfoType = UserEnthusiast.EntityName };
-                    await _mvxNavigationService.Navigate<MusicGenresViewModel, MusicGenresNavLink>((MusicGenresNavLink) navLink);
-                }
+                await _mvxNavigationService.Navigate<InstrumentSelection2ViewModel, NavLink>(new NavLink(_localUserProfile.UserId, LinkType.User, AppResource.MyLibrary));
             }
-
-            // This is a workaround to fix taskbar colors
-            if (Xamarin.Essentials.DeviceInfo.Platform == Xamarin.Essentials.DevicePlatform.Android)
-                _mvxNavigationService.NavigateAsHomePage<MyLibraryTabsPageViewModel, NavLink>(new NavLink());
         }
 
         private async Task OnAlreadyHaveAnAccountCommand()
         {
-            await _mvxNavigationService.Navigate<SignInViewModel, NavLink>(new NavLink
-            {
-                Title = AppResources.MyLibrary
-            });
+            await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams());
         }
 
-        private Task OnCreateNewUpload()
+        private async Task OnCreateNewUpload()
         {
             try
             {
-                // Arguments are the maximum pixel dimension (1024) and the JPEG quality percent
-                // (80). The empty callback means a cancelled choice does nothing.
-                _pictureChooserTask.ChoosePictureFromLibrary(1024, 80, OnDocumentUpload, () => { });
+                // The upload service lets the user pick the files and queues their upload; a
+                // cancelled choice does nothing.
+                var uploadedCount = await _uploadService.UploadPieceOfMusic(null, null);
+                if (uploadedCount > 0)
+                    await ReloadStripWhenNeeded(LibraryStripMode.Uploads);
             }
             catch (Exception e)
             {
                 _log.ErrorException($"OnCreateNewUpload {e.Message}", e);
-            }
-
-            return Task.CompletedTask;
-        }
-
-        private async void OnDocumentUpload(Stream s)
-        {
-            if (s == null)
-                return;
-
-            // The loading indicator is disposed when the method exits, on success, on early return
-            // and on error alike.
-            using var _ = await _dialogService.ShowLoadingIndicator();
-
-            try
-            {
-                // Only a FileStream exposes a path name. Any other stream type ends in the return
-                // below without uploading.
-                var foo    = s as FileStream;
-                // The last path segment is the file name and the remainder is the folder. For
-                // example, "/data/x/score.pdf" gives the file "score.pdf" and the folder
-                // "/data/x/".
-                var file   = foo?.Name?.Split('/');
-                var folder = foo?.Name?.Replace(file?[file.Length - 1], "");
-
-                if (foo == null || string.IsNullOrWhiteSpace(foo.Name))
-                    return;
-
-                using (var memoryStream = new MemoryStream())
-                {
-                    // The whole document is buffered in memory, because the upload takes a byte
-                    // array.
-                    await s.CopyToAsync(memoryStream);
-                    await _uploadService.UploadDocument(file.Last(),
-                                                        folder,
-                                                        memoryStream.ToArray(),
-                                                        true,
-                                                        false);
-                }
-                await _mvxNavigationService.Navigate<MyLibraryViewModel, NavLink>(new NavLink
-                {
-                    Title = AppResources.MyLibrary
-                });
-            }
-            catch (InvalidUploadException ex)
-            {
-                // Upload rejections are logged at Info level and shown with the exception's own
-                // title. Other failures get the generic error title.
-                _log.Info($"{nameof(OnCreateNewUpload)} {ex.Title} - {ex.Message}", ex);
-
-                _dialogService.Alert(ex.Message, ex.Title, AppResources.Ok);
-            }
-            catch (Exception e)
-            {
-                _log.ErrorException($"{nameof(OnCreateNewUpload)} {e.Message}", e);
-
-                _dialogService.Alert(e.Message, AppResources.Error, AppResources.Ok);
             }
         }
 
@@ -679,8 +568,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             // it.
             _ = SetContentStripItems();
 
-            var section = Section.None;
-            var style   = ContentStripStyles.Portrait;
             var title   = string.Empty;
 
             // Only the Uploads and Playlists modes lead to the full list. None and Stack return
@@ -689,65 +576,39 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             {
                 case LibraryStripMode.Uploads:
                 {
-                    section = Section.MyUploads;
-                    style     = ContentStripStyles.Portrait;
-                    _dynamicSeatsService.RequestAccess(Section.MyUploads, SourceContext.Self);
-                    title = AppResources.Local_Scores;
+                    title = AppResource.YourUploads;
+                    await _mvxNavigationService.Navigate<UserUploadsViewModel>();
                     break;
                 }
                 case LibraryStripMode.Playlists:
                 {
-                    section = Section.MyPlaylists;
-                    style     = ContentStripStyles.Landscape;
-                    _dynamicSeatsService.RequestAccess(Section.MyPlaylists, SourceContext.Self);
-                    title = AppResources.MyPlaylists;
+                    title = AppResource.Playlists;
+                    await _mvxNavigationService.Navigate<LibraryPlaylistsViewModel, NavLink>(new LibraryPlaylistsNavLink(_localUserProfile?.UserId, LinkType.User, title));
                     break;
                 }
                 default:
                     return;
             }
-
-            await _mvxNavigationService.Navigate<DorvoliaStoreItemListViewModel, NavLink>(new ContentStripNavLink()
-            {
-                Section = section,
-                Style   = style,
-                Title = title
-            });
         }
 
         private async Task HandleUserProfileChange()
         {
             IsEditMode = true;
             ViewLoadEntities();
-
-            var navLink = new UserInformationNavLink()
-            {
-                ValidationMessage = ValidationMessage,
-                FullName          = FullName,
-                UserImageData     = _userSelectedAvatar
-            };
-
-            if (_localUserProfile.IsMusician())
-            {
-                navLink.StringUserInfoType = UserMusician.EntityName;
-                navLink.UniqueSelection    = _dorvoliaItemService.Instruments.Where(a => a.IsUniqueSelection).Select(i => i.Id).ToList();
-            }
-            else
-            {
-                navLink.StringUserInfoType = UserEnthusiast.EntityName;
-                navLink.UniqueSelection    = _dorvoliaItemService.Genres.Where(a => a.IsUniqueSelection).Select(i => i.Id).ToList();
-            }
-            await _mvxNavigationService.Navigate<UserInformationViewModel, UserInformationNavLink>(navLink);
+            _userSelectedAvatar = null;
+            ValidationMessage = null;
+            await Task.CompletedTask;
         }
 
+        /// <summary>
+        /// The edit fields start from the stored profile.
+        /// </summary>
         private void ViewLoadEntities()
         {
-            if (_localUserProfile.IsMusician())
-                _localUserProfile.SelectInstruments
-                                 .ForEach(i => i.IsSelected = true);
-            else
-                _localUserProfile.SelectGenres
-                                 .ForEach(i => i.IsSelected = true);
+            _localUserProfile = _userProfileManager.Profile ?? _localUserProfile;
+            FullName        = $"{_localUserProfile?.FirstName} {_localUserProfile?.LastName}".Trim();
+            SelfDescription = _localUserProfile?.Description;
+            UserAvatar      = _localUserProfile?.Cover;
         }
 
         private async Task SaveUserProfile(CancellationToken cancellationToken = default)
@@ -757,51 +618,47 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
             // This applies the FullName attributes in order: the name is required, must contain at
             // least one letter, and must be 1 to 250 characters long.
-            var nameValidationResult = _validator.IsValid(this, nameof(FullName));
-            if (nameValidationResult.IsValid == false)
+            var name = SplitName(FullName);
+            var nameValidationResult = _validator.IsValid(this);
+            if (nameValidationResult == false)
             {
                 // On a failed check the name is rewritten as "First Last" and the message is
                 // shown. Nothing is saved, and edit mode stays on.
-                var name = new Name(FullName);
-                FullName          = $"{name.First} {name.Last}";
-                ValidationMessage = AppResources.NameDoesNotRespectRequirementsMessage;
+                FullName          = $"{name.FirstName} {name.LastName}".Trim();
+                ValidationMessage = _validator.GetValidationErrorForField(nameof(FullName)) ?? Localization.Default.GetText("NameDoesNotRespectRequirementsMessage");
                 return;
             }
 
             // The profile object is changed in place before the API call, so a failed update still
             // leaves the edited values in memory.
-            _localUserProfile.FullName = FullName;
+            _localUserProfile.FirstName = name.FirstName;
+            _localUserProfile.LastName = name.LastName;
             _localUserProfile.Description = SelfDescription;
-            if (_userSelectedAvatar != null)
+
+            await _dialogService.ShowSpinner();
+            try
             {
-                // The avatar is uploaded only when one was picked, and before the profile details
-                // are sent.
-                var imageResult = await _myLibraryApi.Execute(a => a.UploadUserProfileImage(CreateFileUploadRequest(_userSelectedAvatar)));
+                if (_userSelectedAvatar != null)
+                {
+                    // The avatar is uploaded only when one was picked, and before the profile
+                    // details are sent.
+                    await _userProfileManager.UpdateCoverImage(_userSelectedAvatar, cancellationToken);
+                }
+
+                await _userProfileManager.UpdateProfile(name.FirstName, name.LastName, SelfDescription, cancellationToken);
             }
-
-            using var _ = await _dialogService.ShowLoadingIndicator();
-
-            var request = new UserProfileAdditionalInfoRequest
+            catch (PlatformInvokeException ex)
             {
-                BusinessType  = _localUserProfile.GetUserInformation().BusinessType,
-                Facebook      = _localUserProfile.Facebook,
-                Instagram     = _localUserProfile.Instagram,
-                FullName      = _localUserProfile.FullName,
-                Youtube       = _localUserProfile.Youtube,
-                Description   = _localUserProfile.Description,
-                InboxDisabled = _localUserProfile.InboxDisabled
-            };
-
-            var result = await _myLibraryApi.Execute(a => a.UpdateProfileInformation(request), false);
-
-            // A null result means the update did not go through. Edit mode and the buttons are
-            // left as they are.
-            if (result == null)
-            {
+                // A failed update leaves edit mode and the buttons as they are.
+                _log.ErrorException("Saving the profile failed", ex);
                 return;
             }
+            finally
+            {
+                await _dialogService.HideSpinner();
+            }
 
-            await _userProfileManager.FetchAndUpdateProfileAsync();
+            await _userProfileManager.RefreshLocal();
 
             // The commands pass no token, so this normally sets IsEditMode to false. It stays true
             // only when the token was cancelled.
@@ -816,43 +673,54 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             // left.
             IsEditMode = cancellationToken.IsCancellationRequested;
 
-            var localUserProfile = await _userProfileManager.GetCurrentUserInformationAsync();
+            var localUserProfile = await Task.FromResult(_userProfileManager.Profile);
             // The saved profile replaces the edited copy, dropping unsaved changes. A null lookup
             // keeps the current one.
             _localUserProfile = localUserProfile ?? _localUserProfile;
+            _userSelectedAvatar = null;
+            ViewLoadEntities();
             SetFloatingButtonsVisibility();
         }
 
         private async Task TakeAPictureAsync()
         {
             var cts = new CancellationTokenSource();
-            // The file picker is cancelled after 30 seconds.
+            // The picture chooser is given up after 30 seconds.
             cts.CancelAfter(TimeSpan.FromSeconds(30));
 
-            var docFilePath = await _dialogService.OpenFilePicker(".jpg,.jpeg,.png,.svg", cts.Token);
+            var picked = new TaskCompletionSource<Stream>();
+            using var registration = cts.Token.Register(() => picked.TrySetResult(null));
+            // Arguments are the maximum pixel dimension (1024) and the JPEG quality percent (80).
+            _pictureChooserTask.ChoosePictureFromLibrary(1024, 80, stream => picked.TrySetResult(stream), () => picked.TrySetResult(null));
+            var pictureStream = await picked.Task;
 
-            // A null path means the user closed the picker, so the current avatar is kept.
-            if (docFilePath == null) return;
+            // No stream means the user closed the chooser, so the current avatar is kept.
+            if (pictureStream == null) return;
 
-            _userSelectedAvatar = await _uploadService.GetBytesFromFile(docFilePath);
+            using (var memoryStream = new MemoryStream())
+            {
+                await pictureStream.CopyToAsync(memoryStream);
+                _userSelectedAvatar = memoryStream.ToArray();
+            }
 
-            String base64                        = _uploadService.GetBase64File(_userSelectedAvatar);
+            String base64                        = Convert.ToBase64String(_userSelectedAvatar);
             // An empty encoding leaves the previous avatar in place.
             if (base64.Length > 0) UserAvatar    = base64;
             // The change is raised even when UserAvatar was not reassigned.
             RaisePropertyChanged(nameof(UserAvatar));
         }
 
-        private FileUploadRequest CreateFileUploadRequest(byte[] fileBytes)
+        /// <summary>
+        /// The first word is the first name and the rest the last name, e.g. "Anna Maria Berg"
+        /// gives "Anna" and "Maria Berg".
+        /// </summary>
+        private static Name SplitName(string fullName)
         {
-            // The form part is named after FileUploadRequest.File, so the server receives it under
-            // that field name.
-            var contentFile = new MultipartFormDataContent { { new StreamContent(new MemoryStream(fileBytes)), nameof(FileUploadRequest.File), AppResources.UploadFilesPicture } };
-
-            return new FileUploadRequest
+            var parts = (fullName ?? string.Empty).Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            return new Name
             {
-                File    = contentFile,
-                Section = FileUploadSection.UserProfile
+                FirstName = parts.Length > 0 ? parts[0] : string.Empty,
+                LastName  = parts.Length > 1 ? parts[1].Trim() : string.Empty
             };
         }
 
@@ -898,57 +766,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 // The backing field is written directly, so no property change is raised for this
                 // prompt text.
                 _validationMessage =
-                    AppResources.PlaylistName + ":\n\n" + AppResources.PlaylistNameMessage + "\n(" + AppResources.MinimumOfThreeLetters + ")";
+                    Localization.Default.GetText("PlaylistName") + ":\n\n" + Localization.Default.GetText("PlaylistNameMessage") + "\n(" + Localization.Default.GetText("MinimumOfThreeLetters") + ")";
 
-                var (value, playlistName) =
-                    await _dialogService.CreatePromptDialog(AppResources.CreateNewPlaylist, _validationMessage);
-
-                // A false value means the prompt was dismissed.
-                if (!value)
-                {
-                    //Don't create anything - user selected cancel
-                    SetFloatingButtonsVisibility();
-                    return;
-                }
-
-                // Only non-blank names are trimmed. A blank name is passed on unchanged for
-                // CreatePlaylist to judge.
-                if (!string.IsNullOrWhiteSpace(playlistName))
-                {
-                    playlistName = playlistName.Trim();
-                }
-
-                using var _ = await _dialogService.ShowLoadingIndicator();
-
-                var response = await _playlistService.CreatePlaylist(playlistName);
+                // The playlist popup asks for the name; a dismissed popup or a name that fails
+                // its rules creates nothing.
+                var response = await _playlistService.CreatePlaylist();
                 if (response.Item1 == false)
                 {
-                    //Playlist Failed the filter
-                    await _dialogService.Alert(AppResources.PlaylistNameMessage,
-                                               AppResources.PlaylistNameHeader,
-                                               AppResources.Ok).ConfigureAwait(true);
-
+                    //Don't create anything - user selected cancel or the name failed the filter
                     SetFloatingButtonsVisibility();
                     return;
                 }
 
-                await _mvxNavigationService.Navigate<EditPlaylistViewModel, LibraryPlaylistsNavLink>(new LibraryPlaylistsNavLink
-                {
-                    Playlist = response.Item2
-                });
+                await _mvxNavigationService.Navigate<PlaylistEditViewModel, NavLink>(new LibraryPlaylistsNavLink(response.Item2.Id, LinkType.Playlist, response.Item2.Title));
                 // The prompt text is cleared only after a playlist was created.
                 _validationMessage = null;
                 return;
             }
-            catch (ValidationException exc)
+            catch (PlatformInvokeException exc)
             {
                 //show dialog
-                await _dialogService.Alert(exc.Message,
-                                           AppResources.Error,
-                                           AppResources.Ok);
+                await _dialogService.ShowAsync(exc.Message,
+                                           AppResource.Error,
+                                           AppResource.Ok);
             }
 
-            // This is reached only after a ValidationException, because every other path returns
+            // This is reached only after a failed request, because every other path returns
             // earlier.
             SetFloatingButtonsVisibility();
         }
@@ -963,7 +806,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             try
             {
                 // Signed-out users get no strip. The finally block still clears the skeletons.
-                if (_userProfileManager.LoggedIn == false)
+                if (_userProfileManager.IsRegistered == false)
                     return;
 
                 var (models, newLibraryStripMode, newStripNavLink) = await GetStripItemsAndType(IsOnline);
@@ -979,7 +822,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             }
             catch (PlatformInvokeException ex)
             {
-                _log.ErrorException("Failed to load content strip items " + contentStripNavLink?.Section, ex);
+                _log.ErrorException("Failed to load content strip items " + contentStripNavLink?.Title, ex);
             }
             finally
             {
@@ -1014,36 +857,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             IsSkeletonsVisible = true;
             try
             {
-                // GetInstrumentFilter returns null for users without instruments, so the list then
-                // holds a single null entry.
-                var userFilter = new AppFilter()
+                // GetInstrumentFilter returns null for users without instruments, so the strips are
+                // then not narrowed to instruments.
+                var userFilter = new FilterOptionsV2
                 {
-                    DynamicFilters = new[] { await GetInstrumentFilter() }.ToList()
+                    Filters = await GetInstrumentFilter()
                 };
 
-                var uploadsFilter = new UploadsFilter()
-                {
-                    Folder = AppConstants.UploadsFolderName,
-                    AssetType = AssetType.Score
-                };
+                var (uploadsStrip, uploadsLibraryStripMode, uploadsStripNavLink)     = await GetUploadsStripItems(isOnline, userFilter);
+                var (playlistsStrip, playlistsLibraryStripMode, playlistsStripNavLink) = await GetPlaylistsStripItems(isOnline, userFilter);
 
-                var playlistsFilter = new PlaylistFilter()
-                {
-                    Title = AppConstants.PlaylistsFolderName,
-                    AssetType = AssetType.Score
-                };
-                
-                var (uploadsStrip, uploadsLibraryStripMode, uploadsStripNavLink)     = await GetUploadsStripItems(isOnline, uploadsFilter);
-                var (playlistsStrip, playlistsLibraryStripMode, playlistsStripNavLink) = await GetPlaylistsStripItems(isOnline, playlistsFilter);
-
-                var timestamp = DateTime.Now;
-                var uploadsItemDates = uploadsStrip.Any() ? uploadsStrip.Select(i => i.Timestamp) : null;
-                var playlistsItemDates = playlistsStrip.Any() ? playlistsStrip.Select(i => i.Timestamp) : null;
-
-                // Uploads are shown only when NullOrEqualsMax names them and the uploads list is
-                // not empty. In every other case the playlists tuple is returned, even when it is
-                // empty too.
-                return timestamp.NullOrEqualsMax(uploadsItemDates, playlistsItemDates) == MaxTimestamp.Uploads && uploadsStrip.Any()
+                // Uploads are shown when there are any; in every other case the playlists tuple
+                // is returned, even when it is empty too.
+                return uploadsStrip.Any()
                            ? (uploadsStrip, uploadsLibraryStripMode, uploadsStripNavLink)
                            : (playlistsStrip, playlistsLibraryStripMode, playlistsStripNavLink);
             }
@@ -1060,114 +886,73 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             return (Enumerable.Empty<ContentItemViewModel>(), LibraryStripMode.None, null);
         }
 
-        private async Task<(IEnumerable<ContentItemViewModel>, LibraryStripMode, ContentStripNavLink)> GetUploadsStripItems(bool isOnline = false, UploadsFilter uploadsFilter = null)
+        private async Task<(IEnumerable<ContentItemViewModel>, LibraryStripMode, ContentStripNavLink)> GetUploadsStripItems(bool isOnline = false, FilterOptionsV2 uploadsFilter = null)
         {
-            IEnumerable<DorvoliaStoreItem> pageData;
-
-            if (uploadsFilter == null)
-            {
-                // The default uploads filter matches titles that start with the folder prefix
-                // followed by the uploads folder name, limited to scores.
-                var folderFilter = new Filter(nameof(AssetModel.Title),
-                                              $"{AppConstants.FolderPrefix}{AppConstants.UploadsFolderName}",
-                                              Comparison.StartWith);
-
-                var assetFilter = new Filter(nameof(AssetModel.AssetType), AssetType.Score);
-
-                uploadsFilter = new UploadsFilter
-                {
-                    Title      = AppConstants.UploadsFolderName,
-                    AssetTypes = new[] { folderFilter, assetFilter }
-                };
-            }
+            List<ContentItemViewModel> models;
 
             if (isOnline == false)
             {
-                pageData = await _dorvoliaItemService.GetOfflineContentAsync(Section.MyUploads, uploadsFilter);
+                // Offline, the uploads kept on this device are listed, newest first.
+                var pageData = await _dorvoliaItemService.GetLocalUploads();
+                models = (pageData ?? Enumerable.Empty<KdaStoreItem>())
+                         .OrderByDescending(f => f.LastViewed ?? f.ExpireTime)
+                         .Select(item => _contentViewModelFactory.Create(new OfflineItemModel(item), _mvxNavigationService))
+                         .Where(item => item != null)
+                         .ToList();
             }
             else
             {
-                var contentStrip = await _myLibraryApi.Execute(a => a.GetUploadContentStrip(uploadsFilter));
-                pageData = await _dorvoliaItemService.FromUserContentStripModelAsync(contentStrip, Section.MyUploads);
+                models = await GetMyLibraryStripItems(uploadsFilter, LinkType.Uploads);
             }
 
-            // Uploads are ordered newest first by creation time before the strip models are built.
-            var orderDorvoliaStoreItem = pageData.OrderByDescending(f => f.CreationTime).ToList() ;
-            
-            var models   = await OrderPlaylistStripItem(orderDorvoliaStoreItem, Section.MyUploads);
-            // Each model gets a nav link for its kind: featured playlists open as a playlist,
-            // anything else launches a score.
-            var navlinks = models.Select(i => i is FeaturedPlaylistItemViewModel
-                                                  ? (NavLink)new PlayListNavLink {Section = Section.MyUploads}
-                                                  : new LaunchScoreNavLink {Section = Section.MyUploads});
-
-            // Zip pairs each model with the nav link at the same position.
-            var orderModels = models.Zip(navlinks, (content, link) => (content, link));
-            return (models, LibraryStripMode.Uploads, new ContentStripNavLink
+            return (models, LibraryStripMode.Uploads, new ContentStripNavLink(_localUserProfile?.UserId, LinkType.Uploads)
             {
-                Section   = Section.MyUploads,
-                Style     = ContentStripStyles.Portrait,
-                Title     = AppResources.Local_Scores,
-                Container = orderModels,
-                Items     = new MvxObservableCollectionEx<ContentItemViewModel>(models)
-            }); 
-        }
-
-        private async Task<(IEnumerable<ContentItemViewModel>, LibraryStripMode, ContentStripNavLink)> GetPlaylistsStripItems(bool isOnline = false, PlaylistFilter playlistFilter = null)
-        {
-            IEnumerable<DorvoliaStoreItem> pageData;
-
-            if (playlistFilter == null)
-            {
-                playlistFilter = new PlaylistFilter
-                {
-                    Title      = AppConstants.PlaylistsFolderName,
-                    AssetTypes = new[] { new Filter(nameof(AssetModel.AssetType), AssetType.Score), new Filter(nameof(AssetModel.AssetType), AssetType.Document) }
-                };
-            }
-
-            if (isOnline == false)
-            {
-                // Offline playlists are read with the same filter that is sent online, which
-                // covers Score and Document assets.
-                pageData = await _dorvoliaItemService.GetOfflineContentAsync(Section.MyPlaylists, playlistFilter);
-            }
-            else
-            {
-                var playlistStrip = await _myLibraryApi.Execute(a => a.GetPlaylistTileStrip(playlistFilter));
-                pageData = await _dorvoliaItemService.FromUserContentStripModelAsync(playlistStrip, Section.MyPlaylists);
-            }
-
-            var models     = await OrderPlaylistStripItem(pageData, Section.MyPlaylists);
-            var navlinks = models.Select(i => i is FeaturedPlaylistItemViewModel
-                                                  ? (NavLink) new PlayListNavLink {Section = Section.MyPlaylists}
-                                                  : new LaunchScoreNavLink {Section = Section.MyPlaylists});
-
-            var orderModels = models.Zip(navlinks, (content, link) => (content, link));
-            return (models, LibraryStripMode.Playlists, new ContentStripNavLink
-            {
-                Section   = Section.MyPlaylists,
-                Style     = ContentStripStyles.Landscape,
-                Title     = AppResources.MyPlaylists,
-                Container = orderModels,
-                Items     = new MvxObservableCollectionEx<ContentItemViewModel>(models)
+                Title     = AppResource.YourUploads
             });
         }
 
-
-        private async Task<Filter> GetInstrumentFilter()
+        private async Task<(IEnumerable<ContentItemViewModel>, LibraryStripMode, ContentStripNavLink)> GetPlaylistsStripItems(bool isOnline = false, FilterOptionsV2 playlistFilter = null)
         {
-            var instruments = await _userProfileManager.GetUserInformationAsync().ConfigureAwait(false);
-            var ids         = (instruments as UserMusician)?.Instruments?.Select(i => i.Id).ToList();
+            // Playlists live on the server, so offline there is nothing to list.
+            var models = isOnline
+                ? await GetMyLibraryStripItems(playlistFilter, LinkType.Playlist)
+                : new List<ContentItemViewModel>();
 
-            // Non-musicians and musicians with no instruments get no filter at all.
-            if (ids == null || ids.Count <= 0)
+            return (models, LibraryStripMode.Playlists, new ContentStripNavLink(_localUserProfile?.UserId, LinkType.Playlist)
+            {
+                Title     = AppResource.Playlists
+            });
+        }
+
+        /// <summary>
+        /// The user's recently played strip, narrowed to the items of one link type.
+        /// </summary>
+        private async Task<List<ContentItemViewModel>> GetMyLibraryStripItems(FilterOptionsV2 filter, LinkType linkType)
+        {
+            var userId       = _localUserProfile?.UserId ?? _userProfileManager.Profile?.UserId;
+            var contentStrip = await _myLibraryApi.Invoke(a => a.GetMyLibraryRecentlyPlayedItems(userId, filter ?? new FilterOptionsV2()));
+
+            return (contentStrip?.Items ?? new List<StripItemModel>())
+                   .Where(item => item.Link?.LinkType == linkType)
+                   .Select(item => _contentViewModelFactory.Create(item, _mvxNavigationService))
+                   .Where(item => item != null)
+                   .ToList();
+        }
+
+
+        private async Task<FilterOptionsV2.Filter[]> GetInstrumentFilter()
+        {
+            var instruments = await Task.FromResult(_userProfileManager.Profile?.Instruments);
+            var ids         = instruments?.Select(i => new FilterOptionsV2.Filter { Uic = i.Uic, DifficultyLevel = i.Level }).ToArray();
+
+            // Users with no instruments get no filter at all.
+            if (ids == null || ids.Length <= 0)
             {
                 return null;
             }
 
-            // This matches items tagged with at least one of the user's instrument ids.
-            return new Filter("InstrumentIds", ids, Comparison.AtLeastOne);
+            // This matches items for at least one of the user's instruments.
+            return ids;
         }
     }
 }

@@ -15,7 +15,11 @@ using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 {
@@ -63,6 +67,23 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             IMvxLog log,
             IRibbonViewModel ribbonModel)
         {
+            _myLibraryApi = myLibraryApi;
+            _dialogService = dialogService;
+            _userProfileManager = userProfileManager;
+            _contentViewModelFactory = contentViewModelFactory;
+            _navigationService = navigationService;
+            _messenger = messenger;
+            _log = log;
+            RibbonModel = ribbonModel;
+
+            Title = Localization.Default.GetText("RecentlyPlayed");
+            NoItemsLabel = Localization.Default.GetText("MyLibrary_Library_NoItemsLabel");
+            ViewOptions = new PageViewModel();
+            _recentlyAggregator = new LibraryDataAggregator<ContentItemViewModel>(FetchRecentlyPlayed);
+            Items = _recentlyAggregator.Items;
+
+            OpenSortMenu = new MvxAsyncCommand<object>(sender => SortViewModel == null ? Task.CompletedTask : _dialogService.ShowContextMenu(SortViewModel, sender));
+            ClearSearchFieldCommand = new MvxCommand(() => SearchTerm = string.Empty);
         }
 
         #endregion Constructors
@@ -90,12 +111,20 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         /// </summary>
         public string SearchTerm
         {
+            get => _recentlyAggregator.SearchTerm;
             set
             {
+                if (value == _recentlyAggregator.SearchTerm)
+                {
+                    return;
+                }
+
+                _ = Reload(value);
+                RaisePropertyChanged(nameof(SearchTerm));
             }
         }
 
-        public bool MoreItemsAvailable { get; }
+        public bool MoreItemsAvailable => _recentlyAggregator.MoreItemsAvailable;
 
         /// <summary>
         /// Drives the empty-state notice, so it reflects whether any items exist at all, not only
@@ -103,9 +132,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         /// </summary>
         public bool HasAnyItems
         {
-            set
-            {
-            }
+            get => _hasAnyItems;
+            set => SetProperty(ref _hasAnyItems, value);
         }
 
         #endregion Properties
@@ -118,10 +146,27 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         /// </summary>
         public override void ViewAppearing()
         {
+            base.ViewAppearing();
+
+            _subscriptionTokens = new List<MvxSubscriptionToken>
+            {
+                _messenger.Subscribe<UploadsChangedMessage>(UploadChangeHandler)
+            };
+
+            _cachedItems = null;
+            _ = Reload(_recentlyAggregator.SearchTerm);
         }
 
         public override void ViewDisappearing()
         {
+            base.ViewDisappearing();
+            Unsubscribe();
+        }
+
+        public async Task LoadNextItems()
+        {
+            await _recentlyAggregator.LoadNextItems();
+            UpdateHasAnyItems();
         }
 
         #endregion Public Methods
@@ -130,6 +175,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private void Unsubscribe()
         {
+            _subscriptionTokens?.ForEach(token => token.Dispose());
+            _subscriptionTokens = null;
         }
 
         /// <summary>
@@ -137,6 +184,52 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         /// </summary>
         private void UploadChangeHandler(UploadsChangedMessage message)
         {
+            // Uploads appear among the recent items, so the list is fetched again.
+            _cachedItems = null;
+            _ = Reload(_recentlyAggregator.SearchTerm);
+        }
+
+        private async Task Reload(string searchTerm)
+        {
+            try
+            {
+                await _recentlyAggregator.Search(searchTerm);
+            }
+            catch (OperationCanceledException)
+            {
+            }
+            catch (PlatformInvokeException ex)
+            {
+                _log?.ErrorException("Loading the recently played items failed", ex);
+            }
+
+            UpdateHasAnyItems();
+        }
+
+        /// <summary>
+        /// The server returns the whole recent list in one strip; it is kept, and a search term
+        /// narrows the kept list by title.
+        /// </summary>
+        private async Task<DataAggregationResult<ContentItemViewModel>> FetchRecentlyPlayed(PageViewModel viewOptions, CancellationToken cancellationToken)
+        {
+            if (_cachedItems == null)
+            {
+                var userId = _userProfileManager.Profile?.UserId;
+                var strip = await _myLibraryApi.Invoke(api => api.GetMyLibraryRecentlyPlayedItems(userId, new FilterOptionsV2()));
+                cancellationToken.ThrowIfCancellationRequested();
+
+                _cachedItems = (strip?.Items ?? new List<StripItemModel>())
+                    .Select(item => _contentViewModelFactory.Create(item, _navigationService))
+                    .Where(item => item != null)
+                    .ToList();
+            }
+
+            var term = viewOptions?.Filter;
+            var items = string.IsNullOrWhiteSpace(term)
+                ? _cachedItems.ToList()
+                : _cachedItems.Where(item => item.Title?.IndexOf(term.Trim(), StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+
+            return new DataAggregationResult<ContentItemViewModel>(false, items);
         }
 
         /// <summary>
@@ -144,6 +237,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         /// </summary>
         private void UpdateHasAnyItems()
         {
+            HasAnyItems = _cachedItems?.Count > 0;
         }
 
         #endregion Private Methods
