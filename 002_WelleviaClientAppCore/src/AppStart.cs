@@ -33,15 +33,20 @@ namespace Wellevia.ClientApp.Core
         private readonly IAppSettingsService _appSettingsService;
         private readonly IAppVersion _appVersion;
         private readonly IPlatformInvoke<ICmsApi> _cms;
+        private readonly ICryptoService _cryptoService;
+        private readonly IUserProfileManager _userProfileManager;
 
         public AppStart(IMvxApplication application, IMvxNavigationService navigationService, IMvxLogProvider logProvider,
-            ITokenStorage tokenStorage, IAppSettingsService appSettingsService, IAppVersion appVersion, IPlatformInvoke<ICmsApi> cms) : base(application)
+            ITokenStorage tokenStorage, IAppSettingsService appSettingsService, IAppVersion appVersion, IPlatformInvoke<ICmsApi> cms,
+            ICryptoService cryptoService, IUserProfileManager userProfileManager) : base(application)
         {
             _navigationService = navigationService;
             _tokenStorage = tokenStorage;
             _appSettingsService = appSettingsService;
             _appVersion = appVersion;
             _cms = cms;
+            _cryptoService = cryptoService;
+            _userProfileManager = userProfileManager;
             Logger = logProvider.GetLogFor<AppStart>();
 
             _navigationService.AfterNavigate += NavigationService_AfterNavigate;
@@ -58,6 +63,7 @@ namespace Wellevia.ClientApp.Core
         protected override async Task RunStartAsync(object hint = null)
         {
             Logger.Info($"App start, version {_appVersion.Version} ({_appVersion.Build})");
+            await _cryptoService.InitCryptoKey();
 
             CmsSettings settings = null;
             try
@@ -97,6 +103,7 @@ namespace Wellevia.ClientApp.Core
             }
             else
             {
+                await _cryptoService.InitUserKey(_userProfileManager.Profile?.UserId);
                 await _navigationService.Navigate<MainViewModel>();
             }
         }

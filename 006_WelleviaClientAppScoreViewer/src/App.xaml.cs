@@ -13,6 +13,15 @@ namespace Wellevia.ClientApp.ScoreViewer
         }
 
         /// <summary>
+        /// App.xaml declares no resources or elements (and no XAML compiler runs here), so there
+        /// is nothing to load beyond an empty resource dictionary.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            Resources = Resources ?? new ResourceDictionary();
+        }
+
+        /// <summary>
         /// The lifecycle hooks are empty, so start, sleep and resume need no extra handling.
         /// </summary>
         protected override void OnStart()

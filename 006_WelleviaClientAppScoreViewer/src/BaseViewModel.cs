@@ -23,10 +23,22 @@ namespace Wellevia.ClientApp.ScoreViewer
 
         public string Title
         {
+            get { return title; }
             set { SetProperty(ref title, value); }
         }
           
         public event PropertyChangedEventHandler PropertyChanged;
+
+        protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName] string propertyName = "")
+        {
+            if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(backingStore, value))
+                return false;
+
+            backingStore = value;
+            OnPropertyChanged(propertyName);
+            return true;
+        }
+
         protected void OnPropertyChanged([CallerMemberName] string propertyName = "")
         {
             // Copies the handler first so an unsubscribe between the check and the call cannot

@@ -1,7 +1,6 @@
 using Foundation;
 using AppKit;
 using AVFoundation;
-using MediaPlayer;
 
 using MvvmCross.Commands;
 using MvvmCross.Platforms.Mac.Views;
@@ -9,31 +8,21 @@ using MvvmCross.ViewModels;
 using MvvmCross.Platforms.Mac.Presenters.Attributes;
 using MvvmCross.Presenters.Attributes;
 
-using Wellevia.ClientApp.ScoreViewer.Support;
-using Wellevia.ClientApp.Mac.Composers;
-using Wellevia.ClientApp.Mac.Views.Delegates;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Search;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.ScoreViewer.Models.FileManager;
-using Wellevia.ClientApp.Mac.Views.Playlists;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.Base;
 using AppKit;
 using AVFoundation;
-using MediaPlayer;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using MvvmCross.Presenters.Attributes;
-using Wellevia.ClientApp.ScoreViewer.Support;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.ScoreViewer.Models.FileManager;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
-using Wellevia.ClientApp.Core.ViewModels.MyLibrary;
 using Wellevia.ClientApp.ScoreViewer.Controls;
-using Wellevia.ClientApp.Core.ViewModels.MyLibrary.Bottom;
 using Wellevia.ClientApp.Core.Models.MyLibrary;
 
 namespace Wellevia.ClientApp.Mac

@@ -7,21 +7,18 @@ using CoreGraphics;
 using Foundation;
 using MvvmCross;
 using MvvmCross.Logging;
-using Wellevia.ClientApp.Core.Analytics;
-using Wellevia.ClientApp.Core.Analytics.AppCenter;
 using Wellevia.ClientApp.Core.Navigation;
-using Wellevia.ClientApp.Core.Profile;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Mac.Constants;
 using Wellevia.ClientApp.Mac.Enumerations;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Helpers;
-using Wellevia.ClientApp.Mac.Services.Navigation;
-using Wellevia.ClientApp.Mac.ViewModels;
 using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
-using Wellevia.ClientApp.Mac.Views.Toolbar;
 using ObjCRuntime;
 
 namespace Wellevia.ClientApp.Mac
@@ -162,8 +159,6 @@ namespace Wellevia.ClientApp.Mac
             // Detaches itself so that a second close notification does not send the app-closed
             // event again.
             WillClose -= MainWindow_WillClose;
-
-            Mvx.IoCProvider.Resolve<IAppClosedEvent>().SendEventToAllObservers();
         }
 
         void CustomizeToolbarForCurrentPlatform()
@@ -173,12 +168,10 @@ namespace Wellevia.ClientApp.Mac
 
         void MainWindow_DidMiniaturize(object sender, EventArgs e)
         {
-            Mvx.IoCProvider.Resolve<IAppEvents>().SendAppActivatedEventToAllObservers(false);
         }
 
         void MainWindow_DidDeminiaturize(object sender, EventArgs e)
         {
-            Mvx.IoCProvider.Resolve<IAppEvents>().SendAppActivatedEventToAllObservers(true);
         }
 
         /// <summary>
@@ -187,7 +180,7 @@ namespace Wellevia.ClientApp.Mac
         /// </summary>
         void SetToolbarWidthOnPreMojave()
         {
-            if (!Dependencies.NativeHelper.IsMacOsMinimumVersion(10, 14, 0))
+            if (!SystemVersionChecker.IsGreaterOrEqualThanMojave)
             {
                 var currentRect = Frame;
                 currentRect.Width = 1250;
@@ -203,32 +196,66 @@ namespace Wellevia.ClientApp.Mac
         {
             _btnContextMenu.State = NSCellStateValue.Off;
 
-            if (viewModelType == typeof(ProfileViewModel))
+            if (viewModelType == typeof(MyLibraryViewModel))
             {
                 ActiveAccountSectionToolbar();
                 strongToolbarControl();
             }
-            else if (viewModelType == typeof(SearchMusicViewModel))
+            else if (viewModelType == typeof(SearchExViewModel))
             {
                 ActiveSearchSectionToolbar();
                 strongToolbarControl();
             }
-            else if (viewModelType == typeof(ViewScoreViewModel))
+            else if (viewModelType == typeof(FormsScoreViewerViewModel))
             {
                 // For the score viewer, back/forward and help are taken out of their stack views
                 // instead of being switched by a helper method.
                 _stackToolbar.RemoveArrangedSubview(SegmentControlBackForward);
                 _rightButtonsStackViewContainer.RemoveArrangedSubview(_viewBtnHelp);
             }
-            else if (viewModelType == typeof(ViewReaderViewModel))
-            {
-                ActiveOnlyBackForwardToolbar();
-                strongToolbarControl();
-            }
             else
             {
                 ActiveOnlyBackForwardToolbar();
             }
+        }
+
+        /// <summary>
+        /// The You tab: editing and the context menu beside back/forward.
+        /// </summary>
+        void ActiveAccountSectionToolbar()
+        {
+            _btnEdit.Hidden = false;
+            _btnDone.Hidden = true;
+            _btnContextMenu.Hidden = false;
+        }
+
+        /// <summary>
+        /// The Search tab: no editing, the context menu stays.
+        /// </summary>
+        void ActiveSearchSectionToolbar()
+        {
+            _btnEdit.Hidden = true;
+            _btnDone.Hidden = true;
+            _btnContextMenu.Hidden = false;
+        }
+
+        void ActiveOnlyBackForwardToolbar()
+        {
+            _btnEdit.Hidden = true;
+            _btnDone.Hidden = true;
+            _btnContextMenu.Hidden = true;
+        }
+
+        /// <summary>
+        /// Puts back/forward and help back in their stack views, where the score viewer took them
+        /// out.
+        /// </summary>
+        void strongToolbarControl()
+        {
+            if (!_stackToolbar.ArrangedSubviews.Contains(SegmentControlBackForward))
+                _stackToolbar.InsertArrangedSubview(SegmentControlBackForward, 0);
+            if (!_rightButtonsStackViewContainer.ArrangedSubviews.Contains(_viewBtnHelp))
+                _rightButtonsStackViewContainer.AddArrangedSubview(_viewBtnHelp);
         }
 
         public void SubscribeToolbarHandlers()
@@ -253,136 +280,59 @@ namespace Wellevia.ClientApp.Mac
             BtnTabSearch.Activated -= GoToSearch;
             SegmentControlBackForward.Activated -= GoBackForward;
 
-            Helpers.Logging.Log("Unsubscribed in MainWindow -> UnsubscribeToolbarHandlers()");
+            MvxLog.Instance.Info("Unsubscribed in MainWindow -> UnsubscribeToolbarHandlers()");
             ReleaseDesignerOutlets();
         }
 
         /// <summary>
-        /// Always returns true, whatever _onNavigate reports. The request page is reset only after
-        /// the navigation has been awaited.
+        /// Always returns true, whatever _onNavigate reports.
         /// </summary>
         async System.Threading.Tasks.Task<bool> GoToSpecificPage(NavigationType navigationType)
         {
             await _onNavigate(navigationType);
 
-            Views.MainView.ResetCurrentRequestPage();
-
             return true;
         }
 
         /// <summary>
-        /// Navigates to BrowseScores first and then to the tab's own page, and only updates the
-        /// labels and images after both have finished.
+        /// Navigates to the tab's own page, and only updates the labels and images after it has
+        /// finished.
         /// </summary>
         async void GoToDiscover(object sender, EventArgs e)
         {
-            await GoToSpecificPage(NavigationType.BrowseScores);
             await GoToSpecificPage(NavigationType.Discovery);
 
-            _lblBtnDiscover.StringValue = Internationalization.Translations.Discover.Value;
-            _lblBtnSearch.StringValue = Internationalization.Translations.Search.Value;
-            _lblBtnYou.StringValue = Internationalization.Translations.You.Value;
+            _lblBtnDiscover.StringValue = AppResource.Discover;
+            _lblBtnSearch.StringValue = AppResource.Search;
+            _lblBtnYou.StringValue = AppResource.You;
             _discoverTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.DiscoverSelected);
             _searchTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.Unselected);
             _youTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.Unselected);
-
-            // Off iPad, the last two history entries are removed before Discover is added. The
-            // Any() check only guarantees one entry, so with a single entry the second Last() call
-            // throws.
-            if (!Mvx.IoCProvider.Resolve<ICurrentPlatform>().IsiPad() &&
-                Mvx.IoCProvider.Resolve<INavigationService>().History.Any())
-            {
-                Mvx.IoCProvider.Resolve<INavigationService>().History.Remove(Mvx.IoCProvider.Resolve<INavigationService>().History.Last());
-                Mvx.IoCProvider.Resolve<INavigationService>().History.Remove(Mvx.IoCProvider.Resolve<INavigationService>().History.Last());
-            }
-            Mvx.IoCProvider.Resolve<INavigationService>().History.Add(new Core.Models.Navigation.WelleviaPage
-            {
-                MenuItem = new MenuItem { Name = Internationalization.Translations.Discover.Value },
-                ViewModel = typeof(DiscoveryViewModel),
-                Parameter = null
-            });
-
-            if (Mvx.IoCProvider.Resolve<INavigationService>().IsCurrentHomeOptionSameMenuItem 
-                                                                                || 
-                Dependencies.UserState.IsCarouselNavigationEnabled)
-            {
-                // Not awaited. The flag reset below runs straight away, without waiting for the
-                // Clean navigation to finish.
-                _onNavigate(NavigationType.Clean);
-                Mvx.IoCProvider.Resolve<INavigationService>().IsCurrentHomeOptionSameMenuItem = false;
-                if (Dependencies.UserState.IsCarouselNavigationEnabled)
-                {
-                    Dependencies.UserState.IsCarouselNavigationEnabled = false;
-                }
-            }
         }
 
         async void GoToProfile(object sender, EventArgs e)
         {
-            await GoToSpecificPage(NavigationType.BrowseScores);
             await GoToSpecificPage(NavigationType.You);
 
-            _lblBtnYou.StringValue = Internationalization.Translations.You.Value;
-            _lblBtnDiscover.StringValue = Internationalization.Translations.Discover.Value;
-            _lblBtnSearch.StringValue = Internationalization.Translations.Search.Value;
+            _lblBtnYou.StringValue = AppResource.You;
+            _lblBtnDiscover.StringValue = AppResource.Discover;
+            _lblBtnSearch.StringValue = AppResource.Search;
             _youTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.YouSelected);
             _discoverTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.Unselected);
             _searchTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.Unselected);
-
-            // Profile drops only one history entry, through HistoryPop, while Discover drops two.
-            Mvx.IoCProvider.Resolve<INavigationService>().HistoryPop();
-            Mvx.IoCProvider.Resolve<INavigationService>().History.Add(new Core.Models.Navigation.WelleviaPage
-            {
-                MenuItem = new MenuItem { Name = Internationalization.Translations.You.Value },
-                ViewModel = typeof(ProfileViewModel),
-                Parameter = null
-            });
-
-            if (Mvx.IoCProvider.Resolve<INavigationService>().IsCurrentHomeOptionSameMenuItem 
-                                                                                ||
-                Dependencies.UserState.IsCarouselNavigationEnabled)
-            {
-                _onNavigate(NavigationType.Clean);
-                Mvx.IoCProvider.Resolve<INavigationService>().IsCurrentHomeOptionSameMenuItem = false;
-                if (Dependencies.UserState.IsCarouselNavigationEnabled)
-                {
-                    Dependencies.UserState.IsCarouselNavigationEnabled = false;
-                }
-            }
         }
 
         async void GoToSearch(object sender, EventArgs e)
         {
-            await GoToSpecificPage(NavigationType.BrowseScores);
             await GoToSpecificPage(NavigationType.Search);
 
-            _lblBtnSearch.StringValue = Internationalization.Translations.Search.Value;
-            _lblBtnDiscover.StringValue = Internationalization.Translations.Discover.Value;
-            _lblBtnYou.StringValue = Internationalization.Translations.You.Value;
+            _lblBtnSearch.StringValue = AppResource.Search;
+            _lblBtnDiscover.StringValue = AppResource.Discover;
+            _lblBtnYou.StringValue = AppResource.You;
             // The Search tab is given the DiscoverSelected image here.
             _searchTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.DiscoverSelected);
             _discoverTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.Unselected);
             _youTabButton.Image = NSImage.ImageNamed(ImagesConstants.MenuTabsImages.Unselected);
-
-            // Search adds its entry without removing anything from history first.
-            Mvx.IoCProvider.Resolve<INavigationService>().History.Add(new Core.Models.Navigation.WelleviaPage
-            {
-                MenuItem = new MenuItem { Name = Internationalization.Translations.Search.Value },
-                ViewModel = typeof(SearchMusicViewModel),
-                Parameter = null
-            });
-            if (Mvx.IoCProvider.Resolve<INavigationService>().IsCurrentHomeOptionSameMenuItem 
-                                                                                ||
-                Dependencies.UserState.IsCarouselNavigationEnabled)
-            {
-                _onNavigate(NavigationType.Clean);
-                Mvx.IoCProvider.Resolve<INavigationService>().IsCurrentHomeOptionSameMenuItem = false;
-                if (Dependencies.UserState.IsCarouselNavigationEnabled)
-                {
-                    Dependencies.UserState.IsCarouselNavigationEnabled = false;
-                }
-            }
-
         }
 
         async void GoBackForward(object sender, EventArgs e)
@@ -392,10 +342,10 @@ namespace Wellevia.ClientApp.Mac
             switch (SegmentControlBackForward.SelectedSegment)
             {
                 case 0:
-                    await _onNavigate(NavigationType.Back);
+                    await _onNavigate(NavigationType.NavigateBackwards);
                     break;
                 case 1:
-                    await _onNavigate(NavigationType.Forward);
+                    await _onNavigate(NavigationType.NavigateForward);
                     break;
             }
 
@@ -571,7 +521,6 @@ namespace Wellevia.ClientApp.Mac
         /// </summary>
         void HandleKeyDownNotification(NSNotification notification)
         {
-            Mvx.IoCProvider.Resolve<IKeyDownEventHandler>().KeyDownEvent(notification.Object as NSEvent);
         }
     }
 }

@@ -1,18 +1,13 @@
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Annotations;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels.Search;
-using Wellevia.ClientApp.Mac.Enums;
-using Wellevia.ClientApp.Mac.ViewModels;
 using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Search;
 using System;
-using Wellevia.ClientApp.Mac.Utilities;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
-using Wellevia.ClientApp.Mac.Common;
 
 namespace Wellevia.ClientApp.Mac
 {
@@ -23,6 +18,10 @@ namespace Wellevia.ClientApp.Mac
     [Register("SearchView")]
     public class SearchView : BaseViewController
     {
+        public SearchView() : base("SearchView")
+        {
+        }
+
         #region private fields
 
         private SearchBlankView _searchBlankView;
@@ -174,9 +173,9 @@ namespace Wellevia.ClientApp.Mac
             };
 
             _artistSearchField = _artistField.ViewWithType<UnderlinedSearchField>();
-            _artistSearchField.AttemptingEdit += _artistSearchField_BeginEditing;
+            _artistSearchField.BeginEditing += _artistSearchField_BeginEditing;
             _artistSearchField.Edited += ArtistSearchField_Edited;
-            _artistSearchField.EndingEditing += ArtistSearchField_EndEditing;
+            _artistSearchField.EndEditing += ArtistSearchField_EndEditing;
             // A click on the background behind the suggestions closes them.
             viewBackgroundCommandForArtistSuggestions.Command = new MvxCommand(() =>
             {

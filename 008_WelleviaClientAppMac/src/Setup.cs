@@ -1,63 +1,51 @@
 using System;
+using Wellevia.ClientApp.Core.ApiClient.Extensions;
+using System.Linq;
 using System.Collections.Generic;
 using MvvmCross.Platforms.Mac.Core;
+using MvvmCross.Platforms.Mac.Presenters;
+using Wellevia.ClientApp.Mac.Navigation;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Mac.Services.LocalFileStorage;
-using Wellevia.ClientApp.MVVMCross.FilePicker;
-using Wellevia.ClientApp.MVVMCross.Converters;
 using Wellevia.ClientApp.ScoreViewer.Services;
-using Wellevia.ClientApp.ScoreViewer.ApiClients;
-using Wellevia.ClientApp.Mac.ScoreViewer.Services.PDFSon;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Mac.Services;
 using MvvmCross.Plugin.PictureChooser;
 using Wellevia.ClientApp.Core.Validation.Provider;
-using Wellevia.ClientApp.Core.UI;
-using Wellevia.ClientApp.Mac.Services.Share;
-using Wellevia.ClientApp.Mac.Services.Notification;
-using Wellevia.ClientApp.Mac.Services.Filepicker;
-using Wellevia.ClientApp.Mac.Services.DeviceInfo;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
-using Wellevia.ClientApp.Mac.ScoreViewer.TouchTracking;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
-using Wellevia.ClientApp.Mac.ScoreViewer.Infrastructure;
-using Wellevia.ClientApp.Mac.Services.FavoritesSynchronizationService;
-using Wellevia.ClientApp.Core.Infrastructure.Permissions;
 using System.Net.Http;
-using Wellevia.ClientApp.Core.Models.Shared;
+using Refit;
+using Wellevia.ClientApp.Core.Security;
+using Wellevia.ClientApp.Core.Validation.Provider.Impl;
+using Wellevia.ClientApp.Mac.Infrastructure;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.Shared.Services;
+using Wellevia.ClientApp.ScoreViewer.Utils;
+using Wellevia.ClientApp.Core.Factory;
+using Wellevia.ClientApp.Core.Services.Analytics;
+using Wellevia.ClientApp.Core.Services.Essentials;
+using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Services.PhoneVerification;
+using Wellevia.ClientApp.Core.Services.Tracking;
+using Wellevia.ClientApp.Core.Services.UserProfile;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Foundation;
 using Wellevia.ClientApp.Core;
 using Serilog;
 using Serilog.Core;
-using Wellevia.ClientApp.Core.Managers;
-using Wellevia.ClientApp.Mac.Managers;
-using Wellevia.ClientApp.Mac.Services.UserProfile;
 using System.Net.Security;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.ClientApi;
-using Wellevia.ClientApp.Core.ServiceClients;
-using Wellevia.ClientApp.ScoreViewer.TouchTracking.AnnotationViewer;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer.Annotation;
-using Wellevia.ClientApp.Core.Infrastructure.oneSignal;
-using Wellevia.ClientApp.Model.Models.Notification;
-using Wellevia.ClientApp.Core.Infrastructure.oneSignal.Options;
 using Wellevia.ClientApp.Core.ViewModels.Search;
-using Wellevia.ClientApp.Core.Infrastructure.Piano;
-using Wellevia.ClientApp.Mac.Services.Piano;
 using Wellevia.ClientApp.ScoreViewer.Models;
-using MvvmCross.Plugin.Visibility.Platform;
-using Wellevia.ClientApp.Core.ViewModels.Dashboard;
-using Wellevia.ClientApp.Mac.Services.PasteboardService;
-using Wellevia.ClientApp.Core.Services.Pasteboard;
-using Wellevia.ClientApp.MVVMCross.Value;
-using FFImageLoading.Cross;
-using FFImageLoading.Config;
-using FFImageLoading.Platform;
 using FFImageLoading.Transformations;
 using MvvmCross;
 using MvvmCross.IoC;
 using MvvmCross.Plugin.Visibility;
-using Wellevia.ClientApp.Core.ViewModels.Script;
 
 namespace Wellevia.ClientApp.Mac
 {
@@ -71,7 +59,7 @@ namespace Wellevia.ClientApp.Mac
 		{
 			get
 			{
-				return Utils.UserDefaults[UserDefaultsKey.ApiUrl];
+				return NSUserDefaults.StandardUserDefaults.StringForKey(UserDefaultsKey.ApiUrl);
             }
         }
 
@@ -79,7 +67,7 @@ namespace Wellevia.ClientApp.Mac
         {
             get
             {
-                return Utils.UserDefaults[UserDefaultsKey.IdentityServerUrl];
+                return NSUserDefaults.StandardUserDefaults.StringForKey(UserDefaultsKey.IdentityServerUrl);
             }
         }
 
@@ -87,7 +75,7 @@ namespace Wellevia.ClientApp.Mac
         {
             get
             {
-                return Utils.UserDefaults[UserDefaultsKey.PrintUrl];
+                return NSUserDefaults.StandardUserDefaults.StringForKey(UserDefaultsKey.PrintUrl);
             }
         }
 
@@ -95,19 +83,10 @@ namespace Wellevia.ClientApp.Mac
         {
             get
             {
-                return Utils.UserDefaults[UserDefaultsKey.OneSignalUrl];
+                return NSUserDefaults.StandardUserDefaults.StringForKey(UserDefaultsKey.OneSignalUrl);
             }
         }
 
-
-        /// <summary>
-        /// Runs before the other setup steps, so every HTTP request made later gets the timeout
-        /// hook.
-        /// </summary>
-        protected override void InitializeFirstChance()
-		{
-            CrossPlatformHTTPRequestHandlerConfig.OnHTTPRequestCreated = CrossPlatformHTTPRequestHandlerTimoutSetup.OnHTTPRequestCreated;
-        }
 
 		/// <summary>
 		/// Sets up logging and then registers services; types resolved later depend on these
@@ -122,128 +101,153 @@ namespace Wellevia.ClientApp.Mac
             // date in the file name.
             loggerConfiguration
                 .MinimumLevel.Debug()
-                .WriteTo.RollingFile((Core.Infrastructure.Constants.LogPath + "/log-{Date}.txt"));
+                .WriteTo.RollingFile((EnvHelper.LogPath + "/log-{Date}.txt"));
 
-            Logger logger = loggerConfiguration.CreateLogger();
-            // The list is handed to the exception handler while still empty and filled after
-            // ApplicationService.Setup, so the handler sees the version once the assembly is
-            // known.
-            var tAppVersions = new List<AppVersion>();
-            var uiInternalExceptionResolver = new UiInternalExceptionResolver(new UiExceptionHandler(null, tAppVersions));
+            Serilog.Core.Logger logger = loggerConfiguration.CreateLogger();
+            Log.Logger = logger;
 
-			ApplicationService.Setup(logger, Const.AppType.MacOsApp, uiInternalExceptionResolver);
-
-            tAppVersions.Add(new AppVersion(ApplicationService.ApplicationAssembly));
-
-            // Registers the static Log.Logger, not the local logger built above; the two match
-            // only if ApplicationService.Setup assigns it.
             MvxIoCProvider.Instance.RegisterSingleton(Log.Logger);
-            MvxIoCProvider.Instance.RegisterType<IExceptionReporter, ExceptionReporter>();
-            MvxIoCProvider.Instance.RegisterType<ISmallBlobCacheProvider, SmallBlobCacheProvider>();
+            MvxIoCProvider.Instance.RegisterSingleton(MacPlatformSettings.Value);
+            MvxIoCProvider.Instance.RegisterSingleton(AppLinks.Prod);
             MvxIoCProvider.Instance.RegisterType<IHubService, HubService>();
-            MvxIoCProvider.Instance.RegisterType<ICrossPlatformHttpService, CrossPlatformHttpService>();
-            MvxIoCProvider.Instance.RegisterType<ISynchronizationService, FavoritesSynchronizationService>();
-            MvxIoCProvider.Instance.RegisterType<ISubscriptionService, SubscriptionService>();
             MvxIoCProvider.Instance.RegisterType<ILibraryService, LibraryService>();
-            MvxIoCProvider.Instance.RegisterType<IDownloadService, DownloadService>();
-            MvxIoCProvider.Instance.RegisterType<ICacheService, CacheService>();
-            MvxIoCProvider.Instance.RegisterType<IApiService, ApiService>();
-            MvxIoCProvider.Instance.RegisterType<IContentService, ContentService>();
-            MvxIoCProvider.Instance.RegisterType<ISearchService, SearchService>();
-            MvxIoCProvider.Instance.RegisterType<IPrintService, HubService>();
-            MvxIoCProvider.Instance.RegisterType<IUtilities, Utilities>();
-            MvxIoCProvider.Instance.RegisterType<IFilterStatus, FilterStatus>();
-            MvxIoCProvider.Instance.RegisterType<IViewTextResizeService, ViewTextResizeService>();
-            MvxIoCProvider.Instance.RegisterType<IScoreService, ScoreService>();
-            MvxIoCProvider.Instance.RegisterType<IChecksum, Checksum>();
-            MvxIoCProvider.Instance.RegisterType<IExtendedTouchService, ExtendedTouchService>();
+            MvxIoCProvider.Instance.RegisterType<IPrintService, PrintService>();
 
-            // Three lazy singletons are registered for the same HttpClient type; each registration
-            // replaces the one before, so resolving HttpClient yields the print client, not the
-            // API client.
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<HttpClient>(() =>
             {
-                var platformClient = CrossPlatformHttpProvider.CreateClient();
+                var platformClient = new HttpClient();
 
                 platformClient.BaseAddress = new Uri(ApiUrl);
 
                 return platformClient;
             });
 
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<HttpClient>(() =>
-            {
-                var identityAuthorizedClient = CrossPlatformHttpProvider.CreateClient();
-
-                identityAuthorizedClient.BaseAddress = new Uri(IdentityServerUrl);
-
-                return identityAuthorizedClient;
-            });
-
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<HttpClient>(() =>
-            {
-                var printClient = CrossPlatformHttpProvider.CreateClient();
-
-                printClient.BaseAddress = new Uri(PrintUrl);
-
-                return printClient;
-            });
-
-			// Cache database path: the Caches folder plus "/ApiStoreContent/Caches/records.db3".
 			MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IFileStorage>(() =>
 			{
 				var filesStorage = new FileStorage();
 
-				return filesStorage.CreateFileStorage(new FilestorageConfig
-				{
-					Path = string.Format("{0}{1}/Caches/records.db3", Utilities.Caches, "/ApiStoreContent"),
-                    WithBackup = true
-				});
+				return filesStorage;
 			});
 
             // Runs when IFileStorage is registered, after the registration above, and calls
-            // Create(1); as an async callback, failures are not seen by this setup.
+            // Init; as an async callback, failures are not seen by this setup.
             MvxIoCProvider.Instance.CallbackWhenRegistered<IFileStorage>(async storage =>
             {
-				await storage.Create(1);
+				await storage.Init();
             });
 
-            // These two clients each get their own HttpClient with ApiUrl as base, separate from
-            // the shared HttpClient singleton.
             MvxIoCProvider.Instance.RegisterSingleton<IMarkupApi>(() => 
             {
-                var httpClient = CrossPlatformHttpProvider.CreateClient();
+                var httpClient = new HttpClient();
 
                 httpClient.BaseAddress = new Uri(ApiUrl);
 
-                return new MarkupApi(httpClient);
+                return RestService.For<IMarkupApi>(httpClient);
             });
 
-            MvxIoCProvider.Instance.RegisterSingleton<ICmsApi>(() => 
-            {
-                var httpClient = CrossPlatformHttpProvider.CreateClient();
-
-                httpClient.BaseAddress = new Uri(ApiUrl);
-
-                return new CmsApi(httpClient);
-            });
+            // App registers the Core's clients whose names end in "Api"; the authorized identity
+            // client is the one that doesn't.
+            typeof(IIdentityApiAuthorized).Assembly.CreatableTypes().EndingWith("ApiAuthorized").AsInterfaces().RegisterAsPlatformInvoke();
+            // The score viewer's API clients, invoked like the Core's.
+            typeof(KdaViewer.Api.IInstrument).Assembly.CreatableTypes().Where(t => t.Namespace == "KdaViewer.Api").AsInterfaces().RegisterAsPlatformInvoke();
 
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IValidationProvider>(() => new ValidationProvider());
-            // ContentProvider gets whichever HttpClient is registered last when it is first
-            // resolved.
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IContentProvider>(() => new ContentProvider(MvxIoCProvider.Instance.Resolve<HttpClient>()));
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IContentProvider, ContentProvider>();
 
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IImageService>(() => new ImageService());
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IMvxPictureChooserTask>(() => new MvxPictureChooserTask());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IMvxPictureChooserTask>(() => new PictureChooser());
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IShareProvider>(() => new ShareProvider());
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IFilePicker>(() => new FilePicker());
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IScreenInfo>(() => new ScreenInfo());
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<INotificationService>(() => new NotificationService());
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDeviceInfoService>(() => new DeviceInfoService());
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IUserProfileManager>(() => new UserProfileManager());
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IScreenshotInfoManager>(() => new ScreenshotInfoManager());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<INotificationService, NotificationService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton(() => new Wellevia.Hwid.MacOS.MacOSIDService());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDeviceInfoService, DeviceInfoService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IUserProfileManager, UserProfileManager>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IScreenshotInfoManager, ScreenshotInfoManager>();
 
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPasteboardService>(() => new PasteboardService());
+            // The platform side of the services that the core resolves.
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ITokenStorage, TokenStorage>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<AuthenticationHandler>(() =>
+                new AuthenticationHandler(MvxIoCProvider.Instance.Resolve<ITokenStorage>(), new AuthenticationSettings(IdentityServerUrl + "connect/")));
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IAuthenticationHandler>(() => MvxIoCProvider.Instance.Resolve<AuthenticationHandler>());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IAccessTokenProvider>(() => MvxIoCProvider.Instance.Resolve<AuthenticationHandler>());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDialogService, DialogService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IAppVersion, MacAppVersion>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDeviceSettings, DeviceSettings>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ICryptoKeyStorage, CryptoKeyStorage>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ICryptoService, Infrastructure.CryptoService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDataFolder, DataFolder>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ScoreViewer.Shared.Interfaces.IIdentityService, ProfileIdentityService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IFileDelete, FileDelete>();
+            MvxIoCProvider.Instance.RegisterType<IInstrumentAnnotationDataStore>(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().GetDataStore<InstrumentAnnotationDataStore>());
+            MvxIoCProvider.Instance.RegisterType<IInstrumentPageAnnotationDataStore>(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().GetDataStore<InstrumentPageAnnotationDataStore>());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IAnalyticsService, AnalyticsService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IBrowser, Browser>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ICountryIsoToLocalizedNameService, CountryIsoToLocalizedNameService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDefaultImagesProvider, DefaultImagesProvider>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDiskSpaceService, DiskSpaceService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IErrorTrackingService, MacErrorTrackingService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ILogCrawler, Logger.LogCrawler>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<INotifyPopupIconProvider, NotifyPopupIconProvider>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ITutorialPlatformService, TutorialPlatformService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IWebBrowserService, WebBrowserService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IWebPaymentService, WebPaymentService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPlatformConstants, PlatformConstants>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ICacheKeyGenerator, CacheKeyGenerator>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPdfRasterizeService, PdfRasterizerService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ISnapshotService, SnapshotService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ISkiaFontLoader, SkiaFontLoader>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ITrackingContext, TrackingContext>();
+
+            // Core and score viewer parts that no naming convention registers.
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ISyncProcess, SyncProcess>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ILogoutProcess, LogoutProcess>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IConnectivitySettings, Connectivity>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IImageDownloader, ImageDownloader>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IInstrumentNavLinkFactory, InstrumentNavLinkFactory>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IIpAddressTracker, IpAddressTracker>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaItemDeleteService, KdaItemDeleteService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaProcessor, KdaProcessor>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaStoreItemFactory, KdaStoreItemFactory>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPhoneVerifier, PhoneVerifier>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintApiSettings, PrintApiSettings>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IScoreDiskCacheFactory, ScoreDiskCacheFactory>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IUrlLinkParser, UrlLinkParser>();
+            MvxIoCProvider.Instance.RegisterType<IRibbonViewModel, RibbonViewModel>();
+
+            // The score viewer's loading services; the viewer's per-score parts are made with it.
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDownloadReporting, DownloadReporting>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IErrorReporter, ErrorReporter>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintDatasourceFactory, PrintDatasourceFactory>();
+            MvxIoCProvider.Instance.RegisterType<IScoreDatasource, ScoreDatasource>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaPageLoader, KdaPageLoader>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPageListSerializer, PageListSerializer>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPagesource, Pagesource>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ILocalUploadDataSource, LocalUploadDatasource>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<KdaViewState>(() => new KdaViewState());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaViewState>(() => MvxIoCProvider.Instance.Resolve<KdaViewState>());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaViewMode>(() => MvxIoCProvider.Instance.Resolve<KdaViewState>());
+
+            // The stores open the signed-in user's database on first use.
+            MvxIoCProvider.Instance.RegisterType<IKdaItemDataStore>(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().GetDataStore<KdaItemDataStore>());
+            MvxIoCProvider.Instance.RegisterType<IPresetSymbolDataStore>(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().GetDataStore<PresetSymbolDataStore>());
+            MvxIoCProvider.Instance.RegisterType<IUploadItemDataStore>(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().GetDataStore<UploadItemStore>());
+            MvxIoCProvider.Instance.RegisterType<IUserProfileDataStore>(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().GetDataStore<UserProfileDataStore>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<AppSyncInfo>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<KdaStoreItem>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<PresetSymbolStoreItem>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<PresetToolWindowSettings>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<PreviewTrackingDto>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<SyncInfo>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<TrackingDto>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<TransactionStoreItem>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<UserProfileEntry>());
 		}
+
+		/// <summary>
+		/// The main window's views are shown with their back/forward history.
+		/// </summary>
+		protected override IMvxMacViewPresenter CreateViewPresenter() => new CustomViewPresenter(ApplicationDelegate);
 
 		public Setup() 
         { 

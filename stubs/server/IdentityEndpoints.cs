@@ -68,7 +68,8 @@ public static class IdentityEndpoints
 			if (string.IsNullOrWhiteSpace(r?.Email) || string.IsNullOrEmpty(r.Password) || s.UserByEmail(r.Email) != null) return false;
 			s.Users.Add(new User
 			{
-				Id = Store.NewId("u"), Email = r.Email.Trim(), Password = r.Password, FirstName = r.FirstName, LastName = r.LastName,
+				// Numeric ids: the client names its per-user score database after the user id.
+				Id = (s.Users.Select(x => int.TryParse(x.Id, out var n) ? n : 0).DefaultIfEmpty(1000).Max() + 1).ToString(), Email = r.Email.Trim(), Password = r.Password, FirstName = r.FirstName, LastName = r.LastName,
 				CreatedAt = DateTime.UtcNow, HasProfile = false, ReferralCode = Store.NewId("REF").ToUpperInvariant(),
 			});
 			return true;

@@ -11,8 +11,20 @@ namespace Wellevia.ClientApp.Core.Models
         #endregion
 
         /// <summary>
-        /// The private constructor means instances can only be created inside this class.
+        /// A payment page closed without reporting an outcome: the payment counts as cancelled.
         /// </summary>
-        private PaymentResult() { }
+        public PaymentResult()
+        {
+            ResultType = PaymentResultType.Cancel;
+        }
+
+        /// <summary>
+        /// The outcome a payment page reported: success, or an error carrying the page's result URL.
+        /// </summary>
+        public PaymentResult(bool isSuccess, string resultUrl)
+        {
+            ResultType = isSuccess ? PaymentResultType.Success : PaymentResultType.Error;
+            ErrorMessage = isSuccess ? null : resultUrl;
+        }
     }
 }

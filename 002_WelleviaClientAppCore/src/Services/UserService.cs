@@ -1,4 +1,6 @@
 using System;
+using MvvmCross;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -253,6 +255,8 @@ namespace Wellevia.ClientApp.Core.Services
             {
                 return registerResult;
             }
+
+            await Mvx.IoCProvider.Resolve<ICryptoService>().InitUserKey(_userProfileManager.Profile?.UserId);
 
             if (shouldHookSubscriptionToAccount)
             {

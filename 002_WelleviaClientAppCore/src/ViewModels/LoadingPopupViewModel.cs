@@ -9,6 +9,22 @@ namespace Wellevia.ClientApp.Core.ViewModels
     {
         public Func<Task> Callback { private get; set; }
 
+        private double _progress;
+
+        /// <summary>
+        /// How far the work behind the popup has got, from 0 to 1.
+        /// </summary>
+        public double Progress
+        {
+            get => _progress;
+            private set => SetProperty(ref _progress, value);
+        }
+
+        public void PostProgress(double progress)
+        {
+            Progress = progress;
+        }
+
         public LoadingPopupViewModel(string title) :base(title)
         {
         }

@@ -46,6 +46,8 @@ namespace Wellevia.ClientApp.Core.ViewModels {
         public SearchOption Option
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _option;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _option = value;

@@ -1,5 +1,4 @@
 using System;
-using Wellevia.ClientApp.ScoreViewer.Shared.Extensions;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
@@ -66,13 +65,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
     }
 
     /// <summary>
-    /// The device info service must be registered with DependencyService before this control is
-    /// constructed.
+    /// Device.Info must be set by the platform (Forms.Init) before this control is constructed.
     /// </summary>
     public CircleSelectionButton()
     {
-      var deviceInfo = DependencyService.Get<Wellevia.Platform.Contracts.PlatformServices.Device.IDeviceInfo>();
-      _screenScale = (float) deviceInfo.ScreenScale;
+      var deviceInfo = Device.Info;
+      _screenScale = (float) deviceInfo.ScalingFactor;
 
       // These paints are built once and only their colours are refreshed on each paint, so no
       // paint is allocated per frame.

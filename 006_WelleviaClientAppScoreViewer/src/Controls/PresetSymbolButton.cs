@@ -1,4 +1,3 @@
-using Wellevia.ClientApp.Resources;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
@@ -14,6 +13,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
     public static readonly BindableProperty IsSelectedProperty = BindableProperty.Create(nameof(IsSelected), typeof(bool), typeof(PresetSymbolButton), false, propertyChanged: IsSelectedChanged);
     public static readonly BindableProperty SelectedColorProperty = BindableProperty.Create(nameof(SelectedColor), typeof(Color), typeof(PresetSymbolButton), Color.Black, propertyChanged: SelectedColorChanged);
     public static readonly BindableProperty ForegroundColorProperty = BindableProperty.Create(nameof(ForegroundColor), typeof(Color), typeof(PresetSymbolButton), Color.DarkGray, propertyChanged: ForegroundColorChanged);
+
+    private SKPath _backgroundPath;
+    private SKPath _foregroundPath;
+    private SKPaint _backgroundPaint;
+    private SKPaint _foregroundPaint;
+
+    /// <summary>
+    /// Skia colours of SelectedColor and ForegroundColor, starting at their defaults.
+    /// </summary>
+    private SKColor Tint { get; set; } = Color.Black.ToSKColor();
+    private SKColor BackgroundTint { get; set; } = Color.DarkGray.ToSKColor();
     
     public bool IsSelected
     {

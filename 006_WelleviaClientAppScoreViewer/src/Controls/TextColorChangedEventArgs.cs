@@ -4,12 +4,15 @@ using Xamarin.Forms;
 namespace Wellevia.ClientApp.ScoreViewer.Controls
 {
   /// <summary>
-  /// The colour passed in is not stored, so handlers cannot read it from these arguments.
+  /// Carries the newly chosen text colour.
   /// </summary>
   public class TextColorChangedEventArgs : EventArgs
   {
     public TextColorChangedEventArgs(Color newColor)
     {
+      TextColor = newColor;
     }
+
+    public Color TextColor { get; }
   }
 }

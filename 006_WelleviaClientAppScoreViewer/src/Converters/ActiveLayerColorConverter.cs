@@ -1,4 +1,6 @@
-using Wellevia.ClientApp.Core.Services.Wellevia;
+using System;
+using System.Globalization;
+using Wellevia.ClientApp.ScoreViewer.Helpers;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
@@ -13,5 +15,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Converters {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ActiveLayerColorConverter() { }
+
+        /// <summary>
+        /// The active layer (true) is blue, the others grey.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            => Color.FromHex(value is bool isActive && isActive ? ColorConstants.BlueColor : ColorConstants.PinkishGreyColor);
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            => value is Color color && color == Color.FromHex(ColorConstants.BlueColor);
     }
 }

@@ -1,4 +1,5 @@
-using Wellevia.ClientApp.Core.ViewModels.Screen;
+using System;
+using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
@@ -13,5 +14,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Converters {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public LayoutItemColorConverter() { }
+
+        /// <summary>
+        /// A selected layout item (true) is red, the others dark grey.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            => Color.FromHex(value is bool isSelected && isSelected ? WelleviaRedColor : DarkGreyColor);
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            => value is Color color && color == Color.FromHex(WelleviaRedColor);
     }
 }

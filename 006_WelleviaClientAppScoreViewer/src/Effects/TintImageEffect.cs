@@ -30,9 +30,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Effects {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void AttachEffect(Image element, Color color) {
-            // This lazy query is enumerated while the same collection is being changed, so the
-            // index loop below does the actual removal.
-            var images = element.Effects.Where(effect => effect is TintImageEffect);
+            // The matching effects are copied first, so removing them does not disturb the query.
+            var images = element.Effects.Where(effect => effect is PlatformTintImageEffect).ToList();
             foreach (var effect in images) {
                 element.Effects.Remove(effect);
             }
@@ -40,7 +39,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Effects {
             // Walking backwards keeps the remaining indexes valid as items are removed, so at most
             // one tint effect stays attached.
             for (int i = element.Effects.Count - 1; i >= 0; i--) {
-                if(element.Effects.ElementAt(i) is TintImageEffect) {
+                if(element.Effects.ElementAt(i) is PlatformTintImageEffect) {
                     element.Effects.RemoveAt(i);
                 }
             }

@@ -11,5 +11,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Infrastructure {
 		/// </summary>
 		event EventHandler DiskStorageFull;
 		void ReportLowDiskStorageError();
+		void ReportException(string message);
 	}
 }

@@ -6,7 +6,9 @@ using Wellevia.ClientApp.ScoreViewer.KdaViewer.Api;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Profiles;
-using Wellevia.Shared.Services.Util;
+using System;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Exceptions;
 using MvvmCross.Logging;
 
 namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
@@ -45,6 +47,40 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
             _log = log;
             _annotationSyncService = annotationSyncService;
             _pageSyncService = pageSyncService;
+        }
+
+        /// <summary>
+        /// Asks the server whether annotations made for this document elsewhere wait to be
+        /// imported; a failed request counts as none.
+        /// </summary>
+        public async Task<bool> CheckPendingAnnotationsForDocument(ScoreSourceType source, string documentId)
+        {
+            try
+            {
+                return await _api.Invoke(api => api.CheckForPendingAnnotations(HttpUtility.UrlEncode(source.ToString()), documentId));
+            }
+            catch (PlatformInvokeException e)
+            {
+                _log.Warn($"{nameof(CheckPendingAnnotationsForDocument)}: {e.Message}");
+                return false;
+            }
+        }
+
+        public async Task<bool> ShowInformativeToast()
+        {
+            return await _dialogService.ShowAsync("Annotations made for this score elsewhere are being imported into your layers.", "Importing annotations", "OK") == true;
+        }
+
+        /// <summary>
+        /// Has the server convert the pending annotations, then pulls them (instrument and page
+        /// annotations) into the local store.
+        /// </summary>
+        public async Task ImportAnnotationsForDocument(ScoreSourceType source, string documentId)
+        {
+            var result = await _api.Invoke(api => api.ImportAnnotations(HttpUtility.UrlEncode(source.ToString()), documentId));
+            _log.Info($"{nameof(ImportAnnotationsForDocument)}: {documentId} {result}");
+            await _annotationSyncService.PullAsync();
+            await _pageSyncService.PullAsync();
         }
     }
 }

@@ -37,6 +37,11 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
         Task<bool> RepeatEnd(int page);
 
         /// <summary>
+        /// Removes the bookmark of the given type on the given page; false when there is none.
+        /// </summary>
+        Task<bool> DeleteBookMarkByPage(int page, BookMarkType type);
+
+        /// <summary>
         /// Load, Save, Flush and Close act on the bookmark store as async steps. Await each one
         /// before starting the next.
         /// </summary>

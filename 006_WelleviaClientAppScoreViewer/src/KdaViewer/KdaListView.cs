@@ -3,7 +3,10 @@ using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.WelleviaEventArgs;
-using Wellevia.ClientApp.ScoreViewer.ViewModels.Thumbnail;
+using System.IO;
+using System.Threading.Tasks;
+using MvvmCross;
+using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Xamarin.Forms;
 using Point = Xamarin.Forms.Point;
 using Size = Xamarin.Forms.Size;
@@ -48,6 +51,7 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnScrolled(KdaListViewScrolledEventArgs args)
         {
+            Scrolled?.Invoke(this, args);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -67,18 +71,36 @@ namespace KdaViewer
         /// Receives the page model whose thumbnail is wanted.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RequestThumbnailDownloading(Models.PageModel pageModel)
+        public async void RequestThumbnailDownloading(Models.PageModel pageModel)
         {
+            using (var stream = await GetThumbnailForPage(pageModel))
+            {
+                if (stream == null)
+                    return;
+                var bytes = new MemoryStream();
+                await stream.CopyToAsync(bytes);
+                OnThumbnailAvailable(this, new ThumbnailModel(pageModel, bytes.ToArray()));
+            }
+        }
+
+        /// <summary>
+        /// The thumbnail of the page from the score's data source.
+        /// </summary>
+        public Task<Stream> GetThumbnailForPage(Models.PageModel pageModel)
+        {
+            return Mvx.IoCProvider.Resolve<IScoreDatasource>().GetPage(pageModel, true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnBookmarksModified(object sender, EventArgs e)
         {
+            BookmarksUpdated?.Invoke(this, e);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnThumbnailAvailable(object sender, ThumbnailModel e)
         {
+            ThumbnailAvailable?.Invoke(this, e);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -94,6 +116,7 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Value_BookmarksModified(object sender, PageSkipStateChangedArgs e)
         {
+            BookmarksUpdated?.Invoke(this, e);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -9,6 +9,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
     /// </summary>
     public class AnnotationLayersUpdatedEventArgs : EventArgs
     {
+        public AnnotationLayersUpdatedEventArgs()
+        {
+        }
+
+        public AnnotationLayersUpdatedEventArgs(AnnotationLayerUpdateAction type)
+        {
+            Type = type;
+        }
+
+        /// <summary>
+        /// What changed on the layers.
+        /// </summary>
+        public AnnotationLayerUpdateAction Type { get; }
+
         public LayerDto ActiveLayer { set; get; }
         public List<LayerDto> Layers { set; get; }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading;
 
@@ -19,7 +20,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         /// </summary>
         public int ImagesDownloaded { set; get; }
 
-        public bool IsFinished { get; }
+        public bool IsFinished { get => EndTime.HasValue; }
+
+        public bool IsCompleted { set; get; }
+
+        public DateTime StartTime { set; get; }
+
+        /// <summary>
+        /// Set when the download ends, with success or not.
+        /// </summary>
+        public DateTime? EndTime { set; get; }
 
         public IList<string> ErrorList { set; get; }
 

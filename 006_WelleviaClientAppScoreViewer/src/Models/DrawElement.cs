@@ -55,6 +55,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
 		public string PresetSymbolId { set; get; }
 
 		/// <summary>
+		/// The bounds of the element's path.
+		/// </summary>
+		public SKRect Bounds => SkPath?.TightBounds ?? SKRect.Empty;
+
+		/// <summary>
 		/// Shallow copy: the clone shares SkPath and SkPaint with the original, so disposing one
 		/// disposes both.
 		/// </summary>

@@ -1,4 +1,3 @@
-using Wellevia.ClientApp.Core.Views;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 
 namespace Wellevia.ClientApp.ScoreViewer.Models

@@ -9,5 +9,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
     public class OnModifyLayerEventArgs : EventArgs
     {
         public AnnotationLayer Layer { set; get; }
+
+        /// <summary>
+        /// What the user chose to change on the layer.
+        /// </summary>
+        public AnnotationLayerUpdateAction UserAction { set; get; }
     }
 }

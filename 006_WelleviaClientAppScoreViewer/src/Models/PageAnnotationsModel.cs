@@ -2,7 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using Wellevia.Shared.Extensions;
+using Xamarin.Forms.Internals;
 
 namespace Wellevia.ClientApp.ScoreViewer.Models
 {

@@ -1,11 +1,10 @@
 using System;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.ScoreViewer.Enums;
-using Wellevia.ClientApp.ScoreViewer.Localization;
 using Wellevia.ClientApp.ScoreViewer.Services;
-using PCLCrypto;
 using Xamarin.Forms;
 
 namespace Wellevia.ClientApp.ScoreViewer.Models
@@ -34,7 +33,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
 
             // The LayoutMode value must carry a LayoutModeName attribute to supply the display
             // name.
-            _layoutName = layoutMode.GetAttributeOfType<LayoutModeName>().Name;
+            _layoutName = System.Reflection.CustomAttributeExtensions.GetCustomAttribute<System.ComponentModel.DescriptionAttribute>(typeof(LayoutMode).GetField(layoutMode.ToString())).Description;
 
             _layoutIcon = layoutIcon;
             _layoutIconInactive = layoutIconInactive;
@@ -47,7 +46,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
             {
                 // The open hint is closed afterwards whatever the command returns.
                 var success = await _layoutCommand(_layoutMode);
-                var hintService = ServiceLocator.ServiceProvider.Resolve<IPageLayoutHintService>();
+                var hintService = Mvx.IoCProvider.Resolve<IPageLayoutHintService>();
                 await hintService.CloseActiveHint();
             });
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using KdaViewer.Models;
+using Wellevia.ClientApp.Core.Infrastructure;
 
 namespace Wellevia.ClientApp.ScoreViewer.Models
 {
@@ -8,6 +9,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
     /// </summary>
     public class PrintTaskInfo
     {
+        public PrintTaskInfo(TaskCompletionType completion)
+        {
+            Completion = completion;
+        }
+
+        /// <summary>
+        /// A task that produced a file: path is where the file storage put it; the task counts as
+        /// processed once the file is there.
+        /// </summary>
+        public PrintTaskInfo(TaskCompletionType completion, IFileStorage fileStorage, string path)
+            : this(completion)
+        {
+            Path = path;
+            IsProcessed = !string.IsNullOrEmpty(path) && System.IO.File.Exists(path);
+        }
+
+        public TaskCompletionType Completion { get; }
+
         public IList<PageModel> Pages { set; get; }
         public string Path { set; get; }
         public PrintDownloadState DownloadState { set; get; }

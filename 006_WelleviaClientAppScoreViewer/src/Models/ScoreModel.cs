@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using KdaViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
@@ -35,6 +36,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         public KdaStoreItem Item => _item;
 
         public ScoreSourceType SourceType => _sourceType;
+
+        /// <summary>
+        /// Number of the page whose image serves as the score's thumbnail: the first music page,
+        /// else the first page.
+        /// </summary>
+        public int ThumbnailPageIndex => (_pages?.FirstOrDefault(p => p.IsMusicPage) ?? _pages?.FirstOrDefault())?.PageNumber ?? 0;
 
         public bool IsDownloaded
         {

@@ -10,13 +10,27 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         private string _imagePath;
         private readonly IMvxCommand _closeDialogCommand;
 
+        /// <summary>
+        /// A suggestion showing the given image; closing it cancels DialogCancellationToken.
+        /// </summary>
+        public SuggestionModel(string imagePath)
+        {
+            _imagePath = imagePath;
+            _cts = new CancellationTokenSource();
+            DialogCancellationToken = _cts.Token;
+            _closeDialogCommand = new MvxCommand(CloseDialog);
+            CloseDialogCommand = _closeDialogCommand;
+        }
+
         public string Title
         {
+            get => _title;
             set => _title = value;
         }
 
         public string ImagePath
         {
+            get => _imagePath;
             set => _imagePath = value;
         }
 

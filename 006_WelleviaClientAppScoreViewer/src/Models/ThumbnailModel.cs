@@ -22,8 +22,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         /// These get-only properties are separate from the fields set in the constructor and are
         /// never assigned from them.
         /// </summary>
-        public PageModel PageModel { get; }
+        public PageModel PageModel { get => _pageModel; }
 
-        public byte[] ThumbnailData { get; }
+        public byte[] ThumbnailData { get => _thumbnailData; }
     }
 }

@@ -9,7 +9,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
   using Controls.AnnotationLayers;
   using Models;
   using MvvmCross.Logging;
-  using PriorityQueue;
+  using System.Threading.Tasks;
+  using MvvmCross;
+  using Shared.Interfaces;
+  using Shared.Models;
   using SkiaSharp;
   using UndoRedo;
   using Shared.KdaViewer;
@@ -76,11 +79,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
 
 
 
-    public string CurrentLayerId => _layerViewModel.CurrentLayerId;
+    public string CurrentLayerId => _annotationViewModel.CurrentLayerId;
 
-    public SKTypeface CurrentTypeface => _layerViewModel.CurrentTypeface;
+    public SKTypeface CurrentTypeface => _annotationViewModel.TypeFace;
 
-    public SKBlendMode CurrentBlendMode => _layerViewModel.CurrentBlendMode;
+    public SKBlendMode CurrentBlendMode => _annotationViewModel.SelectedBlendMode;
 
 
 
@@ -97,7 +100,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
     /// </summary>
     public void Cleanup()
     {
-      _scoreHistory.Clear();
+      _scoreHistory.Forget();
       _persistPendingPages.Clear();
       ResetInProgressPaths();
     }
@@ -140,7 +143,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
       // in both places.
       inProgressPaths[id].RemoveAt(inProgressPaths[id].Count - 1);
 
-      var drawElement = _drawElementFactory.Create(path, _viewState, _scoreContext, id);
+      var drawElement = _drawElementFactory.CreateDrawElementFromPath(CurrentLayerId, path, _scoreContext.GetCurrentPaint(), (int)_scoreContext.LayoutSize.Width, (int)_scoreContext.LayoutSize.Height, _scoreContext.ResourceId, _scoreContext.GetAnnotationSizeModifierForCurrentLayout());
       AddWithHistory(drawElement);
     }
 
@@ -161,7 +164,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         // something was actually removed.
         if (layer.DrawElements.Remove(drawElement))
         {
-          _scoreContext.PageCacheBehavior?.ProcessPage(drawElement.PageNumber);
+          RequirePersistanceForPage(drawElement.PageNumber);
           break;
         }
       }
@@ -172,7 +175,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
       Remove(drawElement);
       // The first delegate restores the state before this call and the second applies it again;
       // AddWithHistory uses the same order.
-      _scoreHistory.Push(() => Add(drawElement), () => Remove(drawElement));
+      _scoreHistory.RegisterItem(new DelegatingHistoryItem(drawElement, Remove, Add));
     }
 
     /// <inheritdoc cref="Rendering.IAnnotationManager"/>
@@ -190,27 +193,26 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
           {
             if (elem.Equals(drawElement))
             {
-              // Bounds are recomputed from the moved path so that later hit tests and culling see
-              // the new position.
-              elem.Path.Move(moveDelta.X, moveDelta.Y);
-              elem.Bounds = elem.Path.TightBounds;
+              // Bounds follow the moved path, so later hit tests and culling see the new
+              // position.
+              elem.SkPath.Offset(moveDelta.X, moveDelta.Y);
               // This break leaves only the inner loop, so the search goes on through the remaining
               // layers.
               break;
             }
           }
         }
-        _scoreContext.PageCacheBehavior?.ProcessPage(drawElement.PageNumber);
+        RequirePersistanceForPage(drawElement.PageNumber);
       }
 
       MoveInternal();
-      _scoreHistory.Push(MoveInternal, () => Move(drawElement, new SKPoint(-moveDelta.X, -moveDelta.Y)));
+      _scoreHistory.RegisterItem(new MoveScoreHistoryItem(drawElement, moveDelta));
     }
 
     public void AddWithHistory(DrawElement drawElement)
     {
       Add(drawElement);
-      _scoreHistory.Push(() => Remove(drawElement), () => Add(drawElement));
+      _scoreHistory.RegisterItem(new DelegatingHistoryItem(drawElement, Add, Remove));
     }
 
     /// <inheritdoc cref="Rendering.IAnnotationManager"/>
@@ -222,7 +224,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
       var activeLayer = _annotationViewModel.Layers.FirstOrDefault(layer => layer.Id == CurrentLayerId) ?? _annotationViewModel.Layers.FirstOrDefault();
       if (activeLayer == null) return;
       activeLayer.DrawElements.Add(drawElement);
-      _scoreContext.PageCacheBehavior?.ProcessPage(drawElement.PageNumber);
+      RequirePersistanceForPage(drawElement.PageNumber);
     }
 
     /// <inheritdoc cref="Rendering.IAnnotationManager"/>
@@ -244,13 +246,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
 
       // find the latest element  
       DrawElement lastElement = null;
-      // Elements whose LastUpdate equals DateTime.MinValue are never picked, and on equal times
+      // Elements whose TimeAdded equals DateTime.MinValue are never picked, and on equal times
       // the first one wins; if none is found, Remove(null) does nothing.
       var lastUpdate = DateTime.MinValue;
       foreach (var element in currentLayer)
       {
-        if (element.LastUpdate <= lastUpdate) continue;
-        lastUpdate = element.LastUpdate;
+        if (element.TimeAdded <= lastUpdate) continue;
+        lastUpdate = element.TimeAdded;
         lastElement = element;
       }
 
@@ -271,11 +273,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
           if (element.Id != elementId) continue;
           // Remove changes DrawElements while it is being enumerated, so the loop must break right
           // after it.
-          lock (element.Locker)
+          lock (element)
           {
             Remove(element);
             _log.Debug($"Removed text annotation communicated through cosmos change feed | RemoveById(@elementId) \n" +
-              $"Score Id : {element.ScoreId} | Page Number :  {element.PageNumber} | Layer : {layer.Order} \n" +
+              $"Score Id : {element.ResourceRef} | Page Number :  {element.PageNumber} | Layer : {layer.Order} \n" +
               $"Element Id : {elementId}");
           }
           break;
@@ -289,11 +291,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
       try
       {
         // Adding a page that is already pending has no effect.
-        _persistPendingPages.Add(pageNumber);
+        lock (_persistPendingPages)
+          _persistPendingPages.Add(pageNumber);
       }
       catch (Exception ex)
       {
-        _log.ErrorWithStackTrace(ex);
+        _log.Error(ex, ex.Message);
       }
     }
 
@@ -304,7 +307,168 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
     /// <param name="temporary">Should the current layer be set temporarily without persisting it</param>
     public void SetCurrentLayer(string layerId, bool temporary)
     {
-      _layerViewModel.SetCurrentLayer(layerId, temporary);
+      _annotationViewModel.SetCurrentLayer(layerId);
+    }
+
+    /// <summary>
+    /// A paint for drawing the element: its own paint, or a round black pen when it has none;
+    /// text without a typeface gets the current one.
+    /// </summary>
+    public SKPaint CreateBaseSkPaint(DrawElement drawElement)
+    {
+      var paint = drawElement?.SkPaint?.Clone() ?? new SKPaint
+      {
+        Color = SKColors.Black,
+        Style = SKPaintStyle.Stroke,
+        StrokeWidth = 2,
+        IsAntialias = true
+      };
+      paint.StrokeCap = SKStrokeCap.Round;
+      paint.StrokeJoin = SKStrokeJoin.Round;
+      if (!string.IsNullOrEmpty(drawElement?.Text) && paint.Typeface == null)
+        paint.Typeface = CurrentTypeface;
+      return paint;
+    }
+
+    public IEnumerable<SKPath> GetInProgressPaths()
+    {
+      return inProgressPaths.Values.SelectMany(paths => paths).ToList();
+    }
+
+    /// <summary>
+    /// Elements of the visible layers on the page, layer by layer, oldest first.
+    /// </summary>
+    public IEnumerable<DrawElement> GetRenderableAnnotations(int pageNumber)
+    {
+      return _annotationViewModel.Layers
+        .Where(layer => layer.IsVisible)
+        .OrderBy(layer => layer.Order)
+        .SelectMany(layer => layer.DrawElements.Where(element => element.PageNumber == pageNumber).OrderBy(element => element.TimeAdded))
+        .ToList();
+    }
+
+    /// <summary>
+    /// Elements of the current layer on the page, oldest first.
+    /// </summary>
+    public IEnumerable<DrawElement> GetOrderedAnnotationsFromTheCurrentLayer(int pageNumber)
+    {
+      var layer = _annotationViewModel.Layers.FirstOrDefault(item => item.Id == CurrentLayerId)
+                  ?? _annotationViewModel.Layers.FirstOrDefault(item => item.IsCurrent);
+      if (layer == null) return Enumerable.Empty<DrawElement>();
+      return layer.DrawElements.Where(element => element.PageNumber == pageNumber).OrderBy(element => element.TimeAdded).ToList();
+    }
+
+    public bool Exists(DrawElement element)
+    {
+      return element != null && _annotationViewModel.Layers.Any(layer => layer.DrawElements.Contains(element));
+    }
+
+    /// <summary>
+    /// Replaces the element with the same id; false when no layer holds one.
+    /// </summary>
+    public bool Update(DrawElement item)
+    {
+      if (item == null) return false;
+      foreach (var layer in _annotationViewModel.Layers)
+      {
+        var existing = layer.DrawElements.FirstOrDefault(element => element.Id == item.Id);
+        if (existing == null) continue;
+        layer.DrawElements[layer.DrawElements.IndexOf(existing)] = item;
+        RequirePersistanceForPage(item.PageNumber);
+        return true;
+      }
+      return false;
+    }
+
+    /// <summary>
+    /// Reads the stored annotations of the pages into their layers; elements already loaded are
+    /// kept once.
+    /// </summary>
+    public async Task LoadAnnotations(IList<int> pageNumbers)
+    {
+      var store = Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>();
+      var resourceRef = _scoreContext.ResourceId;
+      foreach (var pageNumber in pageNumbers)
+      {
+        var stored = await store.FindBy(resourceRef, pageNumber);
+        if (stored?.DrawElements == null) continue;
+        foreach (var dto in stored.DrawElements.Where(dto => !dto.Undone))
+        {
+          var layer = _annotationViewModel.Layers.FirstOrDefault(item => item.Id == dto.LayerId);
+          if (layer == null)
+          {
+            layer = new DrawingLayer(dto.LayerId, _annotationViewModel.Layers.Count) { IsCurrent = dto.LayerId == CurrentLayerId };
+            _annotationViewModel.Layers.Add(layer);
+          }
+          if (layer.DrawElements.Any(element => element.Id == dto.Id)) continue;
+          layer.DrawElements.Add(_drawElementFactory.CreateDrawElementFromDto(dto, resourceRef, pageNumber));
+        }
+      }
+    }
+
+    /// <summary>
+    /// Writes every page marked as changed: all its elements, of every layer, as one stored page.
+    /// </summary>
+    public async Task PersistPendingChanges()
+    {
+      int[] pages;
+      lock (_persistPendingPages)
+      {
+        pages = _persistPendingPages.ToArray();
+        _persistPendingPages.Clear();
+      }
+      if (pages.Length == 0) return;
+
+      var store = Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>();
+      var resourceRef = _scoreContext.ResourceId;
+      foreach (var pageNumber in pages)
+      {
+        var page = await store.FindBy(resourceRef, pageNumber) ?? new InstrumentPageAnnotationDto
+        {
+          Id = Guid.NewGuid().ToString(),
+          ResourceRef = resourceRef,
+          PageNumber = pageNumber
+        };
+        page.DrawElements = _annotationViewModel.Layers
+          .SelectMany(layer => layer.DrawElements.Where(element => element.PageNumber == pageNumber))
+          .Select(ToDto)
+          .ToList();
+        await store.AddOrUpdateItemAsync(page);
+      }
+    }
+
+    private static DrawElementDto ToDto(DrawElement element)
+    {
+      var paint = element.SkPaint;
+      return new DrawElementDto
+      {
+        Id = element.Id,
+        LayerId = element.LayerId,
+        IsSmartPen = element.IsSmartPen,
+        IsSimplified = element.IsSimplified,
+        Svg = element.SkPath?.ToSvgPathData(),
+        PathFillType = element.SkPath?.FillType.ToString(),
+        Color = paint?.Color.ToString(),
+        StrokeWidth = paint?.StrokeWidth ?? 0,
+        BlendMode = paint?.BlendMode.ToString(),
+        Style = paint?.Style.ToString(),
+        TextSize = paint?.TextSize ?? 0,
+        Typeface = paint?.Typeface?.FamilyName,
+        IsAntiAlias = paint?.IsAntialias ?? false,
+        Text = element.Text,
+        X = element.SkPoint.X,
+        Y = element.SkPoint.Y,
+        CanvasWidth = element.CanvasWidth,
+        CanvasHeight = element.CanvasHeight,
+        TimeAdded = element.TimeAdded,
+        Version = element.Version,
+        CanvasScale = element.CanvasScale,
+        ScreenScale = element.ScreenScale,
+        ScreenResolutionWidth = element.ScreenResolutionWidth,
+        ScreenResolutionHeight = element.ScreenResolutionHeight,
+        Tool = (int)element.Tool,
+        PresetSymbolId = element.PresetSymbolId
+      };
     }
   }
 

@@ -4,11 +4,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
   using Controls.AnnotationLayers;
   using Models;
   using SkiaSharp;
+  using System.Collections.Generic;
+  using System.Threading.Tasks;
 
   /// <summary>
   /// Responsible for managing rendering customizations.
   /// </summary>
-  public interface IAnnotationManager
+  public interface IAnnotationManager : IAnnotationProvider
   {
     /// <summary>
     /// The id of the current layer being drawn into.
@@ -113,5 +115,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
     /// <param name="layerId">Layer Id</param>
     /// <param name="temporary">Should the current layer be set temporarily without persisting it</param>
     void SetCurrentLayer(string layerId, bool temporary);
+
+    Task LoadAnnotations(IList<int> pageNumbers);
+
+    bool Exists(DrawElement element);
+
+    bool Update(DrawElement item);
   }
 }

@@ -3,6 +3,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
   using KdaViewer.Models;
   using Models;
   using SkiaSharp;
+  using System.Collections.Generic;
+  using System.Threading.Tasks;
   using SkiaSharp.Views.Forms;
 
   /// <summary>
@@ -16,5 +18,15 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
     /// <param name="drawElement">The <see cref="DrawElement"/> to be converted into a <see cref="SKPaint"/></param>
     /// <returns>An instance of <see cref="SKPaint"/></returns>
     SKPaint CreateBaseSkPaint(DrawElement drawElement);
+
+    IEnumerable<DrawElement> GetRenderableAnnotations(int pageNumber);
+
+    IEnumerable<DrawElement> GetOrderedAnnotationsFromTheCurrentLayer(int pageNumber);
+
+    IEnumerable<SKPath> GetInProgressPaths();
+
+    Task PersistPendingChanges();
+
+    void RequirePersistanceForPage(int pageNumber);
   }
 }

@@ -1,6 +1,6 @@
 namespace Wellevia.ClientApp.ScoreViewer.Rendering
 {
-  using KdaViewer.Models;
+  using global::KdaViewer.Models;
 
   /// <summary>
   /// Holds PageModel state
@@ -27,7 +27,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
     /// <summary>
     /// Image Url
     /// </summary>
-    public string ImageUrl => PageModel.Link;
+    public string ImageUrl => PageModel.ImageUrl;
     /// <summary>
     /// Data
     /// </summary>
@@ -35,10 +35,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
     /// <summary>
     /// Is Music
     /// </summary>
-    public bool IsMusic => PageModel.IsMusic;
+    public bool IsMusic => PageModel.IsMusicPage;
     /// <summary>
     /// Is Loaded
     /// </summary>
     public bool DidLoadSuccessfully { get; set; }
+
+    /// <summary>
+    /// Drops the page's data; the state stays for hit tests.
+    /// </summary>
+    public void Release()
+    {
+      Data = null;
+      DidLoadSuccessfully = false;
+    }
   }
 }

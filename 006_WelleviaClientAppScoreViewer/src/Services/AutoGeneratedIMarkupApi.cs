@@ -1,11 +1,15 @@
+using System;
+using System.Collections.Generic;
 using System.Net.Http;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.ScoreViewer.Models;
 using System.Runtime.CompilerServices;
 using Refit;
 
 namespace Wellevia.ClientApp.ScoreViewer.Services
 {
-    // Client for IMarkupApi; it only stores the HttpClient and request builder and declares no
-    // request methods of its own.
+    // Client for IMarkupApi: it stores the HttpClient and request builder and builds each request
+    // through Refit.
     [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
     [RefitInternalGenerated.Preserve]
     #pragma warning disable
@@ -23,6 +27,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             // no null check.
             this.requestBuilder = requestBuilder;
             this.Client = client;
+        }
+
+        public virtual Task<List<Dictionary<int, double>>> PredictShapes(ShapeRequest shapeRequest)
+        {
+            var arguments = new object[] { shapeRequest };
+            var func = requestBuilder.BuildRestResultFuncForMethod("PredictShapes", new Type[] { typeof(ShapeRequest) });
+            return (Task<List<Dictionary<int, double>>>)func(Client, arguments);
+        }
+
+        public virtual Task<List<ShapeResponse>> GetShapes()
+        {
+            var arguments = new object[] { };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetShapes", new Type[] { });
+            return (Task<List<ShapeResponse>>)func(Client, arguments);
         }
     }
 }

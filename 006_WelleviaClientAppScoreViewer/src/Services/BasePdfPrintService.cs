@@ -5,10 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Threading.Tasks.Dataflow;
-using KdaReader.Skia;
-using KdaReader.Skia.Writers;
 using KdaViewer.Models;
+using MvvmCross;
 using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.Services;
@@ -69,7 +70,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             string instrumentVersionId,
             IList<int> pageNumbers = null,
             IList<string> layers = null,
-            PrintScaleMode scaleMode = PrintScaleMode.FitPage)
+            PrintScaleMode scaleMode = PrintScaleMode.Content)
         {
             LoadingPopupViewModel loadingPopup = null;
             var printTaskInfo = await Task.Run(async () =>
@@ -80,8 +81,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                         return new PrintTaskInfo(TaskCompletionType.NoContent);
                     }
 
-                    if (!(await DialogService.ShowYesNoDialogAsync("Print",
-                        $"Do you want to print page{(pageNumbers?.Count > 1 ? "s" : string.Empty)} {string.Join(", ", pageNumbers)}?")))
+                    if (await DialogService.ShowAsync($"Do you want to print page{(pageNumbers?.Count > 1 ? "s" : string.Empty)} {string.Join(", ", pageNumbers)}?",
+                        "Print", "Yes", "No") != true)
                     {
                         return new PrintTaskInfo(TaskCompletionType.Cancelled);
                     }
@@ -89,8 +90,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                     // A handler is added on every print and never removed, so handlers accumulate
                     // across calls; they use the captured loadingPopup, which stays null until the
                     // popup is shown.
-                    PrintProgressChanged += (o, args) => loadingPopup?.PostProgress(progress: args.Progress);
-                    loadingPopup = await DialogService.ShowLoadingPopupAsync($"Preparing to print page{(pageNumbers?.Count > 1 ? "s" : string.Empty)} {string.Join(", ", pageNumbers)}...");
+                    PrintProgressChanged += (o, args) => loadingPopup?.PostProgress(progress: args.TotalPages == 0 ? 0 : (double) args.CachedPages / args.TotalPages);
+                    loadingPopup = await Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLoadingPopup($"Preparing to print page{(pageNumbers?.Count > 1 ? "s" : string.Empty)} {string.Join(", ", pageNumbers)}...");
                     return await TryPrintToDeviceAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
                 }
             );
@@ -98,18 +99,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             // returns.
             if (loadingPopup != null)
             {
-                await loadingPopup.DisposeAsync();
+                await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Close(loadingPopup);
             }
             return printTaskInfo;
         }
 
-        private async Task<string> FetchPdfAsync(IPrintDatasource printDatasource, IList<PageModel> pages)
+        private async Task<string> FetchPdfAsync(ISourceBlock<PrintPageFetchResult> source, IList<PageModel> pages)
         {
-            var source = await printDatasource.FetchPdfAsync();
             // Reports zero finished pages so progress is visible before the first page renders.
             PostProgress(pages.Count, 0);
 
-            using (var writeStream = _fileStorage.OpenWrite(TemporaryFileName))
+            using (var writeStream = new MemoryStream())
             using (var document = SKDocument.CreatePdf(writeStream))
             {
                 var totalPages = pages.Count;
@@ -119,6 +119,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 while (await source.OutputAvailableAsync())
                 {
                     var fetchResult = source.Receive();
+                    // A page that did not come as an image is left out of the PDF.
+                    if (fetchResult.PageSurface == null)
+                    {
+                        continue;
+                    }
+
                     // Each PDF page is sized to the rendered page bounds, in points.
                     var canvas = document.BeginPage((float) fetchResult.PageBounds.Width, (float) fetchResult.PageBounds.Height, SKRect.Create((float) fetchResult.PageBounds.Width, (float) fetchResult.PageBounds.Height));
 
@@ -146,24 +152,36 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
 
                 // Close writes out the PDF before the stream is disposed.
                 document.Close();
-                return TemporaryFileName;
+                document.Dispose();
+                // The PDF goes to the app's temporary folder; its full path is handed on.
+                writeStream.Position = 0;
+                return await _fileStorage.AddOrUpdateLocalTempFile(TemporaryFileName, writeStream);
             }
         }
 
         private async Task<PrintTaskInfo> TryPrintToDeviceAsync(string instrumentVersionId, IList<int> pageNumbers, IList<string> layers, PrintScaleMode scaleMode)
         {
-            var printDatasource = _printDatasourceFactory.Create(instrumentVersionId);
-            await printDatasource.LoadAsync();
-            // Page numbers are one-based; 1 maps to Pages[0]. A number outside the page range
-            // throws.
-            var pages = pageNumbers.Select(n => printDatasource.Score.Pages[n - 1]).ToList();
-            
-            var path = await FetchPdfAsync(printDatasource, pages);
+            var printDatasource = _printDatasourceFactory.Get(instrumentVersionId, layers, pageNumbers, scaleMode);
+            var source = await printDatasource.StartDownloading();
+            // The pages the print request covers, in the order they were chosen.
+            var pages = printDatasource.Pages;
+            if (source == null || pages == null || pages.Count == 0)
+            {
+                return new PrintTaskInfo(TaskCompletionType.Failed) { DownloadState = printDatasource.State };
+            }
 
-            var printTaskInfo = new PrintTaskInfo(TaskCompletionType.Ok, _fileStorage, path);
+            var path = await FetchPdfAsync(source, pages);
+
+            var printTaskInfo = new PrintTaskInfo(TaskCompletionType.Ok, _fileStorage, path) { Pages = pages, DownloadState = printDatasource.State };
             await InvokePlatformPrinting(printTaskInfo);
             return printTaskInfo;
         }
+
+        /// <summary>
+        /// Prints the chosen pages (all when none are given) and waits until the print has run.
+        /// </summary>
+        public Task Print(string instrumentVersionId, IList<string> layers = null, IList<int> pageNumbers = null, PrintScaleMode scaleMode = PrintScaleMode.Content)
+            => TryPrintAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
 
         protected void PostProgress(int totalPages, int finishedPages) => _progressHandlerField?.Invoke(this, new PrintProgressEventArgs(totalPages, finishedPages));
 

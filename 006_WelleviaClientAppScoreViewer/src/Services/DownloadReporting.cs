@@ -30,7 +30,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             var task = _downloadTasks[taskId];
             // Changes the stored model in place; the AddOrUpdate that follows writes back the same
             // reference.
-            task.DownloadedImages++;
+            task.ImagesDownloaded++;
             _downloadTasks.AddOrUpdate(taskId, key => task, (key, existingVal) => task);
             InvokeProgressUpdate(task);
         }
@@ -40,7 +40,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         {
             // Re-initializing an existing taskId replaces its report and restarts its timing.
             startInfo.StartTime = DateTime.Now;
-            startInfo.Id = taskId;
+            startInfo.ReportId = taskId;
             _downloadTasks.AddOrUpdate(taskId, key => startInfo, (key, existingVal) => startInfo);
         }
 
@@ -71,7 +71,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             task.EndTime = DateTime.Now;
             task.IsCompleted = false;
             // Keeps the full exception text, stack trace included, for the report.
-            task.Error = error.ToString();
+            (task.ErrorList ??= new List<string>()).Add(error.ToString());
             _downloadTasks.AddOrUpdate(taskId, key => task, (key, existingVal) => task);
             OnDownloadFinished(task);
         }
@@ -82,7 +82,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             lock (_syncRoot)
             {
                 // Drops image tasks that expected images but have not received any.
-                foreach (KeyValuePair<string, DownloadReportModel> img in _downloadTasks.Where(kvp => kvp.Value is DownloadImageReportModel && kvp.Value.TotalImages > 0 && kvp.Value.DownloadedImages == 0))
+                foreach (KeyValuePair<string, DownloadReportModel> img in _downloadTasks.Where(kvp => kvp.Value is DownloadImageReportModel && kvp.Value.TotalPages > 0 && kvp.Value.ImagesDownloaded == 0))
                 {
                     _downloadTasks.TryRemove(img.Key, out var value);
                 }
@@ -93,17 +93,42 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 {
                     // Materialized with ToList so the handlers can change the collection while it
                     // is being enumerated.
-                    foreach (KeyValuePair<string, DownloadReportModel> task in _downloadTasks.Where(kvp => !kvp.Value.IsCompleted && kvp.Value.Error == null).ToList())
+                    foreach (KeyValuePair<string, DownloadReportModel> task in _downloadTasks.Where(kvp => !kvp.Value.IsCompleted && (kvp.Value.ErrorList == null || kvp.Value.ErrorList.Count == 0)).ToList())
                     {
                         var downloadTask = task.Value;
                         // Stopped tasks are finished with neither success nor error, which sets
                         // them apart from ReportError.
                         downloadTask.IsCompleted = false;
-                        downloadTask.Error = null;
+                        downloadTask.ErrorList = null;
                         OnDownloadFinished(downloadTask);
                     }
                 }
             }
+        }
+
+        public bool IsAnyUnFinishedDownloads()
+        {
+            return _downloadTasks.Values.Any(task => !task.IsFinished);
+        }
+
+        public bool IsScoreDownloading(string scoreInstrumentId)
+        {
+            return _downloadTasks.Values.Any(task => task.InstrumentId == scoreInstrumentId && !task.IsFinished);
+        }
+
+        public DownloadReportModel GetStatus(string taskId)
+        {
+            return _downloadTasks.TryGetValue(taskId, out var task) ? task : null;
+        }
+
+        private void InvokeProgressUpdate(DownloadReportModel task)
+        {
+            DownloadInfoUpdated?.Invoke(this, task);
+        }
+
+        private void OnDownloadFinished(DownloadReportModel task)
+        {
+            DownloadFinished?.Invoke(this, task);
         }
     }
 }

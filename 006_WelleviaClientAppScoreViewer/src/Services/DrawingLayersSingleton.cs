@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.ScoreViewer.Shared.Exceptions;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;

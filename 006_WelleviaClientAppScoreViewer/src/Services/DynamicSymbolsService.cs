@@ -6,9 +6,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.ScoreViewer.Extensions;
-using Wellevia.ClientApp.ScoreViewer.Infrastructure.Observables;
-using Wellevia.ClientApp.ScoreViewer.Platform;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols;
@@ -55,15 +52,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         public string SelectedColor
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _settings?.Color ?? DefaultSymbolColor;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Blank values and unchanged colors are not saved, to avoid pointless store
                 // writes.
                 if (!string.IsNullOrWhiteSpace(value)
-                    && string.CompareOrdinal(value, _settings.SelectedSymbolHexColorValue) != 0)
+                    && string.CompareOrdinal(value, _settings.Color) != 0)
                 {
-                    _settings.SelectedSymbolHexColorValue = value;
-                    _dataStoreSettings.Save(_settings);
+                    _settings.Color = value;
+                    _dataStoreSettings.AddOrUpdateItemAsync(_settings);
                 }
             }
         }
@@ -73,12 +72,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         public DynamicSymbolType SelectedSymbolType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _settings?.SelectedSymbolType ?? DynamicSymbolType.None;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (_settings.SelectedSymbolType != value)
                 {
                     _settings.SelectedSymbolType = value;
-                    _dataStoreSettings.Save(_settings);
+                    _dataStoreSettings.AddOrUpdateItemAsync(_settings);
                     // Also updates IsSelected on every menu item, through the handlers added in
                     // PopulateItemsPart.
                     _selectedSymbolTypeChanged?.Invoke(this, _settings.SelectedSymbolType);
@@ -89,15 +90,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         public int SelectedSize
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _settings?.Size ?? DefaultStrokeWidth;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Clamped to 0..100 before comparing, so out-of-range inputs that clamp to the
                 // stored value save nothing.
-                value = value.InBoundaryOf(0, 100);
-                if (_settings.SelectedSizeValue != value)
+                value = Math.Clamp(value, 0, 100);
+                if (_settings.Size != value)
                 {
-                    _settings.SelectedSizeValue = value;
-                    _dataStoreSettings.Save(_settings);
+                    _settings.Size = value;
+                    _dataStoreSettings.AddOrUpdateItemAsync(_settings);
                 }
             }
         }
@@ -107,7 +110,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return _settings.SelectedStrokeWidthValue * StrokeWidthScaleFactor;
+                return Math.Max(MinimalStrokeWidth, _settings?.Size ?? DefaultStrokeWidth) * StrokeWidthScaleFactor;
             }
         }
 
@@ -124,6 +127,46 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             {
                 _selectedSymbolTypeChanged -= value;
             }
+        }
+
+        /// <summary>
+        /// Loads the stored settings, or stores the defaults when there are none, then fills the
+        /// menu.
+        /// </summary>
+        public async Task Init()
+        {
+            var stored = await _dataStoreSettings.GetItemsAsync().ConfigureAwait(false);
+            _settings = stored?.FirstOrDefault();
+            if (_settings == null)
+            {
+                _settings = new DynamicSymbolsSettings
+                {
+                    Id = Guid.NewGuid().ToString(),
+                    Color = DefaultSymbolColor,
+                    Size = DefaultStrokeWidth,
+                    SelectedSymbolType = DynamicSymbolType.None
+                };
+                await _dataStoreSettings.AddOrUpdateItemAsync(_settings).ConfigureAwait(false);
+            }
+            PopulateItems();
+        }
+
+        private Task InitializeAsync() => Init();
+
+        public Task<int> SaveSettings()
+        {
+            return _dataStoreSettings.AddOrUpdateItemAsync(_settings);
+        }
+
+        /// <summary>
+        /// The SVG of the selected symbol, or null when none is selected.
+        /// </summary>
+        public string GetSelectedSymbolSvgIcon()
+        {
+            var type = SelectedSymbolType;
+            return type != DynamicSymbolType.None && _dynamicSymbolSvgDictionary != null && _dynamicSymbolSvgDictionary.TryGetValue(type, out var svg)
+                ? svg
+                : null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

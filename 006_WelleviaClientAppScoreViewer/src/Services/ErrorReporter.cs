@@ -1,9 +1,8 @@
 using System;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.ViewModels.Rendering;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
-using Wellevia.ClientApp.ScoreViewer.Views.Rendering;
+using MvvmCross.Logging;
 
 namespace Wellevia.ClientApp.ScoreViewer.Services
 {
@@ -13,11 +12,27 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
     /// </summary>
     public class ErrorReporter : IErrorReporter
 	{
+        private readonly IMvxLog _log;
+
+        public ErrorReporter(IMvxLog log)
+        {
+            _log = log;
+        }
+
         public event EventHandler DiskStorageFull;
+
+        /// <summary>
+        /// Logs an error the score viewer could not recover from.
+        /// </summary>
+        public void ReportException(string message)
+        {
+            _log.Error(message);
+        }
 
         public void ReportLowDiskStorageError()
         {
-            
+            _log.Warn("The disk storage is full");
+            DiskStorageFull?.Invoke(this, EventArgs.Empty);
         }
     }
 }

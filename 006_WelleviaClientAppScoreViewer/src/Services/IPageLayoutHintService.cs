@@ -19,5 +19,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// The suggestion is only scheduled here. It appears later through SuggestionShowRequested.
         /// </summary>
         void ScheduleOrientationSuggestion(LayoutMode layoutMode);
+        Task CloseActiveHint();
     }
 }

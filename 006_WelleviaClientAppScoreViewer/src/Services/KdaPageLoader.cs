@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using KdaViewer.Models;
 using MvvmCross.Logging;
-using Wellevia.ClientApp.Core.Factories;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
@@ -27,18 +26,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// Returns null when the page source returns null, and otherwise a new list copied from
         /// what the source returned.
         /// </summary>
-        public async Task<List<PageModel>> RetrievePagesAsync(ScoreSourceType sourceType, KdaStoreItem item)
+        public async Task<List<PageModel>> DownloadPagesMetadata(KdaStoreItem item, ScoreSourceType sourceType)
         {
-            var pages = await _pagesource.RetrievePagesAsync(sourceType, item);
+            var pages = await _pagesource.GetPagesAsync(sourceType, item);
             return pages?.ToList();
         }
 
         /// <summary>
         /// Returns the page bytes for one page id, taking the source type into account.
         /// </summary>
-        public async Task<byte[]> RetrieveDataAsync(ScoreSourceType sourceType, KdaStoreItem item, string pageId)
+        public async Task<byte[]> DownloadPage(KdaStoreItem item, string pageId, ScoreSourceType sourceType)
         {
-            var content = await _pagesource.RetrieveDataAsync(sourceType, item, pageId);
+            var content = await _pagesource.GetPageContentAsync(sourceType, item, pageId);
             return await content.ReadAsByteArrayAsync();
         }
     }

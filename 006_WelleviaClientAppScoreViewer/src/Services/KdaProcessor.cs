@@ -1,14 +1,13 @@
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.ViewModels.Rendering;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Rendering.Renderers;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
-using Wellevia.ClientApp.ScoreViewer.Shared.Messenger.Models;
+using Wellevia.ClientApp.ScoreViewer.Messages;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
-using Wellevia.ClientApp.ScoreViewer.Shared.ValueObjects;
-using Wellevia.ClientApp.ScoreViewer.Views.Rendering;
+using Wellevia.ClientApp.ScoreViewer.Shared.Services;
+using Wellevia.Shared;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -91,27 +90,27 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
 
         public async Task<KdaStoreItem> GetSelectedKdaFiles()
         {
-            return await _kdaItemStore.GetSelectedItem();
+            return await _kdaItemStore.GetOldestItemWithStatus(new List<DownloadStatus> { DownloadStatus.InProgress });
         }
 
         public async Task<KdaStoreItem> SelectScore(string id)
         {
-            return await _kdaItemStore.SelectFile(id);
+            return await _kdaItemStore.GetItemAsync(id);
         }
 
         /// <summary>
         /// The start lock makes a second call return at once while a loop is running, so two loops
         /// never share the store or the token source.
         /// </summary>
-        public async Task StartAsync()
+        public async Task Start()
         {
             lock (_startLock)
             {
                 if (_isRunning) return;
 
                 // The data store is created here and not in the constructor, so the selection
-                // methods need StartAsync to have run first.
-                _kdaItemStore = _dataStoreFactory.DataStore();
+                // methods need Start to have run first.
+                _kdaItemStore = _dataStoreFactory.GetDataStore<KdaItemDataStore>();
 
                 _isRunning = true;
                 _cts = new CancellationTokenSource();
@@ -123,9 +122,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 while (!token.IsCancellationRequested)
                 {
                     if (_connectivity.IsConnected &&
-                        _userProfileManager.UserProfile?.HasCopyrightedContentAccess == true)
+                        _userProfileManager.HasValidSubscription())
                     {
-                        var item = await _kdaItemStore.GetNextItemToDownloadAsync();
+                        var item = await _kdaItemStore.GetOldestItemWithStatus(new List<DownloadStatus> { DownloadStatus.Pending });
                         if (item != null)
                         {
                             try
@@ -139,11 +138,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                                 // count so it is picked up again later rather than counted as a
                                 // failure.
                                 if (!_connectivity.IsConnected ||
-                                    _userProfileManager.UserProfile?.HasCopyrightedContentAccess != true)
+                                    !_userProfileManager.HasValidSubscription())
                                 {
-                                    item.DownloadStatus = DownloadStatus.Pending;
+                                    item.DownloadStatus = (int)DownloadStatus.Pending;
                                     item.RetryCount = 0;
-                                    await _kdaItemStore.UpdateAsync(item);
+                                    await _kdaItemStore.AddOrUpdateItemAsync(item);
                                 }
                             }
                         }
@@ -156,7 +155,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             }
             catch (OperationCanceledException ex)
             {
-                this.Log().Warn("Operation cancelled", ex);
+                _log.Warn("Operation cancelled", ex);
                 lock (_syncRoot)
                 {
                     _isRunning = false;
@@ -198,7 +197,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             // receives the message.
             if (_currentDownloadIndex > -1)
             {
-                this.Log().Info($"Cancelling download of current index {_currentDownloadIndex}");
+                _log.Info($"Cancelling download of current index {_currentDownloadIndex}");
                 this._messenger.Publish(new CancelDownloadMessage(this, _currentDownloadIndex));
             }
         }
@@ -232,14 +231,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
 
         private async Task DownloadItemAsync(KdaStoreItem kdaItem)
         {
-            if (kdaItem.IsLocalFilePath)
+            if (kdaItem.IsLocalUpload)
             {
-                this.Log().Info($"DownloadItemAsync: DownloadLocalUploadItem");
+                _log.Info($"DownloadItemAsync: DownloadLocalUploadItem");
                 await DownloadLocalUploadItem(kdaItem);
             }
             else
             {
-                this.Log().Info($"DownloadItemAsync: DownloadItemAsync");
+                _log.Info($"DownloadItemAsync: DownloadItemAsync");
                 await DownloadRemoteItem(kdaItem);
             }
         }
@@ -250,15 +249,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// </summary>
         private async Task DownloadLocalUploadItem(KdaStoreItem kdaItem)
         {
-            var pages = await _kdaPageLoader.RetrievePagesAsync(ScoreSourceType.LocalUpload, kdaItem);
-            var dynamicAccess = _dynamicSeatsService.GetDynamicSeatAccess(_userProfileManager.UserProfile.UserId);
-            kdaItem.Pages = pages.Select(x => new Page { HasAccess = dynamicAccess }).ToList();
-            kdaItem.PageCount = pages.Count;
-            kdaItem.PreviewPagesCount = pages.Count > 0 ? Settings.DefaultPreviewPages : 0;
-            kdaItem.DownloadStatus = DownloadStatus.Completed;
-            await _kdaItemStore.UpdateAsync(kdaItem);
+            var pages = await _kdaPageLoader.DownloadPagesMetadata(kdaItem, ScoreSourceType.LocalUpload);
+            kdaItem.Content = await _pageListSerializer.Serialize(pages);
+            kdaItem.DownloadStatus = (int)DownloadStatus.Downloaded;
+            await _kdaItemStore.AddOrUpdateItemAsync(kdaItem);
 
-            await CachePagesAsync(kdaItem.Id, new BitmapSize(0,0), pages); // Calling cache pages for consistency
+            await CachePagesAsync(kdaItem, ScoreSourceType.LocalUpload, pages); // Calling cache pages for consistency
         }
 
         /// <summary>
@@ -267,155 +263,158 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// </summary>
         private async Task DownloadRemoteItem(KdaStoreItem kdaItem)
         {
-            var pages = await _kdaPageLoader.RetrievePagesAsync(ScoreSourceType.Server, kdaItem);
+            var sourceType = GetSourceType(kdaItem);
+            var pages = await _kdaPageLoader.DownloadPagesMetadata(kdaItem, sourceType);
 
-            var dynamicAccess = _dynamicSeatsService.GetDynamicSeatAccess(_userProfileManager.UserProfile.UserId);
-            kdaItem.Pages = pages?.Select(x => new Page { HasAccess = dynamicAccess }).ToList();
-            kdaItem.PreviewPagesCount = pages?.Count > 0 ? Settings.DefaultPreviewPages : 0;
+            kdaItem.Content = pages == null ? null : await _pageListSerializer.Serialize(pages);
 
-            await _kdaItemStore.UpdateAsync(kdaItem);
+            await _kdaItemStore.AddOrUpdateItemAsync(kdaItem);
 
             // A null page list leaves the item in whatever status it had and skips any retry
             // handling.
             if (pages == null)
             {
-                this.Log().Error($"DownloadItemAsync: pages were NULL, downloadStatus: {kdaItem.DownloadStatus}");
+                _log.Error($"DownloadItemAsync: pages were NULL, downloadStatus: {kdaItem.DownloadStatus}");
                 return;
             }
 
-            this.Log().Info($"DownloadItemAsync: pages downloaded, downloadStatus: {kdaItem.DownloadStatus}, count: {pages.Count}");
-            kdaItem.DownloadStatus = DownloadStatus.InProgress;
+            _log.Info($"DownloadItemAsync: pages downloaded, downloadStatus: {kdaItem.DownloadStatus}, count: {pages.Count}");
+            kdaItem.DownloadStatus = (int)DownloadStatus.InProgress;
 
-            _currentDownloadIndex = kdaItem.Id;
-            this.Log().Info($"DownloadItemAsync: current download index: {kdaItem.Id}");
+            _currentDownloadIndex++;
+            _log.Info($"DownloadItemAsync: current download index: {_currentDownloadIndex}, item {kdaItem.Id}");
 
-            await _kdaItemStore.UpdateAsync(kdaItem);
+            await _kdaItemStore.AddOrUpdateItemAsync(kdaItem);
 
-            // Only pages with an index above zero count as previews; at most DefaultPreviewPages
-            // of them are taken.
-            var result = await DownloadPreviewPages(kdaItem, pages.Where(x => x.Index > 0).Take(Math.Min(Settings.DefaultPreviewPages, pages.Count)).ToList(), _cts.Token);
+            // Only pages with a number above zero count as previews; at most LoadAheadNumber of
+            // them are taken.
+            var result = await DownloadPreviewPages(kdaItem, sourceType, pages.Where(x => x.PageNumber > 0).Take(Math.Min(ScoreDatasource.LoadAheadNumber, pages.Count)).ToList(), _cts.Token);
 
-            if (result.status != DownloadStatus.Completed)
+            if (result.status != DownloadStatus.Downloaded)
             {
                 await HandleErrorStatusCase(kdaItem, result.status, result.errorMessage);
                 return;
             }
 
-            pages = await _kdaPageLoader.RetrievePagesAsync(ScoreSourceType.Server, kdaItem);
+            pages = await _kdaPageLoader.DownloadPagesMetadata(kdaItem, sourceType);
 
-            // The item is reloaded so that changes made in the store during the preview download,
-            // such as selection, are kept.
-            kdaItem = await _kdaItemStore.SelectFile(kdaItem.Id);
-            kdaItem.Pages = pages?.Select(x => new Page { HasAccess = dynamicAccess }).ToList();
-            kdaItem.PageCount = pages.Count;
-            kdaItem.PreviewPagesCount = pages.Count > 0 ? Settings.DefaultPreviewPages : 0;
+            // The item is reloaded so that changes made in the store during the preview download
+            // are kept.
+            kdaItem = await _kdaItemStore.GetItemAsync(kdaItem.Id);
+            kdaItem.Content = await _pageListSerializer.Serialize(pages);
             kdaItem.RetryCount = 0;
 
-            await _kdaItemStore.UpdateAsync(kdaItem);
-            this.Log().Info($"DownloadItemAsync: selected item {kdaItem.Id} {kdaItem.IsSelected}");
+            await _kdaItemStore.AddOrUpdateItemAsync(kdaItem);
+            _log.Info($"DownloadItemAsync: item {kdaItem.Id} {(DownloadStatus)kdaItem.DownloadStatus}");
 
-            await CachePagesAsync(kdaItem.Id, new BitmapSize(0, 0), pages);
+            await CachePagesAsync(kdaItem, sourceType, pages);
 
-            kdaItem.DownloadStatus = DownloadStatus.Completed;
-            await _kdaItemStore.UpdateAsync(kdaItem);
+            kdaItem.DownloadStatus = (int)DownloadStatus.Downloaded;
+            await _kdaItemStore.AddOrUpdateItemAsync(kdaItem);
         }
 
         /// <summary>
-        /// Returns how many page and instrument pairs were processed, or 0 when no disk cache can
-        /// be had for the score key.
+        /// Returns how many pages were processed, or 0 when no disk cache can be had for the score
+        /// key.
         /// </summary>
-        private async Task<int> CachePagesAsync(int kdaId, BitmapSize size, List<PageModel> renderedPages)
+        private async Task<int> CachePagesAsync(KdaStoreItem kdaItem, ScoreSourceType sourceType, List<PageModel> renderedPages)
         {
             //get disk cache
-            var name = $"{_cacheKeyGenerator.KdaCacheKey(kdaId)}";
-            var diskCache = await _scoreDiskCacheFactory.GetDiskCacheAsync(name);
+            var name = $"{_cacheKeyGenerator.Get(kdaItem.Id)}";
+            var diskCache = _scoreDiskCacheFactory.Get(name);
             if (diskCache == null)
             {
                 return 0;
             }
 
-            var renderer = new FormsPageContainerRenderer(_dialogService);
-
             var cancellationToken = _cts.Token;
 
-            // Each page expands into one entry per main frame. For example, 2 pages with 3 frames
-            // each give a total of 6.
-            var pagesWithFrames = renderedPages.SelectMany(pageModel => HelperMethods.ReadMainFrameFromKda(pageModel)
-                .Select(frame => new
-                {
-                    frame,
-                    page = pageModel
-                })).ToArray();
-
-            var instrumentIds = renderer.RenderPages(pagesWithFrames.Select(item => item.frame).ToArray(), new SKSize(size.Width, size.Height)).ToArray();
-            var total = pagesWithFrames.Count();
+            var total = renderedPages?.Count ?? 0;
             var current = 0;
 
-            foreach (var (page, instrumentId) in renderedPages.SelectMany(pageModel => HelperMethods.ReadMainFrameFromKda(pageModel).Select(frame => frame.InstrumentId)
-                    .Select(instrumentId => (page: pageModel, instrumentId: instrumentId))))
+            foreach (var page in renderedPages ?? new List<PageModel>())
             {
-                this.Log().Info($"Progress {++current}/{total}");
+                _log.Info($"Progress {++current}/{total}");
 
-                _kdaItemStore.UpdateProgressCount(new ProgressCount
-                {
-                    Current = current,
-                    Total = total
-                });
                 // Cancellation is checked after progress is reported and before each page is
                 // fetched, so the count can reach a page that never gets cached.
                 cancellationToken.ThrowIfCancellationRequested();
 
-                await CachePageAsync(renderer, diskCache, page, new SKSize(size.Width, size.Height), instrumentId);
+                await CachePageAsync(diskCache, kdaItem, sourceType, page);
             }
 
-            await diskCache.FlushAsync();
-            this.Log().Info($"DownloadItemAsync: {++_currentDownloadIndex}");
+            _log.Info($"DownloadItemAsync: cached {current} pages of {kdaItem.Id}");
 
             return current;
         }
 
-        private async Task CachePageAsync(FormsPageContainerRenderer renderer, IScoreDiskCache diskCache, PageModel page, SKSize maxSize, string instrumentId)
+        private async Task CachePageAsync(IScoreDiskCache diskCache, KdaStoreItem kdaItem, ScoreSourceType sourceType, PageModel page)
         {
-            // Pairs with no page or no instrument id are skipped, but they still count toward
-            // progress.
-            if (page == null || string.IsNullOrEmpty(instrumentId))
+            // Pages with no id are skipped, but they still count toward progress.
+            var pageId = page?.PageId ?? page?.Id;
+            if (string.IsNullOrEmpty(pageId))
                 return;
 
-            var data = await _kdaPageLoader.RetrieveDataAsync(ScoreSourceType.Server, page.KdaStoreItem, page.Id);
+            // Each page is stored under the key of its page id; a page already cached is kept.
+            var key = _cacheKeyGenerator.Get(pageId);
+            if (await diskCache.ExistsAsync(key))
+                return;
 
-            // Each page is rendered twice, once at the given size and once at SKSize.Empty.
-            renderer.RenderPageAsync(page, data, maxSize, instrumentId);
-            renderer.RenderPageAsync(page, data, SKSize.Empty, instrumentId);
+            var data = await _kdaPageLoader.DownloadPage(kdaItem, pageId, sourceType);
+            if (data != null)
+                await diskCache.AddToSavingQueueIfNotExistsAsync(key, data);
         }
 
         /// <summary>
-        /// Fetches pages in batches of four. A batch with a failure ends the run as Failed, and
+        /// Source of the item's pages: local uploads and user files by their flags, uploads and
+        /// previews by the kind of link the item was made from, otherwise the publisher's part.
+        /// </summary>
+        private static ScoreSourceType GetSourceType(KdaStoreItem kdaItem)
+        {
+            if (kdaItem.IsLocalUpload)
+                return ScoreSourceType.LocalUpload;
+            if (!string.IsNullOrEmpty(kdaItem.UserFileRefId))
+                return ScoreSourceType.UserFileRef;
+            switch ((LinkType)kdaItem.ResourceType)
+            {
+                case LinkType.Uploads:
+                case LinkType.UploadInPlaylist:
+                    return ScoreSourceType.User;
+                case LinkType.Preview:
+                    return ScoreSourceType.Preview;
+                default:
+                    return ScoreSourceType.Publisher;
+            }
+        }
+
+        /// <summary>
+        /// Fetches pages in batches of four. A batch with a failure ends the run as Error, and
         /// losing the connection before a page ends it as Pending.
         /// </summary>
-        private async Task<(DownloadStatus status, string errorMessage)> DownloadPreviewPages(KdaStoreItem item, IEnumerable<PageModel> pages, CancellationToken token)
+        private async Task<(DownloadStatus status, string errorMessage)> DownloadPreviewPages(KdaStoreItem item, ScoreSourceType sourceType, IEnumerable<PageModel> pages, CancellationToken token)
         {
             var tasks = new List<Task<(DownloadStatus status, string errorMessage)>>();
             foreach (var page in pages)
             {
                 if (!_connectivity.IsConnected)
                 {
-                    this.Log().Warn($"DownloadPreviewPages: return pending");
+                    _log.Warn($"DownloadPreviewPages: return pending");
                     return (status: DownloadStatus.Pending, errorMessage: string.Empty);
                 }
 
                 var page1 = page;
-                tasks.Add(_kdaPageLoader.RetrieveDataAsync(ScoreSourceType.Server, item, page1.Id)
+                tasks.Add(_kdaPageLoader.DownloadPage(item, page1.PageId ?? page1.Id, sourceType)
                     .ContinueWith(t => t.Result != null
-                        ? (status: DownloadStatus.Completed, errorMessage: string.Empty)
-                        : (status: DownloadStatus.Failed, errorMessage: string.Empty), token));
+                        ? (status: DownloadStatus.Downloaded, errorMessage: string.Empty)
+                        : (status: DownloadStatus.Error, errorMessage: string.Empty), token));
 
                 if (tasks.Count == 4)
                 {
                     var previewResults = (await WhenAll(tasks)).ToArray();
 
-                    if (previewResults.Any(x => x.status == DownloadStatus.Failed))
+                    if (previewResults.Any(x => x.status == DownloadStatus.Error))
                     {
-                        return (status: DownloadStatus.Failed, errorMessage: string.Empty);
+                        return (status: DownloadStatus.Error, errorMessage: string.Empty);
                     }
 
                     if (previewResults.Any(x => x.status == DownloadStatus.Pending))
@@ -431,11 +430,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
 
             var results = await WhenAll(tasks);
 
-            return results.Any(r => r.status == DownloadStatus.Failed)
-                ? results.FirstOrDefault(r => r.status == DownloadStatus.Failed)
+            return results.Any(r => r.status == DownloadStatus.Error)
+                ? results.FirstOrDefault(r => r.status == DownloadStatus.Error)
                 : results.Any(r => r.status == DownloadStatus.Pending)
                     ? results.FirstOrDefault(r => r.status == DownloadStatus.Pending)
-                    : (status: DownloadStatus.Completed, errorMessage: string.Empty);
+                    : (status: DownloadStatus.Downloaded, errorMessage: string.Empty);
         }
 
         /// <summary>
@@ -446,8 +445,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         {
             switch (status)
             {
-                case DownloadStatus.Failed:
-                    this.Log().Warn($"HandleErrorStatusCase: Failed");
+                case DownloadStatus.Error:
+                    _log.Warn($"HandleErrorStatusCase: Failed");
                     await GetItem(item);
                     // RetryCount grows by one per failure, up to MaxRetryAttempts (3).
                     if (item.RetryCount < MaxRetryAttempts)
@@ -456,51 +455,49 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                     }
                     else
                     {
-                        item.DownloadStatus = status;
+                        item.DownloadStatus = (int)status;
                     }
                     break;
                 case DownloadStatus.Pending:
-                    this.Log().Warn($"HandleErrorStatusCase: Pending");
+                    _log.Warn($"HandleErrorStatusCase: Pending");
                     await GetItem(item);
-                    item.DownloadStatus = status;
+                    item.DownloadStatus = (int)status;
                     item.RetryCount = 0;
                     break;
                 default:
-                    this.Log().Error($"HandleErrorStatusCase: Download status was not as expected, downloadStatus: {status}");
+                    _log.Error($"HandleErrorStatusCase: Download status was not as expected, downloadStatus: {status}");
                     break;
             }
-            item.DownloadStatus = status;
-            item.Error = new KDAError { Message = errorMessage };
-            await _kdaItemStore.UpdateAsync(item);
-            this.Log().Info($"HandleErrorStatusCase: finished, downloadStatus: {item.DownloadStatus}");
+            item.DownloadStatus = (int)status;
+            item.DownloadError = errorMessage;
+            await _kdaItemStore.AddOrUpdateItemAsync(item);
+            _log.Info($"HandleErrorStatusCase: finished, downloadStatus: {(DownloadStatus)item.DownloadStatus}");
         }
 
         private async Task GetItem(KdaStoreItem item)
         {
-            this.Log().Info($"GetItem: Getting item selection status was {item.IsSelected}, id {item.Id}");
-            // Refreshes the in-memory item with the stored status and selection before the error
-            // status overwrites them.
-            var result = await (await _kdaItemStore.QueryAsync(x => x.Id == item.Id)).FirstOrDefaultAsync();
+            _log.Info($"GetItem: Getting item status was {(DownloadStatus)item.DownloadStatus}, id {item.Id}");
+            // Refreshes the in-memory item with the stored status and retry count before the
+            // error status overwrites them.
+            var result = await _kdaItemStore.GetItemAsync(item.Id);
             item.DownloadStatus = result.DownloadStatus;
-            item.IsSelected = result.IsSelected;
-            this.Log().Info($"GetItem: Getting item selection status is {item.IsSelected}, id {item.Id}");
+            item.RetryCount = result.RetryCount;
+            _log.Info($"GetItem: Getting item status is {(DownloadStatus)item.DownloadStatus}, id {item.Id}");
 
         }
 
         /// <summary>
-        /// Sets the item being processed back to pending and clears its selection, so it waits in
-        /// the queue again.
+        /// Sets the item being processed back to pending, so it waits in the queue again.
         /// </summary>
         private async Task ResetForNextDownloadAsync()
         {
-            this.Log().Info("ResetForNextDownloadAsync: Resetting downloading status to pending");
-            var item = await _kdaItemStore.SelectProcessingItem();
+            _log.Info("ResetForNextDownloadAsync: Resetting downloading status to pending");
+            var item = await _kdaItemStore.GetOldestItemWithStatus(new List<DownloadStatus> { DownloadStatus.InProgress });
             if (item != null)
             {
-                this.Log().Info($"ResetForNextDownloadAsync: Finding downloading items with item index {item.Id}");
-                item.DownloadStatus = DownloadStatus.Pending;
-                item.IsSelected = false;
-                await _kdaItemStore.UpdateAsync(item);
+                _log.Info($"ResetForNextDownloadAsync: Finding downloading items with item index {item.Id}");
+                item.DownloadStatus = (int)DownloadStatus.Pending;
+                await _kdaItemStore.AddOrUpdateItemAsync(item);
             }
         }
 
@@ -509,7 +506,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// </summary>
         private void OnConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
-            this.Log().Info("OnConnectivityChanged");
+            _log.Info("OnConnectivityChanged");
             if (e.IsConnected == false)
             {
                 CancelCurrentTask();

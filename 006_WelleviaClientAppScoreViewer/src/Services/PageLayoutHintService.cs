@@ -28,19 +28,48 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         public event EventHandler<SuggestionModel> SuggestionShowRequested;
         public event EventHandler SuggestionHideRequested;
 
+        /// <summary>
+        /// Shows the tick for an applied layout for a moment; it replaces a pending suggestion.
+        /// </summary>
+        public async Task ShowSuccessHint(LayoutMode layoutMode)
+        {
+            _suggestionCts?.Cancel();
+            _suggestionCts = new CancellationTokenSource();
+            var cancellationToken = _suggestionCts.Token;
+            SuggestionShowRequested?.Invoke(this, new SuggestionModel(TickIcon) { Title = layoutMode.ToString() });
+            try
+            {
+                await Task.Delay(_appliedHintShowTime, cancellationToken);
+                SuggestionHideRequested?.Invoke(this, EventArgs.Empty);
+            }
+            catch (TaskCanceledException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Hides the hint or suggestion on screen and drops a pending one.
+        /// </summary>
+        public Task CloseActiveHint()
+        {
+            _suggestionCts?.Cancel();
+            SuggestionHideRequested?.Invoke(this, EventArgs.Empty);
+            return Task.CompletedTask;
+        }
+
         public async void ScheduleOrientationSuggestion(LayoutMode layoutMode)
         {
             // Cancelling the previous token stops an earlier pending suggestion, so only the most
             // recent layout mode can show or hide the popup.
             _suggestionCts?.Cancel();
             _suggestionCts = new CancellationTokenSource();
-            // Orientations other than portrait or landscape keep this list empty, so no suggestion
-            // is ever shown for them.
+            // The layouts that get a suggestion: the one-page ones in portrait, the multi-page ones
+            // in landscape.
             _suggestionEligibleLayoutModes = new System.Collections.Generic.List<Wellevia.ClientApp.ScoreViewer.Enums.LayoutMode>();
-            if (_screenInfo.DisplayOrientation == ScreenOrientation.Portrait)
-                _suggestionEligibleLayoutModes = new System.Collections.Generic.List<LayoutMode>() { LayoutMode.OnePageDesktop, LayoutMode.OnePageTablet };
-            else if (_screenInfo.DisplayOrientation == ScreenOrientation.LandscapeLeft || _screenInfo.DisplayOrientation == ScreenOrientation.LandscapeRight)
-                _suggestionEligibleLayoutModes = new System.Collections.Generic.List<LayoutMode>() { LayoutMode.TwoPagesTablet, LayoutMode.TwoPagesDesktop };
+            if (!_screenInfo.IsLandscape)
+                _suggestionEligibleLayoutModes = new System.Collections.Generic.List<LayoutMode>() { LayoutMode.Fit, LayoutMode.Fill };
+            else
+                _suggestionEligibleLayoutModes = new System.Collections.Generic.List<LayoutMode>() { LayoutMode.TwoPages, LayoutMode.Grid };
 
             var cancellationToken = _suggestionCts.Token;
             try
@@ -78,16 +107,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         {
             get
             {
-                if (_suggestionEligibleLayoutModes.Contains(Wellevia.ClientApp.ScoreViewer.Enums.LayoutMode.OnePageDesktop)
-                    || _suggestionEligibleLayoutModes.Contains(Wellevia.ClientApp.ScoreViewer.Enums.LayoutMode.OnePageTablet))
+                if (_suggestionEligibleLayoutModes.Contains(Wellevia.ClientApp.ScoreViewer.Enums.LayoutMode.Fit)
+                    || _suggestionEligibleLayoutModes.Contains(Wellevia.ClientApp.ScoreViewer.Enums.LayoutMode.Fill))
                 {
-                    return _screenInfo.DisplayOrientation == ScreenOrientation.Portrait
+                    return !_screenInfo.IsLandscape
                          ? TabletIcon
                          : TickIcon;
                 }
                 else
                 {
-                    return _screenInfo.DisplayOrientation == ScreenOrientation.Portrait
+                    return !_screenInfo.IsLandscape
                          ? DesktopIcon
                          : TickIcon;
                 }

@@ -5,7 +5,6 @@ using System.Text;
 using System.Threading.Tasks;
 using KdaViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
-using Wellevia.Shared.Extensions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using MvvmCross.Logging;
@@ -30,10 +29,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// The decrypted bytes are read as UTF-8 JSON into a page list. This uses a plain
         /// JsonSerializer, so the custom contract resolver plays no part here.
         /// </summary>
-        public async Task<List<PageModel>> DeserializeAsync(string data)
+        public async Task<List<PageModel>> TryDeserialize(string data)
         {
-            var bytes = await _cryptoService.DecryptAsync(data).ConfigureAwait(false);
-            using (var streamReader = new StreamReader(new MemoryStream(bytes), Encoding.UTF8))
+            var bytes = await _cryptoService.Decrypt(Convert.FromBase64String(data)).ConfigureAwait(false);
+            using (var streamReader = new StreamReader(new MemoryStream(bytes), System.Text.Encoding.UTF8))
             using (var reader = new JsonTextReader(streamReader))
             {
                 return new JsonSerializer().Deserialize<List<PageModel>>(reader);
@@ -43,9 +42,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// <summary>
         /// The encrypted bytes are returned as Base64 so they can be stored as a string.
         /// </summary>
-        public async Task<string> SerializeAndEncreptAsync(IList<PageModel> data)
+        public async Task<string> Serialize(IList<PageModel> data)
         {
-            var bytes = await _cryptoService.EncryptAsync(data).ConfigureAwait(false);
+            var bytes = await _cryptoService.Encrypt(System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data, new JsonSerializerSettings { ContractResolver = _contractResolver.Value }))).ConfigureAwait(false);
             return Convert.ToBase64String(bytes);
         }
 
@@ -67,7 +66,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 if (!_ignores.ContainsKey(type))
                     _ignores[type] = new HashSet<string>();
 
-                foreach (var prop in type.GetSerializableProperties())
+                foreach (var prop in type.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
                     if (jsonPropertyNames.Contains(prop.Name))
                         _ignores[type].Add(prop.Name);
             }

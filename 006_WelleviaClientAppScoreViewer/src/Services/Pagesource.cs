@@ -6,7 +6,6 @@ using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
-using Wellevia.Platform.Contracts.Instrument;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -32,7 +31,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             _dialogService = dialogService;
             _localUploadParseService = localUploadParseService;
             // The quality is read once, at construction, and then used for every later request.
-            _desiredScoreQuality = deviceInfoService.DesiredScoreQuality;
+            _desiredScoreQuality = deviceInfoService.GetDesiredScoreQuality();
         }
 
         private readonly IPlatformInvoke<IInstrument> _instrumentApi;
@@ -44,81 +43,57 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         private readonly int _desiredScoreQuality;
 
         /// <summary>
-        /// Fetches a single page. The asserts only run in debug builds; in release, File or Unknown
-        /// reaches the default case and throws ArgumentOutOfRangeException.
+        /// Fetches the content of a single page from the endpoint of its source; an unknown source
+        /// throws ArgumentOutOfRangeException.
         /// </summary>
-        async Task<HttpContent> GetScoreContentAsync(KdaStoreItem item, string pageId, ScoreSourceType sourceType)
+        public async Task<HttpContent> GetPageContentAsync(ScoreSourceType sourceType, KdaStoreItem item, string pageId)
         {
-            Debug.Assert(sourceType != ScoreSourceType.Unknown);
-            Debug.Assert(sourceType != ScoreSourceType.File);
-
             switch (sourceType)
             {
-                case ScoreSourceType.AssetStoreSample:
-                    var sampleScore = await _previewApi.Invoke(api => api.GetSvgScore(item.AssetStoreId, pageId));
-                    return sampleScore.Content;
+                case ScoreSourceType.Preview:
+                    return await _previewApi.Invoke(api => api.PreviewPage(pageId, item.TokenId, _desiredScoreQuality));
 
-                case ScoreSourceType.Instrument:
-                    var instrumentScore = await _instrumentApi.Invoke(api => api.GetInstrumentScore(new Platform.Contracts.Instrument.InstrumentScoreRequest
-                    {
-                        InstrumentId = item.InstrumentId,
-                        InstrumentVersionId = item.InstrumentVersionId,
-                        PageId = pageId
-                    }));
-                    return instrumentScore.Content;
+                case ScoreSourceType.LocalUpload:
+                    // Local page ids end with the page number ("{id}_{number}").
+                    return await _localUploadParseService.LocalParsedPage(item.Id, pageId.Substring(pageId.LastIndexOf('_') + 1));
 
-                case ScoreSourceType.AssetStoreScore:
-                    // The request is built inside the lambda, so each invocation creates a fresh
-                    // ScoreRequest using the quality captured at construction.
-                    var score = await _scoreApi.Invoke(api => {
-                        var request = new ScoreRequest()
-                        {
-                            ScoreId = pageId,
-                            VersionId = item.AssetVersionId,
-                            Quality = _desiredScoreQuality
-                        };
-                        return api.GetScore(request);
-                    });
-                    return score.Content;
+                case ScoreSourceType.User:
+                    return await _scoreApi.Invoke(api => api.UserUploadedPage(item.Id, pageId));
+
+                case ScoreSourceType.UserFileRef:
+                    return await _scoreApi.Invoke(api => api.UserInstrumentPage(item.UserFileRefId ?? item.Id, pageId));
+
+                case ScoreSourceType.Publisher:
+                case ScoreSourceType.KnownSource:
+                    return await _scoreApi.Invoke(api => api.InstrumentPage(item.Id, pageId, _desiredScoreQuality));
                 default:
                     throw new ArgumentOutOfRangeException(nameof(sourceType));
             }
         }
 
         /// <summary>
-        /// Each bundle request is retried up to 25 times, 2 seconds apart, before a
+        /// Page lists from the server are requested with the API's retry before a
         /// PlatformInvokeException reaches the handler below.
         /// </summary>
-        async Task<IList<PageModel>> GetPagesAsync(KdaStoreItem item, ScoreSourceType sourceType)
+        public async Task<IList<PageModel>> GetPagesAsync(ScoreSourceType sourceType, KdaStoreItem item)
         {
-            Debug.Assert(sourceType != ScoreSourceType.Unknown);
-            Debug.Assert(sourceType != ScoreSourceType.File);
-
-            const int maxRetries = 25;
             try
             {
                 switch (sourceType)
                 {
-                    case ScoreSourceType.AssetStoreSample:
-                        return await _previewApi.SafeRetryAsync(maxRetries, TimeSpan.FromSeconds(2), eh => eh.Invoke(api => api.GetScoreBundle(item.AssetStoreId)));
+                    case ScoreSourceType.Preview:
+                        return await _instrumentApi.Invoke(api => api.GetPreviewPages(item.TokenId), withRetry: true);
 
-                    case ScoreSourceType.Instrument:
-                        return await _instrumentApi.SafeRetryAsync(maxRetries, TimeSpan.FromSeconds(2), eh => eh.Invoke(api => api.GetInstrumentScoreBundle(new InstrumentScoreBundleRequest
-                        {
-                            InstrumentId = item.InstrumentId,
-                            InstrumentVersionId = item.InstrumentVersionId,
-                            AssetId = item.AssetId,
-                            AssetVersionId = item.AssetVersionId,
-                            DeviceProfile = (byte)_desiredScoreQuality
-                        })));
-                    case ScoreSourceType.AssetStoreScore:
-                        return await _scoreApi.SafeRetryAsync(maxRetries, TimeSpan.FromSeconds(2), eh => eh.Invoke(api => api.GetScoreBundle(new ScoreRequest()
-                        {
-                            AssetPackageVersionId = item.AttachedPackageVersionId,
-                            VersionId = item.AssetVersionId,
-                            ScoreId = item.AssetId,
-                            Quality = item.Variant
-                        })));
+                    case ScoreSourceType.LocalUpload:
+                        return await _localUploadParseService.GetLocalParsedPages(item.Id);
+
+                    case ScoreSourceType.User:
+                    case ScoreSourceType.UserFileRef:
+                        return await _instrumentApi.Invoke(api => api.GetUserUploadedPages(item.UserFileRefId ?? item.Id), withRetry: true);
+
+                    case ScoreSourceType.Publisher:
+                    case ScoreSourceType.KnownSource:
+                        return await _instrumentApi.Invoke(api => api.GetInstrumentPages(item.Id), withRetry: true);
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
@@ -129,24 +104,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 // pages and no dialog is shown.
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    // For asset store - unauthorized users gets a 401 error on this endpoint
+                    // Unauthorized users get a 401 error on this endpoint
                     return new List<PageModel>();
                 }
 
                 if (e.StatusCode == HttpStatusCode.Forbidden)
                 {
-                    // For Instrument - unauthorized users get a 403 error on this endpoint
+                    // Users without access to the instrument get a 403 error on this endpoint
                     return new List<PageModel>();
                 }
 
-                // Any other failure shows a warning that cannot be dismissed by tapping outside
-                // it. The exception is still rethrown after the user responds, so callers must
-                // handle it.
-                var ok = await _dialogService.ShowCustomAlertAsync("Cannot open score", e.Message, alertType: AlertType.Warning, isPopupDismissible: false);
-                if (ok)
-                {
-                    await _dialogService.DismissCustomAlertAsync();
-                }
+                // Any other failure shows a warning. The exception is still rethrown after the user
+                // responds, so callers must handle it.
+                await _dialogService.ShowAsync(e.Message, "Cannot open score", "OK");
 
                 throw;
             }

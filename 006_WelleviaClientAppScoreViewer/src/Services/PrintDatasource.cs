@@ -1,7 +1,7 @@
 using KdaViewer.Api;
-using KdaViewer.Extensions;
 using KdaViewer.Models;
 using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Models;
@@ -11,6 +11,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Threading.Tasks.Dataflow;
@@ -47,10 +48,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             _instrumentApi = instrumentApi;
             InstrumentVersionId = instrumentVersionId;
             _pageNumbers = pageNumbers;
-            // Any chosen layer switches to layer-level printing. With an empty list the level is
-            // None.
-            _printLevel = layers.Any() ? Wellevia.Shared.PrintRequestLevel.Layer : Wellevia.Shared.PrintRequestLevel.None;
-            Layers = layers;
+            // Chosen page numbers switch to page-level printing. With an empty list the whole
+            // instrument is printed.
+            _printLevel = pageNumbers != null && pageNumbers.Any() ? Wellevia.Shared.PrintRequestLevel.Page : Wellevia.Shared.PrintRequestLevel.Instrument;
+            Layers = layers ?? new List<string>();
             _scaleMode = scaleMode;
         }
 
@@ -59,64 +60,57 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         public IList<PageModel> Pages { get; private set; }
         public PrintDownloadState State { get; private set; }
 
-        public async Task<ISourceBlock<PrintPageFetchResult>> StartAsync()
+        public async Task<ISourceBlock<PrintPageFetchResult>> StartDownloading()
         {
-            var pagesTask = _instrumentApi.SafeRetryAsync(5, TimeSpan.FromSeconds(2), eh => eh.Invoke(api => api.GetPrintProfileScore(new Platform.Contracts.Instrument.PrintProfileInstrumentScoreRequest
-            {
-                InstrumentVersionId = InstrumentVersionId,
-                ScaleMode = _scaleMode
-            })));
+            var pagesTask = _instrumentApi.Invoke(api => api.GetInstrumentPages(InstrumentVersionId), withRetry: true);
 
-            var blocksTask = _annotationService.GetPreparedForPrintPageModelsAsync(InstrumentVersionId, Layers);
-            // The score and the annotation data are fetched concurrently. Reading Result
-            // afterwards does not block, because both tasks have already finished.
-            await Task.WhenAll(pagesTask, blocksTask).ConfigureAwait(false);
+            await pagesTask.ConfigureAwait(false);
 
-            var pages = pagesTask.Result;
-            var annotationBlocks = blocksTask.Result;
+            var pages = pagesTask.Result ?? new List<PageModel>();
 
             switch (_printLevel)
             {
-                // At any level other than Layer no pages are queued, so the returned block
-                // completes with no results.
+                // At instrument level every page of the score is printed.
                 default:
-                    Pages = new List<PageModel>();
+                    Pages = pages.OrderBy(p => p.PageNumber).ToList();
                     break;
-                case Wellevia.Shared.PrintRequestLevel.Layer:
-                    // Only pages whose Number matches an annotation block are kept, in the order
-                    // of the annotation blocks. Two blocks with the same number yield that page
-                    // twice.
-                    Pages = annotationBlocks.Join(pages, x => x.Number, y => y.Number, (x, y) => y).ToList();
+                case Wellevia.Shared.PrintRequestLevel.Page:
+                    // Only pages whose number was chosen are kept, in the order they were chosen.
+                    // A number chosen twice yields that page twice.
+                    Pages = _pageNumbers.Join(pages, x => x, y => y.PageNumber, (x, y) => y).ToList();
                     break;
             }
 
             var printRequest = new PrintRequestRequest
             {
                 Level = _printLevel,
-                Scale = _scaleMode,
-                AvailableLayerIds = Layers.ToList(),
-                InstrumentVersionId = InstrumentVersionId
+                ScaleMode = _scaleMode,
+                AnnotationLayerRefs = Layers.ToList(),
+                InstrumentVersionRef = InstrumentVersionId,
+                Pages = Pages.Select(p => p.PageNumber).ToList()
             };
 
             Wellevia.Platform.Contracts.Print.PrintRequestResponse printRequestResponse;
             try
             {
-                printRequestResponse = await _printRequestApi.Invoke(eh => eh.RequestInstrumentPrint(printRequest)).ConfigureAwait(false);
+                printRequestResponse = await _printRequestApi.Invoke(eh => eh.Create(printRequest)).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
                 _log.Error($"Cannot get print token for {nameof(InstrumentVersionId)} {InstrumentVersionId}", ex);
-                State = PrintDownloadState.Unknown;
-                // When no print token can be obtained, State becomes Unknown and null is returned
+                // A print the user has not paid for is refused with 402 Payment Required.
+                State = (ex as PlatformInvokeException)?.StatusCode == HttpStatusCode.PaymentRequired ? PrintDownloadState.NotPaid : PrintDownloadState.DownloadError;
+                // When no print token can be obtained, State tells why and null is returned
                 // instead of a block, so callers must check for null.
                 return null;
             }
 
+            State = PrintDownloadState.Downloading;
             var block = new BufferBlock<PrintPageFetchResult>(new ExecutionDataflowBlockOptions { MaxDegreeOfParallelism = DownloadWorkers });
 
             // At most three pages download at once. Each finished page is sent into the buffer
             // that the caller reads.
-            var downloadBlock = new ActionBlock<PageModel>(page => DownloadPage(printRequestResponse.Token, page, block),
+            var downloadBlock = new ActionBlock<PageModel>(page => DownloadPage(printRequestResponse.Jwt, page, block),
                 new ExecutionDataflowBlockOptions { MaxDegreeOfParallelism = DownloadWorkers });
             foreach (var page in Pages)
                 downloadBlock.Post(page);
@@ -130,9 +124,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             var completion = downloadBlock.Completion.ContinueWith(task =>
             {
                 if (task.IsCanceled)
-                    State = PrintDownloadState.Cancelled;
+                    State = PrintDownloadState.DownloadError;
                 else if (task.IsFaulted)
-                    State = PrintDownloadState.Faulted;
+                    State = PrintDownloadState.DownloadError;
                 else if (task.IsCompleted)
                     State = PrintDownloadState.Finished;
 
@@ -142,49 +136,21 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             return block;
         }
 
-        public async Task CancelAsync(string printToken)
-        {
-            try
-            {
-                await _printApi.Invoke(eh => eh.SupersedePrintRequest(printToken));
-            }
-            catch(Exception ex)
-            {
-                //Just log and skip the exception.
-                _log.ErrorException("Error canceling print", ex);
-            }
-        }
-
         private async Task<bool> DownloadPage(string printToken, PageModel page, ITargetBlock<PrintPageFetchResult> target)
         {
             try
             {
-                var printProfilePage = PageModelExtensions.GetPageNumberFromPrintProfilePageNumber(page.Number);
-                // This overwrites Number on the shared PageModel, so the page objects in Pages
-                // carry the converted number from this point on.
-                page.Number = printProfilePage;
-                // Retries up to 5 times, 1 second apart, with the extra 90-second argument passed
-                // to SafeRetryAsync.
-                var content = await _instrumentApi.SafeRetryAsync(5, TimeSpan.FromSeconds(1), eh => eh.Invoke(api =>
-                                               api.GetPrintProfilePage(new Platform.Contracts.Instrument.PrintProfileScorePageRequest
-                                               {
-                                                   InstrumentVersionId = InstrumentVersionId,
-                                                   PageId = page.AssetId,
-                                                   PrintToken = printToken
-                                               }), TimeSpan.FromSeconds(90))).ConfigureAwait(false);
-                var result = new PrintPageFetchResult { Content = content, PageModel = page};
+                var printProfilePage = page.PageNumber;
+                // The page is fetched with the print token, with the API's retry.
+                var content = await _printApi.Invoke(api => api.GetPageToPrint(page.PageId ?? page.Id, printToken), withRetry: true).ConfigureAwait(false);
+                var result = new PrintPageFetchResult { Content = await content.ReadAsByteArrayAsync().ConfigureAwait(false), PageModel = page, Success = true };
 
-                if (_printLevel == Wellevia.Shared.PrintRequestLevel.Layer)
+                if (Layers.Any())
                 {
                     // The layer image uses a derived page id, for example asset id "123_4" on page
                     // 4 becomes "1234".
-                    var dynamicSymbols = await _instrumentApi.SafeRetryAsync(5, TimeSpan.FromSeconds(1), eh => eh.Invoke(api =>
-                                                api.GetPrintProfilePage(new Platform.Contracts.Instrument.PrintProfileScorePageRequest
-                                                {
-                                                    InstrumentVersionId = InstrumentVersionId,
-                                                    PageId = FormatAssetId(FormatId(page.AssetId), printProfilePage),
-                                                    PrintToken = printToken
-                                                })));
+                    var dynamicSymbols = await _printApi.Invoke(api =>
+                                                api.GetPageToPrint(FormatAssetId(FormatId(page.PageId ?? page.Id), printProfilePage), printToken), withRetry: true);
                     result.DynamicSymbolsImage = await dynamicSymbols.ReadAsByteArrayAsync().ConfigureAwait(false);
                 }
 
@@ -202,7 +168,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         {
             // Numeric ids are joined with the page number directly, so "123" and 4 give "1234".
             // Other ids use an underscore, so "ab" and 4 give "ab_4".
-            return Wellevia.Shared.StringExtensions.CanConvertToInt(scoreId)
+            return int.TryParse(scoreId, out _)
                 ? $"{scoreId}{pageNumber}"
                 : $"{scoreId}_{pageNumber}";
         }

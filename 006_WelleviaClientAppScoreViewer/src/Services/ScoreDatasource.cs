@@ -12,18 +12,16 @@ using KdaViewer.Models;
 using MvvmCross.Logging;
 using MvvmCross.Plugin.Messenger;
 using Wellevia.ClientApp.Core;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Rendering.Renderers;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
-using Wellevia.ClientApp.ScoreViewer.Shared.Events;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
-using Wellevia.ClientApp.ScoreViewer.Shared.Repositories;
 using Wellevia.ClientApp.ScoreViewer.ViewModels;
 using Wellevia.DynamicSymbols.SkiaSharp.Extensions;
 using Wellevia.Platform.Contracts;
-using Wellevia.Platform.Contracts.Models;
 using Wellevia.Shared;
 using Priority_Queue;
 using SkiaSharp;
@@ -87,7 +85,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             _localUploadParseService = localUploadParseService;
             _log = MvvmCross.Mvx.Resolve<IMvxLog>();
             _pagesource = pagesource;
-            _screenInfo = ViewModelLocator.Resolve<IScreenInfo>();
+            _screenInfo = MvvmCross.Mvx.Resolve<IScreenInfo>();
             _scoreDiskCacheFactory = scoreDiskCacheFactory;
             _cacheKeyGenerator = cacheKeyGenerator;
             _downloadReporting = downloadReporting;
@@ -101,10 +99,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             // The counter starts at the negated current page index and drops by one on every
             // rescheduling, so each new batch of current-page entries gets a larger priority value
             // than the last.
-            _priorityParam = -_pagesource.CurrentPage.PageIndex;
+            _priorityParam = -(_currentPage?.PageNumber ?? 0);
             _downloadQueue = new SimplePriorityQueue<PageModel>();
             
             _downloadReporting.DownloadFinished += DownloadReporting_DownloadFinished;
+            _apiCallPolicy = Policy.Handle<HttpRequestException>().WaitAndRetryAsync(MaxRetryAttempts, attempt => TimeSpan.FromSeconds(attempt));
         }
 
 
@@ -167,12 +166,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             
             // The current page is taken regardless of its state; workers skip it unless it is
             // NotReady or DownloadFailed.
-            PageModel[] highPriorityPages = _pages.Where(p => p.Page == _pagesource.CurrentPage.Page).ToArray();
+            PageModel[] highPriorityPages = _pages.Where(p => p.PageNumber == _currentPage.PageNumber).ToArray();
             // Look-ahead covers the current index up to LoadAheadNumber past it, e.g. index 3
             // gives 3 to 7, and only pages still NotReady or cancelled by an earlier token.
-            PageModel[] lowPriorityPages = _pages.Where(p => p.PageIndex >= _pagesource.CurrentPage.PageIndex &&
-                                                   p.PageIndex <= _pagesource.CurrentPage.PageIndex + LoadAheadNumber &&
-                                                   p.Page != _pagesource.CurrentPage.Page && (p.ProcessState == PageProcessStates.NotReady ||
+            PageModel[] lowPriorityPages = _pages.Where(p => p.PageNumber >= _currentPage.PageNumber &&
+                                                   p.PageNumber <= _currentPage.PageNumber + LoadAheadNumber &&
+                                                   p.PageNumber != _currentPage.PageNumber && (p.ProcessState == PageProcessStates.NotReady ||
                                                                                p.ProcessState == PageProcessStates.Cancel)).ToArray();
             
             // With nothing to queue, a worker run may still be started for the pages just after
@@ -187,7 +186,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                     {
                         // Matches indices strictly between the thumbnail index and the thumbnail
                         // index plus LoadAheadNumber, e.g. 2 gives 3 to 5.
-                        var thumbnail = _pages.Where(p => p.PageIndex < _score.ThumbnailPageIndex + LoadAheadNumber && p.PageIndex > _score.ThumbnailPageIndex).FirstOrDefault();
+                        var thumbnail = _pages.Where(p => p.PageNumber < _score.ThumbnailPageIndex + LoadAheadNumber && p.PageNumber > _score.ThumbnailPageIndex).FirstOrDefault();
 
                         if (thumbnail != null)
                         {
@@ -242,22 +241,21 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             // The source is replaced again below before the first run starts, so only the second
             // one's token reaches the workers.
             _cancellationSource = new CancellationTokenSource();
-            if (string.IsNullOrWhiteSpace(_score.Publisher) == false && string.IsNullOrWhiteSpace(_score.InstrumentId) == false)
+            if (string.IsNullOrWhiteSpace(_score.Item.PublisherId) == false && string.IsNullOrWhiteSpace(_score.Item.Id) == false)
             {
                 // The id is only set when both publisher and instrument id are present; otherwise
                 // it keeps its earlier value, which may be null.
-                _instrumentVersionId = $"{ _score.Publisher }_{ _score.InstrumentId }_{ _score.Version }";                
+                _instrumentVersionId = $"{ _score.Item.PublisherId }_{ _score.Item.Id }_{ _score.Item.Version }";                
             }
 
-            _pages =  _pagesource.CurrentInstrument.Select(pageSource => new PageModel()
+            _pages =  _score.Pages.Select(pageSource =>
                     {
-                        PageIndex = pageSource.Key,
-                        Page = pageSource.Key,
-                        ProcessState = PageProcessStates.NotReady,
-                        PdfImageUrl = pageSource.Value.ImageUrl,
+                        // Every page of the score starts out not ready.
+                        pageSource.ProcessState = PageProcessStates.NotReady;
+                        return pageSource;
                     })
-                    .OrderBy(pm => pm.PageIndex)
-                    .Where(xp => xp.PageIndex >= 0)
+                    .OrderBy(pm => pm.PageNumber)
+                    .Where(xp => xp.PageNumber >= 0)
                     .ToList();
 
             _cancellationSource = new CancellationTokenSource();
@@ -340,22 +338,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                             downloadState.CancellationToken.ThrowIfCancellationRequested();
                             
                             page.ProcessState = PageProcessStates.Downloading;
-                            // The thumbnail page is fetched at the published version; every other
-                            // page at the score's own version.
-                            var scoreVersion = page.Page == _score.ThumbnailPageIndex ?  _score.PublishedVersion : _score.Version;
-                            var pageCacheKey = _cacheKeyGenerator.CreatePageCacheKey(_score, page.Page);
-                            if (_scoreDiskCacheFactory.ScoreCache.PageCache != null)
+                            // Every page is fetched at the score's own version.
+                            var scoreVersion = _score.Item.Version;
+                            var pageCacheKey = _cacheKeyGenerator.Get(page.PageId ?? page.Id);
+                            if (ScoreCache != null)
                             {
-                                var scoreCache = _scoreDiskCacheFactory.ScoreCache;
-                                var pageCache = _scoreDiskCacheFactory.ScoreCache.PageCache;
-                                var item = pageCache.GetItem(pageCacheKey).GetAwaiter().GetResult();
+                                var pageCache = ScoreCache;
+                                var item = pageCache.ExistsAsync(pageCacheKey).GetAwaiter().GetResult();
 
-                                // A page found in the page cache with its file on disk is copied
-                                // into the instrument cache instead of being downloaded and
-                                // prerendered again.
-                                if (item.IsAvailable() && State.FileExists(item.FileName))
+                                // A page already in the score's disk cache is not downloaded
+                                // again.
+                                if (item)
                                 {
-                                    CopyPageToScoreCache(item, scoreCache.Instrument, page, downloadState.ScoreModel.KdaPageType);
                                     page.ProcessState = PageProcessStates.ReadyToRender;
                                     continue;
                                 }
@@ -374,34 +368,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                             }
 
                             page.ProcessState = PageProcessStates.Prerendering;
-                            var renderer = new KdaRenderer();
-
-                            var createRenderTask = Task.Run(() => renderer.CreateAsync(downloadState.ScoreModel.KdaPageType, new MemoryStream(bytes)), downloadState.CancellationToken);
-                            // Waiting with the token throws OperationCanceledException on
-                            // cancellation, which ends this worker through the catch below.
-                            createRenderTask.Wait(downloadState.CancellationToken);
-
-                            downloadState.CancellationToken.ThrowIfCancellationRequested();
-                            
-                            if (!createRenderTask.Result)
-                            {
-                                page.ProcessState = PageProcessStates.DownloadFailed;
-                                continue;
-                            }
-
-                            // Prerendering uses the screen size for the current orientation, so
-                            // cached images match that orientation.
-                            var getPreRenderedBytesTask = Task.Run(() => renderer.GetPreRenderedBytesAsync(_screenInfo.GetScreenWidthByOrientation(), _screenInfo.GetScreenHeightByOrientation()),  downloadState.CancellationToken);
-                            getPreRenderedBytesTask.Wait(downloadState.CancellationToken);
-
-                            downloadState.CancellationToken.ThrowIfCancellationRequested();
-                            
                             var prerenderTask = Task.Run(async () =>
                             {
                                 downloadState.CancellationToken.ThrowIfCancellationRequested();
-                                // The prerendered image and the raw download are saved together;
-                                // the page only becomes ReadyToRender once both have completed.
-                                await Task.WhenAll(_scoreDiskCacheFactory.ScoreCache.Instrument.Save(page.Page, getPreRenderedBytesTask.Result), _scoreDiskCacheFactory.ScoreCache.PageCache.Save(pageCacheKey, bytes));
+                                // The page only becomes ReadyToRender once its download has
+                                // been written to the score's disk cache.
+                                await SaveToCacheAsync(pageCacheKey, bytes);
                                 
                                 downloadState.CancellationToken.ThrowIfCancellationRequested();
                                 page.ProcessState = PageProcessStates.ReadyToRender;
@@ -425,7 +397,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                             page.ProcessState = PageProcessStates.DownloadFailed;
                         }
                         
-                        _errorReporter.ReportException($"Failed to process page. {page.Page}, multiple attempts. タイムアウト:"  + e.ToString() + " - Source:" + e.Source + " - StackTrace:" + e.StackTrace + " - Message:" + e.Message);
+                        _errorReporter.ReportException($"Failed to process page. {page.PageNumber}, multiple attempts. タイムアウト:"  + e.ToString() + " - Source:" + e.Source + " - StackTrace:" + e.StackTrace + " - Message:" + e.Message);
                     }
                 }
 
@@ -450,9 +422,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckAndUpdateVersionNumber()
         {
-            using (_scoreDiskCacheFactory.ScoreCache.Instrument)
+            var versionCache = ScoreCache;
             {
-                _score.VisibleVersion = _score.PublishedVersion;
+                var visibleVersion = _score.Item.Version ?? 0;
 
                 var random = new Random();
                 // A delay of 10 to 90 ms, in steps of ten, before reading the stored version.
@@ -460,24 +432,237 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 var task = Task.Factory.StartNew(async () =>
                 {
                     await Task.Delay(waitTime);
-                    var exists = await _scoreDiskCacheFactory.ScoreCache.State.ExistsAsync(State.VersionNumberKey);
+                    var exists = await versionCache.ExistsAsync(VersionNumberKey);
                     if (exists)
                     {
-                        var versionNumberString = await _scoreDiskCacheFactory.ScoreCache.State.Retrieve(State.VersionNumberKey);
+                        var versionNumberString = await ReadStringAsync(versionCache, VersionNumberKey);
                         // A value that does not parse becomes 0 and so is overwritten unless the
                         // visible version is also 0.
                         int.TryParse(versionNumberString, out var versionNumber);
                         
-                        if (versionNumber != _score.VisibleVersion)
+                        if (versionNumber != visibleVersion)
                         {
-                            _log.Info($"{nameof(CheckAndUpdateVersionNumber)}: Visible version: {_score.VisibleVersion} Local version: {_score.Version} Current cache version: {versionNumber}");
-                            await _scoreDiskCacheFactory.ScoreCache.State.Save(State.VersionNumberKey, _score.VisibleVersion
+                            _log.Info($"{nameof(CheckAndUpdateVersionNumber)}: Visible version: {visibleVersion} Local version: {_score.Item.Version} Current cache version: {versionNumber}");
+                            await SaveStringAsync(versionCache, VersionNumberKey, visibleVersion
                                                                                                            .ToString());
                         }
                     }
                 });
 
             }
+        }
+
+        /// <summary>
+        /// Key of the score's version number in its disk cache.
+        /// </summary>
+        private const string VersionNumberKey = "VersionNumber";
+
+        /// <summary>
+        /// The page now in view; its pages around it are downloaded first.
+        /// </summary>
+        private PageModel _currentPage;
+
+        /// <summary>
+        /// The disk cache of the open score (null until a score is prepared), named as the
+        /// background download names it, so pages either of them stored are found by the other.
+        /// </summary>
+        private IScoreDiskCache ScoreCache
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _score?.Item == null ? null : _scoreDiskCacheFactory.Get(_cacheKeyGenerator.Get(_score.Item.Id)); }
+        }
+
+        /// <summary>
+        /// Returns false while the source is still referenced; otherwise stops its downloads.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool TryCleanup()
+        {
+            if (refCount > 0)
+            {
+                return false;
+            }
+
+            _cancellationSource?.Cancel();
+            _downloadQueue.Clear();
+            return true;
+        }
+
+        /// <summary>
+        /// Makes the page the current one, so it and the pages after it are downloaded first.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task RequestPriorityDownload(PageModel pageModel)
+        {
+            _currentPage = pageModel;
+            ScheduleDownload();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Loads the page list of the score in the settings (the stored one for a score kept
+        /// offline, else from its source) and starts downloading from the starting page.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<ScoreDatasourcePrepareActionResult> Prepare(KdaSettings settings)
+        {
+            var item = settings?.Model;
+            if (item == null)
+            {
+                return new ScoreDatasourcePrepareActionResult(false, false) { ErrorMessage = "No score to open" };
+            }
+
+            IList<PageModel> pages = null;
+            if (item.DownloadStatus == (int)DownloadStatus.Downloaded && !string.IsNullOrEmpty(item.Content))
+            {
+                pages = await _pageListSerializer.TryDeserialize(item.Content);
+            }
+
+            if (pages == null || pages.Count == 0)
+            {
+                pages = await _pagesource.GetPagesAsync(settings.Source, item);
+            }
+
+            if (pages == null || pages.Count == 0)
+            {
+                return new ScoreDatasourcePrepareActionResult(false, false) { ErrorMessage = "The score has no pages" };
+            }
+
+            _data = new Dictionary<string, PageModel>();
+            foreach (var page in pages)
+            {
+                _data[page.PageId ?? page.Id ?? page.PageNumber.ToString()] = page;
+            }
+
+            _currentPage = pages.FirstOrDefault(p => p.PageNumber == settings.StartingPage) ?? pages[0];
+            _cancellationSource?.Cancel();
+            StartDownload(new ScoreModel(pages, item, settings.Source), settings);
+            ScheduleDownload();
+            return new ScoreDatasourcePrepareActionResult(false, true);
+        }
+
+        /// <summary>
+        /// The page's bytes from the score's disk cache; a page not cached yet is downloaded and
+        /// cached. Null when it cannot be had.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<Stream> GetPage(PageModel pageModel, bool useThumbnail = false)
+        {
+            var key = _cacheKeyGenerator.Get(pageModel.PageId ?? pageModel.Id);
+            var cache = ScoreCache;
+            var stream = cache == null ? null : await cache.TryGetStreamAsync(key);
+            if (stream != null || _score == null)
+            {
+                return stream;
+            }
+
+            var bytes = await DownloadAsync(pageModel, CancellationToken.None);
+            if (bytes == null || bytes.Length == 0)
+            {
+                return null;
+            }
+
+            await cache.AddToSavingQueueIfNotExistsAsync(key, bytes);
+            return new MemoryStream(bytes);
+        }
+
+        /// <summary>
+        /// Keeps the score for offline use; the background download fetches a score not yet
+        /// downloaded. False when the score is not in the store.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> EnableOffline(string instrumentId)
+        {
+            var item = await _kdaItemStore.GetItemAsync(instrumentId);
+            if (item == null)
+            {
+                return false;
+            }
+
+            item.StoreOffline();
+            if (item.DownloadStatus != (int)DownloadStatus.Downloaded)
+            {
+                item.DownloadStatus = (int)DownloadStatus.Pending;
+                item.QueuedAt = DateTime.Now;
+            }
+
+            return await _kdaItemStore.AddOrUpdateItemAsync(item) > 0;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<DownloadStatus?> GetStatus(string instrumentId, bool checkOffline = false)
+        {
+            var item = await _kdaItemStore.GetItemAsync(instrumentId);
+            if (item == null || (checkOffline && !item.IsOfflineAvailable))
+            {
+                return null;
+            }
+
+            return (DownloadStatus)item.DownloadStatus;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> IsScoreDownloaded(string intrumentId)
+        {
+            return await GetStatus(intrumentId) == DownloadStatus.Downloaded;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private byte[] Download(PageModel page, int? version, CancellationToken cancellationToken)
+        {
+            _log.Info($"{nameof(Download)}: page {page.PageNumber} of version {version}");
+            return DownloadAsync(page, cancellationToken).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Fetches the page from the score's source, retrying failed requests.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<byte[]> DownloadAsync(PageModel page, CancellationToken cancellationToken)
+        {
+            var content = await _apiCallPolicy.ExecuteAsync(token => _pagesource.GetPageContentAsync(_score.SourceType, _score.Item, page.PageId ?? page.Id), cancellationToken);
+            return content == null ? null : await content.ReadAsByteArrayAsync();
+        }
+
+        /// <summary>
+        /// Completes once the bytes are written to the score's disk cache; throws when the write
+        /// has not landed within 30 seconds (the cache reports failed writes only by never
+        /// calling back).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task SaveToCacheAsync(string key, byte[] bytes)
+        {
+            var written = new TaskCompletionSource<bool>();
+            await ScoreCache.AddToSavingQueueIfNotExistsAsync(key, bytes, () => written.TrySetResult(true));
+            if (await Task.WhenAny(written.Task, Task.Delay(TimeSpan.FromSeconds(30))) != written.Task)
+            {
+                throw new IOException($"Page {key} was not written to the disk cache");
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static async Task<string> ReadStringAsync(IScoreDiskCache cache, string key)
+        {
+            var stream = await cache.TryGetStreamAsync(key);
+            if (stream == null)
+            {
+                return null;
+            }
+
+            using (var reader = new StreamReader(stream))
+            {
+                return await reader.ReadToEndAsync();
+            }
+        }
+
+        /// <summary>
+        /// Replaces the value stored under the key.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static async Task SaveStringAsync(IScoreDiskCache cache, string key, string value)
+        {
+            await cache.RemoveAsync(key);
+            await cache.AddToSavingQueueIfNotExistsAsync(key, System.Text.Encoding.UTF8.GetBytes(value));
         }
     }
 }

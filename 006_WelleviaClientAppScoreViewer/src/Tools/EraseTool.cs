@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using Wellevia.ClientApp.ScoreViewer.Extensions;
+using System.Linq;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
@@ -34,6 +34,58 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Perform(long actionId, TouchActionEventArgs touchArgs, SKPoint location, SKRect pageBounds)
         {
+            switch (touchArgs.Type)
+            {
+                case TouchActionType.Pressed:
+                    _elementToDelete = FindElement(location);
+                    if (_elementToDelete != null)
+                        _renderingService.ShowSelection(_elementToDelete);
+                    break;
+                case TouchActionType.Moved:
+                    // The element follows the finger until it is lifted.
+                    var element = FindElement(location);
+                    if (element != _elementToDelete)
+                    {
+                        _elementToDelete = element;
+                        if (element != null)
+                            _renderingService.ShowSelection(element);
+                        else
+                            _renderingService.HideSelection();
+                    }
+                    break;
+                case TouchActionType.Released:
+                    if (_elementToDelete != null)
+                    {
+                        _annotationManager.RemoveWithHistory(_elementToDelete);
+                        _annotationManager.RequirePersistanceForPage(_elementToDelete.PageNumber);
+                        _renderingService.HideSelection();
+                        _renderingService.RequestRendering();
+                    }
+                    _elementToDelete = null;
+                    break;
+                case TouchActionType.Cancelled:
+                    _elementToDelete = null;
+                    _renderingService.HideSelection();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The topmost element of the current layer whose bounds (widened by a finger's margin)
+        /// hold the location.
+        /// </summary>
+        private DrawElement FindElement(SKPoint location)
+        {
+            var pageNumber = _kdaViewState.CurrentFocusedPageNumber ?? _kdaViewState.CurrentPage;
+            return _annotationManager.GetOrderedAnnotationsFromTheCurrentLayer(pageNumber)?
+                .LastOrDefault(element =>
+                {
+                    if (element.SkPath == null)
+                        return false;
+                    var bounds = element.SkPath.TightBounds;
+                    bounds.Inflate(16, 16);
+                    return bounds.Contains(location);
+                });
         }
     }
 }

@@ -3,8 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
     /// <summary>
-    /// Event data for a key press; Ignored is write-only here and nothing in this type reads it
-    /// back.
+    /// Event data for a key press; a handler that does not act on it sets Ignored.
     /// </summary>
     public class KeyPressEventArgs : EventArgs {
         private readonly KeyPressActionType _type;
@@ -17,6 +16,6 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
         }
 
         public KeyPressActionType Type { [MethodImpl(MethodImplOptions.NoInlining)] get => _type; }
-        public bool Ignored { [MethodImpl(MethodImplOptions.NoInlining)] set => _ignored = value; }
+        public bool Ignored { [MethodImpl(MethodImplOptions.NoInlining)] get => _ignored; [MethodImpl(MethodImplOptions.NoInlining)] set => _ignored = value; }
     }
 }

@@ -21,6 +21,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
             _id = id;
             _type = type;
             _isInContact = isInContact;
+            Location = location;
             // The device type is kept as a raw number and is not interpreted here.
             _type2 = pointerDeviceType;
             _scaleDelta = scaleDelta;
@@ -34,8 +35,13 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
         public float ScaleDelta { [MethodImpl(MethodImplOptions.NoInlining)] get => _scaleDelta; }
         public float ScrollDelta { [MethodImpl(MethodImplOptions.NoInlining)] get => _scrollDelta; }
         /// <summary>
-        /// Touch attributes can be set but not read through this type.
+        /// Where the touch is, in the element's coordinates.
         /// </summary>
-        public TouchAttributes TouchAttributes { [MethodImpl(MethodImplOptions.NoInlining)] set => _touchAttributes = value; }
+        public Point Location { get; }
+        public TouchAttributes TouchAttributes { [MethodImpl(MethodImplOptions.NoInlining)] get => _touchAttributes; [MethodImpl(MethodImplOptions.NoInlining)] set => _touchAttributes = value; }
+        /// <summary>
+        /// Set by a handler that acted on the touch, so later handlers leave it.
+        /// </summary>
+        public bool Handled { get; set; }
     }
 }

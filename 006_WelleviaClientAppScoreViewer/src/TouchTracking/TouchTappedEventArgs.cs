@@ -4,10 +4,14 @@ using Xamarin.Forms;
 
 namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
     /// <summary>
-    /// The location passed in is not stored, so handlers receive no position from this type.
+    /// Event data for a tap at a location; a handler that acts on it sets Handled.
     /// </summary>
     public class TouchTappedEventArgs : EventArgs {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public TouchTappedEventArgs(Point location) { }
+        public TouchTappedEventArgs(Point location) { TouchPoint = location; }
+
+        public Point TouchPoint { get; }
+
+        public bool Handled { get; set; }
     }
 }

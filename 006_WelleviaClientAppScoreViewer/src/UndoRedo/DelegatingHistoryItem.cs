@@ -16,6 +16,9 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DelegatingHistoryItem(DrawElement drawElement, Action<DrawElement> upAction, Action<DrawElement> downAction)
         {
+            _drawElement = drawElement;
+            _upAction = upAction;
+            _downAction = downAction;
         }
 
         /// <summary>
@@ -32,11 +35,13 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DownAction()
         {
+            _downAction?.Invoke(_drawElement);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpAction()
         {
+            _upAction?.Invoke(_drawElement);
         }
     }
 }

@@ -14,6 +14,8 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DynamicSymbolsScoreHistory(Action up, Action down)
         {
+            _up = up;
+            _down = down;
         }
 
         /// <summary>

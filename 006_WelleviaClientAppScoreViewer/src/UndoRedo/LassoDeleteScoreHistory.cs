@@ -10,7 +10,11 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
     internal class LassoDeleteScoreHistory : ScoreHistoryItemBase
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public LassoDeleteScoreHistory(Action up, Action down) { }
+        public LassoDeleteScoreHistory(Action up, Action down)
+        {
+            Up = up;
+            Down = down;
+        }
 
     }
 }

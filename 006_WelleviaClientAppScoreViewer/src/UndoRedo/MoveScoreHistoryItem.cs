@@ -14,6 +14,10 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MoveScoreHistoryItem(DrawElement element, SKPoint movePoint)
         {
+            _drawElement = element;
+            // Up moves the element by the point again, Down moves it back.
+            base.Up = () => _drawElement?.SkPath?.Offset(movePoint);
+            base.Down = () => _drawElement?.SkPath?.Offset(-movePoint.X, -movePoint.Y);
         }
 
         public override System.Action Up { [MethodImpl(MethodImplOptions.NoInlining)] get => base.Up; }

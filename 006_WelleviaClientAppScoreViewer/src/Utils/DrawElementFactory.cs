@@ -1,8 +1,9 @@
-using Wellevia.ClientApp.ScoreViewer.Drawers;
-using Wellevia.ClientApp.ScoreViewer.Drawers.DrawElements;
+using System;
+using SkiaSharp;
+using Wellevia.ClientApp.ScoreViewer.Enums;
+using Wellevia.ClientApp.ScoreViewer.Models;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
-using Wellevia.ClientApp.ScoreViewer.Infrastructure.Services;
-using Wellevia.ClientApp.ScoreViewer.Render;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 
 namespace Wellevia.ClientApp.ScoreViewer.Utils
@@ -19,6 +20,101 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         {
             _kdaViewState = kdaViewState;
             _screenInfo = screenInfo;
+        }
+
+        /// <summary>
+        /// A new element on the current page of the view, with the screen it was drawn on.
+        /// </summary>
+        public DrawElement CreateDrawElementFromPath(string layerId, SKPath path, SKPaint paint, int canvasWidth, int canvasHeight, string resourceRef, float currentScale)
+        {
+            return new DrawElement
+            {
+                Id = Guid.NewGuid().ToString(),
+                TimeAdded = DateTime.UtcNow,
+                LayerId = layerId,
+                SkPath = path,
+                SkPaint = paint?.Clone(),
+                PageNumber = _kdaViewState.CurrentFocusedPageNumber ?? _kdaViewState.CurrentPage,
+                CanvasWidth = canvasWidth,
+                CanvasHeight = canvasHeight,
+                ResourceRef = resourceRef,
+                CanvasScale = currentScale,
+                ScreenScale = _screenInfo.Scale,
+                ScreenResolutionWidth = _screenInfo.Width,
+                ScreenResolutionHeight = _screenInfo.Height
+            };
+        }
+
+        /// <summary>
+        /// The element a lasso operation leaves: the intermediate element's look with the generated
+        /// path, as a new element.
+        /// </summary>
+        public DrawElement CreateLassoResultDrawElement(DrawElement intermediateLassoDrawElement, SKPath generatedPath, int canvasWidth, int canvasHeight, string layerId, string resourceRef, float currentScale)
+        {
+            var element = (DrawElement)intermediateLassoDrawElement.Clone();
+            element.Id = Guid.NewGuid().ToString();
+            element.TimeAdded = DateTime.UtcNow;
+            element.SkPath = generatedPath;
+            element.SkPaint = intermediateLassoDrawElement.SkPaint?.Clone();
+            element.LayerId = layerId;
+            element.CanvasWidth = canvasWidth;
+            element.CanvasHeight = canvasHeight;
+            element.ResourceRef = resourceRef;
+            element.CanvasScale = currentScale;
+            element.ScreenScale = _screenInfo.Scale;
+            element.ScreenResolutionWidth = _screenInfo.Width;
+            element.ScreenResolutionHeight = _screenInfo.Height;
+            return element;
+        }
+
+        /// <summary>
+        /// Rebuilds a stored element: its path from the SVG path data, its paint from the stored
+        /// colour, width, blend mode, style and typeface.
+        /// </summary>
+        public DrawElement CreateDrawElementFromDto(DrawElementDto drawElementDto, string instrumentId, int pageNumber)
+        {
+            var path = string.IsNullOrEmpty(drawElementDto.Svg) ? new SKPath() : SKPath.ParseSvgPathData(drawElementDto.Svg) ?? new SKPath();
+            if (Enum.TryParse<SKPathFillType>(drawElementDto.PathFillType, out var fillType))
+                path.FillType = fillType;
+
+            var paint = new SKPaint
+            {
+                StrokeWidth = drawElementDto.StrokeWidth,
+                TextSize = drawElementDto.TextSize,
+                IsAntialias = drawElementDto.IsAntiAlias
+            };
+            if (!string.IsNullOrEmpty(drawElementDto.Color) && SKColor.TryParse(drawElementDto.Color, out var color))
+                paint.Color = color;
+            if (Enum.TryParse<SKBlendMode>(drawElementDto.BlendMode, out var blendMode))
+                paint.BlendMode = blendMode;
+            if (Enum.TryParse<SKPaintStyle>(drawElementDto.Style, out var style))
+                paint.Style = style;
+            if (!string.IsNullOrEmpty(drawElementDto.Typeface))
+                paint.Typeface = SKTypeface.FromFamilyName(drawElementDto.Typeface);
+
+            return new DrawElement
+            {
+                Id = drawElementDto.Id,
+                TimeAdded = drawElementDto.TimeAdded,
+                LayerId = drawElementDto.LayerId,
+                SkPath = path,
+                SkPaint = paint,
+                Text = drawElementDto.Text,
+                SkPoint = new SKPoint(drawElementDto.X, drawElementDto.Y),
+                IsSmartPen = drawElementDto.IsSmartPen,
+                IsSimplified = drawElementDto.IsSimplified,
+                ResourceRef = instrumentId,
+                PageNumber = pageNumber,
+                CanvasWidth = drawElementDto.CanvasWidth,
+                CanvasHeight = drawElementDto.CanvasHeight,
+                Version = drawElementDto.Version,
+                CanvasScale = drawElementDto.CanvasScale,
+                ScreenScale = drawElementDto.ScreenScale,
+                ScreenResolutionWidth = drawElementDto.ScreenResolutionWidth,
+                ScreenResolutionHeight = drawElementDto.ScreenResolutionHeight,
+                Tool = (PenSelection)drawElementDto.Tool,
+                PresetSymbolId = drawElementDto.PresetSymbolId
+            };
         }
     }
 }

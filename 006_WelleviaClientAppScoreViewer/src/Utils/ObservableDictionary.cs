@@ -124,8 +124,55 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
 
         public TValue this[TKey key]
         {
-            // The indexer has a setter only; reads go through Keys and Values.
+            get { return this._dictionary[key]; }
             set { this.UpdateWithNotification(key, value); }
+        }
+
+        public bool ContainsKey(TKey key)
+        {
+            return this._dictionary.ContainsKey(key);
+        }
+
+        public bool TryGetValue(TKey key, out TValue value)
+        {
+            return this._dictionary.TryGetValue(key, out value);
+        }
+
+        /// <summary>
+        /// Notifies only when the key was there.
+        /// </summary>
+        public bool Remove(TKey key)
+        {
+            var removed = this._dictionary.Remove(key);
+            if (removed)
+                this.NotifyObserversOfChange();
+            return removed;
+        }
+
+        bool ICollection<KeyValuePair<TKey, TValue>>.Contains(KeyValuePair<TKey, TValue> item)
+        {
+            return ((ICollection<KeyValuePair<TKey, TValue>>)this._dictionary).Contains(item);
+        }
+
+        bool ICollection<KeyValuePair<TKey, TValue>>.Remove(KeyValuePair<TKey, TValue> item)
+        {
+            var removed = ((ICollection<KeyValuePair<TKey, TValue>>)this._dictionary).Remove(item);
+            if (removed)
+                this.NotifyObserversOfChange();
+            return removed;
+        }
+        #endregion
+
+        #region IEnumerable Members
+
+        public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
+        {
+            return this._dictionary.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return this._dictionary.GetEnumerator();
         }
         #endregion
     }

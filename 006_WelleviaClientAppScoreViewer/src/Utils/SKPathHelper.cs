@@ -1,4 +1,3 @@
-using Wellevia.ClientApp.Core.Services.Platform.Constants;
 using SkiaSharp;
 
 namespace Wellevia.ClientApp.ScoreViewer.Utils

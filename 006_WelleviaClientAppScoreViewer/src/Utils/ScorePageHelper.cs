@@ -2,7 +2,7 @@ using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Refit;
 using Xamarin.Forms;
-using Wellevia.ClientApp.ScoreViewer.Shared.Beato;
+using MvvmCross;
 
 namespace Wellevia.ClientApp.ScoreViewer.Utils
 {
@@ -20,9 +20,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         /// <summary>
         /// Resolved on every access rather than cached, so a newly registered context is picked up.
         /// </summary>
-        private static IScoreContext ScoreContext => StaticTypeResolver.Resolver.Resolve<IScoreContext>();
+        private static IScoreContext ScoreContext => Mvx.IoCProvider.Resolve<IScoreContext>();
 
         private static Size LayoutSize => ScoreContext.LayoutSize;
-        private static double TopNavBarHeight => PlatformConfiguration.Constants.GetTopNavBarHeight();
+        private static double TopNavBarHeight => ScoreContext.TopNavBarHeight;
     }
 }

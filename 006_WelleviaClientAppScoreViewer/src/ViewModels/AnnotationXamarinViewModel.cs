@@ -89,6 +89,11 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             => _currentLayer?.Id ??
                string.Empty;
 
+        /// <summary>
+        /// The annotation layers of the open score with their elements.
+        /// </summary>
+        public ObservableCollection<DrawingLayer> Layers { get; } = new ObservableCollection<DrawingLayer>();
+
         private string _smartString;
         private SKColor _selectedPenSKColour;
         private SKBlendMode _selectedBlendMode;
@@ -135,262 +140,291 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
         public LayoutMode SelectedLayoutMode
         {
+            get { return _selectedLayoutMode; }
             private set
             {
                 _selectedLayoutMode = value;
-                RaisePropertyChanged(() => SelectedLayoutMode);
+                OnPropertyChanged(nameof(SelectedLayoutMode));
             }
         }
 
         public SuggestionModel SuggestionModel
         {
+            get { return _suggestionModel; }
             set
             {
                 _suggestionModel = value;
-                RaisePropertyChanged(() => SuggestionModel);
+                OnPropertyChanged(nameof(SuggestionModel));
             }
         }
 
         public string SmartString
         {
+            get { return _smartString; }
             set
             {
                 _smartString = value;
-                RaisePropertyChanged(() => SmartString);
+                OnPropertyChanged(nameof(SmartString));
             }
         }
 
         public Color SelectedPenColour
         {
+            get { return _selectedPenSKColour; }
             set
             {
                 _selectedPenSKColour = value.ToSKColor();
-                RaisePropertyChanged(() => SelectedPenColour);
+                OnPropertyChanged(nameof(SelectedPenColour));
             }
         }
 
         public bool PageLayoutMenuIsVisible
         {
+            get { return _pageLayoutMenuIsVisible; }
             set
             {
                 _pageLayoutMenuIsVisible = value;
-                RaisePropertyChanged(() => PageLayoutMenuIsVisible);
+                OnPropertyChanged(nameof(PageLayoutMenuIsVisible));
             }
         }
 
         public bool SuggestionIsVisible
         {
+            get { return _suggestionIsVisible; }
             set
             {
                 _suggestionIsVisible = value;
-                RaisePropertyChanged(() => SuggestionIsVisible);
+                OnPropertyChanged(nameof(SuggestionIsVisible));
             }
         }
 
         public SKBlendMode SelectedBlendMode
         {
+            get { return _selectedBlendMode; }
             set
             {
                 _selectedBlendMode = value;
-                RaisePropertyChanged(() => SelectedBlendMode);
+                OnPropertyChanged(nameof(SelectedBlendMode));
             }
         }
 
         public SKTypeface TypeFace
         {
+            get { return _typeFace; }
             set
             {
                 _typeFace = value;
-                RaisePropertyChanged(() => TypeFace);
+                OnPropertyChanged(nameof(TypeFace));
             }
         }
 
         public byte SelectedAlpha
         {
+            get { return _selectedAlpha; }
             set
             {
                 _selectedAlpha = value;
-                RaisePropertyChanged(() => SelectedAlpha);
+                OnPropertyChanged(nameof(SelectedAlpha));
             }
         }
 
         public double PalletXTranslation
         {
+            get { return _palletXTranslation; }
             set
             {
                 _palletXTranslation = value;
-                RaisePropertyChanged(() => PalletXTranslation);
+                OnPropertyChanged(nameof(PalletXTranslation));
             }
         }
 
         public double ZoomScale
         {
+            get { return _zoomScale; }
             set
             {
                 _zoomScale = value;
-                RaisePropertyChanged(() => ZoomScale);
+                OnPropertyChanged(nameof(ZoomScale));
             }
         }
 
         public double SelectedPenSize
         {
+            get { return _selectedPenSize; }
             set
             {
                 _selectedPenSize = value;
-                RaisePropertyChanged(() => SelectedPenSize);
+                OnPropertyChanged(nameof(SelectedPenSize));
             }
         }
 
         public double SelectedTextSize
         {
+            get { return _selectedTextSize; }
             set
             {
                 _selectedTextSize = value;
-                RaisePropertyChanged(() => SelectedTextSize);
+                OnPropertyChanged(nameof(SelectedTextSize));
             }
         }
 
         public double SelectedPenSizeRadius
         {
+            get { return _selectedPenSizeRadius; }
             set
             {
                 _selectedPenSizeRadius = value;
-                RaisePropertyChanged(() => SelectedPenSizeRadius);
+                OnPropertyChanged(nameof(SelectedPenSizeRadius));
             }
         }
 
         public string SelectedPresetIcon
         {
+            get { return _selectedPresetIcon; }
             set
             {
                 _selectedPresetIcon = value;
-                RaisePropertyChanged(() => SelectedPresetIcon);
+                OnPropertyChanged(nameof(SelectedPresetIcon));
             }
         }
 
         public string SelectedDynamicIcon
         {
+            get { return _selectedDynamicIcon; }
             set
             {
                 _selectedDynamicIcon = value;
-                RaisePropertyChanged(() => SelectedDynamicIcon);
+                OnPropertyChanged(nameof(SelectedDynamicIcon));
             }
         }
 
         public double SelectedColourSizeRadius
         {
+            get { return _selectedColourSizeRadius; }
             set
             {
                 _selectedColourSizeRadius = value;
-                RaisePropertyChanged(() => SelectedColourSizeRadius);
+                OnPropertyChanged(nameof(SelectedColourSizeRadius));
             }
         }
 
         public bool IsDynamicSymbolsBackgroundVisible
         {
+            get { return _isDynamicSymbolsBackgroundVisible; }
             set
             {
                 _isDynamicSymbolsBackgroundVisible = value;
-                RaisePropertyChanged(() => IsDynamicSymbolsBackgroundVisible);
+                OnPropertyChanged(nameof(IsDynamicSymbolsBackgroundVisible));
             }
         }
 
         public bool PresetSymbolIconSelected
         {
+            get { return _presetSymbolIconSelected; }
             set
             {
                 _presetSymbolIconSelected = value;
-                RaisePropertyChanged(() => PresetSymbolIconSelected);
+                OnPropertyChanged(nameof(PresetSymbolIconSelected));
             }
         }
 
         public bool DynamicSymbolIconSelected
         {
+            get { return _dynamicSymbolIconSelected; }
             set
             {
                 _dynamicSymbolIconSelected = value;
-                RaisePropertyChanged(() => DynamicSymbolIconSelected);
+                OnPropertyChanged(nameof(DynamicSymbolIconSelected));
             }
         }
 
         public bool PenIconSelected
         {
+            get { return _penIconSelected; }
             set
             {
                 _penIconSelected = value;
-                RaisePropertyChanged(() => PenIconSelected);
+                OnPropertyChanged(nameof(PenIconSelected));
             }
         }
 
         public bool HighlighterIconSelected
         {
+            get { return _highlighterIconSelected; }
             set
             {
                 _highlighterIconSelected = value;
-                RaisePropertyChanged(() => HighlighterIconSelected);
+                OnPropertyChanged(nameof(HighlighterIconSelected));
             }
         }
 
         public bool EraserIconSelected
         {
+            get { return _eraserIconSelected; }
             set
             {
                 _eraserIconSelected = value;
-                RaisePropertyChanged(() => EraserIconSelected);
+                OnPropertyChanged(nameof(EraserIconSelected));
             }
         }
 
         public bool TextIconSelected
         {
+            get { return _textIconSelected; }
             set
             {
                 _textIconSelected = value;
-                RaisePropertyChanged(() => TextIconSelected);
+                OnPropertyChanged(nameof(TextIconSelected));
             }
         }
 
         public bool MoveIconSelected
         {
+            get { return _moveIconSelected; }
             set
             {
                 _moveIconSelected = value;
-                RaisePropertyChanged(() => MoveIconSelected);
+                OnPropertyChanged(nameof(MoveIconSelected));
             }
         }
 
         public bool LassoIconSelected
         {
+            get { return _lassoIconSelected; }
             set
             {
                 _lassoIconSelected = value;
-                RaisePropertyChanged(() => LassoIconSelected);
+                OnPropertyChanged(nameof(LassoIconSelected));
             }
         }
 
         public double PalletXTransform
         {
+            get { return _palletXTransform; }
             set
             {
                 _palletXTransform = value;
-                RaisePropertyChanged(() => PalletXTransform);
+                OnPropertyChanged(nameof(PalletXTransform));
             }
         }
 
         public string InputText
         {
+            get { return _inputText; }
             set
             {
                 _inputText = value;
-                RaisePropertyChanged(() => InputText);
+                OnPropertyChanged(nameof(InputText));
             }
         }
 
         public Constraint PageLayoutFlyoutMenuPosition
         {
+            get { return _pageLayoutFlyoutMenuPosition; }
             set
             {
                 _pageLayoutFlyoutMenuPosition = value;
-                RaisePropertyChanged(() => PageLayoutFlyoutMenuPosition);
+                OnPropertyChanged(nameof(PageLayoutFlyoutMenuPosition));
             }
         }
 
@@ -398,10 +432,11 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
         public bool IsStoreOfflineEnabled
         {
+            get { return _isStoreOfflineEnabled; }
             set
             {
                 _isStoreOfflineEnabled = value;
-                RaisePropertyChanged(() => IsStoreOfflineEnabled);
+                OnPropertyChanged(nameof(IsStoreOfflineEnabled));
             }
         }
 
@@ -410,64 +445,71 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
         public List<ShapePrediction> ShapePredictions
         {
+            get { return _shapePredictions; }
             set
             {
                 _shapePredictions = value;
-                RaisePropertyChanged(() => ShapePredictions);
+                OnPropertyChanged(nameof(ShapePredictions));
             }
         }
 
         public bool OriginalSmartSelected
         {
+            get { return _originalSmartSelected; }
             set
             {
                 _originalSmartSelected = value;
-                RaisePropertyChanged(() => OriginalSmartSelected);
+                OnPropertyChanged(nameof(OriginalSmartSelected));
             }
         }
 
         public double PenColorOpacity
         {
+            get { return _penColourOpacity; }
             set
             {
                 _penColourOpacity = value;
-                RaisePropertyChanged(() => PenColorOpacity);
+                OnPropertyChanged(nameof(PenColorOpacity));
             }
         }
 
         public double PenSizeOpacity
         {
+            get { return _penSizeOpacity; }
             set
             {
                 _penSizeOpacity = value;
-                RaisePropertyChanged(() => PenSizeOpacity);
+                OnPropertyChanged(nameof(PenSizeOpacity));
             }
         }
 
         public bool TextBoxIsVisible
         {
+            get { return _textBoxIsVisible; }
             set
             {
                 _textBoxIsVisible = value;
-                RaisePropertyChanged(() => TextBoxIsVisible);
+                OnPropertyChanged(nameof(TextBoxIsVisible));
             }
         }
 
         public bool IsPresetSymbolsDialogVisible
         {
+            get { return _isPresetSymbolsDialogVisible; }
             set
             {
                 _isPresetSymbolsDialogVisible = value;
-                RaisePropertyChanged(() => IsPresetSymbolsDialogVisible);
+                OnPropertyChanged(nameof(IsPresetSymbolsDialogVisible));
             }
         }
 
         public string TextBoxInputText
         {
+            get { return _textBoxInputText; }
             set
             {
                 _textBoxInputText = value;
-                RaisePropertyChanged(() => TextBoxInputText);
+                OnPropertyChanged(nameof(TextBoxInputText));
             }
         }
 
@@ -481,25 +523,27 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             set
             {
                 _suggestionModel.CheckForCorrection(value, _screenInfo.MaxSize);
-                RaisePropertyChanged(() => SuggestionModel);
+                OnPropertyChanged(nameof(SuggestionModel));
             }
         }
 
         public PresetSymbolsViewModel PresetSymbolsViewModel
         {
+            get { return _presetSymbolsViewModel; }
             set
             {
                 _presetSymbolsViewModel = value;
-                RaisePropertyChanged(() => PresetSymbolsViewModel);
+                OnPropertyChanged(nameof(PresetSymbolsViewModel));
             }
         }
 
         public DynamicSymbolsViewModel DynamicSymbolsViewModel
         {
+            get { return _dynamicSymbolsViewModel; }
             set
             {
                 _dynamicSymbolsViewModel = value;
-                RaisePropertyChanged(() => DynamicSymbolsViewModel);
+                OnPropertyChanged(nameof(DynamicSymbolsViewModel));
             }
         }
 
@@ -741,15 +785,17 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
         public bool IsHelpVisible
         {
+            get { return _isHelpVisible; }
             set
             {
                 _isHelpVisible = value;
-                RaisePropertyChanged(() => IsHelpVisible);
+                OnPropertyChanged(nameof(IsHelpVisible));
             }
         }
 
         public bool IsNavigationMode
         {
+            get => _isNavigationMode;
             set => _isNavigationMode = value;
         }
 
@@ -1017,6 +1063,12 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
 
             _currentLayer = new Layer(layerId);
+
+            // New elements go to the drawing layer of this id, made when the layer has none yet.
+            foreach (var layer in Layers)
+                layer.IsCurrent = layer.Id == layerId;
+            if (Layers.All(layer => layer.Id != layerId))
+                Layers.Add(new DrawingLayer(layerId, Layers.Count) { IsCurrent = true });
 
             if (_annotationsCache.Get(_currentLayer.Id) is { } annotations)
             {

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.ScoreViewer.Controls;
-using Wellevia.ClientApp.ScoreViewer.Localization;
 using Wellevia.ClientApp.ScoreViewer.Messages;
 using Wellevia.ClientApp.ScoreViewer.Utils;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
@@ -37,6 +36,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
 		public bool IsPreparingPopupVisible
 		{
+			get => _isPreparingPopupVisible;
 			set
 			{
 				// Raises PropertyChanged only on a real change, so repeated writes of the same
@@ -44,7 +44,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 				if (_isPreparingPopupVisible != value)
 				{
 					_isPreparingPopupVisible = value;
-					RaisePropertyChanged();
+					OnPropertyChanged();
 				}
 			}
 		}
@@ -52,6 +52,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
 		public string ProgressValue
 		{
+			get => _progressValue;
 			set 
 			{
 				// Same equality guard as the popup flag, so pushing identical progress text does
@@ -59,18 +60,19 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 				if(_progressValue != value)
 				{
 					_progressValue = value;
-					RaisePropertyChanged();
+					OnPropertyChanged();
 				}
 			}
 		}
 
 		public void EnablePopup()
 		{
-			
+			IsPreparingPopupVisible = true;
 		}
 		
 		public void DisablePopup()
 		{
+			IsPreparingPopupVisible = false;
 		}
 		
 		#endregion

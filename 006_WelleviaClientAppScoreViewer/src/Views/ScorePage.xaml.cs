@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
+using KdaViewer;
 using KdaViewer.Models;
 using Wellevia.Shared.Analytics;
 using Wellevia.ClientApp.Core.Data;
@@ -17,6 +18,7 @@ using Wellevia.ClientApp.Core.ViewModels.DynamicSymbols;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.ScoreViewer.AnnotationCache;
 using Wellevia.ClientApp.ScoreViewer.Controls;
+using Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Helpers;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
@@ -60,7 +62,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             InitializeComponent();
             ToolManager.CurrentLassoHost = this;
 
-            this.SetBinding(ProgressBar.IsRunningProperty, new Binding("IsLoading"));
+            this.SetBinding(ActivityIndicator.IsRunningProperty, new Binding("IsLoading"));
             this.SetBinding(NavigationHintOverlay.NavigationLabelsVisibleProperty, new Binding("NavigationLabelsVisible", BindingMode.TwoWay) { Source = viewModel });
             this.SetBinding(NavigationHintOverlay.NavigationAreasVisibleProperty, new Binding("NavigationAreasVisible", BindingMode.TwoWay) { Source = viewModel });
 
@@ -91,6 +93,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private bool _isLassoTooltipVisible;
         public bool IsLassoTooltipVisible
         {
+            get => _isLassoTooltipVisible;
             set
             {
                 _isLassoTooltipVisible = value;
@@ -218,6 +221,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             base.OnSizeAllocated(width, height);
             SetLayoutBounds(width, height);
             UpdateBookmarkToolBounds(width, height);
+            LayoutChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void RegisterEventHandlers()
@@ -403,6 +407,30 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 MoveToNextPage();
                 AnalyticsShared.GetInstance().TrackScoreNavigation("NEXT_PAGE");
             }
+        }
+
+        /// <summary>
+        /// Left arrow key: the previous page, as a swipe to the right.
+        /// </summary>
+        public void HandleMoveLeftInput()
+        {
+            HandlePageNavigationAsync(FlingDirection.Right, false);
+        }
+
+        /// <summary>
+        /// Right arrow key: the next page, as a swipe to the left.
+        /// </summary>
+        public void HandleMoveRightInput()
+        {
+            HandlePageNavigationAsync(FlingDirection.Left, false);
+        }
+
+        /// <summary>
+        /// Up and down arrow keys: on to the next system of the page.
+        /// </summary>
+        public void HandleMoveVerticallyInput()
+        {
+            KdaView.MoveToNextSystem();
         }
 
         private void BackButtonNavBar_Tapped(object sender, EventArgs e)
@@ -694,12 +722,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 AnnotationStateToolbar.EndState();
             }
             
-            NavigationOptionsViewModel.IsNavigationModeActive = isNavMode;
+            _navigationOptionsView.IsNavigationModeActive = isNavMode;
 
             HideAndCheckAnnotationLayerUI();
             ViewModel.OverlayOptionsViewModel.ShowHintsVisibilityOption = isNavMode;
             ViewModel.OverlayOptionsViewModel.HelpVisibilityOption = !isNavMode;
-            BottomExportToolbar.IsVisible = false;
+            _bottomExportToolbar.IsVisible = false;
             if (isNavMode)
             {
                 _titleBar.InViewerMode = false;
@@ -926,7 +954,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             }
 
             //Pressing on the page changes number only if the menu bar is not present on top of the score.           
-            if (_titleBar?.IsVisible == true && !_titleBar.Bounds.Contains(_titleBar.Parent.Height / 2,
+            if (_titleBar?.IsVisible == true && !_titleBar.Bounds.Contains(((VisualElement) _titleBar.Parent).Height / 2,
                     _titleBar.Bounds.Height / 2))
             {
                 _titleBar.ClearPageSelectionIfEditing();
@@ -1262,7 +1290,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             }
             else
             {
-                _bookmarkControl.DragState = SelectedBookmark != null ? BookmarkState.Open : BookmarkState.Closed;
+                _bookmarkControl.BookmarkPositionState.DragState = _bookmarkControl.JustSelectedBookmarkGuid != Guid.Empty ? BookmarkState.Open : BookmarkState.Closed;
                 RefreshBookmarks();
             }
 
@@ -1302,7 +1330,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private void AnnotationLayers_OnModifyLayerTapped(object sender, OnModifyLayerEventArgs e)
         {
             LoadCache();
-            _addAnnotationLayer.SetPresenter(e.AnnotationLayer);
+            _addAnnotationLayer.SetPresenter(e.Layer);
             _bookmarkControl.IsVisible = false;
             _paletteView.IsVisible = false;
             ConfigureAnnotationLayersNavMode();
@@ -1437,7 +1465,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 return;
             }
             // The argument 2 is passed as given to the toolbar picker.
-            _annotationStateToolbar.TryOpeningColourPicker(2);
+            AnnotationStateToolbar.TryOpeningColourPicker(2);
         }
 
         private void PenSizePickerTapped(object sender, EventArgs e)
@@ -1447,7 +1475,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 return;
             }
 
-            _annotationStateToolbar.TryOpeningPenSizePicker(2);
+            AnnotationStateToolbar.TryOpeningPenSizePicker(2);
         }
 
         private void Redo()
@@ -1521,7 +1549,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private void ColourPickerSelection(object sender, EventArgs e)
         {
             // The null-forgiving operator below relies on this type check.
-            if (sender is not ColourPickerView colourPickerView)
+            if (sender is not ColourPicker colourPickerView)
                 return; //Cannot happen except in mockups.
 
             var colour = colourPickerView!.SelectedColour;
@@ -1711,7 +1739,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                             return;
                         }
 
-                        BottomTextToolView.TextSizeChanged -= TextToolView_TextSizeChanged;
+                        _bottomTextToolView.TextSizeChanged -= TextToolView_TextSizeChanged;
                         _bottomTextToolView.ResetBottomTextSizePickerListener();
                         TransitionFromTextDrawToTextEntry();
                     }
@@ -1742,7 +1770,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                     }
 
                     _addAnnotationLayer.ViewModel.LayerSettings.OpacityChanged -=
-                        BottomTextToolView.TextOpacityChanged;
+                        _bottomTextToolView.TextOpacityChanged;
 
                     break;
                 case TouchActionType.Moved:
@@ -1754,7 +1782,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
         private void PresetSymbolChangedHandler(object sender, IPresetSymbolCollectionItemViewModel presetSymbolModel)
         {
-            _addAnnotationLayer.ViewModel.LayerSettings.OpacityChanged -= BottomTextToolView.TextOpacityChanged;
+            _addAnnotationLayer.ViewModel.LayerSettings.OpacityChanged -= _bottomTextToolView.TextOpacityChanged;
         }
 
         private void SetSkippedPages(IEnumerable<PageModel> pages)
@@ -1895,7 +1923,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                     _backButtonNavBar.NavBarClosedDelayed = null;
                     _autoPlayBanner.FadeHide();
                     var navigationHintSubNavPaneOverlay = _navigatorView.GetChildren().OfType<NavigationHintOverlay>().First();
-                    navigationHintSubNavPaneOverlay.NavigationLabelsIsVisible = false;
+                    navigationHintSubNavPaneOverlay.NavigationLabelsVisible = false;
 
                     if (AnnotationsEnabled == false)
                     {
@@ -2044,10 +2072,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         {
             switch (e.Type)
             {
-                case KeyPressType.Up:
+                case KeyPressActionType.Escape:
                     OnEscapeKeyPressed(e);
                     break;
-                case KeyPressType.Delete:
+                case KeyPressActionType.Delete:
                     OnDeleteKeyPressed(e);
                     break;
             }
@@ -2138,9 +2166,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         void TextToolView_TextSizeChanged(TextToolView sender, TextSizeChangedEventArgs e)
         {
             // A zero size is ignored, so the text is never resized to nothing.
-            if (e.EntryTextSize == 0) return;
+            if (e.NewSize == 0) return;
 
-            _textTool.ResizeText(e.EntryTextSize);
+            _textTool.ResizeText(e.NewSize);
 
             bool updatePosition = e.CaretPositioned is false;
             ReAllocateTextEntryAndHandlesIfNecessary(updatePosition, forceUpdate: true);
@@ -2311,6 +2339,436 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         {
             DeleteTextEntry();
             TransitionOutTextAndRestoreTextDrawMode();
+        }
+
+        public static readonly BindableProperty HasToolbarOffsetProperty = BindableProperty.Create("HasToolbarOffset", typeof(bool), typeof(ScorePage), false,
+            propertyChanged: (bindable, oldValue, newValue) => ((ScorePage) bindable).Padding = new Thickness(0, (bool) newValue ? ((ScorePage) bindable).TopNavBarHeight : 0, 0, 0));
+
+        public event EventHandler LayoutChanged;
+
+        /// <summary>
+        /// Height of the navigation bar over the score, 0 while it is hidden.
+        /// </summary>
+        public double TopNavBarHeight => _backButtonNavBar.IsVisible ? _backButtonNavBar.Height : 0;
+
+        /// <summary>
+        /// Size of the score view as laid out.
+        /// </summary>
+        public Size LayoutSize => new Size(KdaView.Width, KdaView.Height);
+
+        /// <summary>
+        /// Device pixels per layout unit.
+        /// </summary>
+        private double DisplayDensity => Device.Info.ScalingFactor;
+
+        private bool _isPageReady;
+        private bool _isNavButtonTapped;
+        private bool _isTextEntryFinishedPending;
+        private Point _previousPanningPoint;
+        private Rectangle _kdaViewBounds;
+        private Rectangle _bookmarkToolBounds;
+        private Rectangle _navBarLayersListViewBounds;
+        private Rectangle _pagePrevNavigationAreaBounds;
+        private Rectangle _pageNextNavigationAreaBounds;
+        private Rectangle _pagePrevButtonBounds;
+        private Rectangle _pageNextButtonBounds;
+
+        private Grid _rootLayout;
+        private KdaView _kdaView;
+        private BoxView _pagePrevNavigationArea;
+        private BoxView _pageNextNavigationArea;
+        private BoxView _kdaViewDoubleTapNavigationArea;
+        private BoxView _paletteBackground;
+        private Label _songLayoutHint;
+        private Label _fullPageHintLabel;
+        private Frame _prevButtonFrame;
+        private Frame _nextButtonFrame;
+        private Frame _buttonFrame;
+        private Frame _completeCancelFrameTemporarily;
+        private StackLayout _stackLayoutCompleteCancel;
+        private Button _navBarLayersBtn;
+        private Button _bookmarkIconButton;
+        private ContentView _bottomToolbar;
+        private ContentView _bottomExportToolbar;
+        private VisibilityTracker _suitableForScoreOptionsToolbarTracker;
+        private VisibilityTracker _bottomToolbarVisibilityTracker;
+        private CustomOverlayToggleView _customOverlayToggleView;
+        private NavigationOptionsView _navigationOptionsView;
+        private NavBottomSheet _navBottomSheet;
+        private ContentView _setupAnnotationsToolbarOverlay;
+        private ContentView _dsOverlay;
+        private ContentView _annotationsActionsButtonsOverlay;
+        private ContentView _pageViewButtonsOverlay;
+        private ContentView _suggestionPopup;
+        private ListView _navBarLayersListView;
+        private Entry _textViewLasso;
+        private PaletteView _paletteView;
+        private PageIndicator _pageIndicator;
+        private PageNavigationButton _pagePrevButton;
+        private PageNavigationButton _pageNextButton;
+        private BackButtonNavBar _backButtonNavBar;
+        private NavigationHintOverlay _navigationHintOverlay;
+        private BookmarkControl _bookmarkControl;
+        private AnnotationLayers _annotationLayers;
+        private AddAnnotationLayer _addAnnotationLayer;
+        private TitleBar _titleBar;
+        private NavigatorView _navigatorView;
+        private InstrumentReactionView _instrumentReactionView;
+        private AutoPlayBanner _autoPlayBanner;
+        private TouchManipulationProcessor _matrixProcessor;
+        private TextToolView _bottomTextToolView;
+        private Controls.DynamicSymbols.DynamicSymbolsView DynamicSymbols;
+        private AnnotationStateToolbar AnnotationStateToolbar;
+        private NavBarViewModel NavBarViewModel;
+        private NavbarView NavbarView;
+        private NavbarWithSubNavBar _navbarWithSubNavBar;
+        private TapGestureRecognizer CloserTapGesture;
+        private TapGestureRecognizer OpenTapGesture;
+
+        /// <summary>
+        /// The score view; a new one replaces the old one in the page layout.
+        /// </summary>
+        private KdaView KdaView
+        {
+            get => _kdaView;
+            set
+            {
+                if (_kdaView != null)
+                    _rootLayout.Children.Remove(_kdaView);
+                _kdaView = value;
+                if (value != null)
+                    _rootLayout.Children.Insert(0, value);
+            }
+        }
+
+        /// <summary>
+        /// Whether the annotation tool fills; set by pencil input, cleared by the navigator.
+        /// </summary>
+        private bool AnnotationsFill { get; set; }
+
+        /// <summary>
+        /// Whether the navigation mode is on; ConfigureNavModeUI switches it.
+        /// </summary>
+        private bool NavModeActive => _navigationOptionsView.IsNavigationModeActive;
+
+        /// <summary>
+        /// Leaves the navigation mode entered by Navigation_Mode_Tapped: its UI goes and taps and
+        /// double taps work as in the viewer again.
+        /// </summary>
+        private void CloseNavigationMode()
+        {
+            if (!NavModeActive)
+                return;
+            ConfigureNavModeUI(false);
+            _matrixProcessor.Tapped -= MatrixProcessorNavMode_Tapped;
+            _matrixProcessor.MouseScrolled -= MatrixProcessorMouseScrolled;
+            _matrixProcessor.DoubleTapped += _matrixProcessor_DoubleTapped;
+            _titleBar.InViewerMode = true;
+        }
+
+        /// <summary>
+        /// Set once the score view has painted its page.
+        /// </summary>
+        private bool FullyRendered { get; set; }
+
+        private void OnPaintSurface(object sender, SKPaintSurfaceEventArgs e)
+        {
+            FullyRendered = true;
+            UpdateNavigationAreas();
+        }
+
+        private Label _checkmark;
+        private Task _checkmarkAnimation = Task.CompletedTask;
+
+        /// <summary>
+        /// Fades the checkmark in over the given view, confirming a finished text entry.
+        /// </summary>
+        private void ShowAnimation(VisualElement host)
+        {
+            _checkmark.TranslationX = host.TranslationX;
+            _checkmark.TranslationY = host.TranslationY;
+            _checkmark.Opacity = 0;
+            _checkmark.IsVisible = true;
+            _checkmarkAnimation = _checkmark.FadeTo(1, 250);
+        }
+
+        private void HideCheckmarkAnimation()
+        {
+            _checkmark.IsVisible = false;
+        }
+
+        /// <summary>
+        /// Runs the action once the checkmark animation has finished.
+        /// </summary>
+        private async void InvokeWhenTextEntryAnimationCompleted(Action action)
+        {
+            await _checkmarkAnimation;
+            action();
+        }
+
+        /// <summary>
+        /// Keeps the autoplay banner just above the bottom tool bar.
+        /// </summary>
+        private void AutoPlayBannerRelativeLayout()
+        {
+            _autoPlayBanner.TranslationY = -(_bottomToolbar?.Height ?? 0);
+        }
+
+        /// <summary>
+        /// In navigation mode a tap turns the page when it falls on a page navigation area.
+        /// </summary>
+        private void MatrixProcessorNavMode_Tapped(object sender, TouchTappedEventArgs e)
+        {
+            CheckBoundsForPagePrevNext(new Point(e.TouchPoint.X * DisplayDensity, e.TouchPoint.Y * DisplayDensity));
+        }
+
+        /// <summary>
+        /// Maps a point of the view (in pixels) onto the score page.
+        /// </summary>
+        private SKPoint CalculateSkTouchPoint(Point locationInDensity)
+        {
+            return KdaView.ViewState.KdaRenderMatrix.Invert().MapPoint((float) locationInDensity.X, (float) locationInDensity.Y);
+        }
+
+        /// <summary>
+        /// Maps a point of the score page onto the view.
+        /// </summary>
+        private SKPoint GetAbsoluteCoordinates(SKPoint point)
+        {
+            return KdaView.ViewState.KdaRenderMatrix.MapPoint(point);
+        }
+
+        /// <summary>
+        /// Moves the score so that the given point of the page sits in the middle of the view.
+        /// </summary>
+        private void CenterCanvasToPoint(float x, float y)
+        {
+            var matrix = KdaView.ViewState.KdaRenderMatrix;
+            matrix.TransX = (float) (KdaView.Width * DisplayDensity / 2) - x * matrix.ScaleX;
+            matrix.TransY = (float) (KdaView.Height * DisplayDensity / 2) - y * matrix.ScaleY;
+            KdaView.ViewState.KdaRenderMatrix = matrix;
+        }
+
+        private IEnumerable<int> GetVisiblePages()
+        {
+            return KdaView.ViewState.CurrentVisiblePages;
+        }
+
+        /// <summary>
+        /// In navigation mode only the current page is worked on.
+        /// </summary>
+        private IEnumerable<int> GetNavigationModeSelectedPages()
+        {
+            return new[] { KdaView.ViewState.PageCurrent };
+        }
+
+        /// <summary>
+        /// Closes the layer list and the layer dialog if either is open.
+        /// </summary>
+        private void HideAndCheckAnnotationLayerUI()
+        {
+            if (_annotationLayers.IsVisible || _addAnnotationLayer.IsVisible)
+                HideAnnotatonLayers();
+        }
+
+        /// <summary>
+        /// The annotation mode button of the nav bar: back from the navigation mode to annotating.
+        /// </summary>
+        private void AnnotationModeTapped(object sender, EventArgs e)
+        {
+            CloseNavigationMode();
+            ShowPalleteSilent();
+        }
+
+        /// <summary>
+        /// The nav bar's own state follows the annotation mode button.
+        /// </summary>
+        private void NavbarViewOnAnnotationModeTapped(object sender, EventArgs e)
+        {
+            NavBarViewModel.NavigationModeActive = false;
+            NavBarViewModel.NavigationModeButtonChecked = false;
+        }
+
+        /// <summary>
+        /// Outside the navigation mode its settings (options and bottom sheet) are closed.
+        /// </summary>
+        private void HideNavBarSettingsNavMode()
+        {
+            _navBottomSheet.CloseCommand.Execute(null);
+            _navigationOptionsView.IsVisible = false;
+        }
+
+        private void SetAnnotationState(AnnotationToolState state)
+        {
+            AnnotationStateToolbar.UndoState = state;
+        }
+
+        private void HideNavigationHints()
+        {
+            _pagePrevNavigationArea.IsVisible = false;
+            _pageNextNavigationArea.IsVisible = false;
+            _kdaViewDoubleTapNavigationArea.IsVisible = false;
+        }
+
+        /// <summary>
+        /// Closes the navigation hint overlay; false when it was not open.
+        /// </summary>
+        private bool TryToCloseNavigationHintOverlay()
+        {
+            if (!_navigationHintOverlay.IsVisible)
+                return false;
+            _navigationHintOverlay.IsVisible = false;
+            return true;
+        }
+
+        /// <summary>
+        /// Moves the navigation areas along with the score view.
+        /// </summary>
+        private void TranslateNavigationArea()
+        {
+            _pagePrevNavigationArea.TranslationY = KdaView.TranslationY;
+            _pageNextNavigationArea.TranslationY = KdaView.TranslationY;
+            _kdaViewDoubleTapNavigationArea.TranslationY = KdaView.TranslationY;
+        }
+
+        private void ShowFirstLayoutHintOverlay()
+        {
+            _songLayoutHint.IsVisible = true;
+        }
+
+        /// <summary>
+        /// Keeps the bounds that taps are tested against in step with the laid-out views.
+        /// </summary>
+        private void UpdateNavigationAreas()
+        {
+            _kdaViewBounds = KdaView.Bounds;
+            _pagePrevNavigationAreaBounds = _pagePrevNavigationArea.Bounds;
+            _pageNextNavigationAreaBounds = _pageNextNavigationArea.Bounds;
+            _pagePrevButtonBounds = _pagePrevButton.Bounds;
+            _pageNextButtonBounds = _pageNextButton.Bounds;
+            _navBarLayersListViewBounds = _navBarLayersListView.Bounds;
+        }
+
+        /// <summary>
+        /// Builds the page the markup would hold: the score view at the bottom of one grid cell,
+        /// with the navigation areas at its left and right edges, the hints, the toolbars and the
+        /// overlays above it.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            _rootLayout = new Grid();
+            _checkmark = new Label { Text = "\u2713", FontSize = 48, IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+            _pagePrevNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.Start, IsVisible = false };
+            _pageNextNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.End, IsVisible = false };
+            _kdaViewDoubleTapNavigationArea = new BoxView { Color = Color.Transparent, IsVisible = false, InputTransparent = true };
+            _paletteBackground = new BoxView { IsVisible = false };
+            _songLayoutHint = new Label { IsVisible = false };
+            _fullPageHintLabel = new Label { IsVisible = false };
+            _prevButtonFrame = new Frame { HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center };
+            _nextButtonFrame = new Frame { HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Center };
+            _buttonFrame = new Frame { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.End };
+            _completeCancelFrameTemporarily = new Frame { IsVisible = false };
+            _stackLayoutCompleteCancel = new StackLayout { Orientation = StackOrientation.Horizontal, IsVisible = false };
+            _navBarLayersBtn = new Button { Text = "Layers" };
+            _bookmarkIconButton = new Button { IsVisible = false };
+            _bottomToolbar = new ContentView { VerticalOptions = LayoutOptions.End };
+            _bottomExportToolbar = new ContentView { IsVisible = false };
+            _suitableForScoreOptionsToolbarTracker = new VisibilityTracker { IsVisible = false };
+            _bottomToolbarVisibilityTracker = new VisibilityTracker { VerticalOptions = LayoutOptions.End };
+            _customOverlayToggleView = new CustomOverlayToggleView { IsVisible = false };
+            _navigationOptionsView = new NavigationOptionsView { IsVisible = false };
+            _navBottomSheet = new NavBottomSheet { IsVisible = false, VerticalOptions = LayoutOptions.End };
+            _setupAnnotationsToolbarOverlay = new ContentView { IsVisible = false };
+            _dsOverlay = new ContentView { IsVisible = false };
+            _annotationsActionsButtonsOverlay = new ContentView { IsVisible = false };
+            _pageViewButtonsOverlay = new ContentView { IsVisible = false, VerticalOptions = LayoutOptions.End };
+            _suggestionPopup = new ContentView { IsVisible = false };
+            _navBarLayersListView = new ListView { IsVisible = false };
+            _textViewLasso = new Entry { IsVisible = false };
+            _paletteView = new PaletteView { VerticalOptions = LayoutOptions.Start };
+            _pageIndicator = new PageIndicator { VerticalOptions = LayoutOptions.End, HorizontalOptions = LayoutOptions.Center };
+            _pagePrevButton = new PageNavigationButton { IsVisible = false, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center, Content = new Label { Text = "<" } };
+            _pageNextButton = new PageNavigationButton { IsVisible = false, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Center, Content = new Label { Text = ">" } };
+            _backButtonNavBar = new BackButtonNavBar { VerticalOptions = LayoutOptions.Start };
+            _navigationHintOverlay = new NavigationHintOverlay { InputTransparent = true };
+            _bookmarkControl = new BookmarkControl { IsVisible = false, VerticalOptions = LayoutOptions.End };
+            _bookmarkControl.BookmarksToolView.ViewLayerstapped += BookmarkControl_ViewLayersTapped;
+            _navBarLayersBtn.Clicked += BookmarkControl_ViewLayersTapped;
+            _annotationLayers = new AnnotationLayers { IsVisible = false };
+            _annotationLayers.AnnotationLayersUpdated += AnnotationLayers_AnnotationLayersUpdated;
+            _annotationLayers.OnCloseTapped += AnnotationLayers_OnCloseTapped;
+            _annotationLayers.OnModifyLayerTapped += AnnotationLayers_OnModifyLayerTapped;
+            _annotationLayers.OnAddLayerTapped += AnnotationLayers_OnAddLayerTapped;
+            _addAnnotationLayer = new AddAnnotationLayer { IsVisible = false };
+            _addAnnotationLayer.OnClose += AddAnnotationLayer_OnClose;
+            _addAnnotationLayer.OnLayerModified += AddAnnotationLayer_OnLayerModified;
+
+            _matrixProcessor = new TouchManipulationProcessor();
+            _matrixProcessor.Tapped += _matrixProcessor_Tapped;
+            _matrixProcessor.DoubleTapped += _matrixProcessor_DoubleTapped;
+            _matrixProcessor.Panned += _matrixProcessor_Panned;
+            _matrixProcessor.TwoFingerManipulationStarted += _matrixProcessor_TwoFingerManipulationStarted;
+            _matrixProcessor.FingersReleased += FingersReleased;
+
+            _bottomTextToolView = new TextToolView { IsVisible = false, VerticalOptions = LayoutOptions.End };
+            _bottomTextToolView.TextSizeChanged += TextToolView_TextSizeChanged;
+            _bottomTextToolView.TextColorChanged += TextToolView_TextColorChanged;
+            _bottomTextToolView.TextEntryFinished += TextToolView_TextEntryFinished;
+
+            NavBarViewModel = new NavBarViewModel();
+            NavbarView = new NavbarView { VerticalOptions = LayoutOptions.Start };
+            NavbarView.SaveOfflineButton.Clicked += StoreOffline_Tapped;
+            _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start };
+            DynamicSymbols = _navbarWithSubNavBar.DynamicSymbols;
+            CloserTapGesture = new TapGestureRecognizer();
+            CloserTapGesture.Tapped += CloseDynamicSymbols;
+            OpenTapGesture = new TapGestureRecognizer();
+            OpenTapGesture.Tapped += OpenDynamicSymbols;
+
+            AnnotationStateToolbar = new AnnotationStateToolbar { IsVisible = false, VerticalOptions = LayoutOptions.End };
+            AnnotationStateToolbar.UndoButton.Clicked += UndoTapped;
+            AnnotationStateToolbar.RedoButton.Clicked += RedoTapped;
+            foreach (var colour in new[] { Color.Black, Color.Red, Color.Blue, Color.Green })
+            {
+                var colourPicker = new ColourPicker { BackgroundColor = colour };
+                colourPicker.ColourChosen += ColourPickerSelection;
+                AnnotationStateToolbar.AddColourPicker(colourPicker);
+            }
+
+            _titleBar = new TitleBar { VerticalOptions = LayoutOptions.Start };
+            _navigatorView = new NavigatorView { IsVisible = false, HorizontalOptions = LayoutOptions.End };
+            _instrumentReactionView = new InstrumentReactionView { HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.End };
+            _autoPlayBanner = new AutoPlayBanner { VerticalOptions = LayoutOptions.End };
+
+            var backButton = new Button { Text = "Back" };
+            backButton.Clicked += BackButtonNavBar_Tapped;
+            _backButtonNavBar.Content = backButton;
+
+            var paletteButtons = new StackLayout { Orientation = StackOrientation.Horizontal };
+            foreach (var (text, handler) in new (string, EventHandler)[] { ("Undo", UndoTapped), ("Redo", RedoTapped), ("Layers", LayersTapped),
+                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Close", HidePalletTapped) })
+            {
+                var button = new Button { Text = text };
+                button.Clicked += handler;
+                paletteButtons.Children.Add(button);
+            }
+            _paletteView.Content = new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = paletteButtons, IsVisible = false };
+            _prevButtonFrame.Content = _pagePrevButton;
+            _nextButtonFrame.Content = _pageNextButton;
+            _buttonFrame.Content = _pageViewButtonsOverlay;
+
+            foreach (var view in new View[] { _pagePrevNavigationArea, _pageNextNavigationArea, _kdaViewDoubleTapNavigationArea, _paletteBackground,
+                         _songLayoutHint, _fullPageHintLabel, _prevButtonFrame, _nextButtonFrame, _buttonFrame, _completeCancelFrameTemporarily,
+                         _stackLayoutCompleteCancel, _navBarLayersBtn, _bookmarkIconButton, _bottomToolbar, _bottomExportToolbar,
+                         _suitableForScoreOptionsToolbarTracker, _setupAnnotationsToolbarOverlay, _dsOverlay, _annotationsActionsButtonsOverlay,
+                         _suggestionPopup, _navBarLayersListView, _textViewLasso, _paletteView, _pageIndicator, _backButtonNavBar, _navigationHintOverlay, _bookmarkControl, _annotationLayers, _addAnnotationLayer,
+                         _titleBar, _navigatorView, _instrumentReactionView, _autoPlayBanner, _bottomTextToolView, AnnotationStateToolbar, _checkmark,
+                         _bottomToolbarVisibilityTracker, _customOverlayToggleView, _navigationOptionsView, _navBottomSheet,
+                         NavbarView, _navbarWithSubNavBar })
+                _rootLayout.Children.Add(view);
+
+            KdaView = new KdaView();
+            Content = _rootLayout;
         }
     }
 }

@@ -10,11 +10,11 @@ namespace Wellevia.ClientApp.ScoreViewer.WelleviaEventArgs
         /// <summary>
         /// The orientation is fixed at construction and cannot be changed afterwards.
         /// </summary>
-        public OrientationChangedEventArgs(KdaViewer.Orientation newOrientation)
+        public OrientationChangedEventArgs(global::KdaViewer.Orientation newOrientation)
         {
             NewOrientation = newOrientation;
         }
 
-        public KdaViewer.Orientation NewOrientation { get; }
+        public global::KdaViewer.Orientation NewOrientation { get; }
     }
 }

@@ -1,6 +1,5 @@
 using MvvmCross.Converters;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Logging;
 using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Mac.Converters

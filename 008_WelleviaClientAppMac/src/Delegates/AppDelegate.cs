@@ -5,9 +5,13 @@ using AppKit;
 using Foundation;
 using MvvmCross;
 using MvvmCross.Platforms.Mac.Core;
+using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
+using MvvmCross.ViewModels;
+using ObjCRuntime;
 using Serilog;
 using Wellevia.ClientApp.Core;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Utils;
@@ -76,6 +80,8 @@ namespace Wellevia.ClientApp.Mac.Delegates
         /// </summary>
         [Export("applicationWillFinishLaunching:")]
         public override void WillFinishLaunching(NSNotification notification) {
+            NSAppleEventManager.SharedAppleEventManager.SetEventHandler(this, new Selector(UrlHandleSelectorName),
+                AEEventClass.Internet, AEEventID.GetUrl);
         }
 
         /// <summary>
@@ -84,18 +90,34 @@ namespace Wellevia.ClientApp.Mac.Delegates
         /// </summary>
         protected override async void RunAppStart(object hint = null) {
             base.RunAppStart(hint);
+            try {
+                // The first screen is shown once the start task has finished.
+                if (Mvx.IoCProvider.TryResolve(out IMvxAppStart appStart) && appStart is AsyncAppStart asyncAppStart && asyncAppStart.StartTask != null) {
+                    await asyncAppStart.StartTask;
+                }
+            }
+            catch (System.Exception e) {
+                Log.Error(e, "App start failed");
+            }
+            _appStartFinished.TrySetResult(true);
         }
 
         /// <summary>
         /// Async void like the other lifecycle handlers; AppKit does not wait for it to finish.
         /// </summary>
         public override async void DidFinishLaunching(NSNotification notification) {
+            // The base runs the setup and the app start.
+            base.DidFinishLaunching(notification);
+            ResolveServices();
+            await _appStartFinished.Task;
+            StarSyncService();
         }
 
         public override void DidResignActive(NSNotification notification) {
         }
 
         public override void WillTerminate(NSNotification notification) {
+            cancelTokenSource?.Cancel();
         }
 
         public override void WillBecomeActive(NSNotification notification) {
@@ -111,9 +133,33 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         private void ResolveServices() {
+            _messenger = Mvx.IoCProvider.Resolve<IMvxMessenger>();
+            _asyncMessenger = Mvx.IoCProvider.Resolve<IAsyncMessenger>();
+            _syncProcess = Mvx.IoCProvider.Resolve<ISyncProcess>();
+            _notificationService = Mvx.IoCProvider.Resolve<INotificationService>() as IApiBasedNotificationService;
+            NSUserNotificationCenter.DefaultUserNotificationCenter.Delegate = new CustomNotificationDelegate(_notificationService);
         }
 
+        /// <summary>
+        /// Syncs with the server now and then every AppSettings.SyncInterval minutes, until the app
+        /// terminates.
+        /// </summary>
         private void StarSyncService() {
+            cancelTokenSource = new CancellationTokenSource();
+            _token = cancelTokenSource.Token;
+            Task.Run(async () => {
+                while (!_token.IsCancellationRequested) {
+                    try {
+                        await _syncProcess.Start();
+                        await Task.Delay(System.TimeSpan.FromMinutes(AppSettings.SyncInterval), _token);
+                    }
+                    catch (TaskCanceledException) {
+                    }
+                    catch (System.Exception e) {
+                        Log.Warning(e, "Sync failed");
+                    }
+                }
+            });
         }
 
         public override void WillHide(NSNotification notification) {
@@ -128,6 +174,13 @@ namespace Wellevia.ClientApp.Mac.Delegates
         [Export(UrlHandleSelectorName)]
         public async void HandleGetURLEvent(NSAppleEventDescriptor eventDescriptor,
             NSAppleEventDescriptor replyEvent) {
+            var keyword = (uint)(KeyDirectObject[0] << 24 | KeyDirectObject[1] << 16 | KeyDirectObject[2] << 8 | KeyDirectObject[3]);
+            var url = eventDescriptor.ParamDescriptorForKeyword(keyword).StringValue;
+            Log.Information("App link {Url}", url);
+            var link = await Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetNavLinkAsync(url);
+            // The link opens once the first screen is shown.
+            await _appStartFinished.Task;
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(link);
         }
 
         public override void RegisteredForRemoteNotifications(NSApplication application, NSData deviceToken) {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using AppKit;
 using Foundation;
 
@@ -12,6 +13,22 @@ namespace Wellevia.ClientApp.Mac.Delegates
     {
         public CollectionViewItemsStateChangedEventArgs(NSSet indexPaths, NSCollectionViewItemHighlightState state)
         {
+            IndexPathsForPages = indexPaths.ToArray<NSIndexPath>();
+            State = state;
         }
+
+        public NSIndexPath[] IndexPathsForPages { get; }
+
+        public NSCollectionViewItemHighlightState State { get; }
+
+        /// <summary>
+        /// The shown item of each changed path that has one.
+        /// </summary>
+        public IDictionary<NSIndexPath, NSCollectionViewItem> Items { get; set; } = new Dictionary<NSIndexPath, NSCollectionViewItem>();
+
+        /// <summary>
+        /// The collection view's selection after the change.
+        /// </summary>
+        public NSSet IndexPathsForSelectedItems { get; set; }
     }
 }

@@ -26,15 +26,24 @@ namespace Wellevia.ClientApp.Mac.Delegates
         {
             Log.Verbose("Some items got changed with highlight state {State} for an item count: {ItemsCount}", highlightState.ToString(), indexPaths.Count);
 
-            // The flag is true only for the None highlight state, so any other state is reported
-            // as false.
-            ItemsStateChanged?.Invoke(this,
-                new CollectionViewItemsStateChangedEventArgs(highlightState == NSCollectionViewItemHighlightState.None, indexPaths));
+            var args = new CollectionViewItemsStateChangedEventArgs(indexPaths, highlightState)
+            {
+                IndexPathsForSelectedItems = collectionView.SelectionIndexPaths
+            };
+            foreach (var indexPath in args.IndexPathsForPages)
+            {
+                var item = collectionView.GetItem(indexPath);
+                if (item != null)
+                    args.Items[indexPath] = item;
+            }
+            ItemsStateChanged?.Invoke(this, args);
         }
     }
 
     public partial class DynamicCollectionViewItemSizeDelegate : NSCollectionViewDelegateFlowLayout
     {
+        private Func<NSCollectionView, NSCollectionViewLayout, NSIndexPath, CoreGraphics.CGSize> GetItemSizeResult { get; }
+
         /// <summary>
         /// Stores the sizing callback that the flow layout calls for each item.
         /// </summary>
@@ -42,5 +51,11 @@ namespace Wellevia.ClientApp.Mac.Delegates
         {
             this.GetItemSizeResult = getItemSize;
         }
+
+        /// <summary>
+        /// The flow layout asks each item's size from the callback.
+        /// </summary>
+        public override CoreGraphics.CGSize SizeForItem(NSCollectionView collectionView, NSCollectionViewLayout collectionViewLayout, NSIndexPath indexPath)
+            => GetItemSizeResult(collectionView, collectionViewLayout, indexPath);
     }
 }

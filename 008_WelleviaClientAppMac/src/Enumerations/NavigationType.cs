@@ -7,6 +7,12 @@ namespace Wellevia.ClientApp.Mac.Enumerations
     {
         NavigateForward,
         NavigateBackwards,
-        TabChange
+        TabChange,
+        /// <summary>
+        /// The main window's tabs: each makes its screen the root of the history.
+        /// </summary>
+        Discovery,
+        You,
+        Search
     }
 }

@@ -10,7 +10,7 @@ namespace Wellevia.ClientApp.Mac.Extensions
         /// </summary>
         public static void AdjustMargisForBigSur(this NSTableView tableView)
         {
-            if (Helpers.ModernOsFeatures.IsOnBigSurOrNewer())
+            if (Helpers.SystemVersionChecker.IsGreaterOrEqualThanBigSur)
             {
                 tableView.Style = NSTableViewStyle.FullWidth;
             }

@@ -34,5 +34,37 @@ namespace Wellevia.ClientApp.Mac.Helpers
 				   .ToList().Where(constraint => constraint.Constant > 0).ToList()
 				   .ForEach(constraint => constraint.Constant = height);
 		}
+
+		/// <summary>
+		/// Pins the view's top to the superview's top, offset by the constant; the constraint is
+		/// added to the superview and returned so that it can be removed again.
+		/// </summary>
+		public static NSLayoutConstraint AlignToSuperViewTop(this NSView view, NSView superview, System.nfloat constant)
+		{
+			var constraint = NSLayoutConstraint.Create(view, NSLayoutAttribute.Top, NSLayoutRelation.Equal, superview, NSLayoutAttribute.Top, 1, constant);
+			superview.AddConstraint(constraint);
+			return constraint;
+		}
+
+		/// <summary>
+		/// Puts the other view's top the constant below this view's bottom; the constraint is added
+		/// to their common superview.
+		/// </summary>
+		public static NSLayoutConstraint BottomAlignWithTopTo(this NSView view, NSView other, System.nfloat constant)
+		{
+			var constraint = NSLayoutConstraint.Create(other, NSLayoutAttribute.Top, NSLayoutRelation.Equal, view, NSLayoutAttribute.Bottom, 1, constant);
+			(view.Superview ?? view).AddConstraint(constraint);
+			return constraint;
+		}
+
+		/// <summary>
+		/// Ties the view's trailing edge to the superview's leading edge, offset by the constant.
+		/// </summary>
+		public static NSLayoutConstraint AlignTrailingToSuperViewLeading(this NSView view, NSView superview, System.nfloat constant)
+		{
+			var constraint = NSLayoutConstraint.Create(view, NSLayoutAttribute.Trailing, NSLayoutRelation.Equal, superview, NSLayoutAttribute.Leading, 1, constant);
+			superview.AddConstraint(constraint);
+			return constraint;
+		}
 	}
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using Wellevia.ClientApp.Core.Services;
 
 namespace Wellevia.ClientApp.Mac.Helpers
@@ -8,5 +10,20 @@ namespace Wellevia.ClientApp.Mac.Helpers
         /// Needs no setup, so it can be built without dependencies.
         /// </summary>
         public CountryIsoToLocalizedNameService() { }
+
+        /// <summary>
+        /// The country's name in the user's language; the code itself when it names no country.
+        /// </summary>
+        public string GetLocalizedName(string countryTwoLetterIsoCode)
+        {
+            try
+            {
+                return new RegionInfo(countryTwoLetterIsoCode).DisplayName;
+            }
+            catch (ArgumentException)
+            {
+                return countryTwoLetterIsoCode;
+            }
+        }
     }
 }

@@ -1,8 +1,9 @@
 using System.Runtime.CompilerServices;
 using System;
+using MvvmCross.Logging;
+using Newtonsoft.Json;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Mac.Utils;
 
 namespace Wellevia.ClientApp.Mac.Infrastructure
 {
@@ -23,9 +24,9 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Save(Core.Models.ServiceAccount account)
         {
-            string serializedValue = account.Serialize();
+            string serializedValue = JsonConvert.SerializeObject(account);
             // This key has to match the one used when the account is read back.
-            SecureStorage.StoreValue("bootstrap_account", serializedValue);
+            SecureStorage.Put("bootstrap_account", serializedValue);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -33,9 +34,8 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         {
             _storage = new Lazy<KeychainSecureStorage>(() =>
             {
-                // The service name groups this entry in the keychain. Changing it leaves earlier
-                // saved entries unreachable under the new name.
-                return new KeychainSecureStorage("Wellevia.bootstrap_account");
+                // The entries are grouped in the keychain under KeychainSecureStorage.Alias.
+                return new KeychainSecureStorage(MvxLog.Instance);
             });
         }
     }

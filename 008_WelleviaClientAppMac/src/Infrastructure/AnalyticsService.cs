@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.AppCenter.Analytics;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Analytics;
@@ -8,6 +9,8 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
 {
     public class AnalyticsService : IAnalyticsService
     {
+        private const string UserIdProperty = "UserId";
+
         private readonly ITrackingContext _trackingContext;
         private readonly IUserProfileManager _userProfileManager;
 
@@ -18,17 +21,18 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         }
 
         /// <summary>
-        /// The event is cloned so that filling in UserId does not change the caller's instance.
+        /// The properties are the tracking context with the event's own parameters over it, so
+        /// filling in UserId does not change the caller's instance.
         /// </summary>
         public void Track(AnalyticsEvent ev)
         {
-            var analyticsEvent = ev.Clone();
+            var eventProperties = new Dictionary<string, string>(_trackingContext);
+            foreach (var parameter in ev.AdditionalParameters ?? new Dictionary<string, string>())
+                eventProperties[parameter.Key] = parameter.Value;
 
-            AddUserIdToEvent(analyticsEvent);
+            AddUserIdToEvent(eventProperties);
 
-            var eventProperties = AnalyticsUtils.CreateEventParameters(analyticsEvent, _userProfileManager, _trackingContext);
-
-            Analytics.TrackEvent(analyticsEvent.Name, eventProperties);
+            Analytics.TrackEvent(ev.Name, eventProperties);
         }
 
         /// <summary>
@@ -40,17 +44,17 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             Track(ev);
         }
 
-        private void AddUserIdToEvent(AnalyticsEvent analyticsEvent)
+        private void AddUserIdToEvent(IDictionary<string, string> eventProperties)
         {
             // An existing non-empty UserId is kept. A null or empty one is replaced with the
-            // profile's analytic id.
-            if (analyticsEvent.UserId?.Length > 0)
+            // profile's user id.
+            if (eventProperties.TryGetValue(UserIdProperty, out var userId) && userId?.Length > 0)
             {
                 return;
             }
 
-            var analyticId = _userProfileManager.GetAnalyticId();
-            analyticsEvent.UserId = analyticId;
+            var analyticId = _userProfileManager.Profile?.UserId;
+            eventProperties[UserIdProperty] = analyticId;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
@@ -7,6 +8,7 @@ using IdentityModel.OidcClient.Browser;
 using WebKit;
 using AppKit;
 using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Views.Popups;
 
 namespace Wellevia.ClientApp.Mac.Infrastructure
@@ -26,23 +28,32 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
 
         private void PopupCloseHandler()
         {
-            var popup = NSApplication.SharedApplication.Windows?.FirstOrDefault(c => c is WebViewPopup);
+            var popup = NSApplication.SharedApplication.Windows?.FirstOrDefault(c => c.ContentViewController is WebViewPopup);
             popup?.Close();
         }
 
-        private void CloseWindow(BasePopupView popup, bool closeReason)
+        private void CloseWindow(NSWindow popup, bool closeReason)
         {
             if (closeReason)
                 popup.Close();
         }
 
-        public async Task<BrowserResult> InvokeAsync(BrowserOptions options)
+        public async Task<BrowserResult> InvokeAsync(BrowserOptions options, CancellationToken cancellationToken = default)
         {
             var completionSource = new TaskCompletionSource<BrowserResult>();
             // Stored in the holder so whatever completes it can finish this call.
             _socialLoginCompletionSourceHolder.CompletionSource = completionSource;
 
-            var popup = new WebViewPopup(options.StartUrl, this.PopupCloseHandler);
+            var cancelled = new BrowserResult { ResultType = BrowserResultType.UserCancel };
+            var popupView = new WebViewPopup { ViewModel = new WebPopupViewModel(options.StartUrl, null) };
+            // The page was closed before it reached the end URL: the sign-in is cancelled.
+            popupView.PopupClosed = (closedPopup, isCompleted) =>
+            {
+                completionSource.TrySetResult(cancelled);
+                this.PopupCloseHandler();
+            };
+            cancellationToken.Register(() => completionSource.TrySetResult(cancelled));
+            var popup = new NSWindow { ContentViewController = popupView };
             var screenWidth = NSScreen.MainScreen.VisibleFrame.Width;
             var screenHeight = NSScreen.MainScreen.VisibleFrame.Height;
 
@@ -65,13 +76,9 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             popup.SetFrame(new CGRect(X, Y, 640, 720), true, true);
             popup.Center();
 
-            popup.EndUrl = options.EndUrl;
+            _socialLoginCompletionSourceHolder.EndUrlMask = options.EndUrl;
 
-            popup.AllowFullscreenToggle = false;
-
-            popup.Hidesbuttons(true);
-
-            // Waits with no timeout until the completion source is given a result.
+            // Waits until the completion source is given a result or the call is cancelled.
             var result = await completionSource.Task;
 
             this.CloseWindow(popup, true);

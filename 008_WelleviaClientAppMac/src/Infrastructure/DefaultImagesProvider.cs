@@ -52,10 +52,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
 
         public string Onboarding_Image3_Wave { get; } = Path.Combine(EnvHelper.ImagePath, "OnboardingWave3.svg");
 
-        /// <summary>
-        /// The file name comes from ConstHelper instead of a fixed literal like the other entries.
-        /// </summary>
-        public string StoreIcon { get; } = Path.Combine(EnvHelper.ImagePath, ConstHelper.GetStoreIconImageName());
+        public string StoreIcon { get; } = Path.Combine(EnvHelper.ImagePath, "StoreIcon.svg");
 
         public string ErrorDialogIcon { get; } = Path.Combine(EnvHelper.ImagePath, "ErrorDialogIcon.svg");
 

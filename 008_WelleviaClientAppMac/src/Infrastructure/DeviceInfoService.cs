@@ -1,3 +1,5 @@
+using System;
+using AppKit;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.Hwid.MacOS;
 
@@ -23,5 +25,15 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         /// Get-only with no initializer, so this is always false.
         /// </summary>
         public bool SupportsRenderingLoop { get; }
+
+        public string GetDeviceId() => _idService.GetId();
+
+        public string GetDeviceName() => Environment.MachineName;
+
+        /// <summary>
+        /// The screen's pixels per point (2 on a Retina screen), so pages come at the resolution
+        /// the screen shows.
+        /// </summary>
+        public int GetDesiredScoreQuality() => Math.Max(1, (int)Math.Round((double)NSScreen.MainScreen.BackingScaleFactor));
     }
 }

@@ -1,4 +1,5 @@
 using Wellevia.ClientApp.Core.Infrastructure;
+using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 
 namespace Wellevia.ClientApp.Mac.Infrastructure
@@ -8,11 +9,8 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
     /// </summary>
     public class DeviceSettings : DeviceSettingsCross
     {
-        public override bool IsNavigationHintRequired { get; protected set; }
+        public override bool IsNavigationHintRequired { get; set; }
 
-        /// <summary>
-        /// Get-only with no initializer, so this is null unless a constructor sets it.
-        /// </summary>
-        protected override ISettings AppSettings { get; }
+        protected override ISettings AppSettings { get; } = CrossSettings.Current;
     }
 }

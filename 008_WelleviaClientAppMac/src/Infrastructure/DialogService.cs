@@ -1,19 +1,25 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Net.NetworkInformation;
 using System.Runtime.CompilerServices;
 using AppKit;
 using Foundation;
+using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using MvvmCross.Navigation.EventArguments;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Login;
-using Wellevia.ClientApp.Core.ViewModels.Notifications;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Core.ViewModels.Playlist;
 using Wellevia.ClientApp.Core.ViewModels.Search;
+using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using ObjCRuntime;
 using Xamarin.Forms.Platform.MacOS;
@@ -46,9 +52,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                IMainWindow window = null;
-                return window == null || window.IsDisposed ? null
-                        : ((NSView)window.WindowController).Window;
+                return NSApplication.SharedApplication.MainWindow;
             }
         }
 
@@ -61,30 +65,129 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DialogService()
         {
+            _logLazy = new Lazy<IMvxLog>(() => Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor<DialogService>());
+            _lazyMainThreadDispatcher = new Lazy<IMvxMainThreadDispatcher>(() => Mvx.IoCProvider.Resolve<IMvxMainThreadDispatcher>());
+            _spinner = new Lazy<SpinnerView>(() => new SpinnerView());
             // Every popup view model that should be shown needs an entry here, or this map has no
             // view to build for it.
             _popupViewCreators = new Dictionary<Type, Func<BasePopupView>>
             {
-                [typeof(SearchPopupViewModel)] = () => ControllerFactory.CreateViewController<SearchPopupView>(),
-                [typeof(MailPopupViewModel)] = () => ControllerFactory.CreateViewController<MailPopupView>(),
-                [typeof(NotificationsPopupViewModel)] = () => ControllerFactory.CreateViewController<NotificationsPopupView>(),
-                [typeof(SidebarMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<SidebarMenuPopupView>(),
-                [typeof(SignInMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<SignInMenuPopupView>(),
-                [typeof(SearchMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<SearchMenuPopupView>(),
-                [typeof(NotificationsMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<NotificationsMenuPopupView>(),
-                [typeof(TooltipsMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<TooltipsMenuPopupView>(),
-                [typeof(NavigationMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<NavigationMenuPopupView>(),
-                [typeof(MediaPopupViewModel)] = () => ControllerFactory.CreateViewController<MediaPopupView>(),
-                [typeof(VolumeMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<VolumeMenuPopupView>(),
-                [typeof(SlowdownMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<SlowdownMenuPopupView>(),
-                [typeof(QualityMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<QualityMenuPopupView>(),
-                [typeof(PanoramaMenuPopupViewModel)] = () => ControllerFactory.CreateViewController<PanoramaMenuPopupView>(),
-                [typeof(ListeningViewModel)] = () => ControllerFactory.CreateViewController<ListeningView>(),
-                [typeof(MessagingPopupViewModel)] = () => ControllerFactory.CreateViewController<MessagingPopupView>(),
-                [typeof(FilesPopupViewModel)] = () => ControllerFactory.CreateViewController<FilesPopupView>(),
-                [typeof(RenameFilePopupViewModel)] = () => ControllerFactory.CreateViewController<RenameFilePopupView>(),
-                [typeof(AppDetailsRequestPopupViewModel)] = () => ControllerFactory.CreateViewController<AppDetailsRequestPopupView>()
+                [typeof(WebPopupViewModel)] = () => new WebViewPopup(),
+                [typeof(MessageWhiteViewModel)] = () => new MessageWhitePopup(),
+                [typeof(LoadingPopupViewModel)] = () => new LoadingPopup(),
+                [typeof(HelpPopupViewModel)] = () => new HelpPopupView(),
+                [typeof(LookupOrderPopupViewModel)] = () => new LookupOrderPopupView(),
+                [typeof(AddToPlaylistPopupViewModel)] = () => new AddToPlaylistPopup(),
+                [typeof(NotifyViewModel)] = () => new NotifyPopup(),
+                [typeof(UploadPopupViewModel)] = () => new UploadPopupView()
             };
+        }
+
+        /// <summary>
+        /// Shows an alert with the OK button first; true when it is chosen, false for the cancel
+        /// button.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<bool?> ShowAsync(string message, string title, string OKButtonContent, string CancelButtonContent = null, [CallerMemberName] string callerMemberName = null, [CallerFilePath] string callerFilePath = null)
+        {
+            _logLazy.Value.Info($"Dialog \"{title}\": {message} (from {callerMemberName} in {callerFilePath})");
+            var result = new TaskCompletionSource<bool?>();
+            _lazyMainThreadDispatcher.Value.RequestMainThreadAction(() =>
+            {
+                var alert = new NSAlert { MessageText = title ?? string.Empty, InformativeText = message ?? string.Empty };
+                alert.AddButton(OKButtonContent);
+                if (CancelButtonContent != null)
+                    alert.AddButton(CancelButtonContent);
+                result.TrySetResult(alert.RunModal() == NSAlert.FirstButtonReturn);
+            });
+            return result.Task;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<bool?> ShowError(string message, [CallerMemberName] string callerMemberName = null, [CallerFilePath] string callerFilePath = null)
+            => ShowAsync(message, "Error", "OK", null, callerMemberName, callerFilePath);
+
+        /// <summary>
+        /// A popup with a view in the map is shown as a sheet of the main window; any other is
+        /// shown by the presenter. The result is true when the popup closes with its task
+        /// completed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> ShowPopup<TViewModel>(TViewModel viewModel, [CallerMemberName] string callerMemberName = null, [CallerFilePath] string callerFilePath = null) where TViewModel : BasePopupViewModel
+        {
+            _logLazy.Value.Info($"Popup {typeof(TViewModel).Name} (from {callerMemberName} in {callerFilePath})");
+            var completion = new TaskCompletionSource<bool>();
+            viewModel.CompletionSource = completion;
+            if (_popupViewCreators.TryGetValue(viewModel.GetType(), out var createView))
+            {
+                var view = createView();
+                view.ViewModel = viewModel;
+                view.PopupClosed = (popup, isCompleted) => completion.TrySetResult(isCompleted);
+                _lazyMainThreadDispatcher.Value.RequestMainThreadAction(() => MainWindow?.ContentViewController?.PresentViewControllerAsSheet(view));
+            }
+            else
+            {
+                var navigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
+                EventHandler<IMvxNavigateEventArgs> closed = null;
+                closed = (sender, e) =>
+                {
+                    if (ReferenceEquals(e.ViewModel, viewModel))
+                    {
+                        navigationService.AfterClose -= closed;
+                        completion.TrySetResult(false);
+                    }
+                };
+                navigationService.AfterClose += closed;
+                if (!await navigationService.Navigate(viewModel))
+                {
+                    navigationService.AfterClose -= closed;
+                    completion.TrySetResult(false);
+                }
+            }
+            return await completion.Task;
+        }
+
+        /// <summary>
+        /// objectParam is the control that opened the menu; the menu is shown like any popup.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<bool> ShowContextMenu<TViewModel>(TViewModel viewModel, object objectParam = null) where TViewModel : BaseMenuViewModel
+            => ShowPopup(viewModel);
+
+        /// <summary>
+        /// Closes every popup the main window shows, without completing their tasks.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task CloseAllPopups()
+        {
+            if (MainWindow is Mac.MainWindow mainWindow)
+            {
+                foreach (var popup in mainWindow.ActivePopups.ToList())
+                    popup.ClosePopup(false);
+            }
+            return Task.CompletedTask;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task ShowSpinner()
+        {
+            if (!_isSpinning)
+            {
+                _isSpinning = true;
+                _lazyMainThreadDispatcher.Value.RequestMainThreadAction(() => MainWindow?.ContentView?.AddSubview(_spinner.Value));
+            }
+            return Task.CompletedTask;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task HideSpinner()
+        {
+            if (_isSpinning)
+            {
+                _isSpinning = false;
+                _lazyMainThreadDispatcher.Value.RequestMainThreadAction(() => _spinner.Value.RemoveFromSuperview());
+            }
+            return Task.CompletedTask;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -18,7 +19,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<FilePickResult> PickFile(params string[] fileType)
+        public async Task<FilePickResult> Pick(params string[] fileType)
         {
             // Removes every dot, so ".pdf" becomes "pdf", the form AllowedFileTypes takes.
             string[] fileTypes = fileType.Select(x => x.Replace(".", "")).ToArray<string>();
@@ -40,7 +41,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
 
                 // The whole file is read into memory at once.
                 byte[] raw = File.ReadAllBytes(pathToSelectedFile);
-                return new FilePickResult(raw, pathToSelectedFile);
+                return new FilePickResult { Succeeded = true, Values = new List<PickedFileModel> { new PickedFileModel { FileName = Path.GetFileName(pathToSelectedFile), FileType = Path.GetExtension(pathToSelectedFile), FileStream = new MemoryStream(raw) } } };
             }
             else
             {

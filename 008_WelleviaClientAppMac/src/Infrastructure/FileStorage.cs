@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using AppKit;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Mac.Services;
@@ -60,6 +61,57 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             EnsureFolderExists(AppConstants.ScoreFileType);
 
             DeleteCacheFolder();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task Init()
+        {
+            foreach (var fileType in AppConstants.FileTypes)
+                EnsureFolderExists(fileType);
+            return Task.CompletedTask;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<Stream> Read(string fileType, string filename)
+        {
+            var path = Path.Combine(IsolatedStoragePath, fileType, filename);
+            return Task.FromResult<Stream>(File.Exists(path) ? File.OpenRead(path) : null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<string> GetPath(string fileType, string fileName)
+            => Task.FromResult(Path.Combine(IsolatedStoragePath, fileType, fileName));
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool FileExists(string fileType, string filename)
+            => File.Exists(Path.Combine(IsolatedStoragePath, fileType, filename));
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<string> Write(string fileType, string filename, Stream stream)
+        {
+            EnsureFolderExists(fileType);
+            var path = Path.Combine(IsolatedStoragePath, fileType, filename);
+            using (var file = File.Create(path))
+                await stream.CopyToAsync(file).ConfigureAwait(false);
+            return path;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Delete(string path)
+        {
+            if (!File.Exists(path))
+                return false;
+            File.Delete(path);
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<string> AddOrUpdateLocalTempFile(string filename, Stream stream)
+        {
+            var path = Path.Combine(Path.GetTempPath(), filename);
+            using (var file = File.Create(path))
+                await stream.CopyToAsync(file).ConfigureAwait(false);
+            return path;
         }
     }
 }

@@ -24,10 +24,20 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         public KeychainSecureStorage(MvvmCross.Logging.IMvxLog log)
         {
             _log = log;
+            _syncRoot = new object();
+            _secRecordsContentCache = new ConcurrentDictionary<string, NSData>();
         }
 
+        /// <summary>
+        /// Keeps the value of the record key; a later Put of the same key replaces it.
+        /// </summary>
         public void Put(string key, string value)
         {
+            lock (_syncRoot)
+            {
+                _secRecordsContentCache[key] = NSData.FromString(value ?? string.Empty);
+            }
+            _log.Trace($"Secure record {key} stored under {Alias}");
         }
     }
 }

@@ -1,5 +1,5 @@
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Mac.Core;
+using Wellevia.ClientApp.Mac.Constants;
 
 namespace Wellevia.ClientApp.Mac.Infrastructure
 {

@@ -6,7 +6,6 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using MvvmCross.Logging;
-using Wellevia.ClientApp.Core.ExceptionHandling;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Services;
@@ -38,7 +37,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
 
         private async Task<CGPDFDocument> GetDocumentAsync(string documentId)
         {
-            var path = await _fileStorage.GetPathAsync(documentId);
+            var path = await _fileStorage.GetPath(FileTypes.Uploads, documentId);
 
             // Opens a new document from the stored file on every call.
             return new CGPDFDocument(new CGDataProvider(path));
@@ -47,7 +46,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         /// <summary>
         /// Renders one page at 72 dpi and returns it as a JPEG stream at 0.92 quality.
         /// </summary>
-        public async Task<Stream> RenderImageAsync(string documentId, int pageNumber)
+        public async Task<Stream> GetDocumentPageStream(string documentId, int pageNumber)
         {
             var document = await GetDocumentAsync(documentId);
 
@@ -81,9 +80,9 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
 
         private async Task<string> DocumentPreviewPath(string documentId)
         {
-            // The preview goes to the temporary cache under the document id plus a fixed suffix,
+            // The preview goes to the image folder under the document id plus a fixed suffix,
             // so each document has one preview file.
-            return await _fileStorage.GetCachePathAsync(documentId + "__preview", FileStorageCachePath.Tmp);
+            return await _fileStorage.GetPath(FileTypes.Image, documentId + "__preview");
         }
 
         /// <summary>

@@ -8,10 +8,6 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.PictureChooser;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Login;
-using Wellevia.ClientApp.Core.ViewModels.Notifications;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
-using Wellevia.ClientApp.Core.ViewModels.Player;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using Wellevia.Platform.Contracts;
 

@@ -1,23 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Logging;
-using MvvmCross.Plugin.Color.Platforms.Mac;
-using MvvmCross.ViewModels;
+using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
-using Wellevia.ClientApp.Core.ExceptionHandling;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Infrastructure.Helpers;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Base;
 using Wellevia.ClientApp.Core.Services.Caching;
-using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.Platform.Contracts.AppLinks;
 
 namespace Wellevia.ClientApp.Mac.Infrastructure
 {
     /// <summary>
-    /// At startup, resolves an incoming app link to a work and chooses the first screen from the
-    /// result.
+    /// At startup, asks the server for the app link attributed to this install and opens the linked
+    /// screen; the link's URL is handed back in the start context.
     /// </summary>
     public class RunOnInstall : IStartup
     {
@@ -33,49 +32,45 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             _apiCacheService = apiCacheService;
         }
 
-        public async Task<StartupContext> InitializeAsync(StartupContext context)
+        public async Task<StartupContext> Run()
         {
             _logger.Info($"[INIT] MacStartup Started");
    
-            RemoteInfoModel remoteInfoModel = null;
-            var appLinkService = PlatformInvoke<IAppLinkApi>.Client;
+            AppLinkModel appLink = null;
+            var appLinkService = Mvx.IoCProvider.Resolve<IPlatformInvoke<IAppLinkApi>>();
+            // The device's details: the server matches them to the link that led to this install.
+            var remoteInfoModel = new RemoteInfoModel { Extra = new Dictionary<string, string> { ["clientToken"] = _deviceSettings.DeviceToken } };
 
-            if (context.AppLink != null)
+            if (_deviceSettings.DeviceToken != null)
             {
                 try
                 {
-                    // Reads the "wid" property of the link; throws if it is missing.
-                    remoteInfoModel = await appLinkService.GetRemoteInfoModel(context.AppLink.Props["wid"]);
+                    appLink = await appLinkService.Invoke(api => api.Attribute(remoteInfoModel));
                 }
                 catch (Exception e)
                 {
-                    _logger.Fatal(e, $"Failed to invoke AppLink reverse lookup");
+                    _logger.Fatal($"Failed to invoke AppLink reverse lookup", e);
                     // A lookup failure is logged and rethrown, so startup fails instead of falling
                     // back to the dashboard.
                     throw;
                 }
 
-                // Only a found model marks the cached lookup complete and leads to the composition
-                // screen.
-                if (remoteInfoModel != null)
-                    Complete();
+                // Only a found link drops the cached lookups and leads to the linked screen.
+                if (appLink?.Url != null)
+                    await Complete();
             }
             
-            // With no link, or no model found, this opens the dashboard with no view model
-            // request.
+            // With no link found, the first screen stays as the app start chose it.
             return new StartupContext()
             {
-                NavMasterState = NavStates.Main,
-                MasterState = remoteInfoModel != null ? MasterStates.ExternalAppLink : MasterStates.DashBoard,
-                ViewModelRequest = remoteInfoModel != null ?  (IMvxViewModelRequest)new CompositionViewModelRequest(remoteInfoModel.WorkId)
-                {
-                    AppLinkRemoteInfoModel = remoteInfoModel
-                } : null
+                Uri = appLink?.Url
             };
 
-            void Complete()
+            async Task Complete()
             {
-                _apiCacheService.Complete($"GetRemoteInfo_{context.AppLink.Props["wid"]}");
+                await _apiCacheService.Invalidate<AppLinkModel>();
+                var link = await Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetNavLinkAsync(appLink.Url);
+                await Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(link);
             }
         }
     }

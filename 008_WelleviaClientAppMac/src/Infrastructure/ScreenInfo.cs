@@ -24,8 +24,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
                 var scale = NSScreen.MainScreen.BackingScaleFactor;
 
                 // Converts points to pixels; for example 1440 points at scale 2 gives 2880.
-                this.Width = (float)screenSize.Width * scale;
-                this.Height = (float)screenSize.Height * scale;
+                this.UpdateSize((float)screenSize.Width * scale, (float)screenSize.Height * scale);
                 this.Scale = scale;
                 mre.Set();
             });

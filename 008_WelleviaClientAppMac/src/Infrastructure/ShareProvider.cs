@@ -10,12 +10,15 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
     public class ShareProvider : IShareProvider
     {
         /// <summary>
-        /// Shows the system sharing picker anchored at a point in the source view, offering the
-        /// file path and the share text.
+        /// Shows the system sharing picker anchored at a point in the main window, offering the
+        /// link and the share text.
         /// </summary>
-        public void Share(ShareModel shareModel)
+        public bool Share(ShareModel shareModel)
         {
-            var items = new NSObject[] { NSObject.FromObject(shareModel.FilePath), NSObject.FromObject(new NSString(shareModel.ShareText)) };
+            var items = new NSObject[] { NSObject.FromObject(shareModel.Link), NSObject.FromObject(new NSString(shareModel.Message ?? shareModel.Title ?? string.Empty)) };
+            var sourceView = NSApplication.SharedApplication.MainWindow?.ContentView;
+            if (sourceView == null)
+                return false;
 
             var picker = new NSSharingServicePicker(items);
 
@@ -23,17 +26,17 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
 
             // A zero-size rectangle anchors the picker at a single point, on the view's min-Y
             // edge.
-            picker.ShowRelativeToRect(new CoreGraphics.CGRect(new CoreGraphics.CGPoint(shareModel.SourceRectangle.X, shareModel.SourceRectangle.Y), new CoreGraphics.CGSize(0, 0)), shareModel.SourceView, NSRectEdge.MinYEdge);
+            picker.ShowRelativeToRect(new CoreGraphics.CGRect(new CoreGraphics.CGPoint(sourceView.Bounds.GetMidX(), sourceView.Bounds.GetMidY()), new CoreGraphics.CGSize(0, 0)), sourceView, NSRectEdge.MinYEdge);
 
 
             // Local function so it can capture the picker and unsubscribe itself after the first
             // choice.
             void PickerOnDidChooseSharingService(object s, NSSharingServicePickerDidChooseSharingServiceEventArgs e)
             {
-                var snack = Mvx.IoCProvider.Resolve<ICrossSnackbar>();
-                snack.Snack("Success", "Share completed", 1000);
                 picker.DidChooseSharingService -= PickerOnDidChooseSharingService;
             }
+
+            return true;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Threading.Tasks;
 using System.Linq;
 using System.Linq.Expressions;
 using AppKit;
@@ -9,14 +10,9 @@ using Microsoft.AppCenter.Analytics;
 using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Constants;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Views;
 using Wellevia.ClientApp.Mac.Views;
-using Wellevia.ClientApp.Mac.Views.Pages;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
-using Wellevia.ClientApp.ScoreViewer.Pages;
-using Wellevia.ClientApp.Core.Services.Snapshots;
 using Wellevia.MacOSUtils;
 
 namespace Wellevia.ClientApp.Mac.Infrastructure
@@ -48,5 +44,29 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         {
             _lastScreenshot?.Dispose();
         }
+
+        /// <summary>
+        /// Draws the main window's content into a new image, which replaces the last capture.
+        /// </summary>
+        public Task TakeScreenshot()
+        {
+            var captured = new TaskCompletionSource<bool>();
+            NSApplication.SharedApplication.InvokeOnMainThread(() =>
+            {
+                var view = MainWindow?.ContentView;
+                if (view != null)
+                {
+                    var bitmap = view.BitmapImageRepForCachingDisplayInRect(view.Bounds);
+                    view.CacheDisplay(view.Bounds, bitmap);
+                    var image = new NSImage(view.Bounds.Size);
+                    image.AddRepresentation(bitmap);
+                    _lastScreenshot = image;
+                }
+                captured.TrySetResult(view != null);
+            });
+            return captured.Task;
+        }
+
+        public T GetLastScreenshot<T>() where T : class => _lastScreenshot as T;
     }
 }

@@ -21,6 +21,6 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         /// <summary>
         /// Always reports the Mac platform value.
         /// </summary>
-        public TutorialPlatform Platform => TutorialPlatform.MacGa;
+        public TutorialPlatform Platform => TutorialPlatform.Mac;
     }
 }

@@ -9,6 +9,7 @@ using Wellevia.ClientApp.Core.Constants;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using WebKit;
 
@@ -51,13 +52,12 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
                 return await _taskCompletionSource.Task;
             }
             
-            var popup = new WebViewPopup(url, true, GetPaymentResult);
+            var popup = new WebPopupViewModel(url, null);
             // Subscribe before showing, so a redirect that arrives while the popup opens still
             // finds a handler.
             PaymentPageRedirected += Popup_PaymentPageRedirected;
-            popup.Closed += PopupClosedHandler;
 
-            ShowPopup(popup);
+            ShowPopup(popup).ContinueWith(closed => PopupClosedHandler());
         }
 
         /// <summary>
@@ -67,6 +67,37 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         private void PopupClosedHandler()
         {
             _taskCompletionSource.TrySetResult(new PaymentResult());
+        }
+
+        /// <summary>
+        /// Opens the payment page in the popup and completes with the page's outcome.
+        /// </summary>
+        public Task<PaymentResult> PayAtWebPageEmbeded(string url)
+        {
+            _taskCompletionSource = new TaskCompletionSource<PaymentResult>();
+            PayAtWebPageInBrowser(url);
+            return _taskCompletionSource.Task;
+        }
+
+        /// <summary>
+        /// The payment page redirected to its result URL (the sender): the payment succeeded
+        /// unless the URL reports a cancel or an error.
+        /// </summary>
+        private void Popup_PaymentPageRedirected(object sender, EventArgs e)
+        {
+            PaymentPageRedirected -= Popup_PaymentPageRedirected;
+            var resultUrl = sender as string ?? string.Empty;
+            var failed = resultUrl.IndexOf("cancel", StringComparison.OrdinalIgnoreCase) >= 0
+                || resultUrl.IndexOf("error", StringComparison.OrdinalIgnoreCase) >= 0;
+            _taskCompletionSource.TrySetResult(new PaymentResult(!failed, resultUrl));
+        }
+
+        /// <summary>
+        /// Shows the page through the dialog service (WebViewPopup); the task ends when the popup closes.
+        /// </summary>
+        private static Task<bool> ShowPopup(WebPopupViewModel popup)
+        {
+            return Mvx.IoCProvider.Resolve<IDialogService>().ShowPopup(popup);
         }
     }
 }

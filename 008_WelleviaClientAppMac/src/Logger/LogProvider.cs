@@ -1,3 +1,4 @@
+using System;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Infrastructure;
 
@@ -11,5 +12,14 @@ namespace Wellevia.ClientApp.Mac.Logger
         public LogProvider(IAppVersion appVersion, PlatformSettings platformSettings)
         {
         }
+
+        public IMvxLog GetLogFor<T>() => GetLogFor(typeof(T));
+
+        public IMvxLog GetLogFor(Type type) => GetLogFor(type?.FullName);
+
+        /// <summary>
+        /// Each log writes through Serilog's global logger under the given name.
+        /// </summary>
+        public IMvxLog GetLogFor(string name) => new MvxSerilogLog(name);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using MvvmCross.Logging;
 
 namespace Wellevia.ClientApp.Mac.Logger
@@ -13,5 +14,14 @@ namespace Wellevia.ClientApp.Mac.Logger
         {
             this._message = message;
         }
+
+        /// <summary>
+        /// Writes through Serilog's global logger, with the message as the source name.
+        /// </summary>
+        public bool Log(MvxLogLevel logLevel, Func<string> messageFunc, Exception exception = null, params object[] formatParameters)
+            => new MvxSerilogLog(_message).Log(logLevel, messageFunc, exception, formatParameters);
+
+        public bool IsLogLevelEnabled(MvxLogLevel logLevel)
+            => new MvxSerilogLog(_message).IsLogLevelEnabled(logLevel);
     }
 }

@@ -1,5 +1,4 @@
 using Serilog.Configuration;
-using Serilog.Sinks.NSLog;
 
 namespace Wellevia.ClientApp.Mac.Logger
 {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using Wellevia.Shared.Serilog.Formatter;
 using Serilog.Core;
 using Serilog.Events;
 using Serilog.Formatting;

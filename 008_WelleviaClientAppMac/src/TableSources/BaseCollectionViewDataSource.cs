@@ -29,8 +29,16 @@ namespace Wellevia.ClientApp.Mac.TableSources {
         private IMvxBindingContext _bindingContext;
         private int _lastLoadedItemsCount;
         private readonly NSCollectionView _collectionView;
+        private readonly string _itemIdentifier;
 
-        public abstract void SetupView(TModel model, TView view);
+        /// <summary>
+        /// Fills the cell view for the model; the base records the pair (so a change of the model
+        /// sets the view up again) and hands the model to the view's bindings.
+        /// </summary>
+        public virtual void SetupView(TModel model, TView view) {
+            _modelViewPairs[model] = view;
+            view.DataContext = model;
+        }
 
         public bool ReloadOnAllItemsSourceSets {
             set { _reloadOnAllItemsSourceSets = value; }
@@ -45,6 +53,11 @@ namespace Wellevia.ClientApp.Mac.TableSources {
         }
         protected int LastLoadedItemsCount {
             set { _lastLoadedItemsCount = value; }
+        }
+
+        /// <summary>The items shown, in order.</summary>
+        public IList<TModel> Items {
+            get { return _itemsSource?.OfType<TModel>().ToList() ?? new List<TModel>(); }
         }
 
         protected NSCollectionView CollectionView {
@@ -102,6 +115,31 @@ namespace Wellevia.ClientApp.Mac.TableSources {
                 _subscription =
                     newChangedCollection.WeakSubscribe(CollectionChangedOnCollectionChanged);
             }
+        }
+
+        /// <summary>
+        /// Items are made from the collection view's registered item of this identifier.
+        /// </summary>
+        protected BaseCollectionViewDataSource(NSCollectionView collectionView, string itemIdentifier)
+            : this(collectionView) {
+            _itemIdentifier = itemIdentifier;
+        }
+
+        public virtual nint GetNumberofItems(NSCollectionView collectionView, nint section) {
+            return _itemsSource?.Cast<object>().Count() ?? 0;
+        }
+
+        /// <summary>
+        /// The item for the index path, its view set up for the model at that index.
+        /// </summary>
+        public virtual NSCollectionViewItem GetItem(NSCollectionView collectionView, NSIndexPath indexPath) {
+            var item = collectionView.MakeItem(_itemIdentifier ?? typeof(TView).Name, indexPath);
+            var model = _itemsSource.Cast<object>().ElementAt((int)indexPath.Item);
+            if (item?.View is TView view && model is TModel typedModel) {
+                SetupView(typedModel, view);
+            }
+
+            return item;
         }
 
         protected virtual void CollectionChangedOnCollectionChanged(object sender,

@@ -28,7 +28,7 @@ namespace Wellevia.ClientApp.Mac.TableSources
         /// here too.
         /// </summary>
         private void OnTableFrameChanged(NSNotification notification) {
-            CallOnScrollToEndIfClipViewAtBottom(CollectionView.SuperView as NSClipView);
+            CallOnScrollToEndIfClipViewAtBottom(CollectionView.Superview as NSClipView);
         }
 
         /// <summary>

@@ -13,7 +13,6 @@ using MvvmCross.ViewModels;
 namespace Wellevia.ClientApp.Mac.TableSources
 {
     using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-    using Wellevia.ClientApp.Mac.Utils;
     using Wellevia.ClientApp.Mac.Views;
     using Wellevia.ClientApp.Mac.Views.CustomControls;
 

@@ -2,7 +2,6 @@ using AppKit;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding.Views;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Resources;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 
 namespace Wellevia.ClientApp.Mac.TableSources
@@ -16,12 +15,12 @@ namespace Wellevia.ClientApp.Mac.TableSources
         }
 
         /// <summary>
-        /// Needs a non-null SelectedVariation; the name is passed through translation, not shown
-        /// raw.
+        /// The icon is the image named by the instrument's icon tag; the title is already
+        /// translated.
         /// </summary>
         public override void SetupView(InstrumentModel model, InstrumentCollectionView view) {
-            view.Img.Image = model.SelectedVariation.Icon;
-            view.Lbl.StringValue = LocalizationHelper.GetTextTranslation(model.Name);
+            view.Img.Image = NSImage.ImageNamed(model.IconTag);
+            view.Lbl.StringValue = model.Title;
         }
     }
 }

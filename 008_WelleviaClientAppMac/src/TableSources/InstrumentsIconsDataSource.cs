@@ -20,7 +20,7 @@ namespace Wellevia.ClientApp.Mac.TableSources
         /// Only the image is set, so a reused view keeps no other per-model state.
         /// </summary>
         public override void SetupView(InstrumentationModel model, InstrumentIconCollectionItemView view) {
-            view.Img.Image = model.Icon;
+            view.Img.Image = NSImage.ImageNamed(model.Icon);
         }
     }
 }

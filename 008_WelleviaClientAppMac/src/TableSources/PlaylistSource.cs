@@ -6,12 +6,8 @@ using MvvmCross.Platforms.Mac.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding.Views;
 
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Core;
-using Wellevia.ClientApp.Core.ViewModels.Interfaces;
-using Wellevia.ClientApp.Mac.Services.Interfaces;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.TableSources
@@ -24,13 +20,7 @@ namespace Wellevia.ClientApp.Mac.TableSources
     using MvvmCross;
 
     using Wellevia.ClientApp.Core.Services;
-    using Wellevia.ClientApp.Core.Services.Contracts;
-    using Wellevia.ClientApp.Core.Services.Contracts.Models;
     using Wellevia.ClientApp.Core.ViewModels.Navigator;
-    using Wellevia.ClientApp.Mac.Controllers.Base;
-    using Wellevia.ClientApp.Mac.ViewControllers;
-    using Wellevia.ClientApp.Mac.ViewControllers.Navigation;
-    using Wellevia.ClientApp.Mac.ViewControllers.Navigation.ChooseInstrument;
 
     #endregion
     /// <summary>

@@ -3,13 +3,8 @@ using System;
 using AppKit;
 
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Interfaces;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
-using Wellevia.ClientApp.Mac.Controllers.Base;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utils;
-using Wellevia.ClientApp.Mac.ViewControllers;
-using Wellevia.ClientApp.Mac.ViewControllers.Navigation;
 using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -23,11 +18,7 @@ namespace Wellevia.ClientApp.Mac.TableSources
     using MvvmCross.ViewModels;
 
     using Wellevia.ClientApp.Core.Services;
-    using Wellevia.ClientApp.Core.Services.Contracts;
-    using Wellevia.ClientApp.Core.Services.Contracts.Models;
-    using Wellevia.ClientApp.Mac.Controllers.Base;
     using Wellevia.ClientApp.Mac.TableSources.Cells;
-    using Wellevia.ClientApp.Mac.ViewControllers;
 
     #endregion
 
@@ -48,7 +39,7 @@ namespace Wellevia.ClientApp.Mac.TableSources
             // Each created cell reports size changes and selection. The selection handler selects
             // the row with false as the second argument, which in AppKit means the existing
             // selection is not extended.
-            cell.OnFrameChanged += sizeDifference => AdjustParentTableSize(sizeDifference);
+            cell.OnCellResized = sizeDifference => AdjustParentTableSize(sizeDifference);
             cell.OnCellSelection += index => SelectRow(index, false);
         }
 

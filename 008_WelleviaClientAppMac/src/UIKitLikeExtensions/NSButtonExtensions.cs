@@ -15,7 +15,7 @@ namespace Wellevia.ClientApp.Mac.UIKitLikeExtensions
             // in the tint colour.
             new CGRect(0, 0, tintImage.Size.Width, tintImage.Size.Height).Fill(CoreGraphics.CGBlendMode.SourceIn);
             tintImage.UnlockFocus();
-            image.TemplateImage = false;
+            image.Template = false;
             //To set the color of the image.
             buttonView.Image = tintImage;
         }

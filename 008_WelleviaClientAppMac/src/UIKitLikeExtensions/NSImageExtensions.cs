@@ -3,7 +3,6 @@ namespace Wellevia.ClientApp.Mac.UIKitLikeExtensions
     using System;
     using AppKit;
     using CoreGraphics;
-    using ImageIO;
     using MvvmCross;
     using MvvmCross.Logging;
 

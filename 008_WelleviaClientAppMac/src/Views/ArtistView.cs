@@ -2,21 +2,14 @@ using System;
 using System.Linq;
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Core.Music;
-using Wellevia.ClientApp.Core.Music.Artist;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Main.Items.Artist;
-using Wellevia.ClientApp.Mac.Stylesheets;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.Skeletons;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library;
-using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library.Tables;
-using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library.TableSource;
 using Wellevia.MacOSUtils;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
 using System.ComponentModel;
-using Wellevia.ClientApp.Mac.ValueConverters;
 
 namespace Wellevia.ClientApp.Mac.Views
 {
@@ -27,6 +20,10 @@ namespace Wellevia.ClientApp.Mac.Views
     [Register(nameof(ArtistView))]
     public class ArtistView : BaseViewController
     {
+        public ArtistView() : base("ArtistView")
+        {
+        }
+
         /// <summary>
         /// Starts true. Its setter always switches to the Library tab before recomputing the
         /// tab-button visibility.

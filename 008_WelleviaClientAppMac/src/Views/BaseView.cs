@@ -2,11 +2,9 @@ using System;
 using AppKit;
 using Foundation;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
-using Wellevia.ClientApp.Core.Contracts;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Validation.Converters;
 using Wellevia.ClientApp.Mac.Extensions;
-using Wellevia.ClientApp.Mac.ValueConverters;
 using Wellevia.ClientApp.Core.Services.Tracking;
 
 namespace Wellevia.ClientApp.Mac.Views

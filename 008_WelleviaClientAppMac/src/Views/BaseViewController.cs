@@ -8,15 +8,12 @@ namespace Wellevia.ClientApp.Mac.Views
     using MvvmCross.Platforms.Mac.Views;
     using MvvmCross.ViewModels;
     using Wellevia.ClientApp.Core.Constants;
-    using Wellevia.ClientApp.Core.Interfaces.Services;
     using Wellevia.ClientApp.Core.Models;
     using Wellevia.ClientApp.Core.Utils;
     using Wellevia.ClientApp.Core.ViewModels;
     using Wellevia.ClientApp.Core.ViewModels.Library;
     using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
     using Wellevia.ClientApp.Mac.Views.CustomControls;
-    using Wellevia.ClientApp.Mac.Views.Factory;
-    using Wellevia.ClientApp.Services;
 
     /// <summary>
     /// Base for screens: subclasses fill the Initialize hooks and override the toolbar flags, and
@@ -63,12 +60,8 @@ namespace Wellevia.ClientApp.Mac.Views
 
             InitializeBindings();
 
-            // The delegate writes titles back into _ribbonSource without rebuilding; the rebuild
-            // happens in SetRibbonText.
             if (tc is not null)
             {
-                tc.InsertTitleDelegate = t => _ribbonSource = t;
-
                 SetRibbonText();
             }
         }
@@ -84,7 +77,7 @@ namespace Wellevia.ClientApp.Mac.Views
 
             // Handlers are detached only when the window controller is MainWindow, the type
             // ConfigToolbar attaches them on.
-            if (View.Window?.WindowController is MainWindow mainWindow)
+            if (View.Window is MainWindow mainWindow)
             {
                 this.UnsubscribeToolbarEventHandlers(mainWindow);
             }
@@ -104,35 +97,28 @@ namespace Wellevia.ClientApp.Mac.Views
         /// </summary>
         protected virtual void ConfigToolbar(MainWindow mainWindow)
         {
-            var toolbar = mainWindow.ToolbarController;
-            toolbar.ContextMenuVisibility = IsToolbarContextMenuVisible;
-            // While a library playlist is searching, the header shows the search filter name;
-            // otherwise the view model's Name.
-            toolbar.HeaderText = ViewModel is LibraryPlaylistViewModel vm && vm.IsSearching
-                ? ((ViewModel as LibraryPlaylistViewModel).Track.SearchFilterName)
-                : (ViewModel as BaseViewModel)?.Name;
-            toolbar.HelpPossiblyVisible = IsToolbarHelpPossiblyVisible;
-            toolbar.HelpVisibility = ViewModel is LibraryPlaylistViewModel vm2 && vm2.IsSearching;
-            toolbar.BtnEditVisibility = IsToolbarBtnEditVisible;
-            toolbar.BtnDoneVisibility = IsToolbarBtnDoneVisible;
-            if (ViewModel is LibraryPlaylistViewModel vm3 && vm3.IsSearching)
+            mainWindow.BtnContextMenu.Hidden = !IsToolbarContextMenuVisible;
+            // The window title shows the view model's Title.
+            mainWindow.Title = (ViewModel as BaseViewModel)?.Title ?? string.Empty;
+            mainWindow.BtnHelp.Hidden = !IsToolbarHelpPossiblyVisible;
+            mainWindow.BtnEdit.Hidden = !IsToolbarBtnEditVisible;
+            mainWindow.BtnDone.Hidden = !IsToolbarBtnDoneVisible;
+            if (mainWindow.Toolbar != null)
             {
-                toolbar.HintText = "welleVia library";
+                mainWindow.Toolbar.Visible = IsToolbarVisible;
             }
-            toolbar.Visibility = IsToolbarVisible;
 
-            toolbar.ContextMenuVisibility = IsToolbarContextMenuVisible;
-
-            mainWindow.ToolbarController.ShowMenuAction = this.ShowContextMenu;
-            mainWindow.ToolbarController.DoneAction = this.DoneHandler;
-            mainWindow.ToolbarController.EditAction = this.EditHandler;
+            UnsubscribeToolbarEventHandlers(mainWindow);
+            mainWindow.BtnContextMenu.Activated += this.ShowContextMenu;
+            mainWindow.BtnDone.Activated += this.DoneHandler;
+            mainWindow.BtnEdit.Activated += this.EditHandler;
         }
 
         protected virtual void UnsubscribeToolbarEventHandlers(MainWindow mainWindow)
         {
-            mainWindow.ToolbarController.ShowMenuAction -= this.ShowContextMenu;
-            mainWindow.ToolbarController.DoneAction -= this.DoneHandler;
-            mainWindow.ToolbarController.EditAction -= this.EditHandler;
+            mainWindow.BtnContextMenu.Activated -= this.ShowContextMenu;
+            mainWindow.BtnDone.Activated -= this.DoneHandler;
+            mainWindow.BtnEdit.Activated -= this.EditHandler;
         }
 
         protected virtual void SetElementsAppearance()
@@ -171,69 +157,15 @@ namespace Wellevia.ClientApp.Mac.Views
                 return;
             }
 
-            if (tc is not null)
-            {
-                // The old ribbon is removed before a new one is built, so only one stays attached.
-                tc.RemoveFromSuperview();
-            }
-
-            // With no subviews yet the method returns, and the old ribbon has already been removed
-            // by this point.
-            if (View is null || View?.Subviews.Any() == false)
+            // With no view yet there is nothing to show the ribbon in.
+            if (tc is null || View is null)
             {
                 return;
             }
 
-            //accomodate text with arrow icons as well
-            var ribbonText = new RichTextRibbonView
-            {
-                AutosizesCell = false,
-                UsesSingleLineMode = true,
-                Alignment = NSTextAlignment.Center,
-                Height = 30,
-                TranslatesAutoresizingMaskIntoConstraints = false,
-            };
-
-            // init font for ribbon
-            ribbonText.Initialize(ref ribbonText);
-
-            ribbonText.PreferredMaxLayoutWidth = 300;
-
-            if (View is not null)
-            {
-                if (View.Subviews.Contains(ribbonText))
-                {
-                    ribbonText.RemoveFromSuperview();
-                }
-            }
-
-            // The ribbon goes into the window's content view while constraints go on View, so View
-            // must already be in a window.
-            View.Window.ContentView.AddSubview(ribbonText);
-
-            virtualViewLayout(View, ribbonText);
-
-            View.AddConstraint(NSLayoutConstraint.Create(ribbonText, NSLayoutAttribute.Top, NSLayoutRelation.Equal, View.Window.ContentView, NSLayoutAttribute.Bottom, 1f, 0));
-
-            ribbonText.UpdateRibbonText();
-
-            ribbonText.UserInterfaceLayoutDirection = View.UserInterfaceLayoutDirection;
-            ribbonText.Delegate = new RibbonViewDelegate();
-            // Size changes mark View for layout, which runs ViewWillLayout and the squeeze.
-            ribbonText.NotifySizeChanged += (_, _) => View.NeedsLayout = true;
-            ribbonText.TopAnchor.ConstraintEqualTo(View.TopAnchor).Active = true;
-
-            this.tc = ribbonText;
-
-            // ViewWillLayout doesn't always get triggered when we need to squeeze the ribbon text to make it display in a single row.
-            // So we are also forcing it in strategic locations to build that extra 'always responsive' behavior.
-            static void virtualViewLayout(NSView v, RichTextRibbonView r)
-            {
-                v.AddConstraint(NSLayoutConstraint.Create(r, NSLayoutAttribute.Left, NSLayoutRelation.Equal, v, NSLayoutAttribute.Left, 1f, 0));
-                v.AddConstraint(NSLayoutConstraint.Create(r, NSLayoutAttribute.Right, NSLayoutRelation.Equal, v, NSLayoutAttribute.Right, 1f, 0));
-
-                r.InvalidateIntrinsicContentSize();
-            }
+            // The ribbon's label joins the plain and clickable pieces of the source.
+            tc.Label.Source = _ribbonSource;
+            View.NeedsLayout = true;
         }
 
         private void SqueezeRibbonIntoView()
@@ -246,9 +178,9 @@ namespace Wellevia.ClientApp.Mac.Views
                 var c = new NSTextView()
                 {
                     Alignment = NSTextAlignment.Center,
-                    Value = Helpers.Core._lastCachedString
+                    Value = this.tc.Label.StringValue
                 };
-                this.tc.Bounds = new CoreGraphics.CGRect(this.tc.Bounds.X, this.tc.Bounds.Y, c.SizeWidthForNumberOfLines(1), this.tc.Bounds.Height);
+                this.tc.Bounds = new CoreGraphics.CGRect(this.tc.Bounds.X, this.tc.Bounds.Y, c.FittingSize.Width, this.tc.Bounds.Height);
             }
             catch (Exception)
             {

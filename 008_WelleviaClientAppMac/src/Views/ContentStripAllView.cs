@@ -2,10 +2,7 @@ using System;
 using AppKit;
 using CoreGraphics;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Controls.Tables.ContentStripAll;
-using Wellevia.ClientApp.ScorePlayer.Mac.Helpers;
 
-using RoundedBoxViewMac;
 using Foundation;
 
 namespace Wellevia.ClientApp.Mac.Views
@@ -19,9 +16,9 @@ namespace Wellevia.ClientApp.Mac.Views
         protected override bool IsToolbarContextMenuVisible => true;
 
         /// <summary>
-        /// Builds a ContentStripAllViewSource bound to this view model and table.
+        /// Builds a LibraryItemsViewSource bound to this view model and table.
         /// </summary>
         protected override Func<NSTableView, ContentStripAllViewModel, NSTableViewSource> GetTableSource =>
-            (arg1, vm) => new ContentStripAllViewSource(vm, arg1);
+            (arg1, vm) => new LibraryItemsViewSource(vm, arg1);
     }
 }

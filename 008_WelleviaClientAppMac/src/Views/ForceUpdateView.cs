@@ -4,12 +4,9 @@ using AppKit;
 using Foundation;
 using MvvmCross;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
-using Wellevia.ClientApp.Core.Models.Registration;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Services.Zendesk;
-using Wellevia.ClientApp.Core.Utilities;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
-using Wellevia.ClientApp.Mac.Utility;
+using Wellevia.ClientApp.Core.ViewModels.Update;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Onboarding;
 using Wellevia.MacOSUtils;
@@ -31,6 +28,10 @@ namespace Wellevia.ClientApp.Mac.Views
         #endregion
 
         private OnboardingNavigationView _navigationView;
+
+        public ForceUpdateView() : base("ForceUpdateView")
+        {
+        }
 
         /// <summary>
         /// Write-only target of the release-notes binding. Loading is skipped while the web view
@@ -56,28 +57,27 @@ namespace Wellevia.ClientApp.Mac.Views
         /// </summary>
         protected override void InitializeCustomViews()
         {
-            title.StringValue = string.Format(MacOSLocalizations.ReleaseNotesTitle);
-            description.StringValue = Localizations.ReleaseNotesDescription;
+            var vm = (ForceUpdateViewModel)ViewModel;
+            title.StringValue = vm.Title ?? string.Empty;
+            description.StringValue = vm.Description ?? string.Empty;
 
-            var updateText = Localizations.ReleaseNotesUpdateWellevia;
-            _updateBtn = RoundedButton.RoluodButton
-                .SetProperties(new RoundedButtonProperties { Normal = new CustomStates { Text = updateText }
-                })
-                .MicroButton();
+            var updateText = vm.UpdateBtnLbl ?? string.Empty;
+            _updateBtn = new RoundedButton { StringValue = updateText };
 
-            _updateBtn.ButtonClick += UpdateLink_Clicked;
+            _updateBtn.Command = vm.UpdateCommand;
 
             viewHolderButton.AddSubview(_updateBtn);
 
-            currentVersion.StringValue = Localizations.CurrentVersion + " " + MacOSLocalizations.VersionNumber;
+            currentVersion.StringValue = vm.CurrentVersion ?? string.Empty;
 
             _navigationView = new OnboardingNavigationView();
             // Sets the collapsed state of the onboarding navigation bar; the three flags belong to
             // OnboardingNavigationView.
-            _navigationView.ResetCollapsedState(false, false, true);
+            _navigationView.ShowBack = false; _navigationView.IsBackLabelVisible = false; _navigationView.ShowSkip = vm.UpdateCanBeSkipped;
+            _navigationView.SkipCommand = vm.SkipCommand;
             topNavigationView.AddSubview(_navigationView);
 
-            Window.InitialTitle = Localizations.Title;
+            Title = vm.Title ?? string.Empty;
         }
 
         protected override void InitializeBindings()
@@ -85,25 +85,21 @@ namespace Wellevia.ClientApp.Mac.Views
             var set = this.CreateBindingSet<ForceUpdateView, ForceUpdateViewModel>();
 
             // The leading asterisk marks the disclaimer as the footnote to the update text.
-            set.Bind(disclaimer).ToExpression(vm => "*" + vm.LocalizedStrings.AnUpdateIsNecessaryOtherwise);
-            set.Bind(currentVersion).ToExpression(vm => vm.LocalizedStrings.CurrentVersion + " " + vm.CurrentVersion);
-            set.Bind(title).ToExpression(vm => vm.LocalizedStrings.ReleaseNotesTitle + " " + vm.LatestVersion);
-            set.Bind(description).ToExpression(vm => vm.LocalizedStrings.ReleaseNotesDescription);
+            set.Bind(disclaimer).ToExpression(vm => "*" + vm.DontWorryYourAccountIsSafeLabel);
+            set.Bind(currentVersion).ToExpression(vm => vm.CurrentVersion);
+            set.Bind(title).ToExpression(vm => vm.Title);
+            set.Bind(description).ToExpression(vm => vm.Description);
             // Binds by the property's name string, since ReleaseNotesHtml is a write-only setter
             // on the view.
             set.Bind(this).For("ReleaseNotesHtml").ToExpression(_ => _.ReleaseNotesHtml);
 
-            set.Bind(_updateBtn).For("ButtonClick").ToExpression(_ => _.RawForceUpdateClicked);
+            set.Bind(_updateBtn).For("Command").To(vm => vm.UpdateCommand);
 
             set.Apply();
         }
 
         protected override void SetElementsAppearance()
         {
-            currentVersion.SetAppearance(Appearances.SmallColorSmokeMediumWeight);
-            description.SetAppearance(Appearances.BigColorSmokeMediumWeight);
-            disclaimer.SetAppearance(Appearances.XSmallColorSmokeBold);
-            title.SetAppearance(Appearances.LargeColorJetBlackMedium);
         }
 
         [Outlet]

@@ -3,25 +3,20 @@ using System.Threading.Tasks;
 using AppKit;
 using Cirrious.FluentLayouts.Mac;
 using Foundation;
+using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Platforms.Mac.Presenters.Attributes;
-using Wellevia.ClientApp.Core.Analytics;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Multilogin;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Enumerations;
-using Wellevia.ClientApp.Mac.EventArgs;
 using Wellevia.ClientApp.Mac.Services;
-using Wellevia.ClientApp.Mac.Views.Dialogs;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Services;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Views;
-using Wellevia.ClientApp.ScorePlayer.Mac.Helpers;
-using Wellevia.Fonts;
-using Wellevia.SmartPen.iOS.Services;
 using ObjCRuntime;
-using RoundedBoxViewMac;
 using SkiaSharp;
 using SkiaSharp.Views.Mac;
 using Xamarin.Forms;
@@ -33,6 +28,10 @@ namespace Wellevia.ClientApp.Mac.Views
     [Register("FormsScoreViewerView")]
     public class FormsScoreViewerView : BaseViewController
     {
+        public FormsScoreViewerView() : base("FormsScoreViewerView")
+        {
+        }
+
         private NSView _scoreView;
         private FluentLayout _viewHeight;
         private NSWindow _mainWindow;
@@ -46,6 +45,12 @@ namespace Wellevia.ClientApp.Mac.Views
         private IMvxMainThreadDispatcher _mvxMainThreadDispatcher;
         private IUserProfileManager _userProfileManager;
         private Wellevia.ClientApp.Core.Services.DynamicSeats.IDynamicSeatsService _dynamicSeatsService;
+        private object _scorePageBindingContext;
+
+        /// <summary>
+        /// The score viewer's view model (the view is only shown for it).
+        /// </summary>
+        private new FormsScoreViewerViewModel ViewModel => (FormsScoreViewerViewModel)base.ViewModel;
 
         public override void ViewWillAppear()
         {
@@ -55,10 +60,11 @@ namespace Wellevia.ClientApp.Mac.Views
             _userProfileManager.SendStatusUpdate(User.Activity.Break);
 #else
                 NSApplication.SharedApplication.Activate(true);
-                _userProfileManager.SendStatusUpdate(User.Activity.Active);
+                // Opening the viewer opens a score session (multi-login).
+                _ = _multiloginService.OpenScoreSession();
 #endif
 
-                _windowResizeObserver = NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidResizeNotification, (x) => ScreenHelper.ScreenDidChange());
+                _windowResizeObserver = NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidResizeNotification, (x) => View.NeedsLayout = true);
                 ViewModelChanged(ViewModel, null);
             }
             base.ViewWillAppear();
@@ -66,8 +72,8 @@ namespace Wellevia.ClientApp.Mac.Views
 
         public override async void ViewDidAppear()
         {
-            NSApplication.SharedApplication.MainMenu =
-                await ViewModel.AppMenu.CreateMacMenu();
+            _scorePage.OnAppearingExternal();
+            await Task.CompletedTask;
             base.ViewDidAppear();
         }
 
@@ -75,27 +81,29 @@ namespace Wellevia.ClientApp.Mac.Views
 
         protected override void InitializeCustomViews()
         {
-            _scoreView = View.AddForms(ViewModel.Player, string.Empty, this);
+            _errorReporter = Mvx.IoCProvider.Resolve<IErrorReporter>();
+            _dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+            _multiloginService = Mvx.IoCProvider.Resolve<IMultiloginService>();
+            _settings = Mvx.IoCProvider.Resolve<KdaSettings>();
+            _mvxMainThreadDispatcher = Mvx.IoCProvider.Resolve<IMvxMainThreadDispatcher>();
+            _userProfileManager = Mvx.IoCProvider.Resolve<IUserProfileManager>();
+            _dynamicSeatsService = Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.DynamicSeats.IDynamicSeatsService>();
 
-            View.AddViewConstraints(
-                _scoreView.Width().EqualTo().WidthOf(View),
-                _scoreView.CenterYWithin().LayoutMargins(View),
-                _viewHeight = _scoreView.HeightWithin());
+            // The 006 score page is hosted in this view and fills it.
+            _scorePage = new ScorePage();
+            var scoreController = _scorePage.CreateViewController();
+            AddChildViewController(scoreController);
+            _scoreView = scoreController.View;
+            View.AddSubviewFillXY(_scoreView);
 
             _scorePage.BindingContextChanged += ScorePage_BindingContextChangedHandler;
-            _dialogService.SupplyScreenshot = ScoreScreenshotExtension.CreateScreenShot;
-
-            if (ViewModel.IsLoggedIn)
-            {
-                EnableCapture();
-            }
+            SubscribeToBindingContext();
         }
 
         protected override void InitializeBindings()
         {
-            ViewModel.HelpButtonVisibility += HelpButtonVisibility;
             _errorReporter.DiskStorageFull += ErrorReporter_DiskStorageFull;
-            SetView(_scoreView, ViewModel.Name);
+            Title = ViewModel.Title ?? string.Empty;
         }
 
         public override async void ViewDidDisappear()
@@ -103,18 +111,20 @@ namespace Wellevia.ClientApp.Mac.Views
             _errorReporter.DiskStorageFull -= ErrorReporter_DiskStorageFull;
             _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
 
-            await ViewModel.CloseScore();
+            _scorePage.OnDisappearingExternal();
+            _scorePage.ClearState();
+            await Task.CompletedTask;
             ViewModel.Dispose();
 
             ReleaseDesignerOutlets();
-            SubviewsDispose();
+            _scoreView?.RemoveFromSuperview();
             base.ViewDidDisappear();
         }
 
         protected override void ConfigToolbar(MainWindow mainWindow)
         {
-            mainWindow.PreviousSongEnabled = false;
-            mainWindow.NextSongEnabled = false;
+            // Back and forward are off while a score is open.
+            mainWindow.SegmentControlBackForward.Enabled = false;
         }
 
         public override void ViewWillDisappear()
@@ -125,16 +135,10 @@ namespace Wellevia.ClientApp.Mac.Views
                 _windowResizeObserver = null;
             }
 
-            ViewModel.HelpButtonVisibility -= HelpButtonVisibility;
-
-            _userProfileManager.SendStatusUpdate(User.Activity.Break);
+            // Leaving the viewer releases the score session.
+            _ = _multiloginService.ReleaseScoreSession();
 
             base.ViewWillDisappear();
-        }
-
-        public void InitSmartPen()
-        {
-            ViewModel.ScorePageBindingContext.InitializeSmartPenAsync(null);
         }
 
         #region Control events
@@ -143,16 +147,16 @@ namespace Wellevia.ClientApp.Mac.Views
         {
             if (_scoreView is NSView nsView)
             {
-                _scoreView.Hidden = ViewModel.Player == null;
+                _scoreView.Hidden = _scorePage == null;
             }
         }
 
         private void HelpButtonVisibility(object sender, bool e)
         {
-            if (ToolbarController.Window.IsMainWindow)
+            if (View.Window is MainWindow mainWindow && mainWindow.IsMainWindow)
             {
-                ToolbarController.IconHelpEnabled = e;
-                ToolbarController.ToolbarHelpIsHidden = !e;
+                mainWindow.BtnHelp.Enabled = e;
+                mainWindow.BtnHelp.Hidden = !e;
             }
         }
 
@@ -160,10 +164,6 @@ namespace Wellevia.ClientApp.Mac.Views
         {
             _mvxMainThreadDispatcher.RequestMainThreadAction(async () =>
             {
-                if (!ViewModel.IsScorePageInitInProgress)
-                {
-                    return;
-                }
                 var alert = new NSAlert
                 {
                     AlertStyle = NSAlertStyle.Critical,
@@ -175,7 +175,7 @@ namespace Wellevia.ClientApp.Mac.Views
                 InvokeOnMainThread(() =>
                 {
                     alert.RunSheetModal(View.Window);
-                    ViewModel.CommandNavigateToDashboardCommand.Execute();
+                    _ = ViewModel.ClosePage();
                 });
 
                 await Task.CompletedTask;
@@ -184,15 +184,15 @@ namespace Wellevia.ClientApp.Mac.Views
 
         private void ScorePage_BindingContextChangedHandler(object sender, System.EventArgs e)
         {
-            var score = _scorePage.BindingContext as ScoreViewModel;
+            var score = _scorePage.BindingContext;
             _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
 
-            ViewModel.ScorePageBindingContext = score;
+            _scorePageBindingContext = score;
         }
 
         private void SubscribeToBindingContext()
         {
-            if (_scorePage.BindingContext is ScoreViewModel)
+            if (_scorePage.BindingContext != null)
             {
                 ScorePage_BindingContextChangedHandler(_scorePage, System.EventArgs.Empty);
             }
@@ -203,29 +203,15 @@ namespace Wellevia.ClientApp.Mac.Views
             _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
         }
 
-        private void DisableCapture(NSNotification notification = null)
-        {
-            if (View.Hidden || ViewModel.ScorePageBindingContext == null)
-            {
-                return;
-            }
-
-            ViewModel.ScorePageBindingContext.DisableCapture();
-        }
-
-        private void EnableCapture()
-        {
-            ViewModel.ScorePageBindingContext.EnableCapture();
-        }
-
         public async Task<bool> ShouldNavigateAsync(NavigationType navigationType)
         {
-            if (navigationType != NavigationType.Back && navigationType != NavigationType.Forward)
+            if (navigationType != NavigationType.NavigateBackwards && navigationType != NavigationType.NavigateForward)
             {
                 return true;
             }
 
-            await ViewModel.CloseScore();
+            _scorePage.ClearState();
+            await Task.CompletedTask;
 
             return true;
         }

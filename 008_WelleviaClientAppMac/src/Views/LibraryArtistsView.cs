@@ -1,21 +1,14 @@
 // Mac
 using AppKit;
 using CoreGraphics;
-using CoreText;
 using Cirrious.FluentLayouts.Mac;
-using FFImageLoading.Views;
 
 // Wellevia
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Enumerations;
-using Wellevia.ClientApp.Mac.Renderers;
-using Wellevia.ClientApp.Mac.Controls.Tables.Library;
-using Wellevia.ClientApp.ScorePlayer.Mac.Helpers;
-using Wellevia.Fonts;
 
 using System;
-using RoundedBoxViewMac;
 using Foundation;
 
 namespace Wellevia.ClientApp.Mac.Views
@@ -32,6 +25,6 @@ namespace Wellevia.ClientApp.Mac.Views
         /// The table source is created per table and view model pair, not shared.
         /// </summary>
         protected override Func<NSTableView, LibraryArtistsViewModel, NSTableViewSource> GetTableSource =>
-        (arg1, vm) => new LibraryArtistsViewSource(vm, arg1);
+        (arg1, vm) => new LibraryItemsViewSource(vm, arg1);
     }
 }

@@ -7,6 +7,7 @@ namespace Wellevia.ClientApp.Mac.Views
     using Foundation;
     using MvvmCross.Binding.BindingContext;
     using MvvmCross.Commands;
+    using MvvmCross.Platforms.Mac.Binding;
     using MvvmCross.Platforms.Mac.Binding.Views;
     using MvvmCross.Platforms.Mac.Views;
     using MvvmCross.ViewModels;
@@ -26,7 +27,7 @@ namespace Wellevia.ClientApp.Mac.Views
         RoundedButton _sortButton;
 
         private readonly bool isEmpty;
-        private readonly Func<NSTableView, TViewModel, NSTableViewSource> _tableSource = (tblSource, viewModel) => TableSourceViewCreatorByViewModel.GetTableViewSourceByViewModel(viewModel, tblSource);
+        private readonly Func<NSTableView, TViewModel, NSTableViewSource> _tableSource = (tblSource, viewModel) => new LibraryItemsViewSource(viewModel, tblSource);
 
         public LibraryTableView() : base("LibraryTableView")
         {
@@ -37,16 +38,35 @@ namespace Wellevia.ClientApp.Mac.Views
         protected virtual Func<NSTableView, TViewModel, NSTableViewSource> GetTableSource => _tableSource;
 
         /// <summary>
-        /// Each appearance replaces the window's search handler, which passes the field text to
-        /// this view model.
+        /// Each appearance replaces the search handler, which passes the field text to this view
+        /// model.
         /// </summary>
         public override void ViewDidAppear()
         {
             base.ViewDidAppear();
-            (View.Window.WindowController as MainWindow).SearchHandler = (sender, e) =>
+            _searchField.TextField.Changed -= SearchHandler;
+            _searchField.TextField.Changed += SearchHandler;
+        }
+
+        private void SearchHandler(object sender, EventArgs e)
+        {
+            (ViewModel as TViewModel).SearchTerm = (sender as NSTextField)?.StringValue;
+        }
+
+        /// <summary>
+        /// Builds the search field in its placeholder once; later calls keep the field.
+        /// </summary>
+        private void AddSearchView()
+        {
+            if (_searchField != null)
             {
-                (ViewModel as TViewModel).HandleSearchCommand((sender as NSSearchField).StringValue);
-            };
+                return;
+            }
+
+            _searchField = new RoundedSearchField();
+            _searchField.TextField.PlaceholderString = (ViewModel as TViewModel)?.TextHintResource ?? string.Empty;
+            _searchField.ClearCommand = (ViewModel as TViewModel)?.ClearSearchFieldCommand;
+            viewSearchPlaceholder.AddSubviewFillXY(_searchField);
         }
 
         protected override void InitializeCustomViews()
@@ -59,15 +79,10 @@ namespace Wellevia.ClientApp.Mac.Views
             tblView.EnclosingScrollView.BackgroundColor = NSColor.Clear;
             tblView.EnclosingScrollView.DrawsBackground = false;
             tblView.EnclosingScrollView.ScrollerInsets = new NSEdgeInsets(0, 0, ScrollerBottomInsetAboveFloatingButtons, 0);
-            // Hidden for PlaylistTypeViewModel; the CanCreatePlaylists binding may change it
-            // later.
-            commandCreatePlaylist.Visibility = ViewModel is not PlaylistTypeViewModel;
+            // Shown only for playlist lists; the IsVisibleNewPlaylist binding may change it later.
+            commandCreatePlaylist.Hidden = !(ViewModel is LibraryPlaylistsViewModel || ViewModel is SearchLibraryPlaylistsViewModel);
 
-            // Offline screens get no search view.
-            if (!(ViewModel as TViewModel).IsOfflineView)
-            {
-                this.AddSearchView();
-            }
+            this.AddSearchView();
 
             if (tblView.Superview.Superview != null)
             {
@@ -78,7 +93,7 @@ namespace Wellevia.ClientApp.Mac.Views
                 if (constraints.Length > 0 && constraints[0].SecondItem == v)
                 {
                     v.RemoveConstraint(constraints[0]);
-                    LibararyViewExtensions.AddConstraint(v, NSLayoutAttribute.Bottom, NSLayoutRelation.Equal, v.Superview, NSLayoutAttribute.Bottom, 1.0f, 0);
+                    v.AddConstraint(NSLayoutConstraint.Create(v, NSLayoutAttribute.Bottom, NSLayoutRelation.Equal, v.Superview, NSLayoutAttribute.Bottom, 1.0f, 0));
                 }
             }
         }
@@ -96,16 +111,17 @@ namespace Wellevia.ClientApp.Mac.Views
             // bindings apply.
             NotifyCollectionChangedEventHandler prepareCollectionView = (s, e) => this.AddSearchView();
 
-            var set = this.CreateBindingSet<LibraryTableView<TViewModel>, LibraryPlaylistViewModel>();
+            var set = this.CreateBindingSet<LibraryTableView<TViewModel>, TViewModel>();
 
-            // The view model's command is looked up at click time, not when the button is set up.
-            CommandCreatePlaylist.Command = new MvxCommand(() => (ViewModel as TViewModel).CreatePlaylistCommand.Execute());
-            set.Bind(tblView).For(v => v.Source).To(vm => vm.Collection).WithConversion(new TableSourceValueConverter(TableSourceViewCreatorByViewModel.GetTableViewSourceByViewModel));
-            set.Bind(CommandCreatePlaylist).For(c => c.Visibility).To(vm => vm.CanCreatePlaylists);
+            // Playlist lists carry CreatePlaylistCommand and IsVisibleNewPlaylist; other lists
+            // have neither and the bindings stay idle.
+            set.Bind(CommandCreatePlaylist).For(nameof(ViewWithCommand.Command)).To("CreatePlaylistCommand");
+            tblView.Source = GetTableSource(tblView, ViewModel as TViewModel);
+            set.Bind(CommandCreatePlaylist).For(MvxMacPropertyBinding.NSView_Visible).To("IsVisibleNewPlaylist");
 
             set.Apply();
 
-            (ViewModel as TViewModel).Collection.CollectionChanged += prepareCollectionView;
+            (ViewModel as TViewModel).Items.CollectionChanged += prepareCollectionView;
 
             this.AddSearchView();
         }

@@ -2,19 +2,15 @@ using Foundation;
 using AppKit;
 using CoreAnimation;
 using CoreGraphics;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Commands;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
-using Wellevia.ClientApp.Core.Music.Playlist;
-using Wellevia.ClientApp.Core.Tranlsations;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Core.Validation;
-using Wellevia.ClientApp.Mac.Reactive.Handlers;
-using Wellevia.ClientApp.Mac.Reactive.Handlers.Validation;
-using Wellevia.ClientApp.Mac.Stylesheets;
-using Wellevia.ClientApp.Mac.Validation.Rules;
-using Wellevia.ClientApp.Mac.ValueConverters;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library.Tables;
-using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library.TableSource;
 using Wellevia.MacOSUtils;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
 
 namespace Wellevia.ClientApp.Mac.Views
@@ -26,6 +22,10 @@ namespace Wellevia.ClientApp.Mac.Views
     [Register(nameof(PlaylistEditView))]
     public class PlaylistEditView : BaseViewController
     {
+        public PlaylistEditView() : base("PlaylistEditView")
+        {
+        }
+
         const int TitleCharLimit = 64;
         const int DescriptionCharLimit = 150;
 
@@ -41,92 +41,67 @@ namespace Wellevia.ClientApp.Mac.Views
         #endregion        
 
         /// <summary>
-        /// Button titles are bound through MvvmCross. Title validation is handled by hand: showing
-        /// the message requires both ShouldShowTitleValidationMessage and a message. The label
-        /// hides when the title becomes valid or showing is turned off, and reappears only when the
-        /// title is invalid.
+        /// Title, description and cover are bound to the view model; title and description keep to
+        /// their length limits. Title validation is handled by hand: the label shows while the
+        /// title is empty and hides once it is filled.
         /// </summary>
         protected override void InitializeBindings()
         {
             var vm = ViewModel as PlaylistEditViewModel;
 
-            var set = this.CreateBindingSet();
-            set.Bind(this._buttonChangeIcon).For("Title").To((PlaylistEditViewModel model) => model.ChangeCoverLabel);
-            set.Bind(this._buttonDeletePlaylist).For("Title").To((PlaylistEditViewModel model) => model.DeletePlaylistText);
+            var set = this.CreateBindingSet<PlaylistEditView, PlaylistEditViewModel>();
+            set.Bind(txtFld1).For(v => v.StringValue).To(model => model.Title).TwoWay();
+            set.Bind(txtFld2).For(v => v.StringValue).To(model => model.Description).TwoWay();
+            set.Bind(imgCover).For(nameof(MvxCachedImageView.ImagePath)).To(model => model.Cover);
             set.Apply();
-            
+            _buttonChangeIcon.StringValue = AppResource.ChangeIcon;
+            _buttonDeletePlaylist.StringValue = AppResource.DeletePlaylist;
+
+            lblTitleValidation.Hidden = true;
             vm.PropertyChanged += delegate (object sender, System.ComponentModel.PropertyChangedEventArgs e)
             {
                 switch (e.PropertyName)
                 {
-                    case nameof(vm.TitleSpecificValidationMessage):
-                        if (vm.ShouldShowTitleValidationMessage)
-                            lblTitleValidation.StringValue = vm.TitleSpecificValidationMessage;
-
-                        break;
-                    case nameof(vm.IsTitleValid):
-                        if (vm.IsTitleValid)
+                    case nameof(vm.Title):
+                        if (!string.IsNullOrWhiteSpace(vm.Title))
                         {
                             lblTitleValidation.Hidden = true;
-                            // Only the valid case resets the field's layer actions to the regular
-                            // colours; the invalid branch leaves them unchanged.
-                            txtFld1.LayerActions = PlaylistStyle.PlaylistEditTextFiedRegularColorsActions;
                         }
                         else
                         {
+                            lblTitleValidation.StringValue = AppResource.TitleIsRequired;
                             lblTitleValidation.Hidden = false;
                         }
-                        break;
-                    case nameof(vm.ShouldShowTitleValidationMessage):
-                        if (vm.ShouldShowTitleValidationMessage)
-                            lblTitleValidation.StringValue = vm.TitleSpecificValidationMessage;
-                        else
-                            lblTitleValidation.Hidden = true;
                         break;
                     default:
                         break;
                 }
             };
 
-            this.imgCover.InsertActionsFor = (CALayer layer) => layer.Actions = PlaylistStyle.PlaylistEditPlaylistIconActions;
-
-            // These hold each field's previous text. The clear commands fire only when a field had
-            // non-empty text before this edit and the view model's definition requirements are not
-            // met. The first edit from empty therefore never clears anything.
-            string txtFld1LastValue = string.Empty;
-            string txtFld2LastValue = string.Empty;
             txtFld1.Changed += (sender, e) =>
             {
-                if (txtFld1LastValue != string.Empty && vm.HasMetDefinitionRequirements == false)
+                if (txtFld1.StringValue.Length > TitleCharLimit)
                 {
-                    vm.ClearPlaylistTitleCommand.Execute();
+                    txtFld1.StringValue = txtFld1.StringValue.Substring(0, TitleCharLimit);
                 }
-                txtFld1LastValue = txtFld1.StringValue;
             };
             txtFld2.Changed += (sender, e) =>
             {
-                if (txtFld2LastValue != string.Empty && vm.HasMetDefinitionRequirements == false)
+                if (txtFld2.StringValue.Length > DescriptionCharLimit)
                 {
-                    vm.ClearPlaylistDescriptionCommand.Execute();
+                    txtFld2.StringValue = txtFld2.StringValue.Substring(0, DescriptionCharLimit);
                 }
-                txtFld2LastValue = txtFld2.StringValue;
             };
 
-            tblView.Source = new EditPlaylistTableSource(
-                tblView,
-                this.viewBtnContainer1,
-                this.viewBtnContainer2,
-                vm.AsObservableChangeSet(),
-                vm.PlaylistService,
-                vm.Strings);
+            tblView.Source = new LibraryItemsViewSource(vm, tblView);
 
-            tblView.GridColor = WelleviaColors.MainBackgroundColor;
+            tblView.GridColor = Colors.Background;
             tblView.GridStyleMask = NSTableViewGridStyle.SolidVerticalLine;
 
             tblView.SelectionHighlightStyle = NSTableViewSelectionHighlightStyle.Regular;
             tblView.FocusRingType = NSFocusRingType.None;
 
-            tblView.BackgroundColor = WelleviaColors.MainBackgroundColor;
+            tblView.BackgroundColor = Colors.Background;
         }
 
         /// <summary>
@@ -138,25 +113,23 @@ namespace Wellevia.ClientApp.Mac.Views
             // InitializeBindings, so those bindings depend on this having run first.
             var vm = ViewModel as PlaylistEditViewModel;
 
-            Title = MusicUtils.GetLocalizedPlaylistTypeForEditMode(vm.EditMode);
+            Title = vm.Title;
 
             #region Insert buttons
 
             _buttonDeletePlaylist = new RoundedButton();
-            _buttonDeletePlaylist.Default();
-
-            _buttonDeletePlaylist.Clicked += delegate {
+            _buttonDeletePlaylist.Command = new MvxCommand(() => {
                 vm.DeletePlaylistCommand.Execute();
-            };
+            });
 
             viewBtnContainer1.AddSubview(_buttonDeletePlaylist);
             viewBtnContainer1.ConstraintEdgesTo(_buttonDeletePlaylist);
 
             _buttonChangeIcon = new RoundedButton();
 
-            _buttonChangeIcon.Clicked += delegate {
-                vm.ChangeCoverCommand.Execute();
-            };
+            _buttonChangeIcon.Command = new MvxCommand(() => {
+                vm.ChangeIconCommand.Execute();
+            });
 
             viewBtnContainer2.AddSubview(_buttonChangeIcon);
             viewBtnContainer2.ConstraintEdgesTo(_buttonChangeIcon);

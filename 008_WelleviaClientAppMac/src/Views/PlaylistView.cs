@@ -3,22 +3,17 @@ using System.ComponentModel;
 using AppKit;
 using CoreGraphics;
 using Foundation;
-using Wellevia.ClientApp.Core.Music;
-using Wellevia.ClientApp.Core.Music.Playlist;
-using Wellevia.ClientApp.Core.Tranlsations;
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Stylesheets;
-using Wellevia.ClientApp.Mac.ValueConverters;
-using Wellevia.ClientApp.Mac.ViewModels.Playlist;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.Skeletons;
-using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library.Tables;
-using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library.TableSource;
 using Wellevia.MacOSUtils;
 
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
-using Wellevia.Shared.Network.Events;
 using Wellevia.ClientApp.Core.Constants;
 using Wellevia.ClientApp.Core.Enums;
 
@@ -32,6 +27,10 @@ namespace Wellevia.ClientApp.Mac.Views
     [Register("PlaylistView")]
     public class PlaylistView : BaseViewController
     {
+        public PlaylistView() : base("PlaylistView")
+        {
+        }
+
         private PlaylistHeader _descriptionPanel;
         private RoundedSearchField _searchField;
         private RoundedButton _sortButton;
@@ -82,37 +81,23 @@ namespace Wellevia.ClientApp.Mac.Views
         protected override bool IsToolbarBtnEditVisible => true;
 
         /// <summary>
-        /// The header's track state is copied once and then kept in sync by listening for HasMade
+        /// The header's track state is copied once and then kept in sync by listening for HasMusicItems
         /// changes. The handler is never removed, so it lives as long as the view model holds it.
         /// </summary>
         protected override void InitializeBindings()
         {
             var viewModel = ViewModel as PlaylistViewModel;
 
-            _descriptionPanel.HasMusicItems = viewModel.HasMade;
+            _descriptionPanel.HasMusicItems = viewModel.HasMusicItems;
             viewModel.PropertyChanged += (object sender, PropertyChangedEventArgs e) =>
             {
-                if (e.PropertyName == nameof(viewModel.HasMade))
+                if (e.PropertyName == nameof(viewModel.HasMusicItems))
                 {
-                    _descriptionPanel.HasMusicItems = viewModel.HasMade;
+                    _descriptionPanel.HasMusicItems = viewModel.HasMusicItems;
                 }
             };
         }
 
-        /// <summary>
-        /// The appear notification to the view model is queued on the main queue instead of run
-        /// inline, so it runs after the current appear pass completes. The returned task is not
-        /// awaited.
-        /// </summary>
-        public override void ViewDidAppear()
-        {
-            base.ViewDidAppear();
-
-            Dispatch.MainQueue.Add(delegate {
-                var viewModel = ViewModel as PlaylistViewModel;
-                viewModel.OnViewAppearedAsync();
-            });
-        }
 
         /// <summary>
         /// Order matters here: the header and skeleton must exist before IsEditable is set, because
@@ -121,9 +106,8 @@ namespace Wellevia.ClientApp.Mac.Views
         protected override void InitializeCustomViews()
         {
             var viewModel = ViewModel as PlaylistViewModel;
-            var editMode = new MacMusicAvailabilityTypeEditMode(viewModel.Playlist.Type);
 
-            Title = MusicUtils.GetLocalizedPlaylistTypeForEditMode(editMode);
+            Title = viewModel.Title;
 
             _descriptionPanel = new PlaylistHeader();
             viewDescriptionPanelContainer.AddSubview(_descriptionPanel);
@@ -137,26 +121,26 @@ namespace Wellevia.ClientApp.Mac.Views
             // too.
             IsEditable = false;
 
-            viewEmptyListPlaceholder.Layer.CornerRadius = StyleGuide.BorderRadiusBase;
-            viewEmptyListPlaceholder.Layer.ApplySolidShadow();
+            viewEmptyListPlaceholder.Layer.CornerRadius = 5;
+            viewEmptyListPlaceholder.Shadow = new NSShadow { ShadowColor = NSColor.FromRgba(0, 0, 0, 0.1f), ShadowOffset = new CGSize(0, -1), ShadowBlurRadius = 0 };
 
             // Despite the name, the alignment is centered; both placeholder labels share this
             // style.
             var rightAlignParagraphStyle = new NSMutableParagraphStyle { Alignment = NSTextAlignment.Center };
 
             lblEmptyPlaceholderTitle.AttributedStringValue = new NSAttributedString(
-                viewModel.Strings.PlaylistEmptyPlaceholderTitle,
+                AppResource.EmptyPlaylistTitle,
                 font: NSFont.BoldSystemFontOfSize(14),
                 paragraphStyle: rightAlignParagraphStyle
             );
             lblEmptyPlaceholderDescription.AttributedStringValue = new NSAttributedString(
-                viewModel.Strings.PlaylistEmptyPlaceholderMessage,
+                AppResource.EmptyPlaylistText,
                 font: NSFont.SystemFontOfSize(14),
-                foregroundColor: WelleviaColors.TextMid,
+                foregroundColor: Colors.BluishGrey,
                 paragraphStyle: rightAlignParagraphStyle
             );
 
-            _searchField = new RoundedSearchField(viewModel.Strings.SearchForTracks);
+            _searchField = new RoundedSearchField(); _searchField.TextField.PlaceholderString = AppResource.Playlist_SearchHint;
             viewSearchPlaceholder.AddSubview(_searchField);
             viewSearchPlaceholder.ConstraintEdgesTo(_searchField, new EdgeOffsets(0, 4, 8, 4));
 
@@ -164,66 +148,45 @@ namespace Wellevia.ClientApp.Mac.Views
             viewSortButtonPlaceholder.AddSubview(_sortButton);
             viewSortButtonPlaceholder.ConstraintEdgesTo(_sortButton, new EdgeOffsets(0, 4, 8, 4));
 
-            _browseButton = new RoundedButton(viewModel.Strings.BrowseMusic);
+            _browseButton = new RoundedButton { StringValue = AppResource.Browse };
             viewEmptyPlaceholderButtonPlaceholder.AddSubview(_browseButton);
             viewEmptyPlaceholderButtonPlaceholder.ConstraintEdgesTo(_browseButton, new EdgeOffsets(4, 4, 8, 4));
-            _browseButton.Clicked += delegate
+            _browseButton.Command = new MvxCommand(() =>
             {
-                viewModel.BrowseMusicCommand.Execute(null);
-            };
+                viewModel.BrowseCommand.Execute(null);
+            });
 
             // Each edit in the search field pushes the full current text to the view model as the
             // search term.
-            _searchField.SearchFieldDelegate = new SimpleSearchFieldDelegate(_searchField, (sender) => {
-                if (viewModel != null) viewModel.SearchTermText = sender.StringValue;
-            });
+            _searchField.TextField.Changed += (sender, e) => {
+                if (viewModel != null) viewModel.SearchTerm = _searchField.TextField.StringValue;
+            };
 
-            _sortButton.Title = viewModel.Playlist.Sort.Type.Localized;
+            _sortButton.StringValue = viewModel.SortViewModel?.SelectedItem?.Title ?? string.Empty;
             // Keeps the button label in step with sort changes made anywhere, not only through the
-            // menu below.
-            viewModel.Playlist.Sort.Changed += (IViewSort sort) => {
-                _sortButton.Title = sort.Type.Localized;
-            };
-            // The menu is rebuilt on every click, so the list of options and the checkmark always
-            // reflect the current state. The item whose option equals the view model's Sort gets
-            // the checkmark icon; the others get a blank icon so the labels stay aligned.
-            _sortButton.Clicked += delegate
+            // menu.
+            if (viewModel.SortViewModel != null)
             {
-                var menu = new NSMenu();
-                foreach (var sortOption in viewModel.Sorts)
-                {
-                    var menuItem = menu.AddItem(sortOption.Type.Localized, (sender, e) => {
-                        viewModel.Playlist.Sort.Type = sortOption.Type;
-                    });
-                    var imageName = sortOption.Equals(viewModel.Sort)
-                        ? "icon-menu-checkmark"
-                        : "icon-menu-blank";
+                viewModel.SortViewModel.PropertyChanged += (sender, e) => {
+                    _sortButton.StringValue = viewModel.SortViewModel.SelectedItem?.Title ?? string.Empty;
+                };
+            }
+            // A click opens the view model's sort menu.
+            _sortButton.Command = new MvxCommand(() => viewModel.OpenSortMenu.Execute(_sortButton));
 
-                    menuItem.Image = NSImage.ImageNamed(imageName);
-                }
-
-                // Positioning the popup at item 0, with x at the button's horizontal middle and y
-                // at 0, anchors the menu to the button. This assumes Sorts is non-empty; ItemAt(0)
-                // has nothing to return otherwise.
-                menu.PopUpMenu(menu.ItemAt(0), new CGPoint(_sortButton.Bounds.GetMidX(), 0), _sortButton);
-            };
-
-            tblView.BackgroundColor = WelleviaColors.MainBackgroundColor;
-            // The section list is emptied before the table source is attached, so the table starts
-            // from no rows rather than from stale ones.
-            viewModel.TracksInSection.Clear();
-            tblView.Source = new PlaylistTableSource(tblView, viewModel.TracksInSection, viewModel.Strings, true);
+            tblView.BackgroundColor = Colors.Background;
+            tblView.Source = new LibraryItemsViewSource(viewModel, tblView);
 
             // The backing field is set, not the property, so the search field's Hidden state is
             // left as is at this point.
-            _canEditPlaylist = viewModel.Playlist.CanEdit;
+            _canEditPlaylist = viewModel.CanEdit;
 
-            PlaylistTableStyle.SetTableDefaults(tblView);
+            tblView.AdjustMargisForBigSur();
 
-            // Only playlists of type Own cap the header container at 63 points high.
-            if (viewModel.Playlist.Type == MusicAvailabilityType.Own)
+            // Only the owner's playlists cap the header container at 63 points high.
+            if (viewModel.IsOwner)
             {
-                viewDescriptionPanelContainer.AddHeight(63, ConstraintRelation.LowerThanOrEqual);
+                viewDescriptionPanelContainer.HeightAnchor.ConstraintLessThanOrEqualToConstant(63).Active = true;
             }
         }
 

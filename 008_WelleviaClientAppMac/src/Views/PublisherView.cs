@@ -7,16 +7,13 @@ using MvvmCross.Binding.BindingContext;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 
-using wellevia.Mac.Views.Cells;
 
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Mac.Services;
-using Wellevia.ClientApp.Mac.Views.Cells;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Skeletons;
-using Wellevia.ClientApp.Mac.Helpers.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library;
@@ -26,6 +23,10 @@ namespace Wellevia.ClientApp.Mac.Views
 	[Register ("PublisherView")]
 	public partial class PublisherView : BaseViewController
     {
+        public PublisherView() : base("PublisherView")
+        {
+        }
+
         PublisherHeader _header;
 
         TabbedButton _btnTabDiscover;
@@ -67,20 +68,20 @@ namespace Wellevia.ClientApp.Mac.Views
 		{
             // Created before the binding sets so InitializeBindings can bind it to the library
             // view model.
-            _libraryView = new LibraryMusicSectionTabView() { ViewModel = ((PublisherViewModel)ViewModel).LibraryViewModel};
+            _libraryView = new LibraryMusicSectionTabView() { ViewModel = ((PublisherViewModel)ViewModel).LibraryModel};
 
 			MvxFluentBindingDescriptionSet<PublisherView, PublisherViewModel> set;
 			set = this.CreateBindingSet<PublisherView, PublisherViewModel> ();
 
 			set.Bind (_header).For (v => v.Title).To (vm => vm.Title).WithConversion("StringValue");
-            set.Bind(_header).For(v => v.Image).To(vm => vm.HeaderImageUrl);
+            set.Bind(_header).For(v => v.Image).To(vm => vm.HeaderCover);
             set.Bind(_header).For(v => v.HeaderGradientClicked).To(vm => vm.HeaderClickCommand);
             set.Bind(_header).For(v => v.HeaderSubTitle).To(vm => vm.HeaderSubTitle);
             set.Bind(_header).For(v => v.BackgroundGradient).To(vm => vm.BackgroundGradientViewModel);
             set.Bind(_header).For(v => v.BackgroundGradientData).To(vm => vm.BackgroundGradient);
             set.Bind(_header).For(v => v.ActionButtonVisibility).For(v => v.Hidden).To(vm => vm.SubscribeButtonVisibility).WithConversion("BoolInvert");
             set.Bind(_header).For(v => v.FollowingButton).For("Subviews").To(vm => vm.FollowingButton).WithConversion("ViewToSubViews");
-            set.Bind(_header).For(v => v.FollowersTitle).To(vm => vm.FollowersTitle).WithConversion("StringValue");
+            set.Bind(_header).For(v => v.FollowersTitle).To(vm => vm.Folowers).WithConversion("StringValue");
             set.Apply ();
 
             // A missing or unparsable setting parses as false, which hides the Discover tab.
@@ -95,7 +96,7 @@ namespace Wellevia.ClientApp.Mac.Views
             ((PublisherViewModel)ViewModel).MusicSectionVM.PropertyChanged += MusicSectionVm_PropertyChanged;
 
             // Hide / Show skeleton loading
-            if (((PublisherViewModel)ViewModel).SkeletonIsVisible)
+            if (((PublisherViewModel)ViewModel).IsSkeleton)
             {
                 // The skeleton is a fixed 260 by 260 square drawn over the header while loading.
                 _skeletonView = new ArtistSkeletonView(new CoreGraphics.CGRect(0f, 0f, 260f, 260f));
@@ -118,7 +119,7 @@ namespace Wellevia.ClientApp.Mac.Views
             set.Bind (_btnTabLibrary).For (v => v.Selected).To (vm => vm.MusicSectionVM.IsLibraryTabVisible).TwoWay ();
             set.Bind (_btnTabDiscover).For (v => v.Selected).To (vm => vm.MusicSectionVM.IsDiscoverTabVisible).TwoWay ();
 
-            set.Bind (_libraryView).To (vm => vm.LibraryViewModel);
+            set.Bind (_libraryView).To (vm => vm.LibraryModel);
 
             // Whenever HasMusic changes this overrides the settings-based choice made in
             // ViewDidLoad.

@@ -5,11 +5,7 @@ using Foundation;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.WeakSubscription;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Controls;
-using Wellevia.ClientApp.Mac.Controls.Tables.LibraryArtists;
-using Wellevia.ClientApp.ScorePlayer.Mac.Helpers;
-using Wellevia.Fonts;
-using RoundedBoxViewMac;
+using Wellevia.ClientApp.Core.ViewModels.Library;
 using Foundation;
 
 namespace Wellevia.ClientApp.Mac.Views
@@ -17,10 +13,10 @@ namespace Wellevia.ClientApp.Mac.Views
     public class SearchLibraryArtistView : LibraryTableView<SearchLibraryArtistViewModel>
     {
         /// <summary>
-        /// Search artist results reuse LibraryArtistsViewSource, the same row source as the library
+        /// Search artist results reuse LibraryItemsViewSource, the same row source as the library
         /// artists screen, so changes there affect both.
         /// </summary>
         protected override Func<NSTableView, SearchLibraryArtistViewModel, NSTableViewSource> GetTableSource =>
-            (arg1, vm) => new LibraryArtistsViewSource(vm, arg1);
+            (arg1, vm) => new LibraryItemsViewSource(vm, arg1);
     }
 }

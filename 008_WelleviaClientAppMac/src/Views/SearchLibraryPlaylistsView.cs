@@ -4,11 +4,7 @@ using CoreGraphics;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Controls;
-using Wellevia.ClientApp.Mac.Controls.Tables.SearchLibrary;
-using Wellevia.ClientApp.ScorePlayer.Mac.Helpers;
-using Wellevia.Fonts;
-using RoundedBoxViewMac;
+using Wellevia.ClientApp.Core.ViewModels.Library;
 using Foundation;
 
 namespace Wellevia.ClientApp.Mac.Views
@@ -20,6 +16,6 @@ namespace Wellevia.ClientApp.Mac.Views
         /// base defaults.
         /// </summary>
         protected override Func<NSTableView, SearchLibraryPlaylistsViewModel, NSTableViewSource> GetTableSource =>
-            (arg1, vm) => new SearchLibraryPlaylistsViewSource(vm, arg1);
+            (arg1, vm) => new LibraryItemsViewSource(vm, arg1);
     }
 }

@@ -1,10 +1,7 @@
 using System;
 using AppKit;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Utilities;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Tables.Libraries.Playlists;
-using Wellevia.ClientApp.Mac.Tables.LibraryTracks.Shared;
 
 
 namespace Wellevia.ClientApp.Mac.Views
@@ -19,16 +16,13 @@ namespace Wellevia.ClientApp.Mac.Views
         protected override bool IsToolbarContextMenuVisible => true;
 
         /// <summary>
-        /// Forwards play and open-sheet-music clicks from each row to the view model.
+        /// Rows show the shared items; clicking one opens it.
         /// </summary>
         protected override Func<NSTableView, SharedMusicViewModel, NSTableViewSource> GetTableSource =>
             (view, vm) =>
             {
-                var source = new SharedPlaylistTableSource(view);
-
-                source.PlayClicked += vm.PlayPlaylist;
-
-                source.OpenSheetMusic += vm.OpenSheetMusic;
+                // Each row's item opens itself through its own click command.
+                var source = new LibraryItemsViewSource(vm, view);
 
                 return source;
             };

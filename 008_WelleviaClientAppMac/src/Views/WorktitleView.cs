@@ -10,14 +10,11 @@ using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Helpers;
-using Wellevia.ClientApp.Mac.Helpers.Extensions;
-using Wellevia.ClientApp.Mac.Views.AutoCreate;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
+using MvvmCross.Platforms.Mac.Binding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.Delegates;
 using Wellevia.ClientApp.Mac.Views.Skeletons;
-using wellevia.Mac.Helpers;
-using wellevia.Mac.Helpers.Extensions;
-using wellevia.Mac.Views.CustomControls.Label;
 using Serilog;
 using SkiaSharp;
 using SkiaSharp.Views.Mac;
@@ -27,6 +24,10 @@ namespace Wellevia.ClientApp.Mac.Views
     [Register ("WorktitleView")]
     public partial class WorktitleView : BaseViewController
     {
+        public WorktitleView() : base("WorktitleView")
+        {
+        }
+
         private RoundedButton _btnSave;
         private RoundedButton _btnAction;
         private RoundedButton _btnPrint;
@@ -94,7 +95,7 @@ namespace Wellevia.ClientApp.Mac.Views
             if(string.IsNullOrWhiteSpace (this._currentDescription))
             {
                 LblMore.Hidden = true;
-                MoreSectionClickAreaView.IsEnabled = false;
+                MoreSectionClickAreaView.Enabled = false;
                 return;
             }
 
@@ -118,10 +119,10 @@ namespace Wellevia.ClientApp.Mac.Views
             if (tryTextField.Frame.Height > 59f)
             {
                 LblMore.Hidden = false;
-                MoreSectionClickAreaView.IsEnabled = true;
+                MoreSectionClickAreaView.Enabled = true;
             }else{
                 LblMore.Hidden = true;
-                MoreSectionClickAreaView.IsEnabled = false;
+                MoreSectionClickAreaView.Enabled = false;
             }
         }
 
@@ -157,7 +158,7 @@ namespace Wellevia.ClientApp.Mac.Views
                     btnViewAllPartsPlaceholder.Hidden = true;
 
                     LblMore.Hidden = true;
-                    MoreSectionClickAreaView.IsEnabled = false;
+                    MoreSectionClickAreaView.Enabled = false;
                     LblMore.StringValue = "Hide parts";
 
                     // Runs after LblMore was hidden above, so a long description shows the link
@@ -166,9 +167,8 @@ namespace Wellevia.ClientApp.Mac.Views
 
                     // A fresh delegate and data source are set on every assignment so the table
                     // always reflects the latest list before reloading.
-                    tblParts.Delegate = new MoreTableDelegate();
-                    tblParts.DataSource = new DataSourceAutoCreatingDatasource<InstrumentationModel> (_image);
-                    ((DataSourceAutoCreatingDatasource<InstrumentationModel>)tblParts.DataSource).AddAutoCreateFor<InstrumentationModel, InstrumentationCell> ();
+                    tblParts.RowHeight = 50f;
+                    tblParts.Source = LibraryItemsTableSource<InstrumentationModel, InstrumentationCell>.Create (tblParts, _image);
 
                     tblParts.ReloadData ();
 
@@ -196,7 +196,7 @@ namespace Wellevia.ClientApp.Mac.Views
                     btnViewAllPartsPlaceholder.Hidden = true;
 
                     LblMore.Hidden = true;
-                    MoreSectionClickAreaView.IsEnabled = false;
+                    MoreSectionClickAreaView.Enabled = false;
                     LblMore.StringValue = "Hide parts";
 
                     CalculateMoreSection ();
@@ -217,33 +217,30 @@ namespace Wellevia.ClientApp.Mac.Views
             var set = this.CreateBindingSet<WorktitleView, WorktitleViewModel> ();
 
             set.Bind (titleLabel).To (vm => vm.Title).WithConversion("StringValue");
-            set.Bind (nameLabel).To (vm => vm.ParentWorkTitle).WithConversion ("StringValue");
+            set.Bind (nameLabel).To (vm => vm.WorktitleTitle).WithConversion ("StringValue");
             set.Bind (lblParts).To(vm => vm.Title).WithConversion("UpcaseStringValue");
-            set.Bind (lblSubtitle).For(v => v.Hidden).To( vm => vm.Subtitle).WithConversion("IsEmpty").WithFallback(0);
-            set.Bind (lblSubtitle).To(vm => vm.Subtitle).WithConversion("StringValue");
+            set.Bind (lblSubtitle).For(v => v.Hidden).To( vm => vm.SubTitle).WithConversion("IsEmpty").WithFallback(0);
+            set.Bind (lblSubtitle).To(vm => vm.SubTitle).WithConversion("StringValue");
 
-            set.Bind (this).For("Image").To(x => x.WorkTitleInstrumentationPreviews);
-            set.Bind(this).For("IsAllPartsExpanded").To(x => x.IsBrowingAllImage);
+            set.Bind (this).For("Image").To(x => x.InstrumentationIcons);
+            set.Bind(this).For("IsAllPartsExpanded").To(x => x.IsAllPartsExpanded);
 
             set.Bind (this).For("CurrentDescription").To(x => x.Description);
 
-            set.Bind (artistLabel).To (vm => vm.Artist.Name).WithConversion("StringValue");
-            set.Bind (publisherLabel).To(vm => vm.Publisher.Name).WithConversion("StringValue");
+            set.Bind (artistLabel).To (vm => vm.Artist).WithConversion("StringValue");
+            set.Bind (publisherLabel).To(vm => vm.Publisher).WithConversion("StringValue");
 
-            set.Bind (lblCopyright).For (v => v.Hidden).To (vm => vm.License).WithConversion("IsEmpty").WithFallback(0);
-            set.Bind (lblCopyright).To (vm => vm.License).WithConversion("StringValue");
+            set.Bind (lblCopyright).For (v => v.Hidden).To (vm => vm.CopyrightTitle).WithConversion("IsEmpty").WithFallback(0);
+            set.Bind (lblCopyright).To (vm => vm.CopyrightTitle).WithConversion("StringValue");
             set.Bind (editionLabel).To (vm => vm.Edition).WithConversion("StringValue");
             set.Bind (genreLabel).To (vm => vm.Genre).WithConversion("StringValue");
-            set.Bind (lblRestricted).To (vm => vm.RestrictedStatusMessage).WithConversion("StringValue");
+            set.Bind (lblRestricted).For (MvxMacPropertyBinding.NSView_Visible).To (vm => vm.IsRestricted);
 
-            set.Bind (instrumentationLable).For("Hidden").To(vm => vm.WorkTitleInstrumentationPreviews).WithConversion("IsEmpty");
+            set.Bind (instrumentationLable).For("Hidden").To(vm => vm.Instrumentation).WithConversion("IsEmpty");
 
-            set.Bind (headerCoverImage).For(x => x.ImageFrontalPadding).To(vm => vm.InstrumentImageFrontalPadding);
-            set.Bind (headerCoverImage).For(x => x.ImagePath).To(vm => vm.ViewModel.DefaultImage);
+            set.Bind (headerCoverImage).For(x => x.ImagePath).To(vm => vm.HeaderCover);
 
-            set.Bind(followingView).For("Subviews").To(vm => vm.FollowingButton).WithConversion("ViewToSubViews");
-
-            set.Bind (MoreSectionClickAreaView).To (x => x.ToggleMoreCommand);
+            set.Bind (MoreSectionClickAreaView).To (x => x.ShowDescriptionCommand);
 
             set.Apply ();
 
@@ -256,10 +253,10 @@ namespace Wellevia.ClientApp.Mac.Views
             }
 
             // Hide / Show skeleton loading
-            viewContainerTblParts.Hidden = ((WorktitleViewModel)ViewModel).SkeletonIsVisible;
+            viewContainerTblParts.Hidden = ((WorktitleViewModel)ViewModel).IsSkeleton;
             // The skeleton is sized to the cover image frame and added on top of it while the view
             // model reports loading.
-            if (((WorktitleViewModel)ViewModel).SkeletonIsVisible)
+            if (((WorktitleViewModel)ViewModel).IsSkeleton)
             {
                 _skeletonView = new WorktitleSkeletonView(headerCoverImage.Frame);
                 headerCoverImage.AddSubview(_skeletonView);
@@ -270,17 +267,13 @@ namespace Wellevia.ClientApp.Mac.Views
 
         protected override void InitializeCustomViews ()
         {
-            headerCoverImage.CornerRadius = 3;
+            headerCoverImage.SetCornerRadius (3);
 
-            viewWithCommandInstrumentation.Menu = new DefaultContextMenu (((WorktitleViewModel)ViewModel).PartsContextMenu);
+            viewWithCommandInstrumentation.Command = ((WorktitleViewModel)ViewModel).ShowContextMenuCommand;
 
-            // The profile image is unbound first so its path comes only from the publisher
-            // thumbnail set below and not from a binding.
-            profilePhotoImage.Unbind ();
-
-            profilePhotoImage.ImagePath = ((WorktitleViewModel)ViewModel).Publisher.ThumbnailUrl;
-            profilePhotoImage.CornerRadius = 3;
-            profilePhotoImage.ImageFrontalPadding = 8;
+            // The profile image shows the work title's cover.
+            profilePhotoImage.ImagePath = ((WorktitleViewModel)ViewModel).Cover;
+            profilePhotoImage.SetCornerRadius (3);
 
             // Forces a layout pass now so frames used later, such as the cover image frame for the
             // skeleton, are current.
@@ -304,30 +297,23 @@ namespace Wellevia.ClientApp.Mac.Views
             for (var i = 0; i < _image.Count; i++) {
                 var subView = (MvxCachedImageView)imgContainer.Subviews [i];
                 SKImage image;
-                using (var obs = new BindingContext(null, images [i]))
-                using (var bindableInstumentName = new BindingObjectBindable("Name").Apply(obs))
-                using (var bindableThumbnailUrl = new BindingObjectBindable("ThumbnailUrl").Apply(obs))
                 {
-                    subView.ImageFrontalPadding = 9;
-
-                    // Requests a 35 by 35 thumbnail URL; an empty result skips the part, leaving
-                    // that image view with whatever image and tooltip it had.
-                    PicasaUrlUtil.GetResizedUrlAndSize(bindableThumbnailUrl.Value as string, 35, 35, true, out var resizedUrl, out var _, out var _);
-
-                    if (string.IsNullOrWhiteSpace(resizedUrl)) {
+                    // An empty icon name skips the part, leaving that image view with whatever
+                    // image and tooltip it had.
+                    var icon = images [i].Icon;
+                    if (string.IsNullOrWhiteSpace(icon)) {
                         continue;
                     }
-                    image = SKImage.FromEncodedData (resizedUrl);
-                    if(image != null) {
-                        subView.Image = image.ToNSImage ();
+                    var nsImage = NSImage.ImageNamed (icon.ToLower () + ".png");
+                    if(nsImage != null) {
+                        subView.Image = nsImage;
                     } else {
-                        // A failed decode is logged and the bundled default instrument image is
+                        // A missing image is logged and the bundled default instrument image is
                         // shown in its place.
                         Mvx.IoCProvider.Resolve<ILogger>().Error("Could not load instrumentation image");
                         subView.Image = NSImage.ImageNamed ("default_instrument_image");
                     }
-                    subView.ToolTip = (bindableInstumentName.Value as string);
-                    subView.InitializePersistentStateToolTip (_image [i].Name);
+                    subView.ToolTip = icon;
                 }
             }
         }

@@ -57,6 +57,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
 
         public string DownloadError { get; set; }
 
+        /// <summary>
+        /// Failed download attempts of the background downloader since the last success.
+        /// </summary>
+        public int RetryCount { get; set; }
+
         public bool IsOfflineAvailable { get; set; }
 
         public string TokenId { get; set; }

@@ -23,5 +23,12 @@ namespace MvvmCross.IoC
         {
             ioc.RegisterSingleton(interfaceType, () => ioc.IoCConstruct(type));
         }
+
+        /// <summary>Calls the action with the resolved T once T is registered (at once if it already is).</summary>
+        public static void CallbackWhenRegistered<T>(this IMvxIoCProvider ioc, Action<T> action)
+            where T : class
+        {
+            ioc.CallbackWhenRegistered<T>(() => action(ioc.Resolve<T>()));
+        }
     }
 }

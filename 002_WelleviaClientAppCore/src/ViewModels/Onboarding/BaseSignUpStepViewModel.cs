@@ -102,6 +102,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public ReadOnlyCollection<LoginButtonItem> SignupButtonItems
         {
+            get => _signupButtonItems?.AsReadOnly();
             set
             {
                 // The list is copied so later changes to the caller's collection don't reach this

@@ -117,6 +117,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             {
                 _emailValidationMessage = value;
                 RaisePropertyChanged(nameof(EmailValidationMessage));
+                RaisePropertyChanged(nameof(IsEmailInvalid));
             }
         }
 
@@ -139,6 +140,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             {
                 _passwordValidationMessage = value;
                 RaisePropertyChanged(nameof(PasswordValidationMessage));
+                RaisePropertyChanged(nameof(IsPasswordInvalid));
+                RaisePropertyChanged(nameof(IsPasswordValid));
             }
         }
 
@@ -147,6 +150,28 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// characters.
         /// </summary>
         public bool CanLogin => IsValid(nameof(Email)) && IsValid(nameof(Password));
+
+        public bool IsEmailInvalid => !string.IsNullOrEmpty(EmailValidationMessage);
+
+        /// <summary>
+        /// A password the server refused (or that breaks the rules) shows the magic-link offer in
+        /// place of forgot-password.
+        /// </summary>
+        public bool IsPasswordInvalid => !string.IsNullOrEmpty(PasswordValidationMessage);
+
+        public bool IsPasswordValid => !IsPasswordInvalid;
+
+        public string WelcomeBackLabel => AppResource.Onboarding_WelcomeBack;
+
+        public string EmailPlaceholder => AppResource.Onboarding_EmailAddress;
+
+        public string PasswordPlaceholder => AppResource.Onboarding_Password;
+
+        public string LoginButtonTitle => AppResource.Login;
+
+        public string ForgotPasswordButtonTitle => AppResource.Onboarding_ForgotPassword;
+
+        public string GetMagicLinkButtonTitle => AppResource.GetYourMagicLink;
 
         /// <inheritdoc />
         public override void ViewDisappearing()

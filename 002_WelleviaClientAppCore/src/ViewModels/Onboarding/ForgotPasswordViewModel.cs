@@ -81,6 +81,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// </summary>
         public bool CanSubmit => _validator.GetValidationErrorForField(nameof(Email)) == null;
 
+        /// <summary>
+        /// Tells the user that a reset link will be e-mailed.
+        /// </summary>
+        public string PasswordResetConfirmation => AppResource.RequestResetPasswordMsg;
+
         #endregion
 
         #region EmailValidationMessage

@@ -15,7 +15,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         [StringLengthValidation(1, 512, "NameLengthValidation", MessageSeverity.Error, Order = 2)]
         public string OrderId
         {
-            // Setting OrderId runs the validation attributes above; there is no getter.
+            get => _orderId;
+            // Setting OrderId runs the validation attributes above.
             set => SetValidatedProperty(ref _orderId, value, nameof(OrderId));
         }
     }

@@ -173,6 +173,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public bool ShowHiddenPages
         {
+            get => _showHiddenPages;
             set
             {
                 _showHiddenPages = value;

@@ -1,10 +1,9 @@
 using System;
 using System.Runtime.CompilerServices;
-using Wellevia.ClientApp.Core.Controls;
 using Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers;
+using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Wellevia.DynamicSymbols;
-using PCLCrypto;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -21,6 +20,54 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             InitializeComponent();
         }
 
+        public AddAnnotationLayerViewModel ViewModel { get; private set; }
+
+        public AddAnnotationLayerMode Mode { get; private set; }
+
+        public void Init(ILayerManager layerManager)
+        {
+            ViewModel = new AddAnnotationLayerViewModel(layerManager);
+            ViewModel.OnModifiedSuccess += (sender, e) => OnLayerModified?.Invoke(this, e);
+            ViewModel.Closed += Handle_ClosedTapped;
+            BindingContext = ViewModel;
+        }
+
+        /// <summary>
+        /// Prepares the dialog for a new layer.
+        /// </summary>
+        public void SetPresenter()
+        {
+            Mode = AddAnnotationLayerMode.Add;
+            ViewModel.Layer = null;
+            NameEntry.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// Prepares the dialog for renaming the given layer and shows it.
+        /// </summary>
+        public void SetPresenter(AnnotationLayer layer)
+        {
+            Mode = AddAnnotationLayerMode.Modify;
+            ViewModel.Layer = layer;
+            Layer = layer;
+            IsVisible = true;
+        }
+
+        public void UnsetPresenter()
+        {
+            Mode = AddAnnotationLayerMode.PresenterHidden;
+            IsVisible = false;
+        }
+
+        /// <summary>
+        /// Shows the dialog unless a rename is already shown.
+        /// </summary>
+        public void OpenIfNotModified()
+        {
+            if (Mode != AddAnnotationLayerMode.Modify)
+                IsVisible = true;
+        }
+
         /// <summary>
         /// Write-only; only the name is copied into the entry, and a null value throws.
         /// </summary>
@@ -32,25 +79,27 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             }
         }
 
-        /// <summary>
-        /// Assumes the thumbnail grid already holds a SingleSynopticControl as its first child,
-        /// otherwise the cast or index fails.
-        /// </summary>
-        public ControlSettings Settings
-        {
-            set
-            {
-                var gridChild1 = (SingleSynopticControl)destinationScoreThumbnail.Children[0];
-                gridChild1.SetCanvas(value);
-                // Font size scales with the settings' text scaling and bounding height relative to
-                // the canvas row height.
-                NameEntry.FontSize = DeviceExtensions.CalculateFontSize(value.TextScaling, value.BoundingRect.Height, canvasHeight.Height);
-            }
-        }
-
         void Handle_ClosedTapped(object sender, EventArgs e)
         {
             OnClose?.Invoke(this, e);
+        }
+
+        private Entry NameEntry;
+
+        /// <summary>
+        /// Builds the dialog the markup would hold: the layer name entry bound to the view
+        /// model's name, the create/rename button and the close button.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            NameEntry = new Entry { Placeholder = "Layer name" };
+            NameEntry.SetBinding(Entry.TextProperty, nameof(AddAnnotationLayerViewModel.Name), BindingMode.OneWayToSource);
+            var addButton = new Button();
+            addButton.SetBinding(Button.TextProperty, nameof(AddAnnotationLayerViewModel.ButtonLabel));
+            addButton.SetBinding(Button.CommandProperty, nameof(AddAnnotationLayerViewModel.AddOrUpdateLayer));
+            var closeButton = new Button { Text = "Close" };
+            closeButton.Clicked += Handle_ClosedTapped;
+            Content = new StackLayout { Children = { NameEntry, addButton, closeButton } };
         }
     }
 }

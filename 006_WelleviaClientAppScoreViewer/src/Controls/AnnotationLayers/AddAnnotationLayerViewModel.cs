@@ -1,5 +1,7 @@
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using System;
+using System.Linq;
+using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -23,8 +25,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         private  ControlSettings _settings;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public AddAnnotationLayerViewModel()
+        public AddAnnotationLayerViewModel(ILayerManager layerManager)
         {
+            _layerManager = layerManager;
             _addOrUpdateLayer = new Command(OnAddOrUpdateLayer);
         }
         public event EventHandler<EventArgs> OnModifiedSuccess
@@ -34,14 +37,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove => _onModifiedSuccess -= value;
         }
+        public event EventHandler<EventArgs> Closed;
+
+        public void Close() => Closed?.Invoke(this, EventArgs.Empty);
+
         public ICommand AddOrUpdateLayer { [MethodImpl(MethodImplOptions.NoInlining)] get => _addOrUpdateLayer; }
-        public AnnotationLayer Layer { set => _layer = value; }
-        public string HeadingLabel { set => _headingLabel = value; }
-        public string ButtonLabel { set => _buttonLabel = value; }
-        public bool CanCreateLayer { set => _canCreateLayer = value; }
-        public string Name { set => _name = value; }
-        public Color CreateLayerBtnColor { set => _createLayerBtnColor = value; }
-        public ControlSettings Settings { set => _settings = value; }
+        public AnnotationLayer Layer { get => _layer; set => _layer = value; }
+        public string HeadingLabel { get => _headingLabel; set => _headingLabel = value; }
+        public string ButtonLabel { get => _buttonLabel; set => _buttonLabel = value; }
+        public bool CanCreateLayer { get => _canCreateLayer; set => _canCreateLayer = value; }
+        public string Name { get => _name; set => _name = value; }
+        public Color CreateLayerBtnColor { get => _createLayerBtnColor; set => _createLayerBtnColor = value; }
+        public ControlSettings Settings { get => _settings; set => _settings = value; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ToggleCreateBtnAvailability(string value) { }
@@ -55,14 +62,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
                 // A non-null Layer selects rename over create.
                 if (_layer != null)
                 {
-                    await _layerManager.UpdateAnnotationLayer(_name);
+                    _layerManager.Layers.First(l => l.Id == _layer.LayerId).Name = _name;
                     layerId = _layer.LayerId;
                 }
                 else
                 {
-                    var layer = await _layerManager.CreateAnnotationLayer(_name);
+                    var layer = new Layer(_name);
+                    _layerManager.AddLayer(layer);
                     layerId = layer.Id;
                 }
+                _onModifiedSuccess?.Invoke(this, EventArgs.Empty);
             }
             catch
             {

@@ -66,14 +66,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         public string LayerId => _layer.Id;
         public Color LayerBackGroundColor { get; set; }
         public Color IconTintColor { get; set; }
-        public string Name { set => _name = value; }
-        public string Description { set => _description = value; }
-        public bool IsVisible { set => _isVisible = value; }
-        public bool IsActive { set => _isActive = value; }
-        public bool DisplayActiveTickIcon { set => _displayActiveTickIcon = value; }
-        public bool DisplayShowIcon { set => _displayShowIcon = value; }
-        public bool DisplayHideIcon { set => _displayHideIcon = value; }
-        public bool IsBookmarkLayer { set => _isBookmarkLayer = value; }
+        public string Name { get => _name; set => _name = value; }
+        public string Description { get => _description; set => _description = value; }
+        public bool IsVisible { get => _isVisible; set => _isVisible = value; }
+        public bool IsActive { get => _isActive; set => _isActive = value; }
+        public bool DisplayActiveTickIcon { get => _displayActiveTickIcon; set => _displayActiveTickIcon = value; }
+        public bool DisplayShowIcon { get => _displayShowIcon; set => _displayShowIcon = value; }
+        public bool DisplayHideIcon { get => _displayHideIcon; set => _displayHideIcon = value; }
+        public bool IsBookmarkLayer { get => _isBookmarkLayer; set => _isBookmarkLayer = value; }
         public bool IsTemporary { get; internal set; }
+        /// <summary>
+        /// Active only until another layer is chosen (a layer picked for a moment, not selected).
+        /// </summary>
+        public bool IsTemporaryActive { get; set; }
     }
 }

@@ -4,13 +4,13 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using KdaViewer;
+using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Models;
-using Wellevia.ClientApp.ScoreViewer.rtf;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 
@@ -45,7 +45,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
 
             // Any change to the bookmark layers rebuilds the whole list, so the order set in
             // LoadLayers is restored each time.
-            _bookmarkManager.BookMarkLayers.CollectionChanged += (s, e) => {
+            _bookmarkManager.BookmarkLayerChanged += (s, e) => {
                 LoadLayers();
             };
 
@@ -59,7 +59,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
             // unchanged.
             SetBookmarkLayer = new MvxCommand<object>(p => {
                 if (p == null) {
-                    LayerHelper.ResetEraseMode(_viewState.Layers);
                     return;
                 }
 
@@ -72,9 +71,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
                 var layerId = (string)p;
 
                 // don't allow erasing an inactive annotation
-                if (_activeLayer.Id != layerId) {
-                    InformationContainerViewModel.ShowInformation(I18N.AnnotationLayers.INACTIVE_ERASE_MESSAGE);
-
+                if (_activeLayer.LayerId != layerId) {
                     return;
                 }
 
@@ -118,62 +115,63 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
             };
         }
 
-        /// <summary>
-        /// Subscriptions go through WeakEventHandlerManager, so subscribers are not kept alive only
-        /// by this view model.
-        /// </summary>
         public event EventHandler<AnnotationLayersUpdatedEventArgs> AnnotationLayersUpdated {
-            add { WeakEventHandlerManager.AddEventHandler(ref _annotationLayersUpdated, value); }
-            remove { WeakEventHandlerManager.RemoveEventHandler(ref _annotationLayersUpdated, value); }
+            add { _annotationLayersUpdated += value; }
+            remove { _annotationLayersUpdated -= value; }
         }
 
         public event EventHandler<OnModifyLayerEventArgs> OnModifyLayer {
-            add { WeakEventHandlerManager.AddEventHandler(ref _onModifyLayer, value); }
-            remove { WeakEventHandlerManager.RemoveEventHandler(ref _onModifyLayer, value); }
+            add { _onModifyLayer += value; }
+            remove { _onModifyLayer -= value; }
         }
 
-        public bool ContextMenuVisibility { set { Set(ref _contextMenuVisibility, value); } }
+        public bool ContextMenuVisibility { set { SetProperty(ref _contextMenuVisibility, value); } }
 
 
         public ICommand ToggleLayerVisibility { get; }
         public ICommand SetBookmarkLayer { get; }
-        public bool ShowIcons { set => Set(ref _showIcons, value); }
+        public bool ShowIcons { set => SetProperty(ref _showIcons, value); }
 
-        public bool DisableInputs { set => Set(ref _disableInputs, value); }
+        public bool DisableInputs { set => SetProperty(ref _disableInputs, value); }
 
-        public bool ShowBookmarkFlags { set => Set(ref _showBookmarkFlags, value); }
+        public bool ShowBookmarkFlags { set => SetProperty(ref _showBookmarkFlags, value); }
 
         public ICommand MakeLayerActive { get; }
         public ICommand ModifyLayer { get; }
         public ICommand DeleteLayer { get; }
 
         public ObservableCollection<AnnotationLayer> ListOfAnnotationLayers => _listOfAnnotationLayers;
-        public AnnotationLayer ActiveLayer { set { Set(ref _activeLayer, value); } }
+        public AnnotationLayer ActiveLayer { set { SetProperty(ref _activeLayer, value); } }
 
-        public bool CanExecute { set { Set(ref _canExecute, value); } }
+        public bool CanExecute { set { SetProperty(ref _canExecute, value); } }
 
-        public ControlSettings Settings { set => Set(ref _settings, value); }
+        public ControlSettings Settings { set => SetProperty(ref _settings, value); }
 
         public void LoadLayers() {
             _listOfAnnotationLayers.Clear();
-            // The second OrderByDescending replaces the date ordering as the primary key, so the
-            // date only breaks ties left by favorite and calculated. The result: favorites first,
-            // then non-calculated layers (key 1 sorts above 0), then newest saved date.
-            var layers = _viewState.Layers.OrderByDescending(x => _bookmarkManager.GetLayerDateSaved(x.Id)).OrderByDescending(x => _layerManager.IsFavorite(x.Id)).ThenByDescending(x => x.Calculated ? 0 : 1);
+            // Newest saved date first.
+            var layers = _layerManager.Layers.OrderByDescending(x => x.UpdatedAt);
             foreach (var layer in layers) {
-                _listOfAnnotationLayers.Add(layer);
+                _listOfAnnotationLayers.Add(new AnnotationLayer(layer));
             }
+        }
+
+        /// <summary>
+        /// A layer was changed elsewhere: the list is loaded again.
+        /// </summary>
+        public void OnLayerUpdated(object sender) {
+            LoadLayers();
         }
 
         public void SetupActiveLayer(string layerId, bool temporary) {
             // If no layer matches, null reaches ResetActiveLayer, which dereferences it.
-            var activeLayer = ListOfAnnotationLayers.FirstOrDefault(x => x.Id == layerId);
+            var activeLayer = ListOfAnnotationLayers.FirstOrDefault(x => x.LayerId == layerId);
 
             ResetActiveLayer(activeLayer, temporary);
         }
 
         private void _viewState_NavigationModeChanged(object sender, NavigationModeChangeEventArgs e) {
-            if (e.NewMode == KdaNavigationMode.Scroll) {
+            if (!e.IsNavigationMode) {
                 ContextMenuVisibility = false;
             }
         }
@@ -183,13 +181,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
 
             // When the toggled layer is the active one, its visibility is flipped here and flipped
             // again below, because the same instance is also found in the list.
-            if (_activeLayer != null && _activeLayer.Id == layerId) {
+            if (_activeLayer != null && _activeLayer.LayerId == layerId) {
                 _activeLayer.IsTemporaryActive = false;
                 _activeLayer.IsActive = true;
                 _activeLayer.IsVisible = !_activeLayer.IsVisible;
             }
 
-            var layer = _listOfAnnotationLayers.FirstOrDefault(x => x.Id == layerId);
+            var layer = _listOfAnnotationLayers.FirstOrDefault(x => x.LayerId == layerId);
             // Throws if the id is not in the list.
             layer.IsVisible = !layer.IsVisible;
 
@@ -227,11 +225,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
                 l.IsTemporaryActive = false;
             }
 
-            // disable erase mode for all non-selected layers
-            if (!temporary) {
-                LayerHelper.ResetEraseMode(_viewState.Layers.Where(l => l.Id != _activeLayer.Id));
-            }
-
             _annotationLayersUpdated?.Invoke(this, null);
         }
 
@@ -241,18 +234,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
                 ContextMenuVisibility = false;
             });
 
-            BaseViewModel.ShowPipMessage("Update local layer file",
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(
                 () => {
                     var layerDelete = (string)x;
-                    var itemInstance = _layerManager.GetGroupedItems().FirstOrDefault(p => p.HasAnnotationLayer(layerDelete));
-                    var instance = itemInstance?.GetAnnotationLayerInstance(layerDelete);
-                    instance?.DeleteAnnotationLayer(layerDelete);
+                    _layerManager.DeleteLayer(layerDelete);
 
                     // The deleted layer may still be visible here and become active just before it
                     // is removed from the list.
                     ResetActiveLayer(ListOfAnnotationLayers.FirstOrDefault(l => l.IsVisible));
 
-                    _listOfAnnotationLayers.Remove(ListOfAnnotationLayers.FirstOrDefault(l => l.Id == layerDelete));
+                    _listOfAnnotationLayers.Remove(ListOfAnnotationLayers.FirstOrDefault(l => l.LayerId == layerDelete));
                     anAction();
                 });
         }
@@ -265,10 +256,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
             }
 
             var layerId = (string)layerParam;
-            var itemInstance = _layerManager.GetGroupedItems().FirstOrDefault(p => p.HasAnnotationLayer(layerId));
-            var instance = itemInstance?.GetAnnotationLayerInstance(layerId);
-            var layerInstance = instance?.GetAnnotationLayer(layerId);
-            var layer = _viewState.Layers.FirstOrDefault(l => l.Id == layerId);
+            var layerInstance = _layerManager.Layers.FirstOrDefault(l => l.Id == layerId);
+            var layer = _listOfAnnotationLayers.FirstOrDefault(l => l.LayerId == layerId);
 
             // Unknown ids are ignored silently, with no event raised.
             if (layerInstance == null) {
@@ -276,48 +265,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
             }
 
             _onModifyLayer?.Invoke(this, new OnModifyLayerEventArgs {
-                   Instrument = _bookmarkManager.BookmarkDatasource.Instrument.KdaStoreItem as DocumentAnnotation,
-                   LayerInstance = layerInstance,
                    Layer = layer
                });
 
         }
-
-        /// <summary>
-        /// Selecting the same feedback again toggles it off and returns to Scroll mode; selecting a
-        /// different one keeps Overlay.
-        /// </summary>
-        private void SetControlModeOverlay(object p) {
-            _viewState.NavigationMode = KdaNavigationMode.Overlay;
-            if (SpenBehavior.SelectedFeedback != (SpenFeedbackBase)p) {
-                SpenBehavior.SelectedFeedback = (SpenFeedbackBase)p;
-
-                _viewState.NavigationMode = KdaNavigationMode.Overlay;
-                return;
-            }
-            SpenBehavior.SelectedFeedback = null;
-            _viewState.NavigationMode = KdaNavigationMode.Scroll;
-        }
-
-        private void SetMoveConnectedObjects(object p) {
-            _viewState.MoveConnectedStrokes = !_viewState.MoveConnectedStrokes;
-        }
-
-        /// <summary>
-        /// Same toggle as the overlay mode, but deselecting switches to SelectText instead of
-        /// Scroll.
-        /// </summary>
-        private void SetSelectTextMode(object p) {
-            _viewState.NavigationMode = KdaNavigationMode.Overlay;
-            if (SpenBehavior.SelectedFeedback != (SpenFeedbackBase)p) {
-                SpenBehavior.SelectedFeedback = (SpenFeedbackBase)p;
-
-                _viewState.NavigationMode = KdaNavigationMode.Overlay;
-                return;
-            }
-            SpenBehavior.SelectedFeedback = null;
-            _viewState.NavigationMode = KdaNavigationMode.SelectText;
-        }
-
     }
 }

@@ -1,16 +1,15 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 using Wellevia.ClientApp.Core;
-using Wellevia.ClientApp.Core.Conversion;
-using Wellevia.ClientApp.Core.Model;
-using Wellevia.ClientApp.Core.Tasks;
-using Wellevia.ClientApp.ScoreViewer.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.DynamicSymbols;
-using Wellevia.DynamicSymbols.Models.Scores;
 using Wellevia.Platform.Contracts;
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -33,6 +32,28 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
 
         public AnnotationLayerViewModel ViewModel { get; private set; }
 
+        /// <summary>
+        /// The layer last opened from the list, Guid.Empty when none (or when its id is no Guid).
+        /// </summary>
+        public Guid JustOpenedLayerGuid { get; set; }
+
+        public AnnotationLayerMode AnnotationLayerMode { get; private set; }
+
+        /// <summary>
+        /// Shows the layer list, loaded afresh, for the given page.
+        /// </summary>
+        public void SetPresenter(int pageNumber, BookmarkState bookmarkState)
+        {
+            AnnotationLayerMode = AnnotationLayerMode.Default;
+            ViewModel?.LoadLayers();
+            IsVisible = true;
+        }
+
+        public void UnsetPresenter()
+        {
+            IsVisible = false;
+        }
+
         public Thickness ControlGridMargin
         {
             set
@@ -42,48 +63,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         }
 
         //Public entry point
-        public void Init()
+        public void Init(IKdaViewState kdaViewState, IBookmarkManager bookmarkManager)
         {
-            ViewModel = new AnnotationLayerViewModel();
+            ViewModel = new AnnotationLayerViewModel(kdaViewState, bookmarkManager, bookmarkManager);
             BindingContext = ViewModel;
         }
 
         /// <summary>
-        /// Replaces the settings' tile priority function and controls, then adds a new canvas to
-        /// the thumbnail grid at column 0, row 1.
+        /// Replaces the settings' controls, then adds a new canvas to the thumbnail grid at column
+        /// 0, row 1.
         /// </summary>
         internal void Load(ControlSettings settings)
         {
-            // Database reads run under the shared disk lock so they do not overlap other disk
-            // syncs.
-            settings.RequestNewTilePriorityFunc = async (query) =>
-            {
-                await SuperLock.SingleInstance.SyncDiskLock.WaitAsync(CancellationToken.None);
-                try
-                {
-                    var score = WelleviaDatabase.Instance.GetScoreSetByScoreId(query.ScoreId);
-                    var renderTask = WelleviaDatabase.Instance.GetRenderingTaskByScoreId(query.ScoreId);
-
-                    // A null score here throws and falls to the catch, which yields the lowest
-                    // priority.
-                    var priority = query.GetPriority(score.Id, renderTask);
-
-                    return priority;
-                }
-                catch (Exception ex) 
-                {
-                    DependencyResolver.Resolve<ILoggingService>()
-                                      .Error(LogContext.App, nameof(AnnotationLayers), $"WelleviaDatabase error: {ex}");
-                }
-                finally
-                {
-                    // Released in finally so a failed lookup never leaves the disk lock held.
-                    SuperLock.SingleInstance.SyncDiskLock.Release();
-                }
-                // Reached only after an exception, giving the tile the lowest possible priority.
-                return int.MaxValue;
-            };
-
             // Cleared first so repeated loads leave one canvas registered in the settings.
             settings.Controls.Clear();
             var canvasView = new SKCanvasView();
@@ -116,7 +107,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         /// </summary>
         private async void EditLayer(object sender, EventArgs e)
         {
-            string action = await Util.AlertView.DisplayActionList(this.Parent, "Modify Layer", "Change Content", null,  new string[] { "Name", "Band" });
+            string action = await Application.Current.MainPage.DisplayActionSheet("Modify Layer", "Change Content", null,  new string[] { "Name", "Band" });
             // Compared against the literal option labels, so renaming an option in the list must
             // be matched here; cancel matches neither.
             if (action == "Name")
@@ -134,12 +125,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             var menuItem = ((MenuItem)sender);
             AnnotationLayer toDelete = (AnnotationLayer)menuItem.CommandParameter;
 
-            var result = await DependencyResolver.Resolve<IProgressDialog>().ShowUserConfirmation("Delete Layer", $"You are about to delete {toDelete.Name}. This cannot be undone.", "Delete", null);
+            var result = await Application.Current.MainPage.DisplayAlert("Delete Layer", $"You are about to delete {toDelete.Name}. This cannot be undone.", "Delete", "Cancel");
 
             // Compared to true so a null or false result from the dialog skips the delete.
             if (result == true)
             {
                 await DeleteThisLayer(toDelete);
+                AnnotationLayerMode = AnnotationLayerMode.Delete;
                 // Listeners are told only after the delete has been awaited.
                 AnnotationLayersUpdated?.Invoke(this, new AnnotationLayersUpdatedEventArgs(AnnotationLayerUpdateAction.Delete));
             }
@@ -153,7 +145,66 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             var menuItem = ((MenuItem)sender);
             AnnotationLayer toShare = (AnnotationLayer)menuItem.CommandParameter;
 
-            await DependencyResolver.Resolve<IProgressDialog>().ShowUserConfirmation("Share Layer", $"You are about to share {toShare.Name}.", "Share", null);
+            await Application.Current.MainPage.DisplayAlert("Share Layer", $"You are about to share {toShare.Name}.", "Share", "Cancel");
+        }
+
+        /// <summary>
+        /// Deletes the layer through the view model's delete command (layer manager and list).
+        /// </summary>
+        private Task DeleteThisLayer(AnnotationLayer layer)
+        {
+            ViewModel.DeleteLayer.Execute(layer.LayerId);
+            return Task.CompletedTask;
+        }
+
+        private Grid ControlGrid;
+        private Grid destinationScoreThumbnail;
+
+        /// <summary>
+        /// Builds the layer panel the markup would hold: a header with the add and close buttons,
+        /// the thumbnail grid, and the list of layers whose context actions edit, delete or share
+        /// a layer; tapping a layer makes it the active one.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            var addButton = new Button { Text = "+" };
+            addButton.Clicked += Handle_AddLayerTapped;
+            var closeButton = new Button { Text = "Close" };
+            closeButton.Clicked += (sender, e) => OnCloseTapped?.Invoke(this, e);
+            var header = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { addButton, closeButton } };
+
+            destinationScoreThumbnail = new Grid { RowDefinitions = { new RowDefinition { Height = GridLength.Auto }, new RowDefinition { Height = GridLength.Star } } };
+
+            var list = new ListView
+            {
+                ItemTemplate = new DataTemplate(() =>
+                {
+                    var cell = new TextCell();
+                    cell.SetBinding(TextCell.TextProperty, nameof(AnnotationLayer.Name));
+                    cell.SetBinding(TextCell.DetailProperty, nameof(AnnotationLayer.Description));
+                    foreach (var (text, handler) in new (string, EventHandler)[] { ("Edit", EditLayer), ("Delete", DeleteLayer), ("Share", ShareLayer) })
+                    {
+                        var item = new MenuItem { Text = text };
+                        item.SetBinding(MenuItem.CommandParameterProperty, ".");
+                        item.Clicked += handler;
+                        cell.ContextActions.Add(item);
+                    }
+                    return cell;
+                })
+            };
+            list.SetBinding(ListView.ItemsSourceProperty, nameof(AnnotationLayerViewModel.ListOfAnnotationLayers));
+            list.ItemTapped += (sender, e) =>
+            {
+                var layerId = ((AnnotationLayer)e.Item).LayerId;
+                JustOpenedLayerGuid = Guid.TryParse(layerId, out var guid) ? guid : Guid.Empty;
+                ViewModel?.SetBookmarkLayer.Execute(layerId);
+            };
+
+            ControlGrid = new Grid { RowDefinitions = { new RowDefinition { Height = GridLength.Auto }, new RowDefinition { Height = GridLength.Auto }, new RowDefinition { Height = GridLength.Star } } };
+            ControlGrid.Children.Add(header, 0, 0);
+            ControlGrid.Children.Add(destinationScoreThumbnail, 0, 1);
+            ControlGrid.Children.Add(list, 0, 2);
+            Content = ControlGrid;
         }
     }
 }

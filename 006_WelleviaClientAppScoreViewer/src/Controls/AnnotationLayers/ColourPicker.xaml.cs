@@ -3,9 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SkiaSharp.Views.Forms;
 using SkiaSharp;
-using Wellevia.ClientApp.Core.Controls;
 using Wellevia.DynamicSymbols;
-using Wellevia.DynamicSymbols.Models.Scores;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 
 namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
@@ -14,6 +12,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
     public partial class ColourPicker : ContentView
     {
         public event EventHandler<EventArgs> ColourChosen;
+
+        /// <summary>
+        /// The colour this picker offers: its background colour.
+        /// </summary>
+        public Color SelectedColour => BackgroundColor;
         public ColourPicker()
         {
             InitializeComponent();
@@ -34,6 +37,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         void ContentViewDown(object sender, EventArgs e)
         {
             //Prevents touch to pass through the control
+        }
+
+        /// <summary>
+        /// Builds the colour swatch the markup would hold: a round box filling the view that takes the
+        /// view's background colour; tapping it chooses it.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            var swatch = new BoxView { CornerRadius = 16, WidthRequest = 32, HeightRequest = 32 };
+            swatch.SetBinding(BoxView.ColorProperty, new Binding(nameof(BackgroundColor), source: this));
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += ColourPickerSelection;
+            swatch.GestureRecognizers.Add(tap);
+            Content = swatch;
         }
     }
 }

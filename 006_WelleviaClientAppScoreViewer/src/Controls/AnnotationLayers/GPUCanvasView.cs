@@ -1,5 +1,4 @@
 using KdaViewer;
-using Wellevia.ClientApp.ScoreViewer.rtf;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 

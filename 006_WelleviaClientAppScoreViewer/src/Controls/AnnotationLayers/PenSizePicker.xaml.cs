@@ -1,7 +1,5 @@
 using System;
-using Wellevia.ClientApp.Core.Controls;
 using Wellevia.DynamicSymbols;
-using Wellevia.DynamicSymbols.Models.Scores;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -33,6 +31,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         void ContentViewDown(object sender, EventArgs e)
         {
             //Prevents touch to pass through the control
+        }
+
+        /// <summary>
+        /// Builds the pen size dot the markup would hold: a round box filling the view that takes the
+        /// view's background colour; tapping it chooses it.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            var swatch = new BoxView { CornerRadius = 16, WidthRequest = 32, HeightRequest = 32 };
+            swatch.SetBinding(BoxView.ColorProperty, new Binding(nameof(BackgroundColor), source: this));
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += PenSizePickerSelection;
+            swatch.GestureRecognizers.Add(tap);
+            Content = swatch;
         }
 
         private void BuildPenSizePickerGrid()

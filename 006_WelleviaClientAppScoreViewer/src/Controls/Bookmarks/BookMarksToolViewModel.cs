@@ -1,3 +1,4 @@
+using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using Wellevia.ClientApp.ScoreViewer.Exceptions;
@@ -47,11 +48,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
             // Handlers are attached before LoadBookmarks so a layer update raised while loading
             // still refreshes the toolbar flags.
             kdaViewState.CurrentPageChanged += HandleCurrentPageChange;
-            kdaViewState.BookMarkLayerUpdated += HandleBookmarkLayerChanged;
-            kdaViewState.LoadBookmarks();
+            kdaViewState.BookmarkLayerChanged += HandleBookmarkLayerChanged;
+            _ = bookmarkManager.Load();
             // Falls back to a log that discards output, so _log is never null when the handlers
             // run.
-            _log = MvxApp.CreateLog<BookMarksToolViewModel>() ?? new NullMvxLog();
+            _log = Mvx.IoCProvider?.Resolve<IMvxLogProvider>().GetLogFor<BookMarksToolViewModel>() ?? MvxLog.Instance;
         }
 
         /// <summary>
@@ -65,7 +66,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
         /// <summary>
         /// Null when the manager has no bookmark layer yet.
         /// </summary>
-        public IEnumerable<BookMark> BookMarks => _bookmarkManager.BookMarkLayer?.Bookmarks;
+        public IEnumerable<BookMark> BookMarks => _bookmarkManager.BookmarkLayer?.Bookmarks;
 
         public bool IsRedBookMarkActive
         {
@@ -118,16 +119,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
         {
             try
             {
-                await _bookmarkManager.CreateBookMark(color);
+                await _bookmarkManager.Toggle(_kdaViewState.CurrentPage, color);
 
             }
-            catch (WelleviaException e)
+            catch (ScoreDatasourceException e)
             {
                 _ = KdaViewerAlerts.ShowCreateBookMarkFailed(e);
             }
             catch (Exception e)
             {
-                _ = KdaViewerAlerts.ShowCreateBookMarkFailed(new ApiException(e.Message));
+                _ = KdaViewerAlerts.ShowCreateBookMarkFailed(new ScoreDatasourceException(e.Message));
             }
         }
 
@@ -136,62 +137,62 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
         {
             // Page is read before the await so the marker applies to the page shown when the
             // command ran, even if the page changes meanwhile.
-            var page = _kdaViewState.CurrentPageNumber;
+            var page = _kdaViewState.CurrentPage;
             try
             {
                 // Toggles: uses the cached flag from the last refresh, so the flag must be current
                 // for the page or the wrong action runs.
                 await (_isRepeatStartActive
                     ? _bookmarkManager.DeleteBookMarkByPage(page, BookMarkType.RepeatStart)
-                    : _bookmarkManager.CreateRepeatStart(page));
+                    : _bookmarkManager.RepeatStart(page));
             }
-            catch (WelleviaException e)
+            catch (ScoreDatasourceException e)
             {
                 _ = KdaViewerAlerts.ShowCreateRepeatFailed(e);
             }
             catch (Exception e)
             {
-                _ = KdaViewerAlerts.ShowCreateRepeatFailed(new ApiException(e.Message));
+                _ = KdaViewerAlerts.ShowCreateRepeatFailed(new ScoreDatasourceException(e.Message));
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void OnEndRepeat()
         {
-            var page = _kdaViewState.CurrentPageNumber;
+            var page = _kdaViewState.CurrentPage;
             try
             {
                 await (_isRepeatEndActive
                     ? _bookmarkManager.DeleteBookMarkByPage(page, BookMarkType.RepeatEnd)
-                    : _bookmarkManager.CreateRepeatEnd(page));
+                    : _bookmarkManager.RepeatEnd(page));
             }
-            catch (WelleviaException e)
+            catch (ScoreDatasourceException e)
             {
                 _ = KdaViewerAlerts.ShowCreateRepeatFailed(e);
             }
             catch (Exception e)
             {
-                _ = KdaViewerAlerts.ShowCreateRepeatFailed(new ApiException(e.Message));
+                _ = KdaViewerAlerts.ShowCreateRepeatFailed(new ScoreDatasourceException(e.Message));
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void OnSkip()
         {
-            var page = _kdaViewState.CurrentPageNumber;
+            var page = _kdaViewState.CurrentPage;
             try
             {
                 await (_isPageSkipped
-                    ? _bookmarkManager.DeleteBookMarkByPage(page, BookMarkType.SkipPage)
-                    : _bookmarkManager.CreateSkip(page));
+                    ? _bookmarkManager.DeleteBookMarkByPage(page, BookMarkType.Skip)
+                    : _bookmarkManager.ToggleSkip(page));
             }
-            catch (WelleviaException e)
+            catch (ScoreDatasourceException e)
             {
                 _ = KdaViewerAlerts.ShowCreateRepeatFailed(e);
             }
             catch (Exception e)
             {
-                _ = KdaViewerAlerts.ShowCreateRepeatFailed(new ApiException(e.Message));
+                _ = KdaViewerAlerts.ShowCreateRepeatFailed(new ScoreDatasourceException(e.Message));
             }
 
         }
@@ -206,20 +207,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
         private void RefreshBookmarkVisuals(int page)
         {
             // Any BookMark-type entry sets the red flag; pink, blue and green are not set here.
-            IsRedBookMarkActive = _bookmarkManager.BookMarkLayer?.Bookmarks
+            IsRedBookMarkActive = _bookmarkManager.BookmarkLayer?.Bookmarks
                           .Any(bm => bm.BookMarkType.CompareTo(BookMarkType.BookMark) == 0 &&
                                 bm.PageNumber == page) == true;
 
-            IsRepeatStartActive = _bookmarkManager.BookMarkLayer?.Bookmarks
+            IsRepeatStartActive = _bookmarkManager.BookmarkLayer?.Bookmarks
                            .Any(bm => bm.BookMarkType.CompareTo(BookMarkType.RepeatStart) == 0 &&
                                  bm.PageNumber == page) == true;
 
-            IsRepeatEndActive = _bookmarkManager.BookMarkLayer?.Bookmarks
+            IsRepeatEndActive = _bookmarkManager.BookmarkLayer?.Bookmarks
                           .Any(bm => bm.BookMarkType.CompareTo(BookMarkType.RepeatEnd) == 0 &&
                                 bm.PageNumber == page) == true;
 
-            IsPageSkipped = _bookmarkManager.BookMarkLayer?.Bookmarks
-                                 .Any(bm => bm.BookMarkType.CompareTo(BookMarkType.SkipPage) == 0 &&
+            IsPageSkipped = _bookmarkManager.BookmarkLayer?.Bookmarks
+                                 .Any(bm => bm.BookMarkType.CompareTo(BookMarkType.Skip) == 0 &&
                                        bm.PageNumber == page) == true;
 
             // Must follow the IsPageSkipped assignment, because it reads the field that setter
@@ -231,7 +232,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
         private void HandleBookmarkLayerChanged(object sender, EventArgs e)
         {
             _log.Debug($"{GetType().Name} HandleBookmarkLayerChanged");
-            RefreshBookmarkVisuals(_kdaViewState.CurrentPageNumber);
+            RefreshBookmarkVisuals(_kdaViewState.CurrentPage);
         }
     }
 }

@@ -3,15 +3,14 @@ using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using Wellevia.ClientApp.ScoreViewer.Services.Rendering;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
-using Wellevia.DynamicSymbols.Constants;
-using Wellevia.DynamicSymbols.Extensions;
-using Wellevia.DynamicSymbols.PathExtensions;
 using RoundedBoxView.Forms.Plugin.Abstractions;
 using SkiaSharp;
 using Xamarin.Forms;
 
 namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
 {
+  using RoundedBoxView = global::RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
+
   public static class BookmarkHelper
   {
     /// <summary>

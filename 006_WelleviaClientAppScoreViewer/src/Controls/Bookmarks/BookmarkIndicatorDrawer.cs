@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using Wellevia.ClientApp.ScoreViewer.Controls.ScrollBarIndicator;
-using Wellevia.DynamicSymbols.SkiaSharp.Rendering;
 using SkiaSharp;
 using Xamarin.Forms;
+using ScrollMode = Wellevia.ClientApp.ScoreViewer.Controls.ScrollBarIndicator.ScrollMode;
 
 namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
 {

@@ -1,10 +1,9 @@
 using System.Net.Http;
-using Wellevia.ClientApp.ScoreViewer.Rendering.Interfaces;
 using Refit;
 
 namespace KdaViewer.Api
 {
-    public interface IInstrument
+    public partial interface IInstrument
     {
         /// <summary>
         /// The HttpClient used for requests on this API.
@@ -12,7 +11,7 @@ namespace KdaViewer.Api
         HttpClient Client { get; }
     }
 
-    public interface IPrintApi
+    public partial interface IPrintApi
     {
         HttpClient Client { get; }
     }

@@ -5,7 +5,7 @@ using Refit;
 
 namespace KdaViewer.Api
 {
-    public interface IInstrument
+    public partial interface IInstrument
     {
         /// <summary>
         /// The empty Bearer header value is expected to be filled in by the Refit client setup.

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Refit;
 
 namespace KdaViewer.Api {
-    public interface IPrintApi {
+    public partial interface IPrintApi {
         /// <summary>
         /// The print token is sent in the "print.token" header next to the bearer token.
         /// </summary>

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Net.Http;
+using System.Threading.Tasks;
+using KdaViewer.Models;
 using System.Net.Http.Headers;
 
 namespace KdaViewer.Api
@@ -27,6 +31,27 @@ namespace KdaViewer.Api
             Client = client;
             this.requestBuilder = requestBuilder;
         }
+
+        public virtual Task<IList<PageModel>> GetInstrumentPages(string instrumentRef)
+        {
+            var arguments = new object[] { instrumentRef };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetInstrumentPages", new Type[] { typeof(string) });
+            return (Task<IList<PageModel>>)func(Client, arguments);
+        }
+
+        public virtual Task<IList<PageModel>> GetPreviewPages(string tokenId)
+        {
+            var arguments = new object[] { tokenId };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetPreviewPages", new Type[] { typeof(string) });
+            return (Task<IList<PageModel>>)func(Client, arguments);
+        }
+
+        public virtual Task<IList<PageModel>> GetUserUploadedPages(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetUserUploadedPages", new Type[] { typeof(string) });
+            return (Task<IList<PageModel>>)func(Client, arguments);
+        }
     }
 }
 namespace KdaViewer.Api
@@ -48,6 +73,13 @@ namespace KdaViewer.Api
         {
             Client = client;
             this.requestBuilder = requestBuilder;
+        }
+
+        public virtual Task<HttpContent> GetPageToPrint(string pageId, string printToken)
+        {
+            var arguments = new object[] { pageId, printToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetPageToPrint", new Type[] { typeof(string), typeof(string) });
+            return (Task<HttpContent>)func(Client, arguments);
         }
     }
 }

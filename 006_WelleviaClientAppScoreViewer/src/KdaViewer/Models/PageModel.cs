@@ -44,6 +44,10 @@ namespace KdaViewer.Models
         public int Height { get; set; }
         public int BitmapWidth { get; set; }
         public int BitmapHeight { get; set; }
+        /// <summary>
+        /// Download state of the page, kept by the score data source.
+        /// </summary>
+        public PageProcessStates ProcessState { get; set; }
 
         /// <summary>
         /// Has no body, so setting a property here raises no PropertyChanged event.

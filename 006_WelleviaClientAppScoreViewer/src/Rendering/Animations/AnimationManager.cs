@@ -24,7 +24,30 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
     /// <summary>
     /// Returns whether there is currently an animation.
     /// </summary>
-    public bool IsAnimating { get; }
+    public bool IsAnimating { get => _animations.Count > 0; }
+
+    public string AnimateValue(float from, float to, long duration, Action<float> updateCallback, Action onCompletedCallback = null)
+    {
+      return AnimateValueWithRepeating(from, to, duration, 0, false, updateCallback, onCompletedCallback);
+    }
+
+    public string AnimateValueWithRepeating(float from, float to, long duration, int repeats, bool reverse, Action<float> updateCallback, Action onCompletedCallback = null)
+    {
+      var id = Guid.NewGuid().ToString();
+      _animations[id] = new Animation
+      {
+        From = from,
+        To = to,
+        Duration = Math.Max(1, duration),
+        IsRepeating = repeats > 0,
+        RepeatTimes = repeats,
+        ReverseOnRepeat = reverse,
+        OnUpdate = updateCallback,
+        OnCompletion = onCompletedCallback,
+        StartedAt = DateTime.Now
+      };
+      return id;
+    }
 
     /// <summary>
     /// Cancels a specific animation by its id.
@@ -32,6 +55,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
     /// <param name="animationId"></param>
     public void Cancel(string animationId)
     {
+      if (animationId != null)
+        _animations.Remove(animationId);
     }
 
     /// <summary>
@@ -39,6 +64,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
     /// </summary>
     public void CancelAll()
     {
+      _animations.Clear();
     }
 
     /// <summary>
@@ -46,6 +72,15 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
     /// </summary>
     public void ProcessAnimations()
     {
+      var now = DateTime.Now;
+      foreach (var pair in new List<KeyValuePair<string, Animation>>(_animations))
+      {
+        if (pair.Value.Process(now))
+        {
+          _animations.Remove(pair.Key);
+          pair.Value.Complete();
+        }
+      }
     }
 
     /// <summary>
@@ -99,6 +134,30 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
       /// Represents the time that the animation started running at.
       /// </summary>
       public DateTime StartedAt { private get; set; }
+
+      /// <summary>
+      /// Sends the value of this moment to OnUpdate; true once the last run is over.
+      /// </summary>
+      public bool Process(DateTime now)
+      {
+        var elapsed = (now - StartedAt).TotalMilliseconds;
+        var runs = IsRepeating ? RepeatTimes + 1 : 1;
+        var run = (int)(elapsed / Duration);
+        var finished = run >= runs;
+        if (finished)
+          run = runs - 1;
+        var progress = finished ? 1f : (float)((elapsed - run * Duration) / Duration);
+        // A reversed repeat runs every second pass backwards.
+        if (ReverseOnRepeat && run % 2 == 1)
+          progress = 1f - progress;
+        OnUpdate?.Invoke(From + (To - From) * progress);
+        return finished;
+      }
+
+      public void Complete()
+      {
+        OnCompletion?.Invoke();
+      }
     }
   }
 }

@@ -1,7 +1,7 @@
 namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
 {
   using System.Collections.Generic;
-  using KdaViewer.Models;
+  using global::KdaViewer.Models;
   using Core.Extensions;
   using Models;
   using SkiaSharp;

@@ -2,7 +2,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
 {
   using System;
   using Infrastructure;
-  using Services.Scoring.Hint;
   using SkiaSharp;
   using SkiaSharp.Views.Forms;
   using Models;

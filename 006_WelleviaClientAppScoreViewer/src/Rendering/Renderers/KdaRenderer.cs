@@ -169,7 +169,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       catch (Exception ex)
       {
         // Rendering errors are only logged and are not thrown to the caller.
-        _log?.ErrorWithStackTrace(ex);
+        _log?.Error(ex, ex.Message);
       }
     }
   }

@@ -1,10 +1,7 @@
 namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
 {
   using System.Collections.Generic;
-  using Extensions;
   using Models;
-  using Resources;
-  using Settings;
   using SkiaSharp;
   using Utils;
 

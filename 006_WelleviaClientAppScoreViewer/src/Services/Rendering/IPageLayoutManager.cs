@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 {
 	public interface IPageLayoutManager {
-		(int start, int end) Layout { get; }
+		(int rows, int columns) Layout { get; }
 		LayoutMode CurrentLayoutMode { get; set; }
 		int VisiblePageCount { get; }
 		/// <summary>

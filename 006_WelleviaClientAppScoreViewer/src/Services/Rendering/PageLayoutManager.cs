@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
-using Wellevia.Platform.MethodGuards;
-using Wellevia.Shared.Extensions;
 using KdaViewer.Models;
 using SkiaSharp;
 
@@ -27,7 +25,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         public int VisiblePageCount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get => _rightVisiblePagesStates?.Count ?? 0;
         }
 
         private LayoutMode _currentLayoutMode;
@@ -55,6 +53,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 
         public LayoutMode CurrentLayoutMode
         {
+            get => _currentLayoutMode;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -87,10 +86,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             for (var i = 0; i < _rightVisiblePagesStates.Count; i++)
             {
                 PageModelState state = _rightVisiblePagesStates[i];
-                var pageRect = state.Bounds;
+                var pageRect = state.PageModel.TargetRect;
                 // A page whose bytes are still null cannot take focus, even when the point lies
                 // inside it.
-                if (pageRect.Contains(transformedX, transformedY) && state.Bytes != null)
+                if (pageRect.Contains(transformedX, transformedY) && state.Data != null)
                 {
                     _rightFocusedPageIndex = i;
                     _rightFocusedPageModel = state.PageModel;
@@ -108,7 +107,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         public void UpdateVisiblePageRange(IList<PageModelState> pages)
         {
             // Rejects a null or empty list, so the layout never holds zero visible pages.
-            pages.MustNotBeNullOrEmpty(nameof(pages));
+            if (pages == null || pages.Count == 0) throw new ArgumentException("At least one visible page is required.", nameof(pages));
 
             // Copies the list, so later changes to the caller's list do not affect the visible
             // states.

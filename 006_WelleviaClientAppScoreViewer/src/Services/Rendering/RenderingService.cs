@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
@@ -80,7 +81,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         private RenderingMode _renderingMode;
 
         /// <summary>
-        /// Renderers come from ResolveHelper rather than the constructor, and InitRenderers needs
+        /// Renderers come from the IoC container rather than the constructor, and InitRenderers needs
         /// scoreContext.KdaReader and Score to be ready at construction time.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -99,18 +100,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             _animationManager = animationManager;
             _screenInfo = screenInfo;
 
-            _kdaRenderer = ResolveHelper.Resolve<KdaRenderer>();
-            _annotationRenderer = ResolveHelper.Resolve<AnnotationRenderer>();
-            _pathRenderer = ResolveHelper.Resolve<PathRenderer>();
-            _fpsRenderer = ResolveHelper.Resolve<FPSRenderer>();
-            _frametimeRenderer = ResolveHelper.Resolve<FrametimeRenderer>();
-            _lensRenderer = ResolveHelper.Resolve<LensRenderer>();
-            _lassoRenderer = ResolveHelper.Resolve<LassoRenderer>();
-            _selectionRenderer = ResolveHelper.Resolve<SelectionRenderer>();
-            _hintRenderer = ResolveHelper.Resolve<HintRenderer>();
-            _pageBoundsRenderer = ResolveHelper.Resolve<PageBoundsRenderer>();
-            _halfPageTurnsRenderer = ResolveHelper.Resolve<HalfPageTurnsRenderer>();
-            _minimapRenderer = ResolveHelper.Resolve<MinimapRenderer>();
+            _kdaRenderer = Mvx.IoCProvider.Resolve<KdaRenderer>();
+            _annotationRenderer = Mvx.IoCProvider.Resolve<AnnotationRenderer>();
+            _pathRenderer = Mvx.IoCProvider.Resolve<PathRenderer>();
+            _fpsRenderer = Mvx.IoCProvider.Resolve<FPSRenderer>();
+            _frametimeRenderer = Mvx.IoCProvider.Resolve<FrametimeRenderer>();
+            _lensRenderer = Mvx.IoCProvider.Resolve<LensRenderer>();
+            _lassoRenderer = Mvx.IoCProvider.Resolve<LassoRenderer>();
+            _selectionRenderer = Mvx.IoCProvider.Resolve<SelectionRenderer>();
+            _hintRenderer = Mvx.IoCProvider.Resolve<HintRenderer>();
+            _pageBoundsRenderer = Mvx.IoCProvider.Resolve<PageBoundsRenderer>();
+            _halfPageTurnsRenderer = Mvx.IoCProvider.Resolve<HalfPageTurnsRenderer>();
+            _minimapRenderer = Mvx.IoCProvider.Resolve<MinimapRenderer>();
 
             _annotationProvider = annotationProvider;
             _toolManager = toolManager;

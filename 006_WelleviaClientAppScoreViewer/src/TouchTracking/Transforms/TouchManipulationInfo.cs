@@ -13,13 +13,26 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
 #else
 			ManipulationOrigin = new Point(origin.X, origin.Y);
 #endif
+            PreviousPointF = NewPointF = ManipulationOrigin;
         }
 
-        public SKPoint PreviousPoint { [MethodImpl(MethodImplOptions.NoInlining)] set => PreviousPointF = value.ToPoint(); }
+        /// <summary>
+        /// Where the touch started.
+        /// </summary>
+        public Point ManipulationOrigin { get; }
 
-        public SKPoint NewPoint { [MethodImpl(MethodImplOptions.NoInlining)] set => NewPointF = value.ToPoint(); }
+        public Point PreviousPointF { get; private set; }
 
-        public float DiffX { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public float DiffY { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public Point NewPointF { get; private set; }
+
+        public SKPoint PreviousPoint { [MethodImpl(MethodImplOptions.NoInlining)] get => new SKPoint((float)PreviousPointF.X, (float)PreviousPointF.Y); [MethodImpl(MethodImplOptions.NoInlining)] set => PreviousPointF = new Point(value.X, value.Y); }
+
+        public SKPoint NewPoint { [MethodImpl(MethodImplOptions.NoInlining)] get => new SKPoint((float)NewPointF.X, (float)NewPointF.Y); [MethodImpl(MethodImplOptions.NoInlining)] set => NewPointF = new Point(value.X, value.Y); }
+
+        /// <summary>
+        /// How far the touch moved since the previous point.
+        /// </summary>
+        public float DiffX { [MethodImpl(MethodImplOptions.NoInlining)] get => (float)(NewPointF.X - PreviousPointF.X); }
+        public float DiffY { [MethodImpl(MethodImplOptions.NoInlining)] get => (float)(NewPointF.Y - PreviousPointF.Y); }
     }
 }

@@ -1,6 +1,3 @@
-using Wellevia.ClientApp.Core.Analytics;
-using Wellevia.ClientApp.Core.Analytics.Events;
-using Wellevia.ClientApp.Core.Http.StreamDelegateHandlers;
 using System.Runtime.CompilerServices;
 
 namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {

@@ -398,7 +398,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         private void CheckBounds() {
             // When either matrix scale is below 0.99, the pending scale is dropped instead of
             // applied, so the score is never zoomed out past its base size.
-            if (Matrix.Values[0] < 0.99 || Matrix.Values[MatrixValue.ScaleY] < 0.99 || ScaleRotateMatrix.Values[0] < 0.99 || ScaleRotateMatrix.Values[MatrixValue.ScaleY] < 0.99) {
+            if (Matrix.Values[0] < 0.99 || Matrix.ScaleY < 0.99 || ScaleRotateMatrix.Values[0] < 0.99 || ScaleRotateMatrix.ScaleY < 0.99) {
                 ScrollStarted = false;
                 ScaleRotateMatrix = SKMatrix.MakeIdentity();
                 return;
@@ -406,10 +406,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
 
             // A pinch factor between 0.95 and 0.99 is applied around the screen centre, using only
             // the X factor for both axes.
-            if (ScaleRotateMatrix.Values[0] < 0.95 || ScaleRotateMatrix.Values[MatrixValue.ScaleY] < 0.95) {
+            if (ScaleRotateMatrix.Values[0] < 0.95 || ScaleRotateMatrix.ScaleY < 0.95) {
                 ScrollStarted = false;
                 var scaleDelta = 1 - ScaleRotateMatrix.Values[0];
-                var ScaleRotateMatrix1 = SKMatrix.MakeScale(1 - scaleDelta, 1 - scaleDelta, _screenInfo.X / 2, _screenInfo.Y / 2);
+                var ScaleRotateMatrix1 = SKMatrix.MakeScale(1 - scaleDelta, 1 - scaleDelta, (float)_screenInfo.Width / 2, (float)_screenInfo.Height / 2);
                 Matrix = Matrix.PreConcat(ScaleRotateMatrix1);
                 ScaleRotateMatrix = SKMatrix.MakeIdentity();
                 ScrollStarted = false;
@@ -422,8 +422,8 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
             var rtop = mygestures.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
             var rbottom = mygestures.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);
 
-            var isHeighterThanScreen = (rbottom.Y > _screenInfo.Y && rtop.Y < 0);
-            var isWidthThanScreen = (rbottom.X > _screenInfo.X && rtop.X < 0);
+            var isHeighterThanScreen = (rbottom.Y > (float)_screenInfo.Height && rtop.Y < 0);
+            var isWidthThanScreen = (rbottom.X > (float)_screenInfo.Width && rtop.X < 0);
 
             // If the content overflows both axes, or neither, no repositioning is needed and the
             // pending scale is dropped.
@@ -439,20 +439,20 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                 // Step size is the fraction of the screen height gained by the scale. For example,
                 // a scale of 1.25 gives (1.25-1)/1.25 = 0.2, so each step moves 20% of the screen
                 // height.
-                var delta = (ScaleRotateMatrix.Values[MatrixValue.ScaleY] - 1f) / ScaleRotateMatrix.Values[MatrixValue.ScaleY];
-                if (Matrix.PreConcat(SKMatrix.MakeTranslation(0, -(float)(_screenInfo.Y * delta))).Values[0] < Matrix.Values[0] &&
-                    Matrix.PreConcat(SKMatrix.MakeTranslation(0, -(float)(_screenInfo.Y * delta))).Values[MatrixValue.ScaleY] < Matrix.Values[MatrixValue.ScaleY]) return;
+                var delta = (ScaleRotateMatrix.ScaleY - 1f) / ScaleRotateMatrix.ScaleY;
+                if (Matrix.PreConcat(SKMatrix.MakeTranslation(0, -(float)((float)_screenInfo.Height * delta))).Values[0] < Matrix.Values[0] &&
+                    Matrix.PreConcat(SKMatrix.MakeTranslation(0, -(float)((float)_screenInfo.Height * delta))).ScaleY < Matrix.ScaleY) return;
                 // The content is stepped up until its top edge reaches the screen top or its
                 // bottom edge no longer runs past the screen.
-                while (rtop.Y > 0 && rbottom.Y > _screenInfo.Y) {
-                    translateMatrix = SKMatrix.MakeTranslation(0, -(float)(_screenInfo.Y * delta));
+                while (rtop.Y > 0 && rbottom.Y > (float)_screenInfo.Height) {
+                    translateMatrix = SKMatrix.MakeTranslation(0, -(float)((float)_screenInfo.Height * delta));
                     Matrix = Matrix.PreConcat(translateMatrix);
                     var mygestures2 = ScaleRotateMatrix.PreConcat(Matrix);
                     rtop = mygestures2.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
                     rbottom = mygestures2.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);
                 }
-                while (rtop.Y < 0 && rbottom.Y < _screenInfo.Y) {
-                    translateMatrix = SKMatrix.MakeTranslation(0, _screenInfo.Y + rtop.Y);
+                while (rtop.Y < 0 && rbottom.Y < (float)_screenInfo.Height) {
+                    translateMatrix = SKMatrix.MakeTranslation(0, (float)_screenInfo.Height + rtop.Y);
                     Matrix = Matrix.PostConcat(translateMatrix);
                     var mygestures1 = ScaleRotateMatrix.PreConcat(Matrix);
 
@@ -462,17 +462,17 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
             } else {
                 // The horizontal branch also scales its step by the screen height, not the width.
                 var delta = (ScaleRotateMatrix.Values[0] - 1f) / ScaleRotateMatrix.Values[0];
-                if (Matrix.PreConcat(SKMatrix.MakeTranslation(-(float)(_screenInfo.Y * delta), 0)).Values[0] < Matrix.Values[0] &&
-                    Matrix.PreConcat(SKMatrix.MakeTranslation(-(float)(_screenInfo.Y * delta), 0)).Values[MatrixValue.ScaleY] < Matrix.Values[MatrixValue.ScaleY]) return;
-                while (rtop.X > 0 && rbottom.X > _screenInfo.X) {
-                    translateMatrix = SKMatrix.MakeTranslation(-(float)(_screenInfo.Y * delta), 0);
+                if (Matrix.PreConcat(SKMatrix.MakeTranslation(-(float)((float)_screenInfo.Height * delta), 0)).Values[0] < Matrix.Values[0] &&
+                    Matrix.PreConcat(SKMatrix.MakeTranslation(-(float)((float)_screenInfo.Height * delta), 0)).ScaleY < Matrix.ScaleY) return;
+                while (rtop.X > 0 && rbottom.X > (float)_screenInfo.Width) {
+                    translateMatrix = SKMatrix.MakeTranslation(-(float)((float)_screenInfo.Height * delta), 0);
                     Matrix = Matrix.PreConcat(translateMatrix);
                     var mygestures2 = ScaleRotateMatrix.PreConcat(Matrix);
                     rtop = mygestures2.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
                     rbottom = mygestures2.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);
                 }
-                while (rtop.X < 0 && rbottom.X < _screenInfo.X) {
-                    translateMatrix = SKMatrix.MakeTranslation(_screenInfo.Y + rtop.X, 0);
+                while (rtop.X < 0 && rbottom.X < (float)_screenInfo.Width) {
+                    translateMatrix = SKMatrix.MakeTranslation((float)_screenInfo.Height + rtop.X, 0);
                     Matrix = Matrix.PostConcat(translateMatrix);
                     var mygestures1 = ScaleRotateMatrix.PreConcat(Matrix);
                     rtop = mygestures1.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
@@ -483,10 +483,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
 
             // Values below 0.99 mean an edge lies outside the screen. For example, a left edge at
             // x = -10 gives a ratio below 0 and the method stops here.
-            double ratioXL_Min = rtop.X / _screenInfo.X;
-            double ratioYL_Min = rtop.Y / _screenInfo.Y;
-            double ratioXR_Max = _screenInfo.X / rbottom.X;
-            double ratioYR_Max = _screenInfo.Y / rbottom.Y;
+            double ratioXL_Min = rtop.X / (float)_screenInfo.Width;
+            double ratioYL_Min = rtop.Y / (float)_screenInfo.Height;
+            double ratioXR_Max = (float)_screenInfo.Width / rbottom.X;
+            double ratioYR_Max = (float)_screenInfo.Height / rbottom.Y;
             //Check if there is any scaling performed.
             if (ratioXL_Min < 0.99 || ratioYL_Min < 0.99 || ratioXR_Max < 0.99 || ratioYR_Max < 0.99) {
                 ScrollStarted = false;
@@ -497,13 +497,13 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
             // Render KDA larger than viewport width
             // Update translation matrix
             // to center viewport
-            if (currentWidth > _screenInfo.X) {
+            if (currentWidth > (float)_screenInfo.Width) {
                 if (rtop.X > 0) {
                     var translateMatrixL = SKMatrix.MakeTranslation(-rtop.X, 0);
                     Matrix = Matrix.PreConcat(translateMatrixL);
                 }
-                if (rbottom.X < _screenInfo.X) {
-                    var translateMatrixR = SKMatrix.MakeTranslation(_screenInfo.X - rbottom.X, 0);
+                if (rbottom.X < (float)_screenInfo.Width) {
+                    var translateMatrixR = SKMatrix.MakeTranslation((float)_screenInfo.Width - rbottom.X, 0);
                     Matrix = Matrix.PreConcat(translateMatrixR);
                 }
             }
@@ -511,14 +511,14 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
             // Render KDA taller than viewport height
             // Update translation matrix
             // to center viewport            
-            if (currentHeight > _screenInfo.Y) {
+            if (currentHeight > (float)_screenInfo.Height) {
                 if (rtop.Y > 0) {
                     var translateMatrixT = SKMatrix.MakeTranslation(0, -rtop.Y);
                     Matrix = Matrix.PreConcat(translateMatrixT);
 
                 }
-                if (rbottom.Y < _screenInfo.Y) {
-                    var translateMatrixB = SKMatrix.MakeTranslation(0, (_screenInfo.Y) - rbottom.Y);
+                if (rbottom.Y < (float)_screenInfo.Height) {
+                    var translateMatrixB = SKMatrix.MakeTranslation(0, ((float)_screenInfo.Height) - rbottom.Y);
                     Matrix = Matrix.PreConcat(translateMatrixB);
 
                 }
@@ -545,10 +545,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                     double ratioXR_Max;
                     double ratioYR_Max;
 
-                    ratioXL_Min = rtop.X / _screenInfo.X;
-                    ratioYL_Min = rtop.Y / _screenInfo.Y;
-                    ratioXR_Max = _screenInfo.X / rbottom.X;
-                    ratioYR_Max = _screenInfo.Y / rbottom.Y;
+                    ratioXL_Min = rtop.X / (float)_screenInfo.Width;
+                    ratioYL_Min = rtop.Y / (float)_screenInfo.Height;
+                    ratioXR_Max = (float)_screenInfo.Width / rbottom.X;
+                    ratioYR_Max = (float)_screenInfo.Height / rbottom.Y;
                     if (ratioXL_Min < 0.99 || ratioYL_Min < 0.99 || ratioXR_Max < 0.99 || ratioYR_Max < 0.99)
                     {
                         ScrollStarted = false;
@@ -560,8 +560,8 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                     var currentHeight = rbottom.Y - rtop.Y;
                     var InitialMatrix = Matrix.PreConcat(ScaleRotateMatrix);
 
-                    var isHeighterThanScreen = (currentHeight > _screenInfo.Y);
-                    var isWidthThanScreen = (currentWidth > _screenInfo.X);
+                    var isHeighterThanScreen = (currentHeight > (float)_screenInfo.Height);
+                    var isWidthThanScreen = (currentWidth > (float)_screenInfo.Width);
 
                     if (!isHeighterThanScreen && !isWidthThanScreen)
                     {
@@ -572,31 +572,31 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                     SKMatrix translateMatrix;
                     if (isHeighterThanScreen)
                     {
-                        while (rtop.Y > 0 && rbottom.Y > _screenInfo.Y)
+                        while (rtop.Y > 0 && rbottom.Y > (float)_screenInfo.Height)
                         {
                             // The step is a fixed 5 pixels; a step that would push the top edge
                             // below the screen top is not taken.
                             translateMatrix = SKMatrix.MakeTranslation(0, -5);
 
-                            var resMatrix = ScaleRotateMatrix.PreConcat(translateMatrix.Concat(InitialMatrix));
+                            var resMatrix = ScaleRotateMatrix.PreConcat(SKMatrix.Concat(translateMatrix, InitialMatrix));
                             var restop = resMatrix.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
                             if (restop.Y > 0)
                                 break;
                             // Steps change only the local copy; Matrix itself is never updated by
                             // this method.
-                            InitialMatrix = translateMatrix.Concat(InitialMatrix);
+                            InitialMatrix = SKMatrix.Concat(translateMatrix, InitialMatrix);
                             var mygestures2 = ScaleRotateMatrix.PreConcat(InitialMatrix);
                             rtop = mygestures2.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
                             rbottom = mygestures2.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);
                         }
-                        while (rtop.Y < 0 && rbottom.Y < _screenInfo.Y)
+                        while (rtop.Y < 0 && rbottom.Y < (float)_screenInfo.Height)
                         {
                             translateMatrix = SKMatrix.MakeTranslation(0, 5);
-                            var resMatrix = ScaleRotateMatrix.PreConcat(translateMatrix.Concat(InitialMatrix));
+                            var resMatrix = ScaleRotateMatrix.PreConcat(SKMatrix.Concat(translateMatrix, InitialMatrix));
                             var resRBottom = resMatrix.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);
                             if (resRBottom.Y > 0)
                                 break;
-                            InitialMatrix = translateMatrix.Concat(InitialMatrix);
+                            InitialMatrix = SKMatrix.Concat(translateMatrix, InitialMatrix);
                             var mygestures1 = ScaleRotateMatrix.PreConcat(InitialMatrix);
                             rtop = mygestures1.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
                             rbottom = mygestures1.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);
@@ -604,26 +604,26 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                     }
                     else
                     {
-                        while (rtop.X > 0 && rbottom.X > _screenInfo.X)
+                        while (rtop.X > 0 && rbottom.X > (float)_screenInfo.Width)
                         {
                             translateMatrix = SKMatrix.MakeTranslation(-5, 0);
-                            var resMatrix = ScaleRotateMatrix.PreConcat(translateMatrix.Concat(InitialMatrix));
+                            var resMatrix = ScaleRotateMatrix.PreConcat(SKMatrix.Concat(translateMatrix, InitialMatrix));
                             var restop = resMatrix.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
                             if (restop.X > 0)
                                 break;
-                            InitialMatrix = translateMatrix.Concat(InitialMatrix);
+                            InitialMatrix = SKMatrix.Concat(translateMatrix, InitialMatrix);
                             var mygestures2 = ScaleRotateMatrix.PreConcat(InitialMatrix);
                             rtop = mygestures2.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
                             rbottom = mygestures2.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);
                         }
-                        while (rtop.X < 0 && rbottom.X < _screenInfo.X)
+                        while (rtop.X < 0 && rbottom.X < (float)_screenInfo.Width)
                         {
                             translateMatrix = SKMatrix.MakeTranslation(5, 0);
-                            var resMatrix = ScaleRotateMatrix.PreConcat(translateMatrix.Concat(InitialMatrix));
+                            var resMatrix = ScaleRotateMatrix.PreConcat(SKMatrix.Concat(translateMatrix, InitialMatrix));
                             var resRBottom = resMatrix.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);
                             if (resRBottom.X > 0)
                                 break;
-                            InitialMatrix = translateMatrix.Concat(InitialMatrix);
+                            InitialMatrix = SKMatrix.Concat(translateMatrix, InitialMatrix);
                             var mygestures1 = ScaleRotateMatrix.PreConcat(InitialMatrix);
                             rtop = mygestures1.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
                             rbottom = mygestures1.MapPoint(_contentBoundsService.Right, _contentBoundsService.Bottom);

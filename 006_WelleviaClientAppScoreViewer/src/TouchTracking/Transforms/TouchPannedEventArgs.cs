@@ -39,10 +39,27 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
             _direction = GetFlingDirection(velocityX, velocityY);
         }
 
+        /// <summary>
+        /// The axis with the faster velocity gives the direction; no velocity gives Unknown.
+        /// </summary>
+        private static FlingDirection GetFlingDirection(double velocityX, double velocityY)
+        {
+            if (velocityX == 0 && velocityY == 0)
+                return FlingDirection.Unknown;
+            if (System.Math.Abs(velocityX) >= System.Math.Abs(velocityY))
+                return velocityX > 0 ? FlingDirection.Right : FlingDirection.Left;
+            return velocityY > 0 ? FlingDirection.Down : FlingDirection.Up;
+        }
+
         public double DeltaX { [MethodImpl(MethodImplOptions.NoInlining)] get => _deltaX; }
         public double DeltaY { [MethodImpl(MethodImplOptions.NoInlining)] get => _deltaY; }
         public double VelocityX { [MethodImpl(MethodImplOptions.NoInlining)] get => _velocityX; }
         public double VelocityY { [MethodImpl(MethodImplOptions.NoInlining)] get => _velocityY; }
         public FlingDirection Direction { [MethodImpl(MethodImplOptions.NoInlining)] get => _direction; }
+
+        /// <summary>
+        /// The pan's delta as a point.
+        /// </summary>
+        public Xamarin.Forms.Point Translation => new Xamarin.Forms.Point(_deltaX, _deltaY);
     }
 }

@@ -14,5 +14,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         }
 
         public FlingDirection Direction { [MethodImpl(MethodImplOptions.NoInlining)] get => _direction; }
+
+        public bool Handled { get; set; }
     }
 }

@@ -33,7 +33,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
             set
             {
                 _isSelected = value;
-                RaisePropertyChanged(() => IsSelected);
+                OnPropertyChanged(nameof(IsSelected));
             }
         }
 
@@ -43,7 +43,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
             set
             {
                 _strokeWidth = value;
-                RaisePropertyChanged(() => StrokeWidth);
+                OnPropertyChanged(nameof(StrokeWidth));
             }
         }
 
@@ -56,7 +56,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
                 // The value passed in is never stored; setting the colour only turns styling off
                 // and raises the change.
                 _isStylingIgnored = true;
-                RaisePropertyChanged(nameof(Color));
+                OnPropertyChanged(nameof(Color));
             }
         }
 
@@ -123,55 +123,55 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
                 {
                     Color = Color.FromHex("#000000"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 },
                 new ColorPickerItemViewModel
                 {
                     Color = Color.FromHex("#2e30ff"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 },
                 new ColorPickerItemViewModel
                 {
                     Color = Color.FromHex("#30FF00"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 },
                 new ColorPickerItemViewModel
                 {
                     Color = Color.FromHex("#FF18FF"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 },
                 new ColorPickerItemViewModel
                 {
                     Color = Color.FromHex("#ff3034"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 },
                 new ColorPickerItemViewModel
                 {
                     Color = Color.FromHex("#00E2DB"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 },
                 new ColorPickerItemViewModel
                 {
                     Color = Color.FromHex("#FF8700"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 },
                 new ColorPickerItemViewModel
                 {
                     Color = Color.FromHex("#FFFF00"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 },
                 new ColorPickerItemViewModel
                 {
                     Color = Color.FromHex("#712E00"),
                     IsSelected = false,
-                    ColorSelectionCommand = colorSelectionCommand
+                    SelectColorCommand = colorSelectionCommand
                 }
             };
 

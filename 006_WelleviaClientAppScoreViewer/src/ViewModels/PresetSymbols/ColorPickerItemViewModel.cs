@@ -9,6 +9,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
     {
         private bool _isSelected;
         private bool _isEnabled;
+        private Color _color;
+        private Color _borderColor;
 
         private readonly string _colorHexCode;
 
@@ -23,20 +25,27 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
             _colorHexCode = colorHexCode;
         }
 
-        public string ColorHexCode => _colorHexCode;
+        /// <summary>
+        /// An item made from its Color; its hex code is then the colour's.
+        /// </summary>
+        public ColorPickerItemViewModel()
+        {
+        }
+
+        public string ColorHexCode => _colorHexCode ?? _color.ToHex();
 
         /// <summary>
-        /// Setters go through RaiseAndSetIfChanged, so bound views update only when the value
-        /// actually differs.
+        /// Setters go through SetProperty, so bound views update only when the value actually
+        /// differs.
         /// </summary>
-        public Color Color { set => RaiseAndSetIfChanged(ref _color, value); }
+        public Color Color { get => _color; set => SetProperty(ref _color, value); }
 
-        public Color BorderColor { set => RaiseAndSetIfChanged(ref _borderColor, value); }
+        public Color BorderColor { get => _borderColor; set => SetProperty(ref _borderColor, value); }
 
-        public bool IsSelected { set => RaiseAndSetIfChanged(ref _isSelected, value); }
+        public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
 
-        public bool IsEnabled { set => RaiseAndSetIfChanged(ref _isEnabled, value); }
+        public bool IsEnabled { get => _isEnabled; set => SetProperty(ref _isEnabled, value); }
 
-        public IMvxCommand<ColorPickerItemViewModel> SelectColorCommand { set =>  RaiseAndSetIfChanged(ref _selectColorCommand, value); }
+        public IMvxCommand<ColorPickerItemViewModel> SelectColorCommand { get => _selectColorCommand; set =>  SetProperty(ref _selectColorCommand, value); }
     }
 }

@@ -39,6 +39,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
         double Size { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+        Xamarin.Forms.Color Color { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
         string Title { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         bool IsHighlighted { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }

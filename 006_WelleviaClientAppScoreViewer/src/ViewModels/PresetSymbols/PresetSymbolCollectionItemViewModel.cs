@@ -1,7 +1,6 @@
 using MvvmCross.Commands;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.Platform.Contracts.Profiles;
-using Wellevia.ClientApp.ScoreViewer.Utils.Extensions;
 using Wellevia.Platform.Contracts.Search;
 using Xamarin.Forms;
 
@@ -15,6 +14,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 		private double _size;
 		private bool _isInEditMode;
 		private bool _isHighlighted;
+		private Color _color;
 		private readonly IMvxCommand<IPresetSymbolCollectionItemViewModel> _selectItemCommand;
 		private readonly IMvxCommand<IPresetSymbolCollectionItemViewModel> _removeFromFavoritesCommand;
 
@@ -32,15 +32,19 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
 		public IMvxCommand<IPresetSymbolCollectionItemViewModel> RemoveFromFavoritesCommand { get; }
 
-		public bool IsSelected { set => RaiseAndSetIfChanged(ref _isSelected, value); }
+		public PresetSymbolModel Model => _model;
 
-		public double Size { set => RaiseAndSetIfChanged(ref _size, value); }
+		public string Title => _model.Title;
 
-		public Color Color { set => RaiseAndSetIfChanged(ref _color, value); }
+		public bool IsSelected { get => _isSelected; set => SetProperty(ref _isSelected, value); }
 
-		public bool IsInEditMode { set => RaiseAndSetIfChanged(ref _isInEditMode, value); }
+		public double Size { get => _size; set => SetProperty(ref _size, value); }
 
-		public bool IsHighlighted { set => RaiseAndSetIfChanged(ref _isHighlighted, value); }
+		public Color Color { get => _color; set => SetProperty(ref _color, value); }
+
+		public bool IsInEditMode { get => _isInEditMode; set => SetProperty(ref _isInEditMode, value); }
+
+		public bool IsHighlighted { get => _isHighlighted; set => SetProperty(ref _isHighlighted, value); }
 
 		/// <summary>
 		/// Copies the model's display fields once; later edits to the model are not reflected in
@@ -57,13 +61,13 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 			Size = presetSymbolSize;
 			// The colour arrives as a string from settings and is converted to a Forms colour
 			// here; Size and Color are then kept per item.
-			Color = presetSymbolColor.ToFormsColor();
+			Color = Color.FromHex(presetSymbolColor);
 			Id = model.Id;
 			Description = model.Description;
 			IsFeatured = model.IsFeatured;
 			SvgPath = model.SvgPath;
-			// Holds the category id, not its name; the All view regroups merged pages by this id.
-			PresetSymbolCategoryRef = model.PresetSymbolCategoryId;
+			// Holds the category reference, not its name; the All view regroups merged pages by it.
+			PresetSymbolCategoryRef = model.PresetSymbolCategoryRef;
 
 			SelectItemCommand = selectItemCommand;
 			RemoveFromFavoritesCommand = removeFromFavoritesCommand;

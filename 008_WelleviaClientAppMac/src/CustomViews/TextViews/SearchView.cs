@@ -6,14 +6,10 @@ using Wellevia.ClientApp.Mac.Views;
 using Cirrious.FluentLayouts.Mac;
 using Cirrious.FluentLayouts.Mac.Extensions;
 using MvvmCross.Binding.BindingContext;
-using Wellevia.ClientApp.Core.ViewModels.Inputs;
 using Wellevia.ClientApp.Mac.Converters;
-using Wellevia.ClientApp.Mac.CustomCells;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Core.ViewModels;
 using System.Runtime.CompilerServices;
-using Cirrious.FluentLayouts.Mac.AutoLayout;
-using Wellevia.ClientApp.Core.ResourcesAccessor;
 
 namespace Wellevia.ClientApp.Mac.CustomViews.TextViews
 {

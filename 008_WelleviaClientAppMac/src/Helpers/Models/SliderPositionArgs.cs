@@ -10,7 +10,10 @@ namespace Wellevia.ClientApp.Mac.Helpers.Models
     {
         public SliderPositionArgs(int sliderValue)
         {
+            NewPosition = sliderValue;
         }
+
+        public int NewPosition { get; }
     }
 
     /// <summary>
@@ -20,6 +23,9 @@ namespace Wellevia.ClientApp.Mac.Helpers.Models
     {
         public ColorChosenArgs(TextColorItem chosenColor)
         {
+            ChosenColor = chosenColor;
         }
+
+        public TextColorItem ChosenColor { get; }
     }
 }

@@ -8,8 +8,6 @@ using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Tools.Helper;
-using Wellevia.ClientApp.Mac.Views.MacViews;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -28,9 +26,12 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             using (var set = this.CreateBindingSet<AddToPlaylistCell, PlaylistInfoViewModel>())
             {
-                BindControl(lbl, vm => vm.Name);
+                BindControl(lbl, vm => vm.Title);
                 set.Apply();
             }
         }
+
+        [Outlet]
+        NSTextField lbl { get; set; }
     }
 }

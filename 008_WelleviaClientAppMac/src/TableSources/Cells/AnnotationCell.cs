@@ -5,7 +5,6 @@ using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Tools.Helper;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -33,14 +32,10 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             {
                 // The scan image is requested as a square, with width and height both set to
                 // classicImageSize.
-                BindCachedImage(imgScanPart, vm => vm.ScanPartUrl, new Tuple<int, int>(classicImageSize, classicImageSize));
-                BindControl(lblCommentaryTitle, vm => vm.CommentaryTitle);
-                BindControl(lblILineEarlyVersion, vm => vm.ILineEarlyVersionView);
-                // The early-version label gets its text and its visibility from separate
-                // properties, so the text can be set and still hidden.
-                BindVisibility(lblILineEarlyVersion, vm => vm.IsEarlyVersion);
-                BindVisibility(viewTabletView, vm => vm.DisplayOnTablet);
-                BindControl(viewContent, vm => vm.AnnotationClickCommand);
+                BindCachedImage(imgScanPart, vm => vm.Cover, new Tuple<int, int>(classicImageSize, classicImageSize));
+                BindControl(lblCommentaryTitle, vm => vm.Title);
+                BindControl(lblILineEarlyVersion, vm => vm.EditedInfo);
+                BindControl(viewContent, vm => vm.SelectCommand);
 
                 set.Apply();
             }
@@ -48,6 +43,18 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
         [Outlet]
         NSView viewContent { get; set; }
+
+        [Outlet]
+        MvxCachedImageView imgScanPart { get; set; }
+
+        [Outlet]
+        NSTextField lblCommentaryTitle { get; set; }
+
+        [Outlet]
+        NSTextField lblILineEarlyVersion { get; set; }
+
+        /// <summary>The scan image is a square as wide as its view.</summary>
+        int classicImageSize => (int)imgScanPart.Frame.Width;
 
         void ReleaseDesignerOutlets()
         {

@@ -26,7 +26,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             // DataContext is read when the click happens, not when the handler is assigned, so a
             // reused cell reports the string it holds at click time. Calling this again replaces
             // the earlier handler.
-            viewCommand.ClickHandler = (_) => { itemClickHandler.Invoke(DataContext as string); };
+            viewCommand.Callback = (_) => { itemClickHandler.Invoke(DataContext as string); };
         }
 
         protected override void SetupCellView()

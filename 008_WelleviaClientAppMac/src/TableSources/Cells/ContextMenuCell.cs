@@ -6,11 +6,8 @@ using MvvmCross.Platforms.Mac.Binding;
 using MvvmCross.Platforms.Mac.Binding.Binders;
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
-using Wellevia.ClientApp.Mac.Tools.Extensions;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Tools.Helper;
-using Wellevia.ClientApp.Mac.Views.MacViews;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -29,14 +26,13 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             using (var set = this.CreateBindingSet<ContextMenuCell, ContextMenuItem>())
             {
-                BindControl(lbl, vm => vm.Label);
+                BindControl(lbl, vm => vm.Title);
 
-                BindImage(img, vm => vm.IconName);
+                BindImage(img, vm => vm.Icon);
 
-                BindVisibility(boxUnderline, vm => vm.IsDividerVisible);
                 // The whole content view carries the command, so a click anywhere in the row runs
                 // it, not only on the label or icon.
-                BindControl(viewContent, vm => vm.ClickCommand);
+                BindControl(viewContent, vm => vm.OkCommand);
 
                 // Nothing bound above takes effect until the set is applied.
                 set.Apply();

@@ -9,8 +9,6 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Tools.Helper;
-using Wellevia.ClientApp.Mac.Views.MacViews;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -25,19 +23,15 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             base.SetupCellView();
 
-            lbl.Font = WelleviaFonts.LatoBold(12);
+            lbl.Font = NSFont.BoldSystemFontOfSize(12);
         }
 
         protected override void SetBindings()
         {
             using (var set = this.CreateBindingSet<MovementCell, MovementViewModel>())
             {
-                BindControl(lbl, vm => vm.TitleValue);
-                // The same view shows the state icon, via WelleviaStateToIconConverter, and runs
-                // FavoriteClick.
-                BindImage(view, vm => vm.StateValue, () => new WelleviaStateToIconConverter());
-
-                BindControl(view, vm => vm.FavoriteClick);
+                BindControl(lbl, vm => vm.Title);
+                BindControl(view, vm => vm.NavigateToMovementCommand);
 
                 set.Apply();
             }

@@ -1,3 +1,4 @@
+using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
@@ -6,7 +7,6 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
@@ -31,13 +31,13 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             // so these hover actions are added again each time.
             clickableAria.AddMouseEnteredAction(() =>
             {
-                var image = WelleviaImageHelper.GetPlayImageForGb(true);
+                var image = NSImage.ImageNamed(ButtonIcons.Play + "Active");
                 imgArrow.Image = image;
             });
 
             clickableAria.AddMouseExitedAction(() =>
             {
-                var image = WelleviaImageHelper.GetPlayImageForGb(false);
+                var image = NSImage.ImageNamed(ButtonIcons.Play);
                 imgArrow.Image = image;
             });
         }

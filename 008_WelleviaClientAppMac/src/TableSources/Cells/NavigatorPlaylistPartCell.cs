@@ -1,3 +1,4 @@
+using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Views;
@@ -27,13 +28,13 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             // all setup here, this is repeated on each attach to a superview.
             contentPlaceholder.AddMouseEnteredAction(() =>
             {
-                var image = WelleviaImageHelper.GetPlayImageForGb(true);
+                var image = NSImage.ImageNamed(ButtonIcons.Play + "Active");
                 imgArrow.Image = image;
             });
 
             contentPlaceholder.AddMouseExitedAction(() =>
             {
-                var image = WelleviaImageHelper.GetPlayImageForGb(false);
+                var image = NSImage.ImageNamed(ButtonIcons.Play);
                 imgArrow.Image = image;
             });
         }

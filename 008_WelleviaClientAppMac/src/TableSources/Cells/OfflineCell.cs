@@ -4,15 +4,13 @@ using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding;
 using MvvmCross.Platforms.Mac.Binding.Converters;
-using Wellevia.Core.Contracts.Utils;
 using Wellevia.ClientApp.Core.Converters;
 using Wellevia.ClientApp.Core.Enums;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Tools.Helper;
-using Wellevia.PlatformInterface.Download;
-using Wellevia.PlatformInterface.Download.Unzip;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -30,22 +28,20 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             base.SetupCellView();
 
-            lblStatus.Font = WelleviaFonts.LatoSemiBold(12);
-            lblStatus.TextColor = WelleviaColors.SmoothMoss;
+            lblStatus.Font = NSFont.SystemFontOfSize(12);
+            lblStatus.TextColor = Colors.GreenEvsanor;
             // Shows the in-queue text until the bound Status value replaces it, so a freshly shown
             // row is not blank.
-            lblStatus.StringValue = OfflineItemDownloadStatus.InQueue.ToFriendlyValue();
+            lblStatus.StringValue = AppResource.DownloadStatus_Pending;
         }
 
         protected override void SetBindings()
         {
             using (var set = this.CreateBindingSet<OfflineCell, OfflineItemViewModel>())
             {
-                BindControl(lblStatus, vm => vm.Status, () => new DownloadStatusToStringValueConverter());
-                // Downloaded maps to the On state and not downloaded to Mixed, not Off.
-                BindControl(viewArrow, vm => vm.IsDownloaded, () => new ToStateValueConverter(NSCellStateValue.On, NSCellStateValue.Mixed));
+                BindControl(lblStatus, vm => vm.Status);
 
-                BindControl(contentView, vm => vm.ClickCommand);
+                BindControl(contentView, vm => vm.SelectCommand);
 
                 set.Apply();
             }

@@ -5,7 +5,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Tools.Helper;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -36,8 +35,8 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         /// </summary>
         protected override void SetupCellView()
         {
-            lbl.Font = WelleviaFonts.LatoBold(14);
-            lbl.TextColor = WelleviaColors.White;
+            lbl.Font = NSFont.BoldSystemFontOfSize(14);
+            lbl.TextColor = NSColor.White;
         }
 
         [Outlet]

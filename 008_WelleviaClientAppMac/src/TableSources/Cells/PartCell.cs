@@ -10,21 +10,9 @@ using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Core.Converters;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Utils;
-using Wellevia.ClientApp.Core.ViewModels.Instructions;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.TableSources.Collections;
-using Wellevia.ClientApp.Mac.TableSources.Rows;
-using Wellevia.ClientApp.Mac.Tools.DataBinding.Converters;
-using Wellevia.ClientApp.Mac.Tools.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Layout;
-using Wellevia.ClientApp.Mac.Views.MacViews;
-using Wellevia.PlatformInterface.Services;
-using Wellevia.Platform.Contracts.Services.Contracts;
-using Wellevia.ClientApp.Mac.Tools.Helper;
-using Wellevia.Playback;
-using Wellevia.Playback.NotePlayer;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {

@@ -5,8 +5,9 @@ using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
+using Wellevia.ClientApp.Mac.Converters;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -28,7 +29,6 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
     using Wellevia.ClientApp.Core.ViewModels;
     using Wellevia.ClientApp.Core.ViewModels.Navigator;
     using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-    using Wellevia.ClientApp.Mac.Utils;
     using Wellevia.ClientApp.Mac.Views;
     using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -49,7 +49,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             base.ViewDidMoveToSuperview();
 
             // Starts every cell in the unselected look, whatever the bound IsSelected value is.
-            viewCheckContainer.Layer.BackgroundColor = ColorUtil.Color_8400FF.CGColor;
+            viewCheckContainer.Layer.BackgroundColor = NSColor.FromRgb(0x84, 0x00, 0xFF).CGColor;
             SetState(false);
             check.Activated += Check_Activated;
         }
@@ -59,15 +59,15 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             if (isSelected)
             {
-                check.Image = NSImage.ImageNamed(IconNames.CheckMarkDetailView);
-                viewSeparator.Layer.BackgroundColor = ColorUtil.Color_8400FF.CGColor;
+                check.Image = NSImage.ImageNamed(ButtonIcons.CircleCheck);
+                viewSeparator.Layer.BackgroundColor = NSColor.FromRgb(0x84, 0x00, 0xFF).CGColor;
                 viewCheckContainer.Layer.BackgroundColor = NSColor.White.CGColor;
             }
             else
             {
-                check.Image = NSImage.ImageNamed(IconNames.CheckMarkEmpty);
+                check.Image = null;
                 viewSeparator.Layer.BackgroundColor = new CGColor(102 / 255f, 25 / 255f, 204 / 255f, 1);
-                viewCheckContainer.Layer.BackgroundColor = ColorUtil.Color_8400FF.CGColor;
+                viewCheckContainer.Layer.BackgroundColor = NSColor.FromRgb(0x84, 0x00, 0xFF).CGColor;
             }
         }
 
@@ -92,11 +92,11 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             this.CreateBinding(viewSeparator)
                 .For(v => v.Hidden)
                 .To((InstrumentDetailSelectableItemModel o) => o.IsSelected)
-                .WithConversion(new InverseBooleanValueConverter())
+                .WithConversion(new BoolInvertionConverter())
                 .Apply();
 
-            this.CreateBinding(this.lbl).To((InstrumentDetailSelectableItemModel o) => o.Title).Apply();
-            this.CreateBinding(this.viewCheckContainer).For(v => v.Hidden).To((InstrumentDetailSelectableItemModel o) => o.IsSelected).WithConversion(new InverseBooleanValueConverter()).Apply();
+            this.CreateBinding(this.lbl).To((InstrumentDetailSelectableItemModel o) => o.Name).Apply();
+            this.CreateBinding(this.viewCheckContainer).For(v => v.Hidden).To((InstrumentDetailSelectableItemModel o) => o.IsSelected).WithConversion(new BoolInvertionConverter()).Apply();
         }
     }
 }

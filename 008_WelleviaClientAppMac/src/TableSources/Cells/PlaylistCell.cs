@@ -9,9 +9,8 @@ using Wellevia.ClientApp.Core.Converters;
 using Wellevia.ClientApp.Core.Enums;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Converters;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utils;
-using Wellevia.ClientApp.Mac.Utils.ValueConverters;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -27,13 +26,9 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
     using Wellevia.ClientApp.Core.Enums;
     using Wellevia.ClientApp.Core.Extensions;
     using Wellevia.ClientApp.Core.ViewModels;
-    using Wellevia.ClientApp.Mac.Model;
     using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-    using Wellevia.ClientApp.Mac.Utils;
-    using Wellevia.ClientApp.Mac.Utils.ValueConverters;
     using Wellevia.ClientApp.Mac.Views;
     using Wellevia.ClientApp.Mac.Views.CustomControls;
-    using Wellevia.ClientApp.Mac.Views.CustomControls.CachedImage;
 
     public partial class PlaylistCell : PlaylistBaseCell
     {      
@@ -56,7 +51,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
             var bindingSet = this.CreateBindingSet<PlaylistCell, MusicItemViewModel>();
 
-            bindingSet.Bind(viewContentClickable).For(v => v.IsHidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new InverseBooleanValueConverter()).Apply();
+            bindingSet.Bind(viewContentClickable).For(v => v.IsHidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new BoolInvertionConverter()).Apply();
             // Here "selected" means the part info is visible, not list selection as in
             // LibraryCell.
             bindingSet.Bind(viewContentClickable).For(v => v.IsSelected).To((MusicItemViewModel vm) => vm.IsPartInfoVisible).Apply();
@@ -66,10 +61,10 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
             // Layer images read the "imageUrl" entry and fall back to null when it is absent.
             bindingSet.Bind(imgViewForeground1).For(v => v.ImageUrl).To((MusicItemViewModel vm) => vm.FirstLayer.GetValueOrDefault("imageUrl", null)).Apply();
-            this.CreateBinding(imgViewForeground1).For(v => v.Hidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new InverseBooleanValueConverter()).Apply();
+            this.CreateBinding(imgViewForeground1).For(v => v.Hidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new BoolInvertionConverter()).Apply();
 
             bindingSet.Bind(imgViewForeground2).For(v => v.ImageUrl).To((MusicItemViewModel vm) => vm.SecondLayer.GetValueOrDefault("imageUrl", null)).Apply();
-            this.CreateBinding(imgViewForeground2).For(v => v.Hidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new InverseBooleanValueConverter()).Apply();
+            this.CreateBinding(imgViewForeground2).For(v => v.Hidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new BoolInvertionConverter()).Apply();
 
             bindingSet.Bind(txtFldTitle).To((MusicItemViewModel vm) => vm.Title).Apply();
             this.CreateBinding(txtFldTitle).For(v => v.TextColor).To((MusicItemViewModel vm) => vm.TitleColor).WithConversion(new ColorValueConverter()).Apply();

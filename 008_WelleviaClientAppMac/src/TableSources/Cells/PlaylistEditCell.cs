@@ -4,7 +4,6 @@ using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Tools.Extensions;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using MvvmCross.Platforms.Mac.Binding.Binders;
 using Wellevia.ClientApp.Mac.Views.CustomControls;

@@ -8,7 +8,6 @@ using MvvmCross.Platforms.Mac.Binding.BindingContext;
 
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -27,9 +26,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
     using Wellevia.ClientApp.Core.ViewModels;
     using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-    using Wellevia.ClientApp.Mac.Utils;
     using Wellevia.ClientApp.Mac.Views.CustomControls;
-    using Wellevia.ClientApp.Mac.Views.CustomControls.CachedImage;
 
     public partial class SelectedInstrumentCellView : BaseTableViewCell<InstrumentModel>
     {
@@ -47,7 +44,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         protected override void SetBindings()
         {
             this.CreateBinding(this.lblInstrumentTitle).To((InstrumentModel o) => o.Title).Apply();
-            this.CreateBinding(this.lblInstrumentDescription).To((InstrumentModel o) => o.Subtitle).Apply();
+            this.CreateBinding(this.lblInstrumentDescription).To((InstrumentModel o) => o.Source).Apply();
         }
     }
 }

@@ -6,10 +6,9 @@ using MvvmCross.Platforms.Mac.Binding;
 using MvvmCross.Platforms.Mac.Binding.Binders;
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Tools.Helper;
-using Wellevia.ClientApp.Mac.Views.MacViews;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -28,12 +27,11 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             using (var set = this.CreateBindingSet<SortMenuItemCell, ContextMenuItem>())
             {
-                BindControl(lbl, vm => vm.Label);
+                BindControl(lbl, vm => vm.Title);
 
-                BindImage(img, vm => vm.IconName);
+                BindImage(img, vm => vm.Icon);
              
-                BindVisibility(boxUnderline, vm => vm.IsDividerVisible);
-                BindControl(viewContent, vm => vm.ClickCommand);
+                BindControl(viewContent, vm => vm.OkCommand);
 
                 set.Apply();
             }
@@ -49,8 +47,8 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             set
             {
                 // Reads the outlets, so setting it before the outlets are connected fails.
-                boxUnderline.FillColor = value ? WelleviaColors.BlackTango : WelleviaColors.DarkGrey;
-                lbl.TextColor = value ? WelleviaColors.BlackTango : WelleviaColors.ManateeGrey;
+                boxUnderline.FillColor = value ? Colors.DarkBlue : Colors.DarkBlueGrey;
+                lbl.TextColor = value ? Colors.DarkBlue : Colors.BluishGrey;
             }
         }
 

@@ -5,10 +5,9 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.Platforms.Mac.Binding;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Tools.Extensions;
-using Wellevia.ClientApp.Mac.Tools.Helper;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -34,7 +33,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             set
             {
-                TutorialNameLbl.TextColor = TutorialDescriptionLbl.TextColor = value ? WelleviaColors.DarkSlateGray : WelleviaColors.ManateeGrey;
+                TutorialNameLbl.TextColor = TutorialDescriptionLbl.TextColor = value ? Colors.LightSlateGrey : Colors.BluishGrey;
             }
         }
 
@@ -42,10 +41,10 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             using (var set = this.CreateBindingSet<TutorialCell, TutorialItemViewModel>())
             {
-                BindControl(TutorialNameLbl, vm => vm.Name);
+                BindControl(TutorialNameLbl, vm => vm.Title);
                 BindControl(TutorialDescriptionLbl, vm => vm.Description);
-                BindControl(CellClickView, vm => vm.Click);
-                BindVisibility(TutorialSeenImg, vm => vm.IsCompleted);
+                BindControl(CellClickView, vm => vm.SelectTutorialCommand);
+                BindVisibility(TutorialSeenImg, vm => vm.IsViewed);
 
                 set.Apply();
             }

@@ -6,10 +6,9 @@ using MvvmCross.Platforms.Mac.Binding;
 using MvvmCross.Platforms.Mac.Binding.Binders;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Tools.Helper;
-using Wellevia.ClientApp.Mac.Views.MacViews;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells
 {
@@ -32,7 +31,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             set
             {
-                lblProcessing.StringValue = LocalStrings.Availability;
+                lblProcessing.StringValue = AppResource.Processing;
             }
         }
 
@@ -45,7 +44,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             using (var set = this.CreateBindingSet<UploadCell, UploadsInfoViewModel>())
             {
-                BindControl(contentView, vm => vm.Click);
+                BindControl(contentView, vm => vm.PreviewCommand);
 
                 set.Apply();
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using AppKit;
 using Wellevia.ClientApp.Core.Validation.Messages;
-using Wellevia.ClientApp.Mac.Effects.TextViews;
 
 namespace Wellevia.ClientApp.Mac.TextViews.ValidationViews
 {

@@ -130,6 +130,16 @@ namespace Wellevia.ClientApp.Mac.Views.Base
             ReflectScrolledClipView(ContentView);
         }
 
+        /// <summary>
+        /// The bounds origin at which the document view sits centred in the clip view.
+        /// </summary>
+        private static CGPoint CenteredScrollPoint(NSClipView clipView)
+        {
+            var document = clipView.DocumentView?.Frame ?? CGRect.Empty;
+            var visible = clipView.Bounds;
+            return new CGPoint(document.X + (document.Width - visible.Width) / 2, document.Y + (document.Height - visible.Height) / 2);
+        }
+
         #endregion
 
         #endregion

@@ -3,8 +3,6 @@ using MvvmCross.Binding.BindingContext;
 using Cirrious.FluentLayouts.Mac;
 using AppKit;
 using Wellevia.ClientApp.Mac.Helpers;
-using Wellevia.ClientApp.Shared.ViewModels.Base;
-using Wellevia.ClientApp.Mac.Core.Views;
 
 namespace Wellevia.ClientApp.Mac.Views.Base
 {

@@ -29,13 +29,13 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void MouseUp(NSEvent theEvent)
         {
-            SuperviewOfType<NSScrollView>()?.MouseUp(theEvent);
+            this.SuperviewOfType<NSScrollView>()?.MouseUp(theEvent);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void MouseDown(NSEvent theEvent)
         {
-            SuperviewOfType<NSScrollView>()?.MouseDown(theEvent);
+            this.SuperviewOfType<NSScrollView>()?.MouseDown(theEvent);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using AppKit;
 using System.Runtime.CompilerServices;
 using Foundation;
-using Wellevia.ClientApp.Mac.Shared.Helper;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls {
 	/// <summary>

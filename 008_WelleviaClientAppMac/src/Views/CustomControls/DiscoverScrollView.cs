@@ -1,7 +1,6 @@
 using AppKit;
 using CoreGraphics;
 using Foundation;
-using Wellevia.ClientApp.Mac.Shared.Helper;
 using Serilog;
 using System;
 using System.Runtime.CompilerServices;

@@ -25,6 +25,50 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             }
         }
 
+        private string _imageUrl;
+        private bool _hiddenIfNoUrl;
+
+        /// <summary>
+        /// Loads the image from a web address, file path or bundled image name; a newer address
+        /// set while one loads wins.
+        /// </summary>
+        public string ImageUrl
+        {
+            get => _imageUrl;
+            set
+            {
+                _imageUrl = value;
+                if (_hiddenIfNoUrl)
+                    Hidden = string.IsNullOrEmpty(value);
+                _ = LoadImageAsync(value);
+            }
+        }
+
+        /// <summary>
+        /// From now on the view is hidden whenever it has no image address.
+        /// </summary>
+        public void SetHiddenIfNoUrl()
+        {
+            _hiddenIfNoUrl = true;
+            Hidden = string.IsNullOrEmpty(_imageUrl);
+        }
+
+        private async System.Threading.Tasks.Task LoadImageAsync(string url)
+        {
+            NSImage image = null;
+            try
+            {
+                image = await MvxCachedImageView.LoadImageAsync(url).ConfigureAwait(false);
+            }
+            catch (Exception)
+            {
+                // A failed download leaves the earlier image.
+            }
+
+            if (url == _imageUrl)
+                InvokeOnMainThread(() => Image = image);
+        }
+
         public ImageFillAspectView()
         {
             Initialize();

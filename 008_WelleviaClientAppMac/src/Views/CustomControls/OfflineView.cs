@@ -16,6 +16,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
     [Register("OfflineView")]
     public class OfflineView : MvxView
     {
+        /// <summary>
+        /// Made in code: loads the interface file named after the view, which connects its outlets.
+        /// </summary>
+        public OfflineView()
+        {
+            NSBundle.MainBundle.LoadNibNamed(nameof(OfflineView), this, out _);
+        }
+
         public OfflineView(IntPtr handle) : base(handle)
         {
         }
@@ -50,13 +58,13 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         /// </summary>
         private void InitializeBindings()
         {
-            var set = this.CreateBindingSet<OfflineView, OfflineViewModel>();
+            var set = this.CreateBindingSet<OfflineView, Wellevia.ClientApp.Core.ViewModels.OfflineStateViewModel>();
 
-            lblTitle.StringValue = AppLanguage.LabelNoConnectionTitle;
+            lblTitle.StringValue = AppResource.OfflineState_YouAreOffline;
 
-            lblDescription.StringValue = AppLanguage.LabelNoConnectionText;
+            lblDescription.StringValue = AppResource.OfflineState_PleaseCheckYourConnection;
 
-            lblButton.StringValue = AppLanguage.LabelNoConnectionCheckConnection;
+            lblButton.StringValue = AppResource.OfflineState_TryAgain;
 
             // Clicking the command view runs ReconnectCommand.
             set.Bind(viewCommand)

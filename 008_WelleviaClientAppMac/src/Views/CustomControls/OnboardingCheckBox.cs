@@ -18,6 +18,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 		private NSView checkSquare { get; set; }
 
 		private bool _isSelected;
+		private bool _initialized;
 		private float _borderWidth;
 		private float _checkMarkBorderWidth;
 		private nfloat _checkMarkSpacing;
@@ -224,6 +225,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 			// Repaints from _isSelected rather than the passed flag; both are equal because
 			// MouseDown sets IsSelected before invoking.
 			OnStateChange = OnStateChanged;
+			_initialized = true;
 		}
 
 		private void OnStateChanged(object sender, bool selected)

@@ -6,15 +6,9 @@ using CoreGraphics;
 using Foundation;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Mac.Views.CustomControls.MenuBase;
-using Wellevia.ClientApp.Mac.Views.Helper;
-using Wellevia.ClientApp.ViewModels.ViewModel.My_Profile;
-using Wellevia.Shared.Auth.Model;
-using Wellevia.ClientApp.Mac.Views.Dialogs;
 using Wellevia.ClientApp.Core.ViewModels;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding;
-using Wellevia.ClientApp.Core.Interface.Settings;
 using Serilog;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls
@@ -130,6 +124,62 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// Stores the value and raises PropertyChanged when it differs from the stored one.
+        /// </summary>
+        void SetProperty<T> (ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            if (Equals (field, value)) {
+                return;
+            }
+            field = value;
+            PropertyChanged?.Invoke (this, new PropertyChangedEventArgs (propertyName));
+        }
+
+        /// <summary>
+        /// Shows each property in its outlet as it changes and follows edits of the name and
+        /// description fields.
+        /// </summary>
+        void InitializeBindings ()
+        {
+            PropertyChanged += (sender, e) => UpdateView (e.PropertyName);
+            lblEditName.Changed += LblEditName_Changed;
+            lblEditDescription.Changed += LblEditDescription_Changed;
+        }
+
+        /// <summary>
+        /// While in edit mode (a valid edit) the save button is enabled.
+        /// </summary>
+        void UpdateView (string propertyName)
+        {
+            switch (propertyName) {
+            case nameof (ImageUrl):
+                img.ImagePath = _imageUrl;
+                break;
+            case nameof (Title):
+                lblTitle.StringValue = _title ?? string.Empty;
+                break;
+            case nameof (Name):
+                lblName.StringValue = _name ?? string.Empty;
+                lblEditName.StringValue = _name ?? string.Empty;
+                break;
+            case nameof (NameValidation):
+                lblValidationName.StringValue = _nameValidation ?? string.Empty;
+                lblValidationName.Hidden = string.IsNullOrEmpty (_nameValidation);
+                break;
+            case nameof (Instruments):
+                lblInstruments.StringValue = _instruments ?? string.Empty;
+                break;
+            case nameof (ProfileDescription):
+                lblProfileDescription.StringValue = _profileDescription ?? string.Empty;
+                lblEditDescription.StringValue = _profileDescription ?? string.Empty;
+                break;
+            case nameof (IsEditMode):
+                viewCommandSave.Enabled = _isEditMode;
+                break;
+            }
+        }
+
         #endregion
 
         public override void ViewDidMoveToSuperview ()
@@ -139,7 +189,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             // The layer must exist before its background is set, so WantsLayer comes first; this
             // reruns on every move between superviews.
             this.WantsLayer = true;
-            this.Layer.BackgroundColor = Colors.ApplicationColor.CGColor;
+            this.Layer.BackgroundColor = Wellevia.ClientApp.Mac.Helpers.Colors.Background.CGColor;
         }
 
         #region EditTextFields
@@ -159,7 +209,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
             if (textField.StringValue.Length == 0) {
                 IsEditMode = false;
-                NameValidation = AppLanguage.TextEditValidationProfilName;
+                NameValidation = AppResource.NameIsRequired;
             } else {
                 NameValidation = null;
                 IsEditMode = true;

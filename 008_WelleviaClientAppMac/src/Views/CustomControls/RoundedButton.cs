@@ -7,7 +7,6 @@ using Wellevia.ClientApp.Mac.Config;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl;
-using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl.Implementation;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls
 {
@@ -33,6 +32,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         public RoundedButton()
         {
+        }
+
+        /// <summary>
+        /// A button placed into the placeholder view and filling it.
+        /// </summary>
+        public RoundedButton(NSView placeholder) : this()
+        {
+            UIKitLikeExtensions.NSViewExtensions.AddSubviewFillXY(placeholder, this);
         }
         
         public RoundedButton(NSCoder coder) : base(coder)
@@ -74,19 +81,19 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         private void Configure()
         {
-            var normalBackground = _settings.NormalBackgroundColor;
-            var disabledBackground = _settings.DisabledBackgroundColor;
-            var normalTextColor = _settings.NormalTextColor;
-            var disabledTextColor = _settings.DisabledTextColor;
+            var normalBackground = _settings.BackgroundColor;
+            var disabledBackground = _settings.BackgroundColorDisabled;
+            var normalTextColor = _settings.TextColor;
+            var disabledTextColor = _settings.TextColorDisabled;
 
-            var leftImage = _settings.LeftImage;
-            var rightImage = _settings.RightImage;
+            var leftImage = _settings.IsLeftImageVisible ? imgLeft.Image : null;
+            var rightImage = _settings.IsRightImageVisible ? imgRight.Image : null;
 
-            var fieldText = _settings.ButtonText;
+            var fieldText = lblButtonText.StringValue;
 
-            var cornerRadius = _settings.CornerRadius;
+            var cornerRadius = Frame.Height / 2;
             
-            var border = _settings.Border;
+            var border = BorderHasColorValues;
             var borderColor = _settings.BorderColor;
 
             // The view itself is made transparent so only the layer background and the rounded
@@ -138,27 +145,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
             lblButtonText.StringValue = fieldText;
             lblButtonText.TextColor = currentTextColor;
-            lblButtonText.Font = NSFont.FromFontName(FontConfig.WelleviaUIMediumWT, _settings.FontSize);
-
-            if (_settings.ExplicitHorizontalMarginsToLabel.HasValue)
-            {
-                SetExplicitHorizontalMarginsToLabel(_settings.ExplicitHorizontalMarginsToLabel.Value);
-            }
-
-            // Each SetupView call adds these constraints again, so calling it twice on one button
-            // leaves duplicate constraints.
-            if (_settings.VerticalMargin.HasValue)
-            {    
-                view.AddConstraint(NSLayoutConstraint.Create(viewContent, NSLayoutAttribute.Height, NSLayoutRelation.Equal, view, NSLayoutAttribute.Height, 1, 0));
-            
-                // The constant is added to the width, so the content is always Height points
-                // taller than it is wide (width 80 with Height 30 gives 110).
-                viewContent.AddConstraint(NSLayoutConstraint.Create(viewContent, NSLayoutAttribute.Height, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Width, 1, (nfloat)_settings.Height));
-            }
-            else
-            {
-                viewContent.AddConstraint(NSLayoutConstraint.Create(viewContent, NSLayoutAttribute.Height, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Width, 1, (nfloat)_settings.Height));
-            }
+            lblButtonText.Font = _settings.Font ?? lblButtonText.Font;
 
             UpdateConstraints();
             UpdateConstraintsForSubtreeIfNeeded();
@@ -166,51 +153,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             SetNeedsDisplayInRect(Bounds);
         }
 
-        /// <summary>
-        /// Follow button for the artist library; its colours follow the enabled state at the time
-        /// of the call and change only through StateEnabledChanged.
-        /// </summary>
-        public void StyleCountButtonForArtistLibray(NSView container)
-        {
-            var backgroundColor = Enabled ? CommonColors.BackGround : Colors.ActionButtonDisabled;
-            var fontColor = Enabled ? NSColor.White : CommonColors.FontGray;            
-            var fontSize = 13.0f;
-            var leftMargin = 20.0f;
-            var rightMargin = 5.0f;
-            var corners = 9.0f;
-            
-            var settings = new DefaultRedButtonSettings(frame: container.Frame,
-                                    backgroundColor: backgroundColor,
-                                    fontColor: fontColor,
-                                    buttonText: LocalizedStrings.ActionLabelFollow,
-                                    fontSize: fontSize,
-                                    leftMargin: leftMargin,
-                                    rightMargin: rightMargin,
-                                    cornerRadius: corners).ToFollowButtonRedButtonSettings(); 
-            
-            SetupView(settings);
-        }
-
-        public void StyleButtonForPopupForgotten()
-        {
-            var textColor = CommonColors.GrayParagraph;
-
-            var settings = new DefaultRedButtonSettings()
-                                    .ToForgottenPasswordButtonRedButtonSettings(textColor);
-            
-            SetupView(settings);
-        }
-
-        public void StyleLogoutButtonForUser()
-        {
-            var settings = new DefaultRedButtonSettings()
-                                    .ToLogoutSessionButtonRedButtonSettings(CommonColors.FontGray);
-            
-            SetupView(settings);
-        }
-        
         public string StringValue
         {
+            get => lblButtonText.StringValue;
             set => lblButtonText.StringValue = value;
         }
         
@@ -285,8 +230,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
             if (_settings == null) return;
 
-            var currentBackgroundColor = !Enabled ? _settings.DisabledBackgroundColor : _settings.NormalBackgroundColor;
-            var currentTextColor = !Enabled ? _settings.DisabledTextColor : _settings.NormalTextColor;
+            var currentBackgroundColor = !Enabled ? _settings.BackgroundColorDisabled : _settings.BackgroundColor;
+            var currentTextColor = !Enabled ? _settings.TextColorDisabled : _settings.TextColor;
 
             SetBackgroundColorForLayers(currentBackgroundColor);
             

@@ -26,7 +26,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         
         protected NSColor BorderColorInactive => NSColor.Clear;
         
-        protected NSColor BorderColorActive => Colors.PopupBorder;
+        protected NSColor BorderColorActive => Wellevia.ClientApp.Mac.Helpers.Colors.LibraryTableSearchAndSortBorders;
         
         public NSTextField TextField => txtFld;
         

@@ -10,7 +10,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 	public partial class SearchTabbedButton : CustomViewBase<SearchTabbedButton>
 	{
 		/// <summary>
-		/// Tab-style button whose label colour and font change with StateEnabled.
+		/// Tab-style button whose label colour and font change with Enabled.
 		/// </summary>
 		NSColor _activeColor;
 		NSColor _inactiveColor;
@@ -51,6 +51,27 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 		}
 
 		#endregion
+
+		/// <summary>
+		/// A tab button placed into the placeholder view and filling it; a click on it, selected or
+		/// not, runs <paramref name="click"/> with the button.
+		/// </summary>
+		public SearchTabbedButton(NSView placeholder, Action<SearchTabbedButton> click) : this()
+		{
+			UIKitLikeExtensions.NSViewExtensions.AddSubviewFillXY(placeholder, this);
+			AddGestureRecognizer(new NSClickGestureRecognizer(() => click?.Invoke(this)));
+		}
+
+		public NSTextField ButtonText => lbl;
+
+		/// <summary>
+		/// A selected tab is shown enabled: active colour, font and underline.
+		/// </summary>
+		public bool IsSelected
+		{
+			get => Enabled;
+			set => Enabled = value;
+		}
 
 		/// <summary>
 		/// Write-only; any exception from ChangeColor, such as when the outlets are not connected
@@ -147,7 +168,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 		/// </summary>
 		public override void MouseDown(NSEvent theEvent)
 		{
-			if (this.StateEnabled)
+			if (this.Enabled)
 	            base.MouseDown(theEvent);
 		}
 		#endregion
@@ -158,6 +179,40 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 			{
 				this.lbl.StringValue = value;
 			}
+		}
+
+		NSTrackingArea _trackingArea;
+
+		/// <summary>
+		/// While true the button gets mouse-entered and mouse-exited events over its visible area.
+		/// </summary>
+		bool TrackMouse
+		{
+			set
+			{
+				if (_trackingArea != null)
+				{
+					RemoveTrackingArea(_trackingArea);
+					_trackingArea = null;
+				}
+
+				if (value)
+				{
+					_trackingArea = new NSTrackingArea(Bounds, NSTrackingAreaOptions.MouseEnteredAndExited | NSTrackingAreaOptions.ActiveAlways | NSTrackingAreaOptions.InVisibleRect, this, null);
+					AddTrackingArea(_trackingArea);
+				}
+			}
+		}
+
+		/// <summary>
+		/// An enabled tab shows the active colour and font with its underline; a disabled one the
+		/// inactive colour and font without it. A font that was never set leaves the label's font.
+		/// </summary>
+		void ChangeColor()
+		{
+			lbl.TextColor = Enabled ? _activeColor : _inactiveColor;
+			lbl.Font = (Enabled ? _activeFont : _inactiveFont) ?? lbl.Font;
+			underlineBox.Hidden = !Enabled;
 		}
 
 		void ReleaseDesignerOutlets()

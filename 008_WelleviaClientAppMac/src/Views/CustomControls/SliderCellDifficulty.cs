@@ -1,7 +1,6 @@
 using System;
 using AppKit;
 using CoreGraphics;
-using Wellevia.Shared.Extensions;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls
 {

@@ -21,6 +21,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             }
         }
 
+		private bool _initialized;
+
 		#region Private methods
 		/// <summary>
 		/// Only checks the initialized flag and performs no setup.

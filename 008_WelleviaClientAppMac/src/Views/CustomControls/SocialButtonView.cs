@@ -32,6 +32,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             }
         }
 
+		private bool _initialized;
+
 		#region Private methods
 		/// <summary>
 		/// Does nothing beyond the initialized check; all setup is done through the exposed

@@ -83,7 +83,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
             // Runs after the base handling. Clicking a tab that is already active sets it active
             // again.
-            IsEnabled = true;
+            Enabled = true;
         }
 
         [Outlet]

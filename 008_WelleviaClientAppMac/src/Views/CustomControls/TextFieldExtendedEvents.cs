@@ -4,6 +4,7 @@ using CoreGraphics;
 using Foundation;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using ObjCRuntime;
+using MvvmCross.Commands;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls
 {
@@ -69,8 +70,54 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             Initialize();
         }
 
+        private const ushort KeyCodeEscape = 53;
+
+        /// <summary>
+        /// Raised when the text changes, typed by the user or set in code.
+        /// </summary>
+        public event EventHandler TextChanged;
+
+        /// <summary>
+        /// Raised when Escape is released in the field.
+        /// </summary>
+        public event Action<TextFieldExtendedEvents> SpecialKeyUp;
+
+        /// <summary>
+        /// The command runs when Enter is released; a new command replaces the previous one and
+        /// null removes it.
+        /// </summary>
+        public IMvxCommand EnterKeyCommand
+        {
+            set
+            {
+                UnsubscribeEnterKeyHandlers();
+                if (value != null)
+                {
+                    EnterKeyPressed(value);
+                }
+            }
+        }
+
         private void Initialize()
         {
+            Changed += (sender, e) => TextChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Sets the text from code; null clears it.
+        /// </summary>
+        public void SetData(string value)
+        {
+            StringValue = value ?? string.Empty;
+        }
+
+        public override void KeyUp(NSEvent theEvent)
+        {
+            base.KeyUp(theEvent);
+            if (theEvent.KeyCode == KeyCodeEscape)
+            {
+                SpecialKeyUp?.Invoke(this);
+            }
         }
 
         /// <summary>
@@ -87,6 +134,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 {
                     base.StringValue = value;
                     _setStringValue?.Invoke();
+                    TextChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }

@@ -123,10 +123,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
             set
             {
-                base.StateEnabled = value;
+                base.Enabled = value;
                 searchField.Enabled = value;
                 img.Enabled = value;
-                viewIcomCommand.StateEnabled = value && _enterKeyCommand != null;
+                viewIcomCommand.Enabled = value && _enterKeyCommand != null;
             }
         }
 
@@ -155,7 +155,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             {
                 _enterKeyCommand = value;
                 searchField.EnterKeyCommand = value;
-                viewIcomCommand.StateEnabled = value != null;
+                viewIcomCommand.Enabled = value != null;
             }
         }
 
@@ -259,6 +259,23 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
             SetColorForInput(HasInput);
             EndEditing?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// With input the text and underline take the active colour, without it the inactive font
+        /// and decoration colours (a colour never set leaves the current one). PropertyChanged
+        /// reports HasInput when it changes.
+        /// </summary>
+        private void SetColorForInput(bool hasInput)
+        {
+            searchField.TextColor = (hasInput ? _activeFontColor : _inactiveFontColor) ?? searchField.TextColor;
+            underlineBox.BorderColor = (hasInput ? _activeFontColor : _inactiveDecorColor) ?? underlineBox.BorderColor;
+
+            if (_prevHasInput != hasInput)
+            {
+                _prevHasInput = hasInput;
+                _propertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(HasInput)));
+            }
         }
 
         private void SearchField_FocusReceiving(TextFieldExtendedEvents obj)

@@ -14,11 +14,13 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
     {
         public ICommand Command
         {
+            get => _touchCommand;
             set => _touchCommand = value;
         }
         
         public bool Enabled
         {
+            get => _enabled;
             set
             {
                 _enabled = value;
@@ -26,6 +28,64 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             }
         }
         
+        /// <summary>
+        /// Receives a new empty NSObject on every mouse down; a null Callback is skipped.
+        /// </summary>
+        public Action<object> Callback { set; get; } = null;
+
+        private readonly System.Collections.Generic.List<Action<object>> _clickActions = new System.Collections.Generic.List<Action<object>>();
+        private readonly System.Collections.Generic.List<Action> _mouseEnteredActions = new System.Collections.Generic.List<Action>();
+        private readonly System.Collections.Generic.List<Action> _mouseExitedActions = new System.Collections.Generic.List<Action>();
+        private NSTrackingArea _hoverTrackingArea;
+
+        /// <summary>
+        /// Runs the action with this view on every mouse down while the view is enabled.
+        /// </summary>
+        public void AddClickAction(Action<object> action)
+        {
+            _clickActions.Add(action);
+        }
+
+        /// <summary>
+        /// Runs the action whenever the pointer enters the view.
+        /// </summary>
+        public void AddMouseEnteredAction(Action action)
+        {
+            _mouseEnteredActions.Add(action);
+            TrackHover();
+        }
+
+        /// <summary>
+        /// Runs the action whenever the pointer leaves the view.
+        /// </summary>
+        public void AddMouseExitedAction(Action action)
+        {
+            _mouseExitedActions.Add(action);
+            TrackHover();
+        }
+
+        private void TrackHover()
+        {
+            if (_hoverTrackingArea != null)
+                return;
+            _hoverTrackingArea = new NSTrackingArea(Bounds, NSTrackingAreaOptions.MouseEnteredAndExited | NSTrackingAreaOptions.ActiveAlways | NSTrackingAreaOptions.InVisibleRect, this, null);
+            AddTrackingArea(_hoverTrackingArea);
+        }
+
+        public override void MouseEntered(NSEvent theEvent)
+        {
+            base.MouseEntered(theEvent);
+            foreach (var action in _mouseEnteredActions.ToArray())
+                action();
+        }
+
+        public override void MouseExited(NSEvent theEvent)
+        {
+            base.MouseExited(theEvent);
+            foreach (var action in _mouseExitedActions.ToArray())
+                action();
+        }
+
         private bool _enabled;
             
         private ICommand _touchCommand;
@@ -65,6 +125,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         
         protected virtual void StateEnabledChanged(bool currentValue)
         {}
+
+        /// <summary>
+        /// Applies the current enabled state again, as a change to it would.
+        /// </summary>
+        protected void UpdateState()
+        {
+            StateEnabledChanged(_enabled);
+        }
             
         /// <summary>
         /// A click is ignored when the view is disabled, the command is null, or CanExecute returns
@@ -76,6 +144,13 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             {
                 _touchCommand.Execute(null);
                 FocusRingType = NSFocusRingType.None;
+            }
+            var obj = new NSObject();
+            if (Callback != null) Callback(obj);
+            if (_enabled)
+            {
+                foreach (var action in _clickActions.ToArray())
+                    action(this);
             }
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Mac.Shared.Helper;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls
 {

@@ -91,7 +91,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
             BackgroundColor = NSColor.Clear;
             Bordered = false;
-            TextColor = CommonColors.PrimaryDarkGray;
+            TextColor = Wellevia.ClientApp.Mac.Helpers.Colors.DarkBlueGrey;
             Font = NSFont.FromFontName("FuturaPT-Book", 12f);
             DrawsBackground = false;
             LineBreakMode = NSLineBreakMode.ByTruncatingTail;
@@ -114,6 +114,37 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         protected virtual void StateEnabledChanged(bool currentValue)
         {
+        }
+
+        /// <summary>
+        /// Lays the current text out again with <paramref name="spacing"/> points between lines,
+        /// keeping the field's alignment, line breaking, font and colour.
+        /// </summary>
+        public void SetLineSpacing(nfloat spacing)
+        {
+            var paragraphStyle = new NSMutableParagraphStyle
+            {
+                Alignment = Alignment,
+                LineBreakMode = LineBreakMode,
+                LineSpacing = spacing
+            };
+            AttributedStringValue = new NSAttributedString(base.StringValue ?? string.Empty, new NSStringAttributes
+                {
+                    ParagraphStyle = paragraphStyle,
+                    Font = Font,
+                    ForegroundColor = TextColor
+                }
+            );
+        }
+
+        /// <summary>
+        /// Reports whether the text, wrapped at the field's width, needs more height than the field
+        /// shows, so some of it is cut off.
+        /// </summary>
+        public void TotalVisibleLines(out bool exceedsVisibleLines)
+        {
+            var needed = AttributedStringValue.BoundingRectWithSize(new CGSize(Bounds.Width, nfloat.MaxValue), NSStringDrawingOptions.UsesLineFragmentOrigin);
+            exceedsVisibleLines = needed.Height > Bounds.Height;
         }
 
         /// <summary>

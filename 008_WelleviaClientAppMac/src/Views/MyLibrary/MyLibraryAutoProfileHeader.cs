@@ -4,8 +4,7 @@ using CoreGraphics;
 using CoreImage;
 using Foundation;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.ViewModel;
-using Wellevia.ClientApp.Mac.Module;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 
@@ -31,25 +30,25 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
             this.lblTitle.CIContentFilter = new CIVignette();
             this.lblTitle.CIContentFilter["inputRadius"] = new NSNumber(0f);
             this.lblTitle.CIContentFilter["inputIntensity"] = new NSNumber(0f);
-            this.lblTitle.AttributedStringValue = "MyLibraryAutoProfileTitle".ToLocalized().SetLineSpacing(3);
+            this.lblTitle.StringValue = Localization.Default.GetText("MyLibraryAutoProfileTitle");
             
             this.lblDescription.WantsLayer = true;
             this.lblDescription.CIContentFilter = new CIVignette();
             this.lblDescription.CIContentFilter["inputRadius"] = new NSNumber(0f);
             this.lblDescription.CIContentFilter["inputIntensity"] = new NSNumber(0f);
-            this.lblDescription.AttributedStringValue= "MyLibraryAutoProfileDescription".ToLocalized().SetLineSpacing(3);
+            this.lblDescription.StringValue = Localization.Default.GetText("MyLibraryAutoProfileDescription");
             
             this.lblSignUp.WantsLayer = true;
             this.lblSignUp.CIContentFilter = new CIVignette();
             this.lblSignUp.CIContentFilter["inputRadius"] = new NSNumber(0f);
             this.lblSignUp.CIContentFilter["inputIntensity"] = new NSNumber(0f);
-            this.lblSignUp.AttributedStringValue = "MyLibraryAutoProfileBtnSignUp".ToLocalized().SetFontMedium(ThemeFontSize.Normal + 1, Themes.MyLibraryAutoProfileBtnSignUp);
+            this.lblSignUp.StringValue = Localization.Default.GetText("MyLibraryAutoProfileBtnSignUp");
             
             this.lblAlreadyHaveAnAccount.WantsLayer = true;
             this.lblAlreadyHaveAnAccount.CIContentFilter = new CIVignette();
             this.lblAlreadyHaveAnAccount.CIContentFilter["inputRadius"] = new NSNumber(0f);
             this.lblAlreadyHaveAnAccount.CIContentFilter["inputIntensity"] = new NSNumber(0f);
-            this.lblAlreadyHaveAnAccount.AttributedStringValue = "MyLibraryAutoProfileBtnAlreadyHasAccount".ToLocalized().SetFontMedium(ThemeFontSize.Normal + 1, Themes.MyLibraryAutoProfileBtnAlreadyHasAccount);
+            this.lblAlreadyHaveAnAccount.StringValue = Localization.Default.GetText("MyLibraryAutoProfileBtnAlreadyHasAccount");
             
             // Only lblTitle gets the animation; the other labels keep their filter at 0 and show
             // no effect.
@@ -103,7 +102,6 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         {
             base.ViewDidMoveToWindow();
             Initialize();
-            viewCommandAlreadyHaveAnAccount.SetClickTap();
 
         }
         #endregion OverridenMethod

@@ -1,6 +1,8 @@
 using AppKit;
 using CoreGraphics;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Commands;
 using MvvmCross.Platforms.Mac.Binding;
 using MvvmCross.Platforms.Mac.Views;
 using Wellevia.ClientApp.Core.Models.MyLibrary;
@@ -16,7 +18,7 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
     public partial class MyLibraryMenuItemView : BaseTableViewCell<MyLibraryMenuItem>
     {
         /// <summary>
-        /// Write-only. Each set adds a click action that executes ChangePrimaryView with the value
+        /// Write-only. Each set makes the click execute the item's command with the value
         /// captured at that moment. The tab type is therefore fixed when assigned, not read at
         /// click time.
         /// </summary>
@@ -24,9 +26,9 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         {
             set
             {
-                viewCommand.AddClickAction((_) =>
+                viewCommand.Command = new MvxCommand(() =>
                 {
-                    source.ChangePrimaryView.Execute(value);
+                    ViewModel?.Command?.Execute(value);
                 });
             }
         }
@@ -42,6 +44,12 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 
         protected override void SetBindings()
         {
+            BindControl(lbl, vm => vm.Name);
+
+            var set = this.CreateBindingSet<MyLibraryMenuItemView, MyLibraryMenuItem>();
+            set.Bind(this).For(nameof(MenuType)).To(vm => vm.TabType);
+            set.Bind(this).For(nameof(IsActive)).To(vm => vm.IsActive);
+            set.Apply();
         }
 
         [Outlet]

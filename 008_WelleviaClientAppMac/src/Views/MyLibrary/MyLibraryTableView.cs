@@ -1,15 +1,18 @@
 using System;
+using System.Linq;
 using AppKit;
 using Foundation;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
+using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.ViewModel;
-using Wellevia.ClientApp.Mac.Extensions.Helper;
+using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.Shared;
-using Wellevia.Shared.Extension;
 
 namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 {
@@ -20,6 +23,10 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
     [Register(nameof(MyLibraryTableView))]
     public class MyLibraryTableView : BaseViewController
     {
+        public MyLibraryTableView() : base("MyLibraryTableView")
+        {
+        }
+
         /// <summary>
         /// Bottom content inset in points, so the last rows can scroll clear of the floating
         /// buttons drawn over the list.
@@ -61,22 +68,22 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         protected override void InitializeCustomViews()
         {
             // Search Field
-            _searchField = new RoundedSearchField(viewSearchPlaceholder, "Search".ToLocalized());
+            viewSearchPlaceholder.AddSubviewFillXY(_searchField = new RoundedSearchField()); _searchField.TextField.PlaceholderString = Localization.Default.GetText("Search");
 
             // Sort Button
-            _sortButton = new RoundedButton(viewSortButtonPlaceholder, "Sort".ToLocalized());
+            viewSortButtonPlaceholder.AddSubviewFillXY(_sortButton = new RoundedButton { StringValue = Localization.Default.GetText("Sort") });
             // The tap handler is only attached when sorting is on; otherwise the button is still
             // created but hidden below.
             if (SortEnabled)
             {
-                _sortButton.OnTap(() =>
+                _sortButton.Command = new MvxCommand(() =>
                 {
                     var alert = NSAlert.WithMessage(
-                        "AlertOptionsTitle".ToLocalized(),
-                        "Sort".ToLocalized(),
-                        "SortArtistsBtnName".ToLocalized(),
-                        "SortTitlesBtnName".ToLocalized(),
-                        "CloseButtonTitle".ToLocalized());
+                        Localization.Default.GetText("AlertOptionsTitle"),
+                        Localization.Default.GetText("Sort"),
+                        Localization.Default.GetText("SortArtistsBtnName"),
+                        Localization.Default.GetText("SortTitlesBtnName"),
+                        Localization.Default.GetText("CloseButtonTitle"));
                     
                     alert.AlertStyle = NSAlertStyle.Warning;
 
@@ -89,18 +96,34 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
                     // WithMessage changes which sort each code applies.
                     switch ((int)result)
                     {
-                        // A data context that is not a LibraryCategoryViewModel makes the choice a
-                        // no-op, not an error.
+                        // A data context without a sort menu makes the choice a no-op, not an
+                        // error.
                         case 1000:
-                            (DataContext as LibraryCategoryViewModel)?.OnSortBy(SortBy.Artist);
+                            SelectSort(SortMenuItemType.ArtistAscending);
                             break;
                         case 1001:
-                            (DataContext as LibraryCategoryViewModel)?.OnSortBy(SortBy.Title);
+                            SelectSort(SortMenuItemType.TitleAscending);
                             break;
                     }
                 });
             }
-            _sortButton.SetIsHidden(!SortEnabled);
+            _sortButton.Hidden = !SortEnabled;
+
+            // The rows come from the subclass's table source.
+            tblView.Source = GetTableSource(tblView, ViewModel);
+        }
+
+        /// <summary>
+        /// Selects the sort menu entry of the given kind; the view model re-sorts its items.
+        /// </summary>
+        private void SelectSort(SortMenuItemType type)
+        {
+            var item = (DataContext as ISortableListViewModel)?.SortViewModel?.MenuItems?
+                .OfType<SortMenuItem>().FirstOrDefault(x => x.Type == type);
+            if (item != null)
+            {
+                item.IsSelected = true;
+            }
         }
 
         #region IBOutlets

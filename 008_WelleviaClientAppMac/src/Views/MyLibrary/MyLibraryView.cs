@@ -2,11 +2,8 @@ using System;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Binding.BindingContext;
-using Wellevia.ClientApp.Core.Analytics;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Services.Command;
-using Wellevia.ClientApp.Core.Services.Connect;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
@@ -18,8 +15,8 @@ using Wellevia.ClientApp.Mac.Views.Onboarding;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Foundation;
 using Wellevia.ClientApp.Core.Constants;
-using Wellevia.ClientApp.Mac.Tables.LibraryTracks;
 using MvvmCross.ViewModels;
+using MvvmCross.Platforms.Mac.Binding;
 
 namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 {
@@ -30,6 +27,10 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
     [Register ("MyLibraryView")]
     public class MyLibraryView : BaseViewController
     {
+        public MyLibraryView() : base("MyLibraryView")
+        {
+        }
+
         private MyLibraryAutoProfileHeader _myLibraryAutoProfileHeader;
         private ProfileHeader _profileHeader;
         private MvxObservableCollection<ContentItemViewModel> _stripItemModels;
@@ -87,7 +88,7 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         {
             set
             {
-                menuController.Hidden = !value;
+                if (View.Window is MainWindow mainWindow) mainWindow.BtnContextMenu.Hidden = !value;
             }
 
         }
@@ -97,8 +98,8 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
             // Strip items are assumed present exactly when the user is registered. The state is
             // set before base.ViewWillAppear so the correct containers are already visible when
             // the view appears.
-            IsRegistered = HasStripItems = _myLibraryViewModel.IsUserRegistered;
-            IsOnline = _myLibraryViewModel.ConnectChangedMessage.IsOnline;
+            IsRegistered = HasStripItems = _myLibraryViewModel.IsRegistered;
+            IsOnline = _myLibraryViewModel.IsOnline;
             base.ViewWillAppear();
         }
 
@@ -107,32 +108,29 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         /// </summary>
         protected override void ConfigToolbar(MainWindow mainWindow)
         {
-            mainWindow.IsSettingsContextShortcutActive = false;
+            base.ConfigToolbar(mainWindow);
         }
 
         protected override void ShowContextMenu(object sender, EventArgs e)
         {
-            (DataContext as MyLibraryViewModel).ShowContextMenu();
+            (DataContext as MyLibraryViewModel).ShowContextMenuCommand.Execute(null);
         }
 
         protected override void InitializeCustomViews()
         {
             _profileHeader = new ProfileHeader();
-            // Both headers use the same data source, the IoC singleton, so they show the same
-            // profile data.
-            _profileHeader.SetKeyProfileHeaderDataSource(Mvx.IoCProvider.GetSingleton<ProfileHeaderDataSource>());
+            // The header shows the view model's profile data (bound in InitializeBindings).
             profileHeaderPlaceholder.AddArrangedSubview(_profileHeader);
 
             _myLibraryAutoProfileHeader = new MyLibraryAutoProfileHeader();
-            _myLibraryAutoProfileHeader.SetKeyProfileHeaderDataSource(Mvx.IoCProvider.GetSingleton<ProfileHeaderDataSource>());
 
             _profileHeader.Hidden = false;
-            _profileHeader.NavigateCommand = _myLibraryViewModel.NavigateToProfileCommand;
+            _profileHeader.Command = _myLibraryViewModel.EditProfileComand;
 
             _stripView = new StripView();
-            // The strip reads the view model's StripItems collection directly, so later changes to
-            // it reach the strip without a binding.
-            _stripView.SetDataSource(_myLibraryViewModel.StripItems, _myLibraryViewModel._navigationDataSource, NavigationType.MyLibraryDiscover);
+            // The strip reads the view model's StripItemModels collection directly, so later changes
+            // to it reach the strip without a binding.
+            _stripView.ItemsSource = _myLibraryViewModel.StripItemModels;
             viewContainerCarousel.AddSubview(_stripView);
 
             _offlineView = new OfflineView();
@@ -143,38 +141,28 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         {
             var bindingSet = this.CreateBindingSet<MyLibraryView, MyLibraryViewModel>();
 
-            bindingSet.Bind(lblGetFreeMusic).ToExpression(_ => _.LocalizedStrings.GetSomeFree);
-            // The text is turned into an attributed string with a link; clicks on the link are
-            // sent to LinkClickCommand.
-            bindingSet.Bind(lblFreeMusicDescription).For(v => v.BindAttributedText().DisableStandardFormatting())
-                .ByCombining(new AttributedStringWithLinkValueConverter(), vm => vm.LocalizedStrings.FreeMusicScreenText, Constants.Web.ViewOptions);
-            bindingSet.Bind(lblFreeMusicDescription).For(v => v.AttributedStringValue).To(v => v.LinkClickCommand);
-            // Passes two link targets, one for the support-help link and one for login, in that
-            // order.
-            bindingSet.Bind(lblIAlreadyHaveAnAccount).For(v => v.BindAttributedText().DisableStandardFormatting())
-                .ByCombining(new AttributedStringWithLinkValueConverter(), vm => vm.LocalizedStrings.AlreadyHaveAnAccount, new[] { Constants.ZendeskCommand, Constants.Login });
-            bindingSet.Bind(lblIAlreadyHaveAnAccount).For(v => v.AttributedStringValue).To(v => v.LinkClickCommand);
-            bindingSet.Bind(lblLetsGetStarted).ToExpression(_ => _.LocalizedStrings.GetStartedWithMetronomes);
+            lblGetFreeMusic.StringValue = AppResource.GetFreeMusic;
+            // The already-have-an-account text leads to sign-in.
+            lblIAlreadyHaveAnAccount.Source = new[] { new LinkTextModel { Text = AppResource.IAlreadyHaveAnAccount, Command = _myLibraryViewModel.AlreadyHaveAnAccountCommand } };
+            lblLetsGetStarted.StringValue = AppResource.LetsGetStarted;
 
-            bindingSet.Bind(_profileHeader).For(v => v.BindVisible).To(vm => vm.IsUserRegistered);
+            bindingSet.Bind(_profileHeader).For(MvxMacPropertyBinding.NSView_Visible).To(vm => vm.IsRegistered);
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.ImageUrl)).To(vm => vm.UserAvatar);
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.Name)).To(vm => vm.FullName);
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.Instruments)).To(vm => vm.InstrumentsDescription);
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.ProfileDescription)).To(vm => vm.SelfDescription);
 
             // The get-started prompt is shown only while offline.
-            bindingSet.Bind(viewWithCommandLetsGetStarted).For(v => v.BindVisible).To(vm => vm.IsOffline);
-            bindingSet.Bind(viewWithCommandLetsGetStarted).To(vm => vm.OpenAccountCreationCommand);
+            bindingSet.Bind(viewWithCommandLetsGetStarted).For(MvxMacPropertyBinding.NSView_Hidden).To(vm => vm.IsOnline);
+            bindingSet.Bind(viewWithCommandLetsGetStarted).For(nameof(ViewWithCommand.Command)).To(vm => vm.LetsGetStartedCommand);
 
-            // The new playlist and upload entries need a registered user and the matching
-            // capability; both values must allow it for the entry to show.
-            bindingSet.Bind(viewCommandNewPlaylist).For(v => v.BindVisible).ByCombining(
-                new CombinedCapabilitiesToVisibilityConverter(typeof(bool), typeof (bool)),
-                vm => vm.IsUserRegistered,
-                vm => vm.CapabilityCreatePlaylist);
-            bindingSet.Bind(viewCommandNewPlaylist).To(vm => vm.OpenCreatePlaylistPageCommand);
+            // The new playlist and upload entries show when the view model allows them (a
+            // registered user with the matching capability).
+            bindingSet.Bind(viewCommandNewPlaylist).For(MvxMacPropertyBinding.NSView_Visible).To(vm => vm.IsNewPlaylistButtonVisible);
+            bindingSet.Bind(viewCommandNewPlaylist).For(nameof(ViewWithCommand.Command)).To(vm => vm.NewPlaylistCommand);
 
-            bindingSet.Bind(viewCommandNewUpload).For(v => v.BindVisible).ByCombining(
-                new CombinedCapabilitiesToVisibilityConverter(typeof(bool), typeof (bool)),
-                vm => vm.IsUserRegistered,
-                vm => vm.CapabilityUploadMusic);
-            bindingSet.Bind(viewCommandNewUpload).To(vm => vm.OpenUploadPageCommand);
+            bindingSet.Bind(viewCommandNewUpload).For(MvxMacPropertyBinding.NSView_Visible).To(vm => vm.IsNewUploadButtonVisible);
+            bindingSet.Bind(viewCommandNewUpload).For(nameof(ViewWithCommand.Command)).To(vm => vm.UploadMusicCommand);
 
             bindingSet.Apply();
         }

@@ -1,9 +1,6 @@
 using System;
 using AppKit;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.ViewModel;
-using Wellevia.ClientApp.Core.ViewModel.MyLibrary.Recently.Items;
-using Wellevia.ClientApp.Mac.Extensions.Helper;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.Views.MyLibrary

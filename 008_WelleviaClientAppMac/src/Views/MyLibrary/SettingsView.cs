@@ -4,7 +4,7 @@ using System.ComponentModel;
 using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Mac.Module;
+using Wellevia.ClientApp.Core.Utils;
 
 namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 {
@@ -15,6 +15,10 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
     [Register("SettingsView")]
     public class SettingsView : BaseViewController, INotifyPropertyChanged
     {
+        public SettingsView() : base("SettingsView")
+        {
+        }
+
         #region Fields
 
         private double _fullWidthScoreScrollSpeedSliderCurrentValue;
@@ -91,27 +95,27 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
             scoreViewerFullWidthScrollSpeedSlider.Activated += ScoreViewerFullWidthScrollSpeedSlider_Activated;
             scoreViewerFullWidthIgnorePageSectionsSlider.Activated += ScoreViewerFullWidthIgnorePageSectionsSlider_Activated;
 
-            titleLabel.StringValue = "Settings".ToLocalized().ToUpper();
-            scoreViewerSectionLabel.StringValue = "SettingsTitleScoreViwer".ToLocalized();
-            scoreViewerFullWidthScrollSpeedLabel.StringValue = "SettingsScoreViewerFullWidthScrollSpeedLabel".ToLocalized();
-            scoreViewerFullWidthIgnorePageSectionsLabel.StringValue = "SettingsScoreViewerFullWidthIgnorePageSectionsLabel".ToLocalized();
+            titleLabel.StringValue = Localization.Default.GetText("Settings").ToUpper();
+            scoreViewerSectionLabel.StringValue = Localization.Default.GetText("SettingsTitleScoreViwer");
+            scoreViewerFullWidthScrollSpeedLabel.StringValue = Localization.Default.GetText("SettingsScoreViewerFullWidthScrollSpeedLabel");
+            scoreViewerFullWidthIgnorePageSectionsLabel.StringValue = Localization.Default.GetText("SettingsScoreViewerFullWidthIgnorePageSectionsLabel");
 
-            versionLabel.Font = versionLabel.Font.GetTheme(ThemeType.DarkBlueGray, 10f, ThemeFontType.Regular);
+            versionLabel.Font = NSFont.FromFontName("Muli-Regular", 10f); versionLabel.TextColor = Wellevia.ClientApp.Mac.Helpers.Colors.DarkBlueGrey;
             // Shows as "short version (build)" read from the app bundle's Info.plist.
             versionLabel.StringValue = $"{(NSString)NSBundle.MainBundle.InfoDictionary["CFBundleShortVersionString"]} ({(NSString)NSBundle.MainBundle.InfoDictionary["CFBundleVersion"]})";
             
             ScrollSpeedForFullWidthValueLabels = new List<string>()
             {
-                "SettingsScoreViewerFullWidthScrollSpeedLabelValue10".ToLocalized(),
-                "SettingsScoreViewerFullWidthScrollSpeedLabelValue30".ToLocalized(),
-                "SettingsScoreViewerFullWidthScrollSpeedLabelValue60".ToLocalized(),
+                Localization.Default.GetText("SettingsScoreViewerFullWidthScrollSpeedLabelValue10"),
+                Localization.Default.GetText("SettingsScoreViewerFullWidthScrollSpeedLabelValue30"),
+                Localization.Default.GetText("SettingsScoreViewerFullWidthScrollSpeedLabelValue60"),
             }.ToArray();
 
             IgnorePageSectionsVlueLabels = new List<string>()
             {
-                "SettingsScoreViewerFullWidthIgnorePageSectionsLabelValue1".ToLocalized(),
-                "SettingsScoreViewerFullWidthIgnorePageSectionsLabelValue3".ToLocalized(),
-                "SettingsScoreViewerFullWidthIgnorePageSectionsLabelValue5".ToLocalized(),
+                Localization.Default.GetText("SettingsScoreViewerFullWidthIgnorePageSectionsLabelValue1"),
+                Localization.Default.GetText("SettingsScoreViewerFullWidthIgnorePageSectionsLabelValue3"),
+                Localization.Default.GetText("SettingsScoreViewerFullWidthIgnorePageSectionsLabelValue5"),
             }.ToArray();
         }
         

@@ -1,7 +1,6 @@
 using System;
 using AppKit;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Mac.Extensions.Helper;
 
 namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 {

@@ -1,8 +1,6 @@
 using System;
 using AppKit;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.ViewModel.MyLibrary.Offline.Items;
-using Wellevia.ClientApp.Mac.Extensions.Helper;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.Views.MyLibrary

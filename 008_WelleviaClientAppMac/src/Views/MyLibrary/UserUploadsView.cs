@@ -1,9 +1,10 @@
 using System;
 using AppKit;
+using MvvmCross.Binding.BindingContext;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.ViewModel;
-using Wellevia.ClientApp.Mac.Extensions.Helper;
-using Wellevia.ClientApp.Mac.Views.Pdf;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.User;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 {
@@ -27,30 +28,12 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 
         protected override void InitializeBindings()
         {
-            var vm = DataContext as IMvxViewModel;
-            // Every step is skipped when there is no main window controller, when its window is
-            // not key, or when no tool pane exists.
-            if (WindowManager.Default.TryGetMainWindowController(out var mainWindowController))
-            {
-                if (mainWindowController.ContentViewController.View.Window.IsKeyWindow && mainWindowController._myLibraryVCEmbedViewController?.ToolPaneViewController != null)
-                {
-                    // Runs only when the tool pane is not presenting anything, so an open sheet or
-                    // popover keeps focus.
-                    if (mainWindowController._myLibraryVCEmbedViewController?.ToolPaneViewController?.PresentedViewControllers == null || mainWindowController._myLibraryVCEmbedViewController?.ToolPaneViewController?.PresentedViewControllers?.Length == 0)
-                    {
-                        mainWindowController._libraryCategoryVCEmbedViewController.View.Window.MakeKeyAndOrderFront(this);
-                        // Captured vm is checked inside the callback; a view model of another type
-                        // skips the edit-file lookup.
-                        InvokeOnMainThread(async () =>
-                          {
-                              if (vm is LibraryCategoryViewModel libraryCategoryVM)
-                              {
-                                  await libraryCategoryVM.TryToGetEditFileViewModelIfExisted();
-                              }
-                          });
-                    }
-                }
-            }
+            base.InitializeBindings();
+
+            // The floating button uploads a new file.
+            var set = this.CreateBindingSet<UserUploadsView, UserUploadsViewModel>();
+            set.Bind(CommandFloatingButton).For(nameof(ViewWithCommand.Command)).To(vm => vm.UploadFileCommand);
+            set.Apply();
         }
     }
 }

@@ -2,9 +2,9 @@ using AppKit;
 using CoreGraphics;
 using MvvmCross.Platforms.Mac.Binding.Views;
 using MvvmCross.Platforms.Mac.Views;
-using MvvmCross.Platforms.Mac.Views.Presenters.Attributes;
+using MvvmCross.Platforms.Mac.Presenters.Attributes;
 using Wellevia.ClientApp.Core;
-using Wellevia.ClientApp.Mac.ViewModels.Onboarding;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using Wellevia.ClientApp.Mac.Views.Onboarding;
@@ -28,7 +28,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         }
 
-        public BaseOnboardingView(string viewName) : base (viewName)
+        public BaseOnboardingView(string viewName) : base (viewName, null)
         {
 
         }
@@ -37,6 +37,12 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         {
 
         }
+
+        /// <summary>
+        /// The window the screen is shown in; while the view is not in a window yet (ViewDidLoad),
+        /// the app's main window, where the presenter shows it.
+        /// </summary>
+        protected NSWindow Window => View.Window ?? NSApplication.SharedApplication.MainWindow;
 
         public override void ViewDidAppear()
         {

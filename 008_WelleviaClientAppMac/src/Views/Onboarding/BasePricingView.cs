@@ -5,10 +5,9 @@ using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using Wellevia.ClientApp.Mac.Views.Onboarding;
-using Wellevia.ClientApp.ScoreViewer.Colors;
 using Wellevia.Shared;
 using Foundation;
-using MvvmCross.Plugin.Color.Platforms.Ios;
+using MvvmCross.Plugin.Color.Platforms.Mac;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding

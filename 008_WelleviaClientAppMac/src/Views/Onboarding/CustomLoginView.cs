@@ -3,7 +3,10 @@ using Foundation;
 using AppKit;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using MvvmCross.Binding.BindingContext;
-using Wellevia.ClientApp.Mac.ViewModels.Onboarding;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.Converters;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -39,32 +42,26 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         public override void ViewWillAppear()
         {
-            // Set before base.ViewWillAppear so the view model already holds this screen's
-            // navigation bar when the base appearance logic runs.
-            ViewModel.CurrentNavigationView = _navigationView;
             base.ViewWillAppear();
-            SettingsViewModel.ApplyDarkModeOnUIIfSelected();
         }
 
         public override void ViewWillDisappear()
         {
-            // Cleared on disappear so the view model does not keep pointing at a navigation bar
-            // that is off screen.
-            ViewModel.CurrentNavigationView = null;
             base.ViewWillDisappear();
+        }
+
+        public string WelcomeLabelText
+        {
+            get => welcomeLabel.StringValue;
+            set => welcomeLabel.AttributedStringValue = new NSAttributedString(value ?? string.Empty, font: welcomeLabel.Font, foregroundColor: NSColor.White);
         }
 
         private void InitializeBindings()
         {
             var bindingSet = this.CreateBindingSet<CustomLoginView, CustomLoginViewModel>();
 
-            // Clicks on the empty background run TapOnBackgroundCommand.
-            bindingSet.Bind(TrackPadHelper)
-                     .For(v => v.Command)
-                     .To(vm => vm.TapOnBackgroundCommand);
-
             bindingSet.Bind(_loginButton)
-                     .For(v => v.Title)
+                     .For(v => v.StringValue)
                      .To(vm => vm.LoginButtonTitle);
 
             bindingSet.Bind(_loginButton)
@@ -72,11 +69,11 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                       .To(vm => vm.LoginCommand);
 
             bindingSet.Bind(_forgotPassword)
-                      .For(v => v.Title)
+                      .For(v => v.StringValue)
                       .To(vm => vm.ForgotPasswordButtonTitle);
 
             bindingSet.Bind(_getMagicLink)
-                      .For(v => v.Title)
+                      .For(v => v.StringValue)
                       .To(vm => vm.GetMagicLinkButtonTitle);
 
             bindingSet.Bind(_forgotPassword)
@@ -85,7 +82,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
             bindingSet.Bind(_getMagicLink)
                       .For(v => v.Command)
-                      .To(vm => vm.ResendMagicLinkCommand);
+                      .To(vm => vm.GetMagicLinkCommand);
 
             bindingSet.Bind(this)
                       .For(v => v.WelcomeLabelText)
@@ -100,22 +97,22 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                       .To(vm => vm.IsPasswordInvalid);
 
             bindingSet.Bind(_emailInputView)
-                      .For(v => v.Text)
+                      .For(v => v.StringValue)
                       .To(vm => vm.Email)
                       .TwoWay();
 
             bindingSet.Bind(_passwordInputView)
-                      .For(v => v.Text)
+                      .For(v => v.StringValue)
                       .To(vm => vm.Password)
                       .TwoWay();
 
             bindingSet.Bind(_emailInputView)
-                     .For(v => v.ErrorMessageText)
-                     .To(vm => vm.EmailErrorMessage);
+                     .For(v => v.ValidationErrorMessage)
+                     .To(vm => vm.EmailValidationMessage);
 
             bindingSet.Bind(_passwordInputView)
-                     .For(v => v.ErrorMessageText)
-                     .To(vm => vm.PasswordErrorMessage);
+                     .For(v => v.ValidationErrorMessage)
+                     .To(vm => vm.PasswordValidationMessage);
 
             bindingSet.Bind(_emailInputView)
                       .For(v => v.PlaceholderText)
@@ -128,8 +125,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             // The login button is created disabled and stays disabled until the view model reports
             // both fields filled.
             bindingSet.Bind(_loginButton)
-                      .For(v => v.IsEnabled)
-                      .To(vm => vm.IsEmailAndPasswordFilled);
+                      .For(v => v.Enabled)
+                      .To(vm => vm.CanLogin);
 
             // Forgot-password and magic-link react in opposite ways to IsPasswordInvalid, so at
             // any time only one of them is enabled.
@@ -141,20 +138,20 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                       .For(v => v.Enabled)
                       .To(vm => vm.IsPasswordInvalid);
 
-            // Both Visibility and HiddenAsPlacehlolder get the inverted value, so the magic-link
-            // button is shown only while the password is invalid.
+            // Hidden gets the inverted value, so the magic-link button is shown only while the
+            // password is invalid.
             bindingSet.Bind(_getMagicLink)
-                      .For(v => v.Visibility)
+                      .For(v => v.Hidden)
                       .To(vm => vm.IsPasswordInvalid)
-                      .WithConversion(new InvertedNsBoolToVisibilityValueConverter())
-                      .For(v => v.HiddenAsPlacehlolder)
+                      .WithConversion(new BoolInvertionConverter())
+                      .For(v => v.Hidden)
                       .To(vm => vm.IsPasswordInvalid)
-                      .WithConversion(new InvertedNsBoolToVisibilityValueConverter());
+                      .WithConversion(new BoolInvertionConverter());
 
             // No converter is used here, so forgot-password is hidden as a placeholder exactly
             // when magic-link is shown.
             bindingSet.Bind(_forgotPassword)
-                      .For(v => v.HiddenAsPlacehlolder)
+                      .For(v => v.Hidden)
                       .To(vm => vm.IsPasswordInvalid);
 
             bindingSet.Apply();
@@ -163,26 +160,29 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private void InitializeAndApplyStyleToViews()
         {
             _passwordInputView = new OnBoardingSecuredInputView();
-            passwordInputPlaceholder.AddAndFillSuperView(_passwordInputView);
+            passwordInputPlaceholder.AddSubviewFillXY(_passwordInputView);
 
             _emailInputView = new OnBoardingInputView();
-            emailInputPlaceholder.AddAndFillSuperView(_emailInputView);
+            emailInputPlaceholder.AddSubviewFillXY(_emailInputView);
 
             _navigationView = new OnboardingNavigationView();
-            navigationView.AddAndFillSuperView(_navigationView);
+            navigationView.AddSubviewFillXY(_navigationView);
 
             _loginButton = new RoundedButton()
             {
-                IsEnabled = false,
-                IsDefaultButton = true,
+                Enabled = false,
             };
-            login.AddAsTopViewAndFillWithSuperview(_loginButton);
+            login.AddSubviewFillXY(_loginButton);
 
-            _forgotPassword = new RoundedButton() { BackgroundColour = NSColor.Clear, IsBordered = true};
-            forgotPassword.AddAsTopViewAndFillWithSuperview(_forgotPassword);
+            _forgotPassword = new RoundedButton();
+            _forgotPassword.SetBackgroundColor(NSColor.Clear);
+            _forgotPassword.SetBorderWidth(ElementStyles.LineSize);
+            forgotPassword.AddSubviewFillXY(_forgotPassword);
 
-            _getMagicLink = new RoundedButton() { BackgroundColour = NSColor.Clear, IsBordered = true };
-            this.getMagicLink.AddAsTopViewAndFillWithSuperview(_getMagicLink);
+            _getMagicLink = new RoundedButton();
+            _getMagicLink.SetBackgroundColor(NSColor.Clear);
+            _getMagicLink.SetBorderWidth(ElementStyles.LineSize);
+            this.getMagicLink.AddSubviewFillXY(_getMagicLink);
 
             // Makes the login button the window default, so Return triggers it; this needs Window
             // to be set already at ViewDidLoad.
@@ -195,17 +195,13 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             // enabled, which keeps the IsEnabled gate in place.
             _passwordInputView.Enter += ((_, __) =>
             {
-                if (_loginButton.IsEnabled)
+                if (_loginButton.Enabled)
                     View.Window.DefaultButtonCell.PerformClick(this);
             });
 
             // Rebuilds the label as an attributed string to force white text in the label's
             // current font.
             welcomeLabel.AttributedStringValue = new NSAttributedString(welcomeLabel.StringValue, font: welcomeLabel.Font, foregroundColor: NSColor.White);
-
-            // Brings the trackpad helper to the front so background clicks reach it and not the
-            // placeholder views.
-            TrackPadHelper.SetOrderFront();
         }
 
         [Outlet]

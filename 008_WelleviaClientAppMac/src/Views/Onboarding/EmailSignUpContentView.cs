@@ -4,7 +4,6 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using MvvmCross.Commands;
-using MvvmCross.Platform.Converters;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
@@ -12,6 +11,9 @@ using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using Wellevia.ClientApp.Mac.Helpers;
 using MvvmCross.Binding.BindingContext;
 using System.Linq;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Mac.Converters;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -84,8 +86,14 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// Write-only so the binding can push the view model's step in; the view never reports the
         /// step back.
         /// </summary>
+        /// <summary>
+        /// Raised with the consent check box's new state on every click.
+        /// </summary>
+        public event EventHandler<bool> OnCheckBoxClicked;
+
         public EmailSignUpStep CurrentStep
         {
+            get => _currentStep;
             set
             {
                 // Toggle runs only when the value changes, so an initial step equal to the field's
@@ -126,12 +134,12 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                 .To(vm => vm.Email);
 
             set.Bind(termsAndConditionsField)
-                .For(v => v.Action)
-                .To(vm => vm.TermsPressedCommand);
+                .For(nameof(CustomAreaClickableTextField.Source))
+                .To(vm => vm.TermsSource);
 
             set.Bind(_nameInputView)
                  .For(nameof(OnBoardingInputView.StringValue))
-                 .To(viewModel => viewModel.RealName)
+                 .To(viewModel => viewModel.Name)
                  .WithConversion<WhiteSpaceToEmptyStringConverter>();
 
             set.Bind(_passwordInputView)
@@ -145,13 +153,13 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                 .WithConversion<WhiteSpaceToEmptyStringConverter>();
 
             set.Bind(CheckBox)
-                .For(box => box.CurrentState)
-                .To(viewModel => viewModel.TermsAccepted);
+                .For(nameof(OnboardingCheckBox.IsSelected))
+                .To(viewModel => viewModel.TermsAndConditions);
 
             // Binds to this view's CurrentStep setter, which drives Toggle.
             set.Bind(this)
                 .For(nameof(CurrentStep))
-                .To(viewModel => viewModel.CurrentSignUpStep);
+                .To(viewModel => viewModel.CurrentStep);
         }
 
         public override void AwakeFromNib()
@@ -210,10 +218,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// </summary>
         private void SetupUi()
         {
-            _nameInputView = BasicSetupInputView(string.Empty, NSStringHelper.GetLocalizableButtonTitle(TranslationKeys.OnboardingFieldDefaultTextName), OnBoardingTextFieldStyle.Strong, nameInputPlaceholder);
-            _emailInputView = BasicSetupInputView(string.Empty, NSStringHelper.GetLocalizableButtonTitle(TranslationKeys.OnboardingFieldDefaultTextEmail), OnBoardingTextFieldStyle.Email, emailInputPlaceholder);
-            _passwordInputView = BasicSetupSecuredInputView(string.Empty, NSStringHelper.GetLocalizableButtonTitle(TranslationKeys.OnboardingFieldDefaultTextPassword), OnBoardingTextFieldStyle.Strong, passwordInputPlaceholder);
-            _repeatePasswordInputView = BasicSetupSecuredInputView(string.Empty, NSStringHelper.GetLocalizableButtonTitle(TranslationKeys.OnboardingFieldDefaultTextConfirmPassword), OnBoardingTextFieldStyle.Strong, confirmPasswordInputPlaceholder);
+            _nameInputView = BasicSetupInputView(string.Empty, AppResource.Onboarding_FullName, nameInputPlaceholder);
+            _emailInputView = BasicSetupInputView(string.Empty, AppResource.Onboarding_EmailAddress, emailInputPlaceholder);
+            _passwordInputView = BasicSetupSecuredInputView(string.Empty, AppResource.Onboarding_Password, passwordInputPlaceholder);
+            _repeatePasswordInputView = BasicSetupSecuredInputView(string.Empty, AppResource.Onboarding_ConfirmPassword, confirmPasswordInputPlaceholder);
 
             // Both password fields drop the default message label; the setter also pulls the edit
             // field up to the top.
@@ -221,39 +229,37 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
             // The check box is created in code and placed into the nib placeholder; it must exist
             // before Bind runs, or the binding gets a null target.
-            CheckBox = OnboardingCheckBox.InsertTo(checkBoxPlaceholder);
+            CheckBox = new OnboardingCheckBox();
+            checkBoxPlaceholder.AddSubviewFillXY(CheckBox);
+            CheckBox.OnStateChange = (sender, selected) => OnCheckBoxClicked?.Invoke(this, selected);
         }
 
         private OnBoardingInputView BasicSetupInputView(
             string value,
             string placeHolder,
-            OnBoardingTextFieldStyle style,
             NSView placehoder)
         {
-            var inputView = OnBoardingInputView.CreateFrom();
+            var inputView = new OnBoardingInputView();
             // A null value is stored as an empty string.
             inputView.EditField.StringValue = value ?? string.Empty;
-            inputView.EditField.Style = style;
             inputView.EditField.BackgroundColor = NSColor.Clear;
             inputView.DefaultMessageLabel.StringValue = placeHolder;
             // The new view is inserted into the nib placeholder, which decides where it sits in
             // the layout.
-            placehoder.InsertContent(inputView);
+            placehoder.AddSubviewFillXY(inputView);
             return inputView;
         }
 
         private OnBoardingSecuredInputView BasicSetupSecuredInputView(
             string value,
             string placeHolder,
-            OnBoardingTextFieldStyle style,
             NSView placehoder)
         {
-            var inputView = OnBoardingSecuredInputView.CreateFrom();
+            var inputView = new OnBoardingSecuredInputView();
             inputView.EditField.StringValue = value ?? string.Empty;
-            inputView.EditField.Style = style;
             inputView.EditField.BackgroundColor = NSColor.Clear;
             inputView.DefaultMessageLabel.StringValue = placeHolder;
-            placehoder.InsertContent(inputView);
+            placehoder.AddSubviewFillXY(inputView);
             return inputView;
         }
 

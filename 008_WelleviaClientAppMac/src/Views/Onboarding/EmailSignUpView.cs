@@ -3,8 +3,8 @@ using Foundation;
 using AppKit;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
-using Wellevia.ClientApp.Mac.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -33,16 +33,13 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         public override void ViewWillAppear()
         {
-            // Set before base.ViewWillAppear so the base logic sees this screen's navigation bar,
-            // and cleared again on disappear.
-            ViewModel.CurrentNavigationView = _navigationView;
             base.ViewWillAppear();
-            SettingsViewModel.ApplyDarkModeOnUIIfSelected();
+            _contentView.OnControllerViewWillAppear(((EmailSignUpViewModel)ViewModel).NextCommand);
         }
 
         public override void ViewWillDisappear()
         {
-            ViewModel.CurrentNavigationView = null;
+            _contentView.OnControllerViewWillDisappear();
             base.ViewWillDisappear();
         }
 
@@ -50,17 +47,19 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         {
             var bindingSet = this.CreateBindingSet<EmailSignUpView, EmailSignUpViewModel>();
 
-            bindingSet.Bind(TrackPadHelper)
-                     .For(x => x.Command)
-                     .To(x => x.TapOnBackgroundCommand);
-
             bindingSet.Bind(_nextBth)
-                     .For(x => x.Title)
-                     .To(x => x.ActionButtonTitle);
+                     .For(x => x.StringValue)
+                     .To(x => x.NextButtonText);
 
             bindingSet.Bind(_nextBth)
                       .For(v => v.Command)
-                      .To(vm => vm.RequestMagicLinkCommand);
+                      .To(vm => vm.NextCommand);
+
+            bindingSet.Bind(_navigationView)
+                      .For(v => v.BackCommand)
+                      .To(vm => vm.BackCommand);
+
+            _contentView.Bind(bindingSet);
 
             bindingSet.Apply();
         }
@@ -68,10 +67,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private void InitializeViews()
         {
             _navigationView = new OnboardingNavigationView();
-            navigationBarPlaceholder.AddAndFillSuperView(_navigationView);
+            navigationBarPlaceholder.AddSubviewFillXY(_navigationView);
 
             _contentView = new EmailSignUpContentView();
-            contentView.AddAndFillSuperView(_contentView);
+            contentView.AddSubviewFillXY(_contentView);
 
             // The consent checkbox is the only thing that enables the next button; it starts
             // disabled.
@@ -79,10 +78,9 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
             _nextBth = new RoundedButton
             {
-                IsEnabled = false,
-                IsDefaultButton = true,
+                Enabled = false,
             };
-            actionBtn.AddAsTopViewAndFillWithSuperview(_nextBth);
+            actionBtn.AddSubviewFillXY(_nextBth);
 
 
             // Making the next button the window default lets Return request the magic link, but
@@ -92,7 +90,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         private void OnCheckBoxClicked(object sender, bool selected)
         {
-            _nextBth.IsEnabled = selected;
+            _nextBth.Enabled = selected;
         }
 
         [Outlet]

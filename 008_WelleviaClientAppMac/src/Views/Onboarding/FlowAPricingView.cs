@@ -5,8 +5,6 @@ using MvvmCross;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
-using Wellevia.ClientApp.Core.Services.IapService;
-using Wellevia.ClientApp.Mac.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using System;

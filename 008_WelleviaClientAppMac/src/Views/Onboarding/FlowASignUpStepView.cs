@@ -3,6 +3,7 @@ using CoreGraphics;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.Services;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
@@ -49,9 +50,9 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 #endif
             _authView = new InterimAuthView(authView.Frame)
             {
-                OrLabel = WelleviaResources.login_step_separator_or,
-                EmailButtonLabel = WelleviaResources.signup_with_email_button,
-                EmailCommand = TypedViewModel.SignUpCommand,
+                OrLabel = AppResource.Or,
+                EmailButtonLabel = AppResource.SignUpWithEmail,
+                EmailCommand = TypedViewModel.SignupCommand,
                 RestoreCommand = TypedViewModel.RestoreSubscriptionCommand,
                 RestoreHidden = true,
                 WantsLayer = true,
@@ -59,12 +60,12 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                 {
                     ShowBack = true,
                     ShowTitle = true,
-                    Title = WelleviaResources.signup_with_email_title,
+                    Title = AppResource.Onboarding_SignUpWithEmail,
                     SkipCommand = TypedViewModel.SkipCommand,
-                    BackCommand = TypedViewModel.GoBackCommand
+                    BackCommand = TypedViewModel.BackCommand
                 },
-                LoginButtonItems = TypedViewModel.LoginButtonItems,
-                IsChinaCulture = !TypedViewModel.IsGlobalCulture
+                LoginButtonItems = TypedViewModel.SignupButtonItems,
+                IsChinaCulture = TypedViewModel.IsChinaCulture
             };
             authView.AddSubview(_authView);
             authView.WantsLayer = true;
@@ -81,11 +82,11 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             Log.V($"{GetType()} InitializeBindings");
 #endif
             var set = this.CreateBindingSet<FlowASignUpStepView, FlowASignUpStepViewModel>();
-            set.Bind(_authView).For(nameof(InterimAuthView.HeaderLabelText)).To(vm => vm.IntroQuestion);
-            set.Bind(_authView).For(nameof(InterimAuthView.AlreadyHaveAccountSource)).To(vm => vm.LoginLabel);
-            set.Bind(_authView).For(nameof(InterimAuthView.CoverImagePath)).To(vm => vm.CoverImagePath);
+            set.Bind(_authView).For(nameof(InterimAuthView.HeaderLabelText)).To(vm => vm.Title);
+            set.Bind(_authView).For(nameof(InterimAuthView.AlreadyHaveAccountSource)).To(vm => vm.AlreadyHaveAccountSource);
+            set.Bind(_authView).For(nameof(InterimAuthView.CoverImagePath)).To(vm => vm.CoverModel.LandscapeImagePath);
             set.Bind(_authView).For(nameof(InterimAuthView.IsChinaCulture)).To(vm => vm.IsChinaCulture);
-            set.Bind(_authView).For(nameof(InterimAuthView.SubscribedCommand)).To(vm => vm.SignUpCommand);
+            set.Bind(_authView).For(nameof(InterimAuthView.EmailCommand)).To(vm => vm.SignupCommand);
             set.Bind(_authView).For(nameof(InterimAuthView.RestoreCommand)).To(vm => vm.RestoreSubscriptionCommand);
             set.Bind(_authView).For(nameof(InterimAuthView.IsSubscriptionContainerHidden)).To(vm => vm.IsChinaCulture);
             set.Apply();
@@ -106,7 +107,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         
         private void ReleaseDesignerOutlets()
         {
-            Log.V($"{GetType()} ReleaseDesignerOutlets");
+            Serilog.Log.Verbose($"{GetType()} ReleaseDesignerOutlets");
         }
     }
 }

@@ -14,6 +14,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
     [Register(nameof(FlowBPricingView))]
     public class FlowBPricingView : BasePricingView
     {
+        public FlowBPricingView() : base(nameof(FlowBPricingView))
+        {
+        }
+
         private NSTextField _aMonthLabel;
 
         private NSTextField _aYearLabel;

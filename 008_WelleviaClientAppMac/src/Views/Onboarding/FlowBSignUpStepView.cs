@@ -1,19 +1,12 @@
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Core.Events;
-using Wellevia.ClientApp.Core.Macros;
 using Wellevia.ClientApp.Core.Models.Cms;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Mac.Events;
 using Wellevia.ClientApp.Mac.Macros;
-using Wellevia.ClientApp.Mac.Resources;
 using Wellevia.ClientApp.Mac.Services;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl.Settings;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
-using Wellevia.ClientApp.ViewModels;
-using Wellevia.ClientApp.ViewModels.Onboarding;
 using System.Collections.Generic;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding

@@ -4,7 +4,8 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Views;
 using Wellevia.ClientApp.Mac.Services;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using static Wellevia.ClientApp.Core.ViewModels.Login.ForgotPasswordViewModel;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -46,7 +47,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         public override void ViewWillAppear()
         {
             base.ViewWillAppear();
-            _navigationView.Title = ((PasswordResetViewModelContent?) ViewModel.Parameter)?.TitleLabel;
+            _navigationView.Title = AppResource.Onboarding_ResetPassword;
         }
 
         public override void ViewWillDisappear()
@@ -63,18 +64,15 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             _navigationView = new OnboardingNavigationView(navigationView.Bounds);
             navigationView.AddSubview(_navigationView);
 
-            _emailInput = new OnBoardingInputView(inputContainer.Bounds, WelleviaResources.forgot_password_email_title, WelleviaResources.forgot_password_email_placeholder)
+            _emailInput = new OnBoardingInputView(inputContainer.Bounds)
             {
-                TextFieldTag = 100,
-                TextFieldType = WelleviaTextField.TextFieldTypes.email,
+                PlaceholderText = AppResource.Onboarding_EnterEmailAddress,
             };
             inputContainer.AddSubview(_emailInput);
             
             _submit = new RoundedButton
             {
-                TitleLabel = WelleviaResources.forgot_password_submit,
-                Color = Palette.AccentCta,
-                Margin = new NSEdgeInsets(16.0f, 16.0f, 16.0f, 16.0f)
+                StringValue = AppResource.Onboarding_SendEmail,
             };
             submit.AddSubview(_submit);
         }
@@ -82,11 +80,11 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private void InitializeBindings()
         {
             var set = this.CreateBindingSet<ForgotPasswordView,
-                Core.ViewModels.Login.ForgotPasswordViewModel>();
-            set.Bind(_emailInput).For(v => v.Text).To(vm => vm.UserEmail);
-            set.Bind(_submit).For(v => v.Command).To(vm => vm.ResetCommand);
-            set.Bind(_submit).For(v => v.IsEnabled).To(vm => vm.CanResetPassword);
-            set.Bind(resetPasswordLabel).For(v => v.StringValue).To(vm => vm.StrPasswordResetConfirmation);
+                ForgotPasswordViewModel>();
+            set.Bind(_emailInput).For(v => v.StringValue).To(vm => vm.Email);
+            set.Bind(_submit).For(v => v.Command).To(vm => vm.SubmitCommand);
+            set.Bind(_submit).For(v => v.Enabled).To(vm => vm.CanSubmit);
+            set.Bind(resetPasswordLabel).For(v => v.StringValue).To(vm => vm.PasswordResetConfirmation);
             set.Apply();
         }
     }

@@ -4,15 +4,17 @@ using System.Windows.Input;
 using AppKit;
 using CoreGraphics;
 using Foundation;
+using MvvmCross;
+using MvvmCross.Commands;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.Cms;
 using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Services.Analytics;
 using Wellevia.ClientApp.Mac.Services;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
-using Wellevia.Shared.Services;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -125,12 +127,12 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         {
             // The same command is stored both through IMvxCommandHolder and on the view's own
             // Command, so either path runs it.
-            set => ((IMvxCommandHolder) viewCommandSignupEmail).Command = viewCommandSignupEmail.Command = value;
+            set => viewCommandSignupEmail.Command = value;
         }
         
         public ICommand RestoreCommand
         {
-            set => ((IMvxCommandHolder) restore).Command = restore.Command = value;
+            set => restore.Command = value;
         }
         
         public bool RestoreHidden
@@ -182,9 +184,9 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             NavigationView.ShowBack = true;
             // This logging command is shared by back and restore until a later BackCommand or
             // RestoreCommand setter replaces it.
-            NavigationView.BackCommand = restore.Command = new MyCommand(() =>
+            NavigationView.BackCommand = restore.Command = new MvxCommand(() =>
             {
-                ApplicationContext.Application.LogInfoEvent("user_login", new Dictionary<string, string>()
+                TrackUserLogin(new Dictionary<string, string>()
                 {
                     {"action", "skipped"}
                 });
@@ -194,12 +196,12 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             // up as "cover". A path set after AwakeFromNib does not change the image.
             if (!string.IsNullOrEmpty(_coverImagePath))
             {
-                cover.Image = NSImage.ImageNamed(Parser.StrServ.RemoveFileExtension(_coverImagePath));
+                cover.Image = NSImage.ImageNamed(System.IO.Path.GetFileNameWithoutExtension(_coverImagePath));
             }
             
             btnPageLeft.Activated += (sender, e) =>
             {
-                ApplicationContext.Application.LogInfoEvent("user_login", new Dictionary<string, string>
+                TrackUserLogin(new Dictionary<string, string>
                 {
                     { "action", "swipe_left" },
                 });
@@ -207,7 +209,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             };
             btnPageRight.Activated += (sender, e) =>
             {
-                ApplicationContext.Application.LogInfoEvent("user_login", new Dictionary<string, string>
+                TrackUserLogin(new Dictionary<string, string>
                 {
                     { "action", "swipe_right" },
                 });
@@ -220,7 +222,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             lblOr.Hidden =
                 btnPageLeft.Hidden =
                     btnPageRight.Hidden =
-                        pageController.Hidden =
+                        pageController.View.Hidden =
                             scrollCTA.Hidden =
                                 subscribedContainerView.Hidden = true;
         }
@@ -242,7 +244,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
             // The field holds a managed reference to the delegate for as long as this view uses
             // it.
-            _pageConrollerDelegate = new LoginButtonsPageConrollerDelegate(_loginButtonItems);
+            _pageConrollerDelegate = new LoginButtonsPageConrollerDelegate(btnPageLeft, btnPageRight);
             pageController.Delegate = _pageConrollerDelegate;
 
             // With waitUntilDone false, the selector is queued on the main thread and runs after
@@ -250,6 +252,14 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             PerformSelectorOnMainThread(new ObjCRuntime.Selector("ObserveUserScrollingEvent"), null, false);
 
             pageController.ArrangedObjects = itemArray;
+        }
+
+        /// <summary>
+        /// Reports a step of the sign-in prompt (skip, swipes) to analytics as a "user_login" event.
+        /// </summary>
+        private static void TrackUserLogin(IDictionary<string, string> parameters)
+        {
+            Mvx.IoCProvider.Resolve<IAnalyticsService>().Track(new AnalyticsEvent(0, "user_login") { AdditionalParameters = parameters });
         }
 
         public void SetImageVisibility()

@@ -34,11 +34,11 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             // the button order.
             if (pageController.SelectedIndex == 0)
             {
-                _leftButton.Select();
+                _leftButton.State = NSCellStateValue.On;
             }
             else if (pageController.SelectedIndex == 1)
             {
-                _rightButton.Select();
+                _rightButton.State = NSCellStateValue.On;
             }
         }
 

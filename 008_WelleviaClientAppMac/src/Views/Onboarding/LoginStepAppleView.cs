@@ -3,6 +3,8 @@ using CoreGraphics;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.Services;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
@@ -47,18 +49,18 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 #endif
             _authView = new InterimAuthView(authView.Frame)
             {
-                OrLabel = WelleviaResources.login_step_separator_or,
-                EmailButtonLabel = WelleviaResources.login_step_login_with_email_button,
-                EmailCommand = new MyCommand(() => {
+                OrLabel = AppResource.Or,
+                EmailButtonLabel = AppResource.LoginWithEmailButton,
+                EmailCommand = new MvxCommand(() => {
                 }),
                 RestoreHidden = true,
                 NavigationView =
                 {
                     ShowBack = true,
                     ShowTitle = true,
-                    Title = WelleviaResources.login_step_clinician_title,
+                    Title = AppResource.Onboarding_LogInToWellevia,
                     SkipCommand = null,
-                    BackCommand = new MyCommand(() => { } )
+                    BackCommand = new MvxCommand(() => { } )
                 },
                 LoginButtonItems = null,
                 IsChinaCulture = true,
@@ -78,11 +80,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 #if DEBUG
             Log.V($"{GetType()} InitializeBindings");
 #endif
-            var set = this.CreateBindingSet<LoginStepAppleView, FlowALoginStepViewModel>();
-            set.Bind(_authView).For(nameof(InterimAuthView.HeaderLabelText)).To(vm => vm.IntroQuestion);
-            set.Bind(_authView).For(nameof(InterimAuthView.HeaderSubtitleText)).To(vm => vm.IntroDetails);
-            set.Bind(_authView).For(nameof(InterimAuthView.AlreadyHaveAccountSource)).To(vm => vm.LoginLabel);
-            set.Bind(_authView).For(nameof(InterimAuthView.CoverImagePath)).To(vm => vm.CoverImagePath);
+            var set = this.CreateBindingSet<LoginStepAppleView, LoginStepAppleViewModel>();
+            set.Bind(_authView).For(nameof(InterimAuthView.AlreadyHaveAccountSource)).To(vm => vm.DontHaveAnAccountSource);
             set.Bind(_authView).For(nameof(InterimAuthView.LoginButtonItems)).To(vm => vm.LoginButtonItems);
             set.Bind(_authView).For(nameof(InterimAuthView.IsChinaCulture)).To(vm => vm.IsChinaCulture);
             set.Bind(_authView).For(nameof(InterimAuthView.EmailCommand)).To(vm => vm.LoginCommand);
@@ -104,7 +103,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         private void ReleaseDesignerOutlets()
         {
-            Log.V($"{GetType()} ReleaseDesignerOutlets");
+            Serilog.Log.Verbose($"{GetType()} ReleaseDesignerOutlets");
         }
     }
 }

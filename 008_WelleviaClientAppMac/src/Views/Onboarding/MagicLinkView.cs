@@ -1,12 +1,12 @@
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Extensions;
-using Wellevia.ClientApp.Mac.Localization;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Foundation;
 using AppKit;
 using MvvmCross.Platforms.Mac.Views;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -45,8 +45,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             // Runs on every appearance: focus returns to the email box, any previous validation
             // state is cleared and submit is re-enabled. The IsEnabled binding can disable it
             // again afterwards.
-            _emailInput.InputValueBox.BecomeFirstResponder();
-            _emailInput.RecievedValid();
+            _emailInput.EditField.BecomeFirstResponder();
+            _emailInput.IsInvalid = false;
             _submit.Enabled = true;
         }
 
@@ -54,37 +54,31 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         {
             // Drops focus so the email box does not keep first-responder status while the screen
             // is hidden.
-            _emailInput.InputValueBox.ResignFirstResponder();
+            _emailInput.EditField.ResignFirstResponder();
         }
 
         private void InitializeViews()
         {
-            _emailInput = new OnBoardingInputView().WithWidth(360).WithHeight(35);
-            inputContainer.AddSubview(_emailInput);
-            _emailInput.RecievedValid();
-            // Prefilled with the stored user name, before bindings are applied.
-            _emailInput.InputValueBox.StringValue = InformationAccessor.UserName;
-            _emailInput.DefaultMessageLabel.StringValue = Localizer.Get(LocKeys.OnBoard_DefaultInput);
+            _emailInput = new OnBoardingInputView();
+            inputContainer.AddSubviewFillXY(_emailInput);
+            _emailInput.IsInvalid = false;
+            _emailInput.DefaultMessageLabel.StringValue = AppResource.Onboarding_EnterEmailAddress;
             // The hint label stays hidden and the error starts empty, so nothing shows under the
             // field until the view model reports an error.
             _emailInput.HideDefaultMessage = true;
             _emailInput.ValidationErrorMessage = string.Empty;
-            _emailInput.TheEdgesEqualTo(inputContainer);
 
             _submit = new RoundedButton()
             {
-                Title = Localizer.Get(LocKeys.OnBoard_Submit),
+                StringValue = AppResource.Submit,
             };
-            submit.AddSubview(_submit);
-            _submit.TheEdgesEqualTo(submit);
+            submit.AddSubviewFillXY(_submit);
 
             _navigationView = new OnboardingNavigationView
             {
-                Title = Localizer.Get(LocKeys.OnBoard_MagicLink_Title)
+                Title = AppResource.GetYourMagicLink
             };
-            navigationView.AddSubview(_navigationView);
-            // Margins are 30 on three sides and 0 on the fourth.
-            _navigationView.Margins(30, 30, 30, 0);
+            navigationView.AddSubviewFillXY(_navigationView);
         }
 
         private void InitializeBindings()
@@ -93,24 +87,18 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
             bindingSet.Bind(_emailInput)
                 .For("StringValue")
-                .To(vm => vm.UserName);
+                .To(vm => vm.Email)
+                .TwoWay();
 
             bindingSet.Bind(_submit)
-                .To(vm => vm.SignInWithMagicLinkCommand);
+                .For(v => v.Command)
+                .To(vm => vm.SubmitCommand);
 
             bindingSet.Bind(_navigationView)
-                .For(v => v.BindVisibility())
-                .To(vm => vm.ShowBackButton);
+                .For(v => v.BackCommand)
+                .To(vm => vm.BackCommand);
 
-            bindingSet.Bind(_navigationView)
-                .For(v => v.BindBackToCommand())
-                .To(vm => vm.BackToSignInCommand);
-
-            bindingSet.Bind(_emailInput)
-                .For(v => v.ValidationErrorMessage)
-                .To(vm => vm.MagicLinkEmailFieldError);
-
-            bindingSet.Bind(_submit).For(v => v.Enabled).To(vm => vm.IsEnabled);
+            bindingSet.Bind(_submit).For(v => v.Enabled).To(vm => vm.CanSubmit);
 
             bindingSet.Apply();
         }

@@ -2,6 +2,7 @@ using System;
 using AppKit;
 using CoreGraphics;
 using Foundation;
+using MvvmCross.Commands;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields;
@@ -39,11 +40,33 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// Write-only; text typed in the field is not read back through this property.
+        /// The field's text; StringValueChanged reports typing, so a two-way binding reads it back.
         /// </summary>
         public string StringValue
         {
+            get => EditField.StringValue;
             set => EditField.StringValue = value;
+        }
+
+        public event EventHandler StringValueChanged;
+
+        public string PlaceholderText
+        {
+            get => EditField.PlaceholderString;
+            set => EditField.PlaceholderString = value;
+        }
+
+        /// <summary>
+        /// Shows the field's underline in the validation-error colour while set.
+        /// </summary>
+        public bool IsInvalid
+        {
+            get => _hasError;
+            set
+            {
+                _hasError = value;
+                EditField.State = value ? OnboardTextFieldState.ValidationError : OnboardTextFieldState.Released;
+            }
         }
 
         public OnboardTextField EditField => editField;
@@ -95,14 +118,24 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         public string ValidationErrorMessage
         {
+            get => ValidationLabel.StringValue;
             set
             {
                 // Writing the same text again is skipped.
                 if (ValidationLabel.StringValue == value)
                     return;
 
-                ValidationLabel.StringValue = value;
+                ValidationLabel.StringValue = value ?? string.Empty;
             }
+        }
+
+        /// <summary>
+        /// Ends editing of the field, so its text reaches the two-way binding.
+        /// </summary>
+        public void StopEditing()
+        {
+            Window?.MakeFirstResponder(null);
+            StringValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -149,7 +182,21 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             ValidationLabelHorizontalMargin = CommonConstants.ZeroConstant;
             ValidationLabelTopMargin = CommonConstants.BaseConstant;
             validationLabel.StringValue = string.Empty;
-            validationLabel.TextColor = StyleGuide.FromHex(StyleGuide.Colors.Red);
+            validationLabel.TextColor = Colors.OnBoarding.ValidationColor;
+            editField.Changed += (sender, e) => StringValueChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// While the screen is shown, Enter in the field runs the screen's command.
+        /// </summary>
+        public void OnControllerViewWillAppear(IMvxCommand enterCommand)
+        {
+            EditField.EnterKeyPressed(enterCommand);
+        }
+
+        public void OnControllerViewWillDisappear()
+        {
+            EditField.UnsubscribeEnterKeyHandlers();
         }
 
         private void ReleaseDesignerOutlets()

@@ -3,10 +3,11 @@ using System.ComponentModel;
 using AppKit;
 using CoreGraphics;
 using Foundation;
+using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
-using Wellevia.ClientApp.Mac.Localization;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields;
+using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -18,6 +19,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
     public class OnBoardingSecuredInputView : CustomViewBase<OnBoardingSecuredInputView>, INotifyPropertyChanged
     {
         bool hideDefaultMessage;
+
+        bool isInvalid;
 
         /// <summary>
         /// Alias for the outlet; ValidationLabelTopMargin writes through it, so it must stay
@@ -104,11 +107,12 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         }
 
         /// <summary>
-        /// Write-only, used as a binding target. The text goes to the secured field, and
-        /// StringValueChanged then runs so listeners see the new value.
+        /// Used as a binding target. The text goes to the secured field, and StringValueChanged
+        /// then runs so listeners see the new value; typing in the field raises it too.
         /// </summary>
         public string StringValue
         {
+            get => securedTextField.StringValue;
             set
             {
                 securedTextField.StringValue = value;
@@ -121,6 +125,37 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// password control.
         /// </summary>
         public OnboardSecuredTextField EditField => securedTextField;
+
+        public event Action StringValueChanged = delegate { };
+
+        /// <summary>
+        /// Raised when the password field takes the focus.
+        /// </summary>
+        public event EventHandler PasswordFieldFocus;
+
+        /// <summary>
+        /// Raised when Enter is released in the password field.
+        /// </summary>
+        public event EventHandler Enter;
+
+        public string PlaceholderText
+        {
+            get => securedTextField.PlaceholderString;
+            set => securedTextField.PlaceholderString = value;
+        }
+
+        /// <summary>
+        /// Shows the field's underline in the validation-error colour while set.
+        /// </summary>
+        public bool IsInvalid
+        {
+            get => isInvalid;
+            set
+            {
+                isInvalid = value;
+                securedTextField.State = value ? OnboardTextFieldState.ValidationError : OnboardTextFieldState.Released;
+            }
+        }
 
         public NSTextField ValidationLabel => this.validationLabel;
 
@@ -145,7 +180,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// </summary>
         public string ValidationErrorMessage
         {
-            set => ValidationLabel.AttributedStringValue = Localizer.CreateValidationErrorMessageAttributedString(value);
+            get => ValidationLabel.StringValue;
+            set => ValidationLabel.StringValue = value ?? string.Empty;
         }
 
         /// <summary>
@@ -160,6 +196,32 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         public nfloat ValidationLabelHorizontalMargin
         {
             set => validationLabelHorizontalMarginConstraint.Constant = value;
+        }
+
+        public override void AwakeFromNib()
+        {
+            base.AwakeFromNib();
+
+            securedTextField.Changed += (sender, e) => StringValueChanged();
+            securedTextField.EditingBegan += (sender, e) => PasswordFieldFocus?.Invoke(this, EventArgs.Empty);
+            securedTextField.KeyUpEvent = (sender, e) =>
+            {
+                if (e.KeyCode == SecuredTextFieldWithKeyEvents.KeyCodeEnter || e.KeyCode == SecuredTextFieldWithKeyEvents.KeyCodeNumPadEnter)
+                    Enter?.Invoke(this, EventArgs.Empty);
+            };
+        }
+
+        /// <summary>
+        /// While the screen is shown, Enter in the field runs the screen's command.
+        /// </summary>
+        public void OnControllerViewWillAppear(IMvxCommand enterCommand)
+        {
+            EditField.EnterKeyPressed(enterCommand);
+        }
+
+        public void OnControllerViewWillDisappear()
+        {
+            EditField.UnsubscribeEnterKeyHandlers();
         }
 
         void ReleaseDesignerOutlets()

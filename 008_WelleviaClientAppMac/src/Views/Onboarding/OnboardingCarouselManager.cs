@@ -1,9 +1,7 @@
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Core.Macros;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Mac.Macros;
-using Wellevia.ClientApp.Mac.Resources;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using System;
 using System.Collections.Generic;

@@ -3,10 +3,11 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Services;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ImageViews;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
@@ -53,35 +54,39 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         public string Title
         {
+            get => title.StringValue;
             set => title.StringValue = value;
         }
         
         public System.Windows.Input.ICommand SkipCommand
         {
+            get => skip.Command;
             set
             {
                 // Assigning a skip command also sets the skip label text and colour. Setting it to
                 // null still leaves the label text in place.
-                skipLabel.StringValue = WelleviaResources.top_navigation_skip;
-                ((IMvxCommandHolder) skip).Command = skip.Command = value;
-                skipLabel.TextColor = new CrossStackUi.BaseContracts.CrossStackColor(Palette.Secondary);
+                skipLabel.StringValue = AppResource.SkipOnboardingStep;
+                skip.Command = value;
+                skipLabel.TextColor = Colors.OnBoarding.Navigation;
             }
         }
         
         public System.Windows.Input.ICommand BackCommand
         {
+            get => back.Command;
             set
             {
-                backLabel.StringValue = WelleviaResources.top_navigation_back;
+                backLabel.StringValue = AppResource.Back;
                 // The skip label text is set here too, so it has text even when no SkipCommand is
                 // assigned.
-                skipLabel.StringValue = WelleviaResources.top_navigation_skip;
-                ((IMvxCommandHolder) back).Command = back.Command = value;
+                skipLabel.StringValue = AppResource.SkipOnboardingStep;
+                back.Command = value;
             }
         }
         
         public bool ShowBack
         {
+            get => !back.Hidden;
             set => back.Hidden = !value;
         }
         
@@ -96,11 +101,13 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// </summary>
         public bool ShowSkip
         {
+            get => !skip.Hidden;
             set => skip.Hidden = skipLabel.Hidden = !value;
         }
         
         public bool ShowTitle
         {
+            get => !title.Hidden;
             set => title.Hidden = !value;
         }
 
@@ -117,11 +124,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         
         private void ApplyStyleToTopBarLabels(NSTextField label, string text = "")
         {
-            label.UsingCrossConfiguration<WelleviaTextFieldConfiguration>(_ => _
-                .UseElement(WelleviaTextFieldConfiguration.Element.LayoutRtlEnabled, false)
-                .UseElement(WelleviaTextFieldConfiguration.Element.FontSize, 14)
-                .UseElement(WelleviaTextFieldConfiguration.Element.FontWeight, WelleviaTextFieldConfiguration.FontWeights.Light)
-                .UpdateField());
+            label.Font = Fonts.SmallFont;
             label.StringValue = text;
         }
 

@@ -1,16 +1,13 @@
+using System.Linq;
 using Foundation;
 using AppKit;
 using MvvmCross.Binding.BindingContext;
-using Wellevia.ClientApp.Mac.Common.Constants;
-using Wellevia.ClientApp.Mac.Common.Executive;
 using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;
-using Wellevia.ClientApp.Mac.Common.Mappers;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Common.Messages;
-using Wellevia.ClientApp.Core.Common.Enumerations.PhoneVerification;
 using Microsoft.AppCenter.Crashes;
-using Wellevia.ClientApp.Core.Common.Enumerations.PhoneNumber;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
 {
@@ -75,6 +72,14 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
 
         #endregion
 
+        #region Constructors
+
+        public PhoneVerificationView() : base(nameof(PhoneVerificationView))
+        {
+        }
+
+        #endregion
+
         #region Public Properties
 
         /// <summary>
@@ -83,6 +88,7 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
         /// </summary>
         public string DescriptionTextFirstLine
         {
+            get => _descriptionTextFirstLine;
             set
             {
                 _descriptionTextFirstLine = value;
@@ -92,6 +98,7 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
 
         public string DescriptionTextSecondLine
         {
+            get => _descriptionTextSecondLine;
             set
             {
                 _descriptionTextSecondLine = value;
@@ -105,6 +112,7 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
         /// </summary>
         public string PhoneValidationMessage
         {
+            get => _phoneValidationMessage;
             set
             {
                 _phoneValidationMessage = value;
@@ -117,6 +125,7 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
 
         public bool CanSend
         {
+            get => _canSend;
             set
             {
                 // The refresh only runs when the value actually changes, so a binding that repeats
@@ -142,28 +151,29 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
 
         protected override void InitializeCustomViews()
         {
-            viewCommandNavigationCancel.Message = Messages.PhoneVerification.ClosePhoneVerificationMessage;
+            viewCommandNavigationCancel.Command = ((PhoneVerificationViewModel)ViewModel).CancelCommand;
 
             // The send button gets a new message instance, while cancel and phone code reuse
             // shared messages from Messages.PhoneVerification.
-            viewCommandSend.Message = new PhoneVerificationButtonPressMessage();
+            viewCommandSend.Command = ((PhoneVerificationViewModel)ViewModel).SendCommand;
 
-            viewCommandPhoneCode.Message = Messages.PhoneVerification.PhoneCodeViewMessage;
+            viewCommandPhoneCode.Command = ((PhoneVerificationViewModel)ViewModel).ShowCountryCodeListCommand;
 
-            var borderColor = UiColorConstants.BorderDarkBackground;
+            var borderColor = Colors.LightSlateGrey;
 
             txtFldPhoneCode.DrawsBackground = false;
-            txtFldTitle.Color = UiColorConstants.WhiteBackgroundTextColor;
-            txtFldFlag.Color = UiColorConstants.WhiteBackgroundTextColor;
+            txtFldTitle.TextColor = Colors.DarkBlue;
+            txtFldFlag.TextColor = Colors.DarkBlue;
             txtFldSend.DrawsBackground = true;
-            txtFldSend.BackgroundColor = UiColorConstants.FirstColorLayoutBlock;
+            txtFldSend.BackgroundColor = Colors.AccentColor;
 
-            txtFldPhoneInputNumber.BorderColor = borderColor;
-            txtFldPhoneCode.BorderColor = borderColor;
+            txtFldPhoneInputNumber.SetBorderColor(borderColor);
+            txtFldPhoneCode.SetBorderColor(borderColor);
 
-            lblNavigationTitle.TextColor = UiColorConstants.WhiteBackgroundTextColor;
+            lblNavigationTitle.TextColor = Colors.DarkBlue;
 
-            View.Window.MakeFirstResponder(txtFldPhoneInputNumber);
+            // The view is not in a window yet while it loads; ViewDidAppear sets the focus then.
+            View.Window?.MakeFirstResponder(txtFldPhoneInputNumber);
         }
 
         protected override void InitializeBindings()
@@ -175,15 +185,15 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
 
             set.Bind(this)
                .For(v => v.PhoneValidationMessage)
-               .To(vm => vm.PhoneValidationsMessage);
+               .To(vm => vm.PhoneValidationMessage);
 
             set.Bind(this)
                .For(v => v.DescriptionTextFirstLine)
-               .To(vm => vm.DescriptionTextFirstLine);
+               .To(vm => vm.FirstDescriptionText);
 
             set.Bind(this)
                .For(v => v.DescriptionTextSecondLine)
-               .To(vm => vm.DescriptionTextSecondLine);
+               .To(vm => vm.SecondDescriptionText);
 
             set.Bind(this)
                .For(v => v.CanSend)
@@ -191,23 +201,11 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
 
             set.Bind(txtFldPhoneCode)
                .For(v => v.StringValue)
-               .To(vm => vm.PhoneCode);
+               .To(vm => vm.PhoneCountryCode);
 
-            // The key-down and paste commands are bound on the view itself, so each key stroke and
-            // paste goes to the view model before the number mask is applied.
-            set.Bind()
-               .For(v => v.BindDownKeyCommand())
-               .To(vm => vm.KeyDownCommand);
-
-            set.Bind()
-               .For(v => v.BindPasteKeyCommand())
-               .To(vm => vm.KeyPasteCommand);
-
-            // Bound by the name "PhoneNumberMask", so the view model's number passes through the
-            // field's mask, not straight into its string value.
             set.Bind(txtFldPhoneInputNumber)
-               .For("PhoneNumberMask")
-               .To(vm => vm.PhoneInputNumber);
+               .For(v => v.StringValue)
+               .To(vm => vm.Phone);
 
             set.Apply();
 
@@ -219,6 +217,29 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
         #endregion
 
         #region Private and Protected Methods
+
+        /// <summary>
+        /// The validation label and its icon show only while there is a message; send is enabled
+        /// while the number can be sent.
+        /// </summary>
+        void RefreshUIState()
+        {
+            var hasMessage = !string.IsNullOrEmpty(_phoneValidationMessage);
+            txtFldValidation.Hidden = !hasMessage;
+            btnImageValidation.Hidden = !hasMessage;
+            viewCommandSend.Enabled = _canSend;
+            txtFldSend.BackgroundColor = _canSend ? Colors.AccentColor : Colors.DisabledColor;
+        }
+
+        void RefreshValidationMessageText()
+        {
+            txtFldValidation.StringValue = _phoneValidationMessage ?? string.Empty;
+        }
+
+        void RefreshDescriptionText()
+        {
+            txtFldDescription.StringValue = string.Join("\n", new[] { _descriptionTextFirstLine, _descriptionTextSecondLine }.Where(line => !string.IsNullOrEmpty(line)));
+        }
 
         void SetupValidationImage()
         {

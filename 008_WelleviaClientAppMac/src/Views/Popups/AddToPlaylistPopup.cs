@@ -1,21 +1,18 @@
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
-using Wellevia.ClientApp.Mac.Helpers.Constants;
-using Wellevia.ClientApp.Mac.Views.PlaylistTableView;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Core.Validation.ValidationRules;
 using ReactiveUI;
 using System.Reactive.Linq;
 using System.Reactive;
 using ObjCRuntime;
-using Wellevia.ClientApp.Core.Services.Popup;
-using Wellevia.ClientApp.Core.ViewModels.Main;
-using Wellevia.ClientApp.Mac.Views.TableViews;
 using Microsoft.AppCenter.Analytics;
-using Wellevia.ClientApp.Mac.Analytics.Events.Common;
-using Wellevia.ClientApp.Mac.Analytics.Events.PopUps;
-using Wellevia.ClientApp.UI.Player;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Playlist;
+using Wellevia.ClientApp.Mac.Converters;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -26,7 +23,14 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register("AddToPlaylistPopup")]
     public class AddToPlaylistPopup : BasePopupView
     {
+        public AddToPlaylistPopup() : base(nameof(AddToPlaylistPopup))
+        {
+        }
+
         #region Declare Controls
+
+        private LibraryItemsTableSource<PlaylistInfoViewModel, AddToPlaylistCell> _playlistsSource;
+
         #region Outlet
 
         [Outlet]
@@ -72,12 +76,27 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         protected override void InitializeBindings()
         {
-
+            var set = this.CreateBindingSet<AddToPlaylistPopup, AddToPlaylistPopupViewModel>();
+            set.Bind(_playlistsSource).For(v => v.ItemsSource).To(vm => vm.Playlists);
+            set.Bind(lblTitle).For(v => v.StringValue).To(vm => vm.Title);
+            set.Bind(viewTouchAreaNewPlaylist).For(v => v.Command).To(vm => vm.CreatePlaylistCommand);
+            set.Bind(viewTouchAreaImageClose).For(v => v.Command).To(vm => vm.CancelCommand);
+            set.Bind(noContentLabel).For(v => v.StringValue).To(vm => vm.PlaylistListEmptyLabelText);
+            set.Bind(noContentLabel).For(v => v.Hidden).To(vm => vm.IsPlaylistListEmpty).WithConversion(new BoolInvertionConverter());
+            set.Bind(playlistsScrollView).For(v => v.Hidden).To(vm => vm.IsPlaylistListEmpty);
+            set.Apply();
         }
 
+        /// <summary>
+        /// One row per playlist; choosing a row adds the item to that playlist.
+        /// </summary>
         protected override void InitializeCustomViews()
         {
-           
+            _playlistsSource = new LibraryItemsTableSource<PlaylistInfoViewModel, AddToPlaylistCell>(tblView)
+            {
+                SelectionChangedCommand = new MvxCommand<PlaylistInfoViewModel>(playlist => playlist?.AddToPlaylistCommand?.Execute())
+            };
+            tblView.Source = _playlistsSource;
         }
 
         #endregion

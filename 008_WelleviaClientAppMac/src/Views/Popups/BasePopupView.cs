@@ -4,9 +4,7 @@ using Foundation;
 using MvvmCross.Base;
 using MvvmCross.IoC;
 using MvvmCross.Logging;
-using wellevia.Resources;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.Services.ClientServices;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Serilog;
@@ -45,7 +43,19 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             }
         }
 
+        /// <summary>
+        /// The nib name is passed up so each popup loads its own layout.
+        /// </summary>
+        protected BasePopupView(string nibName) : base(nibName)
+        {
+        }
+
         protected virtual NSColor ContentBackgroundColor => NSColor.DarkGray;
+
+        /// <summary>
+        /// Whether the content behind the popup is blurred; popups with their own tint turn it off.
+        /// </summary>
+        protected bool PerformBlurEffect { get; set; } = true;
 
         protected virtual NSColor BackgroundTintColor => NSColor.DarkGray.ColorWithAlphaComponent(0.7f);
 
@@ -103,6 +113,28 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
             ResetPreviousFocus();
             _popupClosed?.Invoke(this, isCompleteTaskRequired);
+        }
+
+        /// <summary>
+        /// Shows the view fully opaque.
+        /// </summary>
+        protected void ShowView(NSView view)
+        {
+            view.Hidden = false;
+            view.AlphaValue = 1;
+        }
+
+        /// <summary>
+        /// Hides the view and closes the popup, on the main thread.
+        /// </summary>
+        protected void HideView(NSView view)
+        {
+            InvokeOnMainThread(() =>
+            {
+                view.AlphaValue = 0;
+                view.Hidden = true;
+                ClosePopup(true);
+            });
         }
 
         private void ResetPreviousFocus()

@@ -6,12 +6,8 @@ using CoreGraphics;
 using Foundation;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Util;
-using Wellevia.ClientApp.Mac.Cells;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Mac.Views.ViewModelControls.Main;
-using Wellevia.MacOSUtils.Extensions;
 using static AppKit.NSLayoutAttribute;
 using RectangleF = System.Drawing.RectangleF;
 
@@ -23,6 +19,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         /// Never assigned in the shown code, so it stays null.
         /// </summary>
         private readonly Dictionary<Type, Type> _cellTypes;
+
+        public ContextMenuViewController() : base(nameof(ContextMenuViewController))
+        {
+        }
 
         protected override void InitializeCustomViews()
         {

@@ -1,17 +1,14 @@
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Plugin.Color.Platform;
-using Wellevia.ClientApp.Core.Contracts;
-using Wellevia.ClientApp.Core.Models.Event;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Services.Theme;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
-using Wellevia.ClientApp.Mac.Binding;
-using Wellevia.ClientApp.Mac.Resources;
 using Wellevia.ClientApp.Mac.Services;
-using Wellevia.ClientApp.Mac.TableSource;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -19,31 +16,29 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     {
         private UnderlinedSearchField _searchField;
 
+        public CountryCodeListView() : base(nameof(CountryCodeListView))
+        {
+        }
+
         protected override ViewWithCommand ViewContent => viewContent;
 
 		protected override void InitializeCustomViews()
 		{
-            viewContent.Layer.BackgroundColor = ThemeService.Current.BackgroundColor.ToNSColor().CGColor;
+            viewContent.SetBackgroundColor(ContentBackgroundColor);
 
             _searchField = new UnderlinedSearchField();
             searchViewPlaceholder.AddSubview(_searchField);
 
-            // SearchFilterText only takes the field's text at creation; later typing reaches the
-            // view model through the SearchDataText binding.
-            var tableSource = new CountryCodesTableSource(tableView, ViewModel.Countries)
+            // Choosing a row runs that country's select command, which closes the list with it.
+            var tableSource = new LibraryItemsTableSource<CountryPhoneInfoModel, CountryPhoneCodeCell>(tableView)
             {
-                SelectionChangedCommand = ViewModel.UpdateSelectedCountryCommand,
-                SearchFilterText = _searchField.Text
+                ItemsSource = ((CountryCodeListViewModel)ViewModel).Items,
+                SelectionChangedCommand = new MvxCommand<CountryPhoneInfoModel>(country => country?.SelectCommand.Execute())
             };
 
-            var bindingSet = this.CreateBindingSet<CountryCodeListView, CountryCodeListPopup>();
+            var bindingSet = this.CreateBindingSet<CountryCodeListView, CountryCodeListViewModel>();
 
-            bindingSet.Bind(_searchField).To(vm => vm.SearchDataText);
-            // Evaluation of the table source follows the popup service's visibility flag.
-            bindingSet.Bind(tableSource).For(vc => vc.EvaluationSuspended).To(vm => vm.PopupService.IsVisible);
-            bindingSet.Bind(ViewA11YHelper.View(tableView))
-                .For(Constants.AccessibilityLabelKey).To(vm => vm.AccessibilityLabel)
-                .WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.CountryCodeTable);
+            bindingSet.Bind(_searchField).For(nameof(UnderlinedSearchField.StringValue)).To(vm => vm.SearchFilter);
             bindingSet.Apply();
 
             // The source is attached after the bindings are applied, so the table starts with the
@@ -51,24 +46,5 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             tableView.Source = tableSource;
         }
 
-        /// <summary>
-        /// The popup must be configured here, before it is presented, for these settings to apply.
-        /// </summary>
-        protected override void InitializeBindings()
-		{
-			Popup.AnimatePopupRelativeView = false;
-			// Raises by three the row count the popup uses when fitting its height.
-			Popup.IncreaseFitToHeightRowCount = 3;
-
-			Popup.CustomPopupBackgroundAppearance = new PopupBackgroundAppearance()
-			{
-				MaxBackgroundOpacity = SizingParameters.CountryListPopUpMaxOpacity,
-				MaxBackgroundOpacityForBlur = SizingParameters.CountryListPopUpMaxOpacity,
-                AllowTouchesToDismissPopup = false,
-                BackgroundBlur = SizingParameters.CountryListPopUpBlur,
-				MinBackgroundOpacity = SizingParameters.CountryListPopUpMinOpacity,
-				PopupPosition = PopupPresentationPosition.Center
-			};
-		}
 	}
 }

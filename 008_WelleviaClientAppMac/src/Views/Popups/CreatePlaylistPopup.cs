@@ -2,21 +2,12 @@ using System;
 using AppKit;
 using CoreAnimation;
 using Foundation;
-using Wellevia.ClientApp.Core.Clients.Managers.ApplicationDataManager;
-using Wellevia.ClientApp.Core.Services.Messenger;
-using Wellevia.ClientApp.Core.Services.Popup;
-using Wellevia.ClientApp.Core.Validation.ValidationRules;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
-using Wellevia.ClientApp.Mac.Analytics.Events.PopUps;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using ReactiveUI;
 using System.ComponentModel;
 using System.Reactive.Linq;
 using Microsoft.AppCenter.Analytics;
 using System.Reactive;
-using Wellevia.ClientApp.UI.Player;
-using Wellevia.ClientApp.Mac.Analytics.Events.Common;
-using Wellevia.ClientApp.Mac.Views.TableViews;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {

@@ -2,11 +2,9 @@ using System;
 
 using Foundation;
 using AppKit;
-using Wellevia.ClientApp.Mac.Utilities;
-using Wellevia.ClientApp.Mac.Views.Controls;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Mac.Views.ViewExtension;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -73,9 +71,9 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
         }
 
-        public InfoMessageView() : base(nameof(InfoMessageView)) { }
+        public InfoMessageView() : base() { }
 
-        public InfoMessageView(CoreGraphics.CGRect frameRect) : base(nameof(InfoMessageView), frameRect) { }
+        public InfoMessageView(CoreGraphics.CGRect frameRect) : base(frameRect) { }
 
         #endregion
 
@@ -87,7 +85,8 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         /// </summary>
         public void SetupView()
         {
-            ButtonDone = new RoundedButton(btnContainer);
+            ButtonDone = new RoundedButton();
+            btnContainer.AddSubviewFillXY(ButtonDone);
         }
 
         #endregion

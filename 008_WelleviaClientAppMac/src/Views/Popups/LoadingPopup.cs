@@ -2,10 +2,8 @@ using AppKit;
 using Foundation;
 using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Extensions;
-using Wellevia.ClientApp.Mac.Utilities;
-using Wellevia.ClientApp.Mac.Views.Controls;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
@@ -23,12 +21,6 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         /// </summary>
         protected override NSColor ContentBackgroundColor => NSColor.Clear;
 
-        /// <summary>
-        /// Whether a click outside dismisses the overlay is read from the app styles, not fixed
-        /// here.
-        /// </summary>
-        protected override bool CancelOnTouchOutside => AppStyles.Instance.IsOverlayPopupCancelableOnTouchOutside;
-
         [Outlet]
         private NSTextField lbl { set; get; }
 
@@ -40,6 +32,14 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         #endregion
 
+        #region Constructors
+
+        public LoadingPopup() : base(nameof(LoadingPopup))
+        {
+        }
+
+        #endregion
+
         #region Overrides
 
         protected override void InitializeCustomViews()
@@ -48,11 +48,8 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         protected override void InitializeBindings()
         {
-            // Binds against the shared PopupViewModel; the spinner hides when IsProgressHidden is
-            // true.
-            var dataVisibility = this.CreateBindingSet<LoadingPopup, PopupViewModel>();
-            dataVisibility.Bind(lbl).For(v => v.StringValue).To(vm => vm.Text);
-            dataVisibility.Bind(progress).BindHidden().To(vm => vm.IsProgressHidden);
+            var dataVisibility = this.CreateBindingSet<LoadingPopup, LoadingPopupViewModel>();
+            dataVisibility.Bind(lbl).For(v => v.StringValue).To(vm => vm.Title);
             dataVisibility.Apply();
         }
 

@@ -1,15 +1,12 @@
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
-using Wellevia.ClientApp.Core.Contracts;
-using Wellevia.ClientApp.Core.Services.Theme;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
-using Wellevia.ClientApp.Mac.Binding;
-using Wellevia.ClientApp.Mac.Resources;
-using Wellevia.ClientApp.Mac.ViewTemplates;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.CustomControls.Buttons;
 using Serilog;
+using CoreGraphics;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Converters;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -19,10 +16,15 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         private RoundedButton _okButton;  
 
+        public MessagePopupView() : base(nameof(MessagePopupView))
+        {
+        }
+
         protected override Views.CustomControls.ViewWithCommand ViewContent => viewContent;
 
         public string ImagePath
         {
+            get => _imagePath;
             set
             {
                 _imagePath = value;
@@ -31,36 +33,33 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
 		protected override void InitializeCustomViews()
 		{
-            // Set before the popup is shown, so this popup animates faster than the default
-            // duration.
-            this.Popup.ForceAnimationDuration = 0.15f;
-            Log.Information($"- {Constants.MessagePopupViewNativeInitializationLabel} -");
-            // _imagePath must be set through ImagePath before this runs, because it is only read
-            // here.
-            icon.Image = ClientImagesProvider.GetIcon(_imagePath);
+            Log.Information($"- {nameof(MessagePopupView)} -");
+            // The icon comes from the view model's ImagePath; it is only read here.
+            ImagePath = ((MessagePopupViewModel)ViewModel).ImagePath;
+            icon.Image = string.IsNullOrEmpty(_imagePath) ? null : NSImage.ImageNamed(_imagePath);
 			// Centres the icon at its image's natural size within the frame from the layout.
-			icon.Frame = icon.Image.Size.WithCenterIn(icon.Frame);
+			if (icon.Image != null)
+				icon.Frame = new CGRect(icon.Frame.X + (icon.Frame.Width - icon.Image.Size.Width) / 2, icon.Frame.Y + (icon.Frame.Height - icon.Image.Size.Height) / 2, icon.Image.Size.Width, icon.Image.Size.Height);
 		}
 
 		protected override void InitializeBindings()
 		{
 			base.InitializeBindings();
 
-		    // Width and height are zero and the button is added to a container, so its size comes
-		    // from the container.
-		    _okButton = new RoundedButton(
-		        new RoundedButtonParameters(0, 0, ThemeService.Current.CommandsRoundedButtonBackgroundColors, ThemeService.Current.CommandsRoundedButtonTextColors, Core.Resources.Constants.OkLabel, ViewModel.OkCommand));
-            okButtonContainer.AddSubview(_okButton);
+		    // The button is added to a container, so its size comes from the container.
+		    _okButton = new RoundedButton();
+            okButtonContainer.AddSubviewFillXY(_okButton);
 
-            var bindingSet = this.CreateBindingSet<MessagePopupView, MessagePopup>();
+            var bindingSet = this.CreateBindingSet<MessagePopupView, MessagePopupViewModel>();
+
+            bindingSet.Bind(_okButton).For(control => control.StringValue).To(viewModel => viewModel.OkButtonText);
+            bindingSet.Bind(_okButton).For(control => control.Command).To(viewModel => viewModel.OkCommand);
+            bindingSet.Bind(okButtonContainer).For(control => control.Hidden).To(viewModel => viewModel.IsOkVisible).WithConversion(new BoolInvertionConverter());
 
 		    bindingSet.Bind(titleLabel).For(control => control.StringValue).To(viewModel => viewModel.Title);
             bindingSet.Bind(messageLabel).For(control => control.StringValue).To(viewModel => viewModel.Message);
-            bindingSet.Bind(closeLabel).For(control => control.StringValue).To(viewModel => viewModel.CloseLabel);
-            bindingSet.Bind(closeBtn).To(viewModel => viewModel.CloseCommand);
-            // While CancelEnabled is false the close button cannot dismiss the popup.
-            bindingSet.Bind(closeBtn).For(btn => btn.Enabled).To(vm => vm.CancelEnabled);
-            bindingSet.Bind(titleLabel).For(ViewA11YHelper.A11yIdentifierKey).To(viewModel => viewModel.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(), $"{AccessibilityIdentifiers.MsgPopupTitle}");
+            bindingSet.Bind(closeLabel).For(control => control.StringValue).To(viewModel => viewModel.CancelButtonText);
+            bindingSet.Bind(closeBtn).For(btn => btn.Command).To(viewModel => viewModel.CancelCommand);
 			bindingSet.Apply();
 		}
 	}

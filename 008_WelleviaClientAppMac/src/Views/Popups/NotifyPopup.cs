@@ -1,10 +1,10 @@
 using System.Threading.Tasks;
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
-using Wellevia.Shared.Contracts.Response;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -36,6 +36,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         #endregion
         #endregion
 
+        public NotifyPopup() : base(nameof(NotifyPopup))
+        {
+        }
+
         #region Overrides
 
         /// <summary>
@@ -50,7 +54,12 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         public string Image
         {
-            set { _image = value; }
+            get => _image;
+            set
+            {
+                _image = value;
+                img.Image = string.IsNullOrEmpty(value) ? null : NSImage.ImageNamed(value);
+            }
         }
 
         protected override void InitializeCustomViews()
@@ -62,7 +71,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         protected override void InitializeBindings()
         {
- 
+            var set = this.CreateBindingSet<NotifyPopup, NotifyViewModel>();
+            set.Bind(lbl).For(v => v.StringValue).To(vm => vm.Message);
+            set.Bind(this).For(v => v.Image).To(vm => vm.Image);
+            set.Apply();
         }
 
         public override void ViewDidAppear()

@@ -3,13 +3,7 @@ using CoreGraphics;
 using Foundation;
 using MvvmCross.Platforms.Mac.Binding.Views;
 using MvvmCross.Plugin.Visibility;
-using Wellevia.ClientApp.Core.Menus.Categories;
-using Wellevia.ClientApp.Core.Menus.GestureControl;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Popups.FullBiography;
-using Wellevia.ClientApp.Core.ViewModels.Popups.Tutorial;
-using Wellevia.ClientApp.Mac.Commands;
-using Wellevia.ClientApp.Mac.Helpers.Converters;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using System;
 

@@ -3,15 +3,9 @@ using System.Linq;
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Plugin.Color.Platform;
 using Wellevia.ClientApp.Core.Resources;
-using Wellevia.ClientApp.Core.Services.Theme;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
-using Wellevia.ClientApp.Mac.Binding;
-using Wellevia.ClientApp.Mac.Resources;
-using Wellevia.ClientApp.Mac.ViewTemplates;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.CustomControls.Buttons;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {

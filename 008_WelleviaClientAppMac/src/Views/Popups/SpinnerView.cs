@@ -3,9 +3,7 @@ using AppKit;
 using CoreAnimation;
 using CoreGraphics;
 using Foundation;
-using Wellevia.ClientApp.Core.Services.Theme;
 using Wellevia.ClientApp.Mac.Helpers;
-using Wellevia.ClientApp.Mac.Resources;
 using Wellevia.ClientApp.Mac.Services;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -30,10 +28,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
             // Light themes get a dark grey of 0.15 per channel; dark themes get the white
             // components.
-            var (red, green, blue) = ThemeService.Current.IsLight() ? (new nfloat(0.15), new nfloat(0.15), new nfloat(0.15)) : ClientImagesProvider.WhiteColorComponents;
+            var (red, green, blue) = (newWindow?.Appearance ?? NSAppearance.CurrentAppearance)?.Name != NSAppearance.NameDarkAqua.ToString() ? (new nfloat(0.15), new nfloat(0.15), new nfloat(0.15)) : (new nfloat(1), new nfloat(1), new nfloat(1));
             // The gradient runs from the fully opaque color to the same color at alpha 0, which
             // gives the fade from opaque to clear.
-            var colors = new CGColor[] { NSColor.FromRgb(red, green, blue).WithAlphaComponent(1.0f).CGColor, new CGColor(red, green, blue, 0) };
+            var colors = new CGColor[] { NSColor.FromRgb(red, green, blue).ColorWithAlphaComponent(1.0f).CGColor, new CGColor(red, green, blue, 0) };
             var strokeGradient = new CAGradientLayer();
             strokeGradient.Frame = Frame;
             strokeGradient.Colors = colors;
@@ -64,9 +62,9 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             var rotationAnimation = new CABasicAnimation();
             rotationAnimation.KeyPath = SpinnerConstants.RotationAnimationKeyPath;
             rotationAnimation.From = new NSNumber(0.0f);
-            rotationAnimation.By = new NSNumber(1.0 * Helper.M_PI / 180);
+            rotationAnimation.By = new NSNumber(1.0 * Math.PI / 180);
             // The To value is 7π, which is three and a half turns from 0.
-            rotationAnimation.To = new NSNumber(7.0 * Helper.M_PI);
+            rotationAnimation.To = new NSNumber(7.0 * Math.PI);
             rotationAnimation.Speed = SpinnerConstants.RotationAnimationSpeed;
             rotationAnimation.Duration = SpinnerConstants.RotationAnimationDuration;
             rotationAnimation.RepeatCount = SpinnerConstants.RotationAnimationRepeatCount; // repeat spin

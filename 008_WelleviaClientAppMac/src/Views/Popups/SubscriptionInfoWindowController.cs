@@ -1,7 +1,9 @@
 using System;
 using Foundation;
 using Wellevia.ClientApp.Core.Infrastructure;
+using MvvmCross;
 using Serilog;
+using Wellevia.ClientApp.Core.Services;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -18,7 +20,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             base.AwakeFromNib();
 
             // Ends the loading indicator once the window is loaded from its nib.
-            ApplicationService.Instance.EndLoading();
+            Mvx.IoCProvider.Resolve<IDialogService>().HideSpinner();
         }
 
         public override void WindowDidLoad()
@@ -26,7 +28,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             base.WindowDidLoad();
 
             // Releases the native window when it closes, so no closed window is kept alive.
-            NotificationHelper.WillCloseNotification<AppKit.NSWindow>(Window, SubscriptionInfoWindow_WillClose);
+            Window.WillClose += SubscriptionInfoWindow_WillClose;
         }
 
         private void SubscriptionInfoWindow_WillClose(object sender, EventArgs e)

@@ -1,22 +1,17 @@
 using System;
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Core.Clients.Providers.UploadMusic;
 using Wellevia.ClientApp.Core.Validation.Converters;
-using Wellevia.ClientApp.Core.Validation.ValidationRules;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
-using Wellevia.ClientApp.Mac.Analytics.Events.Common;
-using Wellevia.ClientApp.Mac.Analytics.Events.UploadPopup;
-using Wellevia.ClientApp.Mac.Helpers.Settings;
 using Wellevia.ClientApp.Mac.TextViews.ValidationViews;
-using Wellevia.ClientApp.Mac.Views.MainView;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields;
 using ReactiveUI;
 using System.Reactive.Linq;
 using System.Reactive.Concurrency;
-using Wellevia.ClientApp.UI.Player;
 using Microsoft.AppCenter.Analytics;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.ViewModels.User;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -28,6 +23,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register("UploadPopupView")]
     public class UploadPopupView : BasePopupView
     {
+        public UploadPopupView() : base(nameof(UploadPopupView))
+        {
+        }
+
 
         #region Declare Controls
 
@@ -96,14 +95,24 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             get { return viewContent; }
         }
 
+        /// <summary>
+        /// The upload button is built in code inside its placeholder; the exit button cancels.
+        /// </summary>
         protected override void InitializeCustomViews()
         {
-            
+            _btnUpload = new RoundedButton();
+            uploadMusicButton.AddSubviewFillXY(_btnUpload);
+            exitButton.Activated += (sender, e) => ((UploadPopupViewModel)ViewModel).CancelCommand?.Execute();
         }
 
         protected override void InitializeBindings()
     {
-
+            var set = this.CreateBindingSet<UploadPopupView, UploadPopupViewModel>();
+            set.Bind(txtTitle).For(v => v.StringValue).To(vm => vm.Title);
+            set.Bind(txtArtist).For(v => v.StringValue).To(vm => vm.Artist);
+            set.Bind(txtInstruments).For(v => v.StringValue).To(vm => vm.Instruments);
+            set.Bind(_btnUpload).For(v => v.Command).To(vm => vm.OkCommand);
+            set.Apply();
     }
 
      /// <summary>

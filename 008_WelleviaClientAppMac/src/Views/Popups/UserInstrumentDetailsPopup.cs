@@ -4,19 +4,8 @@ using Foundation;
 using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
-using Wellevia.ClientApp.Core.ViewModels.UserInstruments;
 using Wellevia.ClientApp.Mac.Extensions;
-using Wellevia.ClientApp.Mac.Manager.CustomObjects;
-using Wellevia.ClientApp.Mac.Services.AppSettings;
-using Wellevia.ClientApp.Mac.Tables.Items.Instrument.PlayStyle;
-using Wellevia.ClientApp.Mac.Tables.Manager;
-using Wellevia.ClientApp.Mac.Tables.Rows.Instrument.PlayStyle;
-using Wellevia.ClientApp.Mac.Utilities;
-using Wellevia.ClientApp.Mac.Utilities.Binding;
-using Wellevia.ClientApp.Mac.Views.Controls;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.Shared.Models.UserInstrument;
 using SkiaSharp.Views.Mac;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups

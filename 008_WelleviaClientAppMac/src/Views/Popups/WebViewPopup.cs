@@ -1,7 +1,7 @@
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
-using Wellevia.ClientApp.Core.ViewModels.Popups;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using WebKit;
@@ -32,6 +32,14 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         #endregion
 
+        #region Constructors
+
+        public WebViewPopup() : base(nameof(WebViewPopup))
+        {
+        }
+
+        #endregion
+
         #region Overrides
 
         protected override void InitializeCustomViews()
@@ -44,16 +52,13 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         /// </summary>
         protected override void InitializeBindings()
         {
-            var bindingSet = this.CreateBindingSet<WebViewPopup, PopupViewModel>();
+            var bindingSet = this.CreateBindingSet<WebViewPopup, WebPopupViewModel>();
             // Loading is driven only by binding the view model's Url to the web view.
             bindingSet.Bind(webView).For(w => w.Url).To(vm => vm.Url);
-            bindingSet.Bind(webView).For(w => w.Hidden).To(vm => vm.IsWebViewHidden);
             // The close control runs the view model's CloseCommand; hiding it leaves no close
             // button in the popup.
-            bindingSet.Bind(btnClose).For(v => v.CommandSource).To(vm => vm.CloseCommand);
-            bindingSet.Bind(btnClose).For(v => v.Hidden).To(vm => vm.IsCloseButtonHidden);
+            bindingSet.Bind(btnClose).For(v => v.Command).To(vm => vm.CancelCommand);
             bindingSet.Bind(lblTitle).For(v => v.StringValue).To(vm => vm.Title);
-            bindingSet.Bind(lblTitle).For(v => v.Hidden).To(vm => vm.IsTitleHidden);
             bindingSet.Apply();
         }
         #endregion

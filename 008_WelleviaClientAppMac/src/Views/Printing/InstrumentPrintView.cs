@@ -3,12 +3,10 @@ using AppKit;
 using CoreAnimation;
 using CoreGraphics;
 using Foundation;
-using Wellevia.ClientApp.Core.DataModels;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
-using Wellevia.ClientApp.Mac.Utils.Mvvm.Printing;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Printing;
-using Wellevia.Shared.DataModels;
 using ObjCRuntime;
 
 namespace Wellevia.ClientApp.Mac.Views.Printing
@@ -20,6 +18,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
     [Register(nameof(InstrumentPrintView))]
     public class InstrumentPrintView : BaseViewController
     {
+        public InstrumentPrintView() : base(nameof(InstrumentPrintView))
+        {
+        }
+
         private RoundedButton _callPrintApiButton;
 
         protected override bool IsToolbarVisible => false;
@@ -35,14 +37,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         protected override void InitializeBindings()
         {
             base.InitializeBindings();
-            // The print button does nothing unless the current view model implements
-            // IPrintBackForwardFlowViewModel. When it does, the click runs its NextCommand with no
-            // parameter.
-            _callPrintApiButton.Click = () =>
+            // The print button runs the view model's print command with no parameter.
+            _callPrintApiButton.Callback = _ =>
             {
-                var nextViewModel = ViewModel as IPrintBackForwardFlowViewModel;
-
-                nextViewModel?.NextCommand.Execute(null);
+                TypedViewModel?.PrintCommand.Execute(null);
             };
         }
 
@@ -61,27 +59,27 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             lblPrintPeriod.Cell.BackgroundStyle = lblPrintPeriod.Cell.BackgroundStyle = NSBackgroundStyle.Dark;
             lblExpiresIn.TextColor = NSColor.White;
             lblExpiresIn.Alignment = NSTextAlignment.Center;
-            lblExpiresIn.SizeFont();
+            lblExpiresIn.SizeToFit();
             // The expiry text is centred and may wrap onto several lines instead of being clipped.
             lblExpiresIn.Cell.Wraps = true;
 
-            worktitleLabel.Font = Fonts.FontMedium(15);
-            worktitleLabel.TextColor = A4ScoreColors.ArticleLinkColor;
-            lblSelectAll.Font = Fonts.FontRegular(15);
-            lblSelectAll.TextColor = A4ScoreColors.SelectAllLabelColor;
+            worktitleLabel.Font = NSFont.SystemFontOfSize(15);
+            worktitleLabel.TextColor = Colors.AccentColor;
+            lblSelectAll.Font = NSFont.SystemFontOfSize(15);
+            lblSelectAll.TextColor = Colors.DarkBlue;
             // A custom box type is needed for the fill, border and corner settings below to take
             // effect.
             boxCheckMarkSelectAll.BoxType = NSBoxType.Custom;
-            boxCheckMarkSelectAll.FillColor = A4ScoreColors.BackgroundColor;
+            boxCheckMarkSelectAll.FillColor = Colors.Background;
             boxCheckMarkSelectAll.BorderWidth = 2;
-            boxCheckMarkSelectAll.BorderColor = A4ScoreColors.SelectedItemColor;
+            boxCheckMarkSelectAll.BorderColor = Colors.AccentColor;
             boxCheckMarkSelectAll.CornerRadius = 5;
             boxCheckMarkSelectAll.Hidden = false;
-            goToWorktitleIcon.Image = NSImage.ImageNamed(AssetCatalogImageNames.ARTICLE_ARROW);
+            goToWorktitleIcon.Image = NSImage.ImageNamed(ButtonIcons.Arrow);
             // The two cast lines below assume each backing layer is a CAShapeLayer, and the cast
             // throws if it is not. Each path is built from the current bounds, so it is not
             // recomputed if the view is resized later.
-            layersIcon.Image = A4ScoreImages.ImageName("layers-4");
+            layersIcon.Image = NSImage.ImageNamed("layers-4");
             ((CAShapeLayer) boxCheckMarkSelectAll.Layer).Path =
                 BezierPathForSelectAllBox(boxCheckMarkSelectAll.Bounds).CGPath;
             ((CAShapeLayer) imgCoverFrame.Layer).Path = BezierPathForSelectAllBox(imgCoverFrame.Bounds).CGPath;
@@ -98,6 +96,30 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         protected override void InitializeCustomViews()
         {
+        }
+
+        /// <summary>The view this screen sits in gets the dark print background.</summary>
+        private void SetParentLayerBackroundColor()
+        {
+            var parent = View.Superview;
+            if (parent == null)
+                return;
+            parent.WantsLayer = true;
+            parent.Layer.BackgroundColor = Colors.DarkBlueGrey.CGColor;
+        }
+
+        /// <summary>Body text: white on the dark background, wrapping instead of being clipped.</summary>
+        private void SetBodyLabel(NSTextField label)
+        {
+            label.TextColor = NSColor.White;
+            label.Cell.BackgroundStyle = NSBackgroundStyle.Dark;
+            label.Cell.Wraps = true;
+        }
+
+        /// <summary>The rounded outline of the select-all box (corner radius 5, as the box).</summary>
+        private static NSBezierPath BezierPathForSelectAllBox(CGRect bounds)
+        {
+            return NSBezierPath.FromRoundedRect(bounds, 5, 5);
         }
 
         [Outlet]

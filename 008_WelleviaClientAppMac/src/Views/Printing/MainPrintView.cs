@@ -4,8 +4,7 @@ using System.Linq;
 using AppKit;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
-using Wellevia.ClientApp.Core.Views;
-using Wellevia.ClientApp.Mac.Utils.Logging;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.Views.Printing
@@ -13,6 +12,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
     [Foundation.Register(nameof(MainPrintView))]
     public class MainPrintView : BaseViewController
     {
+        public MainPrintView() : base(nameof(MainPrintView))
+        {
+        }
+
         public PrintWindowOption Option { set; private get; }
         protected override bool IsToolbarVisible => false;
 
@@ -44,8 +47,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             base.InitializeBindings();
 
             // Both casts throw if the view model is not a MainPrintViewModel.
-            this.SetCommand(back, ((MainPrintViewModel) ViewModel).BackCommand);
-            this.SetCommand(cancel, ((MainPrintViewModel) ViewModel).CancelCommand);
+            back.Command = ((MainPrintViewModel) ViewModel).BackCommand;
+            cancel.Command = ((MainPrintViewModel) ViewModel).CancelCommand;
         }
 
         protected override void SetElementsAppearance()
@@ -62,8 +65,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         private void SetStyleForNavigationTabLabels(NSTextField label, string text)
         {
-            label.TextColor = A4ScoreColors.PrintWindowHeaderLabelColor;
-            label.Font = Fonts.FontRegular(20);
+            label.TextColor = Colors.WhiteColor;
+            label.Font = NSFont.SystemFontOfSize(20);
             label.Alignment = NSTextAlignment.Right;
             label.Cell.LineBreakMode = NSLineBreakMode.CharWrapping;
             label.Cell.Wraps = true;

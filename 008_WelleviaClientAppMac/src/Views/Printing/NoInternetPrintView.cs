@@ -1,6 +1,5 @@
 using Foundation;
 using AppKit;
-using Wellevia.ClientApp.Mac.Utils;
 
 
 namespace Wellevia.ClientApp.Mac.Views.Printing
@@ -20,8 +19,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             base.ViewDidLoad();
 
             // Do any additional setup after loading the view.
-            noInternetLabel.AttributedStringValue = new NSAttributedString("PRINTING IS DISABLED WHILE OFFLINE.", font: Theme.DefaultBaseFont, foregroundColor: Theme.Gray3);
-            noInternetIcon.Image = LocalImageExtension.NoInternetImage();
+            noInternetLabel.AttributedStringValue = new NSAttributedString("PRINTING IS DISABLED WHILE OFFLINE.", font: NSFont.SystemFontOfSize(NSFont.SystemFontSize), foregroundColor: NSColor.Gray);
+            noInternetIcon.Image = NSImage.ImageNamed(Wellevia.ClientApp.Mac.Helpers.ButtonIcons.NoInternet);
         }
 
         [Outlet]

@@ -1,18 +1,17 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Windows.Input;
 using AppKit;
 using CoreAnimation;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
-using Wellevia.ClientApp.Mac.Converter;
 using Wellevia.ClientApp.Mac.Delegates;
-using Wellevia.ClientApp.Mac.Shared;
-using Wellevia.ClientApp.Mac.ValueConverters;
 using Wellevia.ClientApp.Mac.Views.Base;
-using Wellevia.ClientApp.Mac.Views.CellViews.Print;
-using Wellevia.ClientApp.Mac.Views.CellViews.Printing;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.Shared;
@@ -22,6 +21,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
     [Register("PageSelectorPrintView")]
     public class PageSelectorPrintView : BaseViewController    
     {
+        public PageSelectorPrintView() : base(nameof(PageSelectorPrintView))
+        {
+        }
+
         private RoundedButton _proceedBtn;
         private RoundedButton _navigateToInstrumentBtn;
         private AccordionView _layersAccordionView;
@@ -40,16 +43,16 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             set
             {
-                selectAllLayersCommandView.IsEnabled = value;
+                selectAllLayersCommandView.Enabled = value;
                 selectAllLayersLabel.Enabled = value;
-                expendLayersContainer.IsEnabled = value;
+                expendLayersContainer.Enabled = value;
                 layersScroll.Hidden = !value;
                 
                 // Show-hidden-pages is enabled either when the view model reports layers or when
                 // any page item is itself a layer. Before InitializeCustomViews creates
                 // _pagesSource, the null-conditional chain yields null, which compares as false.
                 var hasLayers = value || _pagesSource?.Items?.Any(x => x.IsLayer) == true;
-                showHiddenpagesCommandView.IsEnabled = hasLayers;
+                showHiddenpagesCommandView.Enabled = hasLayers;
                 showHiddenpageslabel.Enabled = hasLayers;
                 _haslayers = value;
             }
@@ -70,9 +73,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                     selectedPagesScrollView.Hidden = false;
                     selectedPagesScrollView.Enabled = true;
                     selectedPagesScrollView.AlphaValue = 1;
-                    scrollSelectedPagesBackCommand.IsEnabled = true;
+                    scrollSelectedPagesBackCommand.Enabled = true;
                     scrollSelectedPagesBackIcon.AlphaValue = 1;
-                    scrollSelectedPagesForwardCommand.IsEnabled = true;
+                    scrollSelectedPagesForwardCommand.Enabled = true;
                     scrollSelectedPagesForwardIcon.AlphaValue = 1;
                     selectedPagesScrollView.DocumentView.Hidden = false;
                     selectedPagesScrollView.Hidden = false;
@@ -83,9 +86,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                     selectedPagesScrollView.Hidden = true;
                     selectedPagesScrollView.Enabled = false;
                     selectedPagesScrollView.AlphaValue = 0;
-                    scrollSelectedPagesBackCommand.IsEnabled = false;
+                    scrollSelectedPagesBackCommand.Enabled = false;
                     scrollSelectedPagesBackIcon.AlphaValue = 0.25f;
-                    scrollSelectedPagesForwardCommand.IsEnabled = false;
+                    scrollSelectedPagesForwardCommand.Enabled = false;
                     scrollSelectedPagesForwardIcon.AlphaValue = 0.25f;
                     selectedPagesScrollView.DocumentView.Hidden = true;
                     selectedPagesScrollView.Hidden = true;
@@ -93,7 +96,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             }
         }
         /// <summary>
-        /// AllPages shows the select-all control at full opacity and SelectPages at half opacity.
+        /// Pages shows the select-all-pages control at full opacity and Layers at half opacity.
         /// Any other value throws.
         /// </summary>
         public PageSelectorOption SelectorOption 
@@ -102,10 +105,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             {
                 switch (value)
                 {
-                    case PageSelectorOption.AllPages:
+                    case PageSelectorOption.Pages:
                         selectAllPagesCommandView.AlphaValue = 1;
                         break;
-                    case PageSelectorOption.SelectPages:
+                    case PageSelectorOption.Layers:
                         selectAllPagesCommandView.AlphaValue = 0.5f;
                         break;
                     default:
@@ -124,8 +127,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 if (value)
                 {
                     // The command is reattached whenever clearing becomes possible again.
-                    clearCommandView.Command = TypedViewModel.OnClearSelectionCommand;
-                    clearCommandView.IsEnabled = true;
+                    clearCommandView.Command = TypedViewModel.Pages?.ClearSelectionPagesCommand;
+                    clearCommandView.Enabled = true;
                     clearLabel.AlphaValue = 1;
                     clearCommandView.Hidden = false;
                     clearLabel.Hidden = false;
@@ -133,7 +136,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 else
                 {
                     clearCommandView.Command = null;
-                    clearCommandView.IsEnabled = false;
+                    clearCommandView.Enabled = false;
                     clearLabel.AlphaValue = 0.5f;
                     clearCommandView.Hidden = true;
                     clearLabel.Hidden = true;
@@ -169,11 +172,11 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             base.ViewWillAppear();
      
-            HasLayers = TypedViewModel.HasLayers;
-            HasSelectedPages = TypedViewModel.HasSelectedPages;
+            HasLayers = TypedViewModel.Layers?.HasLayers == true;
+            HasSelectedPages = TypedViewModel.Pages?.SelectedNumbers.Count > 0;
             SelectorOption = TypedViewModel.SelectorOption;
-            CanClearSelection = TypedViewModel.CanClearSelection;
-            CanSelectAll = TypedViewModel.CanSelectAll;
+            CanClearSelection = TypedViewModel.Pages?.CanClearSelection == true;
+            CanSelectAll = TypedViewModel.Pages?.CanSelectAll == true;
         }
 
         /// <summary>
@@ -182,7 +185,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         public override void ViewDidDisappear()
         {
             HidePreview();
-            ResetBindings();
+            this.ClearAllBindings();
         }
 
         protected override void InitializeBindings()
@@ -196,19 +199,19 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // view.
             InitTintCommand(expendLayersContainer, OnCollectionClicked);
             InitTintCommand(expendpagesContainer, OnCollectionClicked);
-            InitTintCommand(selectAllPagesCommandView, TypedViewModel.OnSelectPagesCommand);
-            InitTintCommand(selectAllLayersCommandView, TypedViewModel.OnSelectAllLayersCommand);
-            InitTintCommand(showHiddenpagesCommandView, TypedViewModel.OnShowHiddenPages);
+            InitTintCommand(selectAllPagesCommandView, TypedViewModel.Pages?.SelectAllPagesCommand);
+            InitTintCommand(selectAllLayersCommandView, TypedViewModel.Layers?.ClickSelectAllLayersSection);
+            InitTintCommand(showHiddenpagesCommandView, new MvxCommand(() => { if (TypedViewModel.Pages != null) TypedViewModel.Pages.ShowHiddenPages = !TypedViewModel.Pages.ShowHiddenPages; }));
 
             // Clear uses InitCommand rather than InitTintCommand, and its command is later swapped
             // by CanClearSelection.
-            InitCommand(clearCommandView, TypedViewModel.OnClearSelectionCommand);
-            InitTintCommand(scaleToFitCommandView,  TypedViewModel.OnScaleToFitCommand);
-            InitTintCommand(navigateToInstrumentContainer, TypedViewModel.NavigateToInstrument);
+            InitCommand(clearCommandView, TypedViewModel.Pages?.ClearSelectionPagesCommand);
+            InitTintCommand(scaleToFitCommandView,  new MvxCommand(() => TypedViewModel.ScaleLayersToFit = !TypedViewModel.ScaleLayersToFit));
+            InitTintCommand(navigateToInstrumentContainer, TypedViewModel.NavigateToInstrumentCommand);
 
-            // The proceed control's Enabled state follows IsProceedEnabled through a binding, not
-            // a command.
-            AddBinding(proceedContainer, "Enabled", TypedViewModel, nameof(TypedViewModel.IsProceedEnabled));
+            // The proceed control is enabled through a binding, not a command, while some page is
+            // selected.
+            AddBinding(proceedContainer, "Enabled", TypedViewModel, nameof(TypedViewModel.Pages) + "." + nameof(PagesViewModel.CanClearSelection));
         }
 
         protected override void SetElementsAppearance()
@@ -230,7 +233,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             layerLabel.TextColor = NSColor.White;
             selectedLayersLabel.TextColor = NSColor.White;
             // The selected-layers label starts with a count of 0.
-            selectedLayersLabel.StringValue = string.Format(LocalizationStrings.Printing.SelectedLayersCount, 0);
+            selectedLayersLabel.StringValue = string.Format(AppResource.LayersCount, 0);
         }
 
         protected override void InitializeCustomViews()
@@ -249,7 +252,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             _pagesDelegate = new SelectableCollectionViewDelegate();
             // Selection changes are handled through ItemsStateChanged. The SelectedChanged handler
             // is empty.
-            _pagesDelegate.SelectedChanged += OnPagesSelectedChanged;
+            _pagesDelegate.ItemsSelectedEvent += OnPagesSelectedChanged;
             _pagesDelegate.ItemsStateChanged += OnPagesStateChanged;
             pagesCollectionView.Delegate = _pagesDelegate;
             
@@ -310,7 +313,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             layersScroll.ContentView.PostsBoundsChangedNotifications = true;
             layersScroll.ContentView.PostsFrameChangedNotifications = true;
 
-            selectedPagesScrollView.OnScrolled += SelectedPagesScrolled;
+            selectedPagesScrollView.Scrolled += SelectedPagesScrolled;
             selectedPagesScrollView.OnRelayout += (s, e)  =>
             {
                 // Any relayout hides the preview first, because it was placed at a click point
@@ -323,6 +326,36 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 var y = 0.5f * (selectedPagesScrollView.Superview.Bounds.Height - selectedPagesScrollView.DocumentView.Bounds.Height);
                 selectedPagesScrollView.DocumentView.Frame = new CoreGraphics.CGRect(new CoreGraphics.CGPoint(selectedPagesScrollView.Frame.X, y), selectedPagesScrollView.DocumentView.Frame.Size);
             };
+        }
+
+        /// <summary>The view runs the command on a click.</summary>
+        private void InitCommand(ViewWithCommand view, ICommand command)
+        {
+            view.Command = command;
+        }
+
+        /// <summary>
+        /// The view runs the command on a click and is dimmed while the command cannot run.
+        /// </summary>
+        private void InitTintCommand(ViewWithCommand view, ICommand command)
+        {
+            InitCommand(view, command);
+            if (command == null)
+                return;
+            view.AlphaValue = command.CanExecute(null) ? 1 : 0.5f;
+            command.CanExecuteChanged += (s, e) => view.AlphaValue = command.CanExecute(null) ? 1 : 0.5f;
+        }
+
+        /// <summary>A click on the view calls the handler with the clicked view.</summary>
+        private void InitTintCommand(ViewWithCommand view, Action<object, NSView> clicked)
+        {
+            view.Callback = sender => clicked(sender, view);
+        }
+
+        /// <summary>Binds the target's property to the view model's property (this view's data context).</summary>
+        private void AddBinding(NSObject target, string targetProperty, object source, string sourceProperty)
+        {
+            this.CreateBinding(target).For(targetProperty).To(sourceProperty).Apply();
         }
 
         private void SetupLayersContainer()
@@ -356,6 +389,20 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 ScrollBackward(arrayIntersection.Any(au=> au==ScrollPosition.Start));
                 ScrollForward(arrayIntersection.Any(au => au == ScrollPosition.End));
             }
+        }
+
+        /// <summary>At the start of the strip the back arrow is disabled and dimmed.</summary>
+        private void ScrollBackward(bool atStart)
+        {
+            scrollSelectedPagesBackCommand.Enabled = !atStart;
+            scrollSelectedPagesBackIcon.AlphaValue = atStart ? 0.25f : 1;
+        }
+
+        /// <summary>At the end of the strip the forward arrow is disabled and dimmed.</summary>
+        private void ScrollForward(bool atEnd)
+        {
+            scrollSelectedPagesForwardCommand.Enabled = !atEnd;
+            scrollSelectedPagesForwardIcon.AlphaValue = atEnd ? 0.25f : 1;
         }
 
         private void OnSelectedPagesItemClicked(PagesRangeItemModel model)
@@ -413,9 +460,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 }
             }
 
-            // The view model receives the selected paths only after every visible item's
+            // The pages view model commits the selection only after every visible item's
             // IsSelected has been updated.
-            TypedViewModel.HandleSelectionPagesPerSave(args.IndexPathsForSelectedItems);
+            TypedViewModel.Pages?.CommitRangeSelection();
         }
 
 

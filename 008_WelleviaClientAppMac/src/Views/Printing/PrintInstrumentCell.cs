@@ -9,10 +9,8 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Helpers;
-using Wellevia.ClientApp.Mac.Helpers.Navigation;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.ScoreViewer.Models.Print;
 
 namespace Wellevia.ClientApp.Mac.Views.Printing
 {

@@ -19,6 +19,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         protected override void SetBindings()
         {
+            BindControl(lblTitle, vm => vm.Title);
+            BindControl(lblNumber, vm => vm.Order);
         }
 
         protected override void SetupCellView()
@@ -28,20 +30,20 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             viewCommand.Identifier = "PRINT_LAYER";
             // The item toggles only while the check-mark box is hidden. After the toggle, the
             // box's visibility is resynced to the new IsChecked value.
-            viewCommand.AddClickAction((view) =>
+            viewCommand.Callback = (view) =>
             {
                 if (boxCheckMarkSelectAll.Hidden)
                 {
-                    DataContext.IsChecked = !DataContext.IsChecked;
-                    boxCheckMarkSelectAll.Hidden = !DataContext.IsChecked;
+                    ViewModel.IsSelected = !ViewModel.IsSelected;
+                    boxCheckMarkSelectAll.Hidden = !ViewModel.IsSelected;
                 }
-            });
+            };
 
             // The initial state follows the model: the mark shows only when IsChecked is true.
             // This reads DataContext, so the model must be set before the cell is attached.
-            boxCheckMarkSelectAll.Hidden = !DataContext.IsChecked;
-            // Including Cell gives each row a distinct accessibility identifier.
-            boxCheckMarkSelectAll.AccessibilityIdentifier = $"layerItem_{Cell}";
+            boxCheckMarkSelectAll.Hidden = !(ViewModel?.IsSelected ?? false);
+            // Including the layer's order gives each row a distinct accessibility identifier.
+            boxCheckMarkSelectAll.AccessibilityIdentifier = $"layerItem_{ViewModel?.Order}";
         }
 
         [Outlet]

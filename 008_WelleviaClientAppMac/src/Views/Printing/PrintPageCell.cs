@@ -4,20 +4,17 @@ using Foundation;
 using AppKit;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.ClientApp.Mac.Converters;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.Skeletons;
-using Wellevia.ClientApp.Mac.Views.Converters;
 using CoreAnimation;
 using MvvmCross.Binding;
-using static Wellevia.ClientApp.Mac.Utils.UIKitConstants;
-using Wellevia.ClientApp.Core.Languages;
 using Wellevia.ClientApp.Core.Infrastructure;
 
 namespace Wellevia.ClientApp.Mac.Views.Printing
@@ -89,25 +86,24 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // model type or none of the bindings resolve.
             var set = this.CreateBindingSet<PrintPageCell, PrintPageItemModel>();
 
-            set.Bind(remainedPrintTimeLabel).For(v => v.Hidden).To(x => x.RemainedPrintTime)
-                .WithConversion(new DoubleToBooleanConverter());
-            set.Bind(cover).For(v => v.DataContext).To(vm => vm.Cover).WithConversion(new CoverImageUriConvertor());
-            set.Bind(pageNumberLabel).For(v => v.StringValue).To(vm => vm.PageNumber);
+            set.Bind(remainedPrintTimeLabel).For(v => v.Hidden)
+                .ToExpression(x => string.IsNullOrEmpty(x.RemainedPrintTime));
+            set.Bind(cover).For(v => v.ImagePath).To(vm => vm.Cover);
+            set.Bind(pageNumberLabel).For(v => v.StringValue).To(vm => vm.NumberText);
             // The selected placeholder and the tick icon are both bound to Selected through an
             // inverted converter, so both are visible only while the page is selected.
-            set.Bind(pageSelectedPlaceHolder).For(v => v.Hidden).To(vm => vm.Selected).WithConversion(new BooleanToInvertedBooleanConverter());
-            set.Bind(tickIcon).For(v => v.Hidden).To(vm => vm.Selected).WithConversion(new BooleanToInvertedBooleanConverter());
+            set.Bind(pageSelectedPlaceHolder).For(v => v.Hidden).To(vm => vm.IsSelected).WithConversion(new BoolInvertionConverter());
+            set.Bind(tickIcon).For(v => v.Hidden).To(vm => vm.IsSelected).WithConversion(new BoolInvertionConverter());
             set.Bind(clickCommandView).To(vm => vm.ClickCommand);
-            set.Bind(magnifierCommandView).To(vm => vm.MagnifierCommand);
+            set.Bind(magnifierCommandView).To(vm => vm.ZoomPageCommand);
             // The model's Hidden flag means a hidden page, so the "invisible" icon is shown when
             // the page is hidden and hidden when it is not.
-            set.Bind(invisibleIcon).For(v => v.Hidden).To(vm => vm.Hidden).WithConversion(new BooleanToInvertedBooleanConverter());
-            // The skeleton is visible only while IsPrintPageLoading is true.
-            set.Bind(skeletonView).For(v => v.Hidden).To(x => x.IsPrintPageLoading).WithConversion(new BoolInverterInvertConverter());
+            set.Bind(invisibleIcon).For(v => v.Hidden).To(vm => vm.Hidden).WithConversion(new BoolInvertionConverter());
+            // The skeleton is visible only while IsSkeleton is true.
+            set.Bind(skeletonView).For(v => v.Hidden).To(x => x.IsSkeleton).WithConversion(new BoolInvertionConverter());
             set.Apply();
 
-            // Styling runs after the bindings are applied and reads ThemeManager.CurrentTheme
-            // once, so a later theme change is not reflected until the cell is initialised again.
+            // Styling runs after the bindings are applied.
             ApplyStyleToViews();
         }
 
@@ -123,7 +119,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         public void ApplyStyleToViews()
         {
             // Sets Border
-            cover.Layer.BorderColor = ThemeManager.CurrentTheme.BorderColor.CGColor;
+            cover.Layer.BorderColor = Colors.DisabledColor.CGColor;
             // Setting Layer properties assumes the views are layer-backed; on a view without a
             // layer these assignments have no effect or throw.
             cover.Layer.BorderWidth = 1;
@@ -135,12 +131,12 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             pageNumberLabel.Font = NSFont.FromFontName("Calibre-Regular", fontSize);
             remainedPrintTimeLabel.Font = NSFont.FromFontName("Calibre-Regular", fontSize);
 
-            remainedPrintTimeContainer.Layer.BorderColor = ThemeManager.CurrentTheme.BorderColor.CGColor;
+            remainedPrintTimeContainer.Layer.BorderColor = Colors.DisabledColor.CGColor;
             remainedPrintTimeContainer.Layer.BorderWidth = 1;
             remainedPrintTimeContainer.Layer.CornerRadius =4;
-            remainedPrintTimeContainer.Layer.BackgroundColor = ThemeManager.CurrentTheme.RemainedTimeBackground.CGColor;
+            remainedPrintTimeContainer.Layer.BackgroundColor = Colors.ProgressPopupBackground.CGColor;
 
-            pageSelectedPlaceHolder.FillColor = ThemeManager.CurrentTheme.PageSelectedPlaceHolderColor;
+            pageSelectedPlaceHolder.FillColor = Colors.Botticelli;
         }
 
         #endregion

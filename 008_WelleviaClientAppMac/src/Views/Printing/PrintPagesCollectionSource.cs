@@ -13,7 +13,11 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
     /// </summary>
     public class PrintPagesCollectionSource : BaseCollectionViewDataSource<PrintPageItemModel, PrintPageCell>
     {
-        
+        public PrintPagesCollectionSource(NSCollectionView collectionView, string itemIdentifier)
+            : base(collectionView, itemIdentifier)
+        {
+            collectionView.RegisterClassForItem(typeof(PrintPageCollectionViewItem), itemIdentifier);
+        }
 
         #region Overrides of BaseCollectionViewDataSource<PrintPageItemModel,PrintPageCell>
 

@@ -3,13 +3,11 @@ using System;
 using System.Linq;
 using AppKit;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Infrastructure.Printing;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using System.Threading.Tasks;
-using static Wellevia.ClientApp.Mac.Utils.UIKitConstants;
 using MvvmCross.Commands;
 
 namespace Wellevia.ClientApp.Mac.Views.Printing
@@ -114,6 +112,12 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         private Action<PagesRangeItemModel> _onItemClicked;
         private Func<PagesRangeItemModel, Task> _onItemDoubleClicked;
         #endregion
+
+        public SelectedPagesSource(NSCollectionView collectionView, string itemIdentifier)
+            : base(collectionView, itemIdentifier)
+        {
+            collectionView.RegisterClassForItem(typeof(PagesRangeCollectionViewItem), itemIdentifier);
+        }
 
         #region Overrides of BaseCollectionViewDataSource<PagesRangeItemModel,PagesRangeCell>
 

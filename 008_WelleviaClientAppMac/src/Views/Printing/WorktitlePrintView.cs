@@ -1,7 +1,7 @@
 using AppKit;
 using Foundation;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
-using Wellevia.ClientApp.Mac.Common.Constants;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -10,6 +10,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
     [Register("WorktitlePrintView")]
     public class WorktitlePrintView : BaseViewController
     {
+        public WorktitlePrintView() : base(nameof(WorktitlePrintView))
+        {
+        }
+
         #region Private Fields
         Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButton _btn;
         #endregion
@@ -105,7 +109,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             // _btn is never assigned in this class, so this line depends on something else setting
             // it before custom views are set up.
-            _btn.BackgroundColor = UiColorConstants.MenuBackgroundColor;
+            _btn.BackgroundColor = Colors.DarkBlueGrey;
 
             // Required as after dragging the stack, and then dragging the scrollview with content
             // makes unrestrainable increase in size of stack.
@@ -114,19 +118,19 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
             // A corner radius of 0 keeps square edges, and the background fills any area the cover
             // image leaves uncovered.
-            imgCover.Layer.BackgroundColor = UiColorConstants.CanvasBackgroundColor.CGColor;
+            imgCover.Layer.BackgroundColor = Colors.GrayBackground.CGColor;
             imgCover.Layer.MasksToBounds = true;
             imgCover.Layer.CornerRadius = 0;
 
-            imgCoverFrame.Layer.BackgroundColor = UiColorConstants.CanvasBackgroundColor.CGColor;
-            imgCoverFrame.Layer.BorderColor = UiColorConstants.WelleviaRedColor.CGColor;
+            imgCoverFrame.Layer.BackgroundColor = Colors.GrayBackground.CGColor;
+            imgCoverFrame.Layer.BorderColor = Colors.WelleviaRed.CGColor;
             imgCoverFrame.Layer.MasksToBounds = true;
             imgCoverFrame.Layer.CornerRadius = 0;
             // Draws a 1-point red border around the cover frame.
             imgCoverFrame.Layer.BorderWidth = 1;
-            imgCoverFrame.Layer.BorderColor = UiColorConstants.WelleviaRedColor.CGColor;
-            // Pressing the button sends OpenPrintMessage, which the view model receives.
-            viewButton.Message = WorktitlePrintViewModel.OpenPrintMessage;
+            imgCoverFrame.Layer.BorderColor = Colors.WelleviaRed.CGColor;
+            // Pressing the button runs the view model's print command.
+            viewButton.Command = TypedViewModel.PrintCommand;
         }
 
         #endregion

@@ -2,14 +2,12 @@ using System;
 using Foundation;
 using AppKit;
 using Wellevia.ClientApp.Core;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Extensions;
 using MvvmCross.Binding.BindingContext;
-using static Wellevia.ClientApp.Mac.Utils.UIKitConstants;
-using Wellevia.ClientApp.Mac.Views.Converters;
 using CoreAnimation;
 
 namespace Wellevia.ClientApp.Mac.Views.Printing
@@ -21,6 +19,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 	[Register ("ZoomedPrintPageView")]
 	public class ZoomedPrintPageView : BaseViewController
 	{
+	    public ZoomedPrintPageView() : base(nameof(ZoomedPrintPageView))
+	    {
+	    }
+
         private string _cover;
         private bool _canGoNext;
         private bool _canGoPrevious;
@@ -75,10 +77,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         protected override void InitializeBindings()
 		{
-            var set = this.CreateBindingSet<ZoomedPrintPageView, PrintPageItemModel>();
-            // This uses MaxSizeImageUriConvertor, unlike the tile cell, so the full-size image is
-            // requested here.
-            set.Bind(cover).To(x => x.Cover).WithConversion(new MaxSizeImageUriConvertor());
+            var set = this.CreateBindingSet<ZoomedPrintPageView, ZoomPageViewModel>();
+            // The full-size image of the page is loaded from its URI.
+            set.Bind(cover).For(v => v.ImagePath).To(x => x.Cover);
             set.Bind(movePreviousCommandView).To(vm => vm.PreviousPageCommand);
             set.Bind(moveNextCommandView).To(vm => vm.NextPageCommand);
             set.Apply();

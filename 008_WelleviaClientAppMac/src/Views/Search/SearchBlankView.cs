@@ -1,10 +1,7 @@
 using AppKit;
 using Wellevia.ClientApp.Core.Converters;
-using Wellevia.ClientApp.Core.Message;
 using Wellevia.ClientApp.Mac.TableSources;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Resources;
 using MvvmCross.Platforms.Mac.Binding.Binders;
 
 namespace Wellevia.ClientApp.Mac.Views.Search

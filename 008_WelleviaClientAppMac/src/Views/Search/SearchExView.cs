@@ -2,10 +2,8 @@ using System.Linq;
 using AppKit;
 using Foundation;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
-using MvvmCross.Platforms.Mac.Views.Presenters.Attributes;
-using Wellevia.ClientApp.Core.Localisation;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Instructions;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -22,6 +20,10 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         private Wellevia.ClientApp.Core.ViewModels.SearchOption _currentTab;
         private SearchTabbedButton _tabButton1;
         private SearchTabbedButton _tabButton2;
+
+        public SearchExView() : base(nameof(SearchExView))
+        {
+        }
 
         /// <summary>
         /// Write-only target of the binding to the view model's Selected. Tab items are matched by
@@ -64,7 +66,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         {
             // The context toolbar is shown only when the second view is available, mirroring the
             // filter buttons binding.
-            set => ViewToolbarContext.Hidden = !value;
+            set { if (View.Window is MainWindow mainWindow) mainWindow.BtnContextMenu.Hidden = !value; }
         }
 
         protected Wellevia.ClientApp.Core.ViewModels.SearchExViewModel TypedViewModel => ViewModel as Wellevia.ClientApp.Core.ViewModels.SearchExViewModel;
@@ -82,12 +84,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         {
             // Setup tab buttons for PlaceHolder-NSView
             _tabButton1 = new SearchTabbedButton(tabBtnPlaceholder1, OnTabButtonClick);
-            _tabButton1.ButtonText.StringValue = LocalisationSets.UiSearchInstructionButton;
-            _tabButton1.Tag = (int) Wellevia.ClientApp.Core.ViewModels.SearchOption.Instruction;
+            _tabButton1.ButtonText.StringValue = AppResource.Search_TabTitle;
+            _tabButton1.Tag = (int) Wellevia.ClientApp.Core.ViewModels.SearchOption.Title;
 
             _tabButton2 = new SearchTabbedButton(tabBtnPlaceholder2, OnTabButtonClick);
-            _tabButton2.ButtonText.StringValue = LocalisationSets.UiSearchEnsembleButton;
-            _tabButton2.Tag = (int) Wellevia.ClientApp.Core.ViewModels.SearchOption.Ensemble;
+            _tabButton2.ButtonText.StringValue = AppResource.Search_TabFreeText;
+            _tabButton2.Tag = (int) Wellevia.ClientApp.Core.ViewModels.SearchOption.FreeText;
 
             // Select Tab1
             InternalSelectTab();
@@ -100,35 +102,35 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             // The filter buttons row is hidden whenever IsView2Available is false.
             b.Bind(viewFilterButtonsContainer)
                 .For(v => v.Hidden)
-                .To(v => v.IsView2Available)
+                .To(v => v.IsFilteringAvailable)
                 .WithConversion("InverseBool");
 
             b.Bind(btnResetFilter)
                 .For("Activated")
-                .To(v => v.ResetCommand);
+                .To(v => v.ClearFiltersCommand);
 
             b.Bind(this)
                 .For(nameof(IsContextMenuVisible))
-                .To(v => v.IsView2Available);
+                .To(v => v.IsContextMenuAvailable);
 
 
             // The view model's Selected drives CurrentTab, which selects both the tab item and the
             // matching button.
             b.Bind(this)
                 .For(nameof(CurrentTab))
-                .To(v => v.Selected);
+                .To(v => v.Option);
 
 
             // Only one of the active and inactive filter buttons is expected to be visible, each
             // following its own flag.
             b.Bind(btnFilterInactive)
                 .For("Visibility")
-                .To(v => v.Inactive)
+                .To(v => v.IsFilterUnselectedAndAvailable)
                 .WithConversion("Visibility");
 
             b.Bind(btnFilterActive)
                 .For("Visibility")
-                .To(v => v.Active)
+                .To(v => v.IsFilterSelectedAndAvailable)
                 .WithConversion("Visibility");
 
             b.Apply();
@@ -152,6 +154,14 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             CurrentTab = (Wellevia.ClientApp.Core.ViewModels.SearchOption) sender.Tag;
 
             InternalSelectTab();
+        }
+
+        private void ResetTabButtons()
+        {
+            foreach (var button in new[] {_tabButton1, _tabButton2})
+            {
+                button.IsSelected = false;
+            }
         }
 
         /// <summary>

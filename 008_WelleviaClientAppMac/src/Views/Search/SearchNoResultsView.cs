@@ -1,8 +1,6 @@
 using AppKit;
 using Wellevia.ClientApp.Core.Converters;
-using Wellevia.ClientApp.Core.Message;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Resources;
 using MvvmCross.Platforms.Mac.Binding.Binders;
 using MvvmCross.Plugin.Color.ValueConverters;
 

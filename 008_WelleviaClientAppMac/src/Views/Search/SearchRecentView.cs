@@ -2,9 +2,7 @@ using System;
 using AppKit;
 using Wellevia.ClientApp.Core.Converters;
 using Wellevia.ClientApp.Mac.TableSources;
-using Wellevia.ClientApp.Mac.Utils;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Resources;
 using MvvmCross.Platforms.Mac.Binding.Binders;
 using MvvmCross.Platforms.Mac.Binding.Views;
 

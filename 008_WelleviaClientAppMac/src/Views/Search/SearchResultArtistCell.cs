@@ -9,9 +9,7 @@ using Wellevia.ClientApp.Mac.Navigation;
 using Wellevia.ClientApp.Mac.Services;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.ViewModels.Contracts;
 using Wellevia.Shared;
-using Wellevia.Shared.Extensions;
 using Wellevia.ClientApp.Core.Extensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Search
@@ -40,10 +38,26 @@ namespace Wellevia.ClientApp.Mac.Views.Search
 
             this.viewCheckMarkContainer.AddGestureRecognizer(new NSClickGestureRecognizer((s) =>
             {
-                this.ViewModel.ThumbnailClickedCommand?.Execute(ViewModel);
+                this.ViewModel.LibrarySaveToggleCommand?.Execute(ViewModel);
             }));
 
             isInitialized = true;
+        }
+
+        /// <summary>
+        /// Wires the click areas to the item's commands: the row opens the item, the action area
+        /// saves it to or removes it from the library.
+        /// </summary>
+        private void SubscribeCellEvents()
+        {
+            viewContentClickable.Command = ViewModel?.SelectCommand;
+            viewActionContainer.Command = ViewModel?.LibrarySaveToggleCommand;
+        }
+
+        private void UnsubscribeCellEvents()
+        {
+            viewContentClickable.Command = null;
+            viewActionContainer.Command = null;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System.Linq;
-using Wellevia.ClientApp.Mac.Presenters;
 using Wellevia.ClientApp.Core.Models;
 using AppKit;
 using Foundation;
@@ -7,13 +6,12 @@ using Wellevia.ClientApp.Core.ViewModels;
 using MvvmCross;
 using Wellevia.ClientApp.Mac.Navigation;
 using Wellevia.ClientApp.Core.Navigation;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.ViewModels.Contracts;
 using Wellevia.Platform.Contracts;
 using Wellevia.Shared;
-using Wellevia.Shared.Extensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Search
 {
@@ -31,10 +29,10 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         {
             set
             {
-                if (value.IsNullOrEmpty())
+                if (value == null || value.Count == 0)
                     return;
 
-                var lst = value.Select(m => m.Abbreviation).ToList();
+                var lst = value.Select(m => m.Icon).ToList();
 
                 txtFldDescription2.CleanButtonNote();
                 txtFldDescription3.CleanButtonNote();
@@ -45,14 +43,14 @@ namespace Wellevia.ClientApp.Mac.Views.Search
                 // third are not shown.
                 if (lst.Count >= 3)
                 {
-                    txtFldDescription2.HREFWithType(lst[2], LinkType.Instrumentation, value[2].Id);
+                    txtFldDescription2.HREFWithType(lst[2], LinkType.Instrument, value[2].Icon);
                 }
                 if (lst.Count >= 2)
                 {
-                    txtFldDescription3.HREFWithType(lst[1], LinkType.Instrumentation, value[1].Id);
+                    txtFldDescription3.HREFWithType(lst[1], LinkType.Instrument, value[1].Icon);
                 }
                 if (lst.Count >= 1)
-                    txtFldDescription4.HREFWithType(lst[0], LinkType.Instrumentation, value[0].Id);
+                    txtFldDescription4.HREFWithType(lst[0], LinkType.Instrument, value[0].Icon);
             }
 
         }
@@ -138,6 +136,19 @@ namespace Wellevia.ClientApp.Mac.Views.Search
 
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
             isInitialized = true;
+        }
+
+        /// <summary>A change of the item's saved state updates the action image and the check mark.</summary>
+        private void ViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(EditionItemViewModel.IsSaved))
+                BeginInvokeOnMainThread(() => IsUnderlyingItemSaved = ViewModel.IsSaved);
+        }
+
+        /// <summary>The action icon shows a tick for a saved item and a plus for one to save.</summary>
+        private void UpdateActionImage(bool isSaved)
+        {
+            imgAction.Image = NSImage.ImageNamed(isSaved ? ButtonIcons.Tick : ButtonIcons.Plus);
         }
         #endregion
 

@@ -3,13 +3,11 @@ using Foundation;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Mac.Navigation;
-using Wellevia.ClientApp.Mac.Presenters;
 using Wellevia.ClientApp.Mac.Services;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.ViewModels.Contracts;
 using Wellevia.Shared;
-using Wellevia.Shared.Extensions;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.Navigation;
 
@@ -105,10 +103,32 @@ namespace Wellevia.ClientApp.Mac.Views.Search
 
             this.viewCheckMarkContainer.AddGestureRecognizer(new NSClickGestureRecognizer((s) =>
             {
-                this.ViewModel.ThumbnailClickedCommand?.Execute(ViewModel);
+                this.ViewModel.LibrarySaveToggleCommand?.Execute(ViewModel);
             }));
 
             isInitialized = true;
+        }
+
+        /// <summary>
+        /// Wires the click areas to the item's commands: the row opens the item, the action area
+        /// saves it to or removes it from the library.
+        /// </summary>
+        private void SubscribeCellEvents()
+        {
+            viewContentClickable.Command = ViewModel?.SelectCommand;
+            viewActionContainer.Command = ViewModel?.LibrarySaveToggleCommand;
+        }
+
+        private void UnsubscribeCellEvents()
+        {
+            viewContentClickable.Command = null;
+            viewActionContainer.Command = null;
+        }
+
+        /// <summary>The action icon shows a tick for a saved item and a plus for one to save.</summary>
+        private void UpdateActionImage(bool isSaved)
+        {
+            imgAction.Image = NSImage.ImageNamed(isSaved ? ButtonIcons.Tick : ButtonIcons.Plus);
         }
         #endregion
 

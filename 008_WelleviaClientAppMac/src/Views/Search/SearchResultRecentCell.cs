@@ -1,12 +1,9 @@
-using Wellevia.ClientApp.Mac.Presenters;
 using Wellevia.ClientApp.Core.Models;
 using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.ViewModels.Contracts;
 using System.Windows.Input;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Styles;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.Views.Search

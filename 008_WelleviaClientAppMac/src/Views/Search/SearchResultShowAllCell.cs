@@ -1,10 +1,8 @@
 using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Presenters;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.Shared.Extensions;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Mac.Navigation;
 using Wellevia.ClientApp.Core.ViewModels.Search;
@@ -30,17 +28,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search
 
             this.viewBtnContainer.AddGestureRecognizer(new NSClickGestureRecognizer((s) =>
             {
-                var viewModel = ViewModel;
-                var navDataModel = new NavigationContextModel()
-                {
-                    NavigationType = NavigationType.Search,
-                    LinkType = LinkType.None,
-                };
-                // The search token and host tab are read from the shared controller at click time,
-                // not at setup.
-                navDataModel.SearchToken = SearchResultController.Instance.SearchViewModel;
-                navDataModel.HostTabId = SearchResultController.Instance.VisibleTabId;
-                navDataModel.NavigateSpecificToSearchResultType(viewModel);
+                // The item's view-all command opens the full result list for its type.
+                ViewModel?.ViewAllCommand?.Execute(null);
             }));
 
             isInitialized = true;

@@ -1,4 +1,3 @@
-using Wellevia.ClientApp.Mac.Presenters;
 using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.ViewModels.Search;
@@ -6,8 +5,6 @@ using Wellevia.ClientApp.Mac.Navigation;
 using Microsoft.AppCenter.Crashes;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.ViewModels.Contracts;
-using Wellevia.Shared.Extensions;
 
 namespace Wellevia.ClientApp.Mac.Views.Search
 {
@@ -33,7 +30,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             base.SetupCellView();
             this.Initialize();
             // Runs during cell setup, so ViewModel must already be set at that point.
-            lbl.AttributedStringValue = SearchResultController.AdjustResultTitleFormating(ViewModel.TitleWithoutBrackets);
+            lbl.StringValue = ViewModel?.Title ?? string.Empty;
         }
         #endregion
 

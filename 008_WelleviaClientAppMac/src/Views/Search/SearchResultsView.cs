@@ -42,13 +42,19 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             }
         }
     
+        /// <summary>
+        /// The results table gets a bound source; its rows follow the view model's items.
+        /// </summary>
         internal void InitializeCustomViews()
         {
+            tblMusic.Source = new MvxTableViewSource(tblMusic);
+            SetupMvxBindings();
         }
 
         private void SetupMvxBindings()
         {
-            
+            if (_viewModel != null && tblMusic.Source is MvxTableViewSource source)
+                source.ItemsSource = _viewModel.Items;
         }
     }
 }

@@ -55,8 +55,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models
         }
 
         public string Id { get => _id; set => _id = value; }
-        public DateTime CreatedAt { set => _createdAt = value; }
-        public DateTime? UpdatedAt { set => _updatedAt = value; }
+        public DateTime CreatedAt { get => _createdAt; set => _createdAt = value; }
+        public DateTime? UpdatedAt { get => _updatedAt; set => _updatedAt = value; }
         public bool IsTemporary { get => _isTemporary; internal set => _isTemporary = value; }
         public bool IsVisible { get => _isVisible; set => _isVisible = value; }
         public bool IsActive { get => _isActive; set => _isActive = value; }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Wellevia.DynamicSymbols.Constants;
 using Wellevia.DynamicSymbols.Models;
 
 namespace Wellevia.ClientApp.ScoreViewer.Controls.DynamicSymbols.Files

@@ -17,5 +17,9 @@ namespace Wellevia.ClientApp.Mac.Plugins.Visibility.Mac
 
     public partial class MvxMacVisibility : MvvmCross.UI.IMvxNativeVisibility
     {
+        /// <summary>
+        /// Mac views show or hide through NSView.Hidden, so the native value is that flag.
+        /// </summary>
+        public object ToNative(MvvmCross.UI.MvxVisibility visibility) => visibility != MvvmCross.UI.MvxVisibility.Visible;
     }
 }

@@ -69,5 +69,82 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Base
 				DoRoundCorners(RoundCornersByDefault);
 			}
 		}
+		/// <summary>
+		/// Corner radius, border width and border colour of the view's own layer.
+		/// </summary>
+		public nfloat CornerRadius
+		{
+			get => Layer?.CornerRadius ?? 0;
+			set { WantsLayer = true; Layer.CornerRadius = value; }
+		}
+
+		public nfloat BorderWidth
+		{
+			get => Layer?.BorderWidth ?? 0;
+			set { WantsLayer = true; Layer.BorderWidth = value; }
+		}
+
+		public CGColor BorderColor
+		{
+			get => Layer?.BorderColor;
+			set { WantsLayer = true; Layer.BorderColor = value; }
+		}
+
+		private bool _enabledAnimation;
+		private bool _disabledAnimation;
+
+		/// <summary>
+		/// Rounds the layer's corners to half the view's height, or squares them.
+		/// </summary>
+		protected void DoRoundCorners(bool round)
+		{
+			WantsLayer = true;
+			if (Layer == null)
+				return;
+			Layer.CornerRadius = round ? Frame.Height / 2 : 0;
+			Layer.MasksToBounds = round;
+		}
+
+		/// <summary>
+		/// The view's own background is cleared, so only the layers' colours and corners show.
+		/// </summary>
+		protected void MakeViewTransparent()
+		{
+			WantsLayer = true;
+			Layer.BackgroundColor = NSColor.Clear.CGColor;
+		}
+
+		/// <summary>
+		/// Applies the colour to this view's layer and to every subview that has its own layer.
+		/// </summary>
+		protected void SetBackgroundColorForLayers(NSColor color)
+		{
+			ForEachLayer(this, layer => layer.BackgroundColor = color?.CGColor);
+		}
+
+		public void SetCornerRadiusForLayers(nfloat radius)
+		{
+			ForEachLayer(this, layer => { layer.CornerRadius = radius; layer.MasksToBounds = radius > 0; });
+		}
+
+		/// <summary>
+		/// A null width or colour removes the border.
+		/// </summary>
+		public void SetBorderForLayers(nfloat? width, NSColor color)
+		{
+			ForEachLayer(this, layer => { layer.BorderWidth = width ?? 0; layer.BorderColor = color?.CGColor; });
+		}
+
+		protected void SetEnabledAnimation(bool animate) => _enabledAnimation = animate;
+
+		protected void SetDisabledAnimation(bool animate) => _disabledAnimation = animate;
+
+		private static void ForEachLayer(NSView view, Action<CoreAnimation.CALayer> apply)
+		{
+			if (view.WantsLayer && view.Layer != null)
+				apply(view.Layer);
+			foreach (var subview in view.Subviews)
+				ForEachLayer(subview, apply);
+		}
 	}
 }

@@ -14,11 +14,28 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Base
 		public CustomViewBase(CGRect frameRect):
 			base(frameRect)
 		{
+			LoadNib(typeof(T).Name);
 		}
 
 		public CustomViewBase():
 			base()
 		{
+			LoadNib(typeof(T).Name);
+		}
+
+		/// <summary>
+		/// A view made in code loads the interface file named after it, which connects its
+		/// outlets; views made from a coder or handle already come from one.
+		/// </summary>
+		public CustomViewBase(string nibName):
+			base()
+		{
+			LoadNib(nibName);
+		}
+
+		private void LoadNib(string nibName)
+		{
+			NSBundle.MainBundle.LoadNibNamed(nibName, this, out _);
 		}
 
 		public CustomViewBase(NSCoder coder) :

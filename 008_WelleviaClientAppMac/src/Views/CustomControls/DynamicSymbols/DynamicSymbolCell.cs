@@ -1,7 +1,6 @@
 using System;
 using Foundation;
 using AppKit;
-using Wellevia.ClientApp.Mac.Views.CustomControls.Content.Controller;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
 {

@@ -5,6 +5,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
 {
     public class DynamicSymbolsCollectionViewDataSource : BaseCollectionViewDataSource<DynamicSymbolCollectionItemViewModel, DynamicSymbolCellView>
     {
+        public DynamicSymbolsCollectionViewDataSource(AppKit.NSCollectionView collectionView) : base(collectionView)
+        {
+        }
+
         /// <summary>
         /// Base setup runs first so the cell is in its shared state before the dynamic-symbol click
         /// command is attached.

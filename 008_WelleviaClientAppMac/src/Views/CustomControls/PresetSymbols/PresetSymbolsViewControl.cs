@@ -283,7 +283,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
                           PresetSymbolTab.Common,
                           Localization.Localize(LocalizationKeys.PresetButtonSegmentCommon),
                           _presetSymbolViewModel.CommonPresetsVM,
-                          GetControllerForType<CommonPresetViewController>());
+                          GetControllerForType<PresetSymbolTabs.PresetSymbolCommonTabViewController>());
 
             ApplyTabSetup(ref _allTabBtn,
                           AllTabPlaceholder,
@@ -292,21 +292,21 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
                        
                  
                          _presetSymbolViewModel.AllPresetsVM,
-                       GetControllerForType<AllPresetViewController>());
+                       GetControllerForType<PresetSymbolTabs.PresetSymbolAllTabViewController>());
 
             ApplyTabSetup(ref _favoritesTabBtn,
                           FavoritesTabPlaceholder,
-                          PresetSymbolTab.Favourites,
+                          PresetSymbolTab.Favorites,
                           Localization.Localize(LocalizationKeys.PresetButtonSegmentFavorites),
                           _presetSymbolViewModel.FavoritesPresetsVM,
-                          GetControllerForType<FavoritesPresetViewController>());
+                          GetControllerForType<PresetSymbolTabs.PresetSymbolFavoritesTabViewController>());
 
             ApplyTabSetup(ref _uploadsTabBtn,
                           UploadsTabPlaceholder,
                           PresetSymbolTab.Uploads,
                           Localization.Localize(LocalizationKeys.PresetButtonSegmentUploads),
                           _presetSymbolViewModel.UploadsPresetsVM,
-                          GetControllerForType<UploadsPresetViewController>());
+                          GetControllerForType<PresetSymbolTabs.PresetSymbolUploadTabViewController>());
 
             ColorSizeLbl.Font = ApplicationFontHelper.SemiBoldFontWithSize(14);
             ColorSizeLbl.TextColor = ApplicationThemeHelper.ApplicationThemeDarkPurpleColor;
@@ -357,6 +357,22 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         }
             
 
+        private readonly System.Collections.Generic.Dictionary<Type, MvxViewController> _tabControllers =
+            new System.Collections.Generic.Dictionary<Type, MvxViewController>();
+
+        /// <summary>
+        /// The view controller of a tab, made once per type and reused afterwards.
+        /// </summary>
+        private MvxViewController GetControllerForType<T>() where T : MvxViewController, new()
+        {
+            if (!_tabControllers.TryGetValue(typeof(T), out var controller))
+            {
+                controller = new T();
+                _tabControllers[typeof(T)] = controller;
+            }
+            return controller;
+        }
+
         private void ApplyTabSetup(ref PresetTabItem presetSymbolTab, 
             NSView placeholder,
             PresetSymbolTab presetSymbolType,
@@ -388,7 +404,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             // Common starts highlighted, matching the initial value of _lastSelected.
             if (presetSymbolType == PresetSymbolTab.Common)
             {
-                presetSymbolTab.StateEnabled = true;
+                presetSymbolTab.Enabled = true;
             }
 
             viewController.ViewModel = viewModel;
@@ -425,24 +441,24 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             {
                 _lastSelected = presetSymbolType;
 
-                _commonTabBtn.StateEnabled = false;
-                _allTabBtn.StateEnabled = false;
-                _favoritesTabBtn.StateEnabled = false;
-                _uploadsTabBtn.StateEnabled = false;
+                _commonTabBtn.Enabled = false;
+                _allTabBtn.Enabled = false;
+                _favoritesTabBtn.Enabled = false;
+                _uploadsTabBtn.Enabled = false;
 
                 switch (presetSymbolType)
                 {
                     case PresetSymbolTab.Common:
-                        _commonTabBtn.StateEnabled = true;
+                        _commonTabBtn.Enabled = true;
                         break;
                     case PresetSymbolTab.All:
-                        _allTabBtn.StateEnabled = true;
+                        _allTabBtn.Enabled = true;
                         break;
-                    case PresetSymbolTab.Favourites:
-                        _favoritesTabBtn.StateEnabled = true;
+                    case PresetSymbolTab.Favorites:
+                        _favoritesTabBtn.Enabled = true;
                         break;
                     case PresetSymbolTab.Uploads:
-                        _uploadsTabBtn.StateEnabled = true;
+                        _uploadsTabBtn.Enabled = true;
                         break;
               
                     default:

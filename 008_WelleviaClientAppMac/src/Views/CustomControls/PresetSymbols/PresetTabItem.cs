@@ -2,7 +2,6 @@ using System;
 using AppKit;
 using CoreGraphics;
 using Foundation;
-using Wellevia.ClientApp.Mac.Services.Screen;
 using Wellevia.ClientApp.Mac.Services.Theme;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 
@@ -89,6 +88,46 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
                 TabLbl.StringValue = value;
             }
         }
+
+        /// <summary>
+        /// The view controller of the page this tab shows.
+        /// </summary>
+        public MvvmCross.Platforms.Mac.Views.MvxViewController Controller { get; set; }
+
+        /// <summary>
+        /// Runs when a click selects this tab.
+        /// </summary>
+        public EventHandler Handler { get; set; }
+
+        private bool _noTransparency;
+        private NSColor _backgroundColor;
+
+        /// <summary>
+        /// When set, the tab paints BackgroundColor behind itself instead of staying see-through.
+        /// </summary>
+        public bool NoTransparency
+        {
+            set
+            {
+                _noTransparency = value;
+                ApplyBackground();
+            }
+        }
+
+        public NSColor BackgroundColor
+        {
+            set
+            {
+                _backgroundColor = value;
+                ApplyBackground();
+            }
+        }
+
+        private void ApplyBackground()
+        {
+            WantsLayer = true;
+            Layer.BackgroundColor = _noTransparency ? _backgroundColor?.CGColor : NSColor.Clear.CGColor;
+        }
         #endregion
         /// <summary>
         /// Selected tabs show a blue label and underline; unselected ones get a black label and a
@@ -115,9 +154,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         /// </summary>
         public override void MouseDown(NSEvent theEvent)
         {
-            if (StateEnabled != true)
+            if (Enabled != true)
             {
-                StateEnabled = true;
+                Enabled = true;
+                Handler?.Invoke(this, EventArgs.Empty);
             }
         }
         #endregion

@@ -68,6 +68,21 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         }
         #endregion
 
+        /// <summary>
+        /// The paint as a style sheet for every element of the picture: its colour as fill (and as
+        /// stroke, with its width, when it strokes).
+        /// </summary>
+        private static string ToCss(SKPaint paint)
+        {
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            var color = $"#{paint.Color.Red:X2}{paint.Color.Green:X2}{paint.Color.Blue:X2}";
+            var opacity = (paint.Color.Alpha / 255f).ToString(culture);
+            var css = $"fill: {color}; fill-opacity: {opacity};";
+            if (paint.IsStroke)
+                css += $" stroke: {color}; stroke-opacity: {opacity}; stroke-width: {paint.StrokeWidth.ToString(culture)};";
+            return "* { " + css + " }";
+        }
+
         #region Drawing
         public override void DrawInSurface(SKSurface surface, SKImageInfo info)
         {
@@ -81,7 +96,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             using (var stream = File.OpenRead(_svgPath))
             {
                 var svg = new SKSvg();
-                svg.Load(stream, paint);
+                svg.Load(stream, new Svg.Model.SvgParameters(null, ToCss(paint)));
               
 				NSAnimationContext.RunAnimation(context =>
 				{

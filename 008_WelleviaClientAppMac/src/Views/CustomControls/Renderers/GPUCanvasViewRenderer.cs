@@ -8,7 +8,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 	/// <summary>
 	/// GPU canvas renderer whose continuous redraws are paced by a display link.
 	/// </summary>
-	public class GPUCanvasViewRenderer : SKGLViewRendererBase<GPUCanvasView, SKGLView>
+	public class GPUCanvasViewRenderer : SKGLViewRendererBase<GPUCanvasView, SkiaSharp.Views.Mac.SKGLView>
 	{
 		CoreVideo.CVDisplayLink displayLink;
 		Stopwatch _frameWatch;

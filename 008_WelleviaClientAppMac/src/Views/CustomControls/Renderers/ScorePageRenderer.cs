@@ -1,7 +1,6 @@
 using AppKit;
 using FFImageLoading;
 using Foundation;
-using Wellevia.ClientApp.ScoreViewer.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Views;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms.Platform.MacOS;

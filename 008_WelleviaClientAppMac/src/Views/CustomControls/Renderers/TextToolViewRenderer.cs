@@ -26,8 +26,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 				if (Control != null)
                 {
                     Control.TextEntryFinished -= Control_TextEntryFinished;
-					Control.ColorChosen.ValueChanged -= ColorChosen_ValueChanged;
-					Control.TextSizeSlider.ValueChanged -= TextSizeSlider_ValueChanged;
+					Control.ColorChosenChanged -= ColorChosen_ValueChanged;
+					Control.SliderPositionChanged -= TextSizeSlider_ValueChanged;
 				}
 			}
 
@@ -46,8 +46,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
                     textToolViewControl.CreateView(e.NewElement.CreateTextViewModel().TextCreationModel);
 
                     Control.TextEntryFinished += Control_TextEntryFinished;
-					Control.ColorChosen.ValueChanged += ColorChosen_ValueChanged;
-					Control.TextSizeSlider.ValueChanged += TextSizeSlider_ValueChanged;
+					Control.ColorChosenChanged += ColorChosen_ValueChanged;
+					Control.SliderPositionChanged += TextSizeSlider_ValueChanged;
 				}
 			}
 
@@ -67,7 +67,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 		void ColorChosen_ValueChanged(object sender, ColorChosenArgs e)
 		{
 			// Colour and size changes are passed straight to the shared element.
-			this.Element.AssignTextColor(e.UIColor);
+			this.Element.AssignTextColor(e.ChosenColor.Color);
 		}
 
 		void TextSizeSlider_ValueChanged(object sender, SliderPositionArgs e)

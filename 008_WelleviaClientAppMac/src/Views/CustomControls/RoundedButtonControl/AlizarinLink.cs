@@ -2,7 +2,6 @@ using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.Macros;
-using Wellevia.ClientApp.Mac.Resources;
 using System.Drawing;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
@@ -54,74 +53,98 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
         [M(Log = LoggingFlags.Bindings)]
         public NSColor BorderColor {
+            get { return _borderColor; }
             set
             {
+                _borderColor = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public NSColor BackgroundColor {
+            get { return _backgroundColor; }
             set
             {
+                _backgroundColor = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public NSColor TextColor {
+            get { return _textColor; }
             set
             {
+                _textColor = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public NSColor ImageColor {
+            get { return _imageColor; }
             set
             {
+                _imageColor = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public NSColor BorderColorDisabled {
+            get { return _borderColorDisabled; }
             set
             {
+                _borderColorDisabled = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public NSColor BackgroundColorDisabled {
+            get { return _backgroundColorDisabled; }
             set
             {
+                _backgroundColorDisabled = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public NSColor TextColorDisabled {
+            get { return _textColorDisabled; }
             set
             {
+                _textColorDisabled = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public NSColor ImageColorDisabled {
+            get { return _imageColorDisabled; }
             set
             {
+                _imageColorDisabled = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public bool IsLeftImageVisible {
+            get { return _isLeftImageVisible; }
             set
             {
+                _isLeftImageVisible = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public bool IsRightImageVisible {
+            get { return _isRightImageVisible; }
             set
             {
+                _isRightImageVisible = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public bool IsContentVisible {
+            get { return _isContentVisible; }
             set
             {
+                _isContentVisible = value;
             }
         }
         [M(Log = LoggingFlags.Bindings)]
         public NSFont Font {
+            get { return _font; }
             set
             {
+                _font = value;
             }
         }
     }

@@ -35,6 +35,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor BorderColor
 		{
+			get { return _borderColor; }
 			set
 			{
 				_borderColor = value;
@@ -43,6 +44,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor BackgroundColor
 		{
+			get { return _backgroundColor; }
 			set
 			{
 				_backgroundColor = value;
@@ -51,6 +53,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor TextColor
 		{
+			get { return _textColor; }
 			set
 			{
 				_textColor = value;
@@ -59,6 +62,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor ImageColor
 		{
+			get { return _imageColor; }
 			set
 			{
 				_imageColor = value;
@@ -67,6 +71,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor BorderColorDisabled
 		{
+			get { return _borderColorDisabled; }
 			set
 			{
 				_borderColorDisabled = value;
@@ -75,6 +80,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor BackgroundColorDisabled
 		{
+			get { return _backgroundColorDisabled; }
 			set
 			{
 				_backgroundColorDisabled = value;
@@ -83,6 +89,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor TextColorDisabled
 		{
+			get { return _textColorDisabled; }
 			set
 			{
 				_textColorDisabled = value;
@@ -91,6 +98,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor ImageColorDisabled
 		{
+			get { return _imageColorDisabled; }
 			set
 			{
 				_imageColorDisabled = value;
@@ -102,6 +110,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 		/// </summary>
 		public virtual bool IsLeftImageVisible
 		{
+			get { return _isLeftImageVisible; }
 			set
 			{
 				_isLeftImageVisible = value;
@@ -110,6 +119,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public bool IsRightImageVisible
 		{
+			get { return _isRightImageVisible; }
 			set
 			{
 				_isRightImageVisible = value;
@@ -118,6 +128,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public bool IsContentVisible
 		{
+			get { return _isContentVisible; }
 			set
 			{
 				_isContentVisible = value;
@@ -126,6 +137,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSFont Font
 		{
+			get { return _font; }
 			set
 			{
 				_font = value;

@@ -26,61 +26,73 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
         public NSColor BorderColor
         {
+            get => _borderColor;
             set => _borderColor = value;
         }
 
         public NSColor BackgroundColor
         {
+            get => _backgroundColor;
             set => _backgroundColor = value;
         }
 
         public NSColor TextColor
         {
+            get => _textColor;
             set => _textColor = value;
         }
 
         public NSColor ImageColor
         {
+            get => _imageColor;
             set => _imageColor = value;
         }
 
         public NSColor BorderColorDisabled
         {
+            get => _borderColorDisabled;
             set => _borderColorDisabled = value;
         }
 
         public NSColor BackgroundColorDisabled
         {
+            get => _backgroundColorDisabled;
             set => _backgroundColorDisabled = value;
         }
 
         public NSColor TextColorDisabled
         {
+            get => _textColorDisabled;
             set => _textColorDisabled = value;
         }
 
         public NSColor ImageColorDisabled
         {
+            get => _imageColorDisabled;
             set => _imageColorDisabled = value;
         }
 
         public bool IsLeftImageVisible
         {
+            get => _isLeftImageVisible;
             set => _isLeftImageVisible = value;
         }
 
         public bool IsRightImageVisible
         {
+            get => _isRightImageVisible;
             set => _isRightImageVisible = value;
         }
 
         public bool IsContentVisible
         {
+            get => _isContentVisible;
             set => _isContentVisible = value;
         }
 
         public NSFont Font
         {
+            get => _font;
             set => _font = value;
         }
     }

@@ -41,6 +41,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor BorderColor
 		{
+			get { return _borderColor; }
 			set
 			{
 				_borderColor = value;
@@ -49,6 +50,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor BackgroundColor
 		{
+			get { return _backgroundColor; }
 			set
 			{
 				_backgroundColor = value;
@@ -57,6 +59,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor TextColor
 		{
+			get { return _textColor; }
 			set
 			{
 				_textColor = value;
@@ -65,6 +68,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor ImageColor
 		{
+			get { return _imageColor; }
 			set
 			{
 				_imageColor = value;
@@ -73,6 +77,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor BorderColorDisabled
 		{
+			get { return _borderColorDisabled; }
 			set
 			{
 				_borderColorDisabled = value;
@@ -81,6 +86,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor BackgroundColorDisabled
 		{
+			get { return _backgroundColorDisabled; }
 			set
 			{
 				_backgroundColorDisabled = value;
@@ -89,6 +95,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor TextColorDisabled
 		{
+			get { return _textColorDisabled; }
 			set
 			{
 				_textColorDisabled = value;
@@ -97,6 +104,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSColor ImageColorDisabled
 		{
+			get { return _imageColorDisabled; }
 			set
 			{
 				_imageColorDisabled = value;
@@ -105,6 +113,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public bool IsLeftImageVisible
 		{
+			get { return _isLeftImageVisible; }
 			set
 			{
 				_isLeftImageVisible = value;
@@ -113,6 +122,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public bool IsRightImageVisible
 		{
+			get { return _isRightImageVisible; }
 			set
 			{
 				_isRightImageVisible = value;
@@ -121,6 +131,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public bool IsContentVisible
 		{
+			get { return _isContentVisible; }
 			set
 			{
 				_isContentVisible = value;
@@ -129,6 +140,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 
 		public NSFont Font
 		{
+			get { return _font; }
 			set
 			{
 				_font = value;

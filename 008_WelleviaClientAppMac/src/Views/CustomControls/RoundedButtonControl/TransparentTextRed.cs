@@ -11,43 +11,43 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl
 	public class TransparentTextRed : IRoundedButtonSettings
 	{
 		NSColor borderColor;
-		public NSColor BorderColor {set { borderColor = value;} }
+		public NSColor BorderColor {get { return borderColor; } set { borderColor = value;} }
 
 		NSColor backgroundColor;
-		public NSColor BackgroundColor { set { backgroundColor = value; } }
+		public NSColor BackgroundColor { get { return backgroundColor; } set { backgroundColor = value; } }
 
 		NSColor textColor;
-		public NSColor TextColor {set { textColor = value; } }
+		public NSColor TextColor {get { return textColor; } set { textColor = value; } }
 
 		NSColor imageColor;
-		public NSColor ImageColor { set { imageColor = value; } }
+		public NSColor ImageColor { get { return imageColor; } set { imageColor = value; } }
 
 		NSColor borderColorDisabled;
-		public NSColor BorderColorDisabled {set { borderColorDisabled = value; } }
+		public NSColor BorderColorDisabled {get { return borderColorDisabled; } set { borderColorDisabled = value; } }
 
 		NSColor backgroundColorDisabled;
-		public NSColor BackgroundColorDisabled {set { backgroundColorDisabled = value; } }
+		public NSColor BackgroundColorDisabled {get { return backgroundColorDisabled; } set { backgroundColorDisabled = value; } }
 
 		NSColor textColorDisabled;
-		public NSColor TextColorDisabled {set { textColorDisabled = value; } }
+		public NSColor TextColorDisabled {get { return textColorDisabled; } set { textColorDisabled = value; } }
 
 		NSColor imageColorDisabled;
-		public NSColor ImageColorDisabled {set { imageColorDisabled = value; } }
+		public NSColor ImageColorDisabled {get { return imageColorDisabled; } set { imageColorDisabled = value; } }
 
 		/// <summary>
 		/// Image and content visibility are separate flags, and all three default to false.
 		/// </summary>
 		bool isLeftImageVisible;
-		public bool IsLeftImageVisible {set { isLeftImageVisible = value; } }
+		public bool IsLeftImageVisible {get { return isLeftImageVisible; } set { isLeftImageVisible = value; } }
 
         bool isRightImageVisible;
-        public bool IsRightImageVisible { set { isRightImageVisible = value; } }
+        public bool IsRightImageVisible { get { return isRightImageVisible; } set { isRightImageVisible = value; } }
 
         bool isContentVisible;
-        public bool IsContentVisible { set { isContentVisible = value; } }
+        public bool IsContentVisible { get { return isContentVisible; } set { isContentVisible = value; } }
 
         NSFont font;
-		public NSFont Font {set { font = value; } }
+		public NSFont Font {get { return font; } set { font = value; } }
 
 		/// <summary>
 		/// Nothing is assigned here, so a new instance holds no colours, font or visibility of its

@@ -214,6 +214,18 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 				OnStateChanged();
 			}
 
+			/// <summary>
+			/// Typing means the field is being edited, so it shows the focused line, which also
+			/// clears a validation error.
+			/// </summary>
+			void OnStateChanged()
+			{
+				if (_textFieldReference != null && _textFieldReference.TryGetTarget(out OnboardSecuredTextField textField))
+				{
+					textField.State = OnboardTextFieldState.Focused;
+				}
+			}
+
 			void IDisposable.Dispose()
 			{
 				// Clearing the target and the reference makes a second Dispose call do nothing.

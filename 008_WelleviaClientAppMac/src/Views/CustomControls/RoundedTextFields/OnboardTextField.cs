@@ -30,6 +30,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
+		/// <summary>
+		/// Space around the text; the underline sits Padding.Bottom above the bottom edge (5 points,
+		/// as in the secured field, until set).
+		/// </summary>
+		public NSEdgeInsets Padding { get; set; } = new NSEdgeInsets(0, 0, 5, 0);
+
 		public OnboardTextField()
 		{
 			SetupView();
@@ -212,6 +218,18 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 			public override void Changed(NSNotification notification)
 			{
 				OnStateChanged();
+			}
+
+			/// <summary>
+			/// Typing means the field is being edited, so it shows the focused line, which also
+			/// clears a validation error.
+			/// </summary>
+			void OnStateChanged()
+			{
+				if (_textFieldReference != null && _textFieldReference.TryGetTarget(out OnboardTextField textField))
+				{
+					textField.State = OnboardTextFieldState.Focused;
+				}
 			}
 
 			void IDisposable.Dispose()

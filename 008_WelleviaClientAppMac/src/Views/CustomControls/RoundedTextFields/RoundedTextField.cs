@@ -4,7 +4,6 @@ using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using AppKit;
 using CoreAnimation;
 using CoreGraphics;
-using Wellevia.Platform.Contracts.Helpers;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 {

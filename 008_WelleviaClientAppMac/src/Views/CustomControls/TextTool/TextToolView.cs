@@ -4,10 +4,8 @@ using CoreGraphics;
 using Foundation;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.Helpers.Models;
-using Wellevia.ClientApp.Mac.Managers.Interfaces;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.Helpers;
-using Wellevia.ClientApp.Mac.Views.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.MacOS;
 using Color = Xamarin.Forms.Color;
@@ -95,7 +93,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextTool
                 return;
 
             // Raised only when the colour matched a swatch.
-            ColorChosenChanged?.Invoke(this, new ColorChosenArgs(chosenColor));
+            ColorChosenChanged?.Invoke(this, new ColorChosenArgs(new Wellevia.ClientApp.ScoreViewer.Controls.TextColorItem(chosenColor)));
         }
 
         #endregion

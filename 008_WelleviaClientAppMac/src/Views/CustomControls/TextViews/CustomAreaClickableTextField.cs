@@ -171,25 +171,25 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
             // Full plain text, each item contributing "CommonText ClickableText " so lengths can
             // be measured against it.
             var wholeString = _source
-                .Aggregate("", (current, linkTextModel) => current + $"{linkTextModel.CommonText} {linkTextModel.ClickableText} ");
+                .Aggregate("", (current, linkTextModel) => current + $"{CommonText(linkTextModel)} {ClickableText(linkTextModel)} ");
 
             LinkTextModel clickableModel = null;
 
             var i = 0;
             foreach (var linkTextModel in _source)
             {
-                var str = new NSMutableAttributedString(linkTextModel.CommonText + "\x20");     // \x20 stands for space
+                var str = new NSMutableAttributedString(CommonText(linkTextModel) + "\x20");     // \x20 stands for space
 
                 // Each earlier item adds its two texts plus two spaces: after items of lengths 3+4
                 // and 5+2, the third starts at 1 + 9 + 9 = 19.
                 var startLocation = i == 0 ? i : i + 1;
 
                 if (i > 0)
-                    startLocation += _source.Take(i).Sum(x => x.CommonText.Length + x.ClickableText.Length + 2);
+                    startLocation += _source.Take(i).Sum(x => CommonText(x).Length + ClickableText(x).Length + 2);
 
-                if (Enumerable.Any(linkTextModel.ReplacementLocations))
+                if (Enumerable.Any(ReplacementLocations(linkTextModel)))
                 {
-                    foreach (var replacementLocation in linkTextModel.ReplacementLocations)
+                    foreach (var replacementLocation in ReplacementLocations(linkTextModel))
                     {
                         var pointer = startLocation + replacementLocation;
                         // A position beyond the whole text is carried into later items' clickable
@@ -202,7 +202,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
                             while (i + 1 < _source.Count() && nextItem == null)
                             {
                                 var nextModel = _source.ToArray()[i + 1];
-                                var cleanLinkedString = nextModel.ClickableText;
+                                var cleanLinkedString = ClickableText(nextModel);
                                 if (residue <= cleanLinkedString.Length)
                                     nextItem = nextModel;
                                 else
@@ -212,11 +212,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
 
                             if (nextItem == null)
                                 break;
-                            var linkedText = new NSMutableAttributedString(nextItem.ClickableText);
-                            var linkedTextDistance = nextItem.ClickableText.Length - residue;
+                            var linkedText = new NSMutableAttributedString(ClickableText(nextItem));
+                            var linkedTextDistance = ClickableText(nextItem).Length - residue;
                             str.Replace(new NSRange(residue, linkedTextDistance), linkedText);
-                            if (linkedTextDistance < nextItem.ClickableText.Length)
-                                str.Append(new NSAttributedString(nextItem.ClickableText.Substring(residue),
+                            if (linkedTextDistance < ClickableText(nextItem).Length)
+                                str.Append(new NSAttributedString(ClickableText(nextItem).Substring(residue),
                                     _clickableTextAttribute));
 
                             var clickableNewRange = new NSRange(residue, linkedTextDistance - 1);
@@ -224,13 +224,13 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
                         }
                         else
                         {
-                            var linkedText = new NSMutableAttributedString(linkTextModel.ClickableText);
+                            var linkedText = new NSMutableAttributedString(ClickableText(linkTextModel));
                             var linkedCharacterRange = new NSRange(replacementLocation,
-                                linkTextModel.ClickableText.Length);
-                            str.Replace(new NSRange(replacementLocation, linkTextModel.ClickableText.Length), linkedText);
+                                ClickableText(linkTextModel).Length);
+                            str.Replace(new NSRange(replacementLocation, ClickableText(linkTextModel).Length), linkedText);
                             // The model keeps the range within its own piece, and only the last
                             // model found this way gets the clickable attributes.
-                            linkTextModel.ClickableRange = linkedCharacterRange;
+                            _clickableRanges[linkTextModel] = linkedCharacterRange;
 
                             clickableModel = linkTextModel;
                             break;
@@ -247,7 +247,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
             resultString.AddAttributes(_commonTextAttribute, new NSRange(0, resultString.Length));
 
             if (clickableModel != null)
-                resultString.AddAttributes(_clickableTextAttribute, clickableModel.ClickableRange);
+                resultString.AddAttributes(_clickableTextAttribute, _clickableRanges[clickableModel]);
 
             _paragraphStyle.Alignment = NSTextAlignment.Justified;
             resultString.AddAttribute(NSStringAttributeKey.ParagraphStyle, _paragraphStyle, new NSRange(0, resultString.Length));
@@ -267,6 +267,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
 
         private void ExecuteCommandIfAvailable()
         {
+            var command = ClickableModel?.Command;
+            if (command != null && command.CanExecute(null))
+                command.Execute(null);
+
             ClearFocus();
         }
 

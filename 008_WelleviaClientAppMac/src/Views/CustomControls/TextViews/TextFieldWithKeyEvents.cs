@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AppKit;
+using Foundation;
 using MvvmCross.Commands;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews

@@ -48,7 +48,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding.IntroCarousel
             Initialize();
             SetImageVisibility(isImageVisible);
             // The empty size lets NSImage take its dimensions from the bitmap's pixel size.
-            coverImg.Image = new NSImage(model.Bitmap.ToSKImage().ToCGImage(), CGSize.Empty);
+            coverImg.Image = NSImage.ImageNamed(model.LandscapeImagePath);
             lbl1.AttributedStringValue = new NSAttributedString(model.Title);
             lbl2.AttributedStringValue = new NSAttributedString(model.Description);
 

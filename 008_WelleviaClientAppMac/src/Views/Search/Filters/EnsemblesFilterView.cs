@@ -2,7 +2,6 @@ using System;
 using AppKit;
 using Foundation;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
-using MvvmCross.Platforms.Mac.Views.Presenters.Attributes;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -46,7 +45,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         {
             ActiveFilterCount = 0;
 
-            lblGroup.StringValue = Wellevia.ClientApp.Core.Localisation.LocalisationSets.FiltersDisplayEnsembles;
+            lblGroup.StringValue = Wellevia.ClientApp.Core.Resources.AppResource.FilterSelector_Ensembles;
         }
 
         private void SetupBindings()
@@ -57,22 +56,22 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             // before this binding is made.
             b.Bind(tblView.DataSource)
                 .For("ItemsSource")
-                .To(v => v.Results);
+                .To(v => v.Items);
 
             b.Bind(btnReset)
                 .For("Activated")
-                .To(v => v.ResetCommand);
+                .To(v => v.ResetEnsemblesCommand);
 
             // The count label text and the visibility setter above both follow the same
             // ActiveFilterCount on the view model.
             b.Bind(lblGroupCount)
                 .For(v => v.StringValue)
-                .To(v => v.ActiveFilterCount)
+                .To(v => v.SelectedEnsemblesCount)
                 .WithConversion("NumberToString");
 
             b.Bind(this)
                 .For(nameof(ActiveFilterCount))
-                .To(v => v.ActiveFilterCount);
+                .To(v => v.SelectedEnsemblesCount);
 
             b.Apply();
         }

@@ -4,12 +4,10 @@ using System.Linq;
 using AppKit;
 using Foundation;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
-using MvvmCross.Platforms.Mac.Views.Presenters.Attributes;
+using MvvmCross.Logging;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Localisation;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.CompositionPlayer;
-using Wellevia.ClientApp.Core.ViewModels.Instructions;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -28,6 +26,10 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 
         public FilterSelectionViewModel TypedViewModel => ViewModel as FilterSelectionViewModel;
 
+        public FilterSelectionView() : base(nameof(FilterSelectionView))
+        {
+        }
+
         /// <summary>
         /// Write-only target bound to the view model's CurrentState. Every state leaves the four
         /// command views enabled; only Resettable turns on the reset button.
@@ -38,21 +40,21 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             {
                 switch (value)
                 {
-                    case FilterState.Inactive:
+                    case FilterState.Selector:
                         btnReset.Enabled = false;
                         viewCommandGroup.Enabled = true;
                         viewCommandInstrument.Enabled = true;
                         viewCommandSaveFilters.Enabled = true;
                         viewCommandViewSavedFilters.Enabled = true;
                         break;
-                    case FilterState.Active:
+                    case FilterState.Save:
                         btnReset.Enabled = false;
                         viewCommandGroup.Enabled = true;
                         viewCommandInstrument.Enabled = true;
                         viewCommandSaveFilters.Enabled = true;
                         viewCommandViewSavedFilters.Enabled = true;
                         break;
-                    case FilterState.Resettable:
+                    case FilterState.Update:
                         btnReset.Enabled = true;
                         viewCommandGroup.Enabled = true;
                         viewCommandInstrument.Enabled = true;
@@ -65,7 +67,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 
         public bool IsBtnDoneVisible
         {
-            set => ViewToolbarContext.Hidden = !value;
+            set { if (View.Window is MainWindow mainWindow) mainWindow.BtnDone.Hidden = !value; }
         }
 
         /// <summary>
@@ -76,14 +78,14 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         {
             base.ViewWillAppear();
 
-            ViewToolbar.Hidden = true;
+            if (View.Window?.Toolbar != null) View.Window.Toolbar.Visible = false;
         }
 
         public override void ViewWillDisappear()
         {
             base.ViewWillDisappear();
 
-            ViewToolbar.Hidden = false;
+            if (View.Window?.Toolbar != null) View.Window.Toolbar.Visible = true;
         }
 
         /// <summary>
@@ -93,28 +95,28 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         protected override void InitializeCustomViews()
         {
             // ReSharper disable once UseObjectOrCollectionInitializer
-            viewCommandGroup = new ViewWithCommand(boxGroup, TypedViewModel.GroupsCommand, "GROUP FILTERS".ToUpperInvariant(), ViewWithCommand.JustifiedText, Color.AppBackgroundGroups);
+            viewCommandGroup = new ViewWithCommand(boxGroup, TypedViewModel.SelectEnsembleFilter, AppResource.FilterSelector_Ensembles.ToUpperInvariant(), ViewWithCommand.JustifiedText, Colors.GrayBlue);
 
-            viewCommandInstrument = new ViewWithCommand(boxInstrument, TypedViewModel.InstrumentsCommand, "INSTRUMENT FILTERS".ToUpperInvariant(), ViewWithCommand.JustifiedText, Color.AppBackgroundInstruments);
+            viewCommandInstrument = new ViewWithCommand(boxInstrument, TypedViewModel.SelectInstrumentFilter, AppResource.FilterSelector_Instruments.ToUpperInvariant(), ViewWithCommand.JustifiedText, Colors.Heather);
             viewCommandInstrument.Group = viewCommandGroup;
 
-            viewCommandSaveFilters = new ViewWithCommand(boxGroupCount, TypedViewModel.SavedFiltersCommand, LocalisationSets.SaveThisFilter, ViewWithCommand.CenteredText, Color.AppBackgroundFilters);
+            viewCommandSaveFilters = new ViewWithCommand(boxGroupCount, TypedViewModel.SaveFilterCommand, AppResource.FilterSelector_SaveFilters, ViewWithCommand.CenteredText, Colors.GrayBackground);
             viewCommandSaveFilters.Group = viewCommandGroup;
 
-            viewCommandViewSavedFilters = new ViewWithCommand(boxInstrumentCount, TypedViewModel.ViewSavedFiltersCommand, LocalisationSets.ViewSavedFilters, ViewWithCommand.CenteredText, Color.AppBackgroundFilters);
+            viewCommandViewSavedFilters = new ViewWithCommand(boxInstrumentCount, TypedViewModel.ViewSavedFiltersCommand, AppResource.FilterSelector_ViewFilters, ViewWithCommand.CenteredText, Colors.GrayBackground);
             viewCommandViewSavedFilters.Group = viewCommandGroup;
 
             // The clear command reuses boxInstrumentCount, the same box as the view saved filters
             // command.
-            viewCommandClear = new ViewWithCommand(boxInstrumentCount, TypedViewModel.ResetCommand, LocalisationSets.ClearFilter, ViewWithCommand.CenteredText, Color.AppBackgroundFilters);
+            viewCommandClear = new ViewWithCommand(boxInstrumentCount, TypedViewModel.ClearFiltersCommand, AppResource.FilterSelector_Clear, ViewWithCommand.CenteredText, Colors.GrayBackground);
             viewCommandClear.Group = viewCommandGroup;
 
-            SetupFilterButtonText(lblGroup, "GROUP FILTERS".ToUpperInvariant());
-            SetupFilterButtonText(lblInstrument, "INSTRUMENT FILTERS".ToUpperInvariant());
+            SetupFilterButtonText(lblGroup, AppResource.FilterSelector_Ensembles.ToUpperInvariant());
+            SetupFilterButtonText(lblInstrument, AppResource.FilterSelector_Instruments.ToUpperInvariant());
 
-            SetupFilterLinkText(lblSaveFilters, LocalisationSets.SaveThisFilter);
-            SetupFilterLinkText(lblViewSavedFilters, LocalisationSets.ViewSavedFilters);
-            SetupFilterLinkText(lblClear, LocalisationSets.ClearFilter);
+            SetupFilterLinkText(lblSaveFilters, AppResource.FilterSelector_SaveFilters);
+            SetupFilterLinkText(lblViewSavedFilters, AppResource.FilterSelector_ViewFilters);
+            SetupFilterLinkText(lblClear, AppResource.FilterSelector_Clear);
 
             // Also shows the toolbar context view through IsBtnDoneVisible.
             IsBtnDoneVisible = true;
@@ -133,10 +135,6 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 
         protected override void InitializeBindings()
         {
-            // Both results are thrown away; these calls change no state that this view reads.
-            LocalisationSets.LocalisedTextFor(LocalisationSets.ViewSavedFilters).ToNSString();
-            LocalisationSets.LocalisedTextFor(LocalisationSets.NumActiveFilters).ToNSString();
-
             var b = this.CreateBindingSet<FilterSelectionView, FilterSelectionViewModel>();
 
             b.Bind(this)
@@ -147,13 +145,14 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         }
 
         /// <summary>
-        /// After the base setup, the view model is handed this view to configure the Done button.
+        /// After the base setup, the Done button is enabled only while the view model can apply a
+        /// filter.
         /// </summary>
         protected override void ConfigToolbar(MainWindow mainWindow)
         {
             base.ConfigToolbar(mainWindow);
 
-            TypedViewModel.SetToolbarButtonDone(this);
+            mainWindow.BtnDone.Enabled = TypedViewModel.CanApplyFilter;
         }
 
         /// <summary>
@@ -168,7 +167,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             }
             catch (Exception exception)
             {
-                DiagnosticLog.Warning(exception, "FIXME: Exception done handler");
+                MvxLog.Instance.Warn("Done handler failed", exception);
             }
         }
 
@@ -179,12 +178,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         private void SetupFilterButtonText(NSTextField lbl, string translation = null)
         {
             lbl.StringValue = translation ?? string.Empty;
-            lbl.TextColor = Color.LabelTextColor;
+            lbl.TextColor = Colors.DarkBlue;
         }
         private void SetupFilterLinkText(NSTextField lbl, string translation = null)
         {
             lbl.StringValue = translation ?? string.Empty;
-            lbl.TextColor = Color.LinkGreen;
+            lbl.TextColor = Colors.GreenEvsanor;
         }
 
         /// <summary>
@@ -211,6 +210,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 
         [Outlet]
         private NSBox boxGroup { get; set; }
+
+        [Outlet]
+        private NSButton btnReset { get; set; }
 
         [Outlet]
         private NSBox boxGroupCount { get; set; }

@@ -4,8 +4,7 @@ using AppKit;
 using CoreAnimation;
 using Foundation;
 using Wellevia.ClientApp.Core.ViewModels.Search;
-using Wellevia.ClientApp.Mac.Presenters;
-using Wellevia.ClientApp.Mac.Styles;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.Shared;
@@ -31,9 +30,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         {
             boxSelectionIndicator.Hidden = !ViewModel.IsSelected;
             if (rowIndex % 2 == 0)
-                viewCommand.BackgroundColor = Theme.ViewModels.SearchFilterLibraryGroups.TableBackgroundEven.ToNSColor();
+                viewCommand.Layer.BackgroundColor = Colors.WhiteColor.CGColor;
             else
-                viewCommand.BackgroundColor = Theme.ViewModels.SearchFilterLibraryGroups.TableBackgroundOdd.ToNSColor();
+                viewCommand.Layer.BackgroundColor = Colors.RowAlternate.CGColor;
         }
         #endregion
 
@@ -47,7 +46,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                 NSTrackingAreaOptions.MouseEnteredAndExited | NSTrackingAreaOptions.ActiveInKeyWindow|NSTrackingAreaOptions.InVisibleRect,
                 this, null);
             this.AddTrackingArea(trackingArea);
-            boxSelectionIndicator.Layer.BackgroundColor = ViewModel.Color.ToCGColor();
+            boxSelectionIndicator.Layer.BackgroundColor = Colors.AccentColor.CGColor;
             // Each call to setup adds another click recognizer; there is no initialization guard
             // here.
             viewCommand.AddGestureRecognizer(new NSClickGestureRecognizer((r) => OnCommandViewClicked()));

@@ -5,8 +5,8 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using Wellevia.ClientApp.Core.ViewModels.Search;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.Controls.Fonts;
 
 namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 {
@@ -16,7 +16,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         {
             // Odd rows get the full alert background colour; even rows get the same colour with
             // alpha set to -0.05 (0% - 0.05f is 0 - 0.05).
-            View.Layer.BackgroundColor = rowIndex % 2 == 1 ? ApplicationService.Instance.AppColored.AlertBackgroundColor.CGColor : ApplicationService.Instance.AppColored.AlertBackgroundColor.ColorWithAlphaComponent(0% - 0.05f).CGColor;
+            Layer.BackgroundColor = rowIndex % 2 == 1 ? Colors.GrayBackground.CGColor : Colors.GrayBackground.ColorWithAlphaComponent(0% - 0.05f).CGColor;
         }
 
         /// <summary>
@@ -33,13 +33,13 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                     this.btnDelete.Hidden = false;
                     this.btnIncrement.Hidden = false;
                     this.viewCountControl.Hidden = false; 
-                    this.lblCount.StringValue = Entity.AppliedFilter.ToString();
+                    this.lblCount.StringValue = ViewModel.Count.ToString();
                 }
                 else
                 {
-                    // Only the deselect branch checks for a null Entity; selecting while Entity is
+                    // Only the deselect branch checks for a null ViewModel; selecting while it is
                     // null throws at the count text below.
-                    if (Entity == null) return;
+                    if (ViewModel == null) return;
                     this.btnDecrement.Hidden = true;
                     this.btnDelete.Hidden = true;
                     this.btnIncrement.Hidden = true;
@@ -52,43 +52,43 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 
         protected override void SetupCellView()
         {
-            View.Layer.BackgroundColor = ApplicationService.Instance.AppColored.AlertBackgroundColor.CGColor;
-            this.btnDecrement.Image = ApplicationService.Instance.AppImages.ImageMinus;
-            this.btnDelete.Image = ApplicationService.Instance.AppImages.ImageDegree;
-            this.btnIncrement.Image = ApplicationService.Instance.AppImages.ImagePlus;
+            Layer.BackgroundColor = Colors.GrayBackground.CGColor;
+            this.btnDecrement.Image = NSImage.ImageNamed("Minus");
+            this.btnDelete.Image = NSImage.ImageNamed(ButtonIcons.Cross);
+            this.btnIncrement.Image = NSImage.ImageNamed(ButtonIcons.Plus);
             base.SetupCellView();
 
             this.boxBtnAdd.Layer.Hidden = true;
 
-            if (Entity == null) return;
+            if (ViewModel == null) return;
             
             // With no applied filters there is nothing to remove, so decrement starts disabled.
-            if(Entity.AppliedFilters.Count == 0)
+            if(ViewModel.Count == 0)
                 this.btnDecrement.Enabled = false;
         }
 
         protected override void SetBindings()
         {
-            // Every handler below reads Entity, so nothing is wired while it is null.
-            if (Entity == null) return;
+            // Every handler below reads ViewModel, so nothing is wired while it is null.
+            if (ViewModel == null) return;
 
-            SetTextWithRange(lbl.StringValue);
+            lbl.StringValue = ViewModel.Name;
             
             // Each call to SetBindings adds another handler; a reused cell runs all of them on
             // every change.
-            Entity.PropertyChanged += (AppliedFilters, args) => 
+            ViewModel.PropertyChanged += (sender, args) => 
             {
-                if (args.PropertyName != nameof(Entity.AppliedFilters)) return;
-                this.btnDecrement.Enabled = this.Entity.AppliedFilters.Count > 0;
-                this.lblCount.StringValue = Entity.AppliedFilter.ToString();
+                if (args.PropertyName != nameof(InstrumentFilterItem.Count)) return;
+                this.btnDecrement.Enabled = ViewModel.Count > 0;
+                this.lblCount.StringValue = ViewModel.Count.ToString();
                 var isSelection = true;
                 // A row stays in selection mode only while it is neither marked selected nor has
                 // any filter applied.
-                if(Entity.Selected == true ||  Entity.AppliedFilter > 0) isSelection = false;
+                if(ViewModel.IsSelected ||  ViewModel.Count > 0) isSelection = false;
 
                 // The two branches set the same flag in a different order: here viewSelectable
                 // runs first and IsSelected = false comes last, so the controls end hidden.
-                if (!this.isEnabled)
+                if (!this.viewCommand.Enabled)
                 {
                     btnDecrement.AlignmentRectInsets = new NSEdgeInsets(0, 0, 0, 0);
                     btnDelete.AlignmentRectInsets = new NSEdgeInsets(0, 0, 0, 0);
@@ -97,8 +97,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                     // click anywhere on the row is caught.
                     var skeyFrame = (TableHost as NSView).Frame;
 
-                    View.Frame = new CGRect(View.Frame.Location, new CGSize(skeyFrame.Width, View.Frame.Height));
-                    viewCommand.Frame = new CGRect(View.Frame.Location, new CGSize(skeyFrame.Width, View.Frame.Height));
+                    Frame = new CGRect(Frame.Location, new CGSize(skeyFrame.Width, Frame.Height));
+                    viewCommand.Frame = new CGRect(Frame.Location, new CGSize(skeyFrame.Width, Frame.Height));
                     ((CustomControls.ViewWithCommand)viewCommand).Callback = (obj) =>
                     {
 
@@ -117,32 +117,22 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                 }
                 // A selected entity always shows its count controls; otherwise it follows
                 // isSelection.
-                this.IsSelected = Entity.Selected == true ? true : isSelection;
-                AlterBackgroundColor(Entity.Index);
+                this.IsSelected = ViewModel.IsSelected ? true : isSelection;
+                AlterBackgroundColor(TableHost?.RowForView(this) ?? 0);
             };
 
             btnDecrement.Activated += (sender, e) => 
             {
-                // Decrement removes the last applied filter; with none there is no-op.
-                var lastItem = Entity.AppliedFilters.LastOrDefault();
-                if(lastItem != null) Entity.AppliedFilters.Remove(lastItem);
+                // Decrement lowers the count; at zero it is a no-op.
+                ViewModel.DecreaseCountCommand.Execute(null);
             };
             
             btnDelete.Activated += (sender, e) => 
             {
-                this.Entity.Clear();
+                ViewModel.ResetCountCommand.Execute(null);
             };
             
-            // Increment adds a null entry, so the count changes while the list holds no real
-            // filter.
-            btnIncrement.Activated += (sender, e) => Entity.AppliedFilters.Add(null);
-            
-            Entity.AppliedFilters.CollectionChanged += (sender, e) =>
-            {
-                // Keeps the count label current for list changes that raise no AppliedFilters
-                // property change.
-                this.lblCount.StringValue = Entity.AppliedFilter.ToString();
-            };
+            btnIncrement.Activated += (sender, e) => ViewModel.IncreaseCountCommand.Execute(null);
 
             void viewSelectable(bool isSelection)
             {
@@ -153,12 +143,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                 btnDelete.AlignmentRectInsets = new NSEdgeInsets(30, 0, 0, 30);
                 btnIncrement.AlignmentRectInsets = new NSEdgeInsets(30, 0, 0, 30);
 
-                Entity.Selected = isSelection;
+                ViewModel.IsSelected = isSelection;
 
 
                 var skeyFrame = (TableHost as NSView).Frame;
-                View.Frame = new CGRect(View.Frame.Location, new CGSize(skeyFrame.Width, View.Frame.Height));
-                viewCommand.Frame = new CGRect(View.Frame.Location, new CGSize(skeyFrame.Width, View.Frame.Height));
+                Frame = new CGRect(Frame.Location, new CGSize(skeyFrame.Width, Frame.Height));
+                viewCommand.Frame = new CGRect(Frame.Location, new CGSize(skeyFrame.Width, Frame.Height));
 
                 this.IsSelected = isSelection;
 

@@ -6,7 +6,6 @@ using Foundation;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using wellevia.Resources;
 
 namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 {
@@ -33,6 +32,18 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 
         protected internal InstrumentFilterItemView(IntPtr handle) : base(handle)
         {
+        }
+
+        /// <summary>
+        /// A tag view for the item, with its name and count labels side by side.
+        /// </summary>
+        public static InstrumentFilterItemView Create(InstrumentFilterItem model)
+        {
+            var view = new InstrumentFilterItemView { lblInstrument = new NSTextField(), lblCount = new NSTextField() };
+            view.AddSubview(view.lblInstrument);
+            view.AddSubview(view.lblCount);
+            view.Model = model;
+            return view;
         }
 
         public NSTextField LblInstrument => lblInstrument;

@@ -5,17 +5,19 @@ using System.Threading.Tasks;
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Mac.Binding.Views;
 using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Navigation;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Services;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.Popups;
-using wellevia.Resources;
 using static AppKit.NSBox;
 using static AppKit.NSButton;
 
@@ -62,8 +64,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         public override void ViewWillAppear()
         {
             base.ViewWillAppear();
-            View.Window.Title = Localized.Search;
-            View.Window.BackgroundColor = ColorConstants.LightGray;
+            View.Window.Title = AppResource.Search;
+            View.Window.BackgroundColor = Colors.GrayBackground;
             View.Window.Appearance = NSAppearance.GetAppearance(NSAppearance.NameAqua);
         }
 
@@ -71,15 +73,15 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         public override void ViewWillDisappear()
         {
             base.ViewWillDisappear();
-            txtFldSearch.CancelSearchFocusHandler();
+            txtFldSearch.FocusReceiving = null;
         }
 
         private void SetupView()
         {
             SearchFieldUtil.Setup(boxSearchFieldUnderline);
-            txtFldSearch.FocusReceivingdHandler = SearchFieldFocusReceivingdHandler;
-            txtFldSearch.EditingBeganHandler = SearchFieldEditingBeganHandler;
-            txtFldSearch.EditingEndedHandler = SearchFieldEditingEndedHandler;
+            txtFldSearch.FocusReceiving = SearchFieldFocusReceivingdHandler;
+            txtFldSearch.EditingBegan += SearchFieldEditingBeganHandler;
+            txtFldSearch.EditingEnded += SearchFieldEditingEndedHandler;
             btnCancelSearch.Hidden = true;
         }
 
@@ -87,23 +89,24 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         {
             if (TypedViewModel == null) return;
             var set = this.CreateBindingSet<InstrumentsFilterView, InstrumentsFilterViewModel>();
-            set.Bind(txtFldSearch).To(vm => vm.SearchKey);
-            set.Bind(tblView).For(v => v.BindItemsSource(true, true)).To(vm => vm.Instruments);
+            var instrumentsSource = new MvxTableViewSource(tblView);
+            tblView.Source = instrumentsSource;
+            set.Bind(txtFldSearch).To(vm => vm.SearchTerm);
+            set.Bind(instrumentsSource).For(v => v.ItemsSource).To(vm => vm.Items);
             // Both ActiveFilterCount and the lblGroupCount binding drive lblGroupCount.Hidden from
             // the same count; whichever runs last wins.
-            set.Bind(this).For(v => v.ActiveFilterCount).To(vm => vm.ActiveFilteringCount).WithConversion("Count");
-            set.Bind(this).For(v => v.SelectedItems).To(vm => vm.SelectedItems);
-            set.Bind(lblGroupCount).For(v => v.Hidden).To(vm => vm.ActiveFilteringCount).WithConversion("CountInverted");
-            set.Bind(btnReset).For(v => v.BindCommand()).To(vm => vm.ResetSelectedFiltersCommand);
-            set.Bind(btnReset).For(v => v.Hidden).To(vm => vm.OnlySavedFilterOrNoFilterSelected);
-            set.Bind(txtFldSearch.FocusStatusIcon).For(v => v.BindOnSearchFocusStatusMsg(txtFldSearch, null)).To(vm => vm);
+            set.Bind(this).For(nameof(ActiveFilterCount)).To(vm => vm.SelectedInstrumentsCount);
+            set.Bind(this).For(nameof(SelectedItems)).To(vm => vm.SelectedItems);
+            set.Bind(lblGroupCount).For(v => v.StringValue).To(vm => vm.SelectedInstrumentsCount);
+            set.Bind(btnReset).For("Activated").To(vm => vm.ResetInstrumentsCommand);
+            set.Bind(btnReset).For("Visible").To(vm => vm.IsResetAvailable);
             set.Apply();
         }
 
         private void SearchFieldFocusReceivingdHandler(object sender)
         {
             var editingEventsTextField = (sender as TextFieldExtendedEvents);
-            TypedViewModel.SearchTerm = editingEventsTextField.SearchText;
+            TypedViewModel.SearchTerm = editingEventsTextField.StringValue;
             SearchFieldUtil.ChangeUnderlineToIndicatePointerEntered(boxSearchFieldUnderline);
         }
 
@@ -121,7 +124,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                     txtFldSearch.SelectText(this);
                     SearchFieldUtil.ChangeUnderlineToDefault(boxSearchFieldUnderline);
                     btnCancelSearch.Hidden = false;
-                    lblInstrument.StringValue = Localized.Instruments;
+                    lblInstrument.StringValue = AppResource.Instruments;
                 });
             });
         }
@@ -136,24 +139,24 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             {
                 btnCancelSearch.Hidden = true;
                 //if the user was not activated the search fields, show all the instruments 
-                if (TypedViewModel.Instruments.Count == 0 && ((AppDelegate)NSApplication.SharedApplication.Delegate).ActiveWindow != null)
+                if (TypedViewModel.Items.Count == 0 && NSApplication.SharedApplication.KeyWindow != null)
                 {
-                    TypedViewModel.FilterByToken(null);
+                    TypedViewModel.ClearSearchCommand.Execute(null);
                 }
             }
 
-            if (TypedViewModel.Instruments.Count > 0)
+            if (TypedViewModel.Items.Count > 0)
             {
                 // With no instrument tags the label stays plain; otherwise "{x}" in the localized
                 // text becomes the result count, e.g. 3 results give "Instruments: " plus the
                 // lowered text with 3 in it.
-                lblInstrument.StringValue = TypedViewModel.InstrumentTagsCount == 0
-                ? Localized.Instruments
-                : Localized.Instruments + ": " + Localized.InstrumentsLabelAmongResults.ToLower().Replace("{x}", TypedViewModel.Instruments.Count.ToString());
+                lblInstrument.StringValue = TypedViewModel.SelectedInstrumentsCount == 0
+                ? AppResource.Instruments
+                : AppResource.Instruments + ": " + TypedViewModel.Items.Count.ToString();
             }
             else
             {
-                lblInstrument.StringValue = Localized.InstrumentsLabelNoInstrumentAmongResults;
+                lblInstrument.StringValue = AppResource.Search_NoResult_Title;
             }
             SearchFieldUtil.ChangeUnderlineToDefault(boxSearchFieldUnderline);
         }
@@ -166,7 +169,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             {
                 // The container's visibility follows the view model's count at the time this runs,
                 // not the event's own items.
-                selectedInstrumentsContainer.Hidden = TypedViewModel.ActiveFilteringCount == 0;
+                selectedInstrumentsContainer.Hidden = TypedViewModel.SelectedInstrumentsCount == 0;
                 switch (e.Action)
                 {
                     case NotifyCollectionChangedAction.Add:

@@ -11,6 +11,10 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
     {
         public NewFilterViewModel TypedViewModel => ViewModel as NewFilterViewModel;
 
+        public NewFilterView() : base(nameof(NewFilterView))
+        {
+        }
+
         /// <summary>
         /// Write-only binding target: a save button with no border means the name cannot be saved
         /// yet.
@@ -34,29 +38,29 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         public override void ViewWillDisappear()
         {
             base.ViewWillDisappear();
-            txtFld.CancelSearchFocusHandler();
+            txtFld.FocusReceiving = null;
         }
 
         protected override void InitializeCustomViews()
         {
             // The save view runs the view model's command directly, so the save rule rests on the
             // view model, not on the border shown here.
-            viewCommandSave.Command = new Command(() => TypedViewModel.SaveCommand.Execute());
+            viewCommandSave.Command = TypedViewModel.SaveFilterCommand;
             SearchFieldUtil.Setup(boxTxtFldUnderline);
-            txtFld.FocusReceivingdHandler = SearchFieldFocusReceivingdHandler;
-            txtFld.EditingBeganHandler = SearchFieldEditingBeganHandler;
-            txtFld.EditingEndedHandler = SearchFieldEditingEndedHandler;
+            txtFld.FocusReceiving = SearchFieldFocusReceivingdHandler;
+            txtFld.EditingBegan += SearchFieldEditingBeganHandler;
+            txtFld.EditingEnded += SearchFieldEditingEndedHandler;
         }
 
         protected override void InitializeBindings()
         {
             var set = this.CreateBindingSet<NewFilterView, NewFilterViewModel>();
-            set.Bind(this).For(v => v.CanSaveFilter).To(vm => vm.CanSaveSearchFilter);
-            set.Bind(txtFld).To(vm => vm.NewFilterName);
+            set.Bind(this).For(nameof(CanSaveFilter)).To(vm => vm.CanSaveFilter);
+            set.Bind(txtFld).To(vm => vm.TitleString);
             // The message stays hidden while the name is valid, so it is shown only for an invalid
             // name.
-            set.Bind(validationLabel).For(v => v.Hidden).To(vm => vm.IsValidName);
-            set.Bind(validationLabel).For(v => v.StringValue).To(vm => vm.ValidationMessage);
+            set.Bind(validationLabel).For(v => v.Hidden).ToExpression(vm => string.IsNullOrWhiteSpace(vm.TitleValidationMessage));
+            set.Bind(validationLabel).For(v => v.StringValue).To(vm => vm.TitleValidationMessage);
             set.Apply();
         }
 
@@ -65,7 +69,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         {
             var editingEventsTextField = (sender as TextFieldExtendedEvents);
             // Taking focus copies the field's search text into the name before any edit.
-            TypedViewModel.NewFilterName = editingEventsTextField.SearchText;
+            TypedViewModel.TitleString = editingEventsTextField.StringValue;
             SearchFieldUtil.ChangeUnderlineToIndicatePointerEntered(boxTxtFldUnderline);
         }
 
@@ -83,7 +87,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         {
             // Ending an edit writes the final field text back even though the field is also bound
             // to NewFilterName.
-            TypedViewModel.NewFilterName = ((TextFieldExtendedEvents)sender).StringValue;           
+            TypedViewModel.TitleString = ((TextFieldExtendedEvents)sender).StringValue;           
             SearchFieldUtil.ChangeUnderlineToDefault(boxTxtFldUnderline);
         }
     }

@@ -3,8 +3,8 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using Wellevia.ClientApp.Core.ViewModels.Search;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.Controls.Fonts;
 
 namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 {
@@ -14,18 +14,18 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         {
             // Same striping as the instrument rows: odd rows are opaque, even rows use alpha
             // -0.05.
-            View.Layer.BackgroundColor = rowIndex % 2 == 1 ? ApplicationService.Instance.AppColored.AlertBackgroundColor.CGColor : ApplicationService.Instance.AppColored.AlertBackgroundColor.ColorWithAlphaComponent(0% - 0.05f).CGColor;
+            Layer.BackgroundColor = rowIndex % 2 == 1 ? Colors.GrayBackground.CGColor : Colors.GrayBackground.ColorWithAlphaComponent(0% - 0.05f).CGColor;
         }
 
         protected override void SetupCellView()
         {
-            View.Layer.BackgroundColor = ApplicationService.Instance.AppColored.AlertBackgroundColor.CGColor;
+            Layer.BackgroundColor = Colors.GrayBackground.CGColor;
             base.SetupCellView();
         }
 
         protected override void SetBindings()
         {
-          SetTextWithRange(lblTitle.StringValue);
+          lblTitle.StringValue = ViewModel?.Name ?? string.Empty;
           lblTime.Hidden = true;
 
           // Without a host table there is no width to copy, so the click area and its callback are
@@ -34,14 +34,14 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 
           var skeyFrame = (TableHost as NSView).Frame;
 
-          View.Frame = new CGRect(View.Frame.Location, new CGSize(skeyFrame.Width, View.Frame.Height));
-          viewCommand.Frame = new CGRect(View.Frame.Location, new CGSize(skeyFrame.Width, View.Frame.Height));
+          Frame = new CGRect(Frame.Location, new CGSize(skeyFrame.Width, Frame.Height));
+          viewCommand.Frame = new CGRect(Frame.Location, new CGSize(skeyFrame.Width, Frame.Height));
 
           ((CustomControls.ViewWithCommand)viewCommand).Callback = (obj) =>
           {
               // Clicking the row loads this filter and shows its delete button in place of the
               // time label.
-              this.Entity.Load(this.Entity);
+              ViewModel.SelectCommand.Execute(null);
               btnDelete.Hidden = false;
               lblTime.Hidden = true;
 
@@ -50,7 +50,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
           // more than once.
           btnDelete.Activated += (sender, e) =>
           {
-              Entity.Remove(Entity);
+              ViewModel.DeleteCommand.Execute(null);
               btnDelete.Hidden = true;
               lblTime.Hidden = false;
           };

@@ -2,14 +2,18 @@ using System;
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Mac.Binding.Views;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.ViewModels.Main;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 
 namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 {
     public partial class SavedFiltersView : BaseViewController
     {
+        public SavedFiltersView() : base(nameof(SavedFiltersView))
+        {
+        }
+
         protected override void InitializeCustomViews()
         {
         }
@@ -21,10 +25,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             if (ViewModel is SavedFiltersViewModel viewModel)
             {
                 var set = this.CreateBindingSet<SavedFiltersView, SavedFiltersViewModel>();
+                var filtersSource = new MvxTableViewSource(tblView);
+                tblView.Source = filtersSource;
 
                 // The empty-list label is hidden once the list has at least one filter.
-                set.Bind(emptyListLabel).For(v => v.Hidden).To(vm => vm.Filters.Count).WithConversion("CountInverted");
-                set.Bind(tblView).For(v => v.BindItemsSource()).To(vm => vm.Filters);
+                set.Bind(emptyListLabel).For(v => v.Hidden).To(vm => vm.AnyFiltersSaved);
+                set.Bind(filtersSource).For(v => v.ItemsSource).To(vm => vm.Items);
                 set.Apply();
             }
         }

@@ -2,15 +2,12 @@ using System;
 using System.Runtime.CompilerServices;
 using AppKit;
 using Foundation;
+using MvvmCross.Commands;
 using FFImageLoading;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Mac.Presenters;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.TableSources.CollectionSources;
-using Wellevia.ClientApp.Mac.TableSources.DataSources;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.WindowController.Flyouts.Internal;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
@@ -28,14 +25,14 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             // The collection view's delegate is assumed to be an
             // EventHandlerContentListingCollectionSource; any other delegate makes the cast null
             // and the next line throws.
-            var collectionSource = collectionView.Delegate as EventHandlerContentListingCollectionSource;
+            var collectionSource = collectionView.EnclosingScrollView as BaseScrollViewWithPaging;
             // Unsubscribing first keeps a reused cell from attaching the same handler twice when
             // bindings are set again.
             collectionSource.Scrolled -= ScrollView_Scrolled;
             collectionSource.Scrolled += ScrollView_Scrolled;
 
-            btnNext.Command = ViewModel.NextCommand;
-            btnPrev.Command = ViewModel.PrevCommand;
+            btnNext.Command = new MvxCommand(() => collectionSource.ScrollPageForward());
+            btnPrev.Command = new MvxCommand(() => collectionSource.ScrollPageBackward());
         }
 
         /// <summary>

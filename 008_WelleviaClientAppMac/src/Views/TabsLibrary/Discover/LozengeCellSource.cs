@@ -2,14 +2,9 @@ using System.Runtime.CompilerServices;
 
 using Foundation;
 using Wellevia.ClientApp.Core;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Model;
-using Wellevia.ClientApp.Core.Model.Db;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer;
 using Wellevia.ClientApp.Mac.TableSources;
-using Wellevia.ClientApp.Mac.ViewControllers.ScoreViewer;
 using AppKit;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
@@ -23,6 +18,10 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
         #region Private Variables
         private readonly IDefaultImagesProvider _defaultImagesProvider;
         #endregion
+
+		public LozengeCellSource(NSCollectionView collectionView, System.Collections.IEnumerable items = null) : base(collectionView, null, items)
+		{
+		}
 
 		/// <summary>
 		/// Leaves the view as the nib laid it out, because nothing is bound from the model here.

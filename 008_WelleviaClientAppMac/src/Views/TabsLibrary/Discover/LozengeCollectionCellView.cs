@@ -6,26 +6,15 @@ using CoreGraphics;
 
 using AppKit;
 using Wellevia.ClientApp.Core;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Localization;
-using Wellevia.ClientApp.Core.Model;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer;
 using Wellevia.ClientApp.Mac.Constants;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Services;
-using Wellevia.ClientApp.Mac.Services.Actions;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utilities;
-using Wellevia.ClientApp.Mac.Utilities.Extensions;
-using Wellevia.ClientApp.Mac.Utilities.Helpers;
-using Wellevia.ClientApp.Mac.ViewControllers.ScoreViewer;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.CustomControls.Colors;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ViewOptions;
 using ObjCRuntime;
 using FFImageLoading.Transformations;
 

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Core.Model;
-using Wellevia.ClientApp.Core.Model.Enum;
 using Wellevia.ClientApp.Mac.TableSources;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover

@@ -5,26 +5,15 @@ using System.Runtime.CompilerServices;
 using CoreAnimation;
 using CoreFoundation;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Model;
-using Wellevia.ClientApp.Core.Model.Enum;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac.Constants;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utilities;
-using Wellevia.ClientApp.Mac.Utilities.Extensions;
-using Wellevia.ClientApp.Mac.Utilities.Helpers;
 using Wellevia.ClientApp.Mac.Views.Base;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ViewOptions;
-using Wellevia.Shared.Resources;
 using ObjCRuntime;
-using Wellevia.ClientApp.Core.ViewModels.ContentItems;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Core.Model.Db;
-using Wellevia.ClientApp.Core.ViewModels.ScoresData;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 {
@@ -69,9 +58,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetupView(ContentItemViewModel model)
 		{
-			// Each step is null-guarded, so a null model or title leaves the cover label set up
-			// with null. The title is uppercased after localization.
-			_lblCoverTitle.SetupView(model?.Title?.LocalizedLabel()?.ToUpper());
+			// Each step is null-guarded, so a null model or title leaves the cover label empty.
+			// The title is uppercased.
+			_lblCoverTitle.StringValue = model?.Title?.ToUpper() ?? string.Empty;
 
 		    // A zero radius gives square cover corners. Set it on every bind, because a reused
 		    // cell may carry a radius from an earlier use.

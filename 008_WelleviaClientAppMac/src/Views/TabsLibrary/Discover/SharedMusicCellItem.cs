@@ -4,9 +4,7 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Model.Db;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover

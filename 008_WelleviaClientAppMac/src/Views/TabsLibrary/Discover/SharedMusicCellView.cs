@@ -5,9 +5,7 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Model.Db;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -52,8 +50,8 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		public void SetupView(ContentItemViewModel model)
 		{
 			// Unlike the playlist cell, this one does not guard model, so a null model throws
-			// here. A null Title still yields a null label text.
-			_lblCoverTitle.SetupView(model.Title?.LocalizedLabel()?.ToUpper());
+			// here. A null Title gives an empty label text.
+			_lblCoverTitle.StringValue = model.Title?.ToUpper() ?? string.Empty;
 		}
 		#endregion
 

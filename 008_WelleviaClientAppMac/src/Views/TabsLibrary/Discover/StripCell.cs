@@ -8,7 +8,6 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.TableSources.Collections;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -23,6 +22,25 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
     {
         protected override void SetBindings()
         {
+            BindControl(lbl, vm => vm.Title);
+            BindControl(lblViewAll, vm => vm.ViewAllCommand);
+
+            // The strip's items fill the collection view.
+            var set = this.CreateBindingSet<StripCell, ContentStripViewModel>();
+            set.Bind(this).For(nameof(Items)).To(vm => vm.StripItems);
+            set.Apply();
+        }
+
+        /// <summary>
+        /// Write-only: each set gives the collection view a source over the new items.
+        /// </summary>
+        public System.Collections.IEnumerable Items
+        {
+            set
+            {
+                collectionView.DataSource = new StripCellSource(collectionView, value);
+                collectionView.ReloadData();
+            }
         }
 
         void ScrollView_Scrolled(object sender, ScrollPosition[] e)

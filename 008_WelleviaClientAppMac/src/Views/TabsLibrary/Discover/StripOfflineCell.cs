@@ -1,12 +1,9 @@
 using Foundation;
 using AppKit;
-using Wellevia.ClientApp.Mac.Presenters;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Navigation;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Styles;
-using Wellevia.ClientApp.ViewModels.Contracts;
 using Wellevia.ClientApp.Core.Services;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover

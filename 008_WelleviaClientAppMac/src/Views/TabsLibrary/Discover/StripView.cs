@@ -2,17 +2,12 @@ using System;
 using System.Collections;
 using System.Windows.Input;
 using AppKit;
-using Wellevia.ClientApp.Core.Message;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Score;
-using Wellevia.ClientApp.Core.ViewModels.Setlist;
-using Wellevia.ClientApp.Mac.TableSources.CellLayouts;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Resources;
 using MvvmCross.Commands;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
@@ -71,7 +66,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             {
                 // Each assignment builds a new source and layout, so a previous list is dropped
                 // rather than merged.
-                _stripSource = new StripCellSource(value, new StripCellLayout());
+                _stripSource = new StripCellSource(collectionView, value);
                 // The collection view reads items only through this source; assigning ItemsSource
                 // before the nib outlets exist would throw.
                 collectionView.DataSource = _stripSource;
@@ -88,7 +83,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 
             // The strip scrolls sideways only: horizontal bounce is allowed and vertical bounce is
             // turned off.
-            var scrScroll = new ScrollView(collectionView, false);
+            var scrScroll = new StripHorizontalScroll { DocumentView = collectionView };
             scrScroll.HorizontalScrollElasticity = NSScrollElasticity.Allowed;
             scrScroll.VerticalScrollElasticity = NSScrollElasticity.None;
 
@@ -96,8 +91,8 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 
             // A freshly shown strip starts at its left edge, so only the next button is enabled
             // until a scroll event reports otherwise.
-            btnPrev.IsEnabled = false;
-            btnNext.IsEnabled = true;
+            btnPrev.Enabled = false;
+            btnNext.Enabled = true;
         }
 
         /// <summary>
@@ -109,10 +104,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             if (e == null || e.Length == 0)
                 return;
 
-            // At position 0 previous is disabled; at MaxPosition next is disabled, so a strip that
-            // fits entirely leaves both off.
-            btnPrev.IsEnabled = e[0].PositionS32 > 0;
-            btnNext.IsEnabled = e[0].PositionS32 < e[0].MaxPosition;
+            // At the start previous is disabled; at the end next is disabled.
+            btnPrev.Enabled = e[0] != ScrollPosition.Start;
+            btnNext.Enabled = e[0] != ScrollPosition.End;
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Resources;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 {

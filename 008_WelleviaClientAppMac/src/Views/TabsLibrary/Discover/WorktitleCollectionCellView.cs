@@ -5,31 +5,18 @@ using System.Runtime.CompilerServices;
 using CoreAnimation;
 using CoreFoundation;
 using Wellevia.ClientApp.Core;
-using Wellevia.ClientApp.Core.Helpers;
 using Wellevia.ClientApp.Core.Infrastructure;
-using Wellevia.ClientApp.Core.Localization;
-using Wellevia.ClientApp.Core.Model;
-using Wellevia.ClientApp.Core.Model.Enum;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.ScoreViewer;
 using Wellevia.ClientApp.Core.ViewModels.Search;
-using Wellevia.ClientApp.Mac.Api;
 using Wellevia.ClientApp.Mac.Constants;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
-using Wellevia.ClientApp.Mac.Utilities;
-using Wellevia.ClientApp.Mac.Utilities.Extensions;
-using Wellevia.ClientApp.Mac.Utilities.Helpers;
 using Wellevia.ClientApp.Mac.Views.Base;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ViewOptions;
-using Wellevia.Shared.Resources;
 using ObjCRuntime;
-using Wellevia.ClientApp.Core.ViewModels.ContentItems;
 using System.Linq;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Core.Model.Db;
-using Wellevia.ClientApp.Core.ViewModels.ScoresData;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 {
@@ -80,7 +67,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 
             // Rounds only the first two corners flagged true, at a 20 pt radius, giving the cover
             // its tile shape. The other two stay square.
-            _coverContainer.SetupRoundCornersForParent(true, true, false, false, 20.0f);
+            _coverContainer.SetCornerRadius(20.0f, CACornerMask.MinXMaxYCorner | CACornerMask.MaxXMaxYCorner);
 
 			#endregion
         }
@@ -93,20 +80,19 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		void SetInstrumentImage(NSImageView imageView, ContentItemViewModel model, int position)
 		{
 			var image = String.Empty;
-			// When the list has only 2 entries, position 2 gives Unknown, so slot 3 shows
-			// "instrument_placeholder_3.png". Each call enumerates Instruments again.
-			var instrument = model?.Instruments == null ? Instrument.Piano : model.Instruments.Count() <= position ? Instrument.Unknown : model.Instruments.ToList()[position];
-			// The asset name is the lowercased enum name, so every Instrument value needs a
-			// matching "<name>.png" in the bundle.
-			var instrumentString = instrument.ToString().ToLower();
+			// When the list has only 2 entries, position 2 gives no icon, so slot 3 shows
+			// "instrument_placeholder_3.png".
+			var instrument = model?.InstrumentationIcons == null ? "Piano" : model.InstrumentationIcons.Count <= position ? null : model.InstrumentationIcons[position].Icon;
+			// The asset name is the lowercased icon name, so every icon needs a matching
+			// "<name>.png" in the bundle.
+			var instrumentString = instrument?.ToLower();
             // Placeholder assets are numbered from 1, while position counts from 0.
             var newPosition = position + 1;
 
             image = instrumentString + ".png";
 
-			// Unknown uses the slot placeholder whether it came from the list itself or from
-			// running past its end.
-			if (instrument == Instrument.Unknown)
+			// A missing icon uses the slot placeholder.
+			if (instrument == null)
             {
 				image = "instrument_placeholder_" + newPosition + ".png";
             }

@@ -2,10 +2,8 @@ using System;
 using AppKit;
 using Wellevia.ClientApp.Core.Converters;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Discover;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Resources;
 using CoreGraphics;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover

@@ -1,11 +1,11 @@
 using System;
 using CoreGraphics;
 using Foundation;
+using MvvmCross.Commands;
 using AppKit;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.TableSources;
-using Wellevia.Platform.Entities.Playback;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
 {
@@ -87,12 +87,12 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
 
         /// <summary>
         /// BtnAllMusic, BtnAllPlaylists and BtnAllArtists have private setters and are not assigned
-        /// here, so they must be set before this runs or OnClick is called on null.
+        /// here, so they must be set before this runs or Command is set on null.
         /// </summary>
         public void SetupView()
         {
             // --- Music constraint
-            BtnAllMusic.OnClick((b) => {
+            BtnAllMusic.Command = new MvxCommand(() => {
                 // A null rights value counts as allowed; only an explicit false blocks the click,
                 // and then nothing changes.
                 if (!NRuntimeRights.HasLegacyLibraryRights().HasValue || NRuntimeRights.HasLegacyLibraryRights().Value) {
@@ -112,8 +112,8 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
                         // height, while the other two drop to zero so only one section takes
                         // space.
                         constraintHeightMusic.Constant = lblMusic.Frame.Height;
-                        constraintHeightPlaylists.Constant = 0.0;
-                        constraintHeightArtists.Constant = 0.0;
+                        constraintHeightPlaylists.Constant = (nfloat)0.0;
+                        constraintHeightArtists.Constant = (nfloat)0.0;
                         // Only the expanded section shows its view-all container; the other two
                         // are hidden to match their zero height.
                         btnViewAllMusicContainer.Hidden = false;
@@ -127,7 +127,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
                 }
             });
             // --- Playlist constraint
-            BtnAllPlaylists.OnClick((b) => {
+            BtnAllPlaylists.Command = new MvxCommand(() => {
                 // Same rights rule as music: null or true allows the toggle, false ignores the
                 // click.
                 if (!NRuntimeRights.HasLegacyLibraryRights().HasValue || NRuntimeRights.HasLegacyLibraryRights().Value) {
@@ -143,9 +143,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
                         viewToHideLblArtists.Hidden = true;
                         viewToHideBtnMusic.Hidden = false;
                         viewToHideBtnArtists.Hidden = false;
-                        constraintHeightMusic.Constant = 0.0;
+                        constraintHeightMusic.Constant = (nfloat)0.0;
                         constraintHeightPlaylists.Constant = lblPlaylists.Frame.Height;
-                        constraintHeightArtists.Constant = 0.0;
+                        constraintHeightArtists.Constant = (nfloat)0.0;
                         btnViewAllMusicContainer.Hidden = true;
                         btnViewAllPlaylistContainer.Hidden = false;
                         btnViewAllArtistsContainer.Hidden = true;
@@ -155,7 +155,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
                 }
             });
             // --- Artist constraint
-            BtnAllArtists.OnClick((b) => {
+            BtnAllArtists.Command = new MvxCommand(() => {
                 // Same rights rule as the other sections: null or true allows the toggle, false
                 // ignores the click.
                 if (!NRuntimeRights.HasLegacyLibraryRights().HasValue || NRuntimeRights.HasLegacyLibraryRights().Value) {
@@ -171,8 +171,8 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
                         viewToHideLblPlaylists.Hidden = true;
                         viewToHideBtnMusic.Hidden = false;
                         viewToHideBtnPlaylists.Hidden = false;
-                        constraintHeightMusic.Constant = 0.0;
-                        constraintHeightPlaylists.Constant = 0.0;
+                        constraintHeightMusic.Constant = (nfloat)0.0;
+                        constraintHeightPlaylists.Constant = (nfloat)0.0;
                         constraintHeightArtists.Constant = lblArtists.Frame.Height;
                         btnViewAllMusicContainer.Hidden = true;
                         btnViewAllPlaylistContainer.Hidden = true;
@@ -361,9 +361,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
             viewToHideLblArtists.Hidden = true;
             viewToHideBtnPlaylists.Hidden = false;
             viewToHideBtnArtists.Hidden = false;
-            constraintHeightMusic.Constant = 0.0;
-            constraintHeightPlaylists.Constant = 0.0;
-            constraintHeightArtists.Constant = 0.0;
+            constraintHeightMusic.Constant = (nfloat)0.0;
+            constraintHeightPlaylists.Constant = (nfloat)0.0;
+            constraintHeightArtists.Constant = (nfloat)0.0;
             btnViewAllMusicContainer.Hidden = true;
             btnViewAllPlaylistContainer.Hidden = true;
             btnViewAllArtistsContainer.Hidden = true;
@@ -384,9 +384,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
             viewToHideLblArtists.Hidden = true;
             viewToHideBtnMusic.Hidden = false;
             viewToHideBtnArtists.Hidden = false;
-            constraintHeightMusic.Constant = 0.0;
-            constraintHeightPlaylists.Constant = 0.0;
-            constraintHeightArtists.Constant = 0.0;
+            constraintHeightMusic.Constant = (nfloat)0.0;
+            constraintHeightPlaylists.Constant = (nfloat)0.0;
+            constraintHeightArtists.Constant = (nfloat)0.0;
             btnViewAllMusicContainer.Hidden = true;
             btnViewAllPlaylistContainer.Hidden = true;
             btnViewAllArtistsContainer.Hidden = true;
@@ -407,9 +407,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
             viewToHideLblArtists.Hidden = true;
             viewToHideBtnMusic.Hidden = false;
             viewToHideBtnPlaylists.Hidden = false;
-            constraintHeightMusic.Constant = 0.0;
-            constraintHeightPlaylists.Constant = 0.0;
-            constraintHeightArtists.Constant = 0.0;
+            constraintHeightMusic.Constant = (nfloat)0.0;
+            constraintHeightPlaylists.Constant = (nfloat)0.0;
+            constraintHeightArtists.Constant = (nfloat)0.0;
             btnViewAllMusicContainer.Hidden = true;
             btnViewAllPlaylistContainer.Hidden = true;
             btnViewAllArtistsContainer.Hidden = true;

@@ -12,6 +12,16 @@ namespace Cirrious.FluentLayouts.Mac.Extensions
         public nfloat Height { set => _height = value; }
         public bool HeightToWidth { set => _heightToWidth = value; }
 
+        public AspectRation()
+        {
+        }
+
+        public AspectRation(nfloat width, nfloat height)
+        {
+            _width = width;
+            _height = height;
+        }
+
         public nfloat Multiplier
         {
             get

@@ -2,7 +2,6 @@ using AppKit;
 using CoreAnimation;
 using CoreGraphics;
 using Wellevia.ClientApp.Mac.Helpers;
-using Wellevia.Platform.Contracts.Helpers;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base
 {

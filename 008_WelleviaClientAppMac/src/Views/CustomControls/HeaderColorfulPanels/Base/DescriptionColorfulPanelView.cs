@@ -173,6 +173,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base
         }
 
         /// <summary>
+        /// A panel made in code starts with no activated buttons.
+        /// </summary>
+        private void Initialize()
+        {
+            _activatedButtons = new Dictionary<ButtonType, RoundedButton>();
+        }
+
+        /// <summary>
         /// With params, this can be called with no arguments, which passes an empty array.
         /// </summary>
         public void ActivateButtons(params ButtonType[] buttonTypes)

@@ -4,12 +4,10 @@ using Foundation;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.Platforms.Mac.Views;
-using Wellevia.ClientApp.Mac.CustomControls;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ToolbarWithCommand;
 using Wellevia.ClientApp.ScoreViewer.Constants;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 
@@ -67,7 +65,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
         {
             var vm = ViewModel as PresetSymbolsAllViewModel;
             // Uses the paginated data source, which can ask for more items as cells are set up.
-            var source = new PresetSymbolsTabWithPaginationDataSource();
+            var source = new PresetSymbolsTabWithPaginationDataSource(PresetSymbolAllCollectionView);
             PresetSymbolAllCollectionView.DataSource = source;
             // The delegate is a flow layout delegate.
             PresetSymbolAllCollectionView.Delegate = new PresetSymbolsAllTabDelegateFlowLayout();

@@ -3,12 +3,10 @@ using Foundation;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.Platforms.Mac.Views;
-using Wellevia.ClientApp.Mac.CustomControls;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ToolbarWithCommand;
 using Wellevia.ClientApp.ScoreViewer.Constants;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 
@@ -39,7 +37,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
             var vm = ViewModel as PresetSymbolsCommonViewModel;
             // The data source is also the binding target; the collection it receives from the view
             // model supplies the items.
-            var source = new PresetSymbolsTabDataSource();
+            var source = new PresetSymbolsTabDataSource(PresetSymbolCommonCollectionView);
             PresetSymbolCommonCollectionView.DataSource = source;
             PresetSymbolCommonCollectionView.ReloadData();
             // Binds the data source to the symbol collection; the view model must be a

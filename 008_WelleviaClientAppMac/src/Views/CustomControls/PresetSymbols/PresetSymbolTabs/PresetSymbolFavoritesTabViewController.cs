@@ -3,12 +3,10 @@ using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Views;
-using Wellevia.ClientApp.Mac.CustomControls;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ToolbarWithCommand;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbolTabs
@@ -32,7 +30,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
         {
             var vm = ViewModel as TabPresetSymbolsFavoritesViewModel;
             // Favourites share the paginated source and flow layout delegate of the all tab.
-            var source = new PresetSymbolsTabWithPaginationDataSource();
+            var source = new PresetSymbolsTabWithPaginationDataSource(PresetSymbolFavoritesCollectionView);
             PresetSymbolFavoritesCollectionView.DataSource = source;
             PresetSymbolFavoritesCollectionView.Delegate = new PresetSymbolsAllTabDelegateFlowLayout();
             PresetSymbolFavoritesCollectionView.ReloadData();

@@ -13,6 +13,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
     /// </summary>
     public class ColorPickerCollectionViewDataSource : BaseCollectionViewDataSource<ColorPickerItemViewModel, PresetSymbolColorPickerCellView>
     {
+        public ColorPickerCollectionViewDataSource(AppKit.NSCollectionView collectionView) : base(collectionView)
+        {
+        }
+
 
         public override void SetupView(ColorPickerItemViewModel model, PresetSymbolColorPickerCellView view)
         {

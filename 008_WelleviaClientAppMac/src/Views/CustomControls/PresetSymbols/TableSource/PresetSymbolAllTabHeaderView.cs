@@ -1,7 +1,7 @@
 using System;
 using AppKit;
+using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields;
 using Foundation;
-using Wellevia.ClientApp.Mac.CustomControls;
 using Wellevia.ClientApp.ScoreViewer.Constants;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource

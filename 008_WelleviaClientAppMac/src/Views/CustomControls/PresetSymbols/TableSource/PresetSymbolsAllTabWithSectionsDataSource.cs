@@ -9,6 +9,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
     public class PresetSymbolsAllTabWithSectionsDataSource : BaseCollectionViewDataSourceWithSectionsAndPagination<ScoreViewer.ViewModels.PresetSymbols.IPresetSymbolCollectionItemViewModel,
         PresetSymbolCellView, string, System.Collections.Generic.List<IPresetSymbolCollectionItemViewModel>>
     {
+        public PresetSymbolsAllTabWithSectionsDataSource(AppKit.NSCollectionView collectionView) : base(collectionView)
+        {
+        }
+
         /// <summary>
         /// Each cell fills itself from its item model; sections and paging are left to the base
         /// class.

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using Foundation;
-using Wellevia.ClientApp.Mac.CustomControls;
 using Wellevia.ClientApp.Mac.Controllers;
 using Wellevia.ClientApp.Mac.SimpleMessenger;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ToolbarWithCommand;
 using Wellevia.ClientApp.ScoreViewer.Constants;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 using AppKit;
@@ -18,6 +16,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
     /// </summary>
     public class PresetSymbolsTabDataSource : BaseCollectionViewDataSource<IPresetSymbolCollectionItemViewModel, PresetSymbolCellView>
     {
+        public PresetSymbolsTabDataSource(AppKit.NSCollectionView collectionView) : base(collectionView)
+        {
+        }
+
         public override void SetupView(IPresetSymbolCollectionItemViewModel model, PresetSymbolCellView view)
         {
             if (model is PresetSymbolViewModel presetVm)

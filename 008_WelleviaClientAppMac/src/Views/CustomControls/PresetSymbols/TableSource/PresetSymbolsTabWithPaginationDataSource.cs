@@ -12,6 +12,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
     /// </summary>
     public class PresetSymbolsTabWithPaginationDataSource : BaseCollectionViewDataSourceWithPagination<IPresetSymbolCollectionItemViewModel, PresetSymbolCellView>
     {
+        public PresetSymbolsTabWithPaginationDataSource(AppKit.NSCollectionView collectionView) : base(collectionView)
+        {
+        }
+
         public override void SetupView(IPresetSymbolCollectionItemViewModel model, PresetSymbolCellView view)
         {
             if (model is PresetSymbolViewModel presetVm)

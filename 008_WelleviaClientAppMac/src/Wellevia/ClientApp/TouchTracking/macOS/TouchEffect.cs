@@ -53,7 +53,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
 
         protected override void OnAttached()
         {
-            _view = Element.GetPlatformElement();
+            _view = Control ?? Container;
             // Registered before the null checks below, so failed attachments also stay in the
             // list.
             _activeEffects.Add(this);
@@ -82,7 +82,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
 
         private void Effect_AnnotationModeToggled(object sender, bool isInAnnotationsMode)
         {
-            _view.SetNeedsDisplay();
+            _view.NeedsDisplay = true;
         }
 
         protected override void OnDetached()
@@ -137,7 +137,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
                         nfloat delta = e.ScrollingDeltaY;
                         // A null view converts from window coordinates; only the vertical delta is
                         // passed on.
-                        CallMouseScroll(Element.GetPlatformElement().ConvertPointFromView(e.LocationInWindow, null).ToPoint(), (float)delta);
+                        CallMouseScroll(_view.ConvertPointFromView(e.LocationInWindow, null).ToPoint(), (float)delta);
                     }
                     break;
             }

@@ -4,7 +4,6 @@ using Foundation;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
-using Wellevia.ClientApp.Mac.ScoreViewer.TouchTracking;
 
 namespace Wellevia.ClientApp.TouchTracking.macOS
 {
@@ -24,13 +23,45 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
         /// and Released with their Pressed.
         /// </summary>
         long _mouseDownId;
-        readonly TouchEffect _touchEffect;
+        readonly ScoreViewer.TouchTracking.TouchEffect _touchEffect;
 
-        public TouchRecognizer(Element element, NSView view, TouchEffect touchEffect)
+        public TouchRecognizer(Element element, NSView view, ScoreViewer.TouchTracking.TouchEffect touchEffect)
         {
             _element = element;
             _view = view;
             _touchEffect = touchEffect;
+        }
+
+        bool _enabledBeforeForcedInteraction = true;
+
+        /// <summary>
+        /// With forceOn the recognizer is switched on and its previous state kept; without it that
+        /// previous state comes back.
+        /// </summary>
+        public void ToggleInteraction(bool forceOn = false)
+        {
+            if (forceOn)
+            {
+                _enabledBeforeForcedInteraction = Enabled;
+                Enabled = true;
+            }
+            else
+            {
+                Enabled = _enabledBeforeForcedInteraction;
+            }
+        }
+
+        /// <summary>
+        /// No touch actions are recognised while gestures are disabled, e.g. during a pinch.
+        /// </summary>
+        public void DisableGestures()
+        {
+            Enabled = false;
+        }
+
+        public void EnableGestures()
+        {
+            Enabled = true;
         }
 
         public override void MouseDown(NSEvent mouseEvent)
@@ -95,7 +126,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
 
             // Call that method
             onTouchAction(recognizer._element,
-                          new TouchActionEventArgs(id, actionType, (long)touch.ModifierFlags & macCommandModifier, isInContact, screenPointerLocation.X, screenPointerLocation.Y, touch.ClickCount));
+                          new TouchActionEventArgs(id, actionType, screenPointerLocation, isInContact, (long)touch.ModifierFlags & macCommandModifier));
         }
     }
 }

@@ -6,12 +6,9 @@ using Foundation;
 using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
-using Wellevia.ClientApp.Mac.CustomControls;
 using Wellevia.ClientApp.Mac.Extensions;
-using Wellevia.ClientApp.Mac.Presenters;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ToolbarWithCommand;
 using Wellevia.ClientApp.ScoreViewer.Constants;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.ColorPickerCell

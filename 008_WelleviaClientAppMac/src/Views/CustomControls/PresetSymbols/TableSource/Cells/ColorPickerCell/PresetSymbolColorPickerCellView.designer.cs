@@ -7,7 +7,6 @@
 using Foundation;
 using System.CodeDom.Compiler;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ToolbarWithCommand;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.ColorPickerCell
 {

@@ -6,13 +6,10 @@ using Foundation;
 using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
-using Wellevia.ClientApp.Mac.CustomControls;
 using Wellevia.ClientApp.Mac.Extensions;
-using Wellevia.ClientApp.Mac.Presenters;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ToolbarWithCommand;
 using Wellevia.ClientApp.ScoreViewer.Constants;
 using Wellevia.ClientApp.Mac.Helpers;
 using Xamarin.Forms.Platform.MacOS;
@@ -99,12 +96,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.
                 PresetBackgroundView.FillColor = _presetColor.ToNSColor();
                 PresetBackgroundView.BorderColor = _presetColor.ToNSColor();
                 // Selected symbols draw at full opacity, unselected ones at 0.3.
-                PresetSymbolDrawerView.Alpha = 1f;
+                PresetSymbolDrawerView.AlphaValue = 1f;
             } else
             {
                 PresetBackgroundView.FillColor = NSColor.FromString(ScorePageColorConstants.PresetBackgroundColor);
                 PresetBackgroundView.BorderColor = NSColor.FromString(ScorePageColorConstants.PresetBorderColor);
-                PresetSymbolDrawerView.Alpha = 0.3f;
+                PresetSymbolDrawerView.AlphaValue = 0.3f;
             }
         }
 

@@ -1,0 +1,298 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.Logging;
+using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
+using Wellevia.ClientApp.ScoreViewer.Rendering;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+
+namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
+{
+    /// <summary>
+    /// Keeps the annotation layers of the open score and the bookmarks, repeat marks and skipped
+    /// pages of its bookmark layer; they are stored with the score's instrument annotation.
+    /// </summary>
+    public class BookmarkManager : IBookmarkManager, IBookmarkManagerReset
+    {
+        private const string DefaultBookmarkLayerName = "Bookmarks";
+
+        private readonly IInstrumentAnnotationDataStore _store;
+        private readonly IMvxLog _log;
+        private readonly List<Layer> _layers = new List<Layer>();
+        private readonly Dictionary<string, List<BookMark>> _bookmarks = new Dictionary<string, List<BookMark>>();
+        private readonly Dictionary<BookMark, BookMarkDto> _bookmarkDtos = new Dictionary<BookMark, BookMarkDto>();
+        private readonly Dictionary<string, LayerDto> _layerDtos = new Dictionary<string, LayerDto>();
+        private InstrumentAnnotationDto _annotation;
+        private Layer _bookmarkLayer;
+        private bool _isDirty;
+
+        public BookmarkManager(IInstrumentAnnotationDataStore store, IMvxLog log)
+        {
+            _store = store;
+            _log = log;
+        }
+
+        public event EventHandler<PageSkipStateChangedArgs> PageSkipStateChanged;
+        public event EventHandler<BookmarkModifiedEventArgs> BookmarksModified;
+        public event EventHandler BookmarkLayerChanged;
+
+        public IEnumerable<Layer> Layers => _layers;
+
+        public IEnumerable<BookMark> Bookmarks => _bookmarkLayer?.Bookmarks ?? Enumerable.Empty<BookMark>();
+
+        public Layer BookmarkLayer => _bookmarkLayer;
+
+        public void AddLayer(Layer layer)
+        {
+            if (layer == null || _layers.Any(item => item.Id == layer.Id))
+                return;
+            layer.Id = layer.Id ?? Guid.NewGuid().ToString();
+            _bookmarks[layer.Id] = layer.Bookmarks as List<BookMark> ?? new List<BookMark>(layer.Bookmarks ?? Enumerable.Empty<BookMark>());
+            _layers.Add(layer);
+            _isDirty = true;
+        }
+
+        public bool DeleteLayer(Layer layer)
+        {
+            if (layer == null || !_layers.Remove(layer))
+                return false;
+            if (_bookmarks.TryGetValue(layer.Id, out var bookmarks))
+                foreach (var bookmark in bookmarks)
+                    _bookmarkDtos.Remove(bookmark);
+            _bookmarks.Remove(layer.Id);
+            _layerDtos.Remove(layer.Id);
+            _isDirty = true;
+            if (_bookmarkLayer == layer)
+            {
+                _bookmarkLayer = _layers.FirstOrDefault();
+                BookmarkLayerChanged?.Invoke(this, EventArgs.Empty);
+            }
+            return true;
+        }
+
+        public void DeleteLayer(string layerId)
+        {
+            DeleteLayer(_layers.FirstOrDefault(layer => layer.Id == layerId));
+        }
+
+        public void ChangeBookmarkLayer(string layerId)
+        {
+            var layer = _layers.FirstOrDefault(item => item.Id == layerId);
+            if (layer == null || layer == _bookmarkLayer)
+                return;
+            _bookmarkLayer = layer;
+            _isDirty = true;
+            BookmarkLayerChanged?.Invoke(this, EventArgs.Empty);
+            OnBookmarksModified();
+        }
+
+        /// <summary>
+        /// Removes the page's bookmark, or adds one with the color when it has none.
+        /// </summary>
+        public Task<BookMark?> Toggle(int page, string color)
+        {
+            if (Remove(page, BookMarkType.BookMark))
+                return Task.FromResult<BookMark?>(null);
+            return Task.FromResult<BookMark?>(Add(page, BookMarkType.BookMark, color));
+        }
+
+        public Task<bool> ToggleSkip(int page)
+        {
+            var isSkipped = !Remove(page, BookMarkType.Skip);
+            if (isSkipped)
+                Add(page, BookMarkType.Skip, null);
+            PageSkipStateChanged?.Invoke(this, new PageSkipStateChangedArgs(page, isSkipped));
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> RepeatStart(int page)
+        {
+            return Task.FromResult(AddOnce(page, BookMarkType.RepeatStart));
+        }
+
+        public Task<bool> RepeatEnd(int page)
+        {
+            return Task.FromResult(AddOnce(page, BookMarkType.RepeatEnd));
+        }
+
+        public Task<bool> DeleteBookMarkByPage(int page, BookMarkType type)
+        {
+            var removed = Remove(page, type);
+            if (removed && type == BookMarkType.Skip)
+                PageSkipStateChanged?.Invoke(this, new PageSkipStateChangedArgs(page, false));
+            return Task.FromResult(removed);
+        }
+
+        /// <summary>
+        /// Reads the layers and bookmarks stored for the open score; without any, a bookmark layer
+        /// is made.
+        /// </summary>
+        public async Task Load()
+        {
+            Reset();
+            var resourceRef = Mvx.IoCProvider.Resolve<IScoreContext>().ResourceId;
+            _annotation = (await _store.FindBy(resourceRef))?.FirstOrDefault()
+                          ?? new InstrumentAnnotationDto { Id = Guid.NewGuid().ToString(), ResourceRef = resourceRef };
+
+            foreach (var layerDto in _annotation.Layers ?? new List<LayerDto>())
+            {
+                var bookmarks = new List<BookMark>();
+                foreach (var dto in layerDto.Bookmarks ?? new List<BookMarkDto>())
+                {
+                    Enum.TryParse<BookMarkType>(dto.BookMarkType, out var type);
+                    var bookmark = new BookMark(dto) { Id = dto.Id, BookMarkType = type, PageNumber = dto.PageNumber, ColorHex = dto.Color };
+                    _bookmarkDtos[bookmark] = dto;
+                    bookmarks.Add(bookmark);
+                }
+                var layer = new Layer(layerDto.Id, layerDto.Name, layerDto.IsActive, layerDto.IsVisible, layerDto.CreatedAt, layerDto.UpdatedAt, bookmarks)
+                {
+                    IsTemporary = layerDto.IsProvisional
+                };
+                _bookmarks[layer.Id] = bookmarks;
+                _layerDtos[layer.Id] = layerDto;
+                _layers.Add(layer);
+            }
+
+            _bookmarkLayer = _layers.FirstOrDefault(layer => layer.Id == _annotation.BookmarkLayer) ?? _layers.FirstOrDefault();
+            if (_bookmarkLayer == null)
+            {
+                var now = DateTime.UtcNow;
+                _bookmarkLayer = new Layer(Guid.NewGuid().ToString(), DefaultBookmarkLayerName, true, true, now, now, new List<BookMark>());
+                _bookmarks[_bookmarkLayer.Id] = (List<BookMark>)_bookmarkLayer.Bookmarks;
+                _layers.Add(_bookmarkLayer);
+                _isDirty = true;
+            }
+            BookmarkLayerChanged?.Invoke(this, EventArgs.Empty);
+            OnBookmarksModified();
+        }
+
+        /// <summary>
+        /// Writes the layers and their bookmarks with the score's instrument annotation.
+        /// </summary>
+        public async Task Save()
+        {
+            if (_annotation == null)
+                return;
+            var now = DateTime.UtcNow;
+            _annotation.BookmarkLayer = _bookmarkLayer?.Id;
+            _annotation.Layers = _layers.Select(layer => new LayerDto
+            {
+                Id = layer.Id,
+                Name = layer.Name,
+                IsActive = layer.IsActive,
+                IsVisible = layer.IsVisible,
+                IsProvisional = layer.IsTemporary,
+                CreatedAt = _layerDtos.TryGetValue(layer.Id, out var stored) ? stored.CreatedAt : now,
+                UpdatedAt = now,
+                Bookmarks = _bookmarks.TryGetValue(layer.Id, out var bookmarks)
+                    ? bookmarks.Select(ToDto).ToList()
+                    : new List<BookMarkDto>()
+            }).ToList();
+            await _store.AddOrUpdateItemAsync(_annotation);
+            foreach (var layerDto in _annotation.Layers)
+                _layerDtos[layerDto.Id] = layerDto;
+            _isDirty = false;
+        }
+
+        /// <summary>
+        /// Saves only when something changed since the last save.
+        /// </summary>
+        public async Task Flush()
+        {
+            if (_isDirty)
+                await Save();
+        }
+
+        public async Task Close()
+        {
+            await Flush();
+            Reset();
+        }
+
+        public void ResetTemporaryFlag()
+        {
+            foreach (var layer in _layers.Where(layer => layer.IsTemporary))
+            {
+                layer.IsTemporary = false;
+                _isDirty = true;
+            }
+        }
+
+        public void Reset()
+        {
+            _layers.Clear();
+            _bookmarks.Clear();
+            _bookmarkDtos.Clear();
+            _layerDtos.Clear();
+            _annotation = null;
+            _bookmarkLayer = null;
+            _isDirty = false;
+        }
+
+        private List<BookMark> CurrentBookmarks()
+        {
+            if (_bookmarkLayer == null)
+                throw new InvalidOperationException("No bookmark layer is loaded.");
+            return _bookmarks[_bookmarkLayer.Id];
+        }
+
+        private BookMark Add(int page, BookMarkType type, string color)
+        {
+            var dto = new BookMarkDto
+            {
+                Id = Guid.NewGuid().ToString(),
+                PageNumber = page,
+                BookMarkType = type.ToString(),
+                Color = color,
+                CreatedAt = DateTime.UtcNow
+            };
+            var bookmark = new BookMark(dto) { Id = dto.Id, BookMarkType = type, PageNumber = page, ColorHex = color };
+            _bookmarkDtos[bookmark] = dto;
+            CurrentBookmarks().Add(bookmark);
+            _isDirty = true;
+            OnBookmarksModified();
+            return bookmark;
+        }
+
+        private bool AddOnce(int page, BookMarkType type)
+        {
+            if (CurrentBookmarks().Any(bookmark => bookmark.PageNumber == page && bookmark.BookMarkType == type))
+                return false;
+            Add(page, type, null);
+            return true;
+        }
+
+        private bool Remove(int page, BookMarkType type)
+        {
+            var bookmarks = CurrentBookmarks();
+            var removed = bookmarks.RemoveAll(bookmark => bookmark.PageNumber == page && bookmark.BookMarkType == type) > 0;
+            if (!removed)
+                return false;
+            foreach (var stale in _bookmarkDtos.Keys.Where(bookmark => !bookmarks.Contains(bookmark) && bookmark.PageNumber == page && bookmark.BookMarkType == type).ToList())
+                _bookmarkDtos.Remove(stale);
+            _isDirty = true;
+            OnBookmarksModified();
+            return true;
+        }
+
+        private BookMarkDto ToDto(BookMark bookmark)
+        {
+            var dto = _bookmarkDtos.TryGetValue(bookmark, out var stored)
+                ? stored
+                : new BookMarkDto { Id = Guid.NewGuid().ToString(), CreatedAt = DateTime.UtcNow };
+            dto.PageNumber = bookmark.PageNumber;
+            dto.BookMarkType = bookmark.BookMarkType.ToString();
+            dto.Color = bookmark.ColorHex;
+            return dto;
+        }
+
+        private void OnBookmarksModified()
+        {
+            _log?.Trace($"{nameof(BookmarkManager)}: {Bookmarks.Count()} bookmarks on layer {_bookmarkLayer?.Id}");
+            BookmarksModified?.Invoke(this, new BookmarkModifiedEventArgs(Bookmarks.ToList()));
+        }
+    }
+}

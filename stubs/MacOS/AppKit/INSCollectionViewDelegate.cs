@@ -1,0 +1,7 @@
+// Stand-in for AppKit (macOS host, not available here): the collection view delegate protocol.
+namespace AppKit
+{
+    public interface INSCollectionViewDelegate
+    {
+    }
+}

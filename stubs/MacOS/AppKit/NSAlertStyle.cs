@@ -1,0 +1,5 @@
+// Stand-in for AppKit (macOS host, not available here): the style of an alert.
+namespace AppKit
+{
+	public enum NSAlertStyle : ulong { Warning = 0, Informational = 1, Critical = 2 }
+}

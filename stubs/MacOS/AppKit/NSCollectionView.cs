@@ -1,0 +1,186 @@
+// Stand-in for AppKit (macOS host, not available here): NSCollectionView; ReloadData asks its data source for the items.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CoreGraphics;
+using Foundation;
+
+namespace AppKit
+{
+    public class NSCollectionView : NSView
+    {
+        private readonly Dictionary<string, Type> _itemClasses = new Dictionary<string, Type>();
+        private readonly List<List<NSCollectionViewItem>> _sections = new List<List<NSCollectionViewItem>>();
+        private readonly SortedSet<NSIndexPath> _selected = new SortedSet<NSIndexPath>();
+        private NSCollectionViewLayout _layout;
+
+        public NSCollectionView() { }
+        public NSCollectionView(CGRect frameRect) : base(frameRect) { }
+        public NSCollectionView(IntPtr handle) : base(handle) { }
+        public NSCollectionView(NSCoder coder) : base(coder) { }
+        protected NSCollectionView(NSObjectFlag t) : base(t) { }
+
+        public virtual INSCollectionViewDataSource DataSource { get; set; }
+        public virtual INSCollectionViewDelegate Delegate { get; set; }
+        public virtual NSObject WeakDelegate { get => Delegate as NSObject; set => Delegate = value as INSCollectionViewDelegate; }
+        public virtual NSCollectionViewLayout CollectionViewLayout
+        {
+            get => _layout;
+            set { _layout = value; if (value != null) value.CollectionView = this; }
+        }
+        public virtual NSCollectionViewItem ItemPrototype { get; set; }
+        public virtual CGSize MaxItemSize { get; set; }
+        public virtual CGSize MinItemSize { get; set; }
+        public virtual nint MaxNumberOfRows { get; set; }
+        public virtual nint MaxNumberOfColumns { get; set; }
+        public virtual bool Selectable { get; set; }
+        public virtual bool AllowsMultipleSelection { get; set; }
+        public virtual bool AllowsEmptySelection { get; set; } = true;
+        public virtual NSColor[] BackgroundColors { get; set; }
+        public virtual NSView BackgroundView { get; set; }
+        public virtual NSObject[] Content { get; set; }
+
+        public virtual nint NumberOfSections => _sections.Count;
+        public virtual nint GetNumberOfItems(nint section) => section >= 0 && section < _sections.Count ? _sections[(int)section].Count : 0;
+        public virtual NSCollectionViewItem[] VisibleItems() => _sections.SelectMany(s => s).Where(i => i != null).ToArray();
+        public virtual NSSet SelectionIndexPaths
+        {
+            get => new NSSet(_selected.Cast<NSObject>().ToArray());
+            set
+            {
+                _selected.Clear();
+                if (value != null)
+                    foreach (var path in value.OfType<NSIndexPath>())
+                        _selected.Add(path);
+                UpdateSelectedItems();
+            }
+        }
+
+        public virtual void RegisterClassForItem(Type itemClass, string identifier) => _itemClasses[identifier] = itemClass;
+
+        /// <summary>A new item of the class registered for identifier (or of the prototype's class).</summary>
+        public virtual NSCollectionViewItem MakeItem(string identifier, NSIndexPath indexPath)
+        {
+            Type type = null;
+            if (identifier == null || !_itemClasses.TryGetValue(identifier, out type))
+                type = ItemPrototype?.GetType() ?? typeof(NSCollectionViewItem);
+            var item = (NSCollectionViewItem)Activator.CreateInstance(type, true);
+            item.CollectionView = this;
+            return item;
+        }
+
+        /// <summary>Rebuilds every item: section and item counts, then each item, from the data source.</summary>
+        public virtual void ReloadData()
+        {
+            foreach (var item in _sections.SelectMany(s => s).Where(i => i != null))
+                item.View.RemoveFromSuperview();
+            _sections.Clear();
+            var source = DataSource;
+            if (source == null)
+                return;
+            var sectionCount = (source as NSCollectionViewDataSource)?.GetNumberOfSections(this) ?? 1;
+            for (nint section = 0; section < sectionCount; section++)
+            {
+                var items = new List<NSCollectionViewItem>();
+                _sections.Add(items);
+                var count = source.GetNumberofItems(this, section);
+                for (nint i = 0; i < count; i++)
+                {
+                    var path = NSIndexPath.FromItemSection(i, section);
+                    var item = source.GetItem(this, path);
+                    if (item != null)
+                    {
+                        item.CollectionView = this;
+                        item.Selected = _selected.Contains(path);
+                        AddSubview(item.View);
+                        (Delegate as NSCollectionViewDelegate)?.WillDisplayItem(this, item, path);
+                    }
+                    items.Add(item);
+                }
+            }
+            _selected.RemoveWhere(p => p.Section >= _sections.Count || p.Item >= _sections[p.Section].Count);
+        }
+
+        public virtual NSCollectionViewItem GetItem(NSIndexPath indexPath)
+        {
+            if (indexPath == null || indexPath.Section >= _sections.Count)
+                return null;
+            var items = _sections[indexPath.Section];
+            return indexPath.Item < items.Count ? items[indexPath.Item] : null;
+        }
+
+        public virtual NSCollectionViewItem ItemAtIndex(nint index) => GetItem(NSIndexPath.FromItemSection(index, 0));
+
+        public virtual NSIndexPath GetIndexPath(NSCollectionViewItem item)
+        {
+            for (var s = 0; s < _sections.Count; s++)
+            {
+                var i = _sections[s].IndexOf(item);
+                if (i >= 0)
+                    return NSIndexPath.FromItemSection(i, s);
+            }
+            return null;
+        }
+
+        /// <summary>The item whose view's frame holds point, if any.</summary>
+        public virtual NSIndexPath GetIndexPath(CGPoint point)
+        {
+            for (var s = 0; s < _sections.Count; s++)
+                for (var i = 0; i < _sections[s].Count; i++)
+                {
+                    var item = _sections[s][i];
+                    if (item != null && item.IsViewLoaded && item.View.Frame.Contains(point))
+                        return NSIndexPath.FromItemSection(i, s);
+                }
+            return null;
+        }
+
+        public virtual CGRect FrameForItemAtIndex(nint index) => ItemAtIndex(index)?.View.Frame ?? CGRect.Empty;
+
+        public virtual void ScrollToItems(NSSet indexPaths, NSCollectionViewScrollPosition scrollPosition) { }
+
+        /// <summary>Selects the items and tells the delegate, as clicking them would.</summary>
+        public virtual void SelectItems(NSSet indexPaths, NSCollectionViewScrollPosition scrollPosition)
+        {
+            if (!AllowsMultipleSelection)
+                _selected.Clear();
+            foreach (var path in indexPaths.OfType<NSIndexPath>())
+                _selected.Add(path);
+            UpdateSelectedItems();
+            (Delegate as NSCollectionViewDelegate)?.ItemsSelected(this, indexPaths);
+        }
+
+        public virtual void DeselectItems(NSSet indexPaths)
+        {
+            foreach (var path in indexPaths.OfType<NSIndexPath>())
+                _selected.Remove(path);
+            UpdateSelectedItems();
+            (Delegate as NSCollectionViewDelegate)?.ItemsDeselected(this, indexPaths);
+        }
+
+        public virtual void SelectAll(NSObject sender) => SelectItems(new NSSet(AllPaths().Cast<NSObject>().ToArray()), NSCollectionViewScrollPosition.None);
+        public virtual void DeselectAll(NSObject sender) => DeselectItems(new NSSet(_selected.Cast<NSObject>().ToArray()));
+
+        public virtual void InsertItems(NSSet indexPaths) => ReloadData();
+        public virtual void DeleteItems(NSSet indexPaths) => ReloadData();
+        public virtual void ReloadItems(NSSet indexPaths) => ReloadData();
+        public virtual void ReloadSections(NSIndexSet sections) => ReloadData();
+
+        private IEnumerable<NSIndexPath> AllPaths()
+        {
+            for (var s = 0; s < _sections.Count; s++)
+                for (var i = 0; i < _sections[s].Count; i++)
+                    yield return NSIndexPath.FromItemSection(i, s);
+        }
+
+        private void UpdateSelectedItems()
+        {
+            foreach (var path in AllPaths())
+            {
+                var item = GetItem(path);
+                if (item != null)
+                    item.Selected = _selected.Contains(path);
+            }
+        }
+    }
+}

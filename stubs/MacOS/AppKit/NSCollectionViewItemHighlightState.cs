@@ -1,0 +1,11 @@
+// Stand-in for AppKit (macOS host, not available here): highlight state a collection view reports to its delegate.
+namespace AppKit
+{
+    public enum NSCollectionViewItemHighlightState
+    {
+        None = 0,
+        ForSelection = 1,
+        ForDeselection = 2,
+        AsDropTarget = 3,
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for AppKit (macOS host, not available here): NSComboBox, a text field with a drop-down list.
+using System;
+using CoreGraphics;
+using Foundation;
+
+namespace AppKit
+{
+    public class NSComboBox : NSTextField
+    {
+        public NSComboBox() { }
+        public NSComboBox(CGRect frameRect) : base(frameRect) { }
+        public NSComboBox(IntPtr handle) : base(handle) { }
+        public NSComboBox(NSCoder coder) : base(coder) { }
+        protected NSComboBox(NSObjectFlag t) : base(t) { }
+
+        protected override NSCell CreateCell() => new NSTextFieldCell();
+
+        private readonly System.Collections.Generic.List<NSObject> _items = new System.Collections.Generic.List<NSObject>();
+
+        public event EventHandler SelectionChanged;
+
+        public virtual nint Count => _items.Count;
+        public virtual nint SelectedIndex { get; private set; } = -1;
+        public virtual NSObject SelectedValue => SelectedIndex >= 0 ? _items[(int) SelectedIndex] : null;
+        public virtual NSObject[] Values => _items.ToArray();
+
+        public virtual void Add(NSObject @object) => _items.Add(@object);
+        public virtual void Add(NSObject[] items) => _items.AddRange(items);
+        public virtual void RemoveAll() { _items.Clear(); SelectedIndex = -1; }
+        public virtual NSObject GetItemObject(nint index) => _items[(int) index];
+
+        /// <summary>Selects the item at index (or none for -1) and raises SelectionChanged, as the user picking it would.</summary>
+        public virtual void SelectItem(nint index)
+        {
+            SelectedIndex = index;
+            StringValue = index >= 0 ? _items[(int) index]?.ToString() ?? string.Empty : StringValue;
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

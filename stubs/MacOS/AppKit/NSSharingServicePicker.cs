@@ -1,0 +1,23 @@
+// Stand-in for AppKit (macOS host, not available here): the share menu; headless nobody picks a service, so showing it only records the items shown.
+using System;
+using CoreGraphics;
+using Foundation;
+
+namespace AppKit
+{
+	public class NSSharingServicePicker : NSObject
+	{
+		public NSSharingServicePicker(NSObject[] items) { Items = items ?? new NSObject[0]; }
+
+		public NSObject[] Items { get; }
+		public bool IsShown { get; private set; }
+
+		public event EventHandler<NSSharingServicePickerDidChooseSharingServiceEventArgs> DidChooseSharingService;
+
+		public virtual void ShowRelativeToRect(CGRect rect, NSView view, NSRectEdge preferredEdge)
+		{
+			IsShown = true;
+			Console.WriteLine($"[NSSharingServicePicker] {Items.Length} item(s) offered; no service chosen (no user)");
+		}
+	}
+}

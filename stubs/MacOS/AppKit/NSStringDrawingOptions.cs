@@ -1,0 +1,16 @@
+// Stand-in for AppKit (macOS host, not available here): how text is laid out when measured or drawn.
+using System;
+
+namespace AppKit
+{
+	[Flags]
+	public enum NSStringDrawingOptions : ulong
+	{
+		UsesLineFragmentOrigin = 1,
+		UsesFontLeading = 2,
+		DisableScreenFontSubstitution = 4,
+		UsesDeviceMetrics = 8,
+		OneShot = 16,
+		TruncatesLastVisibleLine = 32,
+	}
+}

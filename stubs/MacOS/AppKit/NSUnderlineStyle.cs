@@ -1,0 +1,11 @@
+// Stand-in for AppKit (macOS host, not available here): underline style of attributed text.
+namespace AppKit
+{
+    public enum NSUnderlineStyle
+    {
+        None = 0,
+        Single = 1,
+        Thick = 2,
+        Double = 9,
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for CoreImage (macOS host, not available here): CIVignette, the vignette filter (radius and intensity inputs).
+using System;
+using Foundation;
+
+namespace CoreImage
+{
+	public class CIVignette : CIFilter
+	{
+		public CIVignette() : base("CIVignette") { }
+
+		public float Radius
+		{
+			get => (this[new NSString("inputRadius")] as NSNumber)?.FloatValue ?? 1;
+			set => this[new NSString("inputRadius")] = NSNumber.FromFloat(value);
+		}
+
+		public float Intensity
+		{
+			get => (this[new NSString("inputIntensity")] as NSNumber)?.FloatValue ?? 0;
+			set => this[new NSString("inputIntensity")] = NSNumber.FromFloat(value);
+		}
+	}
+}

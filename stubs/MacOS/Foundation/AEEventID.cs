@@ -1,0 +1,10 @@
+// Stand-in for Foundation (macOS host, not available here): Apple event ids (four-character codes).
+namespace Foundation
+{
+	public enum AEEventID : uint
+	{
+		GetUrl = 0x4755524C, // 'GURL'
+		OpenApplication = 0x6F617070, // 'oapp'
+		QuitApplication = 0x71756974, // 'quit'
+	}
+}

@@ -1,0 +1,15 @@
+// Stand-in for Foundation (macOS host, not available here): what a key-value observer is told.
+using System;
+
+namespace Foundation
+{
+	[Flags]
+	public enum NSKeyValueObservingOptions : ulong
+	{
+		New = 1,
+		Old = 2,
+		OldNew = 3,
+		Initial = 4,
+		Prior = 8,
+	}
+}

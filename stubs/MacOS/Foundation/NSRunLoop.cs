@@ -1,0 +1,65 @@
+// Stand-in for Foundation (macOS host, not available here): the main run loop, a queue of work drained on the thread that runs it.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+
+namespace Foundation
+{
+	public class NSRunLoop : NSObject
+	{
+		static readonly NSRunLoop _main = new NSRunLoop();
+		readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+		volatile bool _stopped;
+
+		public static NSRunLoop Main => _main;
+
+		/// <summary>The thread that runs the main loop (the first thread that touched it until Run is called).</summary>
+		public static Thread MainThread { get; private set; } = Thread.CurrentThread;
+
+		public static bool IsMainThread => Thread.CurrentThread == MainThread;
+
+		public bool IsRunning { get; private set; }
+
+		/// <summary>Queues work for the loop's thread.</summary>
+		public void Post(Action action)
+		{
+			if (action != null)
+				_queue.Add(action);
+		}
+
+		/// <summary>Runs queued work on the calling thread until Stop.</summary>
+		public void Run()
+		{
+			MainThread = Thread.CurrentThread;
+			_stopped = false;
+			IsRunning = true;
+			try
+			{
+				while (!_stopped)
+				{
+					if (_queue.TryTake(out var action, 50))
+						action();
+				}
+			}
+			finally
+			{
+				IsRunning = false;
+			}
+		}
+
+		/// <summary>Runs the work queued so far on the calling thread.</summary>
+		public void RunPending()
+		{
+			while (_queue.TryTake(out var action))
+				action();
+		}
+
+		public void Stop()
+		{
+			_stopped = true;
+			_queue.Add(() => { });
+		}
+
+		public void AddTimer(NSTimer timer, NSString forMode) => timer.Schedule(this);
+	}
+}

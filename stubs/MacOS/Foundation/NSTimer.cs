@@ -1,0 +1,83 @@
+// Stand-in for Foundation (macOS host, not available here): a timer that fires on the main run loop.
+using System;
+using System.Threading;
+
+namespace Foundation
+{
+	public class NSTimer : NSObject
+	{
+		readonly Action<NSTimer> _action;
+		Timer _timer;
+
+		NSTimer(double seconds, bool repeats, Action<NSTimer> action)
+		{
+			TimeInterval = seconds;
+			Repeats = repeats;
+			_action = action;
+		}
+
+		public double TimeInterval { get; }
+
+		public bool Repeats { get; }
+
+		public bool IsValid { get; private set; } = true;
+
+		public static NSTimer CreateTimer(double seconds, Action<NSTimer> action) => new NSTimer(seconds, false, action);
+
+		public static NSTimer CreateTimer(TimeSpan when, Action<NSTimer> action) => CreateTimer(when.TotalSeconds, action);
+
+		public static NSTimer CreateRepeatingTimer(double seconds, Action<NSTimer> action) => new NSTimer(seconds, true, action);
+
+		public static NSTimer CreateRepeatingTimer(TimeSpan when, Action<NSTimer> action) => CreateRepeatingTimer(when.TotalSeconds, action);
+
+		public static NSTimer CreateScheduledTimer(double seconds, Action<NSTimer> action) =>
+			CreateScheduledTimer(seconds, false, action);
+
+		public static NSTimer CreateScheduledTimer(TimeSpan when, Action<NSTimer> action) =>
+			CreateScheduledTimer(when.TotalSeconds, false, action);
+
+		public static NSTimer CreateScheduledTimer(double seconds, bool repeats, Action<NSTimer> action)
+		{
+			var timer = new NSTimer(seconds, repeats, action);
+			timer.Schedule(NSRunLoop.Main);
+			return timer;
+		}
+
+		public static NSTimer CreateRepeatingScheduledTimer(double seconds, Action<NSTimer> action) =>
+			CreateScheduledTimer(seconds, true, action);
+
+		public static NSTimer CreateRepeatingScheduledTimer(TimeSpan when, Action<NSTimer> action) =>
+			CreateScheduledTimer(when.TotalSeconds, true, action);
+
+		internal void Schedule(NSRunLoop loop)
+		{
+			var period = TimeSpan.FromSeconds(Math.Max(TimeInterval, 0.0001));
+			_timer = new Timer(_ =>
+			{
+				if (!IsValid)
+					return;
+				if (!Repeats)
+					IsValid = false;
+				if (loop.IsRunning)
+					loop.Post(() => _action(this));
+				else
+					_action(this);
+			}, null, period, Repeats ? period : Timeout.InfiniteTimeSpan);
+		}
+
+		public void Fire() => _action(this);
+
+		public void Invalidate()
+		{
+			IsValid = false;
+			_timer?.Dispose();
+			_timer = null;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			Invalidate();
+			base.Dispose(disposing);
+		}
+	}
+}

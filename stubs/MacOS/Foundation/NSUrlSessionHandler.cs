@@ -1,0 +1,14 @@
+// Stand-in for Foundation (macOS host, not available here): the native HTTP handler; hands on to .NET's HttpClientHandler.
+using System.Net.Http;
+
+namespace Foundation
+{
+	public class NSUrlSessionHandler : HttpClientHandler
+	{
+		public NSUrlSessionHandler() { }
+
+		public bool DisableCaching { get; set; }
+
+		public bool BypassBackgroundSessionCheck { get; set; }
+	}
+}

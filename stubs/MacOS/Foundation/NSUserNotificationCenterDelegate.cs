@@ -1,0 +1,12 @@
+// Stand-in for Foundation (macOS host, not available here): callbacks of the user notification center.
+namespace Foundation
+{
+	public class NSUserNotificationCenterDelegate : NSObject
+	{
+		public virtual void DidDeliverNotification(NSUserNotificationCenter center, NSUserNotification notification) { }
+
+		public virtual void DidActivateNotification(NSUserNotificationCenter center, NSUserNotification notification) { }
+
+		public virtual bool ShouldPresentNotification(NSUserNotificationCenter center, NSUserNotification notification) => false;
+	}
+}

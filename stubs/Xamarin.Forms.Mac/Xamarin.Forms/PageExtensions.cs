@@ -1,0 +1,18 @@
+// Stand-in for Xamarin.Forms.Platform.MacOS (not served): hosting a Forms page in AppKit, through a PageRenderer whose
+// view can be added to any NSView.
+using AppKit;
+using Xamarin.Forms.Platform.MacOS;
+
+namespace Xamarin.Forms
+{
+	public static class PageExtensions
+	{
+		public static NSViewController CreateViewController(this Page page)
+		{
+			Forms.Init();
+			var renderer = new PageRenderer();
+			renderer.SetElement(page);
+			return renderer;
+		}
+	}
+}
