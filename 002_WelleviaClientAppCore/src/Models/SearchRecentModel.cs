@@ -19,6 +19,15 @@ namespace Wellevia.ClientApp.Core.Models
             set;
         }
 
+        /// <summary>
+        /// Removes this recent search from the list that holds it; the list sets it.
+        /// </summary>
+        public IMvxCommand DeleteCommand
+        {
+            get;
+            set;
+        }
+
         public string SearchTerm
         {
             get;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
@@ -37,7 +38,7 @@ namespace Wellevia.ClientApp.Core.Utils
             if (terms == null)
                 return;
             foreach (var term in terms.Take(MaxRecent))
-                RecentSearches.Add(new SearchRecentModel(term, OnRecentSearchSelected) { Persisted = true });
+                RecentSearches.Add(CreateRecent(term, true));
         }
 
         /// <summary>
@@ -64,9 +65,28 @@ namespace Wellevia.ClientApp.Core.Utils
             var existing = RecentSearches.FirstOrDefault(x => string.Equals(x.SearchTerm, term, StringComparison.OrdinalIgnoreCase));
             if (existing != null)
                 RecentSearches.Remove(existing);
-            RecentSearches.Insert(0, new SearchRecentModel(term, OnRecentSearchSelected));
+            RecentSearches.Insert(0, CreateRecent(term, false));
             while (RecentSearches.Count > MaxRecent)
                 RecentSearches.RemoveAt(RecentSearches.Count - 1);
+        }
+
+        private SearchRecentModel CreateRecent(string term, bool persisted)
+        {
+            return new SearchRecentModel(term, OnRecentSearchSelected)
+            {
+                Persisted = persisted,
+                DeleteCommand = new MvxCommand<SearchRecentModel>(RemoveRecent)
+            };
+        }
+
+        /// <summary>
+        /// Drops the recent search; a stored one is also removed from the profile.
+        /// </summary>
+        private void RemoveRecent(SearchRecentModel recent)
+        {
+            if (recent == null || !RecentSearches.Remove(recent) || !recent.Persisted)
+                return;
+            _userProfileManager.UpdateProfile(RecentSearches.Where(x => x.Persisted).Select(x => x.SearchTerm).ToList());
         }
 
         private void RefreshRecentSearchesInProfile()

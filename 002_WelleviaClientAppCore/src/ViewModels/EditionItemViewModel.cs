@@ -121,6 +121,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public IMvxCommand ShowPublisherCommand { get; set; }
 
+        /// <summary>
+        /// Opens the page of the item's artist (its composer); does nothing when the item has none.
+        /// </summary>
+        public IMvxCommand ShowArtistCommand => new MvxAsyncCommand(async () =>
+        {
+            if (!string.IsNullOrWhiteSpace(ArtistRef))
+            {
+                await _navigateHandler(new NavLink(ArtistRef, LinkType.Artist, Artist));
+            }
+        });
+
         #endregion
 
         #region ISearchItemViewModel Properties

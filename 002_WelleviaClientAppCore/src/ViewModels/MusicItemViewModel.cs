@@ -21,6 +21,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private readonly ILibraryService _libraryService;
         private readonly MusicItemModel _item;
         private bool _isSelected;
+        private bool _isEditing;
 
         public MusicItemViewModel(MusicItemModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
         {
@@ -83,6 +84,29 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get => _isSelected;
             set => SetProperty(ref _isSelected, value);
         }
+
+        /// <summary>
+        /// Whether the row is shown in a playlist being edited: a check box instead of its content.
+        /// </summary>
+        public bool IsEditing
+        {
+            get => _isEditing;
+            set => SetProperty(ref _isEditing, value);
+        }
+
+        /// <summary>
+        /// Picks or unpicks the item (IsSelected) while its playlist is edited.
+        /// </summary>
+        public IMvxCommand SelectItemCommand => new MvxCommand(() =>
+        {
+            IsSelected = !IsSelected;
+            RaisePropertyChanged(nameof(CheckIconName));
+        });
+
+        /// <summary>
+        /// Image of the check box: the check circle while the item is picked, none otherwise.
+        /// </summary>
+        public string CheckIconName => IsSelected ? "IconSolidCircle" : null;
 
         /// <summary>
         /// The cover asset's URL; null when the item has no cover.

@@ -116,6 +116,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
         }
 
+        /// <summary>
+        /// Whether the row shows the playlist's image beside its texts.
+        /// </summary>
+        public bool HasImage { get; set; }
+
         public SearchItemType ItemType => SearchItemType.PlaylistItem;
 
         public override bool IsSaveToLibraryVisible => !IsOwner;

@@ -18,6 +18,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
 
     public Color Color
     {
+      get => _color;
       set => SetProperty(ref _color, value);
     }
 

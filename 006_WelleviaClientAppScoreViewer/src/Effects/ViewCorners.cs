@@ -8,6 +8,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Effects {
 		/// </summary>
 		All = 0,
 		Left = 1,
-		Right = 2
+		Right = 2,
+		TopLeft = 4,
+		TopRight = 8,
+		BottomLeft = 16,
+		BottomRight = 32
 	}
 }

@@ -127,7 +127,7 @@ namespace Wellevia.ClientApp.Mac.Views
         AppKit.NSView stripsContainer { get; set; }
 
         [Outlet]
-        AppKit.NSTableView tblStrips { get; set; }
+        TableSources.WelleviaTableView tblStrips { get; set; }
 
         [Outlet]
         AppKit.NSView viewOfflineContainer { get; set; }

@@ -114,6 +114,7 @@ namespace Wellevia.ClientApp.Mac.Views
             viewDescriptionPanelContainer.ConstraintEdgesTo(_descriptionPanel);
 
             _skeletonView = new PlaylistSkeletonView();
+            _skeletonView.DataContext = viewModel;
             viewPLaylistContainer.AddSubview(_skeletonView);
             viewPLaylistContainer.ConstraintEdgesTo(_skeletonView);
 

@@ -259,6 +259,7 @@ namespace Wellevia.ClientApp.Mac.Views
             if (((WorktitleViewModel)ViewModel).IsSkeleton)
             {
                 _skeletonView = new WorktitleSkeletonView(headerCoverImage.Frame);
+                _skeletonView.DataContext = ViewModel;
                 headerCoverImage.AddSubview(_skeletonView);
 
                 _skeletonView.StartAnimating();

@@ -162,11 +162,24 @@ namespace AppKit
         public virtual void ScrollColumnToVisible(nint column) { }
         public virtual void SizeLastColumnToFit() { }
 
+        /// <summary>
+        /// A reusable view of the identifier, else a new view of the NSView class the identifier names, loaded as the
+        /// table's nib would make it (outlets filled, then AwakeFromNib); null when no class has that name.
+        /// </summary>
         public virtual NSView MakeView(string identifier, NSObject owner)
         {
-            if (identifier != null && _reusable.TryGetValue(identifier, out var queue) && queue.Count > 0)
+            if (identifier == null)
+                return null;
+            if (_reusable.TryGetValue(identifier, out var queue) && queue.Count > 0)
                 return queue.Dequeue();
-            return null;
+            var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(NibOutletLoader.LoadableTypes)
+                .FirstOrDefault(t => t.Name == identifier && typeof(NSView).IsAssignableFrom(t) && !t.IsAbstract);
+            if (type == null || !(NibOutletLoader.Create(type) is NSView view))
+                return null;
+            NibOutletLoader.FillOutlets(view, view);
+            view.Identifier = identifier;
+            view.AwakeFromNib();
+            return view;
         }
 
         public virtual NSView GetView(nint column, nint row, bool makeIfNecessary)

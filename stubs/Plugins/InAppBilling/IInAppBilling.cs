@@ -23,7 +23,7 @@ namespace Plugin.InAppBilling
         Task<bool> VerifyPurchase(IInAppBilling billing, string productId, string receipt, object transaction, InAppBillingPurchaseState state);
     }
 
-    public abstract class BaseInAppBilling : IInAppBilling
+    public abstract class BaseInAppBilling : IInAppBilling, System.IDisposable
     {
         public virtual bool InTestingMode { get; set; }
 
@@ -32,5 +32,10 @@ namespace Plugin.InAppBilling
         public abstract Task<IEnumerable<InAppBillingPurchase>> RestorePurchases(IInAppBillingVerifyPurchase verifyPurchase = null);
 
         public abstract Task<InAppBillingPurchase> PurchaseAsync(string productId, IInAppBillingVerifyPurchase verifyPurchase = null);
+
+        public void Dispose() => Dispose(true);
+
+        /// <summary>Implementations release what they hold with the store.</summary>
+        public virtual void Dispose(bool disposing) { }
     }
 }

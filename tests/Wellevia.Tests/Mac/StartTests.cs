@@ -30,22 +30,32 @@ namespace Wellevia.Tests.Mac
             try
             {
                 var login = WaitForViewModel<CustomLoginViewModel>();
-                login.Email = "anna@example.com";
-                login.Password = "wrong";
-                login.LoginCommand.Execute(null);
+                // Typing and clicking happen on the app's main thread, as they would in the window.
+                OnMainThread(() =>
+                {
+                    login.Email = "anna@example.com";
+                    login.Password = "wrong";
+                    login.LoginCommand.Execute(null);
+                });
                 Thread.Sleep(1500);
                 Assert.IsType<CustomLoginViewModel>(CurrentViewModel());
 
-                login.Password = "violin123";
-                login.LoginCommand.Execute(null);
+                OnMainThread(() =>
+                {
+                    login.Password = "violin123";
+                    login.LoginCommand.Execute(null);
+                });
                 WaitForViewModel<MainViewModel>();
             }
             finally
             {
-                NSApplication.SharedApplication.Terminate(null);
+                OnMainThread(() => NSApplication.SharedApplication.Terminate(null));
                 Assert.True(main.Join(TimeSpan.FromSeconds(20)));
             }
         }
+
+        private static void OnMainThread(Action action)
+            => NSApplication.SharedApplication.BeginInvokeOnMainThread(action);
 
         private static object CurrentViewModel()
             => (NSApplication.SharedApplication.MainWindow?.ContentViewController as MvvmCross.Platforms.Mac.Views.IMvxMacView)?.ViewModel;

@@ -48,6 +48,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
             DeleteItemsCommand = new MvxAsyncCommand(DeleteSelectedItems);
             ChangeIconCommand = new MvxCommand(ChooseCover);
             MoveItem = (from, to) => _ = MoveAndSaveOrder(from, to);
+            // The rows of the playlist being edited show their check boxes.
+            Items.CollectionChanged += (sender, args) =>
+            {
+                foreach (var item in Items.OfType<MusicItemViewModel>())
+                    item.IsEditing = true;
+            };
         }
 
         public IMvxAsyncCommand DeletePlaylistCommand { get; }

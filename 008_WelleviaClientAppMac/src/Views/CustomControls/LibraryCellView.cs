@@ -3,6 +3,7 @@ using Foundation;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Mac.Shared.Helper;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,34 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         public NSStackView StackInfoLabels { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         /// <summary>
+        /// The base constructor loads the interface file, which connects the outlets; the
+        /// read-only properties then expose them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public LibraryCellView() : base()
+        {
+            ImgAction = imgAction;
+            ImgCheckMark = imgCheckMark;
+            ImgView = imgView;
+            ImgDescription1 = imgDescription1;
+            ImgViewForeground1 = imgViewForeground1;
+            ImgViewForeground2 = imgViewForeground2;
+            TxtFldDescription1 = txtFldDescription1;
+            TxtFldDescription2 = txtFldDescription2;
+            TxtFldDescription3 = txtFldDescription3;
+            TxtFldDescription4 = txtFldDescription4;
+            TxtFldSubtitle = txtFldSubtitle;
+            TxtFldTitle = txtFldTitle;
+            ViewActionContainer = viewActionContainer;
+            ViewCheckMarkContainer = viewCheckMarkContainer;
+            ViewContentClickable = viewContentClickable;
+            ViewDescription = viewDescription;
+            ViewImageContainer = viewImageContainer;
+            DraggableImageView = DraggableImg;
+            StackInfoLabels = stackInfoLabels;
+        }
+
+        /// <summary>
         /// Only the pen-mark image follows the saved state, and only while the cell is not
         /// restricted. The stored flag is updated either way.
         /// </summary>
@@ -75,7 +104,6 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 _descriptionImages = value;
                 if (_descriptionImages != null)
                 {
-                    WelleviaApplication.ListUpdateViewOrbit = true;
                 }
 
                 // A null list hides the image container. Any non-null list, even an empty one,
@@ -128,12 +156,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 if (value)
                 {
                     ImgAction.AlphaValue = 0.5f;
-                    ImageHelper.SetImage(ImgAction, "ic_restricted");
+                    ImgAction.SetResourceImage("ic_restricted");
                 }
                 else
                 {
                     ImgAction.AlphaValue = 1f;
-                    ImageHelper.SetImage(ImgAction, "ic_3dots");
+                    ImgAction.SetResourceImage("ic_3dots");
                 }
             }
         }

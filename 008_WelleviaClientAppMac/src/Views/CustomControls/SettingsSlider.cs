@@ -2,7 +2,7 @@ using System;
 using AppKit;
 using CoreGraphics;
 using Foundation;
-using Wellevia.ClientApp.Mac.Views.Themes;
+using Wellevia.ClientApp.Mac.Helpers;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls
 {
@@ -113,8 +113,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         /// Colours are read from the theme on each access, so a theme change shows up on the next
         /// draw.
         /// </summary>
-        protected NSColor MainColor => Themes.Colors.ForegroundNavigation.ToNSColor();
-        protected NSColor SecondColor => Themes.Colors.SettingsAccent.ToNSColor();
+        protected NSColor MainColor => Colors.SliderTickColor;
+        protected NSColor SecondColor => Colors.AccentColor;
     }
 
     [Register("SettingsSlider")]
@@ -149,7 +149,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         private void ApplyColors()
         {
-            TrackFillColor = Themes.Colors.SettingsAccent.ToNSColor();
+            TrackFillColor = Colors.AccentColor;
         }
     }
 }

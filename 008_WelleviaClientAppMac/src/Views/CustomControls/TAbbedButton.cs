@@ -1,6 +1,6 @@
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Mac.Utils;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using System;
 
@@ -12,8 +12,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         /// <summary>
         /// Both colours are read from Theme.Manager once, when each instance is constructed.
         /// </summary>
-        private NSColor ActiveColor { get; } = Theme.Manager.InteractionAlt;
-        private NSColor InactveColor { get; } = Theme.Manager.TextInvert;
+        private NSColor ActiveColor { get; } = Colors.AccentColor;
+        private NSColor InactveColor { get; } = Colors.WhiteColor;
 
         public TabbedButton(CoreGraphics.CGRect frameRect)
         {

@@ -14,6 +14,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
     [Register("FlowAPricingView")]
     public partial class FlowAPricingView : BasePricingView
     {
+        public FlowAPricingView() : base(nameof(FlowAPricingView))
+        {
+        }
+
 		/// <summary>
 		/// Built in ApplyStyleToViews; InitializeBindings binds to it, so styling has to run before
 		/// the bindings.

@@ -12,6 +12,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register(nameof(FullBiographyArtistPopup))]
     public class FullBiographyArtistPopup : BasePopupView
     {
+        public FullBiographyArtistPopup() : base(nameof(FullBiographyArtistPopup))
+        {
+        }
+
         [Outlet]
         private NSTextField ArtistLbl { set; get; }
         [Outlet]
@@ -69,6 +73,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register(nameof(TutorialPopup))]
     public class TutorialPopup : BasePopupView
     {
+        public TutorialPopup() : base(nameof(TutorialPopup))
+        {
+        }
+
         [Outlet]
         private ViewWithCommand CancelClickAreaView { set; get; }
         [Outlet]
@@ -154,6 +162,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register(nameof(PrinterSelectionPopup))]
     public class PrinterSelectionPopup : BasePopupView
     {
+        public PrinterSelectionPopup() : base(nameof(PrinterSelectionPopup))
+        {
+        }
+
 		[Outlet]
 		private Wellevia.ClientApp.Mac.Views.CustomControls.ViewWithCommand backgroundView { get; set; }
 		[Outlet]
@@ -186,6 +198,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register(nameof(ScoreViewerNavigatorPopup))]
     public class ScoreViewerNavigatorPopup : BasePopupView
     {
+        public ScoreViewerNavigatorPopup() : base(nameof(ScoreViewerNavigatorPopup))
+        {
+        }
+
 
         [Outlet]
         private NSView bottomLine { get; set; }
@@ -362,6 +378,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register(nameof(ScoreViewerNavigatorPartsTab))]
     public class ScoreViewerNavigatorPartsTab : BaseViewController
     {
+        public ScoreViewerNavigatorPartsTab() : base(nameof(ScoreViewerNavigatorPartsTab))
+        {
+        }
+
         public int CurrentSelectedPartIndex
         {
             set

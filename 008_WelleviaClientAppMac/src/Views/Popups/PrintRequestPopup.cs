@@ -11,6 +11,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 {
 	public partial class PrintRequestPopup : BasePopupView
     {
+        public PrintRequestPopup() : base(nameof(PrintRequestPopup))
+        {
+        }
+
 		private OnboardingCheckBox _checkBox;
 
 		private RoundedButton _sendRequestBtn;

@@ -16,6 +16,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 {
 	public partial class ScoreViewerNavigatorPlaylistsTab : BaseViewController
 	{
+		public ScoreViewerNavigatorPlaylistsTab() : base(nameof(ScoreViewerNavigatorPlaylistsTab))
+		{
+		}
+
 		/// <summary>
 		/// Write-only target for the view model's SelectedPartIndex; it moves the parts table
 		/// selection to match the bound value.

@@ -13,6 +13,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register(nameof(UserInstrumentDetailsPopup))]
     public class UserInstrumentDetailsPopup : BasePopupView
     {
+        public UserInstrumentDetailsPopup() : base(nameof(UserInstrumentDetailsPopup))
+        {
+        }
+
         #region Fields
         
         private RoundedButton _addInstrumentButton;

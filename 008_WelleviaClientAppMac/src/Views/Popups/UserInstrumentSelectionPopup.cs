@@ -12,6 +12,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register(nameof(UserInstrumentSelectionPopup))]
     public partial class UserInstrumentSelectionPopup : BasePopupView
     {
+        public UserInstrumentSelectionPopup() : base(nameof(UserInstrumentSelectionPopup))
+        {
+        }
+
         #region Fields
         
         /// <summary>

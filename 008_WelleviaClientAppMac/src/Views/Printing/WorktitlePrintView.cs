@@ -109,7 +109,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             // _btn is never assigned in this class, so this line depends on something else setting
             // it before custom views are set up.
-            _btn.BackgroundColor = Colors.DarkBlueGrey;
+            _btn.Layer.BackgroundColor = Colors.DarkBlueGrey.CGColor;
 
             // Required as after dragging the stack, and then dragging the scrollview with content
             // makes unrestrainable increase in size of stack.

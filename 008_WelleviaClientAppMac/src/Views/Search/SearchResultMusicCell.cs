@@ -104,22 +104,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         {
             base.SetBindings();
 
-            // Clicking the composer image navigates to the composer. With premium and no paywall
-            // open, the flyout closes first and navigation happens only for read rights; otherwise
-            // it navigates without that check.
+            // Clicking the composer image navigates to the composer (the item's artist).
             this.imgDescription1.AddGestureRecognizer(new NSClickGestureRecognizer((s) =>
             {
                 // The view model is read at click time, so a reused cell uses its current item.
                 var viewModel = ViewModel;
-                var navDataModel = new NavigationContextModel() { ModelId = viewModel.Composer.Id, NavigationType = NavigationType.None, LinkType = LinkType.Composer };
-                if (Mvx.IoCProvider.GetSingleton<IUserSubscriptionService>().HasPremium() && MainWindowPresenter.Instance.PaywallIsOpened().IsFalse())
-                {
-                    Mvx.IoCProvider.GetSingleton<INavigationService>().CloseFlyout();
-                    if (viewModel.Composer.Rights == UserRights.Read)
-                        navDataModel.ValidateAndNavigate();
-                }
-                else
-                    navDataModel.ValidateAndNavigate();
+                viewModel?.ShowArtistCommand.Execute();
             }));
 
             this.txtFldDescription1.ChangeAttribForNonLinkedText();

@@ -17,18 +17,18 @@ namespace Wellevia.ClientApp.Mac.Views.Search
     public class SearchResultPlaylistCell : BaseTableViewCell<PlaylistInfoViewModel>
     {
         /// <summary>
-        /// Write-only. Any type other than the superior playlist sets the daily text, marks the
+        /// Write-only. Any type other than a plain playlist sets the daily text, marks the
         /// view model as having an image and restacks the subviews.
         /// </summary>
         public LinkType ModelLinkType
         {
             set
             {
-                if (value == LinkType.WelleViaSuperiorPlaylist)
-                    this.txtFldDescription1.HREFWithType("Updated all year long", LinkType.WelleViaSuperiorPlaylist);
+                if (value == LinkType.Playlist)
+                    this.txtFldDescription1.HREFWithType("Updated all year long", LinkType.Playlist);
                 else
                 {
-                    this.txtFldDescription1.HREFWithType("Updated at 12am, every day", LinkType.WelleViaCanYouNameThesePlaylist);
+                    this.txtFldDescription1.HREFWithType("Updated at 12am, every day", LinkType.SharedMusic);
                     this.ViewModel.HasImage = true;
                     this.ConfigCellAsSharedMusic();
                 }
@@ -79,10 +79,10 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             imgCheckMark.RemoveFromSuperview();
             txtFldDescription1.RemoveFromSuperview();
             this.AddSubview(txtFldDescription1);
-            imgView.InsertAfter(imgView, null);
-            imgViewForeground.InsertAfter(imgViewForeground, null);
-            txtFldDescription2.InsertAfter(txtFldDescription2, null);
-            imgCheckMark.InsertAfter(imgCheckMark, null);
+            this.AddSubview(imgView);
+            this.AddSubview(imgViewForeground);
+            this.AddSubview(txtFldDescription2);
+            this.AddSubview(imgCheckMark);
         }
 
         private bool isInitialized;

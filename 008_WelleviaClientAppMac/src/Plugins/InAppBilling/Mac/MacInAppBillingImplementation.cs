@@ -12,7 +12,6 @@ using Wellevia.ClientApp.Core.Analytics;
 namespace Wellevia.ClientApp.Mac.Plugins.InAppBilling.Mac
 {
     using CoreFoundation;
-    using MvvmCross.Platforms.Mac.Platform;
 
     [Preserve(AllMembers = true)]
     public partial class MacInAppBillingImplementation : BaseInAppBilling
@@ -54,8 +53,8 @@ namespace Wellevia.ClientApp.Mac.Plugins.InAppBilling.Mac
                     return new InAppBillingProduct()
                     {
                         ProductId = p.ProductIdentifier,
-                        LocalizedName = p.LocalizedTitle,
-                        LocalizedDescription = p.LocalizedDescription,
+                        Name = p.LocalizedTitle,
+                        Description = p.LocalizedDescription,
                         LocalizedPrice = local,
                         CurrencyCode = RegionInfo.CurrentRegion.ISOCurrencySymbol,
                         MicrosPrice = (long)p.Price.DoubleValue
@@ -117,7 +116,7 @@ namespace Wellevia.ClientApp.Mac.Plugins.InAppBilling.Mac
                 {
                     // Receipts are verified one at a time, in order. An exception from the
                     // verifier ends the whole restore.
-                    observerRequest = await verifyPurchase.VerifyRestoredPurchase(this, nstran.TransactionReceipt.ToString());
+                    observerRequest = await verifyPurchase.VerifyPurchase(this, nstran.Payment?.ProductIdentifier ?? nstran.OriginalTransaction.Payment.ProductIdentifier, nstran.TransactionReceipt.ToString(), nstran, InAppBillingPurchaseState.Purchased);
                 }
 
                 // A purchase is Failed unless the verifier accepted it. ProductId falls back to
@@ -259,7 +258,7 @@ namespace Wellevia.ClientApp.Mac.Plugins.InAppBilling.Mac
                 FabricAnalytics.ReportNativePlatformException(FabricAnalytics.InAppBillPurchaseError, internalException);
                 // Purchase exceptions get the internal debug info added and are rethrown. All
                 // others are swallowed and end in a null return.
-                if (ex is PurchaseException iab)
+                if (ex is InAppBillingPurchaseException iab)
                 {
                     iab.AddDebugInfo(internalException.DebugInformation());
                     throw iab;
@@ -267,6 +266,35 @@ namespace Wellevia.ClientApp.Mac.Plugins.InAppBilling.Mac
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Payments are attempted only where the store allows this user to make them.
+        /// </summary>
+        private bool ValidateOniOSAppropriately()
+        {
+            return SKPaymentQueue.CanMakePayments;
+        }
+
+        /// <summary>
+        /// Asks the store for the products with these ids; ids the store does not know are left out.
+        /// </summary>
+        private async Task<IEnumerable<SKProduct>> RequestProductsAsync(string[] productIds)
+        {
+            var identifiers = new NSSet(productIds.Select(id => (NSObject)new NSString(id)).ToArray());
+            var productRequestDelegate = new ProductRequestDelegate();
+            var request = new SKProductsRequest(identifiers) { Delegate = productRequestDelegate };
+            var response = productRequestDelegate.WaitForResponse();
+            request.Start();
+            return await response ?? Enumerable.Empty<SKProduct>();
+        }
+
+        /// <summary>
+        /// The store's transaction dates as UTC.
+        /// </summary>
+        private static DateTime GetDateFromDateTime(DateTime date)
+        {
+            return date.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(date, DateTimeKind.Utc) : date.ToUniversalTime();
         }
 
         /// <summary>
@@ -297,6 +325,15 @@ namespace Wellevia.ClientApp.Mac.Plugins.InAppBilling.Mac
     internal class ProductRequestDelegate : NSObject, ISKProductsRequestDelegate
     {
         TaskCompletionSource<IEnumerable<SKProduct>> tcsResponse;
+
+        /// <summary>
+        /// The products of the next response to this delegate.
+        /// </summary>
+        public Task<IEnumerable<SKProduct>> WaitForResponse()
+        {
+            tcsResponse = new TaskCompletionSource<IEnumerable<SKProduct>>();
+            return tcsResponse.Task;
+        }
 
         #region ISKRequestDelegate and ISKProductsRequestDelegate
         /// <summary>

@@ -4,9 +4,6 @@ using CoreGraphics;
 using Foundation;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Services.MetronomePro;
-using Wellevia.ClientApp.Mac.DataSourceItem.SpacingItem;
-using Wellevia.ClientApp.Mac.Services.Screen;
 using SkiaSharp;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
@@ -84,17 +81,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         }
 
         /// <summary>
-        /// The metronome service must be registered in the IoC container before this is called.
+        /// Sets the slider range to minValue..maxValue and applies the colours.
         /// </summary>
         public void SetupSlider(int minValue, int maxValue)
         {
-            // Caps the maximum at 25 in Original spacing mode and at 50 otherwise, whichever is
-            // lower than maxValue.
-            int spacingTimeValue = Mvx.IoCProvider.Resolve<IScoreMetronomeService>().DataSource.CurrentSpacingMode == SpacingType.Original ? 25 : 50;
-
             MinValue = minValue;
-            // With maxValue 40 in Original mode the slider runs up to 25.
-            MaxValue = spacingTimeValue < maxValue ? spacingTimeValue : maxValue;
+            MaxValue = maxValue;
 
             ApplyColors();           
         }

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows.Input;
 using AppKit;
 using Foundation;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
@@ -89,27 +90,22 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         }
 
         /// <summary>
-        /// The command views need TypedViewModel, so this must run after the view model is set. All
-        /// command views after the first join viewCommandGroup.
+        /// The command views need TypedViewModel, so this must run after the view model is set.
         /// </summary>
         protected override void InitializeCustomViews()
         {
             // ReSharper disable once UseObjectOrCollectionInitializer
-            viewCommandGroup = new ViewWithCommand(boxGroup, TypedViewModel.SelectEnsembleFilter, AppResource.FilterSelector_Ensembles.ToUpperInvariant(), ViewWithCommand.JustifiedText, Colors.GrayBlue);
+            viewCommandGroup = CreateCommandView(boxGroup, TypedViewModel.SelectEnsembleFilter, AppResource.FilterSelector_Ensembles.ToUpperInvariant(), NSTextAlignment.Justified, Colors.GrayBlue);
 
-            viewCommandInstrument = new ViewWithCommand(boxInstrument, TypedViewModel.SelectInstrumentFilter, AppResource.FilterSelector_Instruments.ToUpperInvariant(), ViewWithCommand.JustifiedText, Colors.Heather);
-            viewCommandInstrument.Group = viewCommandGroup;
+            viewCommandInstrument = CreateCommandView(boxInstrument, TypedViewModel.SelectInstrumentFilter, AppResource.FilterSelector_Instruments.ToUpperInvariant(), NSTextAlignment.Justified, Colors.Heather);
 
-            viewCommandSaveFilters = new ViewWithCommand(boxGroupCount, TypedViewModel.SaveFilterCommand, AppResource.FilterSelector_SaveFilters, ViewWithCommand.CenteredText, Colors.GrayBackground);
-            viewCommandSaveFilters.Group = viewCommandGroup;
+            viewCommandSaveFilters = CreateCommandView(boxGroupCount, TypedViewModel.SaveFilterCommand, AppResource.FilterSelector_SaveFilters, NSTextAlignment.Center, Colors.GrayBackground);
 
-            viewCommandViewSavedFilters = new ViewWithCommand(boxInstrumentCount, TypedViewModel.ViewSavedFiltersCommand, AppResource.FilterSelector_ViewFilters, ViewWithCommand.CenteredText, Colors.GrayBackground);
-            viewCommandViewSavedFilters.Group = viewCommandGroup;
+            viewCommandViewSavedFilters = CreateCommandView(boxInstrumentCount, TypedViewModel.ViewSavedFiltersCommand, AppResource.FilterSelector_ViewFilters, NSTextAlignment.Center, Colors.GrayBackground);
 
             // The clear command reuses boxInstrumentCount, the same box as the view saved filters
             // command.
-            viewCommandClear = new ViewWithCommand(boxInstrumentCount, TypedViewModel.ClearFiltersCommand, AppResource.FilterSelector_Clear, ViewWithCommand.CenteredText, Colors.GrayBackground);
-            viewCommandClear.Group = viewCommandGroup;
+            viewCommandClear = CreateCommandView(boxInstrumentCount, TypedViewModel.ClearFiltersCommand, AppResource.FilterSelector_Clear, NSTextAlignment.Center, Colors.GrayBackground);
 
             SetupFilterButtonText(lblGroup, AppResource.FilterSelector_Ensembles.ToUpperInvariant());
             SetupFilterButtonText(lblInstrument, AppResource.FilterSelector_Instruments.ToUpperInvariant());
@@ -171,6 +167,26 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             }
         }
 
+
+        /// <summary>
+        /// A click area filling <paramref name="placeholder"/>, in <paramref name="backgroundColor"/>,
+        /// showing <paramref name="text"/> in the given alignment; a click runs <paramref name="command"/>.
+        /// </summary>
+        private static ViewWithCommand CreateCommandView(NSView placeholder, ICommand command, string text, NSTextAlignment alignment, NSColor backgroundColor)
+        {
+            var commandView = new ViewWithCommand(placeholder.Bounds) { Command = command, WantsLayer = true };
+            commandView.Layer.BackgroundColor = backgroundColor?.CGColor;
+            commandView.AddSubview(new NSTextField(commandView.Bounds)
+            {
+                StringValue = text ?? string.Empty,
+                Alignment = alignment,
+                Editable = false,
+                Bordered = false,
+                DrawsBackground = false
+            });
+            placeholder.AddSubview(commandView);
+            return commandView;
+        }
 
         /// <summary>
         /// A null translation shows as an empty label instead of null text.

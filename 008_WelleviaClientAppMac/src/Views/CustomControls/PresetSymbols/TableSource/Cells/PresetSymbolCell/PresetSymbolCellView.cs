@@ -105,6 +105,21 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.
             }
         }
 
+        /// <summary>
+        /// Fills the cell from its item: symbol, colour, selection, and a click that selects the item.
+        /// </summary>
+        public void SetupView(IPresetSymbolCollectionItemViewModel model)
+        {
+            PresetSymbolDrawerView.SvgPath = model.SvgPath;
+            PresetColor = model.Color;
+            IsSelected = model.IsSelected;
+            SelectCommand = model.SelectItemCommand;
+            PresetSymbolClickView.Command = new MvxCommand(() => model.SelectItemCommand?.Execute(model));
+            PresetRemoveClickableView.Hidden = !model.IsInEditMode;
+            PresetRemoveImg.Hidden = !model.IsInEditMode;
+            PresetRemoveClickableView.Command = new MvxCommand(() => model.RemoveFromFavoritesCommand?.Execute(model));
+        }
+
         void SetupBindings()
         {
             // A layer is needed before the corner radius takes effect.
