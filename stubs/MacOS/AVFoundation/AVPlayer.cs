@@ -15,7 +15,6 @@ namespace AVFoundation
 
 		public NSUrl Url { get; }
 		public float Volume { get; set; } = 1;
-		public bool Muted { get; set; }
 		public float Rate { get; private set; }
 
 		[Export(TimeControlStatusKey)]

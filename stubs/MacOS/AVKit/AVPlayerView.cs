@@ -18,7 +18,5 @@ namespace AVKit
 		public virtual AVPlayer Player { get; set; }
 		public virtual AVPlayerViewControlsStyle ControlsStyle { get; set; } = AVPlayerViewControlsStyle.Default;
 		public virtual NSView ContentOverlayView { get; } = new NSView { WantsLayer = true };
-		public virtual bool ShowsFullScreenToggleButton { get; set; }
-		public virtual string VideoGravity { get; set; }
 	}
 }

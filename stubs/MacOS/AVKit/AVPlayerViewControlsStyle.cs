@@ -6,7 +6,6 @@ namespace AVKit
 		None = 0,
 		Inline = 1,
 		Floating = 2,
-		Minimal = 3,
 		Default = Inline,
 	}
 }

@@ -26,8 +26,6 @@ namespace AppKit
 		public virtual string InformativeText { get; set; } = string.Empty;
 		public virtual NSAlertStyle AlertStyle { get; set; }
 		public virtual NSImage Icon { get; set; }
-		public virtual bool ShowsHelp { get; set; }
-		public virtual NSView AccessoryView { get; set; }
 		public virtual NSButton[] Buttons => _buttons.ToArray();
 
 		public virtual NSButton AddButton(string title)
@@ -44,8 +42,6 @@ namespace AppKit
 			return FirstButtonReturn;
 		}
 
-		public virtual void BeginSheet(NSWindow window) { RunModal(); }
-		public virtual void BeginSheetForResponse(NSWindow window, Action<nint> onEnded) { onEnded?.Invoke(RunModal()); }
 		public virtual nint RunSheetModal(NSWindow window) => RunModal();
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for AppKit (macOS host, not available here): the style of an alert.
 namespace AppKit
 {
-	public enum NSAlertStyle : ulong { Warning = 0, Informational = 1, Critical = 2 }
+	public enum NSAlertStyle : ulong { Warning = 0, Critical = 2 }
 }

@@ -15,7 +15,6 @@ namespace AppKit
 
 		public virtual double Duration { get; set; } = 0.25;
 		public virtual CAMediaTimingFunction TimingFunction { get; set; }
-		public virtual bool AllowsImplicitAnimation { get; set; }
 		public virtual Action CompletionHandler { get; set; }
 
 		/// <summary>The innermost open group of this thread (a fresh context when none is open).</summary>

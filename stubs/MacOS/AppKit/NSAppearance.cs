@@ -10,8 +10,6 @@ namespace AppKit
 
 		public static readonly NSString NameAqua = new NSString("NSAppearanceNameAqua");
 		public static readonly NSString NameDarkAqua = new NSString("NSAppearanceNameDarkAqua");
-		public static readonly NSString NameVibrantLight = new NSString("NSAppearanceNameVibrantLight");
-		public static readonly NSString NameVibrantDark = new NSString("NSAppearanceNameVibrantDark");
 
 		private NSAppearance(string name) { Name = name; }
 

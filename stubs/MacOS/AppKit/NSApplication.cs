@@ -17,9 +17,6 @@ namespace AppKit
 		private readonly List<NSWindow> _windows = new List<NSWindow>();
 		private readonly Stack<NSWindow> _modalWindows = new Stack<NSWindow>();
 
-		public static bool CheckForIllegalCrossThreadCalls { get; set; }
-		public static bool CheckForEventAndDelegateMismatches { get; set; }
-
 		public static NSApplication SharedApplication {
 			get {
 				if (_shared == null)
@@ -34,12 +31,6 @@ namespace AppKit
 			var app = SharedApplication;
 			if (SynchronizationContext.Current == null)
 				SynchronizationContext.SetSynchronizationContext(new MainLoopSynchronizationContext());
-		}
-
-		public static void EnsureUIThread()
-		{
-			if (CheckForIllegalCrossThreadCalls && NSRunLoop.Main.IsRunning && !NSRunLoop.IsMainThread)
-				throw new InvalidOperationException("AppKit consistency error: you are calling a method that can only be invoked from the UI thread.");
 		}
 
 		/// <summary>
@@ -79,12 +70,8 @@ namespace AppKit
 		public bool Active { get; private set; }
 		public bool IsActive => Active;
 		public bool Hidden { get; private set; }
-		public virtual NSMenu MainMenu { get; set; }
-		public virtual NSImage ApplicationIconImage { get; set; }
 		public NSWindow MainWindow { get; internal set; }
 		public NSWindow KeyWindow { get; internal set; }
-		public NSWindow ModalWindow => _modalWindows.Count == 0 ? null : _modalWindows.Peek();
-		public NSEvent CurrentEvent { get; internal set; }
 
 		public virtual NSWindow[] Windows {
 			get { lock (_windows) return _windows.ToArray(); }
@@ -116,15 +103,6 @@ namespace AppKit
 			Delegate?.DidBecomeActive(NSNotification.FromName("NSApplicationDidBecomeActiveNotification", this));
 		}
 
-		public virtual void Deactivate()
-		{
-			if (!Active)
-				return;
-			Delegate?.WillResignActive(NSNotification.FromName("NSApplicationWillResignActiveNotification", this));
-			Active = false;
-			Delegate?.DidResignActive(NSNotification.FromName("NSApplicationDidResignActiveNotification", this));
-		}
-
 		public virtual void Hide(NSObject sender)
 		{
 			if (Hidden)
@@ -132,15 +110,6 @@ namespace AppKit
 			Delegate?.WillHide(NSNotification.FromName("NSApplicationWillHideNotification", this));
 			Hidden = true;
 			Delegate?.DidHide(NSNotification.FromName("NSApplicationDidHideNotification", this));
-		}
-
-		public virtual void Unhide(NSObject sender)
-		{
-			if (!Hidden)
-				return;
-			Delegate?.WillUnhide(NSNotification.FromName("NSApplicationWillUnhideNotification", this));
-			Hidden = false;
-			Delegate?.DidUnhide(NSNotification.FromName("NSApplicationDidUnhideNotification", this));
 		}
 
 		/// <summary>Asks the delegate, tells it the app ends, and stops the main loop (Main returns).</summary>
@@ -153,70 +122,6 @@ namespace AppKit
 			NSRunLoop.Main.Stop();
 		}
 
-		/// <summary>Shows the window modally: runs the main loop's work until StopModal/AbortModal.</summary>
-		public virtual nint RunModalForWindow(NSWindow theWindow)
-		{
-			_modalWindows.Push(theWindow);
-			theWindow.MakeKeyAndOrderFront(this);
-			_modalResponse = null;
-			while (_modalResponse == null && theWindow.IsVisible) {
-				NSRunLoop.Main.RunPending();
-				Thread.Sleep(10);
-			}
-			_modalWindows.Pop();
-			return _modalResponse ?? -1001;
-		}
-		private nint? _modalResponse;
-
-		public virtual void StopModal() { StopModalWithCode(-1000); }
-		public virtual void StopModalWithCode(nint returnCode) { _modalResponse = returnCode; }
-		public virtual void AbortModal() { _modalResponse = -1001; }
-
-		/// <summary>Dispatches an event: through the local monitors, then key events to the key window's first responder, mouse events to the view under the pointer.</summary>
-		public virtual void SendEvent(NSEvent theEvent)
-		{
-			theEvent = NSEvent.RunLocalMonitors(theEvent);
-			if (theEvent == null)
-				return;
-			CurrentEvent = theEvent;
-			var window = theEvent.Window ?? KeyWindow;
-			if (window == null)
-				return;
-			NSResponder target = theEvent.Type == NSEventType.KeyDown || theEvent.Type == NSEventType.KeyUp || theEvent.Type == NSEventType.FlagsChanged
-				? window.FirstResponder ?? window
-				: (NSResponder)window.ContentView?.HitTest(theEvent.LocationInWindow) ?? window;
-			if (target is NSView hitView) {
-				for (var view = hitView; view != null; view = view.Superview)
-					foreach (var recognizer in view.GestureRecognizers) {
-						if (!recognizer.Enabled)
-							continue;
-						switch (theEvent.Type) {
-						case NSEventType.LeftMouseDown: recognizer.MouseDown(theEvent); break;
-						case NSEventType.LeftMouseDragged: recognizer.MouseDragged(theEvent); break;
-						case NSEventType.LeftMouseUp: recognizer.MouseUp(theEvent); break;
-						case NSEventType.RightMouseDown: recognizer.RightMouseDown(theEvent); break;
-						case NSEventType.OtherMouseDown: recognizer.OtherMouseDown(theEvent); break;
-						}
-					}
-			}
-			switch (theEvent.Type) {
-			case NSEventType.LeftMouseDown: target.MouseDown(theEvent); break;
-			case NSEventType.LeftMouseUp: target.MouseUp(theEvent); break;
-			case NSEventType.LeftMouseDragged: target.MouseDragged(theEvent); break;
-			case NSEventType.MouseMoved: target.MouseMoved(theEvent); break;
-			case NSEventType.RightMouseDown: target.RightMouseDown(theEvent); break;
-			case NSEventType.RightMouseUp: target.RightMouseUp(theEvent); break;
-			case NSEventType.OtherMouseDown: target.OtherMouseDown(theEvent); break;
-			case NSEventType.ScrollWheel: target.ScrollWheel(theEvent); break;
-			case NSEventType.KeyDown: target.KeyDown(theEvent); break;
-			case NSEventType.KeyUp: target.KeyUp(theEvent); break;
-			case NSEventType.FlagsChanged: target.FlagsChanged(theEvent); break;
-			case NSEventType.Magnify: target.MagnifyWithEvent(theEvent); break;
-			}
-		}
-
-		public virtual void RegisterForRemoteNotifications() { }
-		public virtual void RequestUserAttention(long requestType) { }
 
 		/// <summary>Sends await continuations of the main thread back to the main loop.</summary>
 		private sealed class MainLoopSynchronizationContext : SynchronizationContext

@@ -3,7 +3,7 @@ using Foundation;
 
 namespace AppKit
 {
-	public enum NSApplicationTerminateReply : ulong { Cancel = 0, Now = 1, Later = 2 }
+	public enum NSApplicationTerminateReply : ulong { Cancel = 0, Now = 1 }
 
 	public class NSApplicationDelegate : NSObject
 	{
@@ -18,12 +18,10 @@ namespace AppKit
 		public virtual void DidResignActive(NSNotification notification) { }
 		public virtual void WillHide(NSNotification notification) { }
 		public virtual void DidHide(NSNotification notification) { }
-		public virtual void WillUnhide(NSNotification notification) { }
 		public virtual void DidUnhide(NSNotification notification) { }
 		public virtual void WillTerminate(NSNotification notification) { }
 		public virtual NSApplicationTerminateReply ApplicationShouldTerminate(NSApplication sender) => NSApplicationTerminateReply.Now;
 		public virtual bool ApplicationShouldTerminateAfterLastWindowClosed(NSApplication sender) => false;
-		public virtual bool ApplicationShouldHandleReopen(NSApplication sender, bool hasVisibleWindows) => true;
 		public virtual void RegisteredForRemoteNotifications(NSApplication application, NSData deviceToken) { }
 		public virtual void FailedToRegisterForRemoteNotifications(NSApplication application, NSError error) { }
 	}

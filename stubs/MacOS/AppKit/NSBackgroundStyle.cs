@@ -7,7 +7,5 @@ namespace AppKit
         Light = 0,
         Emphasized = 1,
         Dark = 1,
-        Raised = 2,
-        Lowered = 3,
     }
 }

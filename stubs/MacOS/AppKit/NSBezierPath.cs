@@ -15,7 +15,6 @@ namespace AppKit
 		public static NSBezierPath FromOvalInRect(CGRect rect) { var path = new NSBezierPath(); path.AppendPathWithOvalInRect(rect); return path; }
 		public static NSBezierPath FromRoundedRect(CGRect rect, nfloat xRadius, nfloat yRadius) => FromRect(rect);
 		public static void FillRect(CGRect rect) { }
-		public static void StrokeRect(CGRect rect) { }
 
 		public virtual nfloat LineWidth { get; set; } = 1;
 		public virtual bool IsEmpty => _bounds == null;
@@ -46,6 +45,5 @@ namespace AppKit
 		public virtual void ClosePath() { }
 		public virtual void Fill() { }
 		public virtual void Stroke() { }
-		public virtual void AddClip() { }
 	}
 }

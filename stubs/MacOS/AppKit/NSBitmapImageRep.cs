@@ -21,5 +21,5 @@ namespace AppKit
 		public NSData RepresentationUsingTypeProperties(NSBitmapImageFileType storageType, NSDictionary properties) => new NSData();
 	}
 
-	public enum NSBitmapImageFileType : ulong { Tiff = 0, Bmp = 1, Gif = 2, Jpeg = 3, Png = 4, Jpeg2000 = 5 }
+	public enum NSBitmapImageFileType : ulong { Jpeg = 3, Png = 4 }
 }

@@ -15,43 +15,13 @@ namespace AppKit
 
         protected override NSCell CreateCell() => new NSButtonCell();
 
-        public static NSButton CreateButton(string title, Action action)
-        {
-            var button = new NSButton { Title = title };
-            if (action != null)
-                button.Activated += (s, e) => action();
-            return button;
-        }
-
-        public static NSButton CreateButton(string title, NSImage image, Action action)
-        {
-            var button = CreateButton(title, action);
-            button.Image = image;
-            return button;
-        }
-
-        public static NSButton CreateCheckbox(string title, Action action)
-        {
-            var button = CreateButton(title, action);
-            button.SetButtonType(NSButtonType.Switch);
-            return button;
-        }
-
         private NSButtonType _buttonType;
 
         public virtual string Title { get; set; } = string.Empty;
-        public virtual NSAttributedString AttributedTitle { get; set; }
-        public virtual string AlternateTitle { get; set; } = string.Empty;
-        public virtual NSAttributedString AttributedAlternateTitle { get; set; }
         public virtual NSImage Image { get; set; }
-        public virtual NSImage AlternateImage { get; set; }
         public virtual bool Bordered { get; set; } = true;
         public virtual bool Transparent { get; set; }
-        public virtual bool AllowsMixedState { get; set; }
-        public virtual bool ShowsBorderOnlyWhileMouseInside { get; set; }
         public virtual NSBezelStyle BezelStyle { get; set; }
-        public virtual NSColor BezelColor { get; set; }
-        public virtual NSColor ContentTintColor { get; set; }
         public virtual string KeyEquivalent { get; set; } = string.Empty;
         public virtual NSCellStateValue State { get => Cell.State; set => Cell.State = value; }
         public override string StringValue { get => Title; set => Title = value ?? string.Empty; }

@@ -17,7 +17,6 @@ namespace AppKit
         public virtual string StringValue { get; set; } = string.Empty;
         public virtual string Title { get => StringValue; set => StringValue = value; }
         public virtual NSAttributedString AttributedStringValue { get; set; }
-        public virtual NSObject ObjectValue { get; set; }
         public virtual NSFont Font { get; set; }
         public virtual NSTextAlignment Alignment { get; set; }
         public virtual NSLineBreakMode LineBreakMode { get; set; }
@@ -27,18 +26,13 @@ namespace AppKit
         public virtual bool Editable { get; set; }
         public virtual bool Selectable { get; set; }
         public virtual bool Bordered { get; set; }
-        public virtual bool Bezeled { get; set; }
-        public virtual bool Scrollable { get; set; }
         public virtual bool Wraps { get; set; }
-        public virtual bool Highlighted { get; set; }
         public virtual bool UsesSingleLineMode { get; set; }
-        public virtual bool TruncatesLastVisibleLine { get; set; }
         public virtual NSImage Image { get; set; }
         public virtual NSControlSize ControlSize { get; set; }
         public virtual NSView ControlView { get; set; }
         public virtual CGSize CellSize => CGSize.Empty;
 
-        public virtual CGRect DrawingRectForBounds(CGRect theRect) => theRect;
         public virtual CGRect TitleRectForBounds(CGRect theRect) => theRect;
         public virtual CGSize CellSizeForBounds(CGRect bounds) => bounds.Size;
         public virtual void DrawWithFrame(CGRect cellFrame, NSView inView) { }

@@ -3,7 +3,6 @@ namespace AppKit
 {
     public enum NSCellStateValue
     {
-        Mixed = -1,
         Off = 0,
         On = 1,
     }

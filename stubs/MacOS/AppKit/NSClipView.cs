@@ -28,8 +28,6 @@ namespace AppKit
 		public virtual NSColor BackgroundColor { get; set; }
 		public virtual bool DrawsBackground { get; set; } = true;
 		public virtual NSEdgeInsets ContentInsets { get; set; }
-		public virtual bool AutomaticallyAdjustsContentInsets { get; set; } = true;
-		public virtual CGRect DocumentVisibleRect => Bounds;
 
 		/// <summary>Scrolls to <paramref name="newOrigin"/> and tells the enclosing scroll view.</summary>
 		public virtual void ScrollToPoint(CGPoint newOrigin)

@@ -12,7 +12,6 @@ namespace AppKit
         private readonly Dictionary<string, Type> _itemClasses = new Dictionary<string, Type>();
         private readonly List<List<NSCollectionViewItem>> _sections = new List<List<NSCollectionViewItem>>();
         private readonly SortedSet<NSIndexPath> _selected = new SortedSet<NSIndexPath>();
-        private NSCollectionViewLayout _layout;
 
         public NSCollectionView() { }
         public NSCollectionView(CGRect frameRect) : base(frameRect) { }
@@ -23,26 +22,12 @@ namespace AppKit
         public virtual INSCollectionViewDataSource DataSource { get; set; }
         public virtual INSCollectionViewDelegate Delegate { get; set; }
         public virtual NSObject WeakDelegate { get => Delegate as NSObject; set => Delegate = value as INSCollectionViewDelegate; }
-        public virtual NSCollectionViewLayout CollectionViewLayout
-        {
-            get => _layout;
-            set { _layout = value; if (value != null) value.CollectionView = this; }
-        }
         public virtual NSCollectionViewItem ItemPrototype { get; set; }
         public virtual CGSize MaxItemSize { get; set; }
-        public virtual CGSize MinItemSize { get; set; }
-        public virtual nint MaxNumberOfRows { get; set; }
-        public virtual nint MaxNumberOfColumns { get; set; }
         public virtual bool Selectable { get; set; }
         public virtual bool AllowsMultipleSelection { get; set; }
-        public virtual bool AllowsEmptySelection { get; set; } = true;
-        public virtual NSColor[] BackgroundColors { get; set; }
-        public virtual NSView BackgroundView { get; set; }
         public virtual NSObject[] Content { get; set; }
 
-        public virtual nint NumberOfSections => _sections.Count;
-        public virtual nint GetNumberOfItems(nint section) => section >= 0 && section < _sections.Count ? _sections[(int)section].Count : 0;
-        public virtual NSCollectionViewItem[] VisibleItems() => _sections.SelectMany(s => s).Where(i => i != null).ToArray();
         public virtual NSSet SelectionIndexPaths
         {
             get => new NSSet(_selected.Cast<NSObject>().ToArray());
@@ -135,8 +120,6 @@ namespace AppKit
             return null;
         }
 
-        public virtual CGRect FrameForItemAtIndex(nint index) => ItemAtIndex(index)?.View.Frame ?? CGRect.Empty;
-
         public virtual void ScrollToItems(NSSet indexPaths, NSCollectionViewScrollPosition scrollPosition) { }
 
         /// <summary>Selects the items and tells the delegate, as clicking them would.</summary>
@@ -150,21 +133,9 @@ namespace AppKit
             (Delegate as NSCollectionViewDelegate)?.ItemsSelected(this, indexPaths);
         }
 
-        public virtual void DeselectItems(NSSet indexPaths)
-        {
-            foreach (var path in indexPaths.OfType<NSIndexPath>())
-                _selected.Remove(path);
-            UpdateSelectedItems();
-            (Delegate as NSCollectionViewDelegate)?.ItemsDeselected(this, indexPaths);
-        }
-
         public virtual void SelectAll(NSObject sender) => SelectItems(new NSSet(AllPaths().Cast<NSObject>().ToArray()), NSCollectionViewScrollPosition.None);
-        public virtual void DeselectAll(NSObject sender) => DeselectItems(new NSSet(_selected.Cast<NSObject>().ToArray()));
 
-        public virtual void InsertItems(NSSet indexPaths) => ReloadData();
-        public virtual void DeleteItems(NSSet indexPaths) => ReloadData();
         public virtual void ReloadItems(NSSet indexPaths) => ReloadData();
-        public virtual void ReloadSections(NSIndexSet sections) => ReloadData();
 
         private IEnumerable<NSIndexPath> AllPaths()
         {

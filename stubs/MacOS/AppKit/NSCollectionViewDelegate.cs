@@ -11,9 +11,7 @@ namespace AppKit
         protected NSCollectionViewDelegate(NSObjectFlag t) : base(t) { }
 
         public virtual void ItemsSelected(NSCollectionView collectionView, NSSet indexPaths) { }
-        public virtual void ItemsDeselected(NSCollectionView collectionView, NSSet indexPaths) { }
         public virtual void ItemsChanged(NSCollectionView collectionView, NSSet indexPaths, NSCollectionViewItemHighlightState highlightState) { }
-        public virtual NSSet ShouldSelectItems(NSCollectionView collectionView, NSSet indexPaths) => indexPaths;
         public virtual void WillDisplayItem(NSCollectionView collectionView, NSCollectionViewItem item, NSIndexPath indexPath) { }
     }
 }

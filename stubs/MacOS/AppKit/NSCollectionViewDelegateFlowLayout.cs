@@ -13,13 +13,5 @@ namespace AppKit
 
         public virtual CGSize SizeForItem(NSCollectionView collectionView, NSCollectionViewLayout collectionViewLayout, NSIndexPath indexPath) =>
             (collectionViewLayout as NSCollectionViewFlowLayout)?.ItemSize ?? CGSize.Empty;
-        public virtual NSEdgeInsets InsetForSection(NSCollectionView collectionView, NSCollectionViewLayout collectionViewLayout, nint section) =>
-            (collectionViewLayout as NSCollectionViewFlowLayout)?.SectionInset ?? new NSEdgeInsets();
-        public virtual nfloat MinimumLineSpacing(NSCollectionView collectionView, NSCollectionViewLayout collectionViewLayout, nint section) =>
-            (collectionViewLayout as NSCollectionViewFlowLayout)?.MinimumLineSpacing ?? 0;
-        public virtual nfloat MinimumInteritemSpacing(NSCollectionView collectionView, NSCollectionViewLayout collectionViewLayout, nint section) =>
-            (collectionViewLayout as NSCollectionViewFlowLayout)?.MinimumInteritemSpacing ?? 0;
-        public virtual CGSize ReferenceSizeForHeader(NSCollectionView collectionView, NSCollectionViewLayout collectionViewLayout, nint section) =>
-            (collectionViewLayout as NSCollectionViewFlowLayout)?.HeaderReferenceSize ?? CGSize.Empty;
     }
 }

@@ -14,8 +14,6 @@ namespace AppKit
 
         public virtual NSCollectionView CollectionView { get; internal set; }
         public virtual bool Selected { get; set; }
-        public virtual NSCollectionViewItemHighlightState HighlightState { get; set; }
-        public virtual NSImageView ImageView { get; set; }
         public virtual NSTextField TextField { get; set; }
     }
 }

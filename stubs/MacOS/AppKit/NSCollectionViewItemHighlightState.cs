@@ -4,8 +4,5 @@ namespace AppKit
     public enum NSCollectionViewItemHighlightState
     {
         None = 0,
-        ForSelection = 1,
-        ForDeselection = 2,
-        AsDropTarget = 3,
     }
 }

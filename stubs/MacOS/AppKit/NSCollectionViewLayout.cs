@@ -11,8 +11,5 @@ namespace AppKit
         protected NSCollectionViewLayout(NSObjectFlag t) : base(t) { }
 
         public virtual NSCollectionView CollectionView { get; internal set; }
-
-        public virtual void InvalidateLayout() { }
-        public virtual void PrepareLayout() { }
     }
 }

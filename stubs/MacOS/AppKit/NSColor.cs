@@ -21,7 +21,6 @@ namespace AppKit
 		public virtual nfloat GreenComponent { get; }
 		public virtual nfloat BlueComponent { get; }
 		public virtual nfloat AlphaComponent { get; }
-		public virtual nfloat WhiteComponent => (RedComponent + GreenComponent + BlueComponent) / 3;
 		public virtual CGColor CGColor => new CGColor(RedComponent, GreenComponent, BlueComponent, AlphaComponent);
 
 		public static NSColor FromRgba(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new NSColor(red, green, blue, alpha);
@@ -33,10 +32,7 @@ namespace AppKit
 		public static NSColor FromRgb(byte red, byte green, byte blue) => FromRgba((int)red, green, blue, 255);
 		public static NSColor FromDeviceRgba(nfloat red, nfloat green, nfloat blue, nfloat alpha) => FromRgba(red, green, blue, alpha);
 		public static NSColor FromDeviceRgba(int red, int green, int blue, int alpha) => FromRgba(red, green, blue, alpha);
-		public static NSColor FromCalibratedRgba(nfloat red, nfloat green, nfloat blue, nfloat alpha) => FromRgba(red, green, blue, alpha);
-		public static NSColor FromSrgb(nfloat red, nfloat green, nfloat blue, nfloat alpha) => FromRgba(red, green, blue, alpha);
 		public static NSColor FromWhite(nfloat white, nfloat alpha) => new NSColor(white, white, white, alpha);
-		public static NSColor FromCGColor(CGColor cgColor) => cgColor == null ? null : FromRgba(cgColor.Components[0], cgColor.Components[1], cgColor.Components[2], cgColor.Alpha);
 
 		/// <summary>A colour from a hex string "#RGB", "#RRGGBB" or "#AARRGGBB" (leading '#' optional).</summary>
 		public static NSColor FromHex(string hex)
@@ -54,16 +50,8 @@ namespace AppKit
 		public static NSColor FromString(string hex) => FromHex(hex);
 
 		public virtual NSColor ColorWithAlphaComponent(nfloat alpha) => new NSColor(RedComponent, GreenComponent, BlueComponent, alpha);
-		public virtual void GetRgba(out nfloat red, out nfloat green, out nfloat blue, out nfloat alpha)
-		{
-			red = RedComponent;
-			green = GreenComponent;
-			blue = BlueComponent;
-			alpha = AlphaComponent;
-		}
 		public virtual void Set() { }
 		public virtual void SetFill() { }
-		public virtual void SetStroke() { }
 
 		public override bool Equals(NSObject other) => other is NSColor c && c.RedComponent == RedComponent && c.GreenComponent == GreenComponent
 			&& c.BlueComponent == BlueComponent && c.AlphaComponent == AlphaComponent;
@@ -79,14 +67,8 @@ namespace AppKit
 		public static NSColor Red => new NSColor(1, 0, 0, 1);
 		public static NSColor Green => new NSColor(0, 1, 0, 1);
 		public static NSColor Blue => new NSColor(0, 0, 1, 1);
-		public static NSColor Yellow => new NSColor(1, 1, 0, 1);
 		public static NSColor Orange => new NSColor(1, 0.5f, 0, 1);
 		public static NSColor ControlText => Black;
-		public static NSColor LabelColor => Black;
-		public static NSColor SecondaryLabelColor => new NSColor(0, 0, 0, 0.5f);
-		public static NSColor ControlBackground => White;
-		public static NSColor WindowBackground => new NSColor(0.93f, 0.93f, 0.93f, 1);
-		public static NSColor SelectedControl => new NSColor(0.7f, 0.84f, 1, 1);
 		public static NSColor TextColor => Black;
 		public static NSColor TextBackgroundColor => White;
 	}

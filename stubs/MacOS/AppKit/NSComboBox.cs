@@ -21,20 +21,10 @@ namespace AppKit
 
         public virtual nint Count => _items.Count;
         public virtual nint SelectedIndex { get; private set; } = -1;
-        public virtual NSObject SelectedValue => SelectedIndex >= 0 ? _items[(int) SelectedIndex] : null;
         public virtual NSObject[] Values => _items.ToArray();
 
         public virtual void Add(NSObject @object) => _items.Add(@object);
         public virtual void Add(NSObject[] items) => _items.AddRange(items);
         public virtual void RemoveAll() { _items.Clear(); SelectedIndex = -1; }
-        public virtual NSObject GetItemObject(nint index) => _items[(int) index];
-
-        /// <summary>Selects the item at index (or none for -1) and raises SelectionChanged, as the user picking it would.</summary>
-        public virtual void SelectItem(nint index)
-        {
-            SelectedIndex = index;
-            StringValue = index >= 0 ? _items[(int) index]?.ToString() ?? string.Empty : StringValue;
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

@@ -28,30 +28,23 @@ namespace AppKit
             set => StringValue = value?.Value ?? string.Empty;
         }
         public virtual int IntValue { get => int.TryParse(StringValue, out var v) ? v : (int) DoubleValue; set => StringValue = value.ToString(); }
-        public virtual nint IntegerValue { get => IntValue; set => IntValue = (int) value; }
         public virtual float FloatValue { get => (float) DoubleValue; set => DoubleValue = value; }
         public virtual double DoubleValue
         {
             get => double.TryParse(StringValue, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : 0;
             set => StringValue = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
-        public virtual NSObject ObjectValue { get; set; }
         public virtual bool Enabled { get => Cell.Enabled; set => Cell.Enabled = value; }
         public virtual NSTextAlignment Alignment { get => Cell.Alignment; set => Cell.Alignment = value; }
         public virtual NSFont Font { get => Cell.Font; set => Cell.Font = value; }
         public virtual NSLineBreakMode LineBreakMode { get => Cell.LineBreakMode; set => Cell.LineBreakMode = value; }
         public virtual NSControlSize ControlSize { get; set; }
         public virtual bool UsesSingleLineMode { get; set; }
-        public virtual bool Highlighted { get; set; }
-        public virtual bool Continuous { get; set; }
-        public virtual bool RefusesFirstResponder { get; set; }
         public virtual Selector Action { get; set; }
         public virtual NSObject Target { get; set; }
 
         public virtual void SizeToFit() { }
         public virtual void PerformClick(NSObject sender) => OnActivated();
-        public virtual bool AbortEditing() => false;
-        public virtual void ValidateEditing() { }
 
         /// <summary>Raises Activated, as a user action on the control would.</summary>
         protected void OnActivated() => Activated?.Invoke(this, EventArgs.Empty);

@@ -5,7 +5,6 @@ namespace AppKit
     {
         Regular = 0,
         Small = 1,
-        Mini = 2,
         Large = 3,
     }
 }

@@ -13,9 +13,6 @@ namespace AppKit
 		public string Name { get; }
 		public static NSCursor ArrowCursor { get; } = new NSCursor("arrow");
 		public static NSCursor PointingHandCursor { get; } = new NSCursor("pointingHand");
-		public static NSCursor IBeamCursor { get; } = new NSCursor("IBeam");
-		public static NSCursor OpenHandCursor { get; } = new NSCursor("openHand");
-		public static NSCursor ClosedHandCursor { get; } = new NSCursor("closedHand");
 		public static NSCursor CurrentCursor { get; private set; } = ArrowCursor;
 
 		public virtual void Set() { CurrentCursor = this; }

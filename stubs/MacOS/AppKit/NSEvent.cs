@@ -23,10 +23,7 @@ namespace AppKit
 	public enum NSEventModifierMask : ulong
 	{
 		AlphaShiftKeyMask = 1 << 16, ShiftKeyMask = 1 << 17, ControlKeyMask = 1 << 18, AlternateKeyMask = 1 << 19, CommandKeyMask = 1 << 20,
-		DeviceIndependentModifierFlagsMask = 0xffff0000
 	}
-
-	public enum NSEventPhase : ulong { None = 0, Began = 1, Stationary = 2, Changed = 4, Ended = 8, Cancelled = 16, MayBegin = 32 }
 
 	public class NSEvent : NSObject
 	{
@@ -38,28 +35,17 @@ namespace AppKit
 		public virtual NSEventType Type { get; set; }
 		public virtual CGPoint LocationInWindow { get; set; }
 		public virtual NSWindow Window { get; set; }
-		public virtual nint WindowNumber { get; set; }
 		public virtual NSEventModifierMask ModifierFlags { get; set; }
 		public virtual ushort KeyCode { get; set; }
-		public virtual string Characters { get; set; }
-		public virtual string CharactersIgnoringModifiers { get; set; }
-		public virtual bool IsARepeat { get; set; }
 		public virtual nint ClickCount { get; set; } = 1;
 		public virtual nfloat DeltaX { get; set; }
 		public virtual nfloat DeltaY { get; set; }
-		public virtual nfloat DeltaZ { get; set; }
 		public virtual nfloat ScrollingDeltaX { get; set; }
 		public virtual nfloat ScrollingDeltaY { get; set; }
 		public virtual bool HasPreciseScrollingDeltas { get; set; }
 		public virtual nfloat Magnification { get; set; }
-		public virtual NSEventPhase Phase { get; set; }
-		public virtual NSEventPhase MomentumPhase { get; set; }
 		public virtual double Timestamp { get; set; }
-		public virtual nint ButtonNumber { get; set; }
-		public virtual NSTrackingArea TrackingArea { get; set; }
 
-		public static CGPoint CurrentMouseLocation { get; set; }
-		public static NSEventModifierMask CurrentModifierFlags { get; set; }
 
 		/// <summary>Registers a handler for the application's events of <paramref name="mask"/>; returns the monitor to remove.</summary>
 		public static NSObject AddLocalMonitorForEventsMatchingMask(NSEventMask mask, Func<NSEvent, NSEvent> handler)
@@ -75,21 +61,6 @@ namespace AppKit
 			if (eventMonitor is Monitor monitor)
 				lock (_localMonitors)
 					_localMonitors.Remove((monitor.Mask, monitor.Handler));
-		}
-
-		/// <summary>Passes the event through the local monitors, as the app does before dispatching it; null when a monitor swallowed it.</summary>
-		internal static NSEvent RunLocalMonitors(NSEvent theEvent)
-		{
-			(NSEventMask Mask, Func<NSEvent, NSEvent> Handler)[] monitors;
-			lock (_localMonitors)
-				monitors = _localMonitors.ToArray();
-			foreach (var (mask, handler) in monitors) {
-				if (theEvent == null)
-					break;
-				if (((ulong)mask & (1UL << (int)theEvent.Type)) != 0)
-					theEvent = handler(theEvent);
-			}
-			return theEvent;
 		}
 
 		private sealed class Monitor : NSObject

@@ -5,6 +5,5 @@ namespace AppKit
     {
         Default = 0,
         None = 1,
-        Exterior = 2,
     }
 }

@@ -19,7 +19,6 @@ namespace AppKit
 		public static NSFont SystemFontOfSize(nfloat fontSize) => new NSFont(SystemFontName, fontSize);
 		public static NSFont SystemFontOfSize(nfloat fontSize, nfloat weight) => new NSFont(SystemFontName, fontSize) { Weight = weight };
 		public static NSFont BoldSystemFontOfSize(nfloat fontSize) => new NSFont(SystemFontName + "-Bold", fontSize) { Weight = 0.4f };
-		public static NSFont LabelFontOfSize(nfloat fontSize) => SystemFontOfSize(fontSize);
 		public static nfloat SystemFontSize => 13;
 
 		public virtual string FontName { get; }
@@ -27,13 +26,6 @@ namespace AppKit
 		public virtual string DisplayName => FontName;
 		public virtual nfloat PointSize { get; }
 		public nfloat Weight { get; private set; }
-		public virtual nfloat Ascender => PointSize * 0.8f;
-		public virtual nfloat Descender => -PointSize * 0.2f;
-		public virtual nfloat CapHeight => PointSize * 0.7f;
-		public virtual nfloat XHeight => PointSize * 0.5f;
-		public virtual nfloat LeadingValue => 0;
-
-		public virtual NSFont WithSize(nfloat fontSize) => new NSFont(FontName, fontSize) { Weight = Weight };
 
 		public override bool Equals(NSObject other) => other is NSFont f && f.FontName == FontName && f.PointSize == PointSize;
 		public override int GetHashCode() => HashCode.Combine(FontName, (double)PointSize);

@@ -19,8 +19,6 @@ namespace AppKit
 		public virtual NSView View { get; internal set; }
 		public virtual bool Enabled { get; set; } = true;
 		public virtual NSGestureRecognizerDelegate Delegate { get; set; }
-		public virtual bool DelaysPrimaryMouseButtonEvents { get; set; }
-		public virtual bool DelaysSecondaryMouseButtonEvents { get; set; }
 
 		/// <summary>The pointer location of the gesture in window coordinates (set by whoever drives the gesture).</summary>
 		public CGPoint LocationInWindow { get; set; }

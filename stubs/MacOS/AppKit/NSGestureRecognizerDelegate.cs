@@ -6,6 +6,5 @@ namespace AppKit
 	public class NSGestureRecognizerDelegate : NSObject
 	{
 		public virtual bool ShouldBegin(NSGestureRecognizer gestureRecognizer) => true;
-		public virtual bool ShouldRecognizeSimultaneously(NSGestureRecognizer gestureRecognizer, NSGestureRecognizer otherGestureRecognizer) => false;
 	}
 }

@@ -6,6 +6,5 @@ namespace AppKit
 	public static class NSGraphics
 	{
 		public static void RectFill(CGRect rect) { }
-		public static void FrameRect(CGRect rect) { }
 	}
 }

@@ -40,7 +40,6 @@ namespace AppKit
 		public virtual CGSize Size { get; set; }
 		public virtual bool Template { get; set; }
 		public virtual bool IsValid => true;
-		public virtual string AccessibilityDescription { get; set; }
 
 		private readonly List<NSImageRep> _representations = new List<NSImageRep>();
 

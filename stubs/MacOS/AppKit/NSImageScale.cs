@@ -3,8 +3,6 @@ namespace AppKit
 {
     public enum NSImageScale
     {
-        ProportionallyDown = 0,
-        AxesIndependently = 1,
         None = 2,
         ProportionallyUpOrDown = 3,
     }

@@ -13,12 +13,8 @@ namespace AppKit
         public NSImageView(NSCoder coder) : base(coder) { }
         protected NSImageView(NSObjectFlag t) : base(t) { }
 
-        public static NSImageView FromImage(NSImage image) => new NSImageView { Image = image };
-
         public virtual NSImage Image { get; set; }
         public virtual NSImageScale ImageScaling { get; set; }
         public virtual bool Editable { get; set; }
-        public virtual bool Animates { get; set; }
-        public virtual NSColor ContentTintColor { get; set; }
     }
 }

@@ -20,15 +20,7 @@ namespace AppKit
 
 		public virtual NSLayoutConstraint ConstraintEqualToAnchor(NSLayoutAnchor<AnchorType> anchor) => Make(NSLayoutRelation.Equal, anchor, 0);
 		public virtual NSLayoutConstraint ConstraintEqualToAnchor(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => Make(NSLayoutRelation.Equal, anchor, constant);
-		public virtual NSLayoutConstraint ConstraintGreaterThanOrEqualToAnchor(NSLayoutAnchor<AnchorType> anchor) => Make(NSLayoutRelation.GreaterThanOrEqual, anchor, 0);
-		public virtual NSLayoutConstraint ConstraintGreaterThanOrEqualToAnchor(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => Make(NSLayoutRelation.GreaterThanOrEqual, anchor, constant);
-		public virtual NSLayoutConstraint ConstraintLessThanOrEqualToAnchor(NSLayoutAnchor<AnchorType> anchor) => Make(NSLayoutRelation.LessThanOrEqual, anchor, 0);
-		public virtual NSLayoutConstraint ConstraintLessThanOrEqualToAnchor(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => Make(NSLayoutRelation.LessThanOrEqual, anchor, constant);
 		public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor<AnchorType> anchor) => ConstraintEqualToAnchor(anchor);
 		public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => ConstraintEqualToAnchor(anchor, constant);
-		public NSLayoutConstraint ConstraintGreaterThanOrEqualTo(NSLayoutAnchor<AnchorType> anchor) => ConstraintGreaterThanOrEqualToAnchor(anchor);
-		public NSLayoutConstraint ConstraintGreaterThanOrEqualTo(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => ConstraintGreaterThanOrEqualToAnchor(anchor, constant);
-		public NSLayoutConstraint ConstraintLessThanOrEqualTo(NSLayoutAnchor<AnchorType> anchor) => ConstraintLessThanOrEqualToAnchor(anchor);
-		public NSLayoutConstraint ConstraintLessThanOrEqualTo(NSLayoutAnchor<AnchorType> anchor, nfloat constant) => ConstraintLessThanOrEqualToAnchor(anchor, constant);
 	}
 }

@@ -26,7 +26,6 @@ namespace AppKit
 			=> Create(view1, attribute1, relation, null, NSLayoutAttribute.NoAttribute, 1, 0);
 
 		public static void ActivateConstraints(NSLayoutConstraint[] constraints) { foreach (var constraint in constraints) constraint.Active = true; }
-		public static void DeactivateConstraints(NSLayoutConstraint[] constraints) { foreach (var constraint in constraints) constraint.Active = false; }
 
 		public virtual NSObject FirstItem { get; private set; }
 		public virtual NSLayoutAttribute FirstAttribute { get; private set; }
@@ -35,9 +34,7 @@ namespace AppKit
 		public virtual NSLayoutAttribute SecondAttribute { get; private set; }
 		public virtual nfloat Multiplier { get; private set; } = 1;
 		public virtual nfloat Constant { get; set; }
-		public virtual float Priority { get; set; } = 1000;
 		public virtual string Identifier { get; set; }
-		public virtual bool ShouldBeArchived { get; set; }
 
 		/// <summary>Activating adds the constraint to the closest common ancestor of its views (the first view when alone), as AppKit does.</summary>
 		public virtual bool Active {

@@ -7,7 +7,6 @@ namespace AppKit
 		internal NSLayoutDimension(NSView item, NSLayoutAttribute attribute) : base(item, attribute) { }
 
 		public virtual NSLayoutConstraint ConstraintEqualToConstant(nfloat c) => NSLayoutConstraint.Create(Item, Attribute, NSLayoutRelation.Equal, null, NSLayoutAttribute.NoAttribute, 1, c);
-		public virtual NSLayoutConstraint ConstraintGreaterThanOrEqualToConstant(nfloat c) => NSLayoutConstraint.Create(Item, Attribute, NSLayoutRelation.GreaterThanOrEqual, null, NSLayoutAttribute.NoAttribute, 1, c);
 		public virtual NSLayoutConstraint ConstraintLessThanOrEqualToConstant(nfloat c) => NSLayoutConstraint.Create(Item, Attribute, NSLayoutRelation.LessThanOrEqual, null, NSLayoutAttribute.NoAttribute, 1, c);
 		public virtual NSLayoutConstraint ConstraintEqualToAnchor(NSLayoutDimension anchor, nfloat multiplier, nfloat constant)
 			=> NSLayoutConstraint.Create(Item, Attribute, NSLayoutRelation.Equal, anchor?.Item, anchor?.Attribute ?? NSLayoutAttribute.NoAttribute, multiplier, constant);

@@ -5,10 +5,7 @@ namespace AppKit
     {
         ByWordWrapping = 0,
         CharWrapping = 1,
-        Clipping = 2,
-        TruncatingHead = 3,
         TruncatingTail = 4,
         ByTruncatingTail = 4,
-        TruncatingMiddle = 5,
     }
 }

@@ -22,8 +22,6 @@ namespace AppKit
         public NSMenuItem(IntPtr handle) : base(handle) { }
         protected NSMenuItem(NSObjectFlag t) : base(t) { }
 
-        public static NSMenuItem SeparatorItem => new NSMenuItem { IsSeparatorItem = true };
-
         public event EventHandler Activated;
 
         public virtual string Title { get; set; } = string.Empty;
@@ -35,16 +33,6 @@ namespace AppKit
         public virtual string KeyEquivalent { get; set; } = string.Empty;
         public virtual Selector Action { get; set; }
         public virtual NSObject Target { get; set; }
-        public virtual NSObject RepresentedObject { get; set; }
-        public virtual NSMenu Submenu { get; set; }
         public virtual NSMenu Menu { get; set; }
-        public virtual bool IsSeparatorItem { get; private set; }
-
-        /// <summary>Picks the item, as the user choosing it in the menu would.</summary>
-        public void PerformActivated()
-        {
-            if (Enabled)
-                Activated?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

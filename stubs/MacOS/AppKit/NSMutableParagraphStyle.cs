@@ -9,23 +9,5 @@ namespace AppKit
         public NSMutableParagraphStyle() { }
         public NSMutableParagraphStyle(IntPtr handle) : base(handle) { }
         protected NSMutableParagraphStyle(NSObjectFlag t) : base(t) { }
-
-        public virtual void SetParagraphStyle(NSParagraphStyle obj)
-        {
-            if (obj == null)
-                return;
-            var copy = (NSParagraphStyle)obj.MutableCopy();
-            Alignment = copy.Alignment;
-            LineBreakMode = copy.LineBreakMode;
-            LineSpacing = copy.LineSpacing;
-            ParagraphSpacing = copy.ParagraphSpacing;
-            ParagraphSpacingBefore = copy.ParagraphSpacingBefore;
-            LineHeightMultiple = copy.LineHeightMultiple;
-            MinimumLineHeight = copy.MinimumLineHeight;
-            MaximumLineHeight = copy.MaximumLineHeight;
-            FirstLineHeadIndent = copy.FirstLineHeadIndent;
-            HeadIndent = copy.HeadIndent;
-            TailIndent = copy.TailIndent;
-        }
     }
 }

@@ -8,8 +8,6 @@ using Foundation;
 
 namespace AppKit
 {
-	public enum NSPageControllerTransitionStyle : long { StackHistory = 0, StackBook = 1, HorizontalStrip = 2 }
-
 	public class NSPageController : NSViewController
 	{
 		private NSObject[] _arrangedObjects = new NSObject[0];
@@ -24,7 +22,6 @@ namespace AppKit
 		public NSPageController(string nibNameOrNull, NSBundle nibBundleOrNull) : base(nibNameOrNull, nibBundleOrNull) { }
 
 		public virtual INSPageControllerDelegate Delegate { get; set; }
-		public virtual NSPageControllerTransitionStyle TransitionStyle { get; set; }
 		public virtual NSViewController SelectedViewController { get; private set; }
 
 		public virtual NSObject[] ArrangedObjects {
@@ -48,8 +45,6 @@ namespace AppKit
 
 		public virtual void NavigateForward(NSObject sender = null) { Transition(_selectedIndex + 1); }
 		public virtual void NavigateBack(NSObject sender = null) { Transition(_selectedIndex - 1); }
-		public virtual void NavigateForwardToObject(NSObject obj) { Transition(Array.IndexOf(_arrangedObjects, obj)); }
-		public virtual void CompleteTransition() { }
 
 		private void Transition(nint index)
 		{

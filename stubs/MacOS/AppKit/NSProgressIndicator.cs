@@ -13,22 +13,15 @@ namespace AppKit
         public NSProgressIndicator(NSCoder coder) : base(coder) { }
         protected NSProgressIndicator(NSObjectFlag t) : base(t) { }
 
-        public virtual bool Indeterminate { get; set; } = true;
         public virtual double MinValue { get; set; }
         public virtual double MaxValue { get; set; } = 100;
         public virtual double DoubleValue { get; set; }
         public virtual NSProgressIndicatorStyle Style { get; set; }
-        public virtual bool DisplayedWhenStopped { get; set; } = true;
         public virtual bool IsAnimating { get; private set; }
         public virtual NSControlSize ControlSize { get; set; }
-
-        public virtual void StartAnimation(NSObject sender) => IsAnimating = true;
-        public virtual void StopAnimation(NSObject sender) => IsAnimating = false;
     }
 
     public enum NSProgressIndicatorStyle
     {
-        Bar = 0,
-        Spinning = 1,
     }
 }

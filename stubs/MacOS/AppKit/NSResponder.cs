@@ -14,24 +14,18 @@ namespace AppKit
 		public virtual NSResponder NextResponder { get; set; }
 		/// <summary>Called after the stand-in's nib loading filled the outlets.</summary>
 		public virtual void AwakeFromNib() { }
-		public virtual bool AcceptsFirstResponder() => false;
 		public virtual bool BecomeFirstResponder() => true;
 		public virtual bool ResignFirstResponder() => true;
 
 		public virtual void MouseDown(NSEvent theEvent) { NextResponder?.MouseDown(theEvent); }
 		public virtual void MouseUp(NSEvent theEvent) { NextResponder?.MouseUp(theEvent); }
 		public virtual void MouseDragged(NSEvent theEvent) { NextResponder?.MouseDragged(theEvent); }
-		public virtual void MouseMoved(NSEvent theEvent) { NextResponder?.MouseMoved(theEvent); }
 		public virtual void MouseEntered(NSEvent theEvent) { }
 		public virtual void MouseExited(NSEvent theEvent) { }
 		public virtual void RightMouseDown(NSEvent theEvent) { NextResponder?.RightMouseDown(theEvent); }
-		public virtual void RightMouseUp(NSEvent theEvent) { NextResponder?.RightMouseUp(theEvent); }
 		public virtual void OtherMouseDown(NSEvent theEvent) { NextResponder?.OtherMouseDown(theEvent); }
 		public virtual void ScrollWheel(NSEvent theEvent) { NextResponder?.ScrollWheel(theEvent); }
 		public virtual void KeyDown(NSEvent theEvent) { NextResponder?.KeyDown(theEvent); }
 		public virtual void KeyUp(NSEvent theEvent) { NextResponder?.KeyUp(theEvent); }
-		public virtual void FlagsChanged(NSEvent theEvent) { NextResponder?.FlagsChanged(theEvent); }
-		public virtual void MagnifyWithEvent(NSEvent theEvent) { NextResponder?.MagnifyWithEvent(theEvent); }
-		public virtual void CursorUpdate(NSEvent theEvent) { }
 	}
 }

@@ -9,14 +9,8 @@ namespace AppKit
 		public const nint Cancel = 0;
 		public const nint OK = 1;
 
-		public static NSSavePanel SavePanel => new NSSavePanel();
-
 		public virtual string[] AllowedFileTypes { get; set; }
-		public virtual bool CanCreateDirectories { get; set; }
 		public virtual string Message { get; set; }
-		public virtual string Prompt { get; set; }
-		public virtual string NameFieldStringValue { get; set; }
-		public virtual NSUrl DirectoryUrl { get; set; }
 		public virtual NSUrl Url { get; protected set; }
 
 		/// <summary>Nobody can pick a file here: the panel answers Cancel.</summary>
@@ -27,6 +21,5 @@ namespace AppKit
 		}
 
 		public virtual void Begin(Action<nint> resultCallback) { resultCallback?.Invoke(RunModal()); }
-		public virtual void BeginSheet(NSWindow window, Action<nint> resultCallback) { resultCallback?.Invoke(RunModal()); }
 	}
 }

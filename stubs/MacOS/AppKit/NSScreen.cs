@@ -10,7 +10,6 @@ namespace AppKit
 		private static readonly NSScreen _main = new NSScreen { Frame = new CGRect(0, 0, 1920, 1080), VisibleFrame = new CGRect(0, 0, 1920, 1055) };
 
 		public static NSScreen MainScreen => _main;
-		public static NSScreen[] Screens => new[] { _main };
 
 		public virtual CGRect Frame { get; set; }
 		public virtual CGRect VisibleFrame { get; set; }

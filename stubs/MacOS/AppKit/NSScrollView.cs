@@ -6,7 +6,6 @@ using Foundation;
 namespace AppKit
 {
 	public enum NSScrollElasticity : long { Automatic = 0, None = 1, Allowed = 2 }
-	public enum NSScrollerStyle : long { Legacy = 0, Overlay = 1 }
 
 	public class NSScrollView : NSView
 	{
@@ -41,26 +40,14 @@ namespace AppKit
 					_contentView.Frame = new CGRect(0, 0, value.Width, value.Height);
 			}
 		}
-		public virtual CGRect DocumentVisibleRect => ContentView.Bounds;
-		public virtual CGSize ContentSize => ContentView.Frame.Size;
 		public virtual NSColor BackgroundColor { get => ContentView.BackgroundColor; set => ContentView.BackgroundColor = value; }
 		public virtual bool DrawsBackground { get => ContentView.DrawsBackground; set => ContentView.DrawsBackground = value; }
 		public virtual NSEdgeInsets ContentInsets { get => ContentView.ContentInsets; set => ContentView.ContentInsets = value; }
-		public virtual bool AutomaticallyAdjustsContentInsets { get; set; } = true;
 		public virtual NSEdgeInsets ScrollerInsets { get; set; }
-		public virtual bool HasVerticalScroller { get; set; }
-		public virtual bool HasHorizontalScroller { get; set; }
 		public virtual bool AutohidesScrollers { get; set; }
-		public virtual NSScrollerStyle ScrollerStyle { get; set; } = NSScrollerStyle.Overlay;
 		public virtual NSScrollElasticity VerticalScrollElasticity { get; set; }
 		public virtual NSScrollElasticity HorizontalScrollElasticity { get; set; }
-		public virtual bool AllowsMagnification { get; set; }
 		public virtual nfloat Magnification { get; set; } = 1;
-		public virtual nfloat MinMagnification { get; set; } = 0.25f;
-		public virtual nfloat MaxMagnification { get; set; } = 4;
-		public virtual nfloat VerticalLineScroll { get; set; } = 10;
-		public virtual nfloat HorizontalLineScroll { get; set; } = 10;
-		public virtual bool ScrollsDynamically { get; set; } = true;
 		/// <summary>True while a live (user) scroll is in progress; the stand-in has none.</summary>
 		public bool LiveScrolling { get; protected set; }
 
@@ -80,8 +67,5 @@ namespace AppKit
 			var y = Math.Min(maxY, Math.Max(0, (double)(clip.Bounds.Y - theEvent.ScrollingDeltaY)));
 			clip.ScrollToPoint(new CGPoint(x, y));
 		}
-
-		public virtual void Tile() { }
-		public virtual void FlashScrollers() { }
 	}
 }

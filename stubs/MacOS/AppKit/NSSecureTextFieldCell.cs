@@ -12,7 +12,5 @@ namespace AppKit
         public NSSecureTextFieldCell(IntPtr handle) : base(handle) { }
         public NSSecureTextFieldCell(NSCoder coder) : base(coder) { }
         protected NSSecureTextFieldCell(NSObjectFlag t) : base(t) { }
-
-        public virtual bool EchosBullets { get; set; } = true;
     }
 }

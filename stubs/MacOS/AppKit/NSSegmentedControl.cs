@@ -17,21 +17,9 @@ namespace AppKit
         private readonly System.Collections.Generic.Dictionary<nint, NSImage> _images = new System.Collections.Generic.Dictionary<nint, NSImage>();
         private readonly System.Collections.Generic.Dictionary<nint, bool> _enabled = new System.Collections.Generic.Dictionary<nint, bool>();
 
-        public virtual nint SegmentCount { get; set; }
         public virtual nint SelectedSegment { get; set; } = -1;
 
-        public virtual void SetLabel(string label, nint forSegment) => _labels[forSegment] = label;
-        public virtual string GetLabel(nint forSegment) => _labels.TryGetValue(forSegment, out var l) ? l : null;
         public virtual void SetImage(NSImage image, nint forSegment) => _images[forSegment] = image;
-        public virtual NSImage GetImage(nint forSegment) => _images.TryGetValue(forSegment, out var i) ? i : null;
-        public virtual void SetEnabled(bool enabled, nint forSegment) => _enabled[forSegment] = enabled;
         public virtual bool IsEnabled(nint forSegment) => !_enabled.TryGetValue(forSegment, out var e) || e;
-
-        /// <summary>Selects a segment and raises Activated, as clicking it would.</summary>
-        public void ClickSegment(nint segment)
-        {
-            SelectedSegment = segment;
-            OnActivated();
-        }
     }
 }

@@ -29,12 +29,5 @@ namespace AppKit
         public override double DoubleValue { get => SliderCell.DoubleValue; set => SliderCell.DoubleValue = value; }
         public override int IntValue { get => (int) Math.Round(DoubleValue); set => DoubleValue = value; }
         public override string StringValue { get => SliderCell.StringValue; set => SliderCell.StringValue = value; }
-
-        /// <summary>Moves the knob to value and raises Activated, as dragging it would.</summary>
-        public void SlideTo(double value)
-        {
-            DoubleValue = value;
-            OnActivated();
-        }
     }
 }

@@ -37,7 +37,5 @@ namespace AppKit
         public virtual void DrawKnob(CGRect knobRect) { }
         public virtual void DrawKnob() { }
         public virtual void DrawBar(CGRect aRect, bool flipped) { }
-        public virtual CGRect KnobRectFlipped(bool flipped) => CGRect.Empty;
-        public virtual CGRect RectOfTickMarkAt(nint index) => CGRect.Empty;
     }
 }

@@ -8,7 +8,6 @@ using Foundation;
 namespace AppKit
 {
 	public enum NSStackViewGravity : long { Top = 1, Leading = 1, Center = 2, Bottom = 3, Trailing = 3 }
-	public enum NSStackViewDistribution : long { GravityAreas = -1, Fill = 0, FillEqually = 1, FillProportionally = 2, EqualSpacing = 3, EqualCentering = 4 }
 
 	public class NSStackView : NSView
 	{
@@ -21,20 +20,9 @@ namespace AppKit
 		public NSStackView(CGRect frameRect) : base(frameRect) { }
 		protected NSStackView(NSObjectFlag t) : base(t) { }
 
-		public static NSStackView FromViews(NSView[] views)
-		{
-			var stack = new NSStackView();
-			foreach (var view in views)
-				stack.AddArrangedSubview(view);
-			return stack;
-		}
-
 		public virtual NSUserInterfaceLayoutOrientation Orientation { get; set; }
 		public virtual nfloat Spacing { get; set; } = 8;
 		public virtual NSLayoutAttribute Alignment { get; set; } = NSLayoutAttribute.CenterY;
-		public virtual NSStackViewDistribution Distribution { get; set; } = NSStackViewDistribution.GravityAreas;
-		public virtual NSEdgeInsets EdgeInsets { get; set; }
-		public virtual bool DetachesHiddenViews { get; set; } = true;
 
 		public virtual NSView[] ArrangedSubviews => _arranged.ToArray();
 		public virtual NSView[] Views => _arranged.ToArray();
@@ -66,14 +54,6 @@ namespace AppKit
 		}
 		private readonly Dictionary<NSView, NSStackViewGravity> _gravities = new Dictionary<NSView, NSStackViewGravity>();
 
-		public virtual void InsertView(NSView view, nuint index, NSStackViewGravity gravity)
-		{
-			_gravities[view] = gravity;
-			InsertArrangedSubview(view, (nint)index);
-		}
-
-		public virtual NSView[] ViewsInGravity(NSStackViewGravity gravity) => _arranged.Where(v => _gravities.TryGetValue(v, out var g) && g == gravity).ToArray();
-
 		/// <summary>Removes the view from the stack and from the view tree.</summary>
 		public virtual void RemoveView(NSView view)
 		{
@@ -89,8 +69,5 @@ namespace AppKit
 			_gravities.Remove(subview);
 			base.WillRemoveSubview(subview);
 		}
-
-		public virtual void SetCustomSpacing(nfloat spacing, NSView afterView) { }
-		public virtual void SetHuggingPriority(float priority, NSLayoutConstraintOrientation orientation) { }
 	}
 }

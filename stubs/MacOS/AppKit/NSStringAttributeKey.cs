@@ -11,13 +11,9 @@ namespace AppKit
 		public static NSString BackgroundColor { get; } = new NSString("NSBackgroundColor");
 		public static NSString UnderlineStyle { get; } = new NSString("NSUnderline");
 		public static NSString UnderlineColor { get; } = new NSString("NSUnderlineColor");
-		public static NSString StrikethroughStyle { get; } = new NSString("NSStrikethrough");
 		public static NSString StrokeColor { get; } = new NSString("NSStrokeColor");
 		public static NSString StrokeWidth { get; } = new NSString("NSStrokeWidth");
-		public static NSString KerningAdjustment { get; } = new NSString("NSKern");
-		public static NSString BaselineOffset { get; } = new NSString("NSBaselineOffset");
 		public static NSString Link { get; } = new NSString("NSLink");
-		public static NSString Cursor { get; } = new NSString("NSCursor");
 		public static NSString ToolTip { get; } = new NSString("NSToolTip");
 	}
 }

@@ -19,10 +19,7 @@ namespace AppKit
         public NSParagraphStyle ParagraphStyle { get => Get<NSParagraphStyle>(NSStringAttributeKey.ParagraphStyle); set => Set(NSStringAttributeKey.ParagraphStyle, value); }
         public NSObject Link { get => Get<NSObject>(NSStringAttributeKey.Link); set => Set(NSStringAttributeKey.Link, value); }
         public int? UnderlineStyle { get => GetInt(NSStringAttributeKey.UnderlineStyle); set => Set(NSStringAttributeKey.UnderlineStyle, value.HasValue ? NSNumber.FromInt32(value.Value) : null); }
-        public int? StrikethroughStyle { get => GetInt(NSStringAttributeKey.StrikethroughStyle); set => Set(NSStringAttributeKey.StrikethroughStyle, value.HasValue ? NSNumber.FromInt32(value.Value) : null); }
         public float? StrokeWidth { get => GetFloat(NSStringAttributeKey.StrokeWidth); set => Set(NSStringAttributeKey.StrokeWidth, value.HasValue ? NSNumber.FromFloat(value.Value) : null); }
-        public float? KerningAdjustment { get => GetFloat(NSStringAttributeKey.KerningAdjustment); set => Set(NSStringAttributeKey.KerningAdjustment, value.HasValue ? NSNumber.FromFloat(value.Value) : null); }
-        public float? BaselineOffset { get => GetFloat(NSStringAttributeKey.BaselineOffset); set => Set(NSStringAttributeKey.BaselineOffset, value.HasValue ? NSNumber.FromFloat(value.Value) : null); }
 
         private T Get<T>(NSString key) where T : NSObject => Dictionary.TryGetValue(key, out var value) ? value as T : null;
         private int? GetInt(NSString key) => Get<NSNumber>(key)?.Int32Value;

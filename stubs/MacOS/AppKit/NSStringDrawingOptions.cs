@@ -8,9 +8,6 @@ namespace AppKit
 	{
 		UsesLineFragmentOrigin = 1,
 		UsesFontLeading = 2,
-		DisableScreenFontSubstitution = 4,
-		UsesDeviceMetrics = 8,
-		OneShot = 16,
 		TruncatesLastVisibleLine = 32,
 	}
 }

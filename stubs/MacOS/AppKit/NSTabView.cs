@@ -6,8 +6,6 @@ using Foundation;
 
 namespace AppKit
 {
-	public enum NSTabViewType : ulong { NSTopTabsBezelBorder = 0, NSNoTabsBezelBorder = 4, NSNoTabsLineBorder = 5, NSNoTabsNoBorder = 6 }
-
 	public class NSTabView : NSView
 	{
 		private readonly List<NSTabViewItem> _items = new List<NSTabViewItem>();
@@ -23,7 +21,6 @@ namespace AppKit
 		public event EventHandler<NSTabViewItemEventArgs> DidSelect;
 		public event EventHandler NumberOfItemsChanged;
 
-		public virtual NSTabViewType TabViewType { get; set; }
 		public virtual bool DrawsBackground { get; set; } = true;
 		public virtual NSTabViewItem[] Items => _items.ToArray();
 		public virtual nint Count => _items.Count;
@@ -81,8 +78,5 @@ namespace AppKit
 			}
 			DidSelect?.Invoke(this, args);
 		}
-
-		public virtual void SelectNextTab(NSObject sender) { var i = _items.IndexOf(Selected); if (i + 1 < _items.Count) SelectAt(i + 1); }
-		public virtual void SelectPreviousTab(NSObject sender) { var i = _items.IndexOf(Selected); if (i > 0) SelectAt(i - 1); }
 	}
 }

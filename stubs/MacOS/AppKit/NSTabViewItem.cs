@@ -14,8 +14,6 @@ namespace AppKit
 		public NSTabViewItem(NSCoder coder) : this() { }
 		public NSTabViewItem(NSObject identifier) : this() { Identifier = identifier; }
 
-		public static NSTabViewItem GetTabViewItem(NSViewController viewController) => new NSTabViewItem { ViewController = viewController };
-
 		public virtual NSObject Identifier { get; set; }
 		public virtual string Label { get; set; } = string.Empty;
 		public virtual string ToolTip { get; set; }

@@ -14,8 +14,6 @@ namespace AppKit
         protected NSTableCellView(NSObjectFlag t) : base(t) { }
 
         public virtual NSTextField TextField { get; set; }
-        public virtual NSImageView ImageView { get; set; }
-        public virtual NSObject ObjectValue { get; set; }
         public virtual NSBackgroundStyle BackgroundStyle { get; set; }
     }
 }

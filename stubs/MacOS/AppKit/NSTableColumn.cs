@@ -15,19 +15,8 @@ namespace AppKit
         public virtual string Identifier { get; set; }
         public virtual string Title { get; set; } = string.Empty;
         public virtual nfloat Width { get; set; } = 100;
-        public virtual nfloat MinWidth { get; set; }
-        public virtual nfloat MaxWidth { get; set; } = 10000;
         public virtual bool Hidden { get; set; }
         public virtual bool Editable { get; set; }
         public virtual NSTableView TableView { get; set; }
-        public virtual NSTableColumnResizing ResizingMask { get; set; }
-    }
-
-    [Flags]
-    public enum NSTableColumnResizing
-    {
-        None = 0,
-        Autoresizing = 1,
-        UserResizingMask = 2,
     }
 }

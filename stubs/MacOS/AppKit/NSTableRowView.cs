@@ -14,14 +14,7 @@ namespace AppKit
         protected NSTableRowView(NSObjectFlag t) : base(t) { }
 
         public virtual bool Selected { get; set; }
-        public virtual bool Emphasized { get; set; }
-        public virtual bool GroupRowStyle { get; set; }
         public virtual NSColor BackgroundColor { get; set; }
         public virtual NSTableViewSelectionHighlightStyle SelectionHighlightStyle { get; set; }
-        public virtual NSBackgroundStyle InteriorBackgroundStyle => Selected ? NSBackgroundStyle.Emphasized : NSBackgroundStyle.Normal;
-
-        public virtual void DrawSelection(CGRect dirtyRect) { }
-        public virtual void DrawBackground(CGRect dirtyRect) { }
-        public virtual void DrawSeparator(CGRect dirtyRect) { }
     }
 }

@@ -45,22 +45,10 @@ namespace AppKit
         public virtual NSTableViewGridStyle GridStyleMask { get; set; }
         public virtual NSTableViewSelectionHighlightStyle SelectionHighlightStyle { get; set; }
         public virtual NSTableViewStyle Style { get; set; }
-        public virtual NSView HeaderView { get; set; }
-        public virtual bool UsesAlternatingRowBackgroundColors { get; set; }
-        public virtual bool AllowsEmptySelection { get; set; } = true;
         public virtual bool AllowsMultipleSelection { get; set; }
-        public virtual bool AllowsColumnReordering { get; set; }
-        public virtual bool AllowsColumnResizing { get; set; }
-        public virtual bool FloatsGroupRows { get; set; }
-        public virtual bool UsesAutomaticRowHeights { get; set; }
-        public virtual nint ClickedRow { get; protected set; } = -1;
-        public virtual nint ClickedColumn { get; protected set; } = -1;
 
         public virtual nint RowCount => _rows.Count;
-        public virtual nint ColumnCount => _columns.Count;
         public virtual nint SelectedRow => _selected.Count == 0 ? -1 : _selected.Min;
-        public virtual nint SelectedRowCount => _selected.Count;
-        public virtual NSIndexSet SelectedRows => NSIndexSet.FromArray(_selected.Select(r => (int)r).ToArray());
 
         public virtual NSTableColumn[] TableColumns() => _columns.ToArray();
 
@@ -69,14 +57,6 @@ namespace AppKit
             _columns.Add(tableColumn);
             tableColumn.TableView = this;
         }
-
-        public virtual void RemoveColumn(NSTableColumn tableColumn)
-        {
-            if (_columns.Remove(tableColumn))
-                tableColumn.TableView = null;
-        }
-
-        public virtual NSTableColumn FindTableColumn(NSString identifier) => _columns.FirstOrDefault(c => c.Identifier == identifier);
 
         /// <summary>Rebuilds every row: the row count from the data source, then each row view and cell view from the delegate.</summary>
         public virtual void ReloadData()
@@ -114,12 +94,6 @@ namespace AppKit
             }
         }
 
-        public virtual void InsertRows(NSIndexSet indexes, NSTableViewAnimation insertionOptions)
-        {
-            foreach (var index in indexes)
-                InsertRowAt((nint)Math.Min((long)index, _rows.Count));
-        }
-
         public virtual void RemoveRows(NSIndexSet indexes, NSTableViewAnimation removalOptions)
         {
             foreach (var index in indexes.ToArray().OrderByDescending(i => i))
@@ -142,25 +116,10 @@ namespace AppKit
             }
         }
 
-        public virtual void MoveRow(nint oldIndex, nint newIndex)
-        {
-            if (oldIndex < 0 || oldIndex >= _rows.Count || newIndex < 0 || newIndex >= _rows.Count)
-                return;
-            var row = _rows[(int)oldIndex];
-            var cells = _cells[(int)oldIndex];
-            _rows.RemoveAt((int)oldIndex);
-            _cells.RemoveAt((int)oldIndex);
-            _rows.Insert((int)newIndex, row);
-            _cells.Insert((int)newIndex, cells);
-        }
-
         public virtual void BeginUpdates() { }
         public virtual void EndUpdates() { }
-        public virtual void NoteNumberOfRowsChanged() => ReloadData();
         public virtual void NoteHeightOfRowsWithIndexesChanged(NSIndexSet indexSet) { }
         public virtual void ScrollRowToVisible(nint row) { }
-        public virtual void ScrollColumnToVisible(nint column) { }
-        public virtual void SizeLastColumnToFit() { }
 
         /// <summary>
         /// A reusable view of the identifier, else a new view of the NSView class the identifier names, loaded as the
@@ -209,29 +168,6 @@ namespace AppKit
             return -1;
         }
 
-        public virtual nint ColumnForView(NSView view)
-        {
-            for (var v = view; v != null; v = v.Superview)
-                foreach (var cells in _cells)
-                {
-                    var index = Array.IndexOf(cells, v);
-                    if (index >= 0)
-                        return index;
-                }
-            return -1;
-        }
-
-        public virtual CGRect RectForRow(nint row)
-        {
-            nfloat y = 0;
-            for (nint r = 0; r < row && r < _rows.Count; r++)
-                y += _rows[(int)r].Frame.Height + IntercellSpacing.Height;
-            var height = row >= 0 && row < _rows.Count ? _rows[(int)row].Frame.Height : 0;
-            return new CGRect(0, y, Bounds.Width, height);
-        }
-
-        public virtual bool IsRowSelected(nint row) => _selected.Contains(row);
-
         /// <summary>Selects one row (the delegate may refuse it) and tells the delegate, as a click on the row would.</summary>
         public virtual void SelectRow(nint row, bool byExtendingSelection)
         {
@@ -241,37 +177,6 @@ namespace AppKit
                 _selected.Clear();
             _selected.Add(row);
             SelectionChanged();
-        }
-
-        public virtual void SelectRows(NSIndexSet indexes, bool byExtendingSelection)
-        {
-            if (!byExtendingSelection)
-                _selected.Clear();
-            foreach (var index in indexes)
-                if ((nint)index < _rows.Count)
-                    _selected.Add((nint)index);
-            SelectionChanged();
-        }
-
-        public virtual void DeselectRow(nint row)
-        {
-            if (_selected.Remove(row))
-                SelectionChanged();
-        }
-
-        public virtual void DeselectAll(NSObject sender)
-        {
-            if (_selected.Count == 0)
-                return;
-            _selected.Clear();
-            SelectionChanged();
-        }
-
-        /// <summary>A double click on a row, as the user would make it.</summary>
-        public void PerformDoubleClick(nint row)
-        {
-            ClickedRow = row;
-            DoubleClick?.Invoke(this, EventArgs.Empty);
         }
 
         private void SelectionChanged()
@@ -371,7 +276,5 @@ namespace AppKit
     {
         None = 0,
         SolidVerticalLine = 1 << 0,
-        SolidHorizontalLine = 1 << 1,
-        DashedHorizontalGridLine = 1 << 3,
     }
 }

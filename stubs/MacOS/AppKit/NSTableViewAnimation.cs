@@ -5,11 +5,5 @@ namespace AppKit
     public enum NSTableViewAnimation
     {
         None = 0,
-        Fade = 1,
-        Gap = 2,
-        SlideUp = 0x10,
-        SlideDown = 0x20,
-        SlideLeft = 0x30,
-        SlideRight = 0x40,
     }
 }

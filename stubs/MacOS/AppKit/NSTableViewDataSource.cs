@@ -11,6 +11,5 @@ namespace AppKit
         protected NSTableViewDataSource(NSObjectFlag t) : base(t) { }
 
         public virtual nint GetRowCount(NSTableView tableView) => 0;
-        public virtual NSObject GetObjectValue(NSTableView tableView, NSTableColumn tableColumn, nint row) => null;
     }
 }

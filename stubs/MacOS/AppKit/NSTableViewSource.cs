@@ -11,15 +11,11 @@ namespace AppKit
         protected NSTableViewSource(NSObjectFlag t) : base(t) { }
 
         public virtual nint GetRowCount(NSTableView tableView) => 0;
-        public virtual NSObject GetObjectValue(NSTableView tableView, NSTableColumn tableColumn, nint row) => null;
         public virtual NSView GetViewForItem(NSTableView tableView, NSTableColumn tableColumn, nint row) => null;
         public virtual NSTableRowView GetRowView(NSTableView tableView, nint row) => null;
         public virtual nfloat GetRowHeight(NSTableView tableView, nint row) => tableView.RowHeight;
         public virtual bool ShouldSelectRow(NSTableView tableView, nint row) => true;
-        public virtual bool IsGroupRow(NSTableView tableView, nint row) => false;
         public virtual void SelectionDidChange(NSNotification notification) { }
-        public virtual void SelectionIsChanging(NSNotification notification) { }
         public virtual void DidAddRowView(NSTableView tableView, NSTableRowView rowView, nint row) { }
-        public virtual void DidRemoveRowView(NSTableView tableView, NSTableRowView rowView, nint row) { }
     }
 }

@@ -7,6 +7,5 @@ namespace AppKit
         FullWidth = 1,
         Inset = 2,
         SourceList = 3,
-        Plain = 4,
     }
 }

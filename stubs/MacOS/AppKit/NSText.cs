@@ -14,8 +14,6 @@ namespace AppKit
         protected NSText(NSObjectFlag t) : base(t) { }
 
         public event EventHandler TextDidChange;
-        public event EventHandler TextDidBeginEditing;
-        public event EventHandler TextDidEndEditing;
 
         public virtual string Value { get; set; } = string.Empty;
         public virtual string String { get => Value; set => Value = value; }
@@ -26,19 +24,11 @@ namespace AppKit
         public virtual bool DrawsBackground { get; set; }
         public virtual bool Editable { get; set; } = true;
         public virtual bool Selectable { get; set; } = true;
-        public virtual bool RichText { get; set; }
-        public virtual bool FieldEditor { get; set; }
-        public virtual bool VerticallyResizable { get; set; }
-        public virtual bool HorizontallyResizable { get; set; }
         public virtual CGSize MaxSize { get; set; }
         public virtual CGSize MinSize { get; set; }
         public virtual NSRange SelectedRange { get; set; }
 
         public virtual void SelectAll(NSObject sender) => SelectedRange = new NSRange(0, Value?.Length ?? 0);
         public virtual void SizeToFit() { }
-
-        /// <summary>Raises TextDidChange, as typing into the view would.</summary>
-        public void NotifyTextDidChange() => TextDidChange?.Invoke(this, EventArgs.Empty);
-        protected void NotifyEditing(bool began) => (began ? TextDidBeginEditing : TextDidEndEditing)?.Invoke(this, EventArgs.Empty);
     }
 }

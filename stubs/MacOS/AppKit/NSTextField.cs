@@ -19,21 +19,11 @@ namespace AppKit
 
         protected override NSCell CreateCell() => new NSTextFieldCell();
 
-        public static NSTextField CreateLabel(string stringValue) =>
-            new NSTextField { StringValue = stringValue ?? string.Empty, Editable = false, Selectable = false, Bezeled = false, DrawsBackground = false };
-        public static NSTextField CreateWrappingLabel(string stringValue)
-        {
-            var label = CreateLabel(stringValue);
-            label.Cell.Wraps = true;
-            return label;
-        }
-        public static NSTextField CreateTextField(string stringValue) => new NSTextField { StringValue = stringValue ?? string.Empty };
 
         public virtual INSTextFieldDelegate Delegate { get; set; }
         public virtual bool Editable { get => Cell.Editable; set => Cell.Editable = value; }
         public virtual bool Selectable { get => Cell.Selectable; set => Cell.Selectable = value; }
         public virtual bool Bordered { get => Cell.Bordered; set => Cell.Bordered = value; }
-        public virtual bool Bezeled { get => Cell.Bezeled; set => Cell.Bezeled = value; }
         public virtual bool DrawsBackground { get; set; }
         public virtual NSColor BackgroundColor { get; set; } = NSColor.TextBackgroundColor;
         public virtual NSColor TextColor { get; set; } = NSColor.ControlText;
@@ -41,18 +31,9 @@ namespace AppKit
         public virtual NSAttributedString PlaceholderAttributedString { get; set; }
         public virtual nint MaximumNumberOfLines { get; set; }
         public virtual nfloat PreferredMaxLayoutWidth { get; set; }
-        public virtual bool AllowsEditingTextAttributes { get; set; }
         public virtual NSTextFieldBezelStyle BezelStyle { get; set; }
-        public virtual NSObject Formatter { get; set; }
-        public virtual NSText CurrentEditor { get; set; }
 
         public virtual void SelectText(NSObject sender) { }
-
-        /// <summary>Raises Changed, as typing into the field would.</summary>
-        public void NotifyChanged()
-        {
-            Changed?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     public enum NSTextFieldBezelStyle

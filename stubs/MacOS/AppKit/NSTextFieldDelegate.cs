@@ -14,8 +14,5 @@ namespace AppKit
         public virtual void Changed(NSNotification notification) { }
         public virtual void EditingBegan(NSNotification notification) { }
         public virtual void EditingEnded(NSNotification notification) { }
-        public virtual bool DoCommandBySelector(NSControl control, NSTextView textView, Selector commandSelector) => false;
-        public virtual bool TextShouldBeginEditing(NSControl control, NSText fieldEditor) => true;
-        public virtual bool TextShouldEndEditing(NSControl control, NSText fieldEditor) => true;
     }
 }

@@ -17,12 +17,5 @@ namespace AppKit
 
         public virtual NSTextViewLink LinkClicked { get; set; }
         public virtual NSObject WeakDelegate { get; set; }
-        public virtual CGSize TextContainerInset { get; set; }
-        public virtual bool AutomaticLinkDetectionEnabled { get; set; }
-        public virtual bool AllowsUndo { get; set; }
-        public virtual NSDictionary LinkTextAttributes { get; set; }
-        public virtual NSColor InsertionPointColor { get; set; }
-
-        public virtual void InsertText(NSObject insertString) => Value += insertString?.ToString();
     }
 }

@@ -14,7 +14,5 @@ namespace AppKit
 		public virtual string Identifier { get; }
 		public virtual bool Visible { get; set; } = true;
 		public virtual NSToolbarItem[] Items => _items.ToArray();
-		public virtual void InsertItem(NSToolbarItem item, nint index) { _items.Insert((int)index, item); }
-		public virtual void RemoveItem(nint index) { _items.RemoveAt((int)index); }
 	}
 }

@@ -5,7 +5,6 @@ namespace AppKit
     {
         None = 0,
         Single = 1,
-        Thick = 2,
         Double = 9,
     }
 }

@@ -8,13 +8,7 @@ using Foundation;
 
 namespace AppKit
 {
-	[Flags]
-	public enum NSViewResizingMask : ulong
-	{
-		NotSizable = 0, MinXMargin = 1, WidthSizable = 2, MaxXMargin = 4, MinYMargin = 8, HeightSizable = 16, MaxYMargin = 32
-	}
-
-	public enum NSWindowOrderingMode : long { Below = -1, Out = 0, Above = 1 }
+	public enum NSWindowOrderingMode : long { Below = -1, Above = 1 }
 
 	public class NSView : NSResponder
 	{
@@ -59,9 +53,7 @@ namespace AppKit
 		}
 
 		public virtual void SetFrameSize(CGSize newSize) { Frame = new CGRect(_frame.X, _frame.Y, newSize.Width, newSize.Height); }
-		public virtual void SetFrameOrigin(CGPoint newOrigin) { Frame = new CGRect(newOrigin.X, newOrigin.Y, _frame.Width, _frame.Height); }
 		public virtual void SetBoundsOrigin(CGPoint newOrigin) { Bounds = new CGRect(newOrigin.X, newOrigin.Y, _bounds.Width, _bounds.Height); }
-		public virtual void SetBoundsSize(CGSize newSize) { Bounds = new CGRect(_bounds.X, _bounds.Y, newSize.Width, newSize.Height); }
 
 		public virtual NSView[] Subviews {
 			get => _subviews.ToArray();
@@ -122,14 +114,6 @@ namespace AppKit
 				ViewDidMoveToWindow();
 		}
 
-		public virtual void ReplaceSubviewWith(NSView oldView, NSView newView)
-		{
-			var index = _subviews.IndexOf(oldView);
-			var other = index > 0 ? _subviews[index - 1] : null;
-			oldView?.RemoveFromSuperview();
-			AddSubview(newView, other == null ? NSWindowOrderingMode.Below : NSWindowOrderingMode.Above, other);
-		}
-
 		public virtual bool IsDescendantOf(NSView aView)
 		{
 			for (var view = this; view != null; view = view.Superview)
@@ -145,36 +129,26 @@ namespace AppKit
 		public virtual void ViewWillMoveToWindow(NSWindow newWindow) { foreach (var view in _subviews.ToArray()) view.ViewWillMoveToWindow(newWindow); }
 		public virtual void ViewDidMoveToWindow() { foreach (var view in _subviews.ToArray()) view.ViewDidMoveToWindow(); }
 		public virtual void ViewWillDraw() { }
-		public virtual void ViewWillStartLiveResize() { }
 		public virtual void ViewDidEndLiveResize() { }
-		public virtual void ViewDidHide() { }
-		public virtual void ViewDidUnhide() { }
 
 		public virtual bool Hidden { get; set; }
-		public bool IsHiddenOrHasHiddenAncestor => Hidden || (Superview?.IsHiddenOrHasHiddenAncestor ?? false);
 		public virtual nfloat AlphaValue { get; set; } = 1;
 		public virtual nint Tag { get; set; }
 		public virtual string Identifier { get; set; }
 		public virtual string ToolTip { get; set; }
 		public virtual bool IsFlipped => false;
-		public virtual bool IsOpaque => false;
 		public virtual NSAppearance Appearance { get; set; }
-		public virtual NSAppearance EffectiveAppearance => Appearance ?? Superview?.EffectiveAppearance ?? Window?.Appearance;
-		public virtual NSViewResizingMask AutoresizingMask { get; set; }
-		public virtual bool AutoresizesSubviews { get; set; } = true;
 		public virtual bool PostsFrameChangedNotifications { get; set; } = true;
 		public virtual bool PostsBoundsChangedNotifications { get; set; } = true;
 		public virtual NSMenu Menu { get; set; }
 		public virtual bool CanDrawSubviewsIntoLayer { get; set; }
 		public virtual NSShadow Shadow { get; set; }
-		public virtual NSUserInterfaceLayoutDirection UserInterfaceLayoutDirection { get; set; }
 		public virtual string AccessibilityIdentifier { get; set; }
 		public virtual string AccessibilityLabel { get; set; }
 		public virtual NSFocusRingType FocusRingType { get; set; }
 		public virtual CoreImage.CIFilter CIContentFilter { get; set; }
 		public virtual string[] RegisteredDraggedTypes { get; private set; } = new string[0];
 		public virtual void RegisterForDraggedTypes(string[] newTypes) { RegisteredDraggedTypes = newTypes ?? new string[0]; }
-		public virtual CGRect VisibleRect() => Bounds;
 		public virtual NSEdgeInsets AlignmentRectInsets { get; set; }
 
 		public virtual bool WantsLayer {
@@ -186,28 +160,23 @@ namespace AppKit
 			}
 		}
 		public virtual CALayer Layer { get => _layer; set => _layer = value; }
-		public virtual NSViewLayerContentsRedrawPolicy LayerContentsRedrawPolicy { get; set; }
 
 		public virtual bool NeedsDisplay { get; set; }
 		public virtual bool NeedsLayout { get; set; }
 		public virtual bool NeedsUpdateConstraints { get; set; }
 		public virtual void SetNeedsDisplayInRect(CGRect invalidRect) { NeedsDisplay = true; }
 		public virtual void Display() { NeedsDisplay = false; }
-		public virtual void DisplayIfNeeded() { NeedsDisplay = false; }
 		public virtual void DrawRect(CGRect dirtyRect) { }
 		public virtual NSBitmapImageRep BitmapImageRepForCachingDisplayInRect(CGRect rect) => new NSBitmapImageRep { Size = rect.Size };
 		public virtual void CacheDisplay(CGRect rect, NSBitmapImageRep bitmapImageRep) { }
-		public virtual bool LockFocusIfCanDraw() => false;
 		public virtual void LockFocus() { }
 		public virtual void UnlockFocus() { }
 		public virtual void Layout() { NeedsLayout = false; }
 		public virtual void LayoutSubtreeIfNeeded() { Layout(); foreach (var view in _subviews.ToArray()) view.LayoutSubtreeIfNeeded(); }
 		public virtual void UpdateConstraints() { NeedsUpdateConstraints = false; }
 		public virtual void UpdateConstraintsForSubtreeIfNeeded() { UpdateConstraints(); }
-		public virtual void ResizeSubviewsWithOldSize(CGSize oldSize) { }
 		public virtual void ResetCursorRects() { }
 		public virtual void AddCursorRect(CGRect aRect, NSCursor cursor) { }
-		public virtual void DiscardCursorRects() { }
 
 		public virtual bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
 		public virtual NSLayoutConstraint[] Constraints => _constraints.ToArray();
@@ -227,14 +196,7 @@ namespace AppKit
 		private static bool IsVertical(NSLayoutAttribute a) => a == NSLayoutAttribute.Top || a == NSLayoutAttribute.Bottom || a == NSLayoutAttribute.Height
 			|| a == NSLayoutAttribute.CenterY || a == NSLayoutAttribute.Baseline || a == NSLayoutAttribute.FirstBaseline;
 		public virtual CGSize IntrinsicContentSize => new CGSize(-1, -1);
-		public virtual void InvalidateIntrinsicContentSize() { }
 		public virtual CGSize FittingSize => _frame.Size;
-		public virtual float GetContentHuggingPriorityForOrientation(NSLayoutConstraintOrientation orientation) => _hugging[(int)orientation];
-		public virtual void SetContentHuggingPriorityForOrientation(float priority, NSLayoutConstraintOrientation orientation) { _hugging[(int)orientation] = priority; }
-		public virtual float GetContentCompressionResistancePriority(NSLayoutConstraintOrientation orientation) => _compression[(int)orientation];
-		public virtual void SetContentCompressionResistancePriority(float priority, NSLayoutConstraintOrientation orientation) { _compression[(int)orientation] = priority; }
-		private readonly float[] _hugging = { 250, 250 };
-		private readonly float[] _compression = { 750, 750 };
 
 		public NSLayoutXAxisAnchor LeadingAnchor => new NSLayoutXAxisAnchor(this, NSLayoutAttribute.Leading);
 		public NSLayoutXAxisAnchor TrailingAnchor => new NSLayoutXAxisAnchor(this, NSLayoutAttribute.Trailing);
@@ -247,7 +209,6 @@ namespace AppKit
 		public NSLayoutDimension WidthAnchor => new NSLayoutDimension(this, NSLayoutAttribute.Width);
 		public NSLayoutDimension HeightAnchor => new NSLayoutDimension(this, NSLayoutAttribute.Height);
 
-		public virtual NSTrackingArea[] TrackingAreas() => _trackingAreas.ToArray();
 		public virtual void AddTrackingArea(NSTrackingArea trackingArea) { if (trackingArea != null) _trackingAreas.Add(trackingArea); }
 		public virtual void RemoveTrackingArea(NSTrackingArea trackingArea) { _trackingAreas.Remove(trackingArea); }
 		public virtual void UpdateTrackingAreas() { }
@@ -289,57 +250,18 @@ namespace AppKit
 			return new CGPoint(x, y);
 		}
 
-		public virtual CGPoint ConvertPointToView(CGPoint aPoint, NSView aView)
-		{
-			var from = OriginInWindow();
-			var to = aView?.OriginInWindow() ?? new CGPoint(0, 0);
-			return new CGPoint(aPoint.X + from.X - to.X, aPoint.Y + from.Y - to.Y);
-		}
 		public virtual CGPoint ConvertPointFromView(CGPoint aPoint, NSView aView)
 		{
 			var from = aView?.OriginInWindow() ?? new CGPoint(0, 0);
 			var to = OriginInWindow();
 			return new CGPoint(aPoint.X + from.X - to.X, aPoint.Y + from.Y - to.Y);
 		}
-		public virtual CGRect ConvertRectToView(CGRect aRect, NSView aView)
-		{
-			var origin = ConvertPointToView(aRect.Location, aView);
-			return new CGRect(origin.X, origin.Y, aRect.Width, aRect.Height);
-		}
-		public virtual CGRect ConvertRectFromView(CGRect aRect, NSView aView)
-		{
-			var origin = ConvertPointFromView(aRect.Location, aView);
-			return new CGRect(origin.X, origin.Y, aRect.Width, aRect.Height);
-		}
 
-		/// <summary>The deepest visible view under <paramref name="aPoint"/> (in the superview's coordinates).</summary>
-		public virtual NSView HitTest(CGPoint aPoint)
-		{
-			if (Hidden || !_frame.Contains(aPoint))
-				return null;
-			var local = new CGPoint(aPoint.X - _frame.X + _bounds.X, aPoint.Y - _frame.Y + _bounds.Y);
-			for (var i = _subviews.Count - 1; i >= 0; i--) {
-				var hit = _subviews[i].HitTest(local);
-				if (hit != null)
-					return hit;
-			}
-			return this;
-		}
-
-		public virtual void ScrollPoint(CGPoint aPoint) { EnclosingScrollView?.ContentView.ScrollToPoint(aPoint); }
-		public virtual bool ScrollRectToVisible(CGRect aRect) { ScrollPoint(aRect.Location); return EnclosingScrollView != null; }
-
-		public virtual bool AcceptsFirstMouse(NSEvent theEvent) => false;
-		public virtual bool MouseDownCanMoveWindow => false;
 
 		public static class Notifications
 		{
 			public static NSObject ObserveBoundsChanged(NSView objectToObserve, EventHandler<NSNotificationEventArgs> handler)
 				=> NSNotificationCenter.DefaultCenter.AddObserver(BoundsChangedNotification, n => handler(n.Object, new NSNotificationEventArgs(n)), objectToObserve);
-			public static NSObject ObserveFrameChanged(NSView objectToObserve, EventHandler<NSNotificationEventArgs> handler)
-				=> NSNotificationCenter.DefaultCenter.AddObserver(FrameChangedNotification, n => handler(n.Object, new NSNotificationEventArgs(n)), objectToObserve);
 		}
 	}
-
-	public enum NSViewLayerContentsRedrawPolicy : long { Never = 0, OnSetNeedsDisplay = 1, DuringViewResize = 2, BeforeViewResize = 3, Crossfade = 4 }
 }

@@ -27,10 +27,7 @@ namespace AppKit
 		public virtual string NibName { get; }
 		public virtual NSBundle NibBundle { get; }
 		public virtual string Title { get; set; }
-		public virtual NSObject RepresentedObject { get; set; }
-		public virtual CGSize PreferredContentSize { get; set; }
 		public bool IsViewLoaded => _view != null;
-		public bool ViewLoaded => _view != null;
 
 		/// <summary>The view; read for the first time it is loaded (LoadView, then the outlets, then ViewDidLoad).</summary>
 		public virtual NSView View {
@@ -79,18 +76,8 @@ namespace AppKit
 		public virtual void ViewDidDisappear() { }
 		public virtual void ViewWillLayout() { }
 		public virtual void ViewDidLayout() { }
-		public virtual void UpdateViewConstraints() { }
 
 		public NSViewController ParentViewController { get; private set; }
-		public virtual NSViewController[] ChildViewControllers {
-			get => _children.ToArray();
-			set {
-				foreach (var child in _children.ToArray())
-					child.RemoveFromParentViewController();
-				foreach (var child in value ?? new NSViewController[0])
-					AddChildViewController(child);
-			}
-		}
 
 		public virtual void AddChildViewController(NSViewController childViewController) { InsertChildViewController(childViewController, _children.Count); }
 
@@ -103,13 +90,6 @@ namespace AppKit
 			childViewController.ParentViewController = this;
 		}
 
-		public virtual void RemoveChildViewController(nint index)
-		{
-			var child = _children[(int)index];
-			_children.RemoveAt((int)index);
-			child.ParentViewController = null;
-		}
-
 		public virtual void RemoveFromParentViewController()
 		{
 			var parent = ParentViewController;
@@ -120,7 +100,6 @@ namespace AppKit
 		}
 
 		public NSViewController PresentingViewController { get; private set; }
-		public virtual NSViewController[] PresentedViewControllers => _presented.ToArray();
 		private readonly List<NSViewController> _presented = new List<NSViewController>();
 
 		/// <summary>Presenting shows the controller's view at once (no window server here): it appears, and disappears on dismiss.</summary>
@@ -144,7 +123,5 @@ namespace AppKit
 			viewController.ViewDidDisappear();
 			viewController.PresentingViewController = null;
 		}
-
-		public virtual void DismissController(NSObject sender) { PresentingViewController?.DismissViewController(this); }
 	}
 }

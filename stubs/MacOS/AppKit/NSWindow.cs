@@ -12,9 +12,9 @@ namespace AppKit
 		Borderless = 0, Titled = 1, Closable = 2, Miniaturizable = 4, Resizable = 8, Utility = 16, FullSizeContentView = 1 << 15
 	}
 
-	public enum NSBackingStore : ulong { Retained = 0, Nonretained = 1, Buffered = 2 }
+	public enum NSBackingStore : ulong { Buffered = 2 }
 
-	public enum NSWindowLevel : long { Normal = 0, Floating = 3, ModalPanel = 8, PopUpMenu = 101 }
+	public enum NSWindowLevel : long { Normal = 0, Floating = 3, PopUpMenu = 101 }
 
 	public enum NSWindowSharingType : ulong { None = 0, ReadOnly = 1, ReadWrite = 2 }
 
@@ -60,13 +60,9 @@ namespace AppKit
 		public virtual NSWindowSharingType SharingType { get; set; } = NSWindowSharingType.ReadOnly;
 		public virtual bool MovableByWindowBackground { get; set; }
 		public bool IsMovableByWindowBackground { get => MovableByWindowBackground; set => MovableByWindowBackground = value; }
-		public virtual bool TitlebarAppearsTransparent { get; set; }
 		public virtual bool HasShadow { get; set; } = true;
-		public virtual bool IsOpaque { get; set; } = true;
-		public virtual bool ReleasedWhenClosed { get; set; }
 		public virtual CGSize MinSize { get; set; }
 		public virtual CGSize MaxSize { get; set; }
-		public virtual CGSize ContentMinSize { get; set; }
 		public virtual NSToolbar Toolbar { get; set; }
 		public virtual NSButtonCell DefaultButtonCell { get; set; }
 		public virtual void SetDefaultButtonCell(NSButtonCell defaultButtonCell) { DefaultButtonCell = defaultButtonCell; }
@@ -123,12 +119,10 @@ namespace AppKit
 				NSNotificationCenter.DefaultCenter.PostNotificationName(DidResizeNotification, this);
 			}
 		}
-		public virtual void SetContentSize(CGSize size) { SetFrame(new CGRect(_frame.X, _frame.Y, size.Width, size.Height), true); }
 		public virtual void Center() { }
 
 		public virtual bool IsVisible { get; private set; }
 		public virtual bool IsMiniaturized { get; private set; }
-		public virtual bool IsKeyWindow => NSApplication.SharedApplication.KeyWindow == this;
 		public virtual bool IsMainWindow => NSApplication.SharedApplication.MainWindow == this;
 		public virtual bool CanBecomeKeyWindow => true;
 		public virtual bool CanBecomeMainWindow => true;
@@ -165,9 +159,7 @@ namespace AppKit
 			DidBecomeMain?.Invoke(this, EventArgs.Empty);
 		}
 
-		public virtual void Miniaturize(NSObject sender) { IsMiniaturized = true; DidMiniaturize?.Invoke(this, EventArgs.Empty); }
 		public virtual void Deminiaturize(NSObject sender) { IsMiniaturized = false; DidDeminiaturize?.Invoke(this, EventArgs.Empty); }
-		public virtual void ToggleFullScreen(NSObject sender) { }
 
 		public virtual void PerformClose(NSObject sender)
 		{
@@ -201,44 +193,10 @@ namespace AppKit
 		}
 
 		public NSWindow ParentWindow { get; private set; }
-		public virtual NSWindow[] ChildWindows => _childWindows.ToArray();
-		public virtual void AddChildWindow(NSWindow childWin, NSWindowOrderingMode place)
-		{
-			childWin.ParentWindow = this;
-			_childWindows.Add(childWin);
-			childWin.OrderFront(this);
-		}
 		public virtual void RemoveChildWindow(NSWindow childWin)
 		{
 			if (_childWindows.Remove(childWin))
 				childWin.ParentWindow = null;
 		}
-
-		public NSWindow AttachedSheet { get; private set; }
-		public virtual void BeginSheet(NSWindow sheetWindow, Action<nint> completionHandler)
-		{
-			AttachedSheet = sheetWindow;
-			sheetWindow._sheetCompletion = completionHandler;
-			sheetWindow.ParentWindow = this;
-			sheetWindow.OrderFront(this);
-		}
-		public virtual void EndSheet(NSWindow sheetWindow) { EndSheet(sheetWindow, 0); }
-		public virtual void EndSheet(NSWindow sheetWindow, nint returnCode)
-		{
-			if (AttachedSheet == sheetWindow)
-				AttachedSheet = null;
-			sheetWindow.OrderOut(this);
-			sheetWindow.ParentWindow = null;
-			var completion = sheetWindow._sheetCompletion;
-			sheetWindow._sheetCompletion = null;
-			completion?.Invoke(returnCode);
-		}
-		private Action<nint> _sheetCompletion;
-
-		public virtual CGPoint ConvertPointToScreen(CGPoint point) => new CGPoint(point.X + _frame.X, point.Y + _frame.Y);
-		public virtual CGPoint ConvertPointFromScreen(CGPoint point) => new CGPoint(point.X - _frame.X, point.Y - _frame.Y);
-		public virtual CGRect ConvertRectToScreen(CGRect aRect) => new CGRect(aRect.X + _frame.X, aRect.Y + _frame.Y, aRect.Width, aRect.Height);
-		public virtual CGRect ConvertRectFromScreen(CGRect aRect) => new CGRect(aRect.X - _frame.X, aRect.Y - _frame.Y, aRect.Width, aRect.Height);
-		public virtual CGPoint MouseLocationOutsideOfEventStream => new CGPoint(0, 0);
 	}
 }

@@ -21,7 +21,6 @@ namespace AppKit
 
 		public virtual string WindowNibName { get; }
 		public virtual NSObject Owner { get; }
-		public bool IsWindowLoaded => _window != null;
 
 		public virtual NSWindow Window {
 			get {

@@ -21,7 +21,5 @@ namespace AppKit
 				OpenedUrls.Add(url.AbsoluteString);
 			return true;
 		}
-
-		public virtual bool OpenFile(string fullPath) => OpenUrl(NSUrl.FromFilename(fullPath));
 	}
 }

@@ -19,6 +19,5 @@ namespace CoreAnimation
 
 		public void SetFrom(NSObject value) => From = value;
 		public void SetTo(NSObject value) => To = value;
-		public void SetBy(NSObject value) => By = value;
 	}
 }

@@ -4,8 +4,6 @@ namespace CoreAnimation
 	public static class CAFillMode
 	{
 		public const string Forwards = "forwards";
-		public const string Backwards = "backwards";
-		public const string Both = "both";
 		public const string Removed = "removed";
 	}
 }

@@ -9,11 +9,7 @@ namespace CoreAnimation
 	public class CALayer : NSObject
 	{
 		public const string GravityResize = "resize";
-		public const string GravityResizeAspect = "resizeAspect";
 		public const string GravityResizeAspectFill = "resizeAspectFill";
-		public const string GravityCenter = "center";
-		public const string GravityTop = "top";
-		public const string GravityBottom = "bottom";
 
 		private readonly List<CALayer> _sublayers = new List<CALayer>();
 		private readonly Dictionary<string, CAAnimation> _animations = new Dictionary<string, CAAnimation>();
@@ -29,8 +25,6 @@ namespace CoreAnimation
 		public virtual CGRect Frame { get => _frame; set { _frame = value; Bounds = new CGRect(0, 0, value.Width, value.Height); } }
 		public virtual CGRect Bounds { get; set; }
 		public virtual CGPoint Position { get; set; }
-		public virtual CGPoint AnchorPoint { get; set; } = new CGPoint(0.5, 0.5);
-		public virtual nfloat ZPosition { get; set; }
 		public virtual string Name { get; set; }
 		public virtual CGColor BackgroundColor { get; set; }
 		public virtual CGColor BorderColor { get; set; }
@@ -41,10 +35,7 @@ namespace CoreAnimation
 		public virtual bool Hidden { get; set; }
 		public virtual float Opacity { get; set; } = 1;
 		public virtual CGColor ShadowColor { get; set; }
-		public virtual float ShadowOpacity { get; set; }
-		public virtual nfloat ShadowRadius { get; set; }
 		public virtual CGSize ShadowOffset { get; set; }
-		public virtual CGPath ShadowPath { get; set; }
 		public virtual CALayer Mask { get; set; }
 		public virtual CALayer Superlayer { get; private set; }
 		public virtual CALayer[] Sublayers
@@ -61,9 +52,7 @@ namespace CoreAnimation
 		}
 		public virtual CGImage Contents { get; set; }
 		public virtual string ContentsGravity { get; set; } = GravityResize;
-		public virtual nfloat ContentsScale { get; set; } = 1;
 		public virtual NSDictionary Actions { get; set; }
-		public virtual bool NeedsDisplayOnBoundsChange { get; set; }
 
 		public virtual void AddSublayer(CALayer layer)
 		{
@@ -74,17 +63,6 @@ namespace CoreAnimation
 			layer.Superlayer = this;
 		}
 
-		public virtual void InsertSublayer(CALayer layer, int index)
-		{
-			if (layer == null)
-				return;
-			layer.RemoveFromSuperLayer();
-			_sublayers.Insert(Math.Max(0, Math.Min(index, _sublayers.Count)), layer);
-			layer.Superlayer = this;
-		}
-
-		public virtual void InsertSublayerBelow(CALayer layer, CALayer sibling) => InsertSublayer(layer, sibling == null ? 0 : Math.Max(0, _sublayers.IndexOf(sibling)));
-		public virtual void InsertSublayerAbove(CALayer layer, CALayer sibling) => InsertSublayer(layer, sibling == null ? _sublayers.Count : _sublayers.IndexOf(sibling) + 1);
 
 		public virtual void RemoveFromSuperLayer()
 		{
@@ -93,13 +71,5 @@ namespace CoreAnimation
 		}
 
 		public virtual void AddAnimation(CAAnimation animation, string key) => _animations[key ?? Guid.NewGuid().ToString()] = animation;
-		public virtual CAAnimation AnimationForKey(string key) => key != null && _animations.TryGetValue(key, out var a) ? a : null;
-		public virtual string[] AnimationKeys => _animations.Count == 0 ? null : new List<string>(_animations.Keys).ToArray();
-		public virtual void RemoveAnimation(string key) => _animations.Remove(key);
-		public virtual void RemoveAllAnimations() => _animations.Clear();
-
-		public virtual void SetNeedsDisplay() { }
-		public virtual void SetNeedsLayout() { }
-		public virtual void LayoutIfNeeded() { }
 	}
 }

@@ -6,10 +6,7 @@ namespace CoreAnimation
 {
 	public class CAMediaTimingFunction : NSObject
 	{
-		public static readonly NSString Linear = new NSString("linear");
-		public static readonly NSString EaseIn = new NSString("easeIn");
 		public static readonly NSString EaseOut = new NSString("easeOut");
-		public static readonly NSString EaseInEaseOut = new NSString("easeInEaseOut");
 		public static readonly NSString Default = new NSString("default");
 
 		private readonly float[] _controlPoints;
@@ -34,7 +31,5 @@ namespace CoreAnimation
 				default: return new CAMediaTimingFunction(0, 0, 1, 1);
 			}
 		}
-
-		public float[] ControlPoints => (float[])_controlPoints.Clone();
 	}
 }

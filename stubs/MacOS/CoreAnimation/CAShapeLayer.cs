@@ -9,7 +9,6 @@ namespace CoreAnimation
 	{
 		public static readonly NSString CapButt = new NSString("butt");
 		public static readonly NSString CapRound = new NSString("round");
-		public static readonly NSString CapSquare = new NSString("square");
 
 		public CAShapeLayer() { }
 		public CAShapeLayer(IntPtr handle) : base(handle) { }
@@ -20,7 +19,6 @@ namespace CoreAnimation
 		public virtual CGColor StrokeColor { get; set; }
 		public virtual nfloat LineWidth { get; set; } = 1;
 		public virtual NSString LineCap { get; set; } = CapButt;
-		public virtual nfloat StrokeStart { get; set; }
 		public virtual nfloat StrokeEnd { get; set; } = 1;
 	}
 }

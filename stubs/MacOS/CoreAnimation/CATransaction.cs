@@ -7,8 +7,6 @@ namespace CoreAnimation
 	{
 		[ThreadStatic] private static int _depth;
 
-		public static bool DisableActions { get; set; }
-		public static double AnimationDuration { get; set; }
 		public static Action CompletionBlock { get; set; }
 
 		public static void Begin() => _depth++;

@@ -18,8 +18,6 @@ namespace CoreGraphics
 		public static CGAffineTransform MakeRotation(nfloat angle) =>
 			new CGAffineTransform((nfloat)Math.Cos(angle), (nfloat)Math.Sin(angle), (nfloat)(-Math.Sin(angle)), (nfloat)Math.Cos(angle), 0, 0);
 
-		public bool IsIdentity => xx == 1 && yx == 0 && xy == 0 && yy == 1 && x0 == 0 && y0 == 0;
-
 		/// <summary>The transform that applies <paramref name="a"/> first, then <paramref name="b"/>.</summary>
 		public static CGAffineTransform Multiply(CGAffineTransform a, CGAffineTransform b) => new CGAffineTransform(
 			a.xx * b.xx + a.yx * b.xy, a.xx * b.yx + a.yx * b.yy,
@@ -39,17 +37,6 @@ namespace CoreGraphics
 			if (det == 0)
 				return this;
 			return new CGAffineTransform(yy / det, -yx / det, -xy / det, xx / det, (xy * y0 - yy * x0) / det, (yx * x0 - xx * y0) / det);
-		}
-
-		public CGPoint TransformPoint(CGPoint p) => new CGPoint(xx * p.X + xy * p.Y + x0, yx * p.X + yy * p.Y + y0);
-
-		public CGSize TransformSize(CGSize s) => new CGSize(xx * s.Width + xy * s.Height, yx * s.Width + yy * s.Height);
-
-		public CGRect TransformRect(CGRect r)
-		{
-			var a = TransformPoint(r.Location);
-			var b = TransformPoint(new CGPoint(r.X + r.Width, r.Y + r.Height));
-			return CGRect.FromLTRB(a.X < b.X ? a.X : b.X, a.Y < b.Y ? a.Y : b.Y, a.X > b.X ? a.X : b.X, a.Y > b.Y ? a.Y : b.Y);
 		}
 
 		public override string ToString() => $"[{xx}, {yx}, {xy}, {yy}, {x0}, {y0}]";

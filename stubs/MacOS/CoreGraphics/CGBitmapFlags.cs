@@ -14,12 +14,5 @@ namespace CoreGraphics
 		NoneSkipLast = 5,
 		NoneSkipFirst = 6,
 		Only = 7,
-		AlphaInfoMask = 31,
-		FloatComponents = 256,
-		ByteOrderDefault = 0,
-		ByteOrder16Little = 4096,
-		ByteOrder32Little = 8192,
-		ByteOrder16Big = 12288,
-		ByteOrder32Big = 16384,
 	}
 }

@@ -20,11 +20,7 @@ namespace CoreGraphics
 
 		public nfloat[] Components { get; }
 
-		public nint NumberOfComponents => Components.Length;
-
 		public nfloat Alpha => Components[3];
-
-		public static CGColor CreateSrgb(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new CGColor(red, green, blue, alpha);
 
 		public CGColor WithAlpha(nfloat alpha) => new CGColor(this, alpha);
 

@@ -17,10 +17,6 @@ namespace CoreGraphics
 
 		public static CGColorSpace CreateDeviceRGB() => new CGColorSpace("kCGColorSpaceDeviceRGB", 3);
 
-		public static CGColorSpace CreateDeviceGray() => new CGColorSpace("kCGColorSpaceDeviceGray", 1);
-
-		public static CGColorSpace CreateSrgb() => new CGColorSpace("kCGColorSpaceSRGB", 3);
-
 		public void Dispose() { }
 	}
 }

@@ -27,25 +27,6 @@ namespace CoreGraphics
 		public bool IsEmpty => _points.Count == 0;
 		public CGPoint CurrentPoint => _points.Count == 0 ? CGPoint.Empty : _points[_points.Count - 1];
 
-		/// <summary>Smallest rectangle holding every point of the path.</summary>
-		public CGRect BoundingBox
-		{
-			get
-			{
-				if (_points.Count == 0)
-					return CGRect.Empty;
-				nfloat minX = _points[0].X, minY = _points[0].Y, maxX = minX, maxY = minY;
-				foreach (var p in _points)
-				{
-					if (p.X < minX) minX = p.X;
-					if (p.Y < minY) minY = p.Y;
-					if (p.X > maxX) maxX = p.X;
-					if (p.Y > maxY) maxY = p.Y;
-				}
-				return new CGRect(minX, minY, maxX - minX, maxY - minY);
-			}
-		}
-
 		public void MoveToPoint(nfloat x, nfloat y) => _points.Add(new CGPoint(x, y));
 		public void MoveToPoint(CGPoint point) => _points.Add(point);
 		public void AddLineToPoint(nfloat x, nfloat y) => _points.Add(new CGPoint(x, y));

@@ -7,7 +7,6 @@ namespace CoreGraphics
 	{
 		public static readonly CGRect Empty;
 		public static readonly CGRect Null = new CGRect(nfloat.PositiveInfinity, nfloat.PositiveInfinity, 0, 0);
-		public static readonly CGRect Infinite = new CGRect(nfloat.MinValue / 2, nfloat.MinValue / 2, nfloat.MaxValue, nfloat.MaxValue);
 
 		public CGPoint Location { get; set; }
 		public CGSize Size { get; set; }
@@ -22,8 +21,6 @@ namespace CoreGraphics
 		public CGRect(float x, float y, float width, float height) : this((nfloat)x, (nfloat)y, (nfloat)width, (nfloat)height) { }
 		public CGRect(int x, int y, int width, int height) : this((nfloat)x, (nfloat)y, (nfloat)width, (nfloat)height) { }
 		public CGRect(CGPoint location, CGSize size) { Location = location; Size = size; }
-
-		public static CGRect FromLTRB(nfloat left, nfloat top, nfloat right, nfloat bottom) => new CGRect(left, top, right - left, bottom - top);
 
 		public nfloat X { get => Location.X; set => Location = new CGPoint(value, Location.Y); }
 		public nfloat Y { get => Location.Y; set => Location = new CGPoint(Location.X, value); }
@@ -49,8 +46,6 @@ namespace CoreGraphics
 		public nfloat GetMidY() => MidY;
 
 		public bool IsEmpty => Width <= 0 || Height <= 0;
-		public bool IsNull() => nfloat.IsInfinity(X) && nfloat.IsInfinity(Y);
-		public bool IsInfinite() => this == Infinite;
 
 		public bool Contains(CGPoint pt) => pt.X >= MinX && pt.X < MaxX && pt.Y >= MinY && pt.Y < MaxY;
 		public bool Contains(nfloat x, nfloat y) => Contains(new CGPoint(x, y));
@@ -76,19 +71,12 @@ namespace CoreGraphics
 			return new CGRect(x, y, Max(a.MaxX, b.MaxX) - x, Max(a.MaxY, b.MaxY) - y);
 		}
 
-		public CGRect UnionWith(CGRect r) => Union(this, r);
-
 		public static CGRect Inflate(CGRect r, nfloat x, nfloat y) => new CGRect(r.X - x, r.Y - y, r.Width + 2 * x, r.Height + 2 * y);
 		public void Inflate(nfloat x, nfloat y) => this = Inflate(this, x, y);
 		public void Inflate(CGSize size) => Inflate(size.Width, size.Height);
 
-		public CGRect Inset(nfloat dx, nfloat dy) => new CGRect(X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
 		public void Offset(nfloat dx, nfloat dy) => Location = new CGPoint(X + dx, Y + dy);
 		public void Offset(CGPoint pos) => Offset(pos.X, pos.Y);
-
-		public CGRect Standardize() => new CGRect(MinX, MinY, Max(Width, -Width), Max(Height, -Height));
-
-		public CGRect Integral() => FromLTRB((nfloat)Math.Floor(MinX), (nfloat)Math.Floor(MinY), (nfloat)Math.Ceiling(MaxX), (nfloat)Math.Ceiling(MaxY));
 
 		/// <summary>Fills the rectangle in the current graphics context (nothing is drawn here).</summary>
 		public void Fill(CGBlendMode blendMode) { }

@@ -20,7 +20,5 @@ namespace CoreImage
 			get => _inputs.TryGetValue(key, out var value) ? value : null;
 			set => _inputs[key] = value;
 		}
-
-		public virtual void SetDefaults() => _inputs.Clear();
 	}
 }

@@ -13,11 +13,5 @@ namespace CoreImage
 			get => (this[new NSString("inputRadius")] as NSNumber)?.FloatValue ?? 1;
 			set => this[new NSString("inputRadius")] = NSNumber.FromFloat(value);
 		}
-
-		public float Intensity
-		{
-			get => (this[new NSString("inputIntensity")] as NSNumber)?.FloatValue ?? 0;
-			set => this[new NSString("inputIntensity")] = NSNumber.FromFloat(value);
-		}
 	}
 }

@@ -4,6 +4,5 @@ namespace Foundation
 	public enum AEEventClass : uint
 	{
 		Internet = 0x4755524C, // 'GURL'
-		AppleEvent = 0x61657674, // 'aevt'
 	}
 }

@@ -4,7 +4,6 @@ namespace Foundation
 	public enum AEEventID : uint
 	{
 		GetUrl = 0x4755524C, // 'GURL'
-		OpenApplication = 0x6F617070, // 'oapp'
 		QuitApplication = 0x71756974, // 'quit'
 	}
 }

@@ -13,6 +13,5 @@ namespace Foundation
 
 		public string Selector { get; set; }
 		public ArgumentSemantic ArgumentSemantic { get; set; }
-		public bool IsVariadic { get; set; }
 	}
 }

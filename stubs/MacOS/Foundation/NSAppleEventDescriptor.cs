@@ -15,8 +15,6 @@ namespace Foundation
 			EventID = eventId;
 		}
 
-		public static NSAppleEventDescriptor DescriptorWithString(string str) => new NSAppleEventDescriptor { StringValue = str };
-
 		public AEEventClass EventClass { get; }
 
 		public AEEventID EventID { get; }
@@ -24,7 +22,5 @@ namespace Foundation
 		public string StringValue { get; private set; }
 
 		public NSAppleEventDescriptor ParamDescriptorForKeyword(uint keyword) => _params.TryGetValue(keyword, out var d) ? d : null;
-
-		public void SetParamDescriptorforKeyword(NSAppleEventDescriptor descriptor, uint keyword) => _params[keyword] = descriptor;
 	}
 }

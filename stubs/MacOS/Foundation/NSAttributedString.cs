@@ -74,9 +74,6 @@ namespace Foundation
 			return d;
 		}
 
-		public NSObject GetAttribute(NSString attribute, nint location, out NSRange effectiveRange) =>
-			GetAttributes(location, out effectiveRange)[attribute];
-
 		public NSAttributedString Substring(nint start, nint len)
 		{
 			var s = new NSAttributedString(Text.Substring((int)start, (int)len));

@@ -53,12 +53,6 @@ namespace Foundation
 			return null;
 		}
 
-		public NSUrl GetUrlForResource(string name, string fileExtension)
-		{
-			var path = PathForResource(name, fileExtension);
-			return path == null ? null : NSUrl.FromFilename(path);
-		}
-
 		/// <summary>
 		/// No nibs exist here: loading the nib named for the owner fills the owner's [Outlet]s with new
 		/// objects of their declared types (views are added to the owner when it is a view) and then

@@ -12,9 +12,5 @@ namespace Foundation
 		public void Encode(int value, string key) => _values[key] = value;
 		public void Encode(double value, string key) => _values[key] = value;
 		public bool ContainsKey(string key) => _values.ContainsKey(key);
-		public NSObject DecodeObject(string key) => _values.TryGetValue(key, out var v) ? v as NSObject : null;
-		public bool DecodeBool(string key) => _values.TryGetValue(key, out var v) && v is bool b && b;
-		public int DecodeInt(string key) => _values.TryGetValue(key, out var v) && v is int i ? i : 0;
-		public double DecodeDouble(string key) => _values.TryGetValue(key, out var v) && v is double d ? d : 0;
 	}
 }

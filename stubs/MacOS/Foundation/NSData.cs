@@ -23,8 +23,6 @@ namespace Foundation
 
 		public static NSData FromFile(string path) => File.Exists(path) ? new NSData(File.ReadAllBytes(path)) : null;
 
-		public static NSData FromUrl(NSUrl url) => url != null && url.IsFileUrl ? FromFile(url.Path) : null;
-
 		public static NSData FromStream(Stream stream)
 		{
 			using (var ms = new MemoryStream())
@@ -40,8 +38,6 @@ namespace Foundation
 
 		public Stream AsStream() => new MemoryStream(_bytes, false);
 
-		public string GetBase64EncodedString(NSDataBase64EncodingOptions options) => Convert.ToBase64String(_bytes);
-
 		public bool Save(string file, bool auxiliaryFile)
 		{
 			File.WriteAllBytes(file, _bytes);
@@ -53,9 +49,7 @@ namespace Foundation
 		public override string ToString() => Encoding.UTF8.GetString(_bytes);
 	}
 
-	public enum NSDataBase64DecodingOptions : ulong { None = 0, IgnoreUnknownCharacters = 1 }
+	public enum NSDataBase64DecodingOptions : ulong { None = 0 }
 
-	public enum NSDataBase64EncodingOptions : ulong { None = 0 }
-
-	public enum NSStringEncoding : ulong { UTF8 = 4, Unicode = 10 }
+	public enum NSStringEncoding : ulong { UTF8 = 4 }
 }

@@ -11,7 +11,6 @@ namespace Foundation
 		private NSDate(DateTime utc) { SecondsSinceReferenceDate = (utc - ReferenceDate).TotalSeconds; }
 
 		public static NSDate Now => new NSDate();
-		public static NSDate FromTimeIntervalSinceReferenceDate(double secs) => new NSDate(ReferenceDate.AddSeconds(secs));
 
 		public double SecondsSinceReferenceDate { get; }
 

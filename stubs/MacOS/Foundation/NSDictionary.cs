@@ -23,16 +23,6 @@ namespace Foundation
 				Items[FromObject(all[i])] = FromObject(all[i + 1]);
 		}
 
-		public static NSDictionary FromObjectsAndKeys(object[] objects, object[] keys)
-		{
-			var d = new NSDictionary();
-			for (var i = 0; i < objects.Length && i < keys.Length; i++)
-				d.Items[FromObject(keys[i])] = FromObject(objects[i]);
-			return d;
-		}
-
-		public static NSDictionary FromObjectAndKey(NSObject obj, NSObject key) => new NSDictionary(key, obj);
-
 		public nuint Count => (nuint)Items.Count;
 
 		public NSObject[] Keys => Items.Keys.ToArray();
@@ -56,8 +46,6 @@ namespace Foundation
 			get => this[new NSString(key)];
 			set => this[new NSString(key)] = value;
 		}
-
-		public NSObject ObjectForKey(NSObject key) => this[key];
 
 		public bool ContainsKey(NSObject key) => key != null && Items.ContainsKey(key);
 

@@ -12,8 +12,6 @@ namespace Foundation
 			UserInfo = userInfo ?? new NSDictionary();
 		}
 
-		public static NSError FromDomain(NSString domain, nint code, NSDictionary userInfo = null) => new NSError(domain, code, userInfo);
-
 		public string Domain { get; }
 
 		public nint Code { get; }

@@ -21,8 +21,6 @@ namespace Foundation
 
 		public nint Length => _indexes.Length;
 
-		public nint[] GetIndexes() => (nint[])_indexes.Clone();
-
 		public int CompareTo(NSIndexPath other)
 		{
 			for (var i = 0; i < Math.Min(_indexes.Length, other._indexes.Length); i++)

@@ -35,10 +35,6 @@ namespace Foundation
 
 		public nuint Count => (nuint)Indexes.Count;
 
-		public nuint FirstIndex => Indexes.Count == 0 ? (nuint)NSRange.NotFound : Indexes.Min;
-
-		public nuint LastIndex => Indexes.Count == 0 ? (nuint)NSRange.NotFound : Indexes.Max;
-
 		public bool Contains(nuint index) => Indexes.Contains(index);
 
 		public bool Contains(int index) => index >= 0 && Indexes.Contains((nuint)index);

@@ -7,9 +7,6 @@ namespace Foundation
 	public enum NSKeyValueObservingOptions : ulong
 	{
 		New = 1,
-		Old = 2,
-		OldNew = 3,
 		Initial = 4,
-		Prior = 8,
 	}
 }

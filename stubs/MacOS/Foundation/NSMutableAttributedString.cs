@@ -28,29 +28,6 @@ namespace Foundation
 
 		public void AddAttributes(NSStringAttributes attrs, NSRange range) => AddAttributes(attrs?.Dictionary, range);
 
-		public void SetAttributes(NSDictionary attrs, NSRange range)
-		{
-			RemoveRange(range, false);
-			AddAttributes(attrs, range);
-		}
-
-		public void RemoveAttribute(string name, NSRange range)
-		{
-			var key = new NSString(name);
-			for (var i = 0; i < Runs.Count; i++)
-			{
-				var r = Runs[i];
-				if (r.Attributes.ContainsKey(key) && r.Start < range.Location + range.Length && range.Location < r.Start + r.Length)
-				{
-					var d = new NSMutableDictionary();
-					foreach (var kv in r.Attributes)
-						if (!kv.Key.Equals(key))
-							d[kv.Key] = kv.Value;
-					Runs[i] = (r.Start, r.Length, d);
-				}
-			}
-		}
-
 		public void Append(NSAttributedString attrString)
 		{
 			var offset = Text.Length;

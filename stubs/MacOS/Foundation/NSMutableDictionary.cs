@@ -7,8 +7,6 @@ namespace Foundation
 
 		public void Add(NSObject key, NSObject value) => Items[key] = value;
 
-		public void SetValueForKey(NSObject value, NSObject key) => Items[key] = value;
-
 		public void Remove(NSObject key) => Items.Remove(key);
 
 		public void Clear() => Items.Clear();

@@ -30,12 +30,6 @@ namespace Foundation
 				_observers.RemoveAll(o => o == observer);
 		}
 
-		public void RemoveObservers(IEnumerable<NSObject> observers)
-		{
-			foreach (var o in observers)
-				RemoveObserver(o);
-		}
-
 		public void PostNotification(NSNotification notification)
 		{
 			List<Observer> targets;

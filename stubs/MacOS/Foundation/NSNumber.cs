@@ -20,11 +20,8 @@ namespace Foundation
 
 		public static NSNumber FromInt32(int value) => new NSNumber(value);
 		public static NSNumber FromInt64(long value) => new NSNumber(value);
-		public static NSNumber FromNInt(nint value) => new NSNumber((long)value);
-		public static NSNumber FromUInt32(uint value) => new NSNumber((long)value);
 		public static NSNumber FromFloat(float value) => new NSNumber(value);
 		public static NSNumber FromDouble(double value) => new NSNumber(value);
-		public static NSNumber FromNFloat(nfloat value) => new NSNumber(value);
 		public static NSNumber FromBoolean(bool value) => new NSNumber(value);
 
 		public static implicit operator NSNumber(int value) => new NSNumber(value);
@@ -35,8 +32,6 @@ namespace Foundation
 
 		public int Int32Value => (int)_value;
 		public long Int64Value => (long)_value;
-		public nint NIntValue => (nint)_value;
-		public uint UInt32Value => (uint)_value;
 		public float FloatValue => (float)_value;
 		public double DoubleValue => _value;
 		public nfloat NFloatValue => new nfloat(_value);

@@ -18,7 +18,6 @@ namespace Foundation
 			new List<(NSObject, string, NSKeyValueObservingOptions, nint)>();
 
 		public static readonly NSString ChangeNewKey = new NSString("new");
-		public static readonly NSString ChangeOldKey = new NSString("old");
 		public static readonly NSString ChangeKindKey = new NSString("kind");
 
 		public NSObject()
@@ -38,13 +37,9 @@ namespace Foundation
 
 		public nint Handle { get; private set; }
 
-		public virtual nint ClassHandle => Class.GetHandle(GetType());
-
 		public bool IsDisposed { get; private set; }
 
 		public virtual string Description => GetType().Name;
-
-		public virtual string DebugDescription => Description;
 
 		public static NSObject FromObject(object obj)
 		{
@@ -107,12 +102,6 @@ namespace Foundation
 
 		public void PerformSelectorOnMainThread(Selector sel, NSObject arg, bool wait) => PerformSelector(sel, arg, wait);
 
-		public void PerformSelector(Selector sel, NSObject arg, double delay)
-		{
-			var timer = NSTimer.CreateTimer(delay, _ => PerformSelector(sel, arg, false));
-			NSRunLoop.Main.AddTimer(timer, null);
-		}
-
 		void PerformSelector(Selector sel, NSObject arg, bool wait)
 		{
 			var method = FindSelector(sel.Name);
@@ -139,8 +128,6 @@ namespace Foundation
 			return null;
 		}
 
-		public virtual bool RespondsToSelector(Selector sel) => sel != null && FindSelector(sel.Name) != null;
-
 		// Key-value coding over the managed properties (by [Export] name, else by property name).
 		PropertyInfo FindProperty(string key)
 		{
@@ -163,21 +150,6 @@ namespace Foundation
 			foreach (var part in keyPath.ToString().Split('.'))
 				current = current?.ValueForKey(new NSString(part));
 			return current;
-		}
-
-		public virtual void SetValueForKey(NSObject value, NSString key)
-		{
-			var p = FindProperty(key.ToString());
-			if (p == null || !p.CanWrite)
-				throw new ObjCException($"this class is not key value coding-compliant for the key {key}");
-			WillChangeValue(key.ToString());
-			object v = value;
-			if (value is NSNumber n && p.PropertyType != typeof(NSNumber) && p.PropertyType != typeof(NSObject))
-				v = Convert.ChangeType(n.DoubleValue, p.PropertyType);
-			else if (value is NSString s && p.PropertyType == typeof(string))
-				v = s.ToString();
-			p.SetValue(this, v);
-			DidChangeValue(key.ToString());
 		}
 
 		public void AddObserver(NSObject observer, NSString keyPath, NSKeyValueObservingOptions options, nint context)
@@ -238,10 +210,6 @@ namespace Foundation
 
 		public virtual NSObject Copy() => (NSObject)MemberwiseClone();
 
-		public virtual NSObject MutableCopy() => Copy();
-
-		public virtual bool IsEqual(NSObject anObject) => Equals(anObject);
-
 		public virtual bool Equals(NSObject other) => ReferenceEquals(this, other);
 
 		public override bool Equals(object obj) => obj is NSObject o && Equals(o);
@@ -249,10 +217,6 @@ namespace Foundation
 		public override int GetHashCode() => Handle.GetHashCode();
 
 		public override string ToString() => Description;
-
-		public void DangerousRetain() { }
-
-		public void DangerousRelease() { }
 
 		public void Dispose()
 		{

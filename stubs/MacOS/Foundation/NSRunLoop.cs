@@ -47,19 +47,10 @@ namespace Foundation
 			}
 		}
 
-		/// <summary>Runs the work queued so far on the calling thread.</summary>
-		public void RunPending()
-		{
-			while (_queue.TryTake(out var action))
-				action();
-		}
-
 		public void Stop()
 		{
 			_stopped = true;
 			_queue.Add(() => { });
 		}
-
-		public void AddTimer(NSTimer timer, NSString forMode) => timer.Schedule(this);
 	}
 }

@@ -15,11 +15,7 @@ namespace Foundation
 
 		public NSSet(params object[] objs) : this(objs.Select(FromObject).ToArray()) { }
 
-		public static NSSet MakeNSObjectSet<T>(T[] values) where T : NSObject => new NSSet(values.Cast<NSObject>().ToArray());
-
 		public nuint Count => (nuint)Items.Count;
-
-		public NSObject AnyObject => Items.FirstOrDefault();
 
 		public bool Contains(NSObject obj) => obj != null && Items.Contains(obj);
 
@@ -41,8 +37,6 @@ namespace Foundation
 		public NSSet(params TKey[] objs) : base(objs.Cast<NSObject>().ToArray()) { }
 
 		public bool Contains(TKey obj) => base.Contains(obj);
-
-		public new TKey AnyObject => (TKey)base.AnyObject;
 
 		public new TKey[] ToArray() => Items.Cast<TKey>().ToArray();
 

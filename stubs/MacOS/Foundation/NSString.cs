@@ -23,8 +23,6 @@ namespace Foundation
 
 		public static bool operator !=(NSString a, NSString b) => !(a == b);
 
-		public static string FromHandle(nint handle) => (GetNSObject(handle) as NSString)?._value;
-
 		public NSString Substring(nint start, nint length) => new NSString(_value.Substring((int)start, (int)length));
 
 		public int CompareTo(NSString other) => string.CompareOrdinal(_value, other?._value);

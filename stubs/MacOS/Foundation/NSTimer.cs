@@ -26,29 +26,6 @@ namespace Foundation
 
 		public static NSTimer CreateTimer(TimeSpan when, Action<NSTimer> action) => CreateTimer(when.TotalSeconds, action);
 
-		public static NSTimer CreateRepeatingTimer(double seconds, Action<NSTimer> action) => new NSTimer(seconds, true, action);
-
-		public static NSTimer CreateRepeatingTimer(TimeSpan when, Action<NSTimer> action) => CreateRepeatingTimer(when.TotalSeconds, action);
-
-		public static NSTimer CreateScheduledTimer(double seconds, Action<NSTimer> action) =>
-			CreateScheduledTimer(seconds, false, action);
-
-		public static NSTimer CreateScheduledTimer(TimeSpan when, Action<NSTimer> action) =>
-			CreateScheduledTimer(when.TotalSeconds, false, action);
-
-		public static NSTimer CreateScheduledTimer(double seconds, bool repeats, Action<NSTimer> action)
-		{
-			var timer = new NSTimer(seconds, repeats, action);
-			timer.Schedule(NSRunLoop.Main);
-			return timer;
-		}
-
-		public static NSTimer CreateRepeatingScheduledTimer(double seconds, Action<NSTimer> action) =>
-			CreateScheduledTimer(seconds, true, action);
-
-		public static NSTimer CreateRepeatingScheduledTimer(TimeSpan when, Action<NSTimer> action) =>
-			CreateScheduledTimer(when.TotalSeconds, true, action);
-
 		internal void Schedule(NSRunLoop loop)
 		{
 			var period = TimeSpan.FromSeconds(Math.Max(TimeInterval, 0.0001));
@@ -64,8 +41,6 @@ namespace Foundation
 					_action(this);
 			}, null, period, Repeats ? period : Timeout.InfiniteTimeSpan);
 		}
-
-		public void Fire() => _action(this);
 
 		public void Invalidate()
 		{

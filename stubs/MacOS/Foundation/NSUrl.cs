@@ -33,8 +33,6 @@ namespace Foundation
 
 		public string LocalizedName => Uri.UnescapeDataString(LastPathComponent);
 
-		public string PathExtension => System.IO.Path.GetExtension(Path).TrimStart('.');
-
 		public bool IsFileUrl => _uri.IsAbsoluteUri && _uri.IsFile;
 
 		public static implicit operator Uri(NSUrl url) => url?._uri;

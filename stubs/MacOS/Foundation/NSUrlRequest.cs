@@ -7,8 +7,6 @@ namespace Foundation
 	{
 		public NSUrlRequest(NSUrl url) { Url = url; }
 
-		public static NSUrlRequest FromUrl(NSUrl url) => new NSUrlRequest(url);
-
 		public NSUrl Url { get; }
 	}
 }

@@ -6,9 +6,5 @@ namespace Foundation
 	public class NSUrlSessionHandler : HttpClientHandler
 	{
 		public NSUrlSessionHandler() { }
-
-		public bool DisableCaching { get; set; }
-
-		public bool BypassBackgroundSessionCheck { get; set; }
 	}
 }

@@ -64,37 +64,10 @@ namespace Foundation
 			}
 		}
 
-		public void RegisterDefaults(NSDictionary registrationDictionary)
-		{
-			lock (_lock)
-				foreach (var kv in registrationDictionary)
-					_registered[kv.Key.ToString()] = kv.Value?.ToString();
-		}
-
 		public string StringForKey(string defaultName) => Get(defaultName);
-
-		public bool BoolForKey(string defaultName)
-		{
-			var v = Get(defaultName);
-			return v != null && (string.Equals(v, "true", StringComparison.OrdinalIgnoreCase) || v == "1");
-		}
-
-		public nint IntForKey(string defaultName) => long.TryParse(Get(defaultName), NumberStyles.Integer, CultureInfo.InvariantCulture, out var l) ? (nint)l : 0;
-
-		public double DoubleForKey(string defaultName) => double.TryParse(Get(defaultName), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
 
 		public NSObject this[string key] => Get(key) is string s ? new NSString(s) : null;
 
 		public void SetString(string value, string defaultName) => Set(defaultName, value);
-
-		public void SetBool(bool value, string defaultName) => Set(defaultName, value ? "true" : "false");
-
-		public void SetInt(nint value, string defaultName) => Set(defaultName, ((long)value).ToString(CultureInfo.InvariantCulture));
-
-		public void SetDouble(double value, string defaultName) => Set(defaultName, value.ToString("R", CultureInfo.InvariantCulture));
-
-		public void RemoveObject(string defaultName) => Set(defaultName, null);
-
-		public bool Synchronize() => true;
 	}
 }

@@ -8,6 +8,5 @@ namespace Foundation
 		public string InformativeText { get; set; }
 		public string Identifier { get; set; }
 		public NSDictionary UserInfo { get; set; }
-		public bool Presented { get; internal set; }
 	}
 }

@@ -10,30 +10,5 @@ namespace Foundation
 		public static NSUserNotificationCenter DefaultUserNotificationCenter { get; } = new NSUserNotificationCenter();
 
 		public NSUserNotificationCenterDelegate Delegate { get; set; }
-
-		public NSUserNotification[] DeliveredNotifications
-		{
-			get { lock (_delivered) return _delivered.ToArray(); }
-		}
-
-		public void DeliverNotification(NSUserNotification notification)
-		{
-			lock (_delivered)
-				_delivered.Add(notification);
-			notification.Presented = Delegate?.ShouldPresentNotification(this, notification) ?? false;
-			Delegate?.DidDeliverNotification(this, notification);
-		}
-
-		public void RemoveDeliveredNotification(NSUserNotification notification)
-		{
-			lock (_delivered)
-				_delivered.Remove(notification);
-		}
-
-		public void RemoveAllDeliveredNotifications()
-		{
-			lock (_delivered)
-				_delivered.Clear();
-		}
 	}
 }

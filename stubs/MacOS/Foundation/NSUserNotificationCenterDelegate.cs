@@ -3,10 +3,6 @@ namespace Foundation
 {
 	public class NSUserNotificationCenterDelegate : NSObject
 	{
-		public virtual void DidDeliverNotification(NSUserNotificationCenter center, NSUserNotification notification) { }
-
 		public virtual void DidActivateNotification(NSUserNotificationCenter center, NSUserNotification notification) { }
-
-		public virtual bool ShouldPresentNotification(NSUserNotificationCenter center, NSUserNotification notification) => false;
 	}
 }

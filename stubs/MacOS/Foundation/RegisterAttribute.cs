@@ -12,6 +12,5 @@ namespace Foundation
 
 		public string Name { get; set; }
 		public bool IsWrapper { get; set; }
-		public bool SkipRegistration { get; set; }
 	}
 }

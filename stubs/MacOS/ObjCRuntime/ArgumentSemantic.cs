@@ -9,6 +9,5 @@ namespace ObjCRuntime
 		Retain = 2,
 		Weak = 3,
 		Strong = Retain,
-		UnsafeUnretained = Assign,
 	}
 }

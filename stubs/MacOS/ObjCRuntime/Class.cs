@@ -31,8 +31,6 @@ namespace ObjCRuntime
 
 		public static nint GetHandle(string name) => new Class(name).Handle;
 
-		public static Type Lookup(Class cls) => cls.Type;
-
 		static string GetName(Type t) => t.GetCustomAttribute<RegisterAttribute>(false)?.Name ?? t.Name;
 	}
 }

@@ -13,12 +13,6 @@ namespace ObjCRuntime
 		public static event EventHandler<MarshalManagedExceptionEventArgs> MarshalManagedException;
 
 		public static event EventHandler<MarshalObjectiveCExceptionEventArgs> MarshalObjectiveCException;
-
-		internal static void OnMarshalManagedException(Exception e) =>
-			MarshalManagedException?.Invoke(null, new MarshalManagedExceptionEventArgs { Exception = e });
-
-		internal static void OnMarshalObjectiveCException(Exception e) =>
-			MarshalObjectiveCException?.Invoke(null, new MarshalObjectiveCExceptionEventArgs { Exception = e });
 	}
 
 	public class MarshalManagedExceptionEventArgs : EventArgs

@@ -9,8 +9,6 @@ namespace ObjCRuntime
 
 		public nint Handle => Name.GetHashCode();
 
-		public static Selector FromHandle(nint handle) => null;
-
 		public override bool Equals(object obj) => obj is Selector s && s.Name == Name;
 		public override int GetHashCode() => Name.GetHashCode();
 		public override string ToString() => Name;

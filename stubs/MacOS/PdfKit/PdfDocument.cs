@@ -14,5 +14,5 @@ namespace PdfKit
 			=> new NSPrintOperation { PrintInfo = printInfo };
 	}
 
-	public enum PdfPrintScalingMode : long { None = 0, PageScaleToFit = 1, PageScaleDownToFit = 2 }
+	public enum PdfPrintScalingMode : long { None = 0, PageScaleToFit = 1 }
 }

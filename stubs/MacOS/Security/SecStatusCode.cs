@@ -4,7 +4,6 @@ namespace Security
 	public enum SecStatusCode
 	{
 		Success = 0,
-		Param = -50,
 		DuplicateItem = -25299,
 		ItemNotFound = -25300,
 	}

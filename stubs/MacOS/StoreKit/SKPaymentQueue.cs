@@ -12,8 +12,6 @@ namespace StoreKit
 		public static SKPaymentQueue DefaultQueue { get; } = new SKPaymentQueue();
 		public static bool CanMakePayments => false;
 
-		public SKPaymentTransaction[] Transactions => new SKPaymentTransaction[0];
-
 		public void AddTransactionObserver(SKPaymentTransactionObserver observer)
 		{
 			if (observer != null && !_observers.Contains(observer))

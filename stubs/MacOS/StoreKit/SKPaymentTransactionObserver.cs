@@ -9,7 +9,6 @@ namespace StoreKit
 		protected SKPaymentTransactionObserver() { }
 
 		public abstract void UpdatedTransactions(SKPaymentQueue queue, SKPaymentTransaction[] transactions);
-		public virtual void RemovedTransactions(SKPaymentQueue queue, SKPaymentTransaction[] transactions) { }
 		public virtual void RestoreCompletedTransactionsFailedWithError(SKPaymentQueue queue, NSError error) { }
 		public virtual void PaymentQueueRestoreCompletedTransactionsFinished(SKPaymentQueue queue) { }
 	}

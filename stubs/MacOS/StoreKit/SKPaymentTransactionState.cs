@@ -3,10 +3,8 @@ namespace StoreKit
 {
 	public enum SKPaymentTransactionState
 	{
-		Purchasing = 0,
 		Purchased = 1,
 		Failed = 2,
 		Restored = 3,
-		Deferred = 4,
 	}
 }

@@ -13,9 +13,7 @@ namespace System
 		public static readonly nfloat MaxValue = new nfloat(double.MaxValue);
 		public static readonly nfloat MinValue = new nfloat(double.MinValue);
 		public static readonly nfloat Epsilon = new nfloat(double.Epsilon);
-		public static readonly nfloat NaN = new nfloat(double.NaN);
 		public static readonly nfloat PositiveInfinity = new nfloat(double.PositiveInfinity);
-		public static readonly nfloat NegativeInfinity = new nfloat(double.NegativeInfinity);
 
 		public static implicit operator nfloat(float v) => new nfloat(v);
 		public static implicit operator nfloat(int v) => new nfloat(v);
@@ -49,7 +47,6 @@ namespace System
 		public nfloat Floor() => new nfloat(Math.Floor(Value));
 
 		public static bool IsNaN(nfloat v) => double.IsNaN(v.Value);
-		public static bool IsInfinity(nfloat v) => double.IsInfinity(v.Value);
 		public static nfloat Parse(string s) => new nfloat(double.Parse(s, CultureInfo.InvariantCulture));
 		public static bool TryParse(string s, out nfloat result)
 		{

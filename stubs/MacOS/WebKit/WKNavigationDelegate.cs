@@ -9,8 +9,6 @@ namespace WebKit
 		public WKNavigationDelegate() { }
 		protected WKNavigationDelegate(NSObjectFlag t) : base(t) { }
 
-		public virtual void DidStartProvisionalNavigation(WKWebView webView, WKNavigation navigation) { }
 		public virtual void DidFinishNavigation(WKWebView webView, WKNavigation navigation) { }
-		public virtual void DidFailNavigation(WKWebView webView, WKNavigation navigation, NSError error) { }
 	}
 }

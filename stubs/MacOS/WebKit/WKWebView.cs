@@ -20,12 +20,9 @@ namespace WebKit
 
 		public virtual WKWebViewConfiguration Configuration { get; } = new WKWebViewConfiguration();
 		public virtual IWKNavigationDelegate NavigationDelegate { get; set; }
-		public virtual IWKUIDelegate UIDelegate { get; set; }
 		public virtual string Title { get; private set; }
 		public virtual string Html { get; private set; }
 		public virtual bool IsLoading { get; private set; }
-		public virtual bool AllowsBackForwardNavigationGestures { get; set; }
-		public virtual bool AllowsMagnification { get; set; }
 
 		/// <summary>The page address; setting it loads the page.</summary>
 		public virtual NSUrl Url
@@ -48,12 +45,10 @@ namespace WebKit
 			return Finish();
 		}
 
-		public virtual WKNavigation LoadFileUrl(NSUrl url, NSUrl readAccessUrl) => LoadRequest(new NSUrlRequest(url));
 		public virtual WKNavigation Reload() => Finish();
 		public virtual void StopLoading() => IsLoading = false;
 
 		public virtual Task<NSObject> EvaluateJavaScriptAsync(string javascript) => Task.FromResult<NSObject>(null);
-		public virtual void EvaluateJavaScript(string javascript, Action<NSObject, NSError> completionHandler) => completionHandler?.Invoke(null, null);
 
 		private WKNavigation Finish()
 		{

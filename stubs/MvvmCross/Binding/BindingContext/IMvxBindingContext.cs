@@ -16,9 +16,6 @@ namespace MvvmCross.Binding.BindingContext
 
         void RegisterBinding(object target, IMvxUpdateableBinding binding);
 
-        /// <summary>Disposes the bindings of that target.</summary>
-        void ClearBindings(object target);
-
         void ClearAllBindings();
     }
 }

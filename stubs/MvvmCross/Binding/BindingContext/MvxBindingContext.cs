@@ -58,15 +58,6 @@ namespace MvvmCross.Binding.BindingContext
             binding.DataContext = _dataContext;
         }
 
-        public void ClearBindings(object target)
-        {
-            foreach (var entry in _bindings.Where(b => ReferenceEquals(b.Target, target)).ToList())
-            {
-                _bindings.Remove(entry);
-                entry.Binding.Dispose();
-            }
-        }
-
         public void ClearAllBindings()
         {
             var bindings = _bindings.ToList();

@@ -29,20 +29,5 @@ namespace MvvmCross.Binding.ExtensionMethods
             }
             return null;
         }
-
-        /// <summary>The position of the item, or -1.</summary>
-        public static int GetPosition(this IEnumerable items, object item)
-        {
-            if (items is IList list)
-                return list.IndexOf(item);
-            var index = 0;
-            foreach (var candidate in items)
-            {
-                if (Equals(candidate, item))
-                    return index;
-                index++;
-            }
-            return -1;
-        }
     }
 }

@@ -9,12 +9,6 @@ namespace MvvmCross.Plugin.Messenger
         MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak)
             where TMessage : MvxMessage;
 
-        MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak)
-            where TMessage : MvxMessage;
-
-        MvxSubscriptionToken SubscribeOnThreadPool<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak)
-            where TMessage : MvxMessage;
-
         void Unsubscribe<TMessage>(MvxSubscriptionToken subscriptionId) where TMessage : MvxMessage;
 
         void Publish<TMessage>(TMessage message) where TMessage : MvxMessage;

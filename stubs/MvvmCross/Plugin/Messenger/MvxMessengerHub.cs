@@ -3,8 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
-using MvvmCross.Base;
 
 namespace MvvmCross.Plugin.Messenger
 {
@@ -16,25 +14,6 @@ namespace MvvmCross.Plugin.Messenger
             where TMessage : MvxMessage
         {
             return Add(deliveryAction, reference, action => action());
-        }
-
-        public MvxSubscriptionToken SubscribeOnMainThread<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak)
-            where TMessage : MvxMessage
-        {
-            return Add(deliveryAction, reference, action =>
-            {
-                var dispatcher = MvxSingleton<IMvxMainThreadDispatcher>.Instance;
-                if (dispatcher == null)
-                    action();
-                else
-                    dispatcher.RequestMainThreadAction(action);
-            });
-        }
-
-        public MvxSubscriptionToken SubscribeOnThreadPool<TMessage>(Action<TMessage> deliveryAction, MvxReference reference = MvxReference.Weak)
-            where TMessage : MvxMessage
-        {
-            return Add(deliveryAction, reference, action => Task.Run(action));
         }
 
         public void Unsubscribe<TMessage>(MvxSubscriptionToken subscriptionId) where TMessage : MvxMessage

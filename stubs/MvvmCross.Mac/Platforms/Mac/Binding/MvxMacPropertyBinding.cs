@@ -7,7 +7,6 @@ namespace MvvmCross.Platforms.Mac.Binding
         public const string NSView_Visibility = "Visibility";
         public const string NSView_Hidden = "Hidden";
         public const string NSControl_Activated = "Activated";
-        public const string NSControl_Enabled = "Enabled";
         public const string NSTextField_StringValue = "StringValue";
         public const string NSButton_State = "State";
         public const string NSSlider_DoubleValue = "DoubleValue";

@@ -1,8 +1,0 @@
-// Stand-in for CoreGraphics (macOS host, not available here): line end style.
-namespace CoreGraphics
-{
-	public enum CGLineCap
-	{
-		Butt, Round, Square,
-	}
-}

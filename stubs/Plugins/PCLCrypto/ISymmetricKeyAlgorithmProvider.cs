@@ -1,7 +1,0 @@
-// Stand-in for PCLCrypto (not served): the symmetric algorithm provider type; the project only declares a field of it.
-namespace PCLCrypto
-{
-	public interface ISymmetricKeyAlgorithmProvider
-	{
-	}
-}
