@@ -219,6 +219,7 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDownloadReporting, DownloadReporting>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IErrorReporter, ErrorReporter>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintDatasourceFactory, PrintDatasourceFactory>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<Wellevia.ClientApp.ScoreViewer.KdaViewer.IBookmarkManager, Wellevia.ClientApp.ScoreViewer.KdaViewer.BookmarkManager>();
             MvxIoCProvider.Instance.RegisterType<IScoreDatasource, ScoreDatasource>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaPageLoader, KdaPageLoader>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPageListSerializer, PageListSerializer>();

@@ -13,28 +13,24 @@ namespace MvvmCross.Platforms.Mac.Views
     {
         public MvxViewController()
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxViewController(IntPtr handle)
             : base(handle)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxViewController(NSCoder coder)
             : base(coder)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxViewController(string nibName, NSBundle bundle)
             : base(nibName, bundle)
         {
-            BindingContext = new MvxBindingContext();
         }
 
-        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxBindingContext BindingContext { get; set; } = new MvxBindingContext();
 
         public object DataContext
         {

@@ -11,28 +11,24 @@ namespace MvvmCross.Platforms.Mac.Binding.Views
     {
         public MvxCollectionViewItem()
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxCollectionViewItem(IntPtr handle)
             : base(handle)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxCollectionViewItem(NSCoder coder)
             : base(coder)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxCollectionViewItem(string nibName, NSBundle bundle)
             : base(nibName, bundle)
         {
-            BindingContext = new MvxBindingContext();
         }
 
-        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxBindingContext BindingContext { get; set; } = new MvxBindingContext();
 
         public object DataContext
         {

@@ -12,28 +12,24 @@ namespace MvvmCross.Platforms.Mac.Binding.Views
     {
         public MvxTableCellView()
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxTableCellView(IntPtr handle)
             : base(handle)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxTableCellView(CGRect frame)
             : base(frame)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxTableCellView(NSCoder coder)
             : base(coder)
         {
-            BindingContext = new MvxBindingContext();
         }
 
-        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxBindingContext BindingContext { get; set; } = new MvxBindingContext();
 
         public object DataContext
         {

@@ -12,34 +12,29 @@ namespace MvvmCross.Platforms.Mac.Binding.Views
     {
         public MvxView()
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxView(IntPtr handle)
             : base(handle)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxView(NSCoder coder)
             : base(coder)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         public MvxView(CGRect frame)
             : base(frame)
         {
-            BindingContext = new MvxBindingContext();
         }
 
         protected MvxView(NSObjectFlag t)
             : base(t)
         {
-            BindingContext = new MvxBindingContext();
         }
 
-        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxBindingContext BindingContext { get; set; } = new MvxBindingContext();
 
         public object DataContext
         {
