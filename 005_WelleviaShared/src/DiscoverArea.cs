@@ -8,6 +8,7 @@ namespace Wellevia.Shared
 		Other,
 		Main,
 		Artist,
-		Publisher
+		Publisher,
+		Search
 	}
 }

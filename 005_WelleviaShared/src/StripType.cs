@@ -7,5 +7,11 @@ namespace Wellevia.Shared
 	{
 		Regular,
 		Lozenge,
+		Editions,
+		Music,
+		Event,
+		Artist,
+		BlogPost,
+		FeatureBlock,
 	}
 }

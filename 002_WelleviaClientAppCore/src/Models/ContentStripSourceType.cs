@@ -7,6 +7,16 @@ namespace Wellevia.ClientApp.Core.Models
     {
         RelatedMusic,
         RecentlyPlayed,
-        VisitedPlaylist
+        VisitedPlaylist,
+        Music,
+        OtherPublisher,
+        PublisherBackList,
+        PublisherNewest,
+        YourPublisher,
+        Trending,
+        YourLikes,
+        Library,
+        LibraryStaffPicks,
+        LibraryNewAdditions
     }
 }

@@ -64,30 +64,24 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _libraryService = libraryService;
         }
 
-        /// <summary>
-        /// A strip lists music, so it sorts like the music list.
-        /// </summary>
         protected override SortMenuType MenuType
         {
-            get { return SortMenuType.Music; }
+            get { return SortMenuType.ContentStripAll; }
         }
 
-        public bool HasAnyItems => Items.Count > 0;
-
         /// <summary>
-        /// Resource key for the hint text. A strip of the content service has no source type and
-        /// keeps the plain search hint; the other sources name their own list.
+        /// Resource key for the hint text. It depends on _navLinkType, so reading it before Prepare
+        /// or a bundle restore has set that field throws.
         /// </summary>
-        public override string TextHintResource
+        public string TextHintResource
         {
             get
             {
                 if (string.IsNullOrEmpty(_navLinkType))
                     return base.TextHintResource;
 
-                // The parse ignores case, so "relatedmusic" and "RelatedMusic" both map to
-                // RelatedMusic. An unknown name throws ArgumentException rather than reaching the
-                // default branch.
+                // The parse ignores case, so "trending" and "Trending" both map to Trending. An
+                // unknown name throws ArgumentException rather than reaching the default branch.
                 var contentStripType = Enum.Parse(typeof(ContentStripSourceType), _navLinkType, true);
                 string key;
                 switch (contentStripType)
@@ -100,6 +94,36 @@ namespace Wellevia.ClientApp.Core.ViewModels
                         break;
                     case ContentStripSourceType.VisitedPlaylist:
                         key = "RecentPlaylists";
+                        break;
+                    case ContentStripSourceType.Music:
+                        key = "ContentStripAll_Music";
+                        break;
+                    case ContentStripSourceType.OtherPublisher:
+                        key = "ContentStripAll_OtherPublisher";
+                        break;
+                    case ContentStripSourceType.PublisherBackList:
+                        key = "ContentStripAll_PublisherBackList";
+                        break;
+                    case ContentStripSourceType.PublisherNewest:
+                        key = "ContentStripAll_PublisherNewest";
+                        break;
+                    case ContentStripSourceType.YourPublisher:
+                        key = "ContentStripAll_YourPublisher";
+                        break;
+                    case ContentStripSourceType.Trending:
+                        key = "ContentStripAll_Trending";
+                        break;
+                    case ContentStripSourceType.YourLikes:
+                        key = "ContentStripAll_YourLikes";
+                        break;
+                    case ContentStripSourceType.Library:
+                        key = "ContentStripAll_Library";
+                        break;
+                    case ContentStripSourceType.LibraryStaffPicks:
+                        key = "ContentStripAll_StaffPicks";
+                        break;
+                    case ContentStripSourceType.LibraryNewAdditions:
+                        key = "ContentStripAll_NewAdditions";
                         break;
                     // Any ContentStripSourceType with no hint key listed here throws, so a new
                     // source type needs its own case.
@@ -182,9 +206,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             viewOptions.ContinuationToken = continuationToken;
             _viewOptions = viewOptions;
             _requestData = !LoadAllItems && !string.IsNullOrEmpty(continuationToken);
-            RaisePropertyChanged(nameof(HasAnyItems));
             RaisePropertyChanged(nameof(ItemsCount));
         }
+
 
         protected override void SaveModelState(IMvxBundle bundle)
         {

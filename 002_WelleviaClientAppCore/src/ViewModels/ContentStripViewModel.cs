@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
@@ -85,7 +84,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             IContentViewModelFactory contentViewModelFactory,
             IMvxNavigationService navigationService)
         {
-            // A missing area becomes Other, so Area is never null and equality checks stay valid.
+            // A missing area becomes Other, so Area is never null and equality checks such as
+            // the Search test stay valid.
             _area = area ?? DiscoverArea.Other;
             // An empty title also throws ArgumentNullException, not only a null one.
             if (string.IsNullOrEmpty(title)) throw new ArgumentNullException(nameof(title));
@@ -95,8 +95,6 @@ namespace Wellevia.ClientApp.Core.ViewModels
             Title = title;
             _stripType = stripType;
             _dataFunc = dataFunc;
-            _log = Mvx.IoCProvider.Resolve<IMvxLogProvider>().GetLogFor(typeof(ContentStripViewModel));
-            ViewAllCommand = new MvxAsyncCommand(ViewAll, () => _contentStripModel?.Items?.Any() == true);
         }
 
         public string ContentStripRef { get; }
@@ -147,26 +145,27 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         private async Task ContentStripHandler()
         {
-            try
+            if (_dataFunc != null)
             {
-                if (_dataFunc != null)
-                {
-                    var contentStripModel = await _dataFunc();
-                    // When the online call returns null, the strip stays as it was and no items are
-                    // shown.
-                    if (contentStripModel == null) return;
+                var contentStripModel = await _dataFunc();
+                // When the online call returns null, the strip stays as it was and no items are
+                // shown.
+                if (contentStripModel == null) return;
 
-                    PopulateContentStrip(contentStripModel);
-                }
-                else if (_contentStripBundleModel != null)
-                {
-                    //For offline stripbuilders the bundle already holds the strip model
-                    PopulateContentStrip(_contentStripBundleModel.ContentStripModel);
-                }
+                PopulateContentStrip(contentStripModel);
             }
-            catch (Exception ex)
+            else if (_contentStripBundleModel != null)
             {
-                _log.ErrorException("Failed to load content strip {0}", ex, Title);
+                //For offline stripbuilders we need a strip model
+                //from a bundle model
+                var contentStripModel = new ContentStripModel
+                {
+                    CreatedOn = _contentStripBundleModel.ContentStripModel.CreatedOn,
+                    Items = _contentStripBundleModel.ContentStripModel.Items,
+                    Title = _contentStripBundleModel.ContentStripModel.Title,
+                    StripType = _contentStripBundleModel.ContentStripModel.StripType
+                };
+                PopulateContentStrip(contentStripModel);
             }
         }
 
@@ -176,45 +175,76 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             _contentStripModel = contentStripModel;
             // The type from the loaded model overrides the one given to the constructor. This
-            // changes the layout the view picks for the strip.
+            // changes the grid layout and the type parameter used by ViewAll.
             _stripType = contentStripModel.StripType;
 
             UpdateStripItems(_contentStripModel.Items, false);
         }
 
         /// <summary>
-        /// With replace false the items are appended. Replacing is only used by
-        /// ReplaceStripItems.
+        /// With replace false the items go to Update as an append or merge. Replacing is only used
+        /// by ReplaceStripItems.
         /// </summary>
         private void UpdateStripItems(IEnumerable<StripItemModel> stripItems, bool replace = false)
         {
+            var gridViewFor = GridViewFor(_stripType);
+            // The navigation target depends on whether the model has any items, including null
+            // ones, and on whether the row sits in Search. For example, an empty strip in Search
+            // opens ContentStripAllSearchNoItems.
+            var openCommand = _area == DiscoverArea.Search
+                ? NavigateCommand.Format(_contentStripModel.Items.Any()
+                    ? Wellevia.Shared.NavLinkType.ContentStripAllSearch
+                    : Wellevia.Shared.NavLinkType.ContentStripAllSearchNoItems)
+                : NavigateCommand.Format(_contentStripModel.Items.Any()
+                    ? Wellevia.Shared.NavLinkType.ContentStripAll
+                    : Wellevia.Shared.NavLinkType.ContentStripAllEmpty);
+
             // Null entries are dropped before view models are built, and a null sequence becomes
             // an empty list.
             var stripItemsList = stripItems?.Where(x => x != null).ToList() ?? new List<StripItemModel>();
 
-            var contentItemViewModels = stripItemsList
-                .Select(x => _contentViewModelFactory.Create(x, _contentStripModel, _navigationService))
-                .ToList();
-            if (replace)
-                _stripItems.ReplaceWith(contentItemViewModels);
-            else
-                _stripItems.AddRange(contentItemViewModels);
-            IsEmpty = !_stripItems.Any();
-            ViewAllCommand.RaiseCanExecuteChanged();
+            // The dictionary is built inside a lambda, so the parameters are read when the command
+            // runs and reflect the model at that moment.
+            ViewAllCommand = new MvxNavigatingCommand(_navigationService,
+                () => new Dictionary<string, object>
+                {
+                    {"area", _area.ToString()},
+                    {"type", _stripType.ToString()},
+                    {"contentStripId", _contentStripModel.ContentStripRef},
+                    {"_navLinkType", _contentStripBundleModel?.ContentStripSourceType.ToString()}
+                }, openCommand);
+            RaisePropertyChanged(nameof(ViewAllCommand));
+            // This query is deferred. The factory runs once inside Update and again for Any, so at
+            // least one view model is built twice.
+            var contentItemViewModels = stripItemsList.Select(x =>
+                _contentViewModelFactory.Create(x, _contentStripModel, _navigationService));
+            _stripItems.Update(contentItemViewModels, replace);
+            IsEmpty = !contentItemViewModels.Any();
         }
 
         /// <summary>
-        /// Opens the paged list of the whole strip; the parameters are read when the command runs
-        /// and reflect the model at that moment.
+        /// Every type not listed falls back to Square. Only BlogPost uses Full and only
+        /// FeatureBlock uses Hero.
         /// </summary>
-        private Task ViewAll()
+        private GridViewType GridViewFor(StripType stripType)
         {
-            return _navigationService.Navigate<ContentStripAllViewModel, NavLink>(
-                new ContentStripNavLink(_contentStripModel?.ContentStripRef ?? ContentStripRef, LinkType.Unknown)
-                {
-                    Area = _area,
-                    Title = Title
-                });
+            switch (stripType)
+            {
+                case StripType.Editions:
+                    return GridViewType.Square;
+                case StripType.Music:
+                    return GridViewType.Square;
+                case StripType.Event:
+                    return GridViewType.Square;
+                case StripType.Artist:
+                    return GridViewType.Square;
+                case StripType.BlogPost:
+                    return GridViewType.Full;
+                case StripType.FeatureBlock:
+                    return GridViewType.Hero;
+                default:
+                    return GridViewType.Square;
+            }
         }
     }
 }

@@ -46,6 +46,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
+        /// Replaces the items with the given ones, or appends them when replace is false.
+        /// </summary>
+        public void Update(IEnumerable<T> items, bool replace)
+        {
+            if (replace)
+                ReplaceWith(items);
+            else
+                AddRange(items);
+        }
+
+        /// <summary>
         /// Makes the collection hold the given items in their order: entries that match an item
         /// stay in place of it, the others are removed, and new items are inserted.
         /// </summary>

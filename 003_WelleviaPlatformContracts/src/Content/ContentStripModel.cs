@@ -35,6 +35,9 @@ namespace Wellevia.Platform.Contracts.Content
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private DiscoverArea m_Area;
 
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.DateTimeOffset? m_CreatedOn;
+
         public string ContentStripRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_ContentStripRef; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_ContentStripRef = value; } }
 
         public string Title { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Title; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Title = value; } }
@@ -44,5 +47,7 @@ namespace Wellevia.Platform.Contracts.Content
         public IList<StripItemModel> Items { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Items; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Items = value; } }
 
         public DiscoverArea Area { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_Area; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_Area = value; } }
+
+        public System.DateTimeOffset? CreatedOn { [MethodImpl(MethodImplOptions.NoInlining)] get { return m_CreatedOn; } [MethodImpl(MethodImplOptions.NoInlining)] set { m_CreatedOn = value; } }
     }
 }

@@ -8,6 +8,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
         Music = 0,
         Playlists,
         Artists,
-        Uploads
+        Uploads,
+        ContentStripAll
     }
 }
