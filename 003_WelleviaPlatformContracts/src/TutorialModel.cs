@@ -52,6 +52,9 @@ namespace Wellevia.Platform.Contracts
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private TutorialPlatform _platform;
 
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private System.DateTime _contentUpdatedDate;
+
         public string Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; [MethodImpl(MethodImplOptions.NoInlining)] set => _id = value; }
 
         public string TutorialAreaRef { [MethodImpl(MethodImplOptions.NoInlining)] get => _tutorialAreaRef; [MethodImpl(MethodImplOptions.NoInlining)] set => _tutorialAreaRef = value; }
@@ -71,5 +74,7 @@ namespace Wellevia.Platform.Contracts
         public string AppVersion { [MethodImpl(MethodImplOptions.NoInlining)] get => _appVersion; [MethodImpl(MethodImplOptions.NoInlining)] set => _appVersion = value; }
 
         public TutorialPlatform Platform { [MethodImpl(MethodImplOptions.NoInlining)] get => _platform; [MethodImpl(MethodImplOptions.NoInlining)] set => _platform = value; }
+
+        public System.DateTime ContentUpdatedDate { [MethodImpl(MethodImplOptions.NoInlining)] get => _contentUpdatedDate; [MethodImpl(MethodImplOptions.NoInlining)] set => _contentUpdatedDate = value; }
     }
 }

@@ -18,5 +18,14 @@ namespace Wellevia.ClientApp.Core.Models
             get;
             set;
         }
+
+        /// <summary>
+        /// When this device recorded the tutorial as viewed.
+        /// </summary>
+        public System.DateTime TutorialSyncDate
+        {
+            get;
+            set;
+        }
     }
 }

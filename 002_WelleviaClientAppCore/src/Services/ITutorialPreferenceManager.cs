@@ -15,5 +15,20 @@ namespace Wellevia.ClientApp.Core.Services
         /// Saves the list passed in as given.
         /// </summary>
         void SavePreferences(List<TutorialPreference> tutorialPreferences);
+
+        /// <summary>
+        /// Every stored preference, of all areas.
+        /// </summary>
+        List<TutorialPreference> GetTutorialPreferences();
+
+        /// <summary>
+        /// Records the tutorial as viewed in its area on this device.
+        /// </summary>
+        void ViewTutorial(string tutorialKey, TutorialArea tutorialArea);
+
+        /// <summary>
+        /// Forgets that the tutorial was viewed.
+        /// </summary>
+        void InvalidateTutorial(string tutorialKey);
     }
 }

@@ -77,6 +77,26 @@ namespace Wellevia.ClientApp.Core.Services
             TutorialPreferenceData = tutorialPreferences;
         }
 
+        public List<TutorialPreference> GetTutorialPreferences()
+        {
+            return TutorialPreferenceData;
+        }
+
+        public void ViewTutorial(string tutorialKey, TutorialArea tutorialArea)
+        {
+            var preferences = TutorialPreferenceData;
+            preferences.RemoveAll(x => x.Id == tutorialKey && x.TutorialArea == tutorialArea);
+            preferences.Add(new TutorialPreference { Id = tutorialKey, TutorialArea = tutorialArea, TutorialSyncDate = DateTime.UtcNow });
+            TutorialPreferenceData = preferences;
+        }
+
+        public void InvalidateTutorial(string tutorialKey)
+        {
+            var preferences = TutorialPreferenceData;
+            preferences.RemoveAll(x => x.Id == tutorialKey);
+            TutorialPreferenceData = preferences;
+        }
+
         public List<TutorialPreference> GetListForTutorialArea(TutorialArea tutorialAreaFilter)
         {
             return TutorialPreferenceData.Where(x => x.TutorialArea == tutorialAreaFilter).ToList();

@@ -8,6 +8,7 @@ namespace Wellevia.ClientApp.Core.Services.Tutorials
         Discover,
         You,
         ScoreView,
-        Search
+        Search,
+        AppFeature
     }
 }

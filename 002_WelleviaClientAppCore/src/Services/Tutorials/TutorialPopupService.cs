@@ -23,9 +23,9 @@ namespace Wellevia.ClientApp.Core.Services.Tutorials {
 
         /// <inheritdoc cref="ITutorialPopupService.ShowTutorialPopupAsync" />
         public async Task ShowTutorialPopupAsync(TutorialArea currentTutorial, CancellationToken cancellationToken = default(CancellationToken)){
-            var availableTutorial = await _tutorialService.GetTutorialsByAreaAsync(currentTutorial, cancellationToken);
+            var availableTutorial = await GetTutorialAreaAync(currentTutorial);
             // No dialog is shown when nothing is available or the area has no items left.
-            if (availableTutorial== null || availableTutorial.Tutorials == null || !availableTutorial.Tutorials.Any())
+            if (availableTutorial== null || !availableTutorial.Tutorials.Any())
                 return;
 
             // A new view model is built for each call from the area model returned by the tutorial

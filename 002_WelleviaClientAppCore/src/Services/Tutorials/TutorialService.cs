@@ -33,22 +33,21 @@ namespace Wellevia.ClientApp.Core.Services.Tutorials {
 
         /// <inheritdoc cref="ITutorialService.SetViewed" />
         public void SetViewed(TutorialModel tutorial, TutorialArea tutorialArea) {
-            // The viewed tutorial is added to the stored preferences of every area, which are
-            // saved back as one list.
-            var preferences = Enum.GetValues(typeof(TutorialArea)).Cast<TutorialArea>()
-                .SelectMany(area => _tutorialPreferenceManager.GetListForTutorialArea(area) ?? new List<TutorialPreference>())
-                .ToList();
-            if (!preferences.Any(x => x.Id == tutorial.Id && x.TutorialArea == tutorialArea))
-                preferences.Add(new TutorialPreference { Id = tutorial.Id, TutorialArea = tutorialArea });
-            _tutorialPreferenceManager.SavePreferences(preferences);
+            _tutorialPreferenceManager.ViewTutorial(tutorial.Id, tutorialArea);
             if (_availableCachedTutorialAreas.ContainsKey(tutorialArea)) {
                 var availableCachedTutorialArea = _availableCachedTutorialAreas[tutorialArea];
-                //Build content and order for ui tutorial to control number of show
-                var updatedTutorial = availableCachedTutorialArea.Tutorials?.ToList() ?? new List<TutorialModel>();
-                updatedTutorial.RemoveAll(x => x.Id.Equals(tutorial.Id));
-                // Tutorials is replaced with a new list on the cached model itself, so callers
-                // holding that model see the change.
-                availableCachedTutorialArea.Tutorials = updatedTutorial;
+                // An AppFeature area is dropped whole so the next request fetches it again; other
+                // areas only lose the viewed item.
+                if (tutorialArea == TutorialArea.AppFeature) {
+                    _availableCachedTutorialAreas.TryRemove(tutorialArea,out var _);
+                } else {
+                    //Build content and order for ui tutorial to control number of show
+                    var updatedTutorial = availableCachedTutorialArea.Tutorials.ToList();
+                    updatedTutorial.RemoveAll(x => x.Id.Equals(tutorial.Id));
+                    // Tutorials is replaced with a new list on the cached model itself, so callers
+                    // holding that model see the change.
+                    availableCachedTutorialArea.Tutorials = updatedTutorial;
+                }
             }
             _log.Info($"TutorialService SetViewed {tutorial.Id}");
         }
@@ -59,23 +58,53 @@ namespace Wellevia.ClientApp.Core.Services.Tutorials {
                 return _availableCachedTutorialAreas[tutorialArea];
             }
 
-            var viewedTutorials = GetAvailableTutorialForArea(tutorialArea);
-            // Already viewed tutorials are left out of the area.
-            var excludeIds = viewedTutorials?.Select(_ => _.Id).ToList() ?? new List<string>();
-            var platform = _tutorialPlatformService.Platform;
-            var version = _tutorialPlatformService.Version;
-            var response = await _tutorialApi.Invoke(api => api.GetByArea(tutorialArea.ToString().ToLowerInvariant(), platform, version, cancellationToken));
-            if (response == null)
-                return null;
+            var viewedTutorials = _tutorialPreferenceManager.GetTutorialPreferences();
+            // Already viewed keys are left out of the area.
+            var excludeIds = viewedTutorials?.Select(_ => _.Id).ToList();
+            var response = await _tutorialApi.Invoke(api => api.GetByArea(tutorialArea.ToString().ToLowerInvariant(), _tutorialPlatformService.Platform, _tutorialPlatformService.Version, cancellationToken));
 
             //Build content and order
-            response.Tutorials = response.Tutorials?
-                .Where(item => item.IsActive && !excludeIds.Contains(item.Id))
-                .OrderBy(x => x.DisplayOrder).ToList() ?? new List<TutorialModel>();
+            response.Tutorials = response?.Tutorials?.Where(x => !excludeIds.Contains(x.Id)).OrderBy(x => x.DisplayOrder).ToList();
+            if (tutorialArea == TutorialArea.AppFeature) {
+                // Only AppFeature items go through the local check for event tutorials.
+                response.Tutorials  = this.CheckAndRemoveEventObseleteOnLocalDevice(response.Tutorials?.ToArray())?.ToList();
+            }
             // TryAdd keeps the first model if two calls fetch the same area at once; the second
             // caller still gets its own copy.
             _availableCachedTutorialAreas.TryAdd(tutorialArea,response);
             return response;
+        }
+
+        public TutorialModel[] CheckAndRemoveEventObseleteOnLocalDevice(TutorialModel[] tutorialModels)
+        {
+            if (tutorialModels == null) return null;
+            var returnModels = tutorialModels.ToList();
+            tutorialModels?.ToList().ForEach(tutorial =>
+            {
+                if (string.IsNullOrEmpty(tutorial.Id)) return;
+                // Only keys containing "Event" are checked; the match is case-sensitive.
+                if (!tutorial.Id.Contains("Event")) return;
+
+                var viewedTutorials = _tutorialPreferenceManager.GetTutorialPreferences();
+                var match = viewedTutorials.ToList().FirstOrDefault(_ => _.Id.Equals(tutorial.Id));
+                if (match == null) return;
+
+          
+                // Each date falls back to the other when unset, so a single known date compares
+                // equal to itself and the tutorial is removed.
+                var deviceTutorialDate =  match.TutorialSyncDate != DateTime.MinValue ? match.TutorialSyncDate : tutorial.ContentUpdatedDate;
+                var apiTutorialDate = tutorial.ContentUpdatedDate != DateTime.MinValue ? tutorial.ContentUpdatedDate : match.TutorialSyncDate;
+                
+                // Kept when the server content is newer than the device record, or when both dates
+                // are unset.
+                if (apiTutorialDate >deviceTutorialDate || apiTutorialDate == DateTime.MinValue ||
+                    deviceTutorialDate == DateTime.MinValue) return;
+
+                // Clears the stored view record and drops the tutorial from this result.
+                _tutorialPreferenceManager.InvalidateTutorial(tutorial.Id);
+                returnModels.RemoveAll(_ => _.Id.Equals(tutorial.Id));
+            });
+            return returnModels.ToArray();
         }
 
         /// <inheritdoc cref="ITutorialService.IsAvailableUnviewedTutorialForArea" />
