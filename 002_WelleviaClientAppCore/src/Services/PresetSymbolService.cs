@@ -230,6 +230,7 @@ namespace Wellevia.ClientApp.Core.Services
                     Id = nameof(PresetToolWindowSettings),
                     Size = DefaultSymbolSize,
                     Color = DefaultSymbolColor,
+                    InvertedMode = false,
                 };
 
                 await _presetToolWindowSettings.AddOrUpdateItemAsync(presetToolWindowSetting);

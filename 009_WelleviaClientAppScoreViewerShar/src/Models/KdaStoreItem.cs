@@ -174,6 +174,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
         public string PresetSymbolId { get; set; }
 
         public int SelectedTab { get; set; }
+
+        public bool InvertedMode { get; set; }
     }
 
     public class PreviewTokenSettingsModel
