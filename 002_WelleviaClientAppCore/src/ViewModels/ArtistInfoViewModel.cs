@@ -68,8 +68,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
       ItemId = id;
       Name = name;
       _coverImage = coverImage;
-      // Selecting always navigates to the artist page by id through the supplied handler.
-      SelectCommand = new MvxAsyncCommand(() => navigateHandler(new NavLink(id, LinkType.Artist, name)));
+      // The preview always navigates to the artist page by id through the supplied handler.
+      SelectCommand = new MvxAsyncCommand(() => navigateHandler(new ArtistNavLink(id)));
     }
 
     /// <summary>
