@@ -28,6 +28,13 @@ namespace Wellevia.ClientApp.Core.Models
         /// </summary>
         public IList<BaseItemViewModel> Items { set; get; }
 
+        /// <summary>
+        /// Whether a playlist left the list, and how many did.
+        /// </summary>
+        public bool IsDeleted { set; get; }
+
+        public int DeletedItemsCount { set; get; }
+
         #endregion
     } 
 }

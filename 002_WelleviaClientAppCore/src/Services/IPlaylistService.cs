@@ -15,6 +15,11 @@ namespace Wellevia.ClientApp.Core.Services
         /// The setup action lets callers prefill the popup; items, if given, are added to the new
         /// playlist.
         /// </summary>
+        /// <summary>
+        /// The playlist created last, until the lists have taken it in.
+        /// </summary>
+        PlaylistModel NewEntity { get; set; }
+
         Task<(bool isSuccessful, PlaylistModel playlist)> CreatePlaylist(Action<PlaylistPopupViewModel> viewModelSetup = null, IList<PlaylistItemLinkModel> items = null);
     }
 }

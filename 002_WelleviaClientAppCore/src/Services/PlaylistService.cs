@@ -8,6 +8,8 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.Platform.Contracts.Enums;
 using Wellevia.ClientApp.Core.Enums;
+using Wellevia.ClientApp.Core.Messages;
+using MvvmCross.Plugin.Messenger;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -21,6 +23,7 @@ namespace Wellevia.ClientApp.Core.Services
         /// cache service.
         /// </summary>
         private readonly IPlatformInvoke<IPlaylistApi> _playlistApi;
+        private readonly IMvxMessenger _messenger;
 
 
         #endregion
@@ -32,14 +35,18 @@ namespace Wellevia.ClientApp.Core.Services
         /// uses them.
         /// </summary>
         public PlaylistService(IDialogService dialogService,
-                               IPlatformInvoke<IPlaylistApi> playlistApi)
+                               IPlatformInvoke<IPlaylistApi> playlistApi,
+                               IMvxMessenger messenger)
         {
             _dialogService = dialogService;
             _playlistApi = playlistApi;
+            _messenger = messenger;
         }
         #endregion
 
         #region IPlaylistService
+
+        public PlaylistModel NewEntity { get; set; }
 
         /// <summary>
         /// Shows the playlist popup; a confirmed popup with a valid name and genre choice creates
@@ -65,6 +72,13 @@ namespace Wellevia.ClientApp.Core.Services
             };
 
             var playlist = await _playlistApi.Invoke(api => api.Create(createModel));
+            if (playlist != null)
+            {
+                // The lists showing the user's playlists take the new one in.
+                NewEntity = playlist;
+                _messenger.Publish(new PlaylistUpdatedMessage(PlaylistUpdateStatus.Created) { Playlists = new List<PlaylistModel> { playlist } });
+            }
+
             return (playlist != null, playlist);
         }
 

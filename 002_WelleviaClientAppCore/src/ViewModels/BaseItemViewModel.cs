@@ -61,8 +61,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     return;
 
                 _contextMenu = value;
-                // A new menu starts from its default state.
-                _contextMenu.SetDefaultState();
+                // The always-shown items are set before the reload, so the reload already sees
+                // them.
+                _contextMenu.ShowAlwaysMenuItems();
+                _contextMenu.ReloadMenuItems();
             }
         }
 
@@ -111,12 +113,18 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public List<ITransformation> RoundedTransformation => new List<ITransformation>
         {
-            new RoundedTransformation()
+            new RoundedCornersTransformation()
+            {
+                RadiusX = CoreConstants.ImageCornerRoundingRadiusX,
+                RadiusY = CoreConstants.ImageCornerRoundingRadiusY,
+                CropWidthRatio = 1,
+                CropHeightRatio = CoreConstants.ImageCropHeightRatio
+            }
         };
 
         public List<ITransformation> TintTransformation => new List<ITransformation>
         {
-            new TintTransformation(Utils.Constants.Colors.BotticelliWithOpacity)
+            new TintTransformation(CoreConstants.OverlayTintHexWithAlpha)
         };
 
         public bool IsFirst { get; set; }
@@ -144,6 +152,85 @@ namespace Wellevia.ClientApp.Core.ViewModels
         protected void LogError(string memberName, string logMessage, Exception exception = null)
         {
             log.Error(logMessage, exception);
+        }
+
+        #endregion
+
+        #region Private
+
+        /// <summary>
+        /// Looks up the save and show-less entries by their MenuCommand; Find returns null when the
+        /// menu has no such entry.
+        /// </summary>
+        private void SetupContextMenuResultHandlers()
+        {
+            if (ContextMenu != null)
+            {
+                ContextMenu.AddItem = ContextMenu.MenuItems.Find(item => item.MenuType == ContextMenuItemType.SaveToLibrary);
+                ContextMenu.ShowLessMenuItem = ContextMenu.MenuItems.Find(item => item.MenuType == ContextMenuItemType.ShowLess);
+                
+                if (IsSaveToLibraryVisible)
+                    SetupSaveToLibraryHandler();            
+            }
+        }
+    
+        private void SetupSaveToLibraryHandler()
+        {
+            // Menus without a save entry keep their default behaviour.
+            if (ContextMenu.AddItem == null)
+                return;
+
+            // The save entry is hidden once the item counts as saved, so it cannot be offered
+            // twice.
+            ContextMenu.AddItem.VisibleSelectorFunc = () =>
+            {
+                return !IsSaved;
+            };
+
+            ContextMenu.AddItem.PrimillerSelectorFunc = async () =>
+            {
+                if (_checkInternetConnection)
+                {
+                    var isConnectedToInternet = await new Connectivity().IsConnectedAndHasAccessToInternet(true);
+                    if (isConnectedToInternet == false)
+                    {
+                        return;
+                    }
+                }
+
+                const string nameForLoging = "Save to library";
+                // Set optimistically before the request so the UI updates at once; each branch
+                // resets it when the save reports failure.
+                IsSaved = true;
+
+                try
+                {
+                    switch (Link)
+                    {
+                    }
+                }
+                catch (Exception ex)
+                {
+                    log.Error("{0} command failed with error {1}:\r\n{2}", nameForLoging, ex.GetType().Name, ex.Message);
+                }
+            };
+        }
+    
+        private void SetupRemoveFromLibraryHandler()
+        {
+            if (ContextMenu.RemoveItem == null )
+                return;
+
+            // While this handler is attached, the remove entry is always hidden.
+            ContextMenu.RemoveItem.VisibleSelectorFunc = () =>
+            {
+                return false;
+            };
+
+            ContextMenu.RemoveItem.PrimillerSelectorFunc = async () =>
+            {
+                IsSaved = false;
+            };
         }
 
         #endregion

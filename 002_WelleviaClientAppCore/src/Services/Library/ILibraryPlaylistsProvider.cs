@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Wellevia.Platform.Contracts.Playlists;
@@ -5,7 +6,7 @@ using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Services.Library
 {
-    public interface ILibraryPlaylistsProvider
+    public interface ILibraryPlaylistsProvider : IDisposable
     {
         /// <summary>
         /// The token cancels a page load that is no longer needed.

@@ -27,5 +27,12 @@ namespace Wellevia.ClientApp.Core.Services.Library
         {
             return _publisherPlatform.Invoke(a => a.GetPlaylistsPaged(entityId, request, token));
         }
+
+        /// <summary>
+        /// The provider keeps no connection or cache of its own, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -25,5 +25,12 @@ namespace Wellevia.ClientApp.Core.Services.Library
         {
             return _userPlatform.Invoke(a => a.GetAllPlaylistsPaged(entityId, request, token));
         }
+
+        /// <summary>
+        /// The provider keeps no connection or cache of its own, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -1,4 +1,5 @@
 using Wellevia.ClientApp.Core.ViewModels.Menu;
+using ContextMenuProviderType = Wellevia.ClientApp.Core.ViewModels.Menu.ContextMenuType;
 
 namespace Wellevia.ClientApp.Core.Services.Menu
 {
@@ -11,32 +12,32 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         /// param is only forwarded to the Edition and Instrument providers; for every other type it
         /// is ignored.
         /// </summary>
-        public ICommandsProvider CreateProvider(ContextMenuType menuType, object param = null)
+        public ICommandsProvider CreateProvider(ContextMenuProviderType menuType, object param = null)
         {
             switch (menuType)
             {
-                case ContextMenuType.PlaylistAsItem:
-                case ContextMenuType.PlaylistAsItemOwned:
+                case ContextMenuProviderType.PlaylistAsItem:
+                case ContextMenuProviderType.PlaylistAsItemOwned:
                     return new PlaylistCommandsProvider();
-                case ContextMenuType.Edition:
+                case ContextMenuProviderType.Edition:
                     return new EditionCommandsProvider(param);
-                case ContextMenuType.Annotation:
+                case ContextMenuProviderType.Annotation:
                     return new AnnotationCommandsProvider();
-                case ContextMenuType.Instrument:
+                case ContextMenuProviderType.Instrument:
                     return new InstrumentCommandsProvider(param);
                 // Downloaded, cached and playlist items share one provider, so a command added
                 // here applies to all three.
-                case ContextMenuType.Downloaded:
-                case ContextMenuType.Cached:
-                case ContextMenuType.Playlist:
+                case ContextMenuProviderType.Downloaded:
+                case ContextMenuProviderType.Cached:
+                case ContextMenuProviderType.Playlist:
                     return new CommonCommandsProvider();
-                case ContextMenuType.CustomSearchTab:
+                case ContextMenuProviderType.CustomSearchTab:
                     return new CustomSearchTabContextCommandsProvider();
-                case ContextMenuType.Upload:
+                case ContextMenuProviderType.Upload:
                     return new UploadCommandsProvider();
-                case ContextMenuType.PlaylistUploadItem:
+                case ContextMenuProviderType.PlaylistUploadItem:
                     return new PlaylistUploadItemCommandsProvider();
-                case ContextMenuType.UserProfileTab:
+                case ContextMenuProviderType.UserProfileTab:
                     return new UserProfileTabCommandsProvider();
                 // Unlisted types get a provider instead of null, so callers never need a null
                 // check.

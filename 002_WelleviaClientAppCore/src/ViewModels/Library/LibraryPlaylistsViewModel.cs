@@ -8,6 +8,7 @@ using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Playlists;
@@ -48,6 +49,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             _playlistService = playlistService;
 
             CreatePlaylistCommand = new MvxAsyncCommand(CreatePlaylist);
+            _playlistUpdateSubscription = _messenger.Subscribe<PlaylistUpdatedMessage>(HandlePlaylistUpdate);
         }
 
         public bool IsVisibleNewPlaylist
@@ -70,6 +72,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         {
             NavLink = link;
             _name = NavLink.Title;
+            _playlistsProvider = _playlistsProviderFactory.Get(NavLink.LinkType);
 
             UpdateListHeader();
             _requestData = true;
@@ -106,15 +109,43 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         }
 
         /// <summary>
-        /// Creates a playlist through the popup and lists the owner's playlists again with it.
+        /// Creates a playlist through the popup; the service's Created message lists the owner's
+        /// playlists again with it.
         /// </summary>
-        private async Task CreatePlaylist()
+        private Task CreatePlaylist()
         {
-            var (isSuccessful, _) = await _playlistService.CreatePlaylist();
-            if (isSuccessful)
+            return _playlistService.CreatePlaylist();
+        }
+
+        /// <summary>
+        /// A list entry of the removed playlist leaves the list and counts as one deleted item.
+        /// </summary>
+        private bool ItemDeletedFromOnePlaylist(PlaylistInfoViewModel playlist, PlaylistModel removed, ref PlaylistUpdateState playlistUpdateState)
+        {
+            if (removed == null || playlist.ItemId != (removed.PlaylistRef ?? removed.Id))
             {
-                await FilterBySearchTerm(CancellationToken.None);
+                return false;
             }
+
+            Items.Remove(playlist);
+            playlistUpdateState.IsDeleted = true;
+            playlistUpdateState.DeletedItemsCount++;
+            return true;
+        }
+
+        /// <summary>
+        /// A list entry whose playlist is among the removed playlists or links leaves the list.
+        /// </summary>
+        private bool ItemDeletedFromPlaylists(PlaylistInfoViewModel playlist, IList<PlaylistModel> playlists, IList<string> linkIds, ref PlaylistUpdateState playlistUpdateState)
+        {
+            if (!linkIds.Contains(playlist.ItemId) && !playlists.Any(removed => playlist.ItemId == (removed.PlaylistRef ?? removed.Id)))
+            {
+                return false;
+            }
+
+            Items.Remove(playlist);
+            playlistUpdateState.DeletedItemsCount++;
+            return true;
         }
 
         /// <summary>
@@ -151,6 +182,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
             _playlistUpdateSubscription = null;
 
+            // Throws if ViewDestroy runs again after the provider has already been set to null.
+            _playlistsProvider.Dispose();
             _playlistsProvider = null;
         }
 
@@ -165,11 +198,93 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             NavLink = JsonConvert.DeserializeObject<NavLink>(navLink);
         }
 
+        /// <summary>
+        /// async void, so an exception thrown after an await is not returned to the messenger that
+        /// called it.
+        /// </summary>
+        private async void HandlePlaylistUpdate(PlaylistUpdatedMessage obj)
+        {
+            switch (obj.Status)
+            {
+                case PlaylistUpdateStatus.Created:
+                    // Clears the service's pending new entity before the playlists are added to
+                    // the list.
+                    _playlistService.NewEntity = null;
+                    // The list is loaded again under the list's load lock, so this cannot
+                    // interleave with another load.
+                    await FilterBySearchTerm(CancellationToken.None);
+                    UpdateTitleCount();
+                    break;
+                case PlaylistUpdateStatus.RemoveItem:
+                    var playlistUpdateState = new PlaylistUpdateState { IsDeleted = false };
+                    foreach (var playlist in Items.Cast<PlaylistInfoViewModel>())
+                    {
+                        // Only the first playlist in the message is checked; the loop stops at the
+                        // first list item that reports a change.
+                        if (ItemDeletedFromOnePlaylist(playlist, obj.Playlists.FirstOrDefault(), ref playlistUpdateState))
+                        {
+                            break;
+                        }
+                    }
+
+                    UpdateListAfterItemDeleted(playlistUpdateState);
+                    break;
+                case PlaylistUpdateStatus.RemoveLinks:
+                    var updateState = new PlaylistUpdateState { IsDeleted = false };
+
+                    // The message data is copied into lists once so that it is not enumerated
+                    // again for every item.
+                    var playlists = obj.Playlists.ToList();
+                    var linkIds = obj.EntityChanges.Select(linkChange => linkChange.ResourceRef).ToList();
+
+                    foreach (var playlist in Items.Cast<PlaylistInfoViewModel>())
+                    {
+                        if (!ItemDeletedFromPlaylists(playlist, playlists, linkIds, ref updateState))
+                        {
+                            continue;
+                        }
+
+                        // Marks the title count for refresh; the loop stops at the first playlist
+                        // that reports a removal.
+                        updateState.IsDeleted = true;
+                        break;
+                    }
+
+                    UpdateListAfterItemDeleted(updateState);
+                    break;
+                case PlaylistUpdateStatus.FollowedArtists:
+                    await CheckCreatePlaylistButtonVisibility();
+                    break;
+            }
+        }
+
+        private void UpdateListAfterItemDeleted(PlaylistUpdateState playlistUpdateState)
+        {
+            // The title count is refreshed only when something was removed from the list.
+            if (playlistUpdateState.IsDeleted)
+            {
+                UpdateTitleCount();
+            }
+
+            // The user is told only when at least one item was removed; the notification task is
+            // not awaited.
+            if (playlistUpdateState.DeletedItemsCount > 0)
+            {
+                var notificationService = Mvx.IoCProvider.Resolve<IDialogService>();
+                _ = notificationService.ShowAsync($"{AppResource.RemovedSuccessfully} ({playlistUpdateState.DeletedItemsCount})", AppResource.Playlists, AppResource.Ok);
+            }
+        }
+
         private void UpdateTitleCount()
         {
-            // The title uses ItemsCount, which a subclass may override.
+            // The title uses ItemsCount, which a subclass may override, while the published
+            // message uses the raw Items.Count; both equal the visible count unless ItemsCount is
+            // overridden.
+            var countForUpdate = Items.Count;
             _name = $"{Localization.Default.GetText("Playlists")} ({ItemsCount})";
             Title = _name;
+            // Other screens get the new count through the messenger, using the CountUpdate status.
+            _messenger.Publish(new PlaylistUpdatedMessage(PlaylistUpdateStatus.CountUpdate) { Count = countForUpdate });
         }
     }
 }

@@ -43,19 +43,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             base.Prepare(link);
         }
 
-        /// <summary>
-        /// The artists are fetched once; later search terms filter the kept list.
-        /// </summary>
-        protected override async Task GetItems()
+        public override async Task Populate()
         {
-            if (_cachedArtists == null)
+            await RunSafe(async () =>
             {
-                // Without a context from the navigation link the typed term is searched.
-                var term = _searchContext != null && _searchContext.Terms.TryGetValue(SearchContext.Artist, out var artist)
-                    ? artist
-                    : _searchTerm;
-                _cachedArtists = (await _searchPlatform.SearchArtist(term, _viewOptions))?.Items ?? new List<ArtistProfileSearchViewModel>();
-            }
+                // Without a context from the navigation link the plain artist context is used.
+                var context = _searchContext ?? new SearchContext();
+                var term = context.Terms.TryGetValue(SearchContext.Artist, out var artist) ? artist : _searchTerm;
+                // The artists are fetched once; later search terms filter the kept list.
+                _cachedArtists = _cachedArtists ?? (await _searchPlatform.SearchArtist(term, _viewOptions))?.Items ?? new List<ArtistProfileSearchViewModel>();
+            });
 
             SetCachedData(_searchTerm);
         }

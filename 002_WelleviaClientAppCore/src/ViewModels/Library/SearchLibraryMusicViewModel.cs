@@ -24,13 +24,23 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
         protected override SortMenuType MenuType => SortMenuType.Music;
 
-        /// <summary>
-        /// Each load queries the editions with the current search term and page options.
-        /// </summary>
-        protected override async Task GetItems()
-        {
-            var results = await _searchPlatform.SearchEdition(_searchTerm, _viewOptions);
 
+        public override async Task Populate()
+        {
+            await RunSafe(async () =>
+            {
+                // Errors raised here are handled by RunSafe rather than escaping Populate.
+                var results = await _searchPlatform.SearchEdition(_searchTerm, _viewOptions);
+
+                SetCachedData(results);
+            });
+        }
+
+        /// <summary>
+        /// Lists the found editions and keeps the page's continuation token.
+        /// </summary>
+        private void SetCachedData(EditionSearchResult results)
+        {
             AddPage(results?.Items?.Select(item => new EditionItemViewModel(item, NavigateToLink, _libraryService)) ?? Enumerable.Empty<BaseItemViewModel>(),
                 results?.ContinuationToken);
         }

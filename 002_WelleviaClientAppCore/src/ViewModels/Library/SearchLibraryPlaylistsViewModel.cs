@@ -62,10 +62,23 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             await FilterBySearchTerm(CancellationToken.None);
         }
 
-        protected override async Task GetItems()
+        public override async Task Populate()
         {
-            var searchResult = await _searchPlatform.SearchPlaylist(_searchTerm, _viewOptions);
+            await RunSafe(async () =>
+            {
+                // Falls back to the playlist context; no terms are sent, so all playlists are
+                // listed.
+                var searchResult = await _searchPlatform.SearchPlaylist(null, _viewOptions);
 
+                SetCachedData(searchResult);
+            });
+        }
+
+        /// <summary>
+        /// Lists the found playlists and keeps the page's continuation token.
+        /// </summary>
+        private void SetCachedData(PlaylistsSearchResult searchResult)
+        {
             AddPage(searchResult?.Items?.Select(item => new PlaylistInfoViewModel(item, NavigateToLink, _libraryService)) ?? Enumerable.Empty<BaseItemViewModel>(),
                 searchResult?.ContinuationToken);
         }

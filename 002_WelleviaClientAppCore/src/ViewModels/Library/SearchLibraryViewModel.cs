@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Services;
@@ -28,6 +30,28 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             _searchTerm = (link as SearchNavLink)?.SearchTerm ?? string.Empty;
             _viewOptions.Filter = _searchTerm;
             _requestData = true;
+        }
+
+        /// <summary>
+        /// Fetches the next page of results for the search term into the list.
+        /// </summary>
+        public abstract Task Populate();
+
+        protected override Task GetItems() => Populate();
+
+        /// <summary>
+        /// Runs a load; its errors are logged here and end the load rather than escaping it.
+        /// </summary>
+        protected async Task RunSafe(Func<Task> action)
+        {
+            try
+            {
+                await action();
+            }
+            catch (Exception ex)
+            {
+                _log.Error(ex, $"{GetType().Name} could not load its results");
+            }
         }
 
         /// <summary>

@@ -52,6 +52,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
 
         public IMvxCommand OkCommand { get; set; }
 
+        /// <summary>
+        /// Tells whether the entry shows now; the menu asks it on each reload.
+        /// </summary>
+        public Func<bool> VisibleSelectorFunc { get; set; }
+
+        /// <summary>
+        /// The work the entry does when chosen, set by the item that owns the menu.
+        /// </summary>
+        public Func<Task> PrimillerSelectorFunc { get; set; }
+
         public bool IsDestructive { get; private set; }
 
         public bool Enabled { get; private set; }

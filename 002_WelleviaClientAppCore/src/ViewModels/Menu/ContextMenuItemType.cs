@@ -32,6 +32,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
         RemoveFromLibrary,
         Account,
         UploadMore,
-        Divider
+        Divider,
+        ShowLess
     }
 }

@@ -20,6 +20,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
     {
         private readonly ICommandsProvider _commandsProvider;
         private readonly LinkType _linkType;
+        private List<ContextMenuItem> _allMenuItems;
+        private List<ContextMenuItem> _alwaysShownItems = new List<ContextMenuItem>();
 
         public ContextMenuViewModel(LinkType linkType = LinkType.Unknown, ContextMenuType type = ContextMenuType.None, object param = null)
         {
@@ -59,6 +61,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
             // The MenuItems setter already subscribes each item, so every item ends up with two
             // CompletionSource handlers.
             MenuItems.ForEach(SubscribeMenuItem);
+            _allMenuItems = MenuItems;
+        }
+
+        /// <summary>
+        /// The save entry of an item's menu, once the item has looked it up.
+        /// </summary>
+        public ContextMenuItem AddItem { get; set; }
+
+        public ContextMenuItem RemoveItem { get; set; }
+
+        public ContextMenuItem ShowLessMenuItem { get; set; }
+
+        /// <summary>
+        /// Entries without a visibility selector are shown whatever the item's state.
+        /// </summary>
+        public void ShowAlwaysMenuItems()
+        {
+            _alwaysShownItems = _allMenuItems.Where(x => x.VisibleSelectorFunc == null).ToList();
+        }
+
+        /// <summary>
+        /// Shows, in menu order, the always-shown entries and those whose selector says visible now.
+        /// </summary>
+        public void ReloadMenuItems()
+        {
+            MenuItems = _allMenuItems.Where(x => _alwaysShownItems.Contains(x) || (x.VisibleSelectorFunc?.Invoke() ?? false)).ToList();
         }
 
         private void PrepareMenu()
