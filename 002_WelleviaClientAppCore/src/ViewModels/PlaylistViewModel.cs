@@ -4,6 +4,7 @@ using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Models.Settings;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Settings;
@@ -19,6 +20,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private readonly IUserProfileManager _userProfileManager;
         private bool _isManagable;
         private bool _honeyComb;
+        private bool _showGenreBar;
 
         public PlaylistViewModel()
         {
@@ -38,6 +40,15 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool IsPublic => PlaylistModel?.Mode == Wellevia.Shared.PlaylistMode.Public;
 
         public IMvxCommand EditDetailsCommand { get; private set; }
+
+        /// <summary>
+        /// Whether the playlist's genre bar shows, as the UI settings allow.
+        /// </summary>
+        public bool ShowGenreBar
+        {
+            get => _showGenreBar;
+            private set => SetProperty(ref _showGenreBar, value);
+        }
 
         /// <summary>
         /// Needs both ownership and _isManagable, which ViewAppearing refreshes from the in-app
@@ -148,13 +159,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         #endregion
 
-        async void FollowCommandHandler()
+        void FollowCommandHandler()
         {
-            if (PlaylistModel?.Link != null && await _libraryService.FollowPlaylist(PlaylistModel.Link))
-            {
-                _followers++;
-                RaisePropertyChanged(nameof(Followers));
-            }
+            ShowGenreBar = _uiSettingsAccessorService.GetSettingValue(UISettingType.Playlist) == UISettingValue.Visible;
         }
 
         /// <summary>

@@ -99,6 +99,7 @@ namespace Wellevia.ClientApp.Mac.Views
         }
 
         protected AppKit.NSScrollView ScrollView => scrollView;
+        protected AppKit.NSTableView tableView => tblView;
         protected Wellevia.ClientApp.Mac.Views.CustomControls.ViewWithCommand CommandCreatePlaylist => commandCreatePlaylist;
         protected AppKit.NSTextField LblCreatePlaylist => lblCreatePlaylist;
         protected AppKit.NSTextField LblNoItems => lblNoItems;

@@ -64,6 +64,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
 
         public bool IsDestructive { get; private set; }
 
+        /// <summary>
+        /// A divider entry shows only its line.
+        /// </summary>
+        public bool IsDividerVisible => MenuType == ContextMenuItemType.Divider;
+
         public bool Enabled { get; private set; }
 
         public virtual bool IsSelected

@@ -30,6 +30,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
                 BindImage(img, vm => vm.Icon);
 
+                BindVisibility(boxUnderline, vm => vm.IsDividerVisible);
                 // The whole content view carries the command, so a click anywhere in the row runs
                 // it, not only on the label or icon.
                 BindControl(viewContent, vm => vm.OkCommand);

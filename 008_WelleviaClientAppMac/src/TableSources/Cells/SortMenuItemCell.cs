@@ -31,6 +31,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
                 BindImage(img, vm => vm.Icon);
              
+                BindVisibility(boxUnderline, vm => vm.IsDividerVisible);
                 BindControl(viewContent, vm => vm.OkCommand);
 
                 set.Apply();
