@@ -3,10 +3,13 @@ using System.Linq;
 using AppKit;
 using CoreGraphics;
 using Foundation;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.Config;
+using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl;
+using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl.Implementation;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls
 {
@@ -153,6 +156,49 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             SetNeedsDisplayInRect(Bounds);
         }
 
+        /// <summary>
+        /// Follow button for the artist library; its colours follow the enabled state at the time
+        /// of the call and change only through StateEnabledChanged.
+        /// </summary>
+        public void StyleCountButtonForArtistLibray(NSView container)
+        {
+            var backgroundColor = Enabled ? Colors.Background : Colors.DisabledColor;
+            var fontColor = Enabled ? NSColor.White : Colors.BluishGrey;            
+            var fontSize = 13.0f;
+            var leftMargin = 20.0f;
+            var rightMargin = 5.0f;
+            var corners = 9.0f;
+            
+            var settings = new DefaultRedButtonSettings(frame: container.Frame,
+                                    backgroundColor: backgroundColor,
+                                    fontColor: fontColor,
+                                    buttonText: AppResource.Follow,
+                                    fontSize: fontSize,
+                                    leftMargin: leftMargin,
+                                    rightMargin: rightMargin,
+                                    cornerRadius: corners).ToFollowButtonRedButtonSettings(); 
+            
+            SetupView(settings);
+        }
+
+        public void StyleButtonForPopupForgotten()
+        {
+            var textColor = Colors.LightSlateGrey;
+
+            var settings = new DefaultRedButtonSettings()
+                                    .ToForgottenPasswordButtonRedButtonSettings(textColor);
+            
+            SetupView(settings);
+        }
+
+        public void StyleLogoutButtonForUser()
+        {
+            var settings = new DefaultRedButtonSettings()
+                                    .ToLogoutSessionButtonRedButtonSettings(Colors.BluishGrey);
+            
+            SetupView(settings);
+        }
+        
         public string StringValue
         {
             get => lblButtonText.StringValue;
