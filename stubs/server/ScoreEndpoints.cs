@@ -212,6 +212,14 @@ public static class ScoreEndpoints
 			if (part.Id != r.InstrumentRef || (r.Pages.Count > 0 && !r.Pages.Contains(number - 1))) throw new HttpError(403, "The page is not part of the print request.");
 			return PageContent(s, part, number);
 		});
+		g.MapDelete("/v3/print", (HttpContext c) =>
+		{
+			var u = Api.Auth(c, s);
+			var token = c.Request.Headers["print.token"].ToString();
+			var r = Api.Found(s.PrintRequests.Values.FirstOrDefault(x => x.Jwt == token && x.UserId == u.Id), "The print request");
+			s.PrintRequests.Remove(r.Id);
+			return Results.Ok();
+		});
 		g.MapPost("/v3/printDemands", async (HttpContext c) =>
 		{
 			var u = Api.Auth(c, s);

@@ -74,6 +74,7 @@ namespace Wellevia.ClientApp.Core.Extensions
         /// </summary>
         static readonly IDictionary<Type, Type> linkTargets = new Dictionary<Type, Type>
         {
+            [typeof(PrintNavLink)] = typeof(ViewModels.Printing.MainPrintViewModel),
         };
 
         /// <summary>

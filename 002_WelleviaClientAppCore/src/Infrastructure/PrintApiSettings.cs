@@ -10,6 +10,8 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 
         public string PreviewCoverPath { get; }
         public string StripeCheckoutPage { get; }
+        public int PrepageCount => 2;
+        public int RangeViewCount => 10;
 
         /// <summary>
         /// printServiceUri must end with '/', since the relative paths are appended without a

@@ -51,6 +51,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _currentIndex = currentIndex;
         }
 
+        /// <summary>
+        /// Shows the page the zoom was set up to start at.
+        /// </summary>
+        public void ZoomFirstSelectedPage()
+        {
+            Cover = _covers[_currentIndex];
+        }
+
         public void CleanUp()
         {
         }

@@ -177,11 +177,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             return printTaskInfo;
         }
 
+        public bool IsRunning { get; private set; }
+
         /// <summary>
-        /// Prints the chosen pages (all when none are given) and waits until the print has run.
+        /// Prints the chosen pages and waits until the print has run;
+        /// IsRunning is true meanwhile.
         /// </summary>
-        public Task Print(string instrumentVersionId, IList<string> layers = null, IList<int> pageNumbers = null, PrintScaleMode scaleMode = PrintScaleMode.Content)
-            => TryPrintAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
+        public async Task Print(string instrumentVersionId, IList<string> layers = null, IList<int> pageNumbers = null, PrintScaleMode scaleMode = PrintScaleMode.Content)
+        {
+            IsRunning = true;
+            try
+            {
+                await TryPrintAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
+            }
+            finally
+            {
+                IsRunning = false;
+            }
+        }
 
         protected void PostProgress(int totalPages, int finishedPages) => _progressHandlerField?.Invoke(this, new PrintProgressEventArgs(totalPages, finishedPages));
 

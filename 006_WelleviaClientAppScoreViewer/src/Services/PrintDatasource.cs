@@ -136,6 +136,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             return block;
         }
 
+        public async Task CancelAsync(string printToken)
+        {
+            try
+            {
+                await _printApi.Invoke(eh => eh.SupersedePrintRequest(printToken));
+            }
+            catch(Exception ex)
+            {
+                //Just log and skip the exception.
+                _log.ErrorException("Error canceling print", ex);
+            }
+        }
+
         private async Task<bool> DownloadPage(string printToken, PageModel page, ITargetBlock<PrintPageFetchResult> target)
         {
             try

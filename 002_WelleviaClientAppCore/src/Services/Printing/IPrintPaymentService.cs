@@ -34,5 +34,11 @@ namespace Wellevia.ClientApp.Core.Services.Printing
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         Task<PrintPaymentResponse[]> PrintPagesPrice(string instrumentRef, PrintPricingPagesModel printPrincingModel, CancellationToken token);
+
+        /// <summary>
+        /// The cost of a payment request for pages of an instrument version, before it is made.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<PrintPaymentResponse> CalculateCost(PrintPaymentRequest paymentRequest);
     }
 }

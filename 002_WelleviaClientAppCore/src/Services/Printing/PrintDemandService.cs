@@ -10,8 +10,7 @@ using System.Threading.Tasks;
 namespace Wellevia.ClientApp.Core.Services.Printing
 {
     /// <summary>
-    /// Opens the print request dialog for an item and, for pending demand types, submits the demand
-    /// once the user confirms.
+    /// Opens the print request dialog for an item and submits the demand once the user confirms.
     /// </summary>
     public class PrintDemandService : IPrintDemandService
     {
@@ -30,61 +29,53 @@ namespace Wellevia.ClientApp.Core.Services.Printing
             Shared.LinkType linkType)
         {
             bool readyToPrint = false;
-            var link = new LinkModel { LinkType = linkType, ResourceRef = itemId };
-
-            // An earlier demand for the same item is looked up first; none found leaves it null.
-            PrintDemandModel demandModel = null;
-            try
+            // Search and work lists ask for demand at the work-list level; every other link type
+            // asks at the instrument level.
+            var demandModel = await _printDemand.Invoke2((printDemandApi) =>
             {
-                demandModel = await _printDemand.Invoke2((printDemandApi) =>
+                Shared.LinkType instrumentLinkType = Shared.LinkType.Instrument;
+                switch (linkType)
                 {
-                    return printDemandApi.GetByLink(link);
-                });
-            }
-            catch (PlatformInvokeException)
-            {
-            }
-
-            if (demandModel != null)
-            {
-                await _dialogService.ShowAsync(AppResource.Print_RequestAlreadyCreated, AppResource.Print_PrintRequest, AppResource.Ok);
-                return false;
-            }
+                    case Shared.LinkType.Search:
+                    case Shared.LinkType.WorkTitle:
+                        instrumentLinkType = Shared.LinkType.WorkTitle;
+                        break;
+                }
+                var printRequestDto = new LinkModel { ResourceRef = itemId, LinkType = instrumentLinkType };
+                return printDemandApi.GetByLink(printRequestDto);
+            });
 
             var printRequestPopupViewModel = new PrintRequestPopupViewModel()
             {
                 Title = worktitleTitle,
-                EditionTitle = worktitleTitle,
                 EditionId = itemId
             };
 
-            // The dialog reports whether the user confirmed; a dismissed dialog or a form without
-            // accepted terms sends nothing.
-            var created = await _dialogService.ShowPopup(printRequestPopupViewModel);
+            // The dialog returns the confirmed demand model, or null when the user dismisses it.
+            var created = await _dialogService.ShowPopup(printRequestPopupViewModel)
+                ? new PrintDemandModel { Link = demandModel.Link, Note = printRequestPopupViewModel.Note }
+                : null;
 
-            if (created && printRequestPopupViewModel.HasValidState)
+            if (created != null)
             {
-                try
+                PrintDemandModel paymentResponses = await _printDemand.Invoke2((printDemandApi) =>
                 {
-                    var createdDemand = await _printDemand.Invoke2((printDemandApi) =>
-                    {
-                        return printDemandApi.Create(new PrintDemandModel { Link = link, Note = printRequestPopupViewModel.Note });
-                    });
-                    // A demand the server did not return is reported as unavailable.
-                    readyToPrint = createdDemand != null;
-                }
-                catch (PlatformInvokeException)
+                    return printDemandApi.Create(created);
+                });
+                // Set before the response is checked, so this returns true even
+                // when the alert below reports a failed request.
+                readyToPrint = true;
+                // A missing response is shown as a failed request.
+                if (paymentResponses != null)
                 {
-                    readyToPrint = false;
-                }
-
-                if (readyToPrint)
-                {
-                    await _dialogService.ShowAsync("Request Sent!", AppResource.Print_PrintRequest, AppResource.Ok);
+                    await _dialogService.ShowAsync(AppResource.Print_PrintRequest, "Request Sent!", AppResource.Ok);
                 }
                 else
                 {
-                    await _dialogService.ShowAsync(AppResource.server_unavailable, AppResource.Warning, AppResource.Ok);
+                    await _dialogService.ShowAsync(
+                        AppResource.server_unavailable,
+                        AppResource.PaymentError,
+                        AppResource.Ok);
                 }
             }
 

@@ -2,6 +2,7 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
@@ -14,8 +15,8 @@ using System.Threading.Tasks;
 namespace Wellevia.ClientApp.Core.Services.Printing
 {
     /// <summary>
-    /// Resolves an instrument version into a print navigation link and opens the print window on
-    /// its page selector.
+    /// Resolves an edition into a print navigation link and opens its details, running background
+    /// sync again once the edition is fetched.
     /// </summary>
     public class PrintNavigationService : IPrintNavigationService
     {
@@ -55,36 +56,40 @@ namespace Wellevia.ClientApp.Core.Services.Printing
                     return editionApi.GetEditionByInstrumentVersion(instrumentVersionId);
                 });
 
-                navLink = ToPrintNavLink(instrumentVersion, instrumentVersionId);
+                navLink = new PrintNavLink
+                {
+                    LinkType = LinkType.Print,
+                    EditionId = instrumentVersion.Edition.Id
+                };
             }
             catch (PlatformInvokeException invokeEx)
             {
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::CreatePrintNavLink call, because {invokeEx.Message}",
+                    $"Exception occured while PrintNavigationService::GetPrintDemand call, because {invokeEx.Message}",
                     invokeEx);
 
                 // A 503 error is not shown in an alert here; any other platform error brings up
                 // the warning.
                 if (invokeEx.StatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
                 {
-                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
+                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, "Warning", AppResource.Ok);
                 }
             }
             catch (Exception ex)
             {
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::CreatePrintNavLink call, because {ex.Message}",
+                    $"Exception occured while PrintNavigationService::GetPrintDemand call, because {ex.Message}",
                     ex);
 
-                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
+                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, "Warning", AppResource.Ok);
             }
 
             return navLink;
         }
 
         /// <summary>
-        /// Tells whether pages of the instrument version can be printed one by one; any failure
-        /// yields false after logging.
+        /// Tells whether an edition is accountable for print; any failure yields false after
+        /// logging.
         /// </summary>
         public async Task<bool> IsPageLevelPrintAvailable(string instrumentVersionId)
         {
@@ -94,26 +99,26 @@ namespace Wellevia.ClientApp.Core.Services.Printing
                 {
                     return editionApi.GetEditionByInstrumentVersion(instrumentVersionId);
                 });
-                return instrumentVersion?.Instrument != null && instrumentVersion.Instrument.IsPrintable && instrumentVersion.Instrument.IsPageLevelPrintingAllowed;
+                return instrumentVersion.Instrument.IsPageLevelPrintingAllowed;
             }
             catch (PlatformInvokeException invokeEx)
             {
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::IsPageLevelPrintAvailable call, because {invokeEx.Message}",
+                    $"Exception occured while PrintNavigationService::IsPrintDemand call, because {invokeEx.Message}",
                     invokeEx);
 
                 if (invokeEx.StatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
                 {
-                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
+                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, "Warning", AppResource.Ok);
                 }
             }
             catch (Exception ex)
             {
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::IsPageLevelPrintAvailable call, because {ex.Message}",
+                    $"Exception occured while PrintNavigationService::IsPrintDemand call, because {ex.Message}",
                     ex);
 
-                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
+                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, "Warning", AppResource.Ok);
             }
 
             return default(bool);
@@ -121,80 +126,62 @@ namespace Wellevia.ClientApp.Core.Services.Printing
 
         public async Task NavigateToPageSelector(string instrumentVersionId)
         {
-            // The spinner must be hidden on every path, so each catch below hides it as well.
-            await _dialogService.ShowSpinner();
+            // The loading popup must be closed on every path, so each catch below closes it as
+            // well.
+            var loadingViewPopup = await _navigationService.NavigateToLoadingPopup(
+                $"{AppResource.Processing}...");
 
             try
             {
+                // Sync runs again after the edition fetch; each catch restarts it so a failed
+                // fetch leaves sync running.
                 Platform.Contracts.Music.InstrumentEditionModel instrumentVersion = await _editionApi.Invoke2((editionApi) =>
                 {
                     return editionApi.GetEditionByInstrumentVersion(instrumentVersionId);
                 });
+                _syncProcess.Start();
 
-                await _dialogService.HideSpinner();
+                await _navigationService.Close(loadingViewPopup);
 
-                // Instruments that cannot be printed get an alert and no navigation.
-                if (instrumentVersion?.Instrument == null || !instrumentVersion.Instrument.IsPrintable)
+                // Editions that are not accountable get an alert and no navigation.
+                if (!instrumentVersion.Instrument.IsPageLevelPrintingAllowed)
                 {
                     await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, string.Empty, AppResource.Ok);
                     return;
                 }
 
-                var printNavLink = ToPrintNavLink(instrumentVersion, instrumentVersionId);
-                printNavLink.Option = PrintWindowOption.PageSelector;
+                var printNavLink = new PrintNavLink
+                {
+                    LinkType = LinkType.Print,
+                    EditionId = instrumentVersion.Edition.Id
+                };
 
-                await _navigationService.Navigate<MainPrintViewModel, NavLink>(printNavLink);
+                await _navigationService.NavigateToLink(printNavLink);
             }
             catch (PlatformInvokeException invokeEx)
             {
+                _syncProcess.Start();
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::NavigateToPageSelector call, because {invokeEx.Message}",
+                    $"Exception occured while PrintNavigationService::NavigateToPrintDemand call, because {invokeEx.Message}",
                     invokeEx);
-                await _dialogService.HideSpinner();
+                await _navigationService.Close(loadingViewPopup);
 
                 // As in the other methods, a 503 error shows no alert.
                 if (invokeEx.StatusCode != System.Net.HttpStatusCode.ServiceUnavailable)
                 {
-                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
+                    await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, "Warning", AppResource.Ok);
                 }
             }
             catch (Exception ex)
             {
+                _syncProcess.Start();
                 _log.InfoException(
-                    $"Exception occured while PrintNavigationService::NavigateToPageSelector call, because {ex.Message}",
+                    $"Exception occured while PrintNavigationService::NavigateToPrintDemand call, because {ex.Message}",
                     ex);
-                await _dialogService.HideSpinner();
+                await _navigationService.Close(loadingViewPopup);
 
-                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, AppResource.Warning, AppResource.Ok);
+                await _dialogService.ShowAsync(AppResource.PurchaseItemUnavailable, "Warning", AppResource.Ok);
             }
-        }
-
-        /// <summary>
-        /// The link carries the edition and the instrument version, with their print flags.
-        /// </summary>
-        private static PrintNavLink ToPrintNavLink(Platform.Contracts.Music.InstrumentEditionModel instrumentVersion, string instrumentVersionId)
-        {
-            var edition = instrumentVersion.Edition;
-            var instrument = instrumentVersion.Instrument;
-
-            return new PrintNavLink
-            {
-                Id = instrumentVersionId,
-                LinkType = LinkType.Print,
-                Title = edition?.Title,
-                Artist = edition?.ArtistName,
-                Cover = edition?.CoverImage?.Url,
-                Icons = instrument?.Icons,
-                EditionId = edition?.Id,
-                InstrumentId = instrument?.Id,
-                InstrumentVersionId = instrument?.InstrumentVersionRef ?? instrumentVersionId,
-                InstrumentTitle = instrument?.Title,
-                InstrumentPageCount = instrument?.PageCount ?? 0,
-                IsEditionPrintable = edition?.IsPrintable ?? false,
-                IsInstrumentPrintable = instrument?.IsPrintable ?? false,
-                IsPageLevelPrintingAllowed = instrument?.IsPageLevelPrintingAllowed ?? false,
-                Option = PrintWindowOption.Instrument
-            };
         }
     }
 }

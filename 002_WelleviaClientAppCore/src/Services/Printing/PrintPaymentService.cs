@@ -3,6 +3,7 @@ using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Print;
+using Wellevia.Shared;
 using System;
 using System.Linq;
 using System.Threading;
@@ -61,12 +62,12 @@ namespace Wellevia.ClientApp.Core.Services.Printing
                     $"Exception from Print CreatePayment, because {refitEx.Message}",
                     refitEx);
 
-                OutputModel output = null;
-
-                // A 403 body is read as the platform output and handed on with the error.
+                // A 403 body is read and logged when it cannot be parsed.
                 if (refitEx.StatusCode == System.Net.HttpStatusCode.Forbidden &&
                     !string.IsNullOrEmpty(refitEx.Content))
                 {
+                    OutputModel output = null;
+
                     // A body that cannot be parsed is only logged, and handling carries on with
                     // the general platform error.
                     try
@@ -89,7 +90,7 @@ namespace Wellevia.ClientApp.Core.Services.Printing
                     refitEx.StatusCode,
                     refitEx.Content,
                     false,
-                    output: output,
+                    output: null,
                     showErrorNotification: true,
                     errorCode: null)
                 {
@@ -149,6 +150,26 @@ namespace Wellevia.ClientApp.Core.Services.Printing
             {
                 return printPricingApi.GetInstrumentPages(instrumentRef, printPrincingModel, token);
             });
+        }
+
+        /// <summary>
+        /// Adds up the page quotes of the requested pages; no pages cost nothing.
+        /// </summary>
+        public async Task<PrintPaymentResponse> CalculateCost(PrintPaymentRequest paymentRequest)
+        {
+            var quotes = await PrintPagesPrice(paymentRequest.InstrumentVersionRef, new PrintPricingPagesModel { Pages = paymentRequest.Pages }, CancellationToken.None);
+            if (quotes == null)
+                return null;
+
+            return new PrintPaymentResponse
+            {
+                EditionRef = paymentRequest.EditionRef,
+                InstrumentVersionRef = paymentRequest.InstrumentVersionRef,
+                PrintTransactionLevel = PrintTransactionLevel.Page,
+                Pages = paymentRequest.Pages,
+                Amount = quotes.Sum(x => x.Amount),
+                Currency = quotes.Select(x => x.Currency).FirstOrDefault()
+            };
         }
     }
 }

@@ -48,6 +48,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         }
 
         /// <summary>
+        /// The print link the screen was set up with, under the two names the screens use.
+        /// </summary>
+        protected PrintNavLink NavLink => _parameters;
+
+        protected PrintNavLink Parameters { get => _parameters; set => _parameters = value; }
+
+        /// <summary>
         /// Refreshes the print labels after the payments or the selection changed.
         /// </summary>
         protected virtual void SetupViewPrintStatus()
@@ -57,25 +64,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public BasePrintViewModel(IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log)
         {
-            _dialogService = dialogService ?? throw new ArgumentNullException(nameof(dialogService));
-            _printPaymentService = printPaymentService ?? throw new ArgumentNullException(nameof(printPaymentService));
-            _webPayementService = webPayementService ?? throw new ArgumentNullException(nameof(webPayementService));
-            _log = log ?? throw new ArgumentNullException(nameof(log));
-            _printApiSettings = printApiSettings ?? throw new ArgumentNullException(nameof(printApiSettings));
-            _printService = printService ?? throw new ArgumentNullException(nameof(printService));
+            _dialogService = dialogService.NotNull(nameof(dialogService));
+            _printPaymentService = printPaymentService.NotNull(nameof(printPaymentService));
+            _webPayementService = webPayementService.NotNull(nameof(webPayementService));
+            _log = log.NotNull(nameof(log));
+            _printApiSettings = printApiSettings.NotNull(nameof(printApiSettings));
+            _printService = printService.NotNull(nameof(printService));
 
             _payCommand = new MvxAsyncCommand(
                 async () =>
                 {
                     // The session id is the part of the returned value before the first
-                    // underscore. No value means nothing has to be paid or the payment failed.
-                    var payment = await _printPaymentService.CreatePayment(CreatePaymentRequest());
-                    if (string.IsNullOrEmpty(payment))
-                    {
-                        await RefreshActivePrintRequestsAsync();
-                        return;
-                    }
-                    var sessionId = payment.Split('_')[0];
+                    // underscore.
+                    var sessionId = (await _printPaymentService.CreatePayment(CreatePaymentRequest())).Split('_')[0];
 
                     // The checkout page runs embedded; the result decides whether the payments
                     // are read again.
@@ -108,9 +109,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public string RemainedPrintTimeLabel { get; private set; }
 
-        public string PrintHintNavigateLabel { get => _printHintNavigateLabel; set => SetProperty(ref _printHintNavigateLabel, value); }
+        public string PrintHintNavigateLabel { set => SetProperty(ref _printHintNavigateLabel, value); }
 
-        public string PrintForLabel { get => _printForLabel; set => SetProperty(ref _printForLabel, value); }
+        public string PrintForLabel { set => SetProperty(ref _printForLabel, value); }
 
         public string PrintHintLabel { get; private set; }
 
@@ -124,6 +125,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// </summary>
         public virtual async void Setup(PrintNavLink parameter)
         {
+            if (PrintService.IsRunning)
+            {
+                IsAlreadyOpened = true;
+                return;
+            }
+
             _parameters = parameter;
             PrintForLabel = $"{(IsInstrument ? AppResource.PrintForInstrument : AppResource.PrintFor)} {(IsInstrument ? parameter.InstrumentTitle : parameter.Title)}";
 
@@ -140,6 +147,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             {
                 //show loading
                 await _dialogService.ShowSpinner();
+
+                //wait a second in order for the UI to refresh and give focus
+                await Task.Delay(1000);
 
                 try
                 {
@@ -185,6 +195,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// Annotation layers to print; null prints none chosen by the user.
         /// </summary>
         protected virtual IList<string> PrintLayerIds => null;
+
+        /// <summary>
+        /// Whether an active payment covers the whole edition or the given instrument version.
+        /// </summary>
+        protected bool IsEditionPurchased(string instrumentVersionId)
+        {
+            if (_activePrintRequests == null)
+                return false;
+
+            _activePrintRequests.GetLatestSucceededPayments(out var editionPayment, out var instrumentPayments);
+            return editionPayment != null || instrumentPayments.Any(x => x.InstrumentVersionRef == instrumentVersionId);
+        }
 
         /// <summary>
         /// Reads the user's active payments for the edition and restarts the countdown of the
@@ -247,8 +269,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         protected void HandleRaisePrintProperties()
         {
             RaisePropertyChanged(() => OkButtonLabel);
-            RaisePropertyChanged(() => Price);
-            RaisePropertyChanged(() => IsPaid);
         }
 
         /// <summary>

@@ -22,11 +22,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
     /// </summary>
     public partial class InstrumentPrintViewModel : BasePrintViewModel
     {
+        private readonly IAnnotationService _annotationService;
+        private readonly IUserProfileManager _userProfileManager;
         private PrintPaymentResponse _priceQuote;
 
-        public InstrumentPrintViewModel(IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log)
+        public InstrumentPrintViewModel(IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log,
+            IAnnotationService annotationService, IUserProfileManager userProfileManager)
             : base(dialogService, navigationService, webPayementService, printService, printPaymentService, printApiSettings, log)
         {
+            _annotationService = annotationService;
+            _userProfileManager = userProfileManager;
             IsInstrument = true;
         }
 
@@ -61,14 +66,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public Action<PrintNavLink> NavigateToPageSelectorWindow { get; set; }
 
         /// <summary>
+        /// Where the print of this instrument stands: free, paid, to be bought, or not printable.
+        /// </summary>
+        public PrintState PrintState { get; private set; }
+
+        /// <summary>
         /// Enable/disable the Select Pages button
         /// </summary>
-        public bool CanNavigateToPageSelect => !IsPaid && (_parameters?.IsPageLevelPrintingAllowed ?? false);
+        public bool CanNavigateToPageSelect => !IsPaid;
 
         /// <summary>
         /// Enable/disable the "Preview edition" button. Yes button
         /// </summary>
-        public bool CanNavigateToEditionPrinting => IsPaid || (_parameters?.IsEditionPrintable ?? false);
+        public bool CanNavigateToEditionPrinting => PrintState == PrintState.NotAvailableForVersion
+            || IsPaid
+            || PrintState == PrintState.PurchaseToPrint;
 
         /// <summary>
         /// Override method from base. Sets the title of the yes button
@@ -76,23 +88,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public override string OkButtonLabel => AppResource.Print;
 
         /// <summary>
-        /// Counts as paid when the part is free, or when a successful payment for the edition or
-        /// for this instrument is still active.
+        /// Counts as paid when the state is Free, or any state other than NotPurchased,
+        /// NotAuthenticated and NotAvailableForVersion; so a state added to the enum later is
+        /// treated as paid unless it is listed here.
         /// </summary>
-        public override bool IsPaid
-        {
-            get
-            {
-                if (_priceQuote != null && _priceQuote.Amount == 0)
-                    return true;
-
-                if (ActivePrintRequests == null || _parameters == null)
-                    return false;
-
-                ActivePrintRequests.GetLatestSucceededPayments(_parameters.InstrumentId, out var editionPayment, out var instrumentPayments, out _);
-                return editionPayment != null || instrumentPayments.Count > 0;
-            }
-        }
+        public override bool IsPaid => PrintState == PrintState.Free || (PrintState != PrintState.NotPurchased && PrintState != PrintState.NotAuthenticated &&
+                                       PrintState != PrintState.NotAvailableForVersion);
 
         /// <summary>
         /// Plain string concatenation with no separator or formatting: currency "EUR" and amount
@@ -107,63 +108,105 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// <param name="parameter">The parameter.</param>
         public override void Setup(PrintNavLink parameter)
         {
+            // Parameters must be set before the status call below, because Price and the icon
+            // setup read the price of Parameters.
+            Parameters = parameter;
+
             // Icons and Layers are created fresh on every Setup, so items from an earlier setup do
             // not carry over.
             Icons = new List<InstrumentationModel>();
-            Layers = new LayerPrintViewModel(Mvx.IoCProvider.Resolve<IAnnotationService>());
+            Layers = new LayerPrintViewModel(_annotationService);
             NavigateToEditionCommand = new MvxCommand(NavigateToEdition);
             NavigateToPageSelectCommand = new MvxCommand(NavigateToPageSelector);
-
-            base.Setup(parameter);
-
-            // Runs last so that Icons, Layers and the commands already exist when the price comes
-            // back.
             _ = Layers.Setup(parameter.InstrumentVersionId);
-            _ = LoadPriceAsync();
+
+            // Runs last so that Icons, Layers and the commands already exist when the print status
+            // comes back.
+            GetPeriodicaPrintingStatus();
         }
         
         public override void CleanUp()
         {
-            base.CleanUp();
             // Removes the collection handler that LayerPrintViewModel.Setup added, so the layer
             // list stops raising HasLayers changes for this window.
-            Layers?.Cleanup();
+            Layers.Cleanup();
         }
 
         protected override void SetupViewPrintStatus()
         {
-            // Cleared first because this runs again on each state change; without it the icons
-            // would be added twice.
-            Icons?.Clear();
+            // Cleared first because this runs again on each state change; without it the price and
+            // currency icons would be added twice.
+            Icons.Clear();
 
-            foreach (var icon in _parameters?.Icons ?? new List<string>())
+            var viewPrintOptions = GetViewPrintOptions(PrintState);
+
+            if (viewPrintOptions.ShowPrice)
             {
-                Icons?.Add(new InstrumentationModel(icon, null));
+                Icons.Add(new InstrumentationModel(InstrumentationType.price, Price));
+            }
+
+            if (viewPrintOptions.ShowLocalCurrency)
+            {
+                // Unlike Price, this dereferences the price quote directly, so it throws if the
+                // options ask for local currency while the quote is null.
+                Icons.Add(new InstrumentationModel(InstrumentationType.currency, _priceQuote.Currency));
             }
 
             base.SetupViewPrintStatus();
-            RaisePropertyChanged(() => CanNavigateToPageSelect);
-            RaisePropertyChanged(() => CanNavigateToEditionPrinting);
         }
 
         protected override IList<string> PrintLayerIds => Layers?.PrintIds;
 
         /// <summary>
-        /// The price of this instrument is taken from the edition's instrument quotes.
+        /// Reads the price of this instrument from the edition's instrument quotes and the user's
+        /// active payments, and works out the print state from them.
         /// </summary>
-        private async Task LoadPriceAsync()
+        private async void GetPeriodicaPrintingStatus()
         {
             try
             {
-                var quotes = await _printPaymentService.PrintInstrumentPrice(_parameters.EditionId);
-                _priceQuote = quotes?.FirstOrDefault(x => x.InstrumentRef == _parameters.InstrumentId || x.InstrumentVersionRef == _parameters.InstrumentVersionId);
+                if (_userProfileManager.Profile == null)
+                {
+                    PrintState = PrintState.NotAuthenticated;
+                }
+                else if (!Parameters.IsInstrumentPrintable)
+                {
+                    PrintState = PrintState.NotAvailableForVersion;
+                }
+                else
+                {
+                    var quotes = await _printPaymentService.PrintInstrumentPrice(Parameters.EditionId);
+                    _priceQuote = quotes?.FirstOrDefault(x => x.InstrumentRef == Parameters.InstrumentId || x.InstrumentVersionRef == Parameters.InstrumentVersionId);
+                    await RefreshActivePrintRequestsAsync();
+
+                    PrintState = _priceQuote == null ? PrintState.NotAvailableForVersion
+                        : _priceQuote.Amount == 0 ? PrintState.Free
+                        : IsEditionPurchased(Parameters.InstrumentVersionId) ? PrintState.Purchased
+                        : PrintState.NotPurchased;
+                }
             }
             catch (Exception ex)
             {
-                _log.ErrorException($"Error reading the print price of {_parameters?.InstrumentVersionId}", ex);
+                _log.ErrorException($"Error reading the print price of {Parameters?.InstrumentVersionId}", ex);
+                PrintState = PrintState.NotAvailableForVersion;
             }
 
             SetupViewPrintStatus();
+            RaisePropertyChanged(() => PrintState);
+            RaisePropertyChanged(() => Price);
+            RaisePropertyChanged(() => IsPaid);
+            RaisePropertyChanged(() => CanNavigateToPageSelect);
+            RaisePropertyChanged(() => CanNavigateToEditionPrinting);
+        }
+
+        /// <summary>
+        /// The price shows while the print still has to be bought, and the currency with it once
+        /// the price is known.
+        /// </summary>
+        private static (bool ShowPrice, bool ShowLocalCurrency) GetViewPrintOptions(PrintState printState)
+        {
+            var showPrice = printState == PrintState.NotPurchased || printState == PrintState.PurchaseToPrint;
+            return (showPrice, showPrice);
         }
 
         private void NavigateToEdition()

@@ -43,6 +43,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// </summary>
         public IList<string> PrintIds => Items?.Where(x => x.IsSelected).Select(x => x.Id).ToList();
 
+        public int TotalLayersSelected => PrintIds?.Count ?? 0;
+
+        public int TotalLayers => Items?.Count ?? 0;
+
         /// <summary>
         /// When the parent checkbox is marked then all the children should be marked aswell
         /// When children are marked and unmarked the parent should go from checked to unckeked 
@@ -69,7 +73,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// Representation of all the layers in string format
         /// </summary>
         public string SelectedLayers => Items == null ?
-            string.Empty : string.Join(", ", Items.Where(x => x.IsSelected).Select(x => x.Title).ToList());
+            string.Empty : string.Join(", ", Items.Select(x => x.Title).ToList());
 
         public async Task Setup(string instrumentVersionId)
         {

@@ -38,10 +38,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public ZoomPageViewModel ZoomPageWindow { get; set; }
 
+        /// <summary>
+        /// The windows ask for another window through this: the window to show and its print link
+        /// (null keeps the current link).
+        /// </summary>
+        private Action<PrintWindowOption, PrintNavLink> OutgoingBroadcaster => (option, link) =>
+        {
+            _parameters = link ?? _parameters;
+            Option = option;
+        };
+
 
         public PrintWindowOption Option
         {
-            get => _option;
             set
             {
                 // Every assignment navigates, including the one made during ReloadFromBundle.
@@ -53,9 +62,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public override void Prepare(NavLink parameter)
         {
             _parameters = (PrintNavLink)parameter;
-            // The link tells which window opens first.
-            _option = _parameters?.Option ?? PrintWindowOption.Edition;
-            NavigateTo();
+            OnAppearing();
+        }
+
+        /// <summary>
+        /// Opens the window the print link asks for.
+        /// </summary>
+        private void OnAppearing()
+        {
+            Option = _parameters?.Option ?? PrintWindowOption.Edition;
         }
 
         public IMvxCommand BackCommand { get; }
@@ -77,105 +92,57 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// </summary>
         private void NavigateTo()
         {
-            // The instrument and page windows need the print link; without it nothing opens.
-            switch (_option)
-            {
-                case PrintWindowOption.Edition:
-                    NavigateToEdition();
-                    break;
-                case PrintWindowOption.Instrument when _parameters != null:
-                    NavigateToInstrument(_parameters);
-                    break;
-                case PrintWindowOption.PageSelector when _parameters != null:
-                    NavigateToPageSelector(_parameters);
-                    break;
-            }
-        }
-
-        /// <summary>
-        /// Builds a print window through the container and sets it up with the link.
-        /// </summary>
-        private static TViewModel CreatePrintViewModel<TViewModel>() where TViewModel : BasePrintViewModel
-        {
-            return (TViewModel)Mvx.IoCProvider.IoCConstruct(typeof(TViewModel));
-        }
-
-        /// <summary>
-        /// Each navigate call cleans up and clears the four windows before it sets its own.
-        /// </summary>
-        private void ClearWindows()
-        {
-            if (PageSelectorWindow != null)
-                PageSelectorWindow.OnZoomSinglePage -= PageSelectorWindow_OnZoomSinglePage;
-            EditionPrintWindow?.CleanUp();
-            InstrumentPrintWindow?.CleanUp();
-            PageSelectorWindow?.CleanUp();
-            ZoomPageWindow?.CleanUp();
-            EditionPrintWindow = null;
-            InstrumentPrintWindow = null;
-            PageSelectorWindow = null;
-            ZoomPageWindow = null;
-        }
-
-        private void RaiseWindows()
-        {
-            RaisePropertyChanged(() => EditionPrintWindow);
-            RaisePropertyChanged(() => InstrumentPrintWindow);
-            RaisePropertyChanged(() => PageSelectorWindow);
-            RaisePropertyChanged(() => ZoomPageWindow);
-            RaisePropertyChanged(() => Option);
+            // The chosen option decides the window. Each navigate call sets all four windows back
+            // to null before it sets its own.
+            if (_option == PrintWindowOption.Edition) NavigateToEdition();
+            if (_option == PrintWindowOption.Instrument && _parameters != null) NavigateToInstrument(_parameters);
+            if (_option == PrintWindowOption.PageSelector && _parameters != null) NavigateToPageSelector(_parameters);
         }
 
         private void NavigateToEdition()
         {
-            var viewModel = CreatePrintViewModel<WorktitlePrintViewModel>();
-            ClearWindows();
-            _option = PrintWindowOption.Edition;
-            viewModel.NavigateToInstrument = NavigateToInstrument;
-            viewModel.Setup(_parameters);
-            EditionPrintWindow = viewModel;
-            RaiseWindows();
+            // The handler is removed before the windows are cleared to null; once PageSelectorWindow
+            // is null it can no longer be removed.
+            if (PageSelectorWindow != null)
+                PageSelectorWindow.OnZoomSinglePage -= PageSelectorWindow_OnZoomSinglePage;
+            var viewModel = PrintingViewModelFactory.GetPrintViewModel(_option, OutgoingBroadcaster, _parameters);
+            EditionPrintWindow = null;
+            InstrumentPrintWindow = null;
+            PageSelectorWindow = null;
+            ZoomPageWindow = null;
+            EditionPrintWindow = (WorktitlePrintViewModel)viewModel;
         }
 
         private void NavigateToInstrument(PrintNavLink parameters)
         {
-            var viewModel = CreatePrintViewModel<InstrumentPrintViewModel>();
+            var viewModel = PrintingViewModelFactory.GetPrintViewModel(_option, OutgoingBroadcaster, parameters);
 
-            ClearWindows();
-            _option = PrintWindowOption.Instrument;
-            _parameters = parameters;
-            viewModel.NavigateToEditionWindow = _ => NavigateToEdition();
-            viewModel.NavigateToPageSelectorWindow = NavigateToPageSelector;
-            viewModel.Setup(parameters);
-            InstrumentPrintWindow = viewModel;
-            RaiseWindows();
+            EditionPrintWindow = null;
+            InstrumentPrintWindow = null;
+            PageSelectorWindow = null;
+            ZoomPageWindow = null;
+            InstrumentPrintWindow = (InstrumentPrintViewModel)viewModel;
         }
 
         private void NavigateToPageSelector(PrintNavLink @params)
         {
-            var viewModel = CreatePrintViewModel<PageSelectorViewModel>();
-            ClearWindows();
-            _option = PrintWindowOption.PageSelector;
-            _parameters = @params;
-            viewModel.NavigateToInstrumentWindow = NavigateToInstrument;
-            viewModel.OnZoomSinglePage += PageSelectorWindow_OnZoomSinglePage;
-            viewModel.Setup(@params);
-            PageSelectorWindow = viewModel;
-            RaiseWindows();
+            var viewModel = PrintingViewModelFactory.GetPrintViewModel(_option, OutgoingBroadcaster, @params);
+            EditionPrintWindow = null;
+            InstrumentPrintWindow = null;
+            PageSelectorWindow = null;
+            ZoomPageWindow = null;
+            PageSelectorWindow = (PageSelectorViewModel)viewModel;
+            PageSelectorWindow.OnZoomSinglePage += PageSelectorWindow_OnZoomSinglePage;
         }
 
         private void PageSelectorWindow_OnZoomSinglePage(object sender, EventArgs e)
         {
-            // The zoom window pages through the covers of the listed pages, starting at the
-            // page that was clicked.
-            var pages = PageSelectorWindow?.Pages?.Items.Where(x => !x.IsSkeleton).ToList();
-            if (pages == null || !(sender is PrintPageItemModel page))
-                return;
-
-            ZoomPageWindow?.CleanUp();
+            // The zoom window pages through the covers of the listed pages, starting at the page
+            // that was clicked.
+            var pages = PageSelectorWindow.Pages.Items.Where(x => !x.IsSkeleton).ToList();
             ZoomPageWindow = new ZoomPageViewModel();
-            ZoomPageWindow.Setup(pages.Select(x => x.Cover).ToList(), Math.Max(0, pages.IndexOf(page)));
-            RaisePropertyChanged(() => ZoomPageWindow);
+            ZoomPageWindow.Setup(pages.Select(x => x.Cover).ToList(), Math.Max(0, pages.IndexOf(sender as PrintPageItemModel)));
+            ZoomPageWindow.ZoomFirstSelectedPage();
         }
 
         protected override void SaveStateToBundle(IMvxBundle bundle)

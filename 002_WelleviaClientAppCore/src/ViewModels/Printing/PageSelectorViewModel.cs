@@ -1,7 +1,5 @@
 #nullable enable
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -23,10 +21,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
     {
         PageSelectorOption _pageSelectorOption;
         bool _scaleLayersToFit;
-        string? _calculatedPrice;
+        string _calculatedPrice;
         bool _paidEditionOrInstrument;
-        bool _canPrintIsProcessing;
-        CancellationTokenSource? _cts;
+        CancellationTokenSource _cts;
 
         public PageSelectorViewModel(IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log)
             : base(dialogService, navigationService, webPayementService, printService, printPaymentService, printApiSettings, log)
@@ -37,13 +34,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             ExpandLayersCommand = new MvxCommand(() => SelectorOption = PageSelectorOption.Layers);
         }
 
-        public event EventHandler? OnZoomSinglePage;
+        public event EventHandler OnZoomSinglePage;
 
-        public LayerPrintViewModel? Layers { set; get; }
+        public LayerPrintViewModel Layers { set; private get; }
 
-        public PagesViewModel? Pages { set; get; }
+        public PagesViewModel Pages { set; get; }
 
-        public bool CanNavigateToInstrument => !string.IsNullOrEmpty(_parameters?.InstrumentVersionId);
+        public bool CanNavigateToInstrument => !string.IsNullOrEmpty(NavLink?.InstrumentVersionId);
 
         /// <summary>
         /// Opens the instrument window; set by the main print window.
@@ -66,9 +63,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             }
         }
 
-        public string TotalPages => $"{Pages?.SelectedNumbers.Count ?? 0}/{Pages?.Items.Count ?? 0}";
+        public string TotalPages => $"{Pages.TotalPagesSelected}/{Pages.TotalPages}";
 
-        public string TotalLayers => $"{Layers?.PrintIds?.Count ?? 0}/{Layers?.Items.Count ?? 0}";
+        public string TotalLayers => $"{Layers.TotalLayersSelected}/{Layers.TotalLayers}";
 
         public override string Price
         {
@@ -76,30 +73,31 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             {
                 // An unparsable price such as "abc" is not checked for a purchase and is shown as
                 // "€abc".
-                if (double.TryParse(_calculatedPrice, NumberStyles.Any, CultureInfo.InvariantCulture, out double priceInEuro))
+                if (double.TryParse(_calculatedPrice, out double priceInEuro))
                 {
-                    // A purchased edition or instrument shows as nothing to pay whatever the
-                    // calculated amount is.
-                    if (_paidEditionOrInstrument)
+                    // A purchased edition shows as free whatever the calculated amount is.
+                    bool editionPurchased = IsEditionPurchased(NavLink.InstrumentVersionId);
+                    if (editionPurchased)
                     {
-                        return "€0";
+                        return AppResource.NoPaymentRequired;
+                    }
+                    else
+                    {
+                        // The price string is shown as the service returned it, so "4.5" is shown
+                        // as "€4.5".
+                        return $"€{_calculatedPrice}";
                     }
                 }
-                // The price string is shown as it was calculated, so "4.5" is shown as "€4.5".
                 return $"€{_calculatedPrice}";
             }
         }
 
-        public override string OkButtonLabel => CanPrintIsProcessing ? AppResource.PrintPeriod : AppResource.Print;
+        public override string OkButtonLabel => CanPrintIsProcessing ? AppResource.Processing : AppResource.Print;
 
         /// <summary>
-        /// True while a price is being calculated.
+        /// True while the print of the chosen pages is being prepared.
         /// </summary>
-        public bool CanPrintIsProcessing
-        {
-            get => _canPrintIsProcessing;
-            private set => SetProperty(ref _canPrintIsProcessing, value);
-        }
+        public bool CanPrintIsProcessing => PrintService.IsRunning;
 
         public bool ScaleLayersToFit
         {
@@ -107,15 +105,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             set
             {
                 _scaleLayersToFit = value;
-                if (Pages != null)
-                    Pages.ScaleLayersToFit = value;
                 // Every toggle requests a new price without waiting, and the price label updates
                 // only when that request finishes.
                 _ = ReCalculate();
             }
         }
 
-        public string? InstrumentVerionId => _parameters?.InstrumentVersionId;
+        public string InstrumentVerionId => NavLink.InstrumentVersionId;
 
         public override bool IsPaid => _paidEditionOrInstrument;
 
@@ -138,21 +134,22 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public override void CleanUp()
         {
-            base.CleanUp();
             // Removes the handlers added in Setup so that Pages no longer reaches this view
             // model.
-            if (Pages != null)
-            {
-                Pages.OnZoomPage -= Pages_OnZoomPage;
-                Pages.OnChangeSelection -= Pages_OnChangeSelection;
-                Pages.Cleanup();
-            }
-            Layers?.Cleanup();
-            _cts?.Cancel();
+            Pages.OnZoomPage -= Pages_OnZoomPage;
+            Pages.OnChangeSelection -= Pages_OnChangeSelection;
         }
 
-        private void Pages_OnChangeSelection(object? sender, EventArgs e)
+        private async void Pages_OnChangeSelection(object sender, EventArgs e)
         {
+            if (!(e is ChangeSelectionEventArgs cse))
+                return;
+
+            // Only a selection the user made triggers a new price, so reflected or programmatic
+            // selections never request a price.
+            if (!cse.IsUserIntended)
+                return;
+
             RaisePriceAndPrintButton();
 
             _ = ReCalculate();
@@ -161,103 +158,104 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         void RaisePriceAndPrintButton()
         {
             RaisePropertyChanged(() => TotalPages);
-            RaisePropertyChanged(() => TotalLayers);
             RaisePropertyChanged(() => Price);
             RaisePropertyChanged(() => OkButtonLabel);
             RaisePropertyChanged(() => CanPrintIsProcessing);
+            // Also copies the processing state into Pages so the page list agrees with the print
+            // button.
             SetupViewPrintStatus();
         }
 
-        private void Pages_OnZoomPage(object? sender, EventArgs e)
+        protected override void SetupViewPrintStatus()
+        {
+            base.SetupViewPrintStatus();
+            if (Pages != null)
+                Pages.CanPrintIsProcessing = CanPrintIsProcessing;
+        }
+
+        private void Pages_OnZoomPage(object sender, EventArgs e)
         {
             if (sender is PrintPageItemModel page)
                 OnZoomSinglePage?.Invoke(page, e);
         }
 
-        /// <summary>
-        /// Selected pages as the print service counts them, zero-based.
-        /// </summary>
-        private List<int> SelectedPageIndexes => Pages?.SelectedNumbers.Select(x => x - 1).ToList() ?? new List<int>();
-
         protected override PrintPaymentRequest CreatePaymentRequest()
         {
             return new PrintPaymentRequest
             {
-                EditionRef = _parameters?.EditionId,
-                InstrumentVersionRef = _parameters?.InstrumentVersionId,
+                EditionRef = NavLink?.EditionId,
+                InstrumentVersionRef = NavLink?.InstrumentVersionId,
                 Level = PrintTransactionLevel.Page.ToString(),
-                Pages = SelectedPageIndexes
+                Pages = Pages?.GetUserSelectedItem()
             };
         }
 
-        protected override IList<int>? PrintPageNumbers => Pages?.SelectedNumbers;
+        protected override System.Collections.Generic.IList<int>? PrintPageNumbers => Pages?.SelectedNumbers;
 
-        protected override IList<string>? PrintLayerIds => Layers?.PrintIds;
+        protected override System.Collections.Generic.IList<string>? PrintLayerIds => Layers?.PrintIds;
 
-        private async Task<string?> CalculatePrice()
+        private async Task<string> CalculatePrice()
         {
+            // A null result tells ReCalculate to keep the previous price and skip the property
+            // notifications and the price log.
+            if (CanPrintIsProcessing)
+                return null;
+
             // Without a page list there is nothing to price, so "0" is returned and shown as "€0".
-            if (Pages == null || _parameters == null) return "0";
+            if (Pages == null) return "0";
 
-            var selectedPages = SelectedPageIndexes;
+            int totalPagesItem = Pages.TotalPagesSelected;
 
-            // Paid editions, instruments and pages are not charged again.
-            var editionOrInstrumentPaid = false;
-            IDictionary<int, TimeSpan> paidPages = new Dictionary<int, TimeSpan>();
-            if (ActivePrintRequests != null)
+            var req = new PrintPaymentRequest
             {
-                ActivePrintRequests.GetLatestSucceededPayments(_parameters.InstrumentId, out var editionPayment, out var instrumentPayments, out paidPages);
-                editionOrInstrumentPaid = editionPayment != null || instrumentPayments.Count > 0;
-            }
+                InstrumentVersionRef = NavLink.InstrumentVersionId,
+                EditionRef = NavLink.EditionId,
+                Level = PrintTransactionLevel.Page.ToString(),
+                Pages = Pages.GetUserSelectedItem()
+            };
 
-            _cts?.Cancel();
-            _cts = new CancellationTokenSource();
+            PrintPaymentResponse payment = await _printPaymentService.CalculateCost(req);
 
-            var payments = selectedPages.Count == 0
-                ? new PrintPaymentResponse[0]
-                : await _printPaymentService.PrintPagesPrice(_parameters.InstrumentId, new PrintPricingPagesModel { Pages = selectedPages }, _cts.Token);
-
-            if (payments == null)
+            if (payment == null)
                 return "0";
 
-            // The selection counts as paid once the instrument is paid or every selected page is.
-            _paidEditionOrInstrument = editionOrInstrumentPaid || (selectedPages.Count > 0 && selectedPages.All(x => paidPages.ContainsKey(x + 1)));
+            bool editionPurchased = IsEditionPurchased(NavLink.InstrumentVersionId);
+            // Stays true once set, because the previous IsPaid value is ORed in, even if a later
+            // purchase check returns false.
+            _paidEditionOrInstrument = editionPurchased || this.IsPaid;
 
-            var price = payments.Where(x => x.Pages == null || !x.Pages.All(p => paidPages.ContainsKey(p + 1))).Sum(x => x.Amount);
-            return price.ToString(CultureInfo.InvariantCulture);
+            return payment.Amount.ToString();
         }
 
         async Task ReCalculate()
         {
-            // While a price is being calculated no other price is requested and the stored price
-            // and its display stay as they are.
+            // While the print is being prepared no price is requested and the stored price and its
+            // display stay as they are.
             if (CanPrintIsProcessing)
                 return;
 
             try
             {
-                CanPrintIsProcessing = true;
+                // Stays 0 when no price was stored yet or it does not parse, so the first
+                // log entry reads as a change from 0.
+                double previousPrice = 0;
+                double.TryParse(_calculatedPrice, out previousPrice);
 
-                string? price = await CalculatePrice();
+                string price = await CalculatePrice();
 
                 if (price != null)
                 {
                     _calculatedPrice = price;
+                    double.TryParse(_calculatedPrice, out double parsedPrice);
+                    // Notifications run only after the new string is stored, because Price reads
+                    // the stored string.
+                    RaisePriceAndPrintButton();
+                    _log.Trace($"Print price changed from {previousPrice} to {parsedPrice}");
                 }
-            }
-            catch (OperationCanceledException)
-            {
             }
             catch (Exception ex)
             {
-                _log.Warn("Exception while Recalculating", ex);
-            }
-            finally
-            {
-                CanPrintIsProcessing = false;
-                // Notifications run only after the new string is stored, because Price reads
-                // the stored string.
-                RaisePriceAndPrintButton();
+                _log?.Warn("Exception while Recalculating", ex);
             }
         }
 

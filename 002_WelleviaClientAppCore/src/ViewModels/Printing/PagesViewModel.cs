@@ -28,10 +28,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
     {
         //The special param that marks list of passed annotations
         private const string AnnotationParamKey = "&annotationRefs=";
-        //Skeleton pages shown on each side of the centre page while pages load
-        private const int PrepageCount = 2;
-        //Number of pages a range bubble spans
-        private const int RangeViewCount = 10;
 
         protected readonly IPlatformInvoke<IPreviewApi> _previewApi;
         protected readonly IPlatformInvoke<IPrintRequestApi> _printRequestApi;
@@ -41,6 +37,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         protected readonly IPrintApiSettings _printApiSettings;
 
         private bool _allPagesSelected;
+        private bool _canPrintIsProcessing;
         private string _userId;
         private int _pagesCount;
         private bool _showHiddenPages;
@@ -117,6 +114,24 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public event EventHandler OnChangeSelection;
 
         public List<int> SelectedNumbers => this.Items.Where(x => x.IsSelected).Select(x => x.Number).ToList();
+
+        public int TotalPagesSelected => SelectedNumbers.Count;
+
+        public int TotalPages => this.Items.Count(x => !x.IsSkeleton);
+
+        /// <summary>
+        /// True while the chosen pages are being printed; set by the page selector.
+        /// </summary>
+        public bool CanPrintIsProcessing
+        {
+            get => _canPrintIsProcessing;
+            set => SetProperty(ref _canPrintIsProcessing, value);
+        }
+
+        /// <summary>
+        /// The selected pages as zero-based indexes, the way print payments count them.
+        /// </summary>
+        public List<int> GetUserSelectedItem() => SelectedNumbers.Select(x => x - 1).ToList();
 
         public MvxObservableCollection<PagesRangeItemModel> RangeBubbles
         {
@@ -270,7 +285,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             RaisePropertyChanged(() => CanClearSelection);
             RaisePropertyChanged(() => CanSelectAll);
 
-            this.OnChangeSelection?.Invoke(this, EventArgs.Empty);
+            this.OnChangeSelection?.Invoke(this, new ChangeSelectionEventArgs(SelectedNumbers, true));
         }
 
         private void CreateEmptyPages()
@@ -284,7 +299,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
             // Placeholder count is one centre page plus PrepageCount on each side: PrepageCount 2
             // gives 5 skeletons. All entries are the same instance.
-            var prepageCount = PrepageCount;
+            var prepageCount = _printApiSettings.PrepageCount;
 
             Items.Clear();
             for (var i = 0; i < 1 + prepageCount * 2; i++)
@@ -397,7 +412,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                 RaisePropertyChanged(() => CanClearSelection);
                 RaisePropertyChanged(() => CanSelectAll);
 
-                this.OnChangeSelection?.Invoke(this, EventArgs.Empty);
+                this.OnChangeSelection?.Invoke(this, new ChangeSelectionEventArgs(SelectedNumbers, true));
             }
             else
             {
@@ -427,7 +442,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                 }).ToList();
             }
 
-            var rangeViewCount = RangeViewCount;
+            var rangeViewCount = _printApiSettings.RangeViewCount;
             // A range is built only when there are at least RangeViewCount pages; it starts at the
             // first loaded page and spans RangeViewCount pages.
             if (Items.Count >= rangeViewCount)
@@ -437,7 +452,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             RaisePropertyChanged(() => CanClearSelection);
             RaisePropertyChanged(() => CanSelectAll);
 
-            this.OnChangeSelection?.Invoke(this, EventArgs.Empty);
+            this.OnChangeSelection?.Invoke(this, new ChangeSelectionEventArgs(SelectedNumbers, false));
         }
     }
 }

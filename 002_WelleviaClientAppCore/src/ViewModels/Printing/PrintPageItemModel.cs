@@ -25,7 +25,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public PrintPageItemModel()
         {
-            _printTimeUpdater = new PrintTimeUpdater();
+            _printTimeUpdater = new PrintTimeUpdater(TimeSpan.Zero, this.UpdateTimeMessage);
             ClickCommand = new MvxCommand(this.HandleClickCommand);
             ZoomPageCommand = new MvxCommand(this.HandleZoomPage);
         }
@@ -77,8 +77,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public void StartPrintTimer(TimeSpan remainedPrintTime)
         {
-            this._printTimeUpdater.Stop();
-            this._printTimeUpdater.Start(remainedPrintTime, this.UpdateTimeMessage);
+            this._printTimeUpdater.UpdateRemainedTime(remainedPrintTime);
+            this._printTimeUpdater.Start();
         }
 
         public void StopPrintTimer()
@@ -180,11 +180,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// <summary>
         /// Runs on each timer tick to refresh the remaining time text.
         /// </summary>
-        private void UpdateTimeMessage()
-        {
-            this.RemainedPrintTime = this._printTimeUpdater.RemainedPrintTimeLabel;
-            RaisePropertyChanged(() => RemainedPrintTime);
-        }
+        private void UpdateTimeMessage() => this.RemainedPrintTime = this._printTimeUpdater.RemainedPrintTimeLabel;
 
     }
 }

@@ -21,7 +21,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// The label is built from the update interval and the remaining time, so it changes only
         /// once per minute tick.
         /// </summary>
-        public string RemainedPrintTimeLabel => $"{(int)RemainedPrintTime.TotalHours}:{RemainedPrintTime.Minutes:00}";
+        public string RemainedPrintTimeLabel => UpdateInterval.EquivalentLabel(RemainedPrintTime);
 
         private static TimeSpan UpdateInterval
         {
@@ -29,6 +29,32 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             {
                 return TimeSpan.FromMinutes(1);
             }
+        }
+
+        public PrintTimeUpdater()
+        {
+        }
+
+        /// <summary>
+        /// Keeps the starting time and the tick action for a later <see cref="Start()"/>.
+        /// </summary>
+        public PrintTimeUpdater(TimeSpan remainedPrintTime, Action onIntervalElapsedAction)
+        {
+            RemainedPrintTime = remainedPrintTime;
+            _onIntervalElapsedAction = onIntervalElapsedAction;
+        }
+
+        public void UpdateRemainedTime(TimeSpan remainedPrintTime)
+        {
+            RemainedPrintTime = remainedPrintTime;
+        }
+
+        /// <summary>
+        /// Starts counting down from the kept time with the kept tick action.
+        /// </summary>
+        public void Start()
+        {
+            Start(RemainedPrintTime, _onIntervalElapsedAction);
         }
 
         public void Start(TimeSpan remainedPrintTime, Action onIntervalElapsedAction)

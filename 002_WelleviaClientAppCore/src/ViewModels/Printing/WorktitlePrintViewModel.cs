@@ -10,6 +10,7 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
@@ -30,7 +31,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         private MvxObservableCollection<InstrumentViewModel> _parts = new MvxObservableCollection<InstrumentViewModel>();
 
-        private PrintPaymentResponse _editionQuote;
+        private PrintPaymentResponse _editionPayment;
+
+        private string _apiErrorLabel;
 
         public WorktitlePrintViewModel(IPlatformInvoke<IEditionApi> editionPlatform, IPrintNavigationService printNavigationService,
             IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log)
@@ -44,7 +47,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public IMvxAsyncCommand CloseCommand { get; set; }
 
-        public bool HasParts => Parts != null && Parts.Count > 0;
+        public bool HasParts => !Parts.IsNullOrEmpty();
 
         /// <summary>
         /// True while the parts are being read.
@@ -60,27 +63,17 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public Action<PrintNavLink> NavigateToInstrument { get; set; }
 
-        /// <summary>
-        /// Paid when the edition is free or an edition payment is still active.
-        /// </summary>
-        public override bool IsPaid
-        {
-            get
-            {
-                if (_editionQuote != null && _editionQuote.Amount == 0)
-                    return true;
-                if (ActivePrintRequests == null)
-                    return false;
-
-                ActivePrintRequests.GetLatestSucceededPayments(out var editionPayment, out _);
-                return editionPayment != null;
-            }
-        }
+        public override bool IsPaid => Parts.All(item => item.IsPaid);
 
         /// <summary>
         /// The edition's price and the number of parts it covers.
         /// </summary>
-        public override string Price => $"{_editionQuote?.Currency}{_editionQuote?.Amount}/{Parts.Count}";
+        public override string Price => $"{_editionPayment?.Currency}{_editionPayment?.Amount}/{Parts.Count}";
+
+        /// <summary>
+        /// The text shown before the reason when the parts cannot be read.
+        /// </summary>
+        private string ApiErrorLabel => AppResource.ServerRequestHasFailed;
 
         public override void Setup(PrintNavLink parameter)
         {
@@ -91,14 +84,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             _ = Task.Run(
                 async () =>
                 {
-                    await SetupViewModelForLoading();
+                    await SetupViewModelForLoading(ApiErrorLabel);
 
                     try
                     {
-                        // A link without an edition is completed from its instrument version.
-                        var printNavLink = string.IsNullOrEmpty(parameter.EditionId)
-                            ? await _printNavigationService.CreatePrintNavLink(parameter.InstrumentVersionId)
-                            : parameter;
+                        var printNavLink = await _printNavigationService.CreatePrintNavLink(parameter.InstrumentVersionId);
 
                         // The edition comes from the version link resolved above, not from the
                         // parameter directly.
@@ -107,6 +97,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                         if (editionModel == null)
                             throw new PlatformInvokeException(HttpStatusCode.NotFound);
 
+                        // The parts of the edition come in one list.
                         var parts = await _editionPlatform.Invoke2(api => api.GetParts(editionModel.Id));
 
                         var editionPayment = await _printPaymentService.PrintEditionPrice(null, editionModel.Id);
@@ -114,16 +105,25 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                         if (editionPayment == null || parts == null)
                             throw new PlatformInvokeException(HttpStatusCode.NotFound);
 
-                        _editionQuote = editionPayment;
-
-                        // Parts keep the edition's order; only printable parts are listed.
-                        _parts = new MvxObservableCollection<InstrumentViewModel>(parts.Where(part => part.IsPrintable).Select(part => new InstrumentViewModel(part, editionModel, OpenInstrumentAsync)));
+                        // Parts keep the edition's order; each opens its instrument window.
+                        _parts = new MvxObservableCollection<InstrumentViewModel>(parts.Select(part => new
+                        {
+                            part,
+                            viewModel = this
+                        }).Select(item => new InstrumentViewModel(item.part, editionModel, item.viewModel.OpenInstrument)));
 
                         // Payment status is applied to each part only for printable editions;
                         // otherwise the parts keep their initial status.
                         if (editionModel.IsPrintable)
                         {
-                            SetupViewPrintStatus();
+                            foreach (var item in Parts)
+                            {
+                                UpdatePrintItemStatusAction(item, editionPayment);
+                            }
+
+                            // The edition status refresh is started without awaiting, so its
+                            // errors do not reach these catch blocks.
+                            _ = RefreshActivePrintRequestsAsync();
                         }
 
                         await SetupViewModel();
@@ -156,35 +156,35 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         protected override void SetupViewPrintStatus()
         {
-            base.SetupViewPrintStatus();
+            Parts.ForEach(item => UpdatePrintItemStatusAction(item, _editionPayment));
+        }
 
-            if (ActivePrintRequests == null)
-                return;
-
-            // Each part with an active instrument payment shows the time left to print it.
-            ActivePrintRequests.GetLatestSucceededPayments(out _, out var instrumentPayments);
-            foreach (var payment in instrumentPayments.Where(x => x.ExpiresIn.HasValue))
+        /// <summary>
+        /// Applies the edition's payment to a part: its price is the edition's, and a payment
+        /// that is still active starts the part's countdown.
+        /// </summary>
+        private void UpdatePrintItemStatusAction(InstrumentViewModel item, PrintPaymentResponse editionPayment)
+        {
+            _editionPayment = editionPayment;
+            item.StopPrintTimer();
+            if (editionPayment?.PrintTransactionStatus == PrintTransactionStatus.Success && editionPayment.ExpiresIn > TimeSpan.Zero)
             {
-                var part = Parts.FirstOrDefault(item => item.ItemId == payment.InstrumentRef || item.Title == payment.InstrumentRef);
-                part?.StartPrintTimer(payment.ExpiresIn.Value);
+                item.StartPrintTimer(editionPayment.ExpiresIn.Value);
             }
         }
 
         /// <summary>
-        /// A part's print link is completed from its instrument version before the instrument
-        /// window opens.
+        /// A part's print link opens its instrument window.
         /// </summary>
-        private async Task OpenInstrumentAsync(NavLink link)
+        private Task OpenInstrument(NavLink link)
         {
-            if (!(link is PrintNavLink partLink))
-                return;
-
-            var printNavLink = await _printNavigationService.CreatePrintNavLink(partLink.InstrumentVersionId);
-            NavigateToInstrument?.Invoke(printNavLink);
+            NavigateToInstrument?.Invoke(link as PrintNavLink);
+            return Task.CompletedTask;
         }
 
-        private Task SetupViewModelForLoading()
+        private Task SetupViewModelForLoading(string apiErrorLabel)
         {
+            _apiErrorLabel = apiErrorLabel;
             IsLoading = true;
             ErrorMessage = null;
             RaisePropertyChanged(() => IsLoading);
@@ -195,7 +195,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         private Task SetupViewModel(string error = null)
         {
             IsLoading = false;
-            ErrorMessage = error;
+            ErrorMessage = error == null ? null : $"{_apiErrorLabel}: {error}";
             RaisePropertyChanged(() => IsLoading);
             RaisePropertyChanged(() => ErrorMessage);
             RaisePropertyChanged(() => Parts);

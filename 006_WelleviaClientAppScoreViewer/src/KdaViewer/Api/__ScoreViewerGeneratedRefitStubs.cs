@@ -81,5 +81,12 @@ namespace KdaViewer.Api
             var func = requestBuilder.BuildRestResultFuncForMethod("GetPageToPrint", new Type[] { typeof(string), typeof(string) });
             return (Task<HttpContent>)func(Client, arguments);
         }
+
+        public virtual Task<HttpContent> SupersedePrintRequest(string printToken)
+        {
+            var arguments = new object[] { printToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("SupersedePrintRequest", new Type[] { typeof(string) });
+            return (Task<HttpContent>)func(Client, arguments);
+        }
     }
 }

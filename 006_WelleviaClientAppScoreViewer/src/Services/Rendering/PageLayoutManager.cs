@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
+using Wellevia.Platform.MethodGuards;
 using KdaViewer.Models;
 using SkiaSharp;
 
@@ -107,7 +108,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         public void UpdateVisiblePageRange(IList<PageModelState> pages)
         {
             // Rejects a null or empty list, so the layout never holds zero visible pages.
-            if (pages == null || pages.Count == 0) throw new ArgumentException("At least one visible page is required.", nameof(pages));
+            pages.MustNotBeNullOrEmpty(nameof(pages));
 
             // Copies the list, so later changes to the caller's list do not affect the visible
             // states.
