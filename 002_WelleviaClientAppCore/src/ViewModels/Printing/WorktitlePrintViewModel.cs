@@ -105,6 +105,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                         if (editionPayment == null || parts == null)
                             throw new PlatformInvokeException(HttpStatusCode.NotFound);
 
+                        _editionPayment = editionPayment;
+
                         // Parts keep the edition's order; each opens its instrument window.
                         _parts = new MvxObservableCollection<InstrumentViewModel>(parts.Select(part => new
                         {
@@ -156,16 +158,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         protected override void SetupViewPrintStatus()
         {
-            Parts.ForEach(item => UpdatePrintItemStatusAction(item, _editionPayment));
+            // An active edition payment, once read, stands for the edition's print status.
+            PrintPaymentResponse paidEdition = null;
+            ActivePrintRequests?.GetLatestSucceededPayments(out paidEdition, out _);
+            Parts.ForEach(item => UpdatePrintItemStatusAction(item, paidEdition ?? _editionPayment));
         }
 
         /// <summary>
-        /// Applies the edition's payment to a part: its price is the edition's, and a payment
-        /// that is still active starts the part's countdown.
+        /// Applies the edition's payment to a part: a payment that is still active starts the
+        /// part's countdown.
         /// </summary>
         private void UpdatePrintItemStatusAction(InstrumentViewModel item, PrintPaymentResponse editionPayment)
         {
-            _editionPayment = editionPayment;
             item.StopPrintTimer();
             if (editionPayment?.PrintTransactionStatus == PrintTransactionStatus.Success && editionPayment.ExpiresIn > TimeSpan.Zero)
             {
