@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.IoC;
 using Refit;
+using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
 
@@ -37,6 +38,23 @@ namespace Wellevia.ClientApp.Core.ApiClient.Extensions
                     ioc.RegisterSingleton(apiType, () => RestService.For(apiType, ioc.Resolve<HttpClient>(), settings));
                     ioc.LazyConstructAndRegisterSingleton(typeof(IPlatformInvoke<>).MakeGenericType(apiType), typeof(PlatformInvoke<>).MakeGenericType(apiType));
                 }
+            }
+        }
+
+        /// <summary>
+        /// Runs an Api call and hands back its result, or the platform error in place of throwing
+        /// it.
+        /// </summary>
+        public static async Task<(TResult Result, PlatformInvokeException Error)> RunAsync<TApi, TResult>(this IPlatformInvoke<TApi> platform,
+            Func<TApi, Task<TResult>> action)
+        {
+            try
+            {
+                return (await platform.Invoke2(action), null);
+            }
+            catch (PlatformInvokeException ex)
+            {
+                return (default(TResult), ex);
             }
         }
     }

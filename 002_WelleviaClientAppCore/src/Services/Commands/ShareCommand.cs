@@ -9,6 +9,7 @@ using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.ClientApp.Core.ApiClient.Extensions;
 using Wellevia.ClientApp.Core.Exceptions;
 using System.Linq;
 using Wellevia.Platform.Contracts;
@@ -78,7 +79,8 @@ namespace Wellevia.ClientApp.Core.Services.Commands
             // Only an item whose model is a link goes on to the share flow.
             if (musicItem.Model?.Link is LinkModel link)
             {
-                return await ShareItem(link, musicItem.Title, () => { InitiateAnnotationsSync(); });
+                return await SharingExtentions.ShareItem(_dialogService, _shareProvider, link,
+                    () => { InitiateAnnotationsSync(); });
             }
 
             return false;
@@ -89,7 +91,8 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         {
             if (playlistItemViewModel.Item?.Link is LinkModel link)
             {
-                return await ShareItem(link, playlistItemViewModel.Title, () => { InitiateAnnotationsSync(); });
+                return await SharingExtentions.ShareItem(_dialogService, _shareProvider, link,
+                    () => { InitiateAnnotationsSync(); });
             }
 
             return false;
@@ -100,21 +103,22 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         {
             // Without a server-side file reference there is nothing to share, so the method
             // returns false.
-            var userFileRef = uploadsInfoViewModel.Item;
+            var userFileRef = await _uploadService.GetUploadInfo(uploadsInfoViewModel.Id);
 
             // share
             if (userFileRef != null)
             {
-                var shareInfo = await SaveShareInfo(LinkType.Uploads, userFileRef.Id);
-                if (shareInfo != null)
+                var valueTuple = await _sharePlatform.RunAsync(a => a.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Uploads, ResourceRef = userFileRef.Id } }));
+                if (valueTuple.Error == null)
                 {
+                    var shareInfo = valueTuple.Result;
                     return await ShareUserFileAndSync(userFileRef, shareInfo);
                 }
                 else
                 {
                     // If the platform post fails, the reference is shared locally and annotation
                     // sync starts once that share completes.
-                    var shared = _shareProvider.Share(CreateShareModel(LinkType.Uploads, userFileRef.Id, userFileRef.Title, null));
+                    var shared = _shareProvider.Share(SharingExtentions.CreateShareModel(LinkType.Uploads, userFileRef.Id, userFileRef.Title, null));
                     InitiateAnnotationsSync();
                     return shared;
                 }
@@ -129,12 +133,18 @@ namespace Wellevia.ClientApp.Core.Services.Commands
             var annotation = annotationViewModel.Annotation;
             if (annotation != null)
             {
-                return await Share(annotation, null);
+                // The file reference may be null; the fallback reads it without a null check, so
+                // it must exist when the annotation platform post fails.
+                var userFileRef = annotation.ResourceType == (int)LinkType.Uploads ? await _uploadService.GetUploadInfo(annotation.InstrumentId) : null;
+                var valueTask = await _sharePlatform.RunAsync(a => a.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Annotation, ResourceRef = annotation.Id } }));
+                return valueTask.Error == null
+                    ? await ShareAnnotationAndSync(annotation, valueTask.Result)
+                    : await ShareAnnotationForNormalItem(annotation, userFileRef);
             }
             else
             {
                 await _dialogService.ShowAsync(AppResource.ShareAnnotationNotFound,
-                    AppResource.ShareAnnotationDialogTitle, "OK");
+                    AppResource.ShareAnnotationDialogTitle, AppResource.Ok);
                 return false;
             }
         }
@@ -146,77 +156,103 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<bool> Share(AnnotationModel annotation, UserFileRefModel userFileRef)
         {
-            var shareInfo = await SaveShareInfo(LinkType.Annotation, annotation.Id);
-            return shareInfo != null
-                ? await ShareAnnotationAndSync(annotation, shareInfo)
-                : _shareProvider.Share(CreateShareModel(LinkType.Annotation, annotation.Id, annotation.Title ?? userFileRef?.Title, null));
+            var valueTask = await _sharePlatform.RunAsync(a => a.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Annotation, ResourceRef = annotation.Id } }));
+            return valueTask.Error == null
+                ? await ShareAnnotationAndSync(annotation, valueTask.Result)
+                : await ShareAnnotationForNormalItem(annotation, userFileRef);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task<bool> ShareItem(LinkModel link, string title, Action onShared)
+        private async Task<bool> ShareAnnotationForNormalItem(AnnotationModel annotation,
+            UserFileRefModel userFileRef)
         {
-            var shareInfo = await SaveShareInfo(link.LinkType, link.ResourceRef);
-            var shared = _shareProvider.Share(CreateShareModel(link.LinkType, link.ResourceRef, title, shareInfo?.Id));
-            if (shared)
-                onShared?.Invoke();
-            return shared;
-        }
+            // Stays false whenever the user declines, dismisses the prompt, or the copy or its
+            // post fails.
+            bool success = false;
 
-        /// <summary>
-        /// Stores the share on the server; null when the server could not be reached or refused.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private async Task<ShareInfo> SaveShareInfo(LinkType linkType, string resourceRef)
-        {
-            try
+            // Some annotations are of normal messages
+            if (annotation.ResourceType == (int)LinkType.Uploads && !userFileRef.IsReceived)
             {
-                return await _sharePlatform.Invoke2(a => a.Save(new ShareInfo
+                var result = await _dialogService.ShowAsync(AppResource.ShareUploadDialogContent, AppResource.ShareUploadDialogTitle,
+                    AppResource.Share, AppResource.Cancel);
+                // A null answer means the prompt was dismissed and is treated the same as a
+                // refusal.
+                if (result.HasValue)
                 {
-                    Link = new LinkModel { LinkType = linkType, ResourceRef = resourceRef }
-                }));
-            }
-            catch (PlatformInvokeException ex)
-            {
-                _log?.Warn($"share of {linkType} {resourceRef} not saved: {ex.Message}");
-                return null;
-            }
-        }
+                    if (result.Value)
+                    {
+                        // USER GAVE PERMISSION
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private ShareModel CreateShareModel(LinkType linkType, string resourceRef, string title, string shareId)
-        {
-            var linkParser = Mvx.IoCProvider.Resolve<IUrlLinkParser>();
-            return new ShareModel
-            {
-                Link = linkParser.GetSaveShareLink(resourceRef, linkType),
-                ResourceRef = resourceRef,
-                LinkType = linkType.ToString(),
-                Title = title,
-                Message = shareId
-            };
-        }
+                        // Ideally, you do not want to copy an annotation and instead create a new one. 
+                        // But this is not supported by the backend, yet. And we don't want to explain our users 
+                        // that this copy of the user file might get lost if you synchronize your instruments with
+                        // the backend (because that's the current logic with userFileReferences and mappings from guid to ref).
+                        // So, in the future, we need to substitute this piece of code with some server-side code which
+                        // creates a new item (if it's a normal item) and otherwise get's refs from already synchronized 
+                        // user files.
 
+                        var copyUserFileRef = await _uploadService.Refer(new UserFileReferenceModel
+                            { OwnerUserRef = userFileRef.OwnerUserRef, UserFileId = userFileRef.UserFileId,
+                                Title = userFileRef.Title });
+                        // The share post runs only after the copy exists, because the copy's own
+                        // ref is what gets shared.
+                        if (copyUserFileRef.UserFileRef != null)
+                        {
+                            var copyUserFileRef2 = copyUserFileRef.UserFileRef;
+                            var valueTuple2 = await _sharePlatform.RunAsync(async a =>
+                                                  await a.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Uploads, ResourceRef = copyUserFileRef2.Id } }));
+                            if (valueTuple2.Error == null)
+                            {
+                                var shareInfo = valueTuple2.Result;
+                                success = await ShareForNewItemAndSync(copyUserFileRef2, shareInfo);
+                                // The "item created" notice is shown even if the share step
+                                // returned false, since the copy already exists by then.
+                                await _dialogService.ShowAsync(AppResource.AddUploadToLibraryMessage,
+                                    AppResource.ShareUpload, AppResource.Ok);
+                            }
+                        }
+                        else
+                        {
+                            await _dialogService.ShowError(copyUserFileRef.ExtendedErrorMessage ?? AppResource.ServerRequestHasFailed);
+                        }
+                    }
+                }
+            }
+
+            return success;
+        }
+        
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task<bool> ShareUserFileAndSync(
             UserFileRefModel userFileRef,
             ShareInfo shareInfo)
         {
-            ShareModel share = CreateShareModel(LinkType.Uploads, shareInfo.Link?.ResourceRef ?? userFileRef.Id, userFileRef.Title, shareInfo.Id);
+            ShareModel share = SharingExtentions.CreateShareModel(LinkType.Uploads, shareInfo.Link?.ResourceRef ?? userFileRef.Id, userFileRef.Title, shareInfo.Id);
             var shared = _shareProvider.Share(share);
+            // Only this path starts the annotation sync once shared; the annotation and
+            // copied-file paths do not.
             if (shared)
                 InitiateAnnotationsSync();
             return await Task.FromResult(shared);
         }
-
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private async Task<bool> ShareForNewItemAndSync(UserFileRefModel assetRef, ShareInfo shareInfo)
+        {
+            // The title comes from the copied file reference rather than the share info.
+            ShareModel share = SharingExtentions.CreateShareModel(LinkType.Uploads, shareInfo.Link?.ResourceRef ?? assetRef.Id, assetRef.Title, shareInfo.Id);
+            return await Task.FromResult(_shareProvider.Share(share));
+        }
+        
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async Task<bool> ShareAnnotationAndSync(
             AnnotationModel annotation,
             ShareInfo shareInfo)
         {
-            ShareModel share = CreateShareModel(LinkType.Annotation, shareInfo.Link?.ResourceRef ?? annotation.Id, annotation.Title, shareInfo.Id);
+            ShareModel share = SharingExtentions.CreateShareModel(LinkType.Annotation, shareInfo.Link?.ResourceRef ?? annotation.Id, annotation.Title, shareInfo.Id);
             return await Task.FromResult(_shareProvider.Share(share));
         }
-
+        
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitiateAnnotationsSync()
         {
@@ -230,10 +266,8 @@ namespace Wellevia.ClientApp.Core.Services.Commands
                     InstrumentAnnotationModel, ISyncApi<InstrumentAnnotationModel>>>();
 
                 // Page annotations are synced before instrument annotations.
-                await pageSyncService.PushAsync();
-                await pageSyncService.PullAsync();
-                await annotationSyncService.PushAsync();
-                await annotationSyncService.PullAsync();
+                await pageSyncService.Sync(true);
+                await annotationSyncService.Sync(true);
             });
         }
     }
