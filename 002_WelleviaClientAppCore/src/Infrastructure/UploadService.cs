@@ -272,33 +272,90 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 		}
 
 		/// <summary>
-		/// Refers a user file into the signed-in user's uploads (the platform hands back the
-		/// reference the user already has) and saves a library item for it. A conflict becomes an
-		/// error result; every other platform error is rethrown.
+		/// Looks the signed-in user's reference to the file up on the platform first; a NotFound
+		/// response switches to referring the file into the user's uploads.
 		/// </summary>
 		public async Task<UploadReferenceResult> Refer(UserFileReferenceModel referenceModel)
 		{
+			Task<UserFileRefModel> existingFileRefTask = null;
 			try
 			{
-				_log.Trace($"Started referring user file: {referenceModel.UserFileId}");
+				// The lookup and the refer call below both go by the user file's id.
+				var tmpUri = referenceModel.UserFileId;
+				
+				_log.Trace($"Started getting user file refs by Filepath: {tmpUri}");
 
-				var result = await _uploadPlatform.Invoke(api => api.Refer(referenceModel));
+				existingFileRefTask = SearchReferenced(tmpUri);
+				var existingRef = await existingFileRefTask;
+				
+				_log.Trace($"Finished getting user file refs. Result => {existingRef}");
 
-				_log.Trace($"Finished referring user file. Result => {result?.Id}");
-
-				// NOTE: Output Model might be null
-				if (result == null)
+				// A missing library item means the reference is referred again and a library item
+				// saved for it before the file details are fetched.
+				if (await _kdaStoreItemService.GetItem(existingRef.Id) == null)
 				{
-					return UploadReferenceResult.NotProcessed;
+					var result =
+						await _uploadPlatform.Invoke(api => api.Refer(referenceModel));
+					await CreateDeepLinkDto(result, referenceModel.Title);
+				}
+				else
+				{
+					await _kdaStoreItemService.GetItem(existingRef.Id);
 				}
 
-				await CreateDeepLinkDto(result, referenceModel.Title);
-				return new UploadReferenceResult(result);
+				var referenceFileDetails = await GetUploadInfo(existingRef.Id);
+
+				// Without reference details the existing reference is still returned, but the
+				// upload queue is not started.
+				if (referenceFileDetails == null)
+				{
+					_log.Trace($"Failed to fetch existing ref details for file {referenceModel.Title}");
+					return new UploadReferenceResult(existingRef);
+				}
+
+				_scoreUpload.StartUploadingQueuedTask(_userProfileManager.Profile?.UserId);
+				return new UploadReferenceResult(existingRef);
 			}
-			catch (PlatformInvokeException platformInvokeException) when (platformInvokeException.StatusCode == System.Net.HttpStatusCode.Conflict)
+			catch (PlatformInvokeException apiException)
 			{
-				_log.Warn($"The user file {referenceModel.UserFileId} could not be referred. {platformInvokeException.ToString()}");
-				return UploadReferenceResult.UnknownError;
+				if (apiException.StatusCode == System.Net.HttpStatusCode.NotFound)
+				{
+					try
+					{
+						var result = new UploadReferenceResult(await _uploadPlatform.Invoke(api => api.Refer(referenceModel)));
+
+						// NOTE: Output Model might be null
+						var userFileRef = result.UserFileRef;
+						if (userFileRef != null)
+						{
+							await CreateDeepLinkDto(userFileRef, referenceModel.Title);
+						}
+
+						if (userFileRef != null)
+						{
+							_scoreUpload.StartUploadingQueuedTask(_userProfileManager.Profile?.UserId);
+						}
+
+						return result;
+					}
+					catch (PlatformInvokeException platformInvokeException)
+					{
+						// A conflict, where the file can't be referred, becomes an error result;
+						// every other platform error is rethrown.
+						if (platformInvokeException.StatusCode == System.Net.HttpStatusCode.Conflict)
+						{
+							return UploadReferenceResult.UnknownError;
+						}
+						else
+						{
+							throw;
+						}
+					}
+				}
+				else
+				{
+					throw;
+				}
 			}
 		}
 
@@ -324,29 +381,16 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 		}
 
 		/// <summary>
-		/// Looks the user file up among the signed-in user's references first and refers it only
-		/// when none is found; the given owner is stamped on the result. Null on any error code.
+		/// Registers an existing platform file for the active user and stamps the given owner on
+		/// the result; returns null on any error code.
 		/// </summary>
 		public async Task<UserFileRefModel> GetOrReferUserFile(string ownerUserRef, string userFileId)
 		{
-			try
-			{
-				var existingRef = await SearchReferenced(userFileId);
-				if (existingRef != null)
-				{
-					existingRef.OwnerUserRef = ownerUserRef;
-					return existingRef;
-				}
-			}
-			catch (PlatformInvokeException platformInvokeException) when (platformInvokeException.StatusCode == System.Net.HttpStatusCode.NotFound)
-			{
-				_log.Trace($"No reference to user file {userFileId} yet");
-			}
-
+			var userFileRef = new UserFileRefModel { UserFileId = userFileId, OwnerUserRef = ownerUserRef };
 			var uploadReferenceResult = await Refer(new UserFileReferenceModel
 			{
-				UserFileId = userFileId,
-				OwnerUserRef = ownerUserRef
+				UserFileId = userFileRef.UserFileId,
+				OwnerUserRef = userFileRef.OwnerUserRef
 			});
 
 			if (uploadReferenceResult.UserFileRef != null)
@@ -356,46 +400,58 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 			}
 
 			var code = uploadReferenceResult.Error;
-			switch (code)
+			if (uploadReferenceResult.Error != UploadReferenceResult.ErrorCode.NoError)
 			{
-				// Only the refused reference gets a dialog; other error codes return null
-				// silently.
-				case UploadReferenceResult.ErrorCode.Unknown:
+				switch (code)
+				{
+					// Only the refused reference gets a dialog; other error codes return null
+					// silently.
+					case UploadReferenceResult.ErrorCode.Unknown:
 
-					_log.Warn($"Failed to save file {userFileId}. It already exists.");
-					const string title = "App.Upload.FileExistsAlertTitle";
-					const string message = "App.Upload.FileExistsAlertMessage";
-					await _dialogService.ShowAsync(message, title, "Global.Cancel");
+						_log.Warn($"Failed to save file {userFileRef.UserFileId}. It already exists.");
+						const string title = "App.Upload.FileExistsAlertTitle";
+						const string message = "App.Upload.FileExistsAlertMessage";
+						await _dialogService.ShowAsync(message, title, "Global.Cancel");
 
-					return null;
+						return null;
+				}
 			}
 			return null;
 		}
 
 		/// <summary>
-		/// Refreshes the stored library item of an upload from the platform's record of the file
-		/// and returns that record, or null when the platform has none; no create-on-NotFound
-		/// fallback.
+		/// Same flow as the lookup branch of Refer but keyed by a stored library item's file
+		/// reference, with no create-on-NotFound fallback.
 		/// </summary>
 		public async Task<UserFileRefModel> UpdateLocalUploadState(string storeItemId)
 		{
 			var storeItem = await _kdaStoreItemService.GetItem(storeItemId);
+			Task<UserFileRefModel> existingFileRefTask = null;
 
 			try
 			{
-				var existingRef = await GetUploadInfo(storeItem.UserFileRefId ?? storeItem.Id);
-				if (existingRef == null)
+				existingFileRefTask = GetUploadInfo(storeItem.UserFileRefId ?? storeItem.Id);
+				var existingRef = await existingFileRefTask;
+
+				if (storeItem.UserFileRefId == null)
 				{
-					_log.Trace($"Failed to fetch existing ref details for file {storeItem.Title}");
-					return null;
+					var result = await _uploadPlatform.Invoke(api => api.Refer(new UserFileReferenceModel { UserFileId = existingRef.UserFileId }));
+					await CreateDeepLinkDto(result, storeItem.Title);
+				}
+				else
+				{
+					await _kdaStoreItemService.GetItem(existingRef.Id);
 				}
 
-				storeItem.Title = existingRef.Title ?? storeItem.Title;
-				storeItem.Artist = existingRef.Artist;
-				storeItem.Instrumentation = existingRef.Instrument;
-				storeItem.Cover = existingRef.CoverImage?.Url ?? storeItem.Cover;
-				storeItem.UpdatedAt = DateTime.UtcNow;
-				await _kdaStoreItemService.Update(storeItem);
+				var referenceFileDetails = await GetUploadInfo(existingRef.Id);
+
+				if (referenceFileDetails == null)
+				{
+					_log.Trace($"Failed to fetch existing ref details for file {storeItem.Title}");
+					return existingRef;
+				}
+
+				_scoreUpload.StartUploadingQueuedTask(_userProfileManager.Profile?.UserId);
 				return existingRef;
 			}
 			catch (PlatformInvokeException)
