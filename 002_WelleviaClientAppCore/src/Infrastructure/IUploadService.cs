@@ -16,6 +16,13 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         Task<int> UploadPieceOfMusic(Action<UserFileRefModel> onApiFileCreated, Action<string> onFileUploadQueued);
 
         /// <summary>
+        /// Uploads one picked document from its content, named after the file; the summary dialog
+        /// and the removal of the picked copy in the folder follow when asked for.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<UserFileRefModel> UploadDocument(string fileName, string folder, byte[] content, bool showSummary, bool deletePickedFile);
+
+        /// <summary>
         /// The Refer and Search methods resolve a user file to a reference, and GetOrReferUserFile
         /// looks one up first and creates it only if it is not found.
         /// </summary>

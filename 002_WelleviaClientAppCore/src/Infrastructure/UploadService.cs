@@ -9,6 +9,7 @@ using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
@@ -255,6 +256,40 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 				}
 				return null;
 			}
+		}
+
+		/// <summary>
+		/// Goes through the same upload as a picked file; a document the platform did not take
+		/// is an invalid upload.
+		/// </summary>
+		public async Task<UserFileRefModel> UploadDocument(string fileName, string folder, byte[] content, bool showSummary, bool deletePickedFile)
+		{
+			UserFileRefModel fileReference;
+			using (var stream = new MemoryStream(content))
+			{
+				fileReference = await PerformUpload(new PickedFileModel { FileName = fileName, FileStream = stream });
+			}
+
+			if (deletePickedFile)
+			{
+				_fileStorage.Delete(Path.Combine(folder ?? string.Empty, fileName));
+			}
+
+			if (fileReference == null)
+			{
+				throw new InvalidUploadException("App.UploadScoresOrStudyMaterials.ProgressTitle", AppResource.UploadProgressFailed);
+			}
+
+			if (showSummary)
+			{
+				await _dialogService.ShowAsync(
+					"App.AddElementsPopup.UploadSingleFileAccessMessageWithName",
+					"App.AddElementsPopup.UploadScoresStudyMaterial",
+					"Global.Okay"
+				);
+			}
+
+			return fileReference;
 		}
 
 		public Task<UserFileRefModel> GetUploadInfo(string userFileRefId)

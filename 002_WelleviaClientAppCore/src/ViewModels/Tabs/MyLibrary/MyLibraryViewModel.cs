@@ -546,19 +546,74 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams());
         }
 
-        private async Task OnCreateNewUpload()
+        private Task OnCreateNewUpload()
         {
             try
             {
-                // The upload service lets the user pick the files and queues their upload; a
-                // cancelled choice does nothing.
-                var uploadedCount = await _uploadService.UploadPieceOfMusic(null, null);
-                if (uploadedCount > 0)
-                    await ReloadStripWhenNeeded(LibraryStripMode.Uploads);
+                // Arguments are the maximum pixel dimension (1024) and the JPEG quality percent
+                // (80). The empty callback means a cancelled choice does nothing.
+                _pictureChooserTask.ChoosePictureFromLibrary(1024, 80, OnDocumentUpload, () => { });
             }
             catch (Exception e)
             {
                 _log.ErrorException($"OnCreateNewUpload {e.Message}", e);
+            }
+
+            return Task.CompletedTask;
+        }
+
+        private async void OnDocumentUpload(Stream s)
+        {
+            if (s == null)
+                return;
+
+            // The loading indicator is disposed when the method exits, on success, on early return
+            // and on error alike.
+            using var _ = await _dialogService.ShowLoadingIndicator();
+
+            try
+            {
+                // Only a FileStream exposes a path name. Any other stream type ends in the return
+                // below without uploading.
+                var foo    = s as FileStream;
+                // The last path segment is the file name and the remainder is the folder. For
+                // example, "/data/x/score.pdf" gives the file "score.pdf" and the folder
+                // "/data/x/".
+                var file   = foo?.Name?.Split('/');
+                var folder = foo?.Name?.Replace(file?[file.Length - 1], "");
+
+                if (foo == null || string.IsNullOrWhiteSpace(foo.Name))
+                    return;
+
+                using (var memoryStream = new MemoryStream())
+                {
+                    // The whole document is buffered in memory, because the upload takes a byte
+                    // array.
+                    await s.CopyToAsync(memoryStream);
+                    await _uploadService.UploadDocument(file.Last(),
+                                                        folder,
+                                                        memoryStream.ToArray(),
+                                                        true,
+                                                        false);
+                }
+                await _mvxNavigationService.Navigate<MyLibraryViewModel, NavLink>(new NavLink(null, LinkType.User)
+                {
+                    Title = AppResource.MyLibrary
+                });
+            }
+            catch (InvalidUploadException ex)
+            {
+                // Upload rejections are logged at Info level and shown with the exception's own
+                // title. Other failures get the generic error title.
+                _log.Info($"{nameof(OnCreateNewUpload)} {ex.Title} - {ex.Message}", ex);
+
+                await _dialogService.ShowAsync(ex.Message, ex.Title, AppResource.Ok);
+            }
+            catch (Exception e)
+            {
+                _log.ErrorException($"{nameof(OnCreateNewUpload)} {e.Message}", e);
+
+                await _dialogService.ShowAsync(e.Message, AppResource.Error, AppResource.Ok);
             }
         }
 
