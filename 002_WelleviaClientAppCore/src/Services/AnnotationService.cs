@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Logging;
+using MvvmCross.Plugin.Messenger;
+using Wellevia.ClientApp.Core.Messages;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -21,15 +23,18 @@ namespace Wellevia.ClientApp.Core.Services
         private readonly IMvxLog _log;
         private readonly IInstrumentAnnotationDataStore _instrumentAnnotationStore;
         private readonly IInstrumentPageAnnotationDataStore _instrumentPageAnnotationStore;
+        private readonly IMvxMessenger _messenger;
 
         public AnnotationService(
             IMvxLog log,
             IInstrumentAnnotationDataStore instrumentAnnotationStore,
-            IInstrumentPageAnnotationDataStore instrumentPageAnnotationStore)
+            IInstrumentPageAnnotationDataStore instrumentPageAnnotationStore,
+            IMvxMessenger messenger)
         {
             _log = log;
             _instrumentAnnotationStore = instrumentAnnotationStore;
             _instrumentPageAnnotationStore = instrumentPageAnnotationStore;
+            _messenger = messenger;
         }
 
         public async Task<IList<AnnotationModel>> GetAnnotations()
@@ -136,9 +141,10 @@ namespace Wellevia.ClientApp.Core.Services
             return GetAnnotationAsync(resourceRef);
         }
 
-        public Task UpdateInstrumentAnnotation(InstrumentAnnotationDto annotation)
+        public async Task UpdateInstrumentAnnotation(InstrumentAnnotationDto annotation)
         {
-            return _instrumentAnnotationStore.AddOrUpdateItemAsync(annotation);
+            await _instrumentAnnotationStore.AddOrUpdateItemAsync(annotation);
+            _messenger.Publish(new AnnotationsChangedMessage(this));
         }
 
         public async Task<string> GetAnnotationNameAsync(string resourceRef, string layerId)
@@ -188,6 +194,7 @@ namespace Wellevia.ClientApp.Core.Services
             layer.IsProvisional = false;
 
             await _instrumentAnnotationStore.AddOrUpdateItemAsync(toSave);
+            _messenger.Publish(new AnnotationsChangedMessage(this));
 
             return layer;
         }
@@ -217,6 +224,7 @@ namespace Wellevia.ClientApp.Core.Services
             annotation.Layers.Remove(layer);
 
             await _instrumentAnnotationStore.AddOrUpdateItemAsync(annotation);
+            _messenger.Publish(new AnnotationsChangedMessage(this));
         }
 
         public async Task<bool> DeleteLayer(string resourceRef, string layerId)

@@ -77,6 +77,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			RibbonModel = ribbonViewModel;
 			_annotationsAggregator = new LibraryDataAggregator<AnnotationInfoViewModel>(FetchItemsPage);
 
+			// Subscribed once for the whole life of the view model and never disposed here, so
+			// reloads also run while the view is hidden.
+			_annotationsRefreshToken = _messenger.Subscribe<AnnotationsChangedMessage>(HandleAnnotationsChanged);
+
 			ViewOptions = new PageViewModel();
 			_title = Localization.Default.GetText("Annotations");
 		}
@@ -195,6 +199,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		}
 
 		public string NoItemsLabel => Localization.Default.GetText("MyLibrary_Annotations_NoItemsLabel");
+
+		/// <summary>
+		/// async void because the messenger needs a void handler; an exception thrown here is not
+		/// returned to the sender.
+		/// </summary>
+		private async void HandleAnnotationsChanged(AnnotationsChangedMessage obj)
+		{
+			await _annotationsAggregator.ReloadCurrentPageAsync(CancellationToken.None);
+		}
 
 		public SortMenuViewModel SortViewModel { get; }
 		private async Task ExecuteOpenSortMenu(object sender)
