@@ -84,7 +84,7 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         public async Task AddToUploadQueue(string documentId, string filename)
         {
-            var uploadItem = await _dataStore.GetSingleItemAsync(documentId) ?? new UploadItemDto { DocumentId = documentId };
+            var uploadItem = await _dataStore.GetSingleItemAsync(documentId) ?? new UploadItemDto { Id = documentId, DocumentId = documentId };
             uploadItem.DocumentFilename = filename;
             uploadItem.IsUploaded = false;
             await _dataStore.AddOrUpdateItemAsync(uploadItem);
