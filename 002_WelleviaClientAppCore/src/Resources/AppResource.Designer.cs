@@ -733,6 +733,18 @@ namespace Wellevia.ClientApp.Core.Resources {
             }
         }
         
+        public static string DownloadRequired_SingleInstrumentPrompt {
+            get {
+                return ResourceManager.GetString("DownloadRequired_SingleInstrumentPrompt", resourceCulture);
+            }
+        }
+        
+        public static string DownloadNow {
+            get {
+                return ResourceManager.GetString("DownloadNow", resourceCulture);
+            }
+        }
+        
         public static string DownloadedItems {
             get {
                 return ResourceManager.GetString("DownloadedItems", resourceCulture);

@@ -83,10 +83,9 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         public async Task<bool> OpenAnnotation(AnnotationShareInfo annotationShare)
         {
-            var scoreViewerModeManager = _scoreAccessLimitationService;
             // The access check only runs in preview mode, where the subscription limits the
             // scores; in other modes the share opens without it.
-            if (scoreViewerModeManager.CheckIfSubscriptionIsLimited())
+            if (_scoreAccessLimitationService.CheckIfSubscriptionIsLimited())
             {
                 if (!await _scoreAccessLimitationService.CanAccessScore(LinkType.Annotation, annotationShare.InstrumentId))
                 {
@@ -215,15 +214,11 @@ namespace Wellevia.ClientApp.Core.Services
                 return false;
             }
 
-            var result3 = uploadReference;
-            if (result3.UserFileRef != null)
-            {
-                var score = result3.UserFileRef;
-                var uploadNavLink = new UploadNavLink(score.Id, score.Title ?? uploadShare.Title, score.CoverImage?.Url,
-                    score.Artist ?? uploadShare.Artist, score.Instrument ?? uploadShare.Instrumentation, score.Id, null);
+            var score = uploadReference.UserFileRef;
+            var uploadNavLink = new UploadNavLink(score.Id, score.Title ?? uploadShare.Title, score.CoverImage?.Url,
+                score.Artist ?? uploadShare.Artist, score.Instrument ?? uploadShare.Instrumentation, score.Id, null);
 
-                await _navigationService.Navigate<FormsScoreViewerViewModel, NavLink>(uploadNavLink);
-            }
+            await _navigationService.Navigate<FormsScoreViewerViewModel, NavLink>(uploadNavLink);
 
 
             return true;
@@ -242,9 +237,9 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         private async Task<bool?> PromptDownloadIsAvailable(KdaSettings settings)
         {
-            var msg = AppResource.DownloadContinueWarning;
+            var msg = AppResource.DownloadRequired_SingleInstrumentPrompt;
 
-            var result = await _dialogService.ShowAsync(msg, null, AppResource.Ok, AppResource.Cancel);
+            var result = await _dialogService.ShowAsync(msg, null, AppResource.DownloadNow, AppResource.Cancel);
 
             return result;
         }
