@@ -421,11 +421,10 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 		/// </summary>
 		public async Task<UserFileRefModel> GetOrReferUserFile(string ownerUserRef, string userFileId)
 		{
-			var userFileRef = new UserFileRefModel { UserFileId = userFileId, OwnerUserRef = ownerUserRef };
 			var uploadReferenceResult = await Refer(new UserFileReferenceModel
 			{
-				UserFileId = userFileRef.UserFileId,
-				OwnerUserRef = userFileRef.OwnerUserRef
+				UserFileId = userFileId,
+				OwnerUserRef = ownerUserRef
 			});
 
 			if (uploadReferenceResult.UserFileRef != null)
@@ -443,7 +442,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 					// silently.
 					case UploadReferenceResult.ErrorCode.Unknown:
 
-						_log.Warn($"Failed to save file {userFileRef.UserFileId}. It already exists.");
+						_log.Warn($"Failed to save file {userFileId}. It already exists.");
 						const string title = "App.Upload.FileExistsAlertTitle";
 						const string message = "App.Upload.FileExistsAlertMessage";
 						await _dialogService.ShowAsync(message, title, "Global.Cancel");
