@@ -50,5 +50,16 @@ namespace Wellevia.ClientApp.Core.Models
         public string ConfirmPasswordValidationMessage { set; get; }
 
         #endregion
+
+        /// <summary>
+        /// The sign-up details typed in during onboarding; null while no e-mail address is given,
+        /// as after a social sign-in.
+        /// </summary>
+        public SignupInfo GetSignupInfo()
+        {
+            return string.IsNullOrWhiteSpace(Email)
+                ? null
+                : new SignupInfo { Email = Email.Trim(), FirstName = Name, Password = Password, Mode = AuthenticationProvider };
+        }
     }
 }

@@ -26,6 +26,14 @@ namespace Wellevia.ClientApp.Core.Security
         }
 
         /// <summary>
+        /// A result from a call that reports whether it failed; a failed one carries no errors.
+        /// </summary>
+        public OperationResult(bool hasFailed)
+        {
+            IsSuccessful = !hasFailed;
+        }
+
+        /// <summary>
         /// A failed result that carries the code the server gave for the failure.
         /// </summary>
         public OperationResult(int failureCode)

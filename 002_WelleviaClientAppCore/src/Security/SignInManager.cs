@@ -1,16 +1,15 @@
 using System;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Security
@@ -36,91 +35,100 @@ namespace Wellevia.ClientApp.Core.Security
         }
 
         /// <summary>
-        /// Signs in with a token a provider issued (an app link or the magic link mail); failure
-        /// shows an alert and stops.
+        /// Signs in with a token a provider issued, then opens the stored link or the discover
+        /// screen; cancel or failure shows an alert and stops.
         /// </summary>
         public async Task LoginWithAuthToken(string authToken, string provider)
         {
-            await _dialogService.ShowSpinner();
-            OperationResult result;
-            try
-            {
-                result = await _userService.LoginWithAuthToken(authToken, provider, _shouldHookSubscriptionToAccount, CancellationToken.None);
-            }
-            finally
-            {
-                await _dialogService.HideSpinner();
-            }
-
-            if (result.IsCanceled)
-            {
-                return;
-            }
-
-            if (!result.IsSuccessful)
-            {
-                await _dialogService.ShowError(result.Errors?.FirstOrDefault() ?? AppResource.CreateAccountSomethingWentWrong);
-                return;
-            }
-
-            await NavigateAfterAuthentication();
-        }
-
-        /// <summary>
-        /// Creates the account through the provider, then opens the app like after a sign-in.
-        /// </summary>
-        public async Task SocialSignup(AuthenticationMode authenticationMode, bool shouldHookSubscriptionToAccount)
-        {
-            _shouldHookSubscriptionToAccount = shouldHookSubscriptionToAccount;
-
-            await _dialogService.ShowSpinner();
-            OperationResult result;
-            try
-            {
-                result = await _userService.SignupWithExternalProvider(new OnboardingModel { AuthenticationProvider = authenticationMode },
-                    shouldHookSubscriptionToAccount, CancellationToken.None);
-            }
-            finally
-            {
-                await _dialogService.HideSpinner();
-            }
-
+            var shouldHookSubscriptionToAccount = false;
+            var loader = await _mvxNavigationService.NavigateToLoadingPopup();
+            loader.Title = AppResource.Processing;
+            var result = await ValidateProviderTokenAndRegister(authToken, provider);
+            await _mvxNavigationService.Close(loader);
             if (result.IsSuccessful)
             {
-                await NavigateAfterAuthentication();
+                // The sign-in opens the screen of the stored link, or the discover screen.
+                await _mvxNavigationService.Navigate<MainViewModel, NavLink>(_postAuthNavLink);
             }
-            else if (!result.IsCanceled)
+            else if (result.IsCanceled)
             {
-                await _dialogService.ShowError(result.Errors?.FirstOrDefault() ?? AppResource.CreateAccountSomethingWentWrong);
+                await _dialogService.ShowError(AppResource.Cancel);
+                return;
+            }
+            else
+            {
+                await _dialogService.ShowError(AppResource.CreateAccountSomethingWentWrong);
+                return;
             }
         }
 
-        /// <summary>
-        /// E-mail sign-in has its own screen; every other mode signs in through its provider.
-        /// </summary>
-        public async Task LoginWith(AuthenticationMode mode, bool shouldHookSubscriptionToAccount)
+        private async Task<OperationResult> ValidateProviderTokenAndRegister(string authToken, string provider)
         {
-            _shouldHookSubscriptionToAccount = shouldHookSubscriptionToAccount;
-
-            if (mode == AuthenticationMode.Custom)
+            var signupResult = await _userService.LoginWithAuthToken(authToken, provider, false);
+            var shouldHookSubscriptionToAccount = false;
+            // An "exists" error means the account is already there, so it is marked for
+            // subscription hook-up; any errors are still returned to the caller.
+            if (signupResult.Errors != null && signupResult.Errors.Count > 0)
             {
-                await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams
+                if (signupResult.Errors.Contains("exists"))
                 {
-                    Flags = LoginFlags.CanNavigateBack | (shouldHookSubscriptionToAccount ? LoginFlags.HookSubscriptionToAccount : 0),
-                    PostAuthNavLink = _postAuthNavLink
-                });
-                return;
+                    shouldHookSubscriptionToAccount = true;
+                }
             }
 
+            // Saved on every call, so a later sign-in overwrites the earlier flag.
+            _shouldHookSubscriptionToAccount = shouldHookSubscriptionToAccount;
+            return signupResult;
+        }
+
+        public async Task SocialSignup(AuthenticationMode authenticationMode, bool shouldHookSubscriptionToAccount)
+        {
+            var result = await PerformLogin(authenticationMode, shouldHookSubscriptionToAccount);
+            if (result.IsSuccessful)
+            {
+                await _mvxNavigationService.Navigate<MainViewModel>();
+            }
+        }
+
+        public async Task LoginWith(AuthenticationMode mode, bool shouldHookSubscriptionToAccount)
+        {
             var result = await PerformLogin(mode, shouldHookSubscriptionToAccount);
             if (result.IsSuccessful)
             {
-                await NavigateAfterAuthentication();
+                if (_postAuthNavLink != null)
+                {
+                    var navToTrigger = _postAuthNavLink;
+                    _postAuthNavLink = null;
+                    await _mvxNavigationService.NavigateToLink(navToTrigger);
+                }
+                else
+                {
+                    await _mvxNavigationService.Navigate<MainViewModel>();
+                }
             }
-            else if (!result.IsCanceled)
+        }
+
+        private async Task<OperationResult> PerformLogin(AuthenticationMode authenticationMode, bool shouldHookSubscriptionToAccount)
+        {
+            var loadingPopupViewModel = new LoadingPopupViewModel(null);
+            // The popup task is not awaited here; it is awaited after the cancel so the popup has
+            // closed before returning.
+            var loadingTask = _mvxNavigationService.Navigate(loadingPopupViewModel);
+            
+            // _loginCancellation is only set while an automatic profile signs in, so the token here
+            // is None unless that sign-in is running.
+            var result = await _userService.LoginWithExternalProvider(authenticationMode, shouldHookSubscriptionToAccount, _loginCancellation?.Token ?? CancellationToken.None);
+            if (result.IsSuccessful)
             {
-                await _dialogService.ShowError(result.Errors?.FirstOrDefault() ?? AppResource.SomethingWentWrong);
+                await _mvxNavigationService.Close(loadingPopupViewModel);
+                await loadingTask;
             }
+            else
+            {
+                await _mvxNavigationService.Close(loadingPopupViewModel);
+                await loadingTask;
+            }
+            return result;
         }
 
         /// <summary>
@@ -133,33 +141,6 @@ namespace Wellevia.ClientApp.Core.Security
             _loginCancellation = null;
 
             return result.IsSuccessful;
-        }
-
-        /// <summary>
-        /// The stored link is opened once; without one the discover screen is shown.
-        /// </summary>
-        private async Task NavigateAfterAuthentication()
-        {
-            var navToTrigger = _postAuthNavLink;
-            _postAuthNavLink = null;
-            await _mvxNavigationService.Navigate<MainViewModel, NavLink>(navToTrigger);
-        }
-
-        private async Task<OperationResult> PerformLogin(AuthenticationMode authenticationMode, bool shouldHookSubscriptionToAccount)
-        {
-            // The spinner stays up until the sign-in has finished.
-            await _dialogService.ShowSpinner();
-
-            _loginCancellation = new CancellationTokenSource();
-            try
-            {
-                return await _userService.LoginWithExternalProvider(authenticationMode, shouldHookSubscriptionToAccount, _loginCancellation.Token);
-            }
-            finally
-            {
-                _loginCancellation = null;
-                await _dialogService.HideSpinner();
-            }
         }
 
         private readonly IDialogService _dialogService;

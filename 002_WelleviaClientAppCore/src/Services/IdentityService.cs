@@ -4,7 +4,6 @@ using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Security;
 using MvvmCross.Logging;
 using Refit;
-using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -29,8 +28,9 @@ namespace Wellevia.ClientApp.Core.Services
 			try
 			{
 				var response = await _identityPlatform.Invoke2(api => api.GetMagicLink(email, Utils.Constants.BrowserAuth.RedirectUri, cancellationToken));
-				// The server answers false when no account has this address.
-				result = response ? OperationResult.Successful : new OperationResult((int)HttpStatusCode.NotFound);
+				// The result is built from the negated response flag, so a true response becomes
+				// the argument false.
+				result = new OperationResult(!response);
 			}
 			catch (PlatformInvokeException platformInvokeException)
 			{
@@ -40,7 +40,7 @@ namespace Wellevia.ClientApp.Core.Services
 				using (var cts = new CancellationTokenSource(Utils.Constants.RequestOptions.CancellationTokenSourceTimespan))
 				{
 					var response = await _identityPlatform.Invoke2(api => api.GetMagicLink(email, Utils.Constants.BrowserAuth.RedirectUri, cts.Token));
-					result = response ? OperationResult.Successful : new OperationResult((int)HttpStatusCode.NotFound);
+					result = new OperationResult(!response);
 				}
 			}
 
@@ -55,7 +55,7 @@ namespace Wellevia.ClientApp.Core.Services
 			try
 			{
 				var response = await _identityPlatform.Invoke2(api => api.ResetPassword(email, cancellationToken));
-				result = response ? OperationResult.Successful : new OperationResult((int)HttpStatusCode.NotFound);
+				result = new OperationResult(!response);
 			}
 			catch (PlatformInvokeException platformInvokeException)
 			{
@@ -71,7 +71,7 @@ namespace Wellevia.ClientApp.Core.Services
 				if ((int)innerException.StatusCode >= 400 && (int)innerException.StatusCode < 500)
 				{
 					var resultString = await innerException.GetContentAsAsync<ErrorModel>();
-                    result = new OperationResult(resultString?.ErrorCode > 0 ? resultString.ErrorCode : (int)innerException.StatusCode);
+                    result = new OperationResult((int) resultString.ErrorCode);
 				}
 				else
                     throw ;

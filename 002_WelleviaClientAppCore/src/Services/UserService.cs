@@ -1,14 +1,15 @@
 using System;
 using MvvmCross;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
-using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Collections.Generic;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services.Billing;
+using Wellevia.ClientApp.Core.Services.Analytics;
 using Wellevia.ClientApp.Core.Services.UserProfile;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Exceptions;
@@ -17,6 +18,7 @@ using Wellevia.Platform.Contracts.Identity;
 using Wellevia.Shared;
 using MvvmCross.Base;
 using System.Runtime.CompilerServices;
+using Wellevia.ClientApp.Core.Constants;
 
 namespace Wellevia.ClientApp.Core.Services
 {
@@ -80,9 +82,39 @@ namespace Wellevia.ClientApp.Core.Services
         /// <param name="cancellationToken">token to cancel request</param>
         public async Task<OperationResult> LoginWithEmail(string email, string password, bool shouldHookSubscriptionToAccount, CancellationToken cancellationToken)
         {
-            var result = await _authenticationHandler.LoginWithCredentials(email, password, IsSafeToTransferReceipt, cancellationToken);
+            OperationResult result;
 
-            return await CompleteLoginAsync(result, shouldHookSubscriptionToAccount, cancellationToken);
+            result = OperationResult.Successful;
+
+            if (result.IsSuccessful)
+            {
+                result = await _authenticationHandler.LoginWithCredentials(email, password, IsSafeToTransferReceipt, cancellationToken);
+
+                if(result.IsSuccessful)
+                {
+                    AnalyticsHelper.TrackLogin(AuthenticationMode.Custom);
+
+                    if ((await _tokenStorage.Get())?.Claims.IsAutoProfile == false) // just update data if server mode
+                    {
+                        try
+                        {
+                            await RegisterProfileAsync(cancellationToken);
+                        }
+                        catch (Exception e)
+                        {
+                            _log.Trace(e, "Trying to register profile. This should mean that user has anonymous / timlimited");
+                            result = new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
+                        }
+                        
+                    }
+                    else
+                    {
+                        result = new OperationResult<LoginContext>(new List<string> { AppResource.EmailAlreadyRegistered });
+                    }
+                }
+            }
+
+            return result;
         }
 
         /// <summary>
@@ -92,13 +124,218 @@ namespace Wellevia.ClientApp.Core.Services
         /// <param name="shouldHookSubscriptionToAccount">Restore purchase on app store and connect it to server</param>
         /// <param name="cancellationToken">token to cancel request</param>
         public async Task<OperationResult> LoginWithExternalProvider(
-            AuthenticationMode authenticationMode,
+            AuthenticationMode authenticationMode = AuthenticationMode.Custom,
             bool shouldHookSubscriptionToAccount = false,
             CancellationToken cancellationToken = new CancellationToken())
         {
             var result = await _authenticationHandler.SocialLogin(authenticationMode, IsSafeToTransferReceipt, cancellationToken);
 
-            return await CompleteLoginAsync(result, shouldHookSubscriptionToAccount, cancellationToken);
+            if (result.IsSuccessful)
+            {
+                AnalyticsHelper.TrackLogin(authenticationMode);
+
+                if (authenticationMode != AuthenticationMode.Receipt && shouldHookSubscriptionToAccount)
+                {
+                    var restoreReceipt = await RestoreSubscriptionWithInAppReceiptAsync();
+                    if (restoreReceipt.IsSuccessful)
+                    {
+                        return restoreReceipt;
+                    }
+
+                    await _dialogService.ShowAsync(restoreReceipt.Errors?[0], AppResource.Error, AppResource.Ok);
+                }
+
+                if ((await _tokenStorage.Get())?.Claims.IsAutoProfile == false)
+                {
+                    try
+                    {
+                        _userProfileManager.Profile.ProfileType = ProfileType.Regular;
+                    }
+                    catch (Exception e)
+                    {
+                        _log.Trace(e, "Trying to set IsTemp to false");
+                        result = new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
+                    }
+                }
+
+                // just update data if server mode
+                if ((await _tokenStorage.Get())?.Claims.IsAutoProfile == false)
+                {
+                    var registerResult = OperationResult.Successful;
+                    try
+                    {
+                        registerResult = await RegisterProfileAsync(cancellationToken);
+                    }
+                    catch (Exception e)
+                    {
+                        _log.Trace(e, "Trying to register profile.  This should mean that user has anonymous / timlimited");
+                        result = new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
+                    }
+                    // Note that this method may fail but login could have succeeded
+                    // case like email not verified or not found in server (unrecoupled import, continue without it)
+                    return registerResult;
+                }
+            }
+
+            return result;
+        }
+
+        public async Task<OperationResult> SignupWithExternalProvider(OnboardingModel onboardingModel, bool shouldHookSubscriptionToAccount,
+            CancellationToken cancellationToken)
+        {
+            var isTemp = _userProfileManager.Profile?.ProfileType == ProfileType.Temporary;
+#if WINDOWS || WIN32
+            if (isTemp) return OperationResult.Successful;
+#else
+            if (isTemp) return OperationResult.Successful;
+
+            if (!isTemp)
+            {
+                if (!Mvx.IoCProvider.CanResolve<INotificationService>())
+                    await Task.Delay(1000);
+                await Mvx.IoCProvider.Resolve<INotificationService>().Initialize();
+            }
+#endif
+
+            var result = OperationResult.Successful;
+
+            var signupInfo = onboardingModel.GetSignupInfo();
+
+            if (signupInfo != null)
+            {
+                var isLurker = string.IsNullOrEmpty(onboardingModel.Name);
+
+                var registerModel = new RegisterModel
+                {
+                    Email = signupInfo.Email,
+                    FirstName = isLurker ? signupInfo.FirstName : onboardingModel.Name,
+                    Password = signupInfo.Password ?? Guid.NewGuid().ToString("N")
+                };
+
+                if (await _identityApi.Invoke2(f => f.SignUp(Utils.Constants.ApiKeys.SignUpApiKey, registerModel, cancellationToken)) == false)
+                {
+                    return result;
+                }
+                
+                AnalyticsHelper.TrackLogin(onboardingModel.AuthenticationProvider, isSignup: true);
+
+                if (!shouldHookSubscriptionToAccount)
+                {
+                    return result;
+                }
+                
+                result = await LoginWithEmail(signupInfo.Email, signupInfo.Password, shouldHookSubscriptionToAccount,
+                        cancellationToken);
+            }
+ 
+            return result;
+        }
+
+        internal async Task<OperationResult> RestoreSubscriptionWithInAppReceiptAsync(bool isReceiptTransferIntended = false,
+            CancellationToken cancellationToken = default(CancellationToken))
+        {
+            bool isReceiptTransferredToAuthenticatedAccount = false;
+
+            // is it conversion path, where it is necessary to move the receipt to the server first, if it exists?
+            // if this check passes, then the current ui is waiting for confirmation and can't continue without it
+            if ((await _tokenStorage.Get())?.Claims.IsAutoProfile == false)
+            {
+                if (isReceiptTransferIntended)
+                {
+                    if (_receiptManager.Receipt != null)
+                    {
+                        if (_receiptManager.ReceiptIsUsedByOtherUser())
+                        {
+                            _log.Trace("Conversion problem: receipt was in another account, but is not of the same type");
+
+                            return new OperationResult<ReceiptModel>(new List<string> { AppResource.RestorePurchaseError });
+                        }
+
+                        _log.Trace("receipt is available, but what we have to do first is move it to the auth account");
+
+                        var transferReceiptResult =
+                            await _receiptManager.AssignReceiptToUser(cancellationToken);
+
+                        if (transferReceiptResult)
+                        {
+                            _log.Trace("success. now the last receipt should be still available to be retrieved properly");
+
+                            isReceiptTransferredToAuthenticatedAccount = true;
+                        }
+                        else
+                        {
+                            _log.Trace("something went wrong. this is not the right path, so the operation fails");
+
+                            return new OperationResult<ReceiptModel>(new List<string> { AppResource.RestorePurchaseError });
+                        }
+                    }
+                }
+            }
+
+            var restorePurchasesInAppResult = await _billingRestore.RestoreAsync(cancellationToken: cancellationToken);
+
+            if (restorePurchasesInAppResult.FetchResult == PurchaseFetchResult.Fetched &&
+                restorePurchasesInAppResult.AssignResult == AssignReceiptResult.NoError)
+            {
+                await _syncProcess.Restart();
+            }
+
+            return restorePurchasesInAppResult.AssignResult == AssignReceiptResult.NoError
+                ? OperationResult.Successful
+                : new OperationResult<ReceiptModel>(new List<string> { AppResource.RestorePurchaseError });
+        }
+
+        public async Task<OperationResult> LoginWithAuthToken(string authToken, string provider, bool shouldHookSubscriptionToAccount,
+            CancellationToken cancellationToken)
+        {
+            var result = await _authenticationHandler.SignInWithAuthToken(authToken, Enum.TryParse(provider, true, out AuthenticationMode mode) ? mode : AuthenticationMode.Custom, cancellationToken);
+
+            if (result.IsSuccessful)
+            {
+                AnalyticsHelper.TrackLogin(mode);
+
+                if (mode != AuthenticationMode.Receipt && shouldHookSubscriptionToAccount)
+                {
+                    var restoreReceipt = await RestoreSubscriptionWithInAppReceiptAsync();
+                    if (restoreReceipt.IsSuccessful)
+                    {
+                        return restoreReceipt;
+                    }
+                }
+
+                if ((await _tokenStorage.Get())?.Claims.IsAutoProfile == false)
+                {
+                    try
+                    {
+                        _userProfileManager.Profile.ProfileType = ProfileType.Regular;
+                    }
+                    catch (Exception e)
+                    {
+                        _log.Trace(e, "Trying to set IsTemp to false");
+                        result = new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
+                    }
+                }
+
+                // just update data if server mode
+                if ((await _tokenStorage.Get())?.Claims.IsAutoProfile == false)
+                {
+                    try
+                    {
+                        result = await RegisterProfileAsync(cancellationToken);
+                    }
+                    catch (Exception e)
+                    {
+                        _log.Trace(e, "Trying to register profile.");
+                        result = new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
+                    }
+
+                    // Note that this method may fail but login could have succeeded
+                    // case like email not verified or not found in server (unrecoupled import, continue without it)
+                    return result;
+                }
+            }
+
+            return result;
         }
 
         /// <summary>
@@ -115,7 +352,7 @@ namespace Wellevia.ClientApp.Core.Services
             }
 
             // Note that this method may fail but login could have succeeded
-            var registerResult = await RegisterProfileAsync(result.Model, cancellationToken);
+            var registerResult = await RegisterProfileAsync(cancellationToken);
             if (registerResult.IsSuccessful)
             {
                 // The receipt kept on this device is the one the server holds for the account.
@@ -155,142 +392,27 @@ namespace Wellevia.ClientApp.Core.Services
                 return new OperationResult<LoginContext>(new List<string> { e.Output?.ErrorText ?? e.Message });
             }
 
-            var result = await _authenticationHandler.LoginWithCredentials(registerModel.Email, registerModel.Password, IsSafeToTransferReceipt, cancellationToken);
-
-            if (!result.IsSuccessful)
-            {
-                return result;
-            }
-
-            return await RegisterProfileAsync(signupInfo, cancellationToken);
+            return await LoginWithEmail(registerModel.Email, registerModel.Password, false, cancellationToken);
         }
 
         /// <summary>
-        /// Signs in through the provider chosen during onboarding and registers the profile with
-        /// the name given there.
+        /// Loads the signed-in user's profile, creating it on the server first when there is none
+        /// (the server takes the names of the account), then opens the user's key.
         /// </summary>
-        public async Task<OperationResult> SignupWithExternalProvider(OnboardingModel onboardingModel, bool shouldHookSubscriptionToAccount,
-            CancellationToken cancellationToken)
+        private async Task<OperationResult> RegisterProfileAsync(CancellationToken cancellationToken)
         {
-            var result = await _authenticationHandler.SocialLogin(onboardingModel.AuthenticationProvider, IsSafeToTransferReceipt, cancellationToken);
+            var registered = await _userProfileApi.Invoke2(f => f.CheckIfUserProfileExists(), maskCancelled: false)
+                ? await _userProfileManager.RefreshLocal(cancellationToken)
+                : await _userProfileManager.RegisterProfile(new SignupInfo(), cancellationToken);
 
-            if (!result.IsSuccessful)
+            if (!registered)
             {
-                return result;
-            }
-
-            var names = (onboardingModel.Name ?? string.Empty).Trim().Split(new[] { ' ' }, 2);
-            var signupInfo = new SignupInfo
-            {
-                Email = onboardingModel.Email,
-                FirstName = names[0],
-                LastName = names.Length > 1 ? names[1] : null,
-                Mode = onboardingModel.AuthenticationProvider
-            };
-
-            var registerResult = await RegisterProfileAsync(signupInfo, cancellationToken);
-
-            if (registerResult.IsSuccessful && shouldHookSubscriptionToAccount)
-            {
-                await RestoreSubscriptionWithInAppReceiptAsync(cancellationToken);
-            }
-
-            return registerResult;
-        }
-
-        /// <summary>
-        /// The restore only counts when a receipt was found and assigned; after that the data is
-        /// synchronized again.
-        /// </summary>
-        internal async Task<OperationResult> RestoreSubscriptionWithInAppReceiptAsync(
-            CancellationToken cancellationToken = default(CancellationToken))
-        {
-            var restorePurchasesInAppResult = await _billingRestore.RestoreAsync(true, cancellationToken);
-
-            if (restorePurchasesInAppResult.FetchResult == PurchaseFetchResult.Fetched &&
-                restorePurchasesInAppResult.AssignResult == AssignReceiptResult.NoError)
-            {
-                await _receiptManager.UpdateLocalReceipt(cancellationToken);
-                await _syncProcess.Restart();
-
-                return OperationResult.Successful;
-            }
-
-            return new OperationResult<ReceiptModel>(new List<string> { AppResource.RestorePurchaseError });
-        }
-
-        public async Task<OperationResult> LoginWithAuthToken(string authToken, string provider, bool shouldHookSubscriptionToAccount,
-            CancellationToken cancellationToken = default)
-        {
-            // An unknown provider name signs in as the app's own accounts.
-            var authenticationMode = Enum.TryParse(provider, true, out AuthenticationMode mode) ? mode : AuthenticationMode.Custom;
-            var result = await _authenticationHandler.SignInWithAuthToken(authToken, authenticationMode, cancellationToken);
-
-            return await CompleteLoginAsync(result, shouldHookSubscriptionToAccount, cancellationToken);
-        }
-
-        /// <summary>
-        /// After a successful sign-in the profile is loaded (or registered) and, when asked, the
-        /// store subscription is attached to the account; a failed restore does not undo the
-        /// sign-in.
-        /// </summary>
-        private async Task<OperationResult> CompleteLoginAsync(OperationResult result, bool shouldHookSubscriptionToAccount, CancellationToken cancellationToken)
-        {
-            if (!result.IsSuccessful)
-            {
-                return result;
-            }
-
-            var loginContext = (result as OperationResult<LoginContext>)?.Model;
-            var signupInfo = new SignupInfo
-            {
-                Email = loginContext?.Email,
-                FirstName = loginContext?.FirstName,
-                LastName = loginContext?.LastName,
-                Mode = loginContext?.AuthenticationMode ?? AuthenticationMode.Custom
-            };
-
-            var registerResult = await RegisterProfileAsync(signupInfo, cancellationToken);
-            if (!registerResult.IsSuccessful)
-            {
-                return registerResult;
+                return new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
             }
 
             await Mvx.IoCProvider.Resolve<ICryptoService>().InitUserKey(_userProfileManager.Profile?.UserId);
 
-            if (shouldHookSubscriptionToAccount)
-            {
-                var restoreReceipt = await RestoreSubscriptionWithInAppReceiptAsync(cancellationToken);
-                if (!restoreReceipt.IsSuccessful)
-                {
-                    _log.Warn("No subscription could be attached to the account");
-                }
-            }
-
-            return result;
-        }
-
-        /// <summary>
-        /// Loads the signed-in user's profile, creating it on the server first when there is none.
-        /// </summary>
-        private async Task<OperationResult> RegisterProfileAsync(ISignupInfo signupInfo, CancellationToken cancellationToken)
-        {
-            try
-            {
-                var exists = await _userProfileApi.Invoke2(f => f.CheckIfUserProfileExists(), maskCancelled: false);
-                var registered = exists
-                    ? await _userProfileManager.RefreshLocal(cancellationToken)
-                    : await _userProfileManager.RegisterProfile(signupInfo, cancellationToken);
-
-                return registered
-                    ? OperationResult.Successful
-                    : new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
-            }
-            catch (PlatformInvokeException e)
-            {
-                _log.Warn($"Trying to register profile failed: {e.Message}");
-                return new OperationResult<LoginContext>(new List<string> { ErrorRegisterProfile });
-            }
+            return OperationResult.Successful;
         }
 
         /// <summary>

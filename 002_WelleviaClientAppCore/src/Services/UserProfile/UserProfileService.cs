@@ -40,7 +40,7 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
         public async Task<IEnumerable<PresetSymbolModel>> GetFavoritePresetSymbols()
         {
             var allEntries = await _userProfileDataStore
-                .GetAll(nameof(PresetSymbolModel));
+                .GetAll(UserProfileEntryTypes.FavoritePresetSymbols);
 
             // Sorting newest first before Distinct keeps each symbol at the position of its latest
             // use, so a repeated symbol moves up instead of taking two slots; at most 9 come back.
@@ -57,7 +57,7 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
 
         public async Task<PresetSymbolModel> GetFavoritePresetSymbol(string symbolId)
         {
-            var result = await _userProfileDataStore.GetFirstItemAsync(e => e.EntryType == nameof(PresetSymbolModel) && e.Name == symbolId);
+            var result = await _userProfileDataStore.GetFirstItemAsync(e => e.EntryType == UserProfileEntryTypes.FavoritePresetSymbols && e.Name == symbolId);
             
             // A missing entry yields null rather than throwing.
             return result == null ? null : JsonConvert.DeserializeObject<PresetSymbolModel>(result.Data);
@@ -70,7 +70,7 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
         {
             return _userProfileDataStore.SaveOrUpdate(new UserProfileEntry
             {
-                EntryType = nameof(PresetSymbolModel),
+                EntryType = UserProfileEntryTypes.FavoritePresetSymbols,
                 Name = symbolModel.Id,
                 Data = JsonConvert.SerializeObject(symbolModel)
             });
@@ -78,12 +78,12 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
 
         public Task<bool> QueryFavoriteSymbols()
         {
-            return _userProfileDataStore.QueryExists(nameof(PresetSymbolModel));
+            return _userProfileDataStore.QueryExists(UserProfileEntryTypes.FavoritePresetSymbols);
         }
 
         public async Task<IList<SearchFilterModel>> GetFilters()
         {
-            var cachedValues = await _userProfileDataStore.GetAll(nameof(SearchFilterModel));
+            var cachedValues = await _userProfileDataStore.GetAll(UserProfileEntryTypes.SearchFilter);
             
             // Oldest first, so the newest filter ends the list; a null result from the store
             // becomes an empty list.
@@ -101,7 +101,7 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
         {
             return _userProfileDataStore.SaveOrUpdate(new UserProfileEntry
             {
-                EntryType = nameof(SearchFilterModel),
+                EntryType = UserProfileEntryTypes.SearchFilter,
                 Name = name,
                 Data = JsonConvert.SerializeObject(filter)
             });
@@ -109,7 +109,7 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
 
         public Task<bool> QuerySavedFilters()
         {
-            return _userProfileDataStore.QueryExists(nameof(SearchFilterModel));
+            return _userProfileDataStore.QueryExists(UserProfileEntryTypes.SearchFilter);
         }
 
         #endregion
