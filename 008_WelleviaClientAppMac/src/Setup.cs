@@ -113,6 +113,9 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.RegisterType<ILibraryService, LibraryService>();
             MvxIoCProvider.Instance.RegisterType<IPrintService, PrintService>();
 
+            // Three lazy singletons are registered for the same HttpClient type; each registration
+            // replaces the one before, so resolving HttpClient yields the print client, not the
+            // API client.
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<HttpClient>(() =>
             {
                 var platformClient = new HttpClient();
@@ -120,6 +123,24 @@ namespace Wellevia.ClientApp.Mac
                 platformClient.BaseAddress = new Uri(ApiUrl);
 
                 return platformClient;
+            });
+
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<HttpClient>(() =>
+            {
+                var identityAuthorizedClient = new HttpClient();
+
+                identityAuthorizedClient.BaseAddress = new Uri(IdentityServerUrl);
+
+                return identityAuthorizedClient;
+            });
+
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<HttpClient>(() =>
+            {
+                var printClient = new HttpClient();
+
+                printClient.BaseAddress = new Uri(PrintUrl);
+
+                return printClient;
             });
 
 			MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IFileStorage>(() =>
@@ -136,6 +157,8 @@ namespace Wellevia.ClientApp.Mac
 				await storage.Init();
             });
 
+            // These two clients each get their own HttpClient with ApiUrl as base, separate from
+            // the shared HttpClient singleton.
             MvxIoCProvider.Instance.RegisterSingleton<IMarkupApi>(() => 
             {
                 var httpClient = new HttpClient();
@@ -143,6 +166,15 @@ namespace Wellevia.ClientApp.Mac
                 httpClient.BaseAddress = new Uri(ApiUrl);
 
                 return RestService.For<IMarkupApi>(httpClient);
+            });
+
+            MvxIoCProvider.Instance.RegisterSingleton<ICmsApi>(() => 
+            {
+                var httpClient = new HttpClient();
+
+                httpClient.BaseAddress = new Uri(ApiUrl);
+
+                return RestService.For<ICmsApi>(httpClient);
             });
 
             // App registers the Core's clients whose names end in "Api"; the authorized identity

@@ -85,8 +85,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
 
         /// <summary>
-        /// Rebuilds Source from scratch each call. A registered user with a full subscription gets
-        /// an empty list, not null, and no ribbon.
+        /// Rebuilds Source from scratch each call. When limitation is disabled the ribbon gets an
+        /// empty list, not null.
         /// </summary>
         public virtual void Refresh()
         {
@@ -101,25 +101,34 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
 
             // Registered users get one link whose text depends on subscription: none means trial,
-            // the limited status means activating the subscription.
+            // the limited status means upgrade, any other valid subscription keeps the register
+            // text.
             if (_isRegistered)
             {
-                var linkMessage = _hasSubscription
-                    ? AppResource.ActivateYourSubscription
-                    : AppResource.Onboarding_StartTrial;
+                var linkMessage = AppResource.ActivateYourSubscription;
 
-                var accessToPerformsMessage = new LinkTextModel { Text = linkMessage, Command = new MvxAsyncCommand(GetPremiumAccess) };
+                if (!_hasSubscription)
+                {
+                    linkMessage = AppResource.Onboarding_StartTrial;
+                }
+                else if (_isLimitedSubscription)
+                {
+                    linkMessage = AppResource.SubscribeNow;
+                }
+
+                var accessToPerformsMessage = new LinkTextModel { Text = linkMessage, Command = new MvxAsyncCommand(async () => await GetPremiumAccess()) };
                 links.Add(accessToPerformsMessage);
+                Source = links;
             }
             else
             {
-                // Anonymous users get a tappable link that opens the sign-in screen.
-                var searchMessage = new LinkTextModel
-                {
-                    Text = AppResource.Onboarding_LogInToWellevia,
-                    Command = new MvxAsyncCommand(() => _navigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams()))
-                };
+                // Anonymous users get two parts: a tappable start that opens the sign-in screen and
+                // a plain middle part with no action.
+                var searchMessage = new LinkTextModel { Text = AppResource.Onboarding_LogInToWellevia,
+                    Command = new MvxAsyncCommand(async () => await _navigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams())) };
+                var andMoreMessage = new LinkTextModel { Text = AppResource.ExploreScoresForFree };
                 links.Add(searchMessage);
+                links.Add(andMoreMessage);
             }
 
             Source = links;

@@ -36,40 +36,42 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         {
             _logger.Info($"[INIT] MacStartup Started");
    
-            AppLinkModel appLink = null;
+            AppLinkModel remoteInfoModel = null;
             var appLinkService = Mvx.IoCProvider.Resolve<IPlatformInvoke<IAppLinkApi>>();
             // The device's details: the server matches them to the link that led to this install.
-            var remoteInfoModel = new RemoteInfoModel { Extra = new Dictionary<string, string> { ["clientToken"] = _deviceSettings.DeviceToken } };
+            var context = new RemoteInfoModel { Extra = new Dictionary<string, string> { ["clientToken"] = _deviceSettings.DeviceToken } };
 
             if (_deviceSettings.DeviceToken != null)
             {
                 try
                 {
-                    appLink = await appLinkService.Invoke(api => api.Attribute(remoteInfoModel));
+                    // Asks for the link attributed to this device; a failed request throws.
+                    remoteInfoModel = await appLinkService.Invoke(api => api.Attribute(context));
                 }
                 catch (Exception e)
                 {
-                    _logger.Fatal($"Failed to invoke AppLink reverse lookup", e);
+                    _logger.Fatal(e, $"Failed to invoke AppLink reverse lookup");
                     // A lookup failure is logged and rethrown, so startup fails instead of falling
                     // back to the dashboard.
                     throw;
                 }
 
-                // Only a found link drops the cached lookups and leads to the linked screen.
-                if (appLink?.Url != null)
+                // Only a found model marks the cached lookup complete and leads to the linked
+                // screen.
+                if (remoteInfoModel?.Url != null)
                     await Complete();
             }
             
-            // With no link found, the first screen stays as the app start chose it.
+            // With no link, or no model found, the first screen stays as the app start chose it.
             return new StartupContext()
             {
-                Uri = appLink?.Url
+                Uri = remoteInfoModel?.Url
             };
 
             async Task Complete()
             {
                 await _apiCacheService.Invalidate<AppLinkModel>();
-                var link = await Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetNavLinkAsync(appLink.Url);
+                var link = await Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetNavLinkAsync(remoteInfoModel.Url);
                 await Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(link);
             }
         }

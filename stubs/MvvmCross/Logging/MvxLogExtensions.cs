@@ -74,6 +74,12 @@ namespace MvvmCross.Logging
             log.Log(MvxLogLevel.Error, () => message ?? exception?.Message, exception, args);
         }
 
+        /// <summary>Without a message, the exception's message is written.</summary>
+        public static void Fatal(this IMvxLog log, Exception exception, string message = null, params object[] args)
+        {
+            log.Log(MvxLogLevel.Fatal, () => message ?? exception?.Message, exception, args);
+        }
+
         public static void InfoException(this IMvxLog log, string message, Exception exception, params object[] args)
         {
             log.Log(MvxLogLevel.Info, () => message, exception, args);

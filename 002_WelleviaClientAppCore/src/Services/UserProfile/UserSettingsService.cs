@@ -85,13 +85,10 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             _semaphoreSlim.Wait();
             _log.Info($"Enter lock in {nameof(InitDefaults)}");
             try {
-                _settingsModel = new UserSettingsModel {
-                    FullWidthScoreScrollSpeedMultiplier = DefaultFullWidthScoreSrollSpeedMultiplier,
-                    MeaninglessPageSectionRatio = DefaultFullWidthScoreMeaninglesSectionRatio
-                };
+                _settingsModel = LoadDefaults();
                 _settingsEntry = new UserProfileEntry {
-                    EntryType = nameof(UserSettingsModel),
-                    Name = nameof(UserSettingsModel),
+                    EntryType = UserProfileEntryTypes.UserSettings,
+                    Name = UserProfileEntryTypes.UserSettings,
                     Data = JsonConvert.SerializeObject(_settingsModel)
                 };
                 _dataStore.SaveOrUpdate(_settingsEntry).GetAwaiter().GetResult();
@@ -109,7 +106,7 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             await _semaphoreSlim.WaitAsync();
             _log.Info($"Enter lock in {nameof(InitUserSettings)}");
             try {
-                var savedSettings = await _dataStore.GetAll(nameof(UserSettingsModel));
+                var savedSettings = await _dataStore.GetAll(UserProfileEntryTypes.UserSettings);
                 // The last stored entry wins when several exist under the settings key.
                 _settingsEntry = savedSettings?.LastOrDefault();
                 if(_settingsEntry != null && _settingsEntry.Data != null) {
@@ -130,6 +127,16 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             // Called after the lock is released because InitDefaults takes the same non-reentrant
             // semaphore.
             InitDefaults();
+        }
+
+        /// <summary>
+        /// The settings a user starts with.
+        /// </summary>
+        private UserSettingsModel LoadDefaults() {
+            return new UserSettingsModel {
+                FullWidthScoreScrollSpeedMultiplier = DefaultFullWidthScoreSrollSpeedMultiplier,
+                MeaninglessPageSectionRatio = DefaultFullWidthScoreMeaninglesSectionRatio
+            };
         }
 
         /// <summary>
