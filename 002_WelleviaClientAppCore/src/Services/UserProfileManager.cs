@@ -360,6 +360,10 @@ namespace Wellevia.ClientApp.Core.Services
             {
                 var result = await TryInitializeProfileAsyncInternal(cancellationToken).ConfigureAwait(false);
 
+                // Settings are fetched only after initialization, while still inside the lock,
+                // whether or not a profile was created.
+                await _userSettingsService.GetSettings();
+
                 return result;
             }
         }

@@ -21,6 +21,13 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
         double MeaninglessPageSectionRatio { get; set; }
 
         /// <summary>
+        /// Loads the settings stored for the signed-in user, or writes the defaults when there are
+        /// none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task GetSettings();
+
+        /// <summary>
         /// Removes the stored settings and writes the defaults back.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -63,6 +63,11 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
         }
 
         /// <inheritdoc />
+        public Task GetSettings() {
+            return InitUserSettings();
+        }
+
+        /// <inheritdoc />
         public void Reset() {
             // Clearing the model first is needed, otherwise InitDefaults returns early and no
             // defaults are written back.
