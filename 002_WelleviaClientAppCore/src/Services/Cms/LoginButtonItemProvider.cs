@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MvvmCross;
+using MvvmCross.Navigation;
 
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Infrastructure;
@@ -8,6 +10,7 @@ using Wellevia.ClientApp.Core.Models.Cms;
 using Wellevia.ClientApp.Core.Models.Cms.Release;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Security;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 
 namespace Wellevia.ClientApp.Core.Services.Cms
 {
@@ -66,9 +69,14 @@ namespace Wellevia.ClientApp.Core.Services.Cms
 
         public IList<LoginButtonItem> GetLoginButtonItems(bool shouldHookSubscriptionToAccount)
         {
+            // E-mail accounts sign in on their own screen; every other mode through its provider.
             return GetAuthenticationModes()
-                .Select(mode => new LoginButtonItem(_authenticationLabels[mode], mode,
-                    () => _signInManager.LoginWith(mode, shouldHookSubscriptionToAccount)))
+                .Select(mode => new LoginButtonItem(_authenticationLabels[mode], mode, mode == AuthenticationMode.Custom
+                    ? () => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<CustomLoginViewModel, LoginParams>(new LoginParams
+                    {
+                        Flags = LoginFlags.CanNavigateBack | (shouldHookSubscriptionToAccount ? LoginFlags.HookSubscriptionToAccount : 0)
+                    })
+                    : () => _signInManager.LoginWith(mode, shouldHookSubscriptionToAccount)))
                 .ToList();
         }
 
