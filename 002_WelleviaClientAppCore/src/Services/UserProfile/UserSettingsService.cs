@@ -63,6 +63,11 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
         }
 
         /// <inheritdoc />
+        public Task GetSettings() {
+            return InitUserSettings();
+        }
+
+        /// <inheritdoc />
         public void Reset() {
             // Clearing the model first is needed, otherwise InitDefaults returns early and no
             // defaults are written back.
@@ -85,13 +90,10 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             _semaphoreSlim.Wait();
             _log.Info($"Enter lock in {nameof(InitDefaults)}");
             try {
-                _settingsModel = new UserSettingsModel {
-                    FullWidthScoreScrollSpeedMultiplier = DefaultFullWidthScoreSrollSpeedMultiplier,
-                    MeaninglessPageSectionRatio = DefaultFullWidthScoreMeaninglesSectionRatio
-                };
+                _settingsModel = LoadDefaults();
                 _settingsEntry = new UserProfileEntry {
-                    EntryType = nameof(UserSettingsModel),
-                    Name = nameof(UserSettingsModel),
+                    EntryType = UserProfileEntryTypes.UserSettings,
+                    Name = UserProfileEntryTypes.UserSettings,
                     Data = JsonConvert.SerializeObject(_settingsModel)
                 };
                 _dataStore.SaveOrUpdate(_settingsEntry).GetAwaiter().GetResult();
@@ -109,7 +111,7 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             await _semaphoreSlim.WaitAsync();
             _log.Info($"Enter lock in {nameof(InitUserSettings)}");
             try {
-                var savedSettings = await _dataStore.GetAll(nameof(UserSettingsModel));
+                var savedSettings = await _dataStore.GetAll(UserProfileEntryTypes.UserSettings);
                 // The last stored entry wins when several exist under the settings key.
                 _settingsEntry = savedSettings?.LastOrDefault();
                 if(_settingsEntry != null && _settingsEntry.Data != null) {
@@ -130,6 +132,16 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
             // Called after the lock is released because InitDefaults takes the same non-reentrant
             // semaphore.
             InitDefaults();
+        }
+
+        /// <summary>
+        /// The settings a user starts with.
+        /// </summary>
+        private UserSettingsModel LoadDefaults() {
+            return new UserSettingsModel {
+                FullWidthScoreScrollSpeedMultiplier = DefaultFullWidthScoreSrollSpeedMultiplier,
+                MeaninglessPageSectionRatio = DefaultFullWidthScoreMeaninglesSectionRatio
+            };
         }
 
         /// <summary>
