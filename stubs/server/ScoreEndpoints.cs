@@ -1,4 +1,5 @@
-// Stand-in for the service's backend: score pages (served from the files in pages/), previews,
+// Stand-in for the service's backend: score pages (written by KdaPageWriter; pages to print are
+// images, the files in pages/), previews,
 // score sessions (with the multilogin hub notice), seats, print (payments, requests, pages) and
 // the billing side, which answers unpaid: no store receipt validates, no checkout completes.
 using System.Security.Cryptography;
@@ -28,7 +29,7 @@ public static class ScoreEndpoints
 			var (part, number) = PageOf(s, pageId);
 			if (part.Id != s.Part(id)?.Id) throw new HttpError(404, "The page is not in this instrument.", 2);
 			if (!s.CanOpen(u, part, true)) throw new HttpError(403, "The free parts quota is used up.");
-			return PageContent(s, part, number);
+			return PageContent(part, number);
 		});
 		g.MapGet("/v3/instrument/pagesdatapreview", (string tokenId) =>
 		{
@@ -40,7 +41,7 @@ public static class ScoreEndpoints
 			var t = Api.Found(s.PreviewTokens.FirstOrDefault(x => x.Id == tokenid), "The preview token");
 			var (part, number) = PageOf(s, pageId);
 			if (part.Id != t.InstrumentId || !t.Pages.Contains(number)) throw new HttpError(403, "The page is not part of the preview.");
-			return PageContent(s, part, number);
+			return PageContent(part, number);
 		});
 		g.MapGet("/v3/uploads/{id}/pages", (HttpContext c, string id) =>
 		{
@@ -210,7 +211,8 @@ public static class ScoreEndpoints
 			var r = s.PrintRequests.Values.FirstOrDefault(x => x.Jwt == token && x.UserId == u.Id && x.Expires > DateTime.UtcNow) ?? throw new HttpError(403, "The print token is not valid.");
 			var (part, number) = PageOf(s, pageId);
 			if (part.Id != r.InstrumentRef || (r.Pages.Count > 0 && !r.Pages.Contains(number - 1))) throw new HttpError(403, "The page is not part of the print request.");
-			return PageContent(s, part, number);
+			var bytes = s.PageBytes(part.Pages[number - 1], out var type) ?? throw new HttpError(404, "The page file is missing.", 2);
+			return Results.Bytes(bytes, type);
 		});
 		g.MapPost("/v3/printDemands", async (HttpContext c) =>
 		{
@@ -310,16 +312,13 @@ public static class ScoreEndpoints
 	}
 
 	static List<object> Pages(Store s, Part p, List<int> only) => p.Pages.Select((file, i) =>
-	{
-		var bytes = s.PageBytes(file, out var type);
-		var (w, h) = type == "image/png" ? (System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(16)), System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(20))) : (0, 0);
-		return (object)new { id = p.PageId(i + 1), pageId = p.PageId(i + 1), pageNumber = i + 1, isBlankPage = file == "blank", isMusicPage = file.StartsWith("music"), width = w, height = h, pixelWidth = w, pixelHeight = h, isKda = type == "application/octet-stream" };
-	}).Where((_, i) => only == null || only.Contains(i + 1)).ToList();
+		(object)new { id = p.PageId(i + 1), pageId = p.PageId(i + 1), pageNumber = i + 1, isBlankPage = file == "blank", isMusicPage = file.StartsWith("music"), width = KdaPageWriter.Width, height = KdaPageWriter.Height, pixelWidth = KdaPageWriter.Width, pixelHeight = KdaPageWriter.Height, isKda = true })
+		.Where((_, i) => only == null || only.Contains(i + 1)).ToList();
 
-	static IResult PageContent(Store s, Part p, int number)
+	static IResult PageContent(Part p, int number)
 	{
-		var bytes = s.PageBytes(p.Pages[number - 1], out var type) ?? throw new HttpError(404, "The page file is missing.", 2);
-		return Results.Bytes(bytes, type);
+		var bytes = KdaPageWriter.Page(p.Pages[number - 1]) ?? throw new HttpError(404, "The page file is missing.", 2);
+		return Results.Bytes(bytes, "application/octet-stream");
 	}
 
 	static Upload ReadableUpload(Store s, HttpContext c, string id)
