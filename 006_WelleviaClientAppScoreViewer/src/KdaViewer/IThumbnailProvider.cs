@@ -19,5 +19,16 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
         /// Null means no thumbnail stream is available for the page.
         /// </summary>
         Task<Stream?> GetThumbnailForPage(PageModel pageModel);
+
+        /// <summary>
+        /// The thumbnail already at hand for the page of the score (token and score id); null when
+        /// it has not come yet.
+        /// </summary>
+        ThumbnailModel GetThumbnail(string pageId, Tuple<string, string> score, string imageUrl);
+
+        /// <summary>
+        /// Whether a thumbnail is still being fetched.
+        /// </summary>
+        bool IsLoading { get; }
     }
 }

@@ -128,7 +128,7 @@ namespace KdaViewer
             Stream imgStream = null;
 
             var thumbnailModel = _thumbnailProvider.GetThumbnail(pageModel.PageId,
-                new Tuple<string, string>(_scoreContext.TokenId, _scoreContext.ScoreId), pageModel.ImageUrlThumbnail);
+                new Tuple<string, string>(pageModel.TokenId, _scoreContext.ResourceId), pageModel.ImageUrlThumbnail);
 
             if (thumbnailModel != null)
             {
@@ -136,15 +136,15 @@ namespace KdaViewer
                 // URL differ) or when the provider is still loading.
                 Func<Stream> imgStreamFunction = () =>
                 {
-                    if ((pageModel.PageId?.Equals(thumbnailModel.Id) == false &&
-                         pageModel.ImageUrlThumbnail?.Equals(thumbnailModel.ImageUrl) == false) ||
+                    if ((pageModel.PageId?.Equals(thumbnailModel.PageModel.PageId) == false &&
+                         pageModel.ImageUrlThumbnail?.Equals(thumbnailModel.PageModel.ImageUrlThumbnail) == false) ||
                         _thumbnailProvider.IsLoading)
                     {
                         imgStream = null;
                         return imgStream;
                     }
 
-                    imgStream = thumbnailModel.ThumbnailStream?.Data;
+                    imgStream = thumbnailModel.ThumbnailData == null ? null : new MemoryStream(thumbnailModel.ThumbnailData);
 
                     // The stream may have been read before, so it is rewound when seeking is
                     // possible.
@@ -226,7 +226,7 @@ namespace KdaViewer
                 }
                 if (View.BindingContext != null)
                 {
-                    View.ForceUpdate();
+                    ForceUpdateSize();
                 }
             }
         }
@@ -239,10 +239,10 @@ namespace KdaViewer
         {
             try
             {
-                Func<Stream> imgStreamFunction = () => e.ThumbnailStream?.Data;
+                Func<Stream> imgStreamFunction = () => e.ThumbnailData == null ? null : new MemoryStream(e.ThumbnailData);
 
-                if (PageModel.PageId.Equals(e.Id) &&
-                    PageModel.ImageUrlThumbnail?.Equals(e.ImageUrl) == true)
+                if (PageModel.PageId.Equals(e.PageModel.PageId) &&
+                    PageModel.ImageUrlThumbnail?.Equals(e.PageModel.ImageUrlThumbnail) == true)
                 {
                     var thumbImage = View.FindByName<Image>("PageThumbnail");
                     if (thumbImage != null)

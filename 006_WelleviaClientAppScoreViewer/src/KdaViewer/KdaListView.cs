@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Models;
@@ -28,6 +29,12 @@ namespace KdaViewer
         /// NoInlining on the event accessors keeps each one a separate method that the JIT does not
         /// inline.
         /// </summary>
+        /// <summary>
+        /// The thumbnails that came, by page id, and how many are still being fetched.
+        /// </summary>
+        private readonly ConcurrentDictionary<string, ThumbnailModel> _thumbnails = new ConcurrentDictionary<string, ThumbnailModel>();
+        private int _loadingCount;
+
         [method: MethodImpl(MethodImplOptions.NoInlining)]
         public event EventHandler<KdaListViewScrolledEventArgs> Scrolled;
 
@@ -73,14 +80,29 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async void RequestThumbnailDownloading(Models.PageModel pageModel)
         {
-            using (var stream = await GetThumbnailForPage(pageModel))
+            System.Threading.Interlocked.Increment(ref _loadingCount);
+            try
             {
-                if (stream == null)
-                    return;
-                var bytes = new MemoryStream();
-                await stream.CopyToAsync(bytes);
-                OnThumbnailAvailable(this, new ThumbnailModel(pageModel, bytes.ToArray()));
+                using (var stream = await GetThumbnailForPage(pageModel))
+                {
+                    if (stream == null)
+                        return;
+                    var bytes = new MemoryStream();
+                    await stream.CopyToAsync(bytes);
+                    OnThumbnailAvailable(this, new ThumbnailModel(pageModel, bytes.ToArray()));
+                }
             }
+            finally
+            {
+                System.Threading.Interlocked.Decrement(ref _loadingCount);
+            }
+        }
+
+        public bool IsLoading => _loadingCount > 0;
+
+        public ThumbnailModel GetThumbnail(string pageId, Tuple<string, string> score, string imageUrl)
+        {
+            return pageId != null && _thumbnails.TryGetValue(pageId, out var thumbnail) ? thumbnail : null;
         }
 
         /// <summary>
@@ -100,6 +122,8 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnThumbnailAvailable(object sender, ThumbnailModel e)
         {
+            if (e.PageModel?.PageId != null)
+                _thumbnails[e.PageModel.PageId] = e;
             ThumbnailAvailable?.Invoke(this, e);
         }
 

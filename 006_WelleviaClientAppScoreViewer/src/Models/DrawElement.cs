@@ -60,6 +60,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
 		public SKRect Bounds => SkPath?.TightBounds ?? SKRect.Empty;
 
 		/// <summary>
+		/// Called after the path was changed in place. Bounds are read from SkPath, so they follow
+		/// it without anything to copy.
+		/// </summary>
+		public void SyncBoundsI()
+		{
+		}
+
+		/// <summary>
 		/// Shallow copy: the clone shares SkPath and SkPaint with the original, so disposing one
 		/// disposes both.
 		/// </summary>

@@ -5,9 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Plugin.Messenger;
-using Wellevia.ClientApp.Core.ExceptionHandling;
 using Wellevia.ClientApp.Core.Services.UserProfile;
-using Wellevia.ClientApp.ScoreViewer.CustomControls.Messages;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Extensions;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
@@ -83,9 +81,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetDeltaYOffset(float dy, float customMaxDeltaYOffset, LayoutMode layoutMode)
         {
-            // Modes other than FullWidth and Original take the caller's maximum as is. FullWidth
-            // does nothing here, and Original queues a snap for when the anchors are recalculated.
-            if (layoutMode != LayoutMode.FullWidth && layoutMode != LayoutMode.Original)
+            // Modes other than Fill (full width) and Fit (the original page) take the caller's
+            // maximum as is. Fill does nothing here, and Fit queues a snap for when the anchors are
+            // recalculated.
+            if (layoutMode != LayoutMode.Fill && layoutMode != LayoutMode.Fit)
             {
                 MaxDeltaYOffset = customMaxDeltaYOffset;
                 // Uses a tolerance comparison, so float rounding does not stop the view from
@@ -93,7 +92,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 IsDisplayingMaxOffset = (MaxDeltaYOffset - CurrentDeltaYOffset).IsEqualTo(0);
                 OnBoundsComputed(_pageTurnOffsetAnchors, layoutMode);
             }
-            else if (layoutMode == LayoutMode.Original)
+            else if (layoutMode == LayoutMode.Fit)
             {
                 SetDeltaYOffset(CurrentDeltaYOffset, layoutMode);
             }
@@ -199,9 +198,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             {
                 int anchorIndex;
 
-                if (layoutMode == LayoutMode.FullWidth)
+                if (layoutMode == LayoutMode.Fill)
                 {
-                    // FullWidth snaps to the last anchor at or above dy, e.g. anchors {0, 500,
+                    // Fill snaps to the last anchor at or above dy, e.g. anchors {0, 500,
                     // 1000} with dy 700 gives index 1. If none qualifies, the default tuple gives
                     // index 0.
                     anchorIndex = updatedAnchors
@@ -232,6 +231,40 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             // is then 0.
             IsDisplayingMinOffset = newDeltaYOffset <= MinVerticalOffset;
             IsDisplayingMaxOffset = newDeltaYOffset >= MaxDeltaYOffset;
+        }
+
+        /// <summary>
+        /// Hands the anchors to the snap requests that waited for them, then tells the owner that
+        /// the bounds are known.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnBoundsComputed(float[] offsetAnchors, LayoutMode layoutMode)
+        {
+            while (_onAnchorsCalculatedQueue != null && _onAnchorsCalculatedQueue.TryDequeue(out var snap))
+            {
+                snap(offsetAnchors);
+            }
+
+            BoundsComputedCallback?.Invoke();
+        }
+
+        /// <summary>
+        /// The first anchor at or after the offset; the last anchor when the offset is past all.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int NextAnchorIndex(float offset)
+        {
+            var index = Array.FindIndex(_pageTurnOffsetAnchors, anchor => anchor >= offset || anchor.IsEqualTo(offset));
+            return index < 0 ? _pageTurnOffsetAnchors.Length - 1 : index;
+        }
+
+        /// <summary>
+        /// The last anchor before the offset; -1 when none is.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int PrevAnchorIndex(float offset)
+        {
+            return Array.FindLastIndex(_pageTurnOffsetAnchors, anchor => anchor < offset && !anchor.IsEqualTo(offset));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -311,7 +344,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             {
                 _pageScrollAnimationnnCTS.Cancel();
                 _pageScrollAnimationnnCTS.Dispose();
-                renderingService?.ReleaseRenderer();
+                renderingService?.PauseRendering();
             }
 
             _pageScrollAnimationnnCTS = new CancellationTokenSource();
@@ -331,7 +364,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 if (!cancellationToken.IsCancellationRequested)
                 {
                     // Request the renderer at the beginning of each MoveOffset task.
-                    renderingService?.RequestRenderer();
+                    renderingService?.ResumeRendering();
 
                     var isScrollingDown = currentTranslation > newOffset;
 

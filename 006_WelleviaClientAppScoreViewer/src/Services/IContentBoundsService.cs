@@ -21,7 +21,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// <summary>
         /// Invoked after bounds are recomputed.
         /// </summary>
-        Action BoundsComputedCallback { get; set; }
+        Action BoundsComputedCallback { set; }
 
         /// <summary>
         /// customMaxDeltaYOffset overrides MaxDeltaYOffset for this layout mode.

@@ -17,5 +17,21 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         public static void DrawPathData(SKSizeI targetDimension, SKCanvas canvas, string pathData, SKColor color, float scale = -1f, float strokeWidth = 0f)
         {
         }
+
+        /// <summary>
+        /// Drops the path's last point in place; the points left are joined by lines.
+        /// </summary>
+        public static void RemoveLastPoint(this SKPath path)
+        {
+            var points = path.Points;
+            path.Rewind();
+            for (var i = 0; i < points.Length - 1; i++)
+            {
+                if (i == 0)
+                    path.MoveTo(points[i]);
+                else
+                    path.LineTo(points[i]);
+            }
+        }
     }
 }

@@ -42,6 +42,12 @@ namespace KdaViewer.Models
         public SKRect TargetRect { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
+        /// <summary>
+        /// The page's bounds before its size last changed, and the factor that maps annotations
+        /// drawn on it onto the current size; both unset until the size changes.
+        /// </summary>
+        public SKRect? OriginalBounds { get; set; }
+        public float? RenderingFactor { get; set; }
         public int BitmapWidth { get; set; }
         public int BitmapHeight { get; set; }
         /// <summary>

@@ -31,19 +31,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       foreach (var dr in data)
       {
         // An element whose page cannot be resolved is skipped by the bounds check below.
-        DrawSingleDrawElement(canvas, dr, _scoreContext.PageContentBehavior?.GetPage(dr.PageNumber));
+        DrawSingleDrawElement(canvas, dr, _scoreContext.GetPageMetaData(dr.PageNumber));
       }
     }
 
     private void DrawSingleDrawElement(SKCanvas canvas, DrawElement drawPath, PageModel pageData)
     {
-      var dePath = drawPath.Path;
+      var dePath = drawPath.SkPath;
 
       // Synchronization of DrawElement on Max Page Size Change
       var renderingFactor = pageData?.RenderingFactor ?? 1;
 
       var originalPageBounds = pageData?.OriginalBounds;
-      var currentPageBounds = _scoreContext.PageContentBehavior?.GetContentBounds(drawPath.PageNumber);
+      var currentPageBounds = _scoreContext.GetPageMetaData(drawPath.PageNumber)?.TargetRect;
 
       if (originalPageBounds == null || currentPageBounds == null)
         return;
@@ -58,7 +58,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
         return;
 
       using var ptn = _annotationProvider.CreateBaseSkPaint(drawPath);
-      ptn.Typeface = _scoreContext.Settings.SelectedSkFont;
+      ptn.Typeface = _scoreContext.GetCurrentPaint()?.Typeface ?? ptn.Typeface;
 
       // Duplicate point handling 
       if (dePath.PointCount > 1)
@@ -75,13 +75,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
 
     private void PurgeDuplicatePoint(DrawElement drawElement, float strokeWidth)
     {
-      var (a, a1) = drawElement.Path.Points.GetTail();
+      var (a, a1) = (drawElement.SkPath.Points[drawElement.SkPath.PointCount - 2], drawElement.SkPath.LastPoint);
       // When the last two points are more than a stroke width apart, the bounds are resynced;
       // otherwise the last point is dropped as a duplicate.
-      if (a1 - a > strokeWidth)
+      if (SKPoint.Distance(a1, a) > strokeWidth)
         drawElement.SyncBoundsI();
       else
-        drawElement.Path.Points.RemoveAt(drawElement.Path.Points.Count - 1);
+        drawElement.SkPath.RemoveLastPoint();
     }
 
     private void MigrateDrawElement(PageModel pageData, DrawElement drawPath, SKPath dePath, SKPaint ptn)
@@ -97,12 +97,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       }
 
       pPath.FillType = dePath.FillType;
-      drawPath.Path = pPath;
+      drawPath.SkPath = pPath;
       double originalPageTop = pageData.OriginalBounds?.Top ?? 0;
-      drawPath.Path.Transform(SKMatrix.CreateScaleTranslation(pageData.RenderingFactor ?? 1, pageData.RenderingFactor ?? 1, 0, -(float)originalPageTop * (float)(pageData.RenderingFactor ?? 1)));
+      drawPath.SkPath.Transform(SKMatrix.CreateScaleTranslation(pageData.RenderingFactor ?? 1, pageData.RenderingFactor ?? 1, 0, -(float)originalPageTop * (float)(pageData.RenderingFactor ?? 1)));
       drawPath.SyncBoundsI();
       using var directPaint = _annotationProvider.CreateBaseSkPaint(drawPath);
-      directPaint.Typeface = _scoreContext.Settings.SelectedSkFont;
+      directPaint.Typeface = _scoreContext.GetCurrentPaint()?.Typeface ?? directPaint.Typeface;
     }
   }
 }

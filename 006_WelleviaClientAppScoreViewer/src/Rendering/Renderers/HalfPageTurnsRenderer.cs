@@ -30,7 +30,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     /// <param name="screenInfo">Provides information about the current screen.</param>
     public HalfPageTurnsRenderer(IScreenInfo screenInfo)
     {
-      var depth = screenInfo.ScreenDepth;
+      var depth = (float)screenInfo.Scale;
       // Sizes scale with screen depth. Example: depth 2 gives a 44 by 20 chevron.
       var scrollMarkWidth = ScrollMarkWidth * depth;
       var scrollMarkHeight = ScrollMarkHeight * depth;
@@ -63,8 +63,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     /// <param name="data">The data containing the state of the animation in <see cref="HalfPageTurnAnimatedAnchor.Opacity"/>.</param>
     public void Render(SKCanvas canvas, HalfPageTurnAnimatedAnchor data, SkiaRenderingOptions renderingOptions)
     {
-      // Only the opacity changes between frames; it comes from the animation data.
-      _paint.Color = SKColor.Parse("#9B9B9B").WithOpacity(data.Opacity);
+      // Only the opacity changes between frames; it comes from the animation data, on its 0–100
+      // scale.
+      _paint.Color = SKColor.Parse("#9B9B9B").WithAlpha((byte)(255 * data.Opacity / HalfPageTurnAnimatedAnchor.FullOpacityValue));
 
       // Any side other than Forward draws the left mark.
       if (data.Side == ScorePageTurnManager.ArrowButton.Forward)

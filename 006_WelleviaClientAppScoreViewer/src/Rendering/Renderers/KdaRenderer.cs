@@ -3,6 +3,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
   using System;
   using System.IO;
   using KdaViewer.Models;
+  using MvvmCross;
   using Infrastructure;
   using MvvmCross.Logging;
   using Services;
@@ -50,6 +51,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     /// left blank for automatic resolution.</param>
     public KdaRenderer(IScorePageData scorePageData = null)
     {
+      IScorePageData resolvedPageData = null;
+      IMvxLogProvider logProvider = null;
+      _scorePageData = scorePageData ?? (Mvx.IoCProvider?.TryResolve(out resolvedPageData) == true ? resolvedPageData : null);
+      _log = Mvx.IoCProvider?.TryResolve(out logProvider) == true ? logProvider.GetLogFor<KdaRenderer>() : null;
     }
 
     /// <summary>
@@ -66,7 +71,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     /// </summary>
     public static void ReleaseOldCache()
     {
-      _cache.ReleaseOldCache();
+      _cache.ReleaseOldItems();
     }
 
     /// <summary>
@@ -77,6 +82,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     /// <param name="data">Represents a page <see cref="PageModelState"/>.</param>
     public void Render(SKCanvas canvas, PageModelState data, SkiaRenderingOptions renderingOptions)
     {
+      // A page whose data has not loaded draws nothing; a page that starts with the PNG signature
+      // is an image, any other a KDA page.
+      if (data?.Data == null)
+      {
+        return;
+      }
+
+      var isKda = data.Data.Length < sizeof(int) || BitConverter.ToInt32(data.Data, 0) != PngHeader;
+
+      using var canvasSaver = new SKAutoCanvasRestore(canvas);
+      canvas.Translate(renderingOptions?.CanvasOffsetLeft ?? 0, renderingOptions?.CanvasOffsetTop ?? 0);
+      canvas.Scale(renderingOptions?.CanvasScaleFactor ?? 1);
+      Render(data.PageModel.PageId ?? data.PageModel.Id, canvas, data.Data, isKda, data.PageModel.TargetRect);
     }
 
     /// <summary>
@@ -143,7 +161,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
           }
           default:
           {
-            if (!_cache.TryGetValue(identifier, out var image))
+            if (!_cache.TryGetValue(identifier, out byte[] image))
             {
               if (loadAsThumbnail)
               {
@@ -157,8 +175,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
                 image = pageData;
               }
 
-              // Cache sizes are in kilobytes. Example: 250000 bytes count as 244.
-              _cache?.AddOrUpdate(identifier, image, (ulong)(image.Length / 1024));
+              // The cache counts the image's bytes toward its size.
+              _cache?.Add(identifier, image);
             }
 
             DrawImage(identifier, canvas, image, targetRect);

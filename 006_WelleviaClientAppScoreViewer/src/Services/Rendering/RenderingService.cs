@@ -133,6 +133,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 
         public bool UseSnapshotForZooming
         {
+            get => _useSnapshotForZooming;
             set => _useSnapshotForZooming = value;
         }
 
@@ -143,11 +144,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 
         public bool LensBufferizationRequired
         {
+            get => _lensBufferizationRequired;
             set => _lensBufferizationRequired = value;
         }
 
         public RenderingMode RenderingMode
         {
+            get => _renderingMode;
             set => _renderingMode = value;
         }
 
@@ -257,6 +260,23 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             // Queued actions run on the next NotifyRenderingCompleted, after the frame has been
             // drawn.
             _pendingTasks.Enqueue(action);
+        }
+
+        /// <summary>
+        /// Queues the action like BeginInvokeAfterRendering and asks for a frame; the task ends
+        /// once the action has run.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task BeginInvokeAfterRenderingAsync(Action action)
+        {
+            var completion = new TaskCompletionSource<bool>();
+            BeginInvokeAfterRendering(() =>
+            {
+                action.Invoke();
+                completion.SetResult(true);
+            });
+            RequestRendering();
+            return completion.Task;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -6,6 +7,8 @@ using System.Threading;
 using MvvmCross;
 using MvvmCross.Logging;
 using Priority_Queue;
+using SkiaSharp;
+using Wellevia.ClientApp.ScoreViewer.Models;
 
 namespace Wellevia.ClientApp.ScoreViewer.Utils.Cache
 {
@@ -45,12 +48,42 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils.Cache
         private readonly IMvxLog _log;
         private long _maxByteSize;
 
+        /// <summary>
+        /// How long an entry stays without being asked for, and when each was last asked for.
+        /// </summary>
+        private readonly TimeSpan _releaseAfter;
+        private readonly IDictionary<S, DateTime> _lastAccess;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private MemoryCache()
         {
         }
 
-        public long CurrentSize { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        /// <summary>
+        /// A cache of at most maxByteSize bytes whose entries are released once they have not been
+        /// asked for during releaseAfter.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MemoryCache(long maxByteSize, TimeSpan releaseAfter)
+        {
+            _data = new Dictionary<S, IMemoryRecord>();
+            _order = new SimplePriorityQueue<S>();
+            _lock = new ReaderWriterLockSlim();
+            _pendingReleaseQueue = new ConcurrentQueue<IMemoryRecord>();
+            _lastAccess = new Dictionary<S, DateTime>();
+            _cacheMappings = new Dictionary<System.Type, System.Type>
+            {
+                { typeof(byte[]), typeof(CacheableBytesRecord) },
+                { typeof(SKBitmap), typeof(CacheableSKBitmapRecord) },
+                { typeof(SKPath), typeof(CacheableSKPathRecord) },
+                { typeof(PageAnnotationsModel), typeof(CacheablePageAnnotationsRecord) }
+            };
+            _releaseAfter = releaseAfter;
+            _autoReleaseOldItems = true;
+            MaxByteSize = maxByteSize;
+        }
+
+        public long CurrentSize { [MethodImpl(MethodImplOptions.NoInlining)] get { return _data.Values.Sum(record => record.ByteCount); } }
 
         public long MaxByteSize
         {
@@ -62,7 +95,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils.Cache
         /// <summary>
         /// The keys currently in the cache.
         /// </summary>
-        public IList<S> Keys { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public IList<S> Keys { [MethodImpl(MethodImplOptions.NoInlining)] get { return _data.Keys.ToList(); } }
 
         /// <summary>
         /// Add an element to the cache with the given ID.
@@ -73,6 +106,54 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils.Cache
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Add<T>(S id, T element)
         {
+            var record = (IMemoryRecord)Activator.CreateInstance(_cacheMappings[typeof(T)], element);
+            _lock.EnterWriteLock();
+            try
+            {
+                if (_data.TryGetValue(id, out var old))
+                {
+                    _pendingReleaseQueue.Enqueue(old);
+                    _order.Remove(id);
+                }
+                _data[id] = record;
+                _order.Enqueue(id, _priorityParameter++);
+                _lastAccess[id] = DateTime.UtcNow;
+            }
+            finally
+            {
+                _lock.ExitWriteLock();
+            }
+
+            if (_autoReleaseOldItems)
+            {
+                ReleaseOldItems();
+            }
+        }
+
+        /// <summary>
+        /// The element cached under the ID; asking for it makes it the newest entry.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool TryGetValue<T>(S id, out T element)
+        {
+            _lock.EnterWriteLock();
+            try
+            {
+                element = default;
+                if (!_data.TryGetValue(id, out var record) || !(record is IMemoryRecord<T> typed))
+                {
+                    return false;
+                }
+                _lastAsked = id;
+                _order.UpdatePriority(id, _priorityParameter++);
+                _lastAccess[id] = DateTime.UtcNow;
+                element = typed.Content;
+                return true;
+            }
+            finally
+            {
+                _lock.ExitWriteLock();
+            }
         }
 
         /// <summary>
@@ -81,14 +162,61 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils.Cache
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Clear()
         {
+            _lock.EnterWriteLock();
+            try
+            {
+                foreach (var record in _data.Values)
+                {
+                    _pendingReleaseQueue.Enqueue(record);
+                }
+                _data.Clear();
+                _order.Clear();
+                _lastAccess.Clear();
+            }
+            finally
+            {
+                _lock.ExitWriteLock();
+            }
+            ReleasePending();
         }
 
         /// <summary>
-        /// Remove the oldest items in the cache until the maximum memory size is reached.
+        /// Remove the oldest items in the cache until the maximum memory size is reached, and the
+        /// items not asked for during the release time.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReleaseOldItems()
         {
+            _lock.EnterWriteLock();
+            try
+            {
+                var size = _data.Values.Sum(record => record.ByteCount);
+                while (_order.Count > 0 && (size > MaxByteSize || DateTime.UtcNow - _lastAccess[_order.First] > _releaseAfter))
+                {
+                    var id = _order.Dequeue();
+                    size -= _data[id].ByteCount;
+                    _pendingReleaseQueue.Enqueue(_data[id]);
+                    _data.Remove(id);
+                    _lastAccess.Remove(id);
+                }
+            }
+            finally
+            {
+                _lock.ExitWriteLock();
+            }
+            ReleasePending();
+        }
+
+        /// <summary>
+        /// Disposes the records let go of.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ReleasePending()
+        {
+            while (_pendingReleaseQueue.TryDequeue(out var record))
+            {
+                record.Dispose();
+            }
         }
 
         /// <summary>
