@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using KdaViewer.Models;
@@ -20,6 +21,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         private readonly KdaStoreItem _item;
         private readonly ScoreSourceType _sourceType;
         private bool _isDownloaded;
+
+        /// <summary>
+        /// Page bytes and page annotations loaded for the score, waiting for the rendering thread.
+        /// </summary>
+        private readonly ConcurrentQueue<byte[]> _pageData = new ConcurrentQueue<byte[]>();
+        private readonly ConcurrentQueue<PageAnnotationsModel> _annotationsData = new ConcurrentQueue<PageAnnotationsModel>();
 
         /// <summary>
         /// No argument is checked; null pages or item pass through to Pages and Item unchanged.
@@ -47,5 +54,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         {
             set => _isDownloaded = value;
         }
+
+        public bool TryDequeuePageData(out byte[] pageData) => _pageData.TryDequeue(out pageData);
+
+        public bool TryDequeueAnnotationsData(out PageAnnotationsModel annotationsData) => _annotationsData.TryDequeue(out annotationsData);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Wellevia.ClientApp.ScoreViewer.Rendering
 {
@@ -21,5 +22,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         void ProcessAnimations();
         void Cancel(string animationId);
         void CancelAll();        
+        /// <summary>
+        /// The running animations by id.
+        /// </summary>
+        IReadOnlyDictionary<string, IAnimation> CurrentAnimations { get; }
     }
 }

@@ -36,5 +36,15 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         IPresetSymbolCollectionItemViewModel SelectedPresetSymbol { get; }
 
         void ReleasePageFocus();
+
+        /// <summary>
+        /// The viewport: how the score's pages map onto the view.
+        /// </summary>
+        SKMatrix Matrix { get; set; }
+
+        /// <summary>
+        /// The open score: its pages and the page data loaded for them.
+        /// </summary>
+        Wellevia.ClientApp.ScoreViewer.Models.ScoreModel Score { get; }
     }
 }

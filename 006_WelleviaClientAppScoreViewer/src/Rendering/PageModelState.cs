@@ -1,6 +1,8 @@
 namespace Wellevia.ClientApp.ScoreViewer.Rendering
 {
   using global::KdaViewer.Models;
+  using Renderers;
+  using SkiaSharp;
 
   /// <summary>
   /// Holds PageModel state
@@ -40,6 +42,29 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
     /// Is Loaded
     /// </summary>
     public bool DidLoadSuccessfully { get; set; }
+
+    /// <summary>
+    /// The page's rectangle in its own units.
+    /// </summary>
+    public SKRect Bounds => SKRect.Create(PageModel?.Width ?? 0, PageModel?.Height ?? 0);
+
+    /// <summary>
+    /// The page drawn by the score renderer on white, in a bitmap of its bounds; null while its
+    /// data has not loaded.
+    /// </summary>
+    public SKBitmap GetBitmap()
+    {
+      if (Data == null)
+      {
+        return null;
+      }
+
+      var bitmap = SkiaUtils.CreateCompatibleBitmap(Bounds.Width, Bounds.Height);
+      using var canvas = new SKCanvas(bitmap);
+      canvas.Clear(SKColors.White);
+      new KdaRenderer().Render(canvas, this, new SkiaRenderingOptions());
+      return bitmap;
+    }
 
     /// <summary>
     /// Drops the page's data; the state stays for hit tests.

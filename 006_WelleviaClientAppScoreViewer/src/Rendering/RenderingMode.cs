@@ -6,6 +6,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
   public enum RenderingMode
   {
     Regular,    
-    MovingViewport
+    MovingViewport,
+    /// <summary>
+    /// Two pages side by side, the right one turned by halves.
+    /// </summary>
+    DualPageViewerMode
   }
 }

@@ -21,7 +21,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
                 OwnerId = dto.OwnerId,
                 SyncedDate = dto.SyncedDate,
                 Version = dto.Version,
-                ObjectId = dto.Id,
+                Id = dto.Id,
                 Title = dto.Title,
                 InitialCourseLoad = true,
                 Recent = files,
@@ -35,18 +35,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         {
             return new LayerDto
             {
-                Data = layer.Data?.Select(item => item.ToPointItem()).ToList(),
+                Bookmarks = layer.Bookmarks?.Select(item => item.ToDto()).ToList(),
                 DisplayDate = layer.DisplayDate,
                 Expires = layer.Expires,
-                LayerId = layer.LayerId,
+                Id = layer.Id,
                 LayerType = layer.Type,
-                ModifiedDate = layer.ModifiedDate,
+                UpdatedAt = layer.UpdatedAt ?? layer.CreatedAt,
                 Name = layer.Name,
                 OwnerId = layer.OwnerId,
                 ScoreId = layer.ScoreId,
                 SyncedDate = layer.SyncedDate,
                 Version = layer.Version,
-                Visible = layer.Visible
+                IsVisible = layer.IsVisible
             };
         }
 
@@ -60,7 +60,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
             {
                 Downloaded = 0,
                 Favorite = 0,
-                Id = bookMark.ObjectId,
+                Id = bookMark.Id,
                 ModifiedDate = DateTime.Now,
                 OwnerId = bookMark.OwnerId,
                 SyncedDate = bookMark.SyncedDate,

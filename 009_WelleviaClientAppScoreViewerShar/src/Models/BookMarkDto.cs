@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
@@ -29,5 +30,38 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
 
         [JsonProperty(PropertyName = "createdAt")]
         public DateTime CreatedAt { get; set; }
+
+        /// <summary>
+        /// A course bookmark's title, owner, sync state, payload and layers.
+        /// </summary>
+        [JsonProperty(PropertyName = "downloaded")]
+        public int Downloaded { get; set; }
+
+        [JsonProperty(PropertyName = "favorite")]
+        public int Favorite { get; set; }
+
+        [JsonProperty(PropertyName = "modifiedDate")]
+        public DateTime ModifiedDate { get; set; }
+
+        [JsonProperty(PropertyName = "ownerId")]
+        public string OwnerId { get; set; }
+
+        [JsonProperty(PropertyName = "syncedDate")]
+        public DateTime? SyncedDate { get; set; }
+
+        [JsonProperty(PropertyName = "version")]
+        public int Version { get; set; }
+
+        [JsonProperty(PropertyName = "title")]
+        public string Title { get; set; }
+
+        [JsonProperty(PropertyName = "createdBy")]
+        public string CreatedBy { get; set; }
+
+        [JsonProperty(PropertyName = "payload")]
+        public string Payload { get; set; }
+
+        [JsonProperty(PropertyName = "layers")]
+        public IEnumerable<LayerDto> Layers { get; set; }
     }
 }

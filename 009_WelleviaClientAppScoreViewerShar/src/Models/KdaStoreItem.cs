@@ -105,6 +105,23 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
         public DateTime UpdatedAt { get; set; }
 
         public IList<BookMarkDto> Bookmarks { get; set; }
+
+        /// <summary>
+        /// A course layer's kind, owner, score, shown and expiry dates and sync state.
+        /// </summary>
+        public string LayerType { get; set; }
+
+        public string OwnerId { get; set; }
+
+        public string ScoreId { get; set; }
+
+        public DateTime? DisplayDate { get; set; }
+
+        public DateTime? Expires { get; set; }
+
+        public DateTime? SyncedDate { get; set; }
+
+        public int Version { get; set; }
     }
 
     public class LayoutModeSettings : Entity

@@ -3,6 +3,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
   using System;
   using System.Collections.Concurrent;
   using System.Collections.Generic;
+  using System.Linq;
 
   /// <summary>
   /// Represents a class for managing render targeted animations.
@@ -36,6 +37,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
       var id = Guid.NewGuid().ToString();
       _animations[id] = new Animation
       {
+        Tag = id,
         From = from,
         To = to,
         Duration = Math.Max(1, duration),
@@ -67,6 +69,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
       _animations.Clear();
     }
 
+    public IReadOnlyDictionary<string, IAnimation> CurrentAnimations => _animations.ToDictionary(pair => pair.Key, pair => (IAnimation)pair.Value);
+
     /// <summary>
     /// Processes the animations.
     /// </summary>
@@ -86,8 +90,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Animations
     /// <summary>
     /// Represents an animation object.
     /// </summary>
-    private class Animation
+    private class Animation : IAnimation
     {
+      /// <summary>
+      /// What the animation is for: its id.
+      /// </summary>
+      public string Tag { get; set; }
+
       /// <summary>
       /// Represents the value to start the animation at.
       /// </summary>

@@ -12,7 +12,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
   /// </summary>
   public class AnnotationRenderer : IRenderer<IEnumerable<DrawElement>>
   {
-    private readonly IScoreContext _scoreContext;
+    private IScoreContext _scoreContext;
     private readonly IAnnotationProvider _annotationProvider;
 
     /// <summary>
@@ -22,6 +22,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     {
       _scoreContext = scoreContext;
       _annotationProvider = annotationProvider;
+    }
+
+    /// <summary>
+    /// Takes the score whose pages the annotations are drawn on.
+    /// </summary>
+    public void SetData(IScoreContext scoreContext)
+    {
+      _scoreContext = scoreContext;
     }
 
     public void Render(SKCanvas canvas, IEnumerable<DrawElement> data, SkiaRenderingOptions renderingOptions)

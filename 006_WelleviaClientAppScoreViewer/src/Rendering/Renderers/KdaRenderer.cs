@@ -31,7 +31,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     // The first four bytes of the PNG signature, read as a little-endian integer.
     private const int PngHeader = 0x474e5089;
 
-    private readonly IScorePageData _scorePageData;
+    private IScorePageData _scorePageData;
     private readonly IMvxLog _log;
     private readonly IContentBoundsService _contentBoundsService;
     private readonly IPageLayoutManager _pageLayoutManager;
@@ -55,6 +55,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       IMvxLogProvider logProvider = null;
       _scorePageData = scorePageData ?? (Mvx.IoCProvider?.TryResolve(out resolvedPageData) == true ? resolvedPageData : null);
       _log = Mvx.IoCProvider?.TryResolve(out logProvider) == true ? logProvider.GetLogFor<KdaRenderer>() : null;
+    }
+
+    /// <summary>
+    /// Takes the pages of the score to render.
+    /// </summary>
+    public void Init(IScorePageData scorePageData)
+    {
+      _scorePageData = scorePageData;
     }
 
     /// <summary>

@@ -23,12 +23,46 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     private readonly SKPaint _whiteFillPaint, _whiteBorderPaint, _grayBorderPaint;
 
     /// <summary>
+    /// Where the lens is shown, if it is, and the score image and matrix it magnifies.
+    /// </summary>
+    private SKPoint? _position;
+    private SKBitmap _snapshot;
+    private SKMatrix _transformation;
+
+    /// <summary>
     /// Initializes a new instance of type <see cref="LensRenderer"/>.
     /// </summary>
     /// <param name="screenInfo">The screen information.</param>
     /// <param name="scoreRenderer">The score renderer.</param>
     public LensRenderer(IScreenInfo screenInfo, Action<SKCanvas, SKRect, SKMatrix, bool> scoreRenderer)
     {
+    }
+
+    public void Show(SKPoint position)
+    {
+      _position = position;
+    }
+
+    public void Hide()
+    {
+      _position = null;
+    }
+
+    public void Update(SKBitmap snapshot, SKMatrix transformation)
+    {
+      _snapshot = snapshot;
+      _transformation = transformation;
+    }
+
+    /// <summary>
+    /// Renders the lens where it is shown; nothing while it is hidden.
+    /// </summary>
+    public void Render(SKCanvas canvas)
+    {
+      if (_position.HasValue)
+      {
+        Render(canvas, _position.Value, SkiaUtils.ToRenderingOptions(_transformation));
+      }
     }
 
     /// <summary>

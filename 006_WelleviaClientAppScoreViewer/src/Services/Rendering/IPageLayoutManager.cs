@@ -2,6 +2,7 @@ using KdaViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 using System.Collections.Generic;
+using SkiaSharp;
 
 namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 {
@@ -21,5 +22,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         /// </summary>
         void UpdateVisiblePageRange(IList<PageModelState> pages);
         void ReleasePageData();
+
+        /// <summary>
+        /// The target rectangle and transformation of the last frame laid out.
+        /// </summary>
+        SKMatrix Transformation { get; }
+        void UpdateBounds(SKRect targetRect, SKMatrix transformation, SKCanvas canvas);
+
+        /// <summary>
+        /// A surface let go of, to be disposed on the rendering thread.
+        /// </summary>
+        bool TryDequeueSurface(out SKSurface surface);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -112,6 +113,25 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             // Copies the list, so later changes to the caller's list do not affect the visible
             // states.
             _rightVisiblePagesStates = pages.ToList();
+        }
+
+        public SKMatrix Transformation { get; private set; } = SKMatrix.Identity;
+
+        /// <summary>
+        /// Surfaces let go of, disposed later on the rendering thread.
+        /// </summary>
+        private readonly ConcurrentQueue<SKSurface> _releasedSurfaces = new ConcurrentQueue<SKSurface>();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateBounds(SKRect targetRect, SKMatrix transformation, SKCanvas canvas)
+        {
+            Transformation = transformation;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool TryDequeueSurface(out SKSurface surface)
+        {
+            return _releasedSurfaces.TryDequeue(out surface);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.ScoreViewer.Enums;
+using Wellevia.ClientApp.ScoreViewer.Helpers;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
@@ -79,10 +80,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         private bool _useSnapshotForZooming;
         private bool _lensBufferizationRequired;
         private RenderingMode _renderingMode;
+        private SKMatrix _renderingMatrix = SKMatrix.Identity;
+        private SKRect _mainContentDrawingBounds;
+        private string _selectionFadeAnimationId;
 
         /// <summary>
         /// Renderers come from the IoC container rather than the constructor, and InitRenderers needs
-        /// scoreContext.KdaReader and Score to be ready at construction time.
+        /// the score context's pages to be ready at construction time.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public RenderingService(IScoreContext scoreContext, IAnimationManager animationManager, IScreenInfo screenInfo, IAnnotationProvider annotationProvider, IToolManager toolManager, ILassoPenProcessor lassoPenProcessor, IPageLayoutManager multiViewManager, IContentBoundsService contentBoundsService, IMvxLogProvider logProvider)
@@ -125,9 +129,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             [MethodImpl(MethodImplOptions.NoInlining)]
             void InitRenderers()
             {
-                _kdaRenderer.Init(scoreContext.KdaReader);
-                _annotationRenderer.SetData(scoreContext.Score);
-                _minimapRenderer.Init(scoreContext.KdaReader);
+                _kdaRenderer.Init(scoreContext);
+                _annotationRenderer.SetData(scoreContext);
+                _minimapRenderer.Init(scoreContext);
             }
         }
 
@@ -160,8 +164,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             _renderingSurfaceProvider = renderingSurfaceProvider;
             // Adds handlers without removing any first, so calling this twice on one provider
             // raises each event twice.
-            _renderingSurfaceProvider.SizeChanged += OnSurfaceSizeChanged;
-            _renderingSurfaceProvider.PaintRequested += OnPaintRequested;
+            _renderingSurfaceProvider.OnSurfaceSizeChanged += OnSurfaceSizeChanged;
+            _renderingSurfaceProvider.OnPaintRequested += OnPaintRequested;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -171,8 +175,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             // reach it.
             if (_renderingSurfaceProvider != null)
             {
-                _renderingSurfaceProvider.SizeChanged -= OnSurfaceSizeChanged;
-                _renderingSurfaceProvider.PaintRequested -= OnPaintRequested;
+                _renderingSurfaceProvider.OnSurfaceSizeChanged -= OnSurfaceSizeChanged;
+                _renderingSurfaceProvider.OnPaintRequested -= OnPaintRequested;
             }
         }
 
@@ -236,20 +240,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         {
             // Stops any running selection fade first so two fades do not write _hintOpacity at
             // once.
-            AnimationAlias.SelectionFade.StopSafely(_animationManager);
+            _animationManager.Cancel(_selectionFadeAnimationId);
 
             // The fade starts from the current _hintOpacity and runs towards 1.0 over 0.33 s; the
             // selection is only cleared when it completes.
-            var animationTime = 0.33f.ToMilliSeconds();
+            var animationTime = (long)TimeSpan.FromSeconds(0.33f).TotalMilliseconds;
             var animationValue = 1.0;
             var animationSeed = _hintOpacity;
 
-            var animation = _animationManager.CreateSelectionFadeAnimation(animationValue, animationTime, animationSeed);
-
-            animation.OnApply = @new => { _hintOpacity = (float)@new.GetValue(Constants.AnimationValueKey); };
-            animation.OnComplete = () => { _selectedDrawElement = null; };
-
-            animation.Start();
+            _selectionFadeAnimationId = _animationManager.AnimateValue(animationSeed, (float)animationValue, animationTime,
+                @new => { _hintOpacity = @new; },
+                () => { _selectedDrawElement = null; });
 
             RequestRendering();
         }
@@ -284,7 +285,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         {
             // Turns off the continuous surface loop for the duration of the frame; it is turned
             // back on only if UseRenderingLoop is set.
-            _renderingSurfaceProvider.IsSurfaceRenderingEnabled = false;
+            _renderingSurfaceProvider.HasRenderLoop = false;
+
+            // The animations step once a frame, before the frame reads their values.
+            _animationManager.ProcessAnimations();
 
             _isRenderingNow = true;
         }
@@ -294,7 +298,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         {
             _isRenderingNow = false;
 
-            _renderingSurfaceProvider.IsSurfaceRenderingEnabled = _useRenderingLoop;
+            _renderingSurfaceProvider.HasRenderLoop = _useRenderingLoop;
 
             // Runs every action queued before or during the frame; an action that throws leaves
             // the rest of the queue for the next frame.
@@ -307,14 +311,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnSurfaceSizeChanged(object sender, SKSize e)
         {
-            _contentBoundsService.UpdateContentBounds();
+            _contentBoundsService.HandleWindowSizeChange(_contentBoundsService.CurrentDeltaYOffset);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnPaintRequested(object sender, SKPaintGLSurfaceEventArgs e)
         {
             // No frame is drawn and no pending action runs while the surface is unavailable.
-            if (!_renderingSurfaceProvider.IsSurfaceAvailable)
+            if (e.Info.Width <= 0 || e.Info.Height <= 0)
             {
                 return;
             }
@@ -329,7 +333,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 
             // Clear canvas
 
-            canvas.Clear(ColorConstants.AppDefaultBackgroundColor);
+            canvas.Clear(SKColor.Parse(ColorConstants.WhiteColor));
 
             // Render pages
 
@@ -340,7 +344,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             // page-turn overlay below reads both.
             switch (_renderingMode)
             {
-                case RenderingMode.NormalZoomRender:
+                case RenderingMode.Regular:
                     renderRect = SKRect.Create(0, 0, surfaceRect.Width, surfaceRect.Height);
                     RenderPages(canvas, renderRect, _scoreContext.Matrix);
 
@@ -360,7 +364,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                     extraClipTransform = SKMatrix.Identity;
                     break;
 
-                case RenderingMode.PageViewerMode:
+                case RenderingMode.MovingViewport:
                     // Vertical offset is 10% of the height, e.g. 100 px on a 1000 px surface; the
                     // rect starts at x = Width, to the right of the visible surface.
                     var verticalMarginOffset = 0.1f * surfaceRect.Height;
@@ -407,7 +411,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                     
                     // The right half uses the shared matrix followed by the half-page-turn offset,
                     // so both halves move together under zoom.
-                    var translateTransformation = _scoreContext.Matrix.PostConcat(_halfPageTurnsRenderer.CalculateUpdatedMatrix(surfaceRect));
+                    var translateTransformation = _scoreContext.Matrix.PostConcat(SKMatrix.CreateTranslation(0, -(_contentBoundsService.VisiblePageTurnAnchor?.LastOrDefault()?.Position ?? 0)));
 
                     using (new SKAutoCanvasRestore(canvas))
                     {
@@ -415,7 +419,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                         RenderPages(canvas, extraRect, translateTransformation);
                     }
 
-                    _halfPageTurnsRenderer.Render(canvas, surfaceRect);
+                    foreach (var anchor in _contentBoundsService.VisiblePageTurnAnchor ?? new HalfPageTurnAnimatedAnchor[0])
+                        _halfPageTurnsRenderer.Render(canvas, anchor, SkiaUtils.ToRenderingOptions(SKMatrix.CreateTranslation(0, anchor.Position)));
 
                     if (GlobalConfig.EnableHints)
                     {
@@ -453,7 +458,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                 // Normalizing happens again for each animation, once per turn in progress.
                 SkiaUtils.NormalizeRectForNegativeZooms(ref renderRect);
 
-                canvas.DrawRect(renderRect, new SKPaint { Color = ColorConstants.AppDefaultBackgroundColor });
+                canvas.DrawRect(renderRect, new SKPaint { Color = SKColor.Parse(ColorConstants.WhiteColor) });
                 // Requires exactly three anchors; any other count fails the guard.
                 MethodGuard.EnsureCondition(anchorAnimation.Anchors.Count == 3, $"Found more than 3 anchors in the animation {animation.Tag}. This is too many anchors.");
 
@@ -499,11 +504,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                     RenderPages(canvas, new SKRect(0, 0, canvas.DeviceClipBounds.Width, canvas.DeviceClipBounds.Height), firstBackSideTransformation);
                 }
 
-                _pageBoundsRenderer.Render(canvas, new List<SKRect> { renderRect }, SkiaUtils.GetMatrixScalePoint(firstBackSideTransformation), false);
+                _pageBoundsRenderer.Render(canvas, _pageLayoutManager.Layout, SkiaUtils.ToRenderingOptions(firstBackSideTransformation));
 
                 using (new SKAutoCanvasRestore(canvas))
                 {
-                    _pathRenderer.Render(canvas, SkiaUtils.GetMatrixScalePoint(firstBackSideTransformation), false);
+                    _pathRenderer.Render(canvas, _annotationProvider.GetInProgressPaths(), SkiaUtils.ToRenderingOptions(firstBackSideTransformation));
                 }
             }
 
@@ -547,15 +552,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RenderFrametime(SKCanvas canvas, long elapsedMilliseconds)
         {
-            _frametimeRenderer.Enqueue(elapsedMilliseconds);
-            _frametimeRenderer.Render(canvas);
+            _frametimeRenderer.Render(canvas, elapsedMilliseconds, new SkiaRenderingOptions());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RenderMinimap(SKCanvas canvas, SKRect rect, SKMatrix transformation)
         {
             _minimapRenderer.Update(rect, transformation);
-            _minimapRenderer.Render(canvas);
+            _minimapRenderer.Render(canvas, _pageLayoutManager.VisiblePagesStates, SkiaUtils.ToRenderingOptions(transformation));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -584,12 +588,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             unzoomedTransformation.TransX += surfaceRect.Width - targetRect.Right;
             canvas.DrawLine(new SKPoint(0, -1), new SKPoint(0, surfaceRect.Height), PaintFactory.PagePaint);
             
-            _pageBoundsRenderer.Render(canvas, new List<SKRect> { targetRect }, SkiaUtils.GetMatrixScalePoint(unzoomedTransformation), false);
+            _pageBoundsRenderer.Render(canvas, _pageLayoutManager.Layout, SkiaUtils.ToRenderingOptions(unzoomedTransformation));
 
             using (new SKAutoCanvasRestore(canvas))
             {
                 canvas.Translate(targetRect.Left, targetRect.Top);
-                _pathRenderer.Render(canvas, SkiaUtils.GetMatrixScalePoint(unzoomedTransformation), false);
+                _pathRenderer.Render(canvas, _annotationProvider.GetInProgressPaths(), SkiaUtils.ToRenderingOptions(unzoomedTransformation));
             }
         }
 
@@ -598,7 +602,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         private void RenderScoresAndAnnotations(SKCanvas canvas, SKRect targetRect, SKMatrix transformation, bool enableBufferization)
         {
             _pageLayoutManager.UpdateBounds(targetRect, transformation, canvas);
-            _lassoPenProcessor.UpdateBounds(transformation.ScaleX);
+            _lassoPenProcessor.SetScoreScale(transformation.ScaleX);
 
             // Nothing is drawn below the detail threshold; above it the score is drawn into a
             // bitmap at 3x the zoom.
@@ -606,13 +610,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             {
                 float scaleFactor = 3;
 
-                var scaledState = new PageModelState(_scoreContext.KdaReader, _scoreContext.Score,
-                                                     new PageModel { ScorePageModel = _scoreContext.KdaReader.MainModel, AnnotationsPageModel = _scoreContext.Score.AnnotationsModel },
-                                                     transformation.ScaleX * scaleFactor);
+                var focusedState = _pageLayoutManager.VisiblePagesStates?.FirstOrDefault(state => state.PageModel == _pageLayoutManager.FocusedPageModel);
+                var scaledState = new PageModelState(focusedState?.PageModel ?? new PageModel(), focusedState?.Data, focusedState?.DidLoadSuccessfully == true);
+                _mainContentDrawingBounds = transformation.MapRect(scaledState.Bounds);
 
                 var scaledWrappedBitmap = SkiaUtils.CreateCompatibleBitmap(scaledState.Bounds.Width, scaledState.Bounds.Height);
 
-                var scaledWrappedBitmapCanvas = new SKCanvas(scaledWrappedBitmap.SKBitmap);
+                var scaledWrappedBitmapCanvas = new SKCanvas(scaledWrappedBitmap);
                 using var canvasSaver = new SKAutoCanvasRestore(scaledWrappedBitmapCanvas);
 
                 RenderScore(scaledWrappedBitmapCanvas,
@@ -632,11 +636,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                 // with it.
                 canvas.SetMatrix(g);
 
-                canvas.DrawBitmap(scaledWrappedBitmap.SKBitmap, 0, 0);
+                canvas.DrawBitmap(scaledWrappedBitmap, 0, 0);
 
                 // The bitmap is released on every frame, so each zoomed frame draws the page again
                 // from scratch.
-                scaledWrappedBitmap.Release();
+                scaledWrappedBitmap.Dispose();
             }
         }
 
@@ -653,7 +657,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             var surfaceRect = SKRect.Create(0, 0, canvas.DeviceClipBounds.Width, canvas.DeviceClipBounds.Height);
 
             _pageLayoutManager.UpdateBounds(targetRect, transformation, canvas);
-            _lassoPenProcessor.UpdateBounds(transformation.ScaleX);
+            _lassoPenProcessor.SetScoreScale(transformation.ScaleX);
 
             if (transformation.ScaleX > Constants.ScoreRenderingDetail)
             {
@@ -686,14 +690,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                     canvas.DrawBitmap(_fullSnapshot, 0, 0);
 
                     // The snapshot is emptied after drawing, so each frame redraws it before use.
-                    _fullSnapshot.Empty();
+                    _fullSnapshot.Erase(SKColors.Transparent);
                 }
                 else
                 {
                     // Without buffering, any existing bitmaps are emptied and the pages are drawn
                     // straight onto the canvas.
-                    _buffer?.Empty();
-                    _fullSnapshot?.Empty();
+                    _buffer?.Erase(SKColors.Transparent);
+                    _fullSnapshot?.Erase(SKColors.Transparent);
                     RenderScorePages(canvas, targetRect, transformation);
                 }
             }
@@ -738,12 +742,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                     canvas.SetMatrix(newMatrix);
                     canvas.DrawBitmap(_fullSnapshot, 0, 0);
 
-                    _fullSnapshot.Empty();
+                    _fullSnapshot.Erase(SKColors.Transparent);
                 }
                 else
                 {
-                    _buffer?.Empty();
-                    _fullSnapshot?.Empty();
+                    _buffer?.Erase(SKColors.Transparent);
+                    _fullSnapshot?.Erase(SKColors.Transparent);
                     RenderScoreAnnotations(canvas, targetRect, transformation);
                     RenderLens(canvas, transformation);
                     RenderSelection(canvas, _selectedDrawElement, transformation);
@@ -789,13 +793,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         {
             // Asks for another frame while any animation runs and stops the surface loop once none
             // remain.
-            if (_animationManager.IsCurrentlyAnimating)
+            if (_animationManager.IsAnimating)
             {
                 _renderingSurfaceProvider?.RequestRendering();
             }
             else
             {
-                _renderingSurfaceProvider?.StopRendering();
+                if (_renderingSurfaceProvider != null) _renderingSurfaceProvider.HasRenderLoop = false;
             }
         }
 
@@ -811,8 +815,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             using var canvasSaver = new SKAutoCanvasRestore(canvas);
             canvas.Concat(ref transformation);
 
-            _lassoRenderer.UpdateBounds(_lassoPenProcessor.CurrentLasso);
-            _lassoRenderer.Render(canvas);
+            _lassoRenderer.Render(canvas, _annotationProvider.GetOrderedAnnotationsFromTheCurrentLayer(_pageLayoutManager.FocusedPageModel?.PageNumber ?? 0), new SkiaRenderingOptions());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -821,24 +824,26 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             using var canvasSaver = new SKAutoCanvasRestore(canvas);
             
             // Throws if no page has focus, because FocusedPageModel is null then.
-            var pageRect = _pageLayoutManager.FocusedPageModel.FluidBounds.ToScaledRect(annotationMatrix);
+            var pageRect = annotationMatrix.MapRect(_pageLayoutManager.FocusedPageModel.TargetRect);
             var centeredRect = SkiaUtils.CenterRects(targetRect, pageRect);
 
             canvas.ClipRect(pageRect);
             canvas.Translate(centeredRect.Left, centeredRect.Top);
 
-            _pathRenderer.Render(canvas, SkiaUtils.GetMatrixScalePoint(annotationMatrix), false);
+            _pathRenderer.Render(canvas, _annotationProvider.GetInProgressPaths(), SkiaUtils.ToRenderingOptions(annotationMatrix));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RenderAnnotations(SKCanvas canvas, SKMatrix transformation, PageModelState pageState)
         {
-            // Pages whose annotation data has not loaded are skipped.
-            if (pageState.AnnotationsBytes == null)
+            // Pages without a model have no annotations and are skipped.
+            if (pageState.PageModel == null)
             {
                 return;
             }
-            _annotationRenderer.Render(canvas, transformation, pageState);
+            using var canvasSaver = new SKAutoCanvasRestore(canvas);
+            canvas.Concat(ref transformation);
+            _annotationRenderer.Render(canvas, _annotationProvider.GetRenderableAnnotations(pageState.PageModel.PageNumber), new SkiaRenderingOptions());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -852,16 +857,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RenderSelection(SKCanvas canvas, DrawElement selectedDrawElement, SKMatrix contentMatrix)
         {
-            _selectionRenderer.DrawElement = selectedDrawElement;
-            _selectionRenderer.Render(canvas, contentMatrix);
+            _selectionRenderer.Render(canvas, selectedDrawElement, SkiaUtils.ToRenderingOptions(contentMatrix));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RenderHints(SKCanvas canvas)
         {
             using var canvasSaver = new SKAutoCanvasRestore(canvas);
-            _hintRenderer.Opacity = _hintOpacity;
-            _hintRenderer.Render(canvas);
+            _hintRenderer.Render(canvas, _hintOpacity, new SkiaRenderingOptions());
 
             // While hints are visible or still fading, each drawn hint frame asks for another
             // frame.
@@ -877,9 +880,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
         private void RenderFPS(SKCanvas canvas)
         {
             using var canvasSaver = new SKAutoCanvasRestore(canvas);
-            _fpsRenderer.SetLayout(new SKPoint(0, 0));
-            _fpsRenderer.CalculateAverageFPS();
-            _fpsRenderer.Render(canvas);
+            canvas.Translate(new SKPoint(0, 0));
+            _fpsRenderer.Render(canvas, true, new SkiaRenderingOptions());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -901,16 +903,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             var animationValue = 1.0;
             var animationSeed = _hintOpacity;
 
-            var animation = _animationManager.CreateHintFadeAnimation(animationValue, animationTime, animationSeed);
-
-            animation.OnApply = @new => { _hintOpacity = (float)@new.GetValue(Constants.AnimationValueKey); };
-            animation.OnComplete = () =>
-            {
-                _hintOpacity = 0.0f;
-                ResumeRendering();
-            };
-
-            animation.Start();
+            _animationManager.AnimateValue(animationSeed, (float)animationValue, animationTime,
+                @new => { _hintOpacity = @new; },
+                () =>
+                {
+                    _hintOpacity = 0.0f;
+                    ResumeRendering();
+                });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -945,6 +944,43 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             // at Scale 2.
             var swingFactor = (float)_screenInfo.Scale * 24;
             _renderingMatrix = SKMatrix.MakeTranslation(-obj / swingFactor, 0);
+        }
+
+        /// <summary>
+        /// The turning half page, shrunk towards the fold at the middle as the turn goes on.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private SKMatrix CreateQuadMatrix(SKRect rect, float progress)
+        {
+            return SKMatrix.CreateScale(1 - progress, 1, rect.MidX, rect.MidY);
+        }
+
+        /// <summary>
+        /// The front of the turning page shows the pages where they are now.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private SKMatrix CalculateFrontSideTransformation()
+        {
+            return _scoreContext.Matrix;
+        }
+
+        /// <summary>
+        /// The back shows them moved by the clip transform of the half turned to.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private SKMatrix CalculateFirstBackSideTransformation(SKMatrix extraClipTransform)
+        {
+            return _scoreContext.Matrix.PostConcat(extraClipTransform);
+        }
+
+        /// <summary>
+        /// The snapshot is drawn at the zoom it is shown at, so it goes onto the surface moved only
+        /// by the rendering matrix (the idle sway).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private SKMatrix CreateZoomMatrix(float scale)
+        {
+            return _renderingMatrix;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using System.Runtime.CompilerServices;
 
 namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models
@@ -30,6 +32,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Layer(string name) => _name = name;
+
+        /// <summary>
+        /// The layer as the DTO holds it, with its bookmarks.
+        /// </summary>
+        public Layer(LayerDto dto)
+            : this(dto.Id, dto.Name, dto.IsActive, dto.IsVisible, dto.CreatedAt, dto.UpdatedAt,
+                dto.Bookmarks?.Select(item => new BookMark(item) { Id = item.Id, BookMarkType = Enum.TryParse<BookMarkType>(item.BookMarkType, out var type) ? type : default, PageNumber = item.PageNumber, ColorHex = item.Color }).ToList())
+        {
+            (Type, OwnerId, ScoreId, DisplayDate, Expires, SyncedDate, Version) = (dto.LayerType, dto.OwnerId, dto.ScoreId, dto.DisplayDate, dto.Expires, dto.SyncedDate, dto.Version);
+        }
 
         /// <summary>
         /// Stores the given list without copying, so later changes to that list show through
@@ -66,5 +78,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models
         /// null.
         /// </summary>
         public IEnumerable<BookMark> Bookmarks => _bookmarks;
+
+        /// <summary>
+        /// A course layer's kind, owner, score, shown and expiry dates and sync state.
+        /// </summary>
+        public string Type { get; set; }
+        public string OwnerId { get; set; }
+        public string ScoreId { get; set; }
+        public DateTime? DisplayDate { get; set; }
+        public DateTime? Expires { get; set; }
+        public DateTime? SyncedDate { get; set; }
+        public int Version { get; set; }
     }
 }
