@@ -18,6 +18,7 @@ namespace KdaViewer.Models
         private string _imageUrl;
         private bool _isActive;
         private bool _isSkippedPage;
+        private SKRect? _originalBounds;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -43,10 +44,12 @@ namespace KdaViewer.Models
         public int Width { get; set; }
         public int Height { get; set; }
         /// <summary>
-        /// The page's bounds before its size last changed, and the factor that maps annotations
-        /// drawn on it onto the current size; both unset until the size changes.
+        /// The page's rectangle in its own units; its rectangle before its size last changed (the
+        /// same until then), and the factor that maps annotations drawn on it onto the current
+        /// size (unset until then).
         /// </summary>
-        public SKRect? OriginalBounds { get; set; }
+        public SKRect ContentBounds => SKRect.Create(Width, Height);
+        public SKRect? OriginalBounds { get => _originalBounds ?? ContentBounds; set => _originalBounds = value; }
         public float? RenderingFactor { get; set; }
         public int BitmapWidth { get; set; }
         public int BitmapHeight { get; set; }

@@ -51,7 +51,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       var renderingFactor = pageData?.RenderingFactor ?? 1;
 
       var originalPageBounds = pageData?.OriginalBounds;
-      var currentPageBounds = _scoreContext.GetPageMetaData(drawPath.PageNumber)?.TargetRect;
+      var currentPageBounds = _scoreContext.GetPageMetaData(drawPath.PageNumber)?.ContentBounds;
 
       if (originalPageBounds == null || currentPageBounds == null)
         return;
