@@ -23,6 +23,10 @@ namespace Wellevia.Shared
 		Subscription = 60,
 		Refer = 70,
 
+		InstrumentVersion = 100,
+		Online = 101,
+		Trial_NotConsumable = 102,
+
 		Unknown = 1000
 	}
 }

@@ -67,6 +67,7 @@ public static class CatalogEndpoints
 		g.MapPost("/v3/edition/{id}/related", async (HttpContext c, string id) => Api.Page(Related(s, id).Select((l, i) => s.StripItem(l, i)), await Api.Body<PageView>(c)));
 		g.MapGet("/v3/edition/instrument/{id}", (HttpContext c, string id) => InstrumentEdition(s, id, Api.TryAuth(c, s)));
 		g.MapGet("/v3/edition/instrument/version/{id}", (HttpContext c, string id) => InstrumentEdition(s, id, Api.TryAuth(c, s)));
+		g.MapGet("/v3/edition/{id}/storeitems", (string id) => StoreItems(s, id));
 
 		// Search.
 		g.MapPost("/v3/search/all", async (HttpContext c) =>
@@ -260,6 +261,18 @@ public static class CatalogEndpoints
 	{
 		var p = Api.Found(s.Part(id), "The instrument");
 		return new { edition = s.EditionModel(p.Edition), instrument = s.InstrumentModel(p, u) };
+	}
+
+	/// <summary>The parts an edition sells, or the part named; a part other than the full score is sold as an add-on.</summary>
+	static List<object> StoreItems(Store s, string id)
+	{
+		var part = s.Part(id);
+		var parts = part != null ? new List<Part> { part } : Api.Found(s.Edition(id), "The edition").Parts;
+		return parts.Select(p => (object)new
+		{
+			storeItem = p.VersionId, storeItemId = p.VersionId,
+			isPluginStoreItem = !p.Uic.Any(u => s.InstrumentOf(u)?.Icon == "score"),
+		}).ToList();
 	}
 
 	static IEnumerable<object> Artists(Store s, string q) => s.Artists.Select(a => (a, score: Store.Score(q, a.Name, $"{a.Name} {a.Role}")))

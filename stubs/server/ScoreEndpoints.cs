@@ -254,6 +254,12 @@ public static class ScoreEndpoints
 			var part = s.Resolve(await Api.Body<Link>(c)).Part;
 			return part != null && s.CanOpen(u, part, false);
 		});
+		g.MapGet("/v3/subscription/validateLink", (HttpContext c, string linkId, string instrumentRef, bool isInstrumentVersion) =>
+		{
+			var u = Api.Auth(c, s);
+			var part = Api.Found(s.Part(instrumentRef), "The instrument");
+			return new { isScoreAvailable = s.CanOpen(u, part, false), wasScoreEverVisited = u.OpenedParts.Contains(part.Id) };
+		});
 		g.MapGet("/v3/subscription/{storeType}/lookup/{orderId}", (string storeType, string orderId) =>
 			Api.Found(s.Users.SelectMany(u => u.Receipts).FirstOrDefault(r => (string)r["transactionId"] == orderId), "The order"));
 		g.MapGet("/v3/stripeSubscription/plans", () => s.Plans);

@@ -92,6 +92,14 @@ namespace Wellevia.ClientApp.Core.ApiClient
             var func = requestBuilder.BuildRestResultFuncForMethod("GetEditionByInstrumentVersion", new Type[] { typeof(string) });
             return (Task<InstrumentEditionModel>)func(Client, arguments);
         }
+
+        /// <inheritdoc />
+        public virtual Task<IList<EditionStoreItemModel>> GetEditionStoreItemAndSamplesAsyncPlugin(string id)
+        {
+            var arguments = new object[] { id };
+            var func = requestBuilder.BuildRestResultFuncForMethod("GetEditionStoreItemAndSamplesAsyncPlugin", new Type[] { typeof(string) });
+            return (Task<IList<EditionStoreItemModel>>)func(Client, arguments);
+        }
     }
 }
 #pragma warning restore

@@ -78,6 +78,14 @@ namespace Wellevia.ClientApp.Core.ApiClient
         }
 
         /// <inheritdoc />
+        public async Task<global::Wellevia.Platform.Contracts.Subscription.ValidationModel> IsLinkOrInstrumentAvailableAsync(string @linkId, string @instrumentRef, bool @isInstrumentVersion)
+        {
+            var ______arguments = new object[] { @linkId, @instrumentRef, @isInstrumentVersion };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("IsLinkOrInstrumentAvailableAsync", new global::System.Type[] { typeof(string), typeof(string), typeof(bool) } );
+            return await ((Task<global::Wellevia.Platform.Contracts.Subscription.ValidationModel>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public async Task<ReceiptModel> GetReceiptWithOrderId(StoreType @storeType, string @orderId)
         {

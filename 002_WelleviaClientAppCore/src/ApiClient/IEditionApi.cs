@@ -40,5 +40,11 @@ namespace Wellevia.ClientApp.Core.ApiClient
 
         [Get("/v3/edition/instrument/version/{id}")]
         Task<InstrumentEditionModel> GetEditionByInstrumentVersion(string id);
+
+        /// <summary>
+        /// The store items of an edition, or of the edition an instrument belongs to.
+        /// </summary>
+        [Get("/v3/edition/{id}/storeitems")]
+        Task<IList<EditionStoreItemModel>> GetEditionStoreItemAndSamplesAsyncPlugin(string id);
     }
 }

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Subscription;
 using Wellevia.Shared;
 using Refit;
 
@@ -56,6 +57,12 @@ namespace Wellevia.ClientApp.Core.ApiClient
         /// <param name="link"></param>
         [MethodImpl(MethodImplOptions.NoInlining), Headers("Authorization: Bearer"), Post("/v3/subscription/validatePartsQuota")]
         Task<bool> CheckIfScoreAvailable(LinkModel link);
+
+        /// <summary>
+        /// Whether the user may open the instrument, or the layer of it, and opened it before.
+        /// </summary>
+        [Headers("Authorization: Bearer"), Get("/v3/subscription/validateLink")]
+        Task<ValidationModel> IsLinkOrInstrumentAvailableAsync(string linkId, string instrumentRef, bool isInstrumentVersion);
 
         /// <summary>
         /// Returns (optionally) receipt for subscription with Ref that could be given by user (as in App Store)

@@ -17,5 +17,7 @@ namespace Wellevia.ClientApp.Core.Factory
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         KdaStoreItem Create(InstrumentEditionModel instrumentEditionModel);
+
+        KdaStoreItem Create(StoreItem storeItem);
     }
 }

@@ -22,13 +22,13 @@ namespace Wellevia.ClientApp.Core.Factory
 
 		/// <summary>
 		/// Only instrumentId and isInstrumentVersion reach the request; the other parameters are
-		/// set on the link. Null when the instrument could not be loaded.
+		/// accepted but not used.
 		/// </summary>
 		public async Task<InstrumentNavLink> CreateBy(string instrumentId = null, bool isInstrumentVersion = false,
 			int? startingPage = null, string layerId = null, LinkType linkType = LinkType.Instrument, string shareId = null)
 		{
 			var instrument = await _kdaSoreItemService.GetInstrumentEditionById(instrumentId, isInstrumentVersion);
-			return instrument?.Instrument == null ? null : new InstrumentNavLink(instrument.Instrument, instrument.Edition, layerId, linkType) { StartingPage = startingPage ?? 0, ShareId = shareId };
+			return new InstrumentNavLink(instrument.Instrument, instrument.Edition);
 		}
 	}
 }

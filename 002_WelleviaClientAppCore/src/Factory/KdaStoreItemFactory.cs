@@ -6,6 +6,7 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Shared;
 using Plugin.Connectivity;
@@ -72,6 +73,14 @@ namespace Wellevia.ClientApp.Core.Factory
 			item.Opus = edition?.Opus;
 			item.Artist = edition?.ArtistName ?? edition?.Artist?.Name;
 			return item;
+		}
+
+		/// <summary>
+		/// A store item's trial version opens as a preview, any other as the part itself.
+		/// </summary>
+		public KdaStoreItem Create(StoreItem storeItem)
+		{
+			return NewItem(storeItem.Id, storeItem.Type == StoreItemType.TrialVersion ? LinkType.Preview : LinkType.Instrument);
 		}
 
 		private KdaStoreItem CreateFromInstrument(NavLink parameter, KdaSettings settings)

@@ -32,6 +32,8 @@ namespace Wellevia.ClientApp.Core.Services
 
         int ScreenshotCount { get; }
 
+        bool IsSeatLimitReached { get; }
+
         string LastMaintenanceMessageId { get; }
 
         /// <summary>

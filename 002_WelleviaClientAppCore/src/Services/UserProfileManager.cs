@@ -58,6 +58,11 @@ namespace Wellevia.ClientApp.Core.Services
         public int ScreenshotCount => Profile?.ScreenshotInfo?.TotalScreenshotsCount ?? 0;
 
         /// <summary>
+        /// The last seat claim of the saved session found no free seat.
+        /// </summary>
+        public bool IsSeatLimitReached => Profile?.LastSavedSession?.DynamicSeat?.ResultCode == DynamicSeatClaimResult.NoSeat;
+
+        /// <summary>
         /// Null when there is no profile, no screenshot info or no retrieved message.
         /// </summary>
         public string LastMaintenanceMessageId => Profile?.LastMaintenanceMessageId ?? null;

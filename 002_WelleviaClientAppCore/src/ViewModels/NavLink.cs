@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using MvvmCross.ViewModels;
+using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.ViewModels
@@ -26,6 +28,32 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public object Id { set; get; }
         public LinkType LinkType { set; get; }
         public string Title { set; get; }
+
+        public int Version { set; get; }
+
+        /// <summary>
+        /// The store items the link names; null when it names none.
+        /// </summary>
+        public IList<StoreItemLinkModel> StoreItems { set; get; }
+
+        public bool IsMp3Type { set; get; }
+
+        /// <summary>
+        /// The link's target id as text.
+        /// </summary>
+        public string Link => Id?.ToString();
+
+        /// <summary>
+        /// The link names a score itself (a part or an upload), not an edition or a list.
+        /// </summary>
+        public bool IsScore => LinkType == LinkType.Instrument || LinkType == LinkType.InstrumentVersion
+                               || LinkType == LinkType.SharedMusic || LinkType == LinkType.Annotation
+                               || LinkType == LinkType.Uploads || LinkType == LinkType.LocalUploads
+                               || LinkType == LinkType.UploadInPlaylist || LinkType == LinkType.Preview;
+
+        public bool IsInstrument => LinkType == LinkType.Instrument || LinkType == LinkType.InstrumentVersion;
+
+        public bool IsPreview => LinkType == LinkType.Preview;
 
         /// <summary>
         /// Stores the value and raises PropertyChanged for the named property when it differs.

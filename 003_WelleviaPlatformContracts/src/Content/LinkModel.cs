@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Wellevia.Shared;
 
 namespace Wellevia.Platform.Contracts.Content;
@@ -9,4 +10,9 @@ public class LinkModel
     public LinkType LinkType { get; set; }
     public string ResourceRef { get; set; }
     public string ResourceOwnerRef { get; set; }
+
+    /// <summary>
+    /// The store items the link names; empty when it names none.
+    /// </summary>
+    public IList<StoreItemLinkModel> StoreItems { get; set; } = new List<StoreItemLinkModel>();
 }

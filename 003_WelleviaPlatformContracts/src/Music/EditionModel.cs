@@ -28,5 +28,13 @@ namespace Wellevia.Platform.Contracts.Music
         /// Null is valid and is not the same as an empty list.
         /// </summary>
         public List<string> PublicationTypes { get; set; }
+
+        public IList<StoreItem> StoreItems { get; set; }
+
+        public IList<Wellevia.Shared.BandModel> Bands { get; set; }
+
+        public IList<Wellevia.Shared.GenreModel> Genres { get; set; }
+
+        public IList<Wellevia.Shared.InstrumentSimpleModel> Instruments { get; set; }
     }
 }

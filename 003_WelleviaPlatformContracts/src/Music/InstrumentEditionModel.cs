@@ -8,5 +8,12 @@ namespace Wellevia.Platform.Contracts.Music
         public EditionModel Edition { get; set; }
 
         public InstrumentModel Instrument { get; set; }
+
+        /// <summary>
+        /// Null when the edition does not expire.
+        /// </summary>
+        public System.DateTime? ValidTo { get; set; }
+
+        public System.Collections.Generic.IList<GraphicModel> Graphics { get; set; }
     }
 }

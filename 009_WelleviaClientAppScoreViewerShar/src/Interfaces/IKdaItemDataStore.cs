@@ -32,5 +32,33 @@ using System;
 
          Task<IEnumerable<KdaStoreItem>> GetLocalUploads();
 
+         /// <summary>
+         /// The stored items that come from the server, so they can be downloaded again.
+         /// </summary>
+         Task<IEnumerable<KdaStoreItem>> GetAllDownloadableItems();
+
+         /// <summary>
+         /// Marks the items for the background download; false when none could be saved.
+         /// </summary>
+         Task<bool> StoreForOfflineAsync(KdaDownloadConfiguration configuration);
+
+         /// <summary>
+         /// Saves the items' header data only, without queueing their pages.
+         /// </summary>
+         Task<DataStoreResult> StoreHeaderDataAsync(IEnumerable<KdaStoreItem> items);
+
+         Task<IEnumerable<GraphicSource>> GetGraphicSources(string graphicId);
+
+         /// <summary>
+         /// The id of the instrument version when it is stored offline, otherwise null.
+         /// </summary>
+         string CheckIfInstrumentVersionOfflineAvailable(string instrumentVersionId);
+
+         Task<KdaStoreItem> GetOrCreateKdaStoreItemFromInstrumentVersionAsync(string instrumentVersionId);
+
+         Task<OfflineContentStatus> GetOfflineContentStatus(KdaStoreItem item);
+
+         Task<KdaStoreItem> GetKdaStoreItemByScore(string scoreId, bool includeDeleted, bool includeLocalUploads);
+
      }
  }

@@ -76,6 +76,42 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
 
         public int ResourceType { get; set; }
 
+        /// <summary>
+        /// The score the item belongs to, when it is not the item itself.
+        /// </summary>
+        public string ScoreId { get; set; }
+
+        public bool IsScore { get; set; }
+
+        public bool IsPlugIn { get; set; }
+
+        public bool IsGraphicsOnly { get; set; }
+
+        /// <summary>
+        /// Null until the server has said whether the user may open the item.
+        /// </summary>
+        public bool? CanAccess { get; set; }
+
+        public bool IsWelleviaPlus { get; set; }
+
+        public bool IsSubscribed { get; set; }
+
+        public bool IsOpened { get; set; }
+
+        /// <summary>
+        /// A preview's pages are a sample of the score.
+        /// </summary>
+        public bool IsSample => ResourceType == (int)global::Wellevia.Shared.LinkType.Preview;
+
+        [Ignore]
+        public List<global::Wellevia.Shared.GenreModel> Genres { get; set; }
+
+        [Ignore]
+        public List<global::Wellevia.Shared.BandModel> Bands { get; set; }
+
+        [Ignore]
+        public List<global::Wellevia.Shared.InstrumentSimpleModel> Instruments { get; set; }
+
         public void StoreOffline()
         {
             IsOfflineAvailable = true;

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts;
 
 namespace Wellevia.ClientApp.Core.Services.Commands
@@ -27,6 +28,34 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         public StoreOfflineResult(StoreResult storeResult)
         {
             _storeResult = storeResult;
+        }
+
+        /// <summary>
+        /// Only a stored result counts as success; the data store's own result, the number of
+        /// items and how much of them is on the device are kept as given.
+        /// </summary>
+        public StoreOfflineResult(DataStoreResult dataStoreResult, int itemCount, OfflineContentStatus offlineContentStatus)
+            : this(dataStoreResult == DataStoreResult.Success ? StoreResult.Success : StoreResult.Error)
+        {
+            DataResult = dataStoreResult;
+            ItemCount = itemCount;
+            OfflineContentStatus = offlineContentStatus;
+        }
+
+        public DataStoreResult? DataResult { get; }
+
+        public int ItemCount { get; }
+
+        public OfflineContentStatus OfflineContentStatus { get; }
+
+        /// <summary>
+        /// What went wrong, when known.
+        /// </summary>
+        public System.Exception Exception { get; private set; }
+
+        public static StoreOfflineResult Failed(System.Exception ex)
+        {
+            return new StoreOfflineResult(StoreResult.Error) { Exception = ex };
         }
     }
 }

@@ -1054,6 +1054,21 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 
         #endregion
 
+        /// <summary>
+        /// A seat is claimed again, in the background, when none is held, so the score's session
+        /// reaches the server.
+        /// </summary>
+        public void TriggerTransmissionInRange(string scoreId)
+        {
+            if (IsSeatOccupied)
+            {
+                return;
+            }
+
+            _log.Trace($"Seat limit reached: claiming a seat again for score {scoreId}");
+            _ = TryOccupySeat();
+        }
+
         #region Score page cancelling
 
         /// <summary>

@@ -38,6 +38,11 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         void Reset();
 
         /// <summary>
+        /// Sends the session of the score to the server when the seat limit was reached.
+        /// </summary>
+        void TriggerTransmissionInRange(string scoreId);
+
+        /// <summary>
         /// Handler called as SessionTimeLeft changes.
         /// </summary>
         void SetSessionTimeLeftObserver(EventHandler eventHandler);

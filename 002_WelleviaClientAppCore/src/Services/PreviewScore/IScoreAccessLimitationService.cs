@@ -2,6 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 
 namespace Wellevia.ClientApp.Core.Services.PreviewScore
 {
@@ -25,5 +26,17 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         Task<bool> CanAccessScore(LinkType linkType, string instrumentVersionId);
+
+        /// <summary>
+        /// What limits the score for the user; the store item, when given, is checked instead of
+        /// the score.
+        /// </summary>
+        Task<ScoreAccessResult> HasAccessLimitationForScore(string scoreId, string storeItemId = null);
+
+        Task<KdaStoreItem> GetScoreIfAccessible(string scoreId);
+
+        Task ShowCustomerBlockedMessage();
+
+        Task ShowStoreOfflineLimitReachedMessage();
     }
 }
