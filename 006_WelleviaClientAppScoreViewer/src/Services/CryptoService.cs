@@ -18,12 +18,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// <summary>
         /// The storage is meant for the derived classes' key initialization.
         /// </summary>
-        protected readonly ICryptoKeyStorage _cryptoKeyStorage;
+        private readonly ICryptoKeyStorage _cryptoKeyStorage;
 
         /// <summary>
         /// One key per CryptoMode, so initializing a mode again replaces its key.
         /// </summary>
-        protected readonly IDictionary<CryptoMode, CryptoKey> _keys;
+        private readonly IDictionary<CryptoMode, CryptoKey> _keys;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public abstract Task InitCryptoKey();

@@ -42,7 +42,14 @@ namespace AppKit
 		{
 			Init();
 			var app = SharedApplication;
-			if (app.Delegate == null) {
+			// Each run of Main launches the program afresh (a test process may run it more than once):
+			// the windows and the delegate of an earlier run are dropped.
+			lock (app._windows)
+				app._windows.Clear();
+			app.MainWindow = app.KeyWindow = null;
+			app.Active = app.Hidden = false;
+			app.Delegate = null;
+			{
 				var assembly = Assembly.GetCallingAssembly();
 				var type = NibOutletLoader.LoadableTypes(assembly)
 					.Where(t => typeof(NSApplicationDelegate).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null)
