@@ -43,57 +43,70 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         private readonly int _desiredScoreQuality;
 
         /// <summary>
-        /// Fetches the content of a single page from the endpoint of its source; an unknown source
-        /// throws ArgumentOutOfRangeException.
+        /// Fetches a single page. The asserts only run in debug builds; in release, File or Unknown
+        /// reaches the default case and throws ArgumentOutOfRangeException.
         /// </summary>
         public async Task<HttpContent> GetPageContentAsync(ScoreSourceType sourceType, KdaStoreItem item, string pageId)
         {
+            Debug.Assert(sourceType != ScoreSourceType.Unknown);
+            Debug.Assert(sourceType != ScoreSourceType.File);
+
             switch (sourceType)
             {
                 case ScoreSourceType.Preview:
-                    return await _previewApi.Invoke(api => api.PreviewPage(pageId, item.TokenId, _desiredScoreQuality));
+                    var sampleScore = await _previewApi.Invoke(api => api.PreviewPage(pageId, item.TokenId, _desiredScoreQuality));
+                    return sampleScore;
 
-                case ScoreSourceType.LocalUpload:
-                    // Local page ids end with the page number ("{id}_{number}").
-                    return await _localUploadParseService.LocalParsedPage(item.Id, pageId.Substring(pageId.LastIndexOf('_') + 1));
+                case ScoreSourceType.Publisher:
+                case ScoreSourceType.KnownSource:
+                    var instrumentScore = await _scoreApi.Invoke(api => api.InstrumentPage(item.Id, pageId, _desiredScoreQuality));
+                    return instrumentScore;
 
                 case ScoreSourceType.User:
-                    return await _scoreApi.Invoke(api => api.UserUploadedPage(item.Id, pageId));
+                    // The request is built inside the lambda, so each invocation asks for the page
+                    // afresh.
+                    var score = await _scoreApi.Invoke2(api => {
+                        return api.UserUploadedPage(item.Id, pageId);
+                    });
+                    return score;
 
                 case ScoreSourceType.UserFileRef:
                     return await _scoreApi.Invoke(api => api.UserInstrumentPage(item.UserFileRefId ?? item.Id, pageId));
 
-                case ScoreSourceType.Publisher:
-                case ScoreSourceType.KnownSource:
-                    return await _scoreApi.Invoke(api => api.InstrumentPage(item.Id, pageId, _desiredScoreQuality));
+                case ScoreSourceType.LocalUpload:
+                    // Local page ids end with the page number ("{id}_{number}").
+                    return await _localUploadParseService.LocalParsedPage(item.Id, pageId.Substring(pageId.LastIndexOf('_') + 1));
                 default:
                     throw new ArgumentOutOfRangeException(nameof(sourceType));
             }
         }
 
         /// <summary>
-        /// Page lists from the server are requested with the API's retry before a
+        /// Each bundle request is retried up to 25 times, 2 seconds apart, before a
         /// PlatformInvokeException reaches the handler below.
         /// </summary>
         public async Task<IList<PageModel>> GetPagesAsync(ScoreSourceType sourceType, KdaStoreItem item)
         {
+            Debug.Assert(sourceType != ScoreSourceType.Unknown);
+            Debug.Assert(sourceType != ScoreSourceType.File);
+
+            const int maxRetries = 25;
             try
             {
                 switch (sourceType)
                 {
                     case ScoreSourceType.Preview:
-                        return await _instrumentApi.Invoke(api => api.GetPreviewPages(item.TokenId), withRetry: true);
-
-                    case ScoreSourceType.LocalUpload:
-                        return await _localUploadParseService.GetLocalParsedPages(item.Id);
-
-                    case ScoreSourceType.User:
-                    case ScoreSourceType.UserFileRef:
-                        return await _instrumentApi.Invoke(api => api.GetUserUploadedPages(item.UserFileRefId ?? item.Id), withRetry: true);
+                        return await _instrumentApi.SafeRetryAsync(maxRetries, TimeSpan.FromSeconds(2), eh => eh.Invoke(api => api.GetPreviewPages(item.TokenId)));
 
                     case ScoreSourceType.Publisher:
                     case ScoreSourceType.KnownSource:
-                        return await _instrumentApi.Invoke(api => api.GetInstrumentPages(item.Id), withRetry: true);
+                        return await _instrumentApi.SafeRetryAsync(maxRetries, TimeSpan.FromSeconds(2), eh => eh.Invoke(api => api.GetInstrumentPages(item.Id)));
+                    case ScoreSourceType.User:
+                    case ScoreSourceType.UserFileRef:
+                        return await _instrumentApi.SafeRetryAsync(maxRetries, TimeSpan.FromSeconds(2), eh => eh.Invoke(api => api.GetUserUploadedPages(item.UserFileRefId ?? item.Id)));
+
+                    case ScoreSourceType.LocalUpload:
+                        return await _localUploadParseService.GetLocalParsedPages(item.Id);
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
@@ -104,19 +117,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 // pages and no dialog is shown.
                 if (e.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    // Unauthorized users get a 401 error on this endpoint
+                    // For asset store - unauthorized users gets a 401 error on this endpoint
                     return new List<PageModel>();
                 }
 
                 if (e.StatusCode == HttpStatusCode.Forbidden)
                 {
-                    // Users without access to the instrument get a 403 error on this endpoint
+                    // For Instrument - unauthorized users get a 403 error on this endpoint
                     return new List<PageModel>();
                 }
 
-                // Any other failure shows a warning. The exception is still rethrown after the user
-                // responds, so callers must handle it.
-                await _dialogService.ShowAsync(e.Message, "Cannot open score", "OK");
+                // Any other failure shows a warning that cannot be dismissed by tapping outside
+                // it. The exception is still rethrown after the user responds, so callers must
+                // handle it.
+                var ok = await _dialogService.ShowAsync(e.Message, "Cannot open score", "OK");
+                if (ok == true)
+                {
+                    await _dialogService.CloseAllPopups();
+                }
 
                 throw;
             }

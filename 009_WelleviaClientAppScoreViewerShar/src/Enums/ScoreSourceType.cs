@@ -10,6 +10,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Enums
          Preview,
          LocalUpload,
          UserFileRef,
-         KnownSource
+         KnownSource,
+         Unknown,
+         File
      }
  }
