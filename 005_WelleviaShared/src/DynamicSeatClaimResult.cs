@@ -7,6 +7,7 @@ namespace Wellevia.Shared
 	{
 		SeatIsAvailable,
 		NoSeat,
-		SessionExpired
+		SessionExpired,
+		AlreadyOccupied
 	}
 }

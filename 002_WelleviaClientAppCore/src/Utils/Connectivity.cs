@@ -13,6 +13,8 @@ namespace Wellevia.ClientApp.Core.Utils
 
 		public bool IsConnected => CrossConnectivity.Current.IsConnected;
 
+        public int FakeLatencyInMilliseconds { get; set; }
+
         /// <summary>
         /// Returns false when IsConnected is false, or when resolving or showing the dialog throws.
         /// The dialog appears only if displayError is set.

@@ -16,5 +16,10 @@ namespace Wellevia.ClientApp.Core.Utils
             [MethodImpl(MethodImplOptions.NoInlining)]
             get;
         }
+
+        /// <summary>
+        /// Delay, in milliseconds, that the in-app stand-ins of the server add to each call.
+        /// </summary>
+        int FakeLatencyInMilliseconds { get; }
     }
 }

@@ -19,5 +19,15 @@ namespace Wellevia.Platform.Contracts.DynamicSeats
         public DateTime SessionMaxTimeExpiration { get; set; }
         public DateTime SessionExpiryTime { get; set; }
         public bool IsSessionExtended { get; set; }
+
+        /// <summary>
+        /// When this device last claimed or renewed the seat; kept on the device only.
+        /// </summary>
+        public DateTime? LastRenewed { get; set; }
+
+        /// <summary>
+        /// The institution's seat group the seat was claimed in; kept on the device only.
+        /// </summary>
+        public SeatGroupWithSeatModel Institution { get; set; }
     }
 }

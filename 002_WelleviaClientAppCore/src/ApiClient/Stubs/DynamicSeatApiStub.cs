@@ -24,10 +24,6 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
         /// </summary>
         private const int MaxSessionSeconds = 60;
 
-        /// <summary>
-        /// Fake network latency of every call.
-        /// </summary>
-        private const int FakeLatencyInMilliseconds = 200;
         private const string SeatGroupRef = "stub-seat-group";
 
         private string _seatCode;
@@ -49,13 +45,13 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
         public async Task<DynamicSeatModel> RenewAsync(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
         {
             var random = new Random();
-            var result = random.Next(20) > 1 && _connectivitySettings.IsConnected
+            var result = random.Next(20) > 1
                 ? DynamicSeatClaimResult.SeatIsAvailable
-                : DynamicSeatClaimResult.NoSeat;
+                : DynamicSeatClaimResult.AlreadyOccupied;
 
             // The fake latency is not cancellable, so cancellation is only seen in the later
             // delay.
-            await Task.Delay(FakeLatencyInMilliseconds);
+            await Task.Delay(_connectivitySettings.FakeLatencyInMilliseconds);
 
             if (result != DynamicSeatClaimResult.SeatIsAvailable)
             {
@@ -100,7 +96,7 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
 
         public async Task<SeatGroupWithSeatModel> GetInstitutionGroupInfo()
         {
-            await Task.Delay(FakeLatencyInMilliseconds);
+            await Task.Delay(_connectivitySettings.FakeLatencyInMilliseconds);
             return new SeatGroupWithSeatModel
             {
                 SeatGroupInfo = new SeatGroupInfoModel
@@ -125,7 +121,7 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
         /// </summary>
         public async Task<DynamicSeatModel> ExtendSession(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
         {
-            await Task.Delay(FakeLatencyInMilliseconds, cancellationToken);
+            await Task.Delay(_connectivitySettings.FakeLatencyInMilliseconds, cancellationToken);
             if (!IsSeatLive() || inputModel?.SessionId != _sessionId)
             {
                 return new DynamicSeatModel { ResultCode = DynamicSeatClaimResult.SessionExpired, SessionId = inputModel?.SessionId };
@@ -144,7 +140,7 @@ namespace Wellevia.ClientApp.Core.ApiClient.Stubs
 
         public async Task<DynamicSeatModel> ReleaseSession(DynamicSeatInputModel inputModel, CancellationToken cancellationToken)
         {
-            await Task.Delay(FakeLatencyInMilliseconds, cancellationToken);
+            await Task.Delay(_connectivitySettings.FakeLatencyInMilliseconds, cancellationToken);
             var model = new DynamicSeatModel { ResultCode = DynamicSeatClaimResult.SessionExpired, SessionId = inputModel?.SessionId, SeatCode = _seatCode };
             if (inputModel?.SessionId == _sessionId)
             {

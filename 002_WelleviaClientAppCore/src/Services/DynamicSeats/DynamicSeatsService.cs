@@ -59,6 +59,10 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		private bool _wasSessionExpirationWarningShowed;
 		private SemaphoreSlim _semaphoreSlim;
 		/// <summary>
+		/// The answer to the last seat claim, so a claim that got no seat can be told from one that failed.
+		/// </summary>
+		private DynamicSeatClaimResult? _lastClaimResult;
+		/// <summary>
 		/// Guards the timers; a lock, so the timer helpers may call each other while holding it.
 		/// </summary>
 		private readonly object _timerLock = new object();
@@ -510,16 +514,15 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 				var seatGroupInstitution = await GetSeatGroupInfo(seatGroupRef);
 				seatGroupRef = seatGroupInstitution?.SeatGroupInfo?.SeatGroupRef ?? seatGroupRef;
 
-				var claimResult = await retryPolicy.ExecuteAsync(
+				occupiedSeat = await retryPolicy.ExecuteAsync(
 					async () => await ClaimSeatInternal(seatGroupRef, token, seatGroupInstitution));
-				occupiedSeat = claimResult.sessionInfo;
 
 				if (occupiedSeat != default)
 				{
 					return SeatOccupationResult.SeatOccupied;
 				}
 
-				return claimResult.claimResult == DynamicSeatClaimResult.NoSeat
+				return _lastClaimResult == DynamicSeatClaimResult.NoSeat
 					? SeatOccupationResult.NoSeatsAvailable
 					: SeatOccupationResult.Failure;
 			}
@@ -545,23 +548,31 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         /// <param name="seatGroupRef">The seat group reference.</param>
         /// <param name="token">The cancellation token.</param>
         /// <param name="seatGroupInstitution">The institution the seat group belongs to.</param>
-        private async Task<(DynamicSeatModel sessionInfo, DynamicSeatClaimResult? claimResult)> ClaimSeatInternal(string seatGroupRef, CancellationToken token, SeatGroupWithSeatModel seatGroupInstitution)
+        private async Task<DynamicSeatModel> ClaimSeatInternal(string seatGroupRef, CancellationToken token, SeatGroupWithSeatModel seatGroupInstitution)
 		{
 			var occupyingSeatResult = await TryClaimSeat(seatGroupRef, token);
+			_lastClaimResult = occupyingSeatResult.claimResult;
 			if (token.IsCancellationRequested)
 			{
 				_log.Error("Failed to occupy seat. OperationCancelled");
-				return (default, occupyingSeatResult.claimResult);
+				return default;
 			}
 
 			var sessionInfo = occupyingSeatResult.sessionInfo;
 			if (sessionInfo == default)
 			{
-                return (default, occupyingSeatResult.claimResult);
+				if (occupyingSeatResult.claimResult == DynamicSeatClaimResult.AlreadyOccupied)
+				{
+                    return occupyingSeatResult.occupiedSeat ?? default(DynamicSeatModel);
+				}
+
+                return default;
 			}
 
             _isSeatExtendable = seatGroupInstitution?.SeatGroupInfo?.ExtensionPeriod != null;
 			_occupiedSeatModel = sessionInfo;
+			_occupiedSeatModel.LastRenewed = DateTime.UtcNow;
+			_occupiedSeatModel.Institution = seatGroupInstitution;
 
             await _userProfileManager.UpdateExtendableDynamicSession(new SeatGroupWithSeatModel { SeatGroupInfo = _currentInstitutionInfo, DynamicSeat = sessionInfo });
 			SetupSessionExpirationWarning();
@@ -569,7 +580,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 			{
 				_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, true));
 			});
-			return (occupyingSeatResult.sessionInfo, occupyingSeatResult.claimResult);
+			return occupyingSeatResult.sessionInfo;
 		}
 
 		private async Task<(DynamicSeatModel sessionInfo, DynamicSeatClaimResult? claimResult, DynamicSeatModel occupiedSeat)>
@@ -640,6 +651,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 				}
 
 				_occupiedSeatModel = renewed;
+				_occupiedSeatModel.LastRenewed = DateTime.UtcNow;
 				await _mainThreadDispatcher.ExecuteOnMainThreadAsync(() =>
 				{
 					_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, true));

@@ -11,11 +11,15 @@ namespace Wellevia.ClientApp.Core.Services.Menu
     public class OfflineCommandsProvider : ICommandsProvider
     {
         /// <summary>
-        /// No offline item action is run here; true means the type was not handled.
+        /// The menu type is ignored; every command plays the link and returns false, whatever the
+        /// result.
         /// </summary>
-        public Task<bool> ExecuteCommand(ContextMenuItemType item, LinkModel link)
+        public async Task<bool> ExecuteCommand(ContextMenuItemType item, LinkModel link)
         {
-            return Task.FromResult(true);
+            var command = Mvx.Resolve<ICommandService>();
+            var result = await command.ExecuteAsync<CommandResult>(CommandTitle.Play, link);
+
+            return false;
         }
 
         public Task<bool> Execute(ContextMenuItemType item, LinkModel id) => ExecuteCommand(item, id);
