@@ -250,6 +250,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         private async Task DownloadLocalUploadItem(KdaStoreItem kdaItem)
         {
             var pages = await _kdaPageLoader.DownloadPagesMetadata(kdaItem, ScoreSourceType.LocalUpload);
+            var dynamicAccess = _dynamicSeatsService.GetDynamicSeatAccess(_userProfileManager.Profile.UserId);
+            kdaItem.Pages = pages.Select(x => new Page { HasAccess = dynamicAccess }).ToList();
+            kdaItem.PageCount = pages.Count;
+            kdaItem.PreviewPagesCount = pages.Count > 0 ? ScoreDatasource.LoadAheadNumber : 0;
             kdaItem.Content = await _pageListSerializer.Serialize(pages);
             kdaItem.DownloadStatus = (int)DownloadStatus.Downloaded;
             await _kdaItemStore.AddOrUpdateItemAsync(kdaItem);
@@ -266,6 +270,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             var sourceType = GetSourceType(kdaItem);
             var pages = await _kdaPageLoader.DownloadPagesMetadata(kdaItem, sourceType);
 
+            var dynamicAccess = _dynamicSeatsService.GetDynamicSeatAccess(_userProfileManager.Profile.UserId);
+            kdaItem.Pages = pages?.Select(x => new Page { HasAccess = dynamicAccess }).ToList();
+            kdaItem.PreviewPagesCount = pages?.Count > 0 ? ScoreDatasource.LoadAheadNumber : 0;
             kdaItem.Content = pages == null ? null : await _pageListSerializer.Serialize(pages);
 
             await _kdaItemStore.AddOrUpdateItemAsync(kdaItem);
@@ -301,6 +308,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             // The item is reloaded so that changes made in the store during the preview download
             // are kept.
             kdaItem = await _kdaItemStore.GetItemAsync(kdaItem.Id);
+            kdaItem.Pages = pages?.Select(x => new Page { HasAccess = dynamicAccess }).ToList();
+            kdaItem.PageCount = pages.Count;
+            kdaItem.PreviewPagesCount = pages.Count > 0 ? ScoreDatasource.LoadAheadNumber : 0;
             kdaItem.Content = await _pageListSerializer.Serialize(pages);
             kdaItem.RetryCount = 0;
 

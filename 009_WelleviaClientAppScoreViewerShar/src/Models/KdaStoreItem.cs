@@ -98,6 +98,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
 
         public bool IsOpened { get; set; }
 
+        public int PageCount { get; set; }
+
+        /// <summary>
+        /// How many of the pages are fetched first, as a preview, before the rest.
+        /// </summary>
+        public int PreviewPagesCount { get; set; }
+
+        /// <summary>
+        /// The item's pages, each with whether the user may see it; not kept in the database.
+        /// </summary>
+        [Ignore]
+        public List<Page> Pages { get; set; }
+
         /// <summary>
         /// A preview's pages are a sample of the score.
         /// </summary>

@@ -1081,6 +1081,11 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             _ = TryOccupySeat();
         }
 
+        public bool GetDynamicSeatAccess(string userId)
+        {
+            return userId != null && _userProfileManager.Profile?.UserId == userId && IsSeatOccupied;
+        }
+
         #region Score page cancelling
 
         /// <summary>

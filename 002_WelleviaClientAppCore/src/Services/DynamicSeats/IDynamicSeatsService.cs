@@ -43,6 +43,11 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         void TriggerTransmissionInRange(string scoreId);
 
         /// <summary>
+        /// Whether the user sees scores through the seat of an institution right now.
+        /// </summary>
+        bool GetDynamicSeatAccess(string userId);
+
+        /// <summary>
         /// Handler called as SessionTimeLeft changes.
         /// </summary>
         void SetSessionTimeLeftObserver(EventHandler eventHandler);
