@@ -346,6 +346,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             {
                 _log.Info($"Progress {++current}/{total}");
 
+                _kdaItemStore.UpdateProgressCount(new ProgressCount
+                {
+                    Current = current,
+                    Total = total
+                });
                 // Cancellation is checked after progress is reported and before each page is
                 // fetched, so the count can reach a page that never gets cached.
                 cancellationToken.ThrowIfCancellationRequested();

@@ -60,5 +60,12 @@ using System;
 
          Task<KdaStoreItem> GetKdaStoreItemByScore(string scoreId, bool includeDeleted, bool includeLocalUploads);
 
+         /// <summary>
+         /// The progress of the download running now; null before the first one.
+         /// </summary>
+         ProgressCount CurrentProgress { get; }
+
+         void UpdateProgressCount(ProgressCount progressCount);
+
      }
  }

@@ -101,6 +101,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services {
             }
         }
 
+        public ProgressCount CurrentProgress { get; private set; }
+
+        public void UpdateProgressCount(ProgressCount progressCount)
+            => CurrentProgress = progressCount;
+
         public Task<KdaStoreItem> GetKdaStoreItemByScore(string scoreId, bool includeDeleted, bool includeLocalUploads)
             => GetFirstItemAsync(t => (t.ScoreId == scoreId || t.Id == scoreId) && (includeLocalUploads || !t.IsLocalUpload), includeDeleted);
     }
