@@ -89,6 +89,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			// Subscribed on each appearance and disposed on disappearance, so changes made while
 			// hidden are picked up by the reload of the next page fetch.
 			_itemsChangedSubscriptionToken = _messenger.Subscribe<OfflineChangedMessage>(ContextMenuActionHandler);
+			_offlineChangedSubscriptionToken = _messenger.Subscribe<OfflineChangedMessage>(OfflineChangedHandler);
 
 			base.ViewAppearing();
 			_ = Reload();
