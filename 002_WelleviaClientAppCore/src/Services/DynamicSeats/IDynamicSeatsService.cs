@@ -38,6 +38,16 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
         void Reset();
 
         /// <summary>
+        /// Sends the session of the score to the server when the seat limit was reached.
+        /// </summary>
+        void TriggerTransmissionInRange(string scoreId);
+
+        /// <summary>
+        /// Whether the user sees scores through the seat of an institution right now.
+        /// </summary>
+        bool GetDynamicSeatAccess(string userId);
+
+        /// <summary>
         /// Handler called as SessionTimeLeft changes.
         /// </summary>
         void SetSessionTimeLeftObserver(EventHandler eventHandler);
