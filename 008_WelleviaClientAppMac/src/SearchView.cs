@@ -60,6 +60,12 @@ namespace Wellevia.ClientApp.Mac
         private AppKit.NSTabView _tabcontrol { get; set; }
 
         [Outlet]
+        private UnderlinedSearchField _titleField { get; set; }
+
+        [Outlet]
+        private UnderlinedSearchField _artistField { get; set; }
+
+        [Outlet]
         private NSArrayController artistSuggestionsArray { get; set; }
 
         [Outlet]
@@ -161,7 +167,7 @@ namespace Wellevia.ClientApp.Mac
             _titleSearchField.SelectionChanged += (selecetedString) => 
             {
                 _titleSearchField.StringValue = (string.IsNullOrEmpty(selecetedString)) ? string.Empty : selecetedString;
-                titleSearchViewModel.Search((selecetedString == null) ? string.Empty : selecetedString);
+                titleSearchViewModel.TitleString = (selecetedString == null) ? string.Empty : selecetedString;
             };
 
             // Clicking the title field moves focus away from the artist field, so its suggestions

@@ -22,6 +22,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private readonly MusicItemModel _item;
         private bool _isSelected;
         private bool _isEditing;
+        private bool _isOverlay;
+        private bool _isPartInfoVisible;
+        private int _currentTrackIndex = -1;
 
         public MusicItemViewModel(MusicItemModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
         {
@@ -116,5 +119,68 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public IMvxCommand ShowPublisherCommand { get; set; }
 
         public string Cover => _item.Cover?.Url;
+
+        #region Row state, as the list showing the item sets it
+
+        /// <summary>
+        /// Whether the row's overlay (its clickable layer and image layers) shows.
+        /// </summary>
+        public bool IsOverlay
+        {
+            get => _isOverlay;
+            set => SetProperty(ref _isOverlay, value);
+        }
+
+        /// <summary>
+        /// Whether the row shows the part info of the item.
+        /// </summary>
+        public bool IsPartInfoVisible
+        {
+            get => _isPartInfoVisible;
+            set => SetProperty(ref _isPartInfoVisible, value);
+        }
+
+        /// <summary>
+        /// Index of the item's track that plays; -1 while none does.
+        /// </summary>
+        public int CurrentTrackIndex
+        {
+            get => _currentTrackIndex;
+            set => SetProperty(ref _currentTrackIndex, value);
+        }
+
+        /// <summary>
+        /// The overlay's image layers, each by its attribute ("imageUrl").
+        /// </summary>
+        public Dictionary<string, string> FirstLayer { get; set; } = new Dictionary<string, string>();
+
+        public Dictionary<string, string> SecondLayer { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Text colours of the title and subtitle, as hex strings; null keeps the row's own.
+        /// </summary>
+        public string TitleColor { get; set; }
+
+        public string SubtitleColor { get; set; }
+
+        /// <summary>
+        /// The text the subtitle scrolls through while hovered, and its speed.
+        /// </summary>
+        public string HoveringText { get; set; }
+
+        public double HoverSpeed { get; set; }
+
+        /// <summary>
+        /// Titles of the row's actions.
+        /// </summary>
+        public string ActionTitle1 { get; set; }
+
+        public string ActionTitle2 { get; set; }
+
+        public string ActionTitle3 { get; set; }
+
+        public string ActionTitle4 { get; set; }
+
+        #endregion
     }
 }

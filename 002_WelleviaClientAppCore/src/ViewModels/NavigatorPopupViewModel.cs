@@ -56,8 +56,25 @@ namespace Wellevia.ClientApp.Core.ViewModels
             {
                 // Setter only; the returned task is discarded, so a failure is not seen here.
                 _ = _scoreNavigationService.NavigationTabChanged(value);
+                SelectedTab = value;
+                Selected?.Invoke(value);
             }
         }
+
+        /// <summary>
+        /// Raised with the tab chosen, once the navigation service is told of it.
+        /// </summary>
+        public event Action<NavigatorTabType> Selected;
+
+        /// <summary>
+        /// The tab shown; the parts tab until another is chosen.
+        /// </summary>
+        public NavigatorTabType SelectedTab { get; private set; } = NavigatorTabType.Parts;
+
+        /// <summary>
+        /// Whether the tabs' views are to be built again before the chosen tab shows.
+        /// </summary>
+        public bool IsTabViewsResetRequired { get; set; }
 
         public override void ViewAppearing()
         {

@@ -6,6 +6,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
     public enum NavigatorTabType
     {
         Parts,
-        Playlists
+        Playlists,
+        None
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.Immutable;
 using MvvmCross.ViewModels;
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.Services.ScoreViewerNavigation;
@@ -26,6 +27,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         public IList<IPartModel> Parts => _parts;
+
+        /// <summary>
+        /// The parts the autoplay goes through, as loaded now; empty while none is.
+        /// </summary>
+        public ImmutableArray<IPartModel> Tracking => _parts.ToImmutableArray();
 
         public int CurrentPartIndex => _scoreNavigationService.CurrentPartIndex;
 

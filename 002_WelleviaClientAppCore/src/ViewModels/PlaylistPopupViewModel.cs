@@ -17,6 +17,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             ToggleToPublicCommand = new MvxCommand(ToggleToPublic);
             ToggleToPrivateCommand = new MvxCommand(ToggleToPrivate);
+            // Confirming or cancelling ends the popup with its result.
+            OkCommand = new MvxCommand(() => CompletionSource?.TrySetResult(true));
+            CancelCommand = new MvxCommand(() => CompletionSource?.TrySetResult(false));
             SetupViewModel();
         }
 
@@ -30,9 +33,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         [RequiredValidation("NameIsRequired", Validation.Messages.MessageSeverity.Error)]
         public string Name { get => _name; set => SetProperty(ref _name, value); }
-        public PlaylistMode Mode { get => _mode; set => SetProperty(ref _mode, value); }
+        public PlaylistMode Mode { get => _mode; set { SetProperty(ref _mode, value); RaisePropertyChanged(nameof(IsPublic)); } }
         public List<GenreType> GenreTypes = Enum.GetValues(typeof(GenreType)).Cast<GenreType>().ToList();
         public bool IsPublicModeDisabled { get => _isPublicModeDisabled; set => SetProperty(ref _isPublicModeDisabled, value); }
+
+        /// <summary>
+        /// The most characters a playlist's name may have.
+        /// </summary>
+        public int NameLenghtLimit { get; } = 250;
 
         public string CreatePlaylistLabelText => Localization.Default.GetText("CreatePlaylistLabelText");
 

@@ -20,6 +20,7 @@ namespace Wellevia.ClientApp.Mac.Helpers {
 		public static NSColor LavenderBlus{ get; } = NSColor.FromRgb(236, 240, 241);
 		public static NSColor Temptress{ get; } = NSColor.FromRgb(57, 12, 21);
 		public static NSColor Nobel { get; } = NSColor.FromRgb(149, 165, 166);
+		public static NSColor Paper { get; } = NSColor.FromRgb(250, 249, 246);
 		/// <summary>
 		/// This is the only colour held as a hex string, for APIs that take text instead of an
 		/// NSColor.

@@ -22,6 +22,8 @@ namespace AppKit
 		public virtual string Title { get; set; } = string.Empty;
 		public virtual NSFont TitleFont { get; set; }
 		public virtual NSColor FillColor { get; set; } = NSColor.Clear;
+		/// <summary>The box's colour: its fill.</summary>
+		public virtual NSColor BoxColor { get => FillColor; set => FillColor = value; }
 		public virtual NSColor BorderColor { get; set; } = NSColor.Black;
 		public virtual nfloat BorderWidth { get; set; } = 1;
 		public virtual nfloat CornerRadius { get; set; }

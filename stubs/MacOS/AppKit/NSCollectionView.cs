@@ -27,6 +27,8 @@ namespace AppKit
         public virtual bool Selectable { get; set; }
         public virtual bool AllowsMultipleSelection { get; set; }
         public virtual NSObject[] Content { get; set; }
+        /// <summary>The items the collection shows, as bound.</summary>
+        public virtual System.Collections.IEnumerable ItemsSource { get; set; }
 
         public virtual NSSet SelectionIndexPaths
         {

@@ -22,6 +22,7 @@ namespace AppKit
 		private CGRect _frame;
 		private CGRect _bounds;
 		private CALayer _layer;
+		private NSColor _layerBackgroundColor;
 		private bool _wantsLayer;
 
 		public NSView() { }
@@ -160,6 +161,15 @@ namespace AppKit
 			}
 		}
 		public virtual CALayer Layer { get => _layer; set => _layer = value; }
+		/// <summary>The colour of the view's layer (the view gets a layer when it is set).</summary>
+		public virtual NSColor LayerBackgroundColor {
+			get => _layerBackgroundColor;
+			set {
+				_layerBackgroundColor = value;
+				WantsLayer = true;
+				Layer.BackgroundColor = value?.CGColor;
+			}
+		}
 
 		public virtual bool NeedsDisplay { get; set; }
 		public virtual bool NeedsLayout { get; set; }

@@ -1,10 +1,12 @@
 // Stand-in for MvvmCross (not served): the view model lifecycle that the navigation service and
 // the views drive.
+using System.ComponentModel;
 using System.Threading.Tasks;
 
 namespace MvvmCross.ViewModels
 {
-    public interface IMvxViewModel
+    /// <summary>A view model, whose views follow its property changes.</summary>
+    public interface IMvxViewModel : INotifyPropertyChanged
     {
         void ViewCreated();
 

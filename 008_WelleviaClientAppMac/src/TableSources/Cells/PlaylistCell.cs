@@ -45,13 +45,13 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         protected override void SetBindings()
         {
             // Main Image Binding
-            this.CreateBinding(imgView).For(v => v.ImageUrl).To((MusicItemViewModel vm) => vm.Image).Apply();
+            this.CreateBinding(imgView).For(v => v.ImagePath).To((MusicItemViewModel vm) => vm.Cover).Apply();
             // The image view's bottom selection mark shows while the part info is open.
             this.CreateBinding(imgView).For(v => v.IsBottomSelected).To((MusicItemViewModel vm) => vm.IsPartInfoVisible).Apply();
 
             var bindingSet = this.CreateBindingSet<PlaylistCell, MusicItemViewModel>();
 
-            bindingSet.Bind(viewContentClickable).For(v => v.IsHidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new BoolInvertionConverter()).Apply();
+            bindingSet.Bind(viewContentClickable).For(v => v.Hidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new BoolInvertionConverter()).Apply();
             // Here "selected" means the part info is visible, not list selection as in
             // LibraryCell.
             bindingSet.Bind(viewContentClickable).For(v => v.IsSelected).To((MusicItemViewModel vm) => vm.IsPartInfoVisible).Apply();
@@ -67,11 +67,11 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             this.CreateBinding(imgViewForeground2).For(v => v.Hidden).To((MusicItemViewModel vm) => vm.IsOverlay).WithConversion(new BoolInvertionConverter()).Apply();
 
             bindingSet.Bind(txtFldTitle).To((MusicItemViewModel vm) => vm.Title).Apply();
-            this.CreateBinding(txtFldTitle).For(v => v.TextColor).To((MusicItemViewModel vm) => vm.TitleColor).WithConversion(new ColorValueConverter()).Apply();
+            this.CreateBinding(txtFldTitle).For(v => v.TextColor).To((MusicItemViewModel vm) => vm.TitleColor).WithConversion(new StringToColorConverter()).Apply();
 
-            // The subtitle shows Description, not Subtitle.
-            bindingSet.Bind(txtFldSubtitle).To((MusicItemViewModel vm) => vm.Description).Apply();
-            this.CreateBinding(txtFldSubtitle).For(v => v.TextColor).To((MusicItemViewModel vm) => vm.SubtitleColor).WithConversion(new ColorValueConverter()).Apply();
+            // The subtitle shows the artist.
+            bindingSet.Bind(txtFldSubtitle).To((MusicItemViewModel vm) => vm.Artist).Apply();
+            this.CreateBinding(txtFldSubtitle).For(v => v.TextColor).To((MusicItemViewModel vm) => vm.SubtitleColor).WithConversion(new StringToColorConverter()).Apply();
             this.CreateBinding(txtFldSubtitle).For(v => v.HoverText).To((MusicItemViewModel vm) => vm.HoveringText).Apply();
             // Marquee text and its speed on hover both come from the view model.
             this.CreateBinding(txtFldSubtitle).For(v => v.HoverSpeed).To((MusicItemViewModel vm) => vm.HoverSpeed).Apply();
@@ -98,7 +98,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
             bindingSet.Bind(collectionImgDescriptions)
                 .For(v => v.ItemsSource)
-                .To((MusicItemViewModel vm1) => vm1.ActionIcons)
+                .To((MusicItemViewModel vm1) => vm1.InstrumentationIcons)
                 .WithConversion(new ListImageToElementCollectionConverter<InstrumentIconTemplateCollection>(this.collectionImgDescriptions, this.constraintInstrumentIconCollectionWidth), new object()).Apply();
         }
     }

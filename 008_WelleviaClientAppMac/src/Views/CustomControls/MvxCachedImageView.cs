@@ -33,6 +33,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         public MvxCachedImageView(IntPtr handle) : base(handle) { }
         public MvxCachedImageView(NSCoder coder) : base(coder) { }
 
+        private bool _isBottomSelected;
+
         public event EventHandler IsLoadingChanged;
 
         public bool IsLoading
@@ -56,6 +58,19 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 if (_hiddenIfNoUrl)
                     Hidden = string.IsNullOrEmpty(value);
                 _ = LoadAsync(value);
+            }
+        }
+
+        /// <summary>
+        /// Whether the image shows its bottom selection mark.
+        /// </summary>
+        public bool IsBottomSelected
+        {
+            get => _isBottomSelected;
+            set
+            {
+                _isBottomSelected = value;
+                NeedsDisplay = true;
             }
         }
 

@@ -62,6 +62,25 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 			AddGestureRecognizer(new NSClickGestureRecognizer(() => click?.Invoke(this)));
 		}
 
+		/// <summary>
+		/// A tab button with the title; a click on it runs OnClickAction.
+		/// </summary>
+		public SearchTabbedButton(string title) : this()
+		{
+			StringValue = title;
+			AddGestureRecognizer(new NSClickGestureRecognizer(() => OnClickAction?.Invoke()));
+		}
+
+		public Action OnClickAction { get; set; }
+
+		/// <summary>
+		/// How strongly the button keeps its size against being squeezed, and against being
+		/// stretched.
+		/// </summary>
+		public NSLayoutPriority CompressionResistanceLevel { get; set; }
+
+		public NSLayoutPriority ContentHuggingLevel { get; set; }
+
 		public NSTextField ButtonText => lbl;
 
 		/// <summary>

@@ -15,6 +15,31 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         /// The key path that is added here must be the same one removed in RemoveFromSuperview.
         /// </summary>
         public NSString TimeControlStatusKeyPath { set; get; } = new NSString("timeControlStatus");
+
+        /// <summary>
+        /// The label that shows the tutorial's name.
+        /// </summary>
+        public NSTextField VideoName { set; get; }
+
+        /// <summary>
+        /// Run when the player waits to play (seeking), and when it plays.
+        /// </summary>
+        public Action TryingToSeek { set; get; }
+
+        public Action IsReadyToPlay { set; get; }
+
+        /// <summary>
+        /// The player's status tells whether it waits (seeking) or plays (ready).
+        /// </summary>
+        public override void ObserveValue(NSString keyPath, NSObject ofObject, NSDictionary change, IntPtr context)
+        {
+            if (keyPath != TimeControlStatusKeyPath || !(ofObject is AVPlayer player))
+                return;
+            if (player.TimeControlStatus == AVPlayerTimeControlStatus.WaitingToPlayAtSpecifiedRate)
+                TryingToSeek?.Invoke();
+            else if (player.TimeControlStatus == AVPlayerTimeControlStatus.Playing)
+                IsReadyToPlay?.Invoke();
+        }
         
         public string TutorialURL
         {

@@ -82,6 +82,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         private bool _prevHasInput;
         private PropertyChangedEventHandler _propertyChanged;
         private IMvxCommand _enterKeyCommand;
+        private bool _isFiltering;
 
         [Outlet]
         NSImageView img { get; set; }
@@ -112,9 +113,29 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         public event EventHandler BeginEditing;
         public event EventHandler Edited;
         public event EventHandler EndEditing;
+
+        /// <summary>
+        /// Raised with the text the user settled on when editing ends.
+        /// </summary>
+        public event Action<string> SelectionChanged;
+
+        /// <summary>
+        /// Raised on a mouse down in the field.
+        /// </summary>
+        public event EventHandler Clicked;
+
+        /// <summary>
+        /// Raised once the field stops filtering on what is typed.
+        /// </summary>
+        public event Action FinishFiltering;
         #endregion
 
         #region Properties
+        /// <summary>
+        /// The view model the field's text is searched in.
+        /// </summary>
+        public object ViewModel { get; set; }
+
         /// <summary>
         /// The icon command stays disabled while no enter key command is set, even when the field
         /// is enabled.
@@ -240,6 +261,23 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         /// </summary>
         protected bool HasInput => !string.IsNullOrEmpty(searchField.StringValue);
 
+        /// <summary>
+        /// Stops filtering on the typed text; FinishFiltering is raised only when it was filtering.
+        /// </summary>
+        public void EndFiltering()
+        {
+            if (!_isFiltering)
+                return;
+            _isFiltering = false;
+            FinishFiltering?.Invoke();
+        }
+
+        public override void MouseDown(NSEvent theEvent)
+        {
+            base.MouseDown(theEvent);
+            Clicked?.Invoke(this, EventArgs.Empty);
+        }
+
         #region Private methods
         private void OnBeginEditing()
         {
@@ -249,6 +287,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         private void OnEditing()
         {
+            _isFiltering = true;
             Edited?.Invoke(this, EventArgs.Empty);
         }
 
@@ -259,6 +298,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
             SetColorForInput(HasInput);
             EndEditing?.Invoke(this, EventArgs.Empty);
+            // The typed text is the one settled on.
+            EndFiltering();
+            SelectionChanged?.Invoke(searchField.StringValue);
         }
 
         /// <summary>

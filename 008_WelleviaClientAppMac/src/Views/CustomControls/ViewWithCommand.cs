@@ -29,6 +29,32 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
         
         /// <summary>
+        /// Whether the view shows as selected.
+        /// </summary>
+        public bool IsSelected
+        {
+            get => _isSelected;
+            set
+            {
+                _isSelected = value;
+                NeedsDisplay = true;
+            }
+        }
+
+        /// <summary>
+        /// Whether what the view plays is stopped.
+        /// </summary>
+        public bool IsStopped
+        {
+            get => _isStopped;
+            set
+            {
+                _isStopped = value;
+                NeedsDisplay = true;
+            }
+        }
+
+        /// <summary>
         /// Receives a new empty NSObject on every mouse down; a null Callback is skipped.
         /// </summary>
         public Action<object> Callback { set; get; } = null;
@@ -87,6 +113,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
 
         private bool _enabled;
+        private bool _isSelected;
+        private bool _isStopped;
             
         private ICommand _touchCommand;
 

@@ -24,6 +24,13 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
             set => _enabledCommand = value;
         }
+
+        /// <summary>
+        /// The text shown while the pointer is over the field, and the speed it scrolls at.
+        /// </summary>
+        public string HoverText { get; set; }
+
+        public double HoverSpeed { get; set; }
         
         /// <summary>
         /// Setting the value trims it and stores it as attributed text that keeps the field's

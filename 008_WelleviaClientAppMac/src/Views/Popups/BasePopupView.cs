@@ -1,7 +1,10 @@
 using System;
+using System.Reactive.Disposables;
+using System.Windows.Input;
 using AppKit;
 using Foundation;
 using MvvmCross.Base;
+using MvvmCross.Commands;
 using MvvmCross.IoC;
 using MvvmCross.Logging;
 using Wellevia.ClientApp.Core.Extensions;
@@ -49,6 +52,16 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         protected BasePopupView(string nibName) : base(nibName)
         {
         }
+
+        /// <summary>
+        /// Subscriptions that end with the popup.
+        /// </summary>
+        protected CompositeDisposable Disposables { get; } = new CompositeDisposable();
+
+        /// <summary>
+        /// Closes the popup without completing its task.
+        /// </summary>
+        protected ICommand CloseCommand => new MvxCommand(() => ClosePopup(false));
 
         protected virtual NSColor ContentBackgroundColor => NSColor.DarkGray;
 
@@ -139,6 +152,13 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         private void ResetPreviousFocus()
         {
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                Disposables.Dispose();
+            base.Dispose(disposing);
         }
     }
 }

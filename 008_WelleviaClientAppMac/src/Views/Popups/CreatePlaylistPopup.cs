@@ -2,12 +2,16 @@ using System;
 using AppKit;
 using CoreAnimation;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using ReactiveUI;
 using System.ComponentModel;
 using System.Reactive.Linq;
 using Microsoft.AppCenter.Analytics;
 using System.Reactive;
+using System.Reactive.Disposables;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -18,6 +22,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     [Register("CreatePlaylistPopup")]
     public class CreatePlaylistPopup : BasePopupView
     {
+        public CreatePlaylistPopup() : base(nameof(CreatePlaylistPopup))
+        {
+        }
+
         #region Declare Controls
 
         RoundedButton _btnCreatePlaylist;
@@ -103,7 +111,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         /// </summary>
         protected override void InitializeBindings()
         {
-            var vm = (CreatePlaylistPopupVM)PopupVM;
+            var vm = (PlaylistPopupViewModel)ViewModel;
 
             vm.PropertyChanged += Vm_PropertyChanged;
 
@@ -112,15 +120,15 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             #region Toggle Buttons(public/private)
 
             viewBtnPublic.Events().MouseDown.Select(_ => Unit.Default)
-                .InvokeCommand(vm.ChangePublicModeCommand)
+                .InvokeCommand(vm.ToggleToPublicCommand)
                 .DisposeWith(Disposables);
 
             viewBtnPrivate.Events().MouseDown.Select(_ => Unit.Default)
-                .InvokeCommand(vm.ChangePrivateModeCommand)
+                .InvokeCommand(vm.ToggleToPrivateCommand)
                 .DisposeWith(Disposables);
 
             viewBtnCreatePlaylistContainer.Events().MouseDown.Select(_ => Unit.Default)
-                .InvokeCommand(vm.CreatePlaylistCmd)
+                .InvokeCommand(vm.OkCommand)
                 .DisposeWith(Disposables);
 
             #endregion
@@ -128,7 +136,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             #region close button
 
             viewTouchAreaImageClose.Events().MouseDown.Select(_ => Unit.Default)
-               .InvokeCommand(vm.CloseCommand)
+               .InvokeCommand(vm.CancelCommand)
                .DisposeWith(Disposables);
             #endregion
 
@@ -142,12 +150,12 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
                 // When the name runs over the limit, both the field and the view model are cut
                 // back to the same text. For example, with a limit of 30, a pasted 35-character
                 // name keeps its first 30 characters.
-                if (vm.PlaylistName.Length > vm.NameLenghtLimit)
+                if (vm.Name.Length > vm.NameLenghtLimit)
                 {
-                    txtFldNamePlaylist.StringValue = vm.PlaylistName.Substring(0, vm.NameLenghtLimit);
+                    txtFldNamePlaylist.StringValue = vm.Name.Substring(0, vm.NameLenghtLimit);
                     // The trimmed value is written back to the view model so that the command that
                     // creates the playlist never sees the longer name.
-                    vm.PlaylistName = txtFldNamePlaylist.StringValue;
+                    vm.Name = txtFldNamePlaylist.StringValue;
 				}
             }).DisposeWith(Disposables);
 
@@ -177,7 +185,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         /// </summary>
         protected override void InitializeCustomViews()
         {
-            WantsLayer = true;
+            View.WantsLayer = true;
             tblView.BackgroundColor = NSColor.Clear;
         }
 
@@ -185,13 +193,40 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         #region Methods
 
+        /// <summary>
+        /// Gives the outlets their texts and the create button its place, shows the mode the view
+        /// model starts in, and ties the name field to the view model's name both ways, so the
+        /// field's handlers read the typed name from the view model.
+        /// </summary>
+        private void InitializeOutlets()
+        {
+            var vm = (PlaylistPopupViewModel)ViewModel;
+
+            lblTitle.StringValue = AppResource.CreatePlaylist;
+            lblNamePlaylist.StringValue = AppResource.NameYourPlaylist;
+            lblGenresPlaylist.StringValue = AppResource.GenresInPlaylist;
+            lblBtnPublic.StringValue = AppResource.Playlist_Public;
+            lblBtnPrivate.StringValue = AppResource.Playlist_Private;
+            lblValidation.StringValue = string.Empty;
+            _btnCreatePlaylist = new RoundedButton(viewBtnCreatePlaylistContainer) { StringValue = vm.CreatePlaylistLabelText };
+
+            var set = this.CreateBindingSet<CreatePlaylistPopup, PlaylistPopupViewModel>();
+            set.Bind(txtFldNamePlaylist).To(v => v.Name);
+            set.Apply();
+
+            if (vm.IsPublic)
+                SetActivePublic();
+            else
+                SetActivePrivate();
+        }
+
         private void Vm_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // AddButtonIsActive is treated as the public flag: true marks Public as active and
             // false marks Private.
-            if (Equals(e.PropertyName, nameof(CreatePlaylistPopupVM.AddButtonIsActive)))
+            if (Equals(e.PropertyName, nameof(PlaylistPopupViewModel.IsPublic)))
             {
-                if (((CreatePlaylistPopupVM)PopupVM).AddButtonIsActive)
+                if (((PlaylistPopupViewModel)ViewModel).IsPublic)
                     SetActivePublic();
                 else
                     SetActivePrivate();

@@ -4,6 +4,7 @@ using Foundation;
 using MvvmCross.Platforms.Mac.Binding.Views;
 using MvvmCross.Plugin.Visibility;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Helpers.Converters;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using System;
 
@@ -31,17 +32,17 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         protected override void InitializeCustomViews()
         {
-            CancelClickAreaView.MouseMovedCommand = new DelegateCommand(() =>
+            CancelClickAreaView.AddMouseEnteredAction(() =>
             {
                 CancelImg.Image = NSImage.ImageNamed("popup_close_icon_mouse_on.png");
             });
-            CancelClickAreaView.MouseExitedCommand = new DelegateCommand(() =>
+            CancelClickAreaView.AddMouseExitedAction(() =>
             {
                 CancelImg.Image = NSImage.ImageNamed("popup_close_icon.png");
             });
             BiographyTxtV.LinkClicked = (textView, url, charIndex) =>
             {
-                var coreVm = ((FullBiographyArtistPopupViewModel)ViewModel);
+                var coreVm = ((DescriptionViewModel)ViewModel);
                 // Only the link whose text equals the view model's discover-more text starts a
                 // search; any other link returns false and is left to the default handling of the
                 // text view.
@@ -104,7 +105,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
             VideoPlayerView.VideoName = TitleLbl;
             // The spinner's layer goes into the player's overlay so it is drawn above the video.
-            VideoPlayerView.Player.ContentOverlayView.Layer.AddSublayer(ProgressIndicatorView.Layer);
+            VideoPlayerView.ContentOverlayView.Layer.AddSublayer(ProgressIndicatorView.Layer);
             // The spinner shows while the player seeks and hides once it is ready to play.
             VideoPlayerView.TryingToSeek = () => ProgressIndicatorView.Hidden = false;
             VideoPlayerView.IsReadyToPlay = () => ProgressIndicatorView.Hidden = true;
@@ -114,15 +115,24 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             // Initial makes the observer fire once straight away with the current status, and New
             // puts that status under the change-new key read in ObserveValue.
             VideoPlayerView.Player.AddObserver(this, _timeControlStatusKeyPath, NSKeyValueObservingOptions.New | NSKeyValueObservingOptions.Initial, IntPtr.Zero);
-            CancelClickAreaView.MouseMovedCommand = new DelegateCommand(() =>
+            CancelClickAreaView.AddMouseEnteredAction(() =>
             {
                 CancelImg.Image = NSImage.ImageNamed("tutorial_close;popupClose.png");
             });
-            CancelClickAreaView.MouseExitedCommand = new DelegateCommand(() =>
+            CancelClickAreaView.AddMouseExitedAction(() =>
             {
                 CancelImg.Image = NSImage.ImageNamed("tutorial_close;popupClose.png");
             });
             ViewModel.PropertyChanged += (s, e) => { this.OnViewModelPropertyChanged(s, e); };
+        }
+
+        /// <summary>
+        /// The chosen tutorial's video plays.
+        /// </summary>
+        private void OnViewModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(TutorialViewModel.CurrentUrl) && ViewModel is TutorialViewModel tutorial)
+                VideoPlayerView.TutorialURL = tutorial.CurrentUrl;
         }
 
         public override void ViewDidAppear()
@@ -275,7 +285,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             {
                 var button = buttonView.Item1;
                 var place = buttonView.Item2;
-                button.PlaceAndFitInside(place);
+                UIKitLikeExtensions.NSViewExtensions.AddSubviewFillXY(place, button);
                 button.CompressionResistanceLevel = NSLayoutPriority.Required;
                 button.ContentHuggingLevel = NSLayoutPriority.Required;
             }
@@ -337,15 +347,15 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             // raises Selected after navigating.
             _currentTab = type;
 
-            TypedViewModel.NavigateToTab(type);
+            TypedViewModel.Option = type;
         }
 
         private void InternalSelectTab()
         {
             // Both highlights are cleared first so at most one button is highlighted, and none for
             // the None tab.
-            _partsTabButton.IsHighlighted = false;
-            _playlistsTabButton.IsHighlighted = false;
+            _partsTabButton.IsSelected = false;
+            _playlistsTabButton.IsSelected = false;
 
             switch (_currentTab)
             {
@@ -356,13 +366,13 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
                 case NavigatorTabType.Parts:
                     {
                         TabView.SelectAt(0);
-                        _partsTabButton.IsHighlighted = true;
+                        _partsTabButton.IsSelected = true;
                         break;
                     }
                 case NavigatorTabType.Playlists:
                     {
                         TabView.SelectAt(1);
-                        _playlistsTabButton.IsHighlighted = true;
+                        _playlistsTabButton.IsSelected = true;
                         break;
                     }
                 default:
@@ -440,7 +450,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             // named colours fall back to light gray and paper.
             View.Layer.BorderColor = ColorConverter.TryParseStringEnum("LightLightGray", NSColor.LightGray).CGColor;
             View.Layer.BorderWidth = 0.4f;
-            View.Layer.BackgroundColor = ColorConverter.TryParseStringEnum("Paper", Mac.Views.CustomControls.Colors.Paper).CGColor;
+            View.Layer.BackgroundColor = ColorConverter.TryParseStringEnum("Paper", Mac.Helpers.Colors.Paper).CGColor;
         }
 
         protected override void InitializeBindings()
