@@ -34,7 +34,10 @@ using Wellevia.ClientApp.Core.Services.UserProfile;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using AppKit;
 using Foundation;
+using MvvmCross.Binding.Bindings.Target.Construction;
+using Wellevia.ClientApp.Mac.Views.Popups;
 using Wellevia.ClientApp.Core;
 using Serilog;
 using Serilog.Core;
@@ -281,6 +284,20 @@ namespace Wellevia.ClientApp.Mac
 		/// The main window's views are shown with their back/forward history.
 		/// </summary>
 		protected override IMvxMacViewPresenter CreateViewPresenter() => new CustomViewPresenter(ApplicationDelegate);
+
+		/// <summary>
+		/// The popups bind a collection's items, a table's source and a view's colour by name.
+		/// </summary>
+		protected override void FillTargetFactories(IMvxTargetBindingFactoryRegistry registry)
+		{
+			base.FillTargetFactories(registry);
+			registry.RegisterCustomBindingFactory<NSCollectionView>("CollectionSource", view => new SetterTargetBinding<NSCollectionView>(view,
+				(target, value) => { if (target.DataSource is HorizontalCollectionViewDatasourceHandlingCollectionChanged source) source.CollectionSource = value as CollectionViewItems; }));
+			registry.RegisterCustomBindingFactory<NSTableView>("TableSource", view => new SetterTargetBinding<NSTableView>(view,
+				(target, value) => { target.Source = (value as Func<NSTableView, NSTableViewSource>)?.Invoke(target); target.ReloadData(); }));
+			registry.RegisterCustomBindingFactory<NSView>("BackgroundColor", view => new SetterTargetBinding<NSView>(view,
+				(target, value) => target.LayerBackgroundColor = value as NSColor));
+		}
 
 		public Setup() 
         { 

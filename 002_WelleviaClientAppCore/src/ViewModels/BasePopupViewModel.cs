@@ -1,5 +1,8 @@
 using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Commands;
+using MvvmCross.Navigation;
+using MvvmCross.Presenters;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
@@ -31,6 +34,15 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// Lets a caller await the pop-up's boolean result.
         /// </summary>
         public TaskCompletionSource<bool> CompletionSource { get; set; }
+
+        /// <summary>
+        /// What the pop-up's view presents further screens, views and pop-ups with.
+        /// </summary>
+        public IMvxNavigationService ViewControllerPresenter => Mvx.IoCProvider.TryResolve(out IMvxNavigationService navigationService) ? navigationService : null;
+
+        public IMvxViewPresenter ViewPresenter => Mvx.IoCProvider.TryResolve(out IMvxViewPresenter viewPresenter) ? viewPresenter : null;
+
+        public Services.IDialogService PopupPresenter => Mvx.IoCProvider.TryResolve(out Services.IDialogService dialogService) ? dialogService : null;
 
         #endregion
     }

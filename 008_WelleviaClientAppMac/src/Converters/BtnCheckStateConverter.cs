@@ -10,5 +10,14 @@ namespace Wellevia.ClientApp.Mac.Converters
     /// </summary>
     public class BtnCheckStateConverter : MvxValueConverter<bool, NSCellStateValue>
     {
+        protected override NSCellStateValue Convert(bool value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return value ? NSCellStateValue.On : NSCellStateValue.Off;
+        }
+
+        protected override bool ConvertBack(NSCellStateValue value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return value == NSCellStateValue.On;
+        }
     }
 }

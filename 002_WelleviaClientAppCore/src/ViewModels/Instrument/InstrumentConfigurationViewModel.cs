@@ -21,6 +21,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 		private string _selectedInstrument;
 		private string _selectedInstrumentIcon;
 		private ICommand _addInstrument;
+		private bool _wasLoaded;
+		private const double TableRowHeight = 30;
 		public MvxCommand<int> UpdateLevelCommand { get; }
 		public IList<InstrumentDetailSelectableItemModel> Genres { get; private set; }
 		public IList<InstrumentDetailSelectableItemModel> PlayModes { get; private set; }
@@ -45,6 +47,51 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 		public InstrumentConfigurationViewModel(InstrumentModel instrument) {
 			_instrument = instrument;
 			UpdateLevelCommand = new MvxCommand<int>(UpdatePlayLevel);
+			CancelCommand = new MvxCommand(() => CompletionSource?.TrySetResult(false));
+		}
+
+		/// <summary>
+		/// The confirm button: its title and its colours (active while the choices are valid).
+		/// </summary>
+		public string SubmitButtonTitle => AppResource.InstrumentOptions_AddInstrument;
+
+		public string ButtonBaseColor => HasValidState ? "#24516B" : "#CCD0D6";
+
+		public string ButtonFontColor => HasValidState ? "#FFFFFF" : "#33424E";
+
+		/// <summary>
+		/// The header's picture and colour, as the opener sets them.
+		/// </summary>
+		public string ImagePath { get; set; }
+
+		public string TopBackgroundColor { get; set; }
+
+		/// <summary>
+		/// The tables of the ways of playing and of the genres are as high as their rows.
+		/// </summary>
+		public bool IsPlayStyleTableHidden => (PlayModes?.Count ?? 0) == 0;
+
+		public double PlayStyleTableHeight => (PlayModes?.Count ?? 0) * TableRowHeight;
+
+		public double RelatedMusicGenresTableHeight => (Genres?.Count ?? 0) * TableRowHeight;
+
+		/// <summary>
+		/// The highest play level the slider reaches.
+		/// </summary>
+		public int MaxValue => Enum.GetValues(typeof(PlayLevel)).Length - 1;
+
+		public string EasyLevelText => AppResource.PlayLevel_Easy;
+
+		public string MediumLevelText => AppResource.PlayLevel_Medium;
+
+		public string HardLevelText => AppResource.PlayLevel_Hard;
+
+		/// <summary>
+		/// Whether the choices have been set up from the instrument.
+		/// </summary>
+		public bool WasLoaded {
+			get => _wasLoaded;
+			private set => SetProperty(ref _wasLoaded, value);
 		}
 
 		public int PlayLevel {
@@ -96,6 +143,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 			foreach (var item in PlayModes) {
 				item.PropertyChanged += ChildPropertyChanged;
 			}
+
+			RaisePropertyChanged(nameof(IsPlayStyleTableHidden));
+			RaisePropertyChanged(nameof(PlayStyleTableHeight));
+			RaisePropertyChanged(nameof(RelatedMusicGenresTableHeight));
+			WasLoaded = true;
 		}
 
 		private void AddInstrument() {
@@ -141,6 +193,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 			}
 
 			RaisePropertyChanged(nameof(HasValidState));
+			RaisePropertyChanged(nameof(ButtonBaseColor));
+			RaisePropertyChanged(nameof(ButtonFontColor));
 		}
 
 		/// <summary>

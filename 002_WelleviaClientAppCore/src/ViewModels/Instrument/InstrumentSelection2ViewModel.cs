@@ -22,6 +22,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument
 		private string _title;
 		private string _subTitle;
 		private string _searchTerm;
+		private bool _wasLoaded;
 		private List<InstrumentModel> _allInstruments;
 		private List<InstrumentModel> _previousInstrumentsSelection;
 		private readonly IInstrumentRegistryService _instrumentRegistryService;
@@ -38,7 +39,41 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument
 			_instrumentRegistryService = instrumentRegistryService;
 			_profileManager = Mvx.IoCProvider.Resolve<IUserProfileManager>();
 			_popupService = Mvx.IoCProvider.Resolve<IDialogService>();
+			// Done and cancel both close the popup: each choice is saved as it is made.
+			SelectInstrumentButtonSelectCommand = new MvxAsyncCommand(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Close(this));
+			CancelCommand = SelectInstrumentButtonSelectCommand;
+			SelectedInstruments.CollectionChanged += (sender, e) => {
+				RaisePropertyChanged(nameof(ButtonBaseColor));
+				RaisePropertyChanged(nameof(ButtonFontColor));
+			};
 		}
+
+		/// <summary>
+		/// The popup's button: its title, its colours (active once an instrument is chosen) and what
+		/// it does.
+		/// </summary>
+		public string SelectInstrumentButtonTitle => AppResource.Done;
+
+		public string ButtonBaseColor => SelectedInstruments.Count > 0 ? "#24516B" : "#CCD0D6";
+
+		public string ButtonFontColor => SelectedInstruments.Count > 0 ? "#FFFFFF" : "#33424E";
+
+		public IMvxAsyncCommand SelectInstrumentButtonSelectCommand { get; }
+
+		public string SearchPlaceholder => AppResource.InstrumentSelection_SearchHint;
+
+		/// <summary>
+		/// Whether the instrument list has been read.
+		/// </summary>
+		public bool WasLoaded {
+			get => _wasLoaded;
+			private set => SetProperty(ref _wasLoaded, value);
+		}
+
+		/// <summary>
+		/// Height of a row of the chosen instruments.
+		/// </summary>
+		public int RowHeight { get; } = 44;
 
 		/// <summary>
 		/// The instrument list is read again each time the popup is about to appear.
@@ -77,6 +112,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument
 			_previousInstrumentsSelection = GetPreviouslySelectedInstruments(previouslySelectedInstruments).ToList();
 
 			PopulateSelectedInstruments(previouslySelectedInstruments);
+			WasLoaded = true;
 		}
 
 		/// <summary>

@@ -20,5 +20,13 @@ namespace Wellevia.ClientApp.Mac.Helpers.ValueConverters
         public StringToImageValueConverter(string folderName)
         {
         }
+
+        /// <summary>
+        /// The image of that name; null for no name.
+        /// </summary>
+        protected override NSImage Convert(string value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return string.IsNullOrEmpty(value) ? null : NSImage.ImageNamed(value);
+        }
     }
 }

@@ -26,6 +26,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         private IRoundedButtonSettings _settings;
         private bool _isUnderlined;
+        private object _baseColorSource;
+        private object _fontColorSource;
 
         protected override bool RoundCornersByDefault => true;
         
@@ -203,6 +205,29 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
             get => lblButtonText.StringValue;
             set => lblButtonText.StringValue = value;
+        }
+
+        /// <summary>
+        /// The button's colour and its text's colour: an NSColor, or a colour as a hex string.
+        /// </summary>
+        public object BaseColorSource
+        {
+            get => _baseColorSource;
+            set
+            {
+                _baseColorSource = value;
+                SetBackgroundColorForLayers(value as NSColor ?? NSColor.FromHex(value as string ?? string.Empty));
+            }
+        }
+
+        public object FontColorSource
+        {
+            get => _fontColorSource;
+            set
+            {
+                _fontColorSource = value;
+                lblButtonText.TextColor = value as NSColor ?? NSColor.FromHex(value as string ?? string.Empty);
+            }
         }
         
         public void SetLeftImage(string imageName)

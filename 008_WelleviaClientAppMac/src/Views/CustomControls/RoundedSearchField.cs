@@ -29,6 +29,33 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         protected NSColor BorderColorActive => Wellevia.ClientApp.Mac.Helpers.Colors.LibraryTableSearchAndSortBorders;
         
         public NSTextField TextField => txtFld;
+
+        /// <summary>
+        /// The field the text is typed in.
+        /// </summary>
+        public NSTextField CurrentField => txtFld;
+
+        /// <summary>
+        /// The typed text; SearchTextChanged reports each edit.
+        /// </summary>
+        public string SearchText
+        {
+            get => txtFld.StringValue;
+            set => txtFld.StringValue = value ?? string.Empty;
+        }
+
+        public event EventHandler SearchTextChanged;
+
+        /// <summary>
+        /// The text as last typed, the source of the edits SearchTextChanged reports.
+        /// </summary>
+        public string SearchTextSource => SearchText;
+
+        public string PlaceholderText
+        {
+            get => txtFld.PlaceholderString;
+            set => txtFld.PlaceholderString = value;
+        }
         
         public NSButton ButtonCanel => btnCancel;
         
@@ -57,6 +84,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
         }
         
+        /// <summary>
+        /// A search field placed into the placeholder view and filling it.
+        /// </summary>
+        public RoundedSearchField(NSView placeholder) : this()
+        {
+            UIKitLikeExtensions.NSViewExtensions.AddSubviewFillXY(placeholder, this);
+        }
+
         public RoundedSearchField(NSCoder coder) : base(coder)
         {
         }
@@ -118,6 +153,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             }
 
             SetCancelButtonVisiblity();
+            SearchTextChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

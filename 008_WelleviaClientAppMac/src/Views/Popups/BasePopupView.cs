@@ -7,7 +7,10 @@ using MvvmCross.Base;
 using MvvmCross.Commands;
 using MvvmCross.IoC;
 using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using MvvmCross.Presenters;
 using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Serilog;
@@ -52,6 +55,16 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         protected BasePopupView(string nibName) : base(nibName)
         {
         }
+
+        /// <summary>
+        /// What presents further screens, views and popups from the popup, as its view model
+        /// gives them.
+        /// </summary>
+        public IMvxNavigationService ViewControllerPresenter { get; set; }
+
+        public IMvxViewPresenter ViewPresenter { get; set; }
+
+        public IDialogService PopupPresenter { get; set; }
 
         /// <summary>
         /// Subscriptions that end with the popup.
@@ -126,6 +139,14 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
             ResetPreviousFocus();
             _popupClosed?.Invoke(this, isCompleteTaskRequired);
+        }
+
+        /// <summary>
+        /// Sets the field to the value.
+        /// </summary>
+        protected void Set<T>(ref T field, T value)
+        {
+            field = value;
         }
 
         /// <summary>

@@ -4,7 +4,11 @@ using Foundation;
 using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.ViewModels.Instrument;
+using Wellevia.ClientApp.Mac.Converters;
 using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Helpers.ValueConverters;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using SkiaSharp.Views.Mac;
 
@@ -18,6 +22,8 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         }
 
         #region Fields
+
+        private bool _wasLoaded;
         
         private RoundedButton _addInstrumentButton;
 
@@ -76,7 +82,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         private NSTextField lblTopInstrument { set; get; }
 
         [Outlet]
-        private NSSlider sliderLevel { set; get; }
+        private WelleviaSlider sliderLevel { set; get; }
 
         [Outlet]
         private NSTableView tblViewGenre { set; get; }
@@ -86,6 +92,22 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         [Outlet]
         private ViewWithCommand viewContent { set; get; }
+
+        /// <summary>
+        /// Once the choices are set up, the tables show them.
+        /// </summary>
+        public bool WasLoaded
+        {
+            get => _wasLoaded;
+            set
+            {
+                _wasLoaded = value;
+                if (!value)
+                    return;
+                tblViewGenre.ReloadData();
+                tblViewStyle.ReloadData();
+            }
+        }
 
         #endregion
 
@@ -102,40 +124,40 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
             //Binddings
 
-            var buttonBinding = this.CreateBindingSet<UserInstrumentDetailsPopup, UserInstrumentDetailsPopupViewModel>();
-            buttonBinding.Bind(_addInstrumentButton).For(v => v.CommandSource).To(vm => vm.AddEditInstrumentButtonClickedCommand);
-            buttonBinding.Bind(_addInstrumentButton).For(b => b.TextSourceCurrent).To(vm => vm.SubmitButtonTitle);
+            var buttonBinding = this.CreateBindingSet<UserInstrumentDetailsPopup, InstrumentConfigurationViewModel>();
+            buttonBinding.Bind(_addInstrumentButton).For(v => v.Command).To(vm => vm.AddInstrumentCommand);
+            buttonBinding.Bind(_addInstrumentButton).For(b => b.StringValue).To(vm => vm.SubmitButtonTitle);
             // Unlike the selection popup, these colours are bound without an NSColor conversion.
             buttonBinding.Bind(_addInstrumentButton).For(b => b.BaseColorSource).To(vm => vm.ButtonBaseColor);
             buttonBinding.Bind(_addInstrumentButton).For(b => b.FontColorSource).To(vm => vm.ButtonFontColor);
 
-            var headerViewBinding = this.CreateBindingSet<UserInstrumentDetailsPopup, UserInstrumentDetailsPopupViewModel>();
-            headerViewBinding.Bind(lblTopInstrument).To(vm => vm.InstrumentName);
+            var headerViewBinding = this.CreateBindingSet<UserInstrumentDetailsPopup, InstrumentConfigurationViewModel>();
+            headerViewBinding.Bind(lblTopInstrument).To(vm => vm.SelectedInstrument);
             headerViewBinding.Bind(imgTop).For(v => v.Image).To(vm => vm.ImagePath)
-                .WithConversion(new NSImageBindingConversion(), null);
+                .WithConversion(new StringToImageValueConverter(), null);
             headerViewBinding.Bind(imgTop).For("BackgroundColor").To(vm => vm.TopBackgroundColor)
-                .WithConversion(new NSColorBindingConversion(), null);
-            headerViewBinding.Bind(imgTopInstrument).For(v => v.Image).To(vm => vm.InstrumentImagePath)
-                .WithConversion(new NSImageBindingConversion(), null);
+                .WithConversion(new StringToColorConverter(), null);
+            headerViewBinding.Bind(imgTopInstrument).For(v => v.Image).To(vm => vm.SelectedInstrumentIcon)
+                .WithConversion(new StringToImageValueConverter(), null);
 
-            var playStyleTableBinding = this.CreateBindingSet<UserInstrumentDetailsPopup, UserInstrumentDetailsPopupViewModel>();
+            var playStyleTableBinding = this.CreateBindingSet<UserInstrumentDetailsPopup, InstrumentConfigurationViewModel>();
             playStyleTableBinding.Bind(this).For(v => v.ViewControllerPresenter).To(vm => vm.ViewControllerPresenter);
             playStyleTableBinding.Bind(this).For(v => v.ViewPresenter).To(vm => vm.ViewPresenter);
             playStyleTableBinding.Bind(this).For(v => v.PopupPresenter).To(vm => vm.PopupPresenter);
             // The genre table and the style table both use PlayStyleRow without row selection;
             // their heights are driven through the bound constraints below.
-            playStyleTableBinding.Bind(tblViewGenre).For("TableSource").To(vm => vm.PlayStyleWithRelatedMusicGenres).WithConversion(new TableWithSourceWithoutSelection<PlayStyleWithRelatedMusicGenres,
+            playStyleTableBinding.Bind(tblViewGenre).For("TableSource").To(vm => vm.Genres).WithConversion(new TableWithSourceWithoutSelection<InstrumentDetailSelectableItemModel,
                         PlayStyleRow>());
-            playStyleTableBinding.Bind(tblViewStyle).For("TableSource").To(vm => vm.PlayStyles)
-                .WithConversion(new TableWithSourceWithoutSelection<PlayStyleItem, PlayStyleRow>());
+            playStyleTableBinding.Bind(tblViewStyle).For("TableSource").To(vm => vm.PlayModes)
+                .WithConversion(new TableWithSourceWithoutSelection<InstrumentDetailSelectableItemModel, PlayStyleRow>());
             playStyleTableBinding.Bind(lblPlayStyle).For(v => v.Hidden).To(vm => vm.IsPlayStyleTableHidden);
             playStyleTableBinding.Bind(constraintTblPlayStyle).For(v => v.Constant).To(vm => vm.PlayStyleTableHeight);
             playStyleTableBinding.Bind(constraintTblGenre).For(v => v.Constant).To(vm => vm.RelatedMusicGenresTableHeight);
 
-            var levelSliderBinding = this.CreateBindingSet<UserInstrumentDetailsPopup, UserInstrumentDetailsPopupViewModel>();
+            var levelSliderBinding = this.CreateBindingSet<UserInstrumentDetailsPopup, InstrumentConfigurationViewModel>();
             // The slider position goes through ObjectSource, which notifies on change, so moving
             // the slider updates MaxValuePosition in the view model.
-            levelSliderBinding.Bind(sliderLevel).For("ObjectSource").To(vm => vm.MaxValuePosition).SourceDescribed(d => d.FireAwayOnProperty(nameof(WelleviaSlider.ObjectSource)));
+            levelSliderBinding.Bind(sliderLevel).For("ObjectSource").To(vm => vm.PlayLevel).SourceDescribed(d => d.FireAwayOnProperty(nameof(WelleviaSlider.ObjectSource)));
             // MaxValue is bound only once, so later view model changes to it do not resize the
             // slider.
             levelSliderBinding.Bind(sliderLevel).For(v => v.MaxValue).To(vm => vm.MaxValue).OneTime();

@@ -3,6 +3,8 @@ using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Instrument;
+using Wellevia.ClientApp.Mac.Converters;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using SkiaSharp.Views.Mac;
@@ -17,6 +19,8 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         }
 
         #region Fields
+
+        private bool _wasLoaded;
         
         /// <summary>
         /// Wraps the button placeholder outlet; created when that outlet is assigned, so it exists
@@ -63,7 +67,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             set
             {
                 _closeImageView = value;
-                Centraler.AddGestureRecognizer(value, new NSClickGestureRecognizer(() => ViewModel.CancelCommand?.Execute()));
+                Centraler.AddGestureRecognizer(value, new NSClickGestureRecognizer(() => (ViewModel as BasePopupViewModel)?.CancelCommand?.Execute()));
             }
         }
 
@@ -124,6 +128,31 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             }
         }
 
+        /// <summary>
+        /// Once the instruments are read, the tables show them.
+        /// </summary>
+        public bool WasLoaded
+        {
+            get => _wasLoaded;
+            set
+            {
+                _wasLoaded = value;
+                if (!value)
+                    return;
+                tblSelectedInstruments.ReloadData();
+                collectionInstruments.ReloadData();
+            }
+        }
+
+        /// <summary>
+        /// The height of a chosen instrument's row.
+        /// </summary>
+        public int RowHeight
+        {
+            get => (int)tblSelectedInstruments.RowHeight;
+            set => tblSelectedInstruments.RowHeight = value;
+        }
+
         #endregion
 
         #region Overrides
@@ -141,8 +170,8 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             // is not already first responder, so an active edit is not reset.
             Centraler.AddGestureRecognizer(viewSearchPlaceholder, () =>
             {
-                if (!_roundedSearchField.CurrentField.Equals(Window.FirstResponder))
-                    Window.MakeFirstResponder(_roundedSearchField.CurrentField);
+                if (!_roundedSearchField.CurrentField.Equals(View.Window.FirstResponder))
+                    View.Window.MakeFirstResponder(_roundedSearchField.CurrentField);
             });
         }
 
@@ -153,38 +182,38 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
             //Bindings
 
-            var roundedButtonBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, UserInstrumentSelectionPopupViewModel>();
-            roundedButtonBinding.Bind(_roundedButton).For(b => b.TextSourceCurrent).To(vm => vm.SelectInstrumentButtonTitle);
+            var roundedButtonBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, InstrumentSelection2ViewModel>();
+            roundedButtonBinding.Bind(_roundedButton).For(b => b.StringValue).To(vm => vm.SelectInstrumentButtonTitle);
             roundedButtonBinding.Bind(_roundedButton).For(b => b.BaseColorSource).To(vm => vm.ButtonBaseColor)
-                .WithConversion(new NSColorBindingConversion(), null);
+                .WithConversion(new StringToColorConverter(), null);
             roundedButtonBinding.Bind(_roundedButton).For(b => b.FontColorSource).To(vm => vm.ButtonFontColor)
-                .WithConversion(new NSColorBindingConversion(), null);
-            roundedButtonBinding.Bind(_roundedButton).For(v => v.CommandSource).To(vm => vm.SelectInstrumentButtonSelectCommand);
+                .WithConversion(new StringToColorConverter(), null);
+            roundedButtonBinding.Bind(_roundedButton).For(v => v.Command).To(vm => vm.SelectInstrumentButtonSelectCommand);
 
-            var roundedFieldBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, UserInstrumentSelectionPopupViewModel>();
+            var roundedFieldBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, InstrumentSelection2ViewModel>();
             // The search text binding is driven by change notifications for SearchTextSource, so
             // typing reaches the view model's SearchText.
-            roundedFieldBinding.Bind(_roundedSearchField).For(b => b.SearchText).To(vm => vm.SearchText).SourceDescribed(s => s.FireAwayOnProperty(nameof(RoundedSearchField.SearchTextSource)));
+            roundedFieldBinding.Bind(_roundedSearchField).For(b => b.SearchText).To(vm => vm.SearchTerm).SourceDescribed(s => s.FireAwayOnProperty(nameof(RoundedSearchField.SearchTextSource)));
             roundedFieldBinding.Bind(_roundedSearchField).For(v => v.PlaceholderText).To(vm => vm.SearchPlaceholder);
 
-            var collectionViewBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, UserInstrumentSelectionPopupViewModel>();
-            // Shows only the instruments not yet chosen; each item is converted into an
+            var collectionViewBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, InstrumentSelection2ViewModel>();
+            // Shows the instruments to choose from; each item is converted into an
             // InstrumentCollectionViewItem for display.
-            collectionViewBinding.Bind(collectionInstruments).For("CollectionSource").To(vm => vm.ExceptAlreadyExistingInstruments).WithConversion(new Collection<InstrumentWithoutBackCheckerItem, InstrumentView, InstrumentCollectionViewItem>());
+            collectionViewBinding.Bind(collectionInstruments).For("CollectionSource").To(vm => vm.Instruments).WithConversion(new Collection<InstrumentModel, InstrumentView, InstrumentCollectionViewItem>());
 
             // The prototype item is built from a zero handle and only serves as the template for
             // collection items.
             collectionInstruments.ItemPrototype = new InstrumentCollectionViewItem(IntPtr.Zero);
 
-            var tableViewBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, UserInstrumentSelectionPopupViewModel>();
+            var tableViewBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, InstrumentSelection2ViewModel>();
             // Selected instruments are listed without row selection.
-            tableViewBinding.Bind(tblSelectedInstruments).For("TableSource").To(vm => vm.SelectedInstruments).WithConversion(new TableWithSourceWithoutSelection<UserInstrumentItem, InstrumentRow>());
+            tableViewBinding.Bind(tblSelectedInstruments).For("TableSource").To(vm => vm.SelectedInstruments).WithConversion(new TableWithSourceWithoutSelection<InstrumentModel, InstrumentRow>());
             tableViewBinding.Bind(this).For(v => v.ViewControllerPresenter).To(vm => vm.ViewControllerPresenter);
             tableViewBinding.Bind(this).For(v => v.ViewPresenter).To(vm => vm.ViewPresenter);
             tableViewBinding.Bind(this).For(v => v.PopupPresenter).To(vm => vm.PopupPresenter);
 
 
-            var constraintBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, UserInstrumentSelectionPopupViewModel>();
+            var constraintBinding = this.CreateBindingSet<UserInstrumentSelectionPopup, InstrumentSelection2ViewModel>();
             constraintBinding.Bind(this).For(v => v.WasLoaded).To(vm => vm.WasLoaded);
             constraintBinding.Bind(this).For(v => v.RowHeight).To(vm => vm.RowHeight);
 
