@@ -45,6 +45,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private string _cover;
         private string _headarCover;
         private bool _isOwner;
+        private bool _listIsLoaded;
 
         private const string StateBundleSelectedItemsKey = "_selectedPlaylistItems";
 
@@ -137,6 +138,15 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get;
         }
 
+        /// <summary>
+        /// Whether the playlist's pieces have been listed.
+        /// </summary>
+        public bool ListIsLoaded
+        {
+            get => _listIsLoaded;
+            private set => SetProperty(ref _listIsLoaded, value);
+        }
+
         public bool IsSkeleton
         {
             get => _isSkeleton;
@@ -160,6 +170,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
                 PlaylistModel playlist = await _playlistPlatform.Invoke2(t => t.Get(link.Id?.ToString()));
                 PlaylistModel = playlist;
+                // The header shows the playlist as it loads.
+                RaisePropertyChanged(nameof(PlaylistModel));
                 _followers = playlist.Followers;
                 // Allows the single refresh that UpdateItems performs when no cover is set.
                 _requiresRefresh = true;
@@ -317,6 +329,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 }
 
                 Items.ReplaceWith(_initialItems);
+                ListIsLoaded = true;
+                RaisePropertyChanged(nameof(HasMusicItems));
             }
             finally
             {

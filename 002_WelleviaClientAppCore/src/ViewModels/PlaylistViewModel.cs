@@ -21,6 +21,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private bool _isManagable;
         private bool _honeyComb;
         private bool _showGenreBar;
+        private bool _isLocallySaved;
 
         public PlaylistViewModel()
         {
@@ -61,6 +62,25 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 return IsOwner && IsManagable;
             }
         }
+
+        /// <summary>
+        /// Whether the playlist is kept on this machine.
+        /// </summary>
+        public bool IsLocallySaved
+        {
+            get => _isLocallySaved;
+            set => SetProperty(ref _isLocallySaved, value);
+        }
+
+        /// <summary>
+        /// The header's remove button: its tooltip, and whether it is hidden; only a playlist the
+        /// user can edit can be removed.
+        /// </summary>
+        public string PlaylistRemoveTooltip => AppResource.DeletePlaylist;
+
+        public bool RemoveButtonHidden { get; set; } = true;
+
+        public bool HeaderRemoveButtonHidden => !CanEdit;
 
         public IMvxCommand FollowCommand { get; private set; }
         public IMvxCommand Share { get; private set; }

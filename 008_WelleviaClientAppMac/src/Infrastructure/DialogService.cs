@@ -15,6 +15,7 @@ using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Instrument;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
@@ -79,7 +80,10 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
                 [typeof(LookupOrderPopupViewModel)] = () => new LookupOrderPopupView(),
                 [typeof(AddToPlaylistPopupViewModel)] = () => new AddToPlaylistPopup(),
                 [typeof(NotifyViewModel)] = () => new NotifyPopup(),
-                [typeof(UploadPopupViewModel)] = () => new UploadPopupView()
+                [typeof(UploadPopupViewModel)] = () => new UploadPopupView(),
+                [typeof(PlaylistPopupViewModel)] = () => new CreatePlaylistPopup(),
+                [typeof(InstrumentConfigurationViewModel)] = () => new UserInstrumentDetailsPopup(),
+                [typeof(DescriptionViewModel)] = () => new FullBiographyArtistPopup()
             };
         }
 

@@ -98,6 +98,20 @@ namespace Wellevia.ClientApp.Mac.Views
             };
         }
 
+        /// <summary>
+        /// The appear notification to the view model is queued on the main queue instead of run
+        /// inline, so it runs after the current appear pass completes. The returned task is not
+        /// awaited.
+        /// </summary>
+        public override void ViewDidAppear()
+        {
+            base.ViewDidAppear();
+
+            BeginInvokeOnMainThread(delegate {
+                var viewModel = ViewModel as PlaylistViewModel;
+                viewModel.FilterBySearchTerm(System.Threading.CancellationToken.None);
+            });
+        }
 
         /// <summary>
         /// Order matters here: the header and skeleton must exist before IsEditable is set, because
@@ -110,6 +124,7 @@ namespace Wellevia.ClientApp.Mac.Views
             Title = viewModel.Title;
 
             _descriptionPanel = new PlaylistHeader();
+            _descriptionPanel.ViewModel = viewModel;
             viewDescriptionPanelContainer.AddSubview(_descriptionPanel);
             viewDescriptionPanelContainer.ConstraintEdgesTo(_descriptionPanel);
 

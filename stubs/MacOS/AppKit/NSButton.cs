@@ -24,6 +24,9 @@ namespace AppKit
         public virtual NSBezelStyle BezelStyle { get; set; }
         public virtual string KeyEquivalent { get; set; } = string.Empty;
         public virtual NSCellStateValue State { get => Cell.State; set => Cell.State = value; }
+        /// <summary>Whether what the button removes is kept on this machine, and whether it is a list of favourites.</summary>
+        public virtual bool IsLocallySaved { get; set; }
+        public virtual bool IsFavoriteList { get; set; }
         public override string StringValue { get => Title; set => Title = value ?? string.Empty; }
 
         public virtual void SetButtonType(NSButtonType aType) => _buttonType = aType;

@@ -1,6 +1,7 @@
 using AppKit;
 using CoreGraphics;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding.Views;
 using MvvmCross.Plugin.Visibility;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -65,8 +66,16 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             };
         }
 
+        /// <summary>
+        /// The subject's name and its text show; the cancel area closes the popup.
+        /// </summary>
         protected override void InitializeBindings()
         {
+            var set = this.CreateBindingSet<FullBiographyArtistPopup, DescriptionViewModel>();
+            set.Bind(ArtistLbl).To(vm => vm.TitleHeader);
+            set.Bind(BiographyTxtV).For(v => v.Value).To(vm => vm.Description);
+            set.Apply();
+            CancelClickAreaView.Command = CloseCommand;
         }
     }
 

@@ -1,16 +1,31 @@
 using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Extensions.Kda;
+using ReactiveUI;
+using System.Reactive.Linq;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base;
 
 using AppKit;
-using Com.Wellevia.App.Mac;
-using Com.Wellevia.App.Mac.Utils;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 {
 	public class PlaylistHeader : BaseHeader
 	{
+		private bool _hasMusicItems;
+
+		/// <summary>
+		/// Whether the playlist has pieces: only then does the header show their count.
+		/// </summary>
+		public bool HasMusicItems
+		{
+			get => _hasMusicItems;
+			set
+			{
+				_hasMusicItems = value;
+				TotalDuration.Hidden = !value;
+			}
+		}
+
 		public override void SetUpView()
 		{
 			Root = new PlaylistHeaderView();
@@ -26,19 +41,19 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 
 		public override void Bind<THostingView,TViewModel>(THostingView view, TViewModel viewModel)
 		{
-			var playlistViewModel = (PlaylistDetailsPageViewModel)viewModel;
+			var playlistViewModel = (PlaylistViewModel)(IMvxViewModel)viewModel;
 
 			// Null covers are skipped so the previous image stays. Covers get a corner radius of
 			// 4.
-			playlistViewModel.WhenAnyValue(vm => vm.Playlist.Cover)
+			playlistViewModel.WhenAnyValue(vm => vm.PlaylistModel.Cover)
 							 .Where(cover => cover != null)
 							 .SubscribeTo(ImageCover, cover => ImageCover.Image = Extensions.RoundCorners(ImageCover, cover.GetBytes(), 4));
 			
-			playlistViewModel.WhenAnyValue(vm => vm.Playlist.Name)
+			playlistViewModel.WhenAnyValue(vm => vm.PlaylistModel.Title)
 							 .Where(name => name != null)
 							 .SubscribeTo(Title, name => Title.StringValue = name);
 
-			playlistViewModel.WhenAnyValue(vm => vm.Playlist.TotalDuration)
+			playlistViewModel.WhenAnyValue(vm => vm.PlaylistModel.Pieces)
 							 .SubscribeTo(TotalDuration, totalDuration => TotalDuration.StringValue = $"{totalDuration.MMSSStandardFormatted()}");
 
 			// Updates are applied only after the list has loaded, and the value is read when
