@@ -92,7 +92,8 @@ namespace Wellevia.ClientApp.Core
                 if (Version.TryParse(lastVersion.Version, out var latest) && Version.TryParse(_appVersion.Version, out var current) && current < latest)
                 {
                     Logger.Info($"Soft update to {lastVersion.Version}");
-                    await _navigationService.Navigate<SoftUpdateViewModel>();
+                    // The update screen offers Skip when the update is not forced; skipping goes on to the first screen.
+                    await _navigationService.Navigate<ForceUpdateViewModel, CmsSettings, bool>(settings);
                 }
             }
 

@@ -148,13 +148,15 @@ namespace Wellevia.ClientApp.Core.Security
         /// </summary>
         public async Task<string> GetAccessToken()
         {
-            await _refreshLock.WaitAsync();
+            // Requests may be sent from a thread that then blocks on their result (the main
+            // thread included), so nothing here waits to come back to the caller's context.
+            await _refreshLock.WaitAsync().ConfigureAwait(false);
             try
             {
                 if (_accessToken == null || DateTime.UtcNow >= _expiresAt)
                 {
                     _accessToken = null;
-                    await RefreshToken();
+                    await Task.Run(() => RefreshToken()).ConfigureAwait(false);
                 }
                 return _accessToken;
             }

@@ -312,7 +312,7 @@ namespace Wellevia.ClientApp.Core.Services
             try
             {
                 // The server answers for the signed-in user, whose token the client handler adds.
-                var result = await _userProfilePlatform.Invoke2(api => api.Grab(cancellationToken), maskCancelled: false);
+                var result = await _userProfilePlatform.Invoke2(api => api.Grab(cancellationToken), maskCancelled: false).ConfigureAwait(false);
 
                 // The profile must be set before the recent searches and screenshot info are
                 // merged, because those steps read and write Profile.
@@ -356,7 +356,7 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         public async Task<bool> TryInitializeProfileAsync(CancellationToken cancellationToken)
         {
-            using (await _syncRoot.AcquireAsync())
+            using (await _syncRoot.AcquireAsync().ConfigureAwait(false))
             {
                 var result = await TryInitializeProfileAsyncInternal(cancellationToken).ConfigureAwait(false);
 

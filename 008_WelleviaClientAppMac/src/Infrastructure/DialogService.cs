@@ -108,7 +108,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             => ShowAsync(message, "Error", "OK", null, callerMemberName, callerFilePath);
 
         /// <summary>
-        /// A popup with a view in the map is shown as a sheet of the main window; any other is
+        /// A popup with a view in the map is shown over the main window's screen; any other is
         /// shown by the presenter. The result is true when the popup closes with its task
         /// completed.
         /// </summary>
@@ -123,7 +123,17 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
                 var view = createView();
                 view.ViewModel = viewModel;
                 view.PopupClosed = (popup, isCompleted) => completion.TrySetResult(isCompleted);
-                _lazyMainThreadDispatcher.Value.RequestMainThreadAction(() => MainWindow?.ContentViewController?.PresentViewControllerAsSheet(view));
+                _lazyMainThreadDispatcher.Value.RequestMainThreadAction(() =>
+                {
+                    if (MainWindow is Mac.MainWindow mainWindow)
+                        view.ShowOver(mainWindow);
+                    else
+                        completion.TrySetResult(false);
+                });
+                var result = await completion.Task;
+                // A view model that ends its popup through the completion source takes it off the window too.
+                _lazyMainThreadDispatcher.Value.RequestMainThreadAction(() => view.ClosePopup(result));
+                return result;
             }
             else
             {

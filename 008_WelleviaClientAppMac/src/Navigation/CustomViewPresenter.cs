@@ -10,6 +10,7 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Mac.Enumerations;
+using Wellevia.ClientApp.Mac.Views.Popups;
 
 namespace Wellevia.ClientApp.Mac.Navigation
 {
@@ -60,7 +61,8 @@ namespace Wellevia.ClientApp.Mac.Navigation
         public override async Task<bool> Show(MvxViewModelRequest request)
         {
             var shown = await base.Show(request);
-            if (shown)
+            // A popup covers the screen for a while; it is not a screen of the history.
+            if (shown && _mainWindow?.ActivePopups.Exists(popup => popup.ViewModel == request.ViewModelInstance) != true)
             {
                 // A new screen starts a new forward path.
                 if (!_isGoingForward)
@@ -72,8 +74,26 @@ namespace Wellevia.ClientApp.Mac.Navigation
             return shown;
         }
 
+        /// <summary>
+        /// A popup is shown over the current screen, which stays in place under it.
+        /// </summary>
+        protected override void ShowContent(NSViewController controller)
+        {
+            if (controller is BasePopupView popup)
+                popup.ShowOver((MainWindow)MainWindow);
+            else
+                base.ShowContent(controller);
+        }
+
         public override async Task<bool> Close(IMvxViewModel viewModel)
         {
+            var popup = _mainWindow?.ActivePopups.Find(p => p.ViewModel == viewModel);
+            if (popup != null)
+            {
+                popup.ClosePopup(false);
+                popup.Dispose();
+                return true;
+            }
             var closed = await base.Close(viewModel);
             if (closed)
                 _history.RemoveAll(request => request.ViewModelInstance == viewModel);

@@ -14,9 +14,18 @@ namespace AppKit
         public NSCell(NSCoder coder) : base(coder) { }
         protected NSCell(NSObjectFlag t) : base(t) { }
 
-        public virtual string StringValue { get; set; } = string.Empty;
+        private string _stringValue = string.Empty;
+        private NSAttributedString _attributedStringValue;
+
+        /// <summary>The plain text of the cell's value; setting it drops the attributes.</summary>
+        public virtual string StringValue { get => _stringValue; set { _stringValue = value ?? string.Empty; _attributedStringValue = null; } }
         public virtual string Title { get => StringValue; set => StringValue = value; }
-        public virtual NSAttributedString AttributedStringValue { get; set; }
+        /// <summary>The value with its attributes, stored as is (its text is the cell's StringValue).</summary>
+        public virtual NSAttributedString AttributedStringValue
+        {
+            get => _attributedStringValue ?? new NSAttributedString(_stringValue);
+            set { _attributedStringValue = value; _stringValue = value?.Value ?? string.Empty; }
+        }
         public virtual NSFont Font { get; set; }
         public virtual NSTextAlignment Alignment { get; set; }
         public virtual NSLineBreakMode LineBreakMode { get; set; }

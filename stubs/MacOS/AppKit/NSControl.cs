@@ -22,11 +22,8 @@ namespace AppKit
         protected virtual NSCell CreateCell() => new NSCell();
 
         public virtual string StringValue { get => Cell.StringValue; set => Cell.StringValue = value; }
-        public virtual NSAttributedString AttributedStringValue
-        {
-            get => new NSAttributedString(StringValue);
-            set => StringValue = value?.Value ?? string.Empty;
-        }
+        /// <summary>Kept in the cell, as AppKit does: it does not go through an override of StringValue.</summary>
+        public virtual NSAttributedString AttributedStringValue { get => Cell.AttributedStringValue; set => Cell.AttributedStringValue = value; }
         public virtual int IntValue { get => int.TryParse(StringValue, out var v) ? v : (int) DoubleValue; set => StringValue = value.ToString(); }
         public virtual float FloatValue { get => (float) DoubleValue; set => DoubleValue = value; }
         public virtual double DoubleValue

@@ -1,4 +1,4 @@
-// Stand-in for AppKit nib loading (no nibs or storyboards exist here): fills each [Outlet] property with a new instance of its declared type, as loading the nib would.
+// Stand-in for AppKit nib loading (no nibs or storyboards exist here): fills each [Outlet] property (write-only ones too) with a new instance of its declared type, as loading the nib would.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -18,11 +18,12 @@ namespace AppKit
 			var hasOutlets = false;
 			for (var type = owner.GetType(); type != null && type != typeof(NSObject); type = type.BaseType) {
 				foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!property.IsDefined(typeof(OutletAttribute), true) || !property.CanRead || !property.CanWrite
+					if (!property.IsDefined(typeof(OutletAttribute), true) || !property.CanWrite
 						|| property.GetIndexParameters().Length > 0)
 						continue;
 					hasOutlets = true;
-					if (property.GetValue(owner) != null)
+					// A write-only outlet is set as the nib sets it; one that can be read is left when it holds a value.
+					if (property.CanRead && property.GetValue(owner) != null)
 						continue;
 					var instance = Create(property.PropertyType);
 					if (instance == null)

@@ -107,11 +107,31 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         }
 
         /// <summary>
+        /// Shows the popup over the main window's current screen, which stays under it as it is;
+        /// the window keeps it among its active popups until it closes.
+        /// </summary>
+        public void ShowOver(MainWindow mainWindow)
+        {
+            _mainWindow = new WeakReference<MainWindow>(mainWindow);
+            ViewWillAppear();
+            mainWindow.ContentView.AddSubview(View);
+            mainWindow.ActivePopups.Add(this);
+            ViewDidAppear();
+        }
+
+        /// <summary>
         /// Focus is reset before the callback runs, so the receiver sees the restored focus.
+        /// The popup leaves the window first, uncovering the screen under it.
         /// </summary>
         public void ClosePopup(bool isCompleteTaskRequired)
         {
             ResetPreviousFocus();
+            if (_mainWindow != null && _mainWindow.TryGetTarget(out var mainWindow) && mainWindow.ActivePopups.Remove(this))
+            {
+                ViewWillDisappear();
+                View.RemoveFromSuperview();
+                ViewDidDisappear();
+            }
             _popupClosed?.Invoke(this, isCompleteTaskRequired);
         }
 

@@ -28,14 +28,17 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
 
         public CustomAreaClickableTextField()
         {
+            ConfigControl();
         }
 
         public CustomAreaClickableTextField(NSCoder coder) : base(coder)
         {
+            ConfigControl();
         }
 
         public CustomAreaClickableTextField(CGRect frameRect) : base(frameRect)
         {
+            ConfigControl();
         }
 
         protected CustomAreaClickableTextField(NSObjectFlag t) : base(t)
@@ -159,8 +162,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
 
         /// <summary>
         /// Builds one attributed string from every item in order, then applies the common
-        /// attributes, the clickable range and the justified paragraph style. The paragraph style
-        /// must be set before Source, or the alignment line fails on null.
+        /// attributes, the clickable range and the justified paragraph style (the field's own
+        /// until ParagraphStyle gives another).
         /// </summary>
         private void SetAttributedString()
         {
@@ -258,6 +261,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
 
         private void ConfigControl()
         {
+            _paragraphStyle = new NSMutableParagraphStyle();
             DrawsBackground = false;
             Bordered = false;
             Editable = false;

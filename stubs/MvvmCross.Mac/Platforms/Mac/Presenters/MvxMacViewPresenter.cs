@@ -182,7 +182,8 @@ namespace MvvmCross.Platforms.Mac.Presenters
             return app.Windows.FirstOrDefault(windowType.IsInstanceOfType) ?? (NSWindow)Construct(windowType);
         }
 
-        private void ShowContent(NSViewController controller)
+        /// <summary>Shows the controller as the main window's content, on top of the ones shown before.</summary>
+        protected virtual void ShowContent(NSViewController controller)
         {
             var window = MainWindow;
             var previous = _contentStack.LastOrDefault();

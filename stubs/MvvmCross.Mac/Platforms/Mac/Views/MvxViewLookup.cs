@@ -1,5 +1,7 @@
-// Stand-in for MvvmCross's Mac platform (not served): finds the view of a view model by name:
-// XxxViewModel is shown by the class XxxView or XxxViewController of the view assemblies.
+// Stand-in for MvvmCross's Mac platform (not served): finds the view of a view model by name
+// (XxxViewModel is shown by the class XxxView or XxxViewController of the view assemblies), or by
+// the view model type a view declares (a generic base type's argument). A view model with no view
+// of its own has none: its base types' views are not used.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +13,7 @@ namespace MvvmCross.Platforms.Mac.Views
     public class MvxViewLookup
     {
         private readonly Dictionary<string, Type> _viewsByName = new Dictionary<string, Type>();
+        private readonly Dictionary<Type, Type> _viewsByViewModel = new Dictionary<Type, Type>();
 
         public void AddAssemblies(IEnumerable<Assembly> assemblies)
         {
@@ -30,24 +33,39 @@ namespace MvvmCross.Platforms.Mac.Views
                 {
                     if (!_viewsByName.ContainsKey(type.Name) || typeof(NSViewController).IsAssignableFrom(type))
                         _viewsByName[type.Name] = type;
+                    var declared = typeof(NSViewController).IsAssignableFrom(type) ? DeclaredViewModel(type) : null;
+                    if (declared != null && !_viewsByViewModel.ContainsKey(declared))
+                        _viewsByViewModel[declared] = type;
                 }
             }
         }
 
-        /// <summary>The view class for the view model type (its base types tried in turn), or null.</summary>
+        /// <summary>The view class of the view model type itself (by name, else by the view model its view declares), or null.</summary>
         public Type FindViewFor(Type viewModelType)
         {
-            for (var type = viewModelType; type != null && type != typeof(object); type = type.BaseType)
+            var name = viewModelType.Name;
+            var tick = name.IndexOf('`');
+            if (tick >= 0)
+                name = name.Substring(0, tick);
+            if (name.EndsWith("ViewModel", StringComparison.Ordinal))
             {
-                var name = type.Name;
-                var tick = name.IndexOf('`');
-                if (tick >= 0)
-                    name = name.Substring(0, tick);
-                if (!name.EndsWith("ViewModel", StringComparison.Ordinal))
-                    continue;
                 var viewName = name.Substring(0, name.Length - "Model".Length);
                 if (_viewsByName.TryGetValue(viewName, out var view) || _viewsByName.TryGetValue(viewName + "Controller", out view))
                     return view;
+            }
+            return _viewsByViewModel.TryGetValue(viewModelType, out var declaredView) ? declaredView : null;
+        }
+
+        /// <summary>The view model type in the view's generic base type of a view controller (e.g. a LibraryTableView&lt;XxxViewModel&gt;), or null.</summary>
+        private static Type DeclaredViewModel(Type viewType)
+        {
+            for (var type = viewType.BaseType; type != null && type != typeof(object); type = type.BaseType)
+            {
+                if (!type.IsGenericType)
+                    continue;
+                var argument = type.GetGenericArguments().FirstOrDefault(a => typeof(MvvmCross.ViewModels.IMvxViewModel).IsAssignableFrom(a) && !a.IsAbstract && !a.IsInterface);
+                if (argument != null)
+                    return argument;
             }
             return null;
         }

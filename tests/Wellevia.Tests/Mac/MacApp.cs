@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using AppKit;
+using Foundation;
+using MvvmCross.Platforms.Mac.Views;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac;
+using Wellevia.Tests.Core;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// Runs the program from its own Main, on a thread of its own, against the server stand-in, in
+    /// a fresh home; drives it on its main thread and ends it when disposed.
+    /// </summary>
+    public sealed class MacApp : IDisposable
+    {
+        private readonly Thread _main;
+        private readonly string _home;
+
+        public MacApp()
+        {
+            _home = Path.Combine(Path.GetTempPath(), "wellevia-app-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(_home, "config")).FullName);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(_home, "data")).FullName);
+            foreach (var key in new[] { UserDefaultsKey.ApiUrl, UserDefaultsKey.IdentityServerUrl, UserDefaultsKey.PrintUrl, UserDefaultsKey.OneSignalUrl })
+                NSUserDefaults.StandardUserDefaults.SetString(CoreTestServices.ApiUrl, key);
+
+            _main = new Thread(() => typeof(Setup).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] })) { IsBackground = true };
+            _main.Start();
+        }
+
+        public MainWindow Window => NSApplication.SharedApplication.MainWindow as MainWindow;
+
+        /// <summary>The screen the main window shows.</summary>
+        public NSViewController Screen => NSApplication.SharedApplication.MainWindow?.ContentViewController;
+
+        public object CurrentViewModel => (Screen as IMvxMacView)?.ViewModel;
+
+        /// <summary>The log the app wrote so far (each step and each screen the presenter shows).</summary>
+        public string Log => string.Join("\n", Directory.GetFiles(Path.Combine(_home, "data"), "*.txt", System.IO.SearchOption.AllDirectories)
+            .Select(file =>
+            {
+                using var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+                return reader.ReadToEnd();
+            }));
+
+        /// <summary>Runs the action on the app's main thread, as a click or a key would, and waits for it.</summary>
+        public void OnMainThread(Action action)
+        {
+            Exception error = null;
+            using var done = new ManualResetEventSlim();
+            NSApplication.SharedApplication.BeginInvokeOnMainThread(() =>
+            {
+                try { action(); }
+                catch (Exception e) { error = e; }
+                finally { done.Set(); }
+            });
+            if (!done.Wait(TimeSpan.FromSeconds(30)))
+                throw new TimeoutException("The app's main thread did not come free");
+            if (error != null)
+                throw new AggregateException(error);
+        }
+
+        /// <summary>Reads what the probe gives on the app's main thread.</summary>
+        public T Read<T>(Func<T> probe)
+        {
+            var result = default(T);
+            OnMainThread(() => { result = probe(); });
+            return result;
+        }
+
+        /// <summary>Waits until the probe, run on the main thread, gives a value.</summary>
+        public T WaitFor<T>(Func<T> probe, string what) where T : class
+        {
+            for (var i = 0; i < 300; i++)
+            {
+                var value = Read(probe);
+                if (value != null)
+                    return value;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException($"{what} did not come; showing {CurrentViewModel?.GetType().Name ?? "nothing"}");
+        }
+
+        public bool WaitUntil(Func<bool> condition, string what) => WaitFor(() => condition() ? (object)true : null, what) != null;
+
+        public T WaitForViewModel<T>() where T : class => WaitFor(() => CurrentViewModel as T, typeof(T).Name);
+
+        /// <summary>Types the text into the field as keys would: its value, then its Changed event.</summary>
+        public void Type(NSTextField field, string text) => OnMainThread(() =>
+        {
+            field.StringValue = text;
+            var changed = typeof(NSTextField).GetField(nameof(NSTextField.Changed), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            (changed.GetValue(field) as EventHandler)?.Invoke(field, EventArgs.Empty);
+        });
+
+        /// <summary>Signs in from the sign-in screen and waits for the discover screen.</summary>
+        public MainViewModel SignIn(string email = "anna@example.com", string password = "violin123")
+        {
+            var login = WaitForViewModel<CustomLoginViewModel>();
+            OnMainThread(() =>
+            {
+                login.Email = email;
+                login.Password = password;
+                login.LoginCommand.Execute(null);
+            });
+            return WaitForViewModel<MainViewModel>();
+        }
+
+        public void Dispose()
+        {
+            NSApplication.SharedApplication.BeginInvokeOnMainThread(() => NSApplication.SharedApplication.Terminate(null));
+            if (!_main.Join(TimeSpan.FromSeconds(20)))
+                throw new TimeoutException("The app did not end");
+            // The next run starts as a new process would: no windows, no app delegate.
+            foreach (var window in NSApplication.SharedApplication.Windows)
+                window.Close();
+            NSApplication.SharedApplication.Delegate = null;
+        }
+    }
+}
