@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Wellevia.ClientApp.Core.Validation.Messages;
 using Wellevia.ClientApp.Core.Validation.Provider;
+using Wellevia.ClientApp.Core.Validation.Provider.Impl;
 using Message = Wellevia.ClientApp.Core.Validation.Messages.Message;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Validation.Extensions;
@@ -19,6 +20,13 @@ namespace Wellevia.ClientApp.Core.Validation
         private Dictionary<string, ObservableCollection<Message>> _validationErrors;
 
         private MvxViewModel _viewModel;
+
+        /// <summary>
+        /// The rules of the view model checked last, in a provider of their own: the shared
+        /// provider keeps rules by property name, so there the rules of other screens (their
+        /// password, their e-mail) would decide this one's validity.
+        /// </summary>
+        private IValidationProvider _viewModelRules;
 
         public Validator(IValidationProvider validationProvider)
         {
@@ -51,11 +59,12 @@ namespace Wellevia.ClientApp.Core.Validation
         {
             if (!ReferenceEquals(_viewModel, viewModel))
             {
-                _validationProvider.SetupValidation(viewModel);
+                _viewModelRules = new ValidationProvider();
+                _viewModelRules.SetupValidation(viewModel);
                 _viewModel = viewModel;
             }
 
-            _validationErrors = _validationProvider.PerformValidation()
+            _validationErrors = _viewModelRules.PerformValidation()
                 .ToDictionary(e => e.Key, e => new ObservableCollection<Message>(e.Value));
             return !_validationErrors.Values.Any(messages => messages.Any(m => m.Severity == MessageSeverity.Error));
         }

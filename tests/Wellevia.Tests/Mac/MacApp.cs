@@ -98,6 +98,31 @@ namespace Wellevia.Tests.Mac
             (changed.GetValue(field) as EventHandler)?.Invoke(field, EventArgs.Empty);
         });
 
+        /// <summary>A view's outlet or field, read as the screen holds it (on the main thread).</summary>
+        public T Part<T>(object owner, string name) where T : class => Read(() =>
+        {
+            const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            for (var type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                var property = type.GetProperty(name, any | System.Reflection.BindingFlags.DeclaredOnly);
+                if (property?.CanRead == true)
+                    return property.GetValue(owner) as T;
+                var field = type.GetField(name, any | System.Reflection.BindingFlags.DeclaredOnly);
+                if (field != null)
+                    return field.GetValue(owner) as T;
+            }
+            throw new MissingMemberException(owner.GetType().Name, name);
+        });
+
+        /// <summary>Clicks the view as the mouse would: a control performs its click, any other view gets a mouse down.</summary>
+        public void Click(NSView view) => OnMainThread(() =>
+        {
+            if (view is NSControl control)
+                control.PerformClick(null);
+            else
+                view.MouseDown(null);
+        });
+
         /// <summary>Signs in from the sign-in screen and waits for the discover screen.</summary>
         public MainViewModel SignIn(string email = "anna@example.com", string password = "violin123")
         {
