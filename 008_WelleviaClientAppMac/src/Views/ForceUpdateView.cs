@@ -70,6 +70,10 @@ namespace Wellevia.ClientApp.Mac.Views
 
             currentVersion.StringValue = vm.CurrentVersion ?? string.Empty;
 
+            // The release notes' height follows the loaded page (ContentWrappingDelegate), so the
+            // web view's layout gives it a height constraint.
+            webView.HeightAnchor.ConstraintEqualTo(0).Active = true;
+
             _navigationView = new OnboardingNavigationView();
             // Sets the collapsed state of the onboarding navigation bar; the three flags belong to
             // OnboardingNavigationView.

@@ -43,13 +43,30 @@ namespace AppKit
 
         public virtual void RegisterClassForItem(Type itemClass, string identifier) => _itemClasses[identifier] = itemClass;
 
-        /// <summary>A new item of the class registered for identifier (or of the prototype's class).</summary>
+        /// <summary>
+        /// A new item of the class registered for identifier; else, as from the nib named after the
+        /// identifier, an item of the class of that name or an item whose view is of the NSView class
+        /// of that name (outlets filled, then AwakeFromNib); else of the prototype's class.
+        /// </summary>
         public virtual NSCollectionViewItem MakeItem(string identifier, NSIndexPath indexPath)
         {
             Type type = null;
+            NSView view = null;
             if (identifier == null || !_itemClasses.TryGetValue(identifier, out type))
-                type = ItemPrototype?.GetType() ?? typeof(NSCollectionViewItem);
+            {
+                var named = identifier == null ? null : NibOutletLoader.TypeNamed(identifier,
+                    t => typeof(NSCollectionViewItem).IsAssignableFrom(t) || typeof(NSView).IsAssignableFrom(t));
+                if (named != null && typeof(NSView).IsAssignableFrom(named) && (view = NibOutletLoader.Create(named) as NSView) != null)
+                {
+                    NibOutletLoader.FillOutlets(view, view);
+                    view.Identifier = identifier;
+                    view.AwakeFromNib();
+                }
+                type = named != null && typeof(NSCollectionViewItem).IsAssignableFrom(named) ? named : ItemPrototype?.GetType() ?? typeof(NSCollectionViewItem);
+            }
             var item = (NSCollectionViewItem)Activator.CreateInstance(type, true);
+            if (view != null)
+                item.View = view;
             item.CollectionView = this;
             return item;
         }

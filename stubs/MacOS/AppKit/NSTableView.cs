@@ -28,10 +28,11 @@ namespace AppKit
         public event EventHandler SelectionDidChange;
         public event EventHandler DoubleClick;
 
+        /// <summary>The table shows the new source's rows (AppKit asks for them on its next layout).</summary>
         public virtual NSTableViewSource Source
         {
             get => _dataSource as NSTableViewSource;
-            set { _dataSource = value; _delegate = value; }
+            set { _dataSource = value; _delegate = value; ReloadData(); }
         }
         public virtual INSTableViewDataSource DataSource { get => _dataSource; set => _dataSource = value; }
         public virtual INSTableViewDelegate Delegate { get => _delegate; set => _delegate = value; }

@@ -159,7 +159,8 @@ namespace AppKit
 					_layer = new CALayer { Frame = new CGRect(0, 0, _frame.Width, _frame.Height) };
 			}
 		}
-		public virtual CALayer Layer { get => _layer; set => _layer = value; }
+		/// <summary>Views are layer-backed on the macOS versions the app runs on, so every view has its layer.</summary>
+		public virtual CALayer Layer { get => _layer ??= new CALayer { Frame = new CGRect(0, 0, _frame.Width, _frame.Height) }; set => _layer = value; }
 
 		public virtual bool NeedsDisplay { get; set; }
 		public virtual bool NeedsLayout { get; set; }

@@ -39,6 +39,14 @@ namespace AppKit
 			return hasOutlets;
 		}
 
+		static readonly System.Collections.Concurrent.ConcurrentDictionary<string, Type[]> _typesByName = new System.Collections.Concurrent.ConcurrentDictionary<string, Type[]>();
+
+		/// <summary>The concrete class of that name (and kind) in the loaded assemblies, as a nib of that name would hold; null when none.</summary>
+		internal static Type TypeNamed(string name, Func<Type, bool> kind) =>
+			_typesByName.GetOrAdd(name, n => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(LoadableTypes)
+				.Where(t => t.Name == n && !t.IsAbstract).ToArray())
+				.FirstOrDefault(kind);
+
 		/// <summary>The assembly's types that load (none for no assembly).</summary>
 		internal static Type[] LoadableTypes(Assembly assembly)
 		{

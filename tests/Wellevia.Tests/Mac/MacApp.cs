@@ -20,6 +20,7 @@ namespace Wellevia.Tests.Mac
     {
         private readonly Thread _main;
         private readonly string _home;
+        private Exception _ended;
 
         public MacApp()
         {
@@ -29,7 +30,17 @@ namespace Wellevia.Tests.Mac
             foreach (var key in new[] { UserDefaultsKey.ApiUrl, UserDefaultsKey.IdentityServerUrl, UserDefaultsKey.PrintUrl, UserDefaultsKey.OneSignalUrl })
                 NSUserDefaults.StandardUserDefaults.SetString(CoreTestServices.ApiUrl, key);
 
-            _main = new Thread(() => typeof(Setup).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] })) { IsBackground = true };
+            _main = new Thread(() =>
+            {
+                try
+                {
+                    typeof(Setup).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+                }
+                catch (Exception e)
+                {
+                    _ended = e;
+                }
+            }) { IsBackground = true };
             _main.Start();
         }
 
@@ -59,8 +70,13 @@ namespace Wellevia.Tests.Mac
                 catch (Exception e) { error = e; }
                 finally { done.Set(); }
             });
-            if (!done.Wait(TimeSpan.FromSeconds(30)))
-                throw new TimeoutException("The app's main thread did not come free");
+            for (var waited = 0; !done.Wait(100); waited += 100)
+            {
+                if (_ended != null)
+                    throw new InvalidOperationException("The app ended", _ended);
+                if (waited > 30000)
+                    throw new TimeoutException("The app's main thread did not come free");
+            }
             if (error != null)
                 throw new AggregateException(error);
         }
@@ -78,6 +94,8 @@ namespace Wellevia.Tests.Mac
         {
             for (var i = 0; i < 300; i++)
             {
+                if (_ended != null)
+                    throw new InvalidOperationException("The app ended", _ended);
                 var value = Read(probe);
                 if (value != null)
                     return value;

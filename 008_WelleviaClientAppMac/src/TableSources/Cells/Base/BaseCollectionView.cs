@@ -29,10 +29,13 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells.Base
         }
 
         /// <summary>
-        /// Overriding without calling base keeps the click from reaching the base handling.
+        /// A click runs the cell's click command; not calling base keeps it from reaching the base
+        /// handling.
         /// </summary>
         public override void MouseDown(NSEvent theEvent)
         {
+            if (_clickCommand != null && _clickCommand.CanExecute(null))
+                _clickCommand.Execute(null);
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
         }
 
         /// <summary>
-        /// Binds the cell to its content item.
+        /// Binds the cell to its content item; a click on it opens the item.
         /// </summary>
         public override void SetupView(object model, BaseCollectionView view)
         {
@@ -67,6 +67,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             {
                 return;
             }
+
+            // Clicking the cell opens its item.
+            view.ClickCommand = item.SelectCommand;
 
             switch (view)
             {

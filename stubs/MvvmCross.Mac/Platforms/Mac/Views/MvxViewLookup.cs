@@ -1,5 +1,5 @@
 // Stand-in for MvvmCross's Mac platform (not served): finds the view of a view model by name
-// (XxxViewModel is shown by the class XxxView or XxxViewController of the view assemblies), or by
+// (XxxViewModel is shown by the class XxxView, XxxViewController or Xxx of the view assemblies), or by
 // the view model type a view declares (a generic base type's argument). A view model with no view
 // of its own has none: its base types' views are not used.
 using System;
@@ -50,7 +50,9 @@ namespace MvvmCross.Platforms.Mac.Views
             if (name.EndsWith("ViewModel", StringComparison.Ordinal))
             {
                 var viewName = name.Substring(0, name.Length - "Model".Length);
-                if (_viewsByName.TryGetValue(viewName, out var view) || _viewsByName.TryGetValue(viewName + "Controller", out view))
+                // XxxView, XxxViewController, or a view named Xxx with no View postfix.
+                if (_viewsByName.TryGetValue(viewName, out var view) || _viewsByName.TryGetValue(viewName + "Controller", out view)
+                    || _viewsByName.TryGetValue(viewName.Substring(0, viewName.Length - "View".Length), out view))
                     return view;
             }
             return _viewsByViewModel.TryGetValue(viewModelType, out var declaredView) ? declaredView : null;
