@@ -27,7 +27,7 @@ namespace Foundation
 				_queue.Add(action);
 		}
 
-		/// <summary>Runs queued work on the calling thread until Stop.</summary>
+		/// <summary>Runs queued work on the calling thread until Stop (or until the work throws).</summary>
 		public void Run()
 		{
 			MainThread = Thread.CurrentThread;
@@ -44,6 +44,10 @@ namespace Foundation
 			finally
 			{
 				IsRunning = false;
+				// Work still queued when the loop ends goes with it, as with the process that ran it.
+				while (_queue.TryTake(out _))
+				{
+				}
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using AppKit;
 using Foundation;
@@ -112,20 +113,20 @@ namespace Wellevia.Tests.Mac
         public void Type(NSTextField field, string text) => OnMainThread(() =>
         {
             field.StringValue = text;
-            var changed = typeof(NSTextField).GetField(nameof(NSTextField.Changed), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var changed = typeof(NSTextField).GetField(nameof(NSTextField.Changed), BindingFlags.Instance | BindingFlags.NonPublic);
             (changed.GetValue(field) as EventHandler)?.Invoke(field, EventArgs.Empty);
         });
 
         /// <summary>A view's outlet or field, read as the screen holds it (on the main thread).</summary>
         public T Part<T>(object owner, string name) where T : class => Read(() =>
         {
-            const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             for (var type = owner.GetType(); type != null; type = type.BaseType)
             {
-                var property = type.GetProperty(name, any | System.Reflection.BindingFlags.DeclaredOnly);
+                var property = type.GetProperty(name, any | BindingFlags.DeclaredOnly);
                 if (property?.CanRead == true)
                     return property.GetValue(owner) as T;
-                var field = type.GetField(name, any | System.Reflection.BindingFlags.DeclaredOnly);
+                var field = type.GetField(name, any | BindingFlags.DeclaredOnly);
                 if (field != null)
                     return field.GetValue(owner) as T;
             }
@@ -142,13 +143,13 @@ namespace Wellevia.Tests.Mac
         });
 
         /// <summary>Signs in from the sign-in screen and waits for the discover screen.</summary>
-        public MainViewModel SignIn(string email = "anna@example.com", string password = "violin123")
+        public MainViewModel SignIn()
         {
             var login = WaitForViewModel<CustomLoginViewModel>();
             OnMainThread(() =>
             {
-                login.Email = email;
-                login.Password = password;
+                login.Email = "anna@example.com";
+                login.Password = "violin123";
                 login.LoginCommand.Execute(null);
             });
             return WaitForViewModel<MainViewModel>();
@@ -156,13 +157,19 @@ namespace Wellevia.Tests.Mac
 
         public void Dispose()
         {
-            NSApplication.SharedApplication.BeginInvokeOnMainThread(() => NSApplication.SharedApplication.Terminate(null));
-            if (!_main.Join(TimeSpan.FromSeconds(20)))
-                throw new TimeoutException("The app did not end");
-            // The next run starts as a new process would: no windows, no app delegate.
-            foreach (var window in NSApplication.SharedApplication.Windows)
-                window.Close();
-            NSApplication.SharedApplication.Delegate = null;
+            try
+            {
+                NSApplication.SharedApplication.BeginInvokeOnMainThread(() => NSApplication.SharedApplication.Terminate(null));
+                if (!_main.Join(TimeSpan.FromSeconds(20)))
+                    throw new TimeoutException("The app did not end");
+            }
+            finally
+            {
+                // The next run starts as a new process would: no windows, no app delegate.
+                foreach (var window in NSApplication.SharedApplication.Windows)
+                    window.Close();
+                NSApplication.SharedApplication.Delegate = null;
+            }
         }
     }
 }

@@ -5,7 +5,6 @@ using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
-using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
@@ -24,7 +23,7 @@ namespace Wellevia.Tests.Mac
         public void TabsOpenTheirScreensAndBackAndForwardGoThroughTheHistory()
         {
             using var app = new MacApp();
-            var discover = app.SignIn();
+            app.SignIn();
             var window = app.Window;
 
             app.Click(window.BtnTabSearch);
@@ -38,7 +37,8 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
 
             app.Click(window.BtnTabDiscover);
-            discover = app.WaitForViewModel<MainViewModel>();
+            var discover = app.WaitForViewModel<MainViewModel>();
+            Assert.True(app.Read(() => window.BtnContextMenu.Hidden));
 
             // A work of the first strip, clicked in its strip on the discover screen.
             var strips = app.Part<NSTableView>(app.Screen, "tblStrips");
