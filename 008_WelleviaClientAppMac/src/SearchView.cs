@@ -39,22 +39,22 @@ namespace Wellevia.ClientApp.Mac
         #region Outlets
 
         [Outlet]
-        private AppKit.NSView _searchBlank { get; set; }
+        private SearchBlankView _searchBlank { get; set; }
 
         [Outlet]
-        private AppKit.NSView _searchNoResults { get; set; }
+        private SearchNoResultsView _searchNoResults { get; set; }
 
         [Outlet]
-        private AppKit.NSView _searchOffline { get; set; }
+        private SearchOfflineView _searchOffline { get; set; }
 
         [Outlet]
         private AppKit.NSView _searchPlaceholder { get; set; }
 
         [Outlet]
-        private AppKit.NSView _searchRecent { get; set; }
+        private SearchRecentView _searchRecent { get; set; }
 
         [Outlet]
-        private AppKit.NSView _searchResults { get; set; }
+        private SearchResultsView _searchResults { get; set; }
 
         [Outlet]
         private AppKit.NSTabView _tabcontrol { get; set; }
@@ -109,8 +109,17 @@ namespace Wellevia.ClientApp.Mac
 
         #region UIViewController
 
+        /// <summary>
+        /// The result tabs follow the search's state, and the results view lists what it found.
+        /// </summary>
         protected override void InitializeBindings()
         {
+            var bindingSet = this.CreateBindingSet<SearchView, BaseSearchViewModel>();
+            bindingSet.Bind(this).For(nameof(State)).To(viewModel => viewModel.State);
+            bindingSet.Apply();
+
+            _searchResultsView.ViewModel = ViewModel as BaseSearchViewModel;
+            _searchResultsView.InitializeCustomViews();
         }
 
         /// <summary>
@@ -124,6 +133,7 @@ namespace Wellevia.ClientApp.Mac
             _searchNoResultsView = _searchNoResults.ViewWithType<SearchNoResultsView>();
             _searchOfflineView = _searchOffline.ViewWithType<SearchOfflineView>();
             _searchRecentView = _searchRecent.ViewWithType<SearchRecentView>();
+            AddStateTabs();
 
             SetArtistSuggesionVisibility();
         }
@@ -205,6 +215,23 @@ namespace Wellevia.ClientApp.Mac
                     _titleSearchField.EndFiltering();
                 }
             };
+        }
+
+        /// <summary>
+        /// The tab control holds a tab for each state, in the order of LayoutSearchState, each
+        /// showing its state's view, as the layout has them.
+        /// </summary>
+        private void AddStateTabs()
+        {
+            if (_tabcontrol.Count > 0)
+            {
+                return;
+            }
+
+            foreach (var stateView in new NSView[] { _searchBlank, _searchOffline, _searchRecent, _searchNoResults, _searchResults })
+            {
+                _tabcontrol.Add(new NSTabViewItem { View = stateView });
+            }
         }
 
         private void _artistSearchField_BeginEditing(object sender, EventArgs e)

@@ -328,6 +328,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     _initialItems.AddRange(musicItems);
                 }
 
+                // The whole playlist is listed at once: there is no further page to request.
+                _requestData = false;
                 Items.ReplaceWith(_initialItems);
                 ListIsLoaded = true;
                 RaisePropertyChanged(nameof(HasMusicItems));

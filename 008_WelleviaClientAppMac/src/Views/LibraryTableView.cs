@@ -39,13 +39,17 @@ namespace Wellevia.ClientApp.Mac.Views
 
         /// <summary>
         /// Each appearance replaces the search handler, which passes the field text to this view
-        /// model.
+        /// model. An empty list is at its end, so its first page loads.
         /// </summary>
         public override void ViewDidAppear()
         {
             base.ViewDidAppear();
             _searchField.TextField.Changed -= SearchHandler;
             _searchField.TextField.Changed += SearchHandler;
+            if (ViewModel is TViewModel viewModel && viewModel.ItemsCount == 0)
+            {
+                _ = viewModel.LoadNextItems();
+            }
         }
 
         private void SearchHandler(object sender, EventArgs e)

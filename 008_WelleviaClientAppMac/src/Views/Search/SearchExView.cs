@@ -20,6 +20,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         private Wellevia.ClientApp.Core.ViewModels.SearchOption _currentTab;
         private SearchTabbedButton _tabButton1;
         private SearchTabbedButton _tabButton2;
+        private SearchView _titleSearchView;
 
         public SearchExView() : base(nameof(SearchExView))
         {
@@ -90,6 +91,10 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             _tabButton2 = new SearchTabbedButton(tabBtnPlaceholder2, OnTabButtonClick);
             _tabButton2.ButtonText.StringValue = AppResource.Search_TabFreeText;
             _tabButton2.Tag = (int) Wellevia.ClientApp.Core.ViewModels.SearchOption.FreeText;
+
+            // The title tab shows the title search, with its result tabs.
+            _titleSearchView = new SearchView { ViewModel = TypedViewModel.TitleSearch };
+            tabView.Add(new NSTabViewItem(new NSString(nameof(SearchOption.Title))) { View = _titleSearchView.View });
 
             // Select Tab1
             InternalSelectTab();

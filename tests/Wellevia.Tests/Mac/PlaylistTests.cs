@@ -1,0 +1,60 @@
+using System;
+using System.Linq;
+using AppKit;
+using MvvmCross;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Library;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
+using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.Shared;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The user's playlists in the running app: a playlist created through its popup is listed,
+    /// and an opened playlist shows its header and its pieces.
+    /// </summary>
+    public class PlaylistTests
+    {
+        [Fact]
+        public void CreatedPlaylistIsListedAndAnOpenedPlaylistShowsItsPieces()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            var userId = Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile.UserId;
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>()
+                .Navigate<LibraryPlaylistsViewModel, NavLink>(new LibraryPlaylistsNavLink(userId, LinkType.User, "Playlists")));
+            var playlists = app.WaitForViewModel<LibraryPlaylistsViewModel>();
+            var chamber = app.WaitFor(() => playlists.Items.OfType<PlaylistInfoViewModel>().FirstOrDefault(p => p.Title == "Chamber evenings"), "the user's playlist");
+
+            // The create button opens the popup; the typed name and its create button make the playlist.
+            var name = "Sunday duets " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "commandCreatePlaylist"));
+            var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<CreatePlaylistPopup>().FirstOrDefault(), "the create-playlist popup");
+            app.Type(app.Part<NSTextField>(popup, "txtFldNamePlaylist"), name);
+            var create = app.Part<NSView>(popup, "viewBtnCreatePlaylistContainer");
+            app.OnMainThread(() => create.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
+            app.WaitFor(() => playlists.Items.OfType<PlaylistInfoViewModel>().FirstOrDefault(p => p.Title == name), "the created playlist in the list");
+
+            // Opening a playlist shows its title in the header and a row for each of its pieces.
+            app.OnMainThread(() => chamber.SelectCommand.Execute(null));
+            var playlist = app.WaitForViewModel<PlaylistViewModel>();
+            var view = Assert.IsType<PlaylistView>(app.Screen);
+            var header = app.Part<PlaylistHeader>(view, "_descriptionPanel");
+            app.WaitUntil(() => header.Title.StringValue == "Chamber evenings", "the playlist's title in the header");
+            var table = app.Part<NSTableView>(view, "tblView");
+            app.WaitUntil(() => table.RowCount == 3, "the playlist's three pieces");
+            var titles = Enumerable.Range(0, 3)
+                .Select(row => app.Part<NSTextField>(app.Read(() => (PlaylistCell)table.GetView(0, row, true)), "txtFldTitle").StringValue).ToList();
+            Assert.Equal(app.Read(() => playlist.Items.OfType<MusicItemViewModel>().Select(item => item.Title).ToList()), titles);
+            Assert.Contains("String Quartet No. 12 in F major", titles);
+        }
+    }
+}
