@@ -1,0 +1,37 @@
+using System.Linq;
+using AppKit;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Search;
+using Wellevia.ClientApp.Mac;
+using Wellevia.ClientApp.Mac.Views.Search;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The search tab of the running app: its title tab shows the title search, whose result tabs
+    /// switch to the results the server found.
+    /// </summary>
+    public class SearchTests
+    {
+        [Fact]
+        public void TitleSearchShowsTheFoundWorksInItsResultsTab()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            app.Click(app.Window.BtnTabSearch);
+            var search = app.WaitForViewModel<SearchExViewModel>();
+            var titleSearch = app.Part<SearchView>(app.Screen, "_titleSearchView");
+            var tabs = app.Part<NSTabView>(titleSearch, "_tabcontrol");
+            var results = app.Part<SearchResultsView>(titleSearch, "_searchResults");
+
+            // The title the user searches for, as the title field hands it to the search.
+            app.OnMainThread(() => search.TitleSearch.TitleString = "Sonata");
+            app.WaitUntil(() => tabs.Selected?.View == results, "the results tab");
+            var found = app.Read(() => Enumerable.Range(0, (int)results.TableSource.GetRowCount(null))
+                .Select(row => results.TableSource.GetItemAt(row)).OfType<EditionItemViewModel>().ToList());
+            Assert.Equal(new[] { "Piano Sonata No. 11 in A major", "Piano Sonata No. 14 in C-sharp minor", "Violin Sonata No. 5 in F major" },
+                app.Read(() => found.Select(edition => edition.Title).OrderBy(title => title).ToList()));
+        }
+    }
+}
