@@ -181,7 +181,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             await _syncRoot.WaitAsync();
             try
             {
-                await GetItems();
+                // A call that waited for a load which reached the last page has nothing left to load.
+                if (IsMoreDataAvailable())
+                    await GetItems();
             }
             finally
             {

@@ -3,6 +3,7 @@ using AppKit;
 using MvvmCross;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -32,6 +33,7 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         }
 
         private MyLibraryAutoProfileHeader _myLibraryAutoProfileHeader;
+        private LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView> _menuItemsSource;
         private ProfileHeader _profileHeader;
         private MvxObservableCollection<ContentItemViewModel> _stripItemModels;
         private StripView _stripView;
@@ -135,6 +137,10 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 
             _offlineView = new OfflineView();
             viewOfflineContainer.AddSubview(_offlineView);
+
+            // The menu lists the library's areas; a click on one opens it.
+            _menuItemsSource = new LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>(tblMenuItems);
+            tblMenuItems.Source = _menuItemsSource;
         }
 
         protected override void InitializeBindings()
@@ -163,6 +169,8 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 
             bindingSet.Bind(viewCommandNewUpload).For(MvxMacPropertyBinding.NSView_Visible).To(vm => vm.IsNewUploadButtonVisible);
             bindingSet.Bind(viewCommandNewUpload).For(nameof(ViewWithCommand.Command)).To(vm => vm.UploadMusicCommand);
+
+            bindingSet.Bind(_menuItemsSource).For(v => v.ItemsSource).To(vm => vm.MyLibraryMenuItems);
 
             bindingSet.Apply();
         }

@@ -451,6 +451,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                             .GetMyLibraryMenuItems(IsRegistered);
 
             MyLibraryMenuItems = new MvxObservableCollectionEx<MyLibraryMenuItem>(menuItems);
+            RaisePropertyChanged(nameof(MyLibraryMenuItems));
         }
 
         private void UploadChangeHandler(UploadsChangedMessage message)
