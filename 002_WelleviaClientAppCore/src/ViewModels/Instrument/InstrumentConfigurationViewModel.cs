@@ -179,9 +179,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Instrument {
 				case nameof(InstrumentDetailSelectableItemModel.IsSelected):
 
 					if (sender is InstrumentDetailSelectableItemModel model) {
-						// Genres behave like radio buttons: any change leaves only the sender
+						// Genres behave like radio buttons: choosing one leaves only the sender
 						// selected.
-						if (Genres.Contains(model)) {
+						if (Genres.Contains(model) && model.IsSelected) {
 							foreach (var item in Genres) {
 								item.IsSelected = item == model;
 							}

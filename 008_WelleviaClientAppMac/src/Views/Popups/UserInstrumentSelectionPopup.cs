@@ -2,6 +2,7 @@ using System;
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Views;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Instrument;
 using Wellevia.ClientApp.Mac.Converters;
@@ -12,6 +13,7 @@ using SkiaSharp.Views.Mac;
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
     [Register(nameof(UserInstrumentSelectionPopup))]
+    [MvxViewFor(typeof(InstrumentSelection2ViewModel))]
     public partial class UserInstrumentSelectionPopup : BasePopupView
     {
         public UserInstrumentSelectionPopup() : base(nameof(UserInstrumentSelectionPopup))

@@ -1,6 +1,6 @@
 // Stand-in for MvvmCross's Mac platform (not served): finds the view of a view model by name
 // (XxxViewModel is shown by the class XxxView, XxxViewController or Xxx of the view assemblies), or by
-// the view model type a view declares (a generic base type's argument). A view model with no view
+// the view model type a view declares (a generic base type's argument, or its [MvxViewFor]). A view model with no view
 // of its own has none: its base types' views are not used.
 using System;
 using System.Collections.Generic;
@@ -33,7 +33,8 @@ namespace MvvmCross.Platforms.Mac.Views
                 {
                     if (!_viewsByName.ContainsKey(type.Name) || typeof(NSViewController).IsAssignableFrom(type))
                         _viewsByName[type.Name] = type;
-                    var declared = typeof(NSViewController).IsAssignableFrom(type) ? DeclaredViewModel(type) : null;
+                    var declared = type.GetCustomAttribute<MvvmCross.Views.MvxViewForAttribute>()?.ViewModel
+                        ?? (typeof(NSViewController).IsAssignableFrom(type) ? DeclaredViewModel(type) : null);
                     if (declared != null && !_viewsByViewModel.ContainsKey(declared))
                         _viewsByViewModel[declared] = type;
                 }
