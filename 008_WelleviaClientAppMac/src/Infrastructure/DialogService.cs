@@ -79,7 +79,8 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
                 [typeof(LookupOrderPopupViewModel)] = () => new LookupOrderPopupView(),
                 [typeof(AddToPlaylistPopupViewModel)] = () => new AddToPlaylistPopup(),
                 [typeof(NotifyViewModel)] = () => new NotifyPopup(),
-                [typeof(UploadPopupViewModel)] = () => new UploadPopupView()
+                [typeof(UploadPopupViewModel)] = () => new UploadPopupView(),
+                [typeof(Core.ViewModels.Printing.PrintRequestPopupViewModel)] = () => new PrintRequestPopup()
             };
         }
 

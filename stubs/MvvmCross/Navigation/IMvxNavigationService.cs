@@ -35,6 +35,9 @@ namespace MvvmCross.Navigation
 
         Task<TResult> Navigate<TViewModel, TParameter, TResult>(TParameter param) where TViewModel : IMvxViewModel<TParameter, TResult>;
 
+        /// <summary>Whether a view model shown earlier is still open to go back to.</summary>
+        bool CanNavigateBack { get; }
+
         Task<bool> Close(IMvxViewModel viewModel);
 
         /// <summary>Closes the view model and hands the result to whoever navigated to it.</summary>

@@ -82,6 +82,18 @@ namespace MvvmCross.Navigation
             return ShowForResult(viewModel, () => viewModel.Prepare(param));
         }
 
+        /// <summary>The view models shown and not closed since, in the order they were shown.</summary>
+        private readonly System.Collections.Generic.List<IMvxViewModel> _open = new System.Collections.Generic.List<IMvxViewModel>();
+
+        public bool CanNavigateBack
+        {
+            get
+            {
+                lock (_open)
+                    return _open.Count > 1;
+            }
+        }
+
         public async Task<bool> Close(IMvxViewModel viewModel)
         {
             var args = new MvxNavigateEventArgs(viewModel);
@@ -89,6 +101,9 @@ namespace MvvmCross.Navigation
             if (args.Cancel)
                 return false;
             var closed = await Presenter.Close(viewModel);
+            if (closed)
+                lock (_open)
+                    _open.Remove(viewModel);
             AfterClose?.Invoke(this, args);
             return closed;
         }
@@ -158,6 +173,9 @@ namespace MvvmCross.Navigation
             viewModel.Start();
             var initialize = viewModel.Initialize();
             var shown = await Presenter.Show(new MvxViewModelRequest(viewModel));
+            if (shown)
+                lock (_open)
+                    _open.Add(viewModel);
             await initialize;
             AfterNavigate?.Invoke(this, args);
             return shown;

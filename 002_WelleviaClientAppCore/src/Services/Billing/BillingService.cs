@@ -58,7 +58,7 @@ namespace Wellevia.ClientApp.Core.Services.Billing
     /// Common billing flow for all stores; each platform supplies its store name and the
     /// subscription products it offers.
     /// </summary>
-    public abstract class BillingService : IBillingService, IBillingPurchase, IBillingRestore
+    public abstract class BillingService : IBillingService, IBillingPurchase, IBillingRestore, IapService.IIapService
     {
         protected readonly IMvxLog _log;
         private readonly IDialogService _dialogService;
@@ -135,6 +135,15 @@ namespace Wellevia.ClientApp.Core.Services.Billing
             _subscriptions.AddRange(productInfos ?? Enumerable.Empty<InAppBillingProduct>());
 
             return _subscriptions.Count > 0;
+        }
+
+        /// <summary>
+        /// The store's subscription products that the user's receipt does not hold.
+        /// </summary>
+        public IList<InAppBillingProduct> UnsubscribedProducts
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get { return _subscriptions.Where(product => ReceiptManager?.Receipt?.ProductId != product.ProductId).ToList(); }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -356,6 +356,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         /// </summary>
         protected NavLink _postAuthNavLink;
 
+        /// <summary>
+        /// The link to open after signing in, given by the flow that opened the pricing.
+        /// </summary>
+        public NavLink PostAuthNavLink => _postAuthNavLink;
+
         #endregion
     }
 }

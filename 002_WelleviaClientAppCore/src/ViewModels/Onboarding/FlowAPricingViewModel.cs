@@ -22,6 +22,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         private MvxObservableCollection<OnboardingCarouselItem> _onboardingCarouselItems;
         private IEnumerable<LinkTextModel> _alreadyHaveAccountSource;
         private IEnumerable<LinkTextModel> _restoreSubscriptionSource;
+        private int _selectedCarouselIndex;
 
         public FlowAPricingViewModel(IMvxNavigationService mvxNavigationService, IDialogService dialogService,
             IMvxLogProvider mvxLogProvider, IBillingService billingService, IAppSettingsService appSettingsService,
@@ -37,7 +38,27 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             OnboardingCarouselItems = new MvxObservableCollection<OnboardingCarouselItem>(page?.Screen ?? new List<OnboardingCarouselItem>());
             AlreadyHaveAccountSource = new List<LinkTextModel> { new LinkTextModel { Text = AppResource.Login, Command = LoginCommand } };
             RestoreSubscriptionSource = new List<LinkTextModel> { new LinkTextModel { Text = AppResource.RestoreSubscription, Command = RestoreSubscriptionCommand } };
+            SelectItemTapCommand = new MvxCommand<int>(index => SelectedCarouselIndex = index);
         }
+
+        public string LoginButtonTitle => AppResource.Login;
+
+        public string RestoreSubscriptionLabel => AppResource.RestoreSubscription;
+
+        /// <summary>
+        /// The carousel item shown; each one shown is tracked.
+        /// </summary>
+        public int SelectedCarouselIndex
+        {
+            get => _selectedCarouselIndex;
+            set
+            {
+                SetProperty(ref _selectedCarouselIndex, value);
+                CarouselItemShown(value);
+            }
+        }
+
+        public IMvxCommand<int> SelectItemTapCommand { get; }
 
         public MvxObservableCollection<OnboardingCarouselItem> OnboardingCarouselItems
         {

@@ -18,6 +18,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         private PrintNavLink _parameters;
 
+        private WorktitlePrintViewModel _editionPrintWindow;
+        private InstrumentPrintViewModel _instrumentPrintWindow;
+        private PageSelectorViewModel _pageSelectorWindow;
+        private ZoomPageViewModel _zoomPageWindow;
+
         /// <summary>
         /// nameof gives the field's own name as the key, so each key stays fixed as long as the
         /// field is not renamed.
@@ -30,13 +35,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             _navigationService = navigationService;
             BackCommand = new MvxCommand(NavigateTo);
         }
-        public WorktitlePrintViewModel EditionPrintWindow { get; set; }
+        /// <summary>
+        /// The window shown; each change is told to the view, which shows the window that is set.
+        /// </summary>
+        public WorktitlePrintViewModel EditionPrintWindow { get => _editionPrintWindow; set => SetProperty(ref _editionPrintWindow, value); }
 
-        public InstrumentPrintViewModel InstrumentPrintWindow { get; set; }
+        public InstrumentPrintViewModel InstrumentPrintWindow { get => _instrumentPrintWindow; set => SetProperty(ref _instrumentPrintWindow, value); }
 
-        public PageSelectorViewModel PageSelectorWindow { get; set; }
+        public PageSelectorViewModel PageSelectorWindow { get => _pageSelectorWindow; set => SetProperty(ref _pageSelectorWindow, value); }
 
-        public ZoomPageViewModel ZoomPageWindow { get; set; }
+        public ZoomPageViewModel ZoomPageWindow { get => _zoomPageWindow; set => SetProperty(ref _zoomPageWindow, value); }
 
         /// <summary>
         /// The windows ask for another window through this: the window to show and its print link

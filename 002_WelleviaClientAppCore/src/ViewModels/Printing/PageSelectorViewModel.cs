@@ -36,7 +36,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public event EventHandler OnZoomSinglePage;
 
-        public LayerPrintViewModel Layers { set; private get; }
+        public LayerPrintViewModel Layers { set; get; }
 
         public PagesViewModel Pages { set; get; }
 
@@ -266,6 +266,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
     {
         int first;
         int last;
+        bool isSelected;
         IMvxCommand clickHandler;
 
         /// <summary>
@@ -307,5 +308,33 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                 clickHandler = value;
             }
         }
+
+        /// <summary>
+        /// Raised when the range is selected or unselected.
+        /// </summary>
+        public event EventHandler IsSelectedChanged;
+
+        public bool IsSelected
+        {
+            get { return isSelected; }
+            set
+            {
+                if (isSelected == value)
+                    return;
+
+                isSelected = value;
+                IsSelectedChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// The range is known by its first page.
+        /// </summary>
+        public string Id => $"{first}";
+
+        /// <summary>
+        /// The scale chosen for the range's pages in the page preview.
+        /// </summary>
+        public double Ratio { get; set; }
     }
 }

@@ -172,6 +172,17 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         public bool IsSkeleton { get; set; }
 
         /// <summary>
+        /// The page is an annotation layer of the part rather than a page of the score.
+        /// </summary>
+        public bool IsLayer { get; set; }
+
+        /// <summary>
+        /// The platform's view showing the page's score, when it gives the tile one; the tile
+        /// takes it in.
+        /// </summary>
+        public object ScoreCollectionView { get; set; }
+
+        /// <summary>
         /// Marked as skipped in the score viewer; clicking such a page toggles blanking instead
         /// of selection.
         /// </summary>

@@ -9,6 +9,7 @@ using Wellevia.Shared;
 using Foundation;
 using MvvmCross.Plugin.Color.Platforms.Mac;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
+using MvvmCross.Binding.BindingContext;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -42,16 +43,26 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// </summary>
         private OnboardingNavigationView _navigationView;
         private RoundedButton _startFreeTrialBtn;
+        private SubscriptionType _selectedPlan;
 
         /// <summary>
-        /// Write-only so a binding can push the chosen plan into the view.
+        /// Write-only so a binding can push the chosen plan into the view; the chosen plan shows
+        /// its tick.
         /// </summary>
         public SubscriptionType SelectedPlan
         {
             set
             {
+                _selectedPlan = value;
+                MonthlyPlanTick.Hidden = value != SubscriptionType.Monthly;
+                YearlyPlanTick.Hidden = value != SubscriptionType.Yearly;
             }
         }
+
+        /// <summary>
+        /// Whether the monthly plan is the one chosen.
+        /// </summary>
+        protected bool MonthlyPlanHighlighted => _selectedPlan == SubscriptionType.Monthly;
 
         /// <summary>
         /// The nib name is passed up so each subclass loads its own layout.
@@ -62,16 +73,29 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         public override void ViewDidLoad()
         {
+            base.ViewDidLoad();
 
+            ApplyStyleToViews();
+            InitializeBindings();
         }
 
         protected virtual void ApplyStyleToViews()
         {
         }
 
+        /// <summary>
+        /// The plans: each price, the yearly discount, the plan buttons and the chosen plan.
+        /// </summary>
         protected virtual void InitializeBindings()
         {
-
+            var set = this.CreateBindingSet<BasePricingView, BasePricingViewModel>();
+            set.Bind(MonthlyPlanPrice).For(v => v.StringValue).To(vm => vm.MonthlyPrice);
+            set.Bind(YearlyPlanPrice).For(v => v.StringValue).To(vm => vm.YearlyPrice);
+            set.Bind(YearlyDiscountLabel).For(v => v.StringValue).To(vm => vm.YearlyDiscount);
+            set.Bind(MonthlyPlanBtn).For(v => v.Command).To(vm => vm.ChooseMonthlyPlanCommand);
+            set.Bind(YearlyPlanBtn).For(v => v.Command).To(vm => vm.ChooseYearlyPlanCommand);
+            set.Bind(this).For(nameof(SelectedPlan)).To(vm => vm.SelectedSubscriptionType);
+            set.Apply();
         }
     }
 }

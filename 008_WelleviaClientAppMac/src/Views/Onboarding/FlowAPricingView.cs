@@ -5,9 +5,14 @@ using MvvmCross;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Services.IapService;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.Converters;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using System;
+using System.Collections.Generic;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -23,6 +28,26 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 		/// the bindings.
 		/// </summary>
 		private OnboardingCarouselManager _carouselManager;
+
+        /// <summary>
+        /// The height of the window's title bar and the least gap kept between the content and the
+        /// carousel below it.
+        /// </summary>
+        private const float TitleBarHeight = 22;
+        private const float GapBetweenContentViewAndCarousel = 30;
+
+        /// <summary>
+        /// The continue buttons of the screen, made in ApplyStyleToViews inside the call-to-action
+        /// area.
+        /// </summary>
+        private const int DefaultNumberOfContinueBtn = 1;
+        private readonly List<RoundedButton> HomeContinueBtnMap = new List<RoundedButton>();
+
+        /// <summary>
+        /// The sign-up link the onboarding flow opened the pricing with; null when it was opened
+        /// from elsewhere.
+        /// </summary>
+        private NavLink CalledFromOnboardingFlowA => (ViewModel as FlowAPricingViewModel)?.PostAuthNavLink;
 
         protected override NSBox MonthlyPlanBtnContainer => monthlyPlanBtnContainer;
 
@@ -89,7 +114,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             CGSize newSize = new CGSize(f.Width, f.Height + TitleBarHeight);
             View.SetFrameSize(newSize);
 
-            _carouselManager = new OnboardingCarouselManager(TrackPadHelper, pageController, pageControlPlaceholder);
+            _carouselManager = new OnboardingCarouselManager(pageController, pageControlPlaceholder);
+
+            for (int i = 0; i < DefaultNumberOfContinueBtn; i++)
+                HomeContinueBtnMap.Add(new RoundedButton(scrollCTA));
         }
 
         protected override void InitializeBindings()
@@ -100,8 +128,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
             bindingSet
                 .Bind(_carouselManager)
-                .For(v => v.ItemsSource)
-                .To(vm => vm.CarouselItems)
+                .For(nameof(OnboardingCarouselManager.OnboardingCarouselItems))
+                .To(vm => vm.OnboardingCarouselItems)
                 .OneWay();
 
             bindingSet
@@ -130,7 +158,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                         // With no IIapService registered, continue runs without a plan argument.
                         if (!Mvx.IoCProvider.CanResolve<IIapService>())
                         {
-                            vm.ContinueCommand.Execute();
+                            vm.SubscribeCommand.Execute();
                             return;
                         }
 
@@ -139,7 +167,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                         // When UnsubscribedProducts is null the highlighted-monthly flag is passed
                         // unchanged; otherwise it is negated, so the argument means the opposite
                         // in the two cases.
-                        vm.ContinueCommand.Execute(iapService.UnsubscribedProducts == null ?
+                        vm.SubscribeCommand.Execute(iapService.UnsubscribedProducts == null ?
                             MonthlyPlanHighlighted : !MonthlyPlanHighlighted);
 
                     }));
@@ -148,7 +176,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                 // IIapService cannot be resolved, the title stays as it is.
                 bindingSet
                     .Bind(HomeContinueBtnMap[i])
-                    .For(v => v.Title)
+                    .For(v => v.StringValue)
                     .ToDelegate(vm => new MvxCommand(() =>
                     {
                         if (!Mvx.IoCProvider.CanResolve<IIapService>())
@@ -160,16 +188,16 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
                         // A plan-specific title is used only when UnsubscribedProducts is null; in
                         // every other case the generic continue title is shown.
-                        HomeContinueBtnMap[indexOfContinueButton].Title = iapService.UnsubscribedProducts == null ?
-                            (MonthlyPlanHighlighted ? vm.HomeContinueButtonMonthlyPlanTitle : vm.HomeContinueButtonYearlyPlanTitle) :
-                            vm.HomeContinueButtonTitle;
+                        HomeContinueBtnMap[indexOfContinueButton].StringValue = iapService.UnsubscribedProducts == null ?
+                            (MonthlyPlanHighlighted ? vm.SubscribeButtonText : vm.SubscribeButtonText) :
+                            vm.SubscribeButtonText;
                     }));
 
                 // Visibility depends on whether navigation can go back. The converter parameter
                 // tells it whether CalledFromOnboardingFlowA is null.
                 bindingSet
                     .Bind(HomeContinueBtnMap[i])
-                    .For(v => v.Visibility)
+                    .For(v => v.Hidden)
                     .ToDelegate(vm => new MvxCommand(() =>
                     {
                         var visibilityValueConverter = new NsBoolToVisibilityValueConverter();
@@ -183,7 +211,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
                         // The converter result is cast to bool for IsHidden, so the converter must
                         // return a boolean for an NSBox target.
-                        HomeContinueBtnMap[indexOfContinueButton].IsHidden =
+                        HomeContinueBtnMap[indexOfContinueButton].Hidden =
                             (bool) visibilityValueConverter.Convert(
                                 value: (bool) !navigationService.CanNavigateBack,
                                 targetType: typeof(NSBox),
@@ -195,12 +223,12 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             bindingSet
                 .Bind(TrialBtn)
                 .For(v => v.Title)
-                .To(vm => vm.HomeTrialButtonTitle);
+                .To(vm => vm.FreeTrialDaysLabel);
 
             bindingSet
                 .Bind(TrialBtn)
                 .For(v => v.Command)
-                .To(vm => vm.TrialCommand);
+                .To(vm => vm.SubscribeCommand);
 
             bindingSet
                 .Bind(txtFldRestoreSubscription)
@@ -210,7 +238,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             bindingSet
                 .Bind(txtFldRestoreSubscription)
                 .For(v => v.NavigateCommand)
-                .To(vm => vm.LinkTapGesture);
+                .To(vm => vm.RestoreSubscriptionCommand);
 
             bindingSet
                 .Bind(txtFldLogin)

@@ -47,6 +47,24 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             {
             }
         }
+
+        /// <summary>
+        /// The carousel item shown; setting it reports the page through OnPageSelected.
+        /// </summary>
+        public int SelectedIndex
+        {
+            get => _currentItemIndex;
+            set
+            {
+                _currentItemIndex = value;
+                OnPageSelected?.Invoke(this, value);
+            }
+        }
+
+        /// <summary>
+        /// Run with the index of a carousel item that is tapped.
+        /// </summary>
+        public System.Windows.Input.ICommand SelectItemTapCommand { get; set; }
         #region Helpers
 
         /// <summary>

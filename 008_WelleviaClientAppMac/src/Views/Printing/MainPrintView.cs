@@ -49,6 +49,43 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // Both casts throw if the view model is not a MainPrintViewModel.
             back.Command = ((MainPrintViewModel) ViewModel).BackCommand;
             cancel.Command = ((MainPrintViewModel) ViewModel).CancelCommand;
+
+            // The window the view model is on shows in the tab view, again on each change.
+            TypedViewModel.PropertyChanged += (sender, args) => InvokeOnMainThread(ShowPrintWindow);
+            ShowPrintWindow();
+        }
+
+        /// <summary>
+        /// Shows the view of the print window that is set (the zoomed page over the page selector,
+        /// the page selector over the instrument, the instrument over the edition) in the tab view.
+        /// </summary>
+        private void ShowPrintWindow()
+        {
+            var viewModel = TypedViewModel;
+            var window = (MvvmCross.ViewModels.IMvxViewModel) viewModel?.ZoomPageWindow ?? viewModel?.PageSelectorWindow
+                ?? (MvvmCross.ViewModels.IMvxViewModel) viewModel?.InstrumentPrintWindow ?? viewModel?.EditionPrintWindow;
+            var shown = tabView.Selected?.ViewController as BaseViewController;
+            if (window == null || shown?.ViewModel == window)
+                return;
+
+            BaseViewController view = window is ZoomPageViewModel ? new ZoomedPrintPageView()
+                : window is PageSelectorViewModel ? new PageSelectorPrintView()
+                : window is InstrumentPrintViewModel ? new InstrumentPrintView()
+                : (BaseViewController) new WorktitlePrintView();
+            view.ViewModel = window;
+            var shownItem = tabView.Selected;
+            var item = new NSTabViewItem { ViewController = view };
+            view.LoadViewIfNeeded();
+            shown?.ViewWillDisappear();
+            view.ViewWillAppear();
+            tabView.Add(item);
+            tabView.Select(item);
+            if (shownItem != null)
+            {
+                tabView.Remove(shownItem);
+                shown?.ViewDidDisappear();
+            }
+            view.ViewDidAppear();
         }
 
         protected override void SetElementsAppearance()

@@ -409,6 +409,19 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
         }
 
+        /// <summary>The page preview shows over the page selector.</summary>
+        private void ShowPreview()
+        {
+            if (previewSelectedPage.Superview == null)
+                View.AddSubview(previewSelectedPage);
+            previewSelectedPage.Hidden = false;
+        }
+
+        private void HidePreview()
+        {
+            previewSelectedPage.Hidden = true;
+        }
+
         private void OnCollectionClicked(object sender, NSView clickedView)
         {
             // Clicking anywhere on the layers header (container, icon, label or count) is handled
@@ -543,6 +556,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         private NSTextField selectedPagesCount { get; set; }
         [Outlet]
         private StripHorizontalScroll selectedPagesScrollView { get; set; }
+        [Outlet]
+        private PreviewSelectedPageView previewSelectedPage { get; set; }
         [Outlet]
         private NSBox showHiddenPagesCheckmark { get; set; }
         [Outlet]
@@ -782,6 +797,12 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             {
                 selectedPagesScrollView.Dispose();
                 selectedPagesScrollView = null;
+            }
+
+            if (previewSelectedPage != null)
+            {
+                previewSelectedPage.Dispose();
+                previewSelectedPage = null;
             }
 
             if (showHiddenPagesCheckmark != null)

@@ -112,6 +112,14 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
         }
 
+        /// <summary>
+        /// The tile's own page picture goes away when another view takes its place.
+        /// </summary>
+        public void ViewWillDisappear()
+        {
+            Cover = null;
+        }
+
         #endregion
 
         #region Styling

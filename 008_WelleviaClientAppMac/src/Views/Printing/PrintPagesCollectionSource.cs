@@ -26,7 +26,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             base.SetupView(model, view);
 
             NSLayoutConstraint collectionHeightConstrinat = null;
-            var collectionView = model.ScoreCollectionView;
+            var collectionView = model.ScoreCollectionView as NSView;
             if (collectionView != null)
             {
                 // The model's view may still be attached to the cell that showed the item earlier.

@@ -145,6 +145,27 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         }
 
         /// <summary>
+        /// The index paths of the chips shown, one for each item, in order.
+        /// </summary>
+        public NSIndexPath[] Paths => Enumerable.Range(0, Items.Count).Select(i => NSIndexPath.FromItemSection(i, 0)).ToArray();
+
+        /// <summary>
+        /// Keeps the ratio chosen for the range at the index path.
+        /// </summary>
+        public void SetRatio(NSIndexPath indexPath, double ratio)
+        {
+            Items[indexPath.Item].Ratio = ratio;
+        }
+
+        /// <summary>
+        /// Shows the chips at the index paths again.
+        /// </summary>
+        public void ReloadItems(NSIndexPath[] paths)
+        {
+            CollectionView.ReloadItems(new NSSet(paths));
+        }
+
+        /// <summary>
         /// Computed on every access, so each call returns a new attributes object and paragraph
         /// style.
         /// </summary>

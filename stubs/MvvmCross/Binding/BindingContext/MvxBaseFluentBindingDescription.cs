@@ -24,6 +24,7 @@ namespace MvvmCross.Binding.BindingContext
         private bool _hasFallback;
         private MvxBindingMode _mode = MvxBindingMode.Default;
         private bool _applied;
+        private Func<object, System.Windows.Input.ICommand> _commandFactory;
 
         protected MvxBaseFluentBindingDescription(IMvxBindingContextOwner owner, TTarget target)
         {
@@ -85,6 +86,12 @@ namespace MvvmCross.Binding.BindingContext
             SetConverter(converter, converterParameter);
         }
 
+        /// <summary>The binding takes the command the delegate makes from the data context (MvxDelegateBinding).</summary>
+        protected void SetCommandDelegate(Func<object, System.Windows.Input.ICommand> commandFactory)
+        {
+            _commandFactory = commandFactory;
+        }
+
         protected void SetConverter(IMvxValueConverter converter, object parameter)
         {
             _converter = converter;
@@ -121,6 +128,8 @@ namespace MvvmCross.Binding.BindingContext
         private IMvxUpdateableBinding CreateBinding()
         {
             var targetName = _targetName;
+            if (_commandFactory != null)
+                return new MvxDelegateBinding(_target, targetName, _commandFactory);
             if (targetName == null && _target != null)
                 (MvvmCross.Base.MvxSingleton<IMvxBindingNameRegistry>.Instance ?? new MvxBindingNameRegistry())
                     .TryDefaultBindingNameFor(_target.GetType(), out targetName);

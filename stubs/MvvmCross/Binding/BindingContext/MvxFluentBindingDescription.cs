@@ -44,6 +44,13 @@ namespace MvvmCross.Binding.BindingContext
             return this;
         }
 
+        /// <summary>Binds to the command the delegate makes from the source: a command target gets it, any other target has it run (MvxDelegateBinding).</summary>
+        public MvxFluentBindingDescription<TTarget, TSource> ToDelegate(Func<TSource, System.Windows.Input.ICommand> commandFactory)
+        {
+            SetCommandDelegate(context => context is TSource source ? commandFactory(source) : null);
+            return this;
+        }
+
         /// <summary>The converter gets the value of one property, or the array of the values of several.</summary>
         public MvxFluentBindingDescription<TTarget, TSource> ByCombining(IMvxValueConverter converter, params Expression<Func<TSource, object>>[] sourceProperties)
         {

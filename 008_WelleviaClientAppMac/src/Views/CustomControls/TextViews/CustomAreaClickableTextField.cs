@@ -23,6 +23,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
         private NSStringAttributes _clickableTextAttribute;
 
         private IEnumerable<LinkTextModel> _source;
+        private string _underlinedText;
+        private MvvmCross.Commands.IMvxCommand _navigateCommand;
 
         #region Constructors
 
@@ -106,6 +108,37 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
 
                 SetAttributedString();
             }
+        }
+
+        /// <summary>
+        /// The text shown as one link, underlined, that runs NavigateCommand when clicked.
+        /// </summary>
+        public string UnderlinedText
+        {
+            get => _underlinedText;
+            set
+            {
+                _underlinedText = value;
+                SetUnderlinedLink();
+            }
+        }
+
+        public MvvmCross.Commands.IMvxCommand NavigateCommand
+        {
+            get => _navigateCommand;
+            set
+            {
+                _navigateCommand = value;
+                SetUnderlinedLink();
+            }
+        }
+
+        /// <summary>
+        /// The address a click on the text opens in the browser.
+        /// </summary>
+        public string Link
+        {
+            set => NavigateCommand = new MvvmCross.Commands.MvxAsyncCommand(() => MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.Essentials.IBrowser>().OpenAsync(new Uri(value)));
         }
         #endregion Public Properties
 
@@ -256,6 +289,15 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
             Selectable = true;
         }
 
+        private void SetUnderlinedLink()
+        {
+            if (_underlinedText == null)
+                return;
+
+            _clickableTextAttribute = _clickableTextAttribute ?? new NSStringAttributes { UnderlineStyle = (int)NSUnderlineStyle.Single };
+            Source = new[] { new LinkTextModel { Text = _underlinedText, Command = _navigateCommand } };
+        }
+
         private void ConfigControl()
         {
             DrawsBackground = false;
@@ -267,7 +309,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextViews
 
         private void ExecuteCommandIfAvailable()
         {
-            var command = ClickableModel?.Command;
+            var command = ClickableModel?.Command ?? _navigateCommand;
             if (command != null && command.CanExecute(null))
                 command.Execute(null);
 

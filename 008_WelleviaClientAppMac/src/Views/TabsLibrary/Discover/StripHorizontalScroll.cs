@@ -35,5 +35,27 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
         public StripHorizontalScroll(NSCoder coder) : base(coder)
         {
         }
+
+        /// <summary>
+        /// Raised after each layout pass of the strip.
+        /// </summary>
+        public event EventHandler OnRelayout;
+
+        /// <summary>
+        /// A disabled strip does not scroll.
+        /// </summary>
+        public bool Enabled { get; set; } = true;
+
+        public override void ScrollWheel(NSEvent theEvent)
+        {
+            if (Enabled)
+                base.ScrollWheel(theEvent);
+        }
+
+        public override void Layout()
+        {
+            base.Layout();
+            OnRelayout?.Invoke(this, EventArgs.Empty);
+        }
     }
 }
