@@ -73,6 +73,18 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool IsPaid => IsPrintAvailable;
 
         /// <summary>
+        /// The part's instrument version, which its print and its pages are known by.
+        /// </summary>
+        public string Version => _part.InstrumentVersionRef ?? _part.Id;
+
+        /// <summary>
+        /// The part's PDF on this computer, once it is there, and its high-quality copy.
+        /// </summary>
+        public string PDFFilePath { get; set; }
+
+        public string DrmHqFilePath { get; set; }
+
+        /// <summary>
         /// Reads the updater's current text on each access; binding only sees a new value if
         /// something raises a change for this property.
         /// </summary>

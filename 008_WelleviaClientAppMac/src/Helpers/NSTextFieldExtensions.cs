@@ -7,6 +7,15 @@ namespace Wellevia.ClientApp.Mac.Helpers {
 
 	public static class NSTextFieldExtensions {
 		/// <summary>
+		/// Sizes the label to its text and draws it again.
+		/// </summary>
+		public static void TintAndResize(this NSTextField textField)
+		{
+			textField.SizeToFit();
+			textField.NeedsDisplay = true;
+		}
+
+		/// <summary>
 		/// Strips every non-digit after each edit; dispose the result to stop filtering.
 		/// </summary>
 		public static IDisposable FilterDigits(this NSTextField textField)

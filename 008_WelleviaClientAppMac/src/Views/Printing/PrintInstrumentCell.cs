@@ -11,6 +11,9 @@ using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.ScoreViewer.Models.Print;
+using Wellevia.ClientApp.ScoreViewer.ViewModels;
+using MvvmCross;
 
 namespace Wellevia.ClientApp.Mac.Views.Printing
 {
@@ -32,6 +35,11 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             }
         }
 
+        /// <summary>
+        /// The print list this cell is shown in.
+        /// </summary>
+        private PrintItemTableSource<InstrumentViewModel, PrintInstrumentCell> source => TableHost?.Source as PrintItemTableSource<InstrumentViewModel, PrintInstrumentCell>;
+
         public override void MouseDown(NSEvent theEvent)
         {
         }
@@ -49,15 +57,15 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // Every other case shows a translated alert and stops.
             printButton.AddClickAction((_) =>
             {
-                if (string.IsNullOrEmpty(DataContext.Version))
+                if (string.IsNullOrEmpty(ViewModel.Version))
                 {
                     source.Owner.View?.Window.Alert("Message_SelectAnInstrument".Translate());
                 }
-                else if (string.IsNullOrEmpty(DataContext.PDFFilePath))
+                else if (string.IsNullOrEmpty(ViewModel.PDFFilePath))
                 {
                     source.Owner.View?.Window.Alert("Warning_FileNotFound".Translate());
                 }
-                else if (DataContext.HasActiveSubscription)
+                else if (ViewModel.IsPaid)
                 {
                     var currentPrintingInitializationPage = source.ViewModel.PrintingInitializationPage;
                     var instrumentCount = source.ViewModel.SelectedInstruments.Count;
@@ -76,10 +84,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                     if (source?.ViewModel?.SelectedInstruments != null && source.ViewModel.SelectedInstruments.Count > 1)
                     {
                         var printInitializationControlsView = source.Owner.View?.Window as PrintInitializationControlsView;
-                        printInitializationControlsView.StartInitSecondCountDownTimer(DataContext.UniqueName);
+                        printInitializationControlsView.StartInitSecondCountDownTimer(ViewModel.Version);
                     }
 
-                    var hqFilePath = PrintHelper.ExtractFile(DataContext.PDFFilePath, DataContext.DrmHqFilePath); //Extract or use already extracted version
+                    var hqFilePath = PrintHelper.ExtractFile(ViewModel.PDFFilePath, ViewModel.DrmHqFilePath); //Extract or use already extracted version
                     source.ViewModel.HqFilePath = hqFilePath;
 
                     // This is posted to the main thread because it closes the window and navigates
@@ -90,16 +98,16 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                         MainThread.Post(() =>
                         {
                             source.Owner.View?.Window.PerformClose(source.Owner.View);
-                            source.ViewModel.Close(new NavigatorViewModel());
+                            source.ViewModel.Close((NavigatorPopupViewModel)Mvx.IoCProvider.IoCConstruct(typeof(NavigatorPopupViewModel)));
                         });
                     };
 
                     // This must be set before PrintCommand runs. The cast throws if
                     // source.ViewModel is not a PrintViewModel.
                     PrintingParameters.ViewModel = (PrintViewModel)source.ViewModel;
-                    source.ViewModel.RendererHelper = new ClientApp.ScoreViewer.Models.Print.RendererHelper(DataContext.PDFFilePath, hqFilePath, hideLiveActivity, cancelPopupInfoModel);
+                    source.ViewModel.RendererHelper = new ClientApp.ScoreViewer.Models.Print.RendererHelper(ViewModel.PDFFilePath, hqFilePath, hideLiveActivity, cancelPopupInfoModel);
 
-                    source.ViewModel.PrintCommand.Execute(DataContext);
+                    source.ViewModel.PrintCommand.Execute(ViewModel);
                 }
                 else
                 {
@@ -109,10 +117,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
             // Applying the model's remaining time during setup makes a row that is reused
             // mid-countdown show its timer straight away.
-            UpdateTimerContainer(DataContext.RemainedPrintTime);
+            UpdateTimerContainer(ViewModel.RemainedPrintTime);
 
             // Permanent for AX
-            pagesLabel.AccessibilityIdentifier = $"instrumentPages_{Cell}";
+            pagesLabel.AccessibilityIdentifier = $"instrumentPages_{ViewModel?.Version}";
         }
 
         /// <summary>

@@ -11,5 +11,13 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
     /// <summary>
     /// Adds no behaviour; it only gives the print list its own table source type.
     /// </summary>
-    public class PrintItemTableSource<TModel, TView> : BaseTableSource<TModel, TView> where TView : BaseTableViewCell<TModel> {}
+    public class PrintItemTableSource<TModel, TView> : BaseTableSource<TModel, TView> where TView : BaseTableViewCell<TModel>
+    {
+        /// <summary>
+        /// The screen the list is shown in, and the print its cells start.
+        /// </summary>
+        public NSViewController Owner { get; set; }
+
+        public Wellevia.ClientApp.ScoreViewer.ViewModels.PrintViewModel ViewModel { get; set; }
+    }
 }
