@@ -107,6 +107,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
             ShowPublisherCommand = new MvxAsyncCommand(() => NavigateToLink(_itemModel?.Publisher?.Id == null ? null : new NavLink(_itemModel.Publisher.Id, LinkType.Publisher, _itemModel.Publisher.Name)));
             ShowArtistCommand = new MvxAsyncCommand(() => NavigateToLink(_itemModel?.Artist?.Id == null ? null : new NavLink(_itemModel.Artist.Id, LinkType.Artist, _itemModel.Artist.Name)));
             SaveCommand = new MvxAsyncCommand(SaveFavouriteItem);
+            // The print window opens at the edition, which lists its parts to print.
+            PrintCommand = new MvxAsyncCommand(() => NavigateToLink(new PrintNavLink
+            {
+                EditionId = _editionId,
+                InstrumentVersionId = _cachedParts.FirstOrDefault()?.Version,
+                Title = _worktitleTitle,
+                Artist = _artist,
+                Cover = Cover,
+                IsEditionPrintable = IsPrintAvailable,
+                Option = PrintWindowOption.Edition
+            }));
         }
 
         public IList<InstrumentViewModel> Parts => _parts;

@@ -242,6 +242,9 @@ namespace Wellevia.ClientApp.Mac.Views
 
             set.Bind (MoreSectionClickAreaView).To (x => x.ShowDescriptionCommand);
 
+            set.Bind (print).To (x => x.PrintCommand);
+            set.Bind (print).For (MvxMacPropertyBinding.NSView_Visible).To (vm => vm.IsPrintButtonVisible);
+
             set.Apply ();
 
             // Only need to re-measure once bindings have set CurrentDescription; before that the
