@@ -242,7 +242,7 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaProcessor, KdaProcessor>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaStoreItemFactory, KdaStoreItemFactory>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPhoneVerifier, PhoneVerifier>();
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintApiSettings, PrintApiSettings>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintApiSettings>(() => new PrintApiSettings(PrintUrl));
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IScoreDiskCacheFactory, ScoreDiskCacheFactory>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IUrlLinkParser, UrlLinkParser>();
             MvxIoCProvider.Instance.RegisterType<IRibbonViewModel, RibbonViewModel>();
@@ -281,6 +281,15 @@ namespace Wellevia.ClientApp.Mac
 		/// The main window's views are shown with their back/forward history.
 		/// </summary>
 		protected override IMvxMacViewPresenter CreateViewPresenter() => new CustomViewPresenter(ApplicationDelegate);
+
+		/// <summary>
+		/// A view with a command binds its command when a binding names no property.
+		/// </summary>
+		protected override void FillBindingNames(MvvmCross.Binding.BindingContext.IMvxBindingNameRegistry registry)
+		{
+			base.FillBindingNames(registry);
+			registry.AddOrOverwrite(typeof(Views.CustomControls.ViewWithCommand), nameof(Views.CustomControls.ViewWithCommand.Command));
+		}
 
 		public Setup() 
         { 

@@ -242,7 +242,7 @@ namespace Wellevia.ClientApp.Mac.Views
 
             set.Bind (MoreSectionClickAreaView).To (x => x.ShowDescriptionCommand);
 
-            set.Bind (print).To (x => x.PrintCommand);
+            set.Bind (print).For (v => v.Command).To (x => x.PrintCommand);
             set.Bind (print).For (MvxMacPropertyBinding.NSView_Visible).To (vm => vm.IsPrintButtonVisible);
 
             set.Apply ();

@@ -96,6 +96,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         protected override void InitializeCustomViews()
         {
+            // The print button fills its place in the layout.
+            _callPrintApiButton = new RoundedButton(viewButton);
         }
 
         /// <summary>The view this screen sits in gets the dark print background.</summary>

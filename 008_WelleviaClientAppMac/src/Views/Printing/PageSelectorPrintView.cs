@@ -82,7 +82,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 }
                 else
                 {
-                    selectedPagesCollectionView.Hidden = true;
+                    // The strip scrolls the selected-pages collection, as the layout nests them.
+            selectedPagesScrollView.DocumentView = selectedPagesCollectionView;
+            selectedPagesCollectionView.Hidden = true;
                     selectedPagesScrollView.Hidden = true;
                     selectedPagesScrollView.Enabled = false;
                     selectedPagesScrollView.AlphaValue = 0;
@@ -212,6 +214,13 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // The proceed control is enabled through a binding, not a command, while some page is
             // selected.
             AddBinding(proceedContainer, "Enabled", TypedViewModel, nameof(TypedViewModel.Pages) + "." + nameof(PagesViewModel.CanClearSelection));
+            // Proceeding pays for the print of the chosen pages.
+            InitCommand(proceedContainer, TypedViewModel.PayCommand);
+
+            // The pages collection shows the view model's pages, again after each change of them.
+            _pagesSource.ItemsSource = TypedViewModel.Pages?.Items;
+            if (TypedViewModel.Pages != null)
+                TypedViewModel.Pages.Items.CollectionChanged += (sender, args) => InvokeOnMainThread(pagesCollectionView.ReloadData);
         }
 
         protected override void SetElementsAppearance()
@@ -256,6 +265,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             _pagesDelegate.ItemsStateChanged += OnPagesStateChanged;
             pagesCollectionView.Delegate = _pagesDelegate;
             
+            // The strip scrolls the selected-pages collection, as the layout nests them.
+            selectedPagesScrollView.DocumentView = selectedPagesCollectionView;
             selectedPagesCollectionView.Hidden = true;
             _selectedPagesSource = new SelectedPagesSource(selectedPagesCollectionView, PagesRangeCollectionViewItem.Identifier);
             selectedPagesCollectionView.DataSource = _selectedPagesSource;

@@ -30,6 +30,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         /// </summary>
         public PrintPageCell()
         {
+            // Made in code, the cell loads the interface file named after it, which connects its
+            // outlets.
+            NSBundle.MainBundle.LoadNibNamed(nameof(PrintPageCell), this, out _);
             Initialize();
         }
 

@@ -24,6 +24,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         public PagesRangeCell()
         {
+            // Made in code, the cell loads the interface file named after it, which connects its
+            // outlets.
+            NSBundle.MainBundle.LoadNibNamed(nameof(PagesRangeCell), this, out _);
             Initialize();
         }
 

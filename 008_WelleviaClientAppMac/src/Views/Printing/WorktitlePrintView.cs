@@ -107,8 +107,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         protected override void InitializeCustomViews ()
         {
-            // _btn is never assigned in this class, so this line depends on something else setting
-            // it before custom views are set up.
+            // The print button fills its place in the layout.
+            _btn = new RoundedButton(viewButton);
             _btn.Layer.BackgroundColor = Colors.DarkBlueGrey.CGColor;
 
             // Required as after dragging the stack, and then dragging the scrollview with content
