@@ -272,7 +272,13 @@ public static class ScoreEndpoints
 		});
 		g.MapGet("/v3/subscription/{storeType}/lookup/{orderId}", (string storeType, string orderId) =>
 			Api.Found(s.Users.SelectMany(u => u.Receipts).FirstOrDefault(r => (string)r["transactionId"] == orderId), "The order"));
-		g.MapGet("/v3/stripeSubscription/plans", () => s.Plans);
+		// Each plan comes with its price as shown: the amount and the currency.
+		g.MapGet("/v3/stripeSubscription/plans", () => s.Plans.Select(p =>
+		{
+			var plan = (JsonObject)p.DeepClone();
+			plan["amountFormatted"] = $"{((decimal)p["amount"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)} {(string)p["currency"]}";
+			return plan;
+		}).ToList());
 		g.MapPost("/v3/stripeSubscription/session", async (HttpContext c) =>
 		{
 			var u = Api.Auth(c, s);

@@ -52,7 +52,7 @@ namespace Wellevia.Platform.Contracts.Subscription
         /// Read-only with no setter on this type, so the value stays null unless filled through the
         /// backing field.
         /// </summary>
-        public string AmountFormatted { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._amountFormatted; } }
+        public string AmountFormatted { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._amountFormatted; } [MethodImpl(MethodImplOptions.NoInlining)] set { this._amountFormatted = value; } }
 
         public string FullAmountFormatted { [MethodImpl(MethodImplOptions.NoInlining)] get { return this._fullAmountFormatted; } }
 
