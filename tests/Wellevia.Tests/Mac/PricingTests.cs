@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
@@ -17,7 +18,7 @@ namespace Wellevia.Tests.Mac
     public class PricingTests
     {
         [Fact]
-        public void PlansAreShownAndTheirPurchaseDoesNotGoThrough()
+        public async Task PlansAreShownAndTheirPurchaseDoesNotGoThrough()
         {
             using var app = new MacApp();
             app.SignIn();
@@ -37,14 +38,14 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(screen, "monthlyPlanBtn"));
             Assert.Equal(SubscriptionType.Monthly, pricing.SelectedSubscriptionType);
             var trial = app.Part<ViewWithCommand>(screen, "trialBtn");
-            Assert.Equal(pricing.FreeTrialDaysLabel, app.Read(() => trial.Title));
+            Assert.Equal(pricing.FreeTrialDaysLabel, app.Read(() => trial.AccessibilityLabel));
             app.Click(trial);
             var checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the checkout page");
             app.OnMainThread(() => checkout.ClosePopup(false));
 
             app.WaitUntil(() => app.Log.Contains("Dialog \"Error\""), "the purchase's error");
             Assert.Same(pricing, app.CurrentViewModel);
-            Assert.False(Mvx.IoCProvider.Resolve<IBillingService>().UserHasValidSubscriptions().Result);
+            Assert.False(await Mvx.IoCProvider.Resolve<IBillingService>().UserHasValidSubscriptions());
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
@@ -20,7 +21,7 @@ namespace Wellevia.Tests.Mac
     public class PrintTests
     {
         [Fact]
-        public void ChosenPagesAreAskedToBePaidAndStayUnpaid()
+        public async Task ChosenPagesAreAskedToBePaidAndStayUnpaid()
         {
             using var app = new MacApp();
             app.SignIn();
@@ -54,7 +55,7 @@ namespace Wellevia.Tests.Mac
             var checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the checkout page");
             app.OnMainThread(() => checkout.ClosePopup(false));
 
-            var payments = Mvx.IoCProvider.Resolve<IPrintPaymentService>().GetActive(null, "ed-dvorak-96").Result
+            var payments = (await Mvx.IoCProvider.Resolve<IPrintPaymentService>().GetActive(null, "ed-dvorak-96"))
                 .Where(payment => payment.InstrumentRef == "pt-dvorak-96-vn1").ToList();
             Assert.Contains(payments, payment => payment.PrintTransactionStatus == PrintTransactionStatus.Waiting && payment.Pages.SequenceEqual(new[] { 0 }));
             Assert.DoesNotContain(payments, payment => payment.PrintTransactionStatus == PrintTransactionStatus.Success);

@@ -29,15 +29,6 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
         
         /// <summary>
-        /// The name the clickable area is known by, as assistive technology reads it.
-        /// </summary>
-        public string Title
-        {
-            get => AccessibilityLabel;
-            set => AccessibilityLabel = value;
-        }
-
-        /// <summary>
         /// Receives a new empty NSObject on every mouse down; a null Callback is skipped.
         /// </summary>
         public Action<object> Callback { set; get; } = null;

@@ -222,7 +222,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
             bindingSet
                 .Bind(TrialBtn)
-                .For(v => v.Title)
+                .For(v => v.AccessibilityLabel)
                 .To(vm => vm.FreeTrialDaysLabel);
 
             bindingSet
