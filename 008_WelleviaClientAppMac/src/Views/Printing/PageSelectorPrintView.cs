@@ -82,9 +82,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 }
                 else
                 {
-                    // The strip scrolls the selected-pages collection, as the layout nests them.
-            selectedPagesScrollView.DocumentView = selectedPagesCollectionView;
-            selectedPagesCollectionView.Hidden = true;
+                    selectedPagesCollectionView.Hidden = true;
                     selectedPagesScrollView.Hidden = true;
                     selectedPagesScrollView.Enabled = false;
                     selectedPagesScrollView.AlphaValue = 0;
