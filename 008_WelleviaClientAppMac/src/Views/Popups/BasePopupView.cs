@@ -113,6 +113,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         public void ShowOver(MainWindow mainWindow)
         {
             _mainWindow = new WeakReference<MainWindow>(mainWindow);
+            LoadViewIfNeeded();
             ViewWillAppear();
             mainWindow.ContentView.AddSubview(View);
             mainWindow.ActivePopups.Add(this);
