@@ -245,7 +245,7 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaProcessor, KdaProcessor>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaStoreItemFactory, KdaStoreItemFactory>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPhoneVerifier, PhoneVerifier>();
-            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintApiSettings, PrintApiSettings>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintApiSettings>(() => new PrintApiSettings(PrintUrl));
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IScoreDiskCacheFactory, ScoreDiskCacheFactory>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IUrlLinkParser, UrlLinkParser>();
             MvxIoCProvider.Instance.RegisterType<IRibbonViewModel, RibbonViewModel>();
@@ -297,6 +297,15 @@ namespace Wellevia.ClientApp.Mac
 				(target, value) => { target.Source = (value as Func<NSTableView, NSTableViewSource>)?.Invoke(target); target.ReloadData(); }));
 			registry.RegisterCustomBindingFactory<NSView>("BackgroundColor", view => new SetterTargetBinding<NSView>(view,
 				(target, value) => target.LayerBackgroundColor = value as NSColor));
+		}
+
+		/// <summary>
+		/// A view with a command binds its command when a binding names no property.
+		/// </summary>
+		protected override void FillBindingNames(MvvmCross.Binding.BindingContext.IMvxBindingNameRegistry registry)
+		{
+			base.FillBindingNames(registry);
+			registry.AddOrOverwrite(typeof(Views.CustomControls.ViewWithCommand), nameof(Views.CustomControls.ViewWithCommand.Command));
 		}
 
 		public Setup() 

@@ -83,7 +83,8 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
                 [typeof(UploadPopupViewModel)] = () => new UploadPopupView(),
                 [typeof(PlaylistPopupViewModel)] = () => new CreatePlaylistPopup(),
                 [typeof(InstrumentConfigurationViewModel)] = () => new UserInstrumentDetailsPopup(),
-                [typeof(DescriptionViewModel)] = () => new FullBiographyArtistPopup()
+                [typeof(DescriptionViewModel)] = () => new FullBiographyArtistPopup(),
+                [typeof(Core.ViewModels.Printing.PrintRequestPopupViewModel)] = () => new PrintRequestPopup()
             };
         }
 

@@ -30,6 +30,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         /// </summary>
         public PrintPageCell()
         {
+            // Made in code, the cell loads the interface file named after it, which connects its
+            // outlets.
+            NSBundle.MainBundle.LoadNibNamed(nameof(PrintPageCell), this, out _);
             Initialize();
         }
 
@@ -110,6 +113,14 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         private void OnPreviewClicked()
         {
+        }
+
+        /// <summary>
+        /// The tile's own page picture goes away when another view takes its place.
+        /// </summary>
+        public void ViewWillDisappear()
+        {
+            Cover = null;
         }
 
         #endregion
