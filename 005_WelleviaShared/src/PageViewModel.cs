@@ -36,5 +36,15 @@ namespace Wellevia.Shared
         /// Opaque token from the previous result page; null starts from the beginning.
         /// </summary>
         public string ContinuationToken { get => _continuationToken; set => _continuationToken = value; }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private IList<object> _data = new List<object>();
+        /// <summary>
+        /// The items of the pages loaded so far.
+        /// </summary>
+        public IList<object> Data { get => _data; set => _data = value; }
+        /// <summary>
+        /// Whether a further page can be loaded.
+        /// </summary>
+        public bool IsMoreDataAvailable => !string.IsNullOrEmpty(_continuationToken);
     }
 }

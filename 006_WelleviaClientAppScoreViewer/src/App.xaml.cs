@@ -6,6 +6,11 @@ namespace Wellevia.ClientApp.ScoreViewer
 {
     public partial class App : Application
     {
+        /// <summary>
+        /// The score viewer's settings.
+        /// </summary>
+        public static Views.Settings Settings => Views.Settings.Instance;
+
         public App()
         {
             // Loads the XAML resources before anything else uses the app.

@@ -38,5 +38,25 @@ namespace Wellevia.ClientApp.Core.Services
         Task<IEnumerable<PresetSymbolStoreItem>> GetCachedCommonPresetSymbols();
 
         Task<PresetSymbolStoreItem> GetFirstCachedCommonPresetSymbol();
+
+        /// <summary>
+        /// The symbol chosen for placing, with its colour and size.
+        /// </summary>
+        PresetToolWindowSettings SelectedPresetSymbol { get; set; }
+
+        /// <summary>
+        /// Whether the user's uploaded symbols are being edited.
+        /// </summary>
+        bool MySymbolItemEditMode { get; set; }
+
+        /// <summary>
+        /// The result of the last search over all symbols.
+        /// </summary>
+        PagedResultModel<PresetSymbolSearchViewModel> PresetSymbolsAll { get; }
+
+        /// <summary>
+        /// Raised with a symbol the user uploaded.
+        /// </summary>
+        event System.Action<PresetToolWindowSettings> SymbolUploaded;
     }
 }

@@ -14,5 +14,10 @@ namespace Wellevia.ClientApp.Core.Services
         /// Returns the int result of the save.
         /// </summary>
         Task<int> SavePresetToolSettings(PresetToolWindowSettings model);
+
+        /// <summary>
+        /// The tab of the preset symbol picker shown last; it is kept with the settings.
+        /// </summary>
+        Models.PresetSymbolTab SelectedPresetSymbolTab { set; }
     }
 }

@@ -179,8 +179,16 @@ namespace Wellevia.ClientApp.Core.Services
             }
         }
 
-        public Task<PagedResultModel<PresetSymbolSearchViewModel>> SearchPresetSymbols(PageableQuery searchTerm, CancellationToken cancelationToken = default) =>
-            _searchApi.Invoke(api => api.GetAllFilteredPresetSymbols(searchTerm, cancelationToken));
+        public async Task<PagedResultModel<PresetSymbolSearchViewModel>> SearchPresetSymbols(PageableQuery searchTerm, CancellationToken cancelationToken = default) =>
+            PresetSymbolsAll = await _searchApi.Invoke(api => api.GetAllFilteredPresetSymbols(searchTerm, cancelationToken));
+
+        public PresetToolWindowSettings SelectedPresetSymbol { get; set; }
+
+        public bool MySymbolItemEditMode { get; set; }
+
+        public PagedResultModel<PresetSymbolSearchViewModel> PresetSymbolsAll { get; private set; }
+
+        public event Action<PresetToolWindowSettings> SymbolUploaded;
 
         public Task<IEnumerable<PresetSymbolModel>> GetFavoriteSymbols() => _userProfileService.GetFavoritePresetSymbols();
 
@@ -240,5 +248,17 @@ namespace Wellevia.ClientApp.Core.Services
         }
 
         public Task<int> SavePresetToolSettings(PresetToolWindowSettings model) => _presetToolWindowSettings.AddOrUpdateItemAsync(model);
+
+        public Models.PresetSymbolTab SelectedPresetSymbolTab
+        {
+            set => _ = SaveSelectedTabAsync(value);
+        }
+
+        private async Task SaveSelectedTabAsync(Models.PresetSymbolTab tab)
+        {
+            var settings = await LoadPresetToolSettings();
+            settings.SelectedTab = (int)tab;
+            await SavePresetToolSettings(settings);
+        }
     }
 }

@@ -118,6 +118,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
       BookmarkPositionState.DragState = BookmarkState.Open;
     }
 
+    /// <summary>
+    /// Opens the layer by its id; an id that is no Guid opens none.
+    /// </summary>
+    public void OpenLayer(string layerId)
+    {
+      OpenLayer(Guid.TryParse(layerId, out var guid) ? guid : Guid.Empty);
+    }
+
     public void HighlightActivePage(int pageNumber)
     {
       _activePage = pageNumber;

@@ -28,6 +28,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
       private set => SetProperty(ref _isUtilitySubNavbarShown, value);
     }
 
+    /// <summary>
+    /// How the pages are fitted while the navigation mode is on.
+    /// </summary>
+    public Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer.KdaRenderViewScaleType ActiveNavigationMode { get; set; }
+
     public void ShowDefaultSubNavbar() => IsUtilitySubNavbarShown = false;
 
     public void ShowUtilitySubNavbar() => IsUtilitySubNavbarShown = true;

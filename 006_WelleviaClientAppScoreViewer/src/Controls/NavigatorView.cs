@@ -29,6 +29,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
     public ICommand AutoPlayAdvancePageTurningEffectCommand { get; set; }
     public ICommand ShareCommand { get; set; }
 
+    /// <summary>
+    /// The tool bar of the multi purpose tool, in the navigator.
+    /// </summary>
+    public View MultipurposeToolbar { get; } = new StackLayout { Orientation = StackOrientation.Horizontal };
+
     public bool GestureFeedbackVisible
     {
       get => _hintOverlay.IsVisible;

@@ -65,6 +65,22 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
       }
     }
 
+    /// <summary>
+    /// The entry of the tool bar the text is typed in.
+    /// </summary>
+    public Wellevia.ClientApp.ScoreViewer.Views.TextEntry TextEntry { get; } = new Wellevia.ClientApp.ScoreViewer.Views.TextEntry();
+
+    /// <summary>
+    /// The opacity of the text written, following the layer's.
+    /// </summary>
+    public double TextOpacity { get; private set; } = 1;
+
+    public void TextOpacityChanged(object sender, double opacity)
+    {
+      TextOpacity = opacity;
+      TextEntry.Opacity = opacity;
+    }
+
     public void SetTextEntryKeyboardSuggestionsCoordinates(double rightSideTextEntryCoordinate, double bottomTextToolHeight)
     {
       KeyboardSuggestionsCoordinates = new Point(rightSideTextEntryCoordinate, bottomTextToolHeight);

@@ -17,6 +17,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Enums
         [Description("2 pages")]
         TwoPages = 3,
         [Description("4 pages")]
-        Grid = 4
+        Grid = 4,
+        /// <summary>
+        /// Not page layouts: where the score view was opened from, which the page's layout
+        /// follows.
+        /// </summary>
+        FROM_HOME_SCREEN_NAVIGATION = 101,
+        FROM_SCORE_OVERLAY_NAVIGATION = 102
     }
 }

@@ -44,5 +44,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Infrastructure {
         void PauseRendering();
 
         void ResumeRendering();
+
+        /// <summary>
+        /// Called once a lasso operation (a delete, for one) is done.
+        /// </summary>
+        Action LassoOperationCompleted { get; set; }
+
+        /// <summary>
+        /// Shows or hides the magnifying glass of the preset tool.
+        /// </summary>
+        bool MagnifyingGlassVisibility { set; }
+
+        /// <summary>
+        /// The magnifying glass follows the preset tool to the position.
+        /// </summary>
+        void PresetToolZoomViewPositionUpdated(SkiaSharp.SKPoint position);
     }
 }

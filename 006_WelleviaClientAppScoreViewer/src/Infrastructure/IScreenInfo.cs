@@ -7,6 +7,21 @@ namespace Wellevia.ClientApp.ScoreViewer.Infrastructure {
 		double Scale { get; }
 
 		bool IsLandscape { get; }
+
+		/// <summary>
+		/// The longer side of the screen.
+		/// </summary>
+		double MaxSize { get; }
+
+		/// <summary>
+		/// The factor images are drawn at on this screen.
+		/// </summary>
+		float ImageScaleFactor { get; }
+
+		/// <summary>
+		/// A size given in points for the kind of device, in pixels of this screen.
+		/// </summary>
+		double ScaleValue(double value, ScaleType scaleType);
 		
 		void Init();
 

@@ -7,6 +7,7 @@ using MvvmCross.Logging;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 
 namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
@@ -38,6 +39,7 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
         public event EventHandler<PageSkipStateChangedArgs> PageSkipStateChanged;
         public event EventHandler<BookmarkModifiedEventArgs> BookmarksModified;
         public event EventHandler BookmarkLayerChanged;
+        public event EventHandler<BookmarkChangedEventArgs> BookmarkChanged;
 
         public IEnumerable<Layer> Layers => _layers;
 
@@ -96,7 +98,79 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
         {
             if (Remove(page, BookMarkType.BookMark))
                 return Task.FromResult<BookMark?>(null);
-            return Task.FromResult<BookMark?>(Add(page, BookMarkType.BookMark, color));
+            var bookmark = Add(page, BookMarkType.BookMark, color);
+            BookmarkChanged?.Invoke(this, new BookmarkChangedEventArgs(bookmark, BookmarkData.Stable));
+            return Task.FromResult<BookMark?>(bookmark);
+        }
+
+        /// <summary>
+        /// The bookmark's change is written with the score's annotation.
+        /// </summary>
+        public void LoadScoreAnnotation(string bookmarkId)
+        {
+            if (Bookmarks.Any(bookmark => bookmark.Id == bookmarkId))
+                _ = Flush();
+        }
+
+        public KdaStoreItem ScoreMetadata => Mvx.IoCProvider.TryResolve(out KdaSettings settings) ? settings.Model : null;
+
+        public string Title => _annotation?.Title ?? ScoreMetadata?.Title;
+
+        public Enums.LayoutMode GetCurrentLayoutMode()
+        {
+            return Mvx.IoCProvider.Resolve<Services.Rendering.IPageLayoutManager>().CurrentLayoutMode;
+        }
+
+        public async Task<InstrumentAnnotationDto> InitAnnotationsAndStore(string layerId)
+        {
+            var resourceRef = Mvx.IoCProvider.Resolve<IScoreContext>().ResourceId;
+            if (_annotation == null || _annotation.ResourceRef != resourceRef)
+            {
+                _annotation = (await _store.FindBy(resourceRef))?.FirstOrDefault()
+                              ?? new InstrumentAnnotationDto { Id = Guid.NewGuid().ToString(), ResourceRef = resourceRef, Layers = new List<LayerDto>() };
+                await _store.AddOrUpdateItemAsync(_annotation);
+            }
+            var pages = await Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>().FindBy(resourceRef);
+            _annotation.MetaData.Clear();
+            foreach (var page in pages ?? Enumerable.Empty<InstrumentPageAnnotationDto>())
+                _annotation.MetaData[page.PageNumber.ToString()] = (page.DrawElements ?? new List<DrawElementDto>()).Where(dto => layerId == null || dto.LayerId == layerId).ToList();
+            return _annotation;
+        }
+
+        public async Task<bool> AddToCacheAndStore(string pageId, DrawElementDto drawElementDto)
+        {
+            if (!int.TryParse(pageId, out var pageNumber) || drawElementDto == null)
+                return false;
+            var store = Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>();
+            var resourceRef = Mvx.IoCProvider.Resolve<IScoreContext>().ResourceId;
+            var page = await store.FindBy(resourceRef, pageNumber) ?? new InstrumentPageAnnotationDto
+            {
+                Id = Guid.NewGuid().ToString(),
+                ResourceRef = resourceRef,
+                PageNumber = pageNumber,
+                DrawElements = new List<DrawElementDto>()
+            };
+            page.DrawElements = (page.DrawElements ?? new List<DrawElementDto>()).Where(dto => dto.Id != drawElementDto.Id).Append(drawElementDto).ToList();
+            return await store.AddOrUpdateItemAsync(page) > 0;
+        }
+
+        public async Task<bool> AddToCacheAndStore(string pageId, InstrumentAnnotationDto annotation)
+        {
+            if (annotation == null || !annotation.MetaData.ContainsKey(pageId))
+                return false;
+            return await _store.AddOrUpdateItemAsync(annotation) > 0;
+        }
+
+        public async Task<bool> RemoveFromCacheAndStore(string pageId, DrawElementDto drawElementDto)
+        {
+            if (!int.TryParse(pageId, out var pageNumber) || drawElementDto == null)
+                return false;
+            var store = Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>();
+            var page = await store.FindBy(Mvx.IoCProvider.Resolve<IScoreContext>().ResourceId, pageNumber);
+            if (page?.DrawElements == null || page.DrawElements.All(dto => dto.Id != drawElementDto.Id))
+                return false;
+            page.DrawElements = page.DrawElements.Where(dto => dto.Id != drawElementDto.Id).ToList();
+            return await store.AddOrUpdateItemAsync(page) > 0;
         }
 
         public Task<bool> ToggleSkip(int page)

@@ -50,5 +50,49 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
         Task Flush();
         Task Close();
         void ResetTemporaryFlag();
+
+        /// <summary>
+        /// Raised as a bookmark is added or removed, and again once the change is in place
+        /// (Stable).
+        /// </summary>
+        event EventHandler<BookmarkChangedEventArgs> BookmarkChanged;
+
+        /// <summary>
+        /// Brings the stored annotation of the score up to date with the bookmark's change.
+        /// </summary>
+        void LoadScoreAnnotation(string bookmarkId);
+
+        /// <summary>
+        /// The score's annotation with the stored elements of each page (MetaData, keyed by page
+        /// number); made and stored when the score has none.
+        /// </summary>
+        Task<Wellevia.ClientApp.ScoreViewer.Shared.Models.InstrumentAnnotationDto> InitAnnotationsAndStore(string layerId);
+
+        /// <summary>
+        /// Stores the element on its page (keyed by page number); false when it could not be.
+        /// </summary>
+        Task<bool> AddToCacheAndStore(string pageId, Wellevia.ClientApp.ScoreViewer.Shared.Models.DrawElementDto drawElementDto);
+
+        /// <summary>
+        /// Stores the score's annotation once a page of it is in use.
+        /// </summary>
+        Task<bool> AddToCacheAndStore(string pageId, Wellevia.ClientApp.ScoreViewer.Shared.Models.InstrumentAnnotationDto annotation);
+
+        /// <summary>
+        /// Removes the element from its stored page; false when the page does not hold it.
+        /// </summary>
+        Task<bool> RemoveFromCacheAndStore(string pageId, Wellevia.ClientApp.ScoreViewer.Shared.Models.DrawElementDto drawElementDto);
+
+        /// <summary>
+        /// The open score and its title.
+        /// </summary>
+        Wellevia.ClientApp.ScoreViewer.Shared.Models.KdaStoreItem ScoreMetadata { get; }
+
+        string Title { get; }
+
+        /// <summary>
+        /// The page layout the score is shown in.
+        /// </summary>
+        Wellevia.ClientApp.ScoreViewer.Enums.LayoutMode GetCurrentLayoutMode();
     }
 }

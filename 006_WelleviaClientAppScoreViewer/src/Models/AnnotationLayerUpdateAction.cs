@@ -7,6 +7,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
     {
         Name,
         Band,
-        Delete
+        Delete,
+        Add
     }
 }

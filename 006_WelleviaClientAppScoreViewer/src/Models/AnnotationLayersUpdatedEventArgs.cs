@@ -23,6 +23,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         /// </summary>
         public AnnotationLayerUpdateAction Type { get; }
 
+        /// <summary>
+        /// The layer the update is about.
+        /// </summary>
+        public LayerDto UpdatedLayer { set; get; }
+
         public LayerDto ActiveLayer { set; get; }
         public List<LayerDto> Layers { set; get; }
     }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using SkiaSharp;
 
@@ -65,6 +67,65 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
 		/// </summary>
 		public void SyncBoundsI()
 		{
+		}
+
+		/// <summary>
+		/// What the element is: a drawn path, a text or a placed symbol.
+		/// </summary>
+		public DrawElementType DrawElementType { set; get; }
+
+		/// <summary>
+		/// The page the element belongs to, as the annotation caches key it.
+		/// </summary>
+		public string ParentId => PageNumber.ToString();
+
+		/// <summary>
+		/// Whether the element is in the current lasso selection.
+		/// </summary>
+		public bool IsInLasso { set; get; }
+
+		/// <summary>
+		/// Whether the element is a preview shown under the magnifying lens.
+		/// </summary>
+		public bool IsUnderMagnifyingLens { set; get; }
+
+		/// <summary>
+		/// Whether DestroyPath released the path.
+		/// </summary>
+		public bool IsPathDestroyed { get; private set; }
+
+		/// <summary>
+		/// Releases the element's path; the element draws nothing afterwards.
+		/// </summary>
+		public void DestroyPath()
+		{
+			SkPath?.Dispose();
+			SkPath = null;
+			IsPathDestroyed = true;
+		}
+
+		/// <summary>
+		/// Whether the lasso, the closed polygon through the points, holds the element: every
+		/// point of its path lies inside it.
+		/// </summary>
+		public bool IsLassoPointInside(IReadOnlyList<SKPoint> lassoPoints)
+		{
+			if (SkPath == null || lassoPoints == null || lassoPoints.Count < 3 || SkPath.PointCount == 0)
+				return false;
+			using var lasso = new SKPath();
+			lasso.AddPoly(lassoPoints.ToArray(), true);
+			return SkPath.Points.All(point => lasso.Contains(point.X, point.Y));
+		}
+
+		/// <summary>
+		/// A copy with its own path and paint, so changing one leaves the other as it is.
+		/// </summary>
+		public DrawElement DeepClone()
+		{
+			var clone = (DrawElement)MemberwiseClone();
+			clone.SkPath = SkPath == null ? null : new SKPath(SkPath);
+			clone.SkPaint = SkPaint?.Clone();
+			return clone;
 		}
 
 		/// <summary>

@@ -55,6 +55,21 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
             set => _isDownloaded = value;
         }
 
+        /// <summary>
+        /// The bytes of each page loaded so far, by page id.
+        /// </summary>
+        private readonly ConcurrentDictionary<string, byte[]> _loadedPages = new ConcurrentDictionary<string, byte[]>();
+
+        public void AddPageData(PageModel page, byte[] data)
+        {
+            _loadedPages[page.PageId ?? page.Id ?? page.PageNumber.ToString()] = data;
+        }
+
+        public bool TryGetPageData(PageModel page, out byte[] data)
+        {
+            return _loadedPages.TryGetValue(page.PageId ?? page.Id ?? page.PageNumber.ToString(), out data);
+        }
+
         public bool TryDequeuePageData(out byte[] pageData) => _pageData.TryDequeue(out pageData);
 
         public bool TryDequeueAnnotationsData(out PageAnnotationsModel annotationsData) => _annotationsData.TryDequeue(out annotationsData);

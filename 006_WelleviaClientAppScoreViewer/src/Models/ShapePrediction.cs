@@ -13,6 +13,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
             _confidence = confidence;
         }
 
+        /// <summary>
+        /// The text shown for the shape.
+        /// </summary>
+        public string AltText { get; set; }
+
         public double Confidence
         {
             set => _confidence = value;

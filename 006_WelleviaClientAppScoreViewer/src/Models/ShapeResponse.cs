@@ -7,6 +7,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
 
         public int ShapeId
         {
+            get => _shapeId;
             set => _shapeId = value;
         }
 

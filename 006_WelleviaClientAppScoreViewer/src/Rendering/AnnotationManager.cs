@@ -358,6 +358,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
       return layer.DrawElements.Where(element => element.PageNumber == pageNumber).OrderBy(element => element.TimeAdded).ToList();
     }
 
+    /// <summary>
+    /// The layers of the score with their elements.
+    /// </summary>
+    public IList<DrawingLayer> Layers => _annotationViewModel.Layers;
+
+    public IEnumerable<DrawElement> DrawElements => _annotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList();
+
+    public void RefreshPath(DrawElement drawElement)
+    {
+      foreach (var layer in _annotationViewModel.Layers)
+      {
+        var index = layer.DrawElements.IndexOf(drawElement);
+        if (index < 0) continue;
+        layer.DrawElements[index] = drawElement;
+        return;
+      }
+    }
+
     public bool Exists(DrawElement element)
     {
       return element != null && _annotationViewModel.Layers.Any(layer => layer.DrawElements.Contains(element));
@@ -437,7 +455,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
       }
     }
 
-    private static DrawElementDto ToDto(DrawElement element)
+    internal static DrawElementDto ToDto(DrawElement element)
     {
       var paint = element.SkPaint;
       return new DrawElementDto

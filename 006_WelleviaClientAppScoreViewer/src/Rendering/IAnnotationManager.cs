@@ -121,5 +121,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
     bool Exists(DrawElement element);
 
     bool Update(DrawElement item);
+
+    /// <summary>
+    /// Every element of every layer.
+    /// </summary>
+    IEnumerable<DrawElement> DrawElements { get; }
+
+    /// <summary>
+    /// The element's path changed in place (or how it is to be shown did): its layer reports it
+    /// as replaced, so it is drawn again.
+    /// </summary>
+    void RefreshPath(DrawElement drawElement);
   }
 }

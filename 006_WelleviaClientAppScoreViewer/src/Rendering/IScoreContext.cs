@@ -38,6 +38,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         void ReleasePageFocus();
 
         /// <summary>
+        /// The id of the touch going on (or last made) on the score.
+        /// </summary>
+        long CurrentTouchId { get; }
+
+        /// <summary>
         /// The viewport: how the score's pages map onto the view.
         /// </summary>
         SKMatrix Matrix { get; set; }

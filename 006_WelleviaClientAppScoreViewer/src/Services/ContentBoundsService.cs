@@ -78,6 +78,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
 
         public bool IsAnimating { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+        public float Left { get; private set; }
+        public float Top { get; private set; }
+        public float Right { get; private set; }
+        public float Bottom { get; private set; }
+
+        public void SetContentBounds(float left, float top, float right, float bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetDeltaYOffset(float dy, float customMaxDeltaYOffset, LayoutMode layoutMode)
         {

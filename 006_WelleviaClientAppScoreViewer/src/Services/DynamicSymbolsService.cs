@@ -6,11 +6,13 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Extensions;
+using Wellevia.ClientApp.ScoreViewer.Models;
+using Wellevia.ClientApp.ScoreViewer.Platform;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols;
 using Wellevia.DynamicSymbols.Models;
-using Wellevia.DynamicSymbols.Services;
 using Xamarin.Forms;
 
 namespace Wellevia.ClientApp.ScoreViewer.Services
@@ -35,6 +37,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         private DynamicSymbolsSettings _settings;
 
         private readonly MvxObservableCollectionEx<DynamicSymbolCollectionItemViewModel> _dynamicSymbols = new MvxObservableCollectionEx<DynamicSymbolCollectionItemViewModel>();
+        private readonly Dictionary<DynamicSymbolType, DynamicSymbolCollectionItemViewModel> _symbols = new Dictionary<DynamicSymbolType, DynamicSymbolCollectionItemViewModel>();
         private EventHandler<DynamicSymbolType> _selectedSymbolTypeChanged;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -43,6 +46,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             _dataStoreSettings = dataStoreSettings;
 
             _dynamicSymbolSvgDictionary = SvgDynamicSymbolService.DynamicSymbols;
+            SelectedDynamicSymbol = new DynamicSymbolSelection(this);
 
             // Fire and forget. _settings is null until initialization completes, so the setters
             // can throw if called before then.
@@ -68,6 +72,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         }
 
         public MvxObservableCollectionEx<DynamicSymbolCollectionItemViewModel> DynamicSymbols { [MethodImpl(MethodImplOptions.NoInlining)] get { return _dynamicSymbols; } }
+
+        /// <summary>
+        /// The menu item of each listed symbol.
+        /// </summary>
+        public IReadOnlyDictionary<DynamicSymbolType, DynamicSymbolCollectionItemViewModel> Symbols => _symbols;
+
+        public DynamicSymbolSelection SelectedDynamicSymbol { get; }
 
         public DynamicSymbolType SelectedSymbolType
         {
@@ -232,6 +243,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 !_settings.SelectedSymbolType.HasFlag(dynamicSymbolKey)
                     ? item => SelectedSymbolType = dynamicSymbolKey
                     : (Action<DynamicSymbolCollectionItemViewModel>)(item => SelectedSymbolType = DynamicSymbolType.None));
+
+                dynamicSymbol.IconPath = dynamicSymbolKeyValuePair.Value;
+                dynamicSymbol.Type = dynamicSymbolKey;
+                _symbols[dynamicSymbolKey] = dynamicSymbol;
 
                 // Raised at once so the new item's IsSelected matches the saved selection.
                 _selectedSymbolTypeChanged += (sender, e) => dynamicSymbol.IsSelected = e.HasFlag(dynamicSymbolKey);

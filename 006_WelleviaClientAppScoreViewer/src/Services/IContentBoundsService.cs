@@ -17,6 +17,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         bool IsDisplayingMinOffset { get; }
         float MaxDeltaYOffset { get; }
         bool IsAnimating { get; }
+
+        /// <summary>
+        /// The edges of the content on the canvas, in pixels; gestures keep the content on screen
+        /// by them.
+        /// </summary>
+        float Left { get; }
+        float Top { get; }
+        float Right { get; }
+        float Bottom { get; }
+
+        /// <summary>
+        /// The page sets the content's edges whenever its layout changes.
+        /// </summary>
+        void SetContentBounds(float left, float top, float right, float bottom);
         HalfPageTurnAnimatedAnchor[] VisiblePageTurnAnchor { get; }
         /// <summary>
         /// Invoked after bounds are recomputed.

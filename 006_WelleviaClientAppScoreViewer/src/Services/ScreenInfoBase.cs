@@ -5,8 +5,7 @@ using Xamarin.Forms;
 namespace Wellevia.ClientApp.ScoreViewer.Services
 {
     /// <summary>
-    /// Base screen info that keeps the last reported size and orientation; Scale is never assigned
-    /// here, so it stays 0 unless a subclass overrides it.
+    /// Base screen info that keeps the last reported size, scale and orientation.
     /// </summary>
     public class ScreenInfoBase : IScreenInfo
     {
@@ -24,11 +23,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             [MethodImpl(MethodImplOptions.NoInlining)]
             get => _screenSize.Width;
         }
-        /// <summary>
-        /// The setter ignores its value, so assigning Scale on this base type has no effect.
-        /// </summary>
-        public virtual double Scale { get => _scale; [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public virtual double Scale { get => _scale; [MethodImpl(MethodImplOptions.NoInlining)] set => _scale = value; }
         public bool IsLandscape { get => _isLandscape; [MethodImpl(MethodImplOptions.NoInlining)] private set => _isLandscape = value; }
+
+        public double MaxSize => System.Math.Max(Width, Height);
+
+        public float ImageScaleFactor => (float)Scale;
+
+        /// <summary>
+        /// Sizes are given for a tablet, whose points are the screen's points.
+        /// </summary>
+        public double ScaleValue(double value, ScaleType scaleType) => value * Scale;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void UpdateSize(double width, double height, bool applyDipScale = false)

@@ -107,7 +107,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                         // undo step no matter how many Moved events occurred.
                         if (_moveHistoryItemCreated)
                         {
-                            _scoreHistory.Add(
+                            _scoreHistory.RegisterItem(
                                 new LassoMoveScoreHistoryItem(
                                     _processedLassoInsideDrawElements,
                                     _drawElementFactory
@@ -117,7 +117,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                         }
                         if (_scaleRotateHistoryItemCreated)
                         {
-                            _scoreHistory.Add(
+                            _scoreHistory.RegisterItem(
                                 new LassoScaleRotateScoreHistoryItem(
                                     _processedLassoInsideDrawElements,
                                     _drawElementFactory
@@ -145,7 +145,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                 .Where(x => x.IsInLasso)
                 .Select(x => x.DeepClone())
                 .ToList();
-                _scoreHistory.Add(new LassoInitialScoreHistoryItem(childMatrix, _drawElementFactory));
+                _scoreHistory.RegisterItem(new LassoInitialScoreHistoryItem(childMatrix, _drawElementFactory));
             }
             if (_lassoHost.SelectedCount != 0)
             {
@@ -205,7 +205,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
 
             // History is added after removal, with the same list, so undo can restore exactly
             // these elements.
-            _scoreHistory.Add(new LassoDeleteScoreHistoryItem(elementsToDelete, _drawElementFactory));
+            _scoreHistory.RegisterItem(new LassoDeleteScoreHistory(() => elementsToDelete.ForEach(_annotationManager.Remove), () => elementsToDelete.ForEach(_annotationManager.Add)));
 
             // Clears selection flags on the removed elements as well as the host state.
             ResetLasso();
@@ -219,7 +219,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
             _lassoPenInitiated = false;
             _viewState.LassoActive = false;
             _lassoHost.Deselect();
-            _lassoPenProcessor?.Reset();
+            _lassoPenProcessor?.ResetLassoPenProcessor();
             // Null before the first lasso selection, hence the conditional call.
             _processedLassoInsideDrawElements?.ForEach(x => x.IsInLasso = false);
             LassoDrawElementsCreated = false;

@@ -17,5 +17,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
 
         public KeyPressActionType Type { [MethodImpl(MethodImplOptions.NoInlining)] get => _type; }
         public bool Ignored { [MethodImpl(MethodImplOptions.NoInlining)] get => _ignored; [MethodImpl(MethodImplOptions.NoInlining)] set => _ignored = value; }
+
+        /// <summary>
+        /// Set by the handler that acted on the key.
+        /// </summary>
+        public bool Handled { get; set; }
     }
 }

@@ -15,5 +15,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
         public MouseScrollEventArgs(FlingDirection direction) {
             _direction = direction;
         }
+
+        /// <summary>
+        /// How far the wheel turned.
+        /// </summary>
+        public float Amount { get; set; }
     }
 }

@@ -43,5 +43,12 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
         /// Set by a handler that acted on the touch, so later handlers leave it.
         /// </summary>
         public bool Handled { get; set; }
+
+        /// <summary>
+        /// What made the touch, and whether it may annotate or navigate only.
+        /// </summary>
+        public DetectedTouchType DetectedTouchType { get; set; }
+
+        public TouchHandlingMode HandlingMode { get; set; }
     }
 }

@@ -32,6 +32,9 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking
         MouseScrolledDown,
 
         TrackpadScrollStarted,
-        TrackpadScrollChanged
+        TrackpadScrollChanged,
+
+        Wheel,
+        Over
     }
 }

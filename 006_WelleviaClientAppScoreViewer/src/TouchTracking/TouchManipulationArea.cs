@@ -6,6 +6,8 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking
     public enum TouchManipulationArea
     {
         All,
-        SelectedArea
+        SelectedArea,
+        SystemArea,
+        PaletteArea
     }
 }

@@ -13,5 +13,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
         public Point TouchPoint { get; }
 
         public bool Handled { get; set; }
+
+        /// <summary>
+        /// How many fingers tapped.
+        /// </summary>
+        public int NumberOfTouches { get; set; } = 1;
     }
 }

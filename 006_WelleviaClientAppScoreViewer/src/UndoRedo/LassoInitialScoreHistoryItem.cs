@@ -66,6 +66,15 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
             set => _lassoScaleRotateHistoryItem = value;
         }
 
+        /// <summary>
+        /// The first step of a lasso drag: the selected elements as they were before it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public LassoInitialScoreHistoryItem(List<DrawElement> initialLassoDrawElements, Utils.IDrawElementFactory drawElementFactory)
+        {
+            _initialLassoDrawElements = initialLassoDrawElements;
+        }
+
         public override Action Up
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

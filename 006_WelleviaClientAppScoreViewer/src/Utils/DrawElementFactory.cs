@@ -2,6 +2,7 @@ using System;
 using SkiaSharp;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Models;
+using Wellevia.ClientApp.ScoreViewer.Models.Symbols;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
@@ -65,6 +66,45 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
             element.ScreenResolutionWidth = _screenInfo.Width;
             element.ScreenResolutionHeight = _screenInfo.Height;
             return element;
+        }
+
+        public SKPoint TextPosition { get; set; }
+
+        public Xamarin.Forms.Size ScoreSize { get; set; }
+
+        /// <summary>
+        /// A filled dot of the symbol's size and colour at the location.
+        /// </summary>
+        public DrawElement AddPresetToolDrawElement(SKPoint location, TapSymbol tapSymbol, long touchId)
+        {
+            var path = new SKPath();
+            path.AddCircle(location.X, location.Y, Math.Max(1, tapSymbol.Size / 2));
+            var element = CreateDrawElementFromPath(null, path, new SKPaint { Color = tapSymbol.Color, Style = SKPaintStyle.Fill, IsAntialias = true },
+                (int)ScoreSize.Width, (int)ScoreSize.Height, null, 1);
+            element.DrawElementType = DrawElementType.TapSymbol;
+            element.SkPoint = location;
+            element.Tool = PenSelection.PresetSymbol;
+            return element;
+        }
+
+        /// <summary>
+        /// The text at TextPosition, in the colour (with the alpha) and size.
+        /// </summary>
+        public DrawElement CreateTextElement(string text, string anchorText, SKColor color, double textSize, byte alpha)
+        {
+            var paint = new SKPaint { Color = color.WithAlpha(alpha), TextSize = (float)textSize, IsAntialias = true, Style = SKPaintStyle.Fill };
+            var path = paint.GetTextPath(text, TextPosition.X, TextPosition.Y);
+            var element = CreateDrawElementFromPath(null, path, paint, (int)ScoreSize.Width, (int)ScoreSize.Height, null, 1);
+            element.DrawElementType = DrawElementType.Text;
+            element.Text = text;
+            element.SkPoint = TextPosition;
+            element.Tool = PenSelection.Text;
+            return element;
+        }
+
+        public void ResetText()
+        {
+            TextPosition = SKPoint.Empty;
         }
 
         /// <summary>

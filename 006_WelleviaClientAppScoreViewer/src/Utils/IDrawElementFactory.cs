@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.ScoreViewer.Models;
+using Wellevia.ClientApp.ScoreViewer.Models.Symbols;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using SkiaSharp;
 
@@ -27,5 +28,30 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         DrawElement CreateDrawElementFromDto(DrawElementDto drawElementDto, string instrumentId, int pageNumber);
+
+        /// <summary>
+        /// The preview element of a tap symbol under the finger of the touch.
+        /// </summary>
+        DrawElement AddPresetToolDrawElement(SKPoint location, TapSymbol tapSymbol, long touchId);
+
+        /// <summary>
+        /// A text element of the typed text, at the place the text tool set.
+        /// </summary>
+        DrawElement CreateTextElement(string text, string anchorText, SKColor color, double textSize, byte alpha);
+
+        /// <summary>
+        /// Forgets the place of the text being written.
+        /// </summary>
+        void ResetText();
+
+        /// <summary>
+        /// The place the text tool writes at, on the current page.
+        /// </summary>
+        SKPoint TextPosition { get; set; }
+
+        /// <summary>
+        /// The size of the score view the elements are drawn on.
+        /// </summary>
+        Xamarin.Forms.Size ScoreSize { get; set; }
     }
 }

@@ -3,11 +3,10 @@ using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
-using Wellevia.ClientApp.Core.Services.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Wellevia.ClientApp.Core.Services.Annotations.Interfaces;
+using MvvmCross;
 using SkiaSharp;
 
 namespace Wellevia.ClientApp.ScoreViewer.Utils
@@ -51,7 +50,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         public LassoPenProcessor()
         {
             _inProgressLassoPath = new Dictionary<long, SKPath>();
-            _screenInfo = StaticTypeResolver.Resolver.Resolve<IScreenInfo>();
+            _screenInfo = Mvx.IoCProvider.Resolve<IScreenInfo>();
         }
 
         /// <summary>
@@ -76,7 +75,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
             {
                 foreach (var item in InitialIntersectedDrawElements)
                 {
-                    canvas.DrawPath(item.Path, item.PaintBrush);
+                    canvas.DrawPath(item.SkPath, item.SkPaint);
                 }
             }
         }
@@ -110,7 +109,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
 
         public void ProcessLasso(IEnumerable<DrawElement> drawElements)
         {
-            if (HasLassoPath())
+            if (IsLassoPathAvailable)
             {
                 CalculateIntersections(drawElements);
             }
@@ -133,10 +132,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
                 {
                     // Only elements the lasso actually hit are split; the others are left out of
                     // both lists.
-                    if (intersectedDrawElements.Any(item => item.DraElementId == drawElement.DraElementId))
+                    if (intersectedDrawElements.Any(item => item.Id == drawElement.Id))
                     {
                         var elementType = drawElement.DrawElementType;
-                        var annotation = drawElement.KdaElement.Annotation;
+                        var annotation = drawElement.SkPath;
                         CalculateLassoPennedPart(drawElement, elementType, annotation, out var insideKvpItem, out var outsideKvpItem);
 
                         // A list with one path or fewer is not kept, so an element needs at least
@@ -168,6 +167,63 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
                 // can still report an earlier result.
                 LassoProcessed = false;
             }
+        }
+
+        /// <summary>
+        /// The lasso point for a touch: the location, kept within the page the lasso is drawn on.
+        /// </summary>
+        public SKPoint FindPoint(SKPoint location)
+        {
+            if (_pageData == null || _pageData.Width <= 0 || _pageData.Height <= 0)
+                return location;
+            return new SKPoint(Math.Max(0, Math.Min(_pageData.Width, location.X)), Math.Max(0, Math.Min(_pageData.Height, location.Y)));
+        }
+
+        /// <summary>
+        /// Splits the element's points at the lasso: those inside it and those outside, with the
+        /// points where its outline crosses the lasso's bounds; the pieces on each side are kept
+        /// by the element's id.
+        /// </summary>
+        private void CalculateLassoPennedPart(DrawElement drawElement, DrawElementType elementType, SKPath annotation,
+            out KeyValuePair<string, List<SKPath>> insideKvpItem, out KeyValuePair<string, List<SKPath>> outsideKvpItem)
+        {
+            var points = annotation?.Points ?? new SKPoint[0];
+            var insidePoints = points.Where(point => _completedLassoPath.Contains(point.X, point.Y)).ToList();
+            var outsidePoints = points.Where(point => !_completedLassoPath.Contains(point.X, point.Y)).ToArray();
+            var breakingPoints = new Dictionary<PointsArea, List<SKPoint>>
+            {
+                [PointsArea.Inside] = new List<SKPoint>(),
+                [PointsArea.Outside] = new List<SKPoint>()
+            };
+            var bounds = _completedLassoPath.Bounds;
+            for (var i = 1; i < points.Length; i++)
+            {
+                var wasInside = _completedLassoPath.Contains(points[i - 1].X, points[i - 1].Y);
+                var isInside = _completedLassoPath.Contains(points[i].X, points[i].Y);
+                if (wasInside == isInside)
+                    continue;
+                // The new point is where the segment meets the lasso's bounds; the existing one is
+                // the segment's end on the side it leaves.
+                var crossing = new SKPoint(Math.Max(bounds.Left, Math.Min(bounds.Right, points[i].X)), Math.Max(bounds.Top, Math.Min(bounds.Bottom, points[i].Y)));
+                breakingPoints[isInside ? PointsArea.Inside : PointsArea.Outside].Add(crossing);
+                breakingPoints[isInside ? PointsArea.Inside : PointsArea.Outside].Add(points[i - 1]);
+            }
+
+            if (insidePoints.Count > 0)
+                PopulateInsidePaths(insidePoints, breakingPoints, drawElement);
+            if (outsidePoints.Length > 0)
+                PopulateOutsidePaths(outsidePoints, breakingPoints, drawElement);
+
+            insideKvpItem = new KeyValuePair<string, List<SKPath>>(drawElement.Id, _insidePaths.TryGetValue(drawElement.Id, out var inside) ? inside : null);
+            outsideKvpItem = new KeyValuePair<string, List<SKPath>>(drawElement.Id, _outsidePaths.TryGetValue(drawElement.Id, out var outside) ? outside : null);
+        }
+
+        /// <summary>
+        /// Whether the lasso holds every one of the points.
+        /// </summary>
+        private bool Contains(IList<SKPoint> points)
+        {
+            return points.Count > 0 && points.All(point => _completedLassoPath.Contains(point.X, point.Y));
         }
 
         #endregion
@@ -226,10 +282,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         {
             var insidePointsList = new List<IList<SKPoint>>();
 
-            if (!_insidePaths.TryGetValue(drawElement.DraElementId, out var insidePaths))
+            if (!_insidePaths.TryGetValue(drawElement.Id, out var insidePaths))
             {
                 insidePaths = new List<SKPath>();
-                _insidePaths[drawElement.DraElementId] = insidePaths;
+                _insidePaths[drawElement.Id] = insidePaths;
             }
 
             if (breakingPoints.Any(x => x.Value.Count > 0))
@@ -238,7 +294,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
                 {
                     var listForUsingAsOutside = new List<SKPoint>();
 
-                    var poi = drawElement.KdaElement.Annotation.Points;
+                    var poi = drawElement.SkPath.Points;
 
                     // Points closer than one unit on both axes to an inside point count as inside;
                     // all others are taken as outside.
@@ -316,10 +372,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
             Dictionary<PointsArea, List<SKPoint>> breakingPoints,
             DrawElement drawElement)
         {
-            if (!_outsidePaths.TryGetValue(drawElement.DraElementId, out var outsidePaths))
+            if (!_outsidePaths.TryGetValue(drawElement.Id, out var outsidePaths))
             {
                 outsidePaths = new List<SKPath>();
-                _outsidePaths[drawElement.DraElementId] = outsidePaths;
+                _outsidePaths[drawElement.Id] = outsidePaths;
             }
 
             // if we have breaking points, it means there are elements which are to be checked and wrapped contursquely to the pen's bounding rectangle
@@ -390,7 +446,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
                 FilterQuality = SKFilterQuality.Medium
             })
             {
-                canvas.DrawPath(CompletedLassoDrawElement.Path, paint);
+                canvas.DrawPath(CompletedLassoDrawElement.SkPath, paint);
             }
         }
         #endregion

@@ -20,6 +20,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         /// Yields source[start], source[start + step] and so on; step must be positive or the loop
         /// never ends.
         /// </summary>
+        /// <summary>
+        /// The index of the first item the comparer finds equal to the item, or -1.
+        /// </summary>
+        public static int IndexOf<T>(this IList<T> source, T item, IEqualityComparer<T> comparer)
+        {
+            for (var i = 0; i < source.Count; i++)
+            {
+                if (comparer.Equals(source[i], item))
+                    return i;
+            }
+            return -1;
+        }
+
         public static IEnumerable<T> Skip<T>(this IList<T> source, int start, int step)
         {
             for (var i = start; i < source.Count; i += step)

@@ -19,6 +19,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
             _dictionary = new Dictionary<TKey, TValue>();
         }
 
+        public ObservableDictionary(IDictionary<TKey, TValue> dictionary)
+        {
+            _dictionary = new Dictionary<TKey, TValue>(dictionary);
+        }
+
         #endregion
 
         #region Public members

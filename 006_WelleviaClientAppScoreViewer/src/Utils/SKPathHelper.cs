@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using SkiaSharp;
+using Wellevia.ClientApp.ScoreViewer.Models;
 
 namespace Wellevia.ClientApp.ScoreViewer.Utils
 {
@@ -21,6 +24,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         /// <summary>
         /// Drops the path's last point in place; the points left are joined by lines.
         /// </summary>
+        /// <summary>
+        /// The elements the closed path (a lasso) touches: those with a point inside it or an
+        /// outline crossing it; false when there are none.
+        /// </summary>
+        public static bool TryGetAnnotations(this SKPath lasso, IEnumerable<DrawElement> drawElements, out IEnumerable<DrawElement> intersected)
+        {
+            intersected = drawElements.Where(element =>
+            {
+                if (element.SkPath == null)
+                    return false;
+                if (element.SkPath.Points.Any(point => lasso.Contains(point.X, point.Y)))
+                    return true;
+                using var outline = element.SkPath.Op(lasso, SKPathOp.Intersect);
+                return outline != null && !outline.IsEmpty;
+            }).ToList();
+            return intersected.Any();
+        }
+
         public static void RemoveLastPoint(this SKPath path)
         {
             var points = path.Points;

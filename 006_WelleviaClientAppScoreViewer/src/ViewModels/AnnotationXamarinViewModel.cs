@@ -7,7 +7,6 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Presentation.DialogHelper;
 using Wellevia.ClientApp.Core.Services.Printing;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks;
@@ -15,7 +14,6 @@ using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
-using Wellevia.ClientApp.ScoreViewer.KdaViewer.MessageTypes;
 using Wellevia.ClientApp.ScoreViewer.Messages;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Properties;
@@ -29,7 +27,9 @@ using Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 using Wellevia.DynamicSymbols.Models;
 using SkiaSharp;
+using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
+using Color = Xamarin.Forms.Color;
 
 namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 {
@@ -55,7 +55,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
         {
             PenSelection.Pen,
             PenSelection.Highlighter,
-            PenSelection.Dynamics,
+            PenSelection.DynamicSymbol,
             PenSelection.Text
         };
 
@@ -83,7 +83,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
         private IDynamicSymbolsService _dynamicSymbolsService;
         private IDrawElementFactory _drawElementFactory;
         private PenSelection _penSelected;
-        private MemoryCache<int> _annotationsCache;
+        private MemoryCache<string> _annotationsCache;
 
         public string CurrentLayerId
             => _currentLayer?.Id ??
@@ -170,7 +170,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
         public Color SelectedPenColour
         {
-            get { return _selectedPenSKColour; }
+            get { return Color.FromRgba(_selectedPenSKColour.Red, _selectedPenSKColour.Green, _selectedPenSKColour.Blue, _selectedPenSKColour.Alpha); }
             set
             {
                 _selectedPenSKColour = value.ToSKColor();
@@ -428,7 +428,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             }
         }
 
-        public bool IsScoreNavigatorEnabled => Mvx.IoCProvider.TryResolve(out IWelleviaHttpApi _);
+        public bool IsScoreNavigatorEnabled => Mvx.IoCProvider.TryResolve(out Wellevia.ClientApp.Core.Services.ScoreViewerNavigation.IScoreNavigationService _);
 
         public bool IsStoreOfflineEnabled
         {
@@ -819,6 +819,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             _zoomScale = 1;
             _layoutSettingsDataStore = Mvx.IoCProvider.Resolve<IDataStore<LayoutModeSettings>>();
             _suggestionModel = new SuggestionModel();
+            _annotationsCache = new MemoryCache<string>(AnnotationsCacheByteSize, AnnotationsCacheReleaseAfter);
             _layoutHintService = Mvx.IoCProvider.Resolve<IPageLayoutHintService>();
 
             // A new suggestion is copied into the bindable properties and then reset to null. That
@@ -860,7 +861,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
             PageLayoutMenuItems = GetPageLayoutMenuItems();
 
-            _layoutHintService.SuggestionRequested += _layoutHintService_SuggestionRequested;
+            _layoutHintService.SuggestionShowRequested += _layoutHintService_SuggestionRequested;
             _layoutHintService.SuggestionHideRequested += _layoutHintService_SuggestionHideRequested;
 
             // The preset symbol tool is highlighted at start-up, before any pen setting is loaded.
@@ -894,8 +895,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             TextIconSelected = penSelection == PenSelection.Text;
             LassoIconSelected = penSelection == PenSelection.Lasso;
             MoveIconSelected = penSelection == PenSelection.Move;
-            PresetSymbolIconSelected = penSelection == PenSelection.PresetSmart;
-            DynamicSymbolIconSelected = penSelection == PenSelection.Dynamics;
+            PresetSymbolIconSelected = penSelection == PenSelection.PresetSymbol;
+            DynamicSymbolIconSelected = penSelection == PenSelection.DynamicSymbol;
             SetPresetSymbolsDialogVisibility(_presetSymbolIconSelected);
         }
 
@@ -931,8 +932,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
         {
             var penSettings = await Mvx
                 .IoCProvider
-                .Resolve<IKeyValueLiteDBStore>()
-                .GetPenSettings();
+                .Resolve<IDataStore<PenSettingsDto>>()
+                .GetItemsAsync();
 
             if (penSettings.Any())
             {
@@ -1094,21 +1095,21 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
         {
             var penSettings = await Mvx
                 .IoCProvider
-                .Resolve<IKeyValueLiteDBStore>()
-                .GetPenSettings();
+                .Resolve<IDataStore<PenSettingsDto>>()
+                .GetItemsAsync();
 
             if (penSettings.Any())
             {
                 await Mvx
                     .IoCProvider
-                    .Resolve<IKeyValueLiteDBStore>()
-                    .DeleteAllPenSettings();
+                    .Resolve<IDataStore<PenSettingsDto>>()
+                    .DeleteAllCompletely();
             }
 
             await Mvx
                 .IoCProvider
-                .Resolve<IKeyValueLiteDBStore>()
-                .StorePenSetting(_penSettings);
+                .Resolve<IDataStore<PenSettingsDto>>()
+                .AddOrUpdateItemAsync(_penSettings);
 
             LoadedPenSetting?.Invoke(this, null);
         }
@@ -1117,11 +1118,11 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
         {
             // The most recently opened layout setting decides the selected mode. With no settings
             // the mode is left unchanged.
-            var settings = (await _layoutSettingsDataStore.GetItems()).OrderByDescending(x => x.OpenTime);
+            var settings = (await _layoutSettingsDataStore.GetItemsAsync()).OrderByDescending(x => x.UpdatedAt);
 
             if (settings.FirstOrDefault() is { } current)
             {
-                SelectedLayoutMode = current.Mode;
+                SelectedLayoutMode = (LayoutMode)current.LayoutMode;
             }
         }
 
@@ -1172,6 +1173,125 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
                     ? EnabledPaletteButtonOpacity
                     : DisabledPaletteButtonOpacity;
             }
+        }
+
+        /// <summary>
+        /// The annotations kept in memory: at most this many bytes, each page for this long after
+        /// it was last asked for.
+        /// </summary>
+        private const long AnnotationsCacheByteSize = 64 * 1024 * 1024;
+        private static readonly TimeSpan AnnotationsCacheReleaseAfter = TimeSpan.FromMinutes(10);
+
+        private void SetDynamicSymbolsBackgroundVisibility(bool isVisible)
+        {
+            IsDynamicSymbolsBackgroundVisible = isVisible;
+        }
+
+        private void SetPresetSymbolsDialogVisibility(bool isVisible)
+        {
+            IsPresetSymbolsDialogVisible = isVisible;
+            if (_presetSymbolsViewModel != null)
+                _presetSymbolsViewModel.IsVisible = isVisible;
+        }
+
+        private void SetPageLayoutMenuVisibility(bool isVisible)
+        {
+            PageLayoutMenuIsVisible = isVisible;
+        }
+
+        /// <summary>
+        /// Shows or hides the tooltip of the selected tool, next to its button when one is given.
+        /// </summary>
+        private void ToggleTooltipVisibility(bool isVisible, View button)
+        {
+            IsHelpVisible = isVisible;
+        }
+
+        /// <summary>
+        /// The selected tool becomes the one the palette shows; listeners are told.
+        /// </summary>
+        private void SetToolSelected(PenSelection penSelection)
+        {
+            SetHighlightedIconStatus(penSelection);
+            SetPageLayoutMenuVisibility(false);
+            PenSelectionChanged?.Invoke(this, penSelection);
+        }
+
+        private PenSettingsDto CreateDefaultPenSetting()
+        {
+            return CreatePenSetting(PenMode.Default, SKBlendMode.SrcOver, OpaqueAlpha);
+        }
+
+        /// <summary>
+        /// The highlighter draws half-transparent, multiplying with the score.
+        /// </summary>
+        private PenSettingsDto CreateHighLighterSettings()
+        {
+            return CreatePenSetting(PenMode.Highlighter, SKBlendMode.Multiply, OpaqueAlpha / 2);
+        }
+
+        private PenSettingsDto CreateTextSetting()
+        {
+            return CreatePenSetting(PenMode.Text, SKBlendMode.SrcOver, OpaqueAlpha);
+        }
+
+        private PenSettingsDto CreatePenSetting(PenMode penMode, SKBlendMode blendMode, int alpha)
+        {
+            SelectedBlendMode = blendMode;
+            SelectedAlpha = (byte)alpha;
+            if (SelectedPenSize <= 0)
+                SelectedPenSize = PenSizeDefault;
+            if (_selectedPenSKColour == SKColor.Empty)
+                _selectedPenSKColour = SKColor.Parse(PenColourDefault);
+            return new PenSettingsDto
+            {
+                Id = Guid.NewGuid().ToString(),
+                SelectedPenId = (int)_penSelected,
+                Color = _selectedPenSKColour.ToString(),
+                StrokeWidth = SelectedPenSize,
+                Alpha = (byte)alpha,
+                CurrentPenMode = penMode,
+                PenBlendMode = penMode == PenMode.Default ? blendMode : SKBlendMode.SrcOver,
+                HighlighterBlendMode = penMode == PenMode.Highlighter ? blendMode : SKBlendMode.Multiply,
+                TextBlendMode = penMode == PenMode.Text ? blendMode : SKBlendMode.SrcOver,
+                EraserBlendMode = SKBlendMode.Clear,
+                EraserSelectedSize = PenSizeDefault
+            };
+        }
+
+        /// <summary>
+        /// The page layouts offered by the layout menu.
+        /// </summary>
+        private ReadOnlyCollection<PageLayoutMenuItem> GetPageLayoutMenuItems()
+        {
+            return new ReadOnlyCollection<PageLayoutMenuItem>(Enum.GetValues(typeof(LayoutMode)).Cast<LayoutMode>()
+                .Where(mode => typeof(LayoutMode).GetField(mode.ToString()).IsDefined(typeof(System.ComponentModel.DescriptionAttribute), false))
+                .Select(mode => new PageLayoutMenuItem(mode, $"layout_{mode.ToString().ToLowerInvariant()}_active", $"layout_{mode.ToString().ToLowerInvariant()}", ChangeLayoutModeAsync))
+                .ToList());
+        }
+
+        /// <summary>
+        /// The chosen layout becomes the selected one, is kept for the next score and is handed to
+        /// the page.
+        /// </summary>
+        private async Task<bool> ChangeLayoutModeAsync(LayoutMode layoutMode)
+        {
+            SelectedLayoutMode = layoutMode;
+            foreach (var item in PageLayoutMenuItems)
+                item.IsSelected = item.LayoutMode == layoutMode;
+            await _layoutSettingsDataStore.AddOrUpdateItemAsync(new LayoutModeSettings { Id = nameof(LayoutModeSettings), LayoutMode = (int)layoutMode, UpdatedAt = DateTime.UtcNow });
+            LayoutModeChanged?.Invoke(this, layoutMode);
+            SetPageLayoutMenuVisibility(false);
+            return true;
+        }
+
+        /// <summary>
+        /// The menus follow the symbol services: the dynamic symbol icon follows the selected
+        /// symbol.
+        /// </summary>
+        private void AssignCommands()
+        {
+            _dynamicSymbolsService.SelectedSymbolTypeChanged += SelectedSymbolTypeChangedHandler;
         }
 
         private void TogglePageLayoutMenuVisibility(View button)

@@ -2,47 +2,42 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using KdaViewer;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Models;
 using KdaViewer.Models;
-using Wellevia.Shared.Analytics;
-using Wellevia.ClientApp.Core.Data;
-using Wellevia.ClientApp.Core.Helpers;
-using Wellevia.ClientApp.Core.Platform;
-using Wellevia.ClientApp.Core.RestApiClient;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Connectivity;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Analytics;
-using Wellevia.ClientApp.Core.ViewModels.DynamicSymbols;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
-using Wellevia.ClientApp.ScoreViewer.AnnotationCache;
 using Wellevia.ClientApp.ScoreViewer.Controls;
 using Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers;
 using Wellevia.ClientApp.ScoreViewer.Enums;
+using Wellevia.ClientApp.ScoreViewer.Extensions;
 using Wellevia.ClientApp.ScoreViewer.Helpers;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
+using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.WelleviaEventArgs;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Wellevia.ClientApp.ScoreViewer.Services;
-using Wellevia.ClientApp.ScoreViewer.Services.HotSpots;
-using Wellevia.ClientApp.ScoreViewer.Services.Repositories;
-using Wellevia.ClientApp.ScoreViewer.Services.Repositories.Bookmarks;
 using Wellevia.ClientApp.ScoreViewer.Shared;
+using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.Tools;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms;
 using Wellevia.ClientApp.ScoreViewer.ViewModels;
-using Wellevia.ClientApp.ScoreViewer.ViewModels.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 using Wellevia.DynamicSymbols;
-using Wellevia.DynamicSymbols.Contracts;
+using Wellevia.Shared;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using PointF = System.Drawing.PointF;
 
 namespace Wellevia.ClientApp.ScoreViewer.Views
 {
@@ -584,7 +579,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
             NavBarViewModel.NavigationModeActive = true;
             NavBarViewModel.NavigationModeButtonChecked = true;
-            NavBarViewModel.ActiveNavigationMode = KdaViewer.KdaRenderViewScaleType.SCREEN_FIT;
+            NavBarViewModel.ActiveNavigationMode = KdaRenderViewScaleType.SCREEN_FIT;
             ConfigureNavModeUI(true);
          
             // In navigation mode, double tap no longer advances systems. Taps and mouse scroll
@@ -699,7 +694,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         /// <param name="e">OrientationChanged event arguments.</param>
         private void KdaView_OrientationChanged(object sender, OrientationChangedEventArgs e)
         {
-            ViewModel.CurrentOrientation = e.Orientation;
+            ViewModel.CurrentOrientation = e.NewOrientation;
         }
 
         /// <summary>
@@ -1252,11 +1247,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             {
                 switch (e.Type)
                 {
-                    case UpdateType.Delete:
+                    case AnnotationLayerUpdateAction.Delete:
                         await SynchroniseHelper.Synchroniser.WaitWhileSynchronisationRunningAsync();
                         await DeleteAnnotationLayerAsync(e.UpdatedLayer);
                         break;
-                    case UpdateType.Add:
+                    case AnnotationLayerUpdateAction.Add:
                         UpdateBookmarkLayerVisibility(KdaView.ViewState.KdaRenderMatrix);
                         _bookmarkControl.UpdatePosition();
                         break;
@@ -1792,7 +1787,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             // Counts the pages flagged Skip. The index in the projection is not used.
             foreach (var item in pages.Select((value, i) => new { index = i, content = value }))
             {
-                if (item.content.Skip == true) total++;
+                if (item.content.IsSkippedPage == true) total++;
             }
 
             KdaView.SkippedPages = total;
@@ -1814,7 +1809,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
         private void HandleCurrentPageChanged(object sender, CurrentPageChangedEventArgs e)
         {
-            KdaView.OnPageChanged(new CurrentPageChangedEventArgs(e.PageNumber));
+            KdaView.OnPageChanged(new CurrentPageChangedEventArgs(e.CurrentPage));
             SetCurrentPen();
         }
 
@@ -1872,7 +1867,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavBarViewModel.ShowUtilitySubNavbar();
             ShowMenuHints();
 
-            var osAssistant = new OverlayStateAssistant(this, new OverlayOptionsViewModel(Wellevia.ClientApp.Core.Platform.PlatformServices.AppSettings) { InstrumentReactionViewIsVisible = instrumentReactionViewIsVisible}
+            var osAssistant = new OverlayStateAssistant(this, new OverlayOptionsViewModel(Plugin.Settings.CrossSettings.Current) { InstrumentReactionViewIsVisible = instrumentReactionViewIsVisible}
                 , _matrixProcessor,
                 StateSwitchAssistantTriggeredByType.StateSwitchAssistantTriggeredFromDynamicSymbols);
             _songLayoutHint.TranslationY = 8;
@@ -2384,7 +2379,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private Frame _prevButtonFrame;
         private Frame _nextButtonFrame;
         private Frame _buttonFrame;
-        private Frame _completeCancelFrameTemporarily;
+        private StackLayout _completeCancelFrameTemporarily;
         private StackLayout _stackLayoutCompleteCancel;
         private Button _navBarLayersBtn;
         private Button _bookmarkIconButton;
@@ -2434,10 +2429,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             set
             {
                 if (_kdaView != null)
+                {
                     _rootLayout.Children.Remove(_kdaView);
+                    _kdaView.Effects.Remove(_touchEffect);
+                }
                 _kdaView = value;
                 if (value != null)
+                {
                     _rootLayout.Children.Insert(0, value);
+                    value.Effects.Add(_touchEffect);
+                }
             }
         }
 
@@ -2649,6 +2650,528 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _navBarLayersListViewBounds = _navBarLayersListView.Bounds;
         }
 
+        #region The score, its context and the tools' host
+
+        private ScoreModel _score = new ScoreModel(new List<PageModel>(), null, ScoreSourceType.Publisher);
+        private KdaSettings _settings;
+        private IScoreDatasource _datasource;
+        private CancellationTokenSource _openCancellation;
+        private IPresetSymbolCollectionItemViewModel _selectedPresetSymbol;
+        private IBookmarkManager _bookmarkManager;
+        private HighlightRectHelper _highlightRectHelper;
+        private AnnotationLayerManager _annotationLayerManager;
+        private AnnotationCacheProxy _annotationCacheProxy;
+        private AnnotationsCacheProcessor _annotationsCacheProcessor;
+        private AnnotationCache _annotationCache;
+        private TextTool _textTool;
+        private TextEntry _textViewTextEntry;
+        private AugmentedVideoTool _augmentedVideoTool;
+        private CheckBox _augmentedVideoToggle;
+        private PresetSymbolsView _presetSymbolsView;
+        private TouchEffect _touchEffect;
+        private readonly List<SKPoint> _lassoPoints = new List<SKPoint>();
+        private bool _lassoClosed;
+        private int _lassoSelectedCount;
+        private SKMatrix _lassoTransformation = SKMatrix.Identity;
+
+        /// <summary>
+        /// The annotation layer of the page, which the page's view model holds.
+        /// </summary>
+        private AnnotationCanvas AnnotationCanvas => _viewModelCopy.AnnotationCanvas;
+
+        private HighlightRectHelper HighlightRectHelper => _highlightRectHelper;
+
+        private AnnotationLayerManager AnnotationLayerManager => _annotationLayerManager;
+
+        private AnnotationCacheProxy AnnotationCacheProxy => _annotationCacheProxy;
+
+        private AnnotationsCacheProcessor AnnotationsCacheProcessor => _annotationsCacheProcessor;
+
+        private AnnotationCache AnnotationCache => _annotationCache;
+
+        private NavigatorView Navigator => _navigatorView;
+
+        private PresetSymbolsView PresetSymbols => _presetSymbolsView;
+
+        /// <summary>
+        /// Annotations may be changed unless the tools are read only.
+        /// </summary>
+        private bool AnnotationsEnabled => !AnnotationToolManager.Singleton.ReadOnlyMode;
+
+        private string InstrumentId => ResourceId;
+
+        private int MovementId => _viewModelCopy.MovementNumber;
+
+        private string InstrumentName => _settings?.Model?.Title;
+
+        private bool IsAugmentedVideoSettingsOpen { get; set; }
+
+        /// <summary>
+        /// The pen in use, as the palette shows it.
+        /// </summary>
+        private PenType CurrentPenType { get; set; }
+
+        private PenTool AnnotationPen => AnnotationCanvas?.CurrentTool as PenTool;
+
+        private global::KdaViewer.Orientation Orientation => Width > Height ? global::KdaViewer.Orientation.Landscape : global::KdaViewer.Orientation.Portrait;
+
+        public string ResourceId => _settings?.Model?.Id;
+
+        public ScoreModel Score => _score;
+
+        public IDictionary<string, PageModel> Data => _score.Pages.ToDictionary(page => page.PageId ?? page.Id ?? page.PageNumber.ToString());
+
+        /// <summary>
+        /// The viewport is the view state's: how the page maps onto the canvas.
+        /// </summary>
+        public SKMatrix Matrix
+        {
+            get => KdaView?.ViewState?.KdaRenderMatrix ?? SKMatrix.Identity;
+            set
+            {
+                if (KdaView?.ViewState != null)
+                    KdaView.ViewState.KdaRenderMatrix = value;
+            }
+        }
+
+        public long CurrentTouchId => AnnotationCanvas?.CurrentTouchId ?? 0;
+
+        public IPresetSymbolCollectionItemViewModel SelectedPresetSymbol => _selectedPresetSymbol;
+
+        public PageModel GetPageMetaData(int pageNumber) => _score.Pages.FirstOrDefault(page => page.PageNumber == pageNumber);
+
+        /// <summary>
+        /// A text may be as wide as the page.
+        /// </summary>
+        public double GetMaxTextWidth(int pageNumber) => GetPageMetaData(pageNumber)?.Width ?? 0;
+
+        /// <summary>
+        /// Pen sizes are given on the canvas: on the page they are that size at the current zoom.
+        /// </summary>
+        public float GetAnnotationSizeModifierForCurrentLayout()
+        {
+            var scale = Matrix.ScaleX;
+            return scale > 0 ? 1 / scale : 1;
+        }
+
+        /// <summary>
+        /// The paint of the palette's pen: its colour, opacity, size (on the page) and blend mode.
+        /// </summary>
+        public SKPaint GetCurrentPaint()
+        {
+            var palette = _viewModelCopy.AnnotationViewModel;
+            var color = palette.SelectedPenColour.ToSKColor();
+            if (color == SKColor.Empty)
+                color = SKColor.Parse(ColorConstants.PinkishGreyColor);
+            var alpha = palette.SelectedAlpha > 0 ? palette.SelectedAlpha : (byte)255;
+            var penSize = palette.SelectedPenSize > 0 ? palette.SelectedPenSize : PenSizeDefault;
+            return new SKPaint
+            {
+                Color = color.WithAlpha(alpha),
+                StrokeWidth = (float)penSize * GetAnnotationSizeModifierForCurrentLayout(),
+                // A palette without a tool yet has no blend mode (Clear): the pen draws over the score.
+                BlendMode = palette.SelectedBlendMode == SKBlendMode.Clear ? SKBlendMode.SrcOver : palette.SelectedBlendMode,
+                Style = SKPaintStyle.Stroke,
+                StrokeCap = SKStrokeCap.Round,
+                StrokeJoin = SKStrokeJoin.Round,
+                IsAntialias = true,
+                Typeface = palette.TypeFace,
+                TextSize = (float)(palette.SelectedTextSize * GetAnnotationSizeModifierForCurrentLayout())
+            };
+        }
+
+        /// <summary>
+        /// The width of the pen when the palette has none, on the canvas.
+        /// </summary>
+        private const double PenSizeDefault = 12;
+
+        /// <summary>
+        /// Opens the score of the link: a part (of the navigator) or a preview by its token; a score
+        /// already chosen for the viewer opens with its settings.
+        /// </summary>
+        public Task Open(ScoreOpenInfoModel openInfo)
+        {
+            var settings = Mvx.IoCProvider.TryResolve(out KdaSettings current) && current.Model?.Id == openInfo.ResourceId
+                ? current
+                : new KdaSettings
+                {
+                    Model = new KdaStoreItem
+                    {
+                        Id = openInfo.ResourceId,
+                        TokenId = openInfo.LinkType == LinkType.Preview ? openInfo.ResourceId : null
+                    },
+                    Source = SourceOf(openInfo.LinkType),
+                    StartingPage = 1
+                };
+            return OpenScore(settings);
+        }
+
+        /// <summary>
+        /// Stops the score being opened; true when one was.
+        /// </summary>
+        public Task<bool> AbortScoreDownload()
+        {
+            var opening = _openCancellation != null && !_openCancellation.IsCancellationRequested && _viewModelCopy.IsLoading;
+            _openCancellation?.Cancel();
+            return Task.FromResult(opening);
+        }
+
+        private static ScoreSourceType SourceOf(LinkType linkType)
+        {
+            switch (linkType)
+            {
+                case LinkType.Preview: return ScoreSourceType.Preview;
+                case LinkType.Uploads:
+                case LinkType.UploadInPlaylist: return ScoreSourceType.User;
+                case LinkType.LocalUploads: return ScoreSourceType.LocalUpload;
+                default: return ScoreSourceType.Publisher;
+            }
+        }
+
+        /// <summary>
+        /// Opens the score of the settings: its pages are read, its bookmarks and layers loaded, the
+        /// starting page shown and the stored annotations drawn on it. What the score open before
+        /// changed is stored first.
+        /// </summary>
+        public async Task OpenScore(KdaSettings settings)
+        {
+            _openCancellation?.Cancel();
+            var cancellation = _openCancellation = new CancellationTokenSource();
+            _viewModelCopy.IsLoading = true;
+            try
+            {
+                if (AnnotationCanvas != null)
+                    await AnnotationCanvas.PersistChanges();
+                _isPageReady = false;
+                _settings = settings;
+                Mvx.IoCProvider.RegisterSingleton<IScoreContext>(this);
+                Mvx.IoCProvider.RegisterSingleton<IScorePageData>(this);
+
+                _datasource?.Release();
+                _datasource = Mvx.IoCProvider.Resolve<IScoreDatasource>();
+                _datasource.Init(settings.Model.Id);
+                _datasource.AddRef();
+                await _datasource.Prepare(settings);
+                var pages = _datasource.Pages?.ToList() ?? new List<PageModel>();
+                var score = new ScoreModel(pages, settings.Model, settings.Source);
+                foreach (var page in pages)
+                {
+                    cancellation.Token.ThrowIfCancellationRequested();
+                    using var stream = await _datasource.GetPage(page);
+                    if (stream == null)
+                        continue;
+                    using var memory = new System.IO.MemoryStream();
+                    await stream.CopyToAsync(memory);
+                    var bytes = memory.ToArray();
+                    score.AddPageData(page, bytes);
+                    if (page.Width <= 0 || page.Height <= 0)
+                    {
+                        using var reader = new global::KdaReader.Skia.KdaReader(new System.IO.MemoryStream(bytes));
+                        page.Width = reader.MainModel.Width;
+                        page.Height = reader.MainModel.Height;
+                    }
+                }
+                cancellation.Token.ThrowIfCancellationRequested();
+                _score = score;
+                SetSkippedPages(pages);
+
+                await _bookmarkManager.Load();
+                var palette = _viewModelCopy.AnnotationViewModel;
+                palette.Layers.Clear();
+                foreach (var layer in _bookmarkManager.Layers)
+                    palette.Layers.Add(new DrawingLayer(layer.Id, palette.Layers.Count) { IsVisible = layer.IsVisible });
+                palette.SetCurrentLayer(settings.LayerId ?? _bookmarkManager.BookmarkLayer?.Id);
+                AnnotationCanvas.History.Forget();
+
+                var viewState = KdaView.ViewState;
+                _annotationLayers.Init(viewState, _bookmarkManager);
+                _annotationLayers.ViewModel.AnnotationLayersUpdated += AnnotationLayerViewModel_AnnotationLayersUpdated;
+                _bookmarkControl.BookmarksToolView.Init(_bookmarkManager, viewState);
+                _annotationLayerManager.ReloadBookmarks();
+
+                viewState.PageCurrent = Math.Max(1, settings.StartingPage);
+                KdaView.PerformLayoutDebounced();
+                await AnnotationCanvas.LoadPages(pages.Select(page => page.PageNumber));
+                _isPageReady = true;
+            }
+            catch (OperationCanceledException)
+            {
+            }
+            finally
+            {
+                if (_openCancellation == cancellation)
+                    _viewModelCopy.IsLoading = false;
+            }
+        }
+
+        /// <summary>
+        /// The layers' list changed which layers show: the annotations of the hidden ones are not
+        /// drawn, and the choice is kept with the layers.
+        /// </summary>
+        private void AnnotationLayerViewModel_AnnotationLayersUpdated(object sender, AnnotationLayersUpdatedEventArgs e)
+        {
+            var palette = _viewModelCopy.AnnotationViewModel;
+            foreach (var listed in _annotationLayers.ViewModel.ListOfAnnotationLayers)
+            {
+                var drawingLayer = palette.Layers.FirstOrDefault(layer => layer.Id == listed.LayerId);
+                if (drawingLayer != null)
+                    drawingLayer.IsVisible = listed.IsVisible;
+                var stored = _bookmarkManager.Layers.FirstOrDefault(layer => layer.Id == listed.LayerId);
+                if (stored != null && stored.IsVisible != listed.IsVisible)
+                    stored.IsVisible = listed.IsVisible;
+                if (listed.IsActive && !listed.IsTemporaryActive)
+                    palette.SetCurrentLayer(listed.LayerId);
+            }
+            _ = _bookmarkManager.Save();
+            AnnotationCanvas?.Render();
+        }
+
+        #endregion
+
+        #region Lasso host
+
+        public bool IsInited => _lassoClosed && _lassoSelectedCount > 0;
+
+        public IReadOnlyList<SKPoint> FilledPoints => _lassoPoints;
+
+        public byte Selected
+        {
+            set
+            {
+                _lassoSelectedCount = value;
+                _lassoClosed = true;
+                AnnotationToolManager.Singleton.SelectionInProgress = false;
+                IsLassoTooltipVisible = value > 0;
+            }
+        }
+
+        public int SelectedCount => _lassoSelectedCount;
+
+        /// <summary>
+        /// The selection is only moved by one finger, so it never turns.
+        /// </summary>
+        public float Rotate => 0;
+
+        /// <summary>
+        /// A press starts a new lasso, unless one holds a selection (then the press drags it).
+        /// </summary>
+        public void Tap(SKPoint point)
+        {
+            if (IsInited)
+                return;
+            _lassoPoints.Clear();
+            _lassoPoints.Add(point);
+            _lassoClosed = false;
+            AnnotationToolManager.Singleton.SelectionInProgress = true;
+        }
+
+        public void Draw(SKPoint point)
+        {
+            if (!_lassoClosed)
+                _lassoPoints.Add(point);
+        }
+
+        public void Deselect()
+        {
+            _lassoPoints.Clear();
+            _lassoClosed = false;
+            _lassoSelectedCount = 0;
+            _lassoTransformation = SKMatrix.Identity;
+            AnnotationToolManager.Singleton.SelectionInProgress = false;
+            IsLassoTooltipVisible = false;
+        }
+
+        public View TooltipBase => _suggestionPopup;
+
+        public double TooltipX
+        {
+            get => _suggestionPopup.TranslationX;
+            set => _suggestionPopup.TranslationX = value;
+        }
+
+        public double TooltipY
+        {
+            get => _suggestionPopup.TranslationY;
+            set => _suggestionPopup.TranslationY = value;
+        }
+
+        public double TooltipWidth => _suggestionPopup.Width;
+
+        public double TooltipHeight => _suggestionPopup.Height;
+
+        public void Set(float scaleX, float skewX, float transX)
+        {
+            _lassoTransformation.ScaleX = scaleX;
+            _lassoTransformation.SkewX = skewX;
+            _lassoTransformation.TransX = transX;
+        }
+
+        #endregion
+
+        #region Text, pens and layers of the page
+
+        private void TransitionOutTextAndRestoreTextDrawMode()
+        {
+            _textViewTextEntry.IsVisible = false;
+            _bottomTextToolView.IsVisible = false;
+            _paletteView.IsVisible = true;
+        }
+
+        private void TransitionFromTextEntryToTextDraw()
+        {
+            _textViewTextEntry.IsEditingMode = false;
+            _bottomTextToolView.IsVisible = false;
+        }
+
+        private void TransitionFromTextDrawToTextEntry()
+        {
+            _textViewTextEntry.IsVisible = true;
+            _textViewTextEntry.IsEditingMode = true;
+            _bottomTextToolView.IsVisible = true;
+            _bottomTextToolView.TextSizeChanged += TextToolView_TextSizeChanged;
+        }
+
+        private void RemoveTextEntryWhileKeepingContent()
+        {
+            _textViewTextEntry.IsVisible = false;
+        }
+
+        private void DeleteTextEntry()
+        {
+            _textViewTextEntry.Text = string.Empty;
+            _textViewTextEntry.IsVisible = false;
+            _bottomTextToolView.TextEntry.Text = string.Empty;
+        }
+
+        private bool TryHandleExistingTextEntryOnTap(out TextEntry textEntry)
+        {
+            textEntry = _textViewTextEntry;
+            return _textViewTextEntry.IsVisible && !_textViewTextEntry.IsNil;
+        }
+
+        private void ReAllocateTextEntryAndHandlesIfNecessary(bool updatePosition, bool forceUpdate = false)
+        {
+            if (updatePosition || forceUpdate)
+                RepositionTextEntry();
+        }
+
+        /// <summary>
+        /// The centre of the page on the canvas.
+        /// </summary>
+        private SKPoint getCenterOfScorePageOnCanvas()
+        {
+            var page = KdaView.CurrentPage?.PageModel;
+            return page == null ? SKPoint.Empty : Matrix.MapPoint(page.Width / 2f, page.Height / 2f);
+        }
+
+        /// <summary>
+        /// The part of the page on screen, as its edges on the canvas.
+        /// </summary>
+        private Thickness CalculateVisibleScorePageOnCanvasBounds()
+        {
+            var page = KdaView.CurrentPage?.PageModel;
+            if (page == null)
+                return new Thickness();
+            var rect = Matrix.MapRect(SKRect.Create(page.Width, page.Height));
+            var size = KdaView.RenderView.CanvasSize;
+            return new Thickness(Math.Max(0, rect.Left), Math.Max(0, rect.Top), Math.Min(size.Width, rect.Right), Math.Min(size.Height, rect.Bottom));
+        }
+
+        private void TranslateCanvas3D(float x, float y)
+        {
+            var matrix = Matrix;
+            matrix.TransX += x;
+            matrix.TransY += y;
+            Matrix = matrix;
+            AnnotationCanvas?.Render();
+        }
+
+        private void ReleaseTranslateCanvas()
+        {
+            KdaView.PerformLayoutDebounced();
+        }
+
+        private void RestoreStateAndSwitchToFillMode()
+        {
+            AnnotationsFill = false;
+            ReleaseTranslateCanvas();
+        }
+
+        private void UpdateCurrentPenType()
+        {
+            var palette = _viewModelCopy.AnnotationViewModel;
+            CurrentPenType = palette.PenIconSelected ? PenType.Pen
+                : palette.HighlighterIconSelected ? PenType.Highlighter
+                : palette.EraserIconSelected ? PenType.Eraser
+                : PenType.None;
+            Settings.Instance.IsEraser = CurrentPenType == PenType.Eraser;
+        }
+
+        private void ColourPickerPublishSelection(Color colour)
+        {
+            _viewModelCopy.AnnotationViewModel.SelectedPenColour = colour;
+        }
+
+        private void HandleDynamicSymbolTapped(SKPoint point)
+        {
+            if (DynamicSymbols.IsVisible)
+                CloseDynamicSymbols(this, EventArgs.Empty);
+        }
+
+        private void HandleDynamicSymbolCloserTapped(object sender, EventArgs e)
+        {
+            CloseDynamicSymbols(sender, e);
+        }
+
+        private SKCanvasView GetCurrentlyVisibleAnnotation() => KdaView.CurrentPage?.CurrentAnnotation;
+
+        private async Task CacheOrReRenderAnnotationLayersAsync()
+        {
+            if (AnnotationCanvas == null)
+                return;
+            await AnnotationCanvas.PersistChanges();
+            AnnotationCanvas.Render();
+        }
+
+        /// <summary>
+        /// The layer and its annotations go; the pages it was on are stored without them.
+        /// </summary>
+        private async Task DeleteAnnotationLayerAsync(LayerDto layer)
+        {
+            if (layer == null)
+                return;
+            var palette = _viewModelCopy.AnnotationViewModel;
+            var drawingLayer = palette.Layers.FirstOrDefault(item => item.Id == layer.Id);
+            if (drawingLayer != null)
+            {
+                foreach (var element in drawingLayer.DrawElements.ToList())
+                    AnnotationCanvas.AnnotationManager.Remove(element);
+                palette.Layers.Remove(drawingLayer);
+            }
+            _bookmarkManager.DeleteLayer(layer.Id);
+            await _bookmarkManager.Flush();
+            await CacheOrReRenderAnnotationLayersAsync();
+        }
+
+        private void StartOfflineStorageProcess()
+        {
+            _ = _datasource?.EnableOffline(InstrumentId);
+        }
+
+        private void AudiverisOnBackgroundStyleChanged(object sender, EventArgs e)
+        {
+            if (KdaView?.ViewState != null)
+                KdaView.ViewState.ComfortReading = Audiveris.GetInstance().BackgroundStyle;
+            KdaView?.RenderView.InvalidateSurface();
+        }
+
+        private void LogThumbUp()
+        {
+            Analytics.Track("ScorePage_ThumbUp");
+        }
+
+        #endregion
+
         /// <summary>
         /// Builds the page the markup would hold: the score view at the bottom of one grid cell,
         /// with the navigation areas at its left and right edges, the hints, the toolbars and the
@@ -2667,7 +3190,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _prevButtonFrame = new Frame { HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center };
             _nextButtonFrame = new Frame { HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Center };
             _buttonFrame = new Frame { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.End };
-            _completeCancelFrameTemporarily = new Frame { IsVisible = false };
+            _completeCancelFrameTemporarily = new StackLayout { IsVisible = false };
             _stackLayoutCompleteCancel = new StackLayout { Orientation = StackOrientation.Horizontal, IsVisible = false };
             _navBarLayersBtn = new Button { Text = "Layers" };
             _bookmarkIconButton = new Button { IsVisible = false };
@@ -2745,6 +3268,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _backButtonNavBar.Content = backButton;
 
             var paletteButtons = new StackLayout { Orientation = StackOrientation.Horizontal };
+            // The palette's tools, as the palette's view model selects them.
+            var palette = _viewModelCopy.AnnotationViewModel;
+            foreach (var (text, command) in new (string, System.Windows.Input.ICommand)[] { ("Pen", palette.PenIconTapped), ("Highlighter", palette.HighlighterIconTapped),
+                         ("Eraser", palette.EraserIconTapped), ("Lasso", palette.LassoIconTapped), ("Move", palette.MoveIconTapped), ("Text", palette.TextIconTapped),
+                         ("Preset symbols", palette.PresetSymbolIconTapped), ("Dynamic symbols", palette.DynamicSymbolIconTapped) })
+                paletteButtons.Children.Add(new Button { Text = text, Command = command });
             foreach (var (text, handler) in new (string, EventHandler)[] { ("Undo", UndoTapped), ("Redo", RedoTapped), ("Layers", LayersTapped),
                          ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Close", HidePalletTapped) })
             {
@@ -2766,6 +3295,36 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                          _bottomToolbarVisibilityTracker, _customOverlayToggleView, _navigationOptionsView, _navBottomSheet,
                          NavbarView, _navbarWithSubNavBar })
                 _rootLayout.Children.Add(view);
+
+            BindingContext = _viewModelCopy;
+            _touchEffect = new TouchEffect();
+            _highlightRectHelper = new HighlightRectHelper(() => KdaView);
+            _bookmarkManager = Mvx.IoCProvider.Resolve<IBookmarkManager>();
+            _addAnnotationLayer.Init(_bookmarkManager);
+            _annotationLayerManager = new AnnotationLayerManager(_bookmarkManager, () => KdaView);
+            _annotationCacheProxy = new AnnotationCacheProxy(() => AnnotationCanvas);
+            _annotationsCacheProcessor = new AnnotationsCacheProcessor(() => AnnotationCanvas);
+            _annotationCache = new AnnotationCache(() => AnnotationCanvas);
+            _textViewTextEntry = new TextEntry { IsVisible = false, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start };
+            _textTool = new TextTool(_textViewTextEntry, () => AnnotationCanvas);
+            _augmentedVideoTool = new AugmentedVideoTool();
+            _augmentedVideoToggle = new CheckBox { IsVisible = false };
+            _presetSymbolsView = new PresetSymbolsView { IsVisible = false };
+            foreach (var view in new View[] { _textViewTextEntry, _augmentedVideoToggle, _presetSymbolsView })
+                _rootLayout.Children.Add(view);
+
+            // The renderers and the tools find the page as the open score's context.
+            Mvx.IoCProvider.RegisterSingleton<IScoreContext>(this);
+            Mvx.IoCProvider.RegisterSingleton<IScorePageData>(this);
+            _viewModelCopy.AnnotationCanvas = new AnnotationCanvas(this, this, this, () => KdaView, palette, () => _annotationLayers.ViewModel);
+            _touchEffect.TouchAction += (sender, args) => AnnotationCanvas.OnTouchTracked(sender, args);
+            _touchEffect.TouchAction += (sender, args) => _matrixProcessor.OnTouchAction(sender, args);
+            palette.PenSelectionChanged += ViewModel_PenSelectionChanged;
+            palette.LayoutModeChanged += ViewModel_LayoutModeChanged;
+            palette.PresetSymbolsViewModel.SelectedPresetSymbolChanged += (sender, presetSymbol) => _selectedPresetSymbol = presetSymbol;
+            palette.PresetSymbolsViewModel.SelectedPresetSymbolChanged += PresetSymbolChangedHandler;
+            _viewModelCopy.OneTimeAutoPlayRequested += (sender, e) => MoveToNextPage();
+            Audiveris.GetInstance().BackgroundStyleChanged += (sender, e) => KdaView?.OnBackgroundStyleChanged();
 
             KdaView = new KdaView();
             Content = _rootLayout;

@@ -9,6 +9,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Enums
 
          Size,
 
-         Deselection
+         Deselection,
+
+         Favorites,
+
+         PointerOverClickArea,
+
+         OneClickSelect,
+
+         FromStartEnd,
+
+         Presets
      }
  }

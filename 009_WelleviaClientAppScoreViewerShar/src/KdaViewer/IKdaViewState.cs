@@ -32,6 +32,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer
 
         bool IgnoreUpdateThumb { get; set; }
 
+        /// <summary>
+        /// Whether a lasso selection is in place.
+        /// </summary>
+        bool LassoActive { get; set; }
+
         void Init(int startingPage, string activeLayer, bool isNavigationMode);
 
         void Cleanup();

@@ -37,6 +37,88 @@ using System;
 
          public bool IgnoreUpdateThumb { get; set; }
 
+         public bool LassoActive { get; set; }
+
+         /// <summary>
+         /// Whether the navigation mode of the score view is on, the way the page last zoomed, and
+         /// whether the viewer's setup toolbar was ever closed; shared by every view of a score.
+         /// </summary>
+         public static bool IsNavigationModeActive { get; set; }
+
+         public static ZoomDirection ZoomDirection { get; set; }
+
+         public static bool SetupToolbarEverClosed { get; set; }
+
+         /// <summary>
+         /// Raised when the navigation mode of the view (its hints or bars) changes.
+         /// </summary>
+         public event EventHandler<NavigationModeChangeEventArgs> NavigationModeStateChanged;
+
+         private NavigationMode _navigationMode;
+
+         /// <summary>
+         /// How the view helps to navigate: by hints over the score or by bars.
+         /// </summary>
+         public NavigationMode NavigationMode
+         {
+             get => _navigationMode;
+             set => SetNavigationMode(value);
+         }
+
+         public void SetNavigationMode(NavigationMode navigationMode)
+         {
+             _navigationMode = navigationMode;
+             NavigationModeStateChanged?.Invoke(this, new NavigationModeChangeEventArgs(navigationMode, false));
+         }
+
+         /// <summary>
+         /// The background the score is drawn on (comfort reading).
+         /// </summary>
+         public int ComfortReading { get; set; }
+
+         /// <summary>
+         /// Whether the view draws a border under the pages.
+         /// </summary>
+         public bool BottomBordered { get; set; }
+
+         /// <summary>
+         /// Whether the layout is chosen by the view, and whether the page is fitted to it.
+         /// </summary>
+         public bool AutoLayout { get; set; }
+
+         public bool AutoFit { get; set; }
+
+         /// <summary>
+         /// The page shown (one-based) and the number of pages.
+         /// </summary>
+         public int PageCurrent
+         {
+             get => CurrentPage;
+             set => UpdateCurrentPage(value);
+         }
+
+         public int PageCount { get; set; }
+
+         /// <summary>
+         /// Whether the last page ends in the view with space left below it.
+         /// </summary>
+         public bool HasLastPageNonZero { get; set; }
+
+         /// <summary>
+         /// How the pages map onto the view, in pixels.
+         /// </summary>
+         public SkiaSharp.SKMatrix KdaRenderMatrix { get; set; } = SkiaSharp.SKMatrix.Identity;
+
+         /// <summary>
+         /// How the pages are fitted to the view.
+         /// </summary>
+         public KdaRenderViewScaleType CurrentScaleType { get; set; }
+
+         /// <summary>
+         /// The accent colour of the view, as a BGR number.
+         /// </summary>
+         public uint AccentColor { get; set; } = 0xE29322;
+
          /// <summary>
          /// Sets up state for a newly opened score; startingPage is a zero-based index, so the
          /// current page number becomes startingPage + 1.
@@ -210,7 +292,20 @@ using System;
              IsNavigationMode = isNavigationMode;
          }
 
+         /// <summary>
+         /// The navigation mode of the view changed to the state; a reset hides its helpers.
+         /// </summary>
+         public NavigationModeChangeEventArgs(NavigationMode navigationModeState, bool reset)
+         {
+             NavigationModeState = navigationModeState;
+             Reset = reset;
+         }
+
          public bool IsNavigationMode { get; private set; }
+
+         public NavigationMode NavigationModeState { get; private set; }
+
+         public bool Reset { get; private set; }
      }
 
      public class BookmarkLayerChangedEventArgs : EventArgs

@@ -21,5 +21,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
         public IList<LayerDto> Layers { get; set; }
 
         public string LayersJson { get; set; }
+
+        /// <summary>
+        /// What is loaded of the score's pages, keyed by page number; not stored.
+        /// </summary>
+        [Ignore]
+        public Dictionary<string, object> MetaData { get; set; } = new Dictionary<string, object>();
     }
 }

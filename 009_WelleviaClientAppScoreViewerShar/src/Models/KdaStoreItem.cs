@@ -146,6 +146,27 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
         /// Byte range limits opacity to 0–255.
         /// </summary>
         public byte Alpha { get; set; }
+
+        /// <summary>
+        /// The tool the settings were last saved for, and the blend mode each tool draws with.
+        /// </summary>
+        public PenMode CurrentPenMode { get; set; }
+
+        public SkiaSharp.SKBlendMode PenBlendMode { get; set; }
+
+        public SkiaSharp.SKBlendMode HighlighterBlendMode { get; set; }
+
+        public SkiaSharp.SKBlendMode EraserBlendMode { get; set; }
+
+        public SkiaSharp.SKBlendMode TextBlendMode { get; set; }
+
+        public double EraserSelectedSize { get; set; }
+
+        public bool IsPenMode => CurrentPenMode == PenMode.Default;
+
+        public bool IsHighlighterMode => CurrentPenMode == PenMode.Highlighter;
+
+        public bool IsTextMode => CurrentPenMode == PenMode.Text;
     }
 
     /// <summary>
@@ -193,6 +214,26 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Models
         public int SelectedTab { get; set; }
 
         public bool InvertedMode { get; set; }
+
+        /// <summary>
+        /// The order the symbol lists are sorted by, and the direction.
+        /// </summary>
+        public int SortBy { get; set; }
+
+        public int Sequence { get; set; }
+
+        /// <summary>
+        /// Ids of the user's favourite symbols, as loaded with the settings (kept by the user
+        /// profile, not in this row).
+        /// </summary>
+        [Ignore]
+        public List<string> FavoritePresetSymbols { get; set; }
+
+        /// <summary>
+        /// The colour and size changes made in this session.
+        /// </summary>
+        [Ignore]
+        public PresetSymbolChangeHistory ChangeHistory { get; } = new PresetSymbolChangeHistory();
     }
 
     public class PreviewTokenSettingsModel

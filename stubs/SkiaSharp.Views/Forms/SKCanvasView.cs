@@ -18,6 +18,9 @@ namespace SkiaSharp.Views.Forms
 			set => SetValue(IgnorePixelScalingProperty, value);
 		}
 
+		/// <summary>The name of the cursor shown over the view (the pointer of the tool in use).</summary>
+		public string CursorType { get; set; }
+
 		/// <summary>Pixel size of the last painted surface.</summary>
 		public SKSize CanvasSize { get; private set; }
 

@@ -50,6 +50,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         public Color CreateLayerBtnColor { get => _createLayerBtnColor; set => _createLayerBtnColor = value; }
         public ControlSettings Settings { get => _settings; set => _settings = value; }
 
+        /// <summary>
+        /// The layer added or renamed last, and the settings of the layer being edited.
+        /// </summary>
+        public Layer SelectedLayer { get; private set; }
+
+        public LayerSettings LayerSettings { get; } = new LayerSettings();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ToggleCreateBtnAvailability(string value) { }
 
@@ -71,6 +78,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
                     _layerManager.AddLayer(layer);
                     layerId = layer.Id;
                 }
+                SelectedLayer = _layerManager.Layers.First(l => l.Id == layerId);
                 _onModifiedSuccess?.Invoke(this, EventArgs.Empty);
             }
             catch

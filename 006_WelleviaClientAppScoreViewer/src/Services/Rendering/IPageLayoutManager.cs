@@ -17,6 +17,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 		PageModel FocusedPageModel { get; }
         IReadOnlyList<PageModelState> VisiblePagesStates { get; }
         void ReleasePageFocus();
+
+        /// <summary>
+        /// The visible page under the point of the canvas (with the canvas matrix) takes the focus.
+        /// </summary>
+        void RaycastAndSetFocus(SkiaSharp.SKPoint point, SkiaSharp.SKMatrix canvasMatrix, SkiaSharp.SKRect renderRect);
         /// <summary>
         /// Replaces the visible set. VisiblePagesStates reflects the list passed in.
         /// </summary>

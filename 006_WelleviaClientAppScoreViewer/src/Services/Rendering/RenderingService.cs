@@ -227,6 +227,22 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             RequestRendering();
         }
 
+        public Action LassoOperationCompleted { get; set; }
+
+        public bool MagnifyingGlassVisibility
+        {
+            set
+            {
+                if (!value)
+                    HideLens();
+            }
+        }
+
+        public void PresetToolZoomViewPositionUpdated(SKPoint position)
+        {
+            ShowLens(position);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShowSelection(DrawElement drawElement)
         {

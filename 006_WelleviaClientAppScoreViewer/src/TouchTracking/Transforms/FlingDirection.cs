@@ -6,6 +6,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms
     public enum FlingDirection
     {
         Unknown,
+        None,
 
         Up,
         Down,

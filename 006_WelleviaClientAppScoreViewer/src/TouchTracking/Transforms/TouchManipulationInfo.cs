@@ -17,6 +17,13 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         }
 
         /// <summary>
+        /// Where the last double tap started, and where the last single tap was.
+        /// </summary>
+        public static Point DoubleTapStart { get; set; }
+
+        public static Point OnlyTapPoint { get; set; }
+
+        /// <summary>
         /// Where the touch started.
         /// </summary>
         public Point ManipulationOrigin { get; }

@@ -1,7 +1,4 @@
 using MvvmCross;
-using Wellevia.ClientApp.Core.Analytics;
-using Wellevia.ClientApp.Core.Analytics.Events;
-using Wellevia.ClientApp.Core.Services.Logging;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Services;
 using Wellevia.ClientApp.ScoreViewer.Services.Rendering;
@@ -669,6 +666,148 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                         _longPressCancellationSource.Cancel();
                 }
             }
+        }
+
+        /// <summary>
+        /// Set once a long press was reported, until the finger that made it is lifted.
+        /// </summary>
+        private bool _firedNotReleasedLongTouch;
+
+        /// <summary>
+        /// Where the single-finger pan started.
+        /// </summary>
+        private SKPoint _panOrigin;
+
+        /// <summary>
+        /// Every touch of the view, as the touch effect reports it, before it is read as a gesture.
+        /// A handler that acts on the touch (drawing, for one) marks it handled, and it then moves
+        /// nothing.
+        /// </summary>
+        public event EventHandler<TouchActionEventArgs> TouchEffectAction;
+
+        /// <summary>
+        /// A long press, raised on the thread that detected it.
+        /// </summary>
+        public event EventHandler<TouchLongPressedEventArgs> LongTouchEffectAction;
+
+        /// <summary>
+        /// While set, taps are not reported.
+        /// </summary>
+        public bool PreventShortTouchDetection { get; set; }
+
+        /// <summary>
+        /// While set, single-finger moves do not pan.
+        /// </summary>
+        public bool PreventScrolling { get; set; }
+
+        /// <summary>
+        /// Whether a single finger is panning the content now.
+        /// </summary>
+        public bool Panning => _fingerCount == 1 && ScrollStarted;
+
+        /// <summary>
+        /// The handler of the view's touch effect: the touch goes to TouchEffectAction first and,
+        /// unless a handler took it, is read as a gesture at its location in pixels.
+        /// </summary>
+        public void OnTouchAction(object sender, TouchActionEventArgs args)
+        {
+            TouchEffectAction?.Invoke(sender, args);
+
+            var location = new SKPoint((float)(args.Location.X * _screenInfo.Scale), (float)(args.Location.Y * _screenInfo.Scale));
+            if (args.Type == TouchActionType.Pressed && !_touchDictionary.ContainsKey(args.Id))
+                _touchDictionary[args.Id] = new TouchManipulationInfo(location);
+
+            if (args.Handled)
+            {
+                if (args.Type == TouchActionType.Released || args.Type == TouchActionType.Cancelled)
+                    _touchDictionary.Remove(args.Id);
+                return;
+            }
+
+            ProcessTouchEvent(location, args, TouchManipulationArea.All);
+        }
+
+        /// <summary>
+        /// The view was resized: the gesture state starts again from the new size.
+        /// </summary>
+        public void SizeChanged()
+        {
+            _canvasInfo = new SKSize((float)(_screenInfo.Width * _screenInfo.Scale), (float)(_screenInfo.Height * _screenInfo.Scale));
+            ResetMatrix();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void MouseManipulate(Point pivot, bool scaleUp, TouchManipulationArea manipulationArea, float scaleDelta) {
+            MouseManipulate(new SKPoint((float)pivot.X, (float)pivot.Y), scaleUp, manipulationArea, scaleDelta);
+        }
+
+        /// <summary>
+        /// The info of the one finger down.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private TouchManipulationInfo RetrieveOnlyFingerInfo() {
+            return _touchDictionary.Values.First();
+        }
+
+        /// <summary>
+        /// The finger stayed down: a long press is reported where it is.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProcessInfoForLongPressEvents(TouchManipulationInfo[] infos, TouchManipulationArea manipulationArea) {
+            _firedNotReleasedLongTouch = true;
+            var args = new TouchLongPressedEventArgs(infos[0].NewPointF, manipulationArea);
+            LongPressed?.Invoke(this, args);
+            LongTouchEffectAction?.Invoke(this, args);
+        }
+
+        /// <summary>
+        /// A single finger moved: the content follows it (unless scrolling is off), and the matrix
+        /// change is published. The first move starts the pan.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProcessInfoForPan(TouchManipulationInfo[] infos, TouchManipulationArea manipulationArea, TouchActionType type) {
+            var info = infos[0];
+            if (!ScrollStarted) {
+                ScrollStarted = true;
+                _panOrigin = info.PreviousPoint;
+            }
+            if (PreventScrolling)
+                return;
+            lock (_padLock) {
+                Matrix = Matrix.PostConcat(SKMatrix.MakeTranslation(info.DiffX, info.DiffY));
+                MatrixChanged?.Invoke(Matrix);
+            }
+            var seconds = Math.Max(_paneVelocityStopwatch?.Elapsed.TotalSeconds ?? 0, 0.001);
+            var origin = new Point(_panOrigin.X, _panOrigin.Y);
+            Panned?.Invoke(this, new TouchPannedEventArgs(origin, info.NewPointF,
+                (info.NewPointF.X - origin.X) / seconds / 1000, (info.NewPointF.Y - origin.Y) / seconds / 1000));
+        }
+
+        /// <summary>
+        /// A finger that moves past the touch tolerance makes no tap.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProcessInfoForTap(TouchManipulationInfo[] infos, TouchManipulationArea manipulationArea) {
+            var info = infos[0];
+            var origin = new SKPoint((float)info.ManipulationOrigin.X, (float)info.ManipulationOrigin.Y);
+            if (MathHelpers.HasMinimalDelta(origin, info.NewPoint, TouchEpsilon))
+                _tapCount = 0;
+        }
+
+        /// <summary>
+        /// Two fingers are down: the two-finger manipulation starts once, and a second two-finger
+        /// tap within the double tap time is reported.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProcessInfoForDoubleTap(TouchManipulationArea manipulationArea) {
+            _longPressCancellationSource?.Cancel();
+            if (_twofingersInvoked)
+                return;
+            _twofingersInvoked = true;
+            TwoFingerManipulationStarted?.Invoke(this, manipulationArea);
+            if (_tapCount == 2)
+                TwoFingersDoubleTapped?.Invoke(this, EventArgs.Empty);
+            Task.Delay(DoubleTapDelay).ContinueWith(_ => _twofingersInvoked = false);
         }
     }
 }

@@ -76,7 +76,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils.Cache
                 { typeof(byte[]), typeof(CacheableBytesRecord) },
                 { typeof(SKBitmap), typeof(CacheableSKBitmapRecord) },
                 { typeof(SKPath), typeof(CacheableSKPathRecord) },
-                { typeof(PageAnnotationsModel), typeof(CacheablePageAnnotationsRecord) }
+                { typeof(PageAnnotationsModel), typeof(CacheablePageAnnotationsRecord) },
+                { typeof(object), typeof(CacheableObjectRecord) }
             };
             _releaseAfter = releaseAfter;
             _autoReleaseOldItems = true;
@@ -155,6 +156,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils.Cache
                 _lock.ExitWriteLock();
             }
         }
+
+        /// <summary>
+        /// The object cached under the ID by Set, or null.
+        /// </summary>
+        public object Get(S id)
+        {
+            return TryGetValue<object>(id, out var element) ? element : null;
+        }
+
+        /// <summary>
+        /// Caches any object under the ID.
+        /// </summary>
+        public void Set(S id, object element)
+        {
+            Add<object>(id, element);
+        }
+
+        public IEnumerable<S> GetKeys() => Keys;
 
         /// <summary>
         /// Delete all the cache.

@@ -8,9 +8,8 @@ using Wellevia.ClientApp.ScoreViewer.Messages;
 using Wellevia.ClientApp.ScoreViewer.Services;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
+using Wellevia.ClientApp.ScoreViewer.Platform;
 using Wellevia.DynamicSymbols;
-using Wellevia.Platform.ViewModel.Validation.Abstractions.Rules;
-using Wellevia.Platform.ViewModel.Validation.Abstractions.Validator;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,6 +72,27 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
             _color = dynamicSymbolColor;
             _isStylingIgnored = isStylingIgnored;
         }
+
+        /// <summary>
+        /// A menu item shown by its SVG icon; selecting it hands the item to the action.
+        /// </summary>
+        public DynamicSymbolCollectionItemViewModel(SvgImageSource icon, Action<DynamicSymbolCollectionItemViewModel> selectAction)
+        {
+            Icon = icon;
+            SelectItemCommand = new MvxCommand(() => selectAction(this));
+        }
+
+        public SvgImageSource Icon { get; }
+
+        /// <summary>
+        /// The name of the icon's resource.
+        /// </summary>
+        public string IconPath { get; set; }
+
+        /// <summary>
+        /// The symbol the item stands for.
+        /// </summary>
+        public Wellevia.DynamicSymbols.Models.DynamicSymbolType Type { get; set; }
     }
 
     public class DynamicSymbolsViewModel : MvxViewModel
@@ -94,6 +114,18 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
         public IEnumerable<DynamicSymbolCollectionItemViewModel> Items { get; }
 
         public event EventHandler DialogClosing;
+
+        private bool _isVisible;
+
+        public bool IsVisible
+        {
+            get => _isVisible;
+            set
+            {
+                _isVisible = value;
+                RaisePropertyChanged(() => IsVisible);
+            }
+        }
 
         public DynamicSymbolsViewModel(IDynamicSymbolsService dynamicSymbolsService)
         {

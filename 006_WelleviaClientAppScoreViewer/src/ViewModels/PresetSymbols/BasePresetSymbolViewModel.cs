@@ -5,9 +5,16 @@ using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.ScoreViewer.Controls;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using System.Linq;
+using System;
+using System.Runtime.CompilerServices;
+using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbol;
+using Wellevia.Platform.Contracts.Profiles;
 
 namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 {
@@ -37,6 +44,78 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
             _log = log;
             _presetSymbolService = presetSymbolService;
             _presetToolWindowSettings = presetToolWindowSettings;
+        }
+
+        /// <summary>
+        /// The symbol chosen last in any of the lists.
+        /// </summary>
+        protected static object CurrentlyChosenPresetSymbol { get; set; }
+
+        /// <summary>
+        /// The tab whose list this is.
+        /// </summary>
+        protected abstract PresetSymbolTab FilterType { get; }
+
+        protected IMvxMessenger Bus => Mvx.IoCProvider.Resolve<IMvxMessenger>();
+
+        /// <summary>
+        /// Whether one click on a symbol selects it.
+        /// </summary>
+        public bool OneClickSelect { get; set; }
+
+        /// <summary>
+        /// How far around a symbol the pointer counts as over it.
+        /// </summary>
+        public int PointerOverClickArea { get; private set; }
+
+        protected void ChangePointerOverClickArea(int area)
+        {
+            PointerOverClickArea = area;
+        }
+
+        /// <summary>
+        /// Marks the item selected (or not) and remembers it as the symbol chosen last.
+        /// </summary>
+        protected void ChangePresetSymbol(IPresetSymbolCollectionItemViewModel item, bool isSelected)
+        {
+            item.IsSelected = isSelected;
+            if (!isSelected)
+                return;
+            LastSelectedPresetSymbolId = item.Id;
+            if (item is PresetSymbolCollectionItemViewModel presetSymbol)
+                CurrentlyChosenPresetSymbol = new Chord(new ChordSource(presetSymbol.Model));
+        }
+
+        protected PresetSymbolCollectionItemViewModel CreatePresetSymbol(PresetSymbolModel model)
+        {
+            return new PresetSymbolCollectionItemViewModel(model, PresetSymbolSize, PresetSymbolColor, ItemSelectionCommand);
+        }
+
+        protected PresetSymbolCollectionItemViewModel CreatePresetSymbol(object item)
+        {
+            return item as PresetSymbolCollectionItemViewModel ?? CreatePresetSymbol(item as PresetSymbolModel);
+        }
+
+        /// <summary>
+        /// The size and colour new items are shown in.
+        /// </summary>
+        protected double PresetSymbolSize { get; set; } = 4;
+
+        protected string PresetSymbolColor { get; set; } = "#000000";
+
+        protected void RemovePresetSymbolFromSettingsFavorites(PresetSymbolModel model)
+        {
+            _presetSymbolService.RemoveFromFavourite(model.Id).Ignore();
+        }
+
+        protected void RunOnMainThread(Action action)
+        {
+            Mvx.IoCProvider.Resolve<MvvmCross.Base.IMvxMainThreadDispatcher>().RequestMainThreadAction(action);
+        }
+
+        protected bool RaiseAndSetIfChanged<T>(ref T backingField, T value, [CallerMemberName] string propertyName = null)
+        {
+            return SetProperty(ref backingField, value, propertyName);
         }
 
         /// <summary>

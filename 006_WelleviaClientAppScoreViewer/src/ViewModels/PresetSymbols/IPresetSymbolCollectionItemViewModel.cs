@@ -44,5 +44,17 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
         string Title { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         bool IsHighlighted { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// The symbol as it is selected for placing: its id, path, colour and size.
+        /// </summary>
+        Wellevia.ClientApp.ScoreViewer.Shared.Models.PresetToolWindowSettings Item { get; }
+
+        /// <summary>
+        /// The item's selection state (selected, favourite).
+        /// </summary>
+        IPresetSymbolCollectionItemViewModel SelectedProperties { get; }
+
+        bool IsInFavorite { get; set; }
     }
 }

@@ -1,5 +1,7 @@
 using MvvmCross.Commands;
+using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Platform.Contracts.Search;
 using Xamarin.Forms;
@@ -45,6 +47,53 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 		public bool IsInEditMode { get => _isInEditMode; set => SetProperty(ref _isInEditMode, value); }
 
 		public bool IsHighlighted { get => _isHighlighted; set => SetProperty(ref _isHighlighted, value); }
+
+		private bool _isInFavorite;
+
+		public bool IsInFavorite { get => _isInFavorite; set => SetProperty(ref _isInFavorite, value); }
+
+		public IPresetSymbolCollectionItemViewModel SelectedProperties => this;
+
+		/// <summary>
+		/// The symbol with the item's colour and size, as it is placed.
+		/// </summary>
+		public PresetToolWindowSettings Item => new PresetToolWindowSettings
+		{
+			Id = Id,
+			PresetSymbolId = Id,
+			SvgPath = SvgPath,
+			IsFeatured = IsFeatured,
+			Color = Color.ToHex(),
+			Size = (int)Size
+		};
+
+		/// <summary>
+		/// Marks the item a favourite or not, as the list of the given tab found it.
+		/// </summary>
+		public void Update(PresetSymbolTab filter, bool isFavorite)
+		{
+			IsInFavorite = isFavorite;
+		}
+
+		/// <summary>
+		/// An item for a search result.
+		/// </summary>
+		public PresetSymbolCollectionItemViewModel(PresetSymbolSearchViewModel searchResult,
+			double presetSymbolSize,
+			string presetSymbolColor,
+			IMvxCommand<IPresetSymbolCollectionItemViewModel> selectItemCommand)
+			: this(new PresetSymbolModel
+			{
+				Id = searchResult.PresetSymbolId,
+				Title = searchResult.Title,
+				Description = searchResult.Description,
+				SvgPath = searchResult.SvgPath,
+				PresetSymbolCategoryRef = searchResult.PresetSymbolCategoryRef,
+				FeaturedDisplayOrder = searchResult.FeaturedDisplayOrder,
+				CategoryDisplayOrder = searchResult.CategoryDisplayOrder
+			}, presetSymbolSize, presetSymbolColor, selectItemCommand)
+		{
+		}
 
 		/// <summary>
 		/// Copies the model's display fields once; later edits to the model are not reflected in

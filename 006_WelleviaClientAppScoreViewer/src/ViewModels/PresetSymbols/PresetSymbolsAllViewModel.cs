@@ -13,10 +13,7 @@ using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Platform.Contracts.Search;
 using Wellevia.Shared;
 using System.Collections.Generic;
-using Wellevia.ClientApp.ScoreViewer.Utils.Extensions;
-using Wellevia.Shared.Exceptions;
 using Xamarin.Forms;
-using Wellevia.ClientApp.Core.Services.Exceptions;
 
 namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 {
@@ -48,6 +45,89 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
         private PageViewModel _viewOptions;
 
         public bool IsMoreDataAvailable { get => _isMoreDataAvailable; private set => RaiseAndSetIfChanged(ref _isMoreDataAvailable, value); }
+
+        /// <summary>
+        /// Typing waits this long for more keystrokes before the search starts.
+        /// </summary>
+        private const int SearchDebounceMilliseconds = 400;
+
+        public PresetSymbolsAllViewModel(IPresetSymbolService presetSymbolService)
+            : base(presetSymbolService, MvvmCross.Mvx.IoCProvider.Resolve<IPresetSymbolsSettingsService>(), MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Logging.IMvxLog>())
+        {
+            _semaphore = new SemaphoreSlim(1, 1);
+            _viewOptionsByDefault = new PageViewModel();
+            _viewOptionsBySearch = new PageViewModel();
+            _viewOptions = _viewOptionsByDefault;
+            _items = new ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>>();
+            _allSearchCallback = _ => { };
+            _internetConnectionCallback = () => { };
+            ClearSearchFieldCommand = new MvxCommand(() => SearchTerm = string.Empty);
+        }
+
+        protected override Wellevia.ClientApp.Core.Models.PresetSymbolTab FilterType => Wellevia.ClientApp.Core.Models.PresetSymbolTab.All;
+
+        public async void StartUp(bool isSelectionFavourite)
+        {
+            await Refresh();
+            ReselectLastChosenPresetSymbol();
+        }
+
+        /// <summary>
+        /// Lists the symbols found for the search term (all of them when it is empty).
+        /// </summary>
+        public async System.Threading.Tasks.Task Refresh()
+        {
+            _cts?.Cancel();
+            _cts = new CancellationTokenSource();
+            await SearchAsync(_cts.Token);
+        }
+
+        public void FavoriteSymbolChanged(string id, bool isFavorite)
+        {
+            foreach (var item in Items.Values.SelectMany(category => category).Where(item => item.Id == id))
+                item.IsInFavorite = isFavorite;
+        }
+
+        /// <summary>
+        /// Searches once the term has stayed the same for a moment; a newer keystroke cancels the
+        /// wait.
+        /// </summary>
+        private async void TriggerSearchDebounce()
+        {
+            _cts?.Cancel();
+            var cts = _cts = new CancellationTokenSource();
+            try
+            {
+                await System.Threading.Tasks.Task.Delay(SearchDebounceMilliseconds, cts.Token);
+                await SearchAsync(cts.Token);
+            }
+            catch (OperationCanceledException)
+            {
+            }
+        }
+
+        private async System.Threading.Tasks.Task SearchAsync(CancellationToken cancellationToken)
+        {
+            await _semaphore.WaitAsync(cancellationToken);
+            try
+            {
+                _isSearchRequired = !string.IsNullOrWhiteSpace(_searchTerm)
+                    && System.Text.RegularExpressions.Regex.IsMatch(_searchTerm, SearchTermValidationPattern);
+                ViewOptions = _isSearchRequired ? _viewOptionsBySearch : _viewOptionsByDefault;
+                ViewOptions.Filter = _isSearchRequired ? _searchTerm : null;
+                PrepareForRequest();
+                var result = await _presetSymbolService.SearchPresetSymbols(new PageableQuery(ViewOptions), cancellationToken);
+                var settings = await _presetToolWindowSettings.LoadPresetToolSettings();
+                AddPresetSymbols(result ?? new PagedResultModel<PresetSymbolSearchViewModel>(new List<PresetSymbolSearchViewModel>(), null), settings);
+                IsMoreDataAvailable = !string.IsNullOrEmpty(result?.ContinuationToken);
+                IsDataAvailable = Items.Count() > 0;
+                _allSearchCallback(Items.Count() > 0);
+            }
+            finally
+            {
+                _semaphore.Release();
+            }
+        }
 
         #region Collection properties
 
@@ -183,9 +263,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 Create((x, y) => ((int)settings.SortBy).CompareTo((int)settings.Sequence));
 
             ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>> items = new ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>>();
-            foreach (var item in presetSymbolsAllResult.Data.OrderBy(o => o, placementComparer))
+            foreach (var item in presetSymbolsAllResult.Items.OrderBy(o => o, placementComparer))
             {
-                var categoryName = item.PresetSymbolCategoryModel.Name;
+                var categoryName = item.PresetSymbolCategoryTitle ?? string.Empty;
                 var symbolViewModel = new PresetSymbolCollectionItemViewModel(item,
                     settings.Size,
                     settings.Color,
@@ -219,7 +299,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                           .SelectMany(dict => dict.Value)
                           .Concat(items.SelectMany(dict => dict.Value))
                           .GroupBy(x => x.PresetSymbolCategoryRef)
-                          .ToDictionary(d => _presetSymbolService.PresetSymbolsAll.Data.First(x => x.PresetSymbolCategoryId == d.Key).PresetSymbolCategoryModel.Name, d => d.ToList()));
+                          .ToDictionary(d => _presetSymbolService.PresetSymbolsAll.Items.First(x => x.PresetSymbolCategoryRef == d.Key).PresetSymbolCategoryTitle ?? string.Empty, d => d.ToList()));
 
             // New item view models start unselected, so the remembered symbol is marked again
             // after every rebuild.

@@ -45,6 +45,35 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
         public MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel> Items { get; }
 
+        public PresetSymbolsCommonViewModel(Wellevia.ClientApp.Core.Services.IPresetSymbolService presetSymbolService)
+            : base(presetSymbolService, MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.IPresetSymbolsSettingsService>(), MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Logging.IMvxLog>())
+        {
+            _semaphore = new SemaphoreSlim(1, 1);
+            Items = _items = new MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel>();
+        }
+
+        protected override Wellevia.ClientApp.Core.Models.PresetSymbolTab FilterType => Wellevia.ClientApp.Core.Models.PresetSymbolTab.Common;
+
+        /// <summary>
+        /// Fills the list and marks the symbol chosen last.
+        /// </summary>
+        public async void StartUp(bool isSelectionFavourite)
+        {
+            await Refresh();
+            ReselectLastChosenPresetSymbol();
+        }
+
+        public Task Refresh() => GetPresetSymbols();
+
+        /// <summary>
+        /// The favourite mark of the symbol with the id follows a change made elsewhere.
+        /// </summary>
+        public void FavoriteSymbolChanged(string id, bool isFavorite)
+        {
+            foreach (var item in Items.Where(item => item.Id == id))
+                item.IsInFavorite = isFavorite;
+        }
+
         protected override void ReselectLastChosenPresetSymbol() 
         {
             // Matches by preset symbol id, so only a chosen Chord built from a preset can be

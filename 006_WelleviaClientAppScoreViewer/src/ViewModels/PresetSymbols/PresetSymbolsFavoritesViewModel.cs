@@ -1,7 +1,5 @@
 using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.ScoreViewer.Data.DataAccess;
-using Wellevia.ClientApp.ScoreViewer.Data.Services;
 using Wellevia.ClientApp.ScoreViewer.Messages;
 using Wellevia.ClientApp.ScoreViewer.Messages.PresetTool;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
@@ -11,11 +9,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Presenters.Hints;
-using Wellevia.ClientApp.Core.Commands;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbol;
-using Wellevia.Shared.Messages;
 using Wellevia.ClientApp.ScoreViewer.Enums;
-using Wellevia.Shared.Messages.Enums;
 
 namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 {
@@ -34,6 +29,47 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
         public bool IsFavoritePresetSymbolsExists
         {
             set => _isFavoritePresetSymbolsExists = value;
+        }
+
+        public PresetSymbolsFavoritesViewModel(Wellevia.ClientApp.Core.Services.IPresetSymbolService presetSymbolService)
+            : base(presetSymbolService, MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.IPresetSymbolsSettingsService>(), MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Logging.IMvxLog>())
+        {
+            Items = _items = new MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel>();
+        }
+
+        protected override Wellevia.ClientApp.Core.Models.PresetSymbolTab FilterType => Wellevia.ClientApp.Core.Models.PresetSymbolTab.Favorites;
+
+        /// <summary>
+        /// Whether more favourites can be loaded after those listed.
+        /// </summary>
+        public LoadMoreFlag MoreFlag { get; } = new LoadMoreFlag();
+
+        public async void StartUp(bool isSelectionFavourite)
+        {
+            await Refresh();
+            ReselectLastChosenPresetSymbol();
+        }
+
+        public Task Refresh() => GetPresetSymbols();
+
+        /// <summary>
+        /// A symbol made a favourite elsewhere joins the list; one that is no longer a favourite
+        /// leaves it.
+        /// </summary>
+        public void FavoriteSymbolChanged(string id, bool isFavorite)
+        {
+            if (!isFavorite)
+            {
+                foreach (var item in Items.Where(item => item.Id == id).ToList())
+                    Items.Remove(item);
+            }
+            else if (Items.All(item => item.Id != id) && PresetSymbolCollection.Get(id) is { } symbol)
+            {
+                var item = CreatePresetSymbol(symbol);
+                item.IsInFavorite = true;
+                Items.Add(item);
+            }
+            IsFavoritePresetSymbolsExists = Items.Count > 0;
         }
 
         protected override void ReselectLastChosenPresetSymbol()

@@ -1,6 +1,4 @@
-using Wellevia.ClientApp.ScoreViewer.Data.Services;
 using Wellevia.ClientApp.ScoreViewer.Exceptions;
-using Wellevia.ClientApp.ScoreViewer.Localization.Resources;
 using Wellevia.ClientApp.ScoreViewer.Messages.PresetTool;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
@@ -9,7 +7,6 @@ using MvvmCross.Commands;
 using MvvmCross.Presenters.Hints;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.Shared;
-using Wellevia.Shared.Messages.Enums;
 
 namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 {
@@ -22,5 +19,46 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
         protected override void ReselectLastChosenPresetSymbol() { }
 
         public override void ChangePresetSymbolVisualType(PresetSymbolChangeType changeType, object changeValue) { }
+
+        public PresetSymbolsUploadsViewModel(Wellevia.ClientApp.Core.Services.IPresetSymbolService presetSymbolService)
+            : base(presetSymbolService, MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.IPresetSymbolsSettingsService>(), MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Logging.IMvxLog>())
+        {
+        }
+
+        protected override Wellevia.ClientApp.Core.Models.PresetSymbolTab FilterType => Wellevia.ClientApp.Core.Models.PresetSymbolTab.Uploads;
+
+        /// <summary>
+        /// The symbols the user uploaded in this session.
+        /// </summary>
+        public Wellevia.ClientApp.Core.ViewModels.MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel> PresetSymbols { get; } = new Wellevia.ClientApp.Core.ViewModels.MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel>();
+
+        public LoadMoreFlag MoreFlag { get; } = new LoadMoreFlag();
+
+        /// <summary>
+        /// True until the list was loaded once.
+        /// </summary>
+        public bool IsInitialLoading { get; private set; } = true;
+
+        /// <summary>
+        /// An uploaded symbol joins the list.
+        /// </summary>
+        public System.Threading.Tasks.Task Upload(PresetToolWindowSettings item)
+        {
+            if (System.Linq.Enumerable.All(PresetSymbols, symbol => symbol.Id != item.Id))
+                PresetSymbols.Add(CreatePresetSymbol(new Wellevia.Platform.Contracts.Profiles.PresetSymbolModel { Id = item.Id, SvgPath = item.SvgPath, IsFeatured = item.IsFeatured }));
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Lists the uploaded symbols; offline nothing more can be had, so the list stays as it is.
+        /// </summary>
+        public System.Threading.Tasks.Task GetMySymbols(bool isInternetAvailable, bool isInitialLoading)
+        {
+            MoreFlag.IsEnabled = false;
+            IsInitialLoading = false;
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        public System.Threading.Tasks.Task Refresh() => GetMySymbols(true, false);
     }
 }

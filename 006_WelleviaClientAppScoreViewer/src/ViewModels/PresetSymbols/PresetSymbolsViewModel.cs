@@ -17,6 +17,7 @@ using Xamarin.Forms;
 
 using MvvmCross;
 using MvvmCross.Plugin.Messenger;
+using Wellevia.ClientApp.ScoreViewer.Localization;
 using Wellevia.ClientApp.ScoreViewer.Messages;
 using Wellevia.ClientApp.ScoreViewer.Services;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols;
@@ -58,6 +59,11 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
         public PresetSymbolsFavoritesViewModel FavoritesViewModel { get; }
         public PresetSymbolsUploadsViewModel UploadsViewModel { get; }
         public IList<ColorPickerItemViewModel> PresetSymbolColorList { get; }
+
+        /// <summary>
+        /// The dynamic symbols listed beside the preset ones.
+        /// </summary>
+        public IEnumerable<DynamicSymbolCollectionItemViewModel> Dynamic => Mvx.IoCProvider.Resolve<IDynamicSymbolsService>().DynamicSymbols;
         public IMvxCommand AddRemoveFavoritePresetSymbolCommand { private get; set; }
         public IMvxCommand EnableDisableEditModeCommand { private get; set; }
         public IMvxCommand SaveSelectedPresetSymbolSizeCommand { get; }
@@ -242,6 +248,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
             _presetToolWindowSettings = presetToolWindowSettings;
             _connectivitySettings = connectivitySettings;
             _presetSymbolService = presetSymbolService;
+            _presetToolWindowSettings.LoadPresetToolSettings().ContinueWith(task => _presetToolSettings = task.Result, TaskContinuationOptions.OnlyOnRanToCompletion);
             // The tab view models are created inside the array initializer so the four properties
             // and the array share the same instances.
             _childViewModels = new BasePresetSymbolViewModel[]
@@ -305,7 +312,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 // and only when one of them holds the symbol.
                 if (!(UploadsViewModel.MoreFlag.IsEnabled && FavoritesViewModel.MoreFlag.IsEnabled))
                     return;
-                if (UploadsViewModel.PresetSymbols.All(x => x.Item.Id != id) && FavoritesViewModel.PresetSymbols.All(x => x.Item.Id != id))
+                if (UploadsViewModel.PresetSymbols.All(x => x.Item.Id != id) && FavoritesViewModel.Items.All(x => x.Item.Id != id))
                     return;
                 // The refreshes are started without awaiting, so they run concurrently and their
                 // failures are not observed here.

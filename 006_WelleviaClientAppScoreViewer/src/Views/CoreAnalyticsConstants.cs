@@ -1,0 +1,10 @@
+namespace Wellevia.ClientApp.ScoreViewer.Views
+{
+    /// <summary>
+    /// Properties of the score viewer's analytics events.
+    /// </summary>
+    public static class CoreAnalyticsConstants
+    {
+        public const string Property_CloseScoreClickedOnBackButton = "CloseScoreClickedOnBackButton";
+    }
+}

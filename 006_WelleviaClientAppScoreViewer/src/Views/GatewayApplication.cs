@@ -1,0 +1,12 @@
+namespace Wellevia.ClientApp.ScoreViewer.Views
+{
+    /// <summary>
+    /// The app that hosts the score viewer.
+    /// </summary>
+    public class GatewayApplication
+    {
+        public static GatewayApplication Current { get; set; } = new GatewayApplication();
+
+        public NavigationMessenger NavigationMessenger { get; } = new NavigationMessenger();
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Wellevia.ClientApp.ScoreViewer.Views
+{
+    /// <summary>
+    /// Tells the app's navigation what the score viewer did.
+    /// </summary>
+    public class NavigationMessenger
+    {
+        public event EventHandler ScoreUnsaved;
+
+        public void OnScoreUnsaved() => ScoreUnsaved?.Invoke(this, EventArgs.Empty);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Wellevia.ClientApp.ScoreViewer.Views
+{
+    /// <summary>
+    /// What the overview of the imported scores opens with: the instrument and its movement.
+    /// </summary>
+    public class ScoreOverviewData
+    {
+        public string Id { get; set; }
+
+        public ImportedScoreOverviewListItemModel CurrentImportedScoreOverviewModel { get; set; }
+    }
+}
