@@ -261,6 +261,19 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaViewState>(() => MvxIoCProvider.Instance.Resolve<KdaViewState>());
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaViewMode>(() => MvxIoCProvider.Instance.Resolve<KdaViewState>());
 
+            // The score page's parts: its services, the renderers it draws with, and the stores of its settings.
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IContentBoundsService, ContentBoundsService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ScoreViewer.Services.Rendering.IPageLayoutManager, ScoreViewer.Services.Rendering.PageLayoutManager>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ScoreViewer.Rendering.IAnimationManager, ScoreViewer.Rendering.Animations.AnimationManager>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPageLayoutHintService, PageLayoutHintService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDynamicSymbolsService, DynamicSymbolsService>();
+            MvxIoCProvider.Instance.RegisterType<IDrawElementFactory, DrawElementFactory>();
+            foreach (var renderer in typeof(ScoreViewer.Rendering.Renderers.IRenderer<>).Assembly.CreatableTypes().EndingWith("Renderer").Where(t => t.Namespace == typeof(ScoreViewer.Rendering.Renderers.IRenderer<>).Namespace))
+                MvxIoCProvider.Instance.RegisterType(renderer, renderer);
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<PenSettingsDto>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<LayoutModeSettings>());
+            MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<DynamicSymbolsSettings>());
+
             // The stores open the signed-in user's database on first use.
             MvxIoCProvider.Instance.RegisterType<IKdaItemDataStore>(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().GetDataStore<KdaItemDataStore>());
             MvxIoCProvider.Instance.RegisterType<IPresetSymbolDataStore>(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().GetDataStore<PresetSymbolDataStore>());

@@ -124,17 +124,20 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
         public async Task<InstrumentAnnotationDto> InitAnnotationsAndStore(string layerId)
         {
             var resourceRef = Mvx.IoCProvider.Resolve<IScoreContext>().ResourceId;
-            if (_annotation == null || _annotation.ResourceRef != resourceRef)
+            var annotation = _annotation;
+            if (annotation == null || annotation.ResourceRef != resourceRef)
             {
-                _annotation = (await _store.FindBy(resourceRef))?.FirstOrDefault()
-                              ?? new InstrumentAnnotationDto { Id = Guid.NewGuid().ToString(), ResourceRef = resourceRef, Layers = new List<LayerDto>() };
-                await _store.AddOrUpdateItemAsync(_annotation);
+                annotation = (await _store.FindBy(resourceRef))?.FirstOrDefault()
+                             ?? new InstrumentAnnotationDto { Id = Guid.NewGuid().ToString(), ResourceRef = resourceRef, Layers = new List<LayerDto>() };
+                await _store.AddOrUpdateItemAsync(annotation);
+                _annotation = annotation;
             }
             var pages = await Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>().FindBy(resourceRef);
-            _annotation.MetaData.Clear();
+            annotation.MetaData ??= new Dictionary<string, object>();
+            annotation.MetaData.Clear();
             foreach (var page in pages ?? Enumerable.Empty<InstrumentPageAnnotationDto>())
-                _annotation.MetaData[page.PageNumber.ToString()] = (page.DrawElements ?? new List<DrawElementDto>()).Where(dto => layerId == null || dto.LayerId == layerId).ToList();
-            return _annotation;
+                annotation.MetaData[page.PageNumber.ToString()] = (page.DrawElements ?? new List<DrawElementDto>()).Where(dto => layerId == null || dto.LayerId == layerId).ToList();
+            return annotation;
         }
 
         public async Task<bool> AddToCacheAndStore(string pageId, DrawElementDto drawElementDto)

@@ -411,6 +411,8 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnSizeAllocated(double width, double height)
         {
+            base.OnSizeAllocated(width, height);
+            UpdateScoreBounds(width, height);
         }
 
         /// <summary>
@@ -477,6 +479,8 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateScoreBounds(double width, double height)
         {
+            if (width > 0 && height > 0)
+                ShowCurrentPage();
         }
     }
 }

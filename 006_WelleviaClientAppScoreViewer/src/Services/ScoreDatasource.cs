@@ -319,7 +319,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 
                     if (_downloadQueue.Count > 0)
                     {
-                        return _downloadQueue.Dequeue();
+                        return _downloadQueue.TryDequeue(out var next) ? next : null;
                     }
                 
                     return null;

@@ -864,6 +864,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             _layoutHintService.SuggestionShowRequested += _layoutHintService_SuggestionRequested;
             _layoutHintService.SuggestionHideRequested += _layoutHintService_SuggestionHideRequested;
 
+            // Until stored pen settings are loaded, the palette has the default pen's.
+            _penSettings = CreateDefaultPenSetting();
+
             // The preset symbol tool is highlighted at start-up, before any pen setting is loaded.
             PresetSymbolIconSelected = true;
             SelectedTextSize = TextSizeDefault;
@@ -1063,7 +1066,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             if (_currentLayer?.Id == layerId) return;
 
 
-            _currentLayer = new Layer(layerId);
+            _currentLayer = new Layer(layerId) { Id = layerId };
 
             // New elements go to the drawing layer of this id, made when the layer has none yet.
             foreach (var layer in Layers)

@@ -109,7 +109,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             _pathRenderer = Mvx.IoCProvider.Resolve<PathRenderer>();
             _fpsRenderer = Mvx.IoCProvider.Resolve<FPSRenderer>();
             _frametimeRenderer = Mvx.IoCProvider.Resolve<FrametimeRenderer>();
-            _lensRenderer = Mvx.IoCProvider.Resolve<LensRenderer>();
+            _lensRenderer = new LensRenderer(screenInfo, RenderScoresAndAnnotations);
             _lassoRenderer = Mvx.IoCProvider.Resolve<LassoRenderer>();
             _selectionRenderer = Mvx.IoCProvider.Resolve<SelectionRenderer>();
             _hintRenderer = Mvx.IoCProvider.Resolve<HintRenderer>();
