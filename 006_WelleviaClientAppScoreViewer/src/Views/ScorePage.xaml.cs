@@ -221,13 +221,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
         private void RegisterEventHandlers()
         {
-            // The key-down handler is only touched while not disposed. The other subscriptions
-            // below are added regardless.
+            // Registration runs from the constructor, OnRestore and OnAppearing: the handlers of an
+            // earlier run are dropped first, so a touch reaches the tools once.
+            UnregisterEventHandlers();
+            // The key-down handler is only touched while not disposed.
             if(!_disposed) 
                 Dispatcher.RegisterKeyDownEvent(OnKeyPressAction);
 
-            // Registration is also called from the constructor, OnRestore and OnAppearing. Each
-            // call adds these handlers again unless UnregisterEventHandlers ran in between.
             _matrixProcessor.LongTouchEffectAction += OnLongTouchEffectAction;
             _matrixProcessor.TouchEffectAction += OnTouchEffectAction;
             KdaView.BackgroundStyleChanged += AudiverisOnBackgroundStyleChanged;

@@ -1,14 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.ExceptionServices;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using AppKit;
 using Foundation;
 using KdaViewer;
+using MvvmCross;
 using SkiaSharp;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Mac;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
 using Wellevia.ClientApp.ScoreViewer.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Views;
@@ -47,15 +51,50 @@ namespace Wellevia.Tests.ScoreViewer
         }
 
         /// <summary>
-        /// A score page laid out at the size, with the preview open.
+        /// Runs the steps as the program runs its window's work: on the main loop, on a thread of
+        /// its own, where the page's posted work and the steps' awaits come back.
         /// </summary>
-        public static async Task<ScorePage> OpenPreview(double width = 600, double height = 800)
+        public static void OnMainLoop(Func<Task> steps)
+        {
+            Exception failure = null;
+            var loop = new Thread(() =>
+            {
+                NSApplication.Init();
+                NSRunLoop.Main.Post(async () =>
+                {
+                    try { await steps(); }
+                    catch (Exception e) { failure = e; }
+                    finally { NSRunLoop.Main.Stop(); }
+                });
+                NSRunLoop.Main.Run();
+            }) { IsBackground = true };
+            loop.Start();
+            if (!loop.Join(TimeSpan.FromMinutes(2)))
+                throw new TimeoutException("the steps did not end");
+            if (failure != null)
+                ExceptionDispatchInfo.Capture(failure).Throw();
+        }
+
+        /// <summary>
+        /// A score page laid out at 600 x 800 points, with the preview open (by default without stored annotations).
+        /// </summary>
+        public static async Task<ScorePage> OpenPreview(bool fresh = true)
         {
             Start();
+            if (fresh)
+            {
+                // The preview starts without the annotations of an earlier test.
+                var pages = Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>();
+                foreach (var stored in await pages.FindBy(Preview))
+                    await pages.DeleteItemAsync(stored);
+                var annotations = Mvx.IoCProvider.Resolve<IInstrumentAnnotationDataStore>();
+                foreach (var stored in await annotations.FindBy(Preview))
+                    await annotations.DeleteItemAsync(stored);
+            }
             // Hosted as the viewer's window hosts it: in a view controller of the size, shown.
             var page = new ScorePage();
             var controller = page.CreateViewController();
-            controller.View.Frame = new CoreGraphics.CGRect(0, 0, width, height);
+            controller.View.Frame = new CoreGraphics.CGRect(0, 0, 600, 800);
             controller.ViewDidLayout();
             page.OnAppearingExternal();
             await page.Open(new ScoreOpenInfoModel(LinkType.Preview, Preview));

@@ -11,7 +11,7 @@ namespace Wellevia.Tests.ScoreViewer
     public class ScorePageTests
     {
         [Fact]
-        public async Task APenStrokeIsStoredAndDrawnAgainWhenTheScoreIsOpenedAgain()
+        public void APenStrokeIsStoredAndDrawnAgainWhenTheScoreIsOpenedAgain() => ScorePageHarness.OnMainLoop(async () =>
         {
             var page = await ScorePageHarness.OpenPreview();
             page.Click("Pen");
@@ -22,11 +22,11 @@ namespace Wellevia.Tests.ScoreViewer
             Assert.Equal(1, stored?.DrawElements?.Count);
 
             page.ClearState();
-            var reopened = await ScorePageHarness.OpenPreview();
+            var reopened = await ScorePageHarness.OpenPreview(fresh: false);
             var pixels = reopened.Paint();
             var scale = (float)Device.Info.ScalingFactor;
             var stroke = pixels.GetPixel((int)(160 * scale), (int)(60 * scale));
             Assert.True(stroke.Red < 200 && stroke.Blue > stroke.Red, $"stroke pixel {stroke}");
-        }
+        });
     }
 }

@@ -68,10 +68,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       using var ptn = _annotationProvider.CreateBaseSkPaint(drawPath);
       ptn.Typeface = _scoreContext.GetCurrentPaint()?.Typeface ?? ptn.Typeface;
 
-      // Duplicate point handling 
-      if (dePath.PointCount > 1)
+      // Duplicate point handling, once an element: the element is marked simplified after it
+      if (dePath.PointCount > 1 && !drawPath.IsSimplified)
       {
         PurgeDuplicatePoint(drawPath, ptn.StrokeWidth);
+        drawPath.IsSimplified = true;
       }
       canvas.DrawPath(dePath, ptn);
 

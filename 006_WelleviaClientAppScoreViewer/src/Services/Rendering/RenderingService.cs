@@ -620,8 +620,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             _pageLayoutManager.UpdateBounds(targetRect, transformation, canvas);
             _lassoPenProcessor.SetScoreScale(transformation.ScaleX);
 
-            // Nothing is drawn below the detail threshold; above it the score is drawn into a
-            // bitmap at 3x the zoom.
+            // Nothing is drawn below the detail threshold; above it the focused page and its
+            // annotations are drawn into a bitmap in page units, which goes onto the canvas at the zoom.
             if (transformation.ScaleX > Constants.ScoreRenderingDetail)
             {
                 float scaleFactor = 3;
@@ -639,12 +639,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                             new SKRect(0, 0, scaledState.Bounds.Width, scaledState.Bounds.Height),
                             scaledState);
                 RenderAnnotations(scaledWrappedBitmapCanvas,
-                                  SKMatrix.CreateScale(transformation.ScaleX / scaleFactor, transformation.ScaleY / scaleFactor),
+                                  SKMatrix.Identity,
                                   scaledState);
 
                 var g = SkiaUtils.CreateZoomMatrix(transformation.ScaleY,
-                                                   targetRect.Right - _mainContentDrawingBounds.Right,
-                                                   targetRect.Bottom - _mainContentDrawingBounds.Top,
+                                                   _mainContentDrawingBounds.Left,
+                                                   _mainContentDrawingBounds.Top,
                                                    scaledState.Bounds.Right,
                                                    scaledState.Bounds.Bottom);
 
@@ -793,8 +793,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                 return;
             }
 
-            // With SrcIn the bitmap is drawn only where the destination already has alpha.
-            var paint = new SKPaint { BlendMode = SKBlendMode.SrcIn };
+            var paint = new SKPaint { BlendMode = SKBlendMode.SrcOver };
 
             canvas.DrawBitmap(bitmap, rect, paint);
         }
