@@ -92,15 +92,19 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
         }
 
         /// <summary>
-        /// Removes the page's bookmark, or adds one with the color when it has none.
+        /// Removes the page's bookmark, or adds one with the color when it has none; a removal is
+        /// stored at once, an addition once it is stable.
         /// </summary>
-        public Task<BookMark?> Toggle(int page, string color)
+        public async Task<BookMark?> Toggle(int page, string color)
         {
             if (Remove(page, BookMarkType.BookMark))
-                return Task.FromResult<BookMark?>(null);
+            {
+                await Flush();
+                return null;
+            }
             var bookmark = Add(page, BookMarkType.BookMark, color);
             BookmarkChanged?.Invoke(this, new BookmarkChangedEventArgs(bookmark, BookmarkData.Stable));
-            return Task.FromResult<BookMark?>(bookmark);
+            return bookmark;
         }
 
         /// <summary>
@@ -205,7 +209,7 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
 
         /// <summary>
         /// Reads the layers and bookmarks stored for the open score; without any, a bookmark layer
-        /// is made.
+        /// is made and stored.
         /// </summary>
         public async Task Load()
         {
@@ -240,7 +244,8 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
                 _bookmarkLayer = new Layer(Guid.NewGuid().ToString(), DefaultBookmarkLayerName, true, true, now, now, new List<BookMark>());
                 _bookmarks[_bookmarkLayer.Id] = (List<BookMark>)_bookmarkLayer.Bookmarks;
                 _layers.Add(_bookmarkLayer);
-                _isDirty = true;
+                // Stored at once, so a later load of the score finds this layer again.
+                await Save();
             }
             BookmarkLayerChanged?.Invoke(this, EventArgs.Empty);
             OnBookmarksModified();

@@ -17,7 +17,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Platform
             { DynamicSymbolType.FreeSlur, ResourcePrefix + "Adagio.free_slur.svg" },
             { DynamicSymbolType.Arrow, ResourcePrefix + "Accent.arrow.svg" },
             { DynamicSymbolType.Loudness, ResourcePrefix + "Dynamics.loudness.svg" },
-            { DynamicSymbolType.Crescendo, ResourcePrefix + "Dynamics.crescendo.svg" },
             { DynamicSymbolType.Bracket, ResourcePrefix + "Pedal.bracket.svg" },
             { DynamicSymbolType.FreeBracket, ResourcePrefix + "Pedal.free_bracket.svg" },
             { DynamicSymbolType.Line, ResourcePrefix + "Arpeggio.line.svg" },

@@ -13,6 +13,7 @@ using SkiaSharp;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
 using Wellevia.ClientApp.ScoreViewer.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Views;
@@ -31,6 +32,7 @@ namespace Wellevia.Tests.ScoreViewer
         public const string Preview = "pt-demo-moonlight";
 
         private static bool _started;
+        private static ScorePage _last;
 
         /// <summary>
         /// The program's services, once per test run, with its settings and stores in a fresh folder.
@@ -83,13 +85,12 @@ namespace Wellevia.Tests.ScoreViewer
             Start();
             if (fresh)
             {
-                // The preview starts without the annotations of an earlier test.
-                var pages = Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>();
-                foreach (var stored in await pages.FindBy(Preview))
-                    await pages.DeleteItemAsync(stored);
-                var annotations = Mvx.IoCProvider.Resolve<IInstrumentAnnotationDataStore>();
-                foreach (var stored in await annotations.FindBy(Preview))
-                    await annotations.DeleteItemAsync(stored);
+                // The preview starts without the annotations of an earlier test, once that test's
+                // page has stored what it changed.
+                if (_last != null)
+                    await _last.ViewModel().AnnotationCanvas.PersistChanges();
+                await ((IDataStore<InstrumentPageAnnotationDto>)Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>()).DeleteAllCompletely();
+                await ((IDataStore<InstrumentAnnotationDto>)Mvx.IoCProvider.Resolve<IInstrumentAnnotationDataStore>()).DeleteAllCompletely();
             }
             // Hosted as the viewer's window hosts it: in a view controller of the size, shown.
             var page = new ScorePage();
@@ -98,7 +99,7 @@ namespace Wellevia.Tests.ScoreViewer
             controller.ViewDidLayout();
             page.OnAppearingExternal();
             await page.Open(new ScoreOpenInfoModel(LinkType.Preview, Preview));
-            return page;
+            return _last = page;
         }
 
         public static ScorePageViewModel ViewModel(this ScorePage page) => (ScorePageViewModel)page.BindingContext;

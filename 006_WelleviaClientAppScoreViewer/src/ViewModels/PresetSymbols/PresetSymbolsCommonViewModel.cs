@@ -5,6 +5,7 @@ using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbol;
 using Wellevia.Shared;
 using System;
+using MvvmCross.Logging;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -52,13 +53,24 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
             Items = _items = new MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel>();
         }
 
+        private const int CommonSymbolsRetryTimeout = 1000;
+
         protected override Wellevia.ClientApp.Core.Models.PresetSymbolTab FilterType => Wellevia.ClientApp.Core.Models.PresetSymbolTab.Common;
 
         /// <summary>
-        /// Fills the list and marks the symbol chosen last.
+        /// Brings the stored common set up to date with the server, fills the list from it and
+        /// marks the symbol chosen last; offline the list is filled from what is stored.
         /// </summary>
         public async void StartUp(bool isSelectionFavourite)
         {
+            try
+            {
+                await _presetSymbolService.LoadCommonPresetSymbols(CommonSymbolsRetryTimeout);
+            }
+            catch (Exception e)
+            {
+                _log.Error(e, "The common preset symbols could not be loaded");
+            }
             await Refresh();
             ReselectLastChosenPresetSymbol();
         }
