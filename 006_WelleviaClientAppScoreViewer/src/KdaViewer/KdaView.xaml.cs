@@ -222,7 +222,7 @@ namespace KdaViewer
         {
             var page = CurrentPage?.PageModel;
             if (page != null)
-                Wellevia.ClientApp.ScoreViewer.Views.HotSpotContainer.Singleton.Add(page, ViewState.KdaRenderMatrix);
+                Wellevia.ClientApp.ScoreViewer.Services.HotSpots.HotSpotContainer.Singleton.Add(page, ViewState.KdaRenderMatrix);
         }
 
         /// <summary>

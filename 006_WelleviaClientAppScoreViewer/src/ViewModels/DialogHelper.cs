@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services;
 
-namespace Wellevia.ClientApp.ScoreViewer.ViewModels
+namespace Wellevia.ClientApp.Core.Presentation.DialogHelper
 {
     /// <summary>
     /// Messages of the score viewer, shown through the app's dialogs.

@@ -1,7 +1,7 @@
-using Wellevia.ClientApp.ScoreViewer.ViewModels;
-
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.Shared.Analytics
 {
+    using Analytics = Wellevia.ClientApp.ScoreViewer.ViewModels.Analytics;
+
     /// <summary>
     /// The analytics events of the score page.
     /// </summary>

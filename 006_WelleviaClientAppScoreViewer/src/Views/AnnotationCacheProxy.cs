@@ -3,7 +3,7 @@ using System.Linq;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.ScoreViewer.AnnotationCache
 {
     /// <summary>
     /// Undo and redo of the annotations of the score page: each step of the history is taken back

@@ -4,7 +4,7 @@ using KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.ScoreViewer.Services.Repositories.Bookmarks
 {
     /// <summary>
     /// The bookmarks of the score page's bookmark layer, in page order, and the moves of the view

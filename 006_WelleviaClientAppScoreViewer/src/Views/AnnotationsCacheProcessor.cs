@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.ScoreViewer.AnnotationCache
 {
     /// <summary>
     /// Carries an undone or redone step through: the pages it changed are stored, and the layer's

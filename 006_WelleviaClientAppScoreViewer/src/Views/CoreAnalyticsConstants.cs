@@ -1,4 +1,4 @@
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.Core.ViewModels.Analytics
 {
     /// <summary>
     /// Properties of the score viewer's analytics events.

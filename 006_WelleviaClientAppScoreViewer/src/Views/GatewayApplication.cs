@@ -1,4 +1,4 @@
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.Core.Platform
 {
     /// <summary>
     /// The app that hosts the score viewer.

@@ -1,7 +1,7 @@
 using System;
 using SkiaSharp;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.ScoreViewer.Services.HotSpots
 {
     /// <summary>
     /// An area of the page on the canvas that reacts to a tap.

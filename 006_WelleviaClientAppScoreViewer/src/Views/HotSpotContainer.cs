@@ -3,7 +3,7 @@ using System.Linq;
 using KdaViewer.Models;
 using SkiaSharp;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.ScoreViewer.Services.HotSpots
 {
     /// <summary>
     /// The hot spots of the pages shown, one for each page, where it lies on the canvas.

@@ -1,4 +1,4 @@
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.Core.Data
 {
     /// <summary>
     /// An imported score in the overview: the instrument and the movement.

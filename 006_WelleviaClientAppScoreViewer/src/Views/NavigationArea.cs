@@ -1,6 +1,6 @@
 using SkiaSharp;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.ScoreViewer.Services.HotSpots
 {
     /// <summary>
     /// An area of the score view that navigates: on one page only, or on to the next system on a

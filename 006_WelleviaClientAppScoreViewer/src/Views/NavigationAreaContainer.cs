@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.ScoreViewer.Services.HotSpots
 {
     /// <summary>
     /// The navigation areas of the score view.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.Core.Platform
 {
     /// <summary>
     /// Tells the app's navigation what the score viewer did.

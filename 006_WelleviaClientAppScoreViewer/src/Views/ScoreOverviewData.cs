@@ -1,4 +1,4 @@
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.Core.Data
 {
     /// <summary>
     /// What the overview of the imported scores opens with: the instrument and its movement.

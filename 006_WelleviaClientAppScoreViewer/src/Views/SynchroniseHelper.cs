@@ -1,4 +1,6 @@
-namespace Wellevia.ClientApp.ScoreViewer.Views
+using Wellevia.ClientApp.ScoreViewer.Services.Repositories;
+
+namespace Wellevia.ClientApp.Core.Helpers
 {
     /// <summary>
     /// The synchronisation of the score viewer's annotations.

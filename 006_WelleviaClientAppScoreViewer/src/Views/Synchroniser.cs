@@ -1,7 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 
-namespace Wellevia.ClientApp.ScoreViewer.Views
+namespace Wellevia.ClientApp.ScoreViewer.Services.Repositories
 {
     /// <summary>
     /// Lets annotation changes wait while a synchronisation with the server runs.

@@ -1,6 +1,6 @@
 using MvvmCross.Plugin.Messenger;
 
-namespace Wellevia.ClientApp.ScoreViewer.Messages
+namespace Wellevia.ClientApp.ScoreViewer.KdaViewer.MessageTypes
 {
     /// <summary>
     /// Asks the score view to show the tool tip of the chosen tool.
