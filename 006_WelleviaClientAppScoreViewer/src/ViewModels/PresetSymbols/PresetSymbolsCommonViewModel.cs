@@ -5,6 +5,7 @@ using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbol;
 using Wellevia.Shared;
 using System;
+using MvvmCross.Logging;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -44,6 +45,46 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
         }
 
         public MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel> Items { get; }
+
+        public PresetSymbolsCommonViewModel(Wellevia.ClientApp.Core.Services.IPresetSymbolService presetSymbolService)
+            : base(presetSymbolService, MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.IPresetSymbolsSettingsService>(), MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Logging.IMvxLog>())
+        {
+            _semaphore = new SemaphoreSlim(1, 1);
+            Items = _items = new MvxObservableCollectionEx<IPresetSymbolCollectionItemViewModel>();
+        }
+
+        private const int CommonSymbolsRetryTimeout = 1000;
+
+        protected override Wellevia.ClientApp.Core.Models.PresetSymbolTab FilterType => Wellevia.ClientApp.Core.Models.PresetSymbolTab.Common;
+
+        /// <summary>
+        /// Brings the stored common set up to date with the server, fills the list from it and
+        /// marks the symbol chosen last; offline the list is filled from what is stored.
+        /// </summary>
+        public async void StartUp(bool isSelectionFavourite)
+        {
+            try
+            {
+                await _presetSymbolService.LoadCommonPresetSymbols(CommonSymbolsRetryTimeout);
+            }
+            catch (Exception e)
+            {
+                _log.Error(e, "The common preset symbols could not be loaded");
+            }
+            await Refresh();
+            ReselectLastChosenPresetSymbol();
+        }
+
+        public Task Refresh() => GetPresetSymbols();
+
+        /// <summary>
+        /// The favourite mark of the symbol with the id follows a change made elsewhere.
+        /// </summary>
+        public void FavoriteSymbolChanged(string id, bool isFavorite)
+        {
+            foreach (var item in Items.Where(item => item.Id == id))
+                item.IsInFavorite = isFavorite;
+        }
 
         protected override void ReselectLastChosenPresetSymbol() 
         {
