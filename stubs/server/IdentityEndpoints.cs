@@ -88,7 +88,8 @@ public static class IdentityEndpoints
 			var f = await c.Request.ReadFormAsync();
 			var u = s.UserByEmail(f["email"]);
 			if (u == null) return false;
-			Api.Log.LogInformation("Magic link for {Email}: {ReturnUrl}?token={Token}", u.Email, f["returnUrl"].ToString(), OneTime(s, u));
+			// The return URL ends with the query name the app reads the token from.
+			Api.Log.LogInformation("Magic link for {Email}: {ReturnUrl}{Token}", u.Email, f["returnUrl"].ToString(), OneTime(s, u));
 			return true;
 		});
 

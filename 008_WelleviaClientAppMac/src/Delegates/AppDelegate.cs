@@ -13,6 +13,7 @@ using Serilog;
 using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Messages;
+using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Mac.Extensions;
@@ -177,9 +178,17 @@ namespace Wellevia.ClientApp.Mac.Delegates
             var keyword = (uint)(KeyDirectObject[0] << 24 | KeyDirectObject[1] << 16 | KeyDirectObject[2] << 8 | KeyDirectObject[3]);
             var url = eventDescriptor.ParamDescriptorForKeyword(keyword).StringValue;
             Log.Information("App link {Url}", url);
-            var link = await Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetNavLinkAsync(url);
+            var parser = Mvx.IoCProvider.Resolve<IUrlLinkParser>();
+            var parameters = parser.GetParamsFromLink(url);
             // The link opens once the first screen is shown.
             await _appStartFinished.Task;
+            // A sign-in link (the magic link's) carries the one-time token that signs in.
+            if (parameters != null && parameters.TryGetValue(Core.Utils.Constants.ShareLinkParserKeys.AuthToken, out var authToken))
+            {
+                await Mvx.IoCProvider.Resolve<ISignInManager>().LoginWithAuthToken(authToken, null);
+                return;
+            }
+            var link = await parser.GetNavLinkAsync(url);
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(link);
         }
 

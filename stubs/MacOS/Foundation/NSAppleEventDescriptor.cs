@@ -22,5 +22,9 @@ namespace Foundation
 		public string StringValue { get; private set; }
 
 		public NSAppleEventDescriptor ParamDescriptorForKeyword(uint keyword) => _params.TryGetValue(keyword, out var d) ? d : null;
+
+		public static NSAppleEventDescriptor FromString(string value) => new NSAppleEventDescriptor { StringValue = value };
+
+		public void SetParamDescriptorforKeyword(NSAppleEventDescriptor descriptor, uint keyword) => _params[keyword] = descriptor;
 	}
 }

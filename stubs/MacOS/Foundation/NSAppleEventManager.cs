@@ -15,5 +15,17 @@ namespace Foundation
 
 		public void SetEventHandler(NSObject handler, Selector handleEventSelector, AEEventClass eventClass, AEEventID eventID) =>
 			_handlers[(eventClass, eventID)] = (handler, handleEventSelector);
+
+		/// <summary>
+		/// Hands an event to the handler registered for its class and ID, as the system does when
+		/// another program sends it (a link opened with the app); false when none is registered.
+		/// </summary>
+		public bool DispatchAppleEvent(NSAppleEventDescriptor appleEvent, NSAppleEventDescriptor reply)
+		{
+			if (!_handlers.TryGetValue((appleEvent.EventClass, appleEvent.EventID), out var target))
+				return false;
+			target.Handler.FindSelector(target.Selector.Name).Invoke(target.Handler, new object[] { appleEvent, reply });
+			return true;
+		}
 	}
 }

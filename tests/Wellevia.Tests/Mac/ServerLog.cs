@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The server stand-in's log (server.log beside the solution, where build-and-test.sh writes
+    /// it): the mails and text messages it can't send (links, codes) are written there.
+    /// </summary>
+    public static class ServerLog
+    {
+        private static string Path
+        {
+            get
+            {
+                var folder = new DirectoryInfo(AppContext.BaseDirectory);
+                while (folder != null && !File.Exists(System.IO.Path.Combine(folder.FullName, "Wellevia.sln")))
+                    folder = folder.Parent;
+                return System.IO.Path.Combine(folder?.FullName ?? ".", "server.log");
+            }
+        }
+
+        /// <summary>The first group of the last line matching the pattern, waited for.</summary>
+        public static string WaitFor(string pattern)
+        {
+            for (var i = 0; i < 100; i++)
+            {
+                using (var reader = new StreamReader(new FileStream(Path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    var match = Regex.Matches(reader.ReadToEnd(), pattern).LastOrDefault();
+                    if (match != null)
+                        return match.Groups[1].Value;
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException($"The server did not log {pattern}");
+        }
+    }
+}
