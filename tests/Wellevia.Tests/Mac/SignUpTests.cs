@@ -1,99 +1,55 @@
 using System;
-using System.IO;
-using System.Threading;
 using AppKit;
-using Foundation;
 using MvvmCross;
-using MvvmCross.IoC;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
-using Wellevia.ClientApp.Mac;
-using Wellevia.Tests.Core;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Onboarding;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// Signs up with e-mail from the sign-up step of the running program, against the server stand-in.
+    /// Signs up with e-mail from the sign-up step of the running program, typed and clicked through
+    /// its views, against the server stand-in.
     /// </summary>
     public class SignUpTests
     {
         [Fact]
         public void EmailSignUpCreatesTheAccountAndSignsIn()
         {
-            var home = Path.Combine(Path.GetTempPath(), "wellevia-signup-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(home, "config")).FullName);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(home, "data")).FullName);
-            foreach (var key in new[] { UserDefaultsKey.ApiUrl, UserDefaultsKey.IdentityServerUrl, UserDefaultsKey.PrintUrl, UserDefaultsKey.OneSignalUrl })
-                NSUserDefaults.StandardUserDefaults.SetString(CoreTestServices.ApiUrl, key);
+            using var app = new MacApp();
+            app.WaitForViewModel<CustomLoginViewModel>();
+            // The step as the onboarding opens it for a new user ("Create an account").
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>()
+                .Navigate<FlowBSignUpStepViewModel, SignUpParams>(new SignUpParams { Flags = SignUpFlags.CanNavigateBack | SignUpFlags.CanSkip }));
+            app.WaitForViewModel<FlowBSignUpStepViewModel>();
+            app.Click(app.Part<NSView>(app.Screen, "_viewCommandSignupEmail"));
 
-            ForgetEarlierRun();
-            var main = new Thread(() => typeof(Setup).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] })) { IsBackground = true };
-            main.Start();
-            try
-            {
-                WaitFor(() => CurrentViewModel() as CustomLoginViewModel);
-                OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>()
-                    .Navigate<FlowBSignUpStepViewModel, SignUpParams>(new SignUpParams { Flags = SignUpFlags.CanNavigateBack | SignUpFlags.CanSkip }));
-                var step = WaitFor(() => CurrentViewModel() as FlowBSignUpStepViewModel);
-                OnMainThread(() => step.SignupCommand.Execute(null));
+            var signUp = app.WaitForViewModel<EmailSignUpViewModel>();
+            var screen = app.Screen;
+            var content = app.Part<EmailSignUpContentView>(screen, "_contentView");
+            var next = app.Part<NSView>(screen, "_nextBth");
+            app.Click(app.Read(() => content.CheckBox));
+            app.Type(app.Part<OnBoardingInputView>(content, "_emailInputView").EditField, $"nora-{Guid.NewGuid():N}@example.com");
+            app.Type(app.Part<OnBoardingSecuredInputView>(content, "_passwordInputView").EditField, "Cello4ever");
+            // A confirmation that does not match keeps the first step.
+            app.Type(app.Part<OnBoardingSecuredInputView>(content, "_repeatePasswordInputView").EditField, "Cello4evr");
+            app.Click(next);
+            app.WaitUntil(() => signUp.ConfirmPasswordValidationMessage != null, "the confirmation's message");
+            Assert.Equal(EmailSignUpStep.Credentials, app.Read(() => content.CurrentStep));
 
-                var signUp = WaitFor(() => CurrentViewModel() as EmailSignUpViewModel);
-                OnMainThread(() =>
-                {
-                    signUp.Email = $"nora-{Guid.NewGuid():N}@example.com";
-                    signUp.Password = "Cello4ever";
-                    signUp.ConfirmPassword = "Cello4ever";
-                    signUp.NextCommand.Execute(null);
-                });
-                WaitFor(() => signUp.CurrentStep == EmailSignUpStep.UserDetails ? signUp : null);
-                // Accepting the terms runs the sign-up step of the form.
-                OnMainThread(() =>
-                {
-                    signUp.Name = "Nora";
-                    signUp.TermsAndConditions = true;
-                });
+            app.Type(app.Part<OnBoardingSecuredInputView>(content, "_repeatePasswordInputView").EditField, "Cello4ever");
+            app.Click(next);
+            app.WaitUntil(() => content.CurrentStep == EmailSignUpStep.UserDetails, "the profile step");
+            app.Type(app.Part<OnBoardingInputView>(content, "_nameInputView").EditField, "Nora");
+            app.Click(next);
 
-                var profiles = Mvx.IoCProvider.Resolve<IUserProfileManager>();
-                WaitFor(() => profiles.Profile?.FirstName == "Nora" ? profiles.Profile : null);
-            }
-            finally
-            {
-                OnMainThread(() => NSApplication.SharedApplication.Terminate(null));
-                Assert.True(main.Join(TimeSpan.FromSeconds(20)));
-                ForgetEarlierRun();
-            }
-        }
-
-        /// <summary>
-        /// The host keeps one application for the process: a run of the program that ended leaves
-        /// its windows, delegate and container, which a new run must not find.
-        /// </summary>
-        private static void ForgetEarlierRun()
-        {
-            foreach (var window in NSApplication.SharedApplication.Windows)
-                window.Close();
-            NSApplication.SharedApplication.Delegate = null;
-            new MvxIoCProvider();
-        }
-
-        private static void OnMainThread(Action action)
-            => NSApplication.SharedApplication.BeginInvokeOnMainThread(action);
-
-        private static object CurrentViewModel()
-            => (NSApplication.SharedApplication.MainWindow?.ContentViewController as MvvmCross.Platforms.Mac.Views.IMvxMacView)?.ViewModel;
-
-        private static T WaitFor<T>(Func<T> read) where T : class
-        {
-            for (var i = 0; i < 300; i++)
-            {
-                if (read() is T value)
-                    return value;
-                Thread.Sleep(100);
-            }
-
-            throw new TimeoutException($"{typeof(T).Name} was not reached; showing {CurrentViewModel()?.GetType().Name ?? "nothing"}");
+            var profiles = Mvx.IoCProvider.Resolve<IUserProfileManager>();
+            app.WaitUntil(() => profiles.Profile?.FirstName == "Nora", "the new account's profile");
+            Assert.NotNull(Mvx.IoCProvider.Resolve<ITokenStorage>().Get().Result);
         }
     }
 }

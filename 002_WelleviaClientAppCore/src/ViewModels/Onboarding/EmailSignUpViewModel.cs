@@ -173,6 +173,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             set
             {
                 _onboardingModel.CurrentStep = value;
+                RaisePropertyChanged();
 
                 NextButtonText = string.Empty;
                 _validator.ClearValidationErrors();

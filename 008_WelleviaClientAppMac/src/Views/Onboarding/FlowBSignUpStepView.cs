@@ -1,5 +1,7 @@
 using AppKit;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Core.Models.Cms;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.Macros;
@@ -7,6 +9,7 @@ using Wellevia.ClientApp.Mac.Services;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl.Settings;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using System.Collections.Generic;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
@@ -80,6 +83,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         [M(Log = LoggingFlags.General | LoggingFlags.MacOs)]
         public override void ViewDidLoad()
         {
+            base.ViewDidLoad();
+
+            CreateAndApplyStyleToView();
+            InitializeBindings();
         }
 
         [M(Log = LoggingFlags.General | LoggingFlags.MacOs)]
@@ -103,11 +110,23 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         [M(Log = LoggingFlags.General)]
         private void CreateAndApplyStyleToView()
         {
+            _navigationView = new OnboardingNavigationView { ShowBack = true };
+            _navigationViewPlaceholder.AddSubviewFillXY(_navigationView);
+            _lblSignupEmail.StringValue = AppResource.SignUpWithEmail;
+            _lblOr.StringValue = AppResource.Or;
+            _lblRestore.StringValue = AppResource.RestoreSubscription;
         }
 
         [M(Log = LoggingFlags.Bindings)]
         private void InitializeBindings()
         {
+            var set = this.CreateBindingSet<FlowBSignUpStepView, FlowBSignUpStepViewModel>();
+            set.Bind(_viewCommandSignupEmail).For(v => v.Command).To(vm => vm.SignupCommand);
+            set.Bind(_restore).For(v => v.Command).To(vm => vm.RestoreSubscriptionCommand);
+            set.Bind(_txtFldLogin).For(nameof(CustomAreaClickableTextField.Source)).To(vm => vm.AlreadyHaveAccountSource);
+            set.Bind(_navigationView).For(v => v.BackCommand).To(vm => vm.BackCommand);
+            set.Bind(_navigationView).For(v => v.SkipCommand).To(vm => vm.SkipCommand);
+            set.Apply();
         }
 
         #region Methods
@@ -153,6 +172,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSPageController authButtonsPageController {
             set
             {
+                _authButtonsPageController = value;
             }
         }
 
@@ -161,6 +181,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSButton btnAuthPageLeft {
             set
             {
+                _btnAuthPageLeft = value;
             }
         }
 
@@ -169,6 +190,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSButton btnAuthPageRight {
             set
             {
+                _btnAuthPageRight = value;
             }
         }
 
@@ -177,6 +199,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSTextField freeDaysLabel {
             set
             {
+                _freeDaysLabel = value;
             }
         }
 
@@ -185,6 +208,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private WelleviaTextField lblOr {
             set
             {
+                _lblOr = value;
             }
         }
 
@@ -193,6 +217,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSTextField lblRestore {
             set
             {
+                _lblRestore = value;
             }
         }
 
@@ -201,6 +226,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private WelleviaTextField lblSignupEmail {
             set
             {
+                _lblSignupEmail = value;
             }
         }
 
@@ -209,6 +235,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSView navigationViewPlaceholder {
             set
             {
+                _navigationViewPlaceholder = value;
             }
         }
 
@@ -217,6 +244,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSPageController pageController {
             set
             {
+                _pageController = value;
             }
         }
 
@@ -225,6 +253,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSView pageIndicatorPlaceholder {
             set
             {
+                _pageIndicatorPlaceholder = value;
             }
         }
 
@@ -233,6 +262,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private ViewWithCommand restore {
             set
             {
+                _restore = value;
             }
         }
 
@@ -241,6 +271,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSScrollView scrollCTA {
             set
             {
+                _scrollCTA = value;
             }
         }
 
@@ -249,6 +280,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSTextField signupLabel {
             set
             {
+                _signupLabel = value;
             }
         }
 
@@ -257,6 +289,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSTextField startLabel {
             set
             {
+                _startLabel = value;
             }
         }
 
@@ -265,6 +298,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private CustomAreaClickableTextField txtFldLogin {
             set
             {
+                _txtFldLogin = value;
             }
         }
 
@@ -273,6 +307,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private NSView viewCarouselImageGap {
             set
             {
+                _viewCarouselImageGap = value;
             }
         }
 
@@ -281,6 +316,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private ViewWithCommand viewCommandSignupEmail {
             set
             {
+                _viewCommandSignupEmail = value;
             }
         }
 
