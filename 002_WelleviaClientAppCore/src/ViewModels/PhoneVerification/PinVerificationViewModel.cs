@@ -35,6 +35,19 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
             SendAgainCommand = new MvxAsyncCommand(DoSendAgainCommand);
             ChangePhoneCommand = new MvxAsyncCommand(DoChangePhoneCommandAsync);
             CancelCommand = new MvxCommand(DoCancelCommand);
+
+            // The links under the PIN field: one sends the PIN again, the other goes back to change
+            // the number.
+            SendAgainSource = new List<LinkTextModel>
+            {
+                new LinkTextModel { Text = AppResource.PhoneVerification_DidntReceivePin },
+                new LinkTextModel { Text = AppResource.PhoneVerification_SendAgain, Command = SendAgainCommand }
+            };
+            PhoneReenterSource = new List<LinkTextModel>
+            {
+                new LinkTextModel { Text = AppResource.PhoneVerification_NotYou },
+                new LinkTextModel { Text = AppResource.PhoneVerification_Reenter, Command = ChangePhoneCommand }
+            };
         }
 
         public string HeaderTitleText => AppResource.PhoneVerification_PhoneVerification;

@@ -95,11 +95,17 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         public string StringValue
         {
+            get => txtFld.StringValue;
             set
             {
                 txtFld.SetData(value);
             }
         }
+
+        /// <summary>
+        /// Reports typing, so a two-way binding reads the PIN back.
+        /// </summary>
+        public event EventHandler StringValueChanged;
 
         public void SetActionOnEnterKey(IMvxCommand command)
         {
@@ -144,6 +150,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             // placeholders.
             var input = txtFld.StringValue;
             SetupDecorations(input.Length);
+            StringValueChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void SetupDecorations(int inputedTextLength)

@@ -1,0 +1,54 @@
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using AppKit;
+using Foundation;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Services.PhoneVerification;
+using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// Phone verification as the app asks for it, typed and clicked through its screens: the number
+    /// gets a PIN, a wrong PIN is refused, the PIN sent again verifies the number.
+    /// </summary>
+    public class PhoneVerificationTests
+    {
+        [Fact]
+        public void PinSentAgainVerifiesThePhoneAfterAWrongOne()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            Task<bool> verified = null;
+            app.OnMainThread(() => verified = Mvx.IoCProvider.Resolve<IPhoneVerifier>().ShowPhoneVerification());
+            var phone = app.WaitForViewModel<PhoneVerificationViewModel>();
+            var screen = app.Screen;
+            app.Type(app.Part<NSTextField>(screen, "txtFldPhoneInputNumber"), "7700900456");
+            app.Click(app.Part<NSView>(screen, "viewCommandSend"));
+
+            var pin = app.WaitForViewModel<PinVerificationViewModel>();
+            var pinScreen = app.Screen;
+            var codeLine = $@"Verification code for {Regex.Escape(app.Read(() => phone.FullPhone))}: (\d+)";
+            var first = ServerLog.WaitFor(codeLine);
+            var pinField = app.Part<NSTextField>(app.Part<OneTimePasswordView>(pinScreen, "_oneTimePasswordView"), "txtFld");
+            var submit = app.Part<NSView>(pinScreen, "viewCommandSubmit");
+            app.Type(pinField, first == "123456" ? "654321" : "123456");
+            app.Click(submit);
+            var message = app.Part<NSTextField>(pinScreen, "txtFldPinValidationMessage");
+            app.WaitUntil(() => message.StringValue == "The code is not valid." && !message.Hidden, "the wrong PIN's message");
+
+            var sendAgain = app.Part<NSTextField>(pinScreen, "txtSendAgain");
+            app.OnMainThread(() => sendAgain.MouseDown(new NSEvent { Type = NSEventType.LeftMouseDown }));
+            string again = null;
+            app.WaitUntil(() => (again = ServerLog.WaitFor(codeLine)) != first, "the PIN sent again");
+            app.Type(pinField, again);
+            app.Click(submit);
+
+            app.WaitUntil(() => verified.IsCompleted, "the verification's end");
+            Assert.True(verified.Result);
+            Assert.NotSame(pin, app.CurrentViewModel);
+        }
+    }
+}
