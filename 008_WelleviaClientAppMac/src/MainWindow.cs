@@ -20,6 +20,7 @@ using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using ObjCRuntime;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 
 namespace Wellevia.ClientApp.Mac
 {
@@ -148,6 +149,10 @@ namespace Wellevia.ClientApp.Mac
             DidMiniaturize += MainWindow_DidMiniaturize;
             DidDeminiaturize += MainWindow_DidDeminiaturize;
             NSNotificationCenter.DefaultCenter.AddObserver(new NSString("KeyDownEvent"), HandleKeyDownNotification);
+
+            // The help button is made in code and placed into its toolbar placeholder.
+            BtnHelp = new RoundedButton();
+            _viewBtnHelp.AddSubviewFillXY(BtnHelp);
 
             // Done last, after the handlers are hooked up, so the resize goes through the normal
             // window frame path.

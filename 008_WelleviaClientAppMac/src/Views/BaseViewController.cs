@@ -71,6 +71,21 @@ namespace Wellevia.ClientApp.Mac.Views
 
         }
 
+        /// <summary>
+        /// A screen sets up its window and the main window's toolbar as it appears; its view is
+        /// not in the window yet, which is the app's main window.
+        /// </summary>
+        public override void ViewWillAppear()
+        {
+            base.ViewWillAppear();
+
+            ConfigWindow();
+            if ((View.Window ?? NSApplication.SharedApplication.MainWindow) is MainWindow mainWindow)
+            {
+                ConfigToolbar(mainWindow);
+            }
+        }
+
         public override void ViewWillDisappear()
         {
             base.ViewWillDisappear();
@@ -103,10 +118,6 @@ namespace Wellevia.ClientApp.Mac.Views
             mainWindow.BtnHelp.Hidden = !IsToolbarHelpPossiblyVisible;
             mainWindow.BtnEdit.Hidden = !IsToolbarBtnEditVisible;
             mainWindow.BtnDone.Hidden = !IsToolbarBtnDoneVisible;
-            if (mainWindow.Toolbar != null)
-            {
-                mainWindow.Toolbar.Visible = IsToolbarVisible;
-            }
 
             UnsubscribeToolbarEventHandlers(mainWindow);
             mainWindow.BtnContextMenu.Activated += this.ShowContextMenu;

@@ -1,4 +1,4 @@
-// Stand-in for AppKit (macOS host, not available here): an open panel; with no one to choose headless it is cancelled and holds no URLs.
+// Stand-in for AppKit (macOS host, not available here): an open panel; with no one to choose headless it is cancelled and holds no URLs, unless a test chose a file for it.
 using Foundation;
 
 namespace AppKit
@@ -12,5 +12,12 @@ namespace AppKit
 		public virtual bool AllowsMultipleSelection { get; set; }
 		public virtual bool ResolvesAliases { get; set; } = true;
 		public virtual NSUrl[] Urls { get; protected set; } = new NSUrl[0];
+
+		public override nint RunModal()
+		{
+			var result = base.RunModal();
+			Urls = result == OK ? new[] { Url } : new NSUrl[0];
+			return result;
+		}
 	}
 }

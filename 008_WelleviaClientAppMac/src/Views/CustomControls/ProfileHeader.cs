@@ -74,8 +74,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
 
         public string Name {
+            get => _name;
             set{ SetProperty (ref _name, value); }
         }
+
+        /// <summary>
+        /// Raised when the name is edited, so a two-way binding reads it back.
+        /// </summary>
+        public event EventHandler NameChanged;
 
         public string NameValidation {
             set{ SetProperty (ref _nameValidation, value); }
@@ -86,8 +92,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
 
         public string ProfileDescription {
+            get => _profileDescription;
             set{ SetProperty (ref _profileDescription, value); }
         }
+
+        /// <summary>
+        /// Raised when the description is edited.
+        /// </summary>
+        public event EventHandler ProfileDescriptionChanged;
 
         /// <summary>
         /// Button captions go straight to the labels and are not stored, so they cannot be read
@@ -207,6 +219,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 return;
             } 
 
+            _name = textField.StringValue;
+            NameChanged?.Invoke (this, EventArgs.Empty);
+
             if (textField.StringValue.Length == 0) {
                 IsEditMode = false;
                 NameValidation = AppResource.NameIsRequired;
@@ -222,6 +237,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         /// </summary>
         void LblEditDescription_Changed (object sender, EventArgs e)
         {
+            _profileDescription = lblEditDescription.StringValue;
+            ProfileDescriptionChanged?.Invoke (this, EventArgs.Empty);
             IsEditMode = lblEditDescription.StringValue.Length > 0;
         }
 

@@ -116,6 +116,14 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
             (DataContext as MyLibraryViewModel).ShowContextMenuCommand.Execute(null);
         }
 
+        /// <summary>
+        /// The toolbar's Edit starts editing the profile in the header.
+        /// </summary>
+        protected override void EditHandler(object sender, EventArgs e)
+        {
+            _myLibraryViewModel.EditProfileComand.Execute(null);
+        }
+
         protected override void InitializeCustomViews()
         {
             _profileHeader = new ProfileHeader();
@@ -151,6 +159,12 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
             bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.Name)).To(vm => vm.FullName);
             bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.Instruments)).To(vm => vm.InstrumentsDescription);
             bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.ProfileDescription)).To(vm => vm.SelfDescription);
+            // The header's edit: save, cancel and a new picture run the view model's edit commands.
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.SaveCommand)).To(vm => vm.FinishEditingCommand);
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.CancelCommand)).To(vm => vm.CancelEditingCommand);
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.ChangeImageCommand)).To(vm => vm.EditUserAvatarCommand);
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.NameValidation)).To(vm => vm.ValidationMessage);
+            bindingSet.Bind(_profileHeader).For(nameof(ProfileHeader.IsEditMode)).To(vm => vm.IsEditMode);
 
             // The get-started prompt is shown only while offline.
             bindingSet.Bind(viewWithCommandLetsGetStarted).For(MvxMacPropertyBinding.NSView_Hidden).To(vm => vm.IsOnline);

@@ -97,6 +97,13 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
         }
 
+        /// <summary>
+        /// A popup leaves the toolbar as the screen under it set it up.
+        /// </summary>
+        protected override void ConfigToolbar(MainWindow mainWindow)
+        {
+        }
+
         private void PrepareBackgroundView()
         {
             if (View.Window is MainWindow mainWindow)

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using AppKit;
+using Foundation;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The You tab: the profile edited from the toolbar's Edit in its header, with a new picture,
+    /// typed and clicked through the views.
+    /// </summary>
+    public class ProfileTests
+    {
+        [Fact]
+        public void EditedProfileAndPictureAreSavedAfterAnEmptyNameIsRefused()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            var window = app.Window;
+            app.Click(window.BtnTabYou);
+            var you = app.WaitForViewModel<MyLibraryViewModel>();
+            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var header = app.Part<ProfileHeader>(app.Screen, "_profileHeader");
+
+            Assert.False(app.Read(() => window.BtnEdit.Hidden));
+            app.Click(window.BtnEdit);
+            app.WaitUntil(() => you.IsEditMode, "the profile's edit");
+            var name = app.Part<NSTextField>(header, "lblEditName");
+            var save = app.Part<ViewWithCommand>(header, "viewCommandSave");
+            var message = app.Part<NSTextField>(header, "lblValidationName");
+            app.Type(name, "");
+            Assert.Equal("Please enter your name.", app.Read(() => message.StringValue));
+            Assert.False(app.Read(() => save.Enabled));
+
+            app.Type(name, "Anna  Weber ");
+            app.Type(app.Part<NSTextField>(header, "lblEditDescription"), "Violinist and violist in a community orchestra.");
+            var picture = Path.Combine(Path.GetTempPath(), $"avatar-{Guid.NewGuid():N}.png");
+            File.WriteAllBytes(picture, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1, 2, 3 });
+            NSSavePanel.NextChoice = NSUrl.FromFilename(picture);
+            app.Click(app.Part<NSView>(header, "viewCommandChangeProfileImage"));
+            app.WaitUntil(() => you.UserAvatar == Convert.ToBase64String(File.ReadAllBytes(picture)), "the chosen picture");
+            app.Click(save);
+
+            app.WaitUntil(() => !you.IsEditMode, "the saved profile");
+            var profile = Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile;
+            Assert.Equal(("Anna", "Weber", "Violinist and violist in a community orchestra."), (profile.FirstName, profile.LastName, profile.Description));
+            Assert.False(string.IsNullOrEmpty(profile.Cover));
+        }
+    }
+}
