@@ -234,6 +234,7 @@ namespace Wellevia.ClientApp.Mac
             // Core and score viewer parts that no naming convention registers.
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ISyncProcess, SyncProcess>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ILogoutProcess, LogoutProcess>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton(() => new NavigatorPopupOptions());
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IConnectivitySettings, Connectivity>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IImageDownloader, ImageDownloader>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IInstrumentNavLinkFactory, InstrumentNavLinkFactory>();

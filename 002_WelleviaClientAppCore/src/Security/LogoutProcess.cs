@@ -88,6 +88,8 @@ namespace Wellevia.ClientApp.Core.Security
 
                 await _tokenStorage.Delete();
 
+                await _userProfileManager.ClearUserData();
+
                 _deviceSettings.ClearAllData();
 
                 _kdaProcessor.Stop();

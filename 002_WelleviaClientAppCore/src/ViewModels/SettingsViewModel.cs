@@ -93,7 +93,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             set => _meaninglessPageTurnSliderCurrentValue = value;
         }
 
-        public string AppVersionLabel { get; } = AppInfo.VersionString;
+        public string AppVersionLabel { get; } = Mvx.IoCProvider.Resolve<Infrastructure.IAppVersion>().Version;
 
         /// <summary>
         /// Settings are written once, when the screen goes away, rather than on every slider move.

@@ -1,9 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using AppKit;
 using Foundation;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Xunit;
@@ -12,7 +15,7 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The You tab: the profile edited from the toolbar's Edit in its header, with a new picture,
-    /// typed and clicked through the views.
+    /// and the settings screen from the tab's menu, typed and clicked through the views.
     /// </summary>
     public class ProfileTests
     {
@@ -50,6 +53,16 @@ namespace Wellevia.Tests.Mac
             var profile = Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile;
             Assert.Equal(("Anna", "Weber", "Violinist and violist in a community orchestra."), (profile.FirstName, profile.LastName, profile.Description));
             Assert.False(string.IsNullOrEmpty(profile.Cover));
+
+            // The settings screen, from the tab's menu.
+            app.Click(window.BtnContextMenu);
+            app.WaitForViewModel<ContextMenuViewModel>();
+            var entries = app.Part<NSTableView>(app.Screen, "tblView");
+            var settings = app.Read(() => Enumerable.Range(0, (int)entries.RowCount).First(row => ((NSTextField)entries.GetView(0, row, false)).StringValue == "Settings"));
+            app.OnMainThread(() => entries.SelectRow(settings, false));
+            app.WaitForViewModel<SettingsViewModel>();
+            var title = app.Part<NSTextField>(app.Screen, "titleLabel");
+            Assert.Equal("SETTINGS", app.Read(() => title.StringValue));
         }
     }
 }

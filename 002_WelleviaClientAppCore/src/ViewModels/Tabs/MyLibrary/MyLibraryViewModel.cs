@@ -26,6 +26,7 @@ using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
+using Wellevia.ClientApp.Core.Services.Menu;
 using Wellevia.ClientApp.Core.Services.MyLibrary;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Services.Tutorials;
@@ -353,9 +354,46 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private async Task OnShowContextMenuCommand(object objectParam)
         {
-            // The menu is shown with the Support and Settings entries of the library tab.
-            ContextMenu = ContextMenu ?? new ContextMenuViewModel(LinkType.User, ContextMenuType.None, objectParam);
+            // The menu of the tab: editing the profile, settings, support and logging out, as far
+            // as the account allows; each entry runs its command through the tab's commands provider.
+            var param = new MyLibraryContextMenuParamModel(IsRegistered, IsAutoProfile);
+            var commandsProvider = MvvmCross.Mvx.IoCProvider.Resolve<ICommandsProviderFactory>().CreateProvider(ContextMenuType.UserProfileTab, param);
+            ContextMenu = new ContextMenuViewModel(LinkType.User, ContextMenuType.UserProfileTab, objectParam)
+            {
+                MenuItems = MvvmCross.Mvx.IoCProvider.Resolve<IContextMenuProviderFactory>().CreateProvider(ContextMenuType.UserProfileTab, param).Items
+            };
+            foreach (var item in ContextMenu.MenuItems)
+            {
+                var command = CommandOf(item.MenuType);
+                item.OkCommand = new MvxAsyncCommand(() => commandsProvider.ExecuteEx(item.MenuType, command));
+            }
             await _dialogService.ShowContextMenu(ContextMenu, objectParam).ConfigureAwait(true);
+        }
+
+        private IMvxCommand CommandOf(ContextMenuItemType menuType)
+        {
+            switch (menuType)
+            {
+                case ContextMenuItemType.EditProfile:
+                    return EditProfileComand;
+                case ContextMenuItemType.Settings:
+                    return new MvxAsyncCommand(() => _mvxNavigationService.Navigate<SettingsViewModel>());
+                case ContextMenuItemType.Logout:
+                    return new MvxAsyncCommand(Logout);
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// Logs out (the session's last sync, then its tokens, settings and local profile are
+        /// cleared, and the access token held in memory is forgotten), then shows the sign-in screen.
+        /// </summary>
+        private async Task Logout()
+        {
+            await MvvmCross.Mvx.IoCProvider.Resolve<ILogoutProcess>().Run(true);
+            await MvvmCross.Mvx.IoCProvider.Resolve<IAuthenticationHandler>().Logout();
+            await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams());
         }
 
         private void OnUISettingsChanged(object sender, IDictionary<UISettingType, UISettingValue> e)

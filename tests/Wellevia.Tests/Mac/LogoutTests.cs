@@ -1,0 +1,42 @@
+using System.Linq;
+using AppKit;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Security;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// Logging out from the You tab's menu, clicked through the views.
+    /// </summary>
+    public class LogoutTests
+    {
+        [Fact]
+        public void LogoutFromTheYouTabClearsTheSessionAndShowsTheSignIn()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            app.Click(app.Window.BtnTabYou);
+            var you = app.WaitForViewModel<MyLibraryViewModel>();
+            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var settings = Mvx.IoCProvider.Resolve<IDeviceSettings>();
+            app.OnMainThread(() => settings.VersionSkipped = "17.0.0");
+
+            app.Click(app.Window.BtnContextMenu);
+            app.WaitForViewModel<ContextMenuViewModel>();
+            var entries = app.Part<NSTableView>(app.Screen, "tblView");
+            var logout = app.Read(() => Enumerable.Range(0, (int)entries.RowCount).First(row => ((NSTextField)entries.GetView(0, row, false)).StringValue == "Logout"));
+            app.OnMainThread(() => entries.SelectRow(logout, false));
+
+            app.WaitForViewModel<CustomLoginViewModel>();
+            Assert.Null(Mvx.IoCProvider.Resolve<ITokenStorage>().Get().Result);
+            Assert.Null(Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile);
+            Assert.NotEqual("17.0.0", settings.VersionSkipped);
+        }
+    }
+}
