@@ -246,6 +246,7 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintApiSettings, PrintApiSettings>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IScoreDiskCacheFactory, ScoreDiskCacheFactory>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IUrlLinkParser, UrlLinkParser>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IStartup, RunOnInstall>();
             MvxIoCProvider.Instance.RegisterType<IRibbonViewModel, RibbonViewModel>();
 
             // The score viewer's loading services; the viewer's per-score parts are made with it.

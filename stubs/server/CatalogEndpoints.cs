@@ -1,12 +1,20 @@
 // Stand-in for the service's backend: catalogue reads (application profile and content strips,
 // artists, publishers, editions and work titles, search), shares, CMS documents, tutorials,
 // preset symbols, app links, the markup (shape) service and the push-notification players.
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace Wellevia.Server;
 
 public static class CatalogEndpoints
 {
+	// The web pages of the items a link can name.
+	static readonly Dictionary<LinkType, string> WebPages = new()
+	{
+		[LinkType.Edition] = "work", [LinkType.Playlist] = "playlist", [LinkType.WorkTitle] = "worktitle", [LinkType.Artist] = "artist",
+		[LinkType.Publisher] = "publisher", [LinkType.Instrument] = "instrument", [LinkType.Annotation] = "annotation", [LinkType.Uploads] = "upload",
+	};
+
 	record ShapeRequest(string ShapeString, int TopResult, bool IsRleEncoded);
 
 	public static void Map(IEndpointRouteBuilder g, Store s)
@@ -174,7 +182,11 @@ public static class CatalogEndpoints
 			var extra = (await Api.Body<JsonObject>(c))?["extra"] as JsonObject;
 			var token = (string)extra?["clientToken"] ?? (string)extra?["linkToken"];
 			var share = token == null ? null : s.Shares.GetValueOrDefault(token);
-			return new { clientToken = (string)extra?["clientToken"], linkToken = share == null ? null : token, url = share == null ? null : "/share/" + token };
+			// The link is the web page of the shared item, as the app reads web links (page, then ?ref=).
+			var target = share?["link"]?.Deserialize<Link>(Json.Options);
+			var url = target == null || !WebPages.TryGetValue(target.LinkType, out var page) ? null
+				: $"{c.Request.Scheme}://{c.Request.Host}/{page}?ref={Uri.EscapeDataString(target.ResourceRef)}";
+			return new { clientToken = (string)extra?["clientToken"], linkToken = url == null ? null : token, url };
 		});
 
 		// Markup service: the stored shapes nearest to a drawn bitmap.

@@ -12,6 +12,7 @@ using ObjCRuntime;
 using Serilog;
 using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
@@ -111,6 +112,7 @@ namespace Wellevia.ClientApp.Mac.Delegates
             base.DidFinishLaunching(notification);
             ResolveServices();
             await _appStartFinished.Task;
+            await RunOnFirstStart();
             StarSyncService();
         }
 
@@ -131,6 +133,23 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         private static void ConfigureAppCenterEvents() {
+        }
+
+        /// <summary>
+        /// The first start after the install runs the startup steps (the app link that led to the
+        /// install opens); a failed step is logged and the app goes on.
+        /// </summary>
+        private async Task RunOnFirstStart() {
+            var deviceSettings = Mvx.IoCProvider.Resolve<IDeviceSettings>();
+            if (!deviceSettings.IsFirstRun)
+                return;
+            deviceSettings.IsFirstRun = false;
+            try {
+                await Mvx.IoCProvider.Resolve<IStartup>().Run();
+            }
+            catch (System.Exception e) {
+                Log.Error(e, "Startup steps failed");
+            }
         }
 
         private void ResolveServices() {

@@ -23,6 +23,13 @@ namespace Wellevia.Tests.Mac
             }
         }
 
+        /// <summary>How many lines match the pattern so far.</summary>
+        public static int Count(string pattern)
+        {
+            using var reader = new StreamReader(new FileStream(Path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+            return Regex.Matches(reader.ReadToEnd(), pattern).Count;
+        }
+
         /// <summary>The first group of the last line matching the pattern, waited for.</summary>
         public static string WaitFor(string pattern)
         {

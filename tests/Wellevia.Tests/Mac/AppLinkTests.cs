@@ -1,0 +1,66 @@
+using AppKit;
+using Foundation;
+using MvvmCross;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.ApiClient.Extensions;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.Platform.Contracts;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Shared;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// App links: a link opened with the running app opens its work; the first start after an
+    /// install opens the work whose shared link led to the install.
+    /// </summary>
+    public class AppLinkTests
+    {
+        [Fact]
+        public void LinkedWorkOpensFromALinkAndAtTheFirstStartAfterTheInstall()
+        {
+            string shareId;
+            using (var app = new MacApp())
+            {
+                var discover = app.SignIn();
+                // A link to no page of the app leaves the screen as it is.
+                Open(app, "wellevia://nowhere/ed-mozart-525");
+                app.WaitUntil(() => app.Log.Contains("App link \"wellevia://nowhere/ed-mozart-525\""), "the unknown link");
+                Assert.Same(discover, app.CurrentViewModel);
+
+                Open(app, "wellevia://work/ed-mozart-525");
+                var edition = app.WaitForViewModel<EditionViewModel>();
+                app.WaitUntil(() => edition.WorktitleTitle == "Eine kleine Nachtmusik", "the linked work");
+
+                // A work shared from this install; the next install is led to the app by its link.
+                var share = Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>()
+                    .RunAsync(api => api.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-bach-1004" } })).Result;
+                Assert.Null(share.Error);
+                shareId = share.Result.Id;
+            }
+
+            // The new install, which the server knows by the link's token.
+            var settings = new Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings();
+            settings.IsFirstRun = true;
+            settings.DeviceToken = shareId;
+            const string linkedWork = @"GET \S+/v3/edition/ed-bach-1004 ";
+            var asked = ServerLog.Count(linkedWork);
+            using (var app = new MacApp())
+            {
+                // The work opens (and, as it needs an account, the sign-in follows).
+                app.WaitUntil(() => app.Log.Contains("Presenter: showing \"EditionView\""), "the work of the install's link");
+                app.WaitUntil(() => ServerLog.Count(linkedWork) > asked, "the linked work's edition");
+                Assert.False(settings.IsFirstRun);
+            }
+        }
+
+        private static void Open(MacApp app, string link) => app.OnMainThread(() =>
+        {
+            var getUrl = new NSAppleEventDescriptor(AEEventClass.Internet, AEEventID.GetUrl);
+            getUrl.SetParamDescriptorforKeyword(NSAppleEventDescriptor.FromString(link), 0x2d2d2d2d);
+            NSAppleEventManager.SharedAppleEventManager.DispatchAppleEvent(getUrl, new NSAppleEventDescriptor());
+        });
+    }
+}
