@@ -202,8 +202,7 @@ namespace Wellevia.ClientApp.Mac.Delegates
             // The link opens once the first screen is shown.
             await _appStartFinished.Task;
             // A sign-in link (the magic link's) carries the one-time token that signs in.
-            if (parameters != null && parameters.TryGetValue(Core.Utils.Constants.ShareLinkParserKeys.AuthToken, out var authToken))
-            {
+            if (parameters != null && parameters.TryGetValue(Core.Utils.Constants.ShareLinkParserKeys.AuthToken, out var authToken)) {
                 await Mvx.IoCProvider.Resolve<ISignInManager>().LoginWithAuthToken(authToken, null);
                 return;
             }
