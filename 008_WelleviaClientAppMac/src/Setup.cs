@@ -237,6 +237,7 @@ namespace Wellevia.ClientApp.Mac
             // Core and score viewer parts that no naming convention registers.
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ISyncProcess, SyncProcess>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ILogoutProcess, LogoutProcess>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton(() => new NavigatorPopupOptions());
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IConnectivitySettings, Connectivity>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IImageDownloader, ImageDownloader>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IInstrumentNavLinkFactory, InstrumentNavLinkFactory>();
@@ -248,6 +249,7 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintApiSettings>(() => new PrintApiSettings(PrintUrl));
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IScoreDiskCacheFactory, ScoreDiskCacheFactory>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IUrlLinkParser, UrlLinkParser>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IStartup, RunOnInstall>();
             MvxIoCProvider.Instance.RegisterType<IRibbonViewModel, RibbonViewModel>();
 
             // The score viewer's loading services; the viewer's per-score parts are made with it.

@@ -12,7 +12,9 @@ using ObjCRuntime;
 using Serilog;
 using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Messages;
+using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Mac.Extensions;
@@ -110,6 +112,7 @@ namespace Wellevia.ClientApp.Mac.Delegates
             base.DidFinishLaunching(notification);
             ResolveServices();
             await _appStartFinished.Task;
+            await RunOnFirstStart();
             StarSyncService();
         }
 
@@ -130,6 +133,23 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         private static void ConfigureAppCenterEvents() {
+        }
+
+        /// <summary>
+        /// The first start after the install runs the startup steps (the app link that led to the
+        /// install opens); a failed step is logged and the app goes on.
+        /// </summary>
+        private async Task RunOnFirstStart() {
+            var deviceSettings = Mvx.IoCProvider.Resolve<IDeviceSettings>();
+            if (!deviceSettings.IsFirstRun)
+                return;
+            deviceSettings.IsFirstRun = false;
+            try {
+                await Mvx.IoCProvider.Resolve<IStartup>().Run();
+            }
+            catch (System.Exception e) {
+                Log.Error(e, "Startup steps failed");
+            }
         }
 
         private void ResolveServices() {
@@ -177,9 +197,16 @@ namespace Wellevia.ClientApp.Mac.Delegates
             var keyword = (uint)(KeyDirectObject[0] << 24 | KeyDirectObject[1] << 16 | KeyDirectObject[2] << 8 | KeyDirectObject[3]);
             var url = eventDescriptor.ParamDescriptorForKeyword(keyword).StringValue;
             Log.Information("App link {Url}", url);
-            var link = await Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetNavLinkAsync(url);
+            var parser = Mvx.IoCProvider.Resolve<IUrlLinkParser>();
+            var parameters = parser.GetParamsFromLink(url);
             // The link opens once the first screen is shown.
             await _appStartFinished.Task;
+            // A sign-in link (the magic link's) carries the one-time token that signs in.
+            if (parameters != null && parameters.TryGetValue(Core.Utils.Constants.ShareLinkParserKeys.AuthToken, out var authToken)) {
+                await Mvx.IoCProvider.Resolve<ISignInManager>().LoginWithAuthToken(authToken, null);
+                return;
+            }
+            var link = await parser.GetNavLinkAsync(url);
             await Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(link);
         }
 
