@@ -51,6 +51,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
             ShowBioCommand = new MvxAsyncCommand(() => _dialog.ShowPopup(new DescriptionViewModel(Name, Description)));
             FollowCommand = new MvxAsyncCommand(() => _libraryService.Add(new List<LinkModel> { new LinkModel { LinkType = LinkType.Artist, ResourceRef = Artist?.Id } }),
                 () => Artist != null);
+
+            // The tabs exist before the artist loads, so the page can show them at once; the
+            // artist fills them.
+            DiscoveryModel = new ArtistDiscoverViewModel(_navigationService, _contentProvider, _contentViewModelFactory);
+            LibraryModel = new ArtistLibraryViewModel(null, _libraryService);
         }
 
         public ArtistModel Artist { get; private set; }
@@ -181,24 +186,22 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
-        /// Each call creates new tab models for the current artist; with no artist, the previous
-        /// tabs stay as they are.
+        /// Fills the tabs with the current artist; with no artist, the tabs stay as they are.
         /// </summary>
         private void InitializeTabs()
         {
             if (Artist == null)
                 return;
 
-            var discoverModel = new ArtistDiscoverViewModel(_navigationService, _contentProvider, _contentViewModelFactory);
+            var discoverModel = DiscoveryModel;
             discoverModel.Populate(Artist);
-            DiscoveryModel = discoverModel;
 
-            LibraryModel = new ArtistLibraryViewModel(Artist.Id, _libraryService);
+            LibraryModel.Populate(Artist);
         }
 
         /// <summary>
-        /// Only the header values that can change are raised; Description and DiscoveryAvailable
-        /// are not notified here.
+        /// Only the header values that can change are raised; DiscoveryAvailable is not notified
+        /// here.
         /// </summary>
         private void NotifyHeaderChanged()
         {
@@ -209,7 +212,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             HeaderCover = Artist.CoverImage?.Url;
             FollowCommand.RaiseCanExecuteChanged();
 
+            RaisePropertyChanged(nameof(Artist));
             RaisePropertyChanged(nameof(Name));
+            RaisePropertyChanged(nameof(Description));
             RaisePropertyChanged(nameof(Followers));
             RaisePropertyChanged(nameof(Cover));
             RaisePropertyChanged(nameof(HeaderCover));

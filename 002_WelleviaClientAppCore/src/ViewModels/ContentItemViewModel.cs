@@ -104,6 +104,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public bool IsIpRestricted { get; private set; }
 
+        /// <summary>
+        /// Whether the item's cell shows it as playing.
+        /// </summary>
+        public bool IsPlaying { get; set; }
+
         public IMvxCommand ShowPublisherCommand
         {
             get => _showPublisherCommand;

@@ -16,10 +16,11 @@ using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
 using Wellevia.ClientApp.Core.Navigation;
+using Wellevia.ClientApp.Core.ViewModels.Carousel;
 
 namespace Wellevia.ClientApp.Core.ViewModels
 {
-    public class MainViewModel : AppViewModel, IRefreshableViewModel, IDiscoveryView
+    public class MainViewModel : AppViewModel, IRefreshableViewModel, IDiscoveryView, IContentCarouselsViewModel
     {
         private readonly IContentLoader _contentLoader;
         private readonly ITutorialPopupService _tutorialPopupService;
@@ -32,6 +33,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private bool _iHaveInternet;
         private NavLink _link;
         private bool _isVisible;
+        private int _carouselIndex;
 
         public MainViewModel(IMvxNavigationService navigationService, IContentLoader contentLoader,
             ITutorialPopupService tutorialPopupService, IDeviceSettings deviceSettings,
@@ -52,6 +54,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             OfflineStateViewModel = new OfflineStateViewModel(DoRefresh);
             HelpCommand = new MvxAsyncCommand(() => _tutorialPopupService.ShowTutorialPopupAsync(TutorialArea.Discover));
             OpenInstrumentSelectionPopup = new MvxAsyncCommand(() => _navigationService.Navigate<InstrumentSelection2ViewModel>());
+            MovePreviousCommand = new MvxCommand(() => MoveCarouselTo(_carouselIndex - 1), () => CanGoPrev);
+            MoveNextCommand = new MvxCommand(() => MoveCarouselTo(_carouselIndex + 1), () => CanGoNext);
+            CarouselPages.CollectionChanged += (sender, args) => MoveCarouselTo(_carouselIndex);
         }
 
         /// <summary>
@@ -73,6 +78,18 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public MvxObservableCollection<IContentStripViewModel> ContentStrips { get; private set; }
 
+        public MvxObservableCollection<IContentItemViewModel> TypedCarousels => CarouselPages;
+
+        public int CarouselIndex => _carouselIndex;
+
+        public bool CanGoPrev => _carouselIndex > 0;
+
+        public bool CanGoNext => _carouselIndex < CarouselPages.Count - 1;
+
+        public IMvxCommand MovePreviousCommand { get; }
+
+        public IMvxCommand MoveNextCommand { get; }
+
         public bool IHaveInternet
         {
             get => _iHaveInternet;
@@ -93,6 +110,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             await base.Initialize();
             await DoRefresh();
+        }
+
+        /// <summary>
+        /// The carousel shows the page at the index, kept within its pages.
+        /// </summary>
+        private void MoveCarouselTo(int index)
+        {
+            _carouselIndex = Math.Max(0, Math.Min(index, CarouselPages.Count - 1));
+            RaisePropertyChanged(nameof(CarouselIndex));
+            RaisePropertyChanged(nameof(CanGoPrev));
+            RaisePropertyChanged(nameof(CanGoNext));
         }
 
         /// <summary>

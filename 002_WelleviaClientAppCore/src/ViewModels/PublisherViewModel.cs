@@ -55,6 +55,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _contentViewModelFactory = contentViewModelFactory;
             _dialog = dialogService;
             _logger = logProvider.GetLogFor<PublisherViewModel>();
+
+            // The tabs exist before the publisher loads, so the page can show them at once; the
+            // publisher fills them.
+            LibraryModel = new PublisherLibraryViewModel(_navigationService, _libraryService, null);
+            DiscoveryModel = new PublisherDiscoverViewModel(_navigationService, _contentProvider, _contentViewModelFactory);
         }
 
         #endregion
@@ -64,6 +69,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public PublisherDiscoverViewModel DiscoveryModel { get; private set; }
 
         public PublisherLibraryViewModel LibraryModel { get; private set; }
+
+        public PublisherModel Publisher => _publisher;
 
         public string Name => _publisher?.Name;
 
@@ -238,8 +245,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         void InitializeTabs()
         {
-            this.LibraryModel = new PublisherLibraryViewModel(this._navigationService, this._libraryService, _publisher);
-            this.DiscoveryModel = new PublisherDiscoverViewModel(this._navigationService, _contentProvider, _contentViewModelFactory);
+            this.LibraryModel.Populate(_publisher);
             this.DiscoveryModel.Populate(_publisher);
 
         }

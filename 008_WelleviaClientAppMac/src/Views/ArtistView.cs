@@ -2,7 +2,13 @@ using System;
 using System.Linq;
 using AppKit;
 using Foundation;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
+using Wellevia.ClientApp.Mac.Views.Search;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.Skeletons;
@@ -23,6 +29,8 @@ namespace Wellevia.ClientApp.Mac.Views
         public ArtistView() : base("ArtistView")
         {
         }
+
+        private new ArtistViewModel ViewModel => (ArtistViewModel)base.ViewModel;
 
         /// <summary>
         /// Starts true. Its setter always switches to the Library tab before recomputing the
@@ -46,19 +54,19 @@ namespace Wellevia.ClientApp.Mac.Views
 
             _btnTabDiscover = new TabbedButton
             {
-                Title = Strings.Discover
+                StringValue = AppResource.Discover
             };
             viewBtnDiscoverContainer.AddSubview(_btnTabDiscover);
             viewBtnDiscoverContainer.ConstraintEdgesTo(_btnTabDiscover);
 
             _btnTabLibrary = new TabbedButton
             {
-                Title = Strings.YourMusic
+                StringValue = AppResource.YourMusic
             };
             viewBtnLibraryContainer.AddSubview(_btnTabLibrary);
             viewBtnLibraryContainer.ConstraintEdgesTo(_btnTabLibrary);
 
-            _searchField = new RoundedSearchField(Strings.SearchForTracks);
+            _searchField = new RoundedSearchField(AppResource.Search);
             viewContainerSearch.AddSubview(_searchField);
             viewContainerSearch.ConstraintEdgesTo(_searchField, new EdgeOffsets(0, 4, 4, 4));
 
@@ -67,8 +75,8 @@ namespace Wellevia.ClientApp.Mac.Views
             this.libraryTabView.ConstraintEdgesTo(_skeletonView);
 
             // Starts on the Discover tab, both in the button's visual state and in the tab view.
-            _btnTabDiscover.HandleClick();
-            SelectTab(0);
+            _btnTabDiscover.PerformClick(this);
+            tabView.SelectAt(0);
         }
 
         /// <summary>
@@ -77,44 +85,53 @@ namespace Wellevia.ClientApp.Mac.Views
         /// </summary>
         public override void ViewDidLoad()
         {
+            _libraryView = new LibraryMusicSectionTabView();
+
             base.ViewDidLoad();
 
-            _libraryView = new LibraryMusicSectionTabView();
-            _libraryView.ListView.Source = new PlaylistTableSource(_libraryView.ListView, ViewModel.MySections, ViewModel.Strings, false);
-            _libraryView.ListView.Delegate = new LibraryPlaylistTableViewDelegate(_libraryView.ListView);
+            _libraryView.TblView.Source = LibraryItemsTableSource<PlaylistInfoViewModel, SearchResultPlaylistCell>.Create(_libraryView.TblView, ViewModel.LibraryModel.PlaylistsSection.Items);
+            _libraryView.TblView.Delegate = _libraryView.TblView.Source;
 
-            AddTab(tabItemLibrary, _libraryView);
+            tabItemLibrary.View = _libraryView;
             // Changes to either the view model sections or the library playlists re-evaluate which
             // tab is shown.
-            ViewModel.MySections.CollectionChanged += delegate {
+            ViewModel.LibraryModel.MusicSection.Items.CollectionChanged += delegate {
                 UpdateTabMenu();
             };
 
-            _libraryView.Playlists.CollectionChanged += delegate {
+            ViewModel.LibraryModel.PlaylistsSection.Items.CollectionChanged += delegate {
                 UpdateTabMenu();
             };
 
             _searchField.SearchFieldDelegate = new SimpleSearchFieldDelegate(_searchField, (sender) => {
-                if (ViewModel != null) ViewModel.SearchTermText = sender.StringValue;
+                if (ViewModel != null) ViewModel.LibraryModel.SearchTerm = sender.StringValue;
             });
 
             // Applies the current display state once, since later changes arrive only through
             // notifications.
-            DisplayDidChange(ViewModel.State.Display);
+            DisplayDidChange(ViewModel);
+        }
+
+        /// <summary>
+        /// The loading skeleton follows the page's loading state.
+        /// </summary>
+        void DisplayDidChange(ArtistViewModel state)
+        {
+            _skeletonView.DataContext = state;
         }
 
         protected override void InitializeBindings()
         {
-            this._libraryView.ViewModel = this.ViewModel;
+            this._libraryView.DataContext = this.ViewModel.LibraryModel.MusicSection;
 
-            tblViewDiscover.BackgroundColor = WelleviaColors.MainBackgroundColor;
-            tblViewDiscover.Source = new ArtistTableSource(tblViewDiscover, ViewModel.Tracks);
-            PlaylistTableStyle.SetTableDefaults(tblViewDiscover);
+            tblViewDiscover.BackgroundColor = Colors.Background;
+            tblViewDiscover.Source = LibraryItemsTableSource<EditionItemViewModel, SearchResultMusicCell>.Create(tblViewDiscover, ViewModel.LibraryModel.MusicSection.Items);
+            tblViewDiscover.AdjustMargisForBigSur();
 
             _header.ViewModel = ViewModel;
 
-            ViewModel.MusicSection.PropertyChanged += MusicSectionVm_PropertyChanged;
-            ViewModel.Playlists.CollectionChanged += delegate
+            ViewModel.LibraryModel.MusicSection.PropertyChanged += MusicSectionVm_PropertyChanged;
+            ViewModel.LibraryModel.PlaylistsSection.Items.CollectionChanged += delegate
             {
                 UpdateTabViewVisibility();
             };
@@ -127,7 +144,7 @@ namespace Wellevia.ClientApp.Mac.Views
         /// </summary>
         void UpdateTabViewVisibility()
         {
-            bool shouldHideTabBarButtons = !ShouldHideDiscoverTab || ViewModel.Playlists.Skip(1).Count() == 0;
+            bool shouldHideTabBarButtons = !ShouldHideDiscoverTab || ViewModel.LibraryModel.PlaylistsSection.Items.Skip(1).Count() == 0;
             if (_btnTabDiscover.Hidden != shouldHideTabBarButtons)
             {
                 _btnTabDiscover.Hidden = shouldHideTabBarButtons;
@@ -143,15 +160,15 @@ namespace Wellevia.ClientApp.Mac.Views
             UpdateTabViewVisibility();
 
             // Select Tab
-            if (!ShouldHideDiscoverTab && _libraryView.Playlists.Count == 0)
+            if (!ShouldHideDiscoverTab && ViewModel.LibraryModel.PlaylistsSection.Items.Count == 0)
             {
-                SelectTab(0);
+                tabView.SelectAt(0);
                 return;
             }
 
-            if (_libraryView.Playlists.Count > 0)
+            if (ViewModel.LibraryModel.PlaylistsSection.Items.Count > 0)
             {
-                SelectTab(1);
+                tabView.SelectAt(1);
                 return;
             }
         }
@@ -162,7 +179,7 @@ namespace Wellevia.ClientApp.Mac.Views
             set
             {
                 _shouldHideDiscoverTab = value;
-                SelectTab(1);
+                tabView.SelectAt(1);
                 UpdateTabViewVisibility();
             }
         }
@@ -173,8 +190,8 @@ namespace Wellevia.ClientApp.Mac.Views
         /// </summary>
         void TabView_DidSelect(object sender, NSTabViewItemEventArgs e)
         {
-            _btnTabDiscover.ToggleConstraints(e.TabViewItem == tabItemDiscover);
-            _btnTabLibrary.ToggleConstraints(e.TabViewItem == tabItemLibrary);
+            _btnTabDiscover.Enabled = e.TabViewItem == tabItemDiscover;
+            _btnTabLibrary.Enabled = e.TabViewItem == tabItemLibrary;
         }
 
         /// <summary>
@@ -183,9 +200,9 @@ namespace Wellevia.ClientApp.Mac.Views
         /// </summary>
         void MusicSectionVm_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if(e.PropertyName == nameof(IPlaylistMusicSection.HasMade) && tabView.SelectedIndex == 1 && _libraryView.Playlists.Count == 0)
+            if(e.PropertyName == nameof(SectionViewModel.HasItems) && tabView.SelectedIndex == 1 && ViewModel.LibraryModel.PlaylistsSection.Items.Count == 0)
             {
-                ViewModel.BrowseMusicCommand.Execute();
+                ViewModel.LibraryModel.ClearSearchFieldCommand.Execute();
             }
         }
 

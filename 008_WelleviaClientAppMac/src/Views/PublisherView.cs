@@ -46,17 +46,17 @@ namespace Wellevia.ClientApp.Mac.Views
 			viewHeaderContainer.Subviews = new NSView [] { _header };
 			_header.Layer.CornerRadius = 5;
             
-			_btnTabLibrary = new TabbedButton () { Title = "LIBRARY", Font = NSFont.FromFontName (FontnameConst.OpenSansBold, 16) };
+			_btnTabLibrary = new TabbedButton () { StringValue = "LIBRARY", Font = NSFont.FromFontName (FontnameConst.OpenSansBold, 16) };
 			viewBtnLibraryContainer.Subviews = new NSView[] { _btnTabLibrary };
-			_btnTabDiscover = new TabbedButton () { Title = "DISCOVER", Font = NSFont.FromFontName(FontnameConst.OpenSansBold, 16) };
+			_btnTabDiscover = new TabbedButton () { StringValue = "DISCOVER", Font = NSFont.FromFontName(FontnameConst.OpenSansBold, 16) };
 			viewBtnDiscoverContainer.Subviews = new NSView [] { _btnTabDiscover };
 
             _searchField = new RoundedSearchField (viewContainerSearch.Bounds) { OverrideDeleteBackward = false };
             viewContainerSearch.Subviews = new NSView [] { _searchField };
             // The search text is bound to the music section's filter, and the placeholder follows
             // that section's search placeholder.
-            _searchField.Bind(v => v.StringValue, ((PublisherViewModel)ViewModel).MusicSectionVM, vm => vm.FilterText);
-            _searchField.MvxBind(vm => vm.Placeholder, ((PublisherViewModel)ViewModel).MusicSectionVM, vm => vm.SearchPlaceholder);
+            this.CreateBinding(_searchField).For(v => v.StringValue).To<PublisherViewModel>(vm => vm.LibraryModel.SearchTerm).Apply();
+            this.CreateBinding(_searchField).For(v => v.Placeholder).To<PublisherViewModel>(vm => vm.LibraryModel.TextHintResource).Apply();
 
             // Map part of tabitems to be clickable
             tabView.TabViewItems[0].View.AddGestureRecognizer(new NSClickGestureRecognizer(() => _btnTabDiscover.PerformClick(this)));
@@ -68,20 +68,21 @@ namespace Wellevia.ClientApp.Mac.Views
 		{
             // Created before the binding sets so InitializeBindings can bind it to the library
             // view model.
-            _libraryView = new LibraryMusicSectionTabView() { ViewModel = ((PublisherViewModel)ViewModel).LibraryModel};
+            _libraryView = new LibraryMusicSectionTabView() { DataContext = ((PublisherViewModel)ViewModel).LibraryModel.MusicSection};
+            tabItemLibrary.View = _libraryView;
 
 			MvxFluentBindingDescriptionSet<PublisherView, PublisherViewModel> set;
 			set = this.CreateBindingSet<PublisherView, PublisherViewModel> ();
 
-			set.Bind (_header).For (v => v.Title).To (vm => vm.Title).WithConversion("StringValue");
-            set.Bind(_header).For(v => v.Image).To(vm => vm.HeaderCover);
-            set.Bind(_header).For(v => v.HeaderGradientClicked).To(vm => vm.HeaderClickCommand);
-            set.Bind(_header).For(v => v.HeaderSubTitle).To(vm => vm.HeaderSubTitle);
-            set.Bind(_header).For(v => v.BackgroundGradient).To(vm => vm.BackgroundGradientViewModel);
-            set.Bind(_header).For(v => v.BackgroundGradientData).To(vm => vm.BackgroundGradient);
-            set.Bind(_header).For(v => v.ActionButtonVisibility).For(v => v.Hidden).To(vm => vm.SubscribeButtonVisibility).WithConversion("BoolInvert");
-            set.Bind(_header).For(v => v.FollowingButton).For("Subviews").To(vm => vm.FollowingButton).WithConversion("ViewToSubViews");
-            set.Bind(_header).For(v => v.FollowersTitle).To(vm => vm.Folowers).WithConversion("StringValue");
+			set.Bind (_header.Title).To (vm => vm.Name).WithConversion("StringValue");
+            set.Bind(_header.ImageCover).For(v => v.ImagePath).To(vm => vm.HeaderCover);
+            set.Bind(_header.Root).For(v => v.Command).To(vm => vm.ShowFullDescriptionCommand);
+            set.Bind(_header.Description).To(vm => vm.Description);
+            set.Bind(_header).For(v => v.BackgroundGradient).To(vm => vm.HeaderCover);
+            set.Bind(_header).For(v => v.BackgroundGradientData).To(vm => vm.HeaderCover);
+            set.Bind(_header.RemoveButton).For(v => v.Hidden).To(vm => vm.IsSkeleton);
+            set.Bind(_header.RemoveButton).To(vm => vm.FollowCommand);
+            set.Bind(_header.TotalDuration).To(vm => vm.Folowers).WithConversion("StringValue");
             set.Apply ();
 
             // A missing or unparsable setting parses as false, which hides the Discover tab.
@@ -91,9 +92,9 @@ namespace Wellevia.ClientApp.Mac.Views
             viewBtnLibraryContainer.Hidden = _shouldHideDiscoverTab;
             // Index 1 is chosen when Discover is hidden or the publisher has music, otherwise
             // index 0.
-            tabView.SelectAt((_shouldHideDiscoverTab || ((PublisherViewModel)ViewModel).HasMusic) ? 1 : 0);
+            tabView.SelectAt((_shouldHideDiscoverTab || ((PublisherViewModel)ViewModel).LibraryModel.MusicSection.HasItems) ? 1 : 0);
 
-            ((PublisherViewModel)ViewModel).MusicSectionVM.PropertyChanged += MusicSectionVm_PropertyChanged;
+            ((PublisherViewModel)ViewModel).LibraryModel.PropertyChanged += MusicSectionVm_PropertyChanged;
 
             // Hide / Show skeleton loading
             if (((PublisherViewModel)ViewModel).IsSkeleton)
@@ -116,14 +117,14 @@ namespace Wellevia.ClientApp.Mac.Views
 
             var set = this.CreateBindingSet<PublisherView, PublisherViewModel>();
 
-            set.Bind (_btnTabLibrary).For (v => v.Selected).To (vm => vm.MusicSectionVM.IsLibraryTabVisible).TwoWay ();
-            set.Bind (_btnTabDiscover).For (v => v.Selected).To (vm => vm.MusicSectionVM.IsDiscoverTabVisible).TwoWay ();
+            set.Bind (_btnTabLibrary).For (v => v.Enabled).To (vm => vm.LibraryModel.IsLibraryTabVisible).TwoWay ();
+            set.Bind (_btnTabDiscover).For (v => v.Enabled).To (vm => vm.LibraryModel.IsDiscoverTabVisible).TwoWay ();
 
-            set.Bind (_libraryView).To (vm => vm.LibraryModel);
+            set.Bind (_libraryView).For (v => v.DataContext).To (vm => vm.LibraryModel.MusicSection);
 
             // Whenever HasMusic changes this overrides the settings-based choice made in
             // ViewDidLoad.
-            set.Bind (this).For ("ShouldHideDiscoverTab").To (vm => vm.HasMusic).WithConversion("BoolInvert");
+            set.Bind (this).For ("ShouldHideDiscoverTab").To (vm => vm.LibraryModel.MusicSection.HasItems).WithConversion("BoolInvert");
 
             set.Apply ();
 		}
@@ -158,7 +159,7 @@ namespace Wellevia.ClientApp.Mac.Views
         /// </summary>
         private void MusicSectionVm_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var isLibrary = ((PublisherViewModel)ViewModel).MusicSectionVM.IsLibraryTabVisible;
+            var isLibrary = ((PublisherViewModel)ViewModel).LibraryModel.IsLibraryTabVisible;
             tabView.SelectTabViewItem(isLibrary ? tabItemLibrary : tabItemDiscover);
         }
     }

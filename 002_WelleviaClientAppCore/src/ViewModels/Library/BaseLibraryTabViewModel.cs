@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Reactive.Subjects;
@@ -10,6 +11,9 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels.ArtistOrPublisherWorktitleSection;
 using Wellevia.Platform.Contracts;
@@ -32,6 +36,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         private readonly IMvxNavigationService _navigationService;
         private string _searchTerm;
         private bool _isSkeleton;
+        private bool _isLibraryTabVisible;
         private T _entityModel;
         private CancellationTokenSource _searchCts;
 
@@ -48,6 +53,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             Id = state?.Id;
 
             ClearSearchFieldCommand = new MvxCommand(() => SearchTerm = string.Empty);
+
+            // The entity's music and playlists; they fill once the entity is known.
+            MusicSection = new WorktitleSection(AppResource.Music, pageViewModel => GetMusic(Id, pageViewModel), navigationService, libraryService);
+            PlaylistsSection = new SectionViewModel(AppResource.Playlists);
         }
 
         protected abstract Task<PagedResultModel<PlaylistModel>> GetPlaylists(string id, PageViewModel pageViewModel);
@@ -95,6 +104,25 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
         
         public bool IHaveInternet { get; }
 
+        /// <summary>
+        /// The page shows either this library tab or the discover tab.
+        /// </summary>
+        public bool IsLibraryTabVisible
+        {
+            get => _isLibraryTabVisible;
+            set
+            {
+                if (SetProperty(ref _isLibraryTabVisible, value))
+                    RaisePropertyChanged(nameof(IsDiscoverTabVisible));
+            }
+        }
+
+        public bool IsDiscoverTabVisible
+        {
+            get => !IsLibraryTabVisible;
+            set => IsLibraryTabVisible = !value;
+        }
+
         public IMvxCommand ClearSearchFieldCommand { get; }
         
         public bool IsSkeleton
@@ -125,8 +153,30 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             Id = state.Data["Id"];
         }
 
+        /// <summary>
+        /// Lists the first page of the entity's music and its playlists.
+        /// </summary>
         private void InitSections()
         {
+            _ = MusicSection.FilterBySearchTerm(CancellationToken.None);
+            _ = LoadPlaylists(new PageViewModel());
+        }
+
+        /// <summary>
+        /// The entity's playlists for the page options fill the playlists section; a failed request
+        /// leaves it empty.
+        /// </summary>
+        private async Task LoadPlaylists(PageViewModel pageViewModel)
+        {
+            try
+            {
+                var playlists = await GetPlaylists(Id, pageViewModel);
+                PlaylistsSection.Populate(playlists?.Items?.Select(playlist => new PlaylistInfoViewModel(playlist, _navigationService.NavigateToLink, _libraryService)));
+            }
+            catch (PlatformInvokeException)
+            {
+                PlaylistsSection.Clear();
+            }
         }
 
         private void PrepareForRequest()
@@ -156,10 +206,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             try
             {
                 var pageViewModel = new PageViewModel { Filter = _searchTerm };
-                await GetMusic(Id, pageViewModel);
+                MusicSection.ViewOptions = pageViewModel;
+                await MusicSection.FilterBySearchTerm(searchToken);
                 if (!searchToken.IsCancellationRequested)
                 {
-                    await GetPlaylists(Id, pageViewModel);
+                    await LoadPlaylists(pageViewModel);
                 }
             }
             finally

@@ -4,12 +4,14 @@ using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.Utils;
-using Wellevia.ClientApp.Mac.Views.Converters;
+using Wellevia.ClientApp.Mac.Converters;
+using Wellevia.ClientApp.Mac.Helpers.ValueConverters;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Carousel;
 using Wellevia.ClientApp.Mac.Views.Base;
+using MvvmCross;
 
 namespace Wellevia.ClientApp.Mac.Views.Carousel
 {
@@ -18,9 +20,20 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
     /// because none of the constructors wire anything.
     /// </summary>
     [Register("CarouselView")]
-    public class CarouselView : CustomViewBase<CarouselView>
+    public class CarouselView : CustomViewBase<CarouselView>, IMvxBindingContextOwner
     {
         public NSCollectionView CollectionView => collectionView;
+
+        public IMvxBindingContext BindingContext { get; set; } = new MvxBindingContext();
+
+        /// <summary>
+        /// The carousel's view model, an IContentCarouselsViewModel.
+        /// </summary>
+        public object DataContext
+        {
+            get => BindingContext.DataContext;
+            set => BindingContext.DataContext = value;
+        }
 
         /// <summary>
         /// The frame argument is ignored and the view starts with the base default frame.
@@ -39,7 +52,8 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
         {
 
             // Sets CollectionView Source
-            collectionView.DataSource = new CarouselSource();
+            var source = new CarouselSource(collectionView);
+            collectionView.DataSource = source;
 
             // Sets ScrollView Delegate
             var scrollView = collectionView.SetupScrollView();
@@ -51,11 +65,11 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
             var set = this.CreateBindingSet<CarouselView, IContentCarouselsViewModel>();
             // OneWay binding, so changes the collection view makes are never written back to
             // TypedCarousels.
-            set.Bind(collectionView).For("ItemsSource").To(vm => vm.TypedCarousels).Mode(MvvmCross.Binding.MvxBindingMode.OneWay);
+            set.Bind(source).For("ItemsSource").To(vm => vm.TypedCarousels).Mode(MvvmCross.Binding.MvxBindingMode.OneWay);
             set.Bind(btnPrev).To(x => x.MovePreviousCommand);
             set.Bind(btnNext).To(x => x.MoveNextCommand);
-            set.Bind(btnPrev).For(v => v.Hidden).To(x => x.CanGoPrev).WithConversion(new BoolInverterInvertConverter());
-            set.Bind(btnNext).For(v => v.Hidden).To(x => x.CanGoNext).WithConversion(new BoolInverterInvertConverter());
+            set.Bind(btnPrev).For(v => v.Hidden).To(x => x.CanGoPrev).WithConversion(new BoolInvertionConverter());
+            set.Bind(btnNext).For(v => v.Hidden).To(x => x.CanGoNext).WithConversion(new BoolInvertionConverter());
             set.Apply();
         }
 
@@ -66,8 +80,8 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
         /// </summary>
         private void ScrollView_Scrolled(object sender, Wellevia.ClientApp.Mac.Views.Base.ScrollPosition[] e)
         {
-            btnNext.Hidden = !(e[1] != null && e[1].Position > 1);
-            btnPrev.Hidden = !(e[1] != null && e[1].Position > 1);
+            btnNext.Hidden = !(e[1] != null && (int)e[1] > 1);
+            btnPrev.Hidden = !(e[1] != null && (int)e[1] > 1);
         }
 
         [Outlet]
@@ -113,19 +127,24 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
         /// Resolved once for each source instance from the app container at construction, so the
         /// container must be built before a CarouselView is set up.
         /// </summary>
-        private readonly Core.Infrastructure.IDefaultImagesProvider _defaultImagesProvider = Core.MvxApp<Core.Bootstrap.UiApp>.KernelResolver.Container.Resolve<Core.Infrastructure.IDefaultImagesProvider>();
+        private readonly Core.Infrastructure.IDefaultImagesProvider _defaultImagesProvider = Mvx.IoCProvider.Resolve<Core.Infrastructure.IDefaultImagesProvider>();
+
+        public CarouselSource(NSCollectionView collectionView) : base(collectionView)
+        {
+        }
 
         public override void SetupView(IContentItemViewModel model, CarouselCellView view)
         {
+            base.SetupView(model, view);
             // Score items are reset to not playing whenever a cell is set up, so a reused or
             // re-shown cell never starts in the playing state.
-            if (model is ScoreItemViewModel scoreItemViewModel)
+            if (model is ContentItemViewModel scoreItemViewModel)
                 scoreItemViewModel.IsPlaying = false;
-            var set = view.CreateBindingSet<CarouselCellView, IContentItemViewModel>();
-            set.Bind(view.imageView).To(cell => cell.Cover).WithConversion(new Converters.StringImageUrlToRequestConverter(), _defaultImagesProvider.ScorePlaceholder);
-            set.Bind(view.titleLabel).To(cell => cell.Title);
-            set.Bind(view.subtitleLabel).To(cell => cell.SubTitle);
-            set.Bind(view.clickedCommandView).To(cell => cell.ClickedCommand);
+            var set = view.CreateBindingSet<CarouselCellView, ContentItemViewModel>();
+            set.Bind(view.Img).To(cell => cell.Cover).WithConversion(new UriToImageValueConverter(null), _defaultImagesProvider.ItemPlaceholder);
+            set.Bind(view.LblTitle).To(cell => cell.Title);
+            set.Bind(view.LblDescription).To(cell => cell.Sub);
+            set.Bind(view.ViewCommand).To(cell => cell.SelectCommand);
             set.Apply();
         }
     }

@@ -49,8 +49,35 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             set => _makeTransparent = value;
         }
 
+        public string StringValue
+        {
+            get => txtFld.StringValue;
+            set => txtFld.StringValue = value;
+        }
+
+        public string Placeholder
+        {
+            get => txtFld.PlaceholderString;
+            set => txtFld.PlaceholderString = value;
+        }
+
+        public bool OverrideDeleteBackward { get; set; }
+
+        /// <summary>
+        /// The delegate of the field's text.
+        /// </summary>
+        public INSTextFieldDelegate SearchFieldDelegate
+        {
+            set => txtFld.Delegate = value;
+        }
+
         public RoundedSearchField(CGRect frameRect) : base(frameRect)
         {
+        }
+
+        public RoundedSearchField(string placeholder) : this()
+        {
+            Placeholder = placeholder;
         }
 
         public RoundedSearchField()

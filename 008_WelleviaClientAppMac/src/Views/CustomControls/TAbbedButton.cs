@@ -62,6 +62,19 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             }
         }
 
+        public NSFont Font
+        {
+            set => lbl.Font = value;
+        }
+
+        /// <summary>
+        /// Acts as a click of the user on the tab.
+        /// </summary>
+        public void PerformClick(NSObject sender)
+        {
+            MouseDown(null);
+        }
+
         public void SetLeftImage(string imageName)
         {
             // A null or empty name clears the image.

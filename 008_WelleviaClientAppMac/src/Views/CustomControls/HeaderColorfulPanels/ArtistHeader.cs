@@ -1,11 +1,11 @@
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base;
 
 using AppKit;
-using Com.Wellevia.App.Mac;
-using Com.Wellevia.App.Mac.Utils;
 using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Extensions.Kda;
+using ReactiveUI;
+using System.Reactive.Linq;
+using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 {
@@ -26,9 +26,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 
 		public override void Bind<THostingView,TViewModel>(THostingView view, TViewModel viewModel)
 		{
-			var artistViewModel = (ArtistDetailsPageViewModel)viewModel;
+			var artistViewModel = (ArtistViewModel)(IMvxViewModel)viewModel;
 
-			artistViewModel.WhenAnyValue(vm => vm.Artist.Image)
+			artistViewModel.WhenAnyValue(vm => vm.Artist.CoverImage)
 						   .Where(image => image != null)
 						   .SubscribeTo(ImageCover, image => ImageCover.Image = Extensions.RoundCorners(ImageCover, image.GetBytes(), 4));
 			
@@ -36,12 +36,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 						   .Where(name => name != null)
 						   .SubscribeTo(Title, name => Title.StringValue = name);
 
-			artistViewModel.WhenAnyValue(vm => vm.AggregatedDescriptions)
+			artistViewModel.WhenAnyValue(vm => vm.Description)
 						   .Where(description => description != null)
 						   .SubscribeTo(Description, description => Description.StringValue = description);
 
 			// Shows whole seconds with at least two digits, so 9 000 ms gives "09".
-			artistViewModel.WhenAnyValue(vm => vm.Artist.TotalDurationInMs)
+			artistViewModel.WhenAnyValue(vm => vm.Artist.Followers)
 						   .SubscribeTo(TotalDuration, totalDurationInMs => TotalDuration.StringValue = $"{(ulong)totalDurationInMs.ToTimeSpan().TotalSeconds:00}");
 		}
 	}

@@ -1,16 +1,27 @@
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base;
 
 using AppKit;
-using Com.Wellevia.App.Mac;
-using Com.Wellevia.App.Mac.Utils;
 using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.ViewModels;
-using Wellevia.ClientApp.Core.Extensions.Kda;
+using ReactiveUI;
+using System.Reactive.Linq;
+using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 {
 	public class PublisherHeader : BaseHeader
 	{
+		public PublisherHeader(CoreGraphics.CGRect frameRect) : base(frameRect)
+		{
+		}
+
+		/// <summary>
+		/// The picture the header's background colours are taken from.
+		/// </summary>
+		public string BackgroundGradient { get; set; }
+
+		public string BackgroundGradientData { get; set; }
+
 		public override void SetUpView()
 		{
 			Root = new PlaylistHeaderView();
@@ -26,9 +37,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 
 		public override void Bind<THostingView,TViewModel>(THostingView view, TViewModel viewModel)
 		{
-			var publisherViewModel = (PublisherDetailsPageViewModel)viewModel;
+			var publisherViewModel = (PublisherViewModel)(IMvxViewModel)viewModel;
 
-			publisherViewModel.WhenAnyValue(vm => vm.Publisher.Image)
+			publisherViewModel.WhenAnyValue(vm => vm.Publisher.CoverImage)
 							  .Where(image => image != null)
 							  .SubscribeTo(ImageCover, image => ImageCover.Image = Extensions.RoundCorners(ImageCover, image.GetBytes(), 8));
 
@@ -38,7 +49,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 
 			// Shows the duration as whole seconds in at least two digits, so 5 000 ms gives "05"
 			// and 125 000 ms gives "125".
-			publisherViewModel.WhenAnyValue(vm => vm.Publisher.TotalDurationInMs)
+			publisherViewModel.WhenAnyValue(vm => vm.Publisher.Followers)
 							  .SubscribeTo(TotalDuration, totalDurationInMs => TotalDuration.StringValue = $"{(ulong)totalDurationInMs.ToTimeSpan().TotalSeconds:00}");
 		}
 	}

@@ -3,7 +3,10 @@ using CoreGraphics;
 using Foundation;
 using AppKit;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.ArtistOrPublisherWorktitleSection;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
+using Wellevia.ClientApp.Mac.Views.Search;
 
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
 {
@@ -20,12 +23,13 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
         public NSTableView TblView => tblView;
 
         /// <summary>
-        /// Write-only: the stored section is kept but never read here, so setting it has no visible
-        /// effect yet.
+        /// The section whose works the table lists.
         /// </summary>
         public WorktitleSection DataContext {
+            get => _artistWorktitleSection;
             set {
                 _artistWorktitleSection = value;
+                tblView.Source = LibraryItemsTableSource<EditionItemViewModel, SearchResultMusicCell>.Create(tblView, value?.Items);
             }
         }
 

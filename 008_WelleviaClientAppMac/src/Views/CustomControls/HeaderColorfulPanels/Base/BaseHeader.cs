@@ -33,6 +33,64 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base
 
         public BaseHeader()
         {
+            SetUpView();
+        }
+
+        public BaseHeader(CGRect frameRect) : base(frameRect)
+        {
+            SetUpView();
+        }
+
+        private PlaylistHeaderView _root;
+        private NSButton _removeButton;
+
+        /// <summary>
+        /// The header's panel view; set by SetUpView, it fills the header.
+        /// </summary>
+        public PlaylistHeaderView Root
+        {
+            get => _root;
+            protected set
+            {
+                _root?.RemoveFromSuperview();
+                _root = value;
+                if (value != null)
+                {
+                    value.Frame = Bounds;
+                    AddSubview(value);
+                }
+            }
+        }
+
+        public MvxCachedImageView ImageCover { get; protected set; }
+
+        public NSTextField Title { get; protected set; }
+
+        public NSTextField Description { get; protected set; }
+
+        public NSTextField TotalDuration { get; protected set; }
+
+        protected NSLayoutConstraint TitleOffset { get; set; }
+
+        protected NSLayoutConstraint DescriptionOffset { get; set; }
+
+        protected NSLayoutConstraint DurationOffset { get; set; }
+
+        /// <summary>
+        /// The panel's button, unless SetUpView gives the header another.
+        /// </summary>
+        public NSButton RemoveButton
+        {
+            get => _removeButton ?? _root?.Content.RemoveButton;
+            protected set => _removeButton = value;
+        }
+
+        /// <summary>
+        /// The page's view model: the header shows it from now on.
+        /// </summary>
+        public MvvmCross.ViewModels.IMvxViewModel ViewModel
+        {
+            set => Bind<MvvmCross.Platforms.Mac.Views.MvxViewController, MvvmCross.ViewModels.IMvxViewModel>(null, value);
         }
 
         public override void ViewDidMoveToSuperview()

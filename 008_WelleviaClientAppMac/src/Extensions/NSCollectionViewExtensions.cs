@@ -1,0 +1,21 @@
+using AppKit;
+using Wellevia.ClientApp.Mac.Views.Base;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
+
+namespace Wellevia.ClientApp.Mac.Extensions
+{
+    public static class NSCollectionViewExtensions
+    {
+        /// <summary>
+        /// Puts the collection view in a horizontal paging scroll view, as the discover strips
+        /// scroll, and hands that scroll view back for its Scrolled event.
+        /// </summary>
+        public static BaseScrollViewWithPaging SetupScrollView(this NSCollectionView collectionView)
+        {
+            var scrollView = new StripHorizontalScroll { DocumentView = collectionView };
+            scrollView.HorizontalScrollElasticity = NSScrollElasticity.Allowed;
+            scrollView.VerticalScrollElasticity = NSScrollElasticity.None;
+            return scrollView;
+        }
+    }
+}
