@@ -282,6 +282,15 @@ namespace Wellevia.ClientApp.Mac
 		/// </summary>
 		protected override IMvxMacViewPresenter CreateViewPresenter() => new CustomViewPresenter(ApplicationDelegate);
 
+		/// <summary>
+		/// A view with a command binds its command when a binding names no property.
+		/// </summary>
+		protected override void FillBindingNames(MvvmCross.Binding.BindingContext.IMvxBindingNameRegistry registry)
+		{
+			base.FillBindingNames(registry);
+			registry.AddOrOverwrite(typeof(Views.CustomControls.ViewWithCommand), nameof(Views.CustomControls.ViewWithCommand.Command));
+		}
+
 		public Setup() 
         { 
 

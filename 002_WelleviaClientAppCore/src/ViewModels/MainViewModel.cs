@@ -34,6 +34,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private NavLink _link;
         private bool _isVisible;
         private int _carouselIndex;
+        private bool _isShowDescriptionText;
 
         public MainViewModel(IMvxNavigationService navigationService, IContentLoader contentLoader,
             ITutorialPopupService tutorialPopupService, IDeviceSettings deviceSettings,
@@ -99,6 +100,15 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool IsHelpVisible
         {
             set => SetProperty(ref _isVisible, value);
+        }
+
+        /// <summary>
+        /// Whether the discover screen shows the text under its continue-listening item.
+        /// </summary>
+        public bool IsShowDescriptionText
+        {
+            get => _isShowDescriptionText;
+            set => SetProperty(ref _isShowDescriptionText, value);
         }
 
         /// <summary>

@@ -9,7 +9,10 @@ using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Constants;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Carousel;
 using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
+using Wellevia.ClientApp.Mac.Views.Carousel;
+using Wellevia.ClientApp.Mac.Views.Carousel.CarouselItemsViews.Library;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 
@@ -24,6 +27,7 @@ namespace Wellevia.ClientApp.Mac.Views
         private const int ExpectedHeightRegularStrip = 385;
         private const int ExpectedHeightLozenge = 136;
 
+        private CarouselView _carouselView;
         private OfflineView _offlineView;
 
         public MainView() : base("MainView")
@@ -54,6 +58,12 @@ namespace Wellevia.ClientApp.Mac.Views
         {
             base.InitializeCustomViews();
 
+            // The carousel must exist before InitializeBindings attaches to it; it shows the
+            // discover view model's carousel pages in the header.
+            _carouselView = new CarouselView();
+            headerContainer.AddSubview(_carouselView);
+            headerContainer.ConstraintEdgesTo(_carouselView);
+            _carouselView.SetupView();
 
             _offlineView = new OfflineView();
 
@@ -76,9 +86,61 @@ namespace Wellevia.ClientApp.Mac.Views
             content.SetFrameSize(new CoreGraphics.CGSize(716, 626));
         }
 
+        /// <summary>
+        /// Runs as carousel cells are created and wires the continue-listening item and offline
+        /// flow.
+        /// </summary>
+        private void Handle_CellViewCreated(object sender, nint e)
+        {
+            if (ViewModel != null)
+            {
+                if (ViewModel is MainViewModel vm)
+                {
+                    foreach (var i in _carouselView.ProfileItemViews)
+                    {
+                        if (i.Identifier == "carouselContinueListeningTrack")
+                        {
+                            // Only the first carousel view model and the first profile item view
+                            // are used, whichever item matched.
+                            if (vm.CarouselPages[0] is SnipReadCarouselViewModel Sr)
+                            {
+                                (_carouselView.ProfileItemViews[0] as ContinueListeningTrackItemView).ViewModel = Sr;
+                                var size = (content.Superview as ControlScrollView).ContentSize;
+                                // The scroll content height is set to 365 while the strips table
+                                // gets 385.
+                                size.Height = 365;
+                                (content.Superview as ControlScrollView).ContentSize = size;
+                                heightTblStrips.Constant = ExpectedHeightRegularStrip;
+
+                                vm.IsShowDescriptionText = true;
+                            }
+                            else
+                            {
+                                (_carouselView.ProfileItemViews[0] as ContinueListeningTrackItemView).ViewModel = null;
+                            }
+                        }
+                    }
+                }
+
+                // The offline view receives the offline state only when the screen is offline.
+                if (!(ViewModel as MainViewModel).IHaveInternet)
+                {
+                    _offlineView.DataContext = (ViewModel as MainViewModel).OfflineStateViewModel;
+                }
+            }
+        }
+
         protected override void InitializeBindings()
         {
             base.InitializeBindings();
+
+            // The handler is set before the bindings apply, so cells created by binding are
+            // handled.
+            _carouselView.CellViewCreated = Handle_CellViewCreated;
+
+            var scrollToIndexSnipRead = new MvxCommand<int>(i => this._carouselView.ScrollToIndex(i));
+
+            var scrollToSpecificIndex = new MvxCommand<string>(i => this._carouselView.ScrollToItemWithIdentifier(i));
 
             var vm = (MainViewModel)ViewModel;
 
@@ -87,6 +149,12 @@ namespace Wellevia.ClientApp.Mac.Views
             heightTblStrips.Constant = ExpectedHeightRegularStrip;
 
             var set = this.CreateBindingSet<MainView, MainViewModel>();
+
+            set.Bind(_carouselView).For(v => v.DataContext).To(vm => vm);
+
+            _carouselView.ScrollToSnipReadCommand = scrollToIndexSnipRead;
+
+            _carouselView.ScrollToHighlightedCommand = scrollToSpecificIndex;
 
             // Online the strips show, offline the offline view.
             set.Bind(stripsContainer).For(MvxMacPropertyBinding.NSView_Visible).To(x => x.IHaveInternet);

@@ -16,16 +16,20 @@ namespace AppKit
 		internal static bool FillOutlets(object owner, NSView root, int depth = 0)
 		{
 			var hasOutlets = false;
+			var tabViews = new System.Collections.Generic.List<NSTabView>();
+			var tabItems = new System.Collections.Generic.List<NSTabViewItem>();
 			for (var type = owner.GetType(); type != null && type != typeof(NSObject); type = type.BaseType) {
 				foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (!property.IsDefined(typeof(OutletAttribute), true) || !property.CanRead || !property.CanWrite
 						|| property.GetIndexParameters().Length > 0)
 						continue;
 					hasOutlets = true;
-					if (property.GetValue(owner) != null)
-						continue;
-					var instance = Create(property.PropertyType);
-					if (instance == null)
+					var instance = property.GetValue(owner) ?? Create(property.PropertyType);
+					if (instance is NSTabView tabView)
+						tabViews.Add(tabView);
+					if (instance is NSTabViewItem tabItem)
+						tabItems.Add(tabItem);
+					if (property.GetValue(owner) != null || instance == null)
 						continue;
 					property.SetValue(owner, instance);
 					if (root != null && instance is NSView view && !ReferenceEquals(view, root) && view.Superview == null)
@@ -35,6 +39,10 @@ namespace AppKit
 					(instance as NSResponder)?.AwakeFromNib();
 				}
 			}
+			// The nib's tab items belong to its tab view, in the order the owner declares them.
+			if (tabViews.Count == 1 && tabViews[0].Count == 0)
+				foreach (var item in tabItems)
+					tabViews[0].Add(item);
 			return hasOutlets;
 		}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
@@ -35,6 +36,33 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
             set => BindingContext.DataContext = value;
         }
 
+        private readonly System.Collections.Generic.List<NSView> _profileItemViews = new System.Collections.Generic.List<NSView>();
+
+        /// <summary>
+        /// The item views the carousel has made, in the order made.
+        /// </summary>
+        public System.Collections.Generic.IList<NSView> ProfileItemViews => _profileItemViews;
+
+        /// <summary>
+        /// Runs with the item's index each time the carousel sets up an item view.
+        /// </summary>
+        public System.EventHandler<nint> CellViewCreated { get; set; }
+
+        /// <summary>
+        /// Commands the carousel's screen scrolls it with: to an index, to an item's id.
+        /// </summary>
+        public System.Windows.Input.ICommand ScrollToSnipReadCommand { get; set; }
+
+        public System.Windows.Input.ICommand ScrollToHighlightedCommand { get; set; }
+
+        /// <summary>
+        /// The carousel shows the item at this index.
+        /// </summary>
+        public int CarouselIndex
+        {
+            set => ScrollToIndex(value);
+        }
+
         /// <summary>
         /// The frame argument is ignored and the view starts with the base default frame.
         /// </summary>
@@ -52,7 +80,7 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
         {
 
             // Sets CollectionView Source
-            var source = new CarouselSource(collectionView);
+            var source = new CarouselSource(this);
             collectionView.DataSource = source;
 
             // Sets ScrollView Delegate
@@ -70,7 +98,34 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
             set.Bind(btnNext).To(x => x.MoveNextCommand);
             set.Bind(btnPrev).For(v => v.Hidden).To(x => x.CanGoPrev).WithConversion(new BoolInvertionConverter());
             set.Bind(btnNext).For(v => v.Hidden).To(x => x.CanGoNext).WithConversion(new BoolInvertionConverter());
+            set.Bind(this).For(nameof(CarouselIndex)).To(x => x.CarouselIndex);
             set.Apply();
+        }
+
+        /// <summary>
+        /// Scrolls to the item at the index; an index outside the items is ignored.
+        /// </summary>
+        public void ScrollToIndex(int index)
+        {
+            if (index < 0 || index >= collectionView.DataSource?.GetNumberofItems(collectionView, 0))
+                return;
+            collectionView.ScrollToItems(new NSSet(NSIndexPath.FromItemSection(index, 0)), NSCollectionViewScrollPosition.CenteredHorizontally);
+        }
+
+        /// <summary>
+        /// Scrolls to the item of the id.
+        /// </summary>
+        public void ScrollToItemWithIdentifier(string identifier)
+        {
+            var items = (collectionView.DataSource as CarouselSource)?.Items;
+            ScrollToIndex(items?.ToList().FindIndex(item => item.Id == identifier) ?? -1);
+        }
+
+        internal void OnItemViewCreated(NSView view, nint index)
+        {
+            if (!_profileItemViews.Contains(view))
+                _profileItemViews.Add(view);
+            CellViewCreated?.Invoke(this, index);
         }
 
         /// <summary>
@@ -129,8 +184,11 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
         /// </summary>
         private readonly Core.Infrastructure.IDefaultImagesProvider _defaultImagesProvider = Mvx.IoCProvider.Resolve<Core.Infrastructure.IDefaultImagesProvider>();
 
-        public CarouselSource(NSCollectionView collectionView) : base(collectionView)
+        private readonly CarouselView _carousel;
+
+        public CarouselSource(CarouselView carousel) : base(carousel.CollectionView)
         {
+            _carousel = carousel;
         }
 
         public override void SetupView(IContentItemViewModel model, CarouselCellView view)
@@ -146,6 +204,7 @@ namespace Wellevia.ClientApp.Mac.Views.Carousel
             set.Bind(view.LblDescription).To(cell => cell.Sub);
             set.Bind(view.ViewCommand).To(cell => cell.SelectCommand);
             set.Apply();
+            _carousel.OnItemViewCreated(view, Items.IndexOf(model));
         }
     }
 }
