@@ -67,7 +67,7 @@ namespace Wellevia.ClientApp.Mac.TableSources {
         /// <summary>
         /// Ignores a set to the same reference. Any other value must hold at least as many items as
         /// the last loaded count, so a shrinking source throws; null counts as zero items and
-        /// passes only while that count is zero.
+        /// passes only while that count is zero. A collection that reports its changes is followed.
         /// </summary>
         [MvxSetToNullAfterBinding]
         public IEnumerable ItemsSource {
@@ -82,6 +82,8 @@ namespace Wellevia.ClientApp.Mac.TableSources {
 
                 if (itemsCount >= _lastLoadedItemsCount) {
                     _itemsSource = value;
+                    _subscription?.Dispose();
+                    _subscription = (value as INotifyCollectionChanged)?.WeakSubscribe(CollectionChangedOnCollectionChanged);
                     ReloadTableData();
 
                     return;
@@ -92,8 +94,8 @@ namespace Wellevia.ClientApp.Mac.TableSources {
         }
 
         /// <summary>
-        /// Only a source passed here gets a change subscription; later values set through
-        /// ItemsSource are not subscribed.
+        /// The source passed here, as any later one set through ItemsSource, gets a change
+        /// subscription.
         /// </summary>
         protected BaseCollectionViewDataSource(NSCollectionView collectionView, Action onDataReloaded = null,
             IEnumerable dataSource = null) {
@@ -104,8 +106,7 @@ namespace Wellevia.ClientApp.Mac.TableSources {
 
             _onDataReloaded = onDataReloaded;
 
-            // In a constructor the subscription is always null, so this only guards against a
-            // leftover handle.
+            // The subscription the ItemsSource setter made is replaced by the one below.
             _subscription?.Dispose();
             _subscription = null;
 
@@ -142,8 +143,12 @@ namespace Wellevia.ClientApp.Mac.TableSources {
             return item;
         }
 
+        /// <summary>
+        /// A change of the items shows them afresh.
+        /// </summary>
         protected virtual void CollectionChangedOnCollectionChanged(object sender,
             NotifyCollectionChangedEventArgs args) {
+            ReloadTableData();
         }
 
         /// <summary>

@@ -221,7 +221,7 @@ namespace Wellevia.ClientApp.Mac.Views
         AppKit.NSTabView tabView { get; set; }
 
         [Outlet]
-        AppKit.NSTableView tblViewDiscover { get; set; }
+        TableSources.WelleviaTableView tblViewDiscover { get; set; }
 
         [Outlet]
         AppKit.NSView viewBtnDiscoverContainer { get; set; }

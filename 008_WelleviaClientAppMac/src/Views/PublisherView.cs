@@ -71,6 +71,10 @@ namespace Wellevia.ClientApp.Mac.Views
             _libraryView = new LibraryMusicSectionTabView() { DataContext = ((PublisherViewModel)ViewModel).LibraryModel.MusicSection};
             tabItemLibrary.View = _libraryView;
 
+            // The base's view load creates the header and binds the tabs, so it runs after the
+            // library view exists and before the header is bound.
+            base.ViewDidLoad ();
+
 			MvxFluentBindingDescriptionSet<PublisherView, PublisherViewModel> set;
 			set = this.CreateBindingSet<PublisherView, PublisherViewModel> ();
 
@@ -92,7 +96,7 @@ namespace Wellevia.ClientApp.Mac.Views
             viewBtnLibraryContainer.Hidden = _shouldHideDiscoverTab;
             // Index 1 is chosen when Discover is hidden or the publisher has music, otherwise
             // index 0.
-            tabView.SelectAt((_shouldHideDiscoverTab || ((PublisherViewModel)ViewModel).LibraryModel.MusicSection.HasItems) ? 1 : 0);
+            tabView.SelectAt((_shouldHideDiscoverTab || ((PublisherViewModel)ViewModel).DiscoveryAvailable) ? 1 : 0);
 
             ((PublisherViewModel)ViewModel).LibraryModel.PropertyChanged += MusicSectionVm_PropertyChanged;
 
@@ -101,14 +105,11 @@ namespace Wellevia.ClientApp.Mac.Views
             {
                 // The skeleton is a fixed 260 by 260 square drawn over the header while loading.
                 _skeletonView = new ArtistSkeletonView(new CoreGraphics.CGRect(0f, 0f, 260f, 260f));
+                _skeletonView.DataContext = ViewModel;
                 _header.AddSubview(_skeletonView);
 
                 _skeletonView.StartAnimating();
             }
-
-            // Base is called last, after the header exists and bindings are applied, since the
-            // view load in the base class may depend on them.
-            base.ViewDidLoad ();
 		}
 
         protected override void InitializeBindings ()
@@ -124,7 +125,7 @@ namespace Wellevia.ClientApp.Mac.Views
 
             // Whenever HasMusic changes this overrides the settings-based choice made in
             // ViewDidLoad.
-            set.Bind (this).For ("ShouldHideDiscoverTab").To (vm => vm.LibraryModel.MusicSection.HasItems).WithConversion("BoolInvert");
+            set.Bind (this).For ("ShouldHideDiscoverTab").To (vm => vm.DiscoveryAvailable).WithConversion("BoolInvertion");
 
             set.Apply ();
 		}

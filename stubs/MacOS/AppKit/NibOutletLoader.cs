@@ -41,10 +41,13 @@ namespace AppKit
 					(instance as NSResponder)?.AwakeFromNib();
 				}
 			}
-			// The nib's tab items belong to its tab view, in the order the owner declares them.
+			// The nib's tab items belong to its tab view, in the order the owner declares them, each
+			// with its view.
 			if (tabViews.Count == 1 && tabViews[0].Count == 0)
-				foreach (var item in tabItems)
+				foreach (var item in tabItems) {
+					item.View ??= new NSView();
 					tabViews[0].Add(item);
+				}
 			return hasOutlets;
 		}
 

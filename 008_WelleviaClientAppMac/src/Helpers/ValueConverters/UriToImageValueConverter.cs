@@ -29,6 +29,29 @@ namespace Wellevia.ClientApp.Mac.Helpers.ValueConverters
         /// </summary>
         public UriToImageValueConverter(string defaultImagePath = null)
         {
+            _defaultImagePath = defaultImagePath;
+        }
+
+        /// <summary>
+        /// The image at the address (a web address, a file or a bundled image); without one, the
+        /// default image: the converter's own, else the parameter's.
+        /// </summary>
+        protected override NSImage Convert(string value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return LoadImage(value) ?? LoadImage(_defaultImagePath ?? parameter as string);
+        }
+
+        private static NSImage LoadImage(string path)
+        {
+            try
+            {
+                return Views.CustomControls.MvxCachedImageView.LoadImageAsync(path).GetAwaiter().GetResult();
+            }
+            catch (Exception)
+            {
+                // An image that cannot be had counts as none.
+                return null;
+            }
         }
         /// <summary>
         /// The properties are write-only, so values set here cannot be read back through them.

@@ -66,7 +66,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Library
         }
 
         [Outlet]
-        private NSTableView tblView { get; set; }
+        private TableSources.WelleviaTableView tblView { get; set; }
 
         private void ReleaseDesignerOutlets()
         {

@@ -43,6 +43,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base
 
         private PlaylistHeaderView _root;
         private NSButton _removeButton;
+        private NSTextField _description;
 
         /// <summary>
         /// The header's panel view; set by SetUpView, it fills the header.
@@ -66,7 +67,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base
 
         public NSTextField Title { get; protected set; }
 
-        public NSTextField Description { get; protected set; }
+        public NSTextField Description
+        {
+            get => _description ?? _root?.Content.Description;
+            protected set => _description = value;
+        }
 
         public NSTextField TotalDuration { get; protected set; }
 
