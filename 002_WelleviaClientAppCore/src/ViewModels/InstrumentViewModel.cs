@@ -67,6 +67,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public bool IsRestricted
         {
+            get => _isRestricted;
             set => SetProperty(ref _isRestricted, value);
         }
 

@@ -247,7 +247,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool HasMultiInstruments
         {
             get => _displayAllParts;
-            set => SetProperty(ref _displayAllParts, value);
+            set
+            {
+                // The expanded state reads the same field, so it changes with it.
+                if (SetProperty(ref _displayAllParts, value))
+                    RaisePropertyChanged(nameof(IsAllPartsExpanded));
+            }
         }
 
         public bool IsRestricted { get; set; }

@@ -16,6 +16,15 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
     /// </summary>
     public class ImageService : IImageService
     {
+        /// <summary>
+        /// The bundled images the cells show: the default cover and the open and closed arrows.
+        /// </summary>
+        public const string DefaultImage = Helpers.DefaultImages.WorktitleCover;
+
+        public static NSImage Arrow_up => NSImage.ImageNamed("arrow_up");
+
+        public static NSImage Arrow_down => NSImage.ImageNamed("arrow_down");
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ImageService()
         {

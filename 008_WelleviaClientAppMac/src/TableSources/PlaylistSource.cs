@@ -41,6 +41,19 @@ namespace Wellevia.ClientApp.Mac.TableSources
     public class PartsSource : BaseTableSource<PartViewModel, PartCell>
     {
         protected virtual void OnPartCellCreated(PartCell cell) {}
+
+        /// <summary>
+        /// A reused part cell, or a new one, which the subclass hooks into first.
+        /// </summary>
+        protected override NSView GetOrCreateViewFor(NSTableView tableView, NSTableColumn tableColumn, nint row)
+        {
+            if (tableView.MakeView(nameof(PartCell), this) is PartCell reused)
+                return reused;
+
+            var cell = new PartCell { Identifier = nameof(PartCell) };
+            OnPartCellCreated(cell);
+            return cell;
+        }
     }
     
     public abstract class BaseTableSourceWithPagination<TModel, TView> : BaseTableSource<TModel, TView>
@@ -55,12 +68,17 @@ namespace Wellevia.ClientApp.Mac.TableSources
         }
 
         /// <summary>
-        /// Assumes DataContext implements IMusicItemsSource; any other context makes this cast
+        /// The list's view model, whose next page the end of the table loads.
+        /// </summary>
+        public object DataContext { get; set; }
+
+        /// <summary>
+        /// Assumes DataContext implements IPaginableViewModel; any other context makes this cast
         /// throw.
         /// </summary>
         private void LoadNextItems()
         {
-            ((IMusicItemsSource)DataContext).LoadMoreItems();
+            ((IPaginableViewModel)DataContext).LoadNextItems();
         }
     }
 }

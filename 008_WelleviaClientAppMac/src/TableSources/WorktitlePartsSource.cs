@@ -40,7 +40,7 @@ namespace Wellevia.ClientApp.Mac.TableSources
             // the row with false as the second argument, which in AppKit means the existing
             // selection is not extended.
             cell.OnCellResized = sizeDifference => AdjustParentTableSize(sizeDifference);
-            cell.OnCellSelection += index => SelectRow(index, false);
+            cell.OnCellSelection += index => TableView.SelectRow(index, false);
         }
 
         private void AdjustParentTableSize(nfloat sizeDifference)

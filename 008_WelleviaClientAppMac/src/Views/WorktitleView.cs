@@ -10,6 +10,7 @@ using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using MvvmCross.Platforms.Mac.Binding;
@@ -165,10 +166,10 @@ namespace Wellevia.ClientApp.Mac.Views
                     // again and a short or empty one keeps it hidden.
                     CalculateMoreSection ();
 
-                    // A fresh delegate and data source are set on every assignment so the table
-                    // always reflects the latest list before reloading.
+                    // A fresh data source of the work's parts is set on every assignment so the
+                    // table always reflects the latest list before reloading.
                     tblParts.RowHeight = 50f;
-                    tblParts.Source = LibraryItemsTableSource<InstrumentationModel, InstrumentationCell>.Create (tblParts, _image);
+                    tblParts.Source = new WorktitlePartsSource { TableView = tblParts, ParentTableHeight = constraintHeightTblParts, ItemsSource = ((WorktitleViewModel)ViewModel).Parts };
 
                     tblParts.ReloadData ();
 
@@ -200,6 +201,8 @@ namespace Wellevia.ClientApp.Mac.Views
                     LblMore.StringValue = "Hide parts";
 
                     CalculateMoreSection ();
+
+                    tblParts.Source = new WorktitlePartsSource { TableView = tblParts, ParentTableHeight = constraintHeightTblParts, ItemsSource = ((WorktitleViewModel)ViewModel).Parts };
                 } else {
                     constraintHeightTblParts.Constant = 0f;
                     viewContainerBtnViewAllParts.Hidden = true;

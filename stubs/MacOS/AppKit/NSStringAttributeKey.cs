@@ -13,6 +13,7 @@ namespace AppKit
 		public static NSString UnderlineColor { get; } = new NSString("NSUnderlineColor");
 		public static NSString StrokeColor { get; } = new NSString("NSStrokeColor");
 		public static NSString StrokeWidth { get; } = new NSString("NSStrokeWidth");
+		public static NSString KerningAdjustment { get; } = new NSString("NSKern");
 		public static NSString Link { get; } = new NSString("NSLink");
 		public static NSString ToolTip { get; } = new NSString("NSToolTip");
 	}

@@ -20,6 +20,7 @@ namespace AppKit
         public NSObject Link { get => Get<NSObject>(NSStringAttributeKey.Link); set => Set(NSStringAttributeKey.Link, value); }
         public int? UnderlineStyle { get => GetInt(NSStringAttributeKey.UnderlineStyle); set => Set(NSStringAttributeKey.UnderlineStyle, value.HasValue ? NSNumber.FromInt32(value.Value) : null); }
         public float? StrokeWidth { get => GetFloat(NSStringAttributeKey.StrokeWidth); set => Set(NSStringAttributeKey.StrokeWidth, value.HasValue ? NSNumber.FromFloat(value.Value) : null); }
+        public float? KerningAdjustment { get => GetFloat(NSStringAttributeKey.KerningAdjustment); set => Set(NSStringAttributeKey.KerningAdjustment, value.HasValue ? NSNumber.FromFloat(value.Value) : null); }
 
         private T Get<T>(NSString key) where T : NSObject => Dictionary.TryGetValue(key, out var value) ? value as T : null;
         private int? GetInt(NSString key) => Get<NSNumber>(key)?.Int32Value;

@@ -10,7 +10,10 @@ using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Core.Converters;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.Infrastructure;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
@@ -19,6 +22,19 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
     [Register("PartCell")]
     public partial class PartCell : BaseTableViewCell<PartViewModel>
     {
+        private PartCellViewContentMediator viewContentMediator;
+
+        /// <summary>
+        /// Runs with the cell's row when the part is clicked.
+        /// </summary>
+        public event Action<nint> OnCellSelection;
+
+        public override void MouseDown(NSEvent theEvent)
+        {
+            base.MouseDown(theEvent);
+            OnCellSelection?.Invoke(TableHost?.RowForView(this) ?? -1);
+        }
+
         /// <summary>
         /// Resize and navigator settings are passed on to the mediator; setting them before
         /// SetupCellView has created it fails.
@@ -68,27 +84,27 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             // Upper-cased both in the source expression and in the converter to the attributed
             // string, in white 14pt with letter spacing 2.
             BindAttributedText(lblPartName,
-                               vm => vm.Name.ToUpper(),
-                               (str) => new NSAttributedString(str.ToUpper(),
-                                                               WelleviaFonts.LatoRegular(14),
-                                                               WelleviaColors.White, characterSpacing: 2));
+                               vm => vm.Title.ToUpper(),
+                               (str) => new NSAttributedString(str.ToUpper(), new NSStringAttributes {
+                                                               Font = NSFont.SystemFontOfSize(14),
+                                                               ForegroundColor = Colors.WhiteColor, KerningAdjustment = 2 }));
             // Two tap areas: one toggles library membership and one opens the context menu.
-            BindControl(viewCommandAddToLibrary, vm => vm.ToogleLibraryCommand);
-            BindControl(viewCommandContextMenu, vm => vm.ShowContextMenu);
-            BindVisibility(viewContainerTimer, vm => vm.HasRecordingTimer);
-            BindControl(lblTimer, vm => vm.Timer);
+            BindControl(viewCommandAddToLibrary, vm => vm.LibrarySaveToggleCommand);
+            BindControl(viewCommandContextMenu, vm => vm.ShowContextMenuCommand);
+            BindVisibility(viewContainerTimer, vm => ((InstrumentViewModel)vm).IsPaid);
+            BindControl(lblTimer, vm => ((InstrumentViewModel)vm).RemainedPrintTime);
         }
 
         void BindInstrument()
         {
-            BindImage(imgCover, vm => vm.CoverUri, ImageService.DefaultImage);
-            BindVisibility(imgLock, vm => vm.IsLocked);
+            BindImage(imgCover, vm => vm.Cover, ImageService.DefaultImage);
+            BindVisibility(imgLock, vm => ((InstrumentViewModel)vm).IsRestricted);
 
             // Width holds one cover per instrument with gaps between them: n covers plus (n - 1)
             // gaps. For 3 instruments that is 3 * DefaultCoverHeight + 2 * CoverHorizontalSpace;
             // for 1 it is a single cover. With 0 instruments the result is negative, since -1 gaps
             // are counted.
-            constraintInstrumentsWidth.Constant = ViewModel.Instruments.Count == 1 ? Constants.DefaultCoverHeight : Constants.DefaultCoverHeight * ViewModel.Instruments.Count + Constants.CoverHorizontalSpace * (ViewModel.Instruments.Count - 1);
+            constraintInstrumentsWidth.Constant = ViewModel.Icons.Count == 1 ? Constants.DefaultCoverHeight : Constants.DefaultCoverHeight * ViewModel.Icons.Count + Constants.CoverHorizontalSpace * (ViewModel.Icons.Count - 1);
             // Turning the constraint off and on again makes the layout pick up the new constant.
             constraintInstrumentsWidth.Active = false;
             constraintInstrumentsWidth.Active = true;
@@ -98,14 +114,14 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             // A closed section collapses the movements table to zero height; an open one gets the
             // fixed DefaultMovementRowsHeight, whatever the number of movements.
-            constraintMovementsTableHeight.Constant = ViewModel.IsMovementOpen ? Constants.DefaultMovementRowsHeight : 0;
+            constraintMovementsTableHeight.Constant = (ViewModel as InstrumentViewModel)?.IsExpanded == true ? Constants.DefaultMovementRowsHeight : 0;
             constraintMovementsTableHeight.Active = false;
             constraintMovementsTableHeight.Active = true;
 
             // The arrow and the label text follow the same flag as the height, so all three change
             // together.
-            imgMovements.Image = ViewModel.IsMovementOpen ? ImageService.Arrow_up : ImageService.Arrow_down;
-            lblMovements.StringValue = ViewModel.IsMovementOpen ? LocalStrings.HideMovements : LocalStrings.ShowMovements;
+            imgMovements.Image = (ViewModel as InstrumentViewModel)?.IsExpanded == true ? ImageService.Arrow_up : ImageService.Arrow_down;
+            lblMovements.StringValue = (ViewModel as InstrumentViewModel)?.IsExpanded == true ? LocalStrings.HideMovements : LocalStrings.ShowMovements;
         }
 
         [Outlet]
