@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using AppKit;
 
@@ -40,19 +41,26 @@ namespace Wellevia.ClientApp.Mac.TableSources
     /// </summary>
     public class PartsSource : BaseTableSource<PartViewModel, PartCell>
     {
+        private readonly System.Collections.Generic.HashSet<PartCell> _cells = new System.Collections.Generic.HashSet<PartCell>();
+
         protected virtual void OnPartCellCreated(PartCell cell) {}
 
-        /// <summary>
-        /// A reused part cell, or a new one, which the subclass hooks into first.
-        /// </summary>
         protected override NSView GetOrCreateViewFor(NSTableView tableView, NSTableColumn tableColumn, nint row)
         {
-            if (tableView.MakeView(nameof(PartCell), this) is PartCell reused)
-                return reused;
+            return tableView.MakeView(nameof(PartCell), this) ?? new PartCell { Identifier = nameof(PartCell) };
+        }
 
-            var cell = new PartCell { Identifier = nameof(PartCell) };
-            OnPartCellCreated(cell);
-            return cell;
+        /// <summary>
+        /// The subclass hooks into each part cell once it is set up in its row, the first time
+        /// the cell shows in this source's table.
+        /// </summary>
+        public override void DidAddRowView(NSTableView tableView, NSTableRowView rowView, nint row)
+        {
+            foreach (var cell in rowView.Subviews.OfType<PartCell>())
+            {
+                if (_cells.Add(cell))
+                    OnPartCellCreated(cell);
+            }
         }
     }
     

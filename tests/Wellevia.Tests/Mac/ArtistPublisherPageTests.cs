@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using AppKit;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Shared;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The artist and publisher pages, opened from their strips on the discover screen in the
+    /// running app.
+    /// </summary>
+    public class ArtistPublisherPageTests
+    {
+        [Fact]
+        public void ArtistPageShowsInfoBiographyWorksAndPlaylists()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            OpenFromStrip(app, "Composers", "Johann Sebastian Bach");
+            app.WaitForViewModel<ArtistViewModel>();
+
+            var header = app.Part<ArtistHeader>(app.Screen, "_header");
+            app.WaitUntil(() => header.Title.StringValue == "Johann Sebastian Bach", "the artist's name");
+            Assert.Equal("German composer of the Baroque period, known for his keyboard, choral and solo string works.",
+                app.Read(() => header.Description.StringValue));
+
+            // The discover tab lists the artist's works, the library tab the artist's playlists;
+            // with a playlist the page shows its library tab.
+            var works = app.Part<NSTableView>(app.Screen, "tblViewDiscover");
+            app.WaitUntil(() => works.RowCount == 3, "the artist's works");
+            Assert.Equal(new[] { "Cello Suite No. 1 in G major", "Cello Suite No. 1 in G major", "Violin Partita No. 2 in D minor" },
+                Items<EditionItemViewModel>(app, works).Select(work => work.Title));
+            var playlists = app.Part<LibraryMusicSectionTabView>(app.Screen, "_libraryView").TblView;
+            app.WaitUntil(() => playlists.RowCount == 1, "the artist's playlists");
+            Assert.Equal("Baroque essentials", Items<PlaylistInfoViewModel>(app, playlists).Single().Title);
+            var tabView = app.Part<NSTabView>(app.Screen, "tabView");
+            Assert.Same(app.Part<NSTabViewItem>(app.Screen, "tabItemLibrary"), app.Read(() => tabView.Selected));
+        }
+
+        [Fact]
+        public void PublisherPageShowsInfoAndLibraryAndFollows()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            OpenFromStrip(app, "Publishers", "Aurora Editions");
+            app.WaitForViewModel<PublisherViewModel>();
+
+            var header = app.Part<PublisherHeader>(app.Screen, "_header");
+            app.WaitUntil(() => header.Title.StringValue == "Aurora Editions", "the publisher's name");
+            Assert.Equal("40 Followers", app.Read(() => header.TotalDuration.StringValue));
+            Assert.Equal("Urtext editions of the string and keyboard reperto...", app.Read(() => header.Description.StringValue));
+
+            // The library tab lists the publisher's works.
+            var works = app.Part<LibraryMusicSectionTabView>(app.Screen, "_libraryView").TblView;
+            app.WaitUntil(() => works.RowCount == 7, "the publisher's works");
+            Assert.Equal(new[] { "Cello Suite No. 1 in G major", "Eine kleine Nachtmusik", "Piano Sonata No. 11 in A major",
+                    "Piano Sonata No. 14 in C-sharp minor", "Three Romances", "Violin Partita No. 2 in D minor", "Violin Sonata No. 5 in F major" },
+                Items<EditionItemViewModel>(app, works).Select(work => work.Title));
+
+            // The header's button follows the publisher: it is saved in the user's library.
+            var library = Mvx.IoCProvider.Resolve<ILibraryService>();
+            var publisher = new LinkModel { LinkType = LinkType.Publisher, ResourceRef = "pu-aurora" };
+            try
+            {
+                app.Click(app.Read(() => header.RemoveButton));
+                Assert.True(SpinWait.SpinUntil(() => library.CheckIsInLibrary(publisher).Result, TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                library.Remove(new List<LinkModel> { publisher }).Wait();
+            }
+        }
+
+        /// <summary>Clicks the item of that title in the discover strip of that title.</summary>
+        private static void OpenFromStrip(MacApp app, string strip, string title)
+        {
+            var strips = app.Part<NSTableView>(app.Screen, "tblStrips");
+            app.WaitUntil(() => strips.RowCount > 0, "the strips");
+            var cell = Enumerable.Range(0, app.Read(() => (int)strips.RowCount)).Select(row => app.Read(() => strips.GetView(0, row, true) as StripCell))
+                .First(stripCell => app.Part<NSTextField>(stripCell, "lbl").StringValue == strip);
+            var items = app.Part<NSCollectionView>(cell, "collectionView");
+            var source = (StripCellSource)items.DataSource;
+            var item = app.WaitFor(() => source.Items.OfType<ContentItemViewModel>().FirstOrDefault(i => i.Header == title), title);
+            app.Click(app.Read(() => items.ItemAtIndex(source.Items.IndexOf(item)).View));
+        }
+
+        private static List<T> Items<T>(MacApp app, NSTableView table) => app.Read(() =>
+            Enumerable.Range(0, (int)table.RowCount).Select(row => (T)((MvvmCross.Platforms.Mac.Binding.Views.MvxTableCellView)table.GetView(0, row, false)).DataContext).ToList());
+    }
+}
