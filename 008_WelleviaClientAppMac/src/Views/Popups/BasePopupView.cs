@@ -1,10 +1,16 @@
 using System;
+using System.Reactive.Disposables;
+using System.Windows.Input;
 using AppKit;
 using Foundation;
 using MvvmCross.Base;
+using MvvmCross.Commands;
 using MvvmCross.IoC;
 using MvvmCross.Logging;
+using MvvmCross.Navigation;
+using MvvmCross.Presenters;
 using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Serilog;
@@ -49,6 +55,26 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         protected BasePopupView(string nibName) : base(nibName)
         {
         }
+
+        /// <summary>
+        /// What presents further screens, views and popups from the popup, as its view model
+        /// gives them.
+        /// </summary>
+        public IMvxNavigationService ViewControllerPresenter { get; set; }
+
+        public IMvxViewPresenter ViewPresenter { get; set; }
+
+        public IDialogService PopupPresenter { get; set; }
+
+        /// <summary>
+        /// Subscriptions that end with the popup.
+        /// </summary>
+        protected CompositeDisposable Disposables { get; } = new CompositeDisposable();
+
+        /// <summary>
+        /// Closes the popup without completing its task.
+        /// </summary>
+        protected ICommand CloseCommand => new MvxCommand(() => ClosePopup(false));
 
         protected virtual NSColor ContentBackgroundColor => NSColor.DarkGray;
 
@@ -113,6 +139,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         public void ShowOver(MainWindow mainWindow)
         {
             _mainWindow = new WeakReference<MainWindow>(mainWindow);
+            LoadViewIfNeeded();
             ViewWillAppear();
             mainWindow.ContentView.AddSubview(View);
             mainWindow.ActivePopups.Add(this);
@@ -133,6 +160,14 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
                 ViewDidDisappear();
             }
             _popupClosed?.Invoke(this, isCompleteTaskRequired);
+        }
+
+        /// <summary>
+        /// Sets the field to the value.
+        /// </summary>
+        protected void Set<T>(ref T field, T value)
+        {
+            field = value;
         }
 
         /// <summary>
@@ -159,6 +194,13 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         private void ResetPreviousFocus()
         {
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                Disposables.Dispose();
+            base.Dispose(disposing);
         }
     }
 }

@@ -212,6 +212,13 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // The proceed control is enabled through a binding, not a command, while some page is
             // selected.
             AddBinding(proceedContainer, "Enabled", TypedViewModel, nameof(TypedViewModel.Pages) + "." + nameof(PagesViewModel.CanClearSelection));
+            // Proceeding pays for the print of the chosen pages.
+            InitCommand(proceedContainer, TypedViewModel.PayCommand);
+
+            // The pages collection shows the view model's pages, again after each change of them.
+            _pagesSource.ItemsSource = TypedViewModel.Pages?.Items;
+            if (TypedViewModel.Pages != null)
+                TypedViewModel.Pages.Items.CollectionChanged += (sender, args) => InvokeOnMainThread(pagesCollectionView.ReloadData);
         }
 
         protected override void SetElementsAppearance()
@@ -256,6 +263,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             _pagesDelegate.ItemsStateChanged += OnPagesStateChanged;
             pagesCollectionView.Delegate = _pagesDelegate;
             
+            // The strip scrolls the selected-pages collection, as the layout nests them.
+            selectedPagesScrollView.DocumentView = selectedPagesCollectionView;
             selectedPagesCollectionView.Hidden = true;
             _selectedPagesSource = new SelectedPagesSource(selectedPagesCollectionView, PagesRangeCollectionViewItem.Identifier);
             selectedPagesCollectionView.DataSource = _selectedPagesSource;
@@ -409,6 +418,19 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
         }
 
+        /// <summary>The page preview shows over the page selector.</summary>
+        private void ShowPreview()
+        {
+            if (previewSelectedPage.Superview == null)
+                View.AddSubview(previewSelectedPage);
+            previewSelectedPage.Hidden = false;
+        }
+
+        private void HidePreview()
+        {
+            previewSelectedPage.Hidden = true;
+        }
+
         private void OnCollectionClicked(object sender, NSView clickedView)
         {
             // Clicking anywhere on the layers header (container, icon, label or count) is handled
@@ -543,6 +565,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         private NSTextField selectedPagesCount { get; set; }
         [Outlet]
         private StripHorizontalScroll selectedPagesScrollView { get; set; }
+        [Outlet]
+        private PreviewSelectedPageView previewSelectedPage { get; set; }
         [Outlet]
         private NSBox showHiddenPagesCheckmark { get; set; }
         [Outlet]
@@ -782,6 +806,12 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             {
                 selectedPagesScrollView.Dispose();
                 selectedPagesScrollView = null;
+            }
+
+            if (previewSelectedPage != null)
+            {
+                previewSelectedPage.Dispose();
+                previewSelectedPage = null;
             }
 
             if (showHiddenPagesCheckmark != null)
