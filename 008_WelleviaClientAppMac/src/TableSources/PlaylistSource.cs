@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using AppKit;
 
@@ -40,7 +41,27 @@ namespace Wellevia.ClientApp.Mac.TableSources
     /// </summary>
     public class PartsSource : BaseTableSource<PartViewModel, PartCell>
     {
+        private readonly System.Collections.Generic.HashSet<PartCell> _cells = new System.Collections.Generic.HashSet<PartCell>();
+
         protected virtual void OnPartCellCreated(PartCell cell) {}
+
+        protected override NSView GetOrCreateViewFor(NSTableView tableView, NSTableColumn tableColumn, nint row)
+        {
+            return tableView.MakeView(nameof(PartCell), this) ?? new PartCell { Identifier = nameof(PartCell) };
+        }
+
+        /// <summary>
+        /// The subclass hooks into each part cell once it is set up in its row, the first time
+        /// the cell shows in this source's table.
+        /// </summary>
+        public override void DidAddRowView(NSTableView tableView, NSTableRowView rowView, nint row)
+        {
+            foreach (var cell in rowView.Subviews.OfType<PartCell>())
+            {
+                if (_cells.Add(cell))
+                    OnPartCellCreated(cell);
+            }
+        }
     }
     
     public abstract class BaseTableSourceWithPagination<TModel, TView> : BaseTableSource<TModel, TView>
@@ -55,12 +76,17 @@ namespace Wellevia.ClientApp.Mac.TableSources
         }
 
         /// <summary>
-        /// Assumes DataContext implements IMusicItemsSource; any other context makes this cast
+        /// The list's view model, whose next page the end of the table loads.
+        /// </summary>
+        public object DataContext { get; set; }
+
+        /// <summary>
+        /// Assumes DataContext implements IPaginableViewModel; any other context makes this cast
         /// throw.
         /// </summary>
         private void LoadNextItems()
         {
-            ((IMusicItemsSource)DataContext).LoadMoreItems();
+            ((IPaginableViewModel)DataContext).LoadNextItems();
         }
     }
 }

@@ -16,6 +16,8 @@ namespace AppKit
 		internal static bool FillOutlets(object owner, NSView root, int depth = 0)
 		{
 			var hasOutlets = false;
+			var tabViews = new System.Collections.Generic.List<NSTabView>();
+			var tabItems = new System.Collections.Generic.List<NSTabViewItem>();
 			for (var type = owner.GetType(); type != null && type != typeof(NSObject); type = type.BaseType) {
 				foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (!property.IsDefined(typeof(OutletAttribute), true) || !property.CanWrite
@@ -23,10 +25,13 @@ namespace AppKit
 						continue;
 					hasOutlets = true;
 					// A write-only outlet is set as the nib sets it; one that can be read is left when it holds a value.
-					if (property.CanRead && property.GetValue(owner) != null)
-						continue;
-					var instance = Create(property.PropertyType);
-					if (instance == null)
+					var existing = property.CanRead ? property.GetValue(owner) : null;
+					var instance = existing ?? Create(property.PropertyType);
+					if (instance is NSTabView tabView)
+						tabViews.Add(tabView);
+					if (instance is NSTabViewItem tabItem)
+						tabItems.Add(tabItem);
+					if (existing != null || instance == null)
 						continue;
 					property.SetValue(owner, instance);
 					if (root != null && instance is NSView view && !ReferenceEquals(view, root) && view.Superview == null)
@@ -36,6 +41,13 @@ namespace AppKit
 					(instance as NSResponder)?.AwakeFromNib();
 				}
 			}
+			// The nib's tab items belong to its tab view, in the order the owner declares them, each
+			// with its view.
+			if (tabViews.Count == 1 && tabViews[0].Count == 0)
+				foreach (var item in tabItems) {
+					item.View ??= new NSView();
+					tabViews[0].Add(item);
+				}
 			return hasOutlets;
 		}
 
