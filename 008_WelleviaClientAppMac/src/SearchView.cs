@@ -168,7 +168,8 @@ namespace Wellevia.ClientApp.Mac
         {
             base.ConfigToolbar(mainWindow);
             _titleSearchField = _titleField.ViewWithType<UnderlinedSearchField>();
-            var titleSearchViewModel = new TitleSearchViewModel();
+            // The title search this screen shows, which the field searches in.
+            var titleSearchViewModel = (TitleSearchViewModel)ViewModel;
             var bindingSet = this.CreateBindingSet<SearchView, TitleSearchViewModel>();
             bindingSet.Bind(_titleSearchField).For(view => view.ViewModel).To(viewModel => viewModel);
             bindingSet.Apply();

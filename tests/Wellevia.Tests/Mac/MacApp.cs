@@ -109,13 +109,23 @@ namespace Wellevia.Tests.Mac
 
         public T WaitForViewModel<T>() where T : class => WaitFor(() => CurrentViewModel as T, typeof(T).Name);
 
-        /// <summary>Types the text into the field as keys would: its value, then its Changed event.</summary>
+        /// <summary>Types the text into the field as keys would: its value, then its Changed event (and its delegate's).</summary>
         public void Type(NSTextField field, string text) => OnMainThread(() =>
         {
             field.StringValue = text;
-            var changed = typeof(NSTextField).GetField(nameof(NSTextField.Changed), BindingFlags.Instance | BindingFlags.NonPublic);
-            (changed.GetValue(field) as EventHandler)?.Invoke(field, EventArgs.Empty);
+            Raise(field, nameof(NSTextField.Changed));
+            (field.Delegate as NSTextFieldDelegate)?.Changed(NSNotification.FromName("NSControlTextDidChangeNotification", field));
         });
+
+        /// <summary>Ends the editing of the field as the Return key would: its EditingEnded event (and its delegate's).</summary>
+        public void PressReturn(NSTextField field) => OnMainThread(() =>
+        {
+            Raise(field, nameof(NSTextField.EditingEnded));
+            (field.Delegate as NSTextFieldDelegate)?.EditingEnded(NSNotification.FromName("NSControlTextDidEndEditingNotification", field));
+        });
+
+        private static void Raise(NSTextField field, string name) =>
+            (typeof(NSTextField).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(field) as EventHandler)?.Invoke(field, EventArgs.Empty);
 
         /// <summary>A view's outlet or field, read as the screen holds it (on the main thread).</summary>
         public T Part<T>(object owner, string name) where T : class => Read(() =>

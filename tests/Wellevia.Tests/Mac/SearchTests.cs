@@ -3,14 +3,15 @@ using AppKit;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Search;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The search tab of the running app: its title tab shows the title search, whose result tabs
-    /// switch to the results the server found.
+    /// The search tab of the running app: a title typed into its title field searches, and the
+    /// result tabs switch to the results the server found.
     /// </summary>
     public class SearchTests
     {
@@ -25,8 +26,10 @@ namespace Wellevia.Tests.Mac
             var tabs = app.Part<NSTabView>(titleSearch, "_tabcontrol");
             var results = app.Part<SearchResultsView>(titleSearch, "_searchResults");
 
-            // The title the user searches for, as the title field hands it to the search.
-            app.OnMainThread(() => search.TitleSearch.TitleString = "Sonata");
+            // The user types the title into the title field and presses Return.
+            var field = app.Part<NSTextField>(app.Part<UnderlinedSearchField>(titleSearch, "_titleField"), "searchField");
+            app.Type(field, "Sonata");
+            app.PressReturn(field);
             app.WaitUntil(() => tabs.Selected?.View == results, "the results tab");
             var found = app.Read(() => Enumerable.Range(0, (int)results.TableSource.GetRowCount(null))
                 .Select(row => results.TableSource.GetItemAt(row)).OfType<EditionItemViewModel>().ToList());

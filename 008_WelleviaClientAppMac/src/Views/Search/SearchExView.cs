@@ -146,6 +146,22 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             base.ConfigToolbar(mainWindow);
         }
 
+        /// <summary>
+        /// The title search's view is in this screen's tab, so it appears and disappears with the
+        /// screen: it appears first (wiring its search fields), then the screen sets up the toolbar.
+        /// </summary>
+        public override void ViewWillAppear()
+        {
+            _titleSearchView.ViewWillAppear();
+            base.ViewWillAppear();
+        }
+
+        public override void ViewWillDisappear()
+        {
+            base.ViewWillDisappear();
+            _titleSearchView.ViewWillDisappear();
+        }
+
 
         /// <summary>
         /// Sets CurrentTab from the clicked button's Tag, which also updates _currentTab before
