@@ -176,6 +176,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             InstrumentationIcons = InstrumentationModel.CreateInstance(instrumentationIcons);
             Link = linkModel;
             Type = linkModel?.LinkType ?? LinkType.Edition;
+            // Choosing the item opens its page through the supplied handler.
+            SelectCommand = new MvxAsyncCommand(() => navigateHandler(new NavLink(id, Type, title)));
 
             // The genre list is flattened into one bullet-delimited string for display.
             Genre = genre.ToBulletDelimittedList();

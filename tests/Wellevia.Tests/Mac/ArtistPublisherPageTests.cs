@@ -39,12 +39,16 @@ namespace Wellevia.Tests.Mac
             var works = app.Part<NSTableView>(app.Screen, "tblViewDiscover");
             app.WaitUntil(() => works.RowCount == 3, "the artist's works");
             Assert.Equal(new[] { "Cello Suite No. 1 in G major", "Cello Suite No. 1 in G major", "Violin Partita No. 2 in D minor" },
-                Items<EditionItemViewModel>(app, works).Select(work => work.Title));
+                Titles(app, works));
             var playlists = app.Part<LibraryMusicSectionTabView>(app.Screen, "_libraryView").TblView;
             app.WaitUntil(() => playlists.RowCount == 1, "the artist's playlists");
-            Assert.Equal("Baroque essentials", Items<PlaylistInfoViewModel>(app, playlists).Single().Title);
+            Assert.Equal("Baroque essentials", Titles(app, playlists).Single());
             var tabView = app.Part<NSTabView>(app.Screen, "tabView");
             Assert.Same(app.Part<NSTabViewItem>(app.Screen, "tabItemLibrary"), app.Read(() => tabView.Selected));
+
+            // A click on the playlist's row opens the playlist.
+            app.Click(app.Part<NSView>(app.Read(() => playlists.GetView(0, 0, false)), "viewContentClickable"));
+            Assert.Equal("Baroque essentials", app.WaitForViewModel<PlaylistViewModel>().Title);
         }
 
         [Fact]
@@ -65,7 +69,7 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => works.RowCount == 7, "the publisher's works");
             Assert.Equal(new[] { "Cello Suite No. 1 in G major", "Eine kleine Nachtmusik", "Piano Sonata No. 11 in A major",
                     "Piano Sonata No. 14 in C-sharp minor", "Three Romances", "Violin Partita No. 2 in D minor", "Violin Sonata No. 5 in F major" },
-                Items<EditionItemViewModel>(app, works).Select(work => work.Title));
+                Titles(app, works));
 
             // The header's button follows the publisher: it is saved in the user's library.
             var library = Mvx.IoCProvider.Resolve<ILibraryService>();
@@ -79,6 +83,10 @@ namespace Wellevia.Tests.Mac
             {
                 library.Remove(new List<LinkModel> { publisher }).Wait();
             }
+
+            // A click on a work's row opens the work.
+            app.Click(app.Part<NSView>(app.Read(() => works.GetView(0, 1, false)), "viewContentClickable"));
+            app.WaitUntil(() => (app.CurrentViewModel as EditionViewModel)?.WorktitleTitle == "Eine kleine Nachtmusik", "the work's page");
         }
 
         /// <summary>Clicks the item of that title in the discover strip of that title.</summary>
@@ -94,7 +102,9 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Read(() => items.ItemAtIndex(source.Items.IndexOf(item)).View));
         }
 
-        private static List<T> Items<T>(MacApp app, NSTableView table) => app.Read(() =>
-            Enumerable.Range(0, (int)table.RowCount).Select(row => (T)((MvvmCross.Platforms.Mac.Binding.Views.MvxTableCellView)table.GetView(0, row, false)).DataContext).ToList());
+        /// <summary>The titles the table's rows show.</summary>
+        private static List<string> Titles(MacApp app, NSTableView table) => Enumerable.Range(0, app.Read(() => (int)table.RowCount))
+            .Select(row => app.Part<NSTextField>(app.Read(() => table.GetView(0, row, false)), "txtFldTitle"))
+            .Select(title => app.Read(() => title.StringValue)).ToList();
     }
 }

@@ -4,6 +4,7 @@ using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.ViewModels;
 using MvvmCross;
+using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Mac.Navigation;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Mac.Helpers;
@@ -113,6 +114,17 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             }));
 
             this.txtFldDescription1.ChangeAttribForNonLinkedText();
+
+            // The item's title and saved state show; the row opens the item, the action area
+            // saves it to or removes it from the library.
+            BindControl(txtFldTitle, vm => vm.Title);
+            BindControl(viewContentClickable, vm => vm.SelectCommand);
+            BindControl(viewActionContainer, vm => vm.LibrarySaveToggleCommand);
+            using (var set = this.CreateBindingSet<SearchResultMusicCell, EditionItemViewModel>())
+            {
+                set.Bind(this).For(nameof(IsUnderlyingItemSaved)).To(vm => vm.IsSaved);
+                set.Apply();
+            }
         }
 
         /// <summary>

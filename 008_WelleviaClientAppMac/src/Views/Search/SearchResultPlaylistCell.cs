@@ -1,5 +1,6 @@
 using AppKit;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Mac.Navigation;
@@ -66,6 +67,14 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             base.SetBindings();
             this.txtFldDescription1.ChangeAttribForNonLinkedText();
             this.txtFldDescription2.ChangeAttribForNonLinkedText();
+
+            // The playlist's title shows; its saved state wires the click areas as it arrives.
+            BindControl(txtFldTitle, vm => vm.Title);
+            using (var set = this.CreateBindingSet<SearchResultPlaylistCell, PlaylistInfoViewModel>())
+            {
+                set.Bind(this).For(nameof(IsUnderlyingItemSaved)).To(vm => vm.IsSaved);
+                set.Apply();
+            }
         }
 
         /// <summary>
