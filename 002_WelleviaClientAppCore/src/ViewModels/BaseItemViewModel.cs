@@ -86,7 +86,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         public bool IsEnabled { get; set; } = true;
 
-        public IMvxAsyncCommand LibrarySaveToggleCommand { get; }
+        /// <summary>
+        /// Saves the item to the library, or removes it when saved; the owner of the item hands it in.
+        /// </summary>
+        public IMvxAsyncCommand LibrarySaveToggleCommand { get; set; }
 
         public LinkModel Link { get; internal set; }
 

@@ -160,6 +160,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     RaisePropertyChanged(() => IsSaved);
                 }
             });
+            // The row's library button follows or unfollows the playlist.
+            LibrarySaveToggleCommand = (IMvxAsyncCommand)AddToPlaylistCommand;
 
             // With no link or an unparseable one, title, cover, owner and selection stay unset.
             if (link is null)

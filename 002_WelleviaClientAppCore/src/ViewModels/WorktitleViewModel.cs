@@ -362,7 +362,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _cachedParts.Clear();
             foreach (var part in partsList)
             {
-                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink));
+                // A part's library button saves or removes its edition.
+                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink) { LibrarySaveToggleCommand = SaveCommand });
             }
             _parts = _cachedParts.ToList();
 

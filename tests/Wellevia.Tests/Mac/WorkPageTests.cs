@@ -1,14 +1,19 @@
 using System.Linq;
 using AppKit;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Carousel;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Shared;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The work page and its parts, opened from the discover screen's carousel in the running app.
+    /// The work page and its parts, opened from the discover screen's carousel in the running app;
+    /// a part's library button saves and removes the work.
     /// </summary>
     public class WorkPageTests
     {
@@ -38,6 +43,15 @@ namespace Wellevia.Tests.Mac
             // A click on a part selects its row.
             app.Click(cells[2]);
             Assert.Equal(2, app.Read(() => (int)parts.SelectedRow));
+
+            // The work is in the user's library: a part's library button takes it out, and again puts it back.
+            app.WaitUntil(() => edition.IsSaved, "the work's saved state");
+            var addToLibrary = app.Part<NSView>(cells[2], "viewCommandAddToLibrary");
+            app.Click(addToLibrary);
+            app.WaitUntil(() => !edition.IsSaved, "the work out of the library");
+            Assert.False(Mvx.IoCProvider.Resolve<ILibraryService>().CheckIsInLibrary(new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-mozart-525" }).Result);
+            app.Click(addToLibrary);
+            app.WaitUntil(() => edition.IsSaved, "the work back in the library");
         }
     }
 }
