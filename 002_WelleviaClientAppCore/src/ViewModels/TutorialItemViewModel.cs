@@ -26,6 +26,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             Model = currentTutorial;
             _clickCommandhandler = clickCommandhandler;
             _lastSelected = lastSelected;
+            SelectTutorialCommand = new MvxCommand(RaiseClicked);
         }
 
         public TutorialModel Model { get; set; }
@@ -35,7 +36,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public string Url => Model.Url;
 
         /// <summary>
-        /// Never assigned in this class, so it stays null unless a caller sets it.
+        /// Selects this row through the owner's handler.
         /// </summary>
         public IMvxCommand SelectTutorialCommand { get; set; }
 

@@ -84,7 +84,9 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
                 [typeof(PlaylistPopupViewModel)] = () => new CreatePlaylistPopup(),
                 [typeof(InstrumentConfigurationViewModel)] = () => new UserInstrumentDetailsPopup(),
                 [typeof(DescriptionViewModel)] = () => new FullBiographyArtistPopup(),
-                [typeof(Core.ViewModels.Printing.PrintRequestPopupViewModel)] = () => new PrintRequestPopup()
+                [typeof(Core.ViewModels.Printing.PrintRequestPopupViewModel)] = () => new PrintRequestPopup(),
+                [typeof(TutorialViewModel)] = () => new TutorialPopup(),
+                [typeof(SortMenuViewModel)] = () => new SortMenuPopup()
             };
         }
 

@@ -49,6 +49,9 @@ namespace Foundation
 
 		public bool ContainsKey(NSObject key) => key != null && Items.ContainsKey(key);
 
+		/// <summary>A dictionary's value for a key is its entry of that key (as a key-value observer's change is read).</summary>
+		public override NSObject ValueForKey(NSString key) => this[key];
+
 		public bool TryGetValue(NSObject key, out NSObject value) => Items.TryGetValue(key, out value);
 
 		public IEnumerator<KeyValuePair<NSObject, NSObject>> GetEnumerator() => Items.GetEnumerator();

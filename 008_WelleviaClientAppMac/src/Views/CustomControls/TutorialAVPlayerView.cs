@@ -72,6 +72,15 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 		}
 
         /// <summary>
+        /// The view comes from its popup's nib; its player context is made before a URL is set.
+        /// </summary>
+        public override void AwakeFromNib()
+        {
+            base.AwakeFromNib();
+            SetupPlayer();
+        }
+
+        /// <summary>
         /// Any click on the video opens the website in place of pausing or seeking.
         /// </summary>
         public override void MouseDown(NSEvent theEvent)

@@ -1,10 +1,15 @@
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Core.ViewModels;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Views;
 using Wellevia.ClientApp.Mac.Converters;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
+	/// <summary>
+	/// Also the view the presenter finds for a message navigated to (not shown through the dialog service).
+	/// </summary>
+	[MvxViewFor(typeof(MessageWhiteViewModel))]
 	public partial class MessageWhitePopup : BasePopupView
 	{
 		public MessageWhitePopup() : base(nameof(MessageWhitePopup))

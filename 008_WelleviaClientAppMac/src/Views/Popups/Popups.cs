@@ -8,6 +8,9 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Helpers.Converters;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using System;
+using System.Linq;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
 
 namespace Wellevia.ClientApp.Mac.Views.Popups
 {
@@ -106,12 +109,22 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         private NSString _timeControlStatusKeyPath;
         protected override ViewWithCommand ViewContent { get { return PopupContentView; } }
 
+        /// <summary>
+        /// One row a tutorial of the area, a click on it plays it; the cancel area closes the popup.
+        /// </summary>
         protected override void InitializeBindings()
         {
+            TutorialsTableView.Source = LibraryItemsTableSource<TutorialItemViewModel, TutorialCell>.Create(TutorialsTableView, ((TutorialViewModel)ViewModel).Tutorials);
+            CancelClickAreaView.Command = CloseCommand;
         }
 
         protected override void InitializeCustomViews()
         {
+            // The chosen tutorial (else the first) plays as the popup opens, so the player is there
+            // to be observed.
+            var tutorials = ((TutorialViewModel)ViewModel).Tutorials;
+            (tutorials.FirstOrDefault(t => t.IsSelected) ?? tutorials.FirstOrDefault())?.SelectTutorialCommand.Execute(null);
+            VideoPlayerView.TutorialURL = ((TutorialViewModel)ViewModel).CurrentUrl;
             VideoPlayerView.VideoName = TitleLbl;
             // The spinner's layer goes into the player's overlay so it is drawn above the video.
             VideoPlayerView.ContentOverlayView.Layer.AddSublayer(ProgressIndicatorView.Layer);
