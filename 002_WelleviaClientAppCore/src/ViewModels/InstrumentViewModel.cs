@@ -7,11 +7,13 @@ using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Services.Analytics;
 using Wellevia.ClientApp.Core.Services.Printing;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.Platform.Contracts.Music;
 using System.Diagnostics;
 using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.Shared;
 
@@ -45,6 +47,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             PrintCommand = new MvxAsyncCommand(OnClick);
             ExpandCommand = new MvxCommand(HandleExpandCommand);
             PopulateMovements();
+            // The part's menu runs its entries for the part.
+            Link = new InstrumentLinkModel(part, editionModel, Cover) { LinkType = LinkType.Instrument, ResourceRef = Version };
+            ShowContextMenuCommand = new MvxAsyncCommand<object>(sender => dialogService.ShowContextMenu(ContextMenu = new ContextMenuViewModel(LinkType.Instrument, ContextMenuType.Instrument, Link), sender));
         }
 
         public IMvxAsyncCommand<int> SelectMovementCommand { private get; set; }

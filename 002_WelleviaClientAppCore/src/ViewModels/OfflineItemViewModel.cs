@@ -4,7 +4,9 @@ using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Profiles;
 using System.Threading.Tasks;
 using Wellevia.Shared;
@@ -46,6 +48,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
                 await _navigateHandler(new NavLink(publisherLink.Id, LinkType.Publisher, publisherLink.Name));
             });
+
+            // The row's menu runs its entries for the stored item it shows then.
+            ShowContextMenuCommand = new MvxAsyncCommand<object>(sender => dialogService.ShowContextMenu(ContextMenu = new ContextMenuViewModel(LinkType.Instrument, ContextMenuType.Downloaded, new LinkModel { LinkType = (LinkType)_item.ResourceType, ResourceRef = _item.Id }), sender));
 
             SetItem(item);
         }
@@ -96,6 +101,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         public override bool IsSaveToLibraryVisible { get; }
+
+        /// <summary>
+        /// Whether all of the item's pages are on the device.
+        /// </summary>
+        public bool IsDownloaded => _item?.DownloadStatus == (int)DownloadStatus.Downloaded;
 
         public bool Loaded
         {

@@ -1,5 +1,6 @@
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
+using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Wellevia.ClientApp.ScoreViewer.Rendering.Renderers;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
@@ -324,8 +325,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         }
 
         /// <summary>
-        /// Returns how many pages were processed, or 0 when no disk cache can be had for the score
-        /// key.
+        /// Returns how many page and instrument pairs were processed, or 0 when no disk cache can
+        /// be had for the score key.
         /// </summary>
         private async Task<int> CachePagesAsync(KdaStoreItem kdaItem, ScoreSourceType sourceType, List<PageModel> renderedPages)
         {
@@ -339,10 +340,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
 
             var cancellationToken = _cts.Token;
 
-            var total = renderedPages?.Count ?? 0;
+            // Each page expands into one entry per main frame. For example, 2 pages with 3 frames
+            // each give a total of 6.
+            var pagesWithFrames = renderedPages.SelectMany(pageModel => HelperMethods.ReadMainFrameFromKda(pageModel)
+                .Select(frame => new
+                {
+                    frame,
+                    page = pageModel
+                })).ToArray();
+
+            var total = pagesWithFrames.Count();
             var current = 0;
 
-            foreach (var page in renderedPages ?? new List<PageModel>())
+            foreach (var (page, instrumentId) in renderedPages.SelectMany(pageModel => HelperMethods.ReadMainFrameFromKda(pageModel).Select(frame => frame.InstrumentId)
+                    .Select(instrumentId => (page: pageModel, instrumentId: instrumentId))))
             {
                 _log.Info($"Progress {++current}/{total}");
 
@@ -355,27 +366,31 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 // fetched, so the count can reach a page that never gets cached.
                 cancellationToken.ThrowIfCancellationRequested();
 
-                await CachePageAsync(diskCache, kdaItem, sourceType, page);
+                await CachePageAsync(diskCache, kdaItem, sourceType, page, instrumentId);
             }
 
-            _log.Info($"DownloadItemAsync: cached {current} pages of {kdaItem.Id}");
+            await diskCache.FlushAsync();
+            _log.Info($"DownloadItemAsync: {++_currentDownloadIndex}");
 
             return current;
         }
 
-        private async Task CachePageAsync(IScoreDiskCache diskCache, KdaStoreItem kdaItem, ScoreSourceType sourceType, PageModel page)
+        private async Task CachePageAsync(IScoreDiskCache diskCache, KdaStoreItem kdaItem, ScoreSourceType sourceType, PageModel page, string instrumentId)
         {
-            // Pages with no id are skipped, but they still count toward progress.
-            var pageId = page?.PageId ?? page?.Id;
-            if (string.IsNullOrEmpty(pageId))
+            // Pairs with no page or no instrument id are skipped, but they still count toward
+            // progress.
+            if (page == null || string.IsNullOrEmpty(instrumentId))
                 return;
 
-            // Each page is stored under the key of its page id; a page already cached is kept.
-            var key = _cacheKeyGenerator.Get(pageId);
+            // Each page is stored under the key of its id; a page already cached is kept.
+            var key = _cacheKeyGenerator.Get(instrumentId);
             if (await diskCache.ExistsAsync(key))
                 return;
 
-            var data = await _kdaPageLoader.DownloadPage(kdaItem, pageId, sourceType);
+            var data = await _kdaPageLoader.DownloadPage(kdaItem, instrumentId, sourceType);
+
+            // Each page is rendered once it is here, as the viewer will draw it.
+            new PageModelState(page, data, data != null).GetBitmap()?.Dispose();
             if (data != null)
                 await diskCache.AddToSavingQueueIfNotExistsAsync(key, data);
         }

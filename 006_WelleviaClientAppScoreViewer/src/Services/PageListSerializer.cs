@@ -40,11 +40,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         }
 
         /// <summary>
-        /// The encrypted bytes are returned as Base64 so they can be stored as a string.
+        /// The encrypted bytes are returned as Base64 so they can be stored as a string. A page's
+        /// rectangle gives itself again as its standardized form; that loop is left out.
         /// </summary>
         public async Task<string> Serialize(IList<PageModel> data)
         {
-            var bytes = await _cryptoService.Encrypt(System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data, new JsonSerializerSettings { ContractResolver = _contractResolver.Value }))).ConfigureAwait(false);
+            var bytes = await _cryptoService.Encrypt(System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data, new JsonSerializerSettings { ContractResolver = _contractResolver.Value, ReferenceLoopHandling = ReferenceLoopHandling.Ignore }))).ConfigureAwait(false);
             return Convert.ToBase64String(bytes);
         }
 

@@ -28,5 +28,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer
         /// (null keeps none); true when entries were removed.
         /// </summary>
         Task<bool> Cleanup(string instrumentVersion);
+
+        /// <summary>
+        /// Completes once every write queued so far has landed (or failed).
+        /// </summary>
+        Task FlushAsync();
     }
 }

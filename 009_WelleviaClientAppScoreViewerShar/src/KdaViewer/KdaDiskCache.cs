@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -29,6 +30,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
         readonly IMvxLog _log;
 
         SQLiteAsyncConnection _connection;
+
+        readonly List<Task> _writes = new List<Task> ();
 
         string _instrumentVersion;
 
@@ -62,8 +65,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
 			}
 
 		    // Fire-and-forget: an exception thrown here is not observed, and writeFinished is then
-		    // never invoked.
-		    _ = Task.Run (async () => {
+		    // never invoked. FlushAsync waits for the write.
+		    Queue (Task.Run (async () => {
 		        var newId = $"{_instrumentVersion}_{key}";
 
 		        _log.Trace ($"{nameof(AddFileAsync)} adding new entry with ID {newId}");
@@ -76,9 +79,23 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer {
 		        _log.Trace ($"{nameof(AddFileAsync)} added new entry with ID {newId}");
 
 		        writeFinished?.Invoke ();
-		    });
+		    }));
 
 		    return true;
+		}
+
+		void Queue (Task write) {
+			lock (_writes) {
+				_writes.RemoveAll (pending => pending.IsCompleted);
+				_writes.Add (write);
+			}
+		}
+
+		public Task FlushAsync () {
+			lock (_writes) {
+				// A failed write ends the wait like one that landed.
+				return Task.WhenAll (_writes.ToArray ()).ContinueWith (_ => { });
+			}
 		}
 
 		/// <summary>

@@ -19,7 +19,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services {
         public async Task<KdaStoreItem> GetOldestItemWithStatus(List<DownloadStatus> statuses)
         {
             var values = statuses.Select(status => (int)status).ToList();
-            var items = await FindBy(t => values.Contains(t.DownloadStatus));
+            // Only items kept offline are downloaded; a new item's status reads as pending too.
+            var items = await FindBy(t => t.IsOfflineAvailable && values.Contains(t.DownloadStatus));
             return items.OrderBy(t => t.CreatedAt).FirstOrDefault();
         }
 

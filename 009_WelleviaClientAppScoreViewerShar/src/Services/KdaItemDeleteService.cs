@@ -74,9 +74,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
         }
 
         /// <summary>
-        /// Removes the item's entries from the score disk cache.
+        /// Removes the item's entries from the score disk cache, which holds them under the key of
+        /// the item's id.
         /// </summary>
         public Task<bool> DeleteInstrumentDatabase(string itemId)
-            => _scoreDiskCacheFactory.Delete(itemId);
+            => _scoreDiskCacheFactory.Delete(Mvx.IoCProvider.Resolve<ICacheKeyGenerator>().Get(itemId));
     }
 }

@@ -3,6 +3,7 @@ namespace AppKit
 {
     public enum NSCellStateValue
     {
+        Mixed = -1,
         Off = 0,
         On = 1,
     }

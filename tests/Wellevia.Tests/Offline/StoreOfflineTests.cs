@@ -1,27 +1,36 @@
+using System.Linq;
 using System.Threading.Tasks;
+using AppKit;
 using MvvmCross;
-using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.Services.Commands;
+using Wellevia.ClientApp.Core.Models.MyLibrary;
+using Wellevia.ClientApp.Core.Services.Billing;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Wellevia.ClientApp.Core.ViewModels.User;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
-using Wellevia.Platform.Contracts.Content;
-using Wellevia.Shared;
 using Wellevia.Tests.Mac;
 using Xunit;
 
 namespace Wellevia.Tests.Offline
 {
     /// <summary>
-    /// Runs the program from its own Main against the server stand-in, signs in, opens a part and
-    /// stores it offline through the store item service the program registers.
+    /// Storing a part offline in the running app: the part's menu queues it, the background
+    /// download caches its pages, the You tab's offline list shows it downloaded, and its menu
+    /// deletes it with its pages.
     /// </summary>
     public class StoreOfflineTests
     {
         [Fact]
-        public async Task OpenedPartIsQueuedForTheOfflineDownload()
+        public async Task PartStoredFromItsMenuIsDownloadedListedAndDeleted()
         {
             using var app = new MacApp();
             var login = app.WaitForViewModel<CustomLoginViewModel>();
@@ -32,18 +41,68 @@ namespace Wellevia.Tests.Offline
                 login.LoginCommand.Execute(null);
             });
             app.WaitForViewModel<MainViewModel>();
+            // The server holds a subscription for this user (no purchase); the app's receipt manager takes it.
+            await Mvx.IoCProvider.Resolve<IReceiptManager>().UpdateLocalReceipt();
 
-            var storeItems = Mvx.IoCProvider.Resolve<IKdaStoreItemService>();
-            var part = await storeItems.GetInstrumentEditionById("pt-bach-1004-vn");
-            var opened = await storeItems.GetOrCreate(new InstrumentNavLink(part.Instrument, part.Edition), new KdaSettings());
+            // A work from the discover screen's new releases; its piano part's menu stores the part offline.
+            var strips = app.Part<NSTableView>(app.Screen, "tblStrips");
+            app.WaitUntil(() => strips.RowCount > 0, "the strips");
+            var strip = Enumerable.Range(0, app.Read(() => (int)strips.RowCount)).Select(row => app.Read(() => strips.GetView(0, row, true) as StripCell))
+                .First(cell => app.Part<NSTextField>(cell, "lbl").StringValue == "New releases");
+            var works = app.Part<NSCollectionView>(strip, "collectionView");
+            var source = (StripCellSource)works.DataSource;
+            var work = app.WaitFor(() => source.Items.OfType<ContentItemViewModel>().FirstOrDefault(item => item.Header == "Maple Leaf Rag"), "the work");
+            app.Click(app.Read(() => works.ItemAtIndex(source.Items.IndexOf(work)).View));
+            var edition = app.WaitForViewModel<EditionViewModel>();
+            var parts = app.Part<NSTableView>(app.Screen, "tblParts");
+            app.WaitUntil(() => parts.RowCount == 2, "the work's parts");
+            var piano = app.Read(() => (PartCell)parts.GetView(0, 1, false));
+            var name = app.Part<NSTextField>(piano, "lblPartName");
+            Assert.Equal("PIANO", app.Read(() => name.StringValue));
+            app.Click(app.Part<NSView>(piano, "viewCommandContextMenu"));
+            Pick(app, "Store offline");
+            app.WaitUntil(() => app.Log.Contains("Successfully queued"), "the part queued");
 
-            var result = await storeItems.QueueForDownload(new LinkModel { LinkType = LinkType.Instrument, ResourceRef = opened.Id });
+            // The background download caches the part's two pages.
+            var id = edition.Parts[1].Version;
+            var items = Mvx.IoCProvider.Resolve<IKdaItemDataStore>();
+            app.WaitUntil(() => items.GetItemAsync(id).Result?.DownloadStatus == (int)DownloadStatus.Downloaded, "the download");
+            var keys = Mvx.IoCProvider.Resolve<ICacheKeyGenerator>();
+            var cache = Mvx.IoCProvider.Resolve<IScoreDiskCacheFactory>().Get(keys.Get(id));
+            Assert.True(await cache.ExistsAsync(keys.Get("pt-joplin-maple-pf-p2")));
 
-            Assert.Equal(StoreResult.Success, result.Result);
-            var stored = await Mvx.IoCProvider.Resolve<IKdaItemDataStore>().GetItemAsync(opened.Id);
-            Assert.True(stored.IsOfflineAvailable);
-            Assert.NotEqual((int)DownloadStatus.Error, stored.DownloadStatus);
-            Assert.NotNull(stored.QueuedAt);
+            // The You tab's offline list shows it, downloaded.
+            app.Click(app.Window.BtnTabYou);
+            app.WaitForViewModel<MyLibraryViewModel>();
+            var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
+            app.WaitUntil(() => menu.RowCount > 0, "the library menu");
+            var areas = app.Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
+            var offline = app.Read(() => Enumerable.Range(0, (int)menu.RowCount).Single(i => ((MyLibraryMenuItem)areas.GetItemAt(i)).TabType == UserTabType.Offline));
+            app.Click(app.Part<ViewWithCommand>(app.Read(() => menu.GetView(0, offline, true)), "viewCommand"));
+            app.WaitForViewModel<UserOfflineViewModel>();
+            var list = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => list.RowCount == 1, "the stored part");
+            var row = app.Read(() => (OfflineItemViewModel)((LibraryItemsTableSource<OfflineItemViewModel, OfflineCell>)list.Source).GetItemAt(0));
+            Assert.Equal("Maple Leaf Rag", row.Title);
+            var arrow = app.Part<NSButton>(app.Read(() => list.GetView(0, 0, true)), "viewArrow");
+            Assert.Equal(NSCellStateValue.On, app.Read(() => arrow.State));
+
+            // Its menu deletes it: the list is empty and the pages are gone.
+            app.OnMainThread(() => row.ShowContextMenuCommand.Execute(null));
+            Pick(app, "Delete");
+            app.WaitForViewModel<UserOfflineViewModel>();
+            list = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => list.RowCount == 0, "the part out of the list");
+            Assert.False(await Mvx.IoCProvider.Resolve<IScoreDiskCacheFactory>().Get(keys.Get(id)).ExistsAsync(keys.Get("pt-joplin-maple-pf-p2")));
+        }
+
+        /// <summary>Picks the entry of the context menu the screen shows.</summary>
+        private static void Pick(MacApp app, string title)
+        {
+            app.WaitForViewModel<ContextMenuViewModel>();
+            var entries = app.Part<NSTableView>(app.Screen, "tblView");
+            var row = app.Read(() => Enumerable.Range(0, (int)entries.RowCount).First(i => ((NSTextField)entries.GetView(0, i, false)).StringValue == title));
+            app.OnMainThread(() => entries.SelectRow(row, false));
         }
     }
 }

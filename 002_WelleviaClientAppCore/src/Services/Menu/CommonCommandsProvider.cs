@@ -16,6 +16,14 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         {
             switch (itemType)
             {
+                case ContextMenuItemType.StoreItemOffline:
+                    ((StoreItemOfflineCommand)Mvx.IoCProvider.IoCConstruct(typeof(StoreItemOfflineCommand))).OnEvent(link);
+                    break;
+
+                case ContextMenuItemType.DownloadedItemDelete:
+                    await new DeleteDownloadedItemCommand().Execute(link);
+                    break;
+
                 default:
                 
                     return true;

@@ -50,6 +50,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
 
                         break;
                     }
+                case LinkType.Instrument:
+                    {
+                        // A part, stored or not, gets the entries of the requested menu.
+                        menu.Add(type);
+
+                        break;
+                    }
             }
 
             _commandsProvider = Mvx.Resolve<ICommandsProviderFactory>().CreateProvider(type, param);
@@ -61,6 +68,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
             // The MenuItems setter already subscribes each item, so every item ends up with two
             // CompletionSource handlers.
             MenuItems.ForEach(SubscribeMenuItem);
+            // A picked entry runs its command for the item the menu was opened for.
+            MenuItems.ForEach(x => x.OkCommand = new MvxAsyncCommand(() => _commandsProvider.ExecuteEx(x.MenuType, param)));
             _allMenuItems = MenuItems;
         }
 

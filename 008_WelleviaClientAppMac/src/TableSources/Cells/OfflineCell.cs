@@ -40,6 +40,8 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             using (var set = this.CreateBindingSet<OfflineCell, OfflineItemViewModel>())
             {
                 BindControl(lblStatus, vm => vm.Status);
+                // Downloaded maps to the On state and not downloaded to Mixed, not Off.
+                BindControl(viewArrow, vm => vm.IsDownloaded, () => new ToStateValueConverter(NSCellStateValue.On, NSCellStateValue.Mixed));
 
                 BindControl(contentView, vm => vm.SelectCommand);
 
@@ -53,6 +55,9 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         [Outlet]
         NSTextField lblStatus { get; set; }
 
+        [Outlet]
+        NSButton viewArrow { get; set; }
+
         void ReleaseDesignerOutlets()
         {
             if (contentView != null)
@@ -65,6 +70,12 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             {
                 lblStatus.Dispose();
                 lblStatus = null;
+            }
+
+            if (viewArrow != null)
+            {
+                viewArrow.Dispose();
+                viewArrow = null;
             }
         }
     }

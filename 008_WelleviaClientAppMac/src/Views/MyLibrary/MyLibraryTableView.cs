@@ -141,7 +141,7 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         private NSScrollView scrollView { get; set; }
 
         [Outlet]
-        private NSTableView tblView { get; set; }
+        private TableSources.WelleviaTableView tblView { get; set; }
 
         [Outlet]
         private NSView viewSearchPlaceholder { get; set; }
