@@ -88,9 +88,9 @@ namespace Wellevia.Tests.ScoreViewerShared
         {
             var store = new DataStoreFactory().GetDataStore<KdaItemDataStore>();
             var start = new DateTime(2024, 1, 1);
-            await store.AddItemAsync(new KdaStoreItem { Id = "done", CreatedAt = start, DownloadStatus = (int)DownloadStatus.Downloaded });
-            await store.AddItemAsync(new KdaStoreItem { Id = "new", CreatedAt = start.AddDays(2), DownloadStatus = (int)DownloadStatus.Pending });
-            await store.AddItemAsync(new KdaStoreItem { Id = "old", CreatedAt = start.AddDays(1), DownloadStatus = (int)DownloadStatus.Error });
+            await store.AddItemAsync(new KdaStoreItem { Id = "done", IsOfflineAvailable = true, CreatedAt = start, DownloadStatus = (int)DownloadStatus.Downloaded });
+            await store.AddItemAsync(new KdaStoreItem { Id = "new", IsOfflineAvailable = true, CreatedAt = start.AddDays(2), DownloadStatus = (int)DownloadStatus.Pending });
+            await store.AddItemAsync(new KdaStoreItem { Id = "old", IsOfflineAvailable = true, CreatedAt = start.AddDays(1), DownloadStatus = (int)DownloadStatus.Error });
             var wanted = new List<DownloadStatus> { DownloadStatus.Pending, DownloadStatus.Error };
 
             Assert.Equal("old", (await store.GetOldestItemWithStatus(wanted)).Id);
