@@ -72,13 +72,11 @@ public class User
 	public DateTime CreatedAt;
 	public List<Link> Library = new();
 	public List<string> Followed = new();
-	// The subscriptions the server holds for the user: the seeded ones (a store purchase never
-	// validates here, so none is added).
-	public List<JsonObject> Receipts = new();
 	// Kept while the server runs.
 	[JsonIgnore] public List<Saved> Saved = new();
 	[JsonIgnore] public List<Saved> SharedWithMe = new();
 	[JsonIgnore] public HashSet<string> OpenedParts = new();
+	[JsonIgnore] public List<JsonObject> Receipts = new();
 	[JsonIgnore] public JsonObject Screenshots;
 	[JsonIgnore] public (string Phone, string Code) PendingPhone;
 	public string Name => $"{FirstName} {LastName}".Trim();

@@ -1,9 +1,10 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using AppKit;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Models.MyLibrary;
-using Wellevia.ClientApp.Core.Services.Billing;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
@@ -17,6 +18,7 @@ using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.Shared;
 using Wellevia.Tests.Mac;
 using Xunit;
 
@@ -41,8 +43,9 @@ namespace Wellevia.Tests.Offline
                 login.LoginCommand.Execute(null);
             });
             app.WaitForViewModel<MainViewModel>();
-            // The server holds a subscription for this user (no purchase); the app's receipt manager takes it.
-            await Mvx.IoCProvider.Resolve<IReceiptManager>().UpdateLocalReceipt();
+            // Billing answers unpaid: the test's own call gives the user the subscription the background download needs.
+            await Mvx.IoCProvider.Resolve<IUserProfileManager>().SaveSubscriptionReceiptLocal(new ReceiptModel
+                { Type = StoreType.Stripe, State = ReceiptState.Valid, ExpiredAt = DateTime.UtcNow.AddDays(1) });
 
             // A work from the discover screen's new releases; its piano part's menu stores the part offline.
             var strips = app.Part<NSTableView>(app.Screen, "tblStrips");
