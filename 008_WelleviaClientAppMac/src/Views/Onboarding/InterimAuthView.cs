@@ -58,6 +58,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         private ViewWithCommand restore { set; get; }
         [Outlet]
         private NSScrollView scrollCTA { set; get; }
+
+        private NSObject _scrollMonitor;
         [Outlet]
         private NSView subscribedContainerView { set; get; }
         [Outlet]
@@ -252,6 +254,26 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             PerformSelectorOnMainThread(new ObjCRuntime.Selector("ObserveUserScrollingEvent"), null, false);
 
             pageController.ArrangedObjects = itemArray;
+        }
+
+        /// <summary>
+        /// Reports a horizontal swipe over the login buttons as the page buttons report theirs; the
+        /// monitor is added once.
+        /// </summary>
+        [Export("ObserveUserScrollingEvent")]
+        private void ObserveUserScrollingEvent()
+        {
+            _scrollMonitor ??= NSEvent.AddLocalMonitorForEventsMatchingMask(NSEventMask.ScrollWheel, theEvent =>
+            {
+                if (theEvent.ScrollingDeltaX != 0 && !pageController.View.Hidden)
+                {
+                    TrackUserLogin(new Dictionary<string, string>
+                    {
+                        { "action", theEvent.ScrollingDeltaX > 0 ? "swipe_left" : "swipe_right" },
+                    });
+                }
+                return theEvent;
+            });
         }
 
         /// <summary>
