@@ -112,7 +112,7 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.RegisterSingleton(Log.Logger);
             MvxIoCProvider.Instance.RegisterSingleton(MacPlatformSettings.Value);
             MvxIoCProvider.Instance.RegisterSingleton(AppLinks.Prod);
-            MvxIoCProvider.Instance.RegisterType<IHubService, HubService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IHubService>(() => { var hub = (HubService)MvxIoCProvider.Instance.IoCConstruct(typeof(HubService)); hub.Init(ApiUrl.TrimEnd('/')); return hub; });
             MvxIoCProvider.Instance.RegisterType<ILibraryService, LibraryService>();
             MvxIoCProvider.Instance.RegisterType<IPrintService, PrintService>();
 
@@ -273,6 +273,12 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPageLayoutHintService, PageLayoutHintService>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IDynamicSymbolsService, DynamicSymbolsService>();
             MvxIoCProvider.Instance.RegisterType<IDrawElementFactory, DrawElementFactory>();
+            // The score viewer's page (a Forms page on the Mac platform), the settings of the score it opens, and the
+            // blocker of its window's capture.
+            Xamarin.Forms.Forms.Init();
+            MvxIoCProvider.Instance.RegisterType<Core.ViewModels.Navigator.IScorePage>(() => new ScoreViewer.Views.ScorePage());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton(() => new KdaSettings());
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ScoreViewer.Services.ICaptureBlocker, Services.CaptureBlocker>();
             foreach (var renderer in typeof(ScoreViewer.Rendering.Renderers.IRenderer<>).Assembly.CreatableTypes().EndingWith("Renderer").Where(t => t.Namespace == typeof(ScoreViewer.Rendering.Renderers.IRenderer<>).Namespace))
                 MvxIoCProvider.Instance.RegisterType(renderer, renderer);
             MvxIoCProvider.Instance.RegisterType(() => MvxIoCProvider.Instance.Resolve<IDataStoreFactory>().Get<PenSettingsDto>());

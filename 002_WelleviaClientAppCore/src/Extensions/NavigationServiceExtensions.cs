@@ -41,6 +41,8 @@ namespace Wellevia.ClientApp.Core.Extensions
             [LinkType.Playlist] = (nav) => typeof(PlaylistViewModel),
             [LinkType.Artist] = (nav) => typeof(ArtistViewModel),
             [LinkType.Publisher] = (nav) => typeof(PublisherViewModel),
+            [LinkType.Instrument] = (nav) => typeof(FormsScoreViewerViewModel),
+            [LinkType.Preview] = (nav) => typeof(FormsScoreViewerViewModel),
         };
 
         private static IMvxLog _logger;

@@ -61,7 +61,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         }
 
         /// <summary>
-        /// Builds a new connection when the last one was closed or dropped.
+        /// Builds a new connection when the last one was closed.
         /// </summary>
         public HubConnection GetHubConnection()
         {
@@ -94,9 +94,9 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 
         private void EnsureConnection()
         {
-            // A connection in any state other than Disconnected is kept. Only a missing or
-            // disconnected one is replaced.
-            if (_connection == null || _connection.State == HubConnectionState.Disconnected)
+            // The connection is kept until it is closed: one not started yet, or dropped, starts
+            // again as it is, with the handlers registered on it.
+            if (_connection == null)
             {
                 _connection = new HubConnectionBuilder()
                         .WithUrl(_hubUrl, OnConnectionOptions)

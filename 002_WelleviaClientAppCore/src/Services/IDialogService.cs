@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -43,5 +44,10 @@ namespace Wellevia.ClientApp.Core.Services
         Task HideSpinner();
 
         bool IsSpinning { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+
+        /// <summary>
+        /// Takes the screenshot of what is shown, for the dialogs that send one along.
+        /// </summary>
+        Func<Task> SupplyScreenshot { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Analytics;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Security;
@@ -105,5 +106,10 @@ namespace Wellevia.ClientApp.Core.Services
         Task SaveDeviceTime();
 
         Task<bool> CheckHasDependencies(CancellationToken cancellationToken = default);
+
+        /// <summary>
+        /// Tells the app's parts whether the user is at work with it or away (on a break).
+        /// </summary>
+        void SendStatusUpdate(User.Activity activity);
     }
 }

@@ -907,6 +907,15 @@ namespace Wellevia.ClientApp.Core.Services
             return Task.FromResult(Profile?.IsScreenCaptureAllowed ?? false);
         }
 
+        /// <summary>
+        /// A break is the app going idle for the parts that keep a seat or a page alive; being
+        /// active again wakes them.
+        /// </summary>
+        public void SendStatusUpdate(Core.Analytics.User.Activity activity)
+        {
+            Mvx.IoCProvider.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>().Publish(new Messages.AppIdleChangedMessage(this, activity == Core.Analytics.User.Activity.Break));
+        }
+
         public async Task UpdateExtendableDynamicSession(SeatGroupWithSeatModel sessionModel)
         {
             using (await _syncRoot.AcquireAsync())

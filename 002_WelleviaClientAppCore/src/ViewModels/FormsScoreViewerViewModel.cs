@@ -5,6 +5,12 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Services.Multilogin;
+using Wellevia.ClientApp.Core.Services.PreviewScore;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Services.Tutorials;
@@ -26,6 +32,17 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public override void Prepare(NavLink parameter)
         {
             base.Prepare(parameter);
+            _link = parameter;
+            AppMenu = new ContextMenuViewModel(parameter?.LinkType ?? LinkType.Unknown, ContextMenuType.Instrument, parameter);
+        }
+
+        /// <summary>
+        /// The score of the link opens as the page is shown.
+        /// </summary>
+        public override async Task Initialize()
+        {
+            await base.Initialize();
+            await OpenScore();
         }
 
         readonly IMvxMessenger _messenger;
@@ -34,6 +51,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
         IKdaItemDeleteService _kdaItemDeleteService;
         IMvxNavigationService _navigationService;
         bool _isVisible;
+        NavLink _link;
+        IScorePage _player;
 
 
         public FormsScoreViewerViewModel(IMvxNavigationService navigationService
@@ -69,6 +88,84 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
+        /// The page that shows and annotates the score (the score viewer's Forms page).
+        /// </summary>
+        public IScorePage Player => _player ??= Mvx.IoCProvider.Resolve<IScorePage>();
+
+        /// <summary>
+        /// The page's own view model, once the page has it.
+        /// </summary>
+        public IScorePageBindingContext ScorePageBindingContext { get; set; }
+
+        /// <summary>
+        /// The menu of the open score.
+        /// </summary>
+        public ContextMenuViewModel AppMenu { get; private set; }
+
+        /// <summary>
+        /// True from the start of opening the score until its pages are read.
+        /// </summary>
+        public bool IsScorePageInitInProgress { get; private set; }
+
+        public bool IsLoggedIn => _userProfileManager?.Profile != null;
+
+        /// <summary>
+        /// Raised with whether the help button shows.
+        /// </summary>
+        public event EventHandler<bool> HelpButtonVisibility;
+
+        /// <summary>
+        /// Leaves the score for the discover screen.
+        /// </summary>
+        public IMvxAsyncCommand CommandNavigateToDashboardCommand => new MvxAsyncCommand(() => _navigationService.Navigate<MainViewModel>());
+
+        /// <summary>
+        /// Opens the score of the link: how it opens (source, first page, layer) and whether the user
+        /// may open it are settled first, its stored item prepared, and its score session opened
+        /// (another device that had the score open is told); then the page reads it.
+        /// </summary>
+        private async Task OpenScore()
+        {
+            if (_link == null)
+            {
+                return;
+            }
+
+            IsScorePageInitInProgress = true;
+            try
+            {
+                await Mvx.IoCProvider.Resolve<IScoreViewerModeManager>().SetMode(_link, _settings);
+                if (!await Mvx.IoCProvider.Resolve<IPreviewService>().PerformChecksAndPrepareScore(_settings, _link))
+                {
+                    await _navigationService.Close(this);
+                    return;
+                }
+
+                var multilogin = Mvx.IoCProvider.Resolve<IMultiloginService>();
+                multilogin.Initialize(_settings.Model.Id, ClosePage);
+                await multilogin.OpenScoreSession();
+                await Player.Open(new ScoreOpenInfoModel(_link.LinkType, _settings.Model.Id));
+            }
+            finally
+            {
+                IsScorePageInitInProgress = false;
+            }
+        }
+
+        /// <summary>
+        /// Closes the open score: a download still running stops and its score session is released.
+        /// </summary>
+        public async Task CloseScore()
+        {
+            if (_player != null)
+            {
+                await _player.AbortScoreDownload();
+            }
+
+            await Mvx.IoCProvider.Resolve<IMultiloginService>().ReleaseScoreSession();
+        }
+
+        /// <summary>
         /// Closes the score viewer page; the viewer's own close button calls it.
         /// </summary>
         public async Task ClosePage()
@@ -85,12 +182,13 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
-        /// Write-only; the value given is dropped.
+        /// Write-only; the page's help button follows it.
         /// </summary>
         public bool IsHelpVisible
         {
             set
             {
+                HelpButtonVisibility?.Invoke(this, value);
             }
         }
     }

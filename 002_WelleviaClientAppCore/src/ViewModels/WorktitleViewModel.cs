@@ -362,7 +362,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _cachedParts.Clear();
             foreach (var part in partsList)
             {
-                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink));
+                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink) { SelectHandler = info => NavigateToLink(new NavLink(info.ResourceId, info.LinkType, part.Title)) });
             }
             _parts = _cachedParts.ToList();
 

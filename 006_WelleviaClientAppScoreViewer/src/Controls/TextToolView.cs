@@ -16,6 +16,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
     /// </summary>
     private const int FontSizeMultiplier = 4;
 
+    /// <summary>
+    /// The font sizes a text may take: those of the palette's smallest and largest pen.
+    /// </summary>
+    private const double MinTextSize = 16;
+    private const double MaxTextSize = 48;
+
     public event TypedEventHandler<TextToolView, TextSizeChangedEventArgs> TextSizeChanged;
     public event TypedEventHandler<TextToolView, TextColorChangedEventArgs> TextColorChanged;
     public event EventHandler TextEntryFinished;
@@ -32,6 +38,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
     /// height of the tool bar.
     /// </summary>
     public Point KeyboardSuggestionsCoordinates { get; private set; }
+
+    /// <summary>
+    /// The text written now: the entry's size and colour, within the sizes a text may take.
+    /// </summary>
+    public TextViewModel CreateTextViewModel()
+    {
+      return new TextViewModel(new TextCreationModel
+      {
+        MinTextSize = MinTextSize,
+        MaxTextSize = MaxTextSize,
+        TextSize = TextEntry.TextSize,
+        TextColor = TextEntry.TextColor
+      });
+    }
 
     public void CommandTextEditingFinished()
     {

@@ -6,6 +6,7 @@ using MvvmCross.Logging;
 using Plugin.Settings;
 using Wellevia.ClientApp.ScoreViewer.Enums;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
+using Wellevia.ClientApp.ScoreViewer.Services;
 using Wellevia.ClientApp.ScoreViewer.Tools;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
@@ -17,7 +18,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
     /// The score page's state: the annotation palette (AnnotationViewModel) and its symbol panels,
     /// the pen, the autoplay of the navigator, the page's mode and layout, and the overlay options.
     /// </summary>
-    public class ScorePageViewModel : BaseViewModel
+    public class ScorePageViewModel : BaseViewModel, Wellevia.ClientApp.Core.ViewModels.IScorePageBindingContext
     {
         private bool _isLoading;
         private bool _autoplayStatus;
@@ -181,6 +182,47 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
         public void RunOneTimeAutoPlayCommand()
         {
             OneTimeAutoPlayRequested?.Invoke(this, EventArgs.Empty);
+        }
+
+        #endregion
+
+        #region Smart pen and capture
+
+        /// <summary>
+        /// The smart pen the strokes come from. A smart pen is a device this host has none of:
+        /// the pen given is only kept.
+        /// </summary>
+        public object SmartPen { get; private set; }
+
+        public Task InitializeSmartPenAsync(object smartPen)
+        {
+            SmartPen = smartPen;
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// The window with the score may be captured where the user's profile allows screen
+        /// capture; otherwise it stays blocked.
+        /// </summary>
+        public void EnableCapture()
+        {
+            _ = EnableCaptureAsync();
+        }
+
+        public void DisableCapture()
+        {
+            if (Mvx.IoCProvider.TryResolve(out ICaptureBlocker blocker))
+                blocker.BlockCapture();
+        }
+
+        private async Task EnableCaptureAsync()
+        {
+            if (!Mvx.IoCProvider.TryResolve(out ICaptureBlocker blocker))
+                return;
+            if (await Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.IUserProfileManager>().CheckScreenCaptureAllowed())
+                blocker.AllowCapture();
+            else
+                blocker.BlockCapture();
         }
 
         #endregion

@@ -63,6 +63,8 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             get => _isSpinning;
         }
 
+        public Func<Task> SupplyScreenshot { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DialogService()
         {

@@ -41,6 +41,7 @@ namespace Wellevia.ClientApp.Mac.TableSources
             // selection is not extended.
             cell.OnCellResized = sizeDifference => AdjustParentTableSize(sizeDifference);
             cell.OnCellSelection += index => TableView.SelectRow(index, false);
+            cell.OnCellSelection += index => (cell.DataContext as PartViewModel)?.SelectCommand?.Execute(null);
         }
 
         private void AdjustParentTableSize(nfloat sizeDifference)

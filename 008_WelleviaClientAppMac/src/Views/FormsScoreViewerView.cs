@@ -6,16 +6,18 @@ using Foundation;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Platforms.Mac.Presenters.Attributes;
+using Wellevia.ClientApp.Core.Analytics;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Multilogin;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Enumerations;
 using Wellevia.ClientApp.Mac.Services;
-using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
 using Wellevia.ClientApp.ScoreViewer.Services;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
+using Wellevia.ClientApp.ScoreViewer.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.ClientApp.ScorePlayer.Mac.Helpers;
 using ObjCRuntime;
 using SkiaSharp;
 using SkiaSharp.Views.Mac;
@@ -28,8 +30,18 @@ namespace Wellevia.ClientApp.Mac.Views
     [Register("FormsScoreViewerView")]
     public class FormsScoreViewerView : BaseViewController
     {
+        /// <summary>
+        /// The services the viewer works with come from the app's container.
+        /// </summary>
         public FormsScoreViewerView() : base("FormsScoreViewerView")
         {
+            _errorReporter = Mvx.IoCProvider.Resolve<IErrorReporter>();
+            _dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+            _multiloginService = Mvx.IoCProvider.Resolve<IMultiloginService>();
+            _settings = Mvx.IoCProvider.Resolve<KdaSettings>();
+            _mvxMainThreadDispatcher = Mvx.IoCProvider.Resolve<IMvxMainThreadDispatcher>();
+            _userProfileManager = Mvx.IoCProvider.Resolve<IUserProfileManager>();
+            _dynamicSeatsService = Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.DynamicSeats.IDynamicSeatsService>();
         }
 
         private NSView _scoreView;
@@ -45,10 +57,9 @@ namespace Wellevia.ClientApp.Mac.Views
         private IMvxMainThreadDispatcher _mvxMainThreadDispatcher;
         private IUserProfileManager _userProfileManager;
         private Wellevia.ClientApp.Core.Services.DynamicSeats.IDynamicSeatsService _dynamicSeatsService;
-        private object _scorePageBindingContext;
 
         /// <summary>
-        /// The score viewer's view model (the view is only shown for it).
+        /// The viewer is only shown for the score viewer's view model.
         /// </summary>
         private new FormsScoreViewerViewModel ViewModel => (FormsScoreViewerViewModel)base.ViewModel;
 
@@ -60,11 +71,10 @@ namespace Wellevia.ClientApp.Mac.Views
             _userProfileManager.SendStatusUpdate(User.Activity.Break);
 #else
                 NSApplication.SharedApplication.Activate(true);
-                // Opening the viewer opens a score session (multi-login).
-                _ = _multiloginService.OpenScoreSession();
+                _userProfileManager.SendStatusUpdate(User.Activity.Active);
 #endif
 
-                _windowResizeObserver = NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidResizeNotification, (x) => View.NeedsLayout = true);
+                _windowResizeObserver = NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidResizeNotification, (x) => ScreenHelper.ScreenDidChange());
                 ViewModelChanged(ViewModel, null);
             }
             base.ViewWillAppear();
@@ -72,8 +82,8 @@ namespace Wellevia.ClientApp.Mac.Views
 
         public override async void ViewDidAppear()
         {
-            _scorePage.OnAppearingExternal();
-            await Task.CompletedTask;
+            NSApplication.SharedApplication.MainMenu =
+                await ViewModel.AppMenu.CreateMacMenu();
             base.ViewDidAppear();
         }
 
@@ -81,29 +91,29 @@ namespace Wellevia.ClientApp.Mac.Views
 
         protected override void InitializeCustomViews()
         {
-            _errorReporter = Mvx.IoCProvider.Resolve<IErrorReporter>();
-            _dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
-            _multiloginService = Mvx.IoCProvider.Resolve<IMultiloginService>();
-            _settings = Mvx.IoCProvider.Resolve<KdaSettings>();
-            _mvxMainThreadDispatcher = Mvx.IoCProvider.Resolve<IMvxMainThreadDispatcher>();
-            _userProfileManager = Mvx.IoCProvider.Resolve<IUserProfileManager>();
-            _dynamicSeatsService = Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.DynamicSeats.IDynamicSeatsService>();
+            _scoreView = View.AddForms(ViewModel.Player, string.Empty, this);
+            _scorePage = (ScorePage)ViewModel.Player;
 
-            // The 006 score page is hosted in this view and fills it.
-            _scorePage = new ScorePage();
-            var scoreController = _scorePage.CreateViewController();
-            AddChildViewController(scoreController);
-            _scoreView = scoreController.View;
-            View.AddSubviewFillXY(_scoreView);
+            View.AddConstraints(
+                _scoreView.Width().EqualTo().WidthOf(View),
+                _scoreView.CenterYWithin().LayoutMargins(View),
+                _viewHeight = _scoreView.HeightWithin());
 
             _scorePage.BindingContextChanged += ScorePage_BindingContextChangedHandler;
             SubscribeToBindingContext();
+            _dialogService.SupplyScreenshot = ScoreScreenshotExtension.CreateScreenShot;
+
+            if (ViewModel.IsLoggedIn)
+            {
+                EnableCapture();
+            }
         }
 
         protected override void InitializeBindings()
         {
+            ViewModel.HelpButtonVisibility += HelpButtonVisibility;
             _errorReporter.DiskStorageFull += ErrorReporter_DiskStorageFull;
-            Title = ViewModel.Title ?? string.Empty;
+            SetView(_scoreView, ViewModel.Title);
         }
 
         public override async void ViewDidDisappear()
@@ -111,20 +121,18 @@ namespace Wellevia.ClientApp.Mac.Views
             _errorReporter.DiskStorageFull -= ErrorReporter_DiskStorageFull;
             _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
 
-            _scorePage.OnDisappearingExternal();
-            _scorePage.ClearState();
-            await Task.CompletedTask;
+            await ViewModel.CloseScore();
             ViewModel.Dispose();
 
             ReleaseDesignerOutlets();
-            _scoreView?.RemoveFromSuperview();
+            SubviewsDispose();
             base.ViewDidDisappear();
         }
 
         protected override void ConfigToolbar(MainWindow mainWindow)
         {
-            // Back and forward are off while a score is open.
-            mainWindow.SegmentControlBackForward.Enabled = false;
+            mainWindow.SegmentControlBackForward.SetEnabled(false, 0);
+            mainWindow.SegmentControlBackForward.SetEnabled(false, 1);
         }
 
         public override void ViewWillDisappear()
@@ -135,10 +143,16 @@ namespace Wellevia.ClientApp.Mac.Views
                 _windowResizeObserver = null;
             }
 
-            // Leaving the viewer releases the score session.
-            _ = _multiloginService.ReleaseScoreSession();
+            ViewModel.HelpButtonVisibility -= HelpButtonVisibility;
+
+            _userProfileManager.SendStatusUpdate(User.Activity.Break);
 
             base.ViewWillDisappear();
+        }
+
+        public void InitSmartPen()
+        {
+            ViewModel.ScorePageBindingContext.InitializeSmartPenAsync(null);
         }
 
         #region Control events
@@ -147,7 +161,7 @@ namespace Wellevia.ClientApp.Mac.Views
         {
             if (_scoreView is NSView nsView)
             {
-                _scoreView.Hidden = _scorePage == null;
+                _scoreView.Hidden = ViewModel.Player == null;
             }
         }
 
@@ -164,6 +178,10 @@ namespace Wellevia.ClientApp.Mac.Views
         {
             _mvxMainThreadDispatcher.RequestMainThreadAction(async () =>
             {
+                if (!ViewModel.IsScorePageInitInProgress)
+                {
+                    return;
+                }
                 var alert = new NSAlert
                 {
                     AlertStyle = NSAlertStyle.Critical,
@@ -175,7 +193,7 @@ namespace Wellevia.ClientApp.Mac.Views
                 InvokeOnMainThread(() =>
                 {
                     alert.RunSheetModal(View.Window);
-                    _ = ViewModel.ClosePage();
+                    ViewModel.CommandNavigateToDashboardCommand.Execute();
                 });
 
                 await Task.CompletedTask;
@@ -184,15 +202,15 @@ namespace Wellevia.ClientApp.Mac.Views
 
         private void ScorePage_BindingContextChangedHandler(object sender, System.EventArgs e)
         {
-            var score = _scorePage.BindingContext;
+            var score = _scorePage.BindingContext as ScorePageViewModel;
             _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
 
-            _scorePageBindingContext = score;
+            ViewModel.ScorePageBindingContext = score;
         }
 
         private void SubscribeToBindingContext()
         {
-            if (_scorePage.BindingContext != null)
+            if (_scorePage.BindingContext is ScorePageViewModel)
             {
                 ScorePage_BindingContextChangedHandler(_scorePage, System.EventArgs.Empty);
             }
@@ -203,6 +221,21 @@ namespace Wellevia.ClientApp.Mac.Views
             _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
         }
 
+        private void DisableCapture(NSNotification notification = null)
+        {
+            if (View.Hidden || ViewModel.ScorePageBindingContext == null)
+            {
+                return;
+            }
+
+            ViewModel.ScorePageBindingContext.DisableCapture();
+        }
+
+        private void EnableCapture()
+        {
+            ViewModel.ScorePageBindingContext.EnableCapture();
+        }
+
         public async Task<bool> ShouldNavigateAsync(NavigationType navigationType)
         {
             if (navigationType != NavigationType.NavigateBackwards && navigationType != NavigationType.NavigateForward)
@@ -210,10 +243,30 @@ namespace Wellevia.ClientApp.Mac.Views
                 return true;
             }
 
-            _scorePage.ClearState();
-            await Task.CompletedTask;
+            await ViewModel.CloseScore();
 
             return true;
+        }
+
+        /// <summary>
+        /// The hosted view shows under the name.
+        /// </summary>
+        private void SetView(NSView view, string name)
+        {
+            view.Identifier = name ?? string.Empty;
+            Title = name ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The views of the viewer are taken out and released.
+        /// </summary>
+        private void SubviewsDispose()
+        {
+            foreach (var subview in View.Subviews)
+            {
+                subview.RemoveFromSuperview();
+                subview.Dispose();
+            }
         }
 
         [Outlet]

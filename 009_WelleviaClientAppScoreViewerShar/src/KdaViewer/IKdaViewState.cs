@@ -37,6 +37,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer
         /// </summary>
         bool LassoActive { get; set; }
 
+        /// <summary>
+        /// Where the list of the pages was scrolled to by the user, and whether it moved from the
+        /// start.
+        /// </summary>
+        System.Drawing.PointF ViewOffset { get; set; }
+
+        bool Changed { get; set; }
+
         void Init(int startingPage, string activeLayer, bool isNavigationMode);
 
         void Cleanup();

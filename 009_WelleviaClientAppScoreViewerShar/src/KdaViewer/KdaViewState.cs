@@ -39,6 +39,10 @@ using System;
 
          public bool LassoActive { get; set; }
 
+         public System.Drawing.PointF ViewOffset { get; set; }
+
+         public bool Changed { get; set; }
+
          /// <summary>
          /// Whether the navigation mode of the score view is on, the way the page last zoomed, and
          /// whether the viewer's setup toolbar was ever closed; shared by every view of a score.

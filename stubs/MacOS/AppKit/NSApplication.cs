@@ -78,6 +78,7 @@ namespace AppKit
 		public bool IsActive => Active;
 		public bool Hidden { get; private set; }
 		public NSWindow MainWindow { get; internal set; }
+		public virtual NSMenu MainMenu { get; set; }
 		public NSWindow KeyWindow { get; internal set; }
 
 		public virtual NSWindow[] Windows {

@@ -19,5 +19,11 @@ namespace AppKit
         public virtual nint Count => _items.Count;
 
         public virtual nint IndexOf(NSMenuItem item) => _items.IndexOf(item);
+
+        public virtual void AddItem(NSMenuItem newItem)
+        {
+            _items.Add(newItem);
+            newItem.Menu = this;
+        }
     }
 }

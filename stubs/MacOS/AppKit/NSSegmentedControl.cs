@@ -20,6 +20,7 @@ namespace AppKit
         public virtual nint SelectedSegment { get; set; } = -1;
 
         public virtual void SetImage(NSImage image, nint forSegment) => _images[forSegment] = image;
+        public virtual void SetEnabled(bool enabled, nint segment) => _enabled[segment] = enabled;
         public virtual bool IsEnabled(nint forSegment) => !_enabled.TryGetValue(forSegment, out var e) || e;
     }
 }

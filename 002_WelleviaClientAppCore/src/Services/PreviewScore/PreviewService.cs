@@ -186,7 +186,9 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
         }
 
         /// <summary>
-        /// Checks access and the score session, then prepares the store item the viewer opens.
+        /// Checks access, then prepares the store item the viewer opens. The score session is not a
+        /// check here: the newest device to open a score takes the session, and the device that
+        /// held it is told to close it.
         /// </summary>
         public async Task<bool> PerformChecksAndPrepareScore(KdaSettings settings, NavLink link = null)
         {
@@ -199,11 +201,6 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
             try
             {
                 if (link.LinkType != LinkType.Preview && !await _kdaStoreItemService.HasAccessToItem(link))
-                {
-                    return false;
-                }
-
-                if (!await _scoreAvailabilityService.VerifyScoreAvailability())
                 {
                     return false;
                 }

@@ -49,6 +49,14 @@ namespace Cirrious.FluentLayouts.Mac
         }
 
         /// <summary>
+        /// The same rule against the other view's width.
+        /// </summary>
+        public FluentLayout WidthOf(NSView view)
+        {
+            return new FluentLayout(View, Attribute, Relation, view, NSLayoutAttribute.Width, Multiplier, Constant);
+        }
+
+        /// <summary>
         /// A rule without a view has nothing to constrain.
         /// </summary>
         public bool NeedsToUpdateConstraints() => View != null;

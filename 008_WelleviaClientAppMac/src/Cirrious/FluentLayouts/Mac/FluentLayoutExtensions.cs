@@ -17,6 +17,27 @@ namespace Cirrious.FluentLayouts.Mac
             }
         }
 
+        public static NSViewAndLayoutAttribute Width(this NSView view)
+        {
+            return new NSViewAndLayoutAttribute(view, NSLayoutAttribute.Width);
+        }
+
+        /// <summary>
+        /// The view's vertical centre, to be placed within another view.
+        /// </summary>
+        public static NSViewAndLayoutAttribute CenterYWithin(this NSView view)
+        {
+            return new NSViewAndLayoutAttribute(view, NSLayoutAttribute.CenterY);
+        }
+
+        /// <summary>
+        /// The view's height equals its superview's, so it never reaches out of it.
+        /// </summary>
+        public static FluentLayout HeightWithin(this NSView view)
+        {
+            return new FluentLayout(view, NSLayoutAttribute.Height, NSLayoutRelation.Equal, view.Superview, NSLayoutAttribute.Height, 1, 0);
+        }
+
         public static void AddConstraints(this NSView view, params FluentLayout[] fluentLayouts)
         {
             // AsEnumerable binds this to the IEnumerable overload; passing the array as is would

@@ -19,5 +19,22 @@ namespace Cirrious.FluentLayouts.Mac
         public NSView View => _view;
 
         public NSLayoutAttribute Attribute => _attribute;
+
+        /// <summary>
+        /// The attribute equals what the layout is then given (another view's attribute).
+        /// </summary>
+        public FluentLayout EqualTo()
+        {
+            return new FluentLayout(_view, _attribute, NSLayoutRelation.Equal, 0);
+        }
+
+        /// <summary>
+        /// The attribute lies on the same one of the other view (its margins are its edges on this
+        /// platform).
+        /// </summary>
+        public FluentLayout LayoutMargins(NSView view)
+        {
+            return new FluentLayout(_view, _attribute, NSLayoutRelation.Equal, view, _attribute, 1, 0);
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 			// The binding context must be a WelleviaPrimaryColoredPageViewModel, otherwise this
 			// cast throws.
 			var content = (WelleviaPrimaryColoredPageViewModel)Element.BindingContext;
-			content.BaseAddEditAnnotationLayerFlyoutViewModel.Scores.SetFocusToAnnotationLayerEditor(content.EditedAnnotationLayer);
+			content.BaseAddEditAnnotationLayerFlyoutViewModel.Scores.SetPresenter(content.EditedAnnotationLayer);
 
 			// Unsubscribing before subscribing keeps one handler when the element changes more
 			// than once.
@@ -38,7 +38,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 		private void AnnotationEditorRenderer_Changed(object sender, EventArgs e)
 		{
 			var content = (WelleviaPrimaryColoredPageViewModel)Element.BindingContext;
-			content.EditedAnnotationLayer.Text = Control.StringValue;
+			content.EditedAnnotationLayer.Name = Control.StringValue;
 		}
 
 		private void Handle_FocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)

@@ -38,7 +38,35 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.TextTool
         public event EventHandler TextEntryFinished;
 
         #endregion
+        #region Constructors
+
+        /// <summary>
+        /// The control of a text tool bar: the text typed goes into the bar's text entry.
+        /// </summary>
+        public TextToolViewControl(Wellevia.ClientApp.ScoreViewer.Controls.TextToolView element) : base()
+        {
+            TextEntryView = new NSTextField { StringValue = element.TextEntry.Text ?? string.Empty };
+            TextEntryView.Changed += (sender, e) => element.TextEntry.Text = TextEntryView.StringValue;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The native field the text is typed in.
+        /// </summary>
+        public NSTextField TextEntryView { get; }
+
         #region Public Methods
+        /// <summary>
+        /// The controls show the text's size range, its size and its colour.
+        /// </summary>
+        public void CreateView(Wellevia.ClientApp.ScoreViewer.Controls.TextCreationModel model)
+        {
+            SetupControls(model.MinTextSize, model.MaxTextSize, model.TextSize);
+            SetSliderTick(model.TextSize);
+            SetChosenColor(model.TextColor);
+        }
+
         /// <summary>
         /// Sizes are passed in font units; the slider divides them by four itself.
         /// </summary>

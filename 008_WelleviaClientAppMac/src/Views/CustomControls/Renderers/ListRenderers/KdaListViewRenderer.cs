@@ -6,6 +6,7 @@ using Foundation;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.MacOS;
+using KdaViewer;
 using ListView = Xamarin.Forms.ListView;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers.ListRenderers
@@ -67,7 +68,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers.ListRenderers
 		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			base.OnElementPropertyChanged(sender, e);
-			if (e.PropertyName == nameof(KdaListView.SymbolsSource))
+			if (e.PropertyName == nameof(KdaListView.ItemsSource))
 			{
 				UpdateHeightOfAllRowsWithoutAnimation();
 			}

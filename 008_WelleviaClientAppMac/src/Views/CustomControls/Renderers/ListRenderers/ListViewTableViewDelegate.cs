@@ -61,7 +61,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers.ListRenderers
 
 		private void SendScrollEvent(CGPoint position)
 		{
-			_kdaViewState.ViewOffset = position;
+			_kdaViewState.ViewOffset = new System.Drawing.PointF((float)position.X, (float)position.Y);
 			// Changed is false only when the position is (0,0).
 			_kdaViewState.Changed = !position.IsEmpty;
 		}

@@ -1,0 +1,54 @@
+using System.Linq;
+using AppKit;
+using SkiaSharp;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views.Carousel;
+using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.Tests.ScoreViewer;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The score viewer in the running app: a part opened from its work's page.
+    /// </summary>
+    public class ScoreViewerTests
+    {
+        [Fact]
+        public void APartClickedOnItsWorksPageOpensWithItsFirstPageDrawn()
+        {
+            using var app = new MacApp();
+            var page = OpenPart(app, "VIOLIN I");
+
+            // The blank canvas is transparent: the page is drawn white, its paths dark.
+            var pixels = app.Read(() => page.Paint());
+            Assert.Contains(pixels.Pixels, pixel => pixel == SKColors.White);
+            Assert.Contains(pixels.Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
+            Assert.Equal(1, app.Read(() => page.KdaView().ViewState.PageCurrent));
+        }
+
+        /// <summary>
+        /// Signs in, opens the promoted work from the carousel and clicks its part; the score page
+        /// once its pages are read.
+        /// </summary>
+        internal static ScorePage OpenPart(MacApp app, string part)
+        {
+            app.SignIn();
+            var carousel = app.Part<CarouselView>(app.Screen, "_carouselView");
+            var work = app.WaitFor(() => carousel.CollectionView.Subviews.OfType<CarouselCellView>().FirstOrDefault(cell => cell.LblTitle.StringValue == "Eine kleine Nachtmusik"), "the promoted work");
+            app.Click(work.ViewCommand);
+            app.WaitForViewModel<EditionViewModel>();
+            var parts = app.Part<NSTableView>(app.Screen, "tblParts");
+            app.WaitUntil(() => parts.RowCount > 0, "the work's parts");
+            var cells = app.Read(() => Enumerable.Range(0, (int)parts.RowCount).Select(row => (PartCell)parts.GetView(0, row, false)).ToList());
+            var labels = cells.Select(cell => app.Part<NSTextField>(cell, "lblPartName")).ToList();
+            app.Click(cells[labels.FindIndex(label => app.Read(() => label.StringValue) == part)]);
+
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress, "the score's pages");
+            return page;
+        }
+    }
+}
