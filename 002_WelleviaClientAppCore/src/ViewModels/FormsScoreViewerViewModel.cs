@@ -9,6 +9,7 @@ using MvvmCross;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Multilogin;
 using Wellevia.ClientApp.Core.Services.PreviewScore;
+using Wellevia.ClientApp.Core.Services.ScoreViewerNavigation;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
@@ -122,7 +123,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// <summary>
         /// Opens the score of the link: how it opens (source, first page, layer) and whether the user
         /// may open it are settled first, its stored item prepared, and its score session opened
-        /// (another device that had the score open is told); then the page reads it.
+        /// (another device that had the score open is told); then the page reads it, and the
+        /// navigator loads the parts around it.
         /// </summary>
         private async Task OpenScore()
         {
@@ -145,6 +147,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 multilogin.Initialize(_settings.Model.Id, ClosePage);
                 await multilogin.OpenScoreSession();
                 await Player.Open(new ScoreOpenInfoModel(_link.LinkType, _settings.Model.Id));
+
+                // The navigator lists the parts of the score's edition and the user's playlists,
+                // and opens a part chosen there in the same page.
+                var scoreNavigation = Mvx.IoCProvider.Resolve<IScoreNavigationService>();
+                scoreNavigation.SetCurrentKdaStoreItem(Player, _settings.Model);
+                scoreNavigation.StartPartsLoaderTask();
             }
             finally
             {

@@ -19,6 +19,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         private bool _isContentVisible;
         private bool _isSkeleton;
+        private bool _isAutoplay;
 
         public PlaylistsNavigatorTabViewModel(IScoreNavigationService scoreNavigationService)
         {
@@ -26,9 +27,32 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _playlists = new MvxObservableCollection<PlaylistInfoViewModel>();
             _playlistParts = new MvxObservableCollection<IPartModel>();
             BackToPlaylistsCommand = new MvxCommand(BackToPlaysts);
+            AutoPlayCheckBoxCommand = new MvxCommand(() => _scoreNavigationService.IsAutoplayPlaylistParts = _isAutoplay = !_isAutoplay);
+            SelectPlaylistCommand = new MvxCommand<PlaylistInfoViewModel>(playlist => playlist?.SelectCommand?.Execute(null));
+            SelectPartCommand = new MvxCommand<IPartModel>(part => part?.SelectCommand?.Execute(null));
         }
 
         public IMvxCommand BackToPlaylistsCommand { get; }
+
+        /// <summary>
+        /// Turns the autoplay of the playlist's parts on or off.
+        /// </summary>
+        public IMvxCommand AutoPlayCheckBoxCommand { get; }
+
+        /// <summary>
+        /// Opens the playlist chosen in the list: its parts are loaded.
+        /// </summary>
+        public IMvxCommand<PlaylistInfoViewModel> SelectPlaylistCommand { get; }
+
+        /// <summary>
+        /// Opens the part chosen in the playlist in the score page.
+        /// </summary>
+        public IMvxCommand<IPartModel> SelectPartCommand { get; }
+
+        /// <summary>
+        /// What the tab shows: the list of playlists, or the parts of the playlist chosen.
+        /// </summary>
+        public PlaylistsNavigatorViewType ViewType => _isContentVisible ? PlaylistsNavigatorViewType.PlaylistContent : PlaylistsNavigatorViewType.Playlists;
 
         public string SelectedPlaylistTitle { get; private set; }
 
@@ -53,7 +77,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         public bool IsContentVisible
         {
-            set => SetProperty(ref _isContentVisible, value);
+            set
+            {
+                if (SetProperty(ref _isContentVisible, value))
+                    RaisePropertyChanged(nameof(ViewType));
+            }
         }
 
         /// <summary>

@@ -27,6 +27,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         /// </summary>
         public double BookmarkManagerHeight { get; set; } = 200;
 
+        /// <summary>
+        /// The colour the viewer's bars and their controls are drawn in, as a hex code.
+        /// </summary>
+        public string BarsColor { get; set; } = Helpers.ColorConstants.OrangeColor;
+
         public bool AutoPlayJumpRepeat
         {
             get => CrossSettings.Current.GetValueOrDefault(AutoPlayJumpRepeatKey, false);

@@ -12,5 +12,6 @@ namespace Wellevia.ClientApp.Mac.Constants
         public const string PrintRequestNoteTextView = "print_request_note_text_view";
         public const string PrintRequestSendBtn = "print_request_send_btn";
         public const string PrintRequestPoliciesLabel = "print_request_policies_label";
+        public const string PlaylistPlaylistsList = "playlist_playlists_list";
     }
 }

@@ -64,6 +64,25 @@ namespace Wellevia.ClientApp.Mac.TableSources {
             get { return _collectionView; }
         }
 
+        private object _selectedItem;
+
+        /// <summary>
+        /// The item chosen; choosing another runs SelectionChangedCommand with it.
+        /// </summary>
+        public object SelectedItem {
+            get { return _selectedItem; }
+            set {
+                if (Equals(_selectedItem, value)) {
+                    return;
+                }
+
+                _selectedItem = value;
+                SelectionChangedCommand?.Execute(value);
+            }
+        }
+
+        public System.Windows.Input.ICommand SelectionChangedCommand { get; set; }
+
         /// <summary>
         /// Ignores a set to the same reference. Any other value must hold at least as many items as
         /// the last loaded count, so a shrinking source throws; null counts as zero items and
@@ -71,6 +90,7 @@ namespace Wellevia.ClientApp.Mac.TableSources {
         /// </summary>
         [MvxSetToNullAfterBinding]
         public IEnumerable ItemsSource {
+            get { return _itemsSource; }
             set {
                 if (value == _itemsSource) {
                     return;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using AppKit;
 using CoreGraphics;
@@ -39,6 +40,15 @@ namespace Wellevia.ClientApp.Mac.TableSources
         }
 
         private void OnScrolledToEnd() {
+        }
+
+        /// <summary>
+        /// Setting up the last item asks for the next page, while there is more to load.
+        /// </summary>
+        protected void PerformLoadMore(TModel model) {
+            if (Equals(Items.LastOrDefault(), model) && (_isMoreDataAvailable?.Invoke() ?? false)) {
+                _paginationAction?.Invoke();
+            }
         }
 
         private void CallOnScrollToEndIfClipViewAtBottom(NSView clipView) {

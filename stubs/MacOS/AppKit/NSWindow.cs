@@ -58,6 +58,7 @@ namespace AppKit
 		public virtual NSAppearance Appearance { get; set; }
 		public virtual NSWindowLevel Level { get; set; }
 		public virtual NSWindowSharingType SharingType { get; set; } = NSWindowSharingType.ReadOnly;
+		public virtual bool AcceptsMouseMovedEvents { get; set; }
 		public virtual bool MovableByWindowBackground { get; set; }
 		public bool IsMovableByWindowBackground { get => MovableByWindowBackground; set => MovableByWindowBackground = value; }
 		public virtual bool HasShadow { get; set; } = true;

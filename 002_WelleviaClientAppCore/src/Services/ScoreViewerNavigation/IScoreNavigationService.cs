@@ -24,6 +24,10 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
         event EventHandler<bool> NavigatingToPricing;
 
         bool IsLoadingTaskCompleted { get; }
+        /// <summary>
+        /// Whether the parts of the open playlist play one after another.
+        /// </summary>
+        bool IsAutoplayPlaylistParts { set; }
         int CurrentPartIndex { get; }
         IList<IPartModel> EditionParts { get; }
         IList<IPartModel> PlaylistParts { get; }

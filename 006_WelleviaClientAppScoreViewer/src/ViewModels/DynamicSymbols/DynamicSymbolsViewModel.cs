@@ -28,7 +28,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
 
         public bool IsSelected
         {
-            private get => _isSelected;
+            get => _isSelected;
             set
             {
                 _isSelected = value;
@@ -61,7 +61,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
 
         public IMvxCommand SelectItemCommand
         {
-            private get;
+            get;
             set;
         }
 
@@ -109,6 +109,30 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
         public IMvxCommand SaveSelectedDynamicSymbolSizeCommand { get; }
         public IMvxCommand CloseDialogCommand { get; }
 
+        /// <summary>
+        /// Loads the stored choice of symbol, colour and size.
+        /// </summary>
+        public IMvxCommand LoadDynamicSymbolsCommand { get; }
+
+        /// <summary>
+        /// Tells the page the chosen symbol changed, so it is shown as it will be drawn.
+        /// </summary>
+        public IMvxCommand DynamicSymbolPreviewCommand { get; }
+
+        /// <summary>
+        /// The symbol chosen of the items; choosing one selects it.
+        /// </summary>
+        public DynamicSymbolCollectionItemViewModel SelectedDynamicSymbol
+        {
+            get => Items.FirstOrDefault(item => item.IsSelected);
+            set => value?.SelectItemCommand?.Execute(null);
+        }
+
+        /// <summary>
+        /// The colour chosen of the colour list.
+        /// </summary>
+        public ColorPickerItemViewModel SelectedDynamicSymbolItemCell => DynamicSymbolColorList.FirstOrDefault(item => item.IsSelected);
+
         public IList<ColorPickerItemViewModel> DynamicSymbolColorList { get; }
 
         public IEnumerable<DynamicSymbolCollectionItemViewModel> Items { get; }
@@ -135,6 +159,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
             _dynamicSymbolsService = dynamicSymbolsService;
             SaveSelectedDynamicSymbolSizeCommand = mvxCommand;
             CloseDialogCommand = mvxCommand;
+            LoadDynamicSymbolsCommand = new MvxAsyncCommand(() => _dynamicSymbolsService.Init());
+            DynamicSymbolPreviewCommand = new MvxCommand(() => Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new DynamicSymbolChangedMessage(this)));
             var colorSelectionCommand = new MvxAsyncCommand<ColorPickerItemViewModel>(async (colorItem) =>
             {
                 // Clears any earlier selection so at most one colour entry is marked selected.
@@ -226,6 +252,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols
 
         public double SelectedDynamicSymbolSize
         {
+            get => _sizeSelected * 100;
             set
             {
                 // The whole-number size is clamped to 10..100 and then divided by 100, so the

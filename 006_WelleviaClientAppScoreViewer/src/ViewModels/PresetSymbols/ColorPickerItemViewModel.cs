@@ -46,6 +46,21 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
         public bool IsEnabled { get => _isEnabled; set => SetProperty(ref _isEnabled, value); }
 
+        /// <summary>
+        /// A colour item is told by its hex code.
+        /// </summary>
+        public string Id => ColorHexCode;
+
+        /// <summary>
+        /// The swatch of no colour: one that is fully see-through.
+        /// </summary>
+        public bool IsNoColor => _color.A <= 0;
+
+        /// <summary>
+        /// The swatch of a colour the user chose beside the palette.
+        /// </summary>
+        public bool IsCustomColor { get; set; }
+
         public IMvxCommand<ColorPickerItemViewModel> SelectColorCommand { get => _selectColorCommand; set =>  SetProperty(ref _selectColorCommand, value); }
     }
 }

@@ -126,7 +126,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
         public bool IsBottomViewVisible
         {
-            private get => _isVisibleBottomView;
+            get => _isVisibleBottomView;
             set
             {
                 _isVisibleBottomView = value;
@@ -147,7 +147,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
         public bool IsInternetAvailable
         {
-            private get => _isInternetAvailable;
+            get => _isInternetAvailable;
             set
             {
                 _isInternetAvailable = value;
@@ -203,7 +203,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
         public int SelectedColorRowToScroll
         {
-            private get => _selectedColorRowToScroll;
+            get => _selectedColorRowToScroll;
             set
             {
                 _selectedColorRowToScroll = value;
@@ -213,7 +213,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
         public PresetSymbolTab SelectedTab
         {
-            private get => _selectedTab;
+            get => _selectedTab;
             set
             {
                 if (value != _selectedTab)
@@ -230,7 +230,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
 
         public bool IsSelectedPresetSymbolFavorite
         {
-            private get => _isSelectionFavourite;
+            get => _isSelectionFavourite;
             set
             {
                 _isSelectionFavourite = value;

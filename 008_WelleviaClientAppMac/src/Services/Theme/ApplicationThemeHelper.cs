@@ -11,5 +11,7 @@ namespace Wellevia.ClientApp.Mac.Services.Theme
         public static NSColor ApplicationThemeBlueColor => Colors.Blue;
 
         public static NSColor ApplicationBackgroundColor => Colors.Background;
+
+        public static NSColor ApplicationThemeDarkPurpleColor => Colors.Temptress;
     }
 }

@@ -12,6 +12,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
     [Register("ViewWithCommand")]
     public class ViewWithCommand : NSView
     {
+        /// <summary>
+        /// The image view that changes to its second image on each click.
+        /// </summary>
+        public NSImageView ImageViewToChange { get; set; }
+
         public ICommand Command
         {
             get => _touchCommand;
@@ -173,6 +178,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 _touchCommand.Execute(null);
                 FocusRingType = NSFocusRingType.None;
             }
+            if (_enabled)
+                ImageViewToChange?.ChangeToSecondImage();
             var obj = new NSObject();
             if (Callback != null) Callback(obj);
             if (_enabled)

@@ -3,10 +3,16 @@ using MvvmCross.Binding.BindingContext;
 using Foundation;
 using ObjCRuntime;
 using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.Services.Theme;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.ClientApp.Mac.Constants;
+using Wellevia.ClientApp.Mac.Converters;
+using Wellevia.ClientApp.Mac.Helpers;
+using Wellevia.ClientApp.Mac.TableSource;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
+using Wellevia.ClientApp.Mac.Views.Helper;
 using Wellevia.ClientApp.ScoreViewer.ViewModels;
 using Serilog;
 using SkiaSharp;
@@ -39,6 +45,22 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 				}
 			}
 		}
+        private PlaylistsNavigatorViewType _viewType;
+
+        /// <summary>
+        /// Shows the list of playlists, or the parts of the playlist chosen.
+        /// </summary>
+        public PlaylistsNavigatorViewType ViewType
+        {
+            get => _viewType;
+            set
+            {
+                _viewType = value;
+                playlistsContent.Hidden = value != PlaylistsNavigatorViewType.Playlists;
+                selectedPlaylistContent.Hidden = value != PlaylistsNavigatorViewType.PlaylistContent;
+            }
+        }
+
         protected Core.ViewModels.PlaylistsNavigatorTabViewModel TypedViewModel => ViewModel as Core.ViewModels.PlaylistsNavigatorTabViewModel;
 
         /// <summary>
@@ -58,6 +80,24 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
 		#region Protected methods
 
+		/// <summary>
+		/// The bindings made before are dropped.
+		/// </summary>
+		private void RemoveBinding()
+		{
+			this.ClearAllBindings();
+		}
+
+		/// <summary>
+		/// The tab's window passes the mouse's moves on to its views, so the rows under the pointer
+		/// show it.
+		/// </summary>
+		private void PassThroughWindow()
+		{
+			if (View.Window != null)
+				View.Window.AcceptsMouseMovedEvents = true;
+		}
+
 		protected override void InitializeBindings()
 		{
 			// Earlier bindings are removed first, so running this again does not leave duplicate
@@ -66,12 +106,12 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 			var bindingSet = this.CreateBindingSet<ScoreViewerNavigatorPlaylistsTab, PlaylistsNavigatorTabViewModel>();
 
 			bindingSet.Bind(autoPlayCheckBox).To(vm => vm.AutoPlayCheckBoxCommand);
-			bindingSet.Bind(backBtn).To(vm => vm.BackCommand);
-			bindingSet.Bind(backBtn).To(vm => vm.StopBlinking).WithConversion(new BlinkerBindingConverter());
-			bindingSet.Bind(playlists.AssistiveFocus()).For(ViewA11YHelper.A11yIdentifierKey).To(vm => vm.AccessibilityLabel).WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.PlaylistPlaylistsList);
+			bindingSet.Bind(backBtn).To(vm => vm.BackToPlaylistsCommand);
+			bindingSet.Bind(backBtn).To(vm => vm.BackToPlaylistsCommand).WithConversion(new BlinkerBindingConverter());
+			bindingSet.Bind(playlists.AssistiveFocus()).For(ViewA11YHelper.A11yIdentifierKey).To(vm => vm.SelectedPlaylistTitle).WithConversion(new A11yIdentifierConverter(), AccessibilityIdentifiers.PlaylistPlaylistsList);
 
 			// Bound by name because the property has no getter, so it is a one-way target only.
-			bindingSet.Bind(this).For(nameof(CurrentSelectedPartIndex)).To(vm => vm.SelectedPartIndex);
+			bindingSet.Bind(this).For(nameof(CurrentSelectedPartIndex)).To(vm => vm.CurrentPartIndex);
 			bindingSet.Bind(this).For(s => s.ViewType).To(vm => vm.ViewType);
 
 			bindingSet.Apply();
@@ -93,10 +133,10 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 			// A second binding set is used because the table sources only exist after the first
 			// set has been applied.
 			bindingSet = this.CreateBindingSet<ScoreViewerNavigatorPlaylistsTab, PlaylistsNavigatorTabViewModel>();
-			bindingSet.Bind(playlistsSource).For(s => s.CurrentAccessibilityId).To(vm => vm.AccessibilityLabel);
+			bindingSet.Bind(playlistsSource).For(s => s.CurrentAccessibilityId).To(vm => vm.SelectedPlaylistTitle);
 
-			bindingSet.Bind(playlistPartsSource).For(s => s.CurrentAccessibilityId).To(vm => vm.AccessibilityLabel);
-			bindingSet.Bind(playlistPartsSource).For(s => s.CheckBoxCommand).To(vm => vm.CheckBoxCommand);
+			bindingSet.Bind(playlistPartsSource).For(s => s.CurrentAccessibilityId).To(vm => vm.SelectedPlaylistTitle);
+			bindingSet.Bind(playlistPartsSource).For(s => s.CheckBoxCommand).To(vm => vm.AutoPlayCheckBoxCommand);
 
 			bindingSet.Apply();
 
@@ -119,7 +159,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             Log.Information($"-{Constants.ScoreViewerPlaylistsNavigatorNativeInitializationLabel}-");
 			// SKColor.Parse throws on a malformed hex string, so BarsColor must hold a valid
 			// color.
-			var currentBarColorHex = ScoreViewerInfo.Settings.Color.BarsColor;
+			var currentBarColorHex = ScoreViewer.App.Settings.BarsColor;
 			var currentBarColor = SKColor.Parse(currentBarColorHex).ToNSColor();
 
 			// The check box image is sized to the container's frame at this moment, so it does not

@@ -53,10 +53,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
         /// </summary>
         public void SetupCell(DynamicSymbolCollectionItemViewModel model)
         {
-            // The lambda reads model.DynamicsCommand at click time, so a command replaced on the
+            // The lambda reads model.SelectItemCommand at click time, so a command replaced on the
             // view model after setup is still the one executed. Reused cells get a fresh command
             // on each SetupCell call.
-            DynamicSymbolsClickableView.ClickCommand = new MvxCommand(() => model.DynamicsCommand.Execute(null));
+            DynamicSymbolsClickableView.Command = new MvxCommand(() => model.SelectItemCommand.Execute(null));
         }
         
         /// <summary>

@@ -10,16 +10,12 @@ using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols;
 using Wellevia.ClientApp.Mac.Views.CustomControls.ItemList;
-using Wellevia.ClientApp.Mac.Views.CustomControls.MenuBase;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Table;
 using Wellevia.ClientApp.Mac.Views.Helper;
-using Wellevia.ClientApp.Mac.Views.ViewData.Annotation;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
-using Wellevia.Shared.Auth.Model;
-using Wellevia.Shared.Extensions;
-using Wellevia.Shared.Resources;
+using ScrollPosition = Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.ScrollPosition;
 using Colors = Wellevia.ClientApp.Mac.Views.Themes.Colors;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
@@ -93,7 +89,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
 
             // The view model is cached for the size slider callbacks and for loading symbols when
             // the view enters a window.
-            _dynamicSymbolViewModel = this.ViewModel as DynamicSymbolsViewModel;
+            _dynamicSymbolViewModel = this.DataContext as DynamicSymbolsViewModel;
 
             // The controllers are shared through GetController, so each collection view is
             // assigned to them before their sources are made.
@@ -102,7 +98,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
 
             set.Bind(colorPickerSource)
                 .For(v => v.ItemsSource)
-                .To(vm => vm.DynamicSymbolCellCollection);
+                .To(vm => vm.DynamicSymbolColorList);
 
             // Colour selection is one-way: the view model sets it, but picking a colour does not
             // write back through this binding.
@@ -117,7 +113,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
 
             set.Bind(dynamicSymbolViewSource)
                 .For(v => v.ItemsSource)
-                .To(vm => vm.PresetSymbolItemsToDisplay);
+                .To(vm => vm.Items);
 
             // Symbol selection binds both ways, and each change also runs
             // DynamicSymbolPreviewCommand.
@@ -144,8 +140,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
             // The slider reads DynamicSymbolSize for its start value and writes its value back as
             // a float.
             this.AddControl(this, SizeLbl, SizeSlider, 1,
-                    () => _dynamicSymbolViewModel.DynamicSymbolSize,
-                    () => _dynamicSymbolViewModel.DynamicSymbolSize = (float)SizeSlider.DoubleValue);
+                    () => _dynamicSymbolViewModel.SelectedDynamicSymbolSize,
+                    () => _dynamicSymbolViewModel.SelectedDynamicSymbolSize = (float)SizeSlider.DoubleValue);
 
             set.Apply();
         }

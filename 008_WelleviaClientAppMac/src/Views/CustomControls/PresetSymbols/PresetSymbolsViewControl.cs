@@ -9,18 +9,11 @@ using MvvmCross.Commands;
 using MvvmCross.Platforms.Mac.Binding.Views;
 using MvvmCross.Platforms.Mac.Views;
 using Wellevia.ClientApp.Core.Enums;
-using Wellevia.ClientApp.Core.Enums.Symbols;
-using Wellevia.ClientApp.Core.Helpers.Network;
-using Wellevia.ClientApp.Core.Localization.ScoreViewer;
 using Wellevia.ClientApp.Core.Models;
-using Wellevia.ClientApp.Core.Services.Palette;
-using Wellevia.ClientApp.Mac.DataSourceItem.SpacingItem;
-using Wellevia.ClientApp.Mac.Services.Screen;
 using Wellevia.ClientApp.Mac.Services.Theme;
 using Wellevia.ClientApp.Mac.TableSources;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
-using Wellevia.ClientApp.Mac.Views.CustomControls.ClickableCells;
 using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 using SkiaSharp;
 using Xamarin.Forms;
@@ -176,6 +169,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         #region Public Methods
         public void Initialize()
         {
+            _presetSymbolViewModel = DataContext as PresetSymbolsViewModel;
             SetupControls();
             SetupBindings();
         }
@@ -199,11 +193,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
                 
             set.Bind(this)
                 .For(nameof(LastSelectedPresetSymbolRow))
-                .To(vm => vm.LastSelectedPresetSymbolRow);
+                .To(vm => vm.SelectedColorRowToScroll);
 
             set.Bind(this)
                 .For(nameof(IsFavoriteSelectedPresetSymbol))
-                .To(vm => vm.IsFavoriteSelectedPresetSymbol);
+                .To(vm => vm.IsSelectedPresetSymbolFavorite);
             
             set.Bind(this)
                 .For(nameof(IsVisibleBottomView))
@@ -281,31 +275,31 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             ApplyTabSetup(ref _commonTabBtn,
                           CommonTabPlaceholder,
                           PresetSymbolTab.Common,
-                          Localization.Localize(LocalizationKeys.PresetButtonSegmentCommon),
-                          _presetSymbolViewModel.CommonPresetsVM,
+                          _presetSymbolViewModel.CommonTabTitle,
+                          _presetSymbolViewModel.CommonViewModel,
                           GetControllerForType<PresetSymbolTabs.PresetSymbolCommonTabViewController>());
 
             ApplyTabSetup(ref _allTabBtn,
                           AllTabPlaceholder,
                           PresetSymbolTab.All,
-                          Localization.Localize(LocalizationKeys.PresetButtonSegmentAll),
+                          _presetSymbolViewModel.AllTabTitle,
                        
                  
-                         _presetSymbolViewModel.AllPresetsVM,
+                         _presetSymbolViewModel.AllViewModel,
                        GetControllerForType<PresetSymbolTabs.PresetSymbolAllTabViewController>());
 
             ApplyTabSetup(ref _favoritesTabBtn,
                           FavoritesTabPlaceholder,
                           PresetSymbolTab.Favorites,
-                          Localization.Localize(LocalizationKeys.PresetButtonSegmentFavorites),
-                          _presetSymbolViewModel.FavoritesPresetsVM,
+                          _presetSymbolViewModel.FavoritesTabTitle,
+                          _presetSymbolViewModel.FavoritesViewModel,
                           GetControllerForType<PresetSymbolTabs.PresetSymbolFavoritesTabViewController>());
 
             ApplyTabSetup(ref _uploadsTabBtn,
                           UploadsTabPlaceholder,
                           PresetSymbolTab.Uploads,
-                          Localization.Localize(LocalizationKeys.PresetButtonSegmentUploads),
-                          _presetSymbolViewModel.UploadsPresetsVM,
+                          _presetSymbolViewModel.UploadsTabTitle,
+                          _presetSymbolViewModel.UploadsViewModel,
                           GetControllerForType<PresetSymbolTabs.PresetSymbolUploadTabViewController>());
 
             ColorSizeLbl.Font = ApplicationFontHelper.SemiBoldFontWithSize(14);

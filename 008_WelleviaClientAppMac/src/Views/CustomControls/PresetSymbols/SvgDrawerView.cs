@@ -7,6 +7,7 @@ using Foundation;
 using SkiaSharp;
 using SkiaSharp.Views.Mac;
 using Svg.Skia;
+using Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
 {
@@ -64,6 +65,32 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             set
             {
                 _svgStrokeWidth = value;
+            }
+        }
+
+        /// <summary>
+        /// The symbol drawn: its picture, in its colour, scaled by its size (100 is full size).
+        /// </summary>
+        public IPresetSymbolCollectionItemViewModel SvgViewModel
+        {
+            set
+            {
+                _svgPath = value.SvgPath;
+                _SymbolColor = SKColor.Parse(value.Color.ToHex());
+                _scaleSize = value.Size > 0 ? (float)(value.Size / 100) : 1;
+                NeedsDisplay = true;
+            }
+        }
+
+        /// <summary>
+        /// A group is drawn as its first symbol.
+        /// </summary>
+        public PresetSymbolGroupViewModel CollectionViewModel
+        {
+            set
+            {
+                if (value.Items.Count > 0)
+                    SvgViewModel = value.Items[0];
             }
         }
         #endregion

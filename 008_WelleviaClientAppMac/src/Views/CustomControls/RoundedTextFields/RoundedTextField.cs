@@ -43,5 +43,23 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
         private void SetLayer()
         {
         }
+
+        /// <summary>
+        /// The room between the field's edges and its text.
+        /// </summary>
+        public CGSize TextInsets { get; set; }
+
+        /// <summary>
+        /// The radius of the field's rounded corners.
+        /// </summary>
+        public nfloat RoundedRadius
+        {
+            get => Layer?.CornerRadius ?? 0;
+            set
+            {
+                WantsLayer = true;
+                Layer.CornerRadius = value;
+            }
+        }
     }
 }

@@ -72,7 +72,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
             PresetSymbolAllCollectionView.ReloadData();
             var set = this.CreateBindingSet<PresetSymbolAllTabViewController, PresetSymbolsAllViewModel>();
             set.Bind(source)
-               .To(v => v.PresetSymbolsViewModelCollection);
+               .To(v => v.Items);
 
             set.Apply();
         }
@@ -90,12 +90,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
             // Inset 10 points from the left and shrunk by 10, so the field ends flush with the
             // placeholder's right edge, 30 points high.
             _searchTextField = new RoundedSearchField(new CoreGraphics.CGRect(10, 0, SearchViewPlaceholder.Frame.Width - 10, 30));
-            _searchTextField.BackgroundColor = NSColor.FromString(ScorePageColorConstants.Background2Color);
-            _searchTextField.Cell.Placeholder = WelleviaResource.SCORE_PAGE_PRESET_SYMBOLS_ALL_SEARCH_FIELD_TEXT;
-            _searchTextField.Font = NSFont.BoldSystemFontOfSize(20);
-            _searchTextField.RoundedRadius = 5;
+            _searchTextField.LayerBackgroundColor = NSColor.FromString(ScorePageColorConstants.Background2Color);
+            _searchTextField.PlaceholderText = (ViewModel as PresetSymbolsAllViewModel)?.SearchPlaceHolder;
+            _searchTextField.TextField.Font = NSFont.BoldSystemFontOfSize(20);
+            _searchTextField.CornerRadius = 5;
             // Without a focus ring the rounded border stays as drawn when the field is active.
-            _searchTextField.Cell.FocusRingType = NSFocusRingType.None;
+            _searchTextField.TextField.FocusRingType = NSFocusRingType.None;
             SearchViewPlaceholder.AddSubview(_searchTextField);
         }
     }

@@ -44,7 +44,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
             // PresetSymbolsCommonViewModel for the binding to resolve.
             var set = this.CreateBindingSet<PresetSymbolCommonTabViewController, PresetSymbolsCommonViewModel>();
             set.Bind(source)
-               .To(v => v.PresetSymbolsViewModelCollection);
+               .To(v => v.Items);
 
             set.Apply();
         }

@@ -28,15 +28,15 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
 
         private void SetupBindings()
         {
-            var vm = ViewModel as TabPresetSymbolsFavoritesViewModel;
+            var vm = ViewModel as PresetSymbolsFavoritesViewModel;
             // Favourites share the paginated source and flow layout delegate of the all tab.
             var source = new PresetSymbolsTabWithPaginationDataSource(PresetSymbolFavoritesCollectionView);
             PresetSymbolFavoritesCollectionView.DataSource = source;
             PresetSymbolFavoritesCollectionView.Delegate = new PresetSymbolsAllTabDelegateFlowLayout();
             PresetSymbolFavoritesCollectionView.ReloadData();
-            var set = this.CreateBindingSet<PresetSymbolFavoritesTabViewController, TabPresetSymbolsFavoritesViewModel>();
+            var set = this.CreateBindingSet<PresetSymbolFavoritesTabViewController, PresetSymbolsFavoritesViewModel>();
             set.Bind(source)
-               .To(v => v.PresetSymbolsViewModelCollection);
+               .To(v => v.Items);
             set.Apply();
         }
 

@@ -38,15 +38,15 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
             }
             else
             {
-                // FromHex needs model.Color to hold a hex string for plain preset colours.
-                presetColor = Xamarin.Forms.Color.FromHex(model.Color);
+                // FromHex needs model.ColorHexCode to hold a hex string for plain preset colours.
+                presetColor = Xamarin.Forms.Color.FromHex(model.ColorHexCode);
                 borderColor = presetColor;
             }
             view.ColorPickerView.WantsLayer = true;
             view.ContainerView.WantsLayer = true;
             // Laying out the active swatch also sends its colour, so the display gets the current
             // colour whenever that cell is set up.
-            if (model.IsActiveColor)
+            if (model.IsSelected)
             {
                 var symbolMessage = new SymbolsActionMessage(null, true, SymbolsActionType.SelectColor);
                 symbolMessage.PresetColor = presetColor.ToHex();
@@ -63,7 +63,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
             view.ContainerView.Layer.BorderWidth = 0;
             // Half alpha; a colour at alpha 1 shows at 0.5, and the no colour swatch at 0.005.
             view.ContainerView.Layer.BackgroundColor = presetColor.MultiplyAlpha(0.50).ToCGColor();
-            view.ContainerView.SelectCommand = new MvvmCross.Commands.MvxCommand<object>((color) =>
+            view.ContainerView.Command = new MvvmCross.Commands.MvxCommand<object>((color) =>
             {
                 // Unlike the active colour message, this one carries the model and its Id so the
                 // receiver knows which swatch was picked.

@@ -22,16 +22,16 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
 
         public override void SetupView(IPresetSymbolCollectionItemViewModel model, PresetSymbolCellView view)
         {
-            if (model is PresetSymbolViewModel presetVm)
+            if (model is PresetSymbolCollectionItemViewModel presetVm)
             {
-                view.PresetSymbolDrawerView.SvgViewModel = presetVm.PresetVm;
+                view.PresetSymbolDrawerView.SvgViewModel = presetVm;
 
                 view.PresetRemoveClickableView.WantsLayer = true;
                 view.PresetRemoveClickableView.Layer.BackgroundColor = NSColor.FromString(ScorePageColorConstants.DeleteBorderColor).CGColor;
                 view.PresetRemoveClickableView.Layer.CornerRadius= 10;
 
                 // A click on a plain symbol adds it to the score through the display controller.
-                view.PresetSymbolClickView.SelectCommand = new MvvmCross.Commands.MvxCommand<object>((value) =>
+                view.PresetSymbolClickView.Command = new MvvmCross.Commands.MvxCommand<object>((value) =>
                 {
                     var symbolMessage = new SymbolsActionMessage(presetVm, true, SymbolsActionType.Add);
                     PresetSymbolNavigationController.displayController.ExecuteAction(symbolMessage);
@@ -49,7 +49,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
                 {
                     view.PresetSymbolDrawerView.CollectionViewModel = presetGroupVm;
 
-                    view.PresetSymbolClickView.SelectCommand = new MvvmCross.Commands.MvxCommand<object>((value) =>
+                    view.PresetSymbolClickView.Command = new MvvmCross.Commands.MvxCommand<object>((value) =>
                     {
                         var symbolMessage = new SymbolsActionMessage(presetGroupVm, true, SymbolsActionType.Open);
                         PresetSymbolNavigationController.symbolGroupController.ExecuteAction(symbolMessage);
@@ -57,7 +57,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
                 }
 
                 // Removal is sent by Id only, with no view model in the message.
-                view.PresetRemoveClickableView.SelectCommand = new MvvmCross.Commands.MvxCommand<object>((symbolId) =>
+                view.PresetRemoveClickableView.Command = new MvvmCross.Commands.MvxCommand<object>((symbolId) =>
                 {
                     var symbolMessage = new SymbolsActionMessage(null, true, SymbolsActionType.Remove);
                     symbolMessage.Id = model.Id;

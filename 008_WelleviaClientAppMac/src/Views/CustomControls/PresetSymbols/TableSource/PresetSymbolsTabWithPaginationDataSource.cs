@@ -18,9 +18,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
 
         public override void SetupView(IPresetSymbolCollectionItemViewModel model, PresetSymbolCellView view)
         {
-            if (model is PresetSymbolViewModel presetVm)
+            if (model is PresetSymbolCollectionItemViewModel presetVm)
             {
-                view.PresetSymbolDrawerView.SvgViewModel = presetVm.PresetVm;
+                view.PresetSymbolDrawerView.SvgViewModel = presetVm;
                 // The remove badge is hidden here; the common tab uses it instead.
                 view.PresetRemoveImg.Hidden = true;
 
@@ -28,7 +28,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
                 // more.
                 PerformLoadMore(model);
 
-                view.PresetSymbolClickView.SelectCommand = new MvvmCross.Commands.MvxCommand<object>((value) =>
+                view.PresetSymbolClickView.Command = new MvvmCross.Commands.MvxCommand<object>((value) =>
                 {
                     var symbolMessage = new SymbolsActionMessage(presetVm, true, SymbolsActionType.Add);
                     PresetSymbolNavigationController.displayController.ExecuteAction(symbolMessage);
@@ -38,7 +38,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
             {
                 view.PresetSymbolDrawerView.CollectionViewModel = presetGroupVm;
 
-                view.PresetSymbolClickView.SelectCommand = new MvvmCross.Commands.MvxCommand<object>((value) =>
+                view.PresetSymbolClickView.Command = new MvvmCross.Commands.MvxCommand<object>((value) =>
                 {
                     var symbolMessage = new SymbolsActionMessage(presetGroupVm, true, SymbolsActionType.Open);
                     // Groups go to the group controller, not the display controller.
