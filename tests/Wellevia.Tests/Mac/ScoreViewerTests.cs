@@ -1,5 +1,7 @@
 using System.Linq;
 using AppKit;
+using MvvmCross;
+using MvvmCross.Navigation;
 using SkiaSharp;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
@@ -26,6 +28,24 @@ namespace Wellevia.Tests.Mac
             Assert.Contains(pixels.Pixels, pixel => pixel == SKColors.White);
             Assert.Contains(pixels.Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
             Assert.Equal(1, app.Read(() => page.KdaView().ViewState.PageCurrent));
+        }
+
+        [Fact]
+        public void TheNavigatorsPartsTabSwitchesThePartShown()
+        {
+            using var app = new MacApp();
+            var page = OpenPart(app, "VIOLIN I");
+
+            // The navigator shows over the score; its parts tab lists the parts of the edition.
+            var navigator = app.Read(() => (NavigatorPopupViewModel)Mvx.IoCProvider.IoCConstruct(typeof(NavigatorPopupViewModel)));
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(navigator));
+            var viola = app.WaitFor(() => navigator.Parts?.Parts.FirstOrDefault(part => part.Title == "Viola"), "the edition's parts in the navigator");
+            Assert.Equal(5, app.Read(() => navigator.Parts.Parts.Count));
+
+            app.OnMainThread(() => viola.SelectCommand.Execute(null));
+            app.WaitUntil(() => page.ResourceId == "pt-mozart-525-va" && !page.ViewModel().IsLoading, "the viola part");
+            Assert.Empty(app.Read(() => app.Window.ActivePopups));
+            Assert.Contains(app.Read(() => page.Paint()).Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
         }
 
         /// <summary>

@@ -215,6 +215,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
     }
 
     [Register(nameof(ScoreViewerNavigatorPopup))]
+    [MvvmCross.Views.MvxViewFor(typeof(NavigatorPopupViewModel))]
     public class ScoreViewerNavigatorPopup : BasePopupView
     {
         public ScoreViewerNavigatorPopup() : base(nameof(ScoreViewerNavigatorPopup))
@@ -309,7 +310,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             foreach (var nameTuple in tabViewsNames)
             {
                 var view = new NSView();
-                var item = new NSTabViewItem(view);
+                var item = new NSTabViewItem(view) { View = view };
 
                 view.Identifier = nameTuple.Item2;
 
@@ -326,6 +327,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
                     TypedViewModel.IsTabViewsResetRequired = true;
                     _currentTab = parent.SelectedTab;
                     InternalSelectTab();
+                    ShowTabView();
                 };
 
                 // The tab is applied once here too, so the popup opens on the view model's current
@@ -333,6 +335,53 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
                 _currentTab = parent.SelectedTab;
                 InternalSelectTab();
             }
+        }
+
+        public override void ViewWillAppear()
+        {
+            base.ViewWillAppear();
+            // The view model makes its tabs' view models as it appears; the chosen tab's view shows
+            // them.
+            ShowTabView();
+        }
+
+        private readonly BaseViewController[] _tabViews = new BaseViewController[2];
+
+        public override void ViewWillDisappear()
+        {
+            // The tabs' view models stop following the navigation service with the popup.
+            foreach (var tabView in _tabViews)
+                tabView?.ViewWillDisappear();
+            base.ViewWillDisappear();
+        }
+
+        /// <summary>
+        /// The chosen tab's own view (the parts tab or the playlists tab, showing the view model's
+        /// tab) fills its page of the tab view; it is made again when the view model asks for it.
+        /// </summary>
+        private void ShowTabView()
+        {
+            var parent = TypedViewModel;
+            if (parent?.Parts == null || _currentTab == NavigatorTabType.None)
+                return;
+            var index = _currentTab == NavigatorTabType.Playlists ? 1 : 0;
+            if (_tabViews[index] != null && !parent.IsTabViewsResetRequired)
+                return;
+
+            if (_tabViews[index] != null)
+            {
+                _tabViews[index].ViewWillDisappear();
+                _tabViews[index].View.RemoveFromSuperview();
+                _tabViews[index].ViewDidDisappear();
+            }
+            BaseViewController tabView = index == 0
+                ? new ScoreViewerNavigatorPartsTab { ViewModel = parent.Parts }
+                : new ScoreViewerNavigatorPlaylistsTab { ViewModel = parent.Playlists };
+            _tabViews[index] = tabView;
+            UIKitLikeExtensions.NSViewExtensions.AddSubviewFillXY(TabView.Items[index].View, tabView.View);
+            tabView.ViewWillAppear();
+            tabView.ViewDidAppear();
+            parent.IsTabViewsResetRequired = false;
         }
 
         private void OnTabButtonClick(SearchTabbedButton sender)
