@@ -86,14 +86,15 @@ public static class ScoreEndpoints
 			return Results.Text(Api.Found(e, "The instrument").Title);
 		});
 
-		// Institution seats: only users the seed names as members of a seat group have one.
+		// Institution seats: only users the seed names as members of a seat group have one. The group's feature
+		// settings are not sent: the client writes them but reads none.
 		g.MapGet("/v3/dynamicSeats/institutionInfoWithSeat", (HttpContext c) =>
 		{
 			var u = Api.Auth(c, s);
 			var group = Api.Found(s.SeatGroups.FirstOrDefault(x => x.Members.Contains(u.Id)), "A seat group of the user");
 			return new
 			{
-				seatGroupInfo = new { seatGroupRef = group.Id, channelRef = group.Id, channelName = group.Name, renewTime = TimeSpan.FromSeconds(group.RenewSeconds), idleTimeOut = TimeSpan.FromSeconds(group.IdleSeconds), extensionPeriod = (TimeSpan?)TimeSpan.FromSeconds(group.MaxSessionSeconds), appFeatureSettings = new Dictionary<string, int>(), screenSharingAllowed = false, watermarkSettings = (object)null, skipPhoneVerification = false },
+				seatGroupInfo = new { seatGroupRef = group.Id, channelRef = group.Id, channelName = group.Name, renewTime = TimeSpan.FromSeconds(group.RenewSeconds), idleTimeOut = TimeSpan.FromSeconds(group.IdleSeconds), extensionPeriod = (TimeSpan?)TimeSpan.FromSeconds(group.MaxSessionSeconds), screenSharingAllowed = false, watermarkSettings = (object)null, skipPhoneVerification = false },
 				dynamicSeat = group.Seats.Values.FirstOrDefault(x => x.UserId == u.Id && x.Live) is { } seat ? SeatModel(seat, 0) : null,
 			};
 		});

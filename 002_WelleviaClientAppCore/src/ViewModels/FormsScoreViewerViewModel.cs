@@ -7,6 +7,8 @@ using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Models.DynamicSeats;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services.Multilogin;
 using Wellevia.ClientApp.Core.Services.PreviewScore;
 using Wellevia.ClientApp.Core.Services.ScoreViewerNavigation;
@@ -122,7 +124,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         /// <summary>
         /// Opens the score of the link: how it opens (source, first page, layer) and whether the user
-        /// may open it are settled first, its stored item prepared, and its score session opened
+        /// may open it are settled first, its stored item prepared, a seat claimed where the user
+        /// reads on a seat group's seats, and its score session opened
         /// (another device that had the score open is told); then the page reads it, and the
         /// navigator loads the parts around it.
         /// </summary>
@@ -139,6 +142,16 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 await Mvx.IoCProvider.Resolve<IScoreViewerModeManager>().SetMode(_link, _settings);
                 if (!await Mvx.IoCProvider.Resolve<IPreviewService>().PerformChecksAndPrepareScore(_settings, _link))
                 {
+                    await _navigationService.Close(this);
+                    return;
+                }
+
+                // A member of a seat group reads scores on one of the group's seats: one is claimed as
+                // the score opens, and with none free the score does not open.
+                if (await _dynamicSeatsService.TryInviteToGroup() == DynamicSeatGroupStatus.InsideGroup
+                    && await _dynamicSeatsService.TryOccupySeat() != SeatOccupationResult.SeatOccupied)
+                {
+                    await _dialogService.ShowAsync(AppResource.DynamicSeats_SeatIsNotAvailable, AppResource.DynamicSeats_TryAgainLater, AppResource.Ok);
                     await _navigationService.Close(this);
                     return;
                 }

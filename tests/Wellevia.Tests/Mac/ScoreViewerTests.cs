@@ -2,8 +2,11 @@ using System.Linq;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
 using SkiaSharp;
+using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Carousel;
 using Wellevia.ClientApp.ScoreViewer.Views;
@@ -48,16 +51,37 @@ namespace Wellevia.Tests.Mac
             Assert.Contains(app.Read(() => page.Paint()).Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
         }
 
+        [Fact]
+        public void AMemberOfASeatGroupReadsOnASeatClaimedAsTheScoreOpensAndGivenBackAsItCloses()
+        {
+            using var app = new MacApp();
+            SignIn(app, "ben@example.com", "piano456");
+            // The violin sonata's page, as the discover screen's strips open it.
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-beethoven-24", Wellevia.Shared.LinkType.Edition)));
+            OpenPart(app, "PIANO");
+            var seats = app.Read(() => Mvx.IoCProvider.Resolve<IDynamicSeatsService>());
+            Assert.True(app.Read(() => seats.IsSeatOccupied));
+            Assert.Equal("sg-conservatoire", app.Read(() => seats.CurrentSeatGroupRef));
+
+            // Leaving the score for the discover screen gives the seat back.
+            app.Click(app.Read(() => app.Window.BtnTabDiscover));
+            app.WaitForViewModel<MainViewModel>();
+            app.WaitUntil(() => !seats.IsSeatOccupied, "the seat given back");
+        }
+
         /// <summary>
-        /// Signs in, opens the promoted work from the carousel and clicks its part; the score page
-        /// once its pages are read.
+        /// Signs in as Anna and opens the work promoted in the carousel; then clicks the part on the
+        /// work's page: the score page once its pages are read.
         /// </summary>
         internal static ScorePage OpenPart(MacApp app, string part)
         {
-            app.SignIn();
-            var carousel = app.Part<CarouselView>(app.Screen, "_carouselView");
-            var work = app.WaitFor(() => carousel.CollectionView.Subviews.OfType<CarouselCellView>().FirstOrDefault(cell => cell.LblTitle.StringValue == "Eine kleine Nachtmusik"), "the promoted work");
-            app.Click(work.ViewCommand);
+            if (app.CurrentViewModel is CustomLoginViewModel || app.CurrentViewModel == null)
+            {
+                app.SignIn();
+                var carousel = app.Part<CarouselView>(app.Screen, "_carouselView");
+                var work = app.WaitFor(() => carousel.CollectionView.Subviews.OfType<CarouselCellView>().FirstOrDefault(cell => cell.LblTitle.StringValue == "Eine kleine Nachtmusik"), "the promoted work");
+                app.Click(work.ViewCommand);
+            }
             app.WaitForViewModel<EditionViewModel>();
             var parts = app.Part<NSTableView>(app.Screen, "tblParts");
             app.WaitUntil(() => parts.RowCount > 0, "the work's parts");
@@ -69,6 +93,18 @@ namespace Wellevia.Tests.Mac
             var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
             app.WaitUntil(() => !viewer.IsScorePageInitInProgress, "the score's pages");
             return page;
+        }
+
+        private static void SignIn(MacApp app, string email, string password)
+        {
+            var login = app.WaitForViewModel<CustomLoginViewModel>();
+            app.OnMainThread(() =>
+            {
+                login.Email = email;
+                login.Password = password;
+                login.LoginCommand.Execute(null);
+            });
+            app.WaitForViewModel<MainViewModel>();
         }
     }
 }
