@@ -17,6 +17,25 @@ public static class CatalogEndpoints
 
 	record ShapeRequest(string ShapeString, int TopResult, bool IsRleEncoded);
 
+	// An SVG path (its points, joined by lines) drawn onto the 8×8 grid the shapes are kept in.
+	static string PathGrid(string svg)
+	{
+		var n = System.Text.RegularExpressions.Regex.Matches(svg, @"-?\d+(\.\d+)?(e-?\d+)?").Select(m => double.Parse(m.Value, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+		var p = Enumerable.Range(0, n.Count / 2).Select(i => (X: n[2 * i], Y: n[2 * i + 1])).ToList();
+		if (p.Count == 0) return "";
+		double x0 = p.Min(q => q.X), y0 = p.Min(q => q.Y), w = Math.Max(p.Max(q => q.X) - x0, 1e-6), h = Math.Max(p.Max(q => q.Y) - y0, 1e-6);
+		var grid = new char[64];
+		Array.Fill(grid, '0');
+		for (var i = 0; i < p.Count; i++)
+			for (var t = 0.0; t <= 1; t += 0.05)
+			{
+				var (a, b) = (p[i], p[Math.Min(i + 1, p.Count - 1)]);
+				int cx = (int)Math.Min(7, (a.X + (b.X - a.X) * t - x0) / w * 8), cy = (int)Math.Min(7, (a.Y + (b.Y - a.Y) * t - y0) / h * 8);
+				grid[cy * 8 + cx] = '1';
+			}
+		return new string(grid);
+	}
+
 	public static void Map(IEndpointRouteBuilder g, Store s)
 	{
 		g.MapGet("/", (HttpContext c) => new { your_IP_Address = c.Connection.RemoteIpAddress?.ToString(), currentRegion = s.Settings.Region });
@@ -196,6 +215,8 @@ public static class CatalogEndpoints
 			var r = await Api.Body<ShapeRequest>(c) ?? throw new HttpError(400, "A shape is required.");
 			// Run-length form: run lengths of alternating 0s and 1s, starting with 0s, e.g. "2,4,2".
 			var bits = r.IsRleEncoded ? string.Concat((r.ShapeString ?? "").Split(',', ' ', ';').Where(x => x.Length > 0).Select((n, i) => new string(i % 2 == 0 ? '0' : '1', int.Parse(n)))) : r.ShapeString ?? "";
+			if (bits.Any(ch => ch != '0' && ch != '1'))
+				bits = PathGrid(bits);
 			double Similarity(string v) => v.Length == 0 ? 0 : (double)Enumerable.Range(0, v.Length).Count(i => i < bits.Length && bits[i] == v[i]) / Math.Max(v.Length, bits.Length);
 			return new List<Dictionary<int, double>> { s.Shapes.OrderByDescending(x => Similarity(x.Vector)).Take(r.TopResult > 0 ? r.TopResult : 3).ToDictionary(x => x.Id, x => Math.Round(Similarity(x.Vector), 4)) };
 		});

@@ -15,12 +15,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         [AliasAs("shapeString")]
         public string ShapeString
         {
+            get => _shapeString;
             set => _shapeString = value;
         }
 
         [AliasAs("topResult")]
         public int TopResult
         {
+            get => _topResult;
             set => _topResult = value;
         }
 
@@ -31,6 +33,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         [AliasAs("IsRLEEncoded")]
         public bool IsRleEncoded
         {
+            get => _isRleEncoded;
             set => _isRleEncoded = value;
         }
     }

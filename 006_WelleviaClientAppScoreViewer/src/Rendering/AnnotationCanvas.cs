@@ -218,10 +218,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
                 presetTool.Color = SKColor.TryParse(symbol.Color.ToHex(), out var color) ? color : SKColors.Black;
                 presetTool.Size = (float)symbol.Size;
             }
+            // A pen stroke, once finished, is checked for the shape it may be.
+            var smartPath = type == TouchActionType.Released && SelectedTool == PenSelection.Pen ? AnnotationManager.GetInProgressPaths().LastOrDefault() : null;
             tool.Perform(id, new TouchActionEventArgs(id, type, new Xamarin.Forms.Point(location.X, location.Y), type != TouchActionType.Released) { DetectedTouchType = detectedTouchType }, location, pageBounds);
 
             if (type == TouchActionType.Released)
             {
+                if (smartPath != null)
+                    _annotationViewModel.LastSmartPath = smartPath;
                 if (tool is PresetTool && pageBounds.Contains(location))
                     PlacePresetSymbol(location);
                 _touchPoints.Remove(id);
