@@ -759,6 +759,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         {
             ViewModel.LayoutMode = layoutMode;
 
+            // The page shows whole, or fills the width.
+            if (layoutMode == LayoutMode.Fit)
+                KdaView.FitAllPastPageToScreen(forBorderGap: NavModeActive);
+            if (layoutMode == LayoutMode.Fill)
+                KdaView.FitToSingleColumn();
+
             if (layoutMode == LayoutMode.FROM_SCORE_OVERLAY_NAVIGATION)
                 DynamicSymbols.IsVisible = true;
 

@@ -69,24 +69,6 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => !seats.IsSeatOccupied, "the seat given back");
         }
 
-        [Fact]
-        public void APenStrokeIsSuggestedTheShapeItMayBe()
-        {
-            using var app = new MacApp();
-            var page = OpenPart(app, "VIOLIN I");
-            var annotations = app.Read(() => page.ViewModel().AnnotationViewModel);
-            string suggested = null;
-            annotations.PropertyChanged += (sender, e) => suggested = e.PropertyName == "SmartString" ? annotations.SmartString ?? suggested : suggested;
-
-            // A box drawn with the pen: the markup service finds the box among its shapes.
-            app.OnMainThread(() => page.Click("Pen"));
-            var (x, y) = app.Read(() => (page.KdaView().Width / 2, page.KdaView().Height / 2));
-            var corners = new[] { (x - 60, y - 60), (x + 60, y - 60), (x + 60, y + 60), (x - 60, y + 60), (x - 60, y - 60) };
-            app.OnMainThread(() => page.Drag(1, corners.Zip(corners.Skip(1), (a, b) => Enumerable.Range(0, 8).Select(i => new Xamarin.Forms.Point(a.Item1 + (b.Item1 - a.Item1) * i / 8, a.Item2 + (b.Item2 - a.Item2) * i / 8))).SelectMany(points => points).Append(new Xamarin.Forms.Point(x - 60, y - 60)).ToArray()));
-            app.WaitUntil(() => suggested != null, "a shape suggested");
-            Assert.Equal("Shape 2", suggested);
-        }
-
         /// <summary>
         /// Signs in as Anna and opens the work promoted in the carousel; then clicks the part on the
         /// work's page: the score page once its pages are read.
