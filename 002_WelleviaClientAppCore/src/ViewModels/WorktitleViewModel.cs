@@ -363,7 +363,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             foreach (var part in partsList)
             {
                 // A part's library button saves or removes its edition.
-                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink) { LibrarySaveToggleCommand = SaveCommand });
+                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink) { LibrarySaveToggleCommand = SaveCommand, SelectHandler = info => NavigateToLink(new NavLink(info.ResourceId, info.LinkType, part.Title)) });
             }
             _parts = _cachedParts.ToList();
 

@@ -1,0 +1,110 @@
+using System.Linq;
+using AppKit;
+using MvvmCross;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
+using SkiaSharp;
+using Wellevia.ClientApp.Core.Services.DynamicSeats;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views.Carousel;
+using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.Tests.ScoreViewer;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The score viewer in the running app: a part opened from its work's page.
+    /// </summary>
+    public class ScoreViewerTests
+    {
+        [Fact]
+        public void APartClickedOnItsWorksPageOpensWithItsFirstPageDrawn()
+        {
+            using var app = new MacApp();
+            var page = OpenPart(app, "VIOLIN I");
+
+            // The blank canvas is transparent: the page is drawn white, its paths dark.
+            var pixels = app.Read(() => page.Paint());
+            Assert.Contains(pixels.Pixels, pixel => pixel == SKColors.White);
+            Assert.Contains(pixels.Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
+            Assert.Equal(1, app.Read(() => page.KdaView().ViewState.PageCurrent));
+        }
+
+        [Fact]
+        public void TheNavigatorsPartsTabSwitchesThePartShown()
+        {
+            using var app = new MacApp();
+            var page = OpenPart(app, "VIOLIN I");
+
+            // The navigator shows over the score; its parts tab lists the parts of the edition.
+            var navigator = app.Read(() => (NavigatorPopupViewModel)Mvx.IoCProvider.IoCConstruct(typeof(NavigatorPopupViewModel)));
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(navigator));
+            var viola = app.WaitFor(() => navigator.Parts?.Parts.FirstOrDefault(part => part.Title == "Viola"), "the edition's parts in the navigator");
+            Assert.Equal(5, app.Read(() => navigator.Parts.Parts.Count));
+
+            app.OnMainThread(() => viola.SelectCommand.Execute(null));
+            app.WaitUntil(() => page.ResourceId == "pt-mozart-525-va" && !page.ViewModel().IsLoading, "the viola part");
+            Assert.Empty(app.Read(() => app.Window.ActivePopups));
+            Assert.Contains(app.Read(() => page.Paint()).Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
+        }
+
+        [Fact]
+        public void AMemberOfASeatGroupReadsOnASeatClaimedAsTheScoreOpensAndGivenBackAsItCloses()
+        {
+            using var app = new MacApp();
+            SignIn(app, "ben@example.com", "piano456");
+            // The violin sonata's page, as the discover screen's strips open it.
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-beethoven-24", Wellevia.Shared.LinkType.Edition)));
+            OpenPart(app, "PIANO");
+            var seats = app.Read(() => Mvx.IoCProvider.Resolve<IDynamicSeatsService>());
+            Assert.True(app.Read(() => seats.IsSeatOccupied));
+            Assert.Equal("sg-conservatoire", app.Read(() => seats.CurrentSeatGroupRef));
+
+            // Leaving the score for the discover screen gives the seat back.
+            app.Click(app.Read(() => app.Window.BtnTabDiscover));
+            app.WaitForViewModel<MainViewModel>();
+            app.WaitUntil(() => !seats.IsSeatOccupied, "the seat given back");
+        }
+
+        /// <summary>
+        /// Signs in as Anna and opens the work promoted in the carousel; then clicks the part on the
+        /// work's page: the score page once its pages are read.
+        /// </summary>
+        internal static ScorePage OpenPart(MacApp app, string part)
+        {
+            if (app.CurrentViewModel is CustomLoginViewModel || app.CurrentViewModel == null)
+            {
+                app.SignIn();
+                var carousel = app.Part<CarouselView>(app.Screen, "_carouselView");
+                var work = app.WaitFor(() => carousel.CollectionView.Subviews.OfType<CarouselCellView>().FirstOrDefault(cell => cell.LblTitle.StringValue == "Eine kleine Nachtmusik"), "the promoted work");
+                app.Click(work.ViewCommand);
+            }
+            app.WaitForViewModel<EditionViewModel>();
+            var parts = app.Part<NSTableView>(app.Screen, "tblParts");
+            app.WaitUntil(() => parts.RowCount > 0, "the work's parts");
+            var cells = app.Read(() => Enumerable.Range(0, (int)parts.RowCount).Select(row => (PartCell)parts.GetView(0, row, false)).ToList());
+            var labels = cells.Select(cell => app.Part<NSTextField>(cell, "lblPartName")).ToList();
+            app.Click(cells[labels.FindIndex(label => app.Read(() => label.StringValue) == part)]);
+
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress, "the score's pages");
+            return page;
+        }
+
+        private static void SignIn(MacApp app, string email, string password)
+        {
+            var login = app.WaitForViewModel<CustomLoginViewModel>();
+            app.OnMainThread(() =>
+            {
+                login.Email = email;
+                login.Password = password;
+                login.LoginCommand.Execute(null);
+            });
+            app.WaitForViewModel<MainViewModel>();
+        }
+    }
+}
