@@ -43,6 +43,35 @@ public static class ScoreEndpoints
 			if (part.Id != t.InstrumentId || !t.Pages.Contains(number)) throw new HttpError(403, "The page is not part of the preview.");
 			return PageContent(part, number);
 		});
+		// Stream tokens: one is made for the signed-in user and the part asked for (named by its id
+		// or its version's). The settings of a token: a preview token opens its pages read only; a
+		// stream token opens the part it was made for, to its user, read only when the user may
+		// not open the part; a preview is marked with the reader's name.
+		g.MapPost("/v3/instrument/{instrumentRef}/stream", (HttpContext c, string instrumentRef, bool? isInstrumentVersion) =>
+		{
+			var u = Api.Auth(c, s);
+			var part = Api.Found(s.Part(instrumentRef), "The instrument");
+			var t = new StreamToken { Id = Store.NewId("st"), UserId = u.Id, PartId = part.Id, Expires = DateTime.UtcNow.AddSeconds(s.Settings.TokenLifetimeSeconds) };
+			s.StreamTokens[t.Id] = t;
+			return new { streamToken = t.Id, instrumentRef, isInstrumentVersion = isInstrumentVersion == true, title = part.Edition.Title, artistName = s.Artist(part.Edition.ArtistId)?.Name, isUnavailable = !s.CanOpen(u, part, false) };
+		});
+		g.MapPost("/v3/previewtoken/{streamToken}", (HttpContext c, string streamToken) =>
+		{
+			var u = Api.TryAuth(c, s);
+			bool readOnly;
+			// Preview tokens have no end in the store.
+			var duration = TimeSpan.Zero;
+			if (s.PreviewTokens.Any(x => x.Id == streamToken))
+				readOnly = true;
+			else
+			{
+				var t = s.StreamTokens.GetValueOrDefault(streamToken);
+				if (t == null || t.Expires <= DateTime.UtcNow || u?.Id != t.UserId) throw new HttpError(404, "The token was not found.", 2);
+				readOnly = !s.CanOpen(u, s.Part(t.PartId), false);
+				duration = t.Expires - DateTime.UtcNow;
+			}
+			return new { annotationOff = readOnly, bookmarksOff = readOnly, storeOfflineOff = readOnly, tutorialsAutomaticOpeningOff = readOnly, tokenDuration = duration, watermarkText = readOnly ? u?.Name : null };
+		});
 		g.MapGet("/v3/uploads/{id}/pages", (HttpContext c, string id) =>
 		{
 			var f = ReadableUpload(s, c, id);

@@ -82,6 +82,8 @@ public class User
 	public string Name => $"{FirstName} {LastName}".Trim();
 }
 public class PreviewToken { public string Id, InstrumentId; public List<int> Pages = new(); }
+/// <summary>A token made for one user to open one part.</summary>
+public class StreamToken { public string Id, UserId, PartId; public DateTime Expires; }
 public class Product { public string Store, Type, ProductId; }
 public class Tutorial { public string Id, Area, Title, Description, Url, Platform, AppVersion; public bool Mandatory; public bool Active = true; public int Order; }
 public class PresetSymbol { public string Id, Title, Description, Category, SvgPath; public List<string> Tags = new(); public bool Featured; public int Order; public DateTime UpdatedAt; }
@@ -130,6 +132,7 @@ public partial class Store
 	[JsonIgnore] public Dictionary<string, Upload> Uploads = new();
 	[JsonIgnore] public Dictionary<string, Dictionary<string, SyncItem>> Sync = new();
 	[JsonIgnore] public List<ScoreSession> ScoreSessions = new();
+	[JsonIgnore] public Dictionary<string, StreamToken> StreamTokens = new();
 	[JsonIgnore] public Dictionary<string, PrintTx> PrintTxs = new();
 	[JsonIgnore] public Dictionary<string, PrintRequest> PrintRequests = new();
 	[JsonIgnore] public HashSet<string> ImportedDocuments = new();

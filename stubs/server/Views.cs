@@ -58,6 +58,7 @@ public partial class Store
 		movements = p.Movements.Select((m, i) => new { order = i + 1, title = m.Title, startInstrumentPageRef = p.PageId(m.Page) }),
 		pageCount = p.Pages.Count, isPreselected = p.Preselected,
 		isPrintable = p.Edition.Printable && p.PrintPrice != null, isPageLevelPrintingAllowed = p.Edition.Printable && p.PrintPrice != null,
+		canDownload = !p.Edition.IpRestricted, isSubscribed = u != null && HasValidReceipt(u),
 		annotationLayers = u == null ? new List<object>() : SyncData("instrumentannotation", u.Id)
 			.Where(a => (string)a["resource"]?["resourceRef"] == p.Id && (bool?)a["isDeleted"] != true)
 			.SelectMany(a => a["layers"]?.AsArray() ?? new JsonArray())

@@ -6,6 +6,8 @@ using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Models.StreamTokens;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Music;
 #pragma warning disable
 namespace Wellevia.ClientApp.Core.ApiClient
@@ -41,6 +43,22 @@ namespace Wellevia.ClientApp.Core.ApiClient
             var arguments = new object[] { pageId, tokenid, pageQuality };
             var func = requestBuilder.BuildRestResultFuncForMethod("PreviewPage", new Type[] { typeof(string), typeof(string), typeof(int) });
             return (Task<HttpContent>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<WelleviaStreamTokenModel> PostCreateWelleviaStreamAsync(string instrumentRef, bool isInstrumentVersion)
+        {
+            var arguments = new object[] { instrumentRef, isInstrumentVersion };
+            var func = requestBuilder.BuildRestResultFuncForMethod("PostCreateWelleviaStreamAsync", new Type[] { typeof(string), typeof(bool) });
+            return (Task<WelleviaStreamTokenModel>)func(Client, arguments);
+        }
+
+        /// <inheritdoc />
+        public virtual Task<PreviewTokenSettingsModel> PostPreviewTokenAsync(string streamToken)
+        {
+            var arguments = new object[] { streamToken };
+            var func = requestBuilder.BuildRestResultFuncForMethod("PostPreviewTokenAsync", new Type[] { typeof(string) });
+            return (Task<PreviewTokenSettingsModel>)func(Client, arguments);
         }
     }
 }

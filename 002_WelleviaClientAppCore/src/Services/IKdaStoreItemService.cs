@@ -50,5 +50,15 @@ namespace Wellevia.ClientApp.Core.Services
         /// Unlike GetOrCreate, this also refreshes a stored item from a preview link.
         /// </summary>
         Task<KdaStoreItem> GetAndUpdate(PreviewNavLink parameter, KdaSettings settings);
+
+        /// <summary>
+        /// Stores the item of the link, kept on with what the device holds of the given item.
+        /// </summary>
+        Task PrepareKdaStoreItemAsync(NavLink link, KdaStoreItem kdaStoreItem);
+
+        /// <summary>
+        /// Stores a placeholder item for a score the user may only preview, unless one is stored.
+        /// </summary>
+        Task PrepareFakeStoreItemAsync(string id, string title, string artistName);
     }
 }

@@ -951,6 +951,52 @@ namespace Wellevia.ClientApp.Core.Services
         }
 
         /// <summary>
+        /// The item of the link, built from its instrument and edition, keeps what the device holds
+        /// of the given item of the score: its offline content, download state and when it was
+        /// last viewed.
+        /// </summary>
+        public async Task PrepareKdaStoreItemAsync(NavLink link, KdaStoreItem kdaStoreItem)
+        {
+            var item = _storeItemFactory.Create(link, null);
+
+            if (kdaStoreItem != null)
+            {
+                item.Content = kdaStoreItem.Content;
+                item.Pages = kdaStoreItem.Pages;
+                item.IsDownloaded = kdaStoreItem.IsDownloaded;
+                item.DownloadStatus = kdaStoreItem.DownloadStatus;
+                item.IsOfflineAvailable = kdaStoreItem.IsOfflineAvailable;
+                item.QueuedAt = kdaStoreItem.QueuedAt;
+                item.LastViewed = kdaStoreItem.LastViewed;
+                item.IsOpened = kdaStoreItem.IsOpened;
+            }
+
+            await _kdaItemStore.AddOrUpdateItemAsync(item);
+        }
+
+        /// <summary>
+        /// A placeholder of the score: its title and artist only, no content, nothing the user
+        /// may keep on the device. An item stored for the score stays as it is.
+        /// </summary>
+        public async Task PrepareFakeStoreItemAsync(string id, string title, string artistName)
+        {
+            if (await _kdaItemStore.GetItemAsync(id) != null)
+            {
+                return;
+            }
+
+            await _kdaItemStore.AddOrUpdateItemAsync(new KdaStoreItem
+            {
+                Id = id,
+                Title = title,
+                Artist = artistName,
+                ResourceType = (int)LinkType.Instrument,
+                CreatedAt = DateTime.UtcNow,
+                UpdatedAt = DateTime.UtcNow
+            });
+        }
+
+        /// <summary>
         /// Shows what went wrong and returns it as a failed result.
         /// </summary>
         private StoreOfflineResult HandlePlatformError(PlatformInvokeException ex)

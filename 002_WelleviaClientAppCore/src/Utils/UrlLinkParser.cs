@@ -130,7 +130,7 @@ namespace Wellevia.ClientApp.Core.Utils
                 [UploadKey] = p => new NavLink(ValueOf(p, QueryKey), LinkType.Uploads),
                 [SearchKey] = p => new SearchNavLink(ValueOf(p, QuerySearchKey), LinkType.Search),
                 [SearchAllKey] = p => new SearchNavLink(ValueOf(p, QuerySearchKey), LinkType.Search),
-                [PreviewKey] = p => new PreviewNavLink(ValueOf(p, PreviewTokenIdKey)) { LinkType = LinkType.Preview },
+                [PreviewKey] = p => new WelleviaNavLink(ValueOf(p, PreviewTokenIdKey)) { LinkType = LinkType.Preview },
                 [SubscriptionKey] = p => new SubscriptionNavLink { LinkType = LinkType.Subscription },
                 [MyLibraryTabKey] = p => new MyLibraryNavLink { LinkType = LinkType.User },
             };

@@ -29,6 +29,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public LinkType LinkType { set; get; }
         public string Title { set; get; }
 
+        /// <summary>
+        /// The artist of the linked score, where the link names one.
+        /// </summary>
+        public string ArtistName { set; get; }
+
         public int Version { set; get; }
 
         /// <summary>

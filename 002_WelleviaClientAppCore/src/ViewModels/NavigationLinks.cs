@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Shared;
@@ -269,6 +270,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get { return _shareId; }
             set { ChangePropertyValue("ShareId", ref _shareId, value); }
         }
+
+        /// <summary>
+        /// The user owns the linked layers or works on them with their owner.
+        /// </summary>
+        public bool IsOwnerOrCollaborator { get; set; }
+
+        /// <summary>
+        /// An owner or collaborator works on the layers encapsulated with the score; anyone else
+        /// annotates the score on the user's own layers.
+        /// </summary>
+        public KdaMode GetUserKdaMode()
+        {
+            return IsOwnerOrCollaborator ? KdaMode.EncapsulateUserLayers : KdaMode.UserAnnotations;
+        }
     }
 
     /// <summary>
@@ -318,6 +333,13 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get { return _userFileRefId; }
             set { ChangePropertyValue("UserFileRefId", ref _userFileRefId, value); }
         }
+
+        /// <summary>
+        /// The file the upload was made from, and the score the server made of it once sent.
+        /// </summary>
+        public string OriginalInstrumentUri { set; get; }
+
+        public KdaStoreItem ResultingInstrumentVersionModel { set; get; }
     }
 
     public class OfflineNavLink : NavLink
@@ -453,6 +475,38 @@ namespace Wellevia.ClientApp.Core.ViewModels
             get { return _instrumentModel; }
             internal set { ChangePropertyValue("InstrumentModel", ref _instrumentModel, value); }
         }
+
+        /// <summary>
+        /// The instrument version the link names, where it names one rather than the instrument.
+        /// </summary>
+        public string InstrumentVersionRef { set; get; }
+
+        /// <summary>
+        /// Where the score opens: its page (unset opens the first), layer and share.
+        /// </summary>
+        public int? StartingPageIndex { set; get; }
+
+        public string LayerId { set; get; }
+
+        public string ShareId { set; get; }
+
+        /// <summary>
+        /// A preview opens in preview mode unless its link says otherwise.
+        /// </summary>
+        public KdaMode Mode { set; get; } = KdaMode.Preview;
+
+        public bool IsUnavailable { set; get; }
+
+        /// <summary>
+        /// What the link's score is streamed with.
+        /// </summary>
+        public string BranchName { set; get; }
+
+        public string AuthorizationTokenType { set; get; }
+
+        public string AccessToken { set; get; }
+
+        public string AccessKey { set; get; }
     }
 
     /// <summary>

@@ -1,3 +1,5 @@
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
+
 namespace Wellevia.ClientApp.Core.ViewModels
 {
   /// <summary>
@@ -19,5 +21,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
     public bool IsSuccessful { get; private set; }
 
     public NavLink Link { get; private set; }
+
+    /// <summary>
+    /// The settings the linked score opens with, where the result gives them.
+    /// </summary>
+    public KdaSettings KdaSettings { get; set; }
   }
 }

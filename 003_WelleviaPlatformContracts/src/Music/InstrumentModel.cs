@@ -41,5 +41,15 @@ namespace Wellevia.Platform.Contracts.Music
         public bool IsPageLevelPrintingAllowed { get; set; }
 
         public List<LayerInfoModel> AnnotationLayers { get; set; }
+
+        /// <summary>
+        /// What the user may do with the instrument: keep it on the device, read it by a
+        /// subscription, or read it as a Plus score.
+        /// </summary>
+        public bool CanDownload { get; set; }
+
+        public bool IsSubscribed { get; set; }
+
+        public bool IsWelleviaPlus { get; set; }
     }
 }

@@ -56,7 +56,7 @@ namespace Wellevia.Tests.Mac
             }
         }
 
-        private static void Open(MacApp app, string link) => app.OnMainThread(() =>
+        internal static void Open(MacApp app, string link) => app.OnMainThread(() =>
         {
             var getUrl = new NSAppleEventDescriptor(AEEventClass.Internet, AEEventID.GetUrl);
             getUrl.SetParamDescriptorforKeyword(NSAppleEventDescriptor.FromString(link), 0x2d2d2d2d);

@@ -34,6 +34,23 @@ namespace Wellevia.Tests.Mac
         }
 
         [Fact]
+        public void APreviewLinkOpensThePreviewWithItsFirstPageDrawn()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            var settingsAsked = ServerLog.Count(@"POST \S+/v3/previewtoken/pt-demo-moonlight ");
+            AppLinkTests.Open(app, "wellevia://preview?tokenid=pt-demo-moonlight");
+
+            // The token's settings come from the server; its pages are the preview's.
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == "pt-demo-moonlight", "the preview's pages");
+            Assert.True(ServerLog.Count(@"POST \S+/v3/previewtoken/pt-demo-moonlight ") > settingsAsked);
+            Assert.Contains(app.Read(() => page.Paint()).Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
+            Assert.Equal(1, app.Read(() => page.KdaView().ViewState.PageCurrent));
+        }
+
+        [Fact]
         public void TheNavigatorsPartsTabSwitchesThePartShown()
         {
             using var app = new MacApp();

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+
 namespace Wellevia.ClientApp.Core.Models.Settings
 {
     /// <summary>
@@ -14,5 +17,10 @@ namespace Wellevia.ClientApp.Core.Models.Settings
         /// Default is one third of the page, about 0.333.
         /// </summary>
         public double MeaninglessPageSectionRatio { get; set; } = 1.0D / 3.0D;
+
+        /// <summary>
+        /// Files of the user queued on this device, by their upload's id.
+        /// </summary>
+        public Dictionary<string, UploadItemDto> DownloadQueue { get; set; } = new Dictionary<string, UploadItemDto>();
     }
 }

@@ -44,5 +44,18 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         KdaStoreItem LookUpForValidCachedKdaItem(System.Collections.Generic.IEnumerable<KdaStoreItem> items, string instrumentRef);
+
+        /// <summary>
+        /// Opens the instrument (or instrument version) through the stream token the server makes
+        /// for it; null when there is no token, or none a link can be built from.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<OpenInstrumentResult> PrepareInstrumentAccess(string instrumentRef, bool isInstrumentVersion);
+
+        /// <summary>
+        /// The upload as a link to the score it is.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<InstrumentNavLink> PrepareInstrumentUploadAttemptAccessAsync(UploadNavLink link);
     }
 }

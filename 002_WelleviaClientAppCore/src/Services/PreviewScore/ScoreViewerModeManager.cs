@@ -1,4 +1,6 @@
 using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Constants;
+using Wellevia.ClientApp.Core.Models.StreamTokens;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
@@ -32,19 +34,34 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
         }
 
         /// <summary>
-        /// Sets how the viewer opens the link: its source, first page and layer; a preview is
-        /// temporary.
+        /// Sets how the viewer opens the link (its source, first page and layer; a preview is
+        /// temporary), then prepares it by its kind: an upload, a preview, or a score opened through
+        /// its stream token.
         /// </summary>
         public async Task SetMode(NavLink navLink, KdaSettings kdaSettings)
         {
             _navLink = navLink;
+            kdaSettings.InstrumentRef = (navLink as PreviewNavLink)?.InstrumentRef ?? navLink.Link;
+            kdaSettings.IsInstrumentPublished = navLink.LinkType == LinkType.InstrumentVersion;
+            kdaSettings.Source = navLink.LinkType switch
+            {
+                LinkType.Preview => ScoreSourceType.Preview,
+                LinkType.LocalUploads => ScoreSourceType.LocalUpload,
+                LinkType.Uploads or LinkType.UploadInPlaylist => ScoreSourceType.UserFileRef,
+                _ => ScoreSourceType.Publisher
+            };
+            kdaSettings.IsTemporary = navLink.IsPreview;
+            kdaSettings.StartingPage = (navLink as InstrumentNavLink)?.StartingPage ?? 0;
+            kdaSettings.LayerId = (navLink as InstrumentNavLink)?.LayerId ?? (navLink as UploadNavLink)?.LayerId;
+            kdaSettings.Config = null;
+
             switch (navLink)
             {
                 case UploadNavLink _:
                     await PrepareUploadedInstrumentAccessAsync(navLink, kdaSettings);
                     break;
-                case PreviewNavLink previewNavLink:
-                    await PreparePreviewShareAccessAsync(previewNavLink, kdaSettings);
+                case PreviewNavLink _:
+                    await PreparePreviewShareAccessAsync(kdaSettings);
                     break;
                 default:
                     await PrepareInstrumentAccessAsync(kdaSettings);
@@ -58,73 +75,108 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
         {
             if (navLink is UploadNavLink link)
             {
-                await SetUploadedInstumentRelevantPropertiesAsync(kdaSettings, link);
+                var instrumentNavLink = await _previewService.PrepareInstrumentUploadAttemptAccessAsync(link);
+
+                await SetUploadedInstumentRelevantPropertiesAsync(kdaSettings, instrumentNavLink, link.Link, link);
             }
         }
 
         public async Task PrepareInstrumentAccessAsync(
             KdaSettings kdaSettings)
         {
-            var instrumentNavLink = _navLink as InstrumentNavLink;
-            var result = _navLink == null
-                ? null
-                : await _previewService.CanOpenInstrument(_navLink.Id?.ToString(), instrumentNavLink?.StartingPage, instrumentNavLink?.LayerId, _navLink.LinkType, false, null, kdaSettings);
-            await SetKdaSettingsAsync(result, kdaSettings, LinkType.Instrument);
+            // Passes IsInstrumentPublished as the instrument-version flag of
+            // PrepareInstrumentAccess.
+            await SetKdaSettingsAsync(Task.Run(() => _previewService.PrepareInstrumentAccess(kdaSettings.InstrumentRef, kdaSettings.IsInstrumentPublished)), kdaSettings, LinkType.Instrument);
         }
 
         public async Task PreparePreviewShareAccessAsync(
-            PreviewNavLink previewNavLink,
             KdaSettings kdaSettings)
         {
-            await SetKdaSettingsAsync(await _previewService.CanPreviewInstrument(
+            await SetKdaSettingsAsync(_previewService.CanPreviewInstrument(
                     kdaSettings,
-                    previewNavLink,
-                    previewNavLink.InstrumentRef,
-                    false), kdaSettings, LinkType.Preview);
-        }
-
-        private Task SetUploadedInstumentRelevantPropertiesAsync(KdaSettings kdaSettings, UploadNavLink link)
-        {
-            kdaSettings.Source = link.LinkType == LinkType.LocalUploads
-                ? ScoreSourceType.LocalUpload
-                : ScoreSourceType.UserFileRef;
-            kdaSettings.LayerId = link.LayerId;
-            kdaSettings.StartingPage = 0;
-            kdaSettings.IsTemporary = false;
-
-            _navLink = null;
-            return Task.CompletedTask;
+                    _navLink as PreviewNavLink,
+                    kdaSettings.InstrumentRef, kdaSettings.IsInstrumentPublished), kdaSettings, LinkType.Preview);
         }
         
-        private Task SetKdaSettingsAsync(OpenInstrumentResult instrumentResult, KdaSettings kdaSettings, LinkType? linkType = null)
+        public async Task PrepareViralShareAccessAsync(KdaSettings kdaSettings)
         {
-            // Only a successful result's link is used; otherwise the link given to SetMode is.
-            if (instrumentResult?.IsSuccessful == true && instrumentResult.Link != null)
+            // The stream token is decrypted locally; no server call is made for viral shares.
+            WelleviaStreamTokenModel welleviaStream = _cryptoService.DecryptStreamToken<WelleviaStreamTokenModel>(kdaSettings.StreamToken);
+            
+            _navLink = WelleviaNavLink.FromWelleviaInstrumentToken(welleviaStream);
+
+            // A default task yields no result, so only the nav link fields are copied.
+            await SetKdaSettingsAsync(default,  kdaSettings);
+        }
+
+        private async Task SetUploadedInstumentRelevantPropertiesAsync(KdaSettings kdaSettings, InstrumentNavLink instrumentNavLink, string guid, UploadNavLink link)
+        {
+            kdaSettings.IsInstrumentVersion = true;
+            kdaSettings.Ref = instrumentNavLink.Link;
+            kdaSettings.LinkType = LinkType.Uploads;
+            kdaSettings.Title = instrumentNavLink.Title;
+            kdaSettings.ArtistName = instrumentNavLink.ArtistName;
+            kdaSettings.LayerId = LayerId.WelleviaActiveScoreLayer.ToString();
+            kdaSettings.StartingPage = 0;
+            kdaSettings.LinkId = guid;
+            // _navLink is normally null here, making both annotation flags false and Mode
+            // LocalUploadedInstrument.
+            kdaSettings.KdaUserAnnotationMode = _navLink is InstrumentNavLink;
+            kdaSettings.EncapsulatedUserAnnotationMode = (_navLink as EncapsulatedUserLayersNavLink)?.IsOwnerOrCollaborator ?? false;
+            // The upload guid serves as both LinkId and InstrumentVersionRef.
+            kdaSettings.InstrumentVersionRef = guid;
+            kdaSettings.Mode = kdaSettings.EncapsulatedUserAnnotationMode
+                ? KdaMode.EncapsulateUserLayers
+                : KdaMode.LocalUploadedInstrument;
+            kdaSettings.OriginalInstrumentUri = link.OriginalInstrumentUri;
+            kdaSettings.ResultingInstrumentVersionModel = link.ResultingInstrumentVersionModel;
+            kdaSettings.PendingInstrumentVersionGuid = link.Link;
+
+            _navLink = null;
+        }
+        
+        private async Task SetKdaSettingsAsync(Task<OpenInstrumentResult> task, KdaSettings kdaSettings, LinkType? linkType = null)
+        {
+            OpenInstrumentResult instrumentResult = task == null ? null : await task;
+
+            // Only these flags come from the preview result; the remaining fields come from the
+            // nav link below.
+            if (instrumentResult?.KdaSettings != null)
             {
-                _navLink = instrumentResult.Link;
+                kdaSettings.Ultimatum = instrumentResult.KdaSettings.Ultimatum;
+                kdaSettings.TelemetryContext = instrumentResult.KdaSettings.TelemetryContext;
+                kdaSettings.IsInstrumentVersion = instrumentResult.KdaSettings.IsInstrumentVersion;
+                kdaSettings.KdaUserAnnotationMode = instrumentResult.KdaSettings.KdaUserAnnotationMode;
+                kdaSettings.EncapsulatedUserAnnotationMode = instrumentResult.KdaSettings.EncapsulatedUserAnnotationMode;
             }
 
+            // Fields are copied only when _navLink is a PreviewNavLink; otherwise kdaSettings
+            // keeps what it had apart from the flags above.
             if (_navLink is PreviewNavLink previewNavLink)
             {
-                // An explicit link type overrides the one on the nav link.
+                // An explicit link type overrides the one on the nav link before it is copied.
                 if (linkType.HasValue)
                 {
                     previewNavLink.LinkType = linkType.Value;
                 }
-
-                kdaSettings.Source = ScoreSourceType.Preview;
-                kdaSettings.IsTemporary = true;
-                kdaSettings.StartingPage = 0;
-            }
-            else if (_navLink is InstrumentNavLink instrumentNavLink)
-            {
-                kdaSettings.Source = ScoreSourceType.Publisher;
-                kdaSettings.StartingPage = instrumentNavLink.StartingPage;
-                kdaSettings.LayerId = instrumentNavLink.LayerId;
+                
+                kdaSettings.BranchName = previewNavLink.BranchName;
+                kdaSettings.AuthorizationTokenType = previewNavLink.AuthorizationTokenType;
+                kdaSettings.AccessToken = previewNavLink.AccessToken;
+                kdaSettings.AccessKey = previewNavLink.AccessKey;
+                kdaSettings.InstrumentRef = previewNavLink.InstrumentRef;
+                kdaSettings.LinkType = previewNavLink.LinkType;
+                kdaSettings.Title = previewNavLink.Title;
+                kdaSettings.ArtistName = previewNavLink.ArtistName;
+                kdaSettings.StartingPage = previewNavLink.StartingPageIndex ?? 0;
+                kdaSettings.InstrumentVersionRef = previewNavLink.InstrumentVersionRef;
+                // Ref is set from InstrumentRef, not from InstrumentVersionRef.
+                kdaSettings.Ref = previewNavLink.InstrumentRef;
+                kdaSettings.IsUnavailable = previewNavLink.IsUnavailable;
+                kdaSettings.Mode = previewNavLink.Mode;
             }
 
             _navLink = null;
-            return Task.CompletedTask;
         }
     }
 }

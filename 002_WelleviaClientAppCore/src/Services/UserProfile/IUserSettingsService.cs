@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Models.Settings;
 
 namespace Wellevia.ClientApp.Core.Services.UserProfile
 {
@@ -26,6 +27,12 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         Task GetSettings();
+
+        /// <summary>
+        /// The settings stored for the signed-in user, loaded as GetSettings loads them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<UserSettingsModel> GetSettingAsync();
 
         /// <summary>
         /// Removes the stored settings and writes the defaults back.

@@ -68,6 +68,12 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
         }
 
         /// <inheritdoc />
+        public async Task<UserSettingsModel> GetSettingAsync() {
+            await InitUserSettings();
+            return _settingsModel;
+        }
+
+        /// <inheritdoc />
         public void Reset() {
             // Clearing the model first is needed, otherwise InitDefaults returns early and no
             // defaults are written back.
