@@ -19,7 +19,7 @@ namespace Wellevia.Tests.Core
             Assert.Equal(("12", "ED-3"), (edition.PublisherId, edition.EditionCatalogId));
             var annotation = Assert.IsType<AnnotationNavLink>(await parser.GetNavLinkAsync(UrlLinkParser.Schema + "annotation/d-16-20?editionRef=E9"));
             Assert.Equal("E9", annotation.EditionRef);
-            Assert.Equal("T1", Assert.IsType<PreviewNavLink>(await parser.GetNavLinkAsync(UrlLinkParser.Schema + "preview?tokenid=T1")).PreviewTokenId);
+            Assert.Equal("T1", Assert.IsType<WelleviaNavLink>(await parser.GetNavLinkAsync(UrlLinkParser.Schema + "preview?tokenid=T1")).PreviewTokenId);
 
             Assert.Null(await parser.GetNavLinkAsync(UrlLinkParser.Schema + "unknown?ref=1"));
             Assert.Null(await parser.GetNavLinkAsync("not a link"));
