@@ -6,6 +6,7 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json;
 using MvvmCross;
+using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
 using Wellevia.ClientApp.Core.Resources;
@@ -166,6 +167,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 var scoreNavigation = Mvx.IoCProvider.Resolve<IScoreNavigationService>();
                 scoreNavigation.SetCurrentKdaStoreItem(Player, _settings.Model);
                 scoreNavigation.StartPartsLoaderTask();
+            }
+            catch (ServerException e)
+            {
+                // A token the server refuses (a preview that is not valid) shows why; the page closes.
+                await _dialogService.ShowError(e.Message);
+                await _navigationService.Close(this);
             }
             finally
             {
