@@ -184,7 +184,7 @@ namespace Wellevia.ClientApp.Mac
             // client is the one that doesn't.
             typeof(IIdentityApiAuthorized).Assembly.CreatableTypes().EndingWith("ApiAuthorized").AsInterfaces().RegisterAsPlatformInvoke();
             // The score viewer's API clients, invoked like the Core's.
-            typeof(KdaViewer.Api.IInstrument).Assembly.CreatableTypes().Where(t => t.Namespace == "KdaViewer.Api").AsInterfaces().RegisterAsPlatformInvoke();
+            typeof(KdaViewer.Api.IInstrument).Assembly.CreatableTypes().Where(t => t.Namespace == "KdaViewer.Api" || t.Namespace == typeof(ScoreViewer.KdaViewer.Api.IAnnotationSyncApi).Namespace).AsInterfaces().RegisterAsPlatformInvoke();
 
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IValidationProvider>(() => new ValidationProvider());
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IContentProvider, ContentProvider>();
@@ -257,6 +257,12 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IErrorReporter, ErrorReporter>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPrintDatasourceFactory, PrintDatasourceFactory>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<Wellevia.ClientApp.ScoreViewer.KdaViewer.IBookmarkManager, Wellevia.ClientApp.ScoreViewer.KdaViewer.BookmarkManager>();
+            // The annotation sync services (each over its entity's own API), and the import of annotations made elsewhere.
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ISyncService<InstrumentAnnotationDto, Platform.Contracts.Profiles.InstrumentAnnotationModel, ISyncApi<Platform.Contracts.Profiles.InstrumentAnnotationModel>>>(() =>
+                new SyncService<InstrumentAnnotationDto, Platform.Contracts.Profiles.InstrumentAnnotationModel, ISyncApi<Platform.Contracts.Profiles.InstrumentAnnotationModel>>(new PlatformInvoke<ISyncApi<Platform.Contracts.Profiles.InstrumentAnnotationModel>>(MvxIoCProvider.Instance.Resolve<IInstrumentAnnotationSyncApi>(), MvxIoCProvider.Instance.Resolve<Core.Services.Caching.IApiCacheService>())));
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ISyncService<InstrumentPageAnnotationDto, Platform.Contracts.Profiles.InstrumentPageAnnotationModel, ISyncApi<Platform.Contracts.Profiles.InstrumentPageAnnotationModel>>>(() =>
+                new SyncService<InstrumentPageAnnotationDto, Platform.Contracts.Profiles.InstrumentPageAnnotationModel, ISyncApi<Platform.Contracts.Profiles.InstrumentPageAnnotationModel>>(new PlatformInvoke<ISyncApi<Platform.Contracts.Profiles.InstrumentPageAnnotationModel>>(MvxIoCProvider.Instance.Resolve<IInstrumentPageAnnotationSyncApi>(), MvxIoCProvider.Instance.Resolve<Core.Services.Caching.IApiCacheService>())));
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ScoreViewer.KdaViewer.IAnnotationImportService, ScoreViewer.KdaViewer.AnnotationImportService>();
             MvxIoCProvider.Instance.RegisterType<IScoreDatasource, ScoreDatasource>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IKdaPageLoader, KdaPageLoader>();
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IPageListSerializer, PageListSerializer>();

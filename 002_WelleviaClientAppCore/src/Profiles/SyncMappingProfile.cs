@@ -59,7 +59,8 @@ namespace Wellevia.ClientApp.Core.Profiles
             [typeof(InstrumentPageAnnotationModel)] = source =>
             {
                 var model = (InstrumentPageAnnotationModel)source;
-                var drawElementsJson = model.DrawElements == null ? null : JsonConvert.SerializeObject(model.DrawElements);
+                // An element value the model leaves out (null) is left out, so the entity keeps its default.
+                var drawElementsJson = model.DrawElements == null ? null : JsonConvert.SerializeObject(model.DrawElements, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
                 return ToEntity(model, new InstrumentPageAnnotationDto
                 {
                     ResourceRef = model.Resource?.ResourceRef,

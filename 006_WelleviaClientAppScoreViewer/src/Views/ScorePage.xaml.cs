@@ -2920,6 +2920,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         }
 
         /// <summary>
+        /// The layers and annotations stored for the open score are read again (an import brought
+        /// more in) and drawn; the layers already shown stay as they are.
+        /// </summary>
+        public async Task ReloadAnnotationsAsync()
+        {
+            await _bookmarkManager.Load();
+            var palette = _viewModelCopy.AnnotationViewModel;
+            foreach (var layer in _bookmarkManager.Layers.Where(layer => palette.Layers.All(shown => shown.Id != layer.Id)))
+                palette.Layers.Add(new DrawingLayer(layer.Id, palette.Layers.Count) { IsVisible = layer.IsVisible });
+            _annotationLayerManager.ReloadBookmarks();
+            await AnnotationCanvas.LoadPages(_score.Pages.Select(page => page.PageNumber));
+        }
+
+        /// <summary>
         /// The layers' list changed which layers show: the annotations of the hidden ones are not
         /// drawn, and the choice is kept with the layers.
         /// </summary>
@@ -3290,7 +3304,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                          ("Preset symbols", palette.PresetSymbolIconTapped), ("Dynamic symbols", palette.DynamicSymbolIconTapped) })
                 paletteButtons.Children.Add(new Button { Text = text, Command = command });
             foreach (var (text, handler) in new (string, EventHandler)[] { ("Undo", UndoTapped), ("Redo", RedoTapped), ("Layers", LayersTapped),
-                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Close", HidePalletTapped) })
+                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Import annotations", ImportAnnotationsTapped), ("Close", HidePalletTapped) })
             {
                 var button = new Button { Text = text };
                 button.Clicked += handler;

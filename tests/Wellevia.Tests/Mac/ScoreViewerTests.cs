@@ -1,7 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Extensions;
 using SkiaSharp;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
@@ -10,6 +13,8 @@ using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Carousel;
 using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Tests.ScoreViewer;
 using Xunit;
 
@@ -84,6 +89,26 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Read(() => app.Window.BtnTabDiscover));
             app.WaitForViewModel<MainViewModel>();
             app.WaitUntil(() => !seats.IsSeatOccupied, "the seat given back");
+        }
+
+        [Fact]
+        public void AnImportBringsInTheLayerDrawnOnAnotherDevice()
+        {
+            using var app = new MacApp();
+            var page = OpenPart(app, "VIOLIN I");
+            var part = app.Read(() => page.ResourceId);
+
+            // Anna's other device drew on the part's first page, on a layer of its own.
+            var element = new DrawElementModel { Id = Guid.NewGuid().ToString(), LayerId = "layer-tablet", Svg = "M 100 100 L 300 100", Color = "#ff0000", StrokeWidth = 4, Style = "Stroke", TimeAdded = DateTime.UtcNow };
+            var pages = app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationSyncApi>());
+            Assert.True(pages.Push(new[] { new InstrumentPageAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = new LinkModel { LinkType = Wellevia.Shared.LinkType.Instrument, ResourceRef = part },
+                PageNumber = 1, DrawElements = new List<DrawElementModel> { element } } }).Result);
+            bool Imported() => page.ViewModel().AnnotationViewModel.Layers.Any(layer => layer.Id == "layer-tablet" && layer.DrawElements.Any(drawn => drawn.Id == element.Id));
+            Assert.False(app.Read(Imported));
+
+            // The import asks first; the answer is the dialog's confirm button.
+            app.OnMainThread(() => page.Click("Import annotations"));
+            app.WaitUntil(Imported, "the imported layer");
         }
 
         /// <summary>
