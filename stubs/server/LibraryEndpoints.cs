@@ -276,26 +276,30 @@ public static class LibraryEndpoints
 			g.MapPost(push, async (HttpContext c) => { return Push(s, kind, Who(c)?.Id, await Api.Body<List<JsonObject>>(c)); });
 		}
 
+		// The share of an annotation, by the annotation its link names (as the app shares it): the
+		// sharer's annotation, its shared layer (the first, unless the share names one) and the
+		// elements of that layer on the pages of the annotated part; the link is the part's.
 		g.MapGet("/v3/instrumentannotation/share/{id}", (HttpContext c, string id) =>
 		{
 			Api.Auth(c, s);
-			var share = Api.Found(s.Shares.GetValueOrDefault(id), "The share");
+			var share = Api.Found(s.Shares.Values.LastOrDefault(x => (string)x["link"]?["resourceRef"] == id), "The share");
 			var details = share["details"] as JsonObject ?? new JsonObject();
 			string Detail(int key) => (string)details[key.ToString()];
 			var owner = (string)share["ownerRef"];
-			var annotation = s.SyncSet("instrumentannotation").GetValueOrDefault(Detail(8) ?? "")?.Data
-				?? s.SyncData("instrumentannotation", owner).FirstOrDefault(a => (string)a["resource"]?["resourceRef"] == (string)share["link"]?["resourceRef"]);
-			var layerId = Detail(0);
-			var layer = (annotation?["layers"] as JsonArray)?.FirstOrDefault(l => (string)l["id"] == layerId);
+			var annotation = Api.Found(s.SyncData("instrumentannotation", owner).FirstOrDefault(a => (string)a["id"] == id), "The annotation");
+			var part = (string)annotation["resource"]?["resourceRef"];
+			var layers = annotation["layers"] as JsonArray;
+			var layerId = Detail(0) ?? (string)layers?.FirstOrDefault()?["id"];
+			var layer = layers?.FirstOrDefault(l => (string)l["id"] == layerId);
 			var pages = s.SyncData("instrumentpageannotation", owner)
-				.Where(p => (string)p["resource"]?["resourceRef"] == (string)share["link"]?["resourceRef"])
+				.Where(p => (string)p["resource"]?["resourceRef"] == part)
 				.Select(p =>
 				{
 					var copy = p.DeepClone().AsObject();
-					copy["drawElements"] = new JsonArray(((p["drawElements"] as JsonArray) ?? []).Where(d => layerId == null || (string)d["layerId"] == layerId).Select(d => d.DeepClone()).ToArray());
+					copy["drawElements"] = new JsonArray(((p["drawElements"] as JsonArray) ?? []).Where(d => (string)d["layerId"] == layerId).Select(d => d.DeepClone()).ToArray());
 					return copy;
 				}).ToList();
-			return new { link = share["link"]?.DeepClone(), layerId, layer = layer?.DeepClone(), pages, annotationVersion = int.TryParse(Detail(15), out var v) ? v : 0 };
+			return new { link = annotation["resource"]?.DeepClone(), layerId, layer = layer?.DeepClone(), pages, annotationVersion = int.TryParse(Detail(15), out var v) ? v : 0 };
 		});
 
 		// Conversion of the old page annotations of a document to the new format.

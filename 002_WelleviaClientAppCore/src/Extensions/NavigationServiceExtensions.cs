@@ -2,6 +2,7 @@ using MvvmCross;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.ApiClient.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
@@ -93,6 +94,7 @@ namespace Wellevia.ClientApp.Core.Extensions
         static IDictionary<LinkType, Func<NavLink, string, IMvxNavigationService, Task>> externalLinkTarget =
             new Dictionary<LinkType, Func<NavLink, string, IMvxNavigationService, Task>>
             {
+                [LinkType.Annotation] = OpenSharedAnnotationAction,
             };
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -126,6 +128,11 @@ namespace Wellevia.ClientApp.Core.Extensions
             else if (link != null && contentStripTargets.TryGetValue(link.LinkType, out var stripTarget))
             {
                 target = stripTarget(link);
+            }
+
+            if (target == null && link != null && externalLinkTarget.TryGetValue(link.LinkType, out var externalTarget))
+            {
+                return externalTarget(link, link.Link, navigationService);
             }
 
             if (target == null)
@@ -199,6 +206,23 @@ namespace Wellevia.ClientApp.Core.Extensions
             {
                 Logger.Error($"Error in TrackAnalyticsForVm...", e);
             }
+        }
+
+        /// <summary>
+        /// A shared annotation's link names the annotation: its share tells the part it annotates,
+        /// and the share opens that part with the shared layer.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static async Task OpenSharedAnnotationAction(NavLink link, string annotationId, IMvxNavigationService navigationService)
+        {
+            var shareInfo = await Mvx.IoCProvider.Resolve<IPlatformInvoke<IInstrumentAnnotationApi>>().RunAsync(api => api.GetAnnotationShareInfo(annotationId));
+            if (shareInfo.Error != null)
+            {
+                await shareInfo.Error.ShowDialogAsync(DialogService, AppResource.ShareAnnotationsFailedToDownload);
+                return;
+            }
+
+            await Mvx.IoCProvider.Resolve<IOpenShareService>().OpenAnnotation(new AnnotationShareInfo { ShareId = annotationId, InstrumentId = shareInfo.Result?.Link?.ResourceRef });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

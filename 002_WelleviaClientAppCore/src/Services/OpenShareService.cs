@@ -87,7 +87,8 @@ namespace Wellevia.ClientApp.Core.Services
             // scores; in other modes the share opens without it.
             if (_scoreAccessLimitationService.CheckIfSubscriptionIsLimited())
             {
-                if (!await _scoreAccessLimitationService.CanAccessScore(LinkType.Annotation, annotationShare.InstrumentId))
+                // The shared link names the annotation; the instrument it annotates is its owner.
+                if (!await _scoreAccessLimitationService.CanAccessScore(new Wellevia.Platform.Contracts.Content.LinkModel { LinkType = LinkType.Annotation, ResourceRef = annotationShare.ShareId, ResourceOwnerRef = annotationShare.InstrumentId }))
                 {
                     // The alert depends on whether the phone number has been verified, so the user
                     // sees the matching next step.

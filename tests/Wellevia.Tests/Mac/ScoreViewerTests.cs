@@ -5,6 +5,7 @@ using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.ApiClient.Extensions;
 using Wellevia.ClientApp.Core.Extensions;
 using SkiaSharp;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
@@ -13,6 +14,7 @@ using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Carousel;
 using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Profiles;
 using Wellevia.Tests.ScoreViewer;
@@ -109,6 +111,33 @@ namespace Wellevia.Tests.Mac
             // The import asks first; the answer is the dialog's confirm button.
             app.OnMainThread(() => page.Click("Import annotations"));
             app.WaitUntil(Imported, "the imported layer");
+        }
+
+        [Fact]
+        public void ASharedAnnotationLinkOpensThePartWithTheSharedLayer()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            // Anna's annotation of the viola part's version (synced from another device): a layer
+            // with a stroke on the first page. She shares it.
+            var annotationId = Guid.NewGuid().ToString();
+            var part = new LinkModel { LinkType = Wellevia.Shared.LinkType.Instrument, ResourceRef = "pt-mozart-525-va-v1" };
+            var element = new DrawElementModel { Id = Guid.NewGuid().ToString(), LayerId = "layer-bowings", Svg = "M 100 100 L 300 100", Color = "#ff0000", StrokeWidth = 4, Style = "Stroke", TimeAdded = DateTime.UtcNow };
+            Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentAnnotationSyncApi>()).Push(new[] { new InstrumentAnnotationModel { Id = annotationId, Resource = part,
+                Layers = new List<LayerModel> { new LayerModel { Id = "layer-bowings", Name = "Bowings", IsVisible = true } } } }).Result);
+            Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationSyncApi>()).Push(new[] { new InstrumentPageAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = part,
+                PageNumber = 1, DrawElements = new List<DrawElementModel> { element } } }).Result);
+            var share = app.Read(() => Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>())
+                .RunAsync(api => api.Save(new ShareInfo { Link = new LinkModel { LinkType = Wellevia.Shared.LinkType.Annotation, ResourceRef = annotationId } })).Result;
+            Assert.Null(share.Error);
+
+            // The share's link, opened with the app: the part opens on a layer of its own with the shared stroke.
+            AppLinkTests.Open(app, "wellevia://annotation/" + annotationId);
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => page.ResourceId == "pt-mozart-525-va-v1" && !viewer.IsScorePageInitInProgress, "the shared part");
+            var shared = app.WaitFor(() => page.ViewModel().AnnotationViewModel.Layers.FirstOrDefault(layer => layer.IsCurrent && layer.DrawElements.Count == 1), "the shared layer");
+            Assert.Equal("Bowings", app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.KdaViewer.IBookmarkManager>().Layers.Single(layer => layer.Id == shared.Id).Name));
         }
 
         /// <summary>
