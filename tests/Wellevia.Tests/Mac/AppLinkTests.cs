@@ -42,12 +42,15 @@ namespace Wellevia.Tests.Mac
             }
 
             // The new install, which the server knows by the link's token.
-            var settings = new Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings();
-            settings.IsFirstRun = true;
-            settings.DeviceToken = shareId;
+            Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings settings = null;
             const string linkedWork = @"GET \S+/v3/edition/ed-bach-1004 ";
             var asked = ServerLog.Count(linkedWork);
-            using (var app = new MacApp())
+            using (var app = new MacApp(() =>
+            {
+                settings = new Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings();
+                settings.IsFirstRun = true;
+                settings.DeviceToken = shareId;
+            }))
             {
                 // The work opens (and, as it needs an account, the sign-in follows).
                 app.WaitUntil(() => app.Log.Contains("Presenter: showing \"EditionView\""), "the work of the install's link");

@@ -102,9 +102,14 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Read(() => items.ItemAtIndex(source.Items.IndexOf(item)).View));
         }
 
-        /// <summary>The titles the table's rows show.</summary>
-        private static List<string> Titles(MacApp app, NSTableView table) => Enumerable.Range(0, app.Read(() => (int)table.RowCount))
-            .Select(row => app.Part<NSTextField>(app.Read(() => table.GetView(0, row, false)), "txtFldTitle"))
-            .Select(title => app.Read(() => title.StringValue)).ToList();
+        /// <summary>The titles the table's rows show, once each row has its item bound.</summary>
+        private static List<string> Titles(MacApp app, NSTableView table)
+        {
+            List<string> titles = null;
+            SpinWait.SpinUntil(() => (titles = Enumerable.Range(0, app.Read(() => (int)table.RowCount))
+                .Select(row => app.Part<NSTextField>(app.Read(() => table.GetView(0, row, false)), "txtFldTitle"))
+                .Select(title => app.Read(() => title.StringValue)).ToList()).All(title => title != null), TimeSpan.FromSeconds(10));
+            return titles;
+        }
     }
 }

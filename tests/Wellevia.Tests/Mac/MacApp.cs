@@ -23,13 +23,15 @@ namespace Wellevia.Tests.Mac
         private readonly string _home;
         private Exception _ended;
 
-        public MacApp()
+        /// <param name="beforeStart">Runs in the fresh home before the program starts (such as an install's settings).</param>
+        public MacApp(Action beforeStart = null)
         {
             _home = Path.Combine(Path.GetTempPath(), "wellevia-app-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(_home, "config")).FullName);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(_home, "data")).FullName);
             foreach (var key in new[] { UserDefaultsKey.ApiUrl, UserDefaultsKey.IdentityServerUrl, UserDefaultsKey.PrintUrl, UserDefaultsKey.OneSignalUrl })
                 NSUserDefaults.StandardUserDefaults.SetString(CoreTestServices.ApiUrl, key);
+            beforeStart?.Invoke();
 
             _main = new Thread(() =>
             {

@@ -77,7 +77,7 @@ namespace Wellevia.Tests.Mac
             Assert.True(app.Read(() => popup.View.Superview == screen.View && popup.View.Window == app.Window));
 
             app.OnMainThread(() => navigation.Close(loading));
-            app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
+            app.WaitUntil(() => !app.Window.ActivePopups.Contains(popup), "the popup to close");
             Assert.Same(screen, app.Screen);
             Assert.Same(search, app.CurrentViewModel);
             Assert.Null(app.Read(() => popup.View.Superview));
