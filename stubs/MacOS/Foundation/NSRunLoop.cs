@@ -8,7 +8,9 @@ namespace Foundation
 	public class NSRunLoop : NSObject
 	{
 		static readonly NSRunLoop _main = new NSRunLoop();
-		readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+		// The run whose code posts the work: what an ended run posts later goes with it, as with the process that ran it.
+		static readonly AsyncLocal<object> _run = new AsyncLocal<object>();
+		readonly BlockingCollection<(Action Action, object Run)> _queue = new BlockingCollection<(Action, object)>();
 		volatile bool _stopped;
 
 		public static NSRunLoop Main => _main;
@@ -24,21 +26,22 @@ namespace Foundation
 		public void Post(Action action)
 		{
 			if (action != null)
-				_queue.Add(action);
+				_queue.Add((action, _run.Value));
 		}
 
 		/// <summary>Runs queued work on the calling thread until Stop (or until the work throws).</summary>
 		public void Run()
 		{
 			MainThread = Thread.CurrentThread;
+			var run = _run.Value = new object();
 			_stopped = false;
 			IsRunning = true;
 			try
 			{
 				while (!_stopped)
 				{
-					if (_queue.TryTake(out var action, 50))
-						action();
+					if (_queue.TryTake(out var work, 50) && (work.Run == null || work.Run == run))
+						work.Action();
 				}
 			}
 			finally
@@ -54,7 +57,7 @@ namespace Foundation
 		public void Stop()
 		{
 			_stopped = true;
-			_queue.Add(() => { });
+			_queue.Add((() => { }, null));
 		}
 	}
 }
