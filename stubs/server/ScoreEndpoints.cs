@@ -111,7 +111,8 @@ public static class ScoreEndpoints
 		g.MapGet("/v3/scoresessions/editiontitle/{id}", (HttpContext c, string id) =>
 		{
 			Api.Auth(c, s);
-			var e = s.Part(id)?.Edition ?? s.Edition(id);
+			// A preview's session names its token: the title is that of the part it previews.
+			var e = s.Part(s.PreviewTokens.FirstOrDefault(t => t.Id == id)?.InstrumentId ?? id)?.Edition ?? s.Edition(id);
 			return Results.Text(Api.Found(e, "The instrument").Title);
 		});
 
