@@ -1009,10 +1009,9 @@ namespace Wellevia.ClientApp.Core.Services
         /// <summary>
         /// Shows the spinner until the returned scope is disposed.
         /// </summary>
-        private async Task<IDisposable> ShowProgress()
+        private Task<IDisposable> ShowProgress()
         {
-            await _dialogService.ShowSpinner();
-            return new ProgressScope(_dialogService);
+            return _dialogService.ShowLoadingIndicator();
         }
     }
 }
