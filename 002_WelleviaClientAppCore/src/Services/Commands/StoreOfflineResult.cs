@@ -31,22 +31,12 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         }
 
         /// <summary>
-        /// Only a stored result counts as success; the data store's own result, the number of
-        /// items and how much of them is on the device are kept as given.
+        /// Only a stored result counts as success.
         /// </summary>
         public StoreOfflineResult(DataStoreResult dataStoreResult, int itemCount, OfflineContentStatus offlineContentStatus)
             : this(dataStoreResult == DataStoreResult.Success ? StoreResult.Success : StoreResult.Error)
         {
-            DataResult = dataStoreResult;
-            ItemCount = itemCount;
-            OfflineContentStatus = offlineContentStatus;
         }
-
-        public DataStoreResult? DataResult { get; }
-
-        public int ItemCount { get; }
-
-        public OfflineContentStatus OfflineContentStatus { get; }
 
         /// <summary>
         /// What went wrong, when known.
