@@ -32,9 +32,6 @@ namespace Wellevia.ClientApp.Core.Validation.Provider.Impl
         /// </summary>
         public void SetupValidation<TModel>(TModel model) where TModel : class
         {
-            // The rules are those of this model alone: a model set up earlier may have properties
-            // of the same names.
-            _validationRules.Clear();
             var properties = model.GetType().GetProperties()
                 .Where(w => w.PropertyType.IsClass && w.CanRead && w.CanWrite);
 
@@ -42,7 +39,8 @@ namespace Wellevia.ClientApp.Core.Validation.Provider.Impl
             {
                 var valRules = (IValidationRuleAttribute[])propertyInfo.GetCustomAttributes(typeof(IValidationRuleAttribute), true);
 
-                // Rules run in ascending Order.
+                // Rules run in ascending Order. Calling this twice on the same model adds the
+                // rules a second time.
                 foreach (var valRule in valRules.OrderBy(o => o.Order))
                 {
                     Func<Message> validateAction = () =>
@@ -54,6 +52,8 @@ namespace Wellevia.ClientApp.Core.Validation.Provider.Impl
                             : new Message(new Uri("e_" + propertyInfo.Name + valRule.GetType().Name.Replace("ValidationAttribute", ""), UriKind.Relative), valRule.MessageSeverity, valRule.MessageText);
                     };
 
+                    // Rules are keyed by property name only, so same-named properties of different
+                    // models share one list.
                     if (!_validationRules.ContainsKey(propertyInfo.Name))
                     {
                         _validationRules[propertyInfo.Name] = new List<Func<Message>>();
