@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using SkiaSharp;

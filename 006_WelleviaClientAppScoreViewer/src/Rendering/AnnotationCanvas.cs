@@ -37,7 +37,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
 
         private readonly IScoreContext _scoreContext;
         private readonly ILassoHost _lassoHost;
-        private readonly IToolManager _toolManager;
         private readonly Func<KdaView> _kdaView;
         private readonly AnnotationXamarinViewModel _annotationViewModel;
         private readonly IScreenInfo _screenInfo;
@@ -53,7 +52,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         {
             _scoreContext = scoreContext;
             _lassoHost = lassoHost;
-            _toolManager = toolManager;
             _kdaView = kdaView;
             _annotationViewModel = annotationViewModel;
             _screenInfo = Mvx.IoCProvider.Resolve<IScreenInfo>();

@@ -7,7 +7,6 @@ using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
 using Wellevia.ClientApp.ScoreViewer.UndoRedo;
 using Wellevia.ClientApp.ScoreViewer.Utils;
-using Wellevia.DynamicSymbols;
 using Wellevia.DynamicSymbols.SkiaSharp.Extensions;
 using SkiaSharp;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using KdaViewer.Models;
 using SkiaSharp;
 

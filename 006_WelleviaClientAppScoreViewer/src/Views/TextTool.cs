@@ -1,6 +1,5 @@
 using System;
 using SkiaSharp;
-using Wellevia.ClientApp.ScoreViewer.Models;
 using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Xamarin.Forms;
 
@@ -150,7 +149,5 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         public void PositionMoveHandle() => TextEntry.AnchorX = 0;
 
         public void PositionTextRemoveHandle() => TextEntry.AnchorY = 0;
-
-        public Point PageCenter => _pageCenter;
     }
 }

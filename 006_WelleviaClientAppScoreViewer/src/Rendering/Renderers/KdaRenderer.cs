@@ -51,9 +51,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     /// left blank for automatic resolution.</param>
     public KdaRenderer(IScorePageData scorePageData = null)
     {
-      IScorePageData resolvedPageData = null;
       IMvxLogProvider logProvider = null;
-      _scorePageData = scorePageData ?? (Mvx.IoCProvider?.TryResolve(out resolvedPageData) == true ? resolvedPageData : null);
       _log = Mvx.IoCProvider?.TryResolve(out logProvider) == true ? logProvider.GetLogFor<KdaRenderer>() : null;
     }
 

@@ -23,10 +23,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     private readonly SKPaint _whiteFillPaint, _whiteBorderPaint, _grayBorderPaint;
 
     /// <summary>
-    /// Where the lens is shown, if it is, and the score image and matrix it magnifies.
+    /// Where the lens is shown, if it is, and the matrix it magnifies with.
     /// </summary>
     private SKPoint? _position;
-    private SKBitmap _snapshot;
     private SKMatrix _transformation;
 
     /// <summary>
@@ -50,7 +49,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
 
     public void Update(SKBitmap snapshot, SKMatrix transformation)
     {
-      _snapshot = snapshot;
       _transformation = transformation;
     }
 

@@ -11,7 +11,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
   public class MinimapRenderer : IRenderer<IReadOnlyList<PageModelState>>
   {
     private IScorePageData _scorePageData;
-    private SKMatrix _transformation;
 
     /// <summary>
     /// Where the minimap sits on the surface, as the last Update set it.
@@ -30,12 +29,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
     }
 
     /// <summary>
-    /// Places the minimap in the rectangle and keeps the viewport it marks.
+    /// Places the minimap in the rectangle.
     /// </summary>
     public void Update(SKRect rect, SKMatrix transformation)
     {
       (Left, Top, Width, Height) = (rect.Left, rect.Top, rect.Width, rect.Height);
-      _transformation = transformation;
     }
 
     /// <inheritdoc />
