@@ -6,6 +6,5 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
     public static class NavigationPageConstants
     {
         public const int AnimationTypeNoTransition = 0;
-        public const int AnimationTypeSlide = 1;
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace Wellevia.ClientApp.ScoreViewer.Views
 {
@@ -9,19 +8,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
     /// </summary>
     public class NavigationService
     {
-        private readonly Stack<NavigationParameter> _pages = new Stack<NavigationParameter>();
-
         public static NavigationService Instance { get; } = new NavigationService();
 
         public event EventHandler<NavigationParameter> Pushed;
 
         public event EventHandler<NavigationParameter> Popped;
 
-        public int Depth => _pages.Count;
-
         public void Push(NavigationParameter parameter)
         {
-            _pages.Push(parameter);
             Pushed?.Invoke(this, parameter);
         }
 
@@ -30,8 +24,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         /// </summary>
         public void Pop(NavigationParameter parameter)
         {
-            if (_pages.Count > 0)
-                _pages.Pop();
             Popped?.Invoke(this, parameter);
         }
     }

@@ -209,7 +209,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils.Cache
             _lock.EnterWriteLock();
             try
             {
-                var size = _data.Values.Sum(record => record.ByteCount);
+                var size = CurrentSize;
                 while (_order.Count > 0 && (size > MaxByteSize || DateTime.UtcNow - _lastAccess[_order.First] > _releaseAfter))
                 {
                     var id = _order.Dequeue();
