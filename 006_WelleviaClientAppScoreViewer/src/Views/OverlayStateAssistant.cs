@@ -12,17 +12,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
     {
         internal OverlayStateAssistant(Page page, OverlayOptionsViewModel options, TouchManipulationProcessor touchProcessor, StateSwitchAssistantTriggeredByType triggeredBy)
         {
-            Page = page;
-            Options = options;
-            TriggeredBy = triggeredBy;
             options.HelpVisibilityOption = true;
             touchProcessor.PreventShortTouchDetection = true;
         }
-
-        public Page Page { get; }
-
-        public OverlayOptionsViewModel Options { get; }
-
-        public StateSwitchAssistantTriggeredByType TriggeredBy { get; }
     }
 }

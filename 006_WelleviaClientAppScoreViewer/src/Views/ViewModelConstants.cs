@@ -6,6 +6,5 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
     public static class ViewModelConstants
     {
         public const string NavigationPageViewModel = "NavigationPageViewModel";
-        public const string ScoreOverviewViewModel = "ScoreOverviewViewModel";
     }
 }

@@ -3,8 +3,8 @@ using System;
 namespace Wellevia.ClientApp.ScoreViewer.Models.Print
 {
     /// <summary>
-    /// What the print of one part renders from (its PDF and the high-quality copy) and how it
-    /// ends: the preparation may be cancelled, and the shown progress is hidden once it is done.
+    /// How the print of one part ends: the preparation may be cancelled, and the shown progress
+    /// is hidden once it is done.
     /// </summary>
     public class RendererHelper
     {
@@ -12,15 +12,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Models.Print
 
         public RendererHelper(string pdfFilePath, string hqFilePath, EventHandler hideLiveActivity, CancelInitializationModel cancelInitialization)
         {
-            PdfFilePath = pdfFilePath;
-            HqFilePath = hqFilePath;
             _hideLiveActivity = hideLiveActivity;
             CancelInitialization = cancelInitialization;
         }
-
-        public string PdfFilePath { get; }
-
-        public string HqFilePath { get; }
 
         public CancelInitializationModel CancelInitialization { get; }
 

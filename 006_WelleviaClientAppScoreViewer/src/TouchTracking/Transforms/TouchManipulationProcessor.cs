@@ -755,7 +755,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProcessInfoForLongPressEvents(TouchManipulationInfo[] infos, TouchManipulationArea manipulationArea) {
             _firedNotReleasedLongTouch = true;
-            var args = new TouchLongPressedEventArgs(infos[0].NewPointF, manipulationArea);
+            var args = new TouchLongPressedEventArgs(infos[0].NewPointF);
             LongPressed?.Invoke(this, args);
             LongTouchEffectAction?.Invoke(this, args);
         }
