@@ -26,15 +26,15 @@ namespace KdaViewer
         }     
 
         /// <summary>
-        /// NoInlining on the event accessors keeps each one a separate method that the JIT does not
-        /// inline.
-        /// </summary>
-        /// <summary>
         /// The thumbnails that came, by page id, and how many are still being fetched.
         /// </summary>
         private readonly ConcurrentDictionary<string, ThumbnailModel> _thumbnails = new ConcurrentDictionary<string, ThumbnailModel>();
         private int _loadingCount;
 
+        /// <summary>
+        /// NoInlining on the event accessors keeps each one a separate method that the JIT does not
+        /// inline.
+        /// </summary>
         [method: MethodImpl(MethodImplOptions.NoInlining)]
         public event EventHandler<KdaListViewScrolledEventArgs> Scrolled;
 

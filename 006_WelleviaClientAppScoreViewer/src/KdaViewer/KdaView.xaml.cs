@@ -41,13 +41,8 @@ namespace KdaViewer
         /// </summary>
         public KdaView(bool isNavigationMode) : this()
         {
-            IsNavigationModeView = isNavigationMode;
         }
 
-        /// <summary>
-        /// Whether the view was made for the navigation mode.
-        /// </summary>
-        public bool IsNavigationModeView { get; }
         private KdaViewState _viewState;
 
         /// <summary>
@@ -67,15 +62,9 @@ namespace KdaViewer
                 _viewState = value;
                 if (value == null)
                     return;
-                ViewStateChanged?.Invoke(this, EventArgs.Empty);
                 ShowCurrentPage();
             }
         }
-
-        /// <summary>
-        /// Raised when the view gets a new state.
-        /// </summary>
-        public event EventHandler ViewStateChanged;
 
         /// <summary>
         /// Raised when the background the score is drawn on changes.
