@@ -192,7 +192,7 @@ public class Picture
 	/// Exactly count bytes; a page that ends before them is cut short.
 	/// </summary>
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static byte[] ReadBytes(BinaryReader reader, int count)
+	private static byte[] ReadBytes(BinaryReader reader, int count)
 	{
 		var bytes = reader.ReadBytes(count);
 		if (bytes.Length < count)

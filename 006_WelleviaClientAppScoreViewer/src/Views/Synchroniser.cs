@@ -10,22 +10,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Repositories
     {
         private readonly SemaphoreSlim _running = new SemaphoreSlim(1, 1);
 
-        /// <summary>
-        /// A synchronisation runs while the returned task has not ended.
-        /// </summary>
-        public async Task RunAsync(System.Func<Task> synchronisation)
-        {
-            await _running.WaitAsync();
-            try
-            {
-                await synchronisation();
-            }
-            finally
-            {
-                _running.Release();
-            }
-        }
-
         public async Task WaitWhileSynchronisationRunningAsync()
         {
             await _running.WaitAsync();
