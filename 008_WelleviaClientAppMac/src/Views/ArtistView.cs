@@ -6,7 +6,6 @@ using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Helpers;
-using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Wellevia.ClientApp.Mac.Views.Search;
 using Wellevia.ClientApp.Mac.Views.CustomControls;

@@ -1,4 +1,3 @@
-using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;

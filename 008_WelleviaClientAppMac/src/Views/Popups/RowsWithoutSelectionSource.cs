@@ -1,4 +1,3 @@
-using System;
 using AppKit;
 using MvvmCross.Platforms.Mac.Binding.Views;
 

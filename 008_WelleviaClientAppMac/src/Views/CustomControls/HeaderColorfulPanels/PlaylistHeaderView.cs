@@ -1,5 +1,4 @@
 using System;
-using AppKit;
 using CoreGraphics;
 using Foundation;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
