@@ -6,32 +6,22 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedButtonControl.Imple
 {
     /// <summary>
     /// Starting values of the red button family; each To… method turns them into the settings of
-    /// one red button style. Frame, text, margins and corner radius are kept for the caller; the
-    /// rounded button takes its text from its own label and its corners from its height.
+    /// one red button style. The rounded button takes its frame, text, margins and corners from
+    /// itself, so only the colours and the font size are kept.
     /// </summary>
     public class DefaultRedButtonSettings
     {
         public DefaultRedButtonSettings(CGRect frame = default, NSColor backgroundColor = null, NSColor fontColor = null,
             string buttonText = null, float fontSize = 13.0f, float leftMargin = 0f, float rightMargin = 0f, float cornerRadius = 0f)
         {
-            Frame = frame;
             BackgroundColor = backgroundColor ?? Colors.WelleviaRed;
             FontColor = fontColor ?? NSColor.White;
-            ButtonText = buttonText;
             FontSize = fontSize;
-            LeftMargin = leftMargin;
-            RightMargin = rightMargin;
-            CornerRadius = cornerRadius;
         }
 
-        public CGRect Frame { get; }
         public NSColor BackgroundColor { get; }
         public NSColor FontColor { get; }
-        public string ButtonText { get; }
         public float FontSize { get; }
-        public float LeftMargin { get; }
-        public float RightMargin { get; }
-        public float CornerRadius { get; }
 
         /// <summary>
         /// A filled button in the given colours, the same whether enabled or not.
