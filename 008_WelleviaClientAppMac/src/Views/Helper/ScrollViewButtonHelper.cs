@@ -34,7 +34,10 @@ namespace Wellevia.ClientApp.Mac.Views.Helper
             right.Hidden = rightImage.Hidden = first + shown >= count;
         }
 
-        private static void ScrollBy(NSCollectionView collectionView, int items)
+        /// <summary>
+        /// The strip moves its first item by the number given, within its items.
+        /// </summary>
+        internal static void ScrollBy(NSCollectionView collectionView, int items)
         {
             var width = collectionView.MaxItemSize.Width;
             var clip = collectionView.EnclosingScrollView?.ContentView;
