@@ -50,5 +50,22 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 		{
 			return TimeSpan.FromMilliseconds(milliseconds);
 		}
+
+		/// <summary>
+		/// A number of seconds as minutes and seconds, e.g. 125 gives "02:05".
+		/// </summary>
+		public static string MMSSStandardFormatted(this int seconds)
+		{
+			var time = TimeSpan.FromSeconds(seconds);
+			return $"{(int)time.TotalMinutes:00}:{time.Seconds:00}";
+		}
+
+		/// <summary>
+		/// The image of that name.
+		/// </summary>
+		public static NSImage ToNSImage(this string imageName)
+		{
+			return NSImage.ImageNamed(imageName);
+		}
 	}
 }
