@@ -6,11 +6,8 @@ namespace FFImageLoading
     {
         public static ImageService Instance { get; } = new ImageService();
 
-        private readonly System.Collections.Concurrent.ConcurrentDictionary<string, object> _memoryCache = new System.Collections.Concurrent.ConcurrentDictionary<string, object>();
-
         public void InvalidateMemoryCache()
         {
-            _memoryCache.Clear();
         }
     }
 }

@@ -15,7 +15,6 @@ namespace AppKit
 
 		private static NSApplication _shared;
 		private readonly List<NSWindow> _windows = new List<NSWindow>();
-		private readonly Stack<NSWindow> _modalWindows = new Stack<NSWindow>();
 
 		public static NSApplication SharedApplication {
 			get {

@@ -16,12 +16,7 @@ namespace AppKit
         public virtual double MinValue { get; set; }
         public virtual double MaxValue { get; set; } = 100;
         public virtual double DoubleValue { get; set; }
-        public virtual NSProgressIndicatorStyle Style { get; set; }
         public virtual bool IsAnimating { get; private set; }
         public virtual NSControlSize ControlSize { get; set; }
-    }
-
-    public enum NSProgressIndicatorStyle
-    {
     }
 }

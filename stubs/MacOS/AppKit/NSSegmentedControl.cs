@@ -13,7 +13,6 @@ namespace AppKit
         public NSSegmentedControl(NSCoder coder) : base(coder) { }
         protected NSSegmentedControl(NSObjectFlag t) : base(t) { }
 
-        private readonly System.Collections.Generic.Dictionary<nint, string> _labels = new System.Collections.Generic.Dictionary<nint, string>();
         private readonly System.Collections.Generic.Dictionary<nint, NSImage> _images = new System.Collections.Generic.Dictionary<nint, NSImage>();
         private readonly System.Collections.Generic.Dictionary<nint, bool> _enabled = new System.Collections.Generic.Dictionary<nint, bool>();
 

@@ -112,7 +112,6 @@ namespace AppKit
 			viewController.ViewDidAppear();
 		}
 
-		public virtual void PresentViewControllerAsSheet(NSViewController viewController) { Present(viewController); }
 		public virtual void PresentViewControllerAsModalWindow(NSViewController viewController) { Present(viewController); }
 
 		public virtual void DismissViewController(NSViewController viewController)

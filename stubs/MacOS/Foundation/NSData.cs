@@ -13,13 +13,9 @@ namespace Foundation
 
 		protected NSData(byte[] bytes) { _bytes = bytes ?? Array.Empty<byte>(); }
 
-		public NSData(string base64String, NSDataBase64DecodingOptions options) : this(Convert.FromBase64String(base64String)) { }
-
 		public static NSData FromArray(byte[] buffer) => new NSData((byte[])buffer.Clone());
 
 		public static NSData FromString(string s) => new NSData(Encoding.UTF8.GetBytes(s));
-
-		public static NSData FromString(string s, NSStringEncoding encoding) => FromString(s);
 
 		public static NSData FromFile(string path) => File.Exists(path) ? new NSData(File.ReadAllBytes(path)) : null;
 
@@ -48,8 +44,4 @@ namespace Foundation
 
 		public override string ToString() => Encoding.UTF8.GetString(_bytes);
 	}
-
-	public enum NSDataBase64DecodingOptions : ulong { None = 0 }
-
-	public enum NSStringEncoding : ulong { UTF8 = 4 }
 }

@@ -75,17 +75,6 @@ namespace MvvmCross.Binding.BindingContext
             _sourceFactory = () => new MvxCombinedSource(paths, context => compiled.DynamicInvoke(context), sourceExpression.ReturnType);
         }
 
-        /// <summary>The value is that of the one property, or the array of the properties' values, for the converter to combine.</summary>
-        protected void SetCombinedSource(IMvxValueConverter converter, object converterParameter, LambdaExpression[] properties)
-        {
-            var compiled = properties.Select(p => p.Compile()).ToArray();
-            var paths = properties.SelectMany(ReadPaths).ToList();
-            _sourceFactory = () => new MvxCombinedSource(paths, context => compiled.Length == 1
-                ? compiled[0].DynamicInvoke(context)
-                : compiled.Select(c => c.DynamicInvoke(context)).ToArray());
-            SetConverter(converter, converterParameter);
-        }
-
         /// <summary>The binding takes the command the delegate makes from the data context (MvxDelegateBinding).</summary>
         protected void SetCommandDelegate(Func<object, System.Windows.Input.ICommand> commandFactory)
         {

@@ -51,20 +51,6 @@ namespace MvvmCross.Binding.BindingContext
             return this;
         }
 
-        /// <summary>The converter gets the value of one property, or the array of the values of several.</summary>
-        public MvxFluentBindingDescription<TTarget, TSource> ByCombining(IMvxValueConverter converter, params Expression<Func<TSource, object>>[] sourceProperties)
-        {
-            SetCombinedSource(converter, null, sourceProperties);
-            return this;
-        }
-
-        /// <summary>The converter gets the property's value and the parameter.</summary>
-        public MvxFluentBindingDescription<TTarget, TSource> ByCombining(IMvxValueConverter converter, Expression<Func<TSource, object>> sourceProperty, object converterParameter)
-        {
-            SetCombinedSource(converter, converterParameter, new LambdaExpression[] { sourceProperty });
-            return this;
-        }
-
         public MvxFluentBindingDescription<TTarget, TSource> WithConversion(IMvxValueConverter converter, object converterParameter = null)
         {
             SetConverter(converter, converterParameter);
