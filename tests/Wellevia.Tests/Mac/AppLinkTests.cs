@@ -63,7 +63,7 @@ namespace Wellevia.Tests.Mac
         {
             var getUrl = new NSAppleEventDescriptor(AEEventClass.Internet, AEEventID.GetUrl);
             getUrl.SetParamDescriptorforKeyword(NSAppleEventDescriptor.FromString(link), 0x2d2d2d2d);
-            NSAppleEventManager.SharedAppleEventManager.DispatchAppleEvent(getUrl, new NSAppleEventDescriptor());
+            Assert.True(NSAppleEventManager.SharedAppleEventManager.DispatchAppleEvent(getUrl, new NSAppleEventDescriptor()));
         });
     }
 }

@@ -154,14 +154,14 @@ namespace Wellevia.Tests.Mac
                 view.MouseDown(null);
         });
 
-        /// <summary>Signs in from the sign-in screen and waits for the discover screen.</summary>
-        public MainViewModel SignIn()
+        /// <summary>Signs in from the sign-in screen (as Anna, unless another user is named) and waits for the discover screen.</summary>
+        public MainViewModel SignIn(string email = "anna@example.com", string password = "violin123")
         {
             var login = WaitForViewModel<CustomLoginViewModel>();
             OnMainThread(() =>
             {
-                login.Email = "anna@example.com";
-                login.Password = "violin123";
+                login.Email = email;
+                login.Password = password;
                 login.LoginCommand.Execute(null);
             });
             return WaitForViewModel<MainViewModel>();

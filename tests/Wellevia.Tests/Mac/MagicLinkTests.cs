@@ -1,5 +1,4 @@
 using AppKit;
-using Foundation;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -39,12 +38,7 @@ namespace Wellevia.Tests.Mac
 
             // The mail's link, opened with the app.
             var link = ServerLog.WaitFor(@"Magic link for ben@example\.com: (\S+)");
-            app.OnMainThread(() =>
-            {
-                var getUrl = new NSAppleEventDescriptor(AEEventClass.Internet, AEEventID.GetUrl);
-                getUrl.SetParamDescriptorforKeyword(NSAppleEventDescriptor.FromString(link), 0x2d2d2d2d);
-                Assert.True(NSAppleEventManager.SharedAppleEventManager.DispatchAppleEvent(getUrl, new NSAppleEventDescriptor()));
-            });
+            AppLinkTests.Open(app, link);
             app.WaitForViewModel<MainViewModel>();
             var profiles = Mvx.IoCProvider.Resolve<IUserProfileManager>();
             app.WaitUntil(() => profiles.Profile?.UserId == "1002", "Ben's profile");

@@ -79,7 +79,7 @@ namespace Wellevia.Tests.Mac
         public void AMemberOfASeatGroupReadsOnASeatClaimedAsTheScoreOpensAndGivenBackAsItCloses()
         {
             using var app = new MacApp();
-            SignIn(app, "ben@example.com", "piano456");
+            app.SignIn("ben@example.com", "piano456");
             // The violin sonata's page, as the discover screen's strips open it.
             app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-beethoven-24", Wellevia.Shared.LinkType.Edition)));
             OpenPart(app, "PIANO");
@@ -164,18 +164,6 @@ namespace Wellevia.Tests.Mac
             var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
             app.WaitUntil(() => !viewer.IsScorePageInitInProgress, "the score's pages");
             return page;
-        }
-
-        private static void SignIn(MacApp app, string email, string password)
-        {
-            var login = app.WaitForViewModel<CustomLoginViewModel>();
-            app.OnMainThread(() =>
-            {
-                login.Email = email;
-                login.Password = password;
-                login.LoginCommand.Execute(null);
-            });
-            app.WaitForViewModel<MainViewModel>();
         }
     }
 }

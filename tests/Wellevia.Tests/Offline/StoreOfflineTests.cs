@@ -7,7 +7,6 @@ using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
-using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
@@ -35,14 +34,7 @@ namespace Wellevia.Tests.Offline
         public async Task PartStoredFromItsMenuIsDownloadedListedAndDeleted()
         {
             using var app = new MacApp();
-            var login = app.WaitForViewModel<CustomLoginViewModel>();
-            app.OnMainThread(() =>
-            {
-                login.Email = "ben@example.com";
-                login.Password = "piano456";
-                login.LoginCommand.Execute(null);
-            });
-            app.WaitForViewModel<MainViewModel>();
+            app.SignIn("ben@example.com", "piano456");
             // Billing answers unpaid: the test's own call gives the user the subscription the background download needs.
             await Mvx.IoCProvider.Resolve<IUserProfileManager>().SaveSubscriptionReceiptLocal(new ReceiptModel
                 { Type = StoreType.Stripe, State = ReceiptState.Valid, ExpiredAt = DateTime.UtcNow.AddDays(1) });
