@@ -29,8 +29,6 @@ namespace ObjCRuntime
 
 		public static nint GetHandle(Type type) => _handles.GetOrAdd(type, _ => (nint)System.Threading.Interlocked.Increment(ref _next));
 
-		public static nint GetHandle(string name) => new Class(name).Handle;
-
 		static string GetName(Type t) => t.GetCustomAttribute<RegisterAttribute>(false)?.Name ?? t.Name;
 	}
 }
