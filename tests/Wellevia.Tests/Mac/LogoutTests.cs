@@ -1,10 +1,7 @@
-using System.Linq;
-using AppKit;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
-using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Xunit;
@@ -28,10 +25,7 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => settings.VersionSkipped = "17.0.0");
 
             app.Click(app.Window.BtnContextMenu);
-            app.WaitForViewModel<ContextMenuViewModel>();
-            var entries = app.Part<NSTableView>(app.Screen, "tblView");
-            var logout = app.Read(() => Enumerable.Range(0, (int)entries.RowCount).First(row => ((NSTextField)entries.GetView(0, row, false)).StringValue == "Logout"));
-            app.OnMainThread(() => entries.SelectRow(logout, false));
+            app.Pick("Logout");
 
             app.WaitForViewModel<CustomLoginViewModel>();
             Assert.Null(Mvx.IoCProvider.Resolve<ITokenStorage>().Get().Result);

@@ -7,6 +7,7 @@ using AppKit;
 using Foundation;
 using MvvmCross.Platforms.Mac.Views;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac;
 using Wellevia.Tests.Core;
@@ -153,6 +154,15 @@ namespace Wellevia.Tests.Mac
             else
                 view.MouseDown(null);
         });
+
+        /// <summary>Picks the entry of the context menu the screen shows.</summary>
+        public void Pick(string title)
+        {
+            WaitForViewModel<ContextMenuViewModel>();
+            var entries = Part<NSTableView>(Screen, "tblView");
+            var row = Read(() => Enumerable.Range(0, (int)entries.RowCount).First(i => ((NSTextField)entries.GetView(0, i, false)).StringValue == title));
+            OnMainThread(() => entries.SelectRow(row, false));
+        }
 
         /// <summary>Signs in from the sign-in screen (as Anna, unless another user is named) and waits for the discover screen.</summary>
         public MainViewModel SignIn(string email = "anna@example.com", string password = "violin123")

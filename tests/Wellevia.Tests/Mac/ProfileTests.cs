@@ -1,12 +1,10 @@
 using System;
 using System.IO;
-using System.Linq;
 using AppKit;
 using Foundation;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Xunit;
@@ -56,10 +54,7 @@ namespace Wellevia.Tests.Mac
 
             // The settings screen, from the tab's menu.
             app.Click(window.BtnContextMenu);
-            app.WaitForViewModel<ContextMenuViewModel>();
-            var entries = app.Part<NSTableView>(app.Screen, "tblView");
-            var settings = app.Read(() => Enumerable.Range(0, (int)entries.RowCount).First(row => ((NSTextField)entries.GetView(0, row, false)).StringValue == "Settings"));
-            app.OnMainThread(() => entries.SelectRow(settings, false));
+            app.Pick("Settings");
             app.WaitForViewModel<SettingsViewModel>();
             var title = app.Part<NSTextField>(app.Screen, "titleLabel");
             Assert.Equal("SETTINGS", app.Read(() => title.StringValue));

@@ -6,7 +6,6 @@ using MvvmCross;
 using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
@@ -55,7 +54,7 @@ namespace Wellevia.Tests.Offline
             var name = app.Part<NSTextField>(piano, "lblPartName");
             Assert.Equal("PIANO", app.Read(() => name.StringValue));
             app.Click(app.Part<NSView>(piano, "viewCommandContextMenu"));
-            Pick(app, "Store offline");
+            app.Pick("Store offline");
             app.WaitUntil(() => app.Log.Contains("Successfully queued"), "the part queued");
 
             // The background download caches the part's two pages.
@@ -84,20 +83,11 @@ namespace Wellevia.Tests.Offline
 
             // Its menu deletes it: the list is empty and the pages are gone.
             app.OnMainThread(() => row.ShowContextMenuCommand.Execute(null));
-            Pick(app, "Delete");
+            app.Pick("Delete");
             app.WaitForViewModel<UserOfflineViewModel>();
             list = app.Part<NSTableView>(app.Screen, "tblView");
             app.WaitUntil(() => list.RowCount == 0, "the part out of the list");
             Assert.False(await Mvx.IoCProvider.Resolve<IScoreDiskCacheFactory>().Get(keys.Get(id)).ExistsAsync(keys.Get("pt-joplin-maple-pf-p2")));
-        }
-
-        /// <summary>Picks the entry of the context menu the screen shows.</summary>
-        private static void Pick(MacApp app, string title)
-        {
-            app.WaitForViewModel<ContextMenuViewModel>();
-            var entries = app.Part<NSTableView>(app.Screen, "tblView");
-            var row = app.Read(() => Enumerable.Range(0, (int)entries.RowCount).First(i => ((NSTextField)entries.GetView(0, i, false)).StringValue == title));
-            app.OnMainThread(() => entries.SelectRow(row, false));
         }
     }
 }
