@@ -1,9 +1,7 @@
-using AppKit;
 using Foundation;
 using MvvmCross;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.ApiClient.Extensions;
-using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;

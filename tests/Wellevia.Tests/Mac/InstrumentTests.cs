@@ -1,7 +1,6 @@
 using System.Linq;
 using AppKit;
 using MvvmCross;
-using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels.Instrument;
 using Wellevia.ClientApp.Mac.Views.CustomControls;

@@ -1,7 +1,6 @@
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AppKit;
-using Foundation;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services.PhoneVerification;
 using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;

@@ -1,7 +1,6 @@
 using System.Linq;
 using AppKit;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Search;

@@ -2,7 +2,6 @@
 // property, source path or expression, converter, fallback, mode) and the binding it creates.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Linq.Expressions;
 using MvvmCross.Binding.Bindings;
 using MvvmCross.Binding.Bindings.Source;
