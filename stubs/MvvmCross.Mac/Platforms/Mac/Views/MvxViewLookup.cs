@@ -1,6 +1,6 @@
 // Stand-in for MvvmCross's Mac platform (not served): finds the view of a view model by name
 // (XxxViewModel is shown by the class XxxView, XxxViewController or Xxx of the view assemblies), or by
-// the view model type a view declares (a generic base type's argument, or its [MvxViewFor]). A view model with no view
+// the view model type a view declares in its [MvxViewFor]. A view model with no view
 // of its own has none: its base types' views are not used.
 using System;
 using System.Collections.Generic;
@@ -33,8 +33,7 @@ namespace MvvmCross.Platforms.Mac.Views
                 {
                     if (!_viewsByName.ContainsKey(type.Name) || typeof(NSViewController).IsAssignableFrom(type))
                         _viewsByName[type.Name] = type;
-                    var declared = type.GetCustomAttribute<MvvmCross.Views.MvxViewForAttribute>()?.ViewModel
-                        ?? (typeof(NSViewController).IsAssignableFrom(type) ? DeclaredViewModel(type) : null);
+                    var declared = type.GetCustomAttribute<MvvmCross.Views.MvxViewForAttribute>()?.ViewModel;
                     if (declared != null && !_viewsByViewModel.ContainsKey(declared))
                         _viewsByViewModel[declared] = type;
                 }
@@ -57,20 +56,6 @@ namespace MvvmCross.Platforms.Mac.Views
                     return view;
             }
             return _viewsByViewModel.TryGetValue(viewModelType, out var declaredView) ? declaredView : null;
-        }
-
-        /// <summary>The view model type in the view's generic base type of a view controller (e.g. a LibraryTableView&lt;XxxViewModel&gt;), or null.</summary>
-        private static Type DeclaredViewModel(Type viewType)
-        {
-            for (var type = viewType.BaseType; type != null && type != typeof(object); type = type.BaseType)
-            {
-                if (!type.IsGenericType)
-                    continue;
-                var argument = type.GetGenericArguments().FirstOrDefault(a => typeof(MvvmCross.ViewModels.IMvxViewModel).IsAssignableFrom(a) && !a.IsAbstract && !a.IsInterface);
-                if (argument != null)
-                    return argument;
-            }
-            return null;
         }
     }
 }
