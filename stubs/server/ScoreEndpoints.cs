@@ -21,7 +21,7 @@ public static class ScoreEndpoints
 		g.MapGet("/v3/instrument/{instrumentRef}/pagesdata", (HttpContext c, string instrumentRef) =>
 		{
 			Api.Auth(c, s);
-			return Pages(s, Api.Found(s.Part(instrumentRef), "The instrument"), null);
+			return Pages(Api.Found(s.Part(instrumentRef), "The instrument"), null);
 		});
 		g.MapGet("/v3/instrument/{id}/page/{pageId}", (HttpContext c, string id, string pageId, int? pageQuality) =>
 		{
@@ -34,7 +34,7 @@ public static class ScoreEndpoints
 		g.MapGet("/v3/instrument/pagesdatapreview", (string tokenId) =>
 		{
 			var t = Api.Found(s.PreviewTokens.FirstOrDefault(x => x.Id == tokenId), "The preview token");
-			return Pages(s, s.Part(t.InstrumentId), t.Pages);
+			return Pages(s.Part(t.InstrumentId), t.Pages);
 		});
 		g.MapGet("/v3/instrument/pagepreview", (string pageId, string tokenid, int? pageQuality) =>
 		{
@@ -362,7 +362,7 @@ public static class ScoreEndpoints
 		return part != null && int.TryParse(pageId[(at + 2)..], out var n) && n >= 1 && n <= part.Pages.Count ? (part, n) : throw new HttpError(404, "The page was not found.", 2);
 	}
 
-	static List<object> Pages(Store s, Part p, List<int> only) => p.Pages.Select((file, i) =>
+	static List<object> Pages(Part p, List<int> only) => p.Pages.Select((file, i) =>
 		(object)new { id = p.PageId(i + 1), pageId = p.PageId(i + 1), pageNumber = i + 1, isBlankPage = file == "blank", isMusicPage = file.StartsWith("music"), width = KdaPageWriter.Width, height = KdaPageWriter.Height, pixelWidth = KdaPageWriter.Width, pixelHeight = KdaPageWriter.Height, isKda = true })
 		.Where((_, i) => only == null || only.Contains(i + 1)).ToList();
 
