@@ -1,9 +1,7 @@
-using AppKit;
 using Foundation;
 using MvvmCross;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.ApiClient.Extensions;
-using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
@@ -63,7 +61,7 @@ namespace Wellevia.Tests.Mac
         {
             var getUrl = new NSAppleEventDescriptor(AEEventClass.Internet, AEEventID.GetUrl);
             getUrl.SetParamDescriptorforKeyword(NSAppleEventDescriptor.FromString(link), 0x2d2d2d2d);
-            NSAppleEventManager.SharedAppleEventManager.DispatchAppleEvent(getUrl, new NSAppleEventDescriptor());
+            Assert.True(NSAppleEventManager.SharedAppleEventManager.DispatchAppleEvent(getUrl, new NSAppleEventDescriptor()));
         });
     }
 }

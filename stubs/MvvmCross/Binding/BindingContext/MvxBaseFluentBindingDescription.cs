@@ -2,7 +2,6 @@
 // property, source path or expression, converter, fallback, mode) and the binding it creates.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Linq.Expressions;
 using MvvmCross.Binding.Bindings;
 using MvvmCross.Binding.Bindings.Source;
@@ -73,17 +72,6 @@ namespace MvvmCross.Binding.BindingContext
             var compiled = sourceExpression.Compile();
             var paths = ReadPaths(sourceExpression);
             _sourceFactory = () => new MvxCombinedSource(paths, context => compiled.DynamicInvoke(context), sourceExpression.ReturnType);
-        }
-
-        /// <summary>The value is that of the one property, or the array of the properties' values, for the converter to combine.</summary>
-        protected void SetCombinedSource(IMvxValueConverter converter, object converterParameter, LambdaExpression[] properties)
-        {
-            var compiled = properties.Select(p => p.Compile()).ToArray();
-            var paths = properties.SelectMany(ReadPaths).ToList();
-            _sourceFactory = () => new MvxCombinedSource(paths, context => compiled.Length == 1
-                ? compiled[0].DynamicInvoke(context)
-                : compiled.Select(c => c.DynamicInvoke(context)).ToArray());
-            SetConverter(converter, converterParameter);
         }
 
         /// <summary>The binding takes the command the delegate makes from the data context (MvxDelegateBinding).</summary>
