@@ -191,6 +191,9 @@ namespace Wellevia.Tests.Mac
                 foreach (var window in NSApplication.SharedApplication.Windows)
                     window.Close();
                 NSApplication.SharedApplication.Delegate = null;
+                // What the ended app still has in flight (answers it awaits from the server, queued
+                // work) runs out before the next app starts, as it would with its process.
+                ServerLog.WaitUntilQuiet();
             }
         }
     }

@@ -30,6 +30,17 @@ namespace Wellevia.Tests.Mac
             return Regex.Matches(reader.ReadToEnd(), pattern).Count;
         }
 
+        /// <summary>Waits (up to 3 s) until the log stops growing and the thread pool has no work queued.</summary>
+        public static void WaitUntilQuiet()
+        {
+            var length = -1L;
+            for (var i = 0; i < 15 && (new FileInfo(Path).Length != length || ThreadPool.PendingWorkItemCount > 0); i++)
+            {
+                length = new FileInfo(Path).Length;
+                Thread.Sleep(200);
+            }
+        }
+
         /// <summary>The first group of the last line matching the pattern, waited for.</summary>
         public static string WaitFor(string pattern)
         {
