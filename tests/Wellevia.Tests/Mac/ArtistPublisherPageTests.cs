@@ -48,7 +48,8 @@ namespace Wellevia.Tests.Mac
 
             // A click on the playlist's row opens the playlist.
             app.Click(app.Part<NSView>(app.Read(() => playlists.GetView(0, 0, false)), "viewContentClickable"));
-            Assert.Equal("Baroque essentials", app.WaitForViewModel<PlaylistViewModel>().Title);
+            var playlist = app.WaitForViewModel<PlaylistViewModel>();
+            app.WaitUntil(() => playlist.Title == "Baroque essentials", "the playlist's title");
         }
 
         [Fact]
@@ -102,14 +103,9 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Read(() => items.ItemAtIndex(source.Items.IndexOf(item)).View));
         }
 
-        /// <summary>The titles the table's rows show, once each row has its item bound.</summary>
-        private static List<string> Titles(MacApp app, NSTableView table)
-        {
-            List<string> titles = null;
-            SpinWait.SpinUntil(() => (titles = Enumerable.Range(0, app.Read(() => (int)table.RowCount))
-                .Select(row => app.Part<NSTextField>(app.Read(() => table.GetView(0, row, false)), "txtFldTitle"))
-                .Select(title => app.Read(() => title.StringValue)).ToList()).All(title => title != null), TimeSpan.FromSeconds(10));
-            return titles;
-        }
+        /// <summary>The titles the table's rows show.</summary>
+        private static List<string> Titles(MacApp app, NSTableView table) => Enumerable.Range(0, app.Read(() => (int)table.RowCount))
+            .Select(row => app.Part<NSTextField>(app.Read(() => table.GetView(0, row, false)), "txtFldTitle"))
+            .Select(title => app.Read(() => title.StringValue)).ToList();
     }
 }

@@ -174,7 +174,12 @@ namespace Wellevia.Tests.Mac
                 login.Password = password;
                 login.LoginCommand.Execute(null);
             });
-            return WaitForViewModel<MainViewModel>();
+            var discover = WaitForViewModel<MainViewModel>();
+            // The profile's updates after the sign-in end before the test goes on: the You screen
+            // blocks the main thread on the profile (MyLibraryViewModel.LoadProfile) while an update
+            // holding the profile's lock may wait for that thread.
+            ServerLog.WaitUntilQuiet();
+            return discover;
         }
 
         public void Dispose()
