@@ -95,6 +95,7 @@ namespace Wellevia.ClientApp.Core.Extensions
             new Dictionary<LinkType, Func<NavLink, string, IMvxNavigationService, Task>>
             {
                 [LinkType.Annotation] = OpenSharedAnnotationAction,
+                [LinkType.Subscription] = (link, url, navigation) => Mvx.IoCProvider.Resolve<IBillingService>().ShowKitePurchaseDescription(),
             };
 
         [MethodImpl(MethodImplOptions.NoInlining)]

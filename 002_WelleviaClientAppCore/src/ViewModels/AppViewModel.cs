@@ -153,6 +153,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             // The coalesce keeps repeated appearing from adding a second logout subscription.
             _logoutSubscription = _logoutSubscription ?? _messenger.Subscribe<UserLogoutMessage>(HandleLogout);
+
+            // The ribbon's links follow the user's sign-in and subscription as the screen appears;
+            // setting the ribbon again notifies its new links.
+            RibbonModel.Refresh();
+            RibbonModel = RibbonModel;
         }
 
         public override void ViewDisappearing()

@@ -8,6 +8,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public WebPopupViewModel(string url, string title)
         {
             Url = url;
+            CancelCommand = new MvvmCross.Commands.MvxCommand(() => CompletionSource?.TrySetResult(false));
         }
 
         public string Url { get; }

@@ -67,6 +67,9 @@ namespace Wellevia.ClientApp.Mac.Views
 
             _offlineView = new OfflineView();
 
+            // The ribbon above the strips shows the user's links (sign in, start a trial).
+            RibbonView = ribbon;
+
             // Pins the offline view to all four edges of its container, as AddSubviewFillXY does.
             _offlineView.TranslatesAutoresizingMaskIntoConstraints = false;
             viewOfflineContainer.AddSubview(_offlineView);
@@ -160,6 +163,7 @@ namespace Wellevia.ClientApp.Mac.Views
             set.Bind(stripsContainer).For(MvxMacPropertyBinding.NSView_Visible).To(x => x.IHaveInternet);
             set.Bind(viewOfflineContainer).For(MvxMacPropertyBinding.NSView_Hidden).To(x => x.IHaveInternet);
             set.Bind(PersonalizeButton).For(nameof(ViewWithCommand.Command)).To(x => x.OpenInstrumentSelectionPopup);
+            set.Bind(this).For(nameof(RibbonSource)).To(x => x.RibbonModel.Source);
 
             // Bindings take effect only once Apply runs, after every Bind call.
             set.Apply();
@@ -180,6 +184,9 @@ namespace Wellevia.ClientApp.Mac.Views
 
         [Outlet]
         AppKit.NSView headerContainer { get; set; }
+
+        [Outlet]
+        RibbonView ribbon { get; set; }
 
         [Outlet]
         AppKit.NSLayoutConstraint heightTblStrips { get; set; }

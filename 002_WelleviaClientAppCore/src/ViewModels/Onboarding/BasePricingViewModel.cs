@@ -277,7 +277,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             CanBuySubscription = await _billingService.InitSubscriptionsInfoAsync();
             MonthlyPrice = _billingService.GetSubscriptionInfo(SubscriptionType.Monthly)?.LocalizedPrice;
             YearlyPrice = _billingService.GetSubscriptionInfo(SubscriptionType.Yearly)?.LocalizedPrice;
-            YearlyDiscount = $"{_billingService.GetYearlyDiscount():0}%";
+            YearlyDiscount = $"{_billingService.GetYearlyDiscount():0%}";
 
             if (_pricingParams?.Flags.HasFlag(PricingFlags.PreselectMonthlySubscription) == true)
                 SelectedSubscriptionType = SubscriptionType.Monthly;

@@ -10,7 +10,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls {
 	{
         public NSView Content { [MethodImpl(MethodImplOptions.NoInlining)] get; }
         public NSImageView Image { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public TextViews.CustomAreaClickableTextField Label { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public TextViews.CustomAreaClickableTextField Label { [MethodImpl(MethodImplOptions.NoInlining)] get => lblRibbon; }
 
         public ViewWithCommand ClickableView { [MethodImpl(MethodImplOptions.NoInlining)] get; }
         

@@ -2,6 +2,7 @@ using AppKit;
 using CoreGraphics;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Extensions;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using Wellevia.ClientApp.Mac.Views.Onboarding;
@@ -75,6 +76,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         {
             base.ViewDidLoad();
 
+            // The back and skip bar sits in the layout's navigation placeholder.
+            _navigationView = new OnboardingNavigationView();
+            NavigationView?.AddSubviewFillXY(_navigationView);
+
             ApplyStyleToViews();
             InitializeBindings();
         }
@@ -95,6 +100,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             set.Bind(MonthlyPlanBtn).For(v => v.Command).To(vm => vm.ChooseMonthlyPlanCommand);
             set.Bind(YearlyPlanBtn).For(v => v.Command).To(vm => vm.ChooseYearlyPlanCommand);
             set.Bind(this).For(nameof(SelectedPlan)).To(vm => vm.SelectedSubscriptionType);
+            set.Bind(_navigationView).For(v => v.BackCommand).To(vm => vm.BackCommand);
+            set.Bind(_navigationView).For(v => v.ShowBack).To(vm => vm.BackCanBeExecuted);
+            set.Bind(_navigationView).For(v => v.SkipCommand).To(vm => vm.SkipCommand);
+            set.Bind(_navigationView).For(v => v.ShowSkip).To(vm => vm.SkipCanBeExecuted);
             set.Apply();
         }
     }

@@ -1,4 +1,5 @@
 using AppKit;
+using MvvmCross.Binding.BindingContext;
 using Foundation;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -73,39 +74,39 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// The abstract members of BasePricingView are filled here so the shared pricing logic
         /// works on this layout's controls.
         /// </summary>
-        protected override NSBox MonthlyPlanBtnContainer { get; }
+        protected override NSBox MonthlyPlanBtnContainer => _monthlyPlanContainer;
 
-        protected override NSBox YearlyPlanBtnContainer { get; }
+        protected override NSBox YearlyPlanBtnContainer => _yearlyPlanContainer;
 
-        protected override NSImageView MonthlyPlanTick { get; }
+        protected override NSImageView MonthlyPlanTick => _monthlyPlanTick;
 
-        protected override NSImageView YearlyPlanTick { get; }
+        protected override NSImageView YearlyPlanTick => _yearlyPlanTick;
 
         protected override NSTextField PolicyCancellationAlertLabel { get; }
 
-        protected override NSTextField MonthlyPlanPrice { get; }
+        protected override NSTextField MonthlyPlanPrice => _monthlyPlanPrice;
 
-        protected override NSTextField YearlyPlanPrice { get; }
+        protected override NSTextField YearlyPlanPrice => _yearlyPlanPrice;
 
-        protected override ViewWithCommand YearlyPlanBtn { get; }
+        protected override ViewWithCommand YearlyPlanBtn => _yearlyPlanBtn;
 
-        protected override ViewWithCommand MonthlyPlanBtn { get; }
+        protected override ViewWithCommand MonthlyPlanBtn => _monthlyPlanBtn;
 
-        protected override NSTextField YearlyDiscountLabel { get; }
+        protected override NSTextField YearlyDiscountLabel => _yearlyPlanDiscount;
 
-        protected override NSTextField CancelAnyTimeLabel { get; }
+        protected override NSTextField CancelAnyTimeLabel => _cancelAnyTimeLabel;
 
-        protected override CustomAreaClickableTextField TermsAndConditionsLabel { get; }
+        protected override CustomAreaClickableTextField TermsAndConditionsLabel => _termsAndConditionLabel;
 
-        protected override NSView NavigationView { get; }
+        protected override NSView NavigationView => _navigationView;
 
         protected override NSTextField PolicyFreeLabel { get; }
 
-        protected override NSTextField AMonthLabel { get; }
+        protected override NSTextField AMonthLabel => _aMonthLabel;
 
-        protected override NSTextField AYearLabel { get; }
+        protected override NSTextField AYearLabel => _aYearLabel;
 
-        protected override ViewWithCommand TrialBtn { get; }
+        protected override ViewWithCommand TrialBtn => _trialBtnContainer;
 
         /// <summary>
         /// Outlets are write-only: the nib loader sets each through its Objective-C name, and the
@@ -277,6 +278,13 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// </summary>
         protected override void InitializeBindings()
         {
+            base.InitializeBindings();
+
+            var set = this.CreateBindingSet<FlowBPricingView, FlowBPricingViewModel>();
+            set.Bind(_trialBtnContainer).For(v => v.AccessibilityLabel).To(vm => vm.FreeTrialDaysLabel);
+            set.Bind(_trialBtnContainer).For(v => v.Command).To(vm => vm.SubscribeCommand);
+            set.Bind(_restoreBtn).For(v => v.Command).To(vm => vm.RestoreSubscriptionCommand);
+            set.Apply();
         }
 
         void SetImageVisibility()

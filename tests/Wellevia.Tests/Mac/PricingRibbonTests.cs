@@ -1,0 +1,49 @@
+using System.Linq;
+using AppKit;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
+using Wellevia.ClientApp.Mac.Views.Popups;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The pricing reached from the app's own controls: the discover screen's ribbon and the
+    /// subscription link.
+    /// </summary>
+    public class PricingRibbonTests
+    {
+        [Fact]
+        public void TheRibbonsTrialLinkOpensThePricingWhoseCheckoutClosesUnpaid()
+        {
+            using var app = new MacApp();
+            var discover = app.SignIn();
+
+            // Anna has no subscription: the ribbon offers the trial.
+            var ribbon = app.Part<RibbonView>(app.Screen, "ribbon");
+            var link = app.Part<CustomAreaClickableTextField>(ribbon, "lblRibbon");
+            app.WaitUntil(() => link.StringValue.Contains("Start trial"), "the ribbon's trial link");
+            app.OnMainThread(() => link.MouseDown(new NSEvent { Type = NSEventType.LeftMouseDown }));
+            app.WaitForViewModel<FlowAPricingViewModel>();
+
+            // The yearly plan's discount against twelve months: 79.99 for 12 x 9.99.
+            var discount = app.Part<NSTextField>(app.Screen, "yearlyDiscountLabel");
+            app.WaitUntil(() => discount.StringValue == "33%", "the yearly discount");
+
+            // The checkout page's close control ends the purchase unpaid.
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "trialBtn"));
+            var checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the checkout page");
+            app.Click(app.Part<ViewWithCommand>(checkout, "btnClose"));
+            app.WaitUntil(() => app.Log.Contains("The payment for plan-monthly was not completed."), "the unpaid checkout's message");
+            Assert.Empty(app.Read(() => app.Window.ActivePopups.OfType<WebViewPopup>().ToList()));
+
+            // The subscription link opens the pricing too.
+            app.OnMainThread(() => app.Window.BtnTabDiscover.PerformClick(null));
+            app.WaitUntil(() => app.CurrentViewModel is MainViewModel, "the discover screen");
+            AppLinkTests.Open(app, "wellevia://subscription");
+            app.WaitForViewModel<FlowAPricingViewModel>();
+        }
+    }
+}
