@@ -24,6 +24,11 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         private TaskCompletionSource<PaymentResult> _taskCompletionSource;
 
         /// <summary>
+        /// The payment popup shown; a redirect to the result closes it.
+        /// </summary>
+        private WebPopupViewModel _popup;
+
+        /// <summary>
         /// Raised with the result URL as the sender, not the service, so handlers must read the URL
         /// from the sender argument.
         /// </summary>
@@ -53,6 +58,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             }
             
             var popup = new WebPopupViewModel(url, null);
+            _popup = popup;
             // Subscribe before showing, so a redirect that arrives while the popup opens still
             // finds a handler.
             PaymentPageRedirected += Popup_PaymentPageRedirected;
@@ -90,6 +96,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             var failed = resultUrl.IndexOf("cancel", StringComparison.OrdinalIgnoreCase) >= 0
                 || resultUrl.IndexOf("error", StringComparison.OrdinalIgnoreCase) >= 0;
             _taskCompletionSource.TrySetResult(new PaymentResult(!failed, resultUrl));
+            _popup?.CompletionSource?.TrySetResult(!failed);
         }
 
         /// <summary>

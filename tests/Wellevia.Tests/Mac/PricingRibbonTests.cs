@@ -45,5 +45,25 @@ namespace Wellevia.Tests.Mac
             AppLinkTests.Open(app, "wellevia://subscription");
             app.WaitForViewModel<FlowAPricingViewModel>();
         }
+
+        [Fact]
+        public void TheCheckoutPagesSuccessRedirectClosesItAndCompletesTheUnpaidSession()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            AppLinkTests.Open(app, "wellevia://subscription");
+            app.WaitForViewModel<FlowAPricingViewModel>();
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "trialBtn"));
+            var checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the checkout page");
+            var completed = ServerLog.Count(@"POST \S+/v3/stripeSubscription/session/\S+/complete ");
+
+            // The page goes to the checkout's success address: the popup closes and the session is
+            // completed, which the server refuses, as it was never paid.
+            var page = app.Part<WebKit.WKWebView>(checkout, "webView");
+            app.OnMainThread(() => page.Url = new Foundation.NSUrl("https://scores.example/success?session_id=cs-1"));
+            app.WaitUntil(() => app.Log.Contains("The subscription to plan-monthly was not activated."), "the unpaid session's message");
+            Assert.True(ServerLog.Count(@"POST \S+/v3/stripeSubscription/session/\S+/complete ") > completed);
+            Assert.Empty(app.Read(() => app.Window.ActivePopups.OfType<WebViewPopup>().ToList()));
+        }
     }
 }

@@ -1,6 +1,11 @@
+using System;
+using System.Linq;
 using AppKit;
 using Foundation;
+using MvvmCross;
 using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -44,6 +49,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         protected override void InitializeCustomViews()
         {
+            webView.NavigationDelegate = new PaymentResultNavigationDelegate();
         }
 
         /// <summary>
@@ -62,5 +68,24 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             bindingSet.Apply();
         }
         #endregion
+
+        /// <summary>
+        /// A checkout page that reaches its result address (the web checkout's success or cancel
+        /// page, or the app's payment redirect) hands it to the web payment service, which ends the
+        /// payment.
+        /// </summary>
+        private class PaymentResultNavigationDelegate : WKNavigationDelegate
+        {
+            public override void DidFinishNavigation(WKWebView webView, WKNavigation navigation)
+            {
+                var url = webView.Url?.AbsoluteString;
+                var links = Mvx.IoCProvider.Resolve<AppLinks>();
+                if (url != null && new[] { links.StripeCheckoutSuccess, links.StripeCheckoutCancel, Wellevia.ClientApp.Core.Utils.Constants.StripePayment.AppRedirectUri }
+                    .Any(result => url.StartsWith(result.Split('?')[0], StringComparison.OrdinalIgnoreCase)))
+                {
+                    Mvx.IoCProvider.Resolve<IWebPaymentService>().CompletePayment(url);
+                }
+            }
+        }
     }
 }
