@@ -255,6 +255,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
         {
             var result = await _mvxNavigationService.Navigate<RestoreSubscriptionStepViewModel, SubscriptionRestoreResult>();
             _log.DebugConditional($"RestoreSubscription finished with {result}");
+            if (result == SubscriptionRestoreResult.NoValidSubscriptionFound)
+                await _dialogService.ShowError(Text.RestoreSubscription_NoSubscriptionFound);
         }
 
         private Task ConfigureBackCommand()

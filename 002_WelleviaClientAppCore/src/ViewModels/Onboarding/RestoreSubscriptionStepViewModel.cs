@@ -51,6 +51,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public IMvxAsyncCommand BackCommand { get; }
 
+        /// <summary>
+        /// Looks an order up by the order ID of its receipt.
+        /// </summary>
+        public IMvxAsyncCommand LookupOrderCommand { get; }
+
         #endregion
 
 
@@ -80,6 +85,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             });
 
             RestoreCommand = new MvxAsyncCommand(Restore);
+            LookupOrderCommand = new MvxAsyncCommand(LookupOrder);
         }
 
         /// <summary>
@@ -92,6 +98,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
             var restoreResult = await _billingRestore.RestoreAsync();
 
             await _mvxNavigationService.Close(this, ToSubscriptionRestoreResult(restoreResult));
+        }
+
+        /// <summary>
+        /// Shows the order look-up; an order found closes the step: one that belongs to an account
+        /// asks for its login.
+        /// </summary>
+        private async Task LookupOrder()
+        {
+            var popup = new LookupOrderPopupViewModel(_billingRestore, _dialogService);
+            if (!await _dialogService.ShowPopup(popup))
+                return;
+
+            await _mvxNavigationService.Close(this, popup.Result?.AssignResult == AssignReceiptResult.LookupAssigned
+                ? SubscriptionRestoreResult.ValidSubscriptionFoundUserHasToLogin
+                : SubscriptionRestoreResult.UnassignedSubcriptionFound);
         }
 
         private static SubscriptionRestoreResult ToSubscriptionRestoreResult(RestoreSubscriptionResult restoreResult)

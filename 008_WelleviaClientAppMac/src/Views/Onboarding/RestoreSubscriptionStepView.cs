@@ -3,6 +3,9 @@ using Foundation;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using CoreGraphics;
 using Wellevia.ClientApp.Mac.Views.Onboarding;
 using Wellevia.ClientApp.Mac.Extensions;
@@ -21,6 +24,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// </summary>
         OnboardingNavigationView _navigationView;
         RoundedButton _restoreBtn;
+        RoundedButton _lookupOrderBtn;
 
         private NSTextField _message;
 
@@ -65,17 +69,33 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         public override void ViewDidLoad()
         {
+            base.ViewDidLoad();
 
+            CreateAndApplyStyleToView();
+            InitializeBindings();
         }
 
         private void CreateAndApplyStyleToView()
         {
+            _navigationView = new OnboardingNavigationView { ShowBack = true, ShowSkip = false };
+            _navigationViewOutlet.AddSubviewFillXY(_navigationView);
+            _titleLabel.StringValue = AppResource.RestoreSubscription;
 
+            _restoreBtn = new RoundedButton { StringValue = AppResource.Restore };
+            _restoreContainer.AddSubviewFillXY(_restoreBtn);
+            // The order look-up sits beside the restore, for a subscription bought on the web.
+            _lookupOrderBtn = new RoundedButton { StringValue = AppResource.LookupOrderDescription };
+            View.AddSubview(_lookupOrderBtn);
         }
 
         private void InitializeBindings()
         {
-
+            var set = this.CreateBindingSet<RestoreSubscriptionStepView, RestoreSubscriptionStepViewModel>();
+            set.Bind(_message).For(v => v.StringValue).To(vm => vm.PlatformStoreSubscriptionMessage);
+            set.Bind(_restoreBtn).For(v => v.Command).To(vm => vm.RestoreCommand);
+            set.Bind(_lookupOrderBtn).For(v => v.Command).To(vm => vm.LookupOrderCommand);
+            set.Bind(_navigationView).For(v => v.BackCommand).To(vm => vm.BackCommand);
+            set.Apply();
         }
 
         void ReleaseDesignerOutlets()
