@@ -208,9 +208,10 @@ public static class ScoreEndpoints
 			var b = await Api.Body<PrintBody>(c) ?? throw new HttpError(400, "A print request is required.");
 			var part = Api.Found(s.Part(b.InstrumentVersionRef ?? ""), "The instrument");
 			if (!part.Edition.Printable || part.PrintPrice == null) throw new HttpError(403, "This music can't be printed.");
+			// The request names its pages by their numbers, counted from 1; a page payment by their indexes.
 			var pages = b.Level == 3 ? b.Pages ?? [] : [];
 			var paid = part.PrintPrice == 0 ? null : s.PrintTxs.Values.FirstOrDefault(t => t.UserId == u.Id && t.Status == 2 && t.CreatedOn.AddDays(PaymentDays) > DateTime.UtcNow
-				&& (t.Level == 1 && t.EditionRef == part.Edition.Id || t.Level == 2 && t.InstrumentRef == part.Id || t.Level == 3 && t.InstrumentRef == part.Id && pages.Count > 0 && pages.All(t.Pages.Contains)));
+				&& (t.Level == 1 && t.EditionRef == part.Edition.Id || t.Level == 2 && t.InstrumentRef == part.Id || t.Level == 3 && t.InstrumentRef == part.Id && pages.Count > 0 && pages.All(p => t.Pages.Contains(p - 1))));
 			if (part.PrintPrice != 0 && paid == null) throw new HttpError(402, "The print has not been paid.");
 			if (part.PrintPrice == 0 && !s.CanOpen(u, part, true)) throw new HttpError(403, "The free parts quota is used up.");
 			var r = new PrintRequest
@@ -241,7 +242,7 @@ public static class ScoreEndpoints
 			var token = c.Request.Headers["print.token"].ToString();
 			var r = s.PrintRequests.Values.FirstOrDefault(x => x.Jwt == token && x.UserId == u.Id && x.Expires > DateTime.UtcNow) ?? throw new HttpError(403, "The print token is not valid.");
 			var (part, number) = PageOf(s, pageId);
-			if (part.Id != r.InstrumentRef || (r.Pages.Count > 0 && !r.Pages.Contains(number - 1))) throw new HttpError(403, "The page is not part of the print request.");
+			if (part.Id != r.InstrumentRef || (r.Pages.Count > 0 && !r.Pages.Contains(number))) throw new HttpError(403, "The page is not part of the print request.");
 			var bytes = s.PageBytes(part.Pages[number - 1], out var type) ?? throw new HttpError(404, "The page file is missing.", 2);
 			return Results.Bytes(bytes, type);
 		});

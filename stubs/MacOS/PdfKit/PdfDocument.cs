@@ -11,7 +11,7 @@ namespace PdfKit
 		public NSUrl DocumentUrl { get; }
 
 		public NSPrintOperation GetPrintOperation(NSPrintInfo printInfo, PdfPrintScalingMode scaleMode, bool autoRotate)
-			=> new NSPrintOperation { PrintInfo = printInfo };
+			=> new NSPrintOperation { PrintInfo = printInfo, Document = System.IO.File.ReadAllBytes(DocumentUrl.Path) };
 	}
 
 	public enum PdfPrintScalingMode : long { None = 0, PageScaleToFit = 1 }

@@ -76,7 +76,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                 {
                     // The session id is the part of the returned value before the first
                     // underscore.
-                    var sessionId = (await _printPaymentService.CreatePayment(CreatePaymentRequest())).Split('_')[0];
+                    var sessionId = (await _printPaymentService.CreatePayment(CreatePaymentRequest()))?.Split('_')[0];
+
+                    // A free print has no checkout: its payment is done, and the chosen pages print.
+                    if (sessionId == null)
+                    {
+                        await RefreshActivePrintRequestsAsync();
+                        await PrintService.Print(_parameters.InstrumentVersionId, PrintLayerIds, PrintPageNumbers);
+                        return;
+                    }
 
                     // The checkout page runs embedded; the result decides whether the payments
                     // are read again.

@@ -42,6 +42,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             {
                 TypedViewModel?.PrintCommand.Execute(null);
             };
+            // The page selection opens the page selector of the instrument.
+            viewPageSelection.Command = TypedViewModel?.NavigateToPageSelectCommand;
         }
 
         protected override void SetElementsAppearance()

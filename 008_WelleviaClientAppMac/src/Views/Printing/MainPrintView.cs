@@ -119,12 +119,14 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             // This assumes the view is already in a window. Window is dereferenced here with no
             // null check.
-            View.Window.SharingType = type;
+            // Once the screen has left, its window is the main window it was shown in.
+            var window = View.Window ?? NSApplication.SharedApplication.MainWindow;
+            window.SharingType = type;
 
             // The query keeps only application windows that are this window or its parent. A null
             // parent matches no window.
             NSApplication.SharedApplication.Windows
-                .Where(w => new NSWindow[] {View.Window, View.Window.ParentWindow}.Contains(w))
+                .Where(w => new NSWindow[] {window, window.ParentWindow}.Contains(w))
                 .Select(w =>
                 {
                     w.SharingType = type;

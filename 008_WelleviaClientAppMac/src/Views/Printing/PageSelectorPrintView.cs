@@ -212,8 +212,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // The proceed control is enabled through a binding, not a command, while some page is
             // selected.
             AddBinding(proceedContainer, "Enabled", TypedViewModel, nameof(TypedViewModel.Pages) + "." + nameof(PagesViewModel.CanClearSelection));
-            // Proceeding pays for the print of the chosen pages.
-            InitCommand(proceedContainer, TypedViewModel.PayCommand);
+            // Proceeding prints the chosen pages once paid, else pays for them.
+            InitCommand(proceedContainer, new MvxAsyncCommand(() => TypedViewModel.IsPaid ? TypedViewModel.PrintCommand.ExecuteAsync() : TypedViewModel.PayCommand.ExecuteAsync()));
 
             // The pages collection shows the view model's pages, again after each change of them.
             _pagesSource.ItemsSource = TypedViewModel.Pages?.Items;

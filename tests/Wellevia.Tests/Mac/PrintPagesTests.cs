@@ -1,0 +1,73 @@
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using AppKit;
+using MvvmCross;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Printing;
+using Wellevia.Shared;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// A free part's chosen pages printed from the print window, and leaving the print window.
+    /// </summary>
+    public class PrintPagesTests
+    {
+        [Fact]
+        public void AFreePartsTwoChosenPagesArePrintedToATwoPagePdf()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", LinkType.Edition)));
+            app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount > 0 ? page : null, "the work page");
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
+            var print = app.WaitForViewModel<MainPrintViewModel>();
+            var tabs = app.Part<NSTabView>(app.Screen, "tabView");
+            var edition = app.WaitFor(() => print.EditionPrintWindow?.HasParts == true ? print.EditionPrintWindow : null, "the edition's parts");
+
+            // Violin I is free: its page selection opens the selector, where both its pages are chosen.
+            app.OnMainThread(() => edition.Parts.First(part => part.Title == "Violin I").PrintCommand.Execute(null));
+            var instrument = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the instrument");
+            app.Click(app.Part<ViewWithCommand>(instrument, "viewPageSelection"));
+            var selector = app.WaitFor(() => tabs.Selected?.ViewController as PageSelectorPrintView, "the page selector");
+            var pages = app.Part<NSCollectionView>(selector, "pagesCollectionView");
+            app.WaitUntil(() => print.PageSelectorWindow.Pages.TotalPages == 2 && pages.ItemAtIndex(1)?.View is PrintPageCell, "the part's pages");
+            foreach (var index in new[] { 0, 1 })
+                app.Click(app.Part<ViewWithCommand>(app.Read(() => pages.ItemAtIndex(index).View), "clickCommandView"));
+            Assert.Equal(new[] { 1, 2 }, print.PageSelectorWindow.Pages.SelectedNumbers);
+
+            // Proceeding takes the free payment and prints the two pages.
+            app.Click(app.Part<ViewWithCommand>(selector, "proceedContainer"));
+            app.WaitUntil(() => NSPrintOperation.LastRun?.Document != null && app.Log.Contains("print pages 1, 2"), "the printed pages");
+            var pdf = Encoding.Latin1.GetString(NSPrintOperation.LastRun.Document);
+            Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
+        }
+
+        [Fact]
+        public void ThePrintWindowIsLeftByCancelAndByTheDiscoverTab()
+        {
+            using var app = new MacApp();
+            var discover = app.SignIn();
+            foreach (var leave in new System.Action[]
+            {
+                () => app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel")),
+                () => app.Click(app.Window.BtnTabDiscover),
+            })
+            {
+                app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", LinkType.Edition)));
+                var work = app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount > 0 ? page : null, "the work page");
+                app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
+                app.WaitForViewModel<MainPrintViewModel>();
+                leave();
+                app.WaitUntil(() => !(app.CurrentViewModel is MainPrintViewModel), "the print window's end");
+            }
+            Assert.Equal(NSWindowSharingType.ReadOnly, app.Read(() => app.Window.SharingType));
+        }
+    }
+}
