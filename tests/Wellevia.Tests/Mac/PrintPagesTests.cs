@@ -29,10 +29,14 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
             var print = app.WaitForViewModel<MainPrintViewModel>();
             var tabs = app.Part<NSTabView>(app.Screen, "tabView");
-            var edition = app.WaitFor(() => print.EditionPrintWindow?.HasParts == true ? print.EditionPrintWindow : null, "the edition's parts");
+            var edition = app.WaitFor(() => tabs.Selected?.ViewController as WorktitlePrintView, "the edition");
+            var parts = app.Part<NSTableView>(edition, "layersTableView");
 
-            // Violin I is free: its page selection opens the selector, where both its pages are chosen.
-            app.OnMainThread(() => edition.Parts.First(part => part.Title == "Violin I").PrintCommand.Execute(null));
+            // The edition lists its parts. Violin I is free: its page selection opens the
+            // selector, where both its pages are chosen.
+            var violin = app.WaitFor(() => Enumerable.Range(0, (int)parts.RowCount).Select(row => parts.GetView(0, row, true) as PrintInstrumentCell)
+                .FirstOrDefault(cell => cell?.Subviews.OfType<NSTextField>().Any(field => field.StringValue == "Violin I") == true), "the edition's parts");
+            app.Click(violin);
             var instrument = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the instrument");
             app.Click(app.Part<ViewWithCommand>(instrument, "viewPageSelection"));
             var selector = app.WaitFor(() => tabs.Selected?.ViewController as PageSelectorPrintView, "the page selector");

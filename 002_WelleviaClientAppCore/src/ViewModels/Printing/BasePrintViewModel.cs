@@ -195,9 +195,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         }
 
         /// <summary>
-        /// Page numbers to print, one-based; null prints every page.
+        /// Page numbers to print, one-based; every page of the instrument unless a screen chooses.
         /// </summary>
-        protected virtual IList<int> PrintPageNumbers => null;
+        protected virtual IList<int> PrintPageNumbers => Enumerable.Range(1, _parameters?.InstrumentPageCount ?? 0).ToList();
 
         /// <summary>
         /// Annotation layers to print; null prints none chosen by the user.

@@ -158,11 +158,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         protected override IList<string> PrintLayerIds => Layers?.PrintIds;
 
         /// <summary>
-        /// The instrument prints all its pages.
-        /// </summary>
-        protected override IList<int> PrintPageNumbers => Enumerable.Range(1, Parameters?.InstrumentPageCount ?? 0).ToList();
-
-        /// <summary>
         /// Reads the price of this instrument from the edition's instrument quotes and the user's
         /// active payments, and works out the print state from them.
         /// </summary>

@@ -42,10 +42,13 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         public override void MouseDown(NSEvent theEvent)
         {
+            // A click on the row opens the part's print window.
+            ViewModel?.PrintCommand?.Execute(null);
         }
 
         protected override void SetBindings()
         {
+            BindControl(title, vm => vm.Title);
         }
 
         protected override void SetupCellView()

@@ -1,3 +1,4 @@
+using System;
 using System.Reactive.Disposables;
 using System.Reactive.Threading.Tasks;
 using AppKit;
@@ -19,5 +20,11 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         public NSViewController Owner { get; set; }
 
         public Wellevia.ClientApp.ScoreViewer.ViewModels.PrintViewModel ViewModel { get; set; }
+
+        /// <summary>
+        /// A row's cell is a cell of the cell type's identifier.
+        /// </summary>
+        protected override NSView GetOrCreateViewFor(NSTableView tableView, NSTableColumn tableColumn, nint row)
+            => tableView.MakeView(typeof(TView).Name, this);
     }
 }

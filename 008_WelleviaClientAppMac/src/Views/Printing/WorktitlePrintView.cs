@@ -1,5 +1,7 @@
 using AppKit;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.Mac.Views.Base;
@@ -103,6 +105,13 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         protected override void InitializeBindings ()
         {
             base.InitializeBindings();
+
+            // The edition's parts, one row each; a row opens its part's print window.
+            var parts = new PrintItemTableSource<InstrumentViewModel, PrintInstrumentCell> { TableView = layersTableView, Owner = this };
+            layersTableView.Source = parts;
+            var set = this.CreateBindingSet<WorktitlePrintView, WorktitlePrintViewModel>();
+            set.Bind(parts).For(v => v.ItemsSource).To(vm => vm.Parts);
+            set.Apply();
         }
 
         protected override void InitializeCustomViews ()
