@@ -86,7 +86,8 @@ namespace Wellevia.ClientApp.Core.Security
 
                 _messenger.Publish(new UserLogoutMessage(this, initedByUser));
 
-                await _tokenStorage.Delete();
+                // The refresh token is revoked while it is still stored, then the tokens are deleted.
+                await MvvmCross.Mvx.IoCProvider.Resolve<IAuthenticationHandler>().Logout();
 
                 await _userProfileManager.ClearUserData();
 
