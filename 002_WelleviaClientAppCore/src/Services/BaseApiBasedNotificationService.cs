@@ -1,4 +1,7 @@
+using System;
 using System.Threading.Tasks;
+using MvvmCross;
+using Wellevia.ClientApp.Core.ApiClient;
 using MvvmCross.Logging;
 using Wellevia.Shared;
 using Wellevia.ClientApp.Core.Models.OneSignal;
@@ -55,27 +58,63 @@ namespace Wellevia.ClientApp.Core.Services
         private readonly System.Collections.Generic.Dictionary<string, string> _tags = new System.Collections.Generic.Dictionary<string, string>();
         private string _userProfileRef;
 
-        public Task Initialize()
+        /// <summary>
+        /// The push service's players API.
+        /// </summary>
+        private IPlatformInvoke<IOneSignalApi> Api => Mvx.IoCProvider.Resolve<IPlatformInvoke<IOneSignalApi>>();
+
+        /// <summary>
+        /// Registers this device as the push service's player (once; its id is kept in the device
+        /// settings) and starts a session of it.
+        /// </summary>
+        public async Task Initialize()
         {
             lock (_syncRoot)
             {
                 _isInForeground = true;
             }
 
-            _log.Info($"Notifications initialized for app {AppId} on {DeviceModel} ({DeviceOs}, app {AppVersion})");
-            return Task.CompletedTask;
+            try
+            {
+                var playerId = _deviceSettings.OneSignalPlayerId;
+                if (string.IsNullOrEmpty(playerId))
+                {
+                    var created = await Api.Invoke2(api => api.CreateDevice(DeviceRequest()));
+                    _deviceSettings.OneSignalPlayerId = playerId = created?.Id;
+                }
+                else
+                {
+                    await Api.Invoke2(api => api.StartNewSession(playerId, new OneSignalNewSessionRequest
+                    {
+                        DeviceType = DeviceType, Language = Language, Timezone = Timezone, DeviceOs = DeviceOs, AppVersion = AppVersion
+                    }));
+                }
+
+                _log.Info($"Notifications initialized for app {AppId} on {DeviceModel} ({DeviceOs}, app {AppVersion}) as player {playerId}");
+            }
+            catch (Exception ex)
+            {
+                _log.Warn($"The push service's player could not be registered: {ex.Message}");
+            }
         }
 
+        /// <summary>
+        /// The player gets the profile as its external user and its tag.
+        /// </summary>
         public Task AttachUserProfile(string userProfileRef)
         {
             lock (_syncRoot)
             {
                 _userProfileRef = userProfileRef;
+                _tags[NotificationConstants.UserRefKey] = userProfileRef;
             }
 
-            return AddTag("userProfileRef", userProfileRef);
+            return UpdatePlayer();
         }
 
+        /// <summary>
+        /// The player loses its external user and the profile's tag.
+        /// </summary>
         public Task DetachUserProfile()
         {
             lock (_syncRoot)
@@ -83,7 +122,7 @@ namespace Wellevia.ClientApp.Core.Services
                 _userProfileRef = null;
             }
 
-            return RemoveTag("userProfileRef");
+            return RemoveTag(NotificationConstants.UserRefKey);
         }
 
         public Task AddTag(string key, string value)
@@ -94,18 +133,56 @@ namespace Wellevia.ClientApp.Core.Services
             }
 
             _log.Trace($"Notification tag {key} set");
-            return Task.CompletedTask;
+            return UpdatePlayer();
         }
 
+        /// <summary>
+        /// The push service deletes a tag that is sent with an empty value.
+        /// </summary>
         public Task RemoveTag(string key)
         {
             lock (_syncRoot)
             {
-                _tags.Remove(key);
+                _tags[key] = string.Empty;
             }
 
             _log.Trace($"Notification tag {key} removed");
-            return Task.CompletedTask;
+            return UpdatePlayer();
+        }
+
+        /// <summary>
+        /// The device's facts, its user and its tags, as the players API takes them.
+        /// </summary>
+        private OneSignalDeviceRequest DeviceRequest()
+        {
+            lock (_syncRoot)
+            {
+                return new OneSignalDeviceRequest
+                {
+                    AppId = AppId, DeviceType = DeviceType, Language = Language, Timezone = Timezone, DeviceModel = DeviceModel,
+                    DeviceOs = DeviceOs, AppVersion = AppVersion, ExternalUserId = _userProfileRef ?? string.Empty,
+                    Tags = new System.Collections.Generic.Dictionary<string, string>(_tags)
+                };
+            }
+        }
+
+        /// <summary>
+        /// Sends the player's user and tags; before the player is registered there is nothing to update.
+        /// </summary>
+        private async Task UpdatePlayer()
+        {
+            var playerId = _deviceSettings.OneSignalPlayerId;
+            if (string.IsNullOrEmpty(playerId))
+                return;
+
+            try
+            {
+                await Api.Invoke2(api => api.UpdateDevice(playerId, DeviceRequest()));
+            }
+            catch (Exception ex)
+            {
+                _log.Warn($"The push service's player {playerId} could not be updated: {ex.Message}");
+            }
         }
 
         public void OnBecomeActive()

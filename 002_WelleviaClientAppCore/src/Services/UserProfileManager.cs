@@ -894,6 +894,9 @@ namespace Wellevia.ClientApp.Core.Services
 
         public async Task ClearUserData()
         {
+            // The push service's player no longer belongs to the user.
+            await _notificationService.DetachUserProfile();
+
             using (await _syncRoot.AcquireAsync())
             {
                 ResetProfile();

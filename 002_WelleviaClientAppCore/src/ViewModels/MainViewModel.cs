@@ -119,6 +119,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public override async Task Initialize()
         {
             await base.Initialize();
+            // The device's player with the push service, and the signed-in user on it.
+            await _notificationService.Initialize();
+            if (_profileManager.Profile?.UserId is string userId)
+                await _notificationService.AttachUserProfile(userId);
             await DoRefresh();
         }
 
