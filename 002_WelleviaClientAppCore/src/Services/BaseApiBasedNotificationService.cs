@@ -57,6 +57,7 @@ namespace Wellevia.ClientApp.Core.Services
 
         private readonly System.Collections.Generic.Dictionary<string, string> _tags = new System.Collections.Generic.Dictionary<string, string>();
         private string _userProfileRef;
+        private string _identifier;
 
         /// <summary>
         /// The push service's players API.
@@ -159,7 +160,7 @@ namespace Wellevia.ClientApp.Core.Services
             {
                 return new OneSignalDeviceRequest
                 {
-                    AppId = AppId, DeviceType = DeviceType, Language = Language, Timezone = Timezone, DeviceModel = DeviceModel,
+                    AppId = AppId, Identifier = _identifier, DeviceType = DeviceType, Language = Language, Timezone = Timezone, DeviceModel = DeviceModel,
                     DeviceOs = DeviceOs, AppVersion = AppVersion, ExternalUserId = _userProfileRef ?? string.Empty,
                     Tags = new System.Collections.Generic.Dictionary<string, string>(_tags)
                 };
@@ -197,14 +198,41 @@ namespace Wellevia.ClientApp.Core.Services
 
         public void OnFailedToRegisterForNotifications()
         {
+            _log.Warn("The device could not be registered for notifications");
         }
 
-        public void OnNotificationReceived(OneSignalNotificationModel notificationModel)
+        /// <summary>
+        /// A notification the user opened: the push service is told, and its link opens.
+        /// </summary>
+        public async void OnNotificationReceived(OneSignalNotificationModel notificationModel)
         {
+            if (notificationModel == null)
+                return;
+
+            try
+            {
+                if (!string.IsNullOrEmpty(notificationModel.Id))
+                    await Api.Invoke2(api => api.TrackNotificationOpened(notificationModel.Id, new OneSignalNotificationTrackRequest { AppId = AppId }));
+                if (!string.IsNullOrEmpty(notificationModel.Link))
+                    await OpenDeepLink(notificationModel.Link);
+            }
+            catch (Exception ex)
+            {
+                _log.Warn($"The notification {notificationModel.Id} could not be opened: {ex.Message}");
+            }
         }
 
+        /// <summary>
+        /// The device's push token becomes the player's identifier.
+        /// </summary>
         public void OnRegisteredForNotifications(string deviceToken)
         {
+            lock (_syncRoot)
+            {
+                _identifier = deviceToken;
+            }
+
+            _ = UpdatePlayer();
         }
         /// <summary>
         /// Each platform decides how a link carried by a notification is opened.

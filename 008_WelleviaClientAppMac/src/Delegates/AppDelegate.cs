@@ -16,6 +16,7 @@ using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Models.OneSignal;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Mac.Extensions;
 using Task = System.Threading.Tasks.Task;
@@ -65,6 +66,15 @@ namespace Wellevia.ClientApp.Mac.Delegates
             /// <inheritdoc />
             public override void DidActivateNotification(NSUserNotificationCenter center,
                 NSUserNotification notification) {
+                Deminiaturize();
+                // The notification's id and link come in its user info.
+                var info = notification.UserInfo;
+                _apiBasedNotificationService?.OnNotificationReceived(new OneSignalNotificationModel {
+                    Id = info?[NotificationConstants.Id]?.ToString() ?? notification.Identifier,
+                    Title = notification.Title,
+                    Body = notification.InformativeText,
+                    Link = info?[NotificationConstants.DeepLinkKey]?.ToString()
+                });
             }
 
             /// <summary>
@@ -117,6 +127,7 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         public override void DidResignActive(NSNotification notification) {
+            _notificationService?.OnBecomeInactive();
         }
 
         public override void WillTerminate(NSNotification notification) {
@@ -130,6 +141,7 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         public override void DidBecomeActive(NSNotification notification) {
+            _notificationService?.OnBecomeActive();
         }
 
         private static void ConfigureAppCenterEvents() {
@@ -211,9 +223,11 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         public override void RegisteredForRemoteNotifications(NSApplication application, NSData deviceToken) {
+            _notificationService?.OnRegisteredForNotifications(System.Convert.ToHexString(deviceToken.ToArray()).ToLowerInvariant());
         }
 
         public override void FailedToRegisterForRemoteNotifications(NSApplication application, NSError error) {
+            _notificationService?.OnFailedToRegisterForNotifications();
         }
     }
 }
