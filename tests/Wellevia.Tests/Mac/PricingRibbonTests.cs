@@ -5,6 +5,9 @@ using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.TextViews;
 using Wellevia.ClientApp.Mac.Views.Popups;
+using MvvmCross;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Mac.Views.Onboarding;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
@@ -64,6 +67,35 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => app.Log.Contains("The subscription to plan-monthly was not activated."), "the unpaid session's message");
             Assert.True(ServerLog.Count(@"POST \S+/v3/stripeSubscription/session/\S+/complete ") > completed);
             Assert.Empty(app.Read(() => app.Window.ActivePopups.OfType<WebViewPopup>().ToList()));
+        }
+        [Fact]
+        public void AfterAnEmailSignUpThePricingIsSkippedToDiscover()
+        {
+            using var app = new MacApp();
+            app.WaitForViewModel<CustomLoginViewModel>();
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>()
+                .Navigate<FlowBSignUpStepViewModel, SignUpParams>(new SignUpParams { Flags = SignUpFlags.CanNavigateBack | SignUpFlags.CanSkip }));
+            app.WaitForViewModel<FlowBSignUpStepViewModel>();
+            app.Click(app.Part<NSView>(app.Screen, "_viewCommandSignupEmail"));
+            app.WaitForViewModel<EmailSignUpViewModel>();
+            var content = app.Part<EmailSignUpContentView>(app.Screen, "_contentView");
+            var next = app.Part<NSView>(app.Screen, "_nextBth");
+            app.Click(app.Read(() => content.CheckBox));
+            app.Type(app.Part<OnBoardingInputView>(content, "_emailInputView").EditField, $"ida-{System.Guid.NewGuid():N}@example.com");
+            app.Type(app.Part<OnBoardingSecuredInputView>(content, "_passwordInputView").EditField, "Oboe4ever");
+            app.Type(app.Part<OnBoardingSecuredInputView>(content, "_repeatePasswordInputView").EditField, "Oboe4ever");
+            app.Click(next);
+            app.WaitUntil(() => content.CurrentStep == EmailSignUpStep.UserDetails, "the profile step");
+            app.Type(app.Part<OnBoardingInputView>(content, "_nameInputView").EditField, "Ida");
+            app.Click(next);
+
+            // The new account's plan selection can be skipped to the discover screen.
+            app.WaitFor(() => app.CurrentViewModel as BasePricingViewModel, "the plan selection");
+            var bar = app.Part<OnboardingNavigationView>(app.Screen, "_navigationView");
+            app.WaitUntil(() => bar.ShowSkip, "the skip control");
+            app.Click(app.Part<ViewWithCommand>(bar, "skip"));
+            app.WaitForViewModel<MainViewModel>();
+            ServerLog.WaitUntilQuiet();
         }
     }
 }
