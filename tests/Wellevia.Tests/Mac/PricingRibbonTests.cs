@@ -55,7 +55,8 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             app.SignIn();
             AppLinkTests.Open(app, "wellevia://subscription");
-            app.WaitForViewModel<FlowAPricingViewModel>();
+            var pricing = app.WaitForViewModel<FlowAPricingViewModel>();
+            app.WaitUntil(() => pricing.MonthlyPrice != null, "the plans");
             app.Click(app.Part<ViewWithCommand>(app.Screen, "trialBtn"));
             var checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the checkout page");
             var completed = ServerLog.Count(@"POST \S+/v3/stripeSubscription/session/\S+/complete ");
