@@ -61,6 +61,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 			// Each step is null-guarded, so a null model or title leaves the cover label empty.
 			// The title is uppercased.
 			_lblCoverTitle.StringValue = model?.Title?.ToUpper() ?? string.Empty;
+			_lblTitle.StringValue = model?.Title ?? string.Empty;
+			_lblDescription.StringValue = model?.Sub ?? string.Empty;
+			_lblOwner.StringValue = model?.Creator ?? string.Empty;
 
 		    // A zero radius gives square cover corners. Set it on every bind, because a reused
 		    // cell may carry a radius from an earlier use.

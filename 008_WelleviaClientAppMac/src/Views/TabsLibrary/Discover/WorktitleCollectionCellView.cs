@@ -68,6 +68,12 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             // Rounds only the first two corners flagged true, at a 20 pt radius, giving the cover
             // its tile shape. The other two stay square.
             _coverContainer.SetCornerRadius(20.0f, CACornerMask.MinXMaxYCorner | CACornerMask.MaxXMaxYCorner);
+			_lblTitle.StringValue = model?.Title ?? string.Empty;
+			_lblDescription.StringValue = model?.Sub ?? string.Empty;
+			_lblInstruments.StringValue = model?.Info ?? string.Empty;
+			SetInstrumentImage(_instrumentImageView1, model, 0);
+			SetInstrumentImage(_instrumentImageView2, model, 1);
+			SetInstrumentImage(_instrumentImageView3, model, 2);
 
 			#endregion
         }
