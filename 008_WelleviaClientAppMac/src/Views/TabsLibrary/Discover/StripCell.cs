@@ -24,6 +24,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
         {
             BindControl(lbl, vm => vm.Title);
             BindControl(lblViewAll, vm => vm.ViewAllCommand);
+            lblViewAll.EnabledCommand = true;
 
             // The strip's items fill the collection view.
             var set = this.CreateBindingSet<StripCell, ContentStripViewModel>();
