@@ -69,11 +69,16 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             using (var set = this.CreateBindingSet<PartCell, PartViewModel>())
             {
                 // The part, the instrument strip width and the movements section are set here. The
-                // width and movements section read the view model once, so later changes to the
-                // instrument count or IsMovementOpen do not show until the bindings run again.
+                // width reads the view model once, so later changes to the instrument count do not
+                // show until the bindings run again; the movements section follows IsExpanded.
                 BindPart();
                 BindInstrument();
                 ToggleMovementsVisibility();
+                // The movements button opens and closes the list of the part's movements.
+                BindControl(btnMovements, vm => ((InstrumentViewModel)vm).ExpandCommand);
+                BindVisibility(viewMovementsContainer, vm => ((InstrumentViewModel)vm).IsMultiMovement);
+                set.Bind(this).For(nameof(IsExpanded)).To(vm => ((InstrumentViewModel)vm).IsExpanded);
+                tblMovements.Source = Views.MyLibrary.LibraryItemsTableSource<MovementViewModel, MovementCell>.Create(tblMovements, (ViewModel as InstrumentViewModel)?.Movements);
 
                 set.Apply();
             }
@@ -108,6 +113,14 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             // Turning the constraint off and on again makes the layout pick up the new constant.
             constraintInstrumentsWidth.Active = false;
             constraintInstrumentsWidth.Active = true;
+        }
+
+        /// <summary>
+        /// The movements section opens or closes as the part's IsExpanded changes.
+        /// </summary>
+        public bool IsExpanded
+        {
+            set => ToggleMovementsVisibility();
         }
 
         void ToggleMovementsVisibility()
