@@ -344,7 +344,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             }
             catch (PlatformInvokeException ex)
             {
-                await ex.ShowDialogAsync(_dialog);
+                // A failure the dialogs don't cover (such as an unknown work) shows the generic error.
+                if (!await ex.ShowDialogAsync(_dialog))
+                    await _dialog.ShowError(AppResource.SomethingWentWrong);
             }
             finally
             {

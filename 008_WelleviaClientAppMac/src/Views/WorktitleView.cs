@@ -213,6 +213,23 @@ namespace Wellevia.ClientApp.Mac.Views
             }
         }
 
+        /// <summary>
+        /// The related music strip: its title, its items and its view-all label; hidden without one.
+        /// </summary>
+        public ContentStripViewModel RelatedMusic
+        {
+            set
+            {
+                relatedMusic.Hidden = value == null;
+                relatedMusic.TitleStringValue = value?.Title;
+                relatedMusic.ItemsSource = value?.StripItems;
+                relatedMusic.ViewAllCommand = value?.ViewAllCommand;
+            }
+        }
+
+        [Outlet]
+        TabsLibrary.Discover.StripView relatedMusic { get; set; }
+
         protected override void InitializeBindings ()
         {
             base.InitializeBindings ();
@@ -227,6 +244,7 @@ namespace Wellevia.ClientApp.Mac.Views
 
             set.Bind (this).For("Image").To(x => x.InstrumentationIcons);
             set.Bind(this).For("IsAllPartsExpanded").To(x => x.IsAllPartsExpanded);
+            set.Bind(this).For(nameof(RelatedMusic)).To(x => x.RelatedMusic);
 
             set.Bind (this).For("CurrentDescription").To(x => x.Description);
 

@@ -57,6 +57,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             set
             {
                 lblViewAll.Command = value;
+                lblViewAll.EnabledCommand = value != null;
             }
         }
 
