@@ -73,6 +73,11 @@ namespace Wellevia.ClientApp.Mac.Views
             this.libraryTabView.AddSubview(_skeletonView);
             this.libraryTabView.ConstraintEdgesTo(_skeletonView);
 
+            // The tab buttons select their tabs; a selected tab marks its button.
+            tabView.DidSelect += TabView_DidSelect;
+            _btnTabDiscover.Callback = _ => tabView.SelectAt(0);
+            _btnTabLibrary.Callback = _ => tabView.SelectAt(1);
+
             // Starts on the Discover tab, both in the button's visual state and in the tab view.
             _btnTabDiscover.PerformClick(this);
             tabView.SelectAt(0);
@@ -137,13 +142,13 @@ namespace Wellevia.ClientApp.Mac.Views
         }
 
         /// <summary>
-        /// The Discover button is hidden when Discover is not being hidden, or when there is at
-        /// most one playlist. For example, with Playlists holding one item, Skip(1) leaves zero and
-        /// the button hides. The assignment is made only when the value actually changes.
+        /// The Discover button is hidden when Discover is not being hidden, or when there are no
+        /// playlists, so no other tab to switch to. The assignment is made only when the value
+        /// actually changes.
         /// </summary>
         void UpdateTabViewVisibility()
         {
-            bool shouldHideTabBarButtons = !ShouldHideDiscoverTab || ViewModel.LibraryModel.PlaylistsSection.Items.Skip(1).Count() == 0;
+            bool shouldHideTabBarButtons = !ShouldHideDiscoverTab || ViewModel.LibraryModel.PlaylistsSection.Items.Count == 0;
             if (_btnTabDiscover.Hidden != shouldHideTabBarButtons)
             {
                 _btnTabDiscover.Hidden = shouldHideTabBarButtons;
@@ -194,14 +199,14 @@ namespace Wellevia.ClientApp.Mac.Views
         }
 
         /// <summary>
-        /// When the made-music state changes while the Library tab is open and empty, the browse
-        /// command runs so the user is led to find music.
+        /// When the music state changes while the Library tab is open and empty, the works tab
+        /// opens so the user is led to the artist's music.
         /// </summary>
         void MusicSectionVm_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if(e.PropertyName == nameof(SectionViewModel.HasItems) && tabView.SelectedIndex == 1 && ViewModel.LibraryModel.PlaylistsSection.Items.Count == 0)
             {
-                ViewModel.LibraryModel.ClearSearchFieldCommand.Execute();
+                tabView.SelectAt(0);
             }
         }
 

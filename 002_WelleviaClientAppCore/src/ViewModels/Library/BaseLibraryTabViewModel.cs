@@ -95,10 +95,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             set
             {
                 // Each change of the term restarts the debounce, so a search runs only after
-                // typing pauses.
-                SetProperty(ref _searchTerm, value);
-
-                RestartSearchDebounce();
+                // typing pauses; the same term again starts no search.
+                if (SetProperty(ref _searchTerm, value))
+                    RestartSearchDebounce();
             }
         }
         

@@ -40,9 +40,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 						   .Where(description => description != null)
 						   .SubscribeTo(Description, description => Description.StringValue = description);
 
-			// Shows whole seconds with at least two digits, so 9 000 ms gives "09".
-			artistViewModel.WhenAnyValue(vm => vm.Artist.Followers)
-						   .SubscribeTo(TotalDuration, totalDurationInMs => TotalDuration.StringValue = $"{(ulong)totalDurationInMs.ToTimeSpan().TotalSeconds:00}");
+			// Shows the count of followers, such as "121 Followers".
+			artistViewModel.WhenAnyValue(vm => vm.Followers)
+						   .SubscribeTo(TotalDuration, followers => TotalDuration.StringValue = followers);
 		}
 	}
 }
