@@ -55,7 +55,7 @@ namespace Wellevia.ClientApp.Mac.Views
             viewContainerSearch.Subviews = new NSView [] { _searchField };
             // The search text is bound to the music section's filter, and the placeholder follows
             // that section's search placeholder.
-            this.CreateBinding(_searchField).For(v => v.StringValue).To<PublisherViewModel>(vm => vm.LibraryModel.SearchTerm).Apply();
+            this.CreateBinding(_searchField).For(v => v.SearchText).To<PublisherViewModel>(vm => vm.LibraryModel.SearchTerm).Apply();
             this.CreateBinding(_searchField).For(v => v.Placeholder).To<PublisherViewModel>(vm => vm.LibraryModel.TextHintResource).Apply();
 
             // Map part of tabitems to be clickable
@@ -63,6 +63,10 @@ namespace Wellevia.ClientApp.Mac.Views
             // Clicks on the tab pages are routed to the matching tab buttons, so selection goes
             // through the button's bound Selected state.
             tabView.TabViewItems[1].View.AddGestureRecognizer(new NSClickGestureRecognizer(() => _btnTabLibrary.PerformClick(this)));
+            // A selected tab clicks its button, so the page's tab flags follow it (the tabs' identifiers as the nib names them).
+            tabItemDiscover.Identifier = new NSString("DiscoverSection");
+            tabItemLibrary.Identifier = new NSString("LibrarySection");
+            tabView.DidSelect += TabView_DidSelect;
 		}
         public override void ViewDidLoad ()
 		{

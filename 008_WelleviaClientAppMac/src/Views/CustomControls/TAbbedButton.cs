@@ -88,7 +88,13 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             img.Layer.BackgroundColor = (currentValue ? ActiveColor : InactveColor).CGColor;
 
             lbl.TextColor = currentValue ? ActiveColor : InactveColor;
+            EnabledChanged?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised when the tab turns active or inactive, such as by a click.
+        /// </summary>
+        public event EventHandler EnabledChanged;
 
         public override void MouseDown(NSEvent theEvent)
         {
