@@ -113,7 +113,7 @@ namespace Wellevia.ClientApp.Mac
             MvxIoCProvider.Instance.RegisterSingleton(MacPlatformSettings.Value);
             MvxIoCProvider.Instance.RegisterSingleton(AppLinks.Prod);
             MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<IHubService>(() => { var hub = (HubService)MvxIoCProvider.Instance.IoCConstruct(typeof(HubService)); hub.Init(ApiUrl.TrimEnd('/')); return hub; });
-            MvxIoCProvider.Instance.RegisterType<ILibraryService, LibraryService>();
+            MvxIoCProvider.Instance.LazyConstructAndRegisterSingleton<ILibraryService, LibraryService>();
             MvxIoCProvider.Instance.RegisterType<IPrintService, PrintService>();
 
             // Three lazy singletons are registered for the same HttpClient type; each registration

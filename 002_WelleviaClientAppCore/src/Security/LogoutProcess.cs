@@ -89,6 +89,8 @@ namespace Wellevia.ClientApp.Core.Security
                 await _tokenStorage.Delete();
 
                 await _userProfileManager.ClearUserData();
+                // The library's cache is the signed-out user's.
+                MvvmCross.Mvx.IoCProvider.Resolve<Services.Library.ILibraryService>().Reset();
 
                 _deviceSettings.ClearAllData();
 

@@ -48,6 +48,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // null.
             _item = item;
             _libraryService = libraryService;
+            InitLibrarySaveToggle();
         }
 
         /// <summary>
@@ -62,6 +63,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             _navigateHandler = navigateHandler;
             _libraryService = libraryService;
+            InitLibrarySaveToggle();
         }
 
         #endregion
@@ -149,6 +151,24 @@ namespace Wellevia.ClientApp.Core.ViewModels
         #endregion
 
         #region private methods
+
+        /// <summary>
+        /// The row's library button saves the edition to the library, or removes it when it is
+        /// saved; the saved state is read from the library.
+        /// </summary>
+        private async void InitLibrarySaveToggle()
+        {
+            LibrarySaveToggleCommand = new MvxAsyncCommand(async () =>
+            {
+                if (Link == null)
+                    return;
+                var links = new List<LinkModel> { Link };
+                if (IsSaved ? await _libraryService.Remove(links) : await _libraryService.Add(links))
+                    IsSaved = !IsSaved;
+            });
+            if (Link != null)
+                IsSaved = await _libraryService.CheckIsInLibrary(Link);
+        }
 
         /// <summary>
         /// Sets the backing fields

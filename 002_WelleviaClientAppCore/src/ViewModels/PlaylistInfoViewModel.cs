@@ -195,6 +195,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 // Ownership is a user owner whose id is this user's.
                 IsOwner = ownerType == PlaylistOwnerType.User && owner.Id == userId;
                 OwnerName = IsOwner ? "You" : owner.Name;
+                RaisePropertyChanged(nameof(IsSaveToLibraryVisible));
 
                 return;
             }

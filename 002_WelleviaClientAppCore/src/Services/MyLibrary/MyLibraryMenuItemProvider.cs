@@ -51,6 +51,7 @@ namespace Wellevia.ClientApp.Core.Services.MyLibrary
                 items.Add(CreateItem("RecentlyPlayed", UserTabType.Activity, () => _mvxNavigationService.Navigate<RecentlyItemsViewModel>()));
                 items.Add(CreateItem("Library", UserTabType.Library, () => _mvxNavigationService.Navigate<LibraryMusicViewModel, NavLink>(new LibraryMusicNavLink(UserId, LinkType.User, Localization.Default.GetText("Library")))));
                 items.Add(CreateItem("Playlists", UserTabType.Playlist, () => _mvxNavigationService.Navigate<LibraryPlaylistsViewModel, NavLink>(new LibraryPlaylistsNavLink(UserId, LinkType.User, Localization.Default.GetText("Playlists")))));
+                items.Add(CreateItem("Artists", UserTabType.Artists, () => _mvxNavigationService.Navigate<LibraryArtistsViewModel, NavLink>(new LibraryArtistsNavLink(UserId, LinkType.User, Localization.Default.GetText("Artists")))));
                 items.Add(CreateItem("YourUploads", UserTabType.Uploads, () => _mvxNavigationService.Navigate<UserUploadsViewModel>()));
                 items.Add(CreateItem("Annotations", UserTabType.Annotations, () => _mvxNavigationService.Navigate<UserAnnotationsViewModel>()));
             }

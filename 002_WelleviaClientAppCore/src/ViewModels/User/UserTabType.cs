@@ -11,6 +11,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
         Uploads,
         Annotations,
         Offline,
-        Playlist
+        Playlist,
+        Artists
     }
 }

@@ -70,6 +70,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search
 
             // The playlist's title shows; its saved state wires the click areas as it arrives.
             BindControl(txtFldTitle, vm => vm.Title);
+            // The user's own playlist has no follow button.
+            BindVisibility(viewActionContainer, vm => vm.IsSaveToLibraryVisible);
             using (var set = this.CreateBindingSet<SearchResultPlaylistCell, PlaylistInfoViewModel>())
             {
                 set.Bind(this).For(nameof(IsUnderlyingItemSaved)).To(vm => vm.IsSaved);

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppKit;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Models.MyLibrary;
+using Wellevia.ClientApp.Core.Services.Library;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Library;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Wellevia.ClientApp.Core.ViewModels.User;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
+using Wellevia.ClientApp.Mac.Views.Search;
+using Wellevia.Platform.Contracts.Content;
+using Wellevia.Shared;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The library in the running app: the You menu lists the followed artists, a work's row saves
+    /// it, and the playlists list shows the followed playlists followed and the user's own without a
+    /// follow button.
+    /// </summary>
+    public class LibraryRowsTests
+    {
+        [Fact]
+        public void ArtistsAreListedAndAWorkIsSavedFromItsRow()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            var artists = OpenFromYouMenu<LibraryArtistsViewModel>(app, UserTabType.Artists);
+            app.WaitUntil(() => artists.Items.Count == 2, "the followed artists");
+            Assert.Equal(new[] { "Johann Sebastian Bach", "Ludwig van Beethoven" },
+                app.Read(() => artists.Items.OfType<ArtistInfoViewModel>().Select(artist => artist.Name).OrderBy(name => name).ToList()));
+
+            // The artist's works: the saved partita shows saved, the cello suite's row button saves it.
+            app.OnMainThread(() => artists.Items.OfType<ArtistInfoViewModel>().Single(artist => artist.Name == "Johann Sebastian Bach").SelectCommand.Execute(null));
+            app.WaitForViewModel<ArtistViewModel>();
+            var works = app.Part<NSTableView>(app.Screen, "tblViewDiscover");
+            app.WaitUntil(() => works.RowCount == 3, "the artist's works");
+            var rows = app.Read(() => Enumerable.Range(0, 3).Select(row => (SearchResultMusicCell)works.GetView(0, row, true)).ToList());
+            var partita = rows.Single(row => app.Read(() => ((EditionItemViewModel)row.DataContext).Title) == "Violin Partita No. 2 in D minor");
+            app.WaitUntil(() => ((EditionItemViewModel)partita.DataContext).IsSaved, "the saved partita");
+            var suite = rows.First(row => app.Read(() => ((EditionItemViewModel)row.DataContext).Link.ResourceRef) == "ed-bach-1007-aur");
+            var suiteItem = app.Read(() => (EditionItemViewModel)suite.DataContext);
+            Assert.False(app.Read(() => suiteItem.IsSaved));
+            var library = Mvx.IoCProvider.Resolve<ILibraryService>();
+            var link = new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-bach-1007-aur" };
+            try
+            {
+                app.Click(app.Part<ViewWithCommand>(suite, "viewActionContainer"));
+                app.WaitUntil(() => suiteItem.IsSaved, "the suite saved");
+                Assert.True(library.CheckIsInLibrary(link).Result);
+                app.Click(app.Part<ViewWithCommand>(suite, "viewActionContainer"));
+                app.WaitUntil(() => !suiteItem.IsSaved, "the suite removed");
+                Assert.False(library.CheckIsInLibrary(link).Result);
+            }
+            finally
+            {
+                library.Remove(new List<LinkModel> { link }).Wait();
+            }
+        }
+
+        [Fact]
+        public void FollowedPlaylistShowsFollowedAndTheOwnPlaylistHasNoFollowButton()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            var playlists = OpenFromYouMenu<LibraryPlaylistsViewModel>(app, UserTabType.Playlist);
+            var table = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => playlists.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Baroque essentials")
+                && playlists.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Chamber evenings"), "the playlists");
+            var cells = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => table.GetView(0, row, true)).OfType<SearchResultPlaylistCell>().ToList());
+            SearchResultPlaylistCell Cell(string title) => cells.Single(cell => app.Read(() => ((PlaylistInfoViewModel)cell.DataContext).Title) == title);
+
+            var baroqueCell = Cell("Baroque essentials");
+            var baroque = app.Read(() => (PlaylistInfoViewModel)baroqueCell.DataContext);
+            app.WaitUntil(() => baroque.IsSaved, "the followed playlist");
+            var own = Cell("Chamber evenings");
+            app.WaitUntil(() => ((PlaylistInfoViewModel)own.DataContext).IsOwner, "the own playlist");
+            var follow = app.Part<ViewWithCommand>(own, "viewActionContainer");
+            Assert.True(app.Read(() => follow.Hidden));
+        }
+
+        /// <summary>Opens the You screen's menu entry of that tab type.</summary>
+        internal static T OpenFromYouMenu<T>(MacApp app, UserTabType tabType) where T : class
+        {
+            app.Click(app.Window.BtnTabYou);
+            app.WaitForViewModel<MyLibraryViewModel>();
+            var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
+            app.WaitUntil(() => menu.RowCount > 0, "the library menu");
+            var source = app.Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
+            var row = app.Read(() => Enumerable.Range(0, (int)menu.RowCount).Single(i => ((MyLibraryMenuItem)source.GetItemAt(i)).TabType == tabType));
+            var entry = app.Read(() => (MyLibraryMenuItemView)menu.GetView(0, row, true));
+            app.Click(app.Part<ViewWithCommand>(entry, "viewCommand"));
+            return app.WaitForViewModel<T>();
+        }
+    }
+}
