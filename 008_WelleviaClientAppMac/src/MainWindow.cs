@@ -218,6 +218,11 @@ namespace Wellevia.ClientApp.Mac
                 _stackToolbar.RemoveArrangedSubview(SegmentControlBackForward);
                 _rightButtonsStackViewContainer.RemoveArrangedSubview(_viewBtnHelp);
             }
+            else if (viewModelType == typeof(PlaylistViewModel) || viewModelType == typeof(Core.ViewModels.Playlist.PlaylistEditViewModel))
+            {
+                // The playlist screens keep the edit and done buttons their toolbar shows.
+                _btnContextMenu.Hidden = true;
+            }
             else
             {
                 ActiveOnlyBackForwardToolbar();

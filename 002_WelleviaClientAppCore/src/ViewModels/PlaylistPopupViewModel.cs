@@ -17,8 +17,15 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             ToggleToPublicCommand = new MvxCommand(ToggleToPublic);
             ToggleToPrivateCommand = new MvxCommand(ToggleToPrivate);
-            // Confirming or cancelling ends the popup with its result.
-            OkCommand = new MvxCommand(() => CompletionSource?.TrySetResult(true));
+            // Confirming or cancelling ends the popup with its result; a name that is missing
+            // keeps the popup open with the name's validation message.
+            OkCommand = new MvxCommand(() =>
+            {
+                if (HasValidState)
+                    CompletionSource?.TrySetResult(true);
+                else if (string.IsNullOrWhiteSpace(Name))
+                    ValidationMessage = Localization.Default.GetText("NameIsRequired");
+            });
             CancelCommand = new MvxCommand(() => CompletionSource?.TrySetResult(false));
             SetupViewModel();
         }
@@ -56,6 +63,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
 
         public bool IsPublic { get => Mode == PlaylistMode.Public; }
+
+        /// <summary>
+        /// Why the playlist can't be created yet; empty while there is nothing to tell.
+        /// </summary>
+        public string ValidationMessage { get => _validationMessage; set => SetProperty(ref _validationMessage, value); }
+        private string _validationMessage;
 
         #endregion
 

@@ -137,6 +137,14 @@ namespace Wellevia.ClientApp.Mac.Views
             #endregion
         }
 
+        /// <summary>
+        /// The toolbar's Done saves the playlist's details.
+        /// </summary>
+        protected override void DoneHandler(object sender, System.EventArgs e)
+        {
+            (ViewModel as PlaylistEditViewModel)?.SaveCommand.Execute();
+        }
+
         [Outlet]
         Wellevia.ClientApp.Mac.Views.CustomControls.MvxCachedImageView imgBackground { get; set; }
 

@@ -81,6 +81,14 @@ namespace Wellevia.ClientApp.Mac.Views
         protected override bool IsToolbarBtnEditVisible => true;
 
         /// <summary>
+        /// The toolbar's Edit opens the playlist's edit screen.
+        /// </summary>
+        protected override void EditHandler(object sender, EventArgs e)
+        {
+            (ViewModel as PlaylistViewModel)?.EditDetailsCommand?.Execute(null);
+        }
+
+        /// <summary>
         /// The header's track state is copied once and then kept in sync by listening for HasMusicItems
         /// changes. The handler is never removed, so it lives as long as the view model holds it.
         /// </summary>

@@ -24,6 +24,14 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                     await new DeleteDownloadedItemCommand().Execute(link);
                     break;
 
+                case ContextMenuItemType.AddToPlaylist:
+                    // The item goes into the playlist the user picks in the popup.
+                    var addToPlaylist = (ViewModels.Playlist.AddToPlaylistPopupViewModel)Mvx.IoCProvider.IoCConstruct(typeof(ViewModels.Playlist.AddToPlaylistPopupViewModel));
+                    addToPlaylist.Link = link;
+                    addToPlaylist.Prepare(null);
+                    await Mvx.IoCProvider.Resolve<IDialogService>().ShowPopup(addToPlaylist);
+                    break;
+
                 default:
                 
                     return true;

@@ -47,6 +47,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
             DeletePlaylistCommand = new MvxAsyncCommand(DeletePlaylist);
             DeleteItemsCommand = new MvxAsyncCommand(DeleteSelectedItems);
             ChangeIconCommand = new MvxCommand(ChooseCover);
+            SaveCommand = new MvxAsyncCommand(Save);
             MoveItem = (from, to) => _ = MoveAndSaveOrder(from, to);
             // The rows of the playlist being edited show their check boxes.
             Items.CollectionChanged += (sender, args) =>
@@ -59,6 +60,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
         public IMvxAsyncCommand DeletePlaylistCommand { get; }
         public IMvxAsyncCommand DeleteItemsCommand { get; }
         public IMvxCommand ChangeIconCommand { get; }
+        /// <summary>
+        /// Saves the title and description; a saved playlist closes the screen.
+        /// </summary>
+        public IMvxAsyncCommand SaveCommand { get; }
         public byte[] UserSelectedCover { get => _userSelectedCover; set => _userSelectedCover = value; }
         /// <summary>
         /// Takes two int positions and moves the item at the first to the second.
@@ -99,6 +104,29 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
             _returnResult = new NavigationReturnResult { IsDeleted = isDeleted, IsSuccedded = isDeleted };
             _completionSource?.TrySetResult(isDeleted);
             if (isDeleted)
+            {
+                await _navigationService.Close(this, _returnResult);
+            }
+        }
+
+        private async Task Save()
+        {
+            if (string.IsNullOrWhiteSpace(Title) || PlaylistId == null)
+            {
+                return;
+            }
+
+            var update = new PlaylistUpdateModel
+            {
+                PlaylistRef = PlaylistId,
+                Title = Title,
+                Description = Description,
+                IsPrivate = PlaylistModel?.Mode == Wellevia.Shared.PlaylistMode.Private
+            };
+            var updated = await _playlistPlatform.Invoke(api => api.Update(update));
+            _returnResult = new NavigationReturnResult { IsSuccedded = updated != null };
+            _completionSource?.TrySetResult(updated != null);
+            if (updated != null)
             {
                 await _navigationService.Close(this, _returnResult);
             }

@@ -94,7 +94,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
             _playlistsSource = new LibraryItemsTableSource<PlaylistInfoViewModel, AddToPlaylistCell>(tblView)
             {
-                SelectionChangedCommand = new MvxCommand<PlaylistInfoViewModel>(playlist => playlist?.AddToPlaylistCommand?.Execute())
+                SelectionChangedCommand = new MvxCommand<PlaylistInfoViewModel>(playlist => playlist?.SelectCommand?.Execute())
             };
             tblView.Source = _playlistsSource;
         }

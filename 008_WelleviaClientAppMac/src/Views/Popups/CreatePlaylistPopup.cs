@@ -212,6 +212,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
             var set = this.CreateBindingSet<CreatePlaylistPopup, PlaylistPopupViewModel>();
             set.Bind(txtFldNamePlaylist).To(v => v.Name);
+            set.Bind(lblValidation).To(v => v.ValidationMessage);
             set.Apply();
 
             if (vm.IsPublic)

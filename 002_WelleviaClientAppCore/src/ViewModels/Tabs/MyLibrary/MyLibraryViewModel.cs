@@ -326,6 +326,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 IsHelpVisible                      = (await _tutorialPopupService.GetTutorialAreaAync(TutorialArea.You))?.Tutorials?.Count > 0;
                 IsEditMode                         = false;
                 IsRegistered                       = _userProfileManager.IsRegistered;
+                SetFloatingButtonsVisibility();
                 IsOnline                           = MvvmCross.Mvx.IoCProvider.Resolve<IConnectivitySettings>().IsConnected;
                 // GetUserProfile is not awaited. Its first step blocks on the profile lookup, so
                 // _localUserProfile is already set before LoadProfile runs.
@@ -476,9 +477,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private void SetFloatingButtonsVisibility()
         {
-            // Both floating buttons are always hidden here, whatever the mode.
+            // The upload button is hidden here; the new playlist button shows for a signed-in user.
             IsNewUploadButtonVisible   = false;
-            IsNewPlaylistButtonVisible = false;
+            IsNewPlaylistButtonVisible = _userProfileManager.IsRegistered;
         }
 
         private void FillMenuItems()

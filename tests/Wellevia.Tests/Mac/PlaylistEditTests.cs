@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using System.Threading;
+using AppKit;
+using MvvmCross;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Playlist;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Popups;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The user's playlists in the running app: the You screen's New playlist button makes one (an
+    /// empty name is refused with its message), the edit screen's Done saves its new name, and a
+    /// part's menu adds the part to it.
+    /// </summary>
+    public class PlaylistEditTests
+    {
+        [Fact]
+        public void NewPlaylistIsRenamedAndTakesAPartFromItsMenu()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            app.Click(app.Window.BtnTabYou);
+            app.WaitForViewModel<MyLibraryViewModel>();
+            var newPlaylist = app.Part<ViewWithCommand>(app.Screen, "viewCommandNewPlaylist");
+            app.WaitUntil(() => !newPlaylist.Hidden, "the New playlist button");
+            app.Click(newPlaylist);
+
+            // Without a name the popup stays, with the name's message.
+            var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<CreatePlaylistPopup>().FirstOrDefault(), "the create-playlist popup");
+            var create = app.Part<NSView>(popup, "viewBtnCreatePlaylistContainer");
+            var validation = app.Part<NSTextField>(popup, "lblValidation");
+            app.OnMainThread(() => create.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            app.WaitUntil(() => validation.StringValue == "Please enter your name.", "the name's message");
+            Assert.Single(app.Read(() => app.Window.ActivePopups.OfType<CreatePlaylistPopup>().ToList()));
+
+            var name = "Quartets " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            app.Type(app.Part<NSTextField>(popup, "txtFldNamePlaylist"), name);
+            app.OnMainThread(() => create.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            app.WaitForViewModel<PlaylistEditViewModel>();
+            var id = Mvx.IoCProvider.Resolve<IPlaylistService>().NewEntity.Id;
+            var playlists = Mvx.IoCProvider.Resolve<IPlatformInvoke<IPlaylistApi>>();
+            try
+            {
+                // The edit screen's Done saves the new name.
+                var renamed = name + " (strings)";
+                var title = app.Part<NSTextField>(app.Screen, "txtFld1");
+                app.WaitUntil(() => title.StringValue == name, "the playlist's name");
+                app.Type(title, renamed);
+                app.WaitUntil(() => !app.Window.BtnDone.Hidden, "the Done button");
+                app.Click(app.Window.BtnDone);
+                app.WaitUntil(() => !(app.CurrentViewModel is PlaylistEditViewModel), "the edit screen to close");
+                Assert.Equal(renamed, playlists.Invoke(api => api.Get(id)).Result.Title);
+
+                // A part's menu adds the part to the playlist the user picks.
+                AppLinkTests.Open(app, "wellevia://work/ed-mozart-525");
+                app.WaitForViewModel<EditionViewModel>();
+                var parts = app.Part<NSTableView>(app.Screen, "tblParts");
+                app.WaitUntil(() => parts.RowCount == 5, "the work's parts");
+                var viola = app.Read(() => (PartCell)parts.GetView(0, 3, false));
+                app.Click(app.Part<ViewWithCommand>(viola, "viewCommandContextMenu"));
+                app.Pick("Add to playlist");
+                var add = app.WaitFor(() => app.Window.ActivePopups.OfType<AddToPlaylistPopup>().FirstOrDefault(), "the add-to-playlist popup");
+                var rows = app.Part<NSTableView>(add, "tblView");
+                var source = app.Read(() => (Wellevia.ClientApp.Mac.Views.MyLibrary.LibraryItemsTableSource<PlaylistInfoViewModel, AddToPlaylistCell>)rows.Source);
+                app.WaitUntil(() => Enumerable.Range(0, (int)rows.RowCount).Any(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == renamed), "the playlist's row");
+                var row = app.Read(() => Enumerable.Range(0, (int)rows.RowCount).First(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == renamed));
+                app.OnMainThread(() => rows.SelectRow(row, false));
+                app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
+                Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.Count == 1, TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                playlists.Invoke(api => api.Delete(id, CancellationToken.None)).Wait();
+            }
+        }
+    }
+}
