@@ -164,6 +164,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             base.Prepare(link);
             // Kept for the item loads and the share link.
             NavLink = link;
+            // The screen's commands are made before the playlist loads.
+            SetupLayout();
             try
             {
                 IsSkeleton = true;

@@ -93,7 +93,7 @@ namespace Wellevia.ClientApp.Mac.Views
                 }
             };
 
-            tblView.Source = new LibraryItemsViewSource(vm, tblView);
+            tblView.Source = new EditPlaylistTableSource(vm, tblView);
 
             tblView.GridColor = Colors.Background;
             tblView.GridStyleMask = NSTableViewGridStyle.SolidVerticalLine;
@@ -135,6 +135,15 @@ namespace Wellevia.ClientApp.Mac.Views
             viewBtnContainer2.ConstraintEdgesTo(_buttonChangeIcon);
 
             #endregion
+        }
+
+        /// <summary>
+        /// The playlist's items load once the screen shows, as on the playlist's page.
+        /// </summary>
+        public override void ViewDidAppear()
+        {
+            base.ViewDidAppear();
+            _ = (ViewModel as PlaylistEditViewModel)?.FilterBySearchTerm(System.Threading.CancellationToken.None);
         }
 
         /// <summary>

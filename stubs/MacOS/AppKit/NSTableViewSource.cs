@@ -17,5 +17,9 @@ namespace AppKit
         public virtual bool ShouldSelectRow(NSTableView tableView, nint row) => true;
         public virtual void SelectionDidChange(NSNotification notification) { }
         public virtual void DidAddRowView(NSTableView tableView, NSTableRowView rowView, nint row) { }
+        // Dragging rows: the dragged rows go onto the pasteboard, a drop is validated, then accepted.
+        public virtual bool WriteRows(NSTableView tableView, NSIndexSet rowIndexes, NSPasteboard pboard) => false;
+        public virtual NSDragOperation ValidateDrop(NSTableView tableView, NSDraggingInfo info, nint row, NSTableViewDropOperation dropOperation) => NSDragOperation.None;
+        public virtual bool AcceptDrop(NSTableView tableView, NSDraggingInfo info, nint row, NSTableViewDropOperation dropOperation) => false;
     }
 }

@@ -5,7 +5,9 @@ using AppKit;
 using MvvmCross;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Services;
+using Foundation;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
@@ -17,13 +19,13 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The user's playlists in the running app: the You screen's New playlist button makes one (an
-    /// empty name is refused with its message), the edit screen's Done saves its new name, and a
-    /// part's menu adds the part to it.
+    /// empty name is refused with its message), the edit screen's Done saves its new name, a
+    /// part's menu adds the part to it, and a row dragged on the edit screen reorders it.
     /// </summary>
     public class PlaylistEditTests
     {
         [Fact]
-        public void NewPlaylistIsRenamedAndTakesAPartFromItsMenu()
+        public void NewPlaylistIsRenamedTakesPartsFromTheirMenuAndIsReordered()
         {
             using var app = new MacApp();
             app.SignIn();
@@ -59,22 +61,47 @@ namespace Wellevia.Tests.Mac
                 app.WaitUntil(() => !(app.CurrentViewModel is PlaylistEditViewModel), "the edit screen to close");
                 Assert.Equal(renamed, playlists.Invoke(api => api.Get(id)).Result.Title);
 
-                // A part's menu adds the part to the playlist the user picks.
+                // A part's menu adds the part to the playlist the user picks: the viola's, then the cello's.
                 AppLinkTests.Open(app, "wellevia://work/ed-mozart-525");
                 app.WaitForViewModel<EditionViewModel>();
                 var parts = app.Part<NSTableView>(app.Screen, "tblParts");
                 app.WaitUntil(() => parts.RowCount == 5, "the work's parts");
-                var viola = app.Read(() => (PartCell)parts.GetView(0, 3, false));
-                app.Click(app.Part<ViewWithCommand>(viola, "viewCommandContextMenu"));
-                app.Pick("Add to playlist");
-                var add = app.WaitFor(() => app.Window.ActivePopups.OfType<AddToPlaylistPopup>().FirstOrDefault(), "the add-to-playlist popup");
-                var rows = app.Part<NSTableView>(add, "tblView");
-                var source = app.Read(() => (Wellevia.ClientApp.Mac.Views.MyLibrary.LibraryItemsTableSource<PlaylistInfoViewModel, AddToPlaylistCell>)rows.Source);
-                app.WaitUntil(() => Enumerable.Range(0, (int)rows.RowCount).Any(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == renamed), "the playlist's row");
-                var row = app.Read(() => Enumerable.Range(0, (int)rows.RowCount).First(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == renamed));
-                app.OnMainThread(() => rows.SelectRow(row, false));
-                app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
-                Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.Count == 1, TimeSpan.FromSeconds(10)));
+                foreach (var part in new[] { 3, 4 })
+                {
+                    var cell = app.Read(() => (PartCell)parts.GetView(0, part, false));
+                    app.Click(app.Part<ViewWithCommand>(cell, "viewCommandContextMenu"));
+                    app.Pick("Add to playlist");
+                    var add = app.WaitFor(() => app.Window.ActivePopups.OfType<AddToPlaylistPopup>().FirstOrDefault(), "the add-to-playlist popup");
+                    var rows = app.Part<NSTableView>(add, "tblView");
+                    var source = app.Read(() => (Wellevia.ClientApp.Mac.Views.MyLibrary.LibraryItemsTableSource<PlaylistInfoViewModel, AddToPlaylistCell>)rows.Source);
+                    app.WaitUntil(() => Enumerable.Range(0, (int)rows.RowCount).Any(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == renamed), "the playlist's row");
+                    var row = app.Read(() => Enumerable.Range(0, (int)rows.RowCount).First(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == renamed));
+                    app.OnMainThread(() => rows.SelectRow(row, false));
+                    app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
+                    Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.Count == part - 2, TimeSpan.FromSeconds(10)));
+                }
+
+                // The playlist page's Edit opens the edit screen, where the cello's row dragged above the viola's comes first.
+                var list = LibraryRowsTests.OpenFromYouMenu<LibraryPlaylistsViewModel>(app, Wellevia.ClientApp.Core.ViewModels.User.UserTabType.Playlist);
+                var table = app.Part<NSTableView>(app.Screen, "tblView");
+                app.WaitUntil(() => list.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == renamed), "the renamed playlist");
+                var ownRow = app.Read(() => Enumerable.Range(0, (int)table.RowCount).First(i => (list.Items[i] as PlaylistInfoViewModel)?.Title == renamed));
+                app.Click(app.Part<ViewWithCommand>(app.Read(() => table.GetView(0, ownRow, true)), "viewContentClickable"));
+                app.WaitForViewModel<PlaylistViewModel>();
+                app.WaitUntil(() => !app.Window.BtnEdit.Hidden, "the Edit button");
+                app.Click(app.Window.BtnEdit);
+                var editing = app.WaitForViewModel<PlaylistEditViewModel>();
+                var items = app.Part<NSTableView>(app.Screen, "tblView");
+                app.WaitUntil(() => items.RowCount == 2, "the playlist's two parts");
+                app.OnMainThread(() =>
+                {
+                    var drag = new NSPasteboard();
+                    Assert.True(items.Source.WriteRows(items, NSIndexSet.FromIndex(1), drag));
+                    var info = new NSDraggingInfo(drag);
+                    Assert.Equal(NSDragOperation.Move, items.Source.ValidateDrop(items, info, 0, NSTableViewDropOperation.Above));
+                    Assert.True(items.Source.AcceptDrop(items, info, 0, NSTableViewDropOperation.Above));
+                });
+                Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.First().Link.ResourceRef.StartsWith("pt-mozart-525-vc"), TimeSpan.FromSeconds(10)));
             }
             finally
             {

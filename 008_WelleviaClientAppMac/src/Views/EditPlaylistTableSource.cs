@@ -1,0 +1,55 @@
+using AppKit;
+using Foundation;
+using Wellevia.ClientApp.Core.ViewModels.Playlist;
+
+namespace Wellevia.ClientApp.Mac.Views
+{
+    /// <summary>
+    /// Rows of the playlist being edited: a row dragged to another place moves its item there, and
+    /// the playlist keeps the new order.
+    /// </summary>
+    public class EditPlaylistTableSource : LibraryItemsViewSource
+    {
+        private const string RowType = "com.wellevia.playlist.row";
+
+        private readonly PlaylistEditViewModel _viewModel;
+
+        public EditPlaylistTableSource(PlaylistEditViewModel viewModel, NSTableView tableView) : base(viewModel, tableView)
+        {
+            _viewModel = viewModel;
+            tableView.RegisterForDraggedTypes(new[] { RowType });
+        }
+
+        /// <summary>
+        /// The dragged row's index goes onto the pasteboard.
+        /// </summary>
+        public override bool WriteRows(NSTableView tableView, NSIndexSet rowIndexes, NSPasteboard pboard)
+        {
+            if (rowIndexes == null || rowIndexes.Count != 1)
+                return false;
+            pboard.DeclareTypes(new[] { RowType }, this);
+            foreach (var row in rowIndexes)
+                return pboard.SetStringForType(row.ToString(), RowType);
+            return false;
+        }
+
+        /// <summary>
+        /// A row is dropped between rows, never onto one.
+        /// </summary>
+        public override NSDragOperation ValidateDrop(NSTableView tableView, NSDraggingInfo info, nint row, NSTableViewDropOperation dropOperation)
+            => dropOperation == NSTableViewDropOperation.Above ? NSDragOperation.Move : NSDragOperation.None;
+
+        /// <summary>
+        /// A row dropped above a later row lands just before it, one place up once the row is
+        /// taken out of its old place.
+        /// </summary>
+        public override bool AcceptDrop(NSTableView tableView, NSDraggingInfo info, nint row, NSTableViewDropOperation dropOperation)
+        {
+            if (!int.TryParse(info?.DraggingPasteboard?.GetStringForType(RowType), out var from))
+                return false;
+            var to = row > from ? (int)row - 1 : (int)row;
+            _viewModel.MoveItem(from, to);
+            return true;
+        }
+    }
+}
