@@ -90,6 +90,8 @@ namespace Wellevia.ClientApp.Core.Security
                 await MvvmCross.Mvx.IoCProvider.Resolve<IAuthenticationHandler>().Logout();
 
                 await _userProfileManager.ClearUserData();
+                // The library's cache is the signed-out user's.
+                MvvmCross.Mvx.IoCProvider.Resolve<Services.Library.ILibraryService>().Reset();
 
                 _deviceSettings.ClearAllData();
 
