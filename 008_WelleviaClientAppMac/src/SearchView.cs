@@ -120,6 +120,28 @@ namespace Wellevia.ClientApp.Mac
 
             _searchResultsView.ViewModel = ViewModel as BaseSearchViewModel;
             _searchResultsView.InitializeCustomViews();
+
+            // The free text search lists its recent searches; choosing one searches it again.
+            if (ViewModel is FreeTextSearchViewModel freeTextSearch)
+            {
+                _searchRecentView.InitializeCustomViews();
+                _searchRecentView.TableSource.ItemsSource = freeTextSearch.RecentSearches;
+                _searchRecentView.TableSource.SelectionChangedCommand = new MvxCommand<Wellevia.ClientApp.Core.Models.SearchRecentModel>(recent => recent.DoSearch.Execute(null));
+            }
+
+            // The title search suggests artists for the artist field; choosing one searches for it.
+            if (ViewModel is TitleSearchViewModel titleSearch)
+            {
+                var suggestions = new MvvmCross.Platforms.Mac.Binding.Views.MvxTableViewSource(tblArtistSuggestions) { ItemsSource = titleSearch.ArtistList };
+                suggestions.SelectionChangedCommand = new MvxCommand<string>(artist =>
+                {
+                    _artistSearchField.StringValue = artist;
+                    titleSearch.ArtistString = artist;
+                    _isArtistSearchFieldFocused = false;
+                    SetArtistSuggesionVisibility();
+                });
+                tblArtistSuggestions.Source = suggestions;
+            }
         }
 
         /// <summary>
@@ -169,7 +191,10 @@ namespace Wellevia.ClientApp.Mac
             base.ConfigToolbar(mainWindow);
             _titleSearchField = _titleField.ViewWithType<UnderlinedSearchField>();
             // The title search this screen shows, which the field searches in.
-            var titleSearchViewModel = (TitleSearchViewModel)ViewModel;
+            var titleSearchViewModel = ViewModel as TitleSearchViewModel;
+            var freeTextSearchViewModel = ViewModel as FreeTextSearchViewModel;
+            // The free text search has the one field.
+            extendedSearchFieldsContainer.Hidden = freeTextSearchViewModel != null;
             var bindingSet = this.CreateBindingSet<SearchView, TitleSearchViewModel>();
             bindingSet.Bind(_titleSearchField).For(view => view.ViewModel).To(viewModel => viewModel);
             bindingSet.Apply();
@@ -178,7 +203,10 @@ namespace Wellevia.ClientApp.Mac
             _titleSearchField.SelectionChanged += (selecetedString) => 
             {
                 _titleSearchField.StringValue = (string.IsNullOrEmpty(selecetedString)) ? string.Empty : selecetedString;
-                titleSearchViewModel.TitleString = (selecetedString == null) ? string.Empty : selecetedString;
+                if (freeTextSearchViewModel != null)
+                    freeTextSearchViewModel.FreeTextString = selecetedString ?? string.Empty;
+                else
+                    titleSearchViewModel.TitleString = (selecetedString == null) ? string.Empty : selecetedString;
             };
 
             // Clicking the title field moves focus away from the artist field, so its suggestions
@@ -241,13 +269,25 @@ namespace Wellevia.ClientApp.Mac
             SetArtistSuggesionVisibility();
         }
 
+        /// <summary>
+        /// Each change of the artist field searches for it and asks for artist suggestions.
+        /// </summary>
         private void ArtistSearchField_Edited(object sender, EventArgs e)
         {
+            if (ViewModel is TitleSearchViewModel titleSearch)
+            {
+                titleSearch.ArtistString = _artistSearchField.StringValue;
+                titleSearch.SuggestArtistCommand.Execute(null);
+            }
         }
 
+        /// <summary>
+        /// The artist settled on is the one searched for.
+        /// </summary>
         private void ArtistSearchField_EndEditing(object sender, EventArgs e)
         {
-
+            if (ViewModel is TitleSearchViewModel titleSearch)
+                titleSearch.ArtistString = _artistSearchField.StringValue;
         }
 
         /// <summary>

@@ -110,9 +110,12 @@ public static class CatalogEndpoints
 		{
 			var q = await Api.Body<Query>(c) ?? new Query();
 			bool Has(List<string> wanted, IEnumerable<string> have) => wanted == null || wanted.Count == 0 || wanted.All(w => have.Contains(w, StringComparer.OrdinalIgnoreCase));
-			var editions = Editions(s, q.Title, e => (q.Artist == null || (s.Artist(e.ArtistId)?.Name ?? "").Contains(q.Artist, StringComparison.OrdinalIgnoreCase))
-				&& Has(q.Groups, e.Groups) && Has(q.Instruments, e.Parts.SelectMany(p => p.Uic.Append(p.Title).Concat(p.Uic.Select(u => s.InstrumentOf(u)?.Name ?? "")))));
-			return new { artists = Api.SearchPage(Artists(s, q.Artist), null), editions = Api.SearchPage(editions, q.ContinuationToken), playlist = Api.SearchPage(Playlists(s, q.Title), null) };
+			Func<Edition, bool> match = e => (q.Artist == null || (s.Artist(e.ArtistId)?.Name ?? "").Contains(q.Artist, StringComparison.OrdinalIgnoreCase))
+				&& Has(q.Groups, e.Groups) && Has(q.Instruments, e.Parts.SelectMany(p => p.Uic.Append(p.Title).Concat(p.Uic.Select(u => s.InstrumentOf(u)?.Name ?? ""))));
+			var editions = Editions(s, q.Title, match);
+			// Without an artist asked for, the artists are those of the editions found.
+			var found = q.Artist != null ? null : s.Editions.Where(e => Store.Score(q.Title, e.Title, s.Haystack(e)) > 0 && match(e)).Select(e => e.ArtistId).ToHashSet();
+			return new { artists = Api.SearchPage(Artists(s, q.Artist, a => found == null || found.Contains(a.Id)), null), editions = Api.SearchPage(editions, q.ContinuationToken), playlist = Api.SearchPage(Playlists(s, q.Title), null) };
 		});
 		g.MapGet("/v3/search/lookupartist", (string artist, int? top) => new
 		{
@@ -308,8 +311,8 @@ public static class CatalogEndpoints
 		}).ToList();
 	}
 
-	static IEnumerable<object> Artists(Store s, string q) => s.Artists.Select(a => (a, score: Store.Score(q, a.Name, $"{a.Name} {a.Role}")))
-		.Where(h => h.score > 0).OrderByDescending(h => h.score).ThenBy(h => h.a.Name)
+	static IEnumerable<object> Artists(Store s, string q, Func<Artist, bool> also = null) => s.Artists.Select(a => (a, score: Store.Score(q, a.Name, $"{a.Name} {a.Role}")))
+		.Where(h => h.score > 0 && (also == null || also(h.a))).OrderByDescending(h => h.score).ThenBy(h => h.a.Name)
 		.Select(h => new { artistId = h.a.Id, score = h.score, coverImage = s.Asset(h.a.Cover), displayName = h.a.Name, slug = h.a.Id, isFeatured = false, featuredDisplayOrder = (int?)null, mclEnabled = (bool?)false });
 
 	static IEnumerable<object> Editions(Store s, string q, Func<Edition, bool> also = null) => s.Editions

@@ -139,7 +139,7 @@ namespace Wellevia.ClientApp.Mac.Navigation
                     return await navigationService.Navigate(typeof(MyLibraryViewModel));
                 case NavigationType.Search:
                     ClearNavigationStack();
-                    return await navigationService.Navigate<SearchExViewModel>();
+                    return await navigationService.Navigate<SearchExViewModel, NavLink>(null);
                 default:
                     return false;
             }

@@ -107,6 +107,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
                 }
 
                 _recentSearchesAggregator.AddSearchTermToRecent(term);
+                // The term is stored in the profile, from which the recent searches reload.
+                _recentSearchesAggregator.FixRecents();
 
                 Items.Clear();
                 LoadRecents();

@@ -423,7 +423,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         {
             _allResults = new List<BaseItemViewModel>();
             PublicationsCount = 0;
-            Dispatcher.RequestMainThreadAction(() => Items.Clear());
+            Dispatcher.RequestMainThreadAction(() =>
+            {
+                Items.Clear();
+                RefreshSearchState();
+            });
         }
 
         /// <summary>

@@ -153,6 +153,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         public string StringValue
         {
+            get => searchField.StringValue;
             set
             {
                 searchField.SetData(value);

@@ -21,6 +21,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         private SearchTabbedButton _tabButton1;
         private SearchTabbedButton _tabButton2;
         private SearchView _titleSearchView;
+        private SearchView _freeTextSearchView;
 
         public SearchExView() : base(nameof(SearchExView))
         {
@@ -95,6 +96,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             // The title tab shows the title search, with its result tabs.
             _titleSearchView = new SearchView { ViewModel = TypedViewModel.TitleSearch };
             tabView.Add(new NSTabViewItem(new NSString(nameof(SearchOption.Title))) { View = _titleSearchView.View });
+            // The free text tab shows the free text search, with its recent searches.
+            _freeTextSearchView = new SearchView { ViewModel = TypedViewModel.FreeTextSearch };
+            tabView.Add(new NSTabViewItem(new NSString(nameof(SearchOption.FreeText))) { View = _freeTextSearchView.View });
 
             // Select Tab1
             InternalSelectTab();
@@ -108,11 +112,15 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             b.Bind(viewFilterButtonsContainer)
                 .For(v => v.Hidden)
                 .To(v => v.IsFilteringAvailable)
-                .WithConversion("InverseBool");
+                .WithConversion("BoolInvertion");
 
             b.Bind(btnResetFilter)
                 .For("Activated")
                 .To(v => v.ClearFiltersCommand);
+
+            // Either filter button opens the filter options.
+            b.Bind(btnFilterInactive).For("Activated").To(v => v.FilterOptionsCommand);
+            b.Bind(btnFilterActive).For("Activated").To(v => v.FilterOptionsCommand);
 
             b.Bind(this)
                 .For(nameof(IsContextMenuVisible))
@@ -153,6 +161,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         public override void ViewWillAppear()
         {
             _titleSearchView.ViewWillAppear();
+            _freeTextSearchView.ViewWillAppear();
             base.ViewWillAppear();
         }
 
@@ -160,6 +169,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         {
             base.ViewWillDisappear();
             _titleSearchView.ViewWillDisappear();
+            _freeTextSearchView.ViewWillDisappear();
         }
 
 
@@ -173,6 +183,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             sender.IsSelected = true;
 
             CurrentTab = (Wellevia.ClientApp.Core.ViewModels.SearchOption) sender.Tag;
+            TypedViewModel.Option = (Wellevia.ClientApp.Core.ViewModels.SearchOption) sender.Tag;
 
             InternalSelectTab();
         }

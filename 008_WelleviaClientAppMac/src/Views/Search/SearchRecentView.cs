@@ -25,8 +25,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             }
         }
 
+        /// <summary>
+        /// The recent table gets a source, whose items the search screen binds.
+        /// </summary>
         internal void InitializeCustomViews()
         {
+            tblRecent.Source = new MvxTableViewSource(tblRecent);
         }
 
     }
