@@ -72,8 +72,8 @@ namespace Wellevia.ClientApp.Mac.Views
         }
 
         /// <summary>
-        /// A screen sets up its window and the main window's toolbar as it appears; its view is
-        /// not in the window yet, which is the app's main window.
+        /// A screen sets up its window and the main window's toolbar as it appears; its window is
+        /// the app's main window.
         /// </summary>
         public override void ViewWillAppear()
         {

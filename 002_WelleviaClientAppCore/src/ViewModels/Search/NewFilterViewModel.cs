@@ -61,7 +61,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         public string TitleString
         {
             get => _titleString;
-            set => SetProperty(ref _titleString, value);
+            set
+            {
+                // A changed title is checked again on save, so the earlier message goes.
+                if (SetProperty(ref _titleString, value))
+                    TitleValidationMessage = null;
+            }
         }
 
         /// <summary>
@@ -71,7 +76,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         public string TitleValidationMessage
         {
             get => _validationMessage;
-            set => SetProperty(ref _validationMessage, value);
+            set
+            {
+                SetProperty(ref _validationMessage, value);
+                RaisePropertyChanged(() => CanSaveFilter);
+                SaveFilterCommand.RaiseCanExecuteChanged();
+            }
         }
 
         public bool IsInitialized

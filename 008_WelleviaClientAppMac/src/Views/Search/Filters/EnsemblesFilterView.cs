@@ -44,6 +44,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         private void SetupView()
         {
             ActiveFilterCount = 0;
+            tblView.Source = new MvvmCross.Platforms.Mac.Binding.Views.MvxTableViewSource(tblView);
 
             lblGroup.StringValue = Wellevia.ClientApp.Core.Resources.AppResource.FilterSelector_Ensembles;
         }
@@ -67,7 +68,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             b.Bind(lblGroupCount)
                 .For(v => v.StringValue)
                 .To(v => v.SelectedEnsemblesCount)
-                .WithConversion("NumberToString");
+                .WithConversion("StringValue");
 
             b.Bind(this)
                 .For(nameof(ActiveFilterCount))

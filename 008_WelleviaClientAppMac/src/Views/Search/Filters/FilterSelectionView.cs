@@ -72,6 +72,14 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         }
 
         /// <summary>
+        /// Write-only target bound to the view model's CanApplyFilter: Done applies only a chosen filter.
+        /// </summary>
+        public bool IsBtnDoneEnabled
+        {
+            set { if (View.Window is MainWindow mainWindow) mainWindow.BtnDone.Enabled = value; }
+        }
+
+        /// <summary>
         /// The shared toolbar is hidden while this view is on screen and shown again in
         /// ViewWillDisappear, so the two overrides must stay paired.
         /// </summary>
@@ -136,6 +144,15 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             b.Bind(this)
                 .For(nameof(CurrentState))
                 .To(v => v.CurrentState);
+
+            // Done shows, enabled, once a filter is chosen.
+            b.Bind(this)
+                .For(nameof(IsBtnDoneVisible))
+                .To(v => v.CanApplyFilter);
+
+            b.Bind(this)
+                .For(nameof(IsBtnDoneEnabled))
+                .To(v => v.CanApplyFilter);
 
             b.Apply();
         }

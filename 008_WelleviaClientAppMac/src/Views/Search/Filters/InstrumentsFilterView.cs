@@ -91,6 +91,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             var set = this.CreateBindingSet<InstrumentsFilterView, InstrumentsFilterViewModel>();
             var instrumentsSource = new MvxTableViewSource(tblView);
             tblView.Source = instrumentsSource;
+            // A click on an instrument's row selects it, or unselects it.
+            instrumentsSource.SelectionChangedCommand = new MvvmCross.Commands.MvxCommand<InstrumentFilterItem>(item => item.ClickCommand.Execute(null));
             set.Bind(txtFldSearch).To(vm => vm.SearchTerm);
             set.Bind(instrumentsSource).For(v => v.ItemsSource).To(vm => vm.Items);
             // Both ActiveFilterCount and the lblGroupCount binding drive lblGroupCount.Hidden from

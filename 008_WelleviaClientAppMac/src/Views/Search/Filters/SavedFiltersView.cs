@@ -26,6 +26,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             {
                 var set = this.CreateBindingSet<SavedFiltersView, SavedFiltersViewModel>();
                 var filtersSource = new MvxTableViewSource(tblView);
+                // Each saved filter's row is its item view, as the layout's column names it.
+                if (tblView.TableColumns().Length == 0)
+                    tblView.AddColumn(new NSTableColumn(nameof(SavedFilterItemView)));
                 tblView.Source = filtersSource;
 
                 // The empty-list label is hidden once the list has at least one filter.

@@ -189,9 +189,10 @@ namespace MvvmCross.Platforms.Mac.Presenters
             var previous = _contentStack.LastOrDefault();
             previous?.ViewWillDisappear();
             controller.LoadViewIfNeeded();
+            // The view is in its window when it appears, as on the host.
+            window.ContentViewController = controller;
             controller.ViewWillAppear();
             _contentStack.Add(controller);
-            window.ContentViewController = controller;
             previous?.ViewDidDisappear();
             controller.ViewDidAppear();
         }
@@ -205,8 +206,8 @@ namespace MvvmCross.Platforms.Mac.Presenters
             };
             _windows.Add((controller, window));
             controller.LoadViewIfNeeded();
-            controller.ViewWillAppear();
             window.ContentViewController = controller;
+            controller.ViewWillAppear();
             window.MakeKeyAndOrderFront(null);
             controller.ViewDidAppear();
         }
