@@ -411,6 +411,8 @@ namespace Wellevia.ClientApp.Core.Services
             }
 
             await Mvx.IoCProvider.Resolve<ICryptoService>().InitUserKey(_userProfileManager.Profile?.UserId);
+            // The signed-in user's data syncs from now on, first pulling what other installs pushed.
+            await _syncProcess.Restart();
 
             return OperationResult.Successful;
         }

@@ -40,6 +40,8 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
             }
 
             existing.Data = entry.Data;
+            // A changed entry is pushed with the next sync.
+            existing.IsSynced = false;
             var updateResult = await UpdateItemAsync(existing);
 
             return updateResult > 0;
