@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Net.NetworkInformation;
 using System.Runtime.CompilerServices;
 using AppKit;
+using Wellevia.ClientApp.Core.Utils;
 using Foundation;
 using MvvmCross;
 using MvvmCross.Base;
@@ -103,10 +104,11 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             var result = new TaskCompletionSource<bool?>();
             _lazyMainThreadDispatcher.Value.RequestMainThreadAction(() =>
             {
-                var alert = new NSAlert { MessageText = title ?? string.Empty, InformativeText = message ?? string.Empty };
-                alert.AddButton(OKButtonContent);
+                // Texts named by their resource key show the resource's text.
+                var alert = new NSAlert { MessageText = Localization.Default.GetText(title ?? string.Empty), InformativeText = Localization.Default.GetText(message ?? string.Empty) };
+                alert.AddButton(Localization.Default.GetText(OKButtonContent));
                 if (CancelButtonContent != null)
-                    alert.AddButton(CancelButtonContent);
+                    alert.AddButton(Localization.Default.GetText(CancelButtonContent));
                 result.TrySetResult(alert.RunModal() == NSAlert.FirstButtonReturn);
             });
             return result.Task;

@@ -56,6 +56,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
 			OpenSortMenu = new MvxCommand<object>(OpenSortViewModel);
 			ClearSearchFieldCommand = new MvxCommand(ClearSearchField);
+			// Picks a file and uploads it; the list shows it once the server has created it.
+			UploadFileCommand = new MvxAsyncCommand(() => _uploadService.UploadPieceOfMusic(OnApiFileCreated, OnFileUploadQueued));
 		}
 
 		#region ViewLifeCycle
