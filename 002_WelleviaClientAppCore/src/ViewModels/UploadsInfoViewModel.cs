@@ -27,6 +27,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
     {
       _navigateHandler = navigateHandler;
       PreviewCommand = new MvxAsyncCommand(Preview);
+      // The row's menu renames or deletes the upload.
+      ShowContextMenuCommand = new MvxAsyncCommand<object>(sender => Mvx.IoCProvider.Resolve<IDialogService>().ShowContextMenu(ContextMenu = new ContextMenuViewModel(LinkType.Uploads, ContextMenuType.Upload, this), sender));
 
       _item = item;
       UpdateOptions();

@@ -52,6 +52,14 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         {
             switch (menuType)
             {
+                // An upload of the list is renamed in the upload popup, or deleted once confirmed.
+                case ContextMenuItemType.UploadFileEdit when item is ViewModels.UploadsInfoViewModel upload:
+                    await ((UploadFileEditCommand)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(UploadFileEditCommand)))
+                        .Execute(new LinkModel { LinkType = Wellevia.Shared.LinkType.Uploads, ResourceRef = upload.Id }, null);
+                    return true;
+                case ContextMenuItemType.UploadFileDelete:
+                    return await ((UploadFileDeleteCommand)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(UploadFileDeleteCommand))).ExecuteForUploadInfo(item);
+
                 default:
                     return false;
             }

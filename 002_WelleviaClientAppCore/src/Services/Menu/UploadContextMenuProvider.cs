@@ -14,7 +14,9 @@ namespace Wellevia.ClientApp.Core.Services.Menu
             var resource = AppResource.ResourceManager;
             Items = new List<ContextMenuItem>
             {
-                new ContextMenuItem(resource.GetString("UploadPopupButton"), ContextMenuItemType.UploadMore)
+                new ContextMenuItem(resource.GetString("UploadPopupButton"), ContextMenuItemType.UploadMore),
+                new ContextMenuItem(AppResource.Edit, ContextMenuItemType.UploadFileEdit),
+                new ContextMenuItem(AppResource.Delete, ContextMenuItemType.UploadFileDelete)
             };
         }
 

@@ -50,6 +50,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
 
                         break;
                     }
+                case LinkType.Uploads:
                 case LinkType.Instrument:
                     {
                         // A part, stored or not, gets the entries of the requested menu.

@@ -10,6 +10,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
         private string _artist;
         private string _instruments;
 
+        /// <summary>
+        /// Saving ends the popup with true, cancelling with false.
+        /// </summary>
+        public UploadPopupViewModel()
+        {
+            OkCommand = new MvvmCross.Commands.MvxCommand(() => CompletionSource?.TrySetResult(true));
+            CancelCommand = new MvvmCross.Commands.MvxCommand(() => CompletionSource?.TrySetResult(false));
+        }
+
 
         /// <summary>
         /// Title is required; the required check runs before the length check (1 to 512

@@ -44,6 +44,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
                 BindControl(viewArrow, vm => vm.IsDownloaded, () => new ToStateValueConverter(NSCellStateValue.On, NSCellStateValue.Mixed));
 
                 BindControl(contentView, vm => vm.SelectCommand);
+                BindControl(viewActionContainer, vm => vm.ShowContextMenuCommand);
 
                 set.Apply();
             }
@@ -51,6 +52,12 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
         [Outlet]
         ViewWithCommand contentView { get; set; }
+
+        /// <summary>
+        /// The row's menu button.
+        /// </summary>
+        [Outlet]
+        ViewWithCommand viewActionContainer { get; set; }
 
         [Outlet]
         NSTextField lblStatus { get; set; }

@@ -45,6 +45,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             using (var set = this.CreateBindingSet<UploadCell, UploadsInfoViewModel>())
             {
                 BindControl(contentView, vm => vm.PreviewCommand);
+                BindControl(viewActionContainer, vm => vm.ShowContextMenuCommand);
 
                 set.Apply();
             }
@@ -52,6 +53,12 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
         [Outlet]
         NSView contentView { get; set; }
+
+        /// <summary>
+        /// The row's menu button.
+        /// </summary>
+        [Outlet]
+        ViewWithCommand viewActionContainer { get; set; }
 
         [Outlet]
         WelleviaTextField lblProcessing { get; set; }
