@@ -80,8 +80,8 @@ namespace Wellevia.Tests.Offline
             var arrow = app.Part<NSButton>(app.Read(() => list.GetView(0, 0, true)), "viewArrow");
             Assert.Equal(NSCellStateValue.On, app.Read(() => arrow.State));
 
-            // Its menu deletes it: the list is empty and the pages are gone.
-            app.OnMainThread(() => row.ShowContextMenuCommand.Execute(null));
+            // Its menu (the row's menu button) deletes it: the list is empty and the pages are gone.
+            app.Click(app.Part<ViewWithCommand>(app.Read(() => list.GetView(0, 0, true)), "viewActionContainer"));
             app.Pick("Delete");
             app.WaitForViewModel<UserOfflineViewModel>();
             list = app.Part<NSTableView>(app.Screen, "tblView");
