@@ -477,8 +477,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private void SetFloatingButtonsVisibility()
         {
-            // The upload button is hidden here; the new playlist button shows for a signed-in user.
-            IsNewUploadButtonVisible   = false;
+            // The floating buttons show for a signed-in user.
+            IsNewUploadButtonVisible   = _userProfileManager.IsRegistered;
             IsNewPlaylistButtonVisible = _userProfileManager.IsRegistered;
         }
 
