@@ -92,12 +92,12 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
         }
 
         /// <summary>
-        /// Removes the page's bookmark, or adds one with the color when it has none; a removal is
-        /// stored at once, an addition once it is stable.
+        /// Removes the page's bookmark of the color, or adds one with the color when it has none; a
+        /// removal is stored at once, an addition once it is stable.
         /// </summary>
         public async Task<BookMark?> Toggle(int page, string color)
         {
-            if (Remove(page, BookMarkType.BookMark))
+            if (Remove(page, BookMarkType.BookMark, color))
             {
                 await Flush();
                 return null;
@@ -180,31 +180,37 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
             return await store.AddOrUpdateItemAsync(page) > 0;
         }
 
-        public Task<bool> ToggleSkip(int page)
+        public async Task<bool> ToggleSkip(int page)
         {
             var isSkipped = !Remove(page, BookMarkType.Skip);
             if (isSkipped)
                 Add(page, BookMarkType.Skip, null);
             PageSkipStateChanged?.Invoke(this, new PageSkipStateChangedArgs(page, isSkipped));
-            return Task.FromResult(true);
+            await Flush();
+            return true;
         }
 
-        public Task<bool> RepeatStart(int page)
+        public async Task<bool> RepeatStart(int page)
         {
-            return Task.FromResult(AddOnce(page, BookMarkType.RepeatStart));
+            var added = AddOnce(page, BookMarkType.RepeatStart);
+            await Flush();
+            return added;
         }
 
-        public Task<bool> RepeatEnd(int page)
+        public async Task<bool> RepeatEnd(int page)
         {
-            return Task.FromResult(AddOnce(page, BookMarkType.RepeatEnd));
+            var added = AddOnce(page, BookMarkType.RepeatEnd);
+            await Flush();
+            return added;
         }
 
-        public Task<bool> DeleteBookMarkByPage(int page, BookMarkType type)
+        public async Task<bool> DeleteBookMarkByPage(int page, BookMarkType type)
         {
             var removed = Remove(page, type);
             if (removed && type == BookMarkType.Skip)
                 PageSkipStateChanged?.Invoke(this, new PageSkipStateChangedArgs(page, false));
-            return Task.FromResult(removed);
+            await Flush();
+            return removed;
         }
 
         /// <summary>
@@ -347,10 +353,11 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
             return true;
         }
 
-        private bool Remove(int page, BookMarkType type)
+        private bool Remove(int page, BookMarkType type, string color = null)
         {
             var bookmarks = CurrentBookmarks();
-            var removed = bookmarks.RemoveAll(bookmark => bookmark.PageNumber == page && bookmark.BookMarkType == type) > 0;
+            var removed = bookmarks.RemoveAll(bookmark => bookmark.PageNumber == page && bookmark.BookMarkType == type
+                && (color == null || string.Equals(bookmark.ColorHex, color, StringComparison.OrdinalIgnoreCase))) > 0;
             if (!removed)
                 return false;
             foreach (var stale in _bookmarkDtos.Keys.Where(bookmark => !bookmarks.Contains(bookmark) && bookmark.PageNumber == page && bookmark.BookMarkType == type).ToList())

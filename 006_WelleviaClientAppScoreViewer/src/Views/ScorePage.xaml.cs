@@ -1349,6 +1349,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private void AddAnnotationLayer_OnLayerModified(object sender, EventArgs e)
         {
             _bookmarkControl.OpenLayer(_addAnnotationLayer.ViewModel.SelectedLayer.Id);
+            var palette = _viewModelCopy.AnnotationViewModel;
+            if (palette.Layers.All(layer => layer.Id != _addAnnotationLayer.ViewModel.SelectedLayer.Id))
+                palette.Layers.Add(new DrawingLayer(_addAnnotationLayer.ViewModel.SelectedLayer.Id, palette.Layers.Count) { IsVisible = _addAnnotationLayer.ViewModel.SelectedLayer.IsVisible });
+            _ = _bookmarkManager.Save();
             LoadCache();
             _annotationLayers.ViewModel.OnLayerUpdated(this);
             _bookmarkControl.IsVisible = true;
@@ -1793,6 +1797,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private void PresetSymbolChangedHandler(object sender, IPresetSymbolCollectionItemViewModel presetSymbolModel)
         {
             _addAnnotationLayer.ViewModel.LayerSettings.OpacityChanged -= _bottomTextToolView.TextOpacityChanged;
+        }
+
+        /// <summary>
+        /// A page was skipped or shown again: the page turns pass over the skipped pages.
+        /// </summary>
+        private void BookmarkManager_PageSkipStateChanged(object sender, PageSkipStateChangedArgs e)
+        {
+            var page = _score?.Pages.FirstOrDefault(item => item.PageNumber == e.Page);
+            if (page == null)
+                return;
+            page.IsSkippedPage = e.IsSkipped;
+            SetSkippedPages(_score.Pages);
         }
 
         private void SetSkippedPages(IEnumerable<PageModel> pages)
@@ -2891,6 +2907,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 SetSkippedPages(pages);
 
                 await _bookmarkManager.Load();
+                foreach (var skipped in _bookmarkManager.Bookmarks.Where(bookmark => bookmark.BookMarkType == Controls.Bookmarks.Models.BookMarkType.Skip))
+                    BookmarkManager_PageSkipStateChanged(_bookmarkManager, new PageSkipStateChangedArgs(skipped.PageNumber, true));
                 var palette = _viewModelCopy.AnnotationViewModel;
                 palette.Layers.Clear();
                 foreach (var layer in _bookmarkManager.Layers)
@@ -2948,7 +2966,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 var stored = _bookmarkManager.Layers.FirstOrDefault(layer => layer.Id == listed.LayerId);
                 if (stored != null && stored.IsVisible != listed.IsVisible)
                     stored.IsVisible = listed.IsVisible;
-                if (listed.IsActive && !listed.IsTemporaryActive)
+                if (listed.IsActive)
                     palette.SetCurrentLayer(listed.LayerId);
             }
             _ = _bookmarkManager.Save();
@@ -3329,6 +3347,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _touchEffect = new TouchEffect();
             _highlightRectHelper = new HighlightRectHelper(() => KdaView);
             _bookmarkManager = Mvx.IoCProvider.Resolve<IBookmarkManager>();
+            _bookmarkManager.PageSkipStateChanged += BookmarkManager_PageSkipStateChanged;
             _addAnnotationLayer.Init(_bookmarkManager);
             _annotationLayerManager = new AnnotationLayerManager(_bookmarkManager, () => KdaView);
             _annotationCacheProxy = new AnnotationCacheProxy(() => AnnotationCanvas);

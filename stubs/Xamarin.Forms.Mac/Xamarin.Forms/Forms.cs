@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.MacOS (not served): Forms.Init puts the Mac platform services in place so the
 // served Xamarin.Forms runs here, and registers the exported effects.
 using System;
+using System.Linq;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.MacOS;
 
@@ -20,7 +21,27 @@ namespace Xamarin.Forms
 			Device.SetIdiom(TargetIdiom.Desktop);
 			Device.SetFlowDirection(FlowDirection.LeftToRight);
 			Registrar.RegisterAll(new Type[0]);
+			DependencyService.Register<ISystemResourcesProvider, ResourcesProvider>();
+			// A page's alerts and action sheets are shown as AppKit alerts, the answer is the button pressed.
+			MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, "Xamarin.SendAlert", (page, alert) =>
+			{
+				var shown = new AppKit.NSAlert { MessageText = alert.Title ?? string.Empty, InformativeText = alert.Message ?? string.Empty };
+				foreach (var button in new[] { alert.Accept, alert.Cancel })
+					if (button != null)
+						shown.AddButton(button);
+				alert.SetResult(shown.RunModal() == AppKit.NSAlert.FirstButtonReturn && alert.Accept != null);
+			});
+			MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, "Xamarin.ShowActionSheet", (page, sheet) =>
+			{
+				var buttons = sheet.Buttons.Concat(new[] { sheet.Destruction, sheet.Cancel }).Where(button => button != null).ToList();
+				var shown = new AppKit.NSAlert { MessageText = sheet.Title ?? string.Empty };
+				buttons.ForEach(button => shown.AddButton(button));
+				var index = (int)(shown.RunModal() - AppKit.NSAlert.FirstButtonReturn);
+				sheet.SetResult(index >= 0 && index < buttons.Count ? buttons[index] : sheet.Cancel);
+			});
 			IsInitialized = true;
 		}
+
+		private static readonly object Subscriber = new object();
 	}
 }

@@ -10,6 +10,9 @@ namespace Xamarin.Forms
 		public static NSViewController CreateViewController(this Page page)
 		{
 			Forms.Init();
+			// A page hosted alone is the main page of an application of its own, as embedding makes it.
+			if (!(page.RealParent is Application))
+				Application.Current = new Application { MainPage = page };
 			var renderer = new PageRenderer();
 			renderer.SetElement(page);
 			return renderer;

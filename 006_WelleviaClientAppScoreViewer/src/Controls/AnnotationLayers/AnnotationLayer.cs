@@ -38,6 +38,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             DisplayActiveTickIcon = layer.IsActive;
             DisplayShowIcon = !layer.IsVisible;
             DisplayHideIcon = layer.IsVisible;
+            IsVisible = layer.IsVisible;
             IsTemporary = layer.IsTemporary;
             // Active layers get the darker background, ActiveBgCOLOR.
             LayerBackGroundColor = layer.IsActive ? Color.FromHex(ActiveBgCOLOR) : Color.FromHex(BgCOLOR);

@@ -179,8 +179,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
         private void OnToggleLayerVisibility(object p) {
             var layerId = (string)p;
 
-            // When the toggled layer is the active one, its visibility is flipped here and flipped
-            // again below, because the same instance is also found in the list.
+            // When the toggled layer is the active one, its visibility is flipped here only.
             if (_activeLayer != null && _activeLayer.LayerId == layerId) {
                 _activeLayer.IsTemporaryActive = false;
                 _activeLayer.IsActive = true;
@@ -189,11 +188,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
 
             var layer = _listOfAnnotationLayers.FirstOrDefault(x => x.LayerId == layerId);
             // Throws if the id is not in the list.
+            if (layer != _activeLayer)
             layer.IsVisible = !layer.IsVisible;
-
-            // Reapplying the active layer forces it visible and hides all the others, which
-            // overrides the toggle on any other layer.
-            ResetActiveLayer(_activeLayer);
 
             _annotationLayersUpdated?.Invoke(this, null);
         }

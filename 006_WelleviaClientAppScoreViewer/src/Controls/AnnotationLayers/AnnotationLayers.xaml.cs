@@ -66,6 +66,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         public void Init(IKdaViewState kdaViewState, IBookmarkManager bookmarkManager)
         {
             ViewModel = new AnnotationLayerViewModel(kdaViewState, bookmarkManager, bookmarkManager);
+            _bookmarkManager = bookmarkManager;
             BindingContext = ViewModel;
         }
 
@@ -133,19 +134,27 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
                 await DeleteThisLayer(toDelete);
                 AnnotationLayerMode = AnnotationLayerMode.Delete;
                 // Listeners are told only after the delete has been awaited.
-                AnnotationLayersUpdated?.Invoke(this, new AnnotationLayersUpdatedEventArgs(AnnotationLayerUpdateAction.Delete));
+                AnnotationLayersUpdated?.Invoke(this, new AnnotationLayersUpdatedEventArgs(AnnotationLayerUpdateAction.Delete) { UpdatedLayer = new Shared.Models.LayerDto { Id = toDelete.LayerId, Name = toDelete.Name } });
             }
         }
 
         /// <summary>
-        /// Only asks for confirmation; the result is discarded.
+        /// Asks for confirmation; once confirmed, the layer's annotation is shared as the
+        /// library shares an annotation.
         /// </summary>
         private async void ShareLayer(object sender, EventArgs e)
         {
             var menuItem = ((MenuItem)sender);
             AnnotationLayer toShare = (AnnotationLayer)menuItem.CommandParameter;
 
-            await Application.Current.MainPage.DisplayAlert("Share Layer", $"You are about to share {toShare.Name}.", "Share", "Cancel");
+            var share = await Application.Current.MainPage.DisplayAlert("Share Layer", $"You are about to share {toShare.Name}.", "Share", "Cancel");
+            if (share != true || _bookmarkManager == null)
+                return;
+            var annotation = await _bookmarkManager.InitAnnotationsAndStore(toShare.LayerId);
+            await ((Core.Services.Commands.ShareCommand)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(Core.Services.Commands.ShareCommand))).Share(new Wellevia.Platform.Contracts.Music.AnnotationModel
+            {
+                Id = annotation.Id, Title = _bookmarkManager.Title, LayerId = toShare.LayerId, LayerName = toShare.Name, InstrumentId = annotation.ResourceRef, ResourceType = (int)Wellevia.Shared.LinkType.Instrument
+            }, null);
         }
 
         /// <summary>
@@ -157,6 +166,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             return Task.CompletedTask;
         }
 
+        private IBookmarkManager _bookmarkManager;
         private Grid ControlGrid;
         private Grid destinationScoreThumbnail;
 
@@ -189,6 +199,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
                         item.Clicked += handler;
                         cell.ContextActions.Add(item);
                     }
+                    var showOrHide = new MenuItem { Text = "Show/Hide" };
+                    showOrHide.SetBinding(MenuItem.CommandParameterProperty, nameof(AnnotationLayer.LayerId));
+                    showOrHide.Clicked += (sender, e) => ViewModel?.ToggleLayerVisibility.Execute(((MenuItem)sender).CommandParameter);
+                    cell.ContextActions.Add(showOrHide);
                     return cell;
                 })
             };

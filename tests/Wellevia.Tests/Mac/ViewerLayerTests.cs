@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using System.Threading;
+using MvvmCross;
+using SkiaSharp;
+using Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers;
+using Wellevia.ClientApp.ScoreViewer.KdaViewer;
+using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.Tests.ScoreViewer;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The viewer's annotation layers in the running app: the layer list's own controls.
+    /// </summary>
+    public class ViewerLayerTests
+    {
+        [Fact]
+        public void AStrokeAfterAddingALayerIsDrawnOnItAndTheLayerIsHiddenAndShownFromItsRow()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var layers = app.Read(() => page.Find<AnnotationLayers>().Single());
+            var bowings = AddLayer(app, page, "Bowings");
+
+            // Tapping the new layer's row makes it the one drawn on.
+            var list = app.Read(() => layers.Find<ListView>().Single());
+            app.OnMainThread(() => list.NotifyRowTapped(Row(layers, bowings.Id), null));
+            app.OnMainThread(() => ((IButtonController)layers.Find<Button>().Single(button => button.Text == "Close")).SendClicked());
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 400)).ToArray()));
+            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single());
+            Assert.Equal(bowings.Id, stroke.LayerId);
+            var drawn = app.Read(() => StrokePixels(page));
+            Assert.True(drawn > 0, "the stroke is drawn");
+
+            // The row's show/hide action hides the layer, and shows it again.
+            app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Show/Hide"));
+            Assert.True(app.Read(() => StrokePixels(page)) < drawn, "the hidden layer's stroke is not drawn");
+            app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Show/Hide"));
+            Assert.Equal(drawn, app.Read(() => StrokePixels(page)));
+        }
+
+        [Fact]
+        public void ALayersRowEditsRenamesDeleteRemovesAndShareSendsItsShare()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var layers = app.Read(() => page.Find<AnnotationLayers>().Single());
+            var list = app.Read(() => layers.Find<ListView>().Single());
+            var bowings = AddLayer(app, page, "Bowings");
+            var manager = app.Read(() => Mvx.IoCProvider.Resolve<IBookmarkManager>());
+
+            // Share: confirmed, the layer's annotation share reaches the server.
+            var shares = ServerLog.Count(@"POST \S+/v3/share/save ");
+            app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Share"));
+            app.WaitUntil(() => ServerLog.Count(@"POST \S+/v3/share/save ") > shares, "the layer's share");
+
+            // Edit: the name, typed into the layer dialog.
+            app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Edit"));
+            var dialog = app.Read(() => page.Find<AddAnnotationLayer>().Single());
+            app.OnMainThread(() => dialog.Find<Entry>().Single().Text = "Fingerings");
+            app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().First()).SendClicked());
+            Assert.Equal("Fingerings", app.Read(() => manager.Layers.Single(layer => layer.Id == bowings.Id).Name));
+
+            // Delete: the layer goes.
+            app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Delete"));
+            app.WaitUntil(() => manager.Layers.All(layer => layer.Id != bowings.Id) && page.ViewModel().AnnotationViewModel.Layers.All(layer => layer.Id != bowings.Id), "the layer deleted");
+        }
+
+        /// <summary>
+        /// Opens the layer list from the viewer's Layers button and adds a layer with its "+".
+        /// </summary>
+        internal static Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.Layer AddLayer(MacApp app, ScorePage page, string name)
+        {
+            var layers = app.Read(() => page.Find<AnnotationLayers>().Single());
+            app.OnMainThread(() => page.Click("Layers"));
+            app.OnMainThread(() => ((IButtonController)layers.Find<Button>().Single(button => button.Text == "+")).SendClicked());
+            // The dialog is made ready for a new layer on the thread pool.
+            ServerLog.WaitUntilQuiet();
+            var dialog = app.Read(() => page.Find<AddAnnotationLayer>().Single());
+            app.OnMainThread(() => dialog.Find<Entry>().Single().Text = name);
+            app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().First()).SendClicked());
+            return app.WaitFor(() => Mvx.IoCProvider.Resolve<IBookmarkManager>().Layers.FirstOrDefault(layer => layer.Name == name), "the added layer");
+        }
+
+        private static int Row(AnnotationLayers layers, string id) =>
+            layers.ViewModel.ListOfAnnotationLayers.ToList().FindIndex(layer => layer.LayerId == id);
+
+        private static void RowAction(ListView list, AnnotationLayers layers, string id, string action)
+        {
+            var row = Row(layers, id);
+            var cell = ((ITemplatedItemsView<Cell>)list).TemplatedItems[row];
+            ((IMenuItemController)cell.ContextActions.Single(item => item.Text == action)).Activate();
+        }
+
+        /// <summary>The pixels of the pen's blue-grey along the stroke's line.</summary>
+        private static int StrokePixels(ScorePage page)
+        {
+            var pixels = page.Paint();
+            var scale = Device.Info.ScalingFactor;
+            return Enumerable.Range((int)(600 * scale), (int)(120 * scale)).Count(x =>
+            {
+                var pixel = pixels.GetPixel(x, (int)(400 * scale));
+                return pixel.Red < 200 && pixel.Blue > pixel.Red;
+            });
+        }
+    }
+}
