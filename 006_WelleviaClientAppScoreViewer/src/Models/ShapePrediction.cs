@@ -5,12 +5,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         private double _confidence;
 
         /// <summary>
-        /// Only the confidence is stored here; nothing from the shapeResponse argument is carried
-        /// onto this instance.
+        /// The shape the service answered with, and how sure it is.
         /// </summary>
         public ShapePrediction(ShapeResponse shapeResponse, double confidence)
         {
             _confidence = confidence;
+            ShapeId = shapeResponse?.ShapeId ?? 0;
+            SvgData = shapeResponse?.SvgData;
         }
 
         /// <summary>

@@ -17,8 +17,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
         }
 
         /// <summary>
-        /// Get-only with no assignment anywhere in this class, so it keeps its default value.
+        /// The shape as an SVG path.
         /// </summary>
-        public string SvgData { get; }
+        public string SvgData { get; set; }
     }
 }

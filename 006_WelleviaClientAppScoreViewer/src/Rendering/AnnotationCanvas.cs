@@ -327,6 +327,32 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         /// <summary>
         /// The selected preset symbol is placed, centred at the location, in its colour and size.
         /// </summary>
+        /// <summary>
+        /// The suggested shape takes the place of the pen stroke it was suggested for: drawn in the
+        /// stroke's bounds with its paint, and stored.
+        /// </summary>
+        public void ReplaceWithShape(SKPath stroke, string svgData)
+        {
+            // The stroke's element (its path may have been stored and read again since): the latest over the stroke.
+            var drawn = AnnotationManager.DrawElements.Where(element => element.SkPath == stroke || element.Bounds.IntersectsWithInclusive(stroke.TightBounds))
+                .OrderBy(element => element.SkPath == stroke).ThenBy(element => element.TimeAdded).LastOrDefault();
+            var shape = string.IsNullOrEmpty(svgData) ? null : SKPath.ParseSvgPathData(svgData);
+            if (drawn == null || shape == null || shape.IsEmpty)
+                return;
+            var from = shape.TightBounds;
+            var to = stroke.TightBounds;
+            float scaleX = to.Width / Math.Max(from.Width, 1), scaleY = to.Height / Math.Max(from.Height, 1);
+            shape.Transform(SKMatrix.CreateScaleTranslation(scaleX, scaleY, to.Left - from.Left * scaleX, to.Top - from.Top * scaleY));
+            var element = drawn.DeepClone();
+            element.Id = Guid.NewGuid().ToString();
+            element.TimeAdded = DateTime.UtcNow;
+            element.SkPath = shape;
+            AnnotationManager.RemoveWithHistory(drawn);
+            AnnotationManager.AddWithHistory(element);
+            PersistChanges();
+            Render();
+        }
+
         private void PlacePresetSymbol(SKPoint location)
         {
             var symbol = _scoreContext.SelectedPresetSymbol;

@@ -824,9 +824,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             _annotationsCache = new MemoryCache<string>(AnnotationsCacheByteSize, AnnotationsCacheReleaseAfter);
             _layoutHintService = Mvx.IoCProvider.Resolve<IPageLayoutHintService>();
 
-            // A new suggestion is copied into the bindable properties and then reset to null. That
-            // reset fires this handler again and goes through the null branch, so the predictions
-            // and text are cleared straight away.
+            // A new suggestion is copied into the bindable properties; they are cleared once it is
+            // taken or dismissed (reset to null).
             _suggestionModel.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(_suggestionModel.Suggestion))
@@ -847,7 +846,6 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
                     ShapePredictions = _suggestionModel.Suggestion.Symbols.ToList();
                     // First() throws if the suggestion has no symbols.
                     SmartString = _shapePredictions.First().AltText;
-                    _suggestionModel.Suggestion = null;
                 }
             };
 

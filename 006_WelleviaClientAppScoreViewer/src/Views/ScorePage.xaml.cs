@@ -1811,6 +1811,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             SetSkippedPages(_score.Pages);
         }
 
+        /// <summary>
+        /// The shape suggested for the last pen stroke is taken: it replaces the stroke.
+        /// </summary>
+        private void ShapeSuggestion_Clicked(object sender, EventArgs e)
+        {
+            var suggestions = _viewModelCopy.AnnotationViewModel.SuggestionModel;
+            if (suggestions.Suggestion?.Symbols.FirstOrDefault() is { } shape)
+                AnnotationCanvas.ReplaceWithShape(suggestions.Suggestion.OriginalSymbol, shape.SvgData);
+            suggestions.Suggestion = null;
+        }
+
+        private Button _shapeSuggestionButton;
+
         private void SetSkippedPages(IEnumerable<PageModel> pages)
         {
             var total = 0;
@@ -3360,6 +3373,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _presetSymbolsView = new PresetSymbolsView { IsVisible = false };
             foreach (var view in new View[] { _textViewTextEntry, _augmentedVideoToggle, _presetSymbolsView })
                 _rootLayout.Children.Add(view);
+            _shapeSuggestionButton = new Button { IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+            _shapeSuggestionButton.Clicked += ShapeSuggestion_Clicked;
+            _viewModelCopy.AnnotationViewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(AnnotationXamarinViewModel.SmartString))
+                {
+                    _shapeSuggestionButton.Text = _viewModelCopy.AnnotationViewModel.SmartString;
+                    _shapeSuggestionButton.IsVisible = _viewModelCopy.AnnotationViewModel.SmartString != null;
+                }
+            };
+            _rootLayout.Children.Add(_shapeSuggestionButton);
 
             // The renderers and the tools find the page as the open score's context.
             Mvx.IoCProvider.RegisterSingleton<IScoreContext>(this);
