@@ -675,6 +675,12 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 				_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, false));
 				return default(bool?);
 			}
+			catch (Refit.ApiException exception)
+			{
+				_log.Error("The seat could not be renewed", exception);
+				_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, false));
+				return default(bool?);
+			}
 		}
 
 		/// <summary>

@@ -34,6 +34,12 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
         private bool _didReceiveDisconnectMessage = false;
 
         /// <summary>
+        /// The hub connection Initialize starts; a session is opened once it has ended, so the
+        /// session names the connection.
+        /// </summary>
+        private Task _connecting = Task.CompletedTask;
+
+        /// <summary>
         /// The hub method the server calls on the device whose session was taken over.
         /// </summary>
         private const string MultiLoginMethod = "MultiLogin";
@@ -67,7 +73,7 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             _hubService.GetHubConnection().Closed += async exception => await EstablishConnectionCheckAsync();
             if (_connectivitySettings.IsConnected)
             {
-                _ = ConnectAsync(new CancellationToken());
+                _connecting = ConnectAsync(new CancellationToken());
             }
 
             // Subscribes on each Initialize call, so calling it again adds another handler.
@@ -214,6 +220,7 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
 
             if (_connectivitySettings.IsConnected)
             {
+                await _connecting;
                 await ConnectAsync(cancellationToken);
             }
 

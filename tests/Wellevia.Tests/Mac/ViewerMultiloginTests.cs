@@ -1,0 +1,34 @@
+using MvvmCross;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Services.Multilogin;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.Platform.Contracts.Profiles;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// Multi-login: another device opening a score of the same user reaches the open viewer.
+    /// </summary>
+    public class ViewerMultiloginTests
+    {
+        [Fact]
+        public void AScoreOpenedOnAnotherDeviceSendsTheNoticeToTheOpenViewerWhichCloses()
+        {
+            using var app = new MacApp();
+            app.SignIn("ben@example.com", "piano456");
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-beethoven-24", Wellevia.Shared.LinkType.Edition)));
+            var page = ScoreViewerTests.OpenPart(app, "PIANO");
+            // The viewer's session (naming its hub connection) is opened.
+            ServerLog.WaitUntilQuiet();
+
+            // Ben opens a score on his tablet: the server tells this device, which says so and closes the score.
+            var sessions = app.Read(() => Mvx.IoCProvider.Resolve<IScoreSessionService>());
+            Assert.True(sessions.OpenScoreSession(new ScoreSessionLimitResponseModel { DeviceId = "bens-tablet", DeviceName = "Ben's tablet", CurrentInstrumentId = app.Read(() => page.ResourceId) }).Result);
+            app.WaitUntil(() => app.Log.Contains("Dialog \"Ben's tablet\""), "the notice of the other device");
+            app.WaitUntil(() => !(app.CurrentViewModel is FormsScoreViewerViewModel), "the score closed");
+        }
+    }
+}
