@@ -34,6 +34,7 @@ namespace KdaViewer
         {
             RenderView = new SKCanvasView();
             Content = RenderView;
+            ViewModel = new KdaViewViewModel();
         }
 
         /// <summary>
@@ -257,6 +258,7 @@ namespace KdaViewer
             ViewState.UpdateVisiblePageNumbers(new[] { pageNumber });
             if (ViewState.CurrentPage != pageNumber)
                 ViewState.UpdateCurrentPage(pageNumber);
+            _ = ViewModel?.GoToPageAsync(pageNumber);
             // The score view's shared state (read by the annotation parts) follows the page in view.
             if (Mvx.IoCProvider.TryResolve(out IKdaViewState sharedState) && sharedState != ViewState)
             {

@@ -28,6 +28,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
 		public KdaViewViewModel()
 		{
+			_trackingInfoService = new Lazy<ITrackingInfoService>(() => MvvmCross.Mvx.IoCProvider.Resolve<ITrackingInfoByUserService>());
 		}
 		
 		#endregion
@@ -77,8 +78,24 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 		
 		#endregion
 
-		private async Task GoToPageAsync(int pageNumber)
+		/// <summary>
+		/// The page shown: a score's first page shown records its opening for the user's tracking
+		/// (recently played), each later page is added to that record.
+		/// </summary>
+		public async Task GoToPageAsync(int pageNumber)
 		{
+			var score = MvvmCross.Mvx.IoCProvider.TryResolve(out Rendering.IScoreContext context) ? context.Score : null;
+			if (score?.Item == null || score.SourceType == Shared.Enums.ScoreSourceType.Preview)
+				return;
+			if (_trackedResource != context.ResourceId)
+			{
+				_trackedResource = context.ResourceId;
+				_trackingDto = await _trackingInfoService.Value.Create(context.ResourceId, Guid.NewGuid().ToString("n"), score.Item.IpAddress, (int)Wellevia.Shared.LinkType.Instrument, pageNumber);
+				return;
+			}
+			await _trackingInfoService.Value.Track(_trackingDto, pageNumber);
 		}
+
+		private string _trackedResource;
 	}
 }

@@ -675,7 +675,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 				_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, false));
 				return default(bool?);
 			}
-			catch (Refit.ApiException exception)
+			catch (Exception exception) when (exception is Refit.ApiException || exception is OperationCanceledException || exception is System.Net.Http.HttpRequestException)
 			{
 				_log.Error("The seat could not be renewed", exception);
 				_mvxMessenger.Publish(new SeatOccupiedChangedMessage(this, false));

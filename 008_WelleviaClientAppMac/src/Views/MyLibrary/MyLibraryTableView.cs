@@ -9,6 +9,7 @@ using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
@@ -49,6 +50,10 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 
         protected override void InitializeBindings()
         {
+            // Each edit in the search field is the list's search term (each list's view model
+            // declares one).
+            _searchField.TextField.Changed += (sender, e) =>
+                DataContext?.GetType().GetProperty(nameof(ILibraryItemsViewModel<BaseItemViewModel>.SearchTerm))?.SetValue(DataContext, _searchField.TextField.StringValue);
         }
 
         public override void ViewDidAppear()
