@@ -1349,6 +1349,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private void AddAnnotationLayer_OnLayerModified(object sender, EventArgs e)
         {
             _bookmarkControl.OpenLayer(_addAnnotationLayer.ViewModel.SelectedLayer.Id);
+            var palette = _viewModelCopy.AnnotationViewModel;
+            if (palette.Layers.All(layer => layer.Id != _addAnnotationLayer.ViewModel.SelectedLayer.Id))
+                palette.Layers.Add(new DrawingLayer(_addAnnotationLayer.ViewModel.SelectedLayer.Id, palette.Layers.Count) { IsVisible = _addAnnotationLayer.ViewModel.SelectedLayer.IsVisible });
+            _ = _bookmarkManager.Save();
             LoadCache();
             _annotationLayers.ViewModel.OnLayerUpdated(this);
             _bookmarkControl.IsVisible = true;
@@ -1794,6 +1798,31 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         {
             _addAnnotationLayer.ViewModel.LayerSettings.OpacityChanged -= _bottomTextToolView.TextOpacityChanged;
         }
+
+        /// <summary>
+        /// A page was skipped or shown again: the page turns pass over the skipped pages.
+        /// </summary>
+        private void BookmarkManager_PageSkipStateChanged(object sender, PageSkipStateChangedArgs e)
+        {
+            var page = _score?.Pages.FirstOrDefault(item => item.PageNumber == e.Page);
+            if (page == null)
+                return;
+            page.IsSkippedPage = e.IsSkipped;
+            SetSkippedPages(_score.Pages);
+        }
+
+        /// <summary>
+        /// The shape suggested for the last pen stroke is taken: it replaces the stroke.
+        /// </summary>
+        private void ShapeSuggestion_Clicked(object sender, EventArgs e)
+        {
+            var suggestions = _viewModelCopy.AnnotationViewModel.SuggestionModel;
+            if (suggestions.Suggestion?.Symbols.FirstOrDefault() is { } shape)
+                AnnotationCanvas.ReplaceWithShape(suggestions.Suggestion.OriginalSymbol, shape.SvgData);
+            suggestions.Suggestion = null;
+        }
+
+        private Button _shapeSuggestionButton;
 
         private void SetSkippedPages(IEnumerable<PageModel> pages)
         {
@@ -2891,6 +2920,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 SetSkippedPages(pages);
 
                 await _bookmarkManager.Load();
+                foreach (var skipped in _bookmarkManager.Bookmarks.Where(bookmark => bookmark.BookMarkType == Controls.Bookmarks.Models.BookMarkType.Skip))
+                    BookmarkManager_PageSkipStateChanged(_bookmarkManager, new PageSkipStateChangedArgs(skipped.PageNumber, true));
                 var palette = _viewModelCopy.AnnotationViewModel;
                 palette.Layers.Clear();
                 foreach (var layer in _bookmarkManager.Layers)
@@ -2948,7 +2979,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 var stored = _bookmarkManager.Layers.FirstOrDefault(layer => layer.Id == listed.LayerId);
                 if (stored != null && stored.IsVisible != listed.IsVisible)
                     stored.IsVisible = listed.IsVisible;
-                if (listed.IsActive && !listed.IsTemporaryActive)
+                if (listed.IsActive)
                     palette.SetCurrentLayer(listed.LayerId);
             }
             _ = _bookmarkManager.Save();
@@ -3329,6 +3360,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _touchEffect = new TouchEffect();
             _highlightRectHelper = new HighlightRectHelper(() => KdaView);
             _bookmarkManager = Mvx.IoCProvider.Resolve<IBookmarkManager>();
+            _bookmarkManager.PageSkipStateChanged += BookmarkManager_PageSkipStateChanged;
             _addAnnotationLayer.Init(_bookmarkManager);
             _annotationLayerManager = new AnnotationLayerManager(_bookmarkManager, () => KdaView);
             _annotationCacheProxy = new AnnotationCacheProxy(() => AnnotationCanvas);
@@ -3341,6 +3373,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _presetSymbolsView = new PresetSymbolsView { IsVisible = false };
             foreach (var view in new View[] { _textViewTextEntry, _augmentedVideoToggle, _presetSymbolsView })
                 _rootLayout.Children.Add(view);
+            _shapeSuggestionButton = new Button { IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+            _shapeSuggestionButton.Clicked += ShapeSuggestion_Clicked;
+            _viewModelCopy.AnnotationViewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(AnnotationXamarinViewModel.SmartString))
+                {
+                    _shapeSuggestionButton.Text = _viewModelCopy.AnnotationViewModel.SmartString;
+                    _shapeSuggestionButton.IsVisible = _viewModelCopy.AnnotationViewModel.SmartString != null;
+                }
+            };
+            _rootLayout.Children.Add(_shapeSuggestionButton);
 
             // The renderers and the tools find the page as the open score's context.
             Mvx.IoCProvider.RegisterSingleton<IScoreContext>(this);
