@@ -174,12 +174,7 @@ namespace Wellevia.Tests.Mac
                 login.Password = password;
                 login.LoginCommand.Execute(null);
             });
-            var discover = WaitForViewModel<MainViewModel>();
-            // The profile's updates after the sign-in end before the test goes on: the You screen
-            // blocks the main thread on the profile (MyLibraryViewModel.LoadProfile) while an update
-            // holding the profile's lock may wait for that thread.
-            ServerLog.WaitUntilQuiet();
-            return discover;
+            return WaitForViewModel<MainViewModel>();
         }
 
         public void Dispose()

@@ -51,7 +51,6 @@ namespace Wellevia.Tests.Mac
             var profile = Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile;
             Assert.Equal(("Anna", "Weber", "Violinist and violist in a community orchestra."), (profile.FirstName, profile.LastName, profile.Description));
             Assert.False(string.IsNullOrEmpty(profile.Cover));
-            ServerLog.WaitUntilQuiet();
 
             // The settings screen, from the tab's menu.
             app.Click(window.BtnContextMenu);

@@ -330,7 +330,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 // GetUserProfile is not awaited. Its first step blocks on the profile lookup, so
                 // _localUserProfile is already set before LoadProfile runs.
                 GetUserProfile();
-                LoadProfile();
+                await LoadProfile();
                 FillMenuItems();
                 // The continuation must come back on the UI context, because
                 // RibbonModel.Initialize runs after it.
@@ -459,12 +459,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             }
         }
 
-        private void LoadProfile()
+        private async Task LoadProfile()
         {
             if (_userProfileManager.IsRegistered)
             {
-                // This blocks the calling thread until the profile has been fetched and updated.
-                _userProfileManager.RefreshLocal().GetAwaiter().GetResult();
+                // The profile is fetched and updated without blocking the calling (main) thread,
+                // which a profile update holding the manager's lock may be waiting for.
+                await _userProfileManager.RefreshLocal();
                 _localUserProfile = _userProfileManager.Profile;
                 IsRegistered      = true;
             }
@@ -538,7 +539,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 if (_userProfileManager.IsRegistered)
                 {
                     SetFloatingButtonsVisibility();
-                    LoadProfile();
+                    await LoadProfile();
                     FillMenuItems();
                 }
 
