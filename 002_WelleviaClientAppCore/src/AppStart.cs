@@ -35,10 +35,11 @@ namespace Wellevia.ClientApp.Core
         private readonly IPlatformInvoke<ICmsApi> _cms;
         private readonly ICryptoService _cryptoService;
         private readonly IUserProfileManager _userProfileManager;
+        private readonly IDeviceSettings _deviceSettings;
 
         public AppStart(IMvxApplication application, IMvxNavigationService navigationService, IMvxLogProvider logProvider,
             ITokenStorage tokenStorage, IAppSettingsService appSettingsService, IAppVersion appVersion, IPlatformInvoke<ICmsApi> cms,
-            ICryptoService cryptoService, IUserProfileManager userProfileManager) : base(application)
+            ICryptoService cryptoService, IUserProfileManager userProfileManager, IDeviceSettings deviceSettings) : base(application)
         {
             _navigationService = navigationService;
             _tokenStorage = tokenStorage;
@@ -47,6 +48,7 @@ namespace Wellevia.ClientApp.Core
             _cms = cms;
             _cryptoService = cryptoService;
             _userProfileManager = userProfileManager;
+            _deviceSettings = deviceSettings;
             Logger = logProvider.GetLogFor<AppStart>();
 
             _navigationService.AfterNavigate += NavigationService_AfterNavigate;
@@ -89,11 +91,14 @@ namespace Wellevia.ClientApp.Core
                     return;
                 }
 
-                if (Version.TryParse(lastVersion.Version, out var latest) && Version.TryParse(_appVersion.Version, out var current) && current < latest)
+                if (Version.TryParse(lastVersion.Version, out var latest) && Version.TryParse(_appVersion.Version, out var current) && current < latest
+                    && _deviceSettings.VersionSkipped != lastVersion.Version)
                 {
                     Logger.Info($"Soft update to {lastVersion.Version}");
-                    // The update screen offers Skip when the update is not forced; skipping goes on to the first screen.
+                    // The update screen offers Skip when the update is not forced; skipping goes on to the first screen,
+                    // and this version is not offered again.
                     await _navigationService.Navigate<ForceUpdateViewModel, CmsSettings, bool>(settings);
+                    _deviceSettings.VersionSkipped = lastVersion.Version;
                 }
             }
 
