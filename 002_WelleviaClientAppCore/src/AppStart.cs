@@ -105,7 +105,10 @@ namespace Wellevia.ClientApp.Core
             var tokenData = await _tokenStorage.Get();
             if (tokenData == null)
             {
-                await _navigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams());
+                // The e-mail sign-in opens over the sign-in step with the providers and the way to
+                // sign up, to which its Back leads.
+                await _navigationService.Navigate<LoginStepAppleViewModel, LoginParams>(new LoginParams());
+                await _navigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams { Flags = LoginFlags.CanNavigateBack });
             }
             else
             {

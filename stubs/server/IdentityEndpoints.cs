@@ -32,14 +32,32 @@ public static class IdentityEndpoints
 					u = s.OneTimeTokens.Remove(f["token"].ToString(), out var oid) ? s.User(oid) : null;
 					if (u == null) return OAuthError("invalid_grant", "The token is not valid or was used already.");
 					break;
+				case "external":
+					// A provider's sign-in: its token (from the provider's sign-in below) names the user.
+					u = s.ProviderTokens.Remove(f["token"].ToString(), out var p) && string.Equals(p.Provider, f["provider"], StringComparison.OrdinalIgnoreCase) ? s.User(p.UserId) : null;
+					if (u == null) return OAuthError("invalid_grant", "The provider's token is not valid or was used already.");
+					break;
 				default:
-					return OAuthError("unsupported_grant_type", "Supported grants: password, refresh_token, magic_link, auth_token.");
+					return OAuthError("unsupported_grant_type", "Supported grants: password, refresh_token, magic_link, auth_token, external.");
 			}
 			var access = Token();
 			var refresh = Token();
 			s.Tokens[access] = new Session { UserId = u.Id, Refresh = refresh, Expires = DateTime.UtcNow.AddSeconds(s.Settings.TokenLifetimeSeconds) };
 			s.RefreshTokens[refresh] = u.Id;
 			return Results.Json(new { access_token = access, token_type = "Bearer", expires_in = s.Settings.TokenLifetimeSeconds, refresh_token = refresh, scope = f["scope"].ToString() });
+		});
+
+		// Stand-in for a provider's own sign-in (Apple, Google: sign-in services that can't be had here):
+		// the account signed in at the provider on this machine is the first seeded user with an
+		// account there; the provider answers with a one-time token for it, which the token endpoint
+		// takes as the "external" grant. No such account: 404.
+		g.MapPost("/connect/external/{provider}", (string provider) =>
+		{
+			var u = s.Users.FirstOrDefault(x => x.Providers.Contains(provider, StringComparer.OrdinalIgnoreCase));
+			if (u == null) return Results.NotFound();
+			var t = Token();
+			s.ProviderTokens[t] = (provider, u.Id);
+			return Results.Json(new { token = t });
 		});
 
 		g.MapPost("/connect/revocation", async (HttpContext c) =>

@@ -72,6 +72,8 @@ public class User
 	public DateTime CreatedAt;
 	public List<Link> Library = new();
 	public List<string> Followed = new();
+	// The sign-in providers (Apple, Google) at which the user has an account.
+	public List<string> Providers = new();
 	// Kept while the server runs.
 	[JsonIgnore] public List<Saved> Saved = new();
 	[JsonIgnore] public List<Saved> SharedWithMe = new();
@@ -127,6 +129,8 @@ public partial class Store
 	[JsonIgnore] public string PagesDir;
 	[JsonIgnore] public Dictionary<string, Session> Tokens = new();
 	[JsonIgnore] public Dictionary<string, string> RefreshTokens = new(), OneTimeTokens = new();
+	// A provider's token: the provider and the user it names.
+	[JsonIgnore] public Dictionary<string, (string Provider, string UserId)> ProviderTokens = new();
 	[JsonIgnore] public Dictionary<string, (byte[] Data, string Type)> Assets = new();
 	[JsonIgnore] public Dictionary<string, JsonObject> Shares = new(), Players = new(), CheckoutSessions = new(), PrintDemands = new();
 	[JsonIgnore] public Dictionary<string, Upload> Uploads = new();

@@ -57,13 +57,18 @@ namespace Wellevia.ClientApp.Core.Security
         }
 
         /// <summary>
-        /// The provider's sign-in is asked of the token endpoint as an "external" grant naming the
-        /// provider.
+        /// The provider's own sign-in answers with its token for the account signed in there; that
+        /// token is sent to the token endpoint as an "external" grant naming the provider.
         /// </summary>
-        public Task<OperationResult> SocialLogin(AuthenticationMode authenticationMode, Func<Task<bool>> isSafeToTransferReceipt, CancellationToken cancellationToken)
+        public async Task<OperationResult> SocialLogin(AuthenticationMode authenticationMode, Func<Task<bool>> isSafeToTransferReceipt, CancellationToken cancellationToken)
         {
-            var parameters = new Parameters { { "provider", authenticationMode.ToString() } };
-            return RequestTokens(authenticationMode,
+            var signIn = await _httpClient.PostAsync(_settings.TokenEndpointBase + "external/" + authenticationMode, null, cancellationToken);
+            if (!signIn.IsSuccessStatusCode)
+                return new OperationResult<LoginContext>(new List<string> { $"{authenticationMode}: no account signed in ({(int)signIn.StatusCode})" });
+            var providerToken = JsonConvert.DeserializeAnonymousType(await signIn.Content.ReadAsStringAsync(), new { token = "" }).token;
+
+            var parameters = new Parameters { { "provider", authenticationMode.ToString() }, { "token", providerToken } };
+            return await RequestTokens(authenticationMode,
                 client => client.RequestTokenAsync("external", parameters, cancellationToken));
         }
 

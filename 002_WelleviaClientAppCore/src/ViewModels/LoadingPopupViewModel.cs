@@ -39,9 +39,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             try
             {
-                // A null Callback throws here and is only logged, so set it before the popup is
-                // shown.
-                await Callback();
+                // A popup shown over work that runs elsewhere (a sign-in) has no callback.
+                await (Callback?.Invoke() ?? Task.CompletedTask);
             }
             catch (Exception ex)
             {

@@ -161,6 +161,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public bool IsPasswordValid => !IsPasswordInvalid;
 
+        /// <summary>
+        /// The sign-in was opened over a screen that its Back returns to.
+        /// </summary>
+        public bool CanNavigateBack => _loginParams?.Flags.HasFlag(LoginFlags.CanNavigateBack) == true;
+
         public string WelcomeBackLabel => AppResource.Onboarding_WelcomeBack;
 
         public string EmailPlaceholder => AppResource.Onboarding_EmailAddress;

@@ -12,7 +12,10 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
     {
         private NSStackView _authBtnStackView;
 
-        public NSStackView AuthButtonsStackView { get; }
+        /// <summary>
+        /// The stack view comes with the controller's view (from its nib), so the view is loaded first.
+        /// </summary>
+        public NSStackView AuthButtonsStackView => View == null ? null : _authBtnStackView;
 
         /// <summary>
         /// Used by the runtime when it wraps an existing native object.

@@ -154,6 +154,14 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                       .For(v => v.Hidden)
                       .To(vm => vm.IsPasswordInvalid);
 
+            bindingSet.Bind(_navigationView)
+                      .For(v => v.BackCommand)
+                      .To(vm => vm.BackCommand);
+
+            bindingSet.Bind(_navigationView)
+                      .For(v => v.ShowBack)
+                      .To(vm => vm.CanNavigateBack);
+
             bindingSet.Apply();
         }
 

@@ -110,7 +110,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                 // false shows them.
                 var hideCTA = !value;
 
-                ((MvvmCross.Platforms.Mac.Views.MvxViewController) viewCommandSignupEmail.NextResponder).View.Hidden =
+                // The call-to-action's container: the view controller whose view it is, else itself.
+                ((viewCommandSignupEmail.NextResponder as MvvmCross.Platforms.Mac.Views.MvxViewController)?.View ?? viewCommandSignupEmail).Hidden =
                     lblSignupEmail.Hidden = lblOr.Hidden = !hideCTA;
             }
         }
@@ -247,7 +248,9 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             // The field holds a managed reference to the delegate for as long as this view uses
             // it.
             _pageConrollerDelegate = new LoginButtonsPageConrollerDelegate(btnPageLeft, btnPageRight);
+            _pageConrollerDelegate.LoginButtonItems = _loginButtonItems;
             pageController.Delegate = _pageConrollerDelegate;
+            pageController.View.Hidden = _loginButtonItems.Count == 0;
 
             // With waitUntilDone false, the selector is queued on the main thread and runs after
             // ArrangedObjects is assigned below.

@@ -2,6 +2,8 @@ using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Mac.Extensions;
 using System.Collections.Generic;
+using Wellevia.ClientApp.Core.Models.Cms;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.Views.Onboarding
 {
@@ -15,14 +17,39 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
 
         private List<NSObject> _loginPageModels;
 
+        /// <summary>
+        /// The items the pages show, one each; a page's identifier is its item's index.
+        /// </summary>
+        public IList<LoginButtonItem> LoginButtonItems { get; set; }
+
         public LoginButtonsPageConrollerDelegate(NSButton leftButton, NSButton rightButton)
         {
             _leftButton = leftButton;
             _rightButton = rightButton;
         }
 
+        public override string GetIdentifier(NSPageController pageController, NSObject targetObject)
+        {
+            return targetObject.ToString();
+        }
+
+        public override NSViewController GetViewController(NSPageController pageController, string identifier)
+        {
+            return new AuthButtonStackViewController();
+        }
+
+        /// <summary>
+        /// The page's stack holds the button of its item, which runs the item's command.
+        /// </summary>
         public override void PrepareViewController(NSPageController pageController, NSViewController viewController, NSObject targetObject)
         {
+            var stack = ((AuthButtonStackViewController)viewController).AuthButtonsStackView;
+            if (stack.ArrangedSubviews.Length > 0 || LoginButtonItems == null)
+                return;
+            var item = LoginButtonItems[int.Parse(targetObject.ToString())];
+            var button = new RoundedButton { Command = item.ButtonCommand };
+            button.StringValue = item.Label;
+            stack.AddArrangedSubview(button);
         }
 
         /// <summary>
@@ -40,6 +67,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             {
                 _rightButton.State = NSCellStateValue.On;
             }
+            SetArrowsVisibility(pageController);
         }
 
         public override void WillStartLiveTransition(NSPageController pageController)
@@ -55,6 +83,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         /// </summary>
         public void SetArrowsVisibility(NSPageController pageController)
         {
+            _leftButton.Hidden = pageController.SelectedIndex <= 0;
+            _rightButton.Hidden = pageController.SelectedIndex >= pageController.ArrangedObjects.Length - 1;
         }
     }
 }
