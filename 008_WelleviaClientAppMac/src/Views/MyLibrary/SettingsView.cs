@@ -5,6 +5,7 @@ using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 {
@@ -20,6 +21,9 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         }
 
         #region Fields
+
+        private const double SpeedStep = 100;
+        private const double SectionStep = 10;
 
         private double _fullWidthScoreScrollSpeedSliderCurrentValue;
         private double _meaninglessPageTurnSliderCurrentValue;
@@ -117,6 +121,32 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
                 Localization.Default.GetText("SettingsScoreViewerFullWidthIgnorePageSectionsLabelValue3"),
                 Localization.Default.GetText("SettingsScoreViewerFullWidthIgnorePageSectionsLabelValue5"),
             }.ToArray();
+
+            BindSliders();
+        }
+
+        /// <summary>
+        /// The sliders count in the steps their labels name (speed 10, 30, 60; sections 1, 3, 5):
+        /// the view model's speed multiplier is a hundredth of the speed step and its section ratio
+        /// a tenth of the section step. They show its values within its ranges, and a move is
+        /// written back to it (it stores them as the screen goes away).
+        /// </summary>
+        private void BindSliders()
+        {
+            var settings = (SettingsViewModel)ViewModel;
+            scoreViewerFullWidthScrollSpeedSlider.MinValue = settings.FullWidthScoreScrollSpeedSliderMinValue * SpeedStep;
+            scoreViewerFullWidthScrollSpeedSlider.MaxValue = settings.FullWidthScoreScrollSpeedSliderMaxValue * SpeedStep;
+            scoreViewerFullWidthIgnorePageSectionsSlider.MinValue = settings.FullWidthScoreMeaninglessPageTurnSliderMinValue * SectionStep;
+            scoreViewerFullWidthIgnorePageSectionsSlider.MaxValue = settings.FullWidthScoreMeaninglessPageTurnSliderMaxValue * SectionStep;
+            FullWidthScoreScrollSpeedSliderCurrentValue = Math.Round(settings.FullWidthScoreScrollSpeedSliderCurrentValue * SpeedStep);
+            MeaninglessPageTurnSliderCurrentValue = Math.Round(settings.MeaninglessPageTurnSliderCurrentValue * SectionStep);
+            PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(FullWidthScoreScrollSpeedSliderCurrentValue))
+                    settings.FullWidthScoreScrollSpeedSliderCurrentValue = _fullWidthScoreScrollSpeedSliderCurrentValue / SpeedStep;
+                else if (e.PropertyName == nameof(MeaninglessPageTurnSliderCurrentValue))
+                    settings.MeaninglessPageTurnSliderCurrentValue = _meaninglessPageTurnSliderCurrentValue / SectionStep;
+            };
         }
         
         /// <summary>

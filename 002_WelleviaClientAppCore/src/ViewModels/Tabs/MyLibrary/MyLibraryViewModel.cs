@@ -380,6 +380,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                     return new MvxAsyncCommand(() => _mvxNavigationService.Navigate<SettingsViewModel>());
                 case ContextMenuItemType.Logout:
                     return new MvxAsyncCommand(Logout);
+                case ContextMenuItemType.Support:
+                    // Support opens the app's help pages in the browser.
+                    return new MvxAsyncCommand(() => MvvmCross.Mvx.IoCProvider.Resolve<Services.Essentials.IBrowser>().OpenAsync(new Uri(AppLinks.Prod.AppHelp)));
                 default:
                     return null;
             }
@@ -467,6 +470,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 // which a profile update holding the manager's lock may be waiting for.
                 await _userProfileManager.RefreshLocal();
                 _localUserProfile = _userProfileManager.Profile;
+                // The header shows the profile's name, description and picture outside edit mode too.
+                ViewLoadEntities();
                 IsRegistered      = true;
             }
             else

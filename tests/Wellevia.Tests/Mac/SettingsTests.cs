@@ -1,0 +1,47 @@
+using AppKit;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Services.UserProfile;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The settings screen from the You tab's menu: its sliders show the stored settings, and a
+    /// slider moved snaps to its step and is stored as the screen goes away.
+    /// </summary>
+    public class SettingsTests
+    {
+        [Fact]
+        public void MovedScrollSpeedSliderIsStored()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            app.Click(app.Window.BtnTabYou);
+            var you = app.WaitForViewModel<MyLibraryViewModel>();
+            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            app.Click(app.Window.BtnContextMenu);
+            app.Pick("Settings");
+            app.WaitForViewModel<SettingsViewModel>();
+            var screen = app.Screen;
+            var label = app.Part<NSTextField>(screen, "scoreViewerFullWidthScrollSpeedLabel");
+            Assert.Equal("Scroll speed for fit to width", app.Read(() => label.StringValue));
+            var speed = app.Part<NSSlider>(screen, "scoreViewerFullWidthScrollSpeedSlider");
+            var sections = app.Part<NSSlider>(screen, "scoreViewerFullWidthIgnorePageSectionsSlider");
+            Assert.Equal((100, 10d, 100d), app.Read(() => ((int)speed.IntValue, speed.MinValue, speed.MaxValue)));
+            Assert.Equal(3, app.Read(() => (int)sections.IntValue));
+
+            // Dragged to 35, the slider snaps to the medium step.
+            app.OnMainThread(() =>
+            {
+                speed.IntValue = 35;
+                speed.PerformClick(null);
+            });
+            Assert.Equal(30, app.Read(() => (int)speed.IntValue));
+            app.Click(app.Window.BtnTabDiscover);
+            app.WaitForViewModel<MainViewModel>();
+            Assert.Equal(0.3, Mvx.IoCProvider.Resolve<IUserSettingsService>().FullWidthScoreScrollSpeedMultiplier, 3);
+        }
+    }
+}
