@@ -6,7 +6,9 @@ using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.Platforms.Mac.Presenters;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Mac.Enumerations;
@@ -70,6 +72,11 @@ namespace Wellevia.ClientApp.Mac.Navigation
                 _history.Add(request);
                 if (_hasToolbar)
                     _mainWindow.ConfigureButtons(request.ViewModelType);
+                // The sign-in shown once nobody is signed in (a logout) ends the session's history:
+                // Back does not return to the previous user's screens.
+                if (request.ViewModelInstance is CustomLoginViewModel && await Mvx.IoCProvider.Resolve<ITokenStorage>().Get() == null)
+                    foreach (var old in _history.Where(r => r != request && !(r.ViewModelInstance is LoginStepBaseViewModel)).ToList())
+                        await Close(old.ViewModelInstance);
             }
             return shown;
         }

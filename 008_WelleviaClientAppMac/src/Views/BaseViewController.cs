@@ -113,6 +113,8 @@ namespace Wellevia.ClientApp.Mac.Views
         protected virtual void ConfigToolbar(MainWindow mainWindow)
         {
             mainWindow.BtnContextMenu.Hidden = !IsToolbarContextMenuVisible;
+            // The tabs work only on screens that show the toolbar.
+            mainWindow.BtnTabDiscover.Enabled = mainWindow.BtnTabYou.Enabled = mainWindow.BtnTabSearch.Enabled = IsToolbarVisible;
             // The window title shows the view model's Title.
             mainWindow.Title = (ViewModel as BaseViewModel)?.Title ?? string.Empty;
             mainWindow.BtnHelp.Hidden = !IsToolbarHelpPossiblyVisible;
@@ -151,7 +153,7 @@ namespace Wellevia.ClientApp.Mac.Views
         /// <summary>
         /// Every toolbar flag defaults to false; screens opt in by overriding.
         /// </summary>
-        protected virtual bool IsToolbarVisible => false;
+        protected virtual bool IsToolbarVisible => true;
         protected virtual bool IsToolbarHelpPossiblyVisible => false;
 
         protected virtual bool IsToolbarContextMenuVisible => false;

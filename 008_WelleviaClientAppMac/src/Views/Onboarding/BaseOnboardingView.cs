@@ -51,6 +51,9 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             // Each onboarding screen puts its window back to the normal level once shown, so the
             // window no longer floats above other windows.
             Window.Level = NSWindowLevel.Normal;
+            // The onboarding screens (sign-in, sign-up) have no toolbar: its tabs don't work there.
+            if (Window is MainWindow mainWindow && mainWindow.BtnTabDiscover != null)
+                mainWindow.BtnTabDiscover.Enabled = mainWindow.BtnTabYou.Enabled = mainWindow.BtnTabSearch.Enabled = false;
         }
     }
 }

@@ -396,6 +396,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         {
             await MvvmCross.Mvx.IoCProvider.Resolve<ILogoutProcess>().Run(true);
             await MvvmCross.Mvx.IoCProvider.Resolve<IAuthenticationHandler>().Logout();
+            // The user's settings go with the session; the next user starts from the defaults.
+            MvvmCross.Mvx.IoCProvider.Resolve<Services.UserProfile.IUserSettingsService>().Reset();
             await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams());
         }
 
