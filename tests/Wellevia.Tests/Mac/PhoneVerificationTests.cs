@@ -47,6 +47,7 @@ namespace Wellevia.Tests.Mac
 
             app.WaitUntil(() => verified.IsCompleted, "the verification's end");
             Assert.True(verified.Result);
+            Assert.True(Mvx.IoCProvider.Resolve<IPhoneVerifier>().IsVerified().Result);
             Assert.NotSame(pin, app.CurrentViewModel);
         }
     }

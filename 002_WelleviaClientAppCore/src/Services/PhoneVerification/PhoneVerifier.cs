@@ -62,6 +62,8 @@ namespace Wellevia.ClientApp.Core.Services.PhoneVerification
             if (phoneVerificationResult == PhoneVerificationResult.Valid)
             {
                 // We have a valid phone number
+                // The session's claims are read again, so the stored token says so.
+                await _authenticationHandler.RefreshToken();
                 return true;
 
             }
