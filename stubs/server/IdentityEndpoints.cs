@@ -96,9 +96,10 @@ public static class IdentityEndpoints
 		g.MapPost("/api/identity/resetPassword", (string email) =>
 		{
 			var u = s.UserByEmail(email);
-			if (u == null) return false;
+			// An address that no account has: 404 with the error model the app reads.
+			if (u == null) return Results.Json(new { errorMessage = "No account has this e-mail address.", errorCode = 404 }, statusCode: 404);
 			Api.Log.LogInformation("Password reset link for {Email}: /reset-password?token={Token}", u.Email, OneTime(s, u));
-			return true;
+			return Results.Json(true);
 		});
 
 		g.MapPost("/identityApi/email/magic-link", async (HttpContext c) =>

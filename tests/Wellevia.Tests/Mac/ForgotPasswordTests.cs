@@ -28,6 +28,12 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => app.Log.Contains("Please enter a valid e-mail address."), "the address error");
             Assert.IsType<ForgotPasswordViewModel>(app.CurrentViewModel);
 
+            // An address no account has keeps the screen, saying so.
+            app.Type(email, "nobody@example.com");
+            app.Click(submit);
+            app.WaitUntil(() => app.Log.Contains("There is no account with this e-mail address."), "the unknown address's error");
+            Assert.IsType<ForgotPasswordViewModel>(app.CurrentViewModel);
+
             app.Type(email, "ben@example.com");
             app.Click(submit);
             app.WaitUntil(() => app.Log.Contains("We have sent you an e-mail to reset your password."), "the reset e-mail sent");
