@@ -22,6 +22,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _tutorialPopupService = tutorialPopupService;
             _tutorialArea = tutorialArea;
             Url = helpUrl;
+            Title = Resources.AppResource.Help;
+            // The tutorials button opens the area's video tutorials.
+            OpenTutorialsCommand = new MvxAsyncCommand(() => _tutorialPopupService.ShowTutorialPopupAsync(_tutorialArea));
         }
 
         public IMvxCommand OpenTutorialsCommand { get; }

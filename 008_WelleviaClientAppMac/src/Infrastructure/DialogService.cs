@@ -79,6 +79,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
                 [typeof(MessageWhiteViewModel)] = () => new MessageWhitePopup(),
                 [typeof(LoadingPopupViewModel)] = () => new LoadingPopup(),
                 [typeof(HelpPopupViewModel)] = () => new HelpPopupView(),
+                [typeof(ScoreViewerHelpPopupViewModel)] = () => new HelpPopupView(),
                 [typeof(LookupOrderPopupViewModel)] = () => new LookupOrderPopupView(),
                 [typeof(AddToPlaylistPopupViewModel)] = () => new AddToPlaylistPopup(),
                 [typeof(NotifyViewModel)] = () => new NotifyPopup(),

@@ -118,6 +118,8 @@ namespace Wellevia.ClientApp.Mac.Views
             // The window title shows the view model's Title.
             mainWindow.Title = (ViewModel as BaseViewModel)?.Title ?? string.Empty;
             mainWindow.BtnHelp.Hidden = !IsToolbarHelpPossiblyVisible;
+            // A screen with help gives the toolbar's Help its command.
+            mainWindow.BtnHelp.Command = null;
             mainWindow.BtnEdit.Hidden = !IsToolbarBtnEditVisible;
             mainWindow.BtnDone.Hidden = !IsToolbarBtnDoneVisible;
 

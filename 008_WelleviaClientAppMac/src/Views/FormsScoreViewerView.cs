@@ -133,6 +133,10 @@ namespace Wellevia.ClientApp.Mac.Views
         {
             mainWindow.SegmentControlBackForward.SetEnabled(false, 0);
             mainWindow.SegmentControlBackForward.SetEnabled(false, 1);
+            // The toolbar's Help opens the score viewer's help, with the score viewer's tutorials.
+            mainWindow.BtnHelp.Hidden = !IsToolbarHelpPossiblyVisible;
+            mainWindow.BtnHelp.Command = new MvvmCross.Commands.MvxAsyncCommand(() =>
+                _dialogService.ShowPopup(new ScoreViewerHelpPopupViewModel(Mvx.IoCProvider.Resolve<Wellevia.ClientApp.Core.Services.Tutorials.ITutorialPopupService>())));
         }
 
         public override void ViewWillDisappear()

@@ -171,6 +171,7 @@ namespace Wellevia.ClientApp.Mac.Views
 
             // Help is hidden while offline.
             mainWindow.BtnHelp.Hidden = !(ViewModel as MainViewModel).IHaveInternet;
+            mainWindow.BtnHelp.Command = (ViewModel as MainViewModel).HelpCommand;
         }
 
         #region UI Outlets

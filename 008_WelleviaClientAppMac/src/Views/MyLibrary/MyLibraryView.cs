@@ -111,6 +111,7 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         protected override void ConfigToolbar(MainWindow mainWindow)
         {
             base.ConfigToolbar(mainWindow);
+            mainWindow.BtnHelp.Command = _myLibraryViewModel.HelpCommand;
         }
 
         protected override void ShowContextMenu(object sender, EventArgs e)
