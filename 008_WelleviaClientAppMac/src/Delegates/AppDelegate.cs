@@ -211,6 +211,8 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         public override void RegisteredForRemoteNotifications(NSApplication application, NSData deviceToken) {
+            // The install's device token (hex), which the app link lookup at start sends as its client token.
+            Mvx.IoCProvider.Resolve<IDeviceSettings>().DeviceToken = string.Concat(deviceToken.ToArray().Select(b => b.ToString("x2")));
         }
 
         public override void FailedToRegisterForRemoteNotifications(NSApplication application, NSError error) {
