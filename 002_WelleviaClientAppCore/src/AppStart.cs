@@ -106,8 +106,8 @@ namespace Wellevia.ClientApp.Core
             if (tokenData == null)
             {
                 // The e-mail sign-in opens over the sign-in step with the providers and the way to
-                // sign up, to which its Back leads.
-                await _navigationService.Navigate<LoginStepAppleViewModel, LoginParams>(new LoginParams());
+                // sign up; its Back (and that of an e-mail sign-in the step opens) leads to the step.
+                await _navigationService.Navigate<LoginStepAppleViewModel, LoginParams>(new LoginParams { Flags = LoginFlags.CanNavigateBack });
                 await _navigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams { Flags = LoginFlags.CanNavigateBack });
             }
             else
