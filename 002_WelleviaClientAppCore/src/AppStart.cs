@@ -35,10 +35,11 @@ namespace Wellevia.ClientApp.Core
         private readonly IPlatformInvoke<ICmsApi> _cms;
         private readonly ICryptoService _cryptoService;
         private readonly IUserProfileManager _userProfileManager;
+        private readonly IDeviceSettings _deviceSettings;
 
         public AppStart(IMvxApplication application, IMvxNavigationService navigationService, IMvxLogProvider logProvider,
             ITokenStorage tokenStorage, IAppSettingsService appSettingsService, IAppVersion appVersion, IPlatformInvoke<ICmsApi> cms,
-            ICryptoService cryptoService, IUserProfileManager userProfileManager) : base(application)
+            ICryptoService cryptoService, IUserProfileManager userProfileManager, IDeviceSettings deviceSettings) : base(application)
         {
             _navigationService = navigationService;
             _tokenStorage = tokenStorage;
@@ -47,6 +48,7 @@ namespace Wellevia.ClientApp.Core
             _cms = cms;
             _cryptoService = cryptoService;
             _userProfileManager = userProfileManager;
+            _deviceSettings = deviceSettings;
             Logger = logProvider.GetLogFor<AppStart>();
 
             _navigationService.AfterNavigate += NavigationService_AfterNavigate;
@@ -89,18 +91,24 @@ namespace Wellevia.ClientApp.Core
                     return;
                 }
 
-                if (Version.TryParse(lastVersion.Version, out var latest) && Version.TryParse(_appVersion.Version, out var current) && current < latest)
+                if (Version.TryParse(lastVersion.Version, out var latest) && Version.TryParse(_appVersion.Version, out var current) && current < latest
+                    && _deviceSettings.VersionSkipped != lastVersion.Version)
                 {
                     Logger.Info($"Soft update to {lastVersion.Version}");
-                    // The update screen offers Skip when the update is not forced; skipping goes on to the first screen.
+                    // The update screen offers Skip when the update is not forced; skipping goes on to the first screen,
+                    // and this version is not offered again.
                     await _navigationService.Navigate<ForceUpdateViewModel, CmsSettings, bool>(settings);
+                    _deviceSettings.VersionSkipped = lastVersion.Version;
                 }
             }
 
             var tokenData = await _tokenStorage.Get();
             if (tokenData == null)
             {
-                await _navigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams());
+                // The e-mail sign-in opens over the sign-in step with the providers and the way to
+                // sign up; its Back (and that of an e-mail sign-in the step opens) leads to the step.
+                await _navigationService.Navigate<LoginStepAppleViewModel, LoginParams>(new LoginParams { Flags = LoginFlags.CanNavigateBack });
+                await _navigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams { Flags = LoginFlags.CanNavigateBack });
             }
             else
             {

@@ -223,7 +223,9 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         public override void RegisteredForRemoteNotifications(NSApplication application, NSData deviceToken) {
-            _notificationService?.OnRegisteredForNotifications(System.Convert.ToHexString(deviceToken.ToArray()).ToLowerInvariant());
+            // The install's device token (hex), which the app link lookup at start sends as its client token.
+            Mvx.IoCProvider.Resolve<IDeviceSettings>().DeviceToken = string.Concat(deviceToken.ToArray().Select(b => b.ToString("x2")));
+            _notificationService?.OnRegisteredForNotifications(Mvx.IoCProvider.Resolve<IDeviceSettings>().DeviceToken);
         }
 
         public override void FailedToRegisterForRemoteNotifications(NSApplication application, NSError error) {

@@ -331,7 +331,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 // GetUserProfile is not awaited. Its first step blocks on the profile lookup, so
                 // _localUserProfile is already set before LoadProfile runs.
                 GetUserProfile();
-                LoadProfile();
+                await LoadProfile();
                 FillMenuItems();
                 // The continuation must come back on the UI context, because
                 // RibbonModel.Initialize runs after it.
@@ -381,6 +381,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                     return new MvxAsyncCommand(() => _mvxNavigationService.Navigate<SettingsViewModel>());
                 case ContextMenuItemType.Logout:
                     return new MvxAsyncCommand(Logout);
+                case ContextMenuItemType.Support:
+                    // Support opens the app's help pages in the browser.
+                    return new MvxAsyncCommand(() => MvvmCross.Mvx.IoCProvider.Resolve<Services.Essentials.IBrowser>().OpenAsync(new Uri(AppLinks.Prod.AppHelp)));
                 default:
                     return null;
             }
@@ -394,6 +397,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         {
             await MvvmCross.Mvx.IoCProvider.Resolve<ILogoutProcess>().Run(true);
             await MvvmCross.Mvx.IoCProvider.Resolve<IAuthenticationHandler>().Logout();
+            // The user's settings go with the session; the next user starts from the defaults.
+            MvvmCross.Mvx.IoCProvider.Resolve<Services.UserProfile.IUserSettingsService>().Reset();
             await _mvxNavigationService.Navigate<CustomLoginViewModel, LoginParams>(new LoginParams());
         }
 
@@ -460,13 +465,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             }
         }
 
-        private void LoadProfile()
+        private async Task LoadProfile()
         {
             if (_userProfileManager.IsRegistered)
             {
-                // This blocks the calling thread until the profile has been fetched and updated.
-                _userProfileManager.RefreshLocal().GetAwaiter().GetResult();
+                // The profile is fetched and updated without blocking the calling (main) thread,
+                // which a profile update holding the manager's lock may be waiting for.
+                await _userProfileManager.RefreshLocal();
                 _localUserProfile = _userProfileManager.Profile;
+                // The header shows the profile's name, description and picture outside edit mode too.
+                ViewLoadEntities();
                 IsRegistered      = true;
             }
             else
@@ -539,7 +547,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 if (_userProfileManager.IsRegistered)
                 {
                     SetFloatingButtonsVisibility();
-                    LoadProfile();
+                    await LoadProfile();
                     FillMenuItems();
                 }
 
