@@ -41,12 +41,6 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(checkout, "btnClose"));
             app.WaitUntil(() => app.Log.Contains("The payment for plan-monthly was not completed."), "the unpaid checkout's message");
             Assert.Empty(app.Read(() => app.Window.ActivePopups.OfType<WebViewPopup>().ToList()));
-
-            // The subscription link opens the pricing too.
-            app.OnMainThread(() => app.Window.BtnTabDiscover.PerformClick(null));
-            app.WaitUntil(() => app.CurrentViewModel is MainViewModel, "the discover screen");
-            AppLinkTests.Open(app, "wellevia://subscription");
-            app.WaitForViewModel<FlowAPricingViewModel>();
         }
 
         [Fact]

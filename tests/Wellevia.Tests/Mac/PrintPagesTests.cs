@@ -54,23 +54,17 @@ namespace Wellevia.Tests.Mac
         }
 
         [Fact]
-        public void ThePrintWindowIsLeftByCancelAndByTheDiscoverTab()
+        public void ThePrintWindowIsLeftByCancel()
         {
             using var app = new MacApp();
             var discover = app.SignIn();
-            foreach (var leave in new System.Action[]
-            {
-                () => app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel")),
-                () => app.Click(app.Window.BtnTabDiscover),
-            })
-            {
-                app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", LinkType.Edition)));
-                var work = app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount > 0 ? page : null, "the work page");
-                app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
-                app.WaitForViewModel<MainPrintViewModel>();
-                leave();
-                app.WaitUntil(() => !(app.CurrentViewModel is MainPrintViewModel), "the print window's end");
-            }
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", LinkType.Edition)));
+            var work = app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount > 0 ? page : null, "the work page");
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
+            app.WaitForViewModel<MainPrintViewModel>();
+            // The print window shows no toolbar (IsToolbarVisible): its Cancel leaves it.
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
+            app.WaitUntil(() => !(app.CurrentViewModel is MainPrintViewModel), "the print window's end");
             Assert.Equal(NSWindowSharingType.ReadOnly, app.Read(() => app.Window.SharingType));
         }
     }

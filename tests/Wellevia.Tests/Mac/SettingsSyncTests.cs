@@ -26,10 +26,9 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Window.BtnContextMenu);
             app.Pick("Settings");
             var settings = app.WaitForViewModel<SettingsViewModel>();
-            // The screen's slider is not bound to the view model (README): the value is set on it.
             app.OnMainThread(() => settings.FullWidthScoreScrollSpeedSliderCurrentValue = 0.6);
             app.Click(app.Window.BtnTabYou);
-            app.WaitForViewModel<MyLibraryViewModel>();
+            you = app.WaitForViewModel<MyLibraryViewModel>();
             app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
 
             app.Click(app.Window.BtnContextMenu);

@@ -30,8 +30,9 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => list.NotifyRowTapped(Row(layers, bowings.Id), null));
             app.OnMainThread(() => ((IButtonController)layers.Find<Button>().Single(button => button.Text == "Close")).SendClicked());
             app.OnMainThread(() => page.Click("Pen"));
+            var before = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
             app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 400)).ToArray()));
-            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single());
+            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(before).Single());
             Assert.Equal(bowings.Id, stroke.LayerId);
             var drawn = app.Read(() => StrokePixels(page));
             Assert.True(drawn > 0, "the stroke is drawn");
