@@ -575,8 +575,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             KdaView.RenderView.PaintSurface += OnPaintSurface;
             
             CheckStoreOfflineStatus(InstrumentId);
-            // These navbar subscriptions are added each time the mode is entered, and none of them
-            // is removed in this code.
+            // The navbar subscriptions (made as the page is built) are made again each time the
+            // mode is entered, those made before dropped first.
+            NavbarView.NavbarButtonTappedEvent -= CloseDynamicSymbols;
+            NavbarView.NavigationModeTappedEvent -= Navigation_Mode_Tapped;
+            NavbarView.AnnotationModeTappedEvent -= AnnotationModeTapped;
+            NavbarView.AnnotationModeTappedEvent -= NavbarViewOnAnnotationModeTapped;
             NavbarView.NavbarButtonTappedEvent += CloseDynamicSymbols;
             NavbarView.NavigationModeTappedEvent += Navigation_Mode_Tapped;
             NavbarView.AnnotationModeTappedEvent += AnnotationModeTapped;
@@ -1613,6 +1617,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
         private void OnTouchEffectAction(object sender, TouchActionEventArgs args)
         {
+            // Without an annotation tool (the preset tool has none to place until a symbol is
+            // chosen), and for what no tool takes (swipes, magnification, the wheel), the touch is
+            // the gesture processor's: it turns, moves and zooms the score.
+            if (!AnnotationCanvas.IsAnnotationMode || AnnotationCanvas.CurrentTool is PresetTool && SelectedPresetSymbol == null || args.Type > TouchActionType.Released)
+                return;
             var point = AnnotationCanvas.GetPoint(args.Id);
 
             switch (args.Type)
@@ -3106,6 +3115,28 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             return new Thickness(Math.Max(0, rect.Left), Math.Max(0, rect.Top), Math.Min(size.Width, rect.Right), Math.Min(size.Height, rect.Bottom));
         }
 
+        /// <summary>
+        /// The gesture processor moved or zoomed the score by the matrix (since it last did): the
+        /// score follows, never smaller than the view fits its page, and the processor goes on
+        /// from there.
+        /// </summary>
+        private void MatrixProcessor_MatrixChanged(SKMatrix matrix)
+        {
+            if (matrix.IsIdentity || KdaView?.ViewState == null)
+                return;
+            _matrixProcessor.ResetMatrix();
+            var moved = Matrix.PostConcat(matrix);
+            var page = KdaView.CurrentPage?.PageModel;
+            var size = KdaView.RenderView.CanvasSize;
+            if (page != null && page.Width > 0 && page.Height > 0 && moved.ScaleX < Math.Min(size.Width / page.Width, size.Height / page.Height) * 0.999f)
+            {
+                KdaView.FitAllPastPageToScreen(forBorderGap: NavModeActive);
+                return;
+            }
+            Matrix = moved;
+            AnnotationCanvas?.Render();
+        }
+
         private void TranslateCanvas3D(float x, float y)
         {
             var matrix = Matrix;
@@ -3210,8 +3241,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         {
             _rootLayout = new Grid();
             _checkmark = new Label { Text = "\u2713", FontSize = 48, IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
-            _pagePrevNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.Start, IsVisible = false };
-            _pageNextNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.End, IsVisible = false };
+            _pagePrevNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.Start };
+            _pageNextNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.End };
             _kdaViewDoubleTapNavigationArea = new BoxView { Color = Color.Transparent, IsVisible = false, InputTransparent = true };
             _paletteBackground = new BoxView { IsVisible = false };
             _songLayoutHint = new Label { IsVisible = false };
@@ -3261,6 +3292,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _matrixProcessor.Panned += _matrixProcessor_Panned;
             _matrixProcessor.TwoFingerManipulationStarted += _matrixProcessor_TwoFingerManipulationStarted;
             _matrixProcessor.FingersReleased += FingersReleased;
+            _matrixProcessor.MatrixChanged += MatrixProcessor_MatrixChanged;
 
             _bottomTextToolView = new TextToolView { IsVisible = false, VerticalOptions = LayoutOptions.End };
             _bottomTextToolView.TextSizeChanged += TextToolView_TextSizeChanged;
@@ -3270,6 +3302,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavBarViewModel = new NavBarViewModel();
             NavbarView = new NavbarView { VerticalOptions = LayoutOptions.Start };
             NavbarView.SaveOfflineButton.Clicked += StoreOffline_Tapped;
+            NavbarView.NavbarButtonTappedEvent += CloseDynamicSymbols;
+            NavbarView.NavigationModeTappedEvent += Navigation_Mode_Tapped;
+            NavbarView.AnnotationModeTappedEvent += AnnotationModeTapped;
+            NavbarView.AnnotationModeTappedEvent += NavbarViewOnAnnotationModeTapped;
+            var navigatorTapGesture = new TapGestureRecognizer();
+            navigatorTapGesture.Tapped += Navigator_Tapped;
+            NavbarView.GetNavButton().TapGestureRecognizers.Add(navigatorTapGesture);
             _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start };
             DynamicSymbols = _navbarWithSubNavBar.DynamicSymbols;
             CloserTapGesture = new TapGestureRecognizer();

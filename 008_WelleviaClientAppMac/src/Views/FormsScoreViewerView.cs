@@ -82,6 +82,8 @@ namespace Wellevia.ClientApp.Mac.Views
 
         public override async void ViewDidAppear()
         {
+            // The hosted page appears with the viewer (its handlers, the autoplay banner's Next).
+            _scorePage?.OnAppearingExternal();
             NSApplication.SharedApplication.MainMenu =
                 await ViewModel.AppMenu.CreateMacMenu();
             base.ViewDidAppear();
@@ -144,6 +146,7 @@ namespace Wellevia.ClientApp.Mac.Views
             }
 
             ViewModel.HelpButtonVisibility -= HelpButtonVisibility;
+            _scorePage?.OnDisappearingExternal();
 
             _userProfileManager.SendStatusUpdate(User.Activity.Break);
 

@@ -23,6 +23,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         /// </summary>
         private const int LongPressDelay = 500;
         private const int DoubleTapDelay = 200;
+        /// <summary>
+        /// The zoom of one unit of magnification or of the wheel.
+        /// </summary>
+        private const float MouseScaleFactor = 0.05f;
 
         private readonly string _tag;
         private readonly object _padLock;
@@ -297,6 +301,13 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                         }
 
                         if(0 == _fingerCount) {
+                            // A finger lifted where it went down is a tap, reported once the double
+                            // tap time has passed without a second tap.
+                            if (oldArgs.Type == TouchActionType.Released && _tapCount == 1 && !PreventShortTouchDetection) {
+                                TouchManipulationInfo.OnlyTapPoint = oldArgs.Location;
+                                _doubleTapTask = Task.Delay(DoubleTapDelay);
+                                _doubleTapTask.ContinueWith(OnTapTaskCompleted);
+                            } else
                             _tapCount = 0;
                             FingersReleased?.Invoke(this, EventArgs.Empty);
                             // The final matrix is published and copied under the lock so a wheel
@@ -393,9 +404,9 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckBounds() {
-            // When either matrix scale is below 0.99, the pending scale is dropped instead of
-            // applied, so the score is never zoomed out past its base size.
-            if (Matrix.Values[0] < 0.99 || Matrix.ScaleY < 0.99 || ScaleRotateMatrix.Values[0] < 0.99 || ScaleRotateMatrix.ScaleY < 0.99) {
+            // When the matrix scale is below 0.99, the pending scale is dropped instead of
+            // applied; the view keeps the score from being zoomed out past its base size.
+            if (Matrix.Values[0] < 0.99 || Matrix.ScaleY < 0.99) {
                 ScrollStarted = false;
                 ScaleRotateMatrix = SKMatrix.MakeIdentity();
                 return;
@@ -412,6 +423,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                 ScrollStarted = false;
                 return;
             }
+
+            // Any other step is applied around its pivot; the content is then kept in view.
+            Matrix = Matrix.PostConcat(ScaleRotateMatrix);
+            ScaleRotateMatrix = SKMatrix.MakeIdentity();
 
             // The content corners are mapped through the pending scale and the current matrix to
             // get their on-screen position.
@@ -713,7 +728,8 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         {
             TouchEffectAction?.Invoke(sender, args);
 
-            var location = new SKPoint((float)(args.Location.X * _screenInfo.Scale), (float)(args.Location.Y * _screenInfo.Scale));
+            var scale = _screenInfo.Scale > 0 ? _screenInfo.Scale : 1;
+            var location = new SKPoint((float)(args.Location.X * scale), (float)(args.Location.Y * scale));
             if (args.Type == TouchActionType.Pressed && !_touchDictionary.ContainsKey(args.Id))
                 _touchDictionary[args.Id] = new TouchManipulationInfo(location);
 
@@ -722,6 +738,23 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                 if (args.Type == TouchActionType.Released || args.Type == TouchActionType.Cancelled)
                     _touchDictionary.Remove(args.Id);
                 return;
+            }
+
+            // Swipes turn the page; the magnification and the wheel zoom around the pointer.
+            switch (args.Type)
+            {
+                case TouchActionType.SwipeLeft: InvokeSwipeEvent(FlingDirection.Left); return;
+                case TouchActionType.SwipeRight: InvokeSwipeEvent(FlingDirection.Right); return;
+                case TouchActionType.SwipeUp: InvokeSwipeEvent(FlingDirection.Up); return;
+                case TouchActionType.SwipeDown: InvokeSwipeEvent(FlingDirection.Down); return;
+                case TouchActionType.MouseScaleUp:
+                case TouchActionType.MouseScaleDown:
+                    MouseManipulate(location, args.Type == TouchActionType.MouseScaleUp, TouchManipulationArea.All, 1 + args.ScaleDelta * MouseScaleFactor);
+                    return;
+                case TouchActionType.MouseScrolledUp:
+                case TouchActionType.MouseScrolledDown:
+                    MouseManipulate(location, args.Type == TouchActionType.MouseScrolledUp, TouchManipulationArea.All, 1 + args.ScrollDelta * MouseScaleFactor);
+                    return;
             }
 
             ProcessTouchEvent(location, args, TouchManipulationArea.All);
