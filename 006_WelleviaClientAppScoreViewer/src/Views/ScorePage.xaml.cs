@@ -1938,6 +1938,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                     _customOverlayToggleView.GestureFeedbackVisible = true;
                     _navigatorView.IsVisible = true;
                     _navigatorView.IsClosed = false;
+                    ShowNavigatorPopup();
                     _backButtonNavBar.AlwaysVisible = true;
                     _backButtonNavBar.NavBarClosedDelayed = null;
                     _autoPlayBanner.FadeHide();
@@ -1975,7 +1976,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             HidePalleteSilent();
             AnnotationStateToolbar.StartState();
             AnnotationsFill = false;
+            ShowNavigatorPopup();
 
+        }
+
+        /// <summary>
+        /// The navigator's parts and playlists show over the score.
+        /// </summary>
+        private void ShowNavigatorPopup()
+        {
+            Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<NavigatorPopupViewModel>();
         }
 
         private void NavigatorAutoplayHandler(object sender, bool enabled)

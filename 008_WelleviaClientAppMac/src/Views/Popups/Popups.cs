@@ -532,6 +532,15 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             // The converter turns the value around, so the skeleton view shows while tracking is
             // empty and hides once there is something to track.
             this.OneWayBind(() => this.skeletonView.Hidden, () => this.TypedViewModel.Tracking.IsEmpty, new BoolToBoolValueConverter { TrueOrFalseValue = false });
+            // The edition's parts, one row each; a row chosen opens its part.
+            var partsSource = new Wellevia.ClientApp.Mac.TableSource.PlaylistNavigatorPartsTableSource(parts)
+            {
+                SelectionChangedCommand = new MvvmCross.Commands.MvxCommand<Wellevia.ClientApp.Core.ViewModels.Navigator.IPartModel>(part => part?.SelectCommand.Execute(null))
+            };
+            parts.Source = partsSource;
+            var set = this.CreateBindingSet<ScoreViewerNavigatorPartsTab, Wellevia.ClientApp.Core.ViewModels.PartsNavigatorTabViewModel>();
+            set.Bind(partsSource).For(s => s.ItemsSource).To(vm => vm.Parts);
+            set.Apply();
         }
 
         protected override void SetElementsAppearance()

@@ -137,6 +137,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
 			bindingSet.Bind(playlistPartsSource).For(s => s.CurrentAccessibilityId).To(vm => vm.SelectedPlaylistTitle);
 			bindingSet.Bind(playlistPartsSource).For(s => s.CheckBoxCommand).To(vm => vm.AutoPlayCheckBoxCommand);
+			bindingSet.Bind(playlistPartsSource).For(s => s.ItemsSource).To(vm => vm.PlaylistContent);
 
 			bindingSet.Apply();
 
