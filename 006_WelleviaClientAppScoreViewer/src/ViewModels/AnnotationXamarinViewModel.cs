@@ -578,6 +578,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             }
             else
             {
+                SetToolSelected(PenSelection.PresetSymbol);
                 PresetSymbolIconSelected = true;
                 DynamicSymbolIconSelected = false;
                 SetPresetSymbolsDialogVisibility(false);
@@ -613,6 +614,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             }
             else
             {
+                SetToolSelected(PenSelection.DynamicSymbol);
                 DynamicSymbolIconSelected = true;
                 PresetSymbolIconSelected = false;
                 SetPresetSymbolsDialogVisibility(false);

@@ -1618,9 +1618,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private void OnTouchEffectAction(object sender, TouchActionEventArgs args)
         {
             // Without an annotation tool (the preset tool has none to place until a symbol is
-            // chosen), and for what no tool takes (swipes, magnification, the wheel), the touch is
-            // the gesture processor's: it turns, moves and zooms the score.
-            if (!AnnotationCanvas.IsAnnotationMode || AnnotationCanvas.CurrentTool is PresetTool && SelectedPresetSymbol == null || args.Type > TouchActionType.Released)
+            // chosen), on a read-only score, and for what no tool takes (swipes, magnification,
+            // the wheel), the touch is the gesture processor's: it turns, moves and zooms the score.
+            if (!AnnotationCanvas.IsAnnotationMode || AnnotationCanvas.CurrentTool is PresetTool && SelectedPresetSymbol == null || !AnnotationsEnabled || args.Type > TouchActionType.Released)
                 return;
             var point = AnnotationCanvas.GetPoint(args.Id);
 
@@ -2878,6 +2878,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                     await AnnotationCanvas.PersistChanges();
                 _isPageReady = false;
                 _settings = settings;
+                // A score whose settings turn annotations off (a preview) is read only.
+                AnnotationToolManager.Singleton.ReadOnlyMode = settings.Config != null && !settings.Config.AreAnnotationsEnabled;
                 Mvx.IoCProvider.RegisterSingleton<IScoreContext>(this);
                 Mvx.IoCProvider.RegisterSingleton<IScorePageData>(this);
 

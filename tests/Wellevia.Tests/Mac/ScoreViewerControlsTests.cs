@@ -78,5 +78,20 @@ namespace Wellevia.Tests.Mac
             var playlistParts = app.Part<NSTableView>(playlistsTab, "selectedPlaylistParts");
             app.WaitUntil(() => playlistParts.RowCount == 3, "the playlist's three parts");
         }
+
+        [Fact]
+        public void APreviewIsReadOnlyAndItsPenDrawsNothing()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            AppLinkTests.Open(app, "wellevia://preview?tokenid=pt-demo-moonlight");
+            var viewer = app.WaitForViewModel<Wellevia.ClientApp.Core.ViewModels.FormsScoreViewerViewModel>();
+            var page = app.Part<Wellevia.ClientApp.ScoreViewer.Views.ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == "pt-demo-moonlight", "the preview's pages");
+
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, new Point(100, 100), new Point(160, 100), new Point(220, 100)));
+            Assert.Empty(app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList()));
+        }
     }
 }
