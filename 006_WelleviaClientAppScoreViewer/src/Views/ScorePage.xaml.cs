@@ -1681,6 +1681,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 case TouchActionType.Released:
                     SetCurrentPen();
                     AnnotationCanvas.OnTouch(args.Id, args.Type, point, args.DetectedTouchType);
+                    // The text tool's tap shows the entry the text is typed in (or finishes the one shown).
+                    if (ViewModel.Tool is TextClickDragTool)
+                        PerformTextDraw(args);
                     break;
             }
 
@@ -3387,6 +3390,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _annotationCache = new AnnotationCache(() => AnnotationCanvas);
             _textViewTextEntry = new TextEntry { IsVisible = false, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start };
             _textTool = new TextTool(_textViewTextEntry, () => AnnotationCanvas);
+            // Return ends the text: it becomes a text element on the page, and is stored.
+            _textViewTextEntry.Completed += (sender, e) =>
+            {
+                FinishedTextEntry();
+                _ = AnnotationCanvas.PersistChanges();
+            };
             _augmentedVideoTool = new AugmentedVideoTool();
             _augmentedVideoToggle = new CheckBox { IsVisible = false };
             _presetSymbolsView = new PresetSymbolsView { IsVisible = false };

@@ -93,5 +93,22 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => page.Drag(1, new Point(100, 100), new Point(160, 100), new Point(220, 100)));
             Assert.Empty(app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList()));
         }
+
+        [Fact]
+        public void AClickWithTheTextToolShowsTheEntryAndReturnStoresTheTypedText()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var part = app.Read(() => page.ResourceId);
+
+            app.OnMainThread(() => page.Click("Text"));
+            app.OnMainThread(() => page.Drag(1, new Point(200, 300), new Point(200, 300)));
+            var entry = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Views.TextEntry>().Single(shown => shown.IsVisible));
+            app.OnMainThread(() => { entry.Text = "dolce"; entry.SendCompleted(); });
+
+            var text = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single(element => element.DrawElementType == Wellevia.ClientApp.ScoreViewer.Models.DrawElementType.Text));
+            var store = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
+            app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == text.Id) == true, "the stored text");
+        }
     }
 }
