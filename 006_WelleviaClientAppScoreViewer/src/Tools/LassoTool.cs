@@ -35,6 +35,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
         private bool _moveHistoryItemCreated;
         private bool _scaleRotateHistoryItemCreated;
         private bool _lassoPenInitiated;
+        private SKPoint _lastLassoLocation;
+        private SKPoint _lassoMoved;
+
+        /// <summary>
+        /// The scale of one unit of magnification.
+        /// </summary>
+        private const float MouseScaleFactor = 0.05f;
 
 
         public double LassoTooltipMargin => _screenInfo.ScaleValue(50, ScaleType.ForTable);
@@ -77,6 +84,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                     // Decided once per gesture at press: with no lasso yet, the gesture draws one;
                     // otherwise Moved events go to PerformLassoMove for the existing selection.
                     _lassoPenInitiated = !IsLassoInitiated;
+                    _lastLassoLocation = location;
+                    _lassoMoved = SKPoint.Empty;
                     var lassoLocation = _lassoPenProcessor.FindPoint(location);
                     _lassoHost.Tap(lassoLocation);
                     break;
@@ -103,14 +112,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                     }
                     else
                     {
+                        // The selection follows the finger to where it is lifted.
+                        if (location != _lastLassoLocation)
+                            PerformLassoMove(args, location, pageBounds);
                         // History for a drag is added only at release, so one gesture yields one
                         // undo step no matter how many Moved events occurred.
                         if (_moveHistoryItemCreated)
                         {
                             _scoreHistory.RegisterItem(
                                 new LassoMoveScoreHistoryItem(
-                                    _processedLassoInsideDrawElements,
-                                    _drawElementFactory
+                                    null,
+                                    _processedLassoInsideDrawElements.GroupBy(element => element.Id).ToDictionary(group => group.Key, group => group.First()), _lassoMoved
                                 )
                             );
                             _moveHistoryItemCreated = false;
@@ -129,6 +141,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                     break;
                 case TouchActionType.Cancelled:
                     ResetLasso();
+                    break;
+                case TouchActionType.MouseScaleUp:
+                case TouchActionType.MouseScaleDown:
+                    PerformLassoScale(1 + args.ScaleDelta * MouseScaleFactor);
                     break;
                 default:
                     break;
@@ -153,7 +169,32 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                 // and a scale/rotate item at release.
                 _moveHistoryItemCreated = _moveHistoryItemCreated || (_lassoHost.Rotate == 0);
                 _scaleRotateHistoryItemCreated = _scaleRotateHistoryItemCreated || (_lassoHost.Rotate != 0);
+
+                // The selection follows the finger; the whole move is recorded at release.
+                var delta = location - _lastLassoLocation;
+                _lassoMoved += delta;
+                foreach (var drawElement in _processedLassoInsideDrawElements)
+                {
+                    drawElement.SkPath?.Offset(delta);
+                    _annotationManager.RequirePersistanceForPage(drawElement.PageNumber);
+                }
+                _renderingService.RequestRendering();
             }
+            _lastLassoLocation = location;
+        }
+
+        /// <summary>
+        /// The magnification over a selection scales it around its centre, as one step of the
+        /// history.
+        /// </summary>
+        private void PerformLassoScale(float factor)
+        {
+            if (_processedLassoInsideDrawElements == null || _lassoHost.SelectedCount == 0 || factor <= 0)
+                return;
+            var bounds = _processedLassoInsideDrawElements.Select(element => element.Bounds).Aggregate((all, one) => SKRect.Union(all, one));
+            _scoreHistory.RegisterItem(new LassoScaleRotateScoreHistoryItem(null, _processedLassoInsideDrawElements,
+                SKMatrix.CreateScale(factor, factor, bounds.MidX, bounds.MidY)), true);
+            _renderingService.RequestRendering();
         }
 
         /// <summary>
@@ -226,7 +267,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
         }
 
 
-        private void LassoDelete_Tapped(object sender, EventArgs e)
+        internal void LassoDelete_Tapped(object sender, EventArgs e)
         {
             DeleteLassoSelection();
             _renderingService.LassoOperationCompleted?.Invoke();

@@ -35,6 +35,24 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
            Dictionary<string, DrawElement> elementsToMove, 
            SKPoint deltaMove)
         {
+            _lassoSelection = lassoSelection;
+            _elementsToMove = elementsToMove;
+            _deltaMove = deltaMove;
+            base.Up = () => Move(_deltaMove);
+            base.Down = () => Move(new SKPoint(-_deltaMove.X, -_deltaMove.Y));
+        }
+
+        /// <summary>
+        /// The elements (and the lasso selection) move by the offset; their pages are to be stored.
+        /// </summary>
+        private void Move(SKPoint offset)
+        {
+            var annotationManager = MvvmCross.Mvx.IoCProvider.Resolve<Rendering.IAnnotationManager>();
+            foreach (var element in _elementsToMove.Values.Append(_lassoSelection).Where(element => element != null))
+            {
+                element.SkPath?.Offset(offset);
+                annotationManager.RequirePersistanceForPage(element.PageNumber);
+            }
         }
 
         /// <summary>

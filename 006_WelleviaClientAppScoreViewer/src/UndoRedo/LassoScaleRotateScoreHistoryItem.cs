@@ -32,6 +32,24 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
             List<DrawElement> elementsToMove,
             SKMatrix deltaMatrix)
         {
+            _lassoSelection = lassoSelection;
+            _elementsToMove = elementsToMove;
+            _deltaMatrix = deltaMatrix;
+            base.Up = () => Transform(_deltaMatrix);
+            base.Down = () => Transform(_deltaMatrix.TryInvert(out var inverse) ? inverse : SKMatrix.Identity);
+        }
+
+        /// <summary>
+        /// The elements (and the lasso selection) are transformed; their pages are to be stored.
+        /// </summary>
+        private void Transform(SKMatrix matrix)
+        {
+            var annotationManager = MvvmCross.Mvx.IoCProvider.Resolve<Rendering.IAnnotationManager>();
+            foreach (var element in _elementsToMove.Append(_lassoSelection).Where(element => element != null))
+            {
+                element.SkPath?.Transform(matrix);
+                annotationManager.RequirePersistanceForPage(element.PageNumber);
+            }
         }
 
         /// <summary>

@@ -1617,6 +1617,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
         private void OnTouchEffectAction(object sender, TouchActionEventArgs args)
         {
+            // The magnification over a lasso selection scales the selection.
+            if ((args.Type == TouchActionType.MouseScaleUp || args.Type == TouchActionType.MouseScaleDown) && AnnotationsEnabled && AnnotationCanvas.CurrentTool is LassoTool lasso && IsInited)
+            {
+                lasso.Perform(args.Id, args, SKPoint.Empty, SKRect.Empty);
+                _ = AnnotationCanvas.PersistChanges();
+                args.Handled = true;
+                return;
+            }
             // Without an annotation tool (the preset tool has none to place until a symbol is
             // chosen), on a read-only score, and for what no tool takes (swipes, magnification,
             // the wheel), the touch is the gesture processor's: it turns, moves and zooms the score.
@@ -3152,6 +3160,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             AnnotationCanvas?.Render();
         }
 
+        /// <summary>
+        /// The lasso's selection is deleted (one step of the history) and its page stored.
+        /// </summary>
+        private void LassoDeleteTapped(object sender, EventArgs e)
+        {
+            (AnnotationCanvas.CurrentTool as LassoTool)?.LassoDelete_Tapped(sender, e);
+            _ = AnnotationCanvas.PersistChanges();
+            AnnotationCanvas.Render();
+        }
+
         private void TranslateCanvas3D(float x, float y)
         {
             var matrix = Matrix;
@@ -3358,7 +3376,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                          ("Preset symbols", palette.PresetSymbolIconTapped), ("Dynamic symbols", palette.DynamicSymbolIconTapped) })
                 paletteButtons.Children.Add(new Button { Text = text, Command = command });
             foreach (var (text, handler) in new (string, EventHandler)[] { ("Undo", UndoTapped), ("Redo", RedoTapped), ("Layers", LayersTapped),
-                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Import annotations", ImportAnnotationsTapped), ("Close", HidePalletTapped) })
+                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Import annotations", ImportAnnotationsTapped), ("Delete selection", LassoDeleteTapped), ("Close", HidePalletTapped) })
             {
                 var button = new Button { Text = text };
                 button.Clicked += handler;

@@ -110,5 +110,32 @@ namespace Wellevia.Tests.Mac
             var store = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
             app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == text.Id) == true, "the stored text");
         }
+
+        [Fact]
+        public void ALassoMoveMovesTheSelectionAndUndoMovesItBack()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            Point[] Line(double fromX, double y, double toX) => Enumerable.Range(0, 7).Select(i => new Point(fromX + (toX - fromX) * i / 6, y)).ToArray();
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, Line(600, 200, 720)));
+            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single());
+            var before = app.Read(() => stroke.Bounds);
+
+            // The lasso around the stroke selects it; a drag of 100 points moves it.
+            app.OnMainThread(() => page.Click("Lasso"));
+            app.OnMainThread(() => page.Drag(2, Line(570, 170, 750).Concat(Line(750, 230, 570)).Append(new Point(570, 170)).ToArray()));
+            Assert.True(app.Read(() => stroke.IsInLasso));
+            app.OnMainThread(() => page.Drag(3, Line(660, 200, 760)));
+            var scale = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX);
+            var moved = app.Read(() => stroke.Bounds);
+            Assert.InRange(moved.MidX - before.MidX, 100 / scale - 1, 100 / scale + 1);
+            Assert.InRange(moved.MidY - before.MidY, -1, 1);
+
+            app.OnMainThread(() => page.Click("Undo"));
+            Assert.InRange(app.Read(() => stroke.Bounds.MidX) - before.MidX, -1, 1);
+            app.OnMainThread(() => page.Click("Redo"));
+            Assert.InRange(app.Read(() => stroke.Bounds.MidX) - moved.MidX, -1, 1);
+        }
     }
 }
