@@ -104,7 +104,27 @@ namespace KdaViewer
 
         public void MoveToNextPage()
         {
-            ShowPage(NextShownPage(ViewState.PageCurrent, 1));
+            ShowPage(NextShownPage(ViewState.PageCurrent, PagesPerLayout));
+        }
+
+        /// <summary>
+        /// A turn steps by the pages the layout shows (two side by side, four in a grid).
+        /// </summary>
+        private static int PagesPerLayout => Mvx.IoCProvider.TryResolve(out IPageLayoutManager layout) ? layout.PagesPerLayout : 1;
+
+        /// <summary>
+        /// The pages the layout shows from the page (the page and those after it, up to the layout's count).
+        /// </summary>
+        private List<PageModel> LayoutPages(int pageNumber) => Pages.Skip(pageNumber - 1).Take(PagesPerLayout).ToList();
+
+        /// <summary>
+        /// The size of what the layout shows: its pages side by side or in a grid.
+        /// </summary>
+        private SKSize LayoutExtent(PageModel page)
+        {
+            var size = new SKSize(page.Width, page.Height);
+            var last = Mvx.IoCProvider.Resolve<IPageLayoutManager>().GetPageOffset(LayoutPages(ViewState.PageCurrent).Count - 1, size);
+            return new SKSize(last.X + page.Width, last.Y + page.Height);
         }
 
         /// <summary>
@@ -113,7 +133,7 @@ namespace KdaViewer
         /// </summary>
         public void MoveToPreviousPageWithAutoplayJumpToPreviousDaCSegno(bool jumpToRepeat)
         {
-            var target = NextShownPage(ViewState.PageCurrent, -1);
+            var target = NextShownPage(ViewState.PageCurrent, -PagesPerLayout);
             if (jumpToRepeat && Mvx.IoCProvider.TryResolve(out Wellevia.ClientApp.ScoreViewer.KdaViewer.IBookmarkManager bookmarkManager))
             {
                 var repeatStart = bookmarkManager.Bookmarks
@@ -280,10 +300,11 @@ namespace KdaViewer
                 PublishPage();
                 return;
             }
+            var extent = LayoutExtent(page);
             var scale = ViewState.CurrentScaleType == Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer.KdaRenderViewScaleType.FULL_WIDTH
-                ? size.Width / page.Width
-                : Math.Min(size.Width / page.Width, size.Height / page.Height);
-            var left = (size.Width - page.Width * scale) / 2;
+                ? size.Width / extent.Width
+                : Math.Min(size.Width / extent.Width, size.Height / extent.Height);
+            var left = (size.Width - extent.Width * scale) / 2;
             SetMatrix(SKMatrix.CreateScaleTranslation(scale, scale, left, 0));
         }
 
@@ -312,10 +333,17 @@ namespace KdaViewer
             page.TargetRect = SKRect.Create(page.Width, page.Height);
             scoreContext.Score.TryGetPageData(page, out var data);
             var pageLayoutManager = Mvx.IoCProvider.Resolve<IPageLayoutManager>();
-            pageLayoutManager.UpdateVisiblePageRange(new List<PageModelState> { new PageModelState(page, data, data != null) });
+            var states = new List<PageModelState> { new PageModelState(page, data, data != null) };
+            foreach (var next in LayoutPages(page.PageNumber).Skip(1))
+            {
+                next.TargetRect = SKRect.Create(next.Width, next.Height);
+                states.Add(new PageModelState(next, scoreContext.Score.TryGetPageData(next, out var nextData) ? nextData : null, nextData != null));
+            }
+            pageLayoutManager.UpdateVisiblePageRange(states);
             var matrix = ViewState.KdaRenderMatrix;
             pageLayoutManager.RaycastAndSetFocus(matrix.MapPoint(page.Width / 2f, page.Height / 2f), matrix, SKRect.Create(RenderView.CanvasSize));
-            var pageRect = matrix.MapRect(SKRect.Create(page.Width, page.Height));
+            var extent = LayoutExtent(page);
+            var pageRect = matrix.MapRect(SKRect.Create(extent.Width, extent.Height));
             Mvx.IoCProvider.Resolve<IContentBoundsService>().SetContentBounds(pageRect.Left, pageRect.Top, pageRect.Right, pageRect.Bottom);
             RenderView.InvalidateSurface();
         }

@@ -1301,7 +1301,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             _dynamicSymbolsService.SelectedSymbolTypeChanged += SelectedSymbolTypeChangedHandler;
         }
 
-        private void TogglePageLayoutMenuVisibility(View button)
+        public void TogglePageLayoutMenuVisibility(View button)
         {
             // The menu is not positioned until the page size is known. A zero width or height
             // would place it wrongly.

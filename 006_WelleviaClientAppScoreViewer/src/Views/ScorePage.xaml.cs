@@ -223,6 +223,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
+            Utils.EnvironmentInfoStore.PageSize = new Size(width, height);
             SetLayoutBounds(width, height);
             UpdateBookmarkToolBounds(width, height);
             LayoutChanged?.Invoke(this, EventArgs.Empty);
@@ -762,6 +763,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private void UpdatePageLayout(LayoutMode layoutMode)
         {
             ViewModel.LayoutMode = layoutMode;
+            // The page modes set how many pages show and how; the view lays them out again.
+            if (layoutMode <= LayoutMode.Grid)
+            {
+                Mvx.IoCProvider.Resolve<Services.Rendering.IPageLayoutManager>().CurrentLayoutMode = layoutMode;
+                KdaView.PerformLayoutDebounced();
+            }
 
             // The page shows whole, or fills the width.
             if (layoutMode == LayoutMode.Fit)
@@ -3163,6 +3170,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         /// <summary>
         /// The lasso's selection is deleted (one step of the history) and its page stored.
         /// </summary>
+        private void PageLayoutTapped(object sender, EventArgs e)
+        {
+            _viewModelCopy.AnnotationViewModel.TogglePageLayoutMenuVisibility((View)sender);
+        }
+
         private void LassoDeleteTapped(object sender, EventArgs e)
         {
             (AnnotationCanvas.CurrentTool as LassoTool)?.LassoDelete_Tapped(sender, e);
@@ -3376,13 +3388,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                          ("Preset symbols", palette.PresetSymbolIconTapped), ("Dynamic symbols", palette.DynamicSymbolIconTapped) })
                 paletteButtons.Children.Add(new Button { Text = text, Command = command });
             foreach (var (text, handler) in new (string, EventHandler)[] { ("Undo", UndoTapped), ("Redo", RedoTapped), ("Layers", LayersTapped),
-                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Import annotations", ImportAnnotationsTapped), ("Delete selection", LassoDeleteTapped), ("Close", HidePalletTapped) })
+                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Import annotations", ImportAnnotationsTapped), ("Delete selection", LassoDeleteTapped), ("Page layout", PageLayoutTapped), ("Close", HidePalletTapped) })
             {
                 var button = new Button { Text = text };
                 button.Clicked += handler;
                 paletteButtons.Children.Add(button);
             }
             _paletteView.Content = new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = paletteButtons, IsVisible = false };
+            // The page layout menu: one entry a layout, shown while the palette's view model says.
+            var pageLayoutMenu = new StackLayout { IsVisible = false, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start };
+            pageLayoutMenu.SetBinding(IsVisibleProperty, new Binding(nameof(AnnotationXamarinViewModel.PageLayoutMenuIsVisible)) { Source = palette });
+            foreach (var item in palette.PageLayoutMenuItems)
+                pageLayoutMenu.Children.Add(new Button { Text = item.LayoutName, Command = item.LayoutCommand });
+            _rootLayout.Children.Add(pageLayoutMenu);
             _prevButtonFrame.Content = _pagePrevButton;
             _nextButtonFrame.Content = _pageNextButton;
             _buttonFrame.Content = _pageViewButtonsOverlay;

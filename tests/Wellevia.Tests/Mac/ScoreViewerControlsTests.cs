@@ -137,5 +137,25 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => page.Click("Redo"));
             Assert.InRange(app.Read(() => stroke.Bounds.MidX) - moved.MidX, -1, 1);
         }
+
+        [Fact]
+        public void TwoPagesFromThePageLayoutMenuDrawsBothPagesSideBySide()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            // How far right the score's dark paths reach.
+            int DrawnRight()
+            {
+                var pixels = page.Paint();
+                var all = pixels.Pixels;
+                return Enumerable.Range(0, all.Length).Where(i => all[i].Alpha == 255 && all[i].Red < 100 && all[i].Green < 100 && all[i].Blue < 100).Select(i => i % pixels.Width).DefaultIfEmpty().Max();
+            }
+            app.OnMainThread(() => page.Click("Page layout"));
+            var twoPages = app.Read(() => page.Find<Button>().Single(button => button.Text == "2 pages"));
+            Assert.True(app.Read(() => ((VisualElement)twoPages.Parent).IsVisible), "the page layout menu");
+            app.OnMainThread(() => twoPages.Command.Execute(null));
+            // The score's paths reach past the middle of where the second page stands beside the first.
+            app.WaitUntil(() => DrawnRight() > page.KdaView().ViewState.KdaRenderMatrix.MapPoint(page.KdaView().CurrentPage.PageModel.Width * 1.5f + 16, 0).X, "the second page beside the first");
+        }
     }
 }

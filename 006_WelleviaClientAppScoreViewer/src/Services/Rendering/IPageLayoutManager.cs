@@ -9,6 +9,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 	public interface IPageLayoutManager {
 		(int rows, int columns) Layout { get; }
 		LayoutMode CurrentLayoutMode { get; set; }
+		/// <summary>
+		/// How many pages the layout shows at once, and where each starts from the first.
+		/// </summary>
+		int PagesPerLayout { get; }
+		SKPoint GetPageOffset(int index, SKSize pageSize);
 		int VisiblePageCount { get; }
 		/// <summary>
 		/// Null when no page has focus.

@@ -60,7 +60,29 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             set
             {
                 _currentLayoutMode = value;
+                // Two pages show side by side, four in a grid of two rows; any other mode one.
+                Layout = value == LayoutMode.TwoPages ? (1, 2) : value == LayoutMode.Grid ? (2, 2) : (1, 1);
             }
+        }
+
+        /// <summary>
+        /// The gap between the pages of a layout, in page units.
+        /// </summary>
+        private const float PageGap = 16;
+
+        /// <summary>
+        /// How many pages the layout shows at once.
+        /// </summary>
+        public int PagesPerLayout => Math.Max(1, Layout.rows) * Math.Max(1, Layout.columns);
+
+        /// <summary>
+        /// Where the page at the index of the layout (row by row) starts, in page units from the
+        /// first page's corner.
+        /// </summary>
+        public SKPoint GetPageOffset(int index, SKSize pageSize)
+        {
+            var columns = Math.Max(1, Layout.columns);
+            return new SKPoint(index % columns * (pageSize.Width + PageGap), index / columns * (pageSize.Height + PageGap));
         }
 
         private (int rows, int columns) _rightLayout;

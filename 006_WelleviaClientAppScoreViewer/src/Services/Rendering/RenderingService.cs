@@ -657,7 +657,30 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                 // The bitmap is released on every frame, so each zoomed frame draws the page again
                 // from scratch.
                 scaledWrappedBitmap.Dispose();
+
+                // The other pages of the layout (two side by side, four in a grid) are drawn where
+                // the layout puts them beside the focused page.
+                var states = _pageLayoutManager.VisiblePagesStates ?? new List<PageModelState>();
+                for (var index = 1; index < states.Count; index++)
+                    RenderLayoutPage(canvas, states[index], transformation.PreConcat(SKMatrix.CreateTranslation(
+                        _pageLayoutManager.GetPageOffset(index, states[0].Bounds.Size).X, _pageLayoutManager.GetPageOffset(index, states[0].Bounds.Size).Y)));
             }
+        }
+
+        /// <summary>
+        /// A page of the layout with its annotations, drawn as the focused page is at the matrix.
+        /// </summary>
+        private void RenderLayoutPage(SKCanvas canvas, PageModelState state, SKMatrix transformation)
+        {
+            var bounds = transformation.MapRect(state.Bounds);
+            using var bitmap = SkiaUtils.CreateCompatibleBitmap(state.Bounds.Width, state.Bounds.Height);
+            using (var bitmapCanvas = new SKCanvas(bitmap))
+            {
+                RenderScore(bitmapCanvas, new SKRect(0, 0, state.Bounds.Width, state.Bounds.Height), state);
+                RenderAnnotations(bitmapCanvas, SKMatrix.Identity, state);
+            }
+            canvas.SetMatrix(SkiaUtils.CreateZoomMatrix(transformation.ScaleY, bounds.Left, bounds.Top, state.Bounds.Right, state.Bounds.Bottom));
+            canvas.DrawBitmap(bitmap, 0, 0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
