@@ -8,7 +8,7 @@ using CoreGraphics;
 
 namespace Xamarin.Forms.Platform.MacOS
 {
-	public class PageRenderer : NSViewController, IEffectControlProvider
+	public class PageRenderer : NSViewController, IEffectControlProvider, IRegisterable
 	{
 		private readonly Dictionary<Element, VisualElementRenderer<VisualElement>> _renderers = new Dictionary<Element, VisualElementRenderer<VisualElement>>();
 

@@ -24,6 +24,12 @@ namespace AppKit
 			}
 		}
 
+		/// <summary>An event of the user (a key, say): the application's local event monitors see it first.</summary>
+		public virtual void SendEvent(NSEvent theEvent)
+		{
+			NSEvent.RunLocalMonitors(theEvent);
+		}
+
 		/// <summary>Readies the application on the calling thread, which becomes the main thread.</summary>
 		public static void Init()
 		{

@@ -1,6 +1,7 @@
 // Stand-in for AppKit (macOS host, not available here): an input event holding the values it was made with; local monitors see the events sent through NSApplication.SendEvent.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CoreGraphics;
 using Foundation;
 
@@ -54,6 +55,21 @@ namespace AppKit
 			lock (_localMonitors)
 				_localMonitors.Add((mask, handler));
 			return monitor;
+		}
+
+		/// <summary>The event goes through the local monitors of its type, each handing on what it returns; null when one took it.</summary>
+		internal static NSEvent RunLocalMonitors(NSEvent theEvent)
+		{
+			List<(NSEventMask Mask, Func<NSEvent, NSEvent> Handler)> monitors;
+			lock (_localMonitors)
+				monitors = _localMonitors.ToList();
+			foreach (var monitor in monitors.Where(monitor => ((ulong)monitor.Mask & (1UL << (int)theEvent.Type)) != 0))
+			{
+				theEvent = monitor.Handler(theEvent);
+				if (theEvent == null)
+					break;
+			}
+			return theEvent;
 		}
 
 		public static void RemoveMonitor(NSObject eventMonitor)

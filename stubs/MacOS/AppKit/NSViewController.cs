@@ -71,7 +71,8 @@ namespace AppKit
 
 		public virtual void ViewDidLoad() { }
 		public virtual void ViewWillAppear() { }
-		public virtual void ViewDidAppear() { }
+		/// <summary>The child controllers (their views in this one's) appear and disappear with it.</summary>
+		public virtual void ViewDidAppear() { foreach (var child in _children.ToArray()) child.ViewDidAppear(); }
 		public virtual void ViewWillDisappear() { }
 		public virtual void ViewDidDisappear() { }
 		public virtual void ViewWillLayout() { }

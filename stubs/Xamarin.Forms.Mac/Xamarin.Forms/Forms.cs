@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.MacOS (not served): Forms.Init puts the Mac platform services in place so the
-// served Xamarin.Forms runs here, and registers the exported effects.
+// served Xamarin.Forms runs here, and registers the exported effects and renderers (a page exported with a renderer of its own is hosted by it).
 using System;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.MacOS;
@@ -19,7 +19,7 @@ namespace Xamarin.Forms
 			Device.Info = new MacDeviceInfo();
 			Device.SetIdiom(TargetIdiom.Desktop);
 			Device.SetFlowDirection(FlowDirection.LeftToRight);
-			Registrar.RegisterAll(new Type[0]);
+			Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
 			IsInitialized = true;
 		}
 	}

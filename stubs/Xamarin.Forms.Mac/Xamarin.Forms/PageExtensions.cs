@@ -10,7 +10,8 @@ namespace Xamarin.Forms
 		public static NSViewController CreateViewController(this Page page)
 		{
 			Forms.Init();
-			var renderer = new PageRenderer();
+			// The page's exported renderer, or the plain one.
+			var renderer = Xamarin.Forms.Internals.Registrar.Registered.GetHandlerForObject<PageRenderer>(page) ?? new PageRenderer();
 			renderer.SetElement(page);
 			return renderer;
 		}

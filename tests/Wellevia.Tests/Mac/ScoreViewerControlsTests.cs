@@ -26,6 +26,10 @@ namespace Wellevia.Tests.Mac
 
             app.OnMainThread(() => page.Drag(1, new Point(width - 20, 300), new Point(width - 20, 300)));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
+
+            // The left arrow key turns back.
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 123 }));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 1, "the first page again");
         }
 
         [Fact]

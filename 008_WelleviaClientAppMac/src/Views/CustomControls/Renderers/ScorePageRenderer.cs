@@ -5,6 +5,8 @@ using Wellevia.ClientApp.ScoreViewer.Views;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms.Platform.MacOS;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(ScorePage), typeof(Wellevia.ClientApp.Mac.Views.CustomControls.Renderers.ScorePageRenderer))]
+
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 {
     /// <summary>
