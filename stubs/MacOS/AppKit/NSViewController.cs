@@ -74,7 +74,7 @@ namespace AppKit
 		/// <summary>The child controllers (their views in this one's) appear and disappear with it.</summary>
 		public virtual void ViewDidAppear() { foreach (var child in _children.ToArray()) child.ViewDidAppear(); }
 		public virtual void ViewWillDisappear() { }
-		public virtual void ViewDidDisappear() { }
+		public virtual void ViewDidDisappear() { foreach (var child in _children.ToArray()) child.ViewDidDisappear(); }
 		public virtual void ViewWillLayout() { }
 		public virtual void ViewDidLayout() { }
 
