@@ -578,6 +578,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             }
             else
             {
+                SetToolSelected(PenSelection.PresetSymbol);
                 PresetSymbolIconSelected = true;
                 DynamicSymbolIconSelected = false;
                 SetPresetSymbolsDialogVisibility(false);
@@ -613,6 +614,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             }
             else
             {
+                SetToolSelected(PenSelection.DynamicSymbol);
                 DynamicSymbolIconSelected = true;
                 PresetSymbolIconSelected = false;
                 SetPresetSymbolsDialogVisibility(false);
@@ -1297,7 +1299,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
             _dynamicSymbolsService.SelectedSymbolTypeChanged += SelectedSymbolTypeChangedHandler;
         }
 
-        private void TogglePageLayoutMenuVisibility(View button)
+        public void TogglePageLayoutMenuVisibility(View button)
         {
             // The menu is not positioned until the page size is known. A zero width or height
             // would place it wrongly.

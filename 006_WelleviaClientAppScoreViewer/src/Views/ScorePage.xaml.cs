@@ -223,6 +223,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
+            Utils.EnvironmentInfoStore.PageSize = new Size(width, height);
             SetLayoutBounds(width, height);
             UpdateBookmarkToolBounds(width, height);
             LayoutChanged?.Invoke(this, EventArgs.Empty);
@@ -575,8 +576,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             KdaView.RenderView.PaintSurface += OnPaintSurface;
             
             CheckStoreOfflineStatus(InstrumentId);
-            // These navbar subscriptions are added each time the mode is entered, and none of them
-            // is removed in this code.
+            // The navbar subscriptions (made as the page is built) are made again each time the
+            // mode is entered, those made before dropped first.
+            NavbarView.NavbarButtonTappedEvent -= CloseDynamicSymbols;
+            NavbarView.NavigationModeTappedEvent -= Navigation_Mode_Tapped;
+            NavbarView.AnnotationModeTappedEvent -= AnnotationModeTapped;
+            NavbarView.AnnotationModeTappedEvent -= NavbarViewOnAnnotationModeTapped;
             NavbarView.NavbarButtonTappedEvent += CloseDynamicSymbols;
             NavbarView.NavigationModeTappedEvent += Navigation_Mode_Tapped;
             NavbarView.AnnotationModeTappedEvent += AnnotationModeTapped;
@@ -758,6 +763,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private void UpdatePageLayout(LayoutMode layoutMode)
         {
             ViewModel.LayoutMode = layoutMode;
+            // The page modes set how many pages show and how; the view lays them out again.
+            if (layoutMode <= LayoutMode.Grid)
+            {
+                Mvx.IoCProvider.Resolve<Services.Rendering.IPageLayoutManager>().CurrentLayoutMode = layoutMode;
+                KdaView.PerformLayoutDebounced();
+            }
 
             // The page shows whole, or fills the width.
             if (layoutMode == LayoutMode.Fit)
@@ -1617,6 +1628,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
         private void OnTouchEffectAction(object sender, TouchActionEventArgs args)
         {
+            // The magnification over a lasso selection scales the selection.
+            if ((args.Type == TouchActionType.MouseScaleUp || args.Type == TouchActionType.MouseScaleDown) && AnnotationsEnabled && AnnotationCanvas.CurrentTool is LassoTool lasso && IsInited)
+            {
+                lasso.Perform(args.Id, args, SKPoint.Empty, SKRect.Empty);
+                _ = AnnotationCanvas.PersistChanges();
+                args.Handled = true;
+                return;
+            }
+            // Without an annotation tool (the preset tool has none to place until a symbol is
+            // chosen), on a read-only score, and for what no tool takes (swipes, magnification,
+            // the wheel), the touch is the gesture processor's: it turns, moves and zooms the score.
+            if (!AnnotationCanvas.IsAnnotationMode || AnnotationCanvas.CurrentTool is PresetTool && SelectedPresetSymbol == null || !AnnotationsEnabled || args.Type > TouchActionType.Released)
+                return;
             var point = AnnotationCanvas.GetPoint(args.Id);
 
             switch (args.Type)
@@ -1676,6 +1700,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 case TouchActionType.Released:
                     SetCurrentPen();
                     AnnotationCanvas.OnTouch(args.Id, args.Type, point, args.DetectedTouchType);
+                    // The text tool's tap shows the entry the text is typed in (or finishes the one shown).
+                    if (ViewModel.Tool is TextClickDragTool)
+                        PerformTextDraw(args);
                     break;
             }
 
@@ -1958,6 +1985,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                     _customOverlayToggleView.GestureFeedbackVisible = true;
                     _navigatorView.IsVisible = true;
                     _navigatorView.IsClosed = false;
+                    ShowNavigatorPopup();
                     _backButtonNavBar.AlwaysVisible = true;
                     _backButtonNavBar.NavBarClosedDelayed = null;
                     _autoPlayBanner.FadeHide();
@@ -1995,7 +2023,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             HidePalleteSilent();
             AnnotationStateToolbar.StartState();
             AnnotationsFill = false;
+            ShowNavigatorPopup();
 
+        }
+
+        /// <summary>
+        /// The navigator's parts and playlists show over the score.
+        /// </summary>
+        private void ShowNavigatorPopup()
+        {
+            Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<NavigatorPopupViewModel>();
         }
 
         private void NavigatorAutoplayHandler(object sender, bool enabled)
@@ -2888,6 +2925,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                     await AnnotationCanvas.PersistChanges();
                 _isPageReady = false;
                 _settings = settings;
+                // A score whose settings turn annotations off (a preview) is read only.
+                AnnotationToolManager.Singleton.ReadOnlyMode = settings.Config != null && !settings.Config.AreAnnotationsEnabled;
                 Mvx.IoCProvider.RegisterSingleton<IScoreContext>(this);
                 Mvx.IoCProvider.RegisterSingleton<IScorePageData>(this);
 
@@ -3137,6 +3176,43 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             return new Thickness(Math.Max(0, rect.Left), Math.Max(0, rect.Top), Math.Min(size.Width, rect.Right), Math.Min(size.Height, rect.Bottom));
         }
 
+        /// <summary>
+        /// The gesture processor moved or zoomed the score by the matrix (since it last did): the
+        /// score follows, never smaller than the view fits its page, and the processor goes on
+        /// from there.
+        /// </summary>
+        private void MatrixProcessor_MatrixChanged(SKMatrix matrix)
+        {
+            if (matrix.IsIdentity || KdaView?.ViewState == null)
+                return;
+            _matrixProcessor.ResetMatrix();
+            var moved = Matrix.PostConcat(matrix);
+            var page = KdaView.CurrentPage?.PageModel;
+            var size = KdaView.RenderView.CanvasSize;
+            if (page != null && page.Width > 0 && page.Height > 0 && moved.ScaleX < Math.Min(size.Width / page.Width, size.Height / page.Height) * 0.999f)
+            {
+                KdaView.FitAllPastPageToScreen(forBorderGap: NavModeActive);
+                return;
+            }
+            Matrix = moved;
+            AnnotationCanvas?.Render();
+        }
+
+        /// <summary>
+        /// The lasso's selection is deleted (one step of the history) and its page stored.
+        /// </summary>
+        private void PageLayoutTapped(object sender, EventArgs e)
+        {
+            _viewModelCopy.AnnotationViewModel.TogglePageLayoutMenuVisibility((View)sender);
+        }
+
+        private void LassoDeleteTapped(object sender, EventArgs e)
+        {
+            (AnnotationCanvas.CurrentTool as LassoTool)?.LassoDelete_Tapped(sender, e);
+            _ = AnnotationCanvas.PersistChanges();
+            AnnotationCanvas.Render();
+        }
+
         private void TranslateCanvas3D(float x, float y)
         {
             var matrix = Matrix;
@@ -3241,8 +3317,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         {
             _rootLayout = new Grid();
             _checkmark = new Label { Text = "\u2713", FontSize = 48, IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
-            _pagePrevNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.Start, IsVisible = false };
-            _pageNextNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.End, IsVisible = false };
+            _pagePrevNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.Start };
+            _pageNextNavigationArea = new BoxView { Color = Color.Transparent, WidthRequest = 80, HorizontalOptions = LayoutOptions.End };
             _kdaViewDoubleTapNavigationArea = new BoxView { Color = Color.Transparent, IsVisible = false, InputTransparent = true };
             _paletteBackground = new BoxView { IsVisible = false };
             _songLayoutHint = new Label { IsVisible = false };
@@ -3292,6 +3368,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _matrixProcessor.Panned += _matrixProcessor_Panned;
             _matrixProcessor.TwoFingerManipulationStarted += _matrixProcessor_TwoFingerManipulationStarted;
             _matrixProcessor.FingersReleased += FingersReleased;
+            _matrixProcessor.MatrixChanged += MatrixProcessor_MatrixChanged;
 
             _bottomTextToolView = new TextToolView { IsVisible = false, VerticalOptions = LayoutOptions.End };
             _bottomTextToolView.TextSizeChanged += TextToolView_TextSizeChanged;
@@ -3301,6 +3378,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavBarViewModel = new NavBarViewModel();
             NavbarView = new NavbarView { VerticalOptions = LayoutOptions.Start };
             NavbarView.SaveOfflineButton.Clicked += StoreOffline_Tapped;
+            NavbarView.NavbarButtonTappedEvent += CloseDynamicSymbols;
+            NavbarView.NavigationModeTappedEvent += Navigation_Mode_Tapped;
+            NavbarView.AnnotationModeTappedEvent += AnnotationModeTapped;
+            NavbarView.AnnotationModeTappedEvent += NavbarViewOnAnnotationModeTapped;
+            var navigatorTapGesture = new TapGestureRecognizer();
+            navigatorTapGesture.Tapped += Navigator_Tapped;
+            NavbarView.GetNavButton().TapGestureRecognizers.Add(navigatorTapGesture);
             _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start };
             DynamicSymbols = _navbarWithSubNavBar.DynamicSymbols;
             CloserTapGesture = new TapGestureRecognizer();
@@ -3335,13 +3419,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                          ("Preset symbols", palette.PresetSymbolIconTapped), ("Dynamic symbols", palette.DynamicSymbolIconTapped) })
                 paletteButtons.Children.Add(new Button { Text = text, Command = command });
             foreach (var (text, handler) in new (string, EventHandler)[] { ("Undo", UndoTapped), ("Redo", RedoTapped), ("Layers", LayersTapped),
-                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Import annotations", ImportAnnotationsTapped), ("Close", HidePalletTapped) })
+                         ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Import annotations", ImportAnnotationsTapped), ("Delete selection", LassoDeleteTapped), ("Page layout", PageLayoutTapped), ("Close", HidePalletTapped) })
             {
                 var button = new Button { Text = text };
                 button.Clicked += handler;
                 paletteButtons.Children.Add(button);
             }
             _paletteView.Content = new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = paletteButtons, IsVisible = false };
+            // The page layout menu: one entry a layout, shown while the palette's view model says.
+            var pageLayoutMenu = new StackLayout { IsVisible = false, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start };
+            pageLayoutMenu.SetBinding(IsVisibleProperty, new Binding(nameof(AnnotationXamarinViewModel.PageLayoutMenuIsVisible)) { Source = palette });
+            foreach (var item in palette.PageLayoutMenuItems)
+                pageLayoutMenu.Children.Add(new Button { Text = item.LayoutName, Command = item.LayoutCommand });
+            _rootLayout.Children.Add(pageLayoutMenu);
             _prevButtonFrame.Content = _pagePrevButton;
             _nextButtonFrame.Content = _pageNextButton;
             _buttonFrame.Content = _pageViewButtonsOverlay;
@@ -3368,6 +3458,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _annotationCache = new AnnotationCache(() => AnnotationCanvas);
             _textViewTextEntry = new TextEntry { IsVisible = false, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start };
             _textTool = new TextTool(_textViewTextEntry, () => AnnotationCanvas);
+            // Return ends the text: it becomes a text element on the page, and is stored.
+            _textViewTextEntry.Completed += (sender, e) =>
+            {
+                FinishedTextEntry();
+                _ = AnnotationCanvas.PersistChanges();
+            };
             _augmentedVideoTool = new AugmentedVideoTool();
             _augmentedVideoToggle = new CheckBox { IsVisible = false };
             _presetSymbolsView = new PresetSymbolsView { IsVisible = false };

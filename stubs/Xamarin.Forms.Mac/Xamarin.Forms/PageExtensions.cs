@@ -13,7 +13,8 @@ namespace Xamarin.Forms
 			// A page hosted alone is the main page of an application of its own, as embedding makes it.
 			if (!(page.RealParent is Application))
 				Application.Current = new Application { MainPage = page };
-			var renderer = new PageRenderer();
+			// The page's exported renderer, or the plain one.
+			var renderer = Xamarin.Forms.Internals.Registrar.Registered.GetHandlerForObject<PageRenderer>(page) ?? new PageRenderer();
 			renderer.SetElement(page);
 			return renderer;
 		}

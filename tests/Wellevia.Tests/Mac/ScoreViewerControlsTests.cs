@@ -1,0 +1,165 @@
+using System.Linq;
+using AppKit;
+using Wellevia.ClientApp.Mac.Views;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.ClientApp.ScoreViewer.Controls;
+using Wellevia.ClientApp.ScoreViewer.TouchTracking;
+using Wellevia.Tests.ScoreViewer;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The score viewer's own controls in the running app: touches sent through the score view's
+    /// touch effect as the Mac touch recognizer sends them, and the viewer's buttons.
+    /// </summary>
+    public class ScoreViewerControlsTests
+    {
+        [Fact]
+        public void AClickAtTheRightEdgeTurnsThePage()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var width = app.Read(() => page.KdaView().Width);
+
+            app.OnMainThread(() => page.Drag(1, new Point(width - 20, 300), new Point(width - 20, 300)));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
+
+            // The left arrow key turns back.
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 123 }));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 1, "the first page again");
+        }
+
+        [Fact]
+        public void AMagnificationZoomsAroundThePointer()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var fitted = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix);
+            var pointer = new Point(300, 200);
+            var under = app.Read(() => fitted.Invert().MapPoint((float)pointer.X, (float)pointer.Y));
+
+            var view = app.Read(() => page.KdaView());
+            var effect = app.Read(() => view.Effects.OfType<TouchEffect>().Single());
+            app.OnMainThread(() => effect.OnScaleGesture(pointer, view.Bounds, 2f));
+            var zoomed = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix);
+            Assert.True(zoomed.ScaleX > fitted.ScaleX * 1.05, $"zoomed from {fitted.ScaleX} to {zoomed.ScaleX}");
+            // The point of the page under the pointer stays under it.
+            var stays = zoomed.MapPoint(under);
+            Assert.InRange(stays.X, pointer.X - 1, pointer.X + 1);
+            Assert.InRange(stays.Y, pointer.Y - 1, pointer.Y + 1);
+
+            // It never gets smaller than the view fits the page.
+            app.OnMainThread(() => { for (var i = 0; i < 10; i++) effect.OnScaleGesture(pointer, view.Bounds, -2f); });
+            Assert.InRange(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX), fitted.ScaleX * 0.999, fitted.ScaleX * 1.001);
+        }
+
+        [Fact]
+        public void TheNavigatorOpensFromTheViewersButtonWithThePartsAndAPlaylistsParts()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+
+            // The navbar's Navigator button shows the navigator over the score; its parts tab lists the edition's parts.
+            var navigator = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
+            app.OnMainThread(() => ((TapGestureRecognizer)navigator.TapGestureRecognizers.Single()).SendTapped(navigator));
+            var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
+            var tabs = app.Part<BaseViewController[]>(popup, "_tabViews");
+            var parts = app.Part<NSTableView>(app.WaitFor(() => tabs[0], "the parts tab"), "parts");
+            app.WaitUntil(() => parts.RowCount == 5, "the edition's five parts");
+            Assert.Contains("Viola", app.Read(() => Enumerable.Range(0, 5).Select(row => ((NSTableCellView)parts.GetView(0, row, false)).TextField.StringValue).ToList()));
+
+            // The playlists tab: a playlist chosen lists its parts.
+            var playlistsButton = app.Part<SearchTabbedButton>(popup, "_playlistsTabButton");
+            app.OnMainThread(() => playlistsButton.OnClickAction());
+            var playlistsTab = app.WaitFor(() => tabs[1], "the playlists tab");
+            var playlists = app.Part<NSTableView>(playlistsTab, "playlists");
+            app.WaitUntil(() => playlists.RowCount > 0, "the playlists");
+            var chamber = app.Read(() => Enumerable.Range(0, (int)playlists.RowCount).First(row => ((NSTableCellView)playlists.GetView(0, row, false)).TextField.StringValue == "Chamber evenings"));
+            app.OnMainThread(() => playlists.SelectRow(chamber, false));
+            var playlistParts = app.Part<NSTableView>(playlistsTab, "selectedPlaylistParts");
+            app.WaitUntil(() => playlistParts.RowCount == 3, "the playlist's three parts");
+        }
+
+        [Fact]
+        public void APreviewIsReadOnlyAndItsPenDrawsNothing()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            AppLinkTests.Open(app, "wellevia://preview?tokenid=pt-demo-moonlight");
+            var viewer = app.WaitForViewModel<Wellevia.ClientApp.Core.ViewModels.FormsScoreViewerViewModel>();
+            var page = app.Part<Wellevia.ClientApp.ScoreViewer.Views.ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == "pt-demo-moonlight", "the preview's pages");
+
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, new Point(100, 100), new Point(160, 100), new Point(220, 100)));
+            Assert.Empty(app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList()));
+        }
+
+        [Fact]
+        public void AClickWithTheTextToolShowsTheEntryAndReturnStoresTheTypedText()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var part = app.Read(() => page.ResourceId);
+
+            app.OnMainThread(() => page.Click("Text"));
+            app.OnMainThread(() => page.Drag(1, new Point(200, 300), new Point(200, 300)));
+            var entry = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Views.TextEntry>().Single(shown => shown.IsVisible));
+            app.OnMainThread(() => { entry.Text = "dolce"; entry.SendCompleted(); });
+
+            var text = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single(element => element.DrawElementType == Wellevia.ClientApp.ScoreViewer.Models.DrawElementType.Text));
+            var store = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
+            app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == text.Id) == true, "the stored text");
+        }
+
+        [Fact]
+        public void ALassoMoveMovesTheSelectionAndUndoMovesItBack()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            Point[] Line(double fromX, double y, double toX) => Enumerable.Range(0, 7).Select(i => new Point(fromX + (toX - fromX) * i / 6, y)).ToArray();
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, Line(600, 200, 720)));
+            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single());
+            var before = app.Read(() => stroke.Bounds);
+
+            // The lasso around the stroke selects it; a drag of 100 points moves it.
+            app.OnMainThread(() => page.Click("Lasso"));
+            app.OnMainThread(() => page.Drag(2, Line(570, 170, 750).Concat(Line(750, 230, 570)).Append(new Point(570, 170)).ToArray()));
+            Assert.True(app.Read(() => stroke.IsInLasso));
+            app.OnMainThread(() => page.Drag(3, Line(660, 200, 760)));
+            var scale = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX);
+            var moved = app.Read(() => stroke.Bounds);
+            Assert.InRange(moved.MidX - before.MidX, 100 / scale - 1, 100 / scale + 1);
+            Assert.InRange(moved.MidY - before.MidY, -1, 1);
+
+            app.OnMainThread(() => page.Click("Undo"));
+            Assert.InRange(app.Read(() => stroke.Bounds.MidX) - before.MidX, -1, 1);
+            app.OnMainThread(() => page.Click("Redo"));
+            Assert.InRange(app.Read(() => stroke.Bounds.MidX) - moved.MidX, -1, 1);
+        }
+
+        [Fact]
+        public void TwoPagesFromThePageLayoutMenuDrawsBothPagesSideBySide()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            // How far right the score's dark paths reach.
+            int DrawnRight()
+            {
+                var pixels = page.Paint();
+                var all = pixels.Pixels;
+                return Enumerable.Range(0, all.Length).Where(i => all[i].Alpha == 255 && all[i].Red < 100 && all[i].Green < 100 && all[i].Blue < 100).Select(i => i % pixels.Width).DefaultIfEmpty().Max();
+            }
+            app.OnMainThread(() => page.Click("Page layout"));
+            var twoPages = app.Read(() => page.Find<Button>().Single(button => button.Text == "2 pages"));
+            Assert.True(app.Read(() => ((VisualElement)twoPages.Parent).IsVisible), "the page layout menu");
+            app.OnMainThread(() => twoPages.Command.Execute(null));
+            // The score's paths reach past the middle of where the second page stands beside the first.
+            app.WaitUntil(() => DrawnRight() > page.KdaView().ViewState.KdaRenderMatrix.MapPoint(page.KdaView().CurrentPage.PageModel.Width * 1.5f + 16, 0).X, "the second page beside the first");
+        }
+    }
+}
