@@ -95,6 +95,7 @@ namespace Wellevia.ClientApp.Core.Extensions
             new Dictionary<LinkType, Func<NavLink, string, IMvxNavigationService, Task>>
             {
                 [LinkType.Annotation] = OpenSharedAnnotationAction,
+                [LinkType.SharedMusic] = AcceptShareAction,
             };
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -223,6 +224,16 @@ namespace Wellevia.ClientApp.Core.Extensions
             }
 
             await Mvx.IoCProvider.Resolve<IOpenShareService>().OpenAnnotation(new AnnotationShareInfo { ShareId = annotationId, InstrumentId = shareInfo.Result?.Link?.ResourceRef });
+        }
+
+        /// <summary>
+        /// A share's own link names the share: opening it accepts the share, by the share's link.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Task AcceptShareAction(NavLink link, string shareId, IMvxNavigationService navigationService)
+        {
+            var shareLink = Mvx.IoCProvider.Resolve<Utils.IUrlLinkParser>().GetSaveShareLink(shareId, LinkType.SharedMusic);
+            return ((AcceptShareCommand)Mvx.IoCProvider.IoCConstruct(typeof(AcceptShareCommand))).Execute(shareLink);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

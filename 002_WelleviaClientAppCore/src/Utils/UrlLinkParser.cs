@@ -38,6 +38,11 @@ namespace Wellevia.ClientApp.Core.Utils
         public const string UploadKey = "upload";
 
         /// <summary>
+        /// Page of a share's own link: opening it accepts the share.
+        /// </summary>
+        public const string SharedKey = "share";
+
+        /// <summary>
         /// Base address of the service's web links; it ends with "/".
         /// </summary>
         public const string Schema = "https://www.musicscores.example/";
@@ -84,6 +89,7 @@ namespace Wellevia.ClientApp.Core.Utils
             [LinkType.Instrument] = InstrumentKey,
             [LinkType.Annotation] = AnnotationKey,
             [LinkType.Uploads] = UploadKey,
+            [LinkType.SharedMusic] = SharedKey,
         };
 
         public UrlLinkParser()
@@ -107,6 +113,7 @@ namespace Wellevia.ClientApp.Core.Utils
                 [InstrumentKey] = byRef,
                 [AnnotationKey] = byRef,
                 [UploadKey] = byRef,
+                [SharedKey] = byRef,
                 [SearchKey] = byQuery,
                 [SearchAllKey] = byQuery,
                 [PreviewKey] = uri => ParseLink(uri, PreviewTokenIdKey),
@@ -128,6 +135,7 @@ namespace Wellevia.ClientApp.Core.Utils
                 [InstrumentKey] = p => new InstrumentNavLink(ValueOf(p, QueryKey), LinkType.Instrument),
                 [AnnotationKey] = p => new AnnotationNavLink(ValueOf(p, QueryKey), LinkType.Annotation) { EditionRef = ValueOf(p, EditionRef) },
                 [UploadKey] = p => new NavLink(ValueOf(p, QueryKey), LinkType.Uploads),
+                [SharedKey] = p => new NavLink(ValueOf(p, QueryKey), LinkType.SharedMusic),
                 [SearchKey] = p => new SearchNavLink(ValueOf(p, QuerySearchKey), LinkType.Search),
                 [SearchAllKey] = p => new SearchNavLink(ValueOf(p, QuerySearchKey), LinkType.Search),
                 [PreviewKey] = p => new WelleviaNavLink(ValueOf(p, PreviewTokenIdKey)) { LinkType = LinkType.Preview },

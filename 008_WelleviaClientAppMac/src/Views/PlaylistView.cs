@@ -76,7 +76,16 @@ namespace Wellevia.ClientApp.Mac.Views
             }
         }
 
-        protected override bool IsToolbarContextMenuVisible => false;
+        protected override bool IsToolbarContextMenuVisible => true;
+
+        /// <summary>
+        /// The toolbar's menu button shows the playlist's menu, whose Share shares the playlist.
+        /// </summary>
+        protected override void ShowContextMenu(object sender, EventArgs e)
+        {
+            var link = new Wellevia.Platform.Contracts.Content.LinkModel { LinkType = Wellevia.Shared.LinkType.Playlist, ResourceRef = (ViewModel as PlaylistViewModel)?.PlaylistModel?.Id };
+            MvvmCross.Mvx.IoCProvider.Resolve<Core.Services.IDialogService>().ShowContextMenu(new Core.ViewModels.Menu.ContextMenuViewModel(Wellevia.Shared.LinkType.Playlist, Core.ViewModels.Menu.ContextMenuType.PlaylistAsItemOwned, link), sender);
+        }
 
         protected override bool IsToolbarBtnEditVisible => true;
 

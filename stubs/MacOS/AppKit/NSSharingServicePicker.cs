@@ -12,11 +12,15 @@ namespace AppKit
 		public NSObject[] Items { get; }
 		public bool IsShown { get; private set; }
 
+		/// <summary>The picker shown last, with the items it offered.</summary>
+		public static NSSharingServicePicker LastShown { get; private set; }
+
 		public event EventHandler<NSSharingServicePickerDidChooseSharingServiceEventArgs> DidChooseSharingService;
 
 		public virtual void ShowRelativeToRect(CGRect rect, NSView view, NSRectEdge preferredEdge)
 		{
 			IsShown = true;
+			LastShown = this;
 			Console.WriteLine($"[NSSharingServicePicker] {Items.Length} item(s) offered; no service chosen (no user)");
 		}
 	}

@@ -1,5 +1,14 @@
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using MvvmCross;
+using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.ApiClient.Extensions;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Resources;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.Platform.Contracts;
+using Wellevia.Shared;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.Platform.Contracts.Music;
 
@@ -19,6 +28,25 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         public AcceptShareCommand(IPlatformInvoke<IUserProfileApi> userProfilePlatform)
         {
             _userProfilePlatform = userProfilePlatform;
+        }
+
+        /// <summary>
+        /// Accepts the share of a shared link for the signed-in user and shows the music shared
+        /// with them, which lists it; a link the server takes for no share shows the invalid-link
+        /// message.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task<bool> Execute(string link)
+        {
+            var accepted = await _userProfilePlatform.RunAsync(api => api.Accept(new ShareLinkModel { Link = link }));
+            if (accepted.Error != null)
+            {
+                await accepted.Error.ShowDialogAsync(Mvx.IoCProvider.Resolve<IDialogService>(), AppResource.InvalidShareLink);
+                return false;
+            }
+
+            var userId = Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile?.UserId;
+            return await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<SharedMusicViewModel, NavLink>(new NavLink(userId, LinkType.SharedMusic));
         }
     }
 }

@@ -70,6 +70,13 @@ namespace Wellevia.ClientApp.Core.Services.Commands
                 return await SharePlaylist(playlistItemViewModel);
             }
 
+            // A menu's entry hands in the link of the item it was opened for.
+            if (item is LinkModel link)
+            {
+                return await SharingExtentions.ShareItem(_dialogService, _shareProvider, link,
+                    () => { InitiateAnnotationsSync(); });
+            }
+
             return false;
         }
 

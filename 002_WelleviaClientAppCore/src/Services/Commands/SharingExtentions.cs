@@ -32,7 +32,10 @@ namespace Wellevia.ClientApp.Core.Services.Commands
                 return false;
             }
 
-            var shared = shareProvider.Share(CreateShareModel(link.LinkType, link.ResourceRef, null, valueTuple.Result?.Id));
+            var share = CreateShareModel(link.LinkType, link.ResourceRef, null, valueTuple.Result?.Id);
+            // The receiver opens the share's own link, which accepts the share.
+            share.Link = Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetSaveShareLink(valueTuple.Result?.Id, LinkType.SharedMusic) ?? share.Link;
+            var shared = shareProvider.Share(share);
             if (shared)
                 onShared?.Invoke();
             return shared;

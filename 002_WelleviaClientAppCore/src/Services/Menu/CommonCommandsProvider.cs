@@ -32,6 +32,10 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                     await Mvx.IoCProvider.Resolve<IDialogService>().ShowPopup(addToPlaylist);
                     break;
 
+                case ContextMenuItemType.Share:
+                    await ((ShareCommand)Mvx.IoCProvider.IoCConstruct(typeof(ShareCommand))).ShareAnnotation(link);
+                    break;
+
                 default:
                 
                     return true;

@@ -42,6 +42,9 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                     // Returns false, so the caller stops, only when the delete succeeded; on any
                     // failure it returns true.
                     return !result;
+                case ContextMenuItemType.Share:
+                    await ((ShareCommand)Mvx.IoCProvider.IoCConstruct(typeof(ShareCommand))).ShareAnnotation(link);
+                    return false;
                 default:
                     return true;
             }
@@ -52,6 +55,7 @@ namespace Wellevia.ClientApp.Core.Services.Menu
             switch (menuType)
             {
                 case ContextMenuItemType.PlaylistDelete:
+                case ContextMenuItemType.Share:
                     return await ExecuteCommand(menuType, item?.Link);
                 default:
                     return true;

@@ -1,0 +1,44 @@
+using System.Linq;
+using AppKit;
+using Wellevia.ClientApp.Core.ViewModels;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// Sharing: a playlist shared from its page's menu gives a link; another user who opens that
+    /// link accepts the share and sees the playlist in the music shared with them.
+    /// </summary>
+    public class ShareTests
+    {
+        [Fact]
+        public void PlaylistSharedFromItsMenuIsAcceptedFromTheLinkAndListed()
+        {
+            string link;
+            using (var app = new MacApp())
+            {
+                app.SignIn();
+                AppLinkTests.Open(app, "wellevia://playlist/pl-anna-chamber");
+                var playlist = app.WaitForViewModel<PlaylistViewModel>();
+                app.WaitUntil(() => playlist.PlaylistModel?.Title == "Chamber evenings", "the playlist");
+                app.WaitUntil(() => !app.Window.BtnContextMenu.Hidden, "the menu button");
+                var before = NSSharingServicePicker.LastShown;
+                app.Click(app.Window.BtnContextMenu);
+                app.Pick("Share");
+                var picker = app.WaitFor(() => NSSharingServicePicker.LastShown != before ? NSSharingServicePicker.LastShown : null, "the share menu");
+                link = picker.Items[0].ToString();
+                Assert.StartsWith("https://www.musicscores.example/share?ref=", link);
+            }
+
+            using (var app = new MacApp())
+            {
+                app.SignIn("ben@example.com", "piano456");
+                AppLinkTests.Open(app, link);
+                var shared = app.WaitForViewModel<SharedMusicViewModel>();
+                app.WaitUntil(() => shared.Items.OfType<ContentItemViewModel>().Any(i => i.Title == "Chamber evenings"), "the shared playlist");
+                var table = app.Part<NSTableView>(app.Screen, "tblView");
+                app.WaitUntil(() => table.RowCount > 0, "the shared items' rows");
+            }
+        }
+    }
+}
