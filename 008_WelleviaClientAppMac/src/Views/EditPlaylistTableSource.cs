@@ -1,6 +1,7 @@
 using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
+using Wellevia.ClientApp.Mac.TableSources.Cells;
 
 namespace Wellevia.ClientApp.Mac.Views
 {
@@ -18,6 +19,16 @@ namespace Wellevia.ClientApp.Mac.Views
         {
             _viewModel = viewModel;
             tableView.RegisterForDraggedTypes(new[] { RowType });
+        }
+
+        /// <summary>
+        /// Each row is the edit row, whose check box picks its item.
+        /// </summary>
+        protected override NSView GetOrCreateViewFor(NSTableView tableView, NSTableColumn tableColumn, nint row)
+        {
+            var view = tableView.MakeView(nameof(PlaylistEditCell), this) ?? new PlaylistEditCell();
+            view.Identifier = nameof(PlaylistEditCell);
+            return view;
         }
 
         /// <summary>

@@ -53,9 +53,9 @@ namespace Wellevia.ClientApp.Mac.Views
             set.Bind(txtFld1).For(v => v.StringValue).To(model => model.Title).TwoWay();
             set.Bind(txtFld2).For(v => v.StringValue).To(model => model.Description).TwoWay();
             set.Bind(imgCover).For(nameof(MvxCachedImageView.ImagePath)).To(model => model.Cover);
+            set.Bind(_buttonDeletePlaylist).For(v => v.StringValue).To(model => model.DeletePlaylistText);
             set.Apply();
             _buttonChangeIcon.StringValue = AppResource.ChangeIcon;
-            _buttonDeletePlaylist.StringValue = AppResource.DeletePlaylist;
 
             lblTitleValidation.Hidden = true;
             vm.PropertyChanged += delegate (object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -119,7 +119,8 @@ namespace Wellevia.ClientApp.Mac.Views
 
             _buttonDeletePlaylist = new RoundedButton();
             _buttonDeletePlaylist.Command = new MvxCommand(() => {
-                vm.DeletePlaylistCommand.Execute();
+                // With items picked by their check boxes, the button removes them.
+                (vm.HasSelectedItems ? vm.DeleteItemsCommand : vm.DeletePlaylistCommand).Execute();
             });
 
             viewBtnContainer1.AddSubview(_buttonDeletePlaylist);

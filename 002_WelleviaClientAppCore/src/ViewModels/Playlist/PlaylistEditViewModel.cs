@@ -53,8 +53,30 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
             Items.CollectionChanged += (sender, args) =>
             {
                 foreach (var item in Items.OfType<MusicItemViewModel>())
+                {
                     item.IsEditing = true;
+                    item.PropertyChanged -= ItemPropertyChanged;
+                    item.PropertyChanged += ItemPropertyChanged;
+                }
+                RaisePropertyChanged(nameof(DeletePlaylistText));
             };
+        }
+
+        /// <summary>
+        /// Whether a row's check box has picked its item.
+        /// </summary>
+        public bool HasSelectedItems => Items.OfType<MusicItemViewModel>().Any(item => item.IsSelected);
+
+        /// <summary>
+        /// The delete button's title: it removes the picked items while any is picked, else it
+        /// deletes the playlist.
+        /// </summary>
+        public string DeletePlaylistText => HasSelectedItems ? AppResource.Remove : AppResource.DeletePlaylist;
+
+        private void ItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(MusicItemViewModel.IsSelected))
+                RaisePropertyChanged(nameof(DeletePlaylistText));
         }
 
         public IMvxAsyncCommand DeletePlaylistCommand { get; }
