@@ -96,6 +96,7 @@ namespace Wellevia.ClientApp.Core.Extensions
             {
                 [LinkType.Annotation] = OpenSharedAnnotationAction,
                 [LinkType.Subscription] = (link, url, navigation) => Mvx.IoCProvider.Resolve<IBillingService>().ShowKitePurchaseDescription(),
+                [LinkType.SharedMusic] = AcceptShareAction,
             };
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -224,6 +225,16 @@ namespace Wellevia.ClientApp.Core.Extensions
             }
 
             await Mvx.IoCProvider.Resolve<IOpenShareService>().OpenAnnotation(new AnnotationShareInfo { ShareId = annotationId, InstrumentId = shareInfo.Result?.Link?.ResourceRef });
+        }
+
+        /// <summary>
+        /// A share's own link names the share: opening it accepts the share, by the share's link.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Task AcceptShareAction(NavLink link, string shareId, IMvxNavigationService navigationService)
+        {
+            var shareLink = Mvx.IoCProvider.Resolve<Utils.IUrlLinkParser>().GetSaveShareLink(shareId, LinkType.SharedMusic);
+            return ((AcceptShareCommand)Mvx.IoCProvider.IoCConstruct(typeof(AcceptShareCommand))).Execute(shareLink);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -237,13 +237,21 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		{
 			if (CurrentSeatGroupStatus == DynamicSeatGroupStatus.InsideGroup && _seatRenewCancellationTokenSource == null)
 			{
-				_seatRenewCancellationTokenSource = new CancellationTokenSource();
-				await _semaphoreSlim.WaitAsync(_seatRenewCancellationTokenSource.Token);
+				// The renewal keeps its own token: stopping the timers cancels it and clears the field meanwhile.
+				var renewal = _seatRenewCancellationTokenSource = new CancellationTokenSource();
+				try
+				{
+					await _semaphoreSlim.WaitAsync(renewal.Token);
+				}
+				catch (OperationCanceledException)
+				{
+					return;
+				}
 				try
 				{
 					if (IsSeatOccupied)
 					{
-						await ClaimSeat(CurrentSeatGroupRef, _seatRenewCancellationTokenSource.Token);
+						await ClaimSeat(CurrentSeatGroupRef, renewal.Token);
 					}
 				}
 				finally
