@@ -122,8 +122,10 @@ namespace Wellevia.Tests.Mac
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             Point[] Line(double fromX, double y, double toX) => Enumerable.Range(0, 7).Select(i => new Point(fromX + (toX - fromX) * i / 6, y)).ToArray();
             app.OnMainThread(() => page.Click("Pen"));
+            // The page may hold the user's strokes of earlier sessions, pulled at the sign-in.
+            var earlier = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
             app.OnMainThread(() => page.Drag(1, Line(600, 200, 720)));
-            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single());
+            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(earlier).Single());
             var before = app.Read(() => stroke.Bounds);
 
             // The lasso around the stroke selects it; a drag of 100 points moves it.
