@@ -18,6 +18,8 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
+            // The sign-in's sync (its pull of the stored settings) ends first.
+            ServerLog.WaitUntilQuiet();
             app.Click(app.Window.BtnTabYou);
             var you = app.WaitForViewModel<MyLibraryViewModel>();
             app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");

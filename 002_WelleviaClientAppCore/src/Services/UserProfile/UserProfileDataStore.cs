@@ -26,7 +26,9 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile
         {
             // Lookup is by Name and EntryType. A null EntryType finds nothing stored under the
             // default type, so such an entry is inserted as a new row rather than updating one.
-            var existing = await GetFirstItemAsync(e => e.Name == entry.Name && e.EntryType == entry.EntryType);
+            // An entry read from the store (such as the settings entry, the last of its kind) updates its own row.
+            var existing = (entry.Id == null ? null : await GetItemAsync(entry.Id))
+                ?? await GetFirstItemAsync(e => e.Name == entry.Name && e.EntryType == entry.EntryType);
             if (existing == null)
             {
                 // Entries without a type are stored as UserProfileEntry, so
