@@ -364,7 +364,9 @@ public static class ScoreEndpoints
 	}
 
 	static List<object> Pages(Part p, List<int> only) => p.Pages.Select((file, i) =>
-		(object)new { id = p.PageId(i + 1), pageId = p.PageId(i + 1), pageNumber = i + 1, isBlankPage = file == "blank", isMusicPage = file.StartsWith("music"), width = KdaPageWriter.Width, height = KdaPageWriter.Height, pixelWidth = KdaPageWriter.Width, pixelHeight = KdaPageWriter.Height, isKda = true })
+		(object)new { id = p.PageId(i + 1), pageId = p.PageId(i + 1), pageNumber = i + 1, isBlankPage = file == "blank", isMusicPage = file.StartsWith("music"), width = KdaPageWriter.Width, height = KdaPageWriter.Height, pixelWidth = KdaPageWriter.Width, pixelHeight = KdaPageWriter.Height, isKda = true,
+			// The thumbnail is the page at the lowest quality.
+			imageUrlThumbnail = $"/v3/instrument/{p.Id}/page/{p.PageId(i + 1)}?pageQuality=0" })
 		.Where((_, i) => only == null || only.Contains(i + 1)).ToList();
 
 	static IResult PageContent(Part p, int number)

@@ -5,8 +5,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
 {
   /// <summary>
   /// The top bar of the viewer: the navigator button (one for the viewer, one for the navigation
-  /// mode), the navigation mode and annotation mode buttons and the offline button. Every button
-  /// also raises NavbarButtonTappedEvent.
+  /// mode), the navigation mode and annotation mode buttons, the pages (thumbnails) button and the
+  /// offline button. Every button also raises NavbarButtonTappedEvent.
   /// </summary>
   public class NavbarView : ContentView
   {
@@ -33,17 +33,27 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
         _navButtonInNavigationMode.IsVisible = false;
       };
       _saveOfflineButton.Clicked += (sender, e) => NavbarButtonTappedEvent?.Invoke(this, e);
+      var pagesButton = new Button { Text = "Pages" };
+      pagesButton.Clicked += (sender, e) =>
+      {
+        NavbarButtonTappedEvent?.Invoke(this, e);
+        PagesTappedEvent?.Invoke(this, e);
+      };
       SetSaveOfflineButtonState(false);
       Content = new StackLayout
       {
         Orientation = StackOrientation.Horizontal,
-        Children = { _navButton, _navButtonInNavigationMode, navigationModeButton, annotationModeButton, _saveOfflineButton }
+        Children = { _navButton, _navButtonInNavigationMode, navigationModeButton, annotationModeButton, pagesButton, _saveOfflineButton }
       };
     }
 
     public event EventHandler NavbarButtonTappedEvent;
     public event EventHandler NavigationModeTappedEvent;
     public event EventHandler AnnotationModeTappedEvent;
+    /// <summary>
+    /// The Pages button: the list of the score's pages opens or closes.
+    /// </summary>
+    public event EventHandler PagesTappedEvent;
 
     public Button SaveOfflineButton => _saveOfflineButton;
 

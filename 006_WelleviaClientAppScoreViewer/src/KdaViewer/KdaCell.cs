@@ -33,6 +33,12 @@ namespace KdaViewer
             _screenInfo = Mvx.IoCProvider.Resolve<IScreenInfo>();
             _thumbnailProvider = Wellevia.ClientApp.ScoreViewer.KdaViewer.IocExtensions.ThumbnailProvider;
             _scoreContext = Mvx.IoCProvider.Resolve<IScoreContext>();
+            // The cell's view: the page's thumbnail, found by its name.
+            var thumbnail = new Image { Aspect = Aspect.AspectFit };
+            View = new ContentView { Content = thumbnail };
+            var names = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(View, names);
+            ((Xamarin.Forms.Internals.INameScope)names).RegisterName("PageThumbnail", thumbnail);
         }
 
         public PageModel PageModel => (PageModel)BindingContext;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Models;
@@ -7,7 +9,9 @@ using Wellevia.ClientApp.ScoreViewer.WelleviaEventArgs;
 using System.IO;
 using System.Threading.Tasks;
 using MvvmCross;
-using Wellevia.ClientApp.ScoreViewer.Infrastructure;
+using Wellevia.ClientApp.ScoreViewer.Rendering;
+using Wellevia.ClientApp.ScoreViewer.Rendering.Renderers;
+using SkiaSharp;
 using Xamarin.Forms;
 using Point = Xamarin.Forms.Point;
 using Size = Xamarin.Forms.Size;
@@ -23,6 +27,11 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public KdaListView()
         {
+            // One cell a page, as high as the page is at the screen's width.
+            ItemTemplate = new DataTemplate(typeof(KdaCell));
+            HasUnevenRows = true;
+            ItemSelected += KdaList_ItemSelected;
+            ItemTapped += KdaListView_ItemTapped;
         }     
 
         /// <summary>
@@ -64,6 +73,14 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Init()
         {
+            // The cells take their thumbnails from this list; the score's pages are listed and
+            // their thumbnails asked for.
+            Mvx.IoCProvider.RegisterSingleton<IThumbnailProvider>(this);
+            var pages = Mvx.IoCProvider.TryResolve(out IScoreContext scoreContext) ? scoreContext.Score?.Pages : null;
+            ItemsSource = pages;
+            foreach (var page in pages ?? new List<Models.PageModel>())
+                if (GetThumbnail(page.PageId, null, page.ImageUrlThumbnail)?.ThumbnailData == null)
+                    RequestThumbnailDownloading(page);
         }
 
         /// <summary>
@@ -81,6 +98,9 @@ namespace KdaViewer
         public async void RequestThumbnailDownloading(Models.PageModel pageModel)
         {
             System.Threading.Interlocked.Increment(ref _loadingCount);
+            // Until it comes, the page's thumbnail has no data.
+            if (pageModel.PageId != null)
+                _thumbnails.TryAdd(pageModel.PageId, new ThumbnailModel(pageModel, null));
             try
             {
                 using (var stream = await GetThumbnailForPage(pageModel))
@@ -106,12 +126,31 @@ namespace KdaViewer
         }
 
         /// <summary>
-        /// The thumbnail of the page from the score's data source.
+        /// The thumbnail of the page: the page's data that the viewer holds, drawn by the score
+        /// renderer on white, ThumbnailWidth wide, as a PNG. Null while the viewer holds no data
+        /// for the page.
         /// </summary>
         public Task<Stream> GetThumbnailForPage(Models.PageModel pageModel)
         {
-            return Mvx.IoCProvider.Resolve<IScoreDatasource>().GetPage(pageModel, true);
+            var score = Mvx.IoCProvider.TryResolve(out IScoreContext scoreContext) ? scoreContext.Score : null;
+            return Task.Run(() =>
+            {
+                if (score == null || !score.TryGetPageData(pageModel, out var data) || pageModel.Width <= 0 || pageModel.Height <= 0)
+                    return null;
+                var scale = ThumbnailWidth / (float)pageModel.Width;
+                using var bitmap = new SKBitmap(ThumbnailWidth, (int)Math.Ceiling(pageModel.Height * scale));
+                using var canvas = new SKCanvas(bitmap);
+                canvas.Clear(SKColors.White);
+                new KdaRenderer().Render(canvas, new PageModelState(pageModel, data, true), new SkiaRenderingOptions { CanvasScaleFactor = scale });
+                using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
+                return (Stream)new MemoryStream(png.ToArray());
+            });
         }
+
+        /// <summary>
+        /// The width of a page's thumbnail, in pixels.
+        /// </summary>
+        public const int ThumbnailWidth = 200;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnBookmarksModified(object sender, EventArgs e)
@@ -130,11 +169,15 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void KdaList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem is Models.PageModel page)
+                ScrollToPage(page.PageNumber);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void KdaListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
+            if (e.Item is Models.PageModel page)
+                PageSelected?.Invoke(this, new KdaPageSelectedEventArgs(page));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -146,6 +189,9 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ScrollToPage(int pageNumber)
         {
+            var page = (ItemsSource as IEnumerable<Models.PageModel>)?.FirstOrDefault(item => item.PageNumber == pageNumber);
+            if (page != null)
+                ScrollTo(page, ScrollToPosition.MakeVisible, false);
         }
 
         /// <summary>

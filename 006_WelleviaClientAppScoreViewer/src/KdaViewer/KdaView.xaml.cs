@@ -33,9 +33,14 @@ namespace KdaViewer
         public KdaView()
         {
             RenderView = new SKCanvasView();
-            Content = RenderView;
+            // The list of the score's pages shows over the canvas while it is visible.
+            _listView = new KdaListView { IsVisible = false, BackgroundColor = Color.White };
+            _listView.PageSelected += HandleListViewPageSelected;
+            Content = new Grid { Children = { RenderView, _listView } };
             ViewModel = new KdaViewViewModel();
         }
+
+        private readonly KdaListView _listView;
 
         /// <summary>
         /// A view for the navigation mode (or not).
@@ -366,9 +371,17 @@ namespace KdaViewer
 
         public bool IsListViewVisible
         {
+            get => _listView.IsVisible;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                // Shown, the list holds the score's pages, the one in view selected.
+                if (value)
+                {
+                    _listView.Init();
+                    _listView.SelectedItem = Pages.ElementAtOrDefault((ViewState?.PageCurrent ?? 1) - 1);
+                }
+                _listView.IsVisible = value;
             }
         }
         public bool IsNavigationMode {
@@ -402,6 +415,8 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GotoFullView(int pageNumber)
         {
+            IsListViewVisible = false;
+            ShowPage(pageNumber);
         }
 
         /// <summary>
@@ -493,6 +508,7 @@ namespace KdaViewer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandleListViewPageSelected(object sender, KdaPageSelectedEventArgs e)
         {
+            GotoFullView(e.SelectedPage.PageNumber);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

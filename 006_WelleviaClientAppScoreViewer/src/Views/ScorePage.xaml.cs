@@ -3382,6 +3382,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavbarView.NavigationModeTappedEvent += Navigation_Mode_Tapped;
             NavbarView.AnnotationModeTappedEvent += AnnotationModeTapped;
             NavbarView.AnnotationModeTappedEvent += NavbarViewOnAnnotationModeTapped;
+            NavbarView.PagesTappedEvent += (sender, e) => KdaView.IsListViewVisible = !KdaView.IsListViewVisible;
             var navigatorTapGesture = new TapGestureRecognizer();
             navigatorTapGesture.Tapped += Navigator_Tapped;
             NavbarView.GetNavButton().TapGestureRecognizers.Add(navigatorTapGesture);

@@ -28,9 +28,10 @@ namespace KdaViewer.Models
         public ScoreSourceType Source { get; set; }
         public string ImageUrl => _imageUrl;
         /// <summary>
-        /// Get-only with no initializer, so it stays at its default value in this class.
+        /// Where the page's thumbnail is, as the page list gives it; a page without one shows no
+        /// thumbnail.
         /// </summary>
-        public string ImageUrlThumbnail { get; }
+        public string ImageUrlThumbnail { get; set; }
         public bool IsBlankPage { get; set; }
         public bool IsSkippedPage { get; set; }
         public bool IsActive { get; set; }

@@ -1,0 +1,47 @@
+using System.Linq;
+using System.Threading;
+using KdaViewer;
+using SkiaSharp;
+using Wellevia.Tests.ScoreViewer;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The viewer's list of pages (thumbnails) in the running app, opened from the navbar.
+    /// </summary>
+    public class ViewerThumbnailsTests
+    {
+        [Fact]
+        public void ThePagesButtonListsEachPageWithItsPictureAndATapShowsThatPage()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+
+            app.OnMainThread(() => page.Click("Pages"));
+            var list = app.Read(() => page.KdaView().Find<KdaListView>().Single());
+            Assert.True(app.Read(() => list.IsVisible), "the list of pages");
+            var cells = app.Read(() => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<KdaCell>().ToList());
+            Assert.Equal(2, cells.Count);
+
+            // The host's table shows the rows: each cell appears and shows its page's picture, the
+            // page drawn small, dark notes on white.
+            app.WaitUntil(() => !list.IsLoading, "the thumbnails");
+            app.OnMainThread(() => cells.ForEach(cell => ((ICellController)cell).SendAppearing()));
+            foreach (var cell in cells)
+            {
+                var source = app.WaitFor(() => cell.View.FindByName<Image>("PageThumbnail").Source as StreamImageSource, "the picture of page " + cell.PageModel.PageNumber);
+                using var picture = SKBitmap.Decode(source.Stream(CancellationToken.None).Result);
+                Assert.Equal(200, picture.Width);
+                Assert.Contains(picture.Pixels, pixel => pixel == SKColors.White);
+                Assert.Contains(picture.Pixels, pixel => pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
+            }
+
+            // A tap on the second shows page 2, and the list goes.
+            app.OnMainThread(() => list.NotifyRowTapped(1, cells[1]));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
+            Assert.False(app.Read(() => list.IsVisible));
+        }
+    }
+}
