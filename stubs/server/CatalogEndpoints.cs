@@ -136,6 +136,7 @@ public static class CatalogEndpoints
 			["UserLanguage"] = c.Request.Headers.AcceptLanguage.ToString().Split(',', ';')[0] is { Length: > 0 } lang ? lang : "en",
 			["Items"] = s.Instruments.Select(i => new { id = i.Uic, displayText = i.Name }).ToList(),
 		});
+		g.MapGet("/v3/search/filtergroups", () => new { groups = s.Ensembles.Select(x => new { filterGroupId = x, filterGroupDescription = x }).ToList() });
 		g.MapPost("/v3/search/presetSymbol", async (HttpContext c) =>
 		{
 			var q = await Api.Body<Query>(c);

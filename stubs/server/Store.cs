@@ -109,6 +109,8 @@ public partial class Store
 {
 	public Settings Settings = new();
 	public List<Instrument> Instruments = new();
+	// The filter groups (ensembles) a search narrows to, as the editions name them.
+	public List<string> Ensembles = new();
 	public List<Artist> Artists = new();
 	public List<Publisher> Publishers = new();
 	public List<Edition> Editions = new();

@@ -7,6 +7,7 @@ using System.Threading;
 using Wellevia.ClientApp.Core.Services.Caching;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Search;
+using Wellevia.Platform.Contracts.Search.Filters;
 using Wellevia.Shared;
 using Refit;
 namespace Wellevia.ClientApp.Core.ApiClient
@@ -131,6 +132,15 @@ namespace Wellevia.ClientApp.Core.ApiClient
             var ______arguments = new object[] { @cancellationToken };
             var ______func = requestBuilder.BuildRestResultFuncForMethod("GetAllFilterInstruments", new global::System.Type[] { typeof(CancellationToken) } );
             return await ((Task<FilterInstrumentResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
+        }
+
+        /// <inheritdoc />
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public async Task<FilterGroupsResult> GetAllFilterGroups(CancellationToken @cancellationToken)
+        {
+            var ______arguments = new object[] { @cancellationToken };
+            var ______func = requestBuilder.BuildRestResultFuncForMethod("GetAllFilterGroups", new global::System.Type[] { typeof(CancellationToken) } );
+            return await ((Task<FilterGroupsResult>)______func(this.Client, ______arguments)).ConfigureAwait(false);
         }
 
         /// <inheritdoc />

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.Services.Caching;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Search;
+using Wellevia.Platform.Contracts.Search.Filters;
 using Wellevia.Shared;
 using Refit;
 
@@ -75,6 +76,12 @@ namespace Wellevia.ClientApp.Core.ApiClient
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining), Get("/v3/search/filterinstruments")]
         Task<FilterInstrumentResult> GetAllFilterInstruments(CancellationToken cancellationToken);
+
+        /// <summary>
+        /// The ensembles (groups) a search can be narrowed to, kept apart from the instruments.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining), Get("/v3/search/filtergroups")]
+        Task<FilterGroupsResult> GetAllFilterGroups(CancellationToken cancellationToken);
 
         /// <summary>
         /// Returns all existing presets symbols

@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using MvvmCross;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.Platform.Contracts.Search.Filters;
 using Wellevia.ClientApp.Core.Models;
 
 namespace Wellevia.ClientApp.Core.Services
@@ -55,25 +59,23 @@ namespace Wellevia.ClientApp.Core.Services
         public event EventHandler FilterChanged;
 
         /// <summary>
-        /// Ensembles are the registry's group entries (ensembles, choirs, orchestras, quartets...),
-        /// in registry display order.
+        /// Ensembles are the server's filter groups (FilterGroupsResult), a list apart from the
+        /// instrument registry, in the server's order.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public Task<IList<EnsembleItem>> GetEnsembles()
+        public async Task<IList<EnsembleItem>> GetEnsembles()
         {
-            IList<EnsembleItem> ensembles = (_instrumentRegistryService.List() ?? new List<InstrumentRecord>())
-                .Where(IsEnsemble)
-                .OrderBy(x => x.DisplayOrder)
-                .Select(x => new EnsembleItem { Id = x.Name, Name = x.Name })
+            var searchApi = Mvx.IoCProvider.Resolve<IPlatformInvoke<ISearchApi>>();
+            var result = await searchApi.Invoke(api => api.GetAllFilterGroups(default(CancellationToken)));
+            return (result?.Groups ?? new FilterGroupItem[0])
+                .Select(x => new EnsembleItem { Id = x.FilterGroupId, Name = x.FilterGroupDescription })
                 .ToList();
-            return Task.FromResult(ensembles);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Task<IList<InstrumentRecord>> GetInstruments()
         {
             IList<InstrumentRecord> instruments = (_instrumentRegistryService.List() ?? new List<InstrumentRecord>())
-                .Where(x => !IsEnsemble(x))
                 .OrderBy(x => x.DisplayOrder)
                 .ToList();
             return Task.FromResult(instruments);
@@ -118,12 +120,5 @@ namespace Wellevia.ClientApp.Core.Services
             FilterChanged?.Invoke(this, EventArgs.Empty);
         }
         #endregion
-
-        private static bool IsEnsemble(InstrumentRecord record)
-        {
-            var name = record?.Name ?? string.Empty;
-            return new[] { "ensemble", "choir", "orchestra", "quartet", "trio", "quintet", "duo" }
-                .Any(x => name.IndexOf(x, StringComparison.OrdinalIgnoreCase) >= 0);
-        }
     }
 }

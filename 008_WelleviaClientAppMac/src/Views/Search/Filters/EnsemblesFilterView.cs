@@ -44,7 +44,11 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         private void SetupView()
         {
             ActiveFilterCount = 0;
-            tblView.Source = new MvvmCross.Platforms.Mac.Binding.Views.MvxTableViewSource(tblView);
+            tblView.Source = new MvvmCross.Platforms.Mac.Binding.Views.MvxTableViewSource(tblView)
+            {
+                // A click on an ensemble's row selects it, or unselects it.
+                SelectionChangedCommand = new MvvmCross.Commands.MvxCommand<EnsembleFilterItem>(item => item.IsSelected = !item.IsSelected)
+            };
 
             lblGroup.StringValue = Wellevia.ClientApp.Core.Resources.AppResource.FilterSelector_Ensembles;
         }
