@@ -413,6 +413,8 @@ namespace Wellevia.ClientApp.Core.Services
             await Mvx.IoCProvider.Resolve<ICryptoService>().InitUserKey(_userProfileManager.Profile?.UserId);
             // The signed-in user's data syncs from now on, first pulling what other installs pushed.
             await _syncProcess.Restart();
+            // Read again, the settings entry stored for the user (pulled now) wins over the defaults.
+            await Mvx.IoCProvider.Resolve<IUserSettingsService>().GetSettings();
 
             return OperationResult.Successful;
         }

@@ -100,7 +100,10 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
                 _settingsEntry = new UserProfileEntry {
                     EntryType = UserProfileEntryTypes.UserSettings,
                     Name = UserProfileEntryTypes.UserSettings,
-                    Data = JsonConvert.SerializeObject(_settingsModel)
+                    Data = JsonConvert.SerializeObject(_settingsModel),
+                    // The defaults are no change of the user's: they stand in until the entry
+                    // stored for the user is pulled, and are pushed only once changed.
+                    IsSynced = true
                 };
                 _dataStore.SaveOrUpdate(_settingsEntry).GetAwaiter().GetResult();
             }
@@ -120,6 +123,9 @@ namespace Wellevia.ClientApp.Core.Services.UserProfile {
                 var savedSettings = await _dataStore.GetAll(UserProfileEntryTypes.UserSettings);
                 // The last stored entry wins when several exist under the settings key.
                 _settingsEntry = savedSettings?.LastOrDefault();
+                // The entries it wins over (defaults made before the stored entry was pulled) go.
+                foreach(var beaten in savedSettings?.Take(savedSettings.Count - 1) ?? Enumerable.Empty<UserProfileEntry>())
+                    await _dataStore.DeleteItemAsync(beaten, false);
                 if(_settingsEntry != null && _settingsEntry.Data != null) {
                     _settingsModel = JsonConvert.DeserializeObject<UserSettingsModel>(_settingsEntry.Data);
                     // Returning inside try still runs finally, so the lock is released before
