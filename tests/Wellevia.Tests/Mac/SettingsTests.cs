@@ -31,19 +31,21 @@ namespace Wellevia.Tests.Mac
             Assert.Equal("Scroll speed for fit to width", app.Read(() => label.StringValue));
             var speed = app.Part<NSSlider>(screen, "scoreViewerFullWidthScrollSpeedSlider");
             var sections = app.Part<NSSlider>(screen, "scoreViewerFullWidthIgnorePageSectionsSlider");
-            Assert.Equal((100, 10d, 100d), app.Read(() => ((int)speed.IntValue, speed.MinValue, speed.MaxValue)));
-            Assert.Equal(3, app.Read(() => (int)sections.IntValue));
+            // The user's stored settings (another test's logout may have pushed some for this user).
+            var stored = Mvx.IoCProvider.Resolve<IUserSettingsService>();
+            Assert.Equal(((int)System.Math.Round(stored.FullWidthScoreScrollSpeedMultiplier * 100), 10d, 100d), app.Read(() => ((int)speed.IntValue, speed.MinValue, speed.MaxValue)));
+            Assert.Equal((int)System.Math.Round(stored.MeaninglessPageSectionRatio * 10), app.Read(() => (int)sections.IntValue));
 
-            // Dragged to 35, the slider snaps to the medium step.
+            // Dragged to 15, the slider snaps to the lowest step.
             app.OnMainThread(() =>
             {
-                speed.IntValue = 35;
+                speed.IntValue = 15;
                 speed.PerformClick(null);
             });
-            Assert.Equal(30, app.Read(() => (int)speed.IntValue));
+            Assert.Equal(10, app.Read(() => (int)speed.IntValue));
             app.Click(app.Window.BtnTabDiscover);
             app.WaitForViewModel<MainViewModel>();
-            Assert.Equal(0.3, Mvx.IoCProvider.Resolve<IUserSettingsService>().FullWidthScoreScrollSpeedMultiplier, 3);
+            Assert.Equal(0.1, Mvx.IoCProvider.Resolve<IUserSettingsService>().FullWidthScoreScrollSpeedMultiplier, 3);
         }
     }
 }
