@@ -324,15 +324,19 @@ namespace Wellevia.ClientApp.Mac
 				(target, value) => { target.Source = (value as Func<NSTableView, NSTableViewSource>)?.Invoke(target); target.ReloadData(); }));
 			registry.RegisterCustomBindingFactory<NSView>("BackgroundColor", view => new SetterTargetBinding<NSView>(view,
 				(target, value) => target.LayerBackgroundColor = value as NSColor));
+			registry.RegisterCustomBindingFactory<NSTabView>("SelectedTab", view => new Views.CustomControls.PresetSymbols.PresetSymbolTabViewTargetBinding(view));
 		}
 
 		/// <summary>
-		/// A view with a command binds its command when a binding names no property.
+		/// A view with a command binds its command when a binding names no property (as do the views below).
 		/// </summary>
 		protected override void FillBindingNames(MvvmCross.Binding.BindingContext.IMvxBindingNameRegistry registry)
 		{
 			base.FillBindingNames(registry);
 			registry.AddOrOverwrite(typeof(Views.CustomControls.ViewWithCommand), nameof(Views.CustomControls.ViewWithCommand.Command));
+			// A collection's data source binds its items, the preset symbol panel's tab view its tab.
+			registry.AddOrOverwrite(typeof(TableSources.BaseCollectionViewDataSource<,>), "ItemsSource");
+			registry.AddOrOverwrite(typeof(NSTabView), "SelectedTab");
 		}
 
 		public Setup() 

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.MacOS (not served): the view controller that hosts a Forms page. Each visual
-// element of the page gets a plain renderer view (nested as the elements are), so Forms lays them out and their
+// element of the page gets its exported renderer or a plain renderer view (nested as the elements are), so Forms lays them out and their
 // platform effects attach; the page is laid out to the controller's view size (the screen size while the view has
 // none) and told when it appears and disappears.
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ namespace Xamarin.Forms.Platform.MacOS
 {
 	public class PageRenderer : NSViewController, IEffectControlProvider, IRegisterable
 	{
-		private readonly Dictionary<Element, VisualElementRenderer<VisualElement>> _renderers = new Dictionary<Element, VisualElementRenderer<VisualElement>>();
+		private readonly Dictionary<Element, IVisualElementRenderer> _renderers = new Dictionary<Element, IVisualElementRenderer>();
 
 		public VisualElement Element { get; private set; }
 
@@ -24,8 +24,8 @@ namespace Xamarin.Forms.Platform.MacOS
 				((IElementController)oldElement).EffectControlProvider = null;
 				foreach (var renderer in _renderers.Values)
 				{
-					renderer.RemoveFromSuperview();
-					renderer.Dispose();
+					renderer.NativeView.RemoveFromSuperview();
+					renderer.NativeView.Dispose();
 				}
 				_renderers.Clear();
 			}
@@ -90,11 +90,12 @@ namespace Xamarin.Forms.Platform.MacOS
 			if (!(element is VisualElement visualElement) || _renderers.ContainsKey(element))
 				return;
 
-			var renderer = new VisualElementRenderer<VisualElement>();
+			// The renderer exported for the element's type, or the plain one.
+			var renderer = Xamarin.Forms.Internals.Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element) ?? new VisualElementRenderer<VisualElement>();
 			renderer.SetElement(visualElement);
 			_renderers[element] = renderer;
-			var parentView = element.Parent != null && _renderers.TryGetValue(element.Parent, out var parentRenderer) ? parentRenderer : View;
-			parentView.AddSubview(renderer);
+			var parentView = element.Parent != null && _renderers.TryGetValue(element.Parent, out var parentRenderer) ? parentRenderer.NativeView : View;
+			parentView.AddSubview(renderer.NativeView);
 		}
 
 		private void OnDescendantAdded(object sender, ElementEventArgs e) => AddRenderer(e.Element);
@@ -104,8 +105,8 @@ namespace Xamarin.Forms.Platform.MacOS
 			if (_renderers.TryGetValue(e.Element, out var renderer))
 			{
 				_renderers.Remove(e.Element);
-				renderer.RemoveFromSuperview();
-				renderer.Dispose();
+				renderer.NativeView.RemoveFromSuperview();
+				renderer.NativeView.Dispose();
 			}
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.MacOS (not served): the base of the renderers, an NSView that holds a Forms
-// element, follows its bounds, and tells subclasses of element and property changes. Effects added to the element are
+// element, follows its bounds and visibility, and tells subclasses of element and property changes. Effects added to the element are
 // attached to this view.
 using System.ComponentModel;
 using AppKit;
@@ -7,7 +7,7 @@ using CoreGraphics;
 
 namespace Xamarin.Forms.Platform.MacOS
 {
-	public class VisualElementRenderer<TElement> : NSView, IEffectControlProvider where TElement : VisualElement
+	public class VisualElementRenderer<TElement> : NSView, IEffectControlProvider, IVisualElementRenderer where TElement : VisualElement
 	{
 		public TElement Element { get; private set; }
 
@@ -28,6 +28,7 @@ namespace Xamarin.Forms.Platform.MacOS
 				Element.PropertyChanged += OnElementPropertyChanged;
 				Element.IsPlatformEnabled = true;
 				UpdateFrame();
+				Hidden = !Element.IsVisible;
 			}
 
 			OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, Element));
@@ -45,6 +46,8 @@ namespace Xamarin.Forms.Platform.MacOS
 			if (e.PropertyName == VisualElement.XProperty.PropertyName || e.PropertyName == VisualElement.YProperty.PropertyName
 				|| e.PropertyName == VisualElement.WidthProperty.PropertyName || e.PropertyName == VisualElement.HeightProperty.PropertyName)
 				UpdateFrame();
+			if (e.PropertyName == VisualElement.IsVisibleProperty.PropertyName)
+				Hidden = !Element.IsVisible;
 		}
 
 		/// <summary>The native control an effect works on: the view itself (view renderers hand on their control).</summary>

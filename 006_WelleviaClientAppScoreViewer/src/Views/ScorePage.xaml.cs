@@ -3466,7 +3466,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             };
             _augmentedVideoTool = new AugmentedVideoTool();
             _augmentedVideoToggle = new CheckBox { IsVisible = false };
-            _presetSymbolsView = new PresetSymbolsView { IsVisible = false };
+            // The preset symbol panel shows and hides as its view model says (the palette's Preset symbols button, tapped again).
+            _presetSymbolsView = new PresetSymbolsView { IsVisible = false, BindingContext = palette.PresetSymbolsViewModel };
+            palette.PresetSymbolsViewModel.IsVisibleChanged += (sender, isVisible) => _presetSymbolsView.IsVisible = isVisible;
             foreach (var view in new View[] { _textViewTextEntry, _augmentedVideoToggle, _presetSymbolsView })
                 _rootLayout.Children.Add(view);
             _shapeSuggestionButton = new Button { IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };

@@ -89,6 +89,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 _isVisible = value && _isInternetAvailable;
                 if (viewOpenedChange)
                 {
+                    // The panel shown lists the symbols of its tab.
+                    if (_isVisible)
+                        SwitchingTab(_selectedTab);
                     IsVisibleChanged?.Invoke(this, _isVisible);
                 }
             }
@@ -259,6 +262,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 CommonViewModel = new PresetSymbolsCommonViewModel(_presetSymbolService)
             };
             _presetSymbolSelectionCommand = new MvxCommand<IPresetSymbolCollectionItemViewModel>(item => SelectedPresetSymbol = item);
+            // Each tab's items select through this command.
+            foreach (var childViewModel in _childViewModels)
+                childViewModel.ItemSelectionCommand = _presetSymbolSelectionCommand;
             // The returned task is not awaited, so the command returns before the favourite is
             // removed and any failure goes unobserved.
             _removeFromFavoritesCommand = new MvxCommand<IPresetSymbolCollectionItemViewModel>(item => _presetToolSettings.SetFavoriteSymbol(item.Item, false).ConfigureAwait(false));

@@ -172,6 +172,15 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             _presetSymbolViewModel = DataContext as PresetSymbolsViewModel;
             SetupControls();
             SetupBindings();
+            // The cells' actions reach the view model: a symbol clicked is selected.
+            Controllers.PresetSymbolNavigationController.displayController.ActionExecuted -= DisplayController_ActionExecuted;
+            Controllers.PresetSymbolNavigationController.displayController.ActionExecuted += DisplayController_ActionExecuted;
+        }
+
+        private void DisplayController_ActionExecuted(object sender, SimpleMessenger.SymbolsActionMessage message)
+        {
+            if (message.ActionType == SimpleMessenger.SymbolsActionType.Add && message.Item is IPresetSymbolCollectionItemViewModel item)
+                item.SelectItemCommand?.Execute(item);
         }
 
         #endregion
@@ -475,6 +484,19 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         }
         #endregion
         #region Life Cycle
+        /// <summary>
+        /// The nib's arrangement: the colour strip pages in its scroll view, and the tab view, with a
+        /// tab for each of the enum's tabs, hangs from a top constraint in this view.
+        /// </summary>
+        public override void AwakeFromNib()
+        {
+            base.AwakeFromNib();
+            foreach (var tab in Enum.GetValues(typeof(PresetSymbolTab)))
+                PresetSymbolTabView.Add(new NSTabViewItem { View = new NSView() });
+            AddSubview(new PresetSymbolColorHorizontalScroll { DocumentView = ColorPickerCollectionView });
+            PresetSymbolTabView.TopAnchor.ConstraintEqualToAnchor(TopAnchor).Active = true;
+        }
+
         /// <summary>
         /// A null window means the view is being removed, so setup is skipped; each move into a
         /// window runs Initialize again.

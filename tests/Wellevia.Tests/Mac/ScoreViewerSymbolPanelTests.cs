@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppKit;
+using MvvmCross.Platforms.Mac.Views;
+using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols;
+using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbolTabs;
+using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
+using Wellevia.ClientApp.ScoreViewer.Controls;
+using Wellevia.Tests.ScoreViewer;
+using Xunit;
+
+namespace Wellevia.Tests.Mac
+{
+    /// <summary>
+    /// The score viewer's symbol panels, shown from the palette's buttons and picked in as the user clicks them.
+    /// </summary>
+    public class ScoreViewerSymbolPanelTests
+    {
+        private static IEnumerable<NSView> Descendants(NSView view) => view.Subviews.SelectMany(child => new[] { child }.Concat(Descendants(child)));
+
+        [Fact]
+        public void ThePresetSymbolPanelShowsFromItsPaletteButtonAndASymbolClickedInItIsSelected()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var panel = app.Read(() => page.Find<PresetSymbolsView>().Single());
+            var control = app.Read(() => Descendants(app.Window.ContentView).OfType<PresetSymbolsViewControl>().Single());
+            Assert.True(app.Read(() => control.Superview.Hidden));
+
+            // After another tool, the first click chooses the preset tool, the second shows its panel.
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Click("Preset symbols"));
+            Assert.False(app.Read(() => panel.IsVisible));
+            app.OnMainThread(() => page.Click("Preset symbols"));
+            Assert.True(app.Read(() => panel.IsVisible));
+            Assert.False(app.Read(() => control.Superview.Hidden));
+
+            // The panel's Common tab lists the common symbols; a click on one makes it the selected symbol.
+            app.Click(app.Part<PresetTabItem>(control, "_commonTabBtn"));
+            var tabs = app.Part<Dictionary<Type, MvxViewController>>(control, "_tabControllers");
+            var common = app.Part<NSCollectionView>(tabs[typeof(PresetSymbolCommonTabViewController)], "PresetSymbolCommonCollectionView");
+            var cell = app.WaitFor(() => common.Subviews.OfType<PresetSymbolCellView>().FirstOrDefault(), "the common symbols");
+            var drawn = app.Part<string>(app.Read(() => cell.PresetSymbolDrawerView), "_svgPath");
+            Assert.Null(app.Read(() => page.SelectedPresetSymbol));
+            app.Click(app.Read(() => cell.PresetSymbolClickView));
+            var selected = app.Read(() => page.SelectedPresetSymbol);
+            Assert.NotNull(selected);
+            Assert.Equal(drawn, selected.SvgPath);
+            Assert.True(app.Read(() => selected.IsSelected));
+        }
+    }
+}
