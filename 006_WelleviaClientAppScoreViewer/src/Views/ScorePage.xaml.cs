@@ -3387,6 +3387,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavbarView.GetNavButton().TapGestureRecognizers.Add(navigatorTapGesture);
             _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start };
             DynamicSymbols = _navbarWithSubNavBar.DynamicSymbols;
+            DynamicSymbols.BindingContext = _viewModelCopy.AnnotationViewModel.DynamicSymbolsViewModel;
             CloserTapGesture = new TapGestureRecognizer();
             CloserTapGesture.Tapped += CloseDynamicSymbols;
             OpenTapGesture = new TapGestureRecognizer();
@@ -3493,6 +3494,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             palette.LayoutModeChanged += ViewModel_LayoutModeChanged;
             palette.PresetSymbolsViewModel.SelectedPresetSymbolChanged += (sender, presetSymbol) => _selectedPresetSymbol = presetSymbol;
             palette.PresetSymbolsViewModel.SelectedPresetSymbolChanged += PresetSymbolChangedHandler;
+            // The palette's Dynamic symbols button, tapped again, opens and closes the dynamic symbol menu.
+            palette.OpenDynamicSymbolView += OpenDynamicSymbols;
+            palette.CloseDynamicSymbolView += CloseDynamicSymbols;
             _viewModelCopy.OneTimeAutoPlayRequested += (sender, e) => MoveToNextPage();
             Audiveris.GetInstance().BackgroundStyleChanged += (sender, e) => KdaView?.OnBackgroundStyleChanged();
 

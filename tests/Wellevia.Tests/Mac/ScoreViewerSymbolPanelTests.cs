@@ -3,10 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using MvvmCross.Platforms.Mac.Views;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbolTabs;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
 using Wellevia.ClientApp.ScoreViewer.Controls;
+using Wellevia.ClientApp.ScoreViewer.Controls.DynamicSymbols;
+using Wellevia.ClientApp.ScoreViewer.Services;
+using Wellevia.ClientApp.ScoreViewer.ViewModels.DynamicSymbols;
 using Wellevia.Tests.ScoreViewer;
 using Xunit;
 
@@ -48,6 +53,34 @@ namespace Wellevia.Tests.Mac
             Assert.NotNull(selected);
             Assert.Equal(drawn, selected.SvgPath);
             Assert.True(app.Read(() => selected.IsSelected));
+        }
+
+        [Fact]
+        public void TheDynamicSymbolMenuShowsFromItsPaletteButtonAndASymbolClickedInItIsTheSelectedType()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var menu = app.Read(() => page.Find<DynamicSymbolsView>().Single());
+            var control = app.Read(() => Descendants(app.Window.ContentView).OfType<DynamicSymbolsViewControl>().Single());
+
+            // After another tool, the first click chooses the dynamic symbol tool, the second opens its menu.
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Click("Dynamic symbols"));
+            Assert.False(app.Read(() => menu.IsVisible));
+            app.OnMainThread(() => page.Click("Dynamic symbols"));
+            Assert.True(app.Read(() => menu.IsVisible));
+            Assert.False(app.Read(() => control.Superview.Hidden));
+
+            // A symbol clicked in the menu becomes the selected symbol type.
+            var service = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IDynamicSymbolsService>());
+            var cells = app.Read(() => Descendants(control).OfType<DynamicSymbolCellView>().ToList());
+            var (cell, symbol, type) = app.Read(() => cells.Select(shown => (shown, item: (DynamicSymbolCollectionItemViewModel)shown.DataContext))
+                .SelectMany(shown => service.Symbols.Where(known => known.Key != service.SelectedSymbolType && known.Value.IconPath == shown.item.SvgPath).Select(known => (shown.shown, shown.item, known.Key)))
+                .First());
+            Assert.NotEqual(type, app.Read(() => service.SelectedSymbolType));
+            app.Click(app.Part<ViewWithCommand>(cell, "DynamicSymbolsClickableView"));
+            Assert.Equal(type, app.Read(() => service.SelectedSymbolType));
+            Assert.True(app.Read(() => symbol.IsSelected));
         }
     }
 }

@@ -222,6 +222,16 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols
         }
 
 
+        /// <summary>
+        /// The nib's arrangement: each collection scrolls in its own scroll view.
+        /// </summary>
+        public override void AwakeFromNib()
+        {
+            base.AwakeFromNib();
+            AddSubview(new NSScrollView { DocumentView = ColorPickerCollectionView });
+            AddSubview(new NSScrollView { DocumentView = DynamicSymbolsCollectionView });
+        }
+
         public override void ViewWillMoveToWindow(NSWindow newWindow)
         {
             base.ViewWillMoveToWindow(newWindow);
