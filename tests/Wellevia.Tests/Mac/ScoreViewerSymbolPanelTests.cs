@@ -7,7 +7,9 @@ using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbolTabs;
+using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.ColorPickerCell;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.ScoreViewer.Controls;
 using Wellevia.ClientApp.ScoreViewer.Controls.DynamicSymbols;
 using Wellevia.ClientApp.ScoreViewer.Services;
@@ -25,7 +27,7 @@ namespace Wellevia.Tests.Mac
         private static IEnumerable<NSView> Descendants(NSView view) => view.Subviews.SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
         [Fact]
-        public void ThePresetSymbolPanelShowsFromItsPaletteButtonAndASymbolClickedInItIsSelected()
+        public void ThePresetSymbolPanelShowsFromItsPaletteButtonAndASymbolAndAColourClickedInItAreSelected()
         {
             using var app = new MacApp();
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
@@ -53,6 +55,12 @@ namespace Wellevia.Tests.Mac
             Assert.NotNull(selected);
             Assert.Equal(drawn, selected.SvgPath);
             Assert.True(app.Read(() => selected.IsSelected));
+
+            // A colour clicked in the panel's strip (the fifth, red) becomes the selected symbol's colour.
+            var colours = app.Read(() => Descendants(control).OfType<PresetSymbolColorPickerCellView>().ToList());
+            Assert.Equal(9, colours.Count);
+            app.Click(app.Read(() => colours[4].ContainerView));
+            Assert.Equal("red", app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IPresetSymbolService>().SelectedPresetSymbol.Color));
         }
 
         [Fact]

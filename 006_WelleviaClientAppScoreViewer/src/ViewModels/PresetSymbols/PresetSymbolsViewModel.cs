@@ -347,6 +347,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 new ColorPickerItemViewModel { Color = Color.FromHex("#FFFF00"), IsSelected = false },
                 new ColorPickerItemViewModel { Color = Color.FromHex("#712E00"), IsSelected = false }
             };
+            // A colour clicked in the strip becomes the selected symbol's colour.
+            foreach (var colorItem in PresetSymbolColorList)
+                colorItem.SelectColorCommand = _colorSelectionCommand;
             // Set before IsInternetAvailable, while IsVisible is still false, so no tab is loaded
             // during construction.
             SelectedTab = PresetSymbolTab.All;

@@ -172,7 +172,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             _presetSymbolViewModel = DataContext as PresetSymbolsViewModel;
             SetupControls();
             SetupBindings();
-            // The cells' actions reach the view model: a symbol clicked is selected.
+            // The colour strip lists the view model's colours.
+            ColorPickerCollectionView.DataSource = new TableSource.ColorPickerCollectionViewDataSource(ColorPickerCollectionView) { ItemsSource = _presetSymbolViewModel.PresetSymbolColorList };
+            // The cells' actions reach the view model: a symbol clicked is selected, a colour clicked is the symbol's colour.
             Controllers.PresetSymbolNavigationController.displayController.ActionExecuted -= DisplayController_ActionExecuted;
             Controllers.PresetSymbolNavigationController.displayController.ActionExecuted += DisplayController_ActionExecuted;
         }
@@ -181,6 +183,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         {
             if (message.ActionType == SimpleMessenger.SymbolsActionType.Add && message.Item is IPresetSymbolCollectionItemViewModel item)
                 item.SelectItemCommand?.Execute(item);
+            else if (message.ActionType == SimpleMessenger.SymbolsActionType.SelectColor && message.Item is ColorPickerItemViewModel colorItem)
+                colorItem.SelectColorCommand?.Execute(colorItem);
         }
 
         #endregion
