@@ -3388,6 +3388,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavbarView.GetNavButton().TapGestureRecognizers.Add(navigatorTapGesture);
             _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start };
             DynamicSymbols = _navbarWithSubNavBar.DynamicSymbols;
+            DynamicSymbols.BindingContext = _viewModelCopy.AnnotationViewModel.DynamicSymbolsViewModel;
             CloserTapGesture = new TapGestureRecognizer();
             CloserTapGesture.Tapped += CloseDynamicSymbols;
             OpenTapGesture = new TapGestureRecognizer();
@@ -3467,7 +3468,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             };
             _augmentedVideoTool = new AugmentedVideoTool();
             _augmentedVideoToggle = new CheckBox { IsVisible = false };
-            _presetSymbolsView = new PresetSymbolsView { IsVisible = false };
+            // The preset symbol panel shows and hides as its view model says (the palette's Preset symbols button, tapped again).
+            _presetSymbolsView = new PresetSymbolsView { IsVisible = false, BindingContext = palette.PresetSymbolsViewModel };
+            palette.PresetSymbolsViewModel.IsVisibleChanged += (sender, isVisible) => _presetSymbolsView.IsVisible = isVisible;
             foreach (var view in new View[] { _textViewTextEntry, _augmentedVideoToggle, _presetSymbolsView })
                 _rootLayout.Children.Add(view);
             _shapeSuggestionButton = new Button { IsVisible = false, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
@@ -3492,6 +3495,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             palette.LayoutModeChanged += ViewModel_LayoutModeChanged;
             palette.PresetSymbolsViewModel.SelectedPresetSymbolChanged += (sender, presetSymbol) => _selectedPresetSymbol = presetSymbol;
             palette.PresetSymbolsViewModel.SelectedPresetSymbolChanged += PresetSymbolChangedHandler;
+            // The palette's Dynamic symbols button, tapped again, opens and closes the dynamic symbol menu.
+            palette.OpenDynamicSymbolView += OpenDynamicSymbols;
+            palette.CloseDynamicSymbolView += CloseDynamicSymbols;
             _viewModelCopy.OneTimeAutoPlayRequested += (sender, e) => MoveToNextPage();
             Audiveris.GetInstance().BackgroundStyleChanged += (sender, e) => KdaView?.OnBackgroundStyleChanged();
 

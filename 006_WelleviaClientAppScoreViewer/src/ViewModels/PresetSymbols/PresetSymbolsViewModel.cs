@@ -89,6 +89,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 _isVisible = value && _isInternetAvailable;
                 if (viewOpenedChange)
                 {
+                    // The panel shown lists the symbols of its tab.
+                    if (_isVisible)
+                        SwitchingTab(_selectedTab);
                     IsVisibleChanged?.Invoke(this, _isVisible);
                 }
             }
@@ -259,6 +262,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 CommonViewModel = new PresetSymbolsCommonViewModel(_presetSymbolService)
             };
             _presetSymbolSelectionCommand = new MvxCommand<IPresetSymbolCollectionItemViewModel>(item => SelectedPresetSymbol = item);
+            // Each tab's items select through this command.
+            foreach (var childViewModel in _childViewModels)
+                childViewModel.ItemSelectionCommand = _presetSymbolSelectionCommand;
             // The returned task is not awaited, so the command returns before the favourite is
             // removed and any failure goes unobserved.
             _removeFromFavoritesCommand = new MvxCommand<IPresetSymbolCollectionItemViewModel>(item => _presetToolSettings.SetFavoriteSymbol(item.Item, false).ConfigureAwait(false));
@@ -341,6 +347,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 new ColorPickerItemViewModel { Color = Color.FromHex("#FFFF00"), IsSelected = false },
                 new ColorPickerItemViewModel { Color = Color.FromHex("#712E00"), IsSelected = false }
             };
+            // A colour clicked in the strip becomes the selected symbol's colour.
+            foreach (var colorItem in PresetSymbolColorList)
+                colorItem.SelectColorCommand = _colorSelectionCommand;
             // Set before IsInternetAvailable, while IsVisible is still false, so no tab is loaded
             // during construction.
             SelectedTab = PresetSymbolTab.All;
