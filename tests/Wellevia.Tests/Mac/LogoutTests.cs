@@ -18,9 +18,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
-            app.Click(app.Window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             var settings = Mvx.IoCProvider.Resolve<IDeviceSettings>();
             app.OnMainThread(() => settings.VersionSkipped = "17.0.0");
 

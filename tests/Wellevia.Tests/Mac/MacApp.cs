@@ -9,6 +9,7 @@ using MvvmCross.Platforms.Mac.Views;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Mac;
 using Wellevia.Tests.Core;
 
@@ -175,6 +176,15 @@ namespace Wellevia.Tests.Mac
                 login.LoginCommand.Execute(null);
             });
             return WaitForViewModel<MainViewModel>();
+        }
+
+        /// <summary>Clicks the You tab and waits for the signed-in user's library.</summary>
+        public MyLibraryViewModel OpenYou()
+        {
+            Click(Window.BtnTabYou);
+            var you = WaitForViewModel<MyLibraryViewModel>();
+            WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            return you;
         }
 
         public void Dispose()

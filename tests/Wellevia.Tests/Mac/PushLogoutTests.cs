@@ -42,9 +42,7 @@ namespace Wellevia.Tests.Mac
             var refreshToken = Mvx.IoCProvider.Resolve<ITokenStorage>().Get().Result.Value.RefreshToken;
             var revoked = ServerLog.Count(@"POST \S+/connect/revocation ");
 
-            app.Click(app.Window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             app.Click(app.Window.BtnContextMenu);
             app.Pick("Logout");
             app.WaitForViewModel<CustomLoginViewModel>();

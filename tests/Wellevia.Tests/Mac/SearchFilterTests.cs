@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using MvvmCross.Platforms.Mac.Binding.Views;
@@ -11,8 +12,9 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The search tab's filter: the filter button opens the filter screen, an instrument chosen on
-    /// the instruments screen is applied with Done, and the title search finds only works for it.
+    /// The search tab's filter: the filter button opens the filter screen, an instrument or an
+    /// ensemble (the server's filter groups, listed apart from the instruments) chosen on its screen
+    /// is applied with Done, and the title search finds only works for it.
     /// </summary>
     public class SearchFilterTests
     {
@@ -20,12 +22,7 @@ namespace Wellevia.Tests.Mac
         public void AnInstrumentChosenOnTheFilterScreenNarrowsTheSearch()
         {
             using var app = new MacApp();
-            app.SignIn();
-            app.Click(app.Window.BtnTabSearch);
-            var search = app.WaitForViewModel<SearchExViewModel>();
-            app.Click(app.Part<NSButton>(app.Screen, "btnFilterInactive"));
-
-            var filters = app.WaitForViewModel<FilterSelectionViewModel>();
+            var (search, filters) = OpenFilters(app);
             Assert.False(app.Read(() => app.Window.BtnDone.Enabled));
             app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandInstrument"));
             app.WaitForViewModel<InstrumentsFilterViewModel>();
@@ -34,13 +31,47 @@ namespace Wellevia.Tests.Mac
             var violin = app.Read(() => Enumerable.Range(0, (int)table.RowCount).First(row => ((InstrumentFilterItem)source.GetItemAt(row)).Name == "Violin"));
             app.OnMainThread(() => table.SelectRow(violin, false));
 
-            // Back to the filter screen, whose Done applies the filter.
+            Assert.Equal(new[] { "Violin Sonata No. 5 in F major" }, ApplyAndSearchSonata(app, search, filters));
+            Assert.True(app.Read(() => search.IsFilterSelectedAndAvailable));
+        }
+
+        [Fact]
+        public void AnEnsembleChosenOnItsScreenNarrowsTheSearch()
+        {
+            using var app = new MacApp();
+            var (search, filters) = OpenFilters(app);
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandGroup"));
+            app.WaitForViewModel<EnsemblesFilterViewModel>();
+            var table = app.Part<NSTableView>(app.Screen, "tblView");
+            var source = app.Read(() => (MvxTableViewSource)table.Source);
+            var count = app.Part<NSTextField>(app.Screen, "lblGroupCount");
+            app.WaitUntil(() => table.RowCount > 0, "the ensembles");
+            var names = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => ((EnsembleFilterItem)source.GetItemAt(row)).Name).ToList());
+            Assert.Equal(new[] { "Solo", "Duo", "String quartet", "String orchestra" }, names);
+            app.OnMainThread(() => table.SelectRow(names.IndexOf("Solo"), false));
+            app.WaitUntil(() => count.StringValue == "1", "the chosen ensemble counted");
+
+            Assert.Equal(new[] { "Piano Sonata No. 11 in A major", "Piano Sonata No. 14 in C-sharp minor" }, ApplyAndSearchSonata(app, search, filters).OrderBy(title => title));
+        }
+
+        /// <summary>Signs in and opens the filter screen from the search tab's filter button.</summary>
+        private static (SearchExViewModel, FilterSelectionViewModel) OpenFilters(MacApp app)
+        {
+            app.SignIn();
+            app.Click(app.Window.BtnTabSearch);
+            var search = app.WaitForViewModel<SearchExViewModel>();
+            app.Click(app.Part<NSButton>(app.Screen, "btnFilterInactive"));
+            return (search, app.WaitForViewModel<FilterSelectionViewModel>());
+        }
+
+        /// <summary>Back to the filter screen, whose Done applies the filter; then a title search for "Sonata".</summary>
+        private static List<string> ApplyAndSearchSonata(MacApp app, SearchExViewModel search, FilterSelectionViewModel filters)
+        {
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
             app.Click(app.Window.SegmentControlBackForward);
             app.WaitUntil(() => app.CurrentViewModel == filters && !app.Window.BtnDone.Hidden && app.Window.BtnDone.Enabled, "the filter screen's Done");
             app.Click(app.Window.BtnDone);
             app.WaitUntil(() => app.CurrentViewModel == search, "the search screen");
-            Assert.True(app.Read(() => search.IsFilterSelectedAndAvailable));
 
             var titleSearch = app.Part<SearchView>(app.Screen, "_titleSearchView");
             var results = app.Part<SearchResultsView>(titleSearch, "_searchResults");
@@ -49,8 +80,8 @@ namespace Wellevia.Tests.Mac
             app.Type(field, "Sonata");
             app.PressReturn(field);
             app.WaitUntil(() => tabs.Selected?.View == results && results.TableSource.GetRowCount(null) > 0, "the results tab");
-            Assert.Equal(new[] { "Violin Sonata No. 5 in F major" }, app.Read(() => Enumerable.Range(0, (int)results.TableSource.GetRowCount(null))
-                .Select(row => results.TableSource.GetItemAt(row)).OfType<EditionItemViewModel>().Select(edition => edition.Title).ToList()));
+            return app.Read(() => Enumerable.Range(0, (int)results.TableSource.GetRowCount(null))
+                .Select(row => results.TableSource.GetItemAt(row)).OfType<EditionItemViewModel>().Select(edition => edition.Title).ToList());
         }
     }
 }

@@ -56,9 +56,7 @@ namespace Wellevia.Tests.Mac
 
         private static NSSlider OpenSettingsSpeed(MacApp app)
         {
-            app.Click(app.Window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             app.Click(app.Window.BtnContextMenu);
             app.Pick("Settings");
             app.WaitForViewModel<SettingsViewModel>();

@@ -20,16 +20,12 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn("ben@example.com", "piano456");
-            app.Click(app.Window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             app.Click(app.Window.BtnContextMenu);
             app.Pick("Settings");
             var settings = app.WaitForViewModel<SettingsViewModel>();
             app.OnMainThread(() => settings.FullWidthScoreScrollSpeedSliderCurrentValue = 0.6);
-            app.Click(app.Window.BtnTabYou);
-            you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            you = app.OpenYou();
 
             app.Click(app.Window.BtnContextMenu);
             app.Pick("Logout");

@@ -20,9 +20,7 @@ namespace Wellevia.Tests.Mac
             app.SignIn();
             // The sign-in's sync (its pull of the stored settings) ends first.
             ServerLog.WaitUntilQuiet();
-            app.Click(app.Window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             app.Click(app.Window.BtnContextMenu);
             app.Pick("Settings");
             app.WaitForViewModel<SettingsViewModel>();

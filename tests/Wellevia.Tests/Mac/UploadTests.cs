@@ -24,9 +24,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn("ben@example.com", "piano456");
-            app.Click(app.Window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
             app.WaitUntil(() => menu.RowCount > 0, "the library menu");
             var source = app.Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
