@@ -19,9 +19,7 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             app.SignIn();
             var window = app.Window;
-            app.Click(window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             var settings = Mvx.IoCProvider.Resolve<IUserSettingsService>();
             app.OnMainThread(() => settings.FullWidthScoreScrollSpeedMultiplier = 0.3);
 

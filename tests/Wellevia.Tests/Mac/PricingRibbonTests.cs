@@ -63,6 +63,7 @@ namespace Wellevia.Tests.Mac
             Assert.True(ServerLog.Count(@"POST \S+/v3/stripeSubscription/session/\S+/complete ") > completed);
             Assert.Empty(app.Read(() => app.Window.ActivePopups.OfType<WebViewPopup>().ToList()));
         }
+
         [Fact]
         public void AfterAnEmailSignUpThePricingIsSkippedToDiscover()
         {

@@ -23,9 +23,7 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             app.SignIn();
             var window = app.Window;
-            app.Click(window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             var header = app.Part<ProfileHeader>(app.Screen, "_profileHeader");
 
             Assert.False(app.Read(() => window.BtnEdit.Hidden));

@@ -19,9 +19,7 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             app.SignIn();
             var window = app.Window;
-            app.Click(window.BtnTabYou);
-            var you = app.WaitForViewModel<MyLibraryViewModel>();
-            app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            var you = app.OpenYou();
             app.Click(window.BtnEdit);
             app.WaitUntil(() => you.IsEditMode, "the profile's edit");
             var header = app.Part<ProfileHeader>(app.Screen, "_profileHeader");
