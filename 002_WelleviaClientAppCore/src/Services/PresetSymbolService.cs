@@ -196,7 +196,14 @@ namespace Wellevia.ClientApp.Core.Services
 
         public Task<bool> AddToFavourite(PresetSymbolModel item) => _userProfileService.SaveFavoritePresetSymbol(item);
 
-        public Task<bool> RemoveFromFavourite(string id) => _userProfileService.DeleteEntry(id);
+        /// <summary>
+        /// The favourite's entry is named after the symbol; that entry is deleted.
+        /// </summary>
+        public async Task<bool> RemoveFromFavourite(string id)
+        {
+            var entry = await Mvx.IoCProvider.Resolve<IUserProfileDataStore>().GetFirstItemAsync(e => e.Name == id && e.EntryType == Models.UserProfileEntryTypes.FavoritePresetSymbols);
+            return entry != null && await _userProfileService.DeleteEntry(entry.Id);
+        }
 
         /// <summary>
         /// Only the stored common symbols that are not deleted, in their featured order.

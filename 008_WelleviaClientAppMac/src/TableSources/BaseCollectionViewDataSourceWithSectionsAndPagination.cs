@@ -28,6 +28,31 @@ namespace Wellevia.ClientApp.Mac.TableSources
             typedView.BindingContext = new MvxBindingContext();
         }
 
+        /// <summary>
+        /// The items source holds the sections, each a key and its list of items, in order.
+        /// </summary>
+        private System.Collections.Generic.List<SectionItemsType> Sections =>
+            System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(
+                System.Linq.Enumerable.OfType<System.Collections.Generic.KeyValuePair<SectionType, SectionItemsType>>(ItemsSource ?? new object[0]),
+                section => section.Value));
+
+        [Export("numberOfSectionsInCollectionView:")]
+        public nint GetNumberOfSections(NSCollectionView collectionView) => Sections.Count;
+
+        public override nint GetNumberofItems(NSCollectionView collectionView, nint section) => Sections[(int) section].Count;
+
+        /// <summary>
+        /// The item for the index path, its view set up for the model at that place of its section.
+        /// </summary>
+        public override NSCollectionViewItem GetItem(NSCollectionView collectionView, NSIndexPath indexPath) {
+            var item = collectionView.MakeItem(typeof(TView).Name, indexPath);
+            if (item?.View is TView view && Sections[(int) indexPath.Section][(int) indexPath.Item] is TModel model) {
+                SetupView(model, view);
+            }
+
+            return item;
+        }
+
         protected void PropertyChanged(object sender, PropertyChangedEventArgs e) {
         }
 

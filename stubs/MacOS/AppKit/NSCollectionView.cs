@@ -82,7 +82,10 @@ namespace AppKit
             var source = DataSource;
             if (source == null)
                 return;
-            var sectionCount = (source as NSCollectionViewDataSource)?.GetNumberOfSections(this) ?? 1;
+            // As the runtime asks the optional "numberOfSectionsInCollectionView:" of a source that exports it.
+            var sections = source.GetType().GetMethods().FirstOrDefault(m => m.GetCustomAttributes(typeof(ExportAttribute), true)
+                .OfType<ExportAttribute>().Any(e => e.Selector == "numberOfSectionsInCollectionView:"));
+            var sectionCount = (source as NSCollectionViewDataSource)?.GetNumberOfSections(this) ?? (nint?)sections?.Invoke(source, new object[] { this }) ?? 1;
             for (nint section = 0; section < sectionCount; section++)
             {
                 var items = new List<NSCollectionViewItem>();

@@ -7,6 +7,7 @@ using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.DynamicSymbols;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbolTabs;
+using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.ColorPickerCell;
 using Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource.Cells.PresetSymbolCell;
 using Wellevia.ClientApp.Core.Services;
@@ -61,6 +62,41 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(9, colours.Count);
             app.Click(app.Read(() => colours[4].ContainerView));
             Assert.Equal("red", app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IPresetSymbolService>().SelectedPresetSymbol.Color));
+        }
+
+        [Fact]
+        public void TheAllTabListsEverySymbolAndTheFavouritesButtonAddsAndRemovesTheSelectedOneInTheFavouritesTab()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var control = app.Read(() => Descendants(app.Window.ContentView).OfType<PresetSymbolsViewControl>().Single());
+            app.OnMainThread(() => page.Click("Preset symbols"));
+            app.OnMainThread(() => page.Click("Preset symbols"));
+            var tabs = app.Part<Dictionary<Type, MvxViewController>>(control, "_tabControllers");
+            // Read on the main thread: the cells a tab's list shows, and the symbol a cell draws.
+            var allList = app.Part<NSCollectionView>(tabs[typeof(PresetSymbolAllTabViewController)], "PresetSymbolAllCollectionView");
+            var favouritesList = app.Part<NSCollectionView>(tabs[typeof(PresetSymbolFavoritesTabViewController)], "PresetSymbolFavoritesCollectionView");
+            PresetSymbolCellView[] Cells(NSCollectionView list) => list.Subviews.OfType<PresetSymbolCellView>().ToArray();
+            string Drawn(PresetSymbolCellView cell) => (string)typeof(SvgDrawerView).GetField("_svgPath", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cell.PresetSymbolDrawerView);
+
+            // The All tab lists the server's five symbols, a section for each of their three categories,
+            // "Up bow", which is not a common one, among them.
+            app.Click(app.Part<PresetTabItem>(control, "_allTabBtn"));
+            app.WaitUntil(() => Cells(allList).Length == 5, "the five symbols");
+            Assert.Equal(3, (int)app.Read(() => ((PresetSymbolsAllTabWithSectionsDataSource)allList.DataSource).GetNumberOfSections(allList)));
+            var service = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IPresetSymbolService>());
+            var upBow = app.Read(() => service.PresetSymbolsAll.Items.Single(symbol => symbol.Title == "Up bow"));
+            app.Click(app.Read(() => Cells(allList).Single(shown => Drawn(shown) == upBow.SvgPath).PresetSymbolClickView));
+            Assert.Equal(upBow.PresetSymbolId, app.Read(() => page.SelectedPresetSymbol?.Id));
+
+            // The favourites button makes it a favourite, which the Favourites tab then lists; pressed again,
+            // it is no longer one.
+            var favourites = app.Part<ViewWithCommand>(control, "FavoritesClickableView");
+            app.Click(favourites);
+            app.Click(app.Part<PresetTabItem>(control, "_favoritesTabBtn"));
+            app.WaitUntil(() => Cells(favouritesList).Select(Drawn).SequenceEqual(new[] { upBow.SvgPath }), "the favourite listed");
+            app.Click(favourites);
+            app.WaitUntil(() => Cells(favouritesList).Length == 0, "the favourite removed");
         }
 
         [Fact]

@@ -28,8 +28,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbol
         }
 
         /// <summary>
-        /// The symbol with the id, or null when none is known.
+        /// The symbol with the id, from the common set or the user's favourites, or null when none is known.
         /// </summary>
-        public static PresetSymbolModel Get(string id) => GetAll().FirstOrDefault(symbol => symbol.Id == id);
+        public static PresetSymbolModel Get(string id) => GetAll().FirstOrDefault(symbol => symbol.Id == id)
+            ?? System.Threading.Tasks.Task.Run(() => Mvx.IoCProvider.Resolve<IPresetSymbolService>().GetFavoriteSymbols()).GetAwaiter().GetResult()?.FirstOrDefault(symbol => symbol.Id == id);
     }
 }

@@ -40,6 +40,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         PresetSymbolsViewModel _presetSymbolViewModel;
         private int _lastSelectedPresetSymbolRow;
         private bool _isFavoriteSelectedPresetSymbol;
+        private IPresetSymbolCollectionItemViewModel _selectedPresetSymbol;
         private bool _isEditMode;
         private bool _isVisibleBottomView;
         private bool _isInternetAvailable;
@@ -141,6 +142,28 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             }
         }
 
+        /// <summary>
+        /// The symbol selected in the panel, which the favourites button acts on.
+        /// </summary>
+        public IPresetSymbolCollectionItemViewModel SelectedPresetSymbol
+        {
+            set
+            {
+                _selectedPresetSymbol = value;
+            }
+        }
+
+        /// <summary>
+        /// The favourites button makes the selected symbol a favourite, or no longer one.
+        /// </summary>
+        public System.Windows.Input.ICommand AddRemoveFavoritePresetSymbolCommand
+        {
+            set
+            {
+                FavoritesClickableView.Command = new MvxCommand(() => value?.Execute(_selectedPresetSymbol), () => _selectedPresetSymbol != null);
+            }
+        }
+
         public bool IsVisibleBottomView
         {
             set
@@ -212,6 +235,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
                 .For(nameof(IsFavoriteSelectedPresetSymbol))
                 .To(vm => vm.IsSelectedPresetSymbolFavorite);
             
+            set.Bind(this)
+                .For(nameof(SelectedPresetSymbol))
+                .To(nameof(PresetSymbolsViewModel.SelectedPresetSymbol));
+
+            set.Bind(this)
+                .For(nameof(AddRemoveFavoritePresetSymbolCommand))
+                .To(nameof(PresetSymbolsViewModel.AddRemoveFavoritePresetSymbolCommand));
+
             set.Bind(this)
                 .For(nameof(IsVisibleBottomView))
                 .To(vm => vm.IsBottomViewVisible);

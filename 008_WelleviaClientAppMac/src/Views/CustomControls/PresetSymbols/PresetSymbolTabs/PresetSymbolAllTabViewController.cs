@@ -65,7 +65,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
         {
             var vm = ViewModel as PresetSymbolsAllViewModel;
             // Uses the paginated data source, which can ask for more items as cells are set up.
-            var source = new PresetSymbolsTabWithPaginationDataSource(PresetSymbolAllCollectionView);
+            var source = new PresetSymbolsAllTabWithSectionsDataSource(PresetSymbolAllCollectionView);
             PresetSymbolAllCollectionView.DataSource = source;
             // The delegate is a flow layout delegate.
             PresetSymbolAllCollectionView.Delegate = new PresetSymbolsAllTabDelegateFlowLayout();
