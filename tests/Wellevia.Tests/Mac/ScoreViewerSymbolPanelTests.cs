@@ -80,10 +80,12 @@ namespace Wellevia.Tests.Mac
             string Drawn(PresetSymbolCellView cell) => (string)typeof(SvgDrawerView).GetField("_svgPath", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cell.PresetSymbolDrawerView);
 
             // The All tab lists the server's five symbols, a section for each of their three categories,
-            // "Up bow", which is not a common one, among them.
+            // "Up bow", which is not a common one, among them; a search for "bow" lists the two bows.
             app.Click(app.Part<PresetTabItem>(control, "_allTabBtn"));
             app.WaitUntil(() => Cells(allList).Length == 5, "the five symbols");
             Assert.Equal(3, (int)app.Read(() => ((PresetSymbolsAllTabWithSectionsDataSource)allList.DataSource).GetNumberOfSections(allList)));
+            app.Type(app.Part<RoundedSearchField>(tabs[typeof(PresetSymbolAllTabViewController)], "_searchTextField").TextField, "bow");
+            app.WaitUntil(() => Cells(allList).Length == 2, "the two bows");
             var service = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IPresetSymbolService>());
             var upBow = app.Read(() => service.PresetSymbolsAll.Items.Single(symbol => symbol.Title == "Up bow"));
             app.Click(app.Read(() => Cells(allList).Single(shown => Drawn(shown) == upBow.SvgPath).PresetSymbolClickView));

@@ -75,6 +75,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
                .To(v => v.Items);
 
             set.Apply();
+            // Typing in the search field searches the symbols; its clear button clears the search.
+            _searchTextField.SearchFieldDelegate = new SimpleSearchFieldDelegate(_searchTextField, field => vm.SearchTerm = field.StringValue);
+            _searchTextField.ClearCommand = vm.ClearSearchFieldCommand;
         }
 
         private void SetupControls()
