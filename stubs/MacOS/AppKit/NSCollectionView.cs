@@ -83,8 +83,7 @@ namespace AppKit
             if (source == null)
                 return;
             // As the runtime asks the optional "numberOfSectionsInCollectionView:" of a source that exports it.
-            var sections = source.GetType().GetMethods().FirstOrDefault(m => m.GetCustomAttributes(typeof(ExportAttribute), true)
-                .OfType<ExportAttribute>().Any(e => e.Selector == "numberOfSectionsInCollectionView:"));
+            var sections = (source as NSObject)?.FindSelector("numberOfSectionsInCollectionView:");
             var sectionCount = (source as NSCollectionViewDataSource)?.GetNumberOfSections(this) ?? (nint?)sections?.Invoke(source, new object[] { this }) ?? 1;
             for (nint section = 0; section < sectionCount; section++)
             {
