@@ -108,8 +108,11 @@ public static class LibraryEndpoints
 			return u.Saved.RemoveAll(x => links.Any(l => l.Same(x.Link))) > 0;
 		});
 		// The saved items and the followed playlists.
-		g.MapGet("/v3/user/library/list", (HttpContext c) => Api.Auth(c, s) is var u
-			? u.Saved.Select(Ref).Concat(Followed(s, u).Select(p => Ref(new Saved(new Link(LinkType.Playlist, p.Id, p.OwnerId), DateTime.UtcNow)))).ToList() : null);
+		g.MapGet("/v3/user/library/list", (HttpContext c) =>
+		{
+			var u = Api.Auth(c, s);
+			return u.Saved.Select(Ref).Concat(Followed(s, u).Select(p => Ref(new Saved(new Link(LinkType.Playlist, p.Id, p.OwnerId), DateTime.UtcNow)))).ToList();
+		});
 		g.MapPost("/v3/user/playlist/follow/{id}", (HttpContext c, string id) =>
 		{
 			var u = Api.Auth(c, s);
