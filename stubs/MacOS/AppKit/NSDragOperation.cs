@@ -7,11 +7,6 @@ namespace AppKit
     public enum NSDragOperation : ulong
     {
         None = 0,
-        Copy = 1,
-        Link = 2,
-        Generic = 4,
-        Private = 8,
         Move = 16,
-        Delete = 32,
     }
 }
