@@ -57,8 +57,8 @@ namespace AppKit
 			return monitor;
 		}
 
-		/// <summary>The event goes through the local monitors of its type, each handing on what it returns; null when one took it.</summary>
-		internal static NSEvent RunLocalMonitors(NSEvent theEvent)
+		/// <summary>The event goes through the local monitors of its type, each handing on what it returns, until one takes it (returns null).</summary>
+		internal static void RunLocalMonitors(NSEvent theEvent)
 		{
 			List<(NSEventMask Mask, Func<NSEvent, NSEvent> Handler)> monitors;
 			lock (_localMonitors)
@@ -67,9 +67,8 @@ namespace AppKit
 			{
 				theEvent = monitor.Handler(theEvent);
 				if (theEvent == null)
-					break;
+					return;
 			}
-			return theEvent;
 		}
 
 		public static void RemoveMonitor(NSObject eventMonitor)
