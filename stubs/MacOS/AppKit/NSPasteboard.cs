@@ -12,7 +12,7 @@ namespace AppKit
         public virtual nint DeclareTypes(string[] newTypes, NSObject newOwner)
         {
             _strings.Clear();
-            foreach (var type in newTypes ?? new string[0])
+            foreach (var type in newTypes)
                 _strings[type] = null;
             return _strings.Count;
         }
