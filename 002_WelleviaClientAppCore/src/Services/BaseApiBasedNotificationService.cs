@@ -107,10 +107,9 @@ namespace Wellevia.ClientApp.Core.Services
             lock (_syncRoot)
             {
                 _userProfileRef = userProfileRef;
-                _tags[NotificationConstants.UserRefKey] = userProfileRef;
             }
 
-            return UpdatePlayer();
+            return AddTag(NotificationConstants.UserRefKey, userProfileRef);
         }
 
         /// <summary>
