@@ -39,8 +39,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
             try
             {
-                // A popup shown over work that runs elsewhere (a sign-in) has no callback.
-                await (Callback?.Invoke() ?? Task.CompletedTask);
+                // A null Callback throws here and is only logged, so set it before the popup is
+                // shown.
+                await Callback();
             }
             catch (Exception ex)
             {
