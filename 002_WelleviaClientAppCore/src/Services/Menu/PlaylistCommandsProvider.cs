@@ -55,7 +55,6 @@ namespace Wellevia.ClientApp.Core.Services.Menu
             switch (menuType)
             {
                 case ContextMenuItemType.PlaylistDelete:
-                case ContextMenuItemType.Share:
                     return await ExecuteCommand(menuType, item?.Link);
                 default:
                     return true;
