@@ -45,7 +45,7 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         }
 
         /// <summary>
-        /// Same as above for untyped items: always false, so callers must fall through to other
+        /// For untyped items: but for an upload's edit or delete, false, so callers must fall through to other
         /// providers.
         /// </summary>
         public async Task<bool> ExecuteCommandAsync(ContextMenuItemType menuType, object item)
