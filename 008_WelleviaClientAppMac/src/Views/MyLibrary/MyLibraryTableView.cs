@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using AppKit;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
@@ -50,10 +51,8 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 
         protected override void InitializeBindings()
         {
-            // Each edit in the search field is the list's search term (each list's view model
-            // declares one).
-            _searchField.TextField.Changed += (sender, e) =>
-                DataContext?.GetType().GetProperty(nameof(ILibraryItemsViewModel<BaseItemViewModel>.SearchTerm))?.SetValue(DataContext, _searchField.TextField.StringValue);
+            // The search field's text is the list's search term (each list's view model declares one).
+            this.CreateBinding(_searchField).For(v => v.SearchText).To(nameof(ILibraryItemsViewModel<BaseItemViewModel>.SearchTerm)).Apply();
         }
 
         public override void ViewDidAppear()
