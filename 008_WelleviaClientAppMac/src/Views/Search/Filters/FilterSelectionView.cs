@@ -145,11 +145,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                 .For(nameof(CurrentState))
                 .To(v => v.CurrentState);
 
-            // Done shows, enabled, once a filter is chosen.
-            b.Bind(this)
-                .For(nameof(IsBtnDoneVisible))
-                .To(v => v.CanApplyFilter);
-
+            // Done is enabled once a filter is chosen.
             b.Bind(this)
                 .For(nameof(IsBtnDoneEnabled))
                 .To(v => v.CanApplyFilter);
