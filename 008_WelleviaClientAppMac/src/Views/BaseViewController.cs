@@ -153,7 +153,8 @@ namespace Wellevia.ClientApp.Mac.Views
         }
 
         /// <summary>
-        /// Every toolbar flag defaults to false; screens opt in by overriding.
+        /// The toolbar shows unless a screen hides it; every other toolbar flag defaults to false,
+        /// and screens opt in by overriding.
         /// </summary>
         protected virtual bool IsToolbarVisible => true;
         protected virtual bool IsToolbarHelpPossiblyVisible => false;
