@@ -39,9 +39,7 @@ namespace Wellevia.ClientApp.Mac.Views
             if (rowIndexes == null || rowIndexes.Count != 1)
                 return false;
             pboard.DeclareTypes(new[] { RowType }, this);
-            foreach (var row in rowIndexes)
-                return pboard.SetStringForType(row.ToString(), RowType);
-            return false;
+            return pboard.SetStringForType(rowIndexes.ToArray()[0].ToString(), RowType);
         }
 
         /// <summary>
