@@ -155,8 +155,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         }
 
         /// <summary>
-        /// The title search's view is in this screen's tab, so it appears and disappears with the
-        /// screen: it appears first (wiring its search fields), then the screen sets up the toolbar.
+        /// The title and free text searches' views are in this screen's tabs, so they appear and
+        /// disappear with the screen: they appear first (wiring their search fields), then the
+        /// screen sets up the toolbar.
         /// </summary>
         public override void ViewWillAppear()
         {
