@@ -190,7 +190,7 @@ namespace Wellevia.ClientApp.Mac
         {
             base.ConfigToolbar(mainWindow);
             _titleSearchField = _titleField.ViewWithType<UnderlinedSearchField>();
-            // The title search this screen shows, which the field searches in.
+            // The title or free text search this screen shows, which the field searches in.
             var titleSearchViewModel = ViewModel as TitleSearchViewModel;
             var freeTextSearchViewModel = ViewModel as FreeTextSearchViewModel;
             // The free text search has the one field.
