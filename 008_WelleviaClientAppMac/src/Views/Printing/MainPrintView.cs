@@ -117,9 +117,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         [SuppressMessage("ReSharper", "RedundantExplicitArrayCreation")]
         private void SetScreenshotSharing(NSWindowSharingType type)
         {
-            // This assumes the view is already in a window. Window is dereferenced here with no
-            // null check.
-            // Once the screen has left, its window is the main window it was shown in.
+            // The view's window; once the screen has left, its window is the main window it was shown in.
             var window = View.Window ?? NSApplication.SharedApplication.MainWindow;
             window.SharingType = type;
 

@@ -10,7 +10,7 @@ using Serilog;
 namespace Wellevia.ClientApp.Mac.Views.Printing
 {
     /// <summary>
-    /// Adds no behaviour; it only gives the print list its own table source type.
+    /// Gives the print list its own table source type, whose cells are made from the cell type.
     /// </summary>
     public class PrintItemTableSource<TModel, TView> : BaseTableSource<TModel, TView> where TView : BaseTableViewCell<TModel>
     {
