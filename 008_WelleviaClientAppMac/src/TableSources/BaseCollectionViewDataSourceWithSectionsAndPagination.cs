@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using AppKit;
 using CoreGraphics;
@@ -31,10 +33,8 @@ namespace Wellevia.ClientApp.Mac.TableSources
         /// <summary>
         /// The items source holds the sections, each a key and its list of items, in order.
         /// </summary>
-        private System.Collections.Generic.List<SectionItemsType> Sections =>
-            System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(
-                System.Linq.Enumerable.OfType<System.Collections.Generic.KeyValuePair<SectionType, SectionItemsType>>(ItemsSource ?? new object[0]),
-                section => section.Value));
+        private List<SectionItemsType> Sections =>
+            (ItemsSource ?? new object[0]).OfType<KeyValuePair<SectionType, SectionItemsType>>().Select(section => section.Value).ToList();
 
         [Export("numberOfSectionsInCollectionView:")]
         public nint GetNumberOfSections(NSCollectionView collectionView) => Sections.Count;

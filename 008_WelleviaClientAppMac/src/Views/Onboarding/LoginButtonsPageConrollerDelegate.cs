@@ -44,7 +44,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         public override void PrepareViewController(NSPageController pageController, NSViewController viewController, NSObject targetObject)
         {
             var stack = ((AuthButtonStackViewController)viewController).AuthButtonsStackView;
-            if (stack.ArrangedSubviews.Length > 0 || LoginButtonItems == null)
+            if (stack.ArrangedSubviews.Length > 0)
                 return;
             var item = LoginButtonItems[int.Parse(targetObject.ToString())];
             var button = new RoundedButton { Command = item.ButtonCommand };
