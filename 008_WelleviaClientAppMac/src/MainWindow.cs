@@ -220,9 +220,7 @@ namespace Wellevia.ClientApp.Mac
             }
             else if (viewModelType == typeof(PlaylistViewModel) || viewModelType == typeof(Core.ViewModels.Playlist.PlaylistEditViewModel))
             {
-                // The playlist screens keep the edit and done buttons their toolbar shows; the
-                // playlist's page has its menu too.
-                _btnContextMenu.Hidden = viewModelType != typeof(PlaylistViewModel);
+                // The playlist screens keep the edit, done and menu buttons their view's toolbar shows.
             }
             else
             {
