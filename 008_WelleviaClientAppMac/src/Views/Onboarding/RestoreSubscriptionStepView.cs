@@ -3,7 +3,6 @@ using Foundation;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using MvvmCross.Platforms.Mac.Binding.BindingContext;
-using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using CoreGraphics;

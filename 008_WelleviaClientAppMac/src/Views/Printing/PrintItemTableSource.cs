@@ -1,4 +1,3 @@
-using System;
 using System.Reactive.Disposables;
 using System.Reactive.Threading.Tasks;
 using AppKit;
