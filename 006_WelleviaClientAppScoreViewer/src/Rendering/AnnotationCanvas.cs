@@ -325,9 +325,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         }
 
         /// <summary>
-        /// The selected preset symbol is placed, centred at the location, in its colour and size.
-        /// </summary>
-        /// <summary>
         /// The suggested shape takes the place of the pen stroke it was suggested for: drawn in the
         /// stroke's bounds with its paint, and stored.
         /// </summary>
@@ -353,6 +350,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
             Render();
         }
 
+        /// <summary>
+        /// The selected preset symbol is placed, centred at the location, in its colour and size.
+        /// </summary>
         private void PlacePresetSymbol(SKPoint location)
         {
             var symbol = _scoreContext.SelectedPresetSymbol;

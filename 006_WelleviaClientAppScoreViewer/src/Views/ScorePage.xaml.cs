@@ -3198,14 +3198,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             AnnotationCanvas?.Render();
         }
 
-        /// <summary>
-        /// The lasso's selection is deleted (one step of the history) and its page stored.
-        /// </summary>
         private void PageLayoutTapped(object sender, EventArgs e)
         {
             _viewModelCopy.AnnotationViewModel.TogglePageLayoutMenuVisibility((View)sender);
         }
 
+        /// <summary>
+        /// The lasso's selection is deleted (one step of the history) and its page stored.
+        /// </summary>
         private void LassoDeleteTapped(object sender, EventArgs e)
         {
             (AnnotationCanvas.CurrentTool as LassoTool)?.LassoDelete_Tapped(sender, e);
