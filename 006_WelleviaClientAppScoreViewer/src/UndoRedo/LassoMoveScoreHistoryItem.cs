@@ -55,23 +55,6 @@ namespace Wellevia.ClientApp.ScoreViewer.UndoRedo
             }
         }
 
-        /// <summary>
-        /// A step made of the elements as they are now: undoing or redoing it puts each element's
-        /// path back to the shape it has at this moment.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public LassoMoveScoreHistoryItem(List<DrawElement> elements, Utils.IDrawElementFactory drawElementFactory)
-        {
-            var snapshot = elements.Select(element => (element, path: element.SkPath == null ? null : new SKPath(element.SkPath))).ToList();
-            void Restore()
-            {
-                foreach (var (element, path) in snapshot)
-                    element.SkPath = path == null ? null : new SKPath(path);
-            }
-            base.Up = Restore;
-            base.Down = Restore;
-        }
-
         public override Action Up { [MethodImpl(MethodImplOptions.NoInlining)] get => base.Up; }
 
         public override Action Down { [MethodImpl(MethodImplOptions.NoInlining)] get => base.Down; }
