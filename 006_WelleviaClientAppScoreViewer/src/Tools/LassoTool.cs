@@ -38,11 +38,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
         private SKPoint _lastLassoLocation;
         private SKPoint _lassoMoved;
 
-        /// <summary>
-        /// The scale of one unit of magnification.
-        /// </summary>
-        private const float MouseScaleFactor = 0.05f;
-
 
         public double LassoTooltipMargin => _screenInfo.ScaleValue(50, ScaleType.ForTable);
 
@@ -144,7 +139,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                     break;
                 case TouchActionType.MouseScaleUp:
                 case TouchActionType.MouseScaleDown:
-                    PerformLassoScale(1 + args.ScaleDelta * MouseScaleFactor);
+                    PerformLassoScale(1 + args.ScaleDelta * TouchTracking.Transforms.TouchManipulationProcessor.MouseScaleFactor);
                     break;
                 default:
                     break;

@@ -24,9 +24,9 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         private const int LongPressDelay = 500;
         private const int DoubleTapDelay = 200;
         /// <summary>
-        /// The zoom of one unit of magnification or of the wheel.
+        /// The zoom of one unit of magnification or of the wheel (the lasso scales its selection by it too).
         /// </summary>
-        private const float MouseScaleFactor = 0.05f;
+        internal const float MouseScaleFactor = 0.05f;
 
         private readonly string _tag;
         private readonly object _padLock;
