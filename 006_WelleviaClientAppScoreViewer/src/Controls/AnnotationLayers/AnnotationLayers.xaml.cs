@@ -148,7 +148,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             AnnotationLayer toShare = (AnnotationLayer)menuItem.CommandParameter;
 
             var share = await Application.Current.MainPage.DisplayAlert("Share Layer", $"You are about to share {toShare.Name}.", "Share", "Cancel");
-            if (share != true || _bookmarkManager == null)
+            if (!share || _bookmarkManager == null)
                 return;
             var annotation = await _bookmarkManager.InitAnnotationsAndStore(toShare.LayerId);
             await ((Core.Services.Commands.ShareCommand)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(Core.Services.Commands.ShareCommand))).Share(new Wellevia.Platform.Contracts.Music.AnnotationModel

@@ -662,8 +662,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                 // the layout puts them beside the focused page.
                 var states = _pageLayoutManager.VisiblePagesStates ?? new List<PageModelState>();
                 for (var index = 1; index < states.Count; index++)
-                    RenderLayoutPage(canvas, states[index], transformation.PreConcat(SKMatrix.CreateTranslation(
-                        _pageLayoutManager.GetPageOffset(index, states[0].Bounds.Size).X, _pageLayoutManager.GetPageOffset(index, states[0].Bounds.Size).Y)));
+                {
+                    var offset = _pageLayoutManager.GetPageOffset(index, states[0].Bounds.Size);
+                    RenderLayoutPage(canvas, states[index], transformation.PreConcat(SKMatrix.CreateTranslation(offset.X, offset.Y)));
+                }
             }
         }
 
