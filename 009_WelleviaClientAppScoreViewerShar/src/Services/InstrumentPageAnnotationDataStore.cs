@@ -20,7 +20,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
         {
             // The query runs synchronously; the result is only wrapped in a task.
             var entities = await Task.FromResult<IEnumerable<InstrumentPageAnnotationDto>>(
-                    Table.Where(t => !t.IsDeleted).Where(
+                    Query(false).Where(
                         t => t.ResourceRef == resourceRef && t.PageNumber == page)
                 );
 

@@ -44,7 +44,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
         /// The queries run synchronously on the connection; the results are only wrapped in tasks,
         /// so calls made inside ExecuteInTransaction belong to its transaction.
         /// </summary>
-        private TableQuery<T> Query(bool includeDeleted)
+        protected TableQuery<T> Query(bool includeDeleted)
             => includeDeleted ? Table : Table.Where(t => !t.IsDeleted);
 
         public Task<T> GetFirstItemAsync(Expression<Func<T, bool>> predicate, bool includeDeleted = false)
