@@ -6,6 +6,7 @@ using AppKit;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library;
@@ -17,7 +18,7 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The artist and publisher pages, opened from their strips on the discover screen in the
-    /// running app.
+    /// running app: their headers, their tab buttons, and the publisher's library search.
     /// </summary>
     public class ArtistPublisherPageTests
     {
@@ -33,6 +34,7 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => header.Title.StringValue == "Johann Sebastian Bach", "the artist's name");
             Assert.Equal("German composer of the Baroque period, known for his keyboard, choral and solo string works.",
                 app.Read(() => header.Description.StringValue));
+            app.WaitUntil(() => header.TotalDuration.StringValue == "121 Followers", "the artist's followers");
 
             // The discover tab lists the artist's works, the library tab the artist's playlists;
             // with a playlist the page shows its library tab.
@@ -45,6 +47,12 @@ namespace Wellevia.Tests.Mac
             Assert.Equal("Baroque essentials", Titles(app, playlists).Single());
             var tabView = app.Part<NSTabView>(app.Screen, "tabView");
             Assert.Same(app.Part<NSTabViewItem>(app.Screen, "tabItemLibrary"), app.Read(() => tabView.Selected));
+            // The Discover button shows the works.
+            var discover = app.Part<ViewWithCommand>(app.Screen, "_btnTabDiscover");
+            Assert.False(app.Read(() => discover.Hidden));
+            app.Click(discover);
+            Assert.Same(app.Part<NSTabViewItem>(app.Screen, "tabItemDiscover"), app.Read(() => tabView.Selected));
+            Assert.True(app.Read(() => discover.Enabled));
 
             // A click on the playlist's row opens the playlist.
             app.Click(app.Part<NSView>(app.Read(() => playlists.GetView(0, 0, false)), "viewContentClickable"));
@@ -58,7 +66,7 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             app.SignIn();
             OpenFromStrip(app, "Publishers", "Aurora Editions");
-            app.WaitForViewModel<PublisherViewModel>();
+            var page = app.WaitForViewModel<PublisherViewModel>();
 
             var header = app.Part<PublisherHeader>(app.Screen, "_header");
             app.WaitUntil(() => header.Title.StringValue == "Aurora Editions", "the publisher's name");
@@ -71,6 +79,21 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(new[] { "Cello Suite No. 1 in G major", "Eine kleine Nachtmusik", "Piano Sonata No. 11 in A major",
                     "Piano Sonata No. 14 in C-sharp minor", "Three Romances", "Violin Partita No. 2 in D minor", "Violin Sonata No. 5 in F major" },
                 Titles(app, works));
+
+            // The library tab's button shows the library tab; typing in its search field lists the
+            // sonatas alone, on the library tab still.
+            var tabView = app.Part<NSTabView>(app.Screen, "tabView");
+            var libraryTab = app.Part<NSTabViewItem>(app.Screen, "tabItemLibrary");
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "_btnTabLibrary"));
+            Assert.Same(libraryTab, app.Read(() => tabView.Selected));
+            var search = app.Part<RoundedSearchField>(app.Screen, "_searchField");
+            app.Type(search.CurrentField, "Sonata");
+            app.WaitUntil(() => works.RowCount == 3, "the publisher's sonatas");
+            Assert.Equal("Sonata", app.Read(() => page.LibraryModel.SearchTerm));
+            Assert.Same(libraryTab, app.Read(() => tabView.Selected));
+            Assert.True(app.Read(() => page.LibraryModel.IsLibraryTabVisible));
+            app.Type(search.CurrentField, "");
+            app.WaitUntil(() => works.RowCount == 7, "the publisher's works again");
 
             // The header's button follows the publisher: it is saved in the user's library.
             var library = Mvx.IoCProvider.Resolve<ILibraryService>();
@@ -90,14 +113,19 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => (app.CurrentViewModel as EditionViewModel)?.WorktitleTitle == "Eine kleine Nachtmusik", "the work's page");
         }
 
-        /// <summary>Clicks the item of that title in the discover strip of that title.</summary>
-        private static void OpenFromStrip(MacApp app, string strip, string title)
+        /// <summary>The discover screen's strip of that title.</summary>
+        internal static StripCell Strip(MacApp app, string strip)
         {
             var strips = app.Part<NSTableView>(app.Screen, "tblStrips");
             app.WaitUntil(() => strips.RowCount > 0, "the strips");
-            var cell = Enumerable.Range(0, app.Read(() => (int)strips.RowCount)).Select(row => app.Read(() => strips.GetView(0, row, true) as StripCell))
+            return Enumerable.Range(0, app.Read(() => (int)strips.RowCount)).Select(row => app.Read(() => strips.GetView(0, row, true) as StripCell))
                 .First(stripCell => app.Part<NSTextField>(stripCell, "lbl").StringValue == strip);
-            var items = app.Part<NSCollectionView>(cell, "collectionView");
+        }
+
+        /// <summary>Clicks the item of that title in the discover strip of that title.</summary>
+        private static void OpenFromStrip(MacApp app, string strip, string title)
+        {
+            var items = app.Part<NSCollectionView>(Strip(app, strip), "collectionView");
             var source = (StripCellSource)items.DataSource;
             var item = app.WaitFor(() => source.Items.OfType<ContentItemViewModel>().FirstOrDefault(i => i.Header == title), title);
             app.Click(app.Read(() => items.ItemAtIndex(source.Items.IndexOf(item)).View));

@@ -18,10 +18,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
-            var strips = app.Part<NSTableView>(app.Screen, "tblStrips");
-            app.WaitUntil(() => strips.RowCount > 0, "the strips");
-            var cell = Enumerable.Range(0, app.Read(() => (int)strips.RowCount)).Select(row => app.Read(() => strips.GetView(0, row, true) as StripCell))
-                .First(stripCell => app.Part<NSTextField>(stripCell, "lbl").StringValue == "Composers");
+            var cell = ArtistPublisherPageTests.Strip(app, "Composers");
 
             // The artist's tile shows the artist's name.
             var items = app.Part<NSCollectionView>(cell, "collectionView");
