@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using MvvmCross;
-using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Wellevia.ClientApp.Mac.Views.Search;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
@@ -30,7 +28,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
-            var artists = OpenFromYouMenu<LibraryArtistsViewModel>(app, UserTabType.Artists);
+            var artists = app.OpenFromYouMenu<LibraryArtistsViewModel>(UserTabType.Artists);
             app.WaitUntil(() => artists.Items.Count == 2, "the followed artists");
             Assert.Equal(new[] { "Johann Sebastian Bach", "Ludwig van Beethoven" },
                 app.Read(() => artists.Items.OfType<ArtistInfoViewModel>().Select(artist => artist.Name).OrderBy(name => name).ToList()));
@@ -68,7 +66,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
-            var playlists = OpenFromYouMenu<LibraryPlaylistsViewModel>(app, UserTabType.Playlist);
+            var playlists = app.OpenFromYouMenu<LibraryPlaylistsViewModel>(UserTabType.Playlist);
             var table = app.Part<NSTableView>(app.Screen, "tblView");
             app.WaitUntil(() => playlists.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Baroque essentials")
                 && playlists.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Chamber evenings"), "the playlists");
@@ -82,20 +80,6 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => ((PlaylistInfoViewModel)own.DataContext).IsOwner, "the own playlist");
             var follow = app.Part<ViewWithCommand>(own, "viewActionContainer");
             Assert.True(app.Read(() => follow.Hidden));
-        }
-
-        /// <summary>Opens the You screen's menu entry of that tab type.</summary>
-        internal static T OpenFromYouMenu<T>(MacApp app, UserTabType tabType) where T : class
-        {
-            app.Click(app.Window.BtnTabYou);
-            app.WaitForViewModel<MyLibraryViewModel>();
-            var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
-            app.WaitUntil(() => menu.RowCount > 0, "the library menu");
-            var source = app.Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
-            var row = app.Read(() => Enumerable.Range(0, (int)menu.RowCount).Single(i => ((MyLibraryMenuItem)source.GetItemAt(i)).TabType == tabType));
-            var entry = app.Read(() => (MyLibraryMenuItemView)menu.GetView(0, row, true));
-            app.Click(app.Part<ViewWithCommand>(entry, "viewCommand"));
-            return app.WaitForViewModel<T>();
         }
     }
 }

@@ -6,11 +6,15 @@ using System.Threading;
 using AppKit;
 using Foundation;
 using MvvmCross.Platforms.Mac.Views;
+using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Wellevia.Tests.Core;
 
 namespace Wellevia.Tests.Mac
@@ -185,6 +189,18 @@ namespace Wellevia.Tests.Mac
             var you = WaitForViewModel<MyLibraryViewModel>();
             WaitUntil(() => you.IsRegistered, "the signed-in user's library");
             return you;
+        }
+
+        /// <summary>Opens the You screen's menu entry of that tab type.</summary>
+        public T OpenFromYouMenu<T>(UserTabType tabType) where T : class
+        {
+            OpenYou();
+            var menu = Part<NSTableView>(Screen, "tblMenuItems");
+            WaitUntil(() => menu.RowCount > 0, "the library menu");
+            var source = Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
+            var row = Read(() => Enumerable.Range(0, (int)menu.RowCount).Single(i => ((MyLibraryMenuItem)source.GetItemAt(i)).TabType == tabType));
+            Click(Part<ViewWithCommand>(Read(() => menu.GetView(0, row, true)), "viewCommand"));
+            return WaitForViewModel<T>();
         }
 
         public void Dispose()

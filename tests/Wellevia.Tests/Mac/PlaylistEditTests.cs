@@ -29,8 +29,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
-            app.Click(app.Window.BtnTabYou);
-            app.WaitForViewModel<MyLibraryViewModel>();
+            app.OpenYou();
             var newPlaylist = app.Part<ViewWithCommand>(app.Screen, "viewCommandNewPlaylist");
             app.WaitUntil(() => !newPlaylist.Hidden, "the New playlist button");
             app.Click(newPlaylist);
@@ -82,7 +81,7 @@ namespace Wellevia.Tests.Mac
                 }
 
                 // The playlist page's Edit opens the edit screen, where the cello's row dragged above the viola's comes first.
-                var list = LibraryRowsTests.OpenFromYouMenu<LibraryPlaylistsViewModel>(app, Wellevia.ClientApp.Core.ViewModels.User.UserTabType.Playlist);
+                var list = app.OpenFromYouMenu<LibraryPlaylistsViewModel>(Wellevia.ClientApp.Core.ViewModels.User.UserTabType.Playlist);
                 var table = app.Part<NSTableView>(app.Screen, "tblView");
                 app.WaitUntil(() => list.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == renamed), "the renamed playlist");
                 var ownRow = app.Read(() => Enumerable.Range(0, (int)table.RowCount).First(i => (list.Items[i] as PlaylistInfoViewModel)?.Title == renamed));

@@ -3,13 +3,11 @@ using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Extensions;
-using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
@@ -28,21 +26,12 @@ namespace Wellevia.Tests.Mac
             ScoreViewerTests.OpenPart(app, "CELLO");
 
             // The tracking goes up with the sync at the logout; signed in again, the You screen's Recently played lists the parts.
-            app.Click(app.Read(() => app.Window.BtnTabYou));
-            app.WaitForViewModel<MyLibraryViewModel>();
+            app.OpenYou();
             ServerLog.WaitUntilQuiet();
             app.Click(app.Read(() => app.Window.BtnContextMenu));
             app.Pick("Logout");
             app.SignIn();
-            app.Click(app.Read(() => app.Window.BtnTabYou));
-            app.WaitForViewModel<MyLibraryViewModel>();
-            var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
-            app.WaitUntil(() => menu.RowCount > 0, "the library menu");
-            var source = app.Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
-            var row = app.Read(() => Enumerable.Range(0, (int)menu.RowCount).Single(i => ((MyLibraryMenuItem)source.GetItemAt(i)).TabType == UserTabType.Activity));
-            app.Click(app.Part<ViewWithCommand>(app.Read(() => (MyLibraryMenuItemView)menu.GetView(0, row, true)), "viewCommand"));
-
-            var recent = app.WaitForViewModel<RecentlyItemsViewModel>();
+            var recent = app.OpenFromYouMenu<RecentlyItemsViewModel>(UserTabType.Activity);
             var table = app.Part<NSTableView>(app.Screen, "tblView");
             app.WaitUntil(() => table.RowCount >= 2, "the parts played");
             Assert.Equal(new[] { "pt-mozart-525-vc", "pt-mozart-525-vn1" }, app.Read(() => recent.Items.Take(2).Select(item => item.Item.Link.ResourceRef).ToArray()));

@@ -32,9 +32,7 @@ namespace Wellevia.Tests.Mac
                     speed.IntValue = 60;
                     speed.PerformClick(null);
                 });
-                first.Click(first.Window.BtnTabYou);
-                var you = first.WaitForViewModel<MyLibraryViewModel>();
-                first.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+                first.OpenYou();
                 first.Click(first.Window.BtnContextMenu);
                 first.Pick("Logout");
                 first.WaitForViewModel<CustomLoginViewModel>();

@@ -2,13 +2,11 @@ using System.IO;
 using System.Linq;
 using AppKit;
 using Foundation;
-using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
-using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
@@ -24,14 +22,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn("ben@example.com", "piano456");
-            var you = app.OpenYou();
-            var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
-            app.WaitUntil(() => menu.RowCount > 0, "the library menu");
-            var source = app.Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
-            var row = app.Read(() => Enumerable.Range(0, (int)menu.RowCount).Single(i => ((MyLibraryMenuItem)source.GetItemAt(i)).TabType == UserTabType.Uploads));
-            var entry = app.Read(() => (MyLibraryMenuItemView)menu.GetView(0, row, true));
-            app.Click(app.Part<ViewWithCommand>(entry, "viewCommand"));
-            var uploads = app.WaitForViewModel<UserUploadsViewModel>();
+            var uploads = app.OpenFromYouMenu<UserUploadsViewModel>(UserTabType.Uploads);
 
             var file = Path.Combine(Path.GetTempPath(), "Etude in C " + System.Guid.NewGuid().ToString("N").Substring(0, 6) + ".pdf");
             File.WriteAllBytes(file, System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
