@@ -1,49 +1,83 @@
+using System;
+using System.Linq;
 using AppKit;
 using MvvmCross;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.UserProfile;
 using Wellevia.ClientApp.Core.ViewModels;
-using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The settings screen from the You tab's menu: its sliders show the stored settings, and a
-    /// slider moved snaps to its step and is stored as the screen goes away.
+    /// slider moved snaps to its step and is stored as the screen goes away. The changed entry is
+    /// pushed (here by the log-out's sync), and a second install of the user pulls it at its
+    /// sign-in: it wins over the defaults, and neither install adds another entry, locally or on
+    /// the server.
     /// </summary>
     public class SettingsTests
     {
         [Fact]
-        public void MovedScrollSpeedSliderIsStored()
+        public void AMovedSliderIsStoredAndASecondInstallKeepsTheStoredSettingsEntry()
         {
-            using var app = new MacApp();
-            app.SignIn();
-            // The sign-in's sync (its pull of the stored settings) ends first.
+            using (var first = new MacApp())
+            {
+                first.SignIn("ben@example.com", "piano456");
+                // The sign-in's sync (its pull of the stored settings) ends first.
+                ServerLog.WaitUntilQuiet();
+                var speed = OpenSettingsSpeed(first);
+                var screen = first.Screen;
+                var label = first.Part<NSTextField>(screen, "scoreViewerFullWidthScrollSpeedLabel");
+                Assert.Equal("Scroll speed for fit to width", first.Read(() => label.StringValue));
+                var sections = first.Part<NSSlider>(screen, "scoreViewerFullWidthIgnorePageSectionsSlider");
+                // The user's stored settings (another test's logout may have pushed some for this user).
+                var userSettings = Mvx.IoCProvider.Resolve<IUserSettingsService>();
+                Assert.Equal(((int)Math.Round(userSettings.FullWidthScoreScrollSpeedMultiplier * 100), 10d, 100d), first.Read(() => ((int)speed.IntValue, speed.MinValue, speed.MaxValue)));
+                Assert.Equal((int)Math.Round(userSettings.MeaninglessPageSectionRatio * 10), first.Read(() => (int)sections.IntValue));
+
+                // Dragged to 15, the slider snaps to the lowest step; then moved to 60.
+                first.OnMainThread(() =>
+                {
+                    speed.IntValue = 15;
+                    speed.PerformClick(null);
+                });
+                Assert.Equal(10, first.Read(() => (int)speed.IntValue));
+                first.OnMainThread(() =>
+                {
+                    speed.IntValue = 60;
+                    speed.PerformClick(null);
+                });
+                first.OpenYou();
+                Assert.Equal(0.6, userSettings.FullWidthScoreScrollSpeedMultiplier, 3);
+                first.Click(first.Window.BtnContextMenu);
+                first.Pick("Logout");
+                first.WaitForViewModel<CustomLoginViewModel>();
+                ServerLog.WaitUntilQuiet();
+            }
+
+            using var second = new MacApp();
+            second.SignIn("ben@example.com", "piano456");
             ServerLog.WaitUntilQuiet();
-            var you = app.OpenYou();
+            var secondSpeed = OpenSettingsSpeed(second);
+            Assert.Equal(60, second.Read(() => (int)secondSpeed.IntValue));
+
+            var local = Mvx.IoCProvider.Resolve<IUserProfileDataStore>().GetAll(UserProfileEntryTypes.UserSettings).Result;
+            Assert.Contains("\"FullWidthScoreScrollSpeedMultiplier\":0.6", Assert.Single(local).Data);
+            var stored = Mvx.IoCProvider.Resolve<IUserProfileSyncApi>().Pull(DateTime.MinValue).Result.Data
+                .Where(entry => entry.EntryType == UserProfileEntryTypes.UserSettings).ToList();
+            Assert.Equal(local[0].Id, Assert.Single(stored).Id);
+        }
+
+        private static NSSlider OpenSettingsSpeed(MacApp app)
+        {
+            app.OpenYou();
             app.Click(app.Window.BtnContextMenu);
             app.Pick("Settings");
             app.WaitForViewModel<SettingsViewModel>();
-            var screen = app.Screen;
-            var label = app.Part<NSTextField>(screen, "scoreViewerFullWidthScrollSpeedLabel");
-            Assert.Equal("Scroll speed for fit to width", app.Read(() => label.StringValue));
-            var speed = app.Part<NSSlider>(screen, "scoreViewerFullWidthScrollSpeedSlider");
-            var sections = app.Part<NSSlider>(screen, "scoreViewerFullWidthIgnorePageSectionsSlider");
-            // The user's stored settings (another test's logout may have pushed some for this user).
-            var stored = Mvx.IoCProvider.Resolve<IUserSettingsService>();
-            Assert.Equal(((int)System.Math.Round(stored.FullWidthScoreScrollSpeedMultiplier * 100), 10d, 100d), app.Read(() => ((int)speed.IntValue, speed.MinValue, speed.MaxValue)));
-            Assert.Equal((int)System.Math.Round(stored.MeaninglessPageSectionRatio * 10), app.Read(() => (int)sections.IntValue));
-
-            // Dragged to 15, the slider snaps to the lowest step.
-            app.OnMainThread(() =>
-            {
-                speed.IntValue = 15;
-                speed.PerformClick(null);
-            });
-            Assert.Equal(10, app.Read(() => (int)speed.IntValue));
-            app.Click(app.Window.BtnTabDiscover);
-            app.WaitForViewModel<MainViewModel>();
-            Assert.Equal(0.1, Mvx.IoCProvider.Resolve<IUserSettingsService>().FullWidthScoreScrollSpeedMultiplier, 3);
+            return app.Part<NSSlider>(app.Screen, "scoreViewerFullWidthScrollSpeedSlider");
         }
     }
 }
