@@ -13,7 +13,9 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The You tab: the profile edited from the toolbar's Edit in its header, with a new picture,
-    /// and the settings screen from the tab's menu, typed and clicked through the views.
+    /// and the settings screen from the tab's menu, typed and clicked through the views. The You
+    /// screen opens at any moment: right after the profile's save, Discover and You clicked in the
+    /// same pass of the main loop, the screen comes and the main thread stays free.
     /// </summary>
     public class ProfileTests
     {
@@ -56,6 +58,23 @@ namespace Wellevia.Tests.Mac
             app.WaitForViewModel<SettingsViewModel>();
             var title = app.Part<NSTextField>(app.Screen, "titleLabel");
             Assert.Equal("SETTINGS", app.Read(() => title.StringValue));
+
+            you = app.OpenYou();
+            app.Click(window.BtnEdit);
+            app.WaitUntil(() => you.IsEditMode, "the profile's edit again");
+            header = app.Part<ProfileHeader>(app.Screen, "_profileHeader");
+            app.Type(app.Part<NSTextField>(header, "lblEditName"), "Anna Berg");
+            save = app.Part<ViewWithCommand>(header, "viewCommandSave");
+            app.OnMainThread(() =>
+            {
+                save.MouseDown(null);
+                window.BtnTabDiscover.PerformClick(null);
+                window.BtnTabYou.PerformClick(null);
+            });
+            var again = app.WaitForViewModel<MyLibraryViewModel>();
+            app.WaitUntil(() => again.IsRegistered && !again.IsEditMode, "the You screen's profile");
+            var profiles = Mvx.IoCProvider.Resolve<IUserProfileManager>();
+            app.WaitUntil(() => profiles.Profile?.LastName == "Berg", "the saved name");
         }
     }
 }
