@@ -4,7 +4,9 @@ using MvvmCross;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Onboarding;
 using Xunit;
 
@@ -12,7 +14,8 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// Signs up with e-mail from the sign-up step of the running program, typed and clicked through
-    /// its views, against the server stand-in.
+    /// its views, against the server stand-in; the new account's plan selection is skipped to the
+    /// discover screen.
     /// </summary>
     public class SignUpTests
     {
@@ -49,6 +52,13 @@ namespace Wellevia.Tests.Mac
             var profiles = Mvx.IoCProvider.Resolve<IUserProfileManager>();
             app.WaitUntil(() => profiles.Profile?.FirstName == "Nora", "the new account's profile");
             Assert.NotNull(Mvx.IoCProvider.Resolve<ITokenStorage>().Get().Result);
+
+            app.WaitFor(() => app.CurrentViewModel as BasePricingViewModel, "the plan selection");
+            var bar = app.Part<OnboardingNavigationView>(app.Screen, "_navigationView");
+            app.WaitUntil(() => bar.ShowSkip, "the skip control");
+            app.Click(app.Part<ViewWithCommand>(bar, "skip"));
+            app.WaitForViewModel<MainViewModel>();
+            ServerLog.WaitUntilQuiet();
         }
     }
 }
