@@ -15,7 +15,7 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// A free part's chosen pages printed from the print window, and leaving the print window.
+    /// Leaving the print window, and a free part's chosen pages printed from it.
     /// </summary>
     public class PrintPagesTests
     {
@@ -26,7 +26,15 @@ namespace Wellevia.Tests.Mac
             app.SignIn();
             app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", LinkType.Edition)));
             app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount > 0 ? page : null, "the work page");
-            app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
+            var printButton = app.Part<ViewWithCommand>(app.Screen, "print");
+            app.Click(printButton);
+            app.WaitForViewModel<MainPrintViewModel>();
+            // The print window shows no toolbar (IsToolbarVisible): its Cancel leaves it.
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
+            app.WaitUntil(() => !(app.CurrentViewModel is MainPrintViewModel), "the print window's end");
+            Assert.Equal(NSWindowSharingType.ReadOnly, app.Read(() => app.Window.SharingType));
+
+            app.Click(printButton);
             var print = app.WaitForViewModel<MainPrintViewModel>();
             var tabs = app.Part<NSTabView>(app.Screen, "tabView");
             var edition = app.WaitFor(() => tabs.Selected?.ViewController as WorktitlePrintView, "the edition");
@@ -51,21 +59,6 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => NSPrintOperation.LastRun?.Document != null && app.Log.Contains("print pages 1, 2"), "the printed pages");
             var pdf = Encoding.Latin1.GetString(NSPrintOperation.LastRun.Document);
             Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
-        }
-
-        [Fact]
-        public void ThePrintWindowIsLeftByCancel()
-        {
-            using var app = new MacApp();
-            var discover = app.SignIn();
-            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", LinkType.Edition)));
-            var work = app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount > 0 ? page : null, "the work page");
-            app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
-            app.WaitForViewModel<MainPrintViewModel>();
-            // The print window shows no toolbar (IsToolbarVisible): its Cancel leaves it.
-            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
-            app.WaitUntil(() => !(app.CurrentViewModel is MainPrintViewModel), "the print window's end");
-            Assert.Equal(NSWindowSharingType.ReadOnly, app.Read(() => app.Window.SharingType));
         }
     }
 }
