@@ -1,9 +1,5 @@
 using System.Linq;
 using AppKit;
-using Wellevia.ClientApp.Mac.Views;
-using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.Popups;
-using Wellevia.ClientApp.ScoreViewer.Controls;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
 using Wellevia.Tests.ScoreViewer;
 using Xamarin.Forms;
@@ -54,48 +50,6 @@ namespace Wellevia.Tests.Mac
             // It never gets smaller than the view fits the page.
             app.OnMainThread(() => { for (var i = 0; i < 10; i++) effect.OnScaleGesture(pointer, view.Bounds, -2f); });
             Assert.InRange(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX), fitted.ScaleX * 0.999, fitted.ScaleX * 1.001);
-        }
-
-        [Fact]
-        public void TheNavigatorOpensFromTheViewersButtonWithThePartsAndAPlaylistsParts()
-        {
-            using var app = new MacApp();
-            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
-
-            // The navbar's Navigator button shows the navigator over the score; its parts tab lists the edition's parts.
-            var navigator = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
-            app.OnMainThread(() => ((TapGestureRecognizer)navigator.TapGestureRecognizers.Single()).SendTapped(navigator));
-            var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
-            var tabs = app.Part<BaseViewController[]>(popup, "_tabViews");
-            var parts = app.Part<NSTableView>(app.WaitFor(() => tabs[0], "the parts tab"), "parts");
-            app.WaitUntil(() => parts.RowCount == 5, "the edition's five parts");
-            Assert.Contains("Viola", app.Read(() => Enumerable.Range(0, 5).Select(row => ((NSTableCellView)parts.GetView(0, row, false)).TextField.StringValue).ToList()));
-
-            // The playlists tab: a playlist chosen lists its parts.
-            var playlistsButton = app.Part<SearchTabbedButton>(popup, "_playlistsTabButton");
-            app.OnMainThread(() => playlistsButton.OnClickAction());
-            var playlistsTab = app.WaitFor(() => tabs[1], "the playlists tab");
-            var playlists = app.Part<NSTableView>(playlistsTab, "playlists");
-            app.WaitUntil(() => playlists.RowCount > 0, "the playlists");
-            var chamber = app.Read(() => Enumerable.Range(0, (int)playlists.RowCount).First(row => ((NSTableCellView)playlists.GetView(0, row, false)).TextField.StringValue == "Chamber evenings"));
-            app.OnMainThread(() => playlists.SelectRow(chamber, false));
-            var playlistParts = app.Part<NSTableView>(playlistsTab, "selectedPlaylistParts");
-            app.WaitUntil(() => playlistParts.RowCount == 3, "the playlist's three parts");
-        }
-
-        [Fact]
-        public void APreviewIsReadOnlyAndItsPenDrawsNothing()
-        {
-            using var app = new MacApp();
-            app.SignIn();
-            AppLinkTests.Open(app, "wellevia://preview?tokenid=pt-demo-moonlight");
-            var viewer = app.WaitForViewModel<Wellevia.ClientApp.Core.ViewModels.FormsScoreViewerViewModel>();
-            var page = app.Part<Wellevia.ClientApp.ScoreViewer.Views.ScorePage>(app.Read(() => app.Screen), "_scorePage");
-            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == "pt-demo-moonlight", "the preview's pages");
-
-            app.OnMainThread(() => page.Click("Pen"));
-            app.OnMainThread(() => page.Drag(1, new Point(100, 100), new Point(160, 100), new Point(220, 100)));
-            Assert.Empty(app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList()));
         }
 
         [Fact]

@@ -12,7 +12,11 @@ using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.Carousel;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.ClientApp.ScoreViewer.Controls;
 using Wellevia.ClientApp.ScoreViewer.Views;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
@@ -55,6 +59,11 @@ namespace Wellevia.Tests.Mac
             Assert.True(ServerLog.Count(@"POST \S+/v3/previewtoken/pt-demo-moonlight ") > settingsAsked);
             Assert.Contains(app.Read(() => page.Paint()).Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
             Assert.Equal(1, app.Read(() => page.KdaView().ViewState.PageCurrent));
+
+            // The preview is read-only: its pen draws nothing.
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, new Xamarin.Forms.Point(100, 100), new Xamarin.Forms.Point(160, 100), new Xamarin.Forms.Point(220, 100)));
+            Assert.Empty(app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList()));
         }
 
         [Fact]
@@ -63,12 +72,30 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             var page = OpenPart(app, "VIOLIN I");
 
-            // The navigator shows over the score; its parts tab lists the parts of the edition.
-            var navigator = app.Read(() => (NavigatorPopupViewModel)Mvx.IoCProvider.IoCConstruct(typeof(NavigatorPopupViewModel)));
-            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate(navigator));
+            // The navbar's Navigator button shows the navigator over the score; its parts tab lists the parts of the edition.
+            var button = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
+            app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+            var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
+            var navigator = app.Read(() => (NavigatorPopupViewModel)popup.ViewModel);
             var viola = app.WaitFor(() => navigator.Parts?.Parts.FirstOrDefault(part => part.Title == "Viola"), "the edition's parts in the navigator");
             Assert.Equal(5, app.Read(() => navigator.Parts.Parts.Count));
+            var tabs = app.Part<BaseViewController[]>(popup, "_tabViews");
+            var parts = app.Part<NSTableView>(app.WaitFor(() => tabs[0], "the parts tab"), "parts");
+            app.WaitUntil(() => parts.RowCount == 5, "the edition's five parts");
+            Assert.Contains("Viola", app.Read(() => Enumerable.Range(0, 5).Select(row => ((NSTableCellView)parts.GetView(0, row, false)).TextField.StringValue).ToList()));
 
+            // The playlists tab: a playlist chosen lists its parts.
+            var playlistsButton = app.Part<SearchTabbedButton>(popup, "_playlistsTabButton");
+            app.OnMainThread(() => playlistsButton.OnClickAction());
+            var playlistsTab = app.WaitFor(() => tabs[1], "the playlists tab");
+            var playlists = app.Part<NSTableView>(playlistsTab, "playlists");
+            app.WaitUntil(() => playlists.RowCount > 0, "the playlists");
+            var chamber = app.Read(() => Enumerable.Range(0, (int)playlists.RowCount).First(row => ((NSTableCellView)playlists.GetView(0, row, false)).TextField.StringValue == "Chamber evenings"));
+            app.OnMainThread(() => playlists.SelectRow(chamber, false));
+            var playlistParts = app.Part<NSTableView>(playlistsTab, "selectedPlaylistParts");
+            app.WaitUntil(() => playlistParts.RowCount == 3, "the playlist's three parts");
+
+            // The viola chosen among the parts is shown.
             app.OnMainThread(() => viola.SelectCommand.Execute(null));
             app.WaitUntil(() => page.ResourceId == "pt-mozart-525-va" && !page.ViewModel().IsLoading, "the viola part");
             Assert.Empty(app.Read(() => app.Window.ActivePopups));
@@ -94,11 +121,17 @@ namespace Wellevia.Tests.Mac
         }
 
         [Fact]
-        public void AnImportBringsInTheLayerDrawnOnAnotherDevice()
+        public void AnImportBringsInTheLayerDrawnOnAnotherDeviceAndKeepsTheLocalStroke()
         {
             using var app = new MacApp();
-            var page = OpenPart(app, "VIOLIN I");
+            var page = OpenPart(app, "VIOLIN II");
             var part = app.Read(() => page.ResourceId);
+            // A stroke drawn here first.
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Xamarin.Forms.Point(600 + 20 * i, 400)).ToArray()));
+            var local = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single());
+            var store = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
+            app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Count == 1, "the local stroke stored");
 
             // Anna's other device drew on the part's first page, on a layer of its own.
             var element = new DrawElementModel { Id = Guid.NewGuid().ToString(), LayerId = "layer-tablet", Svg = "M 100 100 L 300 100", Color = "#ff0000", StrokeWidth = 4, Style = "Stroke", TimeAdded = DateTime.UtcNow };
@@ -111,6 +144,8 @@ namespace Wellevia.Tests.Mac
             // The import asks first; the answer is the dialog's confirm button.
             app.OnMainThread(() => page.Click("Import annotations"));
             app.WaitUntil(Imported, "the imported layer");
+            Assert.Contains(app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Select(drawn => drawn.Id).ToList()), id => id == local.Id);
+            Assert.Equal(new[] { element.Id, local.Id }.OrderBy(id => id), app.Read(() => store.FindBy(part, 1).Result.DrawElements.Select(stored => stored.Id).OrderBy(id => id).ToList()));
         }
 
         [Fact]
