@@ -18,12 +18,21 @@ namespace Wellevia.Tests.Mac
     public class ViewerLayerTests
     {
         [Fact]
-        public void AStrokeAfterAddingALayerIsDrawnOnItAndTheLayerIsHiddenAndShownFromItsRow()
+        public void AStrokeAfterAddingALayerIsDrawnOnItAndTheLayersRowHidesShowsSharesRenamesAndDeletesIt()
         {
             using var app = new MacApp();
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             var layers = app.Read(() => page.Find<AnnotationLayers>().Single());
-            var bowings = AddLayer(app, page, "Bowings");
+            // The layer list, from the viewer's Layers button; its "+" adds a layer.
+            app.OnMainThread(() => page.Click("Layers"));
+            app.OnMainThread(() => ((IButtonController)layers.Find<Button>().Single(button => button.Text == "+")).SendClicked());
+            // The dialog is made ready for a new layer on the thread pool.
+            ServerLog.WaitUntilQuiet();
+            var dialog = app.Read(() => page.Find<AddAnnotationLayer>().Single());
+            app.OnMainThread(() => dialog.Find<Entry>().Single().Text = "Bowings");
+            app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().First()).SendClicked());
+            var manager = app.Read(() => Mvx.IoCProvider.Resolve<IBookmarkManager>());
+            var bowings = app.WaitFor(() => manager.Layers.FirstOrDefault(layer => layer.Name == "Bowings"), "the added layer");
 
             // Tapping the new layer's row makes it the one drawn on.
             var list = app.Read(() => layers.Find<ListView>().Single());
@@ -42,17 +51,6 @@ namespace Wellevia.Tests.Mac
             Assert.True(app.Read(() => StrokePixels(page)) < drawn, "the hidden layer's stroke is not drawn");
             app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Show/Hide"));
             Assert.Equal(drawn, app.Read(() => StrokePixels(page)));
-        }
-
-        [Fact]
-        public void ALayersRowEditsRenamesDeleteRemovesAndShareSendsItsShare()
-        {
-            using var app = new MacApp();
-            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
-            var layers = app.Read(() => page.Find<AnnotationLayers>().Single());
-            var list = app.Read(() => layers.Find<ListView>().Single());
-            var bowings = AddLayer(app, page, "Bowings");
-            var manager = app.Read(() => Mvx.IoCProvider.Resolve<IBookmarkManager>());
 
             // Share: confirmed, the layer's annotation share reaches the server.
             var shares = ServerLog.Count(@"POST \S+/v3/share/save ");
@@ -61,7 +59,7 @@ namespace Wellevia.Tests.Mac
 
             // Edit: the name, typed into the layer dialog.
             app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Edit"));
-            var dialog = app.Read(() => page.Find<AddAnnotationLayer>().Single());
+            dialog = app.Read(() => page.Find<AddAnnotationLayer>().Single());
             app.OnMainThread(() => dialog.Find<Entry>().Single().Text = "Fingerings");
             app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().First()).SendClicked());
             Assert.Equal("Fingerings", app.Read(() => manager.Layers.Single(layer => layer.Id == bowings.Id).Name));
@@ -69,22 +67,6 @@ namespace Wellevia.Tests.Mac
             // Delete: the layer goes.
             app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Delete"));
             app.WaitUntil(() => manager.Layers.All(layer => layer.Id != bowings.Id) && page.ViewModel().AnnotationViewModel.Layers.All(layer => layer.Id != bowings.Id), "the layer deleted");
-        }
-
-        /// <summary>
-        /// Opens the layer list from the viewer's Layers button and adds a layer with its "+".
-        /// </summary>
-        internal static Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.Layer AddLayer(MacApp app, ScorePage page, string name)
-        {
-            var layers = app.Read(() => page.Find<AnnotationLayers>().Single());
-            app.OnMainThread(() => page.Click("Layers"));
-            app.OnMainThread(() => ((IButtonController)layers.Find<Button>().Single(button => button.Text == "+")).SendClicked());
-            // The dialog is made ready for a new layer on the thread pool.
-            ServerLog.WaitUntilQuiet();
-            var dialog = app.Read(() => page.Find<AddAnnotationLayer>().Single());
-            app.OnMainThread(() => dialog.Find<Entry>().Single().Text = name);
-            app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().First()).SendClicked());
-            return app.WaitFor(() => Mvx.IoCProvider.Resolve<IBookmarkManager>().Layers.FirstOrDefault(layer => layer.Name == name), "the added layer");
         }
 
         private static int Row(AnnotationLayers layers, string id) =>
