@@ -7,6 +7,7 @@ using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Search;
+using Wellevia.ClientApp.Mac.Views.Search.Filters;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
@@ -14,7 +15,9 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The search tab's filter: the filter button opens the filter screen, an instrument or an
     /// ensemble (the server's filter groups, listed apart from the instruments) chosen on its screen
-    /// is applied with Done, and the title search finds only works for it.
+    /// is applied with Done, and the title search finds only works for it. The chosen filter is
+    /// saved under a name (a name too short is refused with its message) and listed on the saved
+    /// filters screen.
     /// </summary>
     public class SearchFilterTests
     {
@@ -30,6 +33,28 @@ namespace Wellevia.Tests.Mac
             var source = app.Read(() => (MvxTableViewSource)table.Source);
             var violin = app.Read(() => Enumerable.Range(0, (int)table.RowCount).First(row => ((InstrumentFilterItem)source.GetItemAt(row)).Name == "Violin"));
             app.OnMainThread(() => table.SelectRow(violin, false));
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            app.WaitUntil(() => app.CurrentViewModel == filters, "the filter screen");
+
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandSaveFilters"));
+            var newFilter = app.WaitForViewModel<NewFilterViewModel>();
+            var screen = app.Read(() => app.Screen);
+            var name = app.Part<NSTextField>(screen, "txtFld");
+            app.Type(name, "ab");
+            app.Click(app.Part<ViewWithCommand>(screen, "viewCommandSave"));
+            app.WaitUntil(() => newFilter.TitleValidationMessage != null, "the name's message");
+            Assert.Equal("The name is too short or too long.", app.Read(() => newFilter.TitleValidationMessage));
+            Assert.False(app.Read(() => newFilter.CanSaveFilter));
+            app.Type(name, "Strings");
+            Assert.True(app.Read(() => newFilter.CanSaveFilter));
+            app.Click(app.Part<ViewWithCommand>(screen, "viewCommandSave"));
+            app.WaitUntil(() => app.CurrentViewModel == filters, "the filter screen again");
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandViewSavedFilters"));
+            app.WaitForViewModel<SavedFiltersViewModel>();
+            var saved = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => saved.RowCount == 1, "the saved filter's row");
+            Assert.IsType<SavedFilterItemView>(app.Read(() => saved.GetView(0, 0, true)));
 
             Assert.Equal(new[] { "Violin Sonata No. 5 in F major" }, ApplyAndSearchSonata(app, search, filters));
             Assert.True(app.Read(() => search.IsFilterSelectedAndAvailable));
