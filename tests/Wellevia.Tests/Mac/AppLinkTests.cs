@@ -11,8 +11,9 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// App links: a link opened with the running app opens its work; the first start after an
-    /// install opens the work whose shared link led to the install.
+    /// App links: a link opened with the running app opens its work (a work the server doesn't know
+    /// shows the load error); the first start after an install opens the work whose shared link led
+    /// to the install.
     /// </summary>
     public class AppLinkTests
     {
@@ -31,6 +32,8 @@ namespace Wellevia.Tests.Mac
                 Open(app, "wellevia://work/ed-mozart-525");
                 var edition = app.WaitForViewModel<EditionViewModel>();
                 app.WaitUntil(() => edition.WorktitleTitle == "Eine kleine Nachtmusik", "the linked work");
+                Open(app, "wellevia://work/ed-no-such-work");
+                app.WaitUntil(() => app.Log.Contains("Dialog \"Error\""), "the load error");
 
                 // A work shared from this install; the next install is led to the app by its link.
                 var share = Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>()

@@ -5,6 +5,8 @@ using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Carousel;
+using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
 using Xunit;
@@ -13,7 +15,8 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The work page and its parts, opened from the discover screen's carousel in the running app;
-    /// a part's library button saves and removes the work.
+    /// a part's movements button lists its movements, the page shows the related music, and a
+    /// part's library button saves and removes the work.
     /// </summary>
     public class WorkPageTests
     {
@@ -39,6 +42,20 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(new[] { "FULL SCORE", "VIOLIN I", "VIOLIN II", "VIOLA", "CELLO" },
                 cells.Select(cell => app.Part<NSTextField>(cell, "lblPartName")).Select(label => app.Read(() => label.StringValue)));
             Assert.Same(edition.Parts[2], app.Read(() => cells[2].DataContext));
+
+            // Violin I has two movements: its movements button opens their list.
+            var movements = app.Part<NSTableView>(cells[1], "tblMovements");
+            app.Click(app.Part<ViewWithCommand>(cells[1], "btnMovements"));
+            app.WaitUntil(() => movements.RowCount == 2, "the part's movements");
+            Assert.Equal(new[] { "Allegro", "Romanze" }, Enumerable.Range(0, 2)
+                .Select(row => app.Part<NSTextField>(app.Read(() => movements.GetView(0, row, true)), "lbl")).Select(label => app.Read(() => label.StringValue)));
+            var movementsLabel = app.Part<NSTextField>(cells[1], "lblMovements");
+            Assert.Equal("Hide movements", app.Read(() => movementsLabel.StringValue));
+
+            // The related music strip lists the works related to this one.
+            var related = app.Part<StripView>(app.Screen, "relatedMusic");
+            var relatedItems = app.Part<NSCollectionView>(related, "collectionView");
+            app.WaitUntil(() => (relatedItems.DataSource as StripCellSource)?.Items.Count >= 3, "the related music");
 
             // A click on a part selects its row.
             app.Click(cells[2]);
