@@ -17,9 +17,8 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The library in the running app: the You menu lists the followed artists, a work's row saves
-    /// it, and the playlists list shows the followed playlists followed and the user's own without a
-    /// follow button.
+    /// The library in the running app: the You menu lists the followed artists, and a work's row
+    /// saves it.
     /// </summary>
     public class LibraryRowsTests
     {
@@ -59,27 +58,6 @@ namespace Wellevia.Tests.Mac
             {
                 library.Remove(new List<LinkModel> { link }).Wait();
             }
-        }
-
-        [Fact]
-        public void FollowedPlaylistShowsFollowedAndTheOwnPlaylistHasNoFollowButton()
-        {
-            using var app = new MacApp();
-            app.SignIn();
-            var playlists = app.OpenFromYouMenu<LibraryPlaylistsViewModel>(UserTabType.Playlist);
-            var table = app.Part<NSTableView>(app.Screen, "tblView");
-            app.WaitUntil(() => playlists.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Baroque essentials")
-                && playlists.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Chamber evenings"), "the playlists");
-            var cells = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => table.GetView(0, row, true)).OfType<SearchResultPlaylistCell>().ToList());
-            SearchResultPlaylistCell Cell(string title) => cells.Single(cell => app.Read(() => ((PlaylistInfoViewModel)cell.DataContext).Title) == title);
-
-            var baroqueCell = Cell("Baroque essentials");
-            var baroque = app.Read(() => (PlaylistInfoViewModel)baroqueCell.DataContext);
-            app.WaitUntil(() => baroque.IsSaved, "the followed playlist");
-            var own = Cell("Chamber evenings");
-            app.WaitUntil(() => ((PlaylistInfoViewModel)own.DataContext).IsOwner, "the own playlist");
-            var follow = app.Part<ViewWithCommand>(own, "viewActionContainer");
-            Assert.True(app.Read(() => follow.Hidden));
         }
     }
 }

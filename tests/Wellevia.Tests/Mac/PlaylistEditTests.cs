@@ -11,6 +11,7 @@ using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
+using Wellevia.ClientApp.Mac.Views.Search;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using Xunit;
@@ -20,12 +21,14 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The user's playlists in the running app: the You screen's New playlist button makes one (an
     /// empty name is refused with its message), the edit screen's Done saves its new name, a
-    /// part's menu adds the part to it, and a row dragged on the edit screen reorders it.
+    /// part's menu adds the part to it, the playlists list shows the followed playlists followed and
+    /// the user's own without a follow button, a row dragged on the edit screen reorders it, and a
+    /// row's check box picks its item, which the delete button, then titled Remove, removes.
     /// </summary>
     public class PlaylistEditTests
     {
         [Fact]
-        public void NewPlaylistIsRenamedTakesPartsFromTheirMenuAndIsReordered()
+        public void NewPlaylistIsRenamedTakesPartsFromTheirMenuIsReorderedAndLosesAPickedPart()
         {
             using var app = new MacApp();
             app.SignIn();
@@ -83,7 +86,19 @@ namespace Wellevia.Tests.Mac
                 // The playlist page's Edit opens the edit screen, where the cello's row dragged above the viola's comes first.
                 var list = app.OpenFromYouMenu<LibraryPlaylistsViewModel>(Wellevia.ClientApp.Core.ViewModels.User.UserTabType.Playlist);
                 var table = app.Part<NSTableView>(app.Screen, "tblView");
-                app.WaitUntil(() => list.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == renamed), "the renamed playlist");
+                app.WaitUntil(() => list.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == renamed)
+                    && list.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Baroque essentials")
+                    && list.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Chamber evenings"), "the playlists");
+                var cells = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => table.GetView(0, row, true)).OfType<SearchResultPlaylistCell>().ToList());
+                SearchResultPlaylistCell Cell(string title) => cells.Single(cell => app.Read(() => ((PlaylistInfoViewModel)cell.DataContext).Title) == title);
+                var baroqueCell = Cell("Baroque essentials");
+                var baroque = app.Read(() => (PlaylistInfoViewModel)baroqueCell.DataContext);
+                app.WaitUntil(() => baroque.IsSaved, "the followed playlist");
+                var chamber = Cell("Chamber evenings");
+                app.WaitUntil(() => ((PlaylistInfoViewModel)chamber.DataContext).IsOwner, "the own playlist");
+                var follow = app.Part<ViewWithCommand>(chamber, "viewActionContainer");
+                Assert.True(app.Read(() => follow.Hidden));
+
                 var ownRow = app.Read(() => Enumerable.Range(0, (int)table.RowCount).First(i => (list.Items[i] as PlaylistInfoViewModel)?.Title == renamed));
                 app.Click(app.Part<ViewWithCommand>(app.Read(() => table.GetView(0, ownRow, true)), "viewContentClickable"));
                 app.WaitForViewModel<PlaylistViewModel>();
@@ -101,6 +116,14 @@ namespace Wellevia.Tests.Mac
                     Assert.True(items.Source.AcceptDrop(items, info, 0, NSTableViewDropOperation.Above));
                 });
                 Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.First().Link.ResourceRef.StartsWith("pt-mozart-525-vc"), TimeSpan.FromSeconds(10)));
+
+                // The first row's check box picks the cello's part; Remove removes it.
+                app.Click(app.Part<NSButton>(app.Read(() => (PlaylistEditCell)items.GetView(0, 0, true)), "btnCheck"));
+                var delete = app.Part<RoundedButton>(app.Screen, "_buttonDeletePlaylist");
+                app.WaitUntil(() => delete.StringValue == "Remove", "the Remove button");
+                app.Click(delete);
+                Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.Count == 1, TimeSpan.FromSeconds(10)));
+                Assert.StartsWith("pt-mozart-525-va", playlists.Invoke(api => api.GetItems(id)).Result.Single().Link.ResourceRef);
             }
             finally
             {
