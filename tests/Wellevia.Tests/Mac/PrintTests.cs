@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AppKit;
 using MvvmCross;
@@ -16,17 +18,19 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// Prints a part from the work page of the running program against the server stand-in.
+    /// Prints a part from the work page of the running program against the server stand-in: a
+    /// paid part's pages stay unpaid, the print window is left by its Cancel, and a free part's
+    /// chosen pages are printed.
     /// </summary>
     public class PrintTests
     {
         [Fact]
-        public async Task ChosenPagesAreAskedToBePaidAndStayUnpaid()
+        public async Task APaidPartsChosenPagesStayUnpaidAndAFreePartsArePrinted()
         {
             using var app = new MacApp();
             app.SignIn();
             app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-dvorak-96", LinkType.Edition)));
-            app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount == 4 ? page : null, "the work page");
+            var work = app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount == 4 ? page : null, "the work page");
 
             // The work page's print control opens the print window at the edition and its parts.
             app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
@@ -60,6 +64,38 @@ namespace Wellevia.Tests.Mac
             Assert.Contains(payments, payment => payment.PrintTransactionStatus == PrintTransactionStatus.Waiting && payment.Pages.SequenceEqual(new[] { 0 }));
             Assert.DoesNotContain(payments, payment => payment.PrintTransactionStatus == PrintTransactionStatus.Success);
             Assert.False(print.PageSelectorWindow.IsPaid);
+
+            // The print window shows no toolbar (IsToolbarVisible): its Cancel leaves it.
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
+            app.WaitUntil(() => !(app.CurrentViewModel is MainPrintViewModel), "the print window's end");
+            Assert.Equal(NSWindowSharingType.ReadOnly, app.Read(() => app.Window.SharingType));
+
+            // Another work's print window lists its parts. Violin I is free: its page selection opens
+            // the selector, where both its pages are chosen.
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", LinkType.Edition)));
+            app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page != work && page.PartsCount > 0 ? page : null, "the free work's page");
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
+            print = app.WaitForViewModel<MainPrintViewModel>();
+            tabs = app.Part<NSTabView>(app.Screen, "tabView");
+            var editionView = app.WaitFor(() => tabs.Selected?.ViewController as WorktitlePrintView, "the edition");
+            var parts = app.Part<NSTableView>(editionView, "layersTableView");
+            var violin = app.WaitFor(() => Enumerable.Range(0, (int)parts.RowCount).Select(row => parts.GetView(0, row, true) as PrintInstrumentCell)
+                .FirstOrDefault(cell => cell?.Subviews.OfType<NSTextField>().Any(field => field.StringValue == "Violin I") == true), "the edition's parts");
+            app.Click(violin);
+            var instrumentView = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the instrument");
+            app.Click(app.Part<ViewWithCommand>(instrumentView, "viewPageSelection"));
+            selector = app.WaitFor(() => tabs.Selected?.ViewController as PageSelectorPrintView, "the page selector");
+            pages = app.Part<NSCollectionView>(selector, "pagesCollectionView");
+            app.WaitUntil(() => print.PageSelectorWindow.Pages.TotalPages == 2 && pages.ItemAtIndex(1)?.View is PrintPageCell, "the part's pages");
+            foreach (var index in new[] { 0, 1 })
+                app.Click(app.Part<ViewWithCommand>(app.Read(() => pages.ItemAtIndex(index).View), "clickCommandView"));
+            Assert.Equal(new[] { 1, 2 }, print.PageSelectorWindow.Pages.SelectedNumbers);
+
+            // Proceeding takes the free payment and prints the two pages.
+            app.Click(app.Part<ViewWithCommand>(selector, "proceedContainer"));
+            app.WaitUntil(() => NSPrintOperation.LastRun?.Document != null && app.Log.Contains("print pages 1, 2"), "the printed pages");
+            var pdf = Encoding.Latin1.GetString(NSPrintOperation.LastRun.Document);
+            Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
         }
     }
 }
