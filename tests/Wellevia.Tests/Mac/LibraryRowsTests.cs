@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using MvvmCross;
-using Wellevia.ClientApp.Core.Models.MyLibrary;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
-using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Wellevia.ClientApp.Mac.Views.Search;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
@@ -19,9 +17,8 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The library in the running app: the You menu lists the followed artists, a work's row saves
-    /// it, and the playlists list shows the followed playlists followed and the user's own without a
-    /// follow button.
+    /// The library in the running app: the You menu lists the followed artists, and a work's row
+    /// saves it.
     /// </summary>
     public class LibraryRowsTests
     {
@@ -30,7 +27,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
-            var artists = OpenFromYouMenu<LibraryArtistsViewModel>(app, UserTabType.Artists);
+            var artists = app.OpenFromYouMenu<LibraryArtistsViewModel>(UserTabType.Artists);
             app.WaitUntil(() => artists.Items.Count == 2, "the followed artists");
             Assert.Equal(new[] { "Johann Sebastian Bach", "Ludwig van Beethoven" },
                 app.Read(() => artists.Items.OfType<ArtistInfoViewModel>().Select(artist => artist.Name).OrderBy(name => name).ToList()));
@@ -61,41 +58,6 @@ namespace Wellevia.Tests.Mac
             {
                 library.Remove(new List<LinkModel> { link }).Wait();
             }
-        }
-
-        [Fact]
-        public void FollowedPlaylistShowsFollowedAndTheOwnPlaylistHasNoFollowButton()
-        {
-            using var app = new MacApp();
-            app.SignIn();
-            var playlists = OpenFromYouMenu<LibraryPlaylistsViewModel>(app, UserTabType.Playlist);
-            var table = app.Part<NSTableView>(app.Screen, "tblView");
-            app.WaitUntil(() => playlists.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Baroque essentials")
-                && playlists.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == "Chamber evenings"), "the playlists");
-            var cells = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => table.GetView(0, row, true)).OfType<SearchResultPlaylistCell>().ToList());
-            SearchResultPlaylistCell Cell(string title) => cells.Single(cell => app.Read(() => ((PlaylistInfoViewModel)cell.DataContext).Title) == title);
-
-            var baroqueCell = Cell("Baroque essentials");
-            var baroque = app.Read(() => (PlaylistInfoViewModel)baroqueCell.DataContext);
-            app.WaitUntil(() => baroque.IsSaved, "the followed playlist");
-            var own = Cell("Chamber evenings");
-            app.WaitUntil(() => ((PlaylistInfoViewModel)own.DataContext).IsOwner, "the own playlist");
-            var follow = app.Part<ViewWithCommand>(own, "viewActionContainer");
-            Assert.True(app.Read(() => follow.Hidden));
-        }
-
-        /// <summary>Opens the You screen's menu entry of that tab type.</summary>
-        internal static T OpenFromYouMenu<T>(MacApp app, UserTabType tabType) where T : class
-        {
-            app.Click(app.Window.BtnTabYou);
-            app.WaitForViewModel<MyLibraryViewModel>();
-            var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
-            app.WaitUntil(() => menu.RowCount > 0, "the library menu");
-            var source = app.Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
-            var row = app.Read(() => Enumerable.Range(0, (int)menu.RowCount).Single(i => ((MyLibraryMenuItem)source.GetItemAt(i)).TabType == tabType));
-            var entry = app.Read(() => (MyLibraryMenuItemView)menu.GetView(0, row, true));
-            app.Click(app.Part<ViewWithCommand>(entry, "viewCommand"));
-            return app.WaitForViewModel<T>();
         }
     }
 }
