@@ -344,8 +344,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
             element.Id = Guid.NewGuid().ToString();
             element.TimeAdded = DateTime.UtcNow;
             element.SkPath = shape;
-            AnnotationManager.RemoveWithHistory(drawn);
-            AnnotationManager.AddWithHistory(element);
+            // One step of the history: an undo brings the stroke back in the shape's place.
+            History.RegisterItem(new DelegatingHistoryItem(element, added => { AnnotationManager.Remove(drawn); AnnotationManager.Add(added); },
+                added => { AnnotationManager.Remove(added); AnnotationManager.Add(drawn); }), true);
             PersistChanges();
             Render();
         }

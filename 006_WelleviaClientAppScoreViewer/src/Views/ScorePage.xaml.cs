@@ -1209,6 +1209,20 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _kdaViewDoubleTapNavigationArea.IsVisible = false;
         }
 
+        /// <summary>
+        /// The bookmark icon stands in for the hidden bookmark control, so the bar is reachable on a
+        /// part with no bookmarks yet; tapped, it opens the bar on the bookmark layer.
+        /// </summary>
+        private void UpdateBookmarkIconVisibility()
+        {
+            _bookmarkIconButton.IsVisible = AnnotationsEnabled && !_bookmarkControl.IsVisible;
+        }
+
+        private void BookmarkIconButton_Clicked(object sender, EventArgs e)
+        {
+            _bookmarkControl.OpenLayer(_bookmarkManager.BookmarkLayer?.Id);
+        }
+
         private void UpdateBookmarkLayerVisibility(SKMatrix e)
         {
             _bookmarkControl.BookmarksToolView.SetMatrix(e);
@@ -2927,6 +2941,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 _settings = settings;
                 // A score whose settings turn annotations off (a preview) is read only.
                 AnnotationToolManager.Singleton.ReadOnlyMode = settings.Config != null && !settings.Config.AreAnnotationsEnabled;
+                UpdateBookmarkIconVisibility();
                 Mvx.IoCProvider.RegisterSingleton<IScoreContext>(this);
                 Mvx.IoCProvider.RegisterSingleton<IScorePageData>(this);
 
@@ -3329,7 +3344,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _completeCancelFrameTemporarily = new StackLayout { IsVisible = false };
             _stackLayoutCompleteCancel = new StackLayout { Orientation = StackOrientation.Horizontal, IsVisible = false };
             _navBarLayersBtn = new Button { Text = "Layers" };
-            _bookmarkIconButton = new Button { IsVisible = false };
+            _bookmarkIconButton = new Button { Text = "Bookmarks", IsVisible = false };
+            _bookmarkIconButton.Clicked += BookmarkIconButton_Clicked;
             _bottomToolbar = new ContentView { VerticalOptions = LayoutOptions.End };
             _bottomExportToolbar = new ContentView { IsVisible = false };
             _suitableForScoreOptionsToolbarTracker = new VisibilityTracker { IsVisible = false };
@@ -3352,6 +3368,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _navigationHintOverlay = new NavigationHintOverlay { InputTransparent = true };
             _bookmarkControl = new BookmarkControl { IsVisible = false, VerticalOptions = LayoutOptions.End };
             _bookmarkControl.BookmarksToolView.ViewLayerstapped += BookmarkControl_ViewLayersTapped;
+            _bookmarkControl.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(IsVisible)) UpdateBookmarkIconVisibility(); };
             _navBarLayersBtn.Clicked += BookmarkControl_ViewLayersTapped;
             _annotationLayers = new AnnotationLayers { IsVisible = false };
             _annotationLayers.AnnotationLayersUpdated += AnnotationLayers_AnnotationLayersUpdated;

@@ -3,6 +3,7 @@ using MvvmCross;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Controls;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
@@ -25,8 +26,18 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             var page = ScoreViewerTests.OpenPart(app, "FULL SCORE");
             var part = app.Read(() => page.ResourceId);
+            // The part has no bookmarks yet: the bar is reached from the bookmark icon.
+            var bar = app.Read(() => page.Find<BookMarksTool>().Single());
+            Assert.False(app.Read(() => bar.IsVisible));
+            app.OnMainThread(() => page.Click("Bookmarks"));
+            Assert.True(app.Read(() => bar.IsVisible && page.Find<BookmarkControl>().Single().IsVisible));
             Press(app, page, BookMarkColor.Red);
             Press(app, page, BookMarkColor.Blue);
+            // "|:" pressed again takes the repeat mark off.
+            var manager = app.Read(() => Mvx.IoCProvider.Resolve<IBookmarkManager>());
+            Press(app, page, "|:");
+            Press(app, page, "|:");
+            Assert.DoesNotContain(app.Read(() => manager.Bookmarks.Select(mark => mark.BookMarkType).ToList()), type => type == BookMarkType.RepeatStart);
             Press(app, page, "|:");
             // The second page is skipped.
             app.OnMainThread(() => page.HandleMoveRightInput());
@@ -38,7 +49,6 @@ namespace Wellevia.Tests.Mac
             // Opened again, the part has its marks, and the page turn from the first page passes over the second.
             app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", Wellevia.Shared.LinkType.Edition)));
             page = ScoreViewerTests.OpenPart(app, "FULL SCORE");
-            var manager = app.Read(() => Mvx.IoCProvider.Resolve<IBookmarkManager>());
             app.WaitUntil(() => manager.Bookmarks.Count() == 4, "the marks read again");
             Assert.Equal(new[] { "1:BookMark:" + BookMarkColor.Blue, "1:BookMark:" + BookMarkColor.Red, "1:RepeatStart:", "2:Skip:" },
                 app.Read(() => manager.Bookmarks.Select(mark => $"{mark.PageNumber}:{mark.BookMarkType}:{mark.ColorHex}").OrderBy(mark => mark).ToArray()));

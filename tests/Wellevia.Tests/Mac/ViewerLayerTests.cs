@@ -29,8 +29,12 @@ namespace Wellevia.Tests.Mac
             // The dialog is made ready for a new layer on the thread pool.
             ServerLog.WaitUntilQuiet();
             var dialog = app.Read(() => page.Find<AddAnnotationLayer>().Single());
+            // The add button names itself, and is available only once the layer has a name.
+            var create = app.Read(() => dialog.Find<Button>().Single(button => button.Text == "Create new layer"));
+            Assert.False(app.Read(() => create.IsEnabled));
             app.OnMainThread(() => dialog.Find<Entry>().Single().Text = "Bowings");
-            app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().First()).SendClicked());
+            Assert.True(app.Read(() => create.IsEnabled));
+            app.OnMainThread(() => ((IButtonController)create).SendClicked());
             var manager = app.Read(() => Mvx.IoCProvider.Resolve<IBookmarkManager>());
             var bowings = app.WaitFor(() => manager.Layers.FirstOrDefault(layer => layer.Name == "Bowings"), "the added layer");
 
@@ -64,9 +68,14 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().First()).SendClicked());
             Assert.Equal("Fingerings", app.Read(() => manager.Layers.Single(layer => layer.Id == bowings.Id).Name));
 
-            // Delete: the layer goes.
+            // Delete: the layer goes; the next stroke goes to another layer, shown.
             app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Delete"));
             app.WaitUntil(() => manager.Layers.All(layer => layer.Id != bowings.Id) && page.ViewModel().AnnotationViewModel.Layers.All(layer => layer.Id != bowings.Id), "the layer deleted");
+            var shown = app.Read(() => StrokePixels(page));
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 400)).ToArray()));
+            Assert.True(app.Read(() => StrokePixels(page)) > shown, "the stroke after the delete is drawn");
+            stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(before).Single());
+            Assert.True(app.Read(() => manager.Layers.Single(layer => layer.Id == stroke.LayerId).IsVisible));
         }
 
         private static int Row(AnnotationLayers layers, string id) =>

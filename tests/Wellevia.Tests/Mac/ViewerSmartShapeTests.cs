@@ -35,6 +35,10 @@ namespace Wellevia.Tests.Mac
             Assert.False(app.Read(() => suggestion.IsVisible));
             var store = app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationDataStore>());
             app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Select(element => element.Id).Except(earlier.Select(element => element.Id)).SequenceEqual(new[] { shape.Id }) == true, "the shape stored in the stroke's place");
+
+            // One Undo brings the stroke back in the shape's place.
+            app.OnMainThread(() => page.Click("Undo"));
+            Assert.Equal(new[] { stroke.Id }, app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(earlier).Select(element => element.Id).ToArray()));
         }
     }
 }

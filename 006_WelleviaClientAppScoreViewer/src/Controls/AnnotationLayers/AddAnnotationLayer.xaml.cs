@@ -96,6 +96,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             NameEntry.SetBinding(Entry.TextProperty, nameof(AddAnnotationLayerViewModel.Name), BindingMode.OneWayToSource);
             var addButton = new Button();
             addButton.SetBinding(Button.TextProperty, nameof(AddAnnotationLayerViewModel.ButtonLabel));
+            addButton.SetBinding(BackgroundColorProperty, nameof(AddAnnotationLayerViewModel.CreateLayerBtnColor));
             addButton.SetBinding(Button.CommandProperty, nameof(AddAnnotationLayerViewModel.AddOrUpdateLayer));
             var closeButton = new Button { Text = "Close" };
             closeButton.Clicked += Handle_ClosedTapped;

@@ -4,6 +4,7 @@ using System.Linq;
 using Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
+using Wellevia.ClientApp.Core.Resources;
 using Xamarin.Forms;
 
 namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
@@ -28,7 +29,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         public AddAnnotationLayerViewModel(ILayerManager layerManager)
         {
             _layerManager = layerManager;
-            _addOrUpdateLayer = new Command(OnAddOrUpdateLayer);
+            _addOrUpdateLayer = new Command(OnAddOrUpdateLayer, _ => _canCreateLayer);
         }
         public event EventHandler<EventArgs> OnModifiedSuccess
         {
@@ -42,12 +43,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         public void Close() => Closed?.Invoke(this, EventArgs.Empty);
 
         public ICommand AddOrUpdateLayer { [MethodImpl(MethodImplOptions.NoInlining)] get => _addOrUpdateLayer; }
-        public AnnotationLayer Layer { get => _layer; set => _layer = value; }
+        public AnnotationLayer Layer { get => _layer; set { _layer = value; ButtonLabel = value == null ? AppResource.CreateNewLayer : AppResource.EditLayer; } }
         public string HeadingLabel { get => _headingLabel; set => _headingLabel = value; }
-        public string ButtonLabel { get => _buttonLabel; set => _buttonLabel = value; }
-        public bool CanCreateLayer { get => _canCreateLayer; set => _canCreateLayer = value; }
-        public string Name { get => _name; set => _name = value; }
-        public Color CreateLayerBtnColor { get => _createLayerBtnColor; set => _createLayerBtnColor = value; }
+        public string ButtonLabel { get => _buttonLabel; set => SetProperty(ref _buttonLabel, value); }
+        public bool CanCreateLayer { get => _canCreateLayer; set => SetProperty(ref _canCreateLayer, value); }
+        public string Name { get => _name; set { _name = value; ToggleCreateBtnAvailability(value); } }
+        public Color CreateLayerBtnColor { get => _createLayerBtnColor; set => SetProperty(ref _createLayerBtnColor, value); }
         public ControlSettings Settings { get => _settings; set => _settings = value; }
 
         /// <summary>
@@ -58,7 +59,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         public LayerSettings LayerSettings { get; } = new LayerSettings();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ToggleCreateBtnAvailability(string value) { }
+        private void ToggleCreateBtnAvailability(string value)
+        {
+            // A layer needs a name: the button is available, and coloured, only while one is typed.
+            CanCreateLayer = !string.IsNullOrWhiteSpace(value);
+            CreateLayerBtnColor = CanCreateLayer ? Color.Default : Color.Gray;
+            ((Command)_addOrUpdateLayer).ChangeCanExecute();
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void OnAddOrUpdateLayer(object p)

@@ -235,9 +235,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers {
                     var layerDelete = (string)x;
                     _layerManager.DeleteLayer(layerDelete);
 
-                    // The deleted layer may still be visible here and become active just before it
-                    // is removed from the list.
-                    ResetActiveLayer(ListOfAnnotationLayers.FirstOrDefault(l => l.IsVisible));
+                    // Another layer becomes active: a visible one, else the first left.
+                    var remaining = ListOfAnnotationLayers.Where(l => l.LayerId != layerDelete).ToList();
+                    var next = remaining.FirstOrDefault(l => l.IsVisible) ?? remaining.FirstOrDefault();
+                    if (next != null)
+                        ResetActiveLayer(next);
 
                     _listOfAnnotationLayers.Remove(ListOfAnnotationLayers.FirstOrDefault(l => l.LayerId == layerDelete));
                     anAction();

@@ -49,6 +49,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
             // still refreshes the toolbar flags.
             kdaViewState.CurrentPageChanged += HandleCurrentPageChange;
             kdaViewState.BookmarkLayerChanged += HandleBookmarkLayerChanged;
+            // A mark added or removed changes the page's toggles at once.
+            bookmarkManager.BookmarksModified += HandleBookmarkLayerChanged;
             _ = bookmarkManager.Load();
             // Falls back to a log that discards output, so _log is never null when the handlers
             // run.
