@@ -79,6 +79,28 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool IsPaid => IsPrintAvailable;
 
         /// <summary>
+        /// Where the part's print stands for the user; the edition's print window sets it from the
+        /// part's price and the active payments. Unknown, it counts as not paid.
+        /// </summary>
+        public PartPrintStatus PrintStatus { get; set; } = new PartPrintStatus(null, false);
+
+        /// <summary>
+        /// The link the part's print window opens with: the part, its pages and its edition.
+        /// </summary>
+        public PrintNavLink PrintLink => new PrintNavLink
+        {
+            EditionId = _editionModel?.Id,
+            InstrumentId = _part.Id,
+            InstrumentVersionId = _part.InstrumentVersionRef ?? _part.Id,
+            InstrumentTitle = _part.Title,
+            InstrumentPageCount = _part.PageCount,
+            IsInstrumentPrintable = _part.IsPrintable,
+            IsPageLevelPrintingAllowed = _part.IsPageLevelPrintingAllowed,
+            IsEditionPrintable = _editionModel?.IsPrintable ?? false,
+            Option = PrintWindowOption.Instrument
+        };
+
+        /// <summary>
         /// The part's instrument version, which its print and its pages are known by.
         /// </summary>
         public string Version => _part.InstrumentVersionRef ?? _part.Id;
@@ -138,19 +160,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             try
             {
                 // A failing handler is logged as a warning, so a bad link never crashes the tap.
-                var link = new PrintNavLink
-                {
-                    EditionId = _editionModel?.Id,
-                    InstrumentId = _part.Id,
-                    InstrumentVersionId = _part.InstrumentVersionRef ?? _part.Id,
-                    InstrumentTitle = _part.Title,
-                    InstrumentPageCount = _part.PageCount,
-                    IsInstrumentPrintable = _part.IsPrintable,
-                    IsPageLevelPrintingAllowed = _part.IsPageLevelPrintingAllowed,
-                    IsEditionPrintable = _editionModel?.IsPrintable ?? false,
-                    Option = PrintWindowOption.Instrument
-                };
-                await _navigateHandler(link);
+                await _navigateHandler(PrintLink);
             }
             catch (Exception ex)
             {

@@ -57,6 +57,15 @@ namespace Wellevia.Tests.Mac
             Assert.Same(pricing, app.CurrentViewModel);
             Assert.False(await Mvx.IoCProvider.Resolve<IBillingService>().UserHasValidSubscriptions());
 
+            // Again, the page goes to the checkout's cancel address: the purchase ends as a closed
+            // checkout does, its message is not the address.
+            app.Click(trial);
+            checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the checkout page");
+            var cancelled = app.Part<WebKit.WKWebView>(checkout, "webView");
+            app.OnMainThread(() => cancelled.Url = new Foundation.NSUrl("https://scores.example/canceled"));
+            app.WaitUntil(() => app.Log.Split("Dialog \"Error\": The payment for plan-monthly was not completed.").Length == 3, "the cancelled checkout's message");
+            Assert.DoesNotContain("Dialog \"Error\": https://", app.Log);
+
             // Again, the page goes to the checkout's success address: the popup closes and the
             // session is completed, which the server refuses, as it was never paid.
             app.Click(trial);

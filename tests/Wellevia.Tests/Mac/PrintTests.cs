@@ -97,5 +97,53 @@ namespace Wellevia.Tests.Mac
             var pdf = Encoding.Latin1.GetString(NSPrintOperation.LastRun.Document);
             Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
         }
+
+        [Fact]
+        public async Task PrintAllSendsAnUnpaidEditionsPartsToTheirPaymentAndPrintsAFreeEditionsParts()
+        {
+            using var app = new MacApp();
+            app.SignIn("ben@example.com", "piano456");
+            WorktitlePrintView OpenEditionPrintWindow(string edition, int parts)
+            {
+                app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink(edition, LinkType.Edition)));
+                app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount == parts ? page : null, "the work page");
+                app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
+                var print = app.WaitForViewModel<MainPrintViewModel>();
+                var tabs = app.Part<NSTabView>(app.Screen, "tabView");
+                return app.WaitFor(() => tabs.Selected?.ViewController is WorktitlePrintView view && print.EditionPrintWindow?.Parts.Count == parts ? view : null, "the edition's parts");
+            }
+
+            // Beethoven's edition is not paid: its window shows its price (EUR 3.5 for its two parts).
+            var editionView = OpenEditionPrintWindow("ed-beethoven-24", 2);
+            var price = app.Part<NSTextField>(editionView, "lblPrice");
+            var priceGroup = app.Part<NSView>(editionView, "viewPriceGroupContainer");
+            app.WaitUntil(() => price.StringValue.EndsWith("3.5/2") && !priceGroup.Hidden, "the edition's price");
+            var printAll = app.Part<RoundedButton>(editionView, "_btn");
+            Assert.Equal("Print All", app.Read(() => printAll.StringValue));
+
+            // Print All sends each unpaid part to its payment: each checkout page is closed unpaid.
+            var paymentService = Mvx.IoCProvider.Resolve<IPrintPaymentService>();
+            var before = (await paymentService.GetActive(null, "ed-beethoven-24")).Length;
+            app.Click(printAll);
+            var checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the violin's checkout");
+            app.OnMainThread(() => checkout.ClosePopup(false));
+            var second = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(popup => popup != checkout), "the piano's checkout");
+            app.OnMainThread(() => second.ClosePopup(false));
+            var payments = await paymentService.GetActive(null, "ed-beethoven-24");
+            Assert.Equal(new[] { "pt-beethoven-24-vn", "pt-beethoven-24-pf" }, payments.Skip(before).Where(payment => payment.PrintTransactionLevel == PrintTransactionLevel.Instrument).Select(payment => payment.InstrumentRef));
+            Assert.DoesNotContain(payments, payment => payment.PrintTransactionStatus == PrintTransactionStatus.Success);
+            Assert.False(app.Read(() => priceGroup.Hidden));
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
+
+            // The maple rag's parts are free: the window shows no price, and Print All prints each
+            // part's pages (the flute's one, then the piano's two).
+            editionView = OpenEditionPrintWindow("ed-joplin-maple", 2);
+            priceGroup = app.Part<NSView>(editionView, "viewPriceGroupContainer");
+            app.WaitUntil(() => priceGroup.Hidden, "the free edition's paid state");
+            app.Click(app.Part<RoundedButton>(editionView, "_btn"));
+            app.WaitUntil(() => app.Log.Contains("print page 1?") && app.Log.Contains("print pages 1, 2?") && ServerLog.Count(@"/v3/print/pt-joplin-maple-pf-p2\b") > 0
+                && NSPrintOperation.LastRun?.Document is { } document && Regex.Matches(Encoding.Latin1.GetString(document), @"/Type\s*/Page\b").Count == 2, "the printed parts");
+            Assert.True(ServerLog.Count(@"/v3/print/pt-joplin-maple-fl-p1\b") > 0);
+        }
     }
 }

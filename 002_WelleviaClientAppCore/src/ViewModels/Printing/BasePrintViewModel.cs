@@ -71,33 +71,38 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             _printApiSettings = printApiSettings.NotNull(nameof(printApiSettings));
             _printService = printService.NotNull(nameof(printService));
 
-            _payCommand = new MvxAsyncCommand(
-                async () =>
-                {
-                    // The session id is the part of the returned value before the first
-                    // underscore.
-                    var sessionId = (await _printPaymentService.CreatePayment(CreatePaymentRequest()))?.Split('_')[0];
+            _payCommand = new MvxAsyncCommand(() => PayAsync(CreatePaymentRequest(), _parameters?.InstrumentVersionId, PrintPageNumbers));
+        }
 
-                    // A free print has no checkout: its payment is done, and the chosen pages print.
-                    if (sessionId == null)
-                    {
-                        await RefreshActivePrintRequestsAsync();
-                        await PrintService.Print(_parameters.InstrumentVersionId, PrintLayerIds, PrintPageNumbers);
-                        return;
-                    }
+        /// <summary>
+        /// Asks for the payment; a free one is done at once and the pages print, any other is paid
+        /// at the checkout page.
+        /// </summary>
+        protected async Task PayAsync(PrintPaymentRequest paymentRequest, string instrumentVersionId, IList<int> pageNumbers)
+        {
+            // The session id is the part of the returned value before the first
+            // underscore.
+            var sessionId = (await _printPaymentService.CreatePayment(paymentRequest))?.Split('_')[0];
 
-                    // The checkout page runs embedded; the result decides whether the payments
-                    // are read again.
-                    var result = await _webPayementService.PayAtWebPageEmbeded($"{_printApiSettings.StripeCheckoutPage}{sessionId}");
-                    if (result?.ResultType == PaymentResultType.Success)
-                    {
-                        await RefreshActivePrintRequestsAsync();
-                    }
-                    else if (result?.ResultType == PaymentResultType.Error)
-                    {
-                        await _dialogService.ShowError(result.ErrorMessage ?? AppResource.PurchaseItemUnavailable);
-                    }
-                });
+            // A free print has no checkout: its payment is done, and the chosen pages print.
+            if (sessionId == null)
+            {
+                await RefreshActivePrintRequestsAsync();
+                await PrintService.Print(instrumentVersionId, PrintLayerIds, pageNumbers);
+                return;
+            }
+
+            // The checkout page runs embedded; the result decides whether the payments
+            // are read again.
+            var result = await _webPayementService.PayAtWebPageEmbeded($"{_printApiSettings.StripeCheckoutPage}{sessionId}");
+            if (result?.ResultType == PaymentResultType.Success)
+            {
+                await RefreshActivePrintRequestsAsync();
+            }
+            else if (result?.ResultType == PaymentResultType.Error)
+            {
+                await _dialogService.ShowError(result.ErrorMessage ?? AppResource.PurchaseItemUnavailable);
+            }
         }
 
         public bool IsAlreadyOpened { get => _isAlreadyOpened; private set => SetProperty(ref _isAlreadyOpened, value); }

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using MvvmCross.Commands;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
@@ -35,13 +36,25 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         private string _apiErrorLabel;
 
+        private PrintPaymentResponse[] _partPrices;
+
+        private readonly IMvxMessenger _messenger;
+
+        private MvxSubscriptionToken _openPrintToken;
+
         public WorktitlePrintViewModel(IPlatformInvoke<IEditionApi> editionPlatform, IPrintNavigationService printNavigationService,
-            IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log)
+            IDialogService dialogService, IMvxNavigationService navigationService, IWebPaymentService webPayementService, IPrintService printService, IPrintPaymentService printPaymentService, IPrintApiSettings printApiSettings, IMvxLog log, IMvxMessenger messenger)
             : base(dialogService, navigationService, webPayementService, printService, printPaymentService, printApiSettings, log)
         {
             _editionPlatform = editionPlatform;
             _printNavigationService = printNavigationService;
+            _messenger = messenger;
         }
+
+        /// <summary>
+        /// What the Print All button sends; the edition window on screen prints its parts on it.
+        /// </summary>
+        public static readonly OpenPrint OpenPrintMessage = new OpenPrint();
 
         public IList<InstrumentViewModel> Parts => _parts;
 
@@ -63,7 +76,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public Action<PrintNavLink> NavigateToInstrument { get; set; }
 
-        public override bool IsPaid => Parts.All(item => item.IsPaid);
+        public override bool IsPaid => Parts.All(item => item.PrintStatus.IsPaid);
 
         /// <summary>
         /// The edition's price and the number of parts it covers.
@@ -101,6 +114,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                         var parts = await _editionPlatform.Invoke2(api => api.GetParts(editionModel.Id));
 
                         var editionPayment = await _printPaymentService.PrintEditionPrice(null, editionModel.Id);
+
+                        // Each printable part's price, which its print status starts from.
+                        _partPrices = await _printPaymentService.PrintInstrumentPrice(editionModel.Id);
 
                         if (editionPayment == null || parts == null)
                             throw new PlatformInvokeException(HttpStatusCode.NotFound);
@@ -154,6 +170,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             {
                 item.StopPrintTimer();
             }
+
+            _openPrintToken?.Dispose();
         }
 
         protected override void SetupViewPrintStatus()
@@ -162,6 +180,54 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             PrintPaymentResponse paidEdition = null;
             ActivePrintRequests?.GetLatestSucceededPayments(out paidEdition, out _);
             Parts.ForEach(item => UpdatePrintItemStatusAction(item, paidEdition ?? _editionPayment));
+
+            // A part is paid when it is free or an active payment covers it.
+            Parts.ForEach(item => item.PrintStatus = new PartPrintStatus(_partPrices?.FirstOrDefault(price => price.InstrumentRef == item.PrintLink.InstrumentId || price.InstrumentVersionRef == item.Version), IsEditionPurchased(item.Version)));
+            RaisePropertyChanged(() => IsPaid);
+        }
+
+        public override void ViewAppeared()
+        {
+            base.ViewAppeared();
+            _openPrintToken = _messenger.Subscribe<OpenPrint>(message => _ = PrintAllAsync());
+        }
+
+        public override void ViewDisappeared()
+        {
+            base.ViewDisappeared();
+            _openPrintToken?.Dispose();
+        }
+
+        /// <summary>
+        /// Print All: each printable part takes the way its own print takes; a free or paid part
+        /// prints all its pages, an unpaid one goes to its payment first.
+        /// </summary>
+        private async Task PrintAllAsync()
+        {
+            try
+            {
+                foreach (var part in Parts.Where(item => item.PrintStatus.Quote != null).ToList())
+                {
+                    var link = part.PrintLink;
+                    var pageNumbers = Enumerable.Range(1, link.InstrumentPageCount).ToList();
+                    if (part.PrintStatus.IsPaid)
+                        await PrintService.Print(link.InstrumentVersionId, PrintLayerIds, pageNumbers);
+                    else
+                        await PayAsync(new PrintPaymentRequest { EditionRef = link.EditionId, InstrumentVersionRef = link.InstrumentVersionId, Level = PrintTransactionLevel.Instrument.ToString(), Pages = new List<int>() }, link.InstrumentVersionId, pageNumbers);
+                }
+            }
+            catch (Exception exception)
+            {
+                _log.ErrorException($"Error printing the parts of edition {_parameters?.EditionId}", exception);
+                await _dialogService.ShowError(AppResource.PurchaseItemUnavailable);
+            }
+        }
+
+        /// <summary>
+        /// The message type of Print All.
+        /// </summary>
+        public sealed class OpenPrint : MvxMessage
+        {
         }
 
         /// <summary>

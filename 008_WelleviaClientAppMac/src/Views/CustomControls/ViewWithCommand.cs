@@ -60,6 +60,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
 
         /// <summary>
+        /// The message published through the messenger on every mouse down while the view is
+        /// enabled; whoever subscribed to its type receives it.
+        /// </summary>
+        public MvvmCross.Plugin.Messenger.MvxMessage Message { get; set; }
+
+        /// <summary>
         /// Receives a new empty NSObject on every mouse down; a null Callback is skipped.
         /// </summary>
         public Action<object> Callback { set; get; } = null;
@@ -182,6 +188,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 ImageViewToChange?.ChangeToSecondImage();
             var obj = new NSObject();
             if (Callback != null) Callback(obj);
+            if (_enabled && Message != null)
+                MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Plugin.Messenger.IMvxMessenger>().Publish(Message);
             if (_enabled)
             {
                 foreach (var action in _clickActions.ToArray())

@@ -111,13 +111,17 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             layersTableView.Source = parts;
             var set = this.CreateBindingSet<WorktitlePrintView, WorktitlePrintViewModel>();
             set.Bind(parts).For(v => v.ItemsSource).To(vm => vm.Parts);
+            // The button reads Print All; the price shows until every part is paid.
+            set.Bind(_btn).For(v => v.StringValue).To(vm => vm.OkButtonLabel);
+            set.Bind(lblPrice).For(v => v.StringValue).To(vm => vm.Price);
+            set.Bind(viewPriceGroupContainer).For(v => v.Hidden).To(vm => vm.IsPaid);
             set.Apply();
         }
 
         protected override void InitializeCustomViews ()
         {
-            // The print button fills its place in the layout.
-            _btn = new RoundedButton(viewButton);
+            // The print button fills its place in the layout and sends what its place sends.
+            _btn = new RoundedButton(viewButton) { Message = WorktitlePrintViewModel.OpenPrintMessage };
             _btn.Layer.BackgroundColor = Colors.DarkBlueGrey.CGColor;
 
             // Required as after dragging the stack, and then dragging the scrollview with content
@@ -138,8 +142,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // Draws a 1-point red border around the cover frame.
             imgCoverFrame.Layer.BorderWidth = 1;
             imgCoverFrame.Layer.BorderColor = Colors.WelleviaRed.CGColor;
-            // Pressing the button runs the view model's print command.
-            viewButton.Command = TypedViewModel.PrintCommand;
+            // Pressing the button sends OpenPrintMessage, which the view model receives.
+            viewButton.Message = WorktitlePrintViewModel.OpenPrintMessage;
         }
 
         #endregion
