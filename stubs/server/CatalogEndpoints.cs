@@ -199,11 +199,26 @@ public static class CatalogEndpoints
 		});
 		g.MapGet("/v3/presetsymbols/{id}", (string id) => Symbol(Api.Found(s.PresetSymbols.FirstOrDefault(p => p.Id == id), "The symbol")));
 
-		// App links: a share or catalogue link handed to the app at first start.
+		// App links, as a link service keeps them: a share's web link, opened, notes who opened it and
+		// hands on to the app's link; an install's first start whose caller opened a share's link
+		// within the hour gets that share's item (once).
+		g.MapGet("/share", (HttpContext c, string @ref) =>
+		{
+			Api.Found(s.Shares.GetValueOrDefault(@ref ?? ""), "The share");
+			lock (s.LinkVisits) s.LinkVisits.Add((c.Connection.RemoteIpAddress?.ToString(), @ref, DateTime.UtcNow));
+			return Results.Redirect($"wellevia://share?ref={Uri.EscapeDataString(@ref)}");
+		});
 		g.MapPost("/v3/applink/attribute", async (HttpContext c) =>
 		{
 			var extra = (await Api.Body<JsonObject>(c))?["extra"] as JsonObject;
-			var token = (string)extra?["clientToken"] ?? (string)extra?["linkToken"];
+			var address = c.Connection.RemoteIpAddress?.ToString();
+			string token;
+			lock (s.LinkVisits)
+			{
+				var visit = s.LinkVisits.LastOrDefault(v => v.Address == address && DateTime.UtcNow - v.At < TimeSpan.FromHours(1));
+				s.LinkVisits.Remove(visit);
+				token = visit.ShareId;
+			}
 			var share = token == null ? null : s.Shares.GetValueOrDefault(token);
 			// The link is the web page of the shared item, as the app reads web links (page, then ?ref=).
 			var target = share?["link"]?.Deserialize<Link>(Json.Options);

@@ -142,6 +142,8 @@ public partial class Store
 	[JsonIgnore] public Dictionary<string, PrintTx> PrintTxs = new();
 	[JsonIgnore] public Dictionary<string, PrintRequest> PrintRequests = new();
 	[JsonIgnore] public HashSet<string> ImportedDocuments = new();
+	// The share links opened on the web: who opened them (the caller's address), which share, when.
+	[JsonIgnore] public List<(string Address, string ShareId, DateTime At)> LinkVisits = new();
 
 	public static Store Load(string path)
 	{

@@ -37,11 +37,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         private bool _isIconVisible;
 
         /// <summary>
-        /// A user who is not registered counts as anonymous, so the banner falls back to the
-        /// sign-in prompt.
+        /// A user who is not registered, or has no profile (signed out), counts as anonymous, so the
+        /// banner falls back to the sign-in prompt rather than throwing.
         /// </summary>
         private bool _isRegistered =>
-            _userProfileManager.IsRegistered;
+            _userProfileManager.Profile != null && _userProfileManager.IsRegistered;
 
         private bool _hasSubscription =>
             _userProfileManager.HasValidSubscription();

@@ -92,7 +92,7 @@ namespace Wellevia.ClientApp.Core.ViewModels {
             TitleSearch = new TitleSearchViewModel();
             FreeTextSearch = new FreeTextSearchViewModel();
 
-            HelpCommand = new MvvmCross.Commands.MvxCommand(() => IsHelpVisible = !_isHelpVisible);
+            HelpCommand = new MvvmCross.Commands.MvxAsyncCommand(() => _tutorialPopupService.ShowTutorialPopupAsync(TutorialArea.Search));
             FilterOptionsCommand = new MvvmCross.Commands.MvxAsyncCommand(() => _navigationService.Navigate<FilterSelectionViewModel>());
             ClearFiltersCommand = new MvvmCross.Commands.MvxAsyncCommand(() =>
             {

@@ -90,7 +90,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public double MeaninglessPageTurnSliderCurrentValue
         {
             get => _meaninglessPageTurnSliderCurrentValue;
-            set => _meaninglessPageTurnSliderCurrentValue = value;
+            set
+            {
+                // A chosen step is a change, as the speed's is.
+                _hasUnsavedChanges = true;
+                _meaninglessPageTurnSliderCurrentValue = value;
+            }
         }
 
         public string AppVersionLabel { get; } = Mvx.IoCProvider.Resolve<Infrastructure.IAppVersion>().Version;

@@ -223,7 +223,7 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         public override void RegisteredForRemoteNotifications(NSApplication application, NSData deviceToken) {
-            // The install's device token (hex), which the app link lookup at start sends as its client token.
+            // The install's push token (hex), which the notification service registers.
             Mvx.IoCProvider.Resolve<IDeviceSettings>().DeviceToken = string.Concat(deviceToken.ToArray().Select(b => b.ToString("x2")));
             _notificationService?.OnRegisteredForNotifications(Mvx.IoCProvider.Resolve<IDeviceSettings>().DeviceToken);
         }

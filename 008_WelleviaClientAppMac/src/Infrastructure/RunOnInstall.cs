@@ -38,10 +38,11 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
    
             AppLinkModel remoteInfoModel = null;
             var appLinkService = Mvx.IoCProvider.Resolve<IPlatformInvoke<IAppLinkApi>>();
-            // The device's details: the server matches them to the link that led to this install.
-            var context = new RemoteInfoModel { Extra = new Dictionary<string, string> { ["clientToken"] = _deviceSettings.DeviceToken } };
+            // The device's details (its id, as the profile sends it, and its name): the link service
+            // matches the caller to the link that led to this install.
+            var device = Mvx.IoCProvider.Resolve<IDeviceInfoService>();
+            var context = new RemoteInfoModel { Extra = new Dictionary<string, string> { ["clientToken"] = device.GetDeviceId(), ["deviceName"] = device.GetDeviceName() } };
 
-            if (_deviceSettings.DeviceToken != null)
             {
                 try
                 {

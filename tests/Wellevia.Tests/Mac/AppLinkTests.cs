@@ -1,8 +1,15 @@
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using Foundation;
 using MvvmCross;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.ApiClient.Extensions;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Onboarding;
+using Wellevia.Tests.Core;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
@@ -12,15 +19,15 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// App links: a link opened with the running app opens its work (a work the server doesn't know
-    /// shows the load error); the first start after an install opens the work whose shared link led
-    /// to the install.
+    /// shows the load error), signed in or signed out; the first start after an install opens the
+    /// work whose shared link was opened (on the web, from this machine) before the install.
     /// </summary>
     public class AppLinkTests
     {
         [Fact]
         public void LinkedWorkOpensFromALinkAndAtTheFirstStartAfterTheInstall()
         {
-            string shareId;
+            string shareLink;
             using (var app = new MacApp())
             {
                 var discover = app.SignIn();
@@ -39,19 +46,28 @@ namespace Wellevia.Tests.Mac
                 var share = Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>()
                     .RunAsync(api => api.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-bach-1004" } })).Result;
                 Assert.Null(share.Error);
-                shareId = share.Result.Id;
+                shareLink = Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetSaveShareLink(share.Result.Id, LinkType.SharedMusic);
+
+                // Signed out, a work link opens the work (and, as it needs an account, the sign-in
+                // follows); the app stays up.
+                app.OpenYou();
+                app.Click(app.Window.BtnContextMenu);
+                app.Pick("Logout");
+                var login = app.WaitForViewModel<CustomLoginViewModel>();
+                var works = Regex.Matches(app.Log, "Presenter: showing \"EditionView\"").Count;
+                Open(app, "wellevia://work/ed-mozart-525");
+                app.WaitUntil(() => Regex.Matches(app.Log, "Presenter: showing \"EditionView\"").Count > works, "the linked work, signed out");
+                app.WaitUntil(() => app.CurrentViewModel is CustomLoginViewModel && app.CurrentViewModel != login, "the sign-in");
             }
 
-            // The new install, which the server knows by the link's token.
+            // The share's link opened on the web (the link service notes who opened it), then a new
+            // install on this machine.
+            using (var web = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
+                Assert.Equal(HttpStatusCode.Redirect, web.GetAsync(CoreTestServices.ApiUrl + new Uri(shareLink).PathAndQuery.TrimStart('/')).Result.StatusCode);
             Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings settings = null;
             const string linkedWork = @"GET \S+/v3/edition/ed-bach-1004 ";
             var asked = ServerLog.Count(linkedWork);
-            using (var app = new MacApp(() =>
-            {
-                settings = new Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings();
-                settings.IsFirstRun = true;
-                settings.DeviceToken = shareId;
-            }))
+            using (var app = new MacApp(() => settings = new Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings()))
             {
                 // The work opens (and, as it needs an account, the sign-in follows).
                 app.WaitUntil(() => app.Log.Contains("Presenter: showing \"EditionView\""), "the work of the install's link");

@@ -51,6 +51,9 @@ namespace Wellevia.Tests.Mac
             var profile = Mvx.IoCProvider.Resolve<IUserProfileManager>().Profile;
             Assert.Equal(("Anna", "Weber", "Violinist and violist in a community orchestra."), (profile.FirstName, profile.LastName, profile.Description));
             Assert.False(string.IsNullOrEmpty(profile.Cover));
+            // The header shows the saved description.
+            var shownDescription = app.Part<NSTextField>(header, "lblProfileDescription");
+            Assert.Equal("Violinist and violist in a community orchestra.", app.Read(() => shownDescription.StringValue));
 
             // The settings screen, from the tab's menu.
             app.Click(window.BtnContextMenu);

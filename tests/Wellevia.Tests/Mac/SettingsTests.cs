@@ -35,23 +35,21 @@ namespace Wellevia.Tests.Mac
                 var sections = first.Part<NSSlider>(screen, "scoreViewerFullWidthIgnorePageSectionsSlider");
                 // The user's stored settings (another test's logout may have pushed some for this user).
                 var userSettings = Mvx.IoCProvider.Resolve<IUserSettingsService>();
-                Assert.Equal(((int)Math.Round(userSettings.FullWidthScoreScrollSpeedMultiplier * 100), 10d, 100d), first.Read(() => ((int)speed.IntValue, speed.MinValue, speed.MaxValue)));
-                Assert.Equal((int)Math.Round(userSettings.MeaninglessPageSectionRatio * 10), first.Read(() => (int)sections.IntValue));
+                // The defaults show as their nearest steps: the fastest speed (1.0 of 0.1 to 1.0) and
+                // the medium sections (0.3 of 0.1 to 0.4).
+                Assert.Equal((60, 10d, 60d), first.Read(() => ((int)speed.IntValue, speed.MinValue, speed.MaxValue)));
+                Assert.Equal((3, 1d, 5d), first.Read(() => ((int)sections.IntValue, sections.MinValue, sections.MaxValue)));
 
-                // Dragged to 15, the slider snaps to the lowest step; then moved to 60.
-                first.OnMainThread(() =>
-                {
-                    speed.IntValue = 15;
-                    speed.PerformClick(null);
-                });
+                // Dragged to 15, the slider snaps to the lowest step; then moved to the middle one;
+                // the sections' short step, then the long one.
+                Move(first, speed, 15);
                 Assert.Equal(10, first.Read(() => (int)speed.IntValue));
-                first.OnMainThread(() =>
-                {
-                    speed.IntValue = 60;
-                    speed.PerformClick(null);
-                });
+                Move(first, speed, 35);
+                Move(first, sections, 1);
+                Move(first, sections, 5);
+                Assert.Equal(5, first.Read(() => (int)sections.IntValue));
                 first.OpenYou();
-                Assert.Equal(0.6, userSettings.FullWidthScoreScrollSpeedMultiplier, 3);
+                Assert.Equal((0.46, 0.4), (Math.Round(userSettings.FullWidthScoreScrollSpeedMultiplier, 3), Math.Round(userSettings.MeaninglessPageSectionRatio, 3)));
                 first.Click(first.Window.BtnContextMenu);
                 first.Pick("Logout");
                 first.WaitForViewModel<CustomLoginViewModel>();
@@ -62,14 +60,20 @@ namespace Wellevia.Tests.Mac
             second.SignIn("ben@example.com", "piano456");
             ServerLog.WaitUntilQuiet();
             var secondSpeed = OpenSettingsSpeed(second);
-            Assert.Equal(60, second.Read(() => (int)secondSpeed.IntValue));
+            Assert.Equal(30, second.Read(() => (int)secondSpeed.IntValue));
 
             var local = Mvx.IoCProvider.Resolve<IUserProfileDataStore>().GetAll(UserProfileEntryTypes.UserSettings).Result;
-            Assert.Contains("\"FullWidthScoreScrollSpeedMultiplier\":0.6", Assert.Single(local).Data);
+            Assert.Contains("\"MeaninglessPageSectionRatio\":0.4", Assert.Single(local).Data);
             var stored = Mvx.IoCProvider.Resolve<IUserProfileSyncApi>().Pull(DateTime.MinValue).Result.Data
                 .Where(entry => entry.EntryType == UserProfileEntryTypes.UserSettings).ToList();
             Assert.Equal(local[0].Id, Assert.Single(stored).Id);
         }
+
+        private static void Move(MacApp app, NSSlider slider, int value) => app.OnMainThread(() =>
+        {
+            slider.IntValue = value;
+            slider.PerformClick(null);
+        });
 
         private static NSSlider OpenSettingsSpeed(MacApp app)
         {

@@ -219,7 +219,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 return;
             } 
 
-            _name = textField.StringValue;
+            // Set through the property, so the header shows the text it is given.
+            Name = textField.StringValue;
             NameChanged?.Invoke (this, EventArgs.Empty);
 
             if (textField.StringValue.Length == 0) {
@@ -237,7 +238,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         /// </summary>
         void LblEditDescription_Changed (object sender, EventArgs e)
         {
-            _profileDescription = lblEditDescription.StringValue;
+            ProfileDescription = lblEditDescription.StringValue;
             ProfileDescriptionChanged?.Invoke (this, EventArgs.Empty);
             IsEditMode = lblEditDescription.StringValue.Length > 0;
         }

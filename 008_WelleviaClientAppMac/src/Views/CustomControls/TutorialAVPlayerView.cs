@@ -22,6 +22,18 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         public NSTextField VideoName { set; get; }
 
         /// <summary>
+        /// The playing tutorial's name, shown in VideoName.
+        /// </summary>
+        public string TutorialName
+        {
+            set
+            {
+                if (VideoName != null)
+                    VideoName.StringValue = value ?? string.Empty;
+            }
+        }
+
+        /// <summary>
         /// Run when the player waits to play (seeking), and when it plays.
         /// </summary>
         public Action TryingToSeek { set; get; }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using AppKit;
 using Foundation;
 using Wellevia.ClientApp.Core.Extensions;
@@ -22,8 +23,10 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 
         #region Fields
 
-        private const double SpeedStep = 100;
-        private const double SectionStep = 10;
+        // The labelled steps of each slider (their labels' keys name them): the first stands for
+        // the least value of the view model's range, the last for the most.
+        private static readonly int[] SpeedSteps = { 10, 30, 60 };
+        private static readonly int[] SectionSteps = { 1, 3, 5 };
 
         private double _fullWidthScoreScrollSpeedSliderCurrentValue;
         private double _meaninglessPageTurnSliderCurrentValue;
@@ -126,27 +129,43 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         }
 
         /// <summary>
-        /// The sliders count in the steps their labels name (speed 10, 30, 60; sections 1, 3, 5):
-        /// the view model's speed multiplier is a hundredth of the speed step and its section ratio
-        /// a tenth of the section step. They show its values within its ranges, and a move is
-        /// written back to it (it stores them as the screen goes away).
+        /// The sliders count in the steps their labels name (speed 10, 30, 60; sections 1, 3, 5),
+        /// spread evenly over the view model's ranges: they show its values as their nearest steps,
+        /// and a step chosen is written back to it (it stores them as the screen goes away).
         /// </summary>
         private void BindSliders()
         {
             var settings = (SettingsViewModel)ViewModel;
-            scoreViewerFullWidthScrollSpeedSlider.MinValue = settings.FullWidthScoreScrollSpeedSliderMinValue * SpeedStep;
-            scoreViewerFullWidthScrollSpeedSlider.MaxValue = settings.FullWidthScoreScrollSpeedSliderMaxValue * SpeedStep;
-            scoreViewerFullWidthIgnorePageSectionsSlider.MinValue = settings.FullWidthScoreMeaninglessPageTurnSliderMinValue * SectionStep;
-            scoreViewerFullWidthIgnorePageSectionsSlider.MaxValue = settings.FullWidthScoreMeaninglessPageTurnSliderMaxValue * SectionStep;
-            FullWidthScoreScrollSpeedSliderCurrentValue = Math.Round(settings.FullWidthScoreScrollSpeedSliderCurrentValue * SpeedStep);
-            MeaninglessPageTurnSliderCurrentValue = Math.Round(settings.MeaninglessPageTurnSliderCurrentValue * SectionStep);
+            scoreViewerFullWidthScrollSpeedSlider.MinValue = SpeedSteps[0];
+            scoreViewerFullWidthScrollSpeedSlider.MaxValue = SpeedSteps[2];
+            scoreViewerFullWidthIgnorePageSectionsSlider.MinValue = SectionSteps[0];
+            scoreViewerFullWidthIgnorePageSectionsSlider.MaxValue = SectionSteps[2];
+            FullWidthScoreScrollSpeedSliderCurrentValue = ToStep(settings.FullWidthScoreScrollSpeedSliderCurrentValue, settings.FullWidthScoreScrollSpeedSliderMinValue, settings.FullWidthScoreScrollSpeedSliderMaxValue, SpeedSteps);
+            MeaninglessPageTurnSliderCurrentValue = ToStep(settings.MeaninglessPageTurnSliderCurrentValue, settings.FullWidthScoreMeaninglessPageTurnSliderMinValue, settings.FullWidthScoreMeaninglessPageTurnSliderMaxValue, SectionSteps);
             PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(FullWidthScoreScrollSpeedSliderCurrentValue))
-                    settings.FullWidthScoreScrollSpeedSliderCurrentValue = _fullWidthScoreScrollSpeedSliderCurrentValue / SpeedStep;
+                    settings.FullWidthScoreScrollSpeedSliderCurrentValue = FromStep(_fullWidthScoreScrollSpeedSliderCurrentValue, settings.FullWidthScoreScrollSpeedSliderMinValue, settings.FullWidthScoreScrollSpeedSliderMaxValue, SpeedSteps);
                 else if (e.PropertyName == nameof(MeaninglessPageTurnSliderCurrentValue))
-                    settings.MeaninglessPageTurnSliderCurrentValue = _meaninglessPageTurnSliderCurrentValue / SectionStep;
+                    settings.MeaninglessPageTurnSliderCurrentValue = FromStep(_meaninglessPageTurnSliderCurrentValue, settings.FullWidthScoreMeaninglessPageTurnSliderMinValue, settings.FullWidthScoreMeaninglessPageTurnSliderMaxValue, SectionSteps);
             };
+        }
+
+        /// <summary>
+        /// The step nearest to a value of the view model's range (min to max).
+        /// </summary>
+        private static int ToStep(double value, double min, double max, int[] steps)
+        {
+            var position = steps[0] + (value - min) / (max - min) * (steps[2] - steps[0]);
+            return steps.OrderBy(step => Math.Abs(step - position)).First();
+        }
+
+        /// <summary>
+        /// The value of the view model's range (min to max) that a step stands for.
+        /// </summary>
+        private static double FromStep(double step, double min, double max, int[] steps)
+        {
+            return min + (step - steps[0]) / (steps[2] - steps[0]) * (max - min);
         }
         
         /// <summary>

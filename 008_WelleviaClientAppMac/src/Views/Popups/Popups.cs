@@ -126,6 +126,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             (tutorials.FirstOrDefault(t => t.IsSelected) ?? tutorials.FirstOrDefault())?.SelectTutorialCommand.Execute(null);
             VideoPlayerView.TutorialURL = ((TutorialViewModel)ViewModel).CurrentUrl;
             VideoPlayerView.VideoName = TitleLbl;
+            VideoPlayerView.TutorialName = tutorials.FirstOrDefault(t => t.IsSelected)?.Title;
             // The spinner's layer goes into the player's overlay so it is drawn above the video.
             VideoPlayerView.ContentOverlayView.Layer.AddSublayer(ProgressIndicatorView.Layer);
             // The spinner shows while the player seeks and hides once it is ready to play.
@@ -149,12 +150,15 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         }
 
         /// <summary>
-        /// The chosen tutorial's video plays.
+        /// The chosen tutorial's video plays, under its name.
         /// </summary>
         private void OnViewModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(TutorialViewModel.CurrentUrl) && ViewModel is TutorialViewModel tutorial)
+            {
                 VideoPlayerView.TutorialURL = tutorial.CurrentUrl;
+                VideoPlayerView.TutorialName = tutorial.Tutorials.FirstOrDefault(t => t.IsSelected)?.Title;
+            }
         }
 
         public override void ViewDidAppear()

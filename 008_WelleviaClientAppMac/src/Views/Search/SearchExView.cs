@@ -152,6 +152,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         protected override void ConfigToolbar(MainWindow mainWindow)
         {
             base.ConfigToolbar(mainWindow);
+            // The toolbar's Help shows the search's tutorials.
+            mainWindow.BtnHelp.Command = ((SearchExViewModel)ViewModel).HelpCommand;
         }
 
         /// <summary>

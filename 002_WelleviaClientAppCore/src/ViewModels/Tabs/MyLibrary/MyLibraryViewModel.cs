@@ -291,8 +291,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             get => _isHelpVisible;
             set
             {
-                // A change is raised on every set, even when the value is unchanged. OnHelpCommand
-                // relies on this.
+                // A change is raised on every set, even when the value is unchanged, so the toolbar's
+                // Help follows each appearing.
                 _isHelpVisible = value;
                 RaisePropertyChanged(nameof(IsHelpVisible));
             }
@@ -529,12 +529,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         {
             try
             {
-                // The new state is the inverse of the current one. The backing field is forced to
-                // true first, so the setter below always raises a change. Turning help on shows the
-                // tutorial of the You tab.
-                var tutorialState       = !_isHelpVisible;
-                _isHelpVisible          = true;
-                IsHelpVisible           = tutorialState;
+                // Help, offered while the You tab has tutorials (the toolbar's Help shows then),
+                // shows them.
                 if (_isHelpVisible)
                     await _tutorialPopupService.ShowTutorialPopupAsync(TutorialArea.You);
 
