@@ -43,6 +43,7 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             var device = Mvx.IoCProvider.Resolve<IDeviceInfoService>();
             var context = new RemoteInfoModel { Extra = new Dictionary<string, string> { ["clientToken"] = device.GetDeviceId(), ["deviceName"] = device.GetDeviceName() } };
 
+            // Asked at every first start (the app delegate runs these steps only then).
             {
                 try
                 {
