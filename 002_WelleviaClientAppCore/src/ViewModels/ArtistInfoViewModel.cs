@@ -23,8 +23,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
     private AssetModel _coverImage;
 
     /// <summary>
-    /// The library service argument is not used; only this overload sets the follower count, the
-    /// others show 0.
+    /// Only this overload sets the follower count, the others show 0.
     /// </summary>
     public ArtistInfoViewModel(ArtistModel item, Func<NavLink, Task> navigateHandler, ILibraryService libraryService)
     {
@@ -34,6 +33,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
       _coverImage = item.CoverImage;
       IsSaved = item.IsSaved;
       UpdateOptions();
+      // The row's button follows the artist, or unfollows a followed one.
+      LibrarySaveToggleCommand = LibrarySaveToggle(libraryService);
     }
 
     public ArtistInfoViewModel(ArtistProfileSearchViewModel item, Func<NavLink, Task> navigateHandler)

@@ -139,6 +139,19 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         #region Protected
 
+        /// <summary>
+        /// The row's library button: saves the item's link to the library, or removes it when it
+        /// is saved.
+        /// </summary>
+        protected IMvxAsyncCommand LibrarySaveToggle(Services.Library.ILibraryService libraryService) => new MvxAsyncCommand(async () =>
+        {
+            if (Link == null)
+                return;
+            var links = new List<LinkModel> { Link };
+            if (IsSaved ? await libraryService.Remove(links) : await libraryService.Add(links))
+                IsSaved = !IsSaved;
+        });
+
         protected IDialogService dialogService => _lazyDialogService.Value;
         protected IDefaultImagesProvider DefaultImagesProvider => _lazyDefaultImagesProvider.Value;
         protected IMvxLog log => _lazyLog.Value;

@@ -163,7 +163,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
                     CreatedOn = _contentStripBundleModel.ContentStripModel.CreatedOn,
                     Items = _contentStripBundleModel.ContentStripModel.Items,
                     Title = _contentStripBundleModel.ContentStripModel.Title,
-                    StripType = _contentStripBundleModel.ContentStripModel.StripType
+                    StripType = _contentStripBundleModel.ContentStripModel.StripType,
+                    ContentStripRef = _contentStripBundleModel.ContentStripModel.ContentStripRef
                 };
                 PopulateContentStrip(contentStripModel);
             }

@@ -158,14 +158,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         private async void InitLibrarySaveToggle()
         {
-            LibrarySaveToggleCommand = new MvxAsyncCommand(async () =>
-            {
-                if (Link == null)
-                    return;
-                var links = new List<LinkModel> { Link };
-                if (IsSaved ? await _libraryService.Remove(links) : await _libraryService.Add(links))
-                    IsSaved = !IsSaved;
-            });
+            LibrarySaveToggleCommand = LibrarySaveToggle(_libraryService);
             if (Link != null)
                 IsSaved = await _libraryService.CheckIsInLibrary(Link);
         }

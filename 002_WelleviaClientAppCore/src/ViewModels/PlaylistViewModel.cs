@@ -153,8 +153,14 @@ namespace Wellevia.ClientApp.Core.ViewModels
         {
             try
             {
-                // The edit screen loads the same playlist and saves the changes itself.
-                await _navigationService.Navigate<PlaylistEditViewModel, NavLink>(NavLink);
+                // The edit screen loads the same playlist and saves the changes itself; it tells
+                // this page when it deleted the playlist, and the page closes before it does.
+                var edit = (PlaylistEditViewModel)Mvx.IoCProvider.IoCConstruct(typeof(PlaylistEditViewModel));
+                edit.CompletionSource = new System.Threading.Tasks.TaskCompletionSource<bool>();
+                edit.Prepare(NavLink);
+                await _navigationService.Navigate(edit);
+                if (await edit.CompletionSource.Task && edit.ReturnResult?.IsDeleted == true)
+                    await _navigationService.Close(this);
             }
             catch (Exception ex) 
             {

@@ -110,6 +110,8 @@ namespace Wellevia.ClientApp.Mac.Views
             _searchField.SearchFieldDelegate = new SimpleSearchFieldDelegate(_searchField, (sender) => {
                 if (ViewModel != null) ViewModel.LibraryModel.SearchTerm = sender.StringValue;
             });
+            // The field's clear button empties the search, which lists the whole library again.
+            _searchField.ClearCommand = ViewModel.LibraryModel.ClearSearchFieldCommand;
 
             // Applies the current display state once, since later changes arrive only through
             // notifications.

@@ -57,6 +57,8 @@ namespace Wellevia.ClientApp.Mac.Views
             // that section's search placeholder.
             this.CreateBinding(_searchField).For(v => v.SearchText).To<PublisherViewModel>(vm => vm.LibraryModel.SearchTerm).Apply();
             this.CreateBinding(_searchField).For(v => v.Placeholder).To<PublisherViewModel>(vm => vm.LibraryModel.TextHintResource).Apply();
+            // The field's clear button empties the search, which lists the whole library again.
+            _searchField.ClearCommand = ((PublisherViewModel)ViewModel).LibraryModel.ClearSearchFieldCommand;
 
             // Map part of tabitems to be clickable
             tabView.TabViewItems[0].View.AddGestureRecognizer(new NSClickGestureRecognizer(() => _btnTabDiscover.PerformClick(this)));

@@ -8,6 +8,8 @@ using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
+using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base;
+using Wellevia.ClientApp.Mac.Views.Popups;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Library;
 using Wellevia.Platform.Contracts.Content;
@@ -36,6 +38,30 @@ namespace Wellevia.Tests.Mac
                 app.Read(() => header.Description.StringValue));
             app.WaitUntil(() => header.TotalDuration.StringValue == "121 Followers", "the artist's followers");
 
+            // The header's "more" area opens the biography.
+            app.Click(app.Read(() => header.MoreSectionClickArea));
+            var biography = app.WaitFor(() => app.Window.ActivePopups.OfType<FullBiographyArtistPopup>().FirstOrDefault(), "the biography");
+            var subject = app.Part<NSTextField>(biography, "ArtistLbl");
+            Assert.Equal("Johann Sebastian Bach", app.Read(() => subject.StringValue));
+            app.Click(app.Part<ViewWithCommand>(biography, "CancelClickAreaView"));
+            app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the biography to close");
+
+            // The header's Follow button follows the artist, once unfollowed.
+            var library = Mvx.IoCProvider.Resolve<ILibraryService>();
+            var artist = new LinkModel { LinkType = LinkType.Artist, ResourceRef = "ar-bach" };
+            library.Remove(new List<LinkModel> { artist }).Wait();
+            try
+            {
+                var follow = app.Read(() => header.ActivatedButtons[DescriptionColorfulPanelView.ButtonType.Follow]);
+                Assert.Equal("Follow", app.Read(() => follow.StringValue));
+                app.Click(follow);
+                Assert.True(SpinWait.SpinUntil(() => library.CheckIsInLibrary(artist).Result, TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                library.Add(new List<LinkModel> { artist }).Wait();
+            }
+
             // The discover tab lists the artist's works, the library tab the artist's playlists;
             // with a playlist the page shows its library tab.
             var works = app.Part<NSTableView>(app.Screen, "tblViewDiscover");
@@ -53,6 +79,14 @@ namespace Wellevia.Tests.Mac
             app.Click(discover);
             Assert.Same(app.Part<NSTabViewItem>(app.Screen, "tabItemDiscover"), app.Read(() => tabView.Selected));
             Assert.True(app.Read(() => discover.Enabled));
+
+            // The search field lists the partita alone; its clear button lists all the works again.
+            var search = app.Part<RoundedSearchField>(app.Screen, "_searchField");
+            app.Type(search.CurrentField, "Partita");
+            app.WaitUntil(() => works.RowCount == 1, "the artist's partita");
+            app.Click(search.ButtonCanel);
+            app.WaitUntil(() => works.RowCount == 3, "the artist's works again");
+            Assert.Equal("", app.Read(() => search.SearchText));
 
             // A click on the playlist's row opens the playlist.
             app.Click(app.Part<NSView>(app.Read(() => playlists.GetView(0, 0, false)), "viewContentClickable"));
@@ -92,7 +126,7 @@ namespace Wellevia.Tests.Mac
             Assert.Equal("Sonata", app.Read(() => page.LibraryModel.SearchTerm));
             Assert.Same(libraryTab, app.Read(() => tabView.Selected));
             Assert.True(app.Read(() => page.LibraryModel.IsLibraryTabVisible));
-            app.Type(search.CurrentField, "");
+            app.Click(search.ButtonCanel);
             app.WaitUntil(() => works.RowCount == 7, "the publisher's works again");
 
             // The header's button follows the publisher: it is saved in the user's library.

@@ -41,7 +41,11 @@ namespace Wellevia.ClientApp.Core.Services.Commands
             var accepted = await _userProfilePlatform.RunAsync(api => api.Accept(new ShareLinkModel { Link = link }));
             if (accepted.Error != null)
             {
-                await accepted.Error.ShowDialogAsync(Mvx.IoCProvider.Resolve<IDialogService>(), AppResource.InvalidShareLink);
+                // An error the dialogs have no case for, such as a share not found, shows the
+                // invalid-link message.
+                var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+                if (!await accepted.Error.ShowDialogAsync(dialogService, AppResource.InvalidShareLink))
+                    await dialogService.ShowError(AppResource.InvalidShareLink);
                 return false;
             }
 

@@ -41,11 +41,15 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
                     }
                 case LinkType.Edition:
                     {
-                        // An edition gets an entry only when it is a playlist upload item, and
-                        // otherwise the menu stays empty.
+                        // An edition gets the entries of a playlist upload item or of an
+                        // edition, and otherwise the menu stays empty.
                         if (type == ContextMenuType.PlaylistUploadItem)
                         {
                             menu.Add(ContextMenuType.PlaylistUploadItem);
+                        }
+                        else if (type == ContextMenuType.Edition)
+                        {
+                            menu.Add(ContextMenuType.Edition);
                         }
 
                         break;

@@ -170,11 +170,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
 
         /// <summary>
-        /// The clear command runs on every text change, not only when the text becomes empty.
+        /// The clear command runs when an edit leaves the text empty.
         /// </summary>
         private void TxtFld_Changed(object sender, EventArgs e)
         {
-            if (_clearCommand != null && _clearCommand.CanExecute(null))
+            if (_clearCommand != null && String.IsNullOrEmpty(txtFld.StringValue) && _clearCommand.CanExecute(null))
             {
                 _clearCommand.Execute(null);
             }

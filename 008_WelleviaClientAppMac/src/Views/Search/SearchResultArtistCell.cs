@@ -88,6 +88,11 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             base.SetBindings();
             this.txtFldDescription1.ChangeAttribForNonLinkedText();
             this.txtFldDescription2.ChangeAttribForNonLinkedText();
+
+            // The artist's name shows; the row opens the artist, its button follows or unfollows it.
+            BindControl(txtFldTitle, vm => vm.Name);
+            BindControl(viewContentClickable, vm => vm.SelectCommand);
+            BindControl(viewActionContainer, vm => vm.LibrarySaveToggleCommand);
         }
         #endregion
 

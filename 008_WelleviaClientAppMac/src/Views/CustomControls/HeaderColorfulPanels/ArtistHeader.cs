@@ -22,6 +22,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 
 			// This header never shows a remove button.
 			RemoveButton.Hidden = true;
+
+			// Its panel holds the Follow button and the biography's "more" area.
+			var panel = new DescriptionColorfulPanelView();
+			AddSubview(panel);
+			Content = panel;
+			ActivateButtons(DescriptionColorfulPanelView.ButtonType.Follow);
 		}
 
 		public override void Bind<THostingView,TViewModel>(THostingView view, TViewModel viewModel)
@@ -43,6 +49,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 			// Shows the count of followers, such as "121 Followers".
 			artistViewModel.WhenAnyValue(vm => vm.Followers)
 						   .SubscribeTo(TotalDuration, followers => TotalDuration.StringValue = followers);
+
+			// Follow follows the artist; the "more" area opens the biography.
+			ActivatedButtons[DescriptionColorfulPanelView.ButtonType.Follow].Command = artistViewModel.FollowCommand;
+			MoreSectionClickArea.Command = artistViewModel.ShowBioCommand;
 		}
 	}
 }

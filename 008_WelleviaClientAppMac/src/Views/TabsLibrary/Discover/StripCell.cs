@@ -4,6 +4,7 @@ using Foundation;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.Binding.ExtensionMethods;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Helpers;
@@ -25,6 +26,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             BindControl(lbl, vm => vm.Title);
             BindControl(lblViewAll, vm => vm.ViewAllCommand);
             lblViewAll.EnabledCommand = true;
+            lblViewAll.StringValue = AppResource.ViewAll;
 
             // The strip's items fill the collection view.
             var set = this.CreateBindingSet<StripCell, ContentStripViewModel>();

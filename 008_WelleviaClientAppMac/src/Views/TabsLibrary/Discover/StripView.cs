@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Input;
 using AppKit;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
@@ -58,6 +59,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             {
                 lblViewAll.Command = value;
                 lblViewAll.EnabledCommand = value != null;
+                lblViewAll.StringValue = AppResource.ViewAll;
             }
         }
 

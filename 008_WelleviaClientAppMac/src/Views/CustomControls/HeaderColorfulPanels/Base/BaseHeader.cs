@@ -166,6 +166,16 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base
         {
         }
 
+        /// <summary>
+        /// The panel's buttons that ActivateButtons turned on, by their type.
+        /// </summary>
+        public System.Collections.Generic.IDictionary<DescriptionColorfulPanelView.ButtonType, RoundedButton> ActivatedButtons => _content?.ActivatedButtons;
+
+        /// <summary>
+        /// The area of the panel's "more" link, which opens the whole description.
+        /// </summary>
+        public ViewWithCommand MoreSectionClickArea => _content?.MoreSectionClickArea;
+
         public void ActivateButtons(params DescriptionColorfulPanelView.ButtonType[] buttonTypes)
         {
             // Null-conditional: before Content is set, this call does nothing.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Foundation;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields;
@@ -185,6 +186,16 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.Base
         /// </summary>
         public void ActivateButtons(params ButtonType[] buttonTypes)
         {
+            // Each type gets one button in the buttons' stack, titled by the resource of its name.
+            foreach (var buttonType in buttonTypes)
+            {
+                if (_activatedButtons.ContainsKey(buttonType))
+                    continue;
+
+                var button = new RoundedButton { StringValue = AppResource.ResourceManager.GetString(buttonType.ToString()) ?? buttonType.ToString() };
+                _stackViewButtonsContainer.AddArrangedSubview(button);
+                _activatedButtons[buttonType] = button;
+            }
         }
 
         #region -- Member Variables --
