@@ -89,8 +89,9 @@ public static class CatalogEndpoints
 		g.MapGet("/v3/worktitle/{id}", (string id) => s.EditionModel(Api.Found(s.Worktitle(id), "The work title")));
 		g.MapGet("/v3/edition/{id}/parts", (HttpContext c, string id) => Api.Found(s.Edition(id), "The edition").Parts.Select(p => s.InstrumentModel(p, Api.TryAuth(c, s))).ToList());
 		g.MapGet("/v3/worktitle/{id}/parts", (HttpContext c, string id) => Api.Found(s.Worktitle(id), "The work title").Parts.Select(p => s.InstrumentModel(p, Api.TryAuth(c, s))).ToList());
+		// The related strip is named by its edition, which the paged list below takes.
 		g.MapGet("/v3/edition/{id}/related", (string id) =>
-			StripModel(s, new Strip { Ref = "related:" + id, Title = "Related", Area = Area.Other }, Related(s, id)));
+			StripModel(s, new Strip { Ref = id, Title = "Related", Area = Area.Other }, Related(s, id)));
 		g.MapPost("/v3/edition/{id}/related", async (HttpContext c, string id) => Api.Page(Related(s, id).Select((l, i) => s.StripItem(l, i)), await Api.Body<PageView>(c)));
 		g.MapGet("/v3/edition/instrument/{id}", (HttpContext c, string id) => InstrumentEdition(s, id, Api.TryAuth(c, s)));
 		g.MapGet("/v3/edition/instrument/version/{id}", (HttpContext c, string id) => InstrumentEdition(s, id, Api.TryAuth(c, s)));

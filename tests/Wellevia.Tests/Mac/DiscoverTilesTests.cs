@@ -30,6 +30,7 @@ namespace Wellevia.Tests.Mac
 
             // The "view all" label opens the strip's whole list.
             var viewAll = app.Part<WelleviaTextField>(cell, "lblViewAll");
+            Assert.Equal("View all", app.Read(() => viewAll.StringValue));
             app.OnMainThread(() => viewAll.MouseDown(null));
             var all = app.WaitForViewModel<ContentStripAllViewModel>();
             app.WaitUntil(() => all.Items.Count > 0, "the strip's items");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using AppKit;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services.Library;
@@ -17,8 +18,8 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The library in the running app: the You menu lists the followed artists, and a work's row
-    /// saves it.
+    /// The library in the running app: the You menu lists the followed artists by name, a row's
+    /// button unfollows its artist and a click opens it, and a work's row saves it.
     /// </summary>
     public class LibraryRowsTests
     {
@@ -28,12 +29,31 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             app.SignIn();
             var artists = app.OpenFromYouMenu<LibraryArtistsViewModel>(UserTabType.Artists);
-            app.WaitUntil(() => artists.Items.Count == 2, "the followed artists");
-            Assert.Equal(new[] { "Johann Sebastian Bach", "Ludwig van Beethoven" },
-                app.Read(() => artists.Items.OfType<ArtistInfoViewModel>().Select(artist => artist.Name).OrderBy(name => name).ToList()));
+            var table = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => table.RowCount == 2, "the followed artists");
+            var artistRows = app.Read(() => Enumerable.Range(0, 2).Select(row => (SearchResultArtistCell)table.GetView(0, row, true)).ToList());
+            string Name(SearchResultArtistCell row)
+            {
+                var title = app.Part<NSTextField>(row, "txtFldTitle");
+                return app.Read(() => title.StringValue);
+            }
+            Assert.Equal(new[] { "Johann Sebastian Bach", "Ludwig van Beethoven" }, artistRows.Select(Name).OrderBy(name => name));
 
-            // The artist's works: the saved partita shows saved, the cello suite's row button saves it.
-            app.OnMainThread(() => artists.Items.OfType<ArtistInfoViewModel>().Single(artist => artist.Name == "Johann Sebastian Bach").SelectCommand.Execute(null));
+            // A row's button unfollows its artist.
+            var library = Mvx.IoCProvider.Resolve<ILibraryService>();
+            var beethoven = new LinkModel { LinkType = LinkType.Artist, ResourceRef = "ar-beethoven" };
+            try
+            {
+                app.Click(app.Part<ViewWithCommand>(artistRows.Single(row => Name(row) == "Ludwig van Beethoven"), "viewActionContainer"));
+                Assert.True(SpinWait.SpinUntil(() => !library.CheckIsInLibrary(beethoven).Result, TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                library.Add(new List<LinkModel> { beethoven }).Wait();
+            }
+
+            // A row's click opens its artist. The artist's works: the saved partita shows saved, the cello suite's row button saves it.
+            app.Click(app.Part<ViewWithCommand>(artistRows.Single(row => Name(row) == "Johann Sebastian Bach"), "viewContentClickable"));
             app.WaitForViewModel<ArtistViewModel>();
             var works = app.Part<NSTableView>(app.Screen, "tblViewDiscover");
             app.WaitUntil(() => works.RowCount == 3, "the artist's works");
@@ -43,7 +63,6 @@ namespace Wellevia.Tests.Mac
             var suite = rows.First(row => app.Read(() => ((EditionItemViewModel)row.DataContext).Link.ResourceRef) == "ed-bach-1007-aur");
             var suiteItem = app.Read(() => (EditionItemViewModel)suite.DataContext);
             Assert.False(app.Read(() => suiteItem.IsSaved));
-            var library = Mvx.IoCProvider.Resolve<ILibraryService>();
             var link = new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-bach-1007-aur" };
             try
             {

@@ -23,7 +23,8 @@ namespace Wellevia.Tests.Mac
     /// empty name is refused with its message), the edit screen's Done saves its new name, a
     /// part's menu adds the part to it, the playlists list shows the followed playlists followed and
     /// the user's own without a follow button, a row dragged on the edit screen reorders it, and a
-    /// row's check box picks its item, which the delete button, then titled Remove, removes.
+    /// row's check box picks its item, which the delete button, then titled Remove, removes; with
+    /// nothing picked it deletes the playlist and the app goes back to the playlists.
     /// </summary>
     public class PlaylistEditTests
     {
@@ -124,10 +125,20 @@ namespace Wellevia.Tests.Mac
                 app.Click(delete);
                 Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.Count == 1, TimeSpan.FromSeconds(10)));
                 Assert.StartsWith("pt-mozart-525-va", playlists.Invoke(api => api.GetItems(id)).Result.Single().Link.ResourceRef);
+
+                // With no part picked the button deletes the playlist: the app goes back past its page, to the playlists.
+                app.WaitUntil(() => delete.StringValue == "Delete playlist", "the Delete playlist button");
+                app.Click(delete);
+                Assert.Same(list, app.WaitForViewModel<LibraryPlaylistsViewModel>());
+                Assert.ThrowsAny<Exception>(() => playlists.Invoke(api => api.Get(id)).Wait());
+                ServerLog.WaitUntilQuiet();
+                Assert.Equal(0, ServerLog.Count($"GET \\S+/v3/playlist/{id}/items - 404"));
+                id = null;
             }
             finally
             {
-                playlists.Invoke(api => api.Delete(id, CancellationToken.None)).Wait();
+                if (id != null)
+                    playlists.Invoke(api => api.Delete(id, CancellationToken.None)).Wait();
             }
         }
     }

@@ -33,6 +33,9 @@ namespace Wellevia.Tests.Mac
             using (var app = new MacApp())
             {
                 app.SignIn("ben@example.com", "piano456");
+                // A link to no share shows the invalid link's message.
+                AppLinkTests.Open(app, "https://www.musicscores.example/share?ref=no-such-share");
+                app.WaitUntil(() => app.Log.Contains("Dialog \"Error\": Invalid share link"), "the invalid link's message");
                 AppLinkTests.Open(app, link);
                 var shared = app.WaitForViewModel<SharedMusicViewModel>();
                 app.WaitUntil(() => shared.Items.OfType<ContentItemViewModel>().Any(i => i.Title == "Chamber evenings"), "the shared playlist");

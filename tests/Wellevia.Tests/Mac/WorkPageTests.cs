@@ -15,8 +15,9 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The work page and its parts, opened from the discover screen's carousel in the running app;
-    /// a part's movements button lists its movements, the page shows the related music, and a
-    /// part's library button saves and removes the work.
+    /// a part's movements button lists its movements, the page shows the related music, a part's
+    /// library button saves and removes the work, its menu shares it, and the related strip's
+    /// "View all" lists the related works.
     /// </summary>
     public class WorkPageTests
     {
@@ -57,6 +58,24 @@ namespace Wellevia.Tests.Mac
             var relatedItems = app.Part<NSCollectionView>(related, "collectionView");
             app.WaitUntil(() => (relatedItems.DataSource as StripCellSource)?.Items.Count >= 3, "the related music");
 
+            // The page's menu shares the work: the share menu offers its link.
+            var before = NSSharingServicePicker.LastShown;
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
+            app.Pick("Share");
+            var picker = app.WaitFor(() => NSSharingServicePicker.LastShown != before ? NSSharingServicePicker.LastShown : null, "the share menu");
+            Assert.StartsWith("https://www.musicscores.example/share?ref=", picker.Items[0].ToString());
+
+            // The related strip's "View all" label lists the related works.
+            var viewAll = app.Part<WelleviaTextField>(related, "lblViewAll");
+            Assert.Equal("View all", app.Read(() => viewAll.StringValue));
+            app.OnMainThread(() => viewAll.MouseDown(null));
+            var all = app.WaitForViewModel<ContentStripAllViewModel>();
+            app.WaitUntil(() => all.Items.Count >= 3, "the related works");
+            // Back returns to the work.
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
+
             // A click on a part selects its row.
             app.Click(cells[2]);
             Assert.Equal(2, app.Read(() => (int)parts.SelectedRow));
@@ -69,6 +88,7 @@ namespace Wellevia.Tests.Mac
             Assert.False(Mvx.IoCProvider.Resolve<ILibraryService>().CheckIsInLibrary(new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-mozart-525" }).Result);
             app.Click(addToLibrary);
             app.WaitUntil(() => edition.IsSaved, "the work back in the library");
+
         }
     }
 }
