@@ -5,6 +5,7 @@ using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.ViewModels;
 using ReactiveUI;
 using System.Reactive.Linq;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
@@ -25,6 +26,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 
 			// Its panel holds the Follow button and the biography's "more" area.
 			var panel = new DescriptionColorfulPanelView();
+			panel.MoreSectionLbl.StringValue = AppResource.ExtandableTextView_More;
 			AddSubview(panel);
 			Content = panel;
 			ActivateButtons(DescriptionColorfulPanelView.ButtonType.Follow);
