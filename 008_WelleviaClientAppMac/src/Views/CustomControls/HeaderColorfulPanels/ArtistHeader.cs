@@ -5,6 +5,7 @@ using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.ViewModels;
 using ReactiveUI;
 using System.Reactive.Linq;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
@@ -22,6 +23,13 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 
 			// This header never shows a remove button.
 			RemoveButton.Hidden = true;
+
+			// Its panel holds the Follow button and the biography's "more" area.
+			var panel = new DescriptionColorfulPanelView();
+			panel.MoreSectionLbl.StringValue = AppResource.ExtandableTextView_More;
+			AddSubview(panel);
+			Content = panel;
+			ActivateButtons(DescriptionColorfulPanelView.ButtonType.Follow);
 		}
 
 		public override void Bind<THostingView,TViewModel>(THostingView view, TViewModel viewModel)
@@ -43,6 +51,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 			// Shows the count of followers, such as "121 Followers".
 			artistViewModel.WhenAnyValue(vm => vm.Followers)
 						   .SubscribeTo(TotalDuration, followers => TotalDuration.StringValue = followers);
+
+			// Follow follows the artist; the "more" area opens the biography.
+			ActivatedButtons[DescriptionColorfulPanelView.ButtonType.Follow].Command = artistViewModel.FollowCommand;
+			MoreSectionClickArea.Command = artistViewModel.ShowBioCommand;
 		}
 	}
 }
