@@ -132,14 +132,20 @@ namespace Wellevia.ClientApp.Mac
             // The title search suggests artists for the artist field; choosing one searches for it.
             if (ViewModel is TitleSearchViewModel titleSearch)
             {
-                var suggestions = new MvvmCross.Platforms.Mac.Binding.Views.MvxTableViewSource(tblArtistSuggestions) { ItemsSource = titleSearch.ArtistList };
-                suggestions.SelectionChangedCommand = new MvxCommand<string>(artist =>
+                Action<string> pickArtist = artist =>
                 {
                     _artistSearchField.StringValue = artist;
                     titleSearch.ArtistString = artist;
                     _isArtistSearchFieldFocused = false;
                     SetArtistSuggesionVisibility();
-                });
+                };
+                // Each suggestion shows in its cell; clicking it, or selecting its row, picks it.
+                var suggestions = new LibraryItemsViewSource(null, tblArtistSuggestions)
+                {
+                    ItemsSource = titleSearch.ArtistList,
+                    CellMade = cell => (cell as Wellevia.ClientApp.Mac.TableSources.Cells.ArtistSuggestionCell)?.SetClickAction(pickArtist)
+                };
+                suggestions.SelectionChangedCommand = new MvxCommand<string>(pickArtist);
                 tblArtistSuggestions.Source = suggestions;
             }
         }

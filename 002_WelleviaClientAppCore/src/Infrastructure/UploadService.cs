@@ -125,8 +125,9 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 						continue;
 					}
 
-					onApiFileCreated?.Invoke(fileReference);
+					// The upload was queued before the created file is handed on.
 					onFileUploadQueued?.Invoke(fileReference.Id);
+					onApiFileCreated?.Invoke(fileReference);
 				}
 				catch (Exception ex)
 				{

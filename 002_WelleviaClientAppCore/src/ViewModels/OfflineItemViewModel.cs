@@ -4,6 +4,7 @@ using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Content;
@@ -154,8 +155,25 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // Only an item already in the Downloading state shows its status line; otherwise the
             // line is hidden until progress arrives.
             StatusIsVisible = item?.DownloadStatus == (int)DownloadStatus.InProgress;
+            // The status line names the item's download state.
+            Status = item == null ? null : DownloadStatusText((DownloadStatus)item.DownloadStatus);
 
             Loaded = true;
+        }
+
+        private static string DownloadStatusText(DownloadStatus status)
+        {
+            switch (status)
+            {
+                case DownloadStatus.InProgress:
+                    return AppResource.DownloadStatus_InProgress;
+                case DownloadStatus.Downloaded:
+                    return AppResource.AvailableOffline;
+                case DownloadStatus.Error:
+                    return AppResource.DownloadStatus_Error;
+                default:
+                    return AppResource.DownloadStatus_Pending;
+            }
         }
 
         /// <summary>

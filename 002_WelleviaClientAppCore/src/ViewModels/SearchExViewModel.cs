@@ -142,6 +142,12 @@ namespace Wellevia.ClientApp.Core.ViewModels {
             // Browse true with no selected protocol gives Selected false, Unselected true.
             IsFilterSelectedAndAvailable = hasSelectedFilter && IsFilteringAvailable;
             IsFilterUnselectedAndAvailable = !hasSelectedFilter && IsFilteringAvailable;
+
+            // The filter buttons follow the flags.
+            RaisePropertyChanged(nameof(IsContextMenuAvailable));
+            RaisePropertyChanged(nameof(IsFilteringAvailable));
+            RaisePropertyChanged(nameof(IsFilterSelectedAndAvailable));
+            RaisePropertyChanged(nameof(IsFilterUnselectedAndAvailable));
         }
     }
 }

@@ -37,11 +37,64 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(new[] { "Piano Sonata No. 11 in A major", "Piano Sonata No. 14 in C-sharp minor", "Violin Sonata No. 5 in F major" },
                 app.Read(() => found.Select(edition => edition.Title).OrderBy(title => title).ToList()));
 
+            // Each work's row shows its title in its cell.
+            var table = app.Part<NSTableView>(results, "tblMusic");
+            var rows = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Where(row => table.GetView(0, row, true) is SearchResultMusicCell).ToList());
+            var titles = rows.Select(row => app.Part<NSTextField>(app.Read(() => table.GetView(0, row, true)), "txtFldTitle"))
+                .Select(field => app.Read(() => field.StringValue)).ToList();
+            Assert.Equal(found.Select(edition => edition.Title), titles);
+
+            // Picking a work's row opens the work.
+            var violin = rows[titles.IndexOf("Violin Sonata No. 5 in F major")];
+            app.OnMainThread(() => table.SelectRow(violin, false));
+            var work = app.WaitForViewModel<EditionViewModel>();
+            app.WaitUntil(() => !string.IsNullOrEmpty(work.WorktitleTitle), "the work's page"); Assert.Equal("Violin Sonata No. 5 in F major", app.Read(() => work.WorktitleTitle));
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            app.WaitUntil(() => app.CurrentViewModel == search, "the search screen");
+
             // A title with no hits shows the no-results view.
             var noResults = app.Part<SearchNoResultsView>(titleSearch, "_searchNoResults");
             app.Type(field, "Zzyqx");
             app.PressReturn(field);
             app.WaitUntil(() => tabs.Selected?.View == noResults, "the no-results tab");
+        }
+
+        [Fact]
+        public void FreeTextSearchShowsItsSectionsAndARecentSearchPickedRunsAgain()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            app.Click(app.Window.BtnTabSearch);
+            app.WaitForViewModel<SearchExViewModel>();
+            var tabButton = app.Part<SearchTabbedButton>(app.Screen, "_tabButton2");
+            app.OnMainThread(() => tabButton.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            var freeText = app.Part<SearchView>(app.Screen, "_freeTextSearchView");
+            var tabs = app.Part<NSTabView>(freeText, "_tabcontrol");
+            var results = app.Part<SearchResultsView>(freeText, "_searchResults");
+            var table = app.Part<NSTableView>(results, "tblMusic");
+            var field = app.Part<NSTextField>(app.Part<UnderlinedSearchField>(freeText, "_titleField"), "searchField");
+
+            // Mozart is found as an artist, in playlists and in works: each section's title and each row's name show in their cells.
+            app.Type(field, "Mozart");
+            app.PressReturn(field);
+            app.WaitUntil(() => tabs.Selected?.View == results && table.RowCount > 0, "the results");
+            var cells = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => table.GetView(0, row, true)).ToList());
+            var sections = cells.OfType<SearchResultTitleCell>().Select(cell => app.Part<NSTextField>(cell, "lbl")).Select(label => app.Read(() => label.StringValue)).ToList();
+            Assert.Equal(new[] { "Artists", "", "Playlists", "", "Music" }, sections);
+            var works = cells.OfType<SearchResultMusicCell>().Select(cell => app.Part<NSTextField>(cell, "txtFldTitle")).Select(title => app.Read(() => title.StringValue));
+            Assert.Contains("Eine kleine Nachtmusik", works);
+
+            // With the field cleared, the recent searches show; the one picked is searched again.
+            var recent = app.Part<SearchRecentView>(freeText, "_searchRecent");
+            var recentTable = app.Part<NSTableView>(recent, "tblRecent");
+            app.Type(field, "");
+            app.PressReturn(field);
+            app.WaitUntil(() => tabs.Selected?.View == recent && recentTable.RowCount == 1, "the recent searches");
+            var term = app.Part<NSTextField>(app.Read(() => recentTable.GetView(0, 0, true)), "lblText");
+            Assert.Equal("Mozart", app.Read(() => term.StringValue));
+            app.OnMainThread(() => recentTable.SelectRow(0, false));
+            app.WaitUntil(() => tabs.Selected?.View == results && table.RowCount == cells.Count, "the results again");
         }
 
         [Fact]
@@ -57,10 +110,12 @@ namespace Wellevia.Tests.Mac
 
             app.Type(app.Part<NSTextField>(artistField, "searchField"), "Beeth");
             app.WaitUntil(() => suggestions.RowCount == 1, "the artist suggestions");
-            var source = app.Read(() => (MvxTableViewSource)suggestions.Source);
-            Assert.Equal("Ludwig van Beethoven", app.Read(() => source.GetItemAt(0)));
-
-            app.OnMainThread(() => suggestions.SelectRow(0, false));
+            // The suggestion's cell shows the artist; a click on it picks the artist for the field.
+            var suggestion = app.Read(() => suggestions.GetView(0, 0, true));
+            var name = app.Part<NSTextField>(suggestion, "lbl");
+            Assert.Equal("Ludwig van Beethoven", app.Read(() => name.StringValue));
+            app.Click(app.Part<ViewWithCommand>(suggestion, "viewCommand"));
+            Assert.Equal("Ludwig van Beethoven", app.Read(() => artistField.StringValue));
             var results = app.Part<SearchResultsView>(titleSearch, "_searchResults");
             var tabs = app.Part<NSTabView>(titleSearch, "_tabcontrol");
             app.WaitUntil(() => tabs.Selected?.View == results && results.TableSource.GetRowCount(null) > 0, "the artist's works");

@@ -33,6 +33,8 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         {
             base.SetupCellView();
             underline.Hidden = true;
+            // The row shows its suggested artist.
+            lbl.StringValue = ViewModel ?? string.Empty;
         }
 
         protected override void SetBindings()

@@ -117,6 +117,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             b.Bind(btnResetFilter)
                 .For("Activated")
                 .To(v => v.ClearFiltersCommand);
+            // Reset shows only while a filter is chosen.
+            b.Bind(btnResetFilter).For("Visibility").To(v => v.IsFilterSelectedAndAvailable).WithConversion("Visibility");
 
             // Either filter button opens the filter options.
             b.Bind(btnFilterInactive).For("Activated").To(v => v.FilterOptionsCommand);

@@ -26,11 +26,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         }
 
         /// <summary>
-        /// The recent table gets a source, whose items the search screen binds.
+        /// The recent table gets a source that shows each recent search in its cell; the search
+        /// screen binds its items.
         /// </summary>
         internal void InitializeCustomViews()
         {
-            tblRecent.Source = new MvxTableViewSource(tblRecent);
+            tblRecent.Source = new LibraryItemsViewSource(null, tblRecent);
         }
 
     }

@@ -44,6 +44,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             this.Initialize();
 
             base.SetBindings();
+            // The row shows the recent search's term.
+            BindControl(lblText, vm => vm.SearchTerm);
         }
         #endregion
 

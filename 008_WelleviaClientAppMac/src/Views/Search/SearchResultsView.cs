@@ -2,10 +2,12 @@ using System;
 using AppKit;
 using Wellevia.ClientApp.Core.Converters;
 using Wellevia.ClientApp.Core.Utils;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac.Views.CustomControls.Base;
 using MvvmCross.Platforms.Mac.Binding.Binders;
 using MvvmCross.Platforms.Mac.Binding.Views;
+using MvvmCross.Commands;
 
 namespace Wellevia.ClientApp.Mac.Views.Search
 {
@@ -43,18 +45,22 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         }
     
         /// <summary>
-        /// The results table gets a bound source; its rows follow the view model's items.
+        /// The results table gets a source that draws each of the view model's items in its own cell
+        /// (section title, work, artist, playlist, view all).
         /// </summary>
         internal void InitializeCustomViews()
         {
-            tblMusic.Source = new MvxTableViewSource(tblMusic);
+            tblMusic.Source = new LibraryItemsViewSource(_viewModel, tblMusic);
             SetupMvxBindings();
         }
 
+        /// <summary>
+        /// Picking a row opens its work, artist or playlist.
+        /// </summary>
         private void SetupMvxBindings()
         {
             if (_viewModel != null && tblMusic.Source is MvxTableViewSource source)
-                source.ItemsSource = _viewModel.Items;
+                source.SelectionChangedCommand = new MvxCommand<BaseItemViewModel>(item => item.SelectCommand?.Execute());
         }
     }
 }

@@ -39,12 +39,20 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells.Base
             {
                 Initialize();
                 SetupCellView();
-                // The bindings are made once, on the first attach; the source sets the data context.
-                if (!_bindingsSet)
-                {
-                    _bindingsSet = true;
-                    SetBindings();
-                }
+            }
+        }
+
+        /// <summary>
+        /// The bindings are made once, when the cell is first in its row (so in its table); the source
+        /// has set the data context by then.
+        /// </summary>
+        public override void ViewDidMoveToSuperview()
+        {
+            base.ViewDidMoveToSuperview();
+            if (Superview != null && !_bindingsSet)
+            {
+                _bindingsSet = true;
+                SetBindings();
             }
         }
 

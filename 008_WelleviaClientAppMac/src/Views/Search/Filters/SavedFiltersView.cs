@@ -30,6 +30,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                 if (tblView.TableColumns().Length == 0)
                     tblView.AddColumn(new NSTableColumn(nameof(SavedFilterItemView)));
                 tblView.Source = filtersSource;
+                // Selecting a saved filter's row uses that filter again.
+                filtersSource.SelectionChangedCommand = new MvvmCross.Commands.MvxCommand<SavedFiltersViewModel.SearchFilterItemViewModel>(item => item.SelectCommand.Execute(null));
 
                 // The empty-list label is hidden once the list has at least one filter.
                 set.Bind(emptyListLabel).For(v => v.Hidden).To(vm => vm.AnyFiltersSaved);
