@@ -17,7 +17,8 @@ namespace Wellevia.Tests.Mac
     /// ensemble (the server's filter groups, listed apart from the instruments) chosen on its screen
     /// is applied with Done, and the title search finds only works for it. The chosen filter is
     /// saved under a name (a name too short is refused with its message) and listed on the saved
-    /// filters screen.
+    /// filters screen; with a filter chosen the active filter button and reset show, and a saved
+    /// filter picked from its row is used again.
     /// </summary>
     public class SearchFilterTests
     {
@@ -57,7 +58,27 @@ namespace Wellevia.Tests.Mac
             Assert.IsType<SavedFilterItemView>(app.Read(() => saved.GetView(0, 0, true)));
 
             Assert.Equal(new[] { "Violin Sonata No. 5 in F major" }, ApplyAndSearchSonata(app, search, filters));
-            Assert.True(app.Read(() => search.IsFilterSelectedAndAvailable));
+
+            // With a filter chosen, the active filter button and reset show, the inactive one not; reset clears it.
+            var active = app.Part<NSButton>(app.Screen, "btnFilterActive");
+            var inactive = app.Part<NSButton>(app.Screen, "btnFilterInactive");
+            var reset = app.Part<NSButton>(app.Screen, "btnResetFilter");
+            Assert.Equal((false, true, false), app.Read(() => (active.Hidden, inactive.Hidden, reset.Hidden)));
+            app.Click(reset);
+            app.WaitUntil(() => active.Hidden && !inactive.Hidden && reset.Hidden, "the filter reset");
+
+            // The saved filter, picked from its row, is used again.
+            app.Click(inactive);
+            filters = app.WaitForViewModel<FilterSelectionViewModel>();
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandViewSavedFilters"));
+            app.WaitForViewModel<SavedFiltersViewModel>();
+            saved = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => saved.RowCount == 1, "the saved filter's row");
+            var row = app.Read(() => saved.GetView(0, 0, true));
+            var savedName = app.Part<NSTextField>(row, "lblTitle");
+            Assert.Equal("Strings", app.Read(() => savedName.StringValue));
+            app.Click(app.Part<ViewWithCommand>(row, "viewCommand"));
+            Assert.Equal(new[] { "Violin Sonata No. 5 in F major" }, ApplyAndSearchSonata(app, search, filters, back: false));
         }
 
         [Fact]
@@ -89,11 +110,14 @@ namespace Wellevia.Tests.Mac
             return (search, app.WaitForViewModel<FilterSelectionViewModel>());
         }
 
-        /// <summary>Back to the filter screen, whose Done applies the filter; then a title search for "Sonata".</summary>
-        private static List<string> ApplyAndSearchSonata(MacApp app, SearchExViewModel search, FilterSelectionViewModel filters)
+        /// <summary>Back to the filter screen (unless there already), whose Done applies the filter; then a title search for "Sonata".</summary>
+        private static List<string> ApplyAndSearchSonata(MacApp app, SearchExViewModel search, FilterSelectionViewModel filters, bool back = true)
         {
-            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
-            app.Click(app.Window.SegmentControlBackForward);
+            if (back)
+            {
+                app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+                app.Click(app.Window.SegmentControlBackForward);
+            }
             app.WaitUntil(() => app.CurrentViewModel == filters && !app.Window.BtnDone.Hidden && app.Window.BtnDone.Enabled, "the filter screen's Done");
             app.Click(app.Window.BtnDone);
             app.WaitUntil(() => app.CurrentViewModel == search, "the search screen");

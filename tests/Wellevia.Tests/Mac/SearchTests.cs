@@ -11,8 +11,10 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The search tab of the running app: a title typed into its title field searches, and the
-    /// result tabs switch to the results the server found, or, with no hits, to the no-results view;
-    /// typing an artist asks for suggestions, and the suggestion chosen is searched for.
+    /// result tabs switch to the results the server found, each in its cell (a work picked opens its
+    /// page), or, with no hits, to the no-results view; the free text search lists its sections and
+    /// its recent searches (one picked runs again); typing an artist asks for suggestions, and the
+    /// suggestion clicked is searched for.
     /// </summary>
     public class SearchTests
     {

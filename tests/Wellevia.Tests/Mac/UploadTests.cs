@@ -30,7 +30,8 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(app.Screen, "commandFloatingButton"));
 
             app.WaitUntil(() => uploads.Items.Any(item => item.Title == Path.GetFileNameWithoutExtension(file)), "the uploaded file in the list");
-            Assert.StartsWith("Your uploads", app.Read(() => uploads.Title));
+            // The title counts the uploads listed.
+            Assert.Equal($"Your uploads ({app.Read(() => uploads.Items.Count)})", app.Read(() => uploads.Title));
             var id = app.Read(() => uploads.Items.First(item => item.Title == Path.GetFileNameWithoutExtension(file)).Id);
 
             // Rename: the row's menu, Edit, a new title saved in the upload popup.

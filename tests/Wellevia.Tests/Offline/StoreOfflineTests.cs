@@ -79,6 +79,8 @@ namespace Wellevia.Tests.Offline
             Assert.Equal("Maple Leaf Rag", row.Title);
             var arrow = app.Part<NSButton>(app.Read(() => list.GetView(0, 0, true)), "viewArrow");
             Assert.Equal(NSCellStateValue.On, app.Read(() => arrow.State));
+            var status = app.Part<NSTextField>(app.Read(() => list.GetView(0, 0, true)), "lblStatus");
+            Assert.Equal("Available offline", app.Read(() => status.StringValue));
 
             // Its menu (the row's menu button) deletes it: the list is empty and the pages are gone.
             app.Click(app.Part<ViewWithCommand>(app.Read(() => list.GetView(0, 0, true)), "viewActionContainer"));
