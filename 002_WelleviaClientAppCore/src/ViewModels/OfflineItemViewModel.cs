@@ -161,6 +161,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             Loaded = true;
         }
 
+        /// <summary>
+        /// The status line's text for a download state.
+        /// </summary>
         private static string DownloadStatusText(DownloadStatus status)
         {
             switch (status)

@@ -144,7 +144,6 @@ namespace Wellevia.ClientApp.Core.ViewModels {
             IsFilterUnselectedAndAvailable = !hasSelectedFilter && IsFilteringAvailable;
 
             // The filter buttons follow the flags.
-            RaisePropertyChanged(nameof(IsContextMenuAvailable));
             RaisePropertyChanged(nameof(IsFilteringAvailable));
             RaisePropertyChanged(nameof(IsFilterSelectedAndAvailable));
             RaisePropertyChanged(nameof(IsFilterUnselectedAndAvailable));
