@@ -142,6 +142,11 @@ namespace Wellevia.ClientApp.Core.ViewModels {
             // Browse true with no selected protocol gives Selected false, Unselected true.
             IsFilterSelectedAndAvailable = hasSelectedFilter && IsFilteringAvailable;
             IsFilterUnselectedAndAvailable = !hasSelectedFilter && IsFilteringAvailable;
+
+            // The filter buttons follow the flags.
+            RaisePropertyChanged(nameof(IsFilteringAvailable));
+            RaisePropertyChanged(nameof(IsFilterSelectedAndAvailable));
+            RaisePropertyChanged(nameof(IsFilterUnselectedAndAvailable));
         }
     }
 }
