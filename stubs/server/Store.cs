@@ -164,6 +164,8 @@ public partial class Store
 	public Artist Artist(string id) => Artists.FirstOrDefault(a => a.Id == id);
 	public Publisher Publisher(string id) => Publishers.FirstOrDefault(p => p.Id == id);
 	public Edition Edition(string id) => Editions.FirstOrDefault(e => e.Id == id || e.SearchId == id);
+	// A link to an edition found by search (its search id) is kept under the edition's own id.
+	public Link Plain(Link l) => l != null && Edition(l.ResourceRef) is { } e ? l with { ResourceRef = e.Id } : l;
 	public Edition Worktitle(string id) => Editions.FirstOrDefault(e => e.WorktitleId == id);
 	public Part Part(string id) => Editions.SelectMany(e => e.Parts).FirstOrDefault(p => p.Id == id || p.VersionId == id);
 	public Playlist Playlist(string id) => Playlists.FirstOrDefault(p => p.Id == id);
