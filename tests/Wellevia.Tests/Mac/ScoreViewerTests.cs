@@ -114,6 +114,12 @@ namespace Wellevia.Tests.Mac
             Assert.True(app.Read(() => seats.IsSeatOccupied));
             Assert.Equal("sg-conservatoire", app.Read(() => seats.CurrentSeatGroupRef));
 
+            // The group's renew time is 15 s: while the score stays open, the seat is claimed again.
+            var claims = ServerLog.Count(@"POST \S+/v3/dynamicSeats/assignSeat ");
+            System.Threading.Thread.Sleep(20000);
+            Assert.True(ServerLog.Count(@"POST \S+/v3/dynamicSeats/assignSeat ") >= claims + 2);
+            Assert.True(app.Read(() => seats.IsSeatOccupied));
+
             // Leaving the score for the discover screen gives the seat back.
             app.Click(app.Read(() => app.Window.BtnTabDiscover));
             app.WaitForViewModel<MainViewModel>();

@@ -833,10 +833,10 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             try
             {
                 // Update seat release flags
-                _isSeatExtendable &= !_occupiedSeatModel.IsSessionExtended;
+                // Only an extended seat is released when the timer elapses (OnRelease); any other keeps being renewed.
+                _isSeatExtendable &= _occupiedSeatModel.IsSessionExtended;
                 _extendableSessionTimer.Enabled = _isSeatExtendable;
 
-                _extendableSessionTimer.Start();
                 _extendableSessionTimer.Elapsed -= ScoreViewerOnRelease;
                 _extendableSessionTimer.Elapsed += ScoreViewerOnRelease;
             }
