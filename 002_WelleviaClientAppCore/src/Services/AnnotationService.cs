@@ -37,9 +37,12 @@ namespace Wellevia.ClientApp.Core.Services
             _messenger = messenger;
         }
 
+        /// <summary>
+        /// One entry per annotated resource (its newest layer), however many installs annotated it.
+        /// </summary>
         public async Task<IList<AnnotationModel>> GetAnnotations()
         {
-            return ToAnnotationModels(await _instrumentAnnotationStore.GetItemsAsync());
+            return ToAnnotationModels(await _instrumentAnnotationStore.GetItemsAsync()).GroupBy(x => x.InstrumentId).Select(x => x.First()).ToList();
         }
 
         public async Task<IList<AnnotationModel>> GetAnnotationsAsync(string resourceRef)

@@ -82,28 +82,6 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
             _log.Info($"{nameof(ImportAnnotationsForDocument)}: {documentId} {result}");
             await _annotationSyncService.PullAsync();
             await _pageSyncService.PullAsync();
-            await JoinPulledPagesAsync(documentId);
-        }
-
-        /// <summary>
-        /// A pulled page that stands beside the local page of the same number is joined to it: its
-        /// elements go to the local page (the one the viewer reads), and it is deleted, so the
-        /// local strokes stay with the imported ones.
-        /// </summary>
-        private static async Task JoinPulledPagesAsync(string documentId)
-        {
-            var store = MvvmCross.Mvx.IoCProvider.Resolve<Shared.Interfaces.IInstrumentPageAnnotationDataStore>();
-            foreach (var pages in (await store.FindBy(documentId)).GroupBy(page => page.PageNumber).Where(pages => pages.Count() > 1).ToList())
-            {
-                var local = await store.FindBy(documentId, pages.Key);
-                foreach (var pulled in pages.Where(page => page.Id != local.Id))
-                {
-                    var elements = local.DrawElements ?? new System.Collections.Generic.List<DrawElementDto>();
-                    local.DrawElements = elements.Concat((pulled.DrawElements ?? new System.Collections.Generic.List<DrawElementDto>()).Where(element => elements.All(kept => kept.Id != element.Id))).ToList();
-                    await store.DeleteItemAsync(pulled);
-                }
-                await store.AddOrUpdateItemAsync(local);
-            }
         }
     }
 }

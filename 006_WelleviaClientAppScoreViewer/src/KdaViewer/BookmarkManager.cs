@@ -223,6 +223,11 @@ namespace Wellevia.ClientApp.ScoreViewer.KdaViewer
             var resourceRef = Mvx.IoCProvider.Resolve<IScoreContext>().ResourceId;
             _annotation = (await _store.FindBy(resourceRef))?.FirstOrDefault()
                           ?? new InstrumentAnnotationDto { Id = Guid.NewGuid().ToString(), ResourceRef = resourceRef };
+            // The part's details name the annotation in the library's list of annotations.
+            var score = ScoreMetadata;
+            if (score != null)
+                (_annotation.Title, _annotation.ArtistName, _annotation.Instrumentation, _annotation.Opus, _annotation.Cover, _annotation.ResourceType) = (_annotation.Title ?? score.Title,
+                    _annotation.ArtistName ?? score.Artist, _annotation.Instrumentation ?? score.Instrumentation, _annotation.Opus ?? score.Opus, _annotation.Cover ?? score.Cover, _annotation.ResourceType == 0 ? score.ResourceType : _annotation.ResourceType);
 
             foreach (var layerDto in _annotation.Layers ?? new List<LayerDto>())
             {

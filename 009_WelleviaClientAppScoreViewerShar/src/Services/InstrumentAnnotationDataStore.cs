@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
@@ -17,8 +18,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
         {
         }
 
-        public Task<IEnumerable<InstrumentAnnotationDto>> FindBy(string resourceRef)
-            => FindBy(t => t.ResourceRef == resourceRef);
+        /// <summary>
+        /// The annotations of other installs stored beside the local one are joined to it (their
+        /// layers added), so one annotation stands for the resource.
+        /// </summary>
+        public async Task<IEnumerable<InstrumentAnnotationDto>> FindBy(string resourceRef)
+        {
+            var kept = await Join((await FindBy(t => t.ResourceRef == resourceRef)).ToList(), (annotation, other) => annotation.Layers = (annotation.Layers ?? new List<LayerDto>())
+                .Concat(other.Layers ?? new List<LayerDto>()).GroupBy(layer => layer.Id).Select(layer => layer.First()).ToList());
+            return kept == null ? new List<InstrumentAnnotationDto>() : new List<InstrumentAnnotationDto> { kept };
+        }
 
         /// <summary>
         /// Layers is stored as LayersJson.

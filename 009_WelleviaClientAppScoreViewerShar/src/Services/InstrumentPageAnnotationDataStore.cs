@@ -24,12 +24,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
                         t => t.ResourceRef == resourceRef && t.PageNumber == page)
                 );
 
-            // Null when no annotation exists for that resource and page.
-            return entities.FirstOrDefault();
+            // Null when no annotation exists for that resource and page; the pages of other
+            // installs stored beside it are joined to it.
+            return await Join(entities.ToList(), (kept, other) => kept.DrawElements = (kept.DrawElements ?? new List<DrawElementDto>())
+                .Concat(other.DrawElements ?? new List<DrawElementDto>()).GroupBy(element => element.Id).Select(element => element.First()).ToList());
         }
 
-        public Task<IEnumerable<InstrumentPageAnnotationDto>> FindBy(string resourceRef)
-            => FindBy(t => t.ResourceRef == resourceRef);
+        public async Task<IEnumerable<InstrumentPageAnnotationDto>> FindBy(string resourceRef)
+        {
+            var pages = new List<InstrumentPageAnnotationDto>();
+            foreach (var page in (await FindBy(t => t.ResourceRef == resourceRef)).Select(t => t.PageNumber).Distinct().ToList())
+                pages.Add(await FindBy(resourceRef, page));
+            return pages;
+        }
 
         public async Task<InstrumentPageAnnotationDto> FindBy(string resourceRef, int page)
         {

@@ -139,6 +139,28 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
             => Task.FromResult(_connection.DeleteAll<T>());
 
         /// <summary>
+        /// Rows that stand for one thing, such as the pages of another install pulled beside the
+        /// local one, are joined: the row kept (the one not pushed yet, else the oldest) takes what
+        /// each other row adds, and the others are deleted; both changes are pushed with the next sync.
+        /// </summary>
+        protected async Task<T> Join(IList<T> rows, Action<T, T> add)
+        {
+            var kept = rows.OrderBy(row => row.IsSynced).ThenBy(row => row.CreatedAt).ThenBy(row => row.Id).FirstOrDefault();
+            if (rows.Count < 2)
+                return kept;
+            foreach (var row in rows)
+                OnLoaded(row);
+            foreach (var other in rows.Where(row => row != kept))
+            {
+                add(kept, other);
+                other.IsDeleted = true;
+                await AddOrUpdateItemAsync(other);
+            }
+            await AddOrUpdateItemAsync(kept);
+            return kept;
+        }
+
+        /// <summary>
         /// Called before each write and after each read, for columns kept in step with properties
         /// that SQLite-net ignores.
         /// </summary>

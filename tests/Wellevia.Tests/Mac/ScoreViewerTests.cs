@@ -155,6 +155,55 @@ namespace Wellevia.Tests.Mac
         }
 
         [Fact]
+        public void APullJoinsAnotherInstallsStrokesToThePageAndTheAnnotationsListOpensThePart()
+        {
+            using var app = new MacApp();
+            var page = OpenPart(app, "CELLO");
+            var part = app.Read(() => page.ResourceId);
+            var earlier = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Xamarin.Forms.Point(600 + 20 * i, 300)).ToArray()));
+            var local = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(earlier).Single()).Id;
+            var store = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
+            app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == local) == true, "the local stroke stored");
+
+            // Anna's other install drew on the same page, in a page and an annotation of its own.
+            var link = new LinkModel { LinkType = Wellevia.Shared.LinkType.Instrument, ResourceRef = part };
+            var other = new DrawElementModel { Id = Guid.NewGuid().ToString(), LayerId = Guid.NewGuid().ToString(), Svg = "M 100 100 L 300 100", Color = "#ff0000", StrokeWidth = 4, Style = "Stroke", TimeAdded = DateTime.UtcNow };
+            Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentAnnotationSyncApi>()).Push(new[] { new InstrumentAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = link, CreatedAt = DateTime.UtcNow,
+                Title = "Eine kleine Nachtmusik", Layers = new List<LayerModel> { new LayerModel { Id = other.LayerId, Name = "Bookmarks", IsVisible = true } } } }).Result);
+            Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationSyncApi>()).Push(new[] { new InstrumentPageAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = link,
+                CreatedAt = DateTime.UtcNow, PageNumber = 1, DrawElements = new List<DrawElementModel> { other } } }).Result);
+
+            // The logout pushes the local page; the sign-in pulls both installs' pages.
+            app.OpenYou();
+            ServerLog.WaitUntilQuiet();
+            app.Click(app.Read(() => app.Window.BtnContextMenu));
+            app.Pick("Logout");
+            app.SignIn();
+
+            // The You menu's Annotations: one row for the part, found by its title, opens it with both strokes.
+            var annotations = app.OpenFromYouMenu<Wellevia.ClientApp.Core.ViewModels.User.UserAnnotationsViewModel>(Wellevia.ClientApp.Core.ViewModels.User.UserTabType.Annotations);
+            var search = app.Part<RoundedSearchField>(app.Screen, "_searchField");
+            app.WaitUntil(() => annotations.Items.Count(item => item.Annotation.InstrumentId == part) == 1, "the part's row");
+            app.Type(app.Read(() => search.TextField), "Partita");
+            app.WaitUntil(() => annotations.Items.All(item => item.Annotation.InstrumentId != part), "the part's row filtered out");
+            app.Type(app.Read(() => search.TextField), "Nachtmusik");
+            var table = app.Part<NSTableView>(app.Screen, "tblView");
+            var cello = app.WaitFor(() => Enumerable.Range(0, (int)table.RowCount).Select(row => table.GetView(0, row, true) as AnnotationCell)
+                .SingleOrDefault(cell => (cell?.DataContext as AnnotationInfoViewModel)?.Annotation.InstrumentId == part), "the part's row");
+            var title = app.Part<NSTextField>(cello, "lblCommentaryTitle");
+            Assert.Equal("Eine kleine Nachtmusik", app.Read(() => title.StringValue));
+            Assert.Equal("Artist: Wolfgang Amadeus Mozart", app.Read(() => ((AnnotationInfoViewModel)cello.DataContext).Artist));
+            app.Click(app.Part<ViewWithCommand>(cello, "viewContent"));
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => page.ResourceId == part && !viewer.IsScorePageInitInProgress, "the part opened from its row");
+            app.WaitUntil(() => new[] { local, other.Id }.All(id => page.ViewModel().AnnotationViewModel.Layers.Any(layer => layer.DrawElements.Any(drawn => drawn.Id == id))), "both installs' strokes");
+            Assert.Empty(new[] { local, other.Id }.Except(app.Read(() => store.FindBy(part, 1).Result.DrawElements.Select(stored => stored.Id).ToList())));
+        }
+
+        [Fact]
         public void ASharedAnnotationLinkOpensThePartWithTheSharedLayer()
         {
             using var app = new MacApp();

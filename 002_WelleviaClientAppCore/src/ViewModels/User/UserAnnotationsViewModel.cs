@@ -8,6 +8,7 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Resources;
@@ -130,16 +131,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		}
 
 		/// <summary>
-		/// Opens the annotated part in the score viewer with the annotation's layer.
+		/// Opens the annotated part in the score viewer, as its work's page opens it (the
+		/// annotation is kept under the part's own id).
 		/// </summary>
-		private async Task OpenAnnotation(AnnotationModel annotation)
+		private Task OpenAnnotation(AnnotationModel annotation)
 		{
-			var navLink = await Mvx.IoCProvider.Resolve<IInstrumentNavLinkFactory>()
-				.CreateBy(annotation.InstrumentId, false, null, annotation.LayerId);
-			if (navLink != null)
-			{
-				await _navigationService.Navigate<FormsScoreViewerViewModel, NavLink>(navLink);
-			}
+			return _navigationService.NavigateToLink(new NavLink(annotation.InstrumentId, (LinkType)annotation.ResourceType, annotation.Title));
 		}
 
 		public async Task LoadNextItems()

@@ -42,7 +42,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         }
 
         [Outlet]
-        NSView viewContent { get; set; }
+        ViewWithCommand viewContent { get; set; }
 
         [Outlet]
         MvxCachedImageView imgScanPart { get; set; }
