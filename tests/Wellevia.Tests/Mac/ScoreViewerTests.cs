@@ -194,12 +194,13 @@ namespace Wellevia.Tests.Mac
                 .SingleOrDefault(cell => (cell?.DataContext as AnnotationInfoViewModel)?.Annotation.InstrumentId == part), "the part's row");
             var title = app.Part<NSTextField>(cello, "lblCommentaryTitle");
             Assert.Equal("Eine kleine Nachtmusik", app.Read(() => title.StringValue));
-            Assert.Equal("Artist: Wolfgang Amadeus Mozart", app.Read(() => ((AnnotationInfoViewModel)cello.DataContext).Artist));
+            Assert.Equal(new[] { "Artist: Wolfgang Amadeus Mozart", "Cello" }, app.Read(() => new[] { ((AnnotationInfoViewModel)cello.DataContext).Artist, ((AnnotationInfoViewModel)cello.DataContext).LayerName }));
             app.Click(app.Part<ViewWithCommand>(cello, "viewContent"));
             var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
             page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
             app.WaitUntil(() => page.ResourceId == part && !viewer.IsScorePageInitInProgress, "the part opened from its row");
             app.WaitUntil(() => new[] { local, other.Id }.All(id => page.ViewModel().AnnotationViewModel.Layers.Any(layer => layer.DrawElements.Any(drawn => drawn.Id == id))), "both installs' strokes");
+            store = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
             Assert.Empty(new[] { local, other.Id }.Except(app.Read(() => store.FindBy(part, 1).Result.DrawElements.Select(stored => stored.Id).ToList())));
         }
 

@@ -126,6 +126,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 				.Where(x => string.IsNullOrEmpty(searchTerm) || x.Title?.IndexOf(searchTerm, StringComparison.OrdinalIgnoreCase) >= 0)
 				.Select(x => new AnnotationInfoViewModel(x, OpenAnnotation, _userLink))
 				.ToList();
+			// A part whose score named no instrument when it was annotated is named from its edition.
+			foreach (var row in result.Where(x => string.IsNullOrEmpty(x.Annotation.Instrument)))
+				row.Annotation.Instrument = (await _kdaStoreItemService.GetInstrumentEditionById(row.Annotation.InstrumentId, false, false))?.Instrument?.Title;
 
 			return new DataAggregationResult<AnnotationInfoViewModel>(false, result);
 		}
