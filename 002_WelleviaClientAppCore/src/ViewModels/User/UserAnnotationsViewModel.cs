@@ -8,6 +8,7 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Resources;
@@ -125,21 +126,20 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 				.Where(x => string.IsNullOrEmpty(searchTerm) || x.Title?.IndexOf(searchTerm, StringComparison.OrdinalIgnoreCase) >= 0)
 				.Select(x => new AnnotationInfoViewModel(x, OpenAnnotation, _userLink))
 				.ToList();
+			// A part whose score named no instrument when it was annotated is named from its edition.
+			foreach (var row in result.Where(x => string.IsNullOrEmpty(x.Annotation.Instrument)))
+				row.Annotation.Instrument = (await _kdaStoreItemService.GetInstrumentEditionById(row.Annotation.InstrumentId, false, false))?.Instrument?.Title;
 
 			return new DataAggregationResult<AnnotationInfoViewModel>(false, result);
 		}
 
 		/// <summary>
-		/// Opens the annotated part in the score viewer with the annotation's layer.
+		/// Opens the annotated part in the score viewer, as its work's page opens it (the
+		/// annotation is kept under the part's own id).
 		/// </summary>
-		private async Task OpenAnnotation(AnnotationModel annotation)
+		private Task OpenAnnotation(AnnotationModel annotation)
 		{
-			var navLink = await Mvx.IoCProvider.Resolve<IInstrumentNavLinkFactory>()
-				.CreateBy(annotation.InstrumentId, false, null, annotation.LayerId);
-			if (navLink != null)
-			{
-				await _navigationService.Navigate<FormsScoreViewerViewModel, NavLink>(navLink);
-			}
+			return _navigationService.NavigateToLink(new NavLink(annotation.InstrumentId, (LinkType)annotation.ResourceType, annotation.Title));
 		}
 
 		public async Task LoadNextItems()
