@@ -13,11 +13,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         public bool SelectionInProgress { get; set; }
 
         /// <summary>
-        /// After a page change the lasso is dropped, so the tool in use is the one the palette
-        /// shows.
+        /// After a touch or a page change a lasso left from another tool is dropped, so the tool in
+        /// use is the one the palette shows; the palette's own lasso keeps its selection.
         /// </summary>
         public void ResetCurrentLassoToCorrectToolType()
         {
+            if (Rendering.AnnotationCanvas.Current?.CurrentTool is Tools.LassoTool)
+                return;
             SelectionInProgress = false;
             ToolManager.CurrentLassoHost?.ResetLasso();
         }

@@ -70,11 +70,12 @@ namespace Wellevia.Tests.Mac
         }
 
         [Fact]
-        public void ALassoMoveMovesTheSelectionAndUndoMovesItBack()
+        public void AfterAnnotateTheLassoSelectsMovesScalesAndDeletesAndUndoTakesEachBack()
         {
             using var app = new MacApp();
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             Point[] Line(double fromX, double y, double toX) => Enumerable.Range(0, 7).Select(i => new Point(fromX + (toX - fromX) * i / 6, y)).ToArray();
+            app.OnMainThread(() => page.Click("Annotate"));
             app.OnMainThread(() => page.Click("Pen"));
             // The page may hold the user's strokes of earlier sessions, pulled at the sign-in.
             var earlier = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
@@ -92,6 +93,20 @@ namespace Wellevia.Tests.Mac
             Assert.InRange(moved.MidX - before.MidX, 100 / scale - 1, 100 / scale + 1);
             Assert.InRange(moved.MidY - before.MidY, -1, 1);
 
+            // A magnification over the selection scales it, not the score.
+            var effect = app.Read(() => page.KdaView().Effects.OfType<TouchEffect>().Single());
+            app.OnMainThread(() => effect.OnScaleGesture(new Point(700, 200), page.KdaView().Bounds, 4f));
+            Assert.Equal(scale, app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX));
+            Assert.InRange(app.Read(() => stroke.Bounds.Width) / moved.Width, 1.15, 1.25);
+
+            // "Delete selection" deletes it; Undo brings it back, then takes back the scale and the move.
+            bool Shown() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Contains(stroke);
+            app.OnMainThread(() => page.Click("Delete selection"));
+            Assert.False(app.Read(Shown));
+            app.OnMainThread(() => page.Click("Undo"));
+            Assert.True(app.Read(Shown));
+            app.OnMainThread(() => page.Click("Undo"));
+            Assert.InRange(app.Read(() => stroke.Bounds.Width) - moved.Width, -1, 1);
             app.OnMainThread(() => page.Click("Undo"));
             Assert.InRange(app.Read(() => stroke.Bounds.MidX) - before.MidX, -1, 1);
             app.OnMainThread(() => page.Click("Redo"));
