@@ -42,25 +42,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                         _renderingService.ShowSelection(_elementToDelete);
                     break;
                 case TouchActionType.Moved:
-                    // The element follows the finger until it is lifted.
+                    // The element the finger passed over stays chosen; passing on to another one
+                    // erases the one before, so a drag erases each element it crosses.
                     var element = FindElement(location);
-                    if (element != _elementToDelete)
+                    if (element != null && element != _elementToDelete)
                     {
+                        Erase(_elementToDelete);
                         _elementToDelete = element;
-                        if (element != null)
-                            _renderingService.ShowSelection(element);
-                        else
-                            _renderingService.HideSelection();
+                        _renderingService.ShowSelection(element);
                     }
                     break;
                 case TouchActionType.Released:
-                    if (_elementToDelete != null)
-                    {
-                        _annotationManager.RemoveWithHistory(_elementToDelete);
-                        _annotationManager.RequirePersistanceForPage(_elementToDelete.PageNumber);
-                        _renderingService.HideSelection();
-                        _renderingService.RequestRendering();
-                    }
+                    Erase(_elementToDelete);
                     _elementToDelete = null;
                     break;
                 case TouchActionType.Cancelled:
@@ -68,6 +61,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
                     _renderingService.HideSelection();
                     break;
             }
+        }
+
+        private void Erase(DrawElement element)
+        {
+            if (element == null)
+                return;
+            _annotationManager.RemoveWithHistory(element);
+            _annotationManager.RequirePersistanceForPage(element.PageNumber);
+            _renderingService.HideSelection();
+            _renderingService.RequestRendering();
         }
 
         /// <summary>

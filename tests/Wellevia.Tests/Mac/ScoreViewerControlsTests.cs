@@ -114,6 +114,23 @@ namespace Wellevia.Tests.Mac
         }
 
         [Fact]
+        public void TheEraserDraggedAcrossAStrokeErasesIt()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            app.OnMainThread(() => page.Click("Annotate"));
+            app.OnMainThread(() => page.Click("Pen"));
+            var earlier = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 400)).ToArray()));
+            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(earlier).Single());
+
+            // A drag from above the stroke to below it, across its middle.
+            app.OnMainThread(() => page.Click("Eraser"));
+            app.OnMainThread(() => page.Drag(2, Enumerable.Range(0, 9).Select(i => new Point(660, 320 + 20 * i)).ToArray()));
+            Assert.DoesNotContain(stroke, app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList()));
+        }
+
+        [Fact]
         public void TwoPagesFromThePageLayoutMenuDrawsBothPagesSideBySide()
         {
             using var app = new MacApp();
