@@ -26,6 +26,11 @@ namespace Wellevia.Tests.Mac
             // The left arrow key turns back.
             app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 123 }));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 1, "the first page again");
+
+            // A fast drag from right to left turns to the next page, shown in the view.
+            app.OnMainThread(() => page.Drag(2, Enumerable.Range(0, 5).Select(i => new Point(width - 100 - 150 * i, 300)).ToArray()));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page after the drag");
+            Assert.InRange(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.TransX), 0, width / 2);
         }
 
         [Fact]
@@ -46,6 +51,13 @@ namespace Wellevia.Tests.Mac
             var stays = zoomed.MapPoint(under);
             Assert.InRange(stays.X, pointer.X - 1, pointer.X + 1);
             Assert.InRange(stays.Y, pointer.Y - 1, pointer.Y + 1);
+
+            // The mouse wheel zooms too: up in, down out.
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.ScrollWheel, ScrollingDeltaY = 4, LocationInWindow = new CoreGraphics.CGPoint(pointer.X, pointer.Y) }));
+            var wheeled = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix);
+            Assert.True(wheeled.ScaleX > zoomed.ScaleX * 1.05, $"zoomed by the wheel from {zoomed.ScaleX} to {wheeled.ScaleX}");
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.ScrollWheel, ScrollingDeltaY = -4, LocationInWindow = new CoreGraphics.CGPoint(pointer.X, pointer.Y) }));
+            Assert.True(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX) < wheeled.ScaleX * 0.95, "zoomed out by the wheel");
 
             // It never gets smaller than the view fits the page.
             app.OnMainThread(() => { for (var i = 0; i < 10; i++) effect.OnScaleGesture(pointer, view.Bounds, -2f); });

@@ -38,6 +38,15 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
         private CancellationTokenSource _cancelationTokenSource;
         private CancellationTokenSource _scrollCancellationToken;
         private NSObject _keyDownMonitor;
+        private NSObject _wheelMonitor;
+        /// <summary>
+        /// A drag that no tool takes is a swipe when it goes this far (in points) at this speed (in
+        /// points a millisecond) or faster.
+        /// </summary>
+        private const double SwipeDistance = 100;
+        private const double SwipeSpeed = 1.5;
+        private Point _dragStart;
+        private DateTime _dragStartTime;
 
         static TouchEffect()
         {
@@ -78,6 +87,34 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
 
             _magnigicationRecognizer = new NSMagnificationGestureRecognizer(HandleMagnification);
             _view.AddGestureRecognizer(_magnigicationRecognizer);
+
+            // The wheel's events reach the app, not the view: a monitor of the app's events hands them on.
+            _wheelMonitor = NSEvent.AddLocalMonitorForEventsMatchingMask(NSEventMask.ScrollWheel, wheelEvent =>
+            {
+                Handle_WheelScrolled(_view, wheelEvent);
+                return wheelEvent;
+            });
+            _effect.TouchAction += Effect_TouchAction;
+        }
+
+        /// <summary>
+        /// A fast drag that no tool took (once the score's gestures saw it) is a swipe.
+        /// </summary>
+        private void Effect_TouchAction(object sender, TouchActionEventArgs args)
+        {
+            if (args.Type == TouchActionType.Pressed)
+            {
+                _dragStart = args.Location;
+                _dragStartTime = DateTime.UtcNow;
+            }
+            else if (args.Type == TouchActionType.Released && !args.Handled)
+            {
+                var deltaX = args.Location.X - _dragStart.X;
+                var deltaY = args.Location.Y - _dragStart.Y;
+                var distance = Math.Max(Math.Abs(deltaX), Math.Abs(deltaY));
+                if (distance > SwipeDistance && distance / Math.Max((DateTime.UtcNow - _dragStartTime).TotalMilliseconds, 1) > SwipeSpeed)
+                    HandleSwipe(args.Location, deltaX, deltaY);
+            }
         }
 
         private void Effect_AnnotationModeToggled(object sender, bool isInAnnotationsMode)
@@ -90,6 +127,9 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
             if (_view != null)
             {
                 _view.RemoveGestureRecognizer(_touchRecognizer);
+                NSEvent.RemoveMonitor(_wheelMonitor);
+                if (_effect != null)
+                    _effect.TouchAction -= Effect_TouchAction;
             }
         }
 
