@@ -213,7 +213,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
             var tool = CurrentTool;
             if (tool is PresetTool presetTool && _scoreContext.SelectedPresetSymbol is { } symbol)
             {
-                presetTool.Color = SKColor.TryParse(symbol.Color.ToHex(), out var color) ? color : SKColors.Black;
+                presetTool.Color = ChosenPresetSymbolLook().Color;
                 presetTool.Size = (float)symbol.Size;
             }
             // A pen stroke, once finished, is checked for the shape it may be.
@@ -351,7 +351,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         }
 
         /// <summary>
-        /// The selected preset symbol is placed, centred at the location, in its colour and size.
+        /// At the scale 1 a preset symbol's larger side is a third of the page's width.
+        /// </summary>
+        private const float PresetSymbolFullSizeOfPage = 1 / 3f;
+
+        /// <summary>
+        /// The colour and size chosen in the preset symbol panel (its colour strip names a colour;
+        /// a symbol's own colour is a hex code).
+        /// </summary>
+        private static (SKColor Color, float Size) ChosenPresetSymbolLook()
+        {
+            var chosen = Mvx.IoCProvider.Resolve<Core.Services.IPresetSymbolService>().SelectedPresetSymbol;
+            var hex = Enum.TryParse<PresetSymbolColor>(chosen?.Color, out var named) ? ViewModelHelper.ToHex(named) : chosen?.Color;
+            return (SKColor.TryParse(hex, out var color) ? color : SKColors.Black, chosen?.Size ?? 0);
+        }
+
+        /// <summary>
+        /// The selected preset symbol is placed, centred at the location, in the colour and size
+        /// chosen in the panel: the size scales it (linearly) from a share of the page's width.
         /// </summary>
         private void PlacePresetSymbol(SKPoint location)
         {
@@ -359,12 +376,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
             var path = string.IsNullOrEmpty(symbol?.SvgPath) ? null : SKPath.ParseSvgPathData(symbol.SvgPath);
             if (path == null || path.IsEmpty)
                 return;
-            var scale = (float)symbol.Size * SKPathHelper.PresetSymbolScaleAngularCoefficient + SKPathHelper.PresetSymbolScaleConstantOffset;
+            var look = ChosenPresetSymbolLook();
             var bounds = path.TightBounds;
+            var fullSize = PresetSymbolFullSizeOfPage * (_kdaView()?.CurrentPage?.PageModel?.Width ?? 0) / Math.Max(Math.Max(bounds.Width, bounds.Height), 1);
+            var scale = (look.Size * SKPathHelper.PresetSymbolScaleAngularCoefficient + SKPathHelper.PresetSymbolScaleConstantOffset) * fullSize;
             path.Transform(SKMatrix.CreateScaleTranslation(scale, scale, location.X - bounds.MidX * scale, location.Y - bounds.MidY * scale));
             var paint = new SKPaint
             {
-                Color = SKColor.TryParse(symbol.Color.ToHex(), out var color) ? color : SKColors.Black,
+                Color = look.Color,
                 Style = SKPaintStyle.Fill,
                 IsAntialias = true
             };

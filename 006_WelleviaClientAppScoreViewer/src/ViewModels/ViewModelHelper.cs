@@ -17,6 +17,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
         public static string ToHex(KdaColor color) => PaletteHexCodes[(int)color];
 
+        public static string ToHex(PresetSymbolColor color) => PaletteHexCodes[(int)color];
+
         public static KdaColor ConvertColorToKdaColor(Color color) => (KdaColor)IndexOf(color);
 
         public static PresetSymbolColor ConvertColorToPresetSymbolColor(Color color) => (PresetSymbolColor)IndexOf(color);

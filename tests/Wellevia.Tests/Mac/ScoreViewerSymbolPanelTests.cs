@@ -36,7 +36,8 @@ namespace Wellevia.Tests.Mac
             var control = app.Read(() => Descendants(app.Window.ContentView).OfType<PresetSymbolsViewControl>().Single());
             Assert.True(app.Read(() => control.Superview.Hidden));
 
-            // After another tool, the first click chooses the preset tool, the second shows its panel.
+            // After Annotate and another tool, the first click chooses the preset tool, the second shows its panel.
+            app.OnMainThread(() => page.Click("Annotate"));
             app.OnMainThread(() => page.Click("Pen"));
             app.OnMainThread(() => page.Click("Preset symbols"));
             Assert.False(app.Read(() => panel.IsVisible));
@@ -62,6 +63,17 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(9, colours.Count);
             app.Click(app.Read(() => colours[4].ContainerView));
             Assert.Equal("red", app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IPresetSymbolService>().SelectedPresetSymbol.Color));
+
+            // A click on the page places it there, in red, about as large as a note's mark (its larger side a
+            // few hundredths of the page's width).
+            var earlier = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
+            app.OnMainThread(() => page.Drag(1, new Xamarin.Forms.Point(600, 500), new Xamarin.Forms.Point(600, 500)));
+            var placed = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(earlier).Single());
+            Assert.Equal(SkiaSharp.SKColor.Parse("#FF3034"), app.Read(() => placed.SkPaint.Color));
+            var pageWidth = app.Read(() => page.KdaView().CurrentPage.PageModel.Width);
+            Assert.InRange(app.Read(() => System.Math.Max(placed.Bounds.Width, placed.Bounds.Height)) / pageWidth, 0.02, 0.1);
+            var centre = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.MapPoint(placed.Bounds.MidX, placed.Bounds.MidY));
+            Assert.InRange(centre.X / Xamarin.Forms.Device.Info.ScalingFactor, 595, 605);
         }
 
         [Fact]
@@ -84,7 +96,8 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<PresetTabItem>(control, "_allTabBtn"));
             app.WaitUntil(() => Cells(allList).Length == 5, "the five symbols");
             Assert.Equal(3, (int)app.Read(() => ((PresetSymbolsAllTabWithSectionsDataSource)allList.DataSource).GetNumberOfSections(allList)));
-            app.Type(app.Part<RoundedSearchField>(tabs[typeof(PresetSymbolAllTabViewController)], "_searchTextField").TextField, "bow");
+            var search = app.Part<RoundedSearchField>(tabs[typeof(PresetSymbolAllTabViewController)], "_searchTextField");
+            app.Type(search.TextField, "bow");
             app.WaitUntil(() => Cells(allList).Length == 2, "the two bows");
             var service = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IPresetSymbolService>());
             var upBow = app.Read(() => service.PresetSymbolsAll.Items.Single(symbol => symbol.Title == "Up bow"));
@@ -97,8 +110,20 @@ namespace Wellevia.Tests.Mac
             app.Click(favourites);
             app.Click(app.Part<PresetTabItem>(control, "_favoritesTabBtn"));
             app.WaitUntil(() => Cells(favouritesList).Select(Drawn).SequenceEqual(new[] { upBow.SvgPath }), "the favourite listed");
+            // The Favourites tab opened again lists it from the stored favourites; picked there, the button takes it out.
+            app.Click(app.Part<PresetTabItem>(control, "_allTabBtn"));
+            app.Click(app.Part<PresetTabItem>(control, "_favoritesTabBtn"));
+            app.WaitUntil(() => Cells(favouritesList).Select(Drawn).SequenceEqual(new[] { upBow.SvgPath }), "the favourite listed again");
+            app.Click(app.Read(() => Cells(favouritesList).Single().PresetSymbolClickView));
             app.Click(favourites);
             app.WaitUntil(() => Cells(favouritesList).Length == 0, "the favourite removed");
+
+            // The search field's cancel button clears the search: the All tab lists the five symbols again.
+            app.Click(app.Part<PresetTabItem>(control, "_allTabBtn"));
+            app.Click(search.ButtonCanel);
+            app.WaitUntil(() => Cells(allList).Length == 5, "the five symbols again");
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal(5, app.Read(() => Cells(allList).Length));
         }
 
         [Fact]

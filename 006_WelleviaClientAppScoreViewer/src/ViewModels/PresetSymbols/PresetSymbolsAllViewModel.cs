@@ -116,8 +116,13 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 ViewOptions = _isSearchRequired ? _viewOptionsBySearch : _viewOptionsByDefault;
                 ViewOptions.Filter = _isSearchRequired ? _searchTerm : null;
                 PrepareForRequest();
+                var firstPage = string.IsNullOrEmpty(ViewOptions.ContinuationToken);
                 var result = await _presetSymbolService.SearchPresetSymbols(new PageableQuery(ViewOptions), cancellationToken);
                 var settings = await _presetToolWindowSettings.LoadPresetToolSettings();
+                // A first page (a new search, the search cleared, the list opened again) takes the
+                // place of the symbols listed; a further page adds to them.
+                if (firstPage)
+                    Items = new ObservableDictionary<string, List<IPresetSymbolCollectionItemViewModel>>();
                 AddPresetSymbols(result ?? new PagedResultModel<PresetSymbolSearchViewModel>(new List<PresetSymbolSearchViewModel>(), null), settings);
                 IsMoreDataAvailable = !string.IsNullOrEmpty(result?.ContinuationToken);
                 IsDataAvailable = Items.Count() > 0;

@@ -171,7 +171,14 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 if (value != null && value != _selectedPresetSymbol)
                 {
                     _selectedPresetSymbol = value;
+                    var chosen = _presetSymbolService.SelectedPresetSymbol;
                     _presetSymbolService.SelectedPresetSymbol = _selectedPresetSymbol.Item;
+                    // The colour and size chosen in the panel stay for the next symbol picked.
+                    if (chosen != null)
+                    {
+                        _presetSymbolService.SelectedPresetSymbol.Color = chosen.Color;
+                        _presetSymbolService.SelectedPresetSymbol.Size = chosen.Size;
+                    }
                     _selectedPresetSymbol.SelectedProperties.IsSelected = true;
                     RaisePropertyChanged(() => SelectedPresetSymbol);
                     SelectedPresetSymbolChanged?.Invoke(this, _selectedPresetSymbol);

@@ -75,9 +75,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
                .To(v => v.Items);
 
             set.Apply();
-            // Typing in the search field searches the symbols; its clear button clears the search.
-            _searchTextField.SearchFieldDelegate = new SimpleSearchFieldDelegate(_searchTextField, field => vm.SearchTerm = field.StringValue);
-            _searchTextField.ClearCommand = vm.ClearSearchFieldCommand;
+            // The field runs its clear command on each change of its own text and when its cancel
+            // button empties it: the search follows the field's text.
+            _searchTextField.ClearCommand = new MvxCommand(() => vm.SearchTerm = _searchTextField.SearchText);
         }
 
         private void SetupControls()
