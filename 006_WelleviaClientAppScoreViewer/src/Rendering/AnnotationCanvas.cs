@@ -178,8 +178,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         public void OnTouchTracked(object sender, TouchActionEventArgs args)
         {
             var scale = _screenInfo.Scale > 0 ? _screenInfo.Scale : 1;
+            // A touch's point stays after its release (the text tool places its entry from it)
+            // until the next touch starts.
+            if (args.Type == TouchActionType.Pressed)
+                _touchPoints.Remove(_releasedTouchId);
+            else if (args.Type == TouchActionType.Released)
+                _releasedTouchId = args.Id;
             _touchPoints[args.Id] = new SKPoint((float)(args.Location.X * scale), (float)(args.Location.Y * scale));
         }
+
+        private long _releasedTouchId;
 
         /// <summary>
         /// Where the touch is on the canvas, in pixels.
@@ -226,7 +234,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
                     _annotationViewModel.LastSmartPath = smartPath;
                 if (tool is PresetTool && pageBounds.Contains(location))
                     PlacePresetSymbol(location);
-                _touchPoints.Remove(id);
                 PersistChanges();
             }
             Render();

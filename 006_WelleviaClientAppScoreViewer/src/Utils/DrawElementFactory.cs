@@ -153,6 +153,14 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
                 ScreenResolutionWidth = drawElementDto.ScreenResolutionWidth,
                 ScreenResolutionHeight = drawElementDto.ScreenResolutionHeight,
                 Tool = (PenSelection)drawElementDto.Tool,
+                // The kind of element follows the tool that made it (a text comes back as a text).
+                DrawElementType = (PenSelection)drawElementDto.Tool switch
+                {
+                    PenSelection.Text => DrawElementType.Text,
+                    PenSelection.PresetSymbol => DrawElementType.TapSymbol,
+                    PenSelection.DynamicSymbol => DrawElementType.DynamicSymbol,
+                    _ => DrawElementType.Path
+                },
                 PresetSymbolId = drawElementDto.PresetSymbolId
             };
         }

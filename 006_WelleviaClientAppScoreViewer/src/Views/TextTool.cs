@@ -37,7 +37,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
         public bool AnchorIsValid => _anchor.HasValue;
 
-        public void WriteTextOffset(SKPoint offset) => _textOffset = offset;
+        /// <summary>
+        /// The text is written at the place given (on the page): it is kept as its offset from the
+        /// anchor, so it follows the entry when the entry is moved.
+        /// </summary>
+        public void WriteTextOffset(SKPoint offset) => _textOffset = offset - Anchor;
 
         public void ResizeText(double size) => TextEntry.TextSize = size;
 

@@ -1,5 +1,8 @@
 using System.Linq;
 using AppKit;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
 using Wellevia.Tests.ScoreViewer;
 using Xamarin.Forms;
@@ -71,14 +74,29 @@ namespace Wellevia.Tests.Mac
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             var part = app.Read(() => page.ResourceId);
 
+            app.OnMainThread(() => page.Click("Annotate"));
             app.OnMainThread(() => page.Click("Text"));
-            app.OnMainThread(() => page.Drag(1, new Point(200, 300), new Point(200, 300)));
+            app.OnMainThread(() => page.Drag(1, new Point(600, 500), new Point(600, 500)));
             var entry = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Views.TextEntry>().Single(shown => shown.IsVisible));
             app.OnMainThread(() => { entry.Text = "dolce"; entry.SendCompleted(); });
 
             var text = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single(element => element.DrawElementType == Wellevia.ClientApp.ScoreViewer.Models.DrawElementType.Text));
+            // The text starts where the click was, on its line.
+            var matrix = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix);
+            var scale = Device.Info.ScalingFactor;
+            var start = app.Read(() => matrix.MapPoint(text.Bounds.Left, text.Bounds.Bottom));
+            Assert.InRange(start.X / scale, 595, 620);
+            Assert.InRange(start.Y / scale, 480, 510);
             var store = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
             app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == text.Id) == true, "the stored text");
+
+            // Opened again, the text comes back as a text.
+            app.OnMainThread(() => MvvmCross.Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", Wellevia.Shared.LinkType.Edition)));
+            page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var again = app.WaitFor(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).FirstOrDefault(element => element.Id == text.Id), "the text again");
+            Assert.NotSame(text, again);
+            Assert.Equal(Wellevia.ClientApp.ScoreViewer.Models.DrawElementType.Text, app.Read(() => again.DrawElementType));
+            Assert.Equal("dolce", app.Read(() => again.Text));
         }
 
         [Fact]
