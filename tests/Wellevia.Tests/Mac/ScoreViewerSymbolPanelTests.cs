@@ -110,9 +110,13 @@ namespace Wellevia.Tests.Mac
             app.Click(favourites);
             app.Click(app.Part<PresetTabItem>(control, "_favoritesTabBtn"));
             app.WaitUntil(() => Cells(favouritesList).Select(Drawn).SequenceEqual(new[] { upBow.SvgPath }), "the favourite listed");
-            // The Favourites tab opened again lists it from the stored favourites; picked there, the button takes it out.
-            app.Click(app.Part<PresetTabItem>(control, "_allTabBtn"));
-            app.Click(app.Part<PresetTabItem>(control, "_favoritesTabBtn"));
+            // The panel opened again lists it in the Favourites tab from the stored favourites; picked there, the
+            // button takes it out.
+            var favVm = app.Read(() => ((Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols.PresetSymbolsFavoritesViewModel)((MvxViewController)tabs[typeof(PresetSymbolFavoritesTabViewController)]).ViewModel));
+            var first = app.Read(() => favVm.Items.Single());
+            app.OnMainThread(() => page.Click("Preset symbols"));
+            app.OnMainThread(() => page.Click("Preset symbols"));
+            app.WaitUntil(() => favVm.Items.SingleOrDefault() is { } listed && listed != first, "the favourites read again");
             app.WaitUntil(() => Cells(favouritesList).Select(Drawn).SequenceEqual(new[] { upBow.SvgPath }), "the favourite listed again");
             app.Click(app.Read(() => Cells(favouritesList).Single().PresetSymbolClickView));
             app.Click(favourites);

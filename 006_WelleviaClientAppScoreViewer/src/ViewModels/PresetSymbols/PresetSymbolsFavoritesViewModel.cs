@@ -152,6 +152,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
             // Deferred query: symbols are looked up and created only when ReplaceWith enumerates
             // them.
             var items = (await GetSource()).Select(CreatePresetSymbol);
+            // Each symbol listed here is a favourite, so the favourites button takes it out.
+            items = items.Select(item => { item.Update(FilterType, true); return item; });
 
             _items.ReplaceWith(items);
         }
