@@ -46,6 +46,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
         private KdaViewState _toolsViewState;
         private SKCanvasView _surfaceView;
         private Task _persistence = Task.CompletedTask;
+        private long _releasedTouchId;
 
         public AnnotationCanvas(IScoreContext scoreContext, ILassoHost lassoHost, IToolManager toolManager, Func<KdaView> kdaView,
             AnnotationXamarinViewModel annotationViewModel, Func<AnnotationLayerViewModel> layerViewModel)
@@ -186,8 +187,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering
                 _releasedTouchId = args.Id;
             _touchPoints[args.Id] = new SKPoint((float)(args.Location.X * scale), (float)(args.Location.Y * scale));
         }
-
-        private long _releasedTouchId;
 
         /// <summary>
         /// Where the touch is on the canvas, in pixels.
