@@ -1,5 +1,8 @@
 using System.Linq;
 using AppKit;
+using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
 using Wellevia.Tests.ScoreViewer;
 using Xamarin.Forms;
@@ -26,6 +29,11 @@ namespace Wellevia.Tests.Mac
             // The left arrow key turns back.
             app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 123 }));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 1, "the first page again");
+
+            // A fast drag from right to left turns to the next page, shown in the view.
+            app.OnMainThread(() => page.Drag(2, Enumerable.Range(0, 5).Select(i => new Point(width - 100 - 150 * i, 300)).ToArray()));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page after the drag");
+            Assert.InRange(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.TransX), 0, width / 2);
         }
 
         [Fact]
@@ -47,6 +55,13 @@ namespace Wellevia.Tests.Mac
             Assert.InRange(stays.X, pointer.X - 1, pointer.X + 1);
             Assert.InRange(stays.Y, pointer.Y - 1, pointer.Y + 1);
 
+            // The mouse wheel zooms too: up in, down out.
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.ScrollWheel, ScrollingDeltaY = 4, LocationInWindow = new CoreGraphics.CGPoint(pointer.X, pointer.Y) }));
+            var wheeled = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix);
+            Assert.True(wheeled.ScaleX > zoomed.ScaleX * 1.05, $"zoomed by the wheel from {zoomed.ScaleX} to {wheeled.ScaleX}");
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.ScrollWheel, ScrollingDeltaY = -4, LocationInWindow = new CoreGraphics.CGPoint(pointer.X, pointer.Y) }));
+            Assert.True(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX) < wheeled.ScaleX * 0.95, "zoomed out by the wheel");
+
             // It never gets smaller than the view fits the page.
             app.OnMainThread(() => { for (var i = 0; i < 10; i++) effect.OnScaleGesture(pointer, view.Bounds, -2f); });
             Assert.InRange(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX), fitted.ScaleX * 0.999, fitted.ScaleX * 1.001);
@@ -59,22 +74,38 @@ namespace Wellevia.Tests.Mac
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             var part = app.Read(() => page.ResourceId);
 
+            app.OnMainThread(() => page.Click("Annotate"));
             app.OnMainThread(() => page.Click("Text"));
-            app.OnMainThread(() => page.Drag(1, new Point(200, 300), new Point(200, 300)));
+            app.OnMainThread(() => page.Drag(1, new Point(600, 500), new Point(600, 500)));
             var entry = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Views.TextEntry>().Single(shown => shown.IsVisible));
             app.OnMainThread(() => { entry.Text = "dolce"; entry.SendCompleted(); });
 
             var text = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Single(element => element.DrawElementType == Wellevia.ClientApp.ScoreViewer.Models.DrawElementType.Text));
+            // The text starts where the click was, on its line.
+            var matrix = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix);
+            var scale = Device.Info.ScalingFactor;
+            var start = app.Read(() => matrix.MapPoint(text.Bounds.Left, text.Bounds.Bottom));
+            Assert.InRange(start.X / scale, 595, 620);
+            Assert.InRange(start.Y / scale, 480, 510);
             var store = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
             app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == text.Id) == true, "the stored text");
+
+            // Opened again, the text comes back as a text.
+            app.OnMainThread(() => MvvmCross.Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", Wellevia.Shared.LinkType.Edition)));
+            page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var again = app.WaitFor(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).FirstOrDefault(element => element.Id == text.Id), "the text again");
+            Assert.NotSame(text, again);
+            Assert.Equal(Wellevia.ClientApp.ScoreViewer.Models.DrawElementType.Text, app.Read(() => again.DrawElementType));
+            Assert.Equal("dolce", app.Read(() => again.Text));
         }
 
         [Fact]
-        public void ALassoMoveMovesTheSelectionAndUndoMovesItBack()
+        public void AfterAnnotateTheLassoSelectsMovesScalesAndDeletesAndUndoTakesEachBack()
         {
             using var app = new MacApp();
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             Point[] Line(double fromX, double y, double toX) => Enumerable.Range(0, 7).Select(i => new Point(fromX + (toX - fromX) * i / 6, y)).ToArray();
+            app.OnMainThread(() => page.Click("Annotate"));
             app.OnMainThread(() => page.Click("Pen"));
             // The page may hold the user's strokes of earlier sessions, pulled at the sign-in.
             var earlier = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
@@ -92,10 +123,41 @@ namespace Wellevia.Tests.Mac
             Assert.InRange(moved.MidX - before.MidX, 100 / scale - 1, 100 / scale + 1);
             Assert.InRange(moved.MidY - before.MidY, -1, 1);
 
+            // A magnification over the selection scales it, not the score.
+            var effect = app.Read(() => page.KdaView().Effects.OfType<TouchEffect>().Single());
+            app.OnMainThread(() => effect.OnScaleGesture(new Point(700, 200), page.KdaView().Bounds, 4f));
+            Assert.Equal(scale, app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX));
+            Assert.InRange(app.Read(() => stroke.Bounds.Width) / moved.Width, 1.15, 1.25);
+
+            // "Delete selection" deletes it; Undo brings it back, then takes back the scale and the move.
+            bool Shown() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Contains(stroke);
+            app.OnMainThread(() => page.Click("Delete selection"));
+            Assert.False(app.Read(Shown));
+            app.OnMainThread(() => page.Click("Undo"));
+            Assert.True(app.Read(Shown));
+            app.OnMainThread(() => page.Click("Undo"));
+            Assert.InRange(app.Read(() => stroke.Bounds.Width) - moved.Width, -1, 1);
             app.OnMainThread(() => page.Click("Undo"));
             Assert.InRange(app.Read(() => stroke.Bounds.MidX) - before.MidX, -1, 1);
             app.OnMainThread(() => page.Click("Redo"));
             Assert.InRange(app.Read(() => stroke.Bounds.MidX) - moved.MidX, -1, 1);
+        }
+
+        [Fact]
+        public void TheEraserDraggedAcrossAStrokeErasesIt()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            app.OnMainThread(() => page.Click("Annotate"));
+            app.OnMainThread(() => page.Click("Pen"));
+            var earlier = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 400)).ToArray()));
+            var stroke = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(earlier).Single());
+
+            // A drag from above the stroke to below it, across its middle.
+            app.OnMainThread(() => page.Click("Eraser"));
+            app.OnMainThread(() => page.Drag(2, Enumerable.Range(0, 9).Select(i => new Point(660, 320 + 20 * i)).ToArray()));
+            Assert.DoesNotContain(stroke, app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList()));
         }
 
         [Fact]
