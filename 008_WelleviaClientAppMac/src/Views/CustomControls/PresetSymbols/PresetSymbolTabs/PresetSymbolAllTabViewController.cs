@@ -75,9 +75,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.PresetSymbol
                .To(v => v.Items);
 
             set.Apply();
-            // The field runs its clear command on each change of its own text and when its cancel
-            // button empties it: the search follows the field's text.
-            _searchTextField.ClearCommand = new MvxCommand(() => vm.SearchTerm = _searchTextField.SearchText);
+            // The search follows each change of the field's own text; its cancel button clears it.
+            _searchTextField.SearchTextChanged += (sender, args) => vm.SearchTerm = _searchTextField.SearchText;
+            _searchTextField.ClearCommand = vm.ClearSearchFieldCommand;
         }
 
         private void SetupControls()
