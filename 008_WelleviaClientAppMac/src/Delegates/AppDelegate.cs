@@ -155,13 +155,13 @@ namespace Wellevia.ClientApp.Mac.Delegates
             var deviceSettings = Mvx.IoCProvider.Resolve<IDeviceSettings>();
             if (!deviceSettings.IsFirstRun)
                 return;
-            deviceSettings.IsFirstRun = false;
             try {
                 await Mvx.IoCProvider.Resolve<IStartup>().Run();
             }
             catch (System.Exception e) {
                 Log.Error(e, "Startup steps failed");
             }
+            deviceSettings.IsFirstRun = false;
         }
 
         private void ResolveServices() {

@@ -43,7 +43,8 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
             var device = Mvx.IoCProvider.Resolve<IDeviceInfoService>();
             var context = new RemoteInfoModel { Extra = new Dictionary<string, string> { ["clientToken"] = device.GetDeviceId(), ["deviceName"] = device.GetDeviceName() } };
 
-            // Asked at every first start (the app delegate runs these steps only then).
+            // Asked at an install's first start.
+            if (_deviceSettings.IsFirstRun)
             {
                 try
                 {

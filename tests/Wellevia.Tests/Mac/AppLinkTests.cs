@@ -72,7 +72,7 @@ namespace Wellevia.Tests.Mac
                 // The work opens (and, as it needs an account, the sign-in follows).
                 app.WaitUntil(() => app.Log.Contains("Presenter: showing \"EditionView\""), "the work of the install's link");
                 app.WaitUntil(() => ServerLog.Count(linkedWork) > asked, "the linked work's edition");
-                Assert.False(settings.IsFirstRun);
+                app.WaitUntil(() => !settings.IsFirstRun, "the first start done");
             }
         }
 

@@ -112,20 +112,6 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         {
             base.ConfigToolbar(mainWindow);
             mainWindow.BtnHelp.Command = _myLibraryViewModel.HelpCommand;
-            mainWindow.BtnHelp.Hidden = !_myLibraryViewModel.IsHelpVisible;
-        }
-
-        /// <summary>
-        /// The toolbar's Help shows while the view model offers help (the You tab has tutorials)
-        /// and this screen is the window's.
-        /// </summary>
-        public bool IsHelpVisible
-        {
-            set
-            {
-                if ((View.Window ?? NSApplication.SharedApplication.MainWindow) is MainWindow mainWindow && mainWindow.ContentViewController == this)
-                    mainWindow.BtnHelp.Hidden = !value;
-            }
         }
 
         protected override void ShowContextMenu(object sender, EventArgs e)
@@ -200,7 +186,6 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
             bindingSet.Bind(viewCommandNewUpload).For(nameof(ViewWithCommand.Command)).To(vm => vm.UploadMusicCommand);
 
             bindingSet.Bind(_menuItemsSource).For(v => v.ItemsSource).To(vm => vm.MyLibraryMenuItems);
-            bindingSet.Bind(this).For(nameof(IsHelpVisible)).To(vm => vm.IsHelpVisible);
 
             bindingSet.Apply();
         }

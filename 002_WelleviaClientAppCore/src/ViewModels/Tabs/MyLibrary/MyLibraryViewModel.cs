@@ -291,8 +291,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             get => _isHelpVisible;
             set
             {
-                // A change is raised on every set, even when the value is unchanged, so the toolbar's
-                // Help follows each appearing.
+                // A change is raised on every set, even when the value is unchanged. OnHelpCommand
+                // relies on this.
                 _isHelpVisible = value;
                 RaisePropertyChanged(nameof(IsHelpVisible));
             }
@@ -323,7 +323,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 IsStripViewAllVisible              = false;
                 IsSkeletonsVisible                 = true;
                 InstrumentsDescription             = Localization.Default.GetText("MyInstruments");
-                IsHelpVisible                      = (await _tutorialPopupService.GetTutorialAreaAync(TutorialArea.You))?.Tutorials?.Count > 0;
+                IsHelpVisible                      = false;
                 IsEditMode                         = false;
                 IsRegistered                       = _userProfileManager.IsRegistered;
                 SetFloatingButtonsVisibility();
@@ -529,10 +529,17 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         {
             try
             {
-                // Help, offered while the You tab has tutorials (the toolbar's Help shows then),
-                // shows them.
+                // The new state is the inverse of the current one. The backing field is forced to
+                // true first, so the setter below always raises a change. Turning help on shows the
+                // tutorial of the You tab; closing it turns help off again.
+                var tutorialState       = !_isHelpVisible;
+                _isHelpVisible          = true;
+                IsHelpVisible           = tutorialState;
                 if (_isHelpVisible)
+                {
                     await _tutorialPopupService.ShowTutorialPopupAsync(TutorialArea.You);
+                    IsHelpVisible       = false;
+                }
 
                 var tasks = new List<Task>
                 {
