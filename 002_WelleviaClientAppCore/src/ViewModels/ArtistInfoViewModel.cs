@@ -49,6 +49,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
       Populate(item.ArtistId, item.DisplayName, item.CoverImage, navigateHandler);
       _coverImage = item.CoverImage;
       UpdateOptions();
+      // A found artist's button follows or unfollows it; the library says whether it is followed.
+      LibrarySaveToggleCommand = LibrarySaveToggle(libraryService);
+      libraryService.CheckIsInLibrary(Link).ContinueWith(followed => IsSaved = followed.Result, TaskScheduler.Default);
     }
 
     public string Name { get; private set; }

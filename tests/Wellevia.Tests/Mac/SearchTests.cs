@@ -12,9 +12,9 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The search tab of the running app: a title typed into its title field searches, and the
     /// result tabs switch to the results the server found, each in its cell (a work picked opens its
-    /// page), or, with no hits, to the no-results view; the free text search lists its sections and
-    /// its recent searches (one picked runs again); typing an artist asks for suggestions, and the
-    /// suggestion clicked is searched for.
+    /// page), or, with no hits, to the no-results view; the free text search lists its sections (an
+    /// artist's row follows it) and its recent searches (one picked runs again); typing an artist
+    /// asks for suggestions, and the suggestion clicked is searched for.
     /// </summary>
     public class SearchTests
     {
@@ -86,6 +86,15 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(new[] { "Artists", "", "Playlists", "", "Music" }, sections);
             var works = cells.OfType<SearchResultMusicCell>().Select(cell => app.Part<NSTextField>(cell, "txtFldTitle")).Select(title => app.Read(() => title.StringValue));
             Assert.Contains("Eine kleine Nachtmusik", works);
+            // The artist's row shows the name; its button follows the artist (the check mark shows), and again unfollows it.
+            var artist = cells.OfType<SearchResultArtistCell>().Single();
+            var artistName = app.Part<NSTextField>(artist, "txtFldTitle");
+            var followed = app.Part<NSView>(artist, "imgCheckMark");
+            Assert.Equal(("Wolfgang Amadeus Mozart", true), app.Read(() => (artistName.StringValue, followed.Hidden)));
+            app.Click(app.Part<ViewWithCommand>(artist, "viewActionContainer"));
+            app.WaitUntil(() => !followed.Hidden, "the artist followed");
+            app.Click(app.Part<ViewWithCommand>(artist, "viewActionContainer"));
+            app.WaitUntil(() => followed.Hidden, "the artist unfollowed");
 
             // With the field cleared, the recent searches show; the one picked is searched again.
             var recent = app.Part<SearchRecentView>(freeText, "_searchRecent");

@@ -93,6 +93,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             BindControl(txtFldTitle, vm => vm.Name);
             BindControl(viewContentClickable, vm => vm.SelectCommand);
             BindControl(viewActionContainer, vm => vm.LibrarySaveToggleCommand);
+            // The check mark shows on a followed artist.
+            BindVisibility(imgCheckMark, vm => vm.IsSaved);
         }
         #endregion
 
