@@ -19,13 +19,12 @@ namespace Wellevia.ClientApp.Core.Models
         }
 
         /// <summary>
-        /// The outcome a payment page reported: success, a cancel when its result URL names one (the
-        /// checkout's cancel page), or an error. The URL is an address, not a message for the user.
+        /// The outcome a payment page reported: success, or an error carrying the page's result URL.
         /// </summary>
         public PaymentResult(bool isSuccess, string resultUrl)
         {
-            ResultType = isSuccess ? PaymentResultType.Success
-                : resultUrl?.IndexOf("cancel", System.StringComparison.OrdinalIgnoreCase) >= 0 ? PaymentResultType.Cancel : PaymentResultType.Error;
+            ResultType = isSuccess ? PaymentResultType.Success : PaymentResultType.Error;
+            ErrorMessage = isSuccess ? null : resultUrl;
         }
     }
 }

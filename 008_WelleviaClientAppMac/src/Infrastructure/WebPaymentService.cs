@@ -86,16 +86,18 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
         }
 
         /// <summary>
-        /// The payment page redirected to its result URL (the sender): the payment succeeded
-        /// unless the URL reports a cancel or an error.
+        /// The payment page redirected to its result URL (the sender): the checkout's cancel address
+        /// ends it as cancelled, as closing the popup does; else it succeeded unless the URL reports
+        /// a cancel or an error.
         /// </summary>
         private void Popup_PaymentPageRedirected(object sender, EventArgs e)
         {
             PaymentPageRedirected -= Popup_PaymentPageRedirected;
             var resultUrl = sender as string ?? string.Empty;
+            var cancelled = resultUrl.StartsWith(Mvx.IoCProvider.Resolve<AppLinks>().StripeCheckoutCancel, StringComparison.OrdinalIgnoreCase);
             var failed = resultUrl.IndexOf("cancel", StringComparison.OrdinalIgnoreCase) >= 0
                 || resultUrl.IndexOf("error", StringComparison.OrdinalIgnoreCase) >= 0;
-            _taskCompletionSource.TrySetResult(new PaymentResult(!failed, resultUrl));
+            _taskCompletionSource.TrySetResult(cancelled ? new PaymentResult() : new PaymentResult(!failed, resultUrl));
             _popup?.CompletionSource?.TrySetResult(!failed);
         }
 

@@ -110,7 +110,8 @@ namespace Wellevia.Tests.Mac
                 app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
                 var print = app.WaitForViewModel<MainPrintViewModel>();
                 var tabs = app.Part<NSTabView>(app.Screen, "tabView");
-                return app.WaitFor(() => tabs.Selected?.ViewController is WorktitlePrintView view && print.EditionPrintWindow?.Parts.Count == parts ? view : null, "the edition's parts");
+                return app.WaitFor(() => tabs.Selected?.ViewController is WorktitlePrintView view && print.EditionPrintWindow?.Parts.Count == parts
+                    && print.EditionPrintWindow.Parts.All(part => part.PrintStatus.Quote != null) ? view : null, "the edition's parts and their prices");
             }
 
             // Beethoven's edition is not paid: its window shows its price (EUR 3.5 for its two parts).
