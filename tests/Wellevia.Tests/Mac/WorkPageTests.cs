@@ -6,6 +6,7 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Carousel;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
@@ -16,8 +17,8 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The work page and its parts, opened from the discover screen's carousel in the running app;
     /// a part's movements button lists its movements, the page shows the related music, a part's
-    /// library button saves and removes the work, its menu shares it, and the related strip's
-    /// "View all" lists the related works.
+    /// library button saves and removes the work, its menu shares it and goes to its artist, and the
+    /// related strip's "View all" lists the related works.
     /// </summary>
     public class WorkPageTests
     {
@@ -69,9 +70,23 @@ namespace Wellevia.Tests.Mac
             var viewAll = app.Part<WelleviaTextField>(related, "lblViewAll");
             Assert.Equal("View all", app.Read(() => viewAll.StringValue));
             app.OnMainThread(() => viewAll.MouseDown(null));
-            var all = app.WaitForViewModel<ContentStripAllViewModel>();
-            app.WaitUntil(() => all.Items.Count >= 3, "the related works");
+            app.WaitForViewModel<ContentStripAllViewModel>();
+            var all = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => all.RowCount >= 3, "the related works");
+            var titles = app.Read(() => Enumerable.Range(0, (int)all.RowCount).Select(row => all.GetView(0, row, true)).ToList())
+                .Select(row => app.Part<NSTextField>(row, "txtFldTitle")).Select(title => app.Read(() => title.StringValue));
+            Assert.Contains("Clarinet Concerto in A major", titles);
             // Back returns to the work.
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
+
+            // The menu's Go to artist opens the work's artist; Back returns to the work.
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
+            app.Pick("Go to artist");
+            app.WaitForViewModel<ArtistViewModel>();
+            var artist = app.Part<ArtistHeader>(app.Screen, "_header");
+            app.WaitUntil(() => artist.Title.StringValue == "Wolfgang Amadeus Mozart", "the work's artist");
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
             app.Click(app.Window.SegmentControlBackForward);
             Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
@@ -88,7 +103,6 @@ namespace Wellevia.Tests.Mac
             Assert.False(Mvx.IoCProvider.Resolve<ILibraryService>().CheckIsInLibrary(new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-mozart-525" }).Result);
             app.Click(addToLibrary);
             app.WaitUntil(() => edition.IsSaved, "the work back in the library");
-
         }
     }
 }

@@ -1,5 +1,10 @@
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using MvvmCross;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Shared;
@@ -20,6 +25,17 @@ namespace Wellevia.ClientApp.Core.Services.Commands
         public GoToArtistCommand(IMvxNavigationService mvxNavigationService)
         {
             _mvxNavigationService = mvxNavigationService;
+        }
+
+        /// <summary>
+        /// Opens the page of the artist of the linked edition.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async Task Execute(LinkModel link)
+        {
+            var edition = await Mvx.IoCProvider.Resolve<IPlatformInvoke<IEditionApi>>().Invoke(api => api.Get(link.ResourceRef));
+            if (edition?.Artist?.Id != null)
+                await _mvxNavigationService.NavigateToLink(new ArtistNavLink(edition.Artist.Id));
         }
     }
 }

@@ -36,6 +36,10 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                     await ((ShareCommand)Mvx.IoCProvider.IoCConstruct(typeof(ShareCommand))).ShareAnnotation(link);
                     break;
 
+                case ContextMenuItemType.GoToArtist:
+                    await ((GoToArtistCommand)Mvx.IoCProvider.IoCConstruct(typeof(GoToArtistCommand))).Execute(link);
+                    break;
+
                 default:
                 
                     return true;
