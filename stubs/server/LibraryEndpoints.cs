@@ -297,7 +297,7 @@ public static class LibraryEndpoints
 			var layerId = Detail(0) ?? (string)layers?.FirstOrDefault()?["id"];
 			var layer = layers?.FirstOrDefault(l => (string)l["id"] == layerId);
 			var pages = s.SyncData("instrumentpageannotation", owner)
-				.Where(p => (string)p["resource"]?["resourceRef"] == part)
+				.Where(p => (string)p["resource"]?["resourceRef"] == part && (bool?)p["isDeleted"] != true)
 				.Select(p =>
 				{
 					var copy = p.DeepClone().AsObject();

@@ -87,12 +87,11 @@ namespace Wellevia.ClientApp.Core.Services
                 : JsonConvert.DeserializeObject<List<BookMarkDto>>(JsonConvert.SerializeObject(_shareInfoModel.Layer.Bookmarks));
             await _annotationService.UpdateInstrumentAnnotation(annotation);
 
-            // The new layer is the active one, so each page's shared elements are stored on it and
-            // the elements of the other layers stay.
-            foreach (var page in _shareInfoModel.Pages ?? new List<Wellevia.Platform.Contracts.Profiles.InstrumentPageAnnotationModel>())
+            // The new layer is the active one, so each page's shared elements (of every install's
+            // row for the page) are stored on it and the elements of the other layers stay.
+            foreach (var page in (_shareInfoModel.Pages ?? new List<Wellevia.Platform.Contracts.Profiles.InstrumentPageAnnotationModel>()).GroupBy(page => page.PageNumber))
             {
-                var pageDto = SyncMappingProfile.Map<InstrumentPageAnnotationDto>(page);
-                await _annotationService.PersistDrawElements(annotation, page.PageNumber, pageDto.DrawElements ?? Enumerable.Empty<DrawElementDto>());
+                await _annotationService.PersistDrawElements(annotation, page.Key, page.SelectMany(row => SyncMappingProfile.Map<InstrumentPageAnnotationDto>(row).DrawElements ?? new List<DrawElementDto>()).ToList());
             }
 
             _log.Info($"Shared annotation {_shareId} stored as layer {layer.Id}");

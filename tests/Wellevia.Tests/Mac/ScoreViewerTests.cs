@@ -216,18 +216,22 @@ namespace Wellevia.Tests.Mac
             var element = new DrawElementModel { Id = Guid.NewGuid().ToString(), LayerId = "layer-bowings", Svg = "M 100 100 L 300 100", Color = "#ff0000", StrokeWidth = 4, Style = "Stroke", TimeAdded = DateTime.UtcNow };
             Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentAnnotationSyncApi>()).Push(new[] { new InstrumentAnnotationModel { Id = annotationId, Resource = part,
                 Layers = new List<LayerModel> { new LayerModel { Id = "layer-bowings", Name = "Bowings", IsVisible = true } } } }).Result);
+            // Her other install's row for the page holds a second stroke; a row joined away is deleted.
+            var second = new DrawElementModel { Id = Guid.NewGuid().ToString(), LayerId = "layer-bowings", Svg = "M 100 200 L 300 200", Color = "#ff0000", StrokeWidth = 4, Style = "Stroke", TimeAdded = DateTime.UtcNow };
             Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationSyncApi>()).Push(new[] { new InstrumentPageAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = part,
-                PageNumber = 1, DrawElements = new List<DrawElementModel> { element } } }).Result);
+                PageNumber = 1, DrawElements = new List<DrawElementModel> { element } }, new InstrumentPageAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = part, PageNumber = 1,
+                DrawElements = new List<DrawElementModel> { second } }, new InstrumentPageAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = part, PageNumber = 1, IsDeleted = true,
+                DrawElements = new List<DrawElementModel> { second } } }).Result);
             var share = app.Read(() => Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>())
                 .RunAsync(api => api.Save(new ShareInfo { Link = new LinkModel { LinkType = Wellevia.Shared.LinkType.Annotation, ResourceRef = annotationId } })).Result;
             Assert.Null(share.Error);
 
-            // The share's link, opened with the app: the part opens on a layer of its own with the shared stroke.
+            // The share's link, opened with the app: the part opens on a layer of its own with both installs' shared strokes.
             AppLinkTests.Open(app, "wellevia://annotation/" + annotationId);
             var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
             var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
             app.WaitUntil(() => page.ResourceId == "pt-mozart-525-va-v1" && !viewer.IsScorePageInitInProgress, "the shared part");
-            var shared = app.WaitFor(() => page.ViewModel().AnnotationViewModel.Layers.FirstOrDefault(layer => layer.IsCurrent && layer.DrawElements.Count == 1), "the shared layer");
+            var shared = app.WaitFor(() => page.ViewModel().AnnotationViewModel.Layers.FirstOrDefault(layer => layer.IsCurrent && layer.DrawElements.Count == 2), "the shared layer");
             Assert.Equal("Bowings", app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.KdaViewer.IBookmarkManager>().Layers.Single(layer => layer.Id == shared.Id).Name));
         }
 

@@ -833,8 +833,8 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
             try
             {
                 // Update seat release flags
-                // Only an extended seat is released when the timer elapses (OnRelease); any other keeps being renewed.
-                _isSeatExtendable &= _occupiedSeatModel.IsSessionExtended;
+                // Only an extended seat (one taken over too) is released when the timer elapses (OnRelease); any other keeps being renewed.
+                _isSeatExtendable = _occupiedSeatModel.IsSessionExtended;
                 _extendableSessionTimer.Enabled = _isSeatExtendable;
 
                 _extendableSessionTimer.Elapsed -= ScoreViewerOnRelease;
