@@ -1,6 +1,9 @@
 using System.Linq;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Music;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Printing;
+using Wellevia.Shared;
 
 namespace Wellevia.ClientApp.Core.Models
 {
@@ -40,6 +43,27 @@ namespace Wellevia.ClientApp.Core.Models
         /// Part.InstrumentRef.
         /// </summary>
         public string InstrumentRef { get; }
+
+        /// <summary>
+        /// The link the part's print window opens with: the part, its pages and its edition.
+        /// </summary>
+        public PrintNavLink PrintLink => new PrintNavLink
+        {
+            EditionId = Edition?.Id,
+            InstrumentId = Part.Id,
+            InstrumentVersionId = Part.InstrumentVersionRef ?? Part.Id,
+            InstrumentTitle = Part.Title,
+            InstrumentPageCount = Part.PageCount,
+            IsInstrumentPrintable = Part.IsPrintable,
+            IsPageLevelPrintingAllowed = Part.IsPageLevelPrintingAllowed,
+            IsEditionPrintable = Edition?.IsPrintable ?? false,
+            Option = PrintWindowOption.Instrument
+        };
+
+        /// <summary>
+        /// The library link of the part's edition; an edition without its own link gets one by id.
+        /// </summary>
+        public LinkModel EditionLink => Edition.Link ?? new LinkModel { LinkType = LinkType.Edition, ResourceRef = Edition.Id };
 
         /// <summary>
         /// Gets the part.

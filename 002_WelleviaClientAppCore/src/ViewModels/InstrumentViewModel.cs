@@ -87,18 +87,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// <summary>
         /// The link the part's print window opens with: the part, its pages and its edition.
         /// </summary>
-        public PrintNavLink PrintLink => new PrintNavLink
-        {
-            EditionId = _editionModel?.Id,
-            InstrumentId = _part.Id,
-            InstrumentVersionId = _part.InstrumentVersionRef ?? _part.Id,
-            InstrumentTitle = _part.Title,
-            InstrumentPageCount = _part.PageCount,
-            IsInstrumentPrintable = _part.IsPrintable,
-            IsPageLevelPrintingAllowed = _part.IsPageLevelPrintingAllowed,
-            IsEditionPrintable = _editionModel?.IsPrintable ?? false,
-            Option = PrintWindowOption.Instrument
-        };
+        public PrintNavLink PrintLink => ((InstrumentLinkModel)Link).PrintLink;
 
         /// <summary>
         /// The part's instrument version, which its print and its pages are known by.

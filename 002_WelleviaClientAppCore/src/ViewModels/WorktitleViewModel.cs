@@ -107,9 +107,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             ShowPublisherCommand = new MvxAsyncCommand(() => NavigateToLink(_itemModel?.Publisher?.Id == null ? null : new NavLink(_itemModel.Publisher.Id, LinkType.Publisher, _itemModel.Publisher.Name)));
             ShowArtistCommand = new MvxAsyncCommand(() => NavigateToLink(_itemModel?.Artist?.Id == null ? null : new NavLink(_itemModel.Artist.Id, LinkType.Artist, _itemModel.Artist.Name)));
             SaveCommand = new MvxAsyncCommand(SaveFavouriteItem);
-            // The page's menu holds the edition's entries (add to playlist, print, share, artist)
-            // and its parts'.
-            ShowContextMenuCommand = new MvxAsyncCommand<object>(sender => _dialog.ShowContextMenu(new ContextMenuViewModel(LinkType.Edition, ContextMenuType.Edition, EditionLink()), sender));
+            // The page's menu holds the edition's entries (add to playlist, print all, share, artist)
+            // and those of its first part, whose link also carries the edition.
+            ShowContextMenuCommand = new MvxAsyncCommand<object>(sender => _dialog.ShowContextMenu(new ContextMenuViewModel(LinkType.Edition, ContextMenuType.Edition, _cachedParts.FirstOrDefault()?.Link ?? EditionLink()), sender));
             // The print window opens at the edition, which lists its parts to print.
             PrintCommand = new MvxAsyncCommand(() => NavigateToLink(new PrintNavLink
             {

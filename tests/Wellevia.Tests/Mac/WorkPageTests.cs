@@ -3,10 +3,12 @@ using AppKit;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Carousel;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
+using Wellevia.ClientApp.Mac.Views.Printing;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
@@ -17,7 +19,8 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The work page and its parts, opened from the discover screen's carousel in the running app;
     /// a part's movements button lists its movements, the page shows the related music, a part's
-    /// library button saves and removes the work, its menu shares it and goes to its artist, and the
+    /// library button saves and removes the work, its menu shares it, goes to its artist, prints all
+    /// its parts, prints and stores offline its first part, and the
     /// related strip's "View all" lists the related works.
     /// </summary>
     public class WorkPageTests
@@ -90,6 +93,40 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
             app.Click(app.Window.SegmentControlBackForward);
             Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
+
+            // The menu's Print all parts opens the print window at the work's parts, with its Print All; Cancel returns to the work.
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
+            app.Pick("Print all parts");
+            var print = app.WaitForViewModel<MainPrintViewModel>();
+            var tabs = app.Part<NSTabView>(app.Screen, "tabView");
+            var editionPrint = app.WaitFor(() => tabs.Selected?.ViewController as WorktitlePrintView, "the work's print window");
+            var printParts = app.Part<NSTableView>(editionPrint, "layersTableView");
+            app.WaitUntil(() => printParts.RowCount == 5, "the work's parts to print");
+            var printAll = app.Part<RoundedButton>(editionPrint, "_btn");
+            Assert.Equal("Print All", app.Read(() => printAll.StringValue));
+            Assert.Contains("Violin I", app.Read(() => Enumerable.Range(0, (int)printParts.RowCount).SelectMany(row => printParts.GetView(0, row, true).Subviews.OfType<NSTextField>()).Select(field => field.StringValue).ToList()));
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
+            Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
+
+            // The menu's part entries act on the work's first part: Print opens its print window, whose page selection shows its four pages.
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
+            app.Pick("Print");
+            print = app.WaitForViewModel<MainPrintViewModel>();
+            tabs = app.Part<NSTabView>(app.Screen, "tabView");
+            var instrumentView = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the part's print window");
+            app.Click(app.Part<ViewWithCommand>(instrumentView, "viewPageSelection"));
+            var selector = app.WaitFor(() => tabs.Selected?.ViewController as PageSelectorPrintView, "the page selector");
+            var pages = app.Part<NSCollectionView>(selector, "pagesCollectionView");
+            var lastPage = app.WaitFor(() => print.PageSelectorWindow.Pages.TotalPages == 4 ? pages.ItemAtIndex(3)?.View as PrintPageCell : null, "the part's pages");
+            var pageNumber = app.Part<NSTextField>(lastPage, "pageNumberLabel");
+            Assert.Equal("4", app.Read(() => pageNumber.StringValue));
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
+            Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
+
+            // Its Store offline queues the part.
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
+            app.Pick("Store offline");
+            app.WaitUntil(() => app.Log.Contains("Successfully queued"), "the part queued");
 
             // A click on a part selects its row.
             app.Click(cells[2]);

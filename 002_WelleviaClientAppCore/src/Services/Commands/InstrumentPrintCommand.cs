@@ -1,4 +1,6 @@
 using System;
+using System.Threading.Tasks;
+using Wellevia.ClientApp.Core.Extensions;
 using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Models;
@@ -39,6 +41,15 @@ namespace Wellevia.ClientApp.Core.Services.Commands
             _mvxNavigationService = mvxNavigationService;
             _userProfileManager = userProfileManager;
             _printNavigationService = printNavigationService;
+        }
+
+        /// <summary>
+        /// Opens the print window at the linked part, as the part's own print button does; a link
+        /// that is not a part's opens nothing.
+        /// </summary>
+        public Task Execute(LinkModel link)
+        {
+            return _mvxNavigationService.NavigateToLink((link as InstrumentLinkModel)?.PrintLink);
         }
     }
 }

@@ -36,6 +36,10 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                     await ((ShareCommand)Mvx.IoCProvider.IoCConstruct(typeof(ShareCommand))).ShareAnnotation(link);
                     break;
 
+                case ContextMenuItemType.Print:
+                    await ((InstrumentPrintCommand)Mvx.IoCProvider.IoCConstruct(typeof(InstrumentPrintCommand))).Execute(link);
+                    break;
+
                 case ContextMenuItemType.GoToArtist:
                     await ((GoToArtistCommand)Mvx.IoCProvider.IoCConstruct(typeof(GoToArtistCommand))).Execute(link);
                     break;
@@ -63,7 +67,7 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         /// <summary>
         /// An untyped item is run as the link or context it holds; anything else is not handled.
         /// </summary>
-        public Task<bool> ExecuteEx(ContextMenuItemType menuType, object item)
+        public virtual Task<bool> ExecuteEx(ContextMenuItemType menuType, object item)
         {
             switch (item)
             {

@@ -1,3 +1,6 @@
+using System.Threading.Tasks;
+using MvvmCross;
+using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Content;
@@ -17,6 +20,25 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         {
             _parameter = paramater;
 
+        }
+
+        /// <summary>
+        /// The menu is opened for a part of the edition: Print all parts opens the edition's print
+        /// window, the part's entries run for the part, and the edition's own for its edition.
+        /// </summary>
+        public override async Task<bool> ExecuteEx(ContextMenuItemType menuType, object item)
+        {
+            switch (menuType)
+            {
+                case ContextMenuItemType.PrintAllParts:
+                    await ((EditionPrintCommand)Mvx.IoCProvider.IoCConstruct(typeof(EditionPrintCommand))).Execute(item as LinkModel);
+                    return false;
+                case ContextMenuItemType.Print:
+                case ContextMenuItemType.StoreItemOffline:
+                    return await base.ExecuteEx(menuType, item);
+                default:
+                    return await base.ExecuteEx(menuType, (item as InstrumentLinkModel)?.EditionLink ?? item);
+            }
         }
     }
 }
