@@ -58,6 +58,12 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         public FlingDirection Direction { [MethodImpl(MethodImplOptions.NoInlining)] get => _direction; }
 
         /// <summary>
+        /// A pan further than SwipeThreshold and faster than VelocityThreshold (a millisecond) is a swipe.
+        /// </summary>
+        public bool IsSwipe => Math.Max(Math.Abs(_deltaX), Math.Abs(_deltaY)) > SwipeThreshold
+            && Math.Max(Math.Abs(_velocityX), Math.Abs(_velocityY)) > VelocityThreshold;
+
+        /// <summary>
         /// The pan's delta as a point.
         /// </summary>
         public Xamarin.Forms.Point Translation => new Xamarin.Forms.Point(_deltaX, _deltaY);

@@ -39,12 +39,6 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
         private CancellationTokenSource _scrollCancellationToken;
         private NSObject _keyDownMonitor;
         private NSObject _wheelMonitor;
-        /// <summary>
-        /// A drag that no tool takes is a swipe when it goes this far (in points) at this speed (in
-        /// points a millisecond) or faster.
-        /// </summary>
-        private const double SwipeDistance = 100;
-        private const double SwipeSpeed = 1.5;
         private Point _dragStart;
         private DateTime _dragStartTime;
 
@@ -98,7 +92,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
         }
 
         /// <summary>
-        /// A fast drag that no tool took (once the score's gestures saw it) is a swipe.
+        /// A fast drag that no tool took (once the score's gestures saw it) is a swipe, by the thresholds of a pan.
         /// </summary>
         private void Effect_TouchAction(object sender, TouchActionEventArgs args)
         {
@@ -109,11 +103,11 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
             }
             else if (args.Type == TouchActionType.Released && !args.Handled)
             {
-                var deltaX = args.Location.X - _dragStart.X;
-                var deltaY = args.Location.Y - _dragStart.Y;
-                var distance = Math.Max(Math.Abs(deltaX), Math.Abs(deltaY));
-                if (distance > SwipeDistance && distance / Math.Max((DateTime.UtcNow - _dragStartTime).TotalMilliseconds, 1) > SwipeSpeed)
-                    HandleSwipe(args.Location, deltaX, deltaY);
+                var milliseconds = Math.Max((DateTime.UtcNow - _dragStartTime).TotalMilliseconds, 1);
+                var pan = new ScoreViewer.TouchTracking.Transforms.TouchPannedEventArgs(_dragStart, args.Location,
+                    (args.Location.X - _dragStart.X) / milliseconds, (args.Location.Y - _dragStart.Y) / milliseconds);
+                if (pan.IsSwipe)
+                    HandleSwipe(args.Location, pan.DeltaX, pan.DeltaY);
             }
         }
 
