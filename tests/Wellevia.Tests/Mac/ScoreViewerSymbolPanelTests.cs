@@ -45,6 +45,11 @@ namespace Wellevia.Tests.Mac
             Assert.True(app.Read(() => panel.IsVisible));
             Assert.False(app.Read(() => control.Superview.Hidden));
 
+            // A colour clicked in the panel's strip (the fifth, red), before any symbol, becomes the colour of the symbol picked next.
+            var colours = app.Read(() => Descendants(control).OfType<PresetSymbolColorPickerCellView>().ToList());
+            Assert.Equal(9, colours.Count);
+            app.Click(app.Read(() => colours[4].ContainerView));
+
             // The panel's Common tab lists the common symbols; a click on one makes it the selected symbol.
             app.Click(app.Part<PresetTabItem>(control, "_commonTabBtn"));
             var tabs = app.Part<Dictionary<Type, MvxViewController>>(control, "_tabControllers");
@@ -57,11 +62,6 @@ namespace Wellevia.Tests.Mac
             Assert.NotNull(selected);
             Assert.Equal(drawn, selected.SvgPath);
             Assert.True(app.Read(() => selected.IsSelected));
-
-            // A colour clicked in the panel's strip (the fifth, red) becomes the selected symbol's colour.
-            var colours = app.Read(() => Descendants(control).OfType<PresetSymbolColorPickerCellView>().ToList());
-            Assert.Equal(9, colours.Count);
-            app.Click(app.Read(() => colours[4].ContainerView));
             Assert.Equal("red", app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IPresetSymbolService>().SelectedPresetSymbol.Color));
 
             // A click on the page places it there, in red, about as large as a note's mark (its larger side a

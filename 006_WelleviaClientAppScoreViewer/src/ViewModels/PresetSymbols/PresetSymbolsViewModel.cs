@@ -193,6 +193,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 // The picked colour is mapped to a PresetSymbolColor name, and that name string is
                 // what the service and change history store.
                 var colorName = Enum.GetName(typeof(PresetSymbolColor), ViewModelHelper.ConvertColorToPresetSymbolColor(value));
+                // A colour picked before any symbol stays, with the stored size, for the symbol picked next.
+                _presetSymbolService.SelectedPresetSymbol ??= new PresetToolWindowSettings { Size = _presetToolSettings.Size };
                 _presetSymbolService.SelectedPresetSymbol.Color = colorName;
                 ChangePresetSymbol(PresetSymbolChangeType.Color, colorName);
             }
