@@ -19,7 +19,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
         private readonly IKdaViewState _kdaViewState;
 
         /// <summary>
-        /// Annotation found when the touch starts, kept so the touch end deletes the same element.
+        /// Annotation found when the touch starts or last crossed, kept so the touch end deletes it.
         /// </summary>
         private DrawElement _elementToDelete;
 
