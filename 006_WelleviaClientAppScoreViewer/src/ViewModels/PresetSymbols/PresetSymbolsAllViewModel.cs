@@ -73,13 +73,20 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
         }
 
         /// <summary>
-        /// Lists the symbols found for the search term (all of them when it is empty).
+        /// Lists the symbols found for the search term (all of them when it is empty); a newer
+        /// refresh or keystroke cancels it.
         /// </summary>
         public async System.Threading.Tasks.Task Refresh()
         {
             _cts?.Cancel();
             _cts = new CancellationTokenSource();
-            await SearchAsync(_cts.Token);
+            try
+            {
+                await SearchAsync(_cts.Token);
+            }
+            catch (OperationCanceledException)
+            {
+            }
         }
 
         public void FavoriteSymbolChanged(string id, bool isFavorite)
