@@ -88,7 +88,9 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => works.RowCount == 3, "the artist's works again");
             Assert.Equal("", app.Read(() => search.SearchText));
 
-            // A click on the playlist's row opens the playlist.
+            // A click on the playlist's row opens the playlist (its row drawn again once the cleared search has
+            // reloaded the lists).
+            app.WaitUntil(() => playlists.RowCount == 1 && playlists.GetView(0, 0, false) != null, "the playlist's row");
             app.Click(app.Part<NSView>(app.Read(() => playlists.GetView(0, 0, false)), "viewContentClickable"));
             var playlist = app.WaitForViewModel<PlaylistViewModel>();
             app.WaitUntil(() => playlist.Title == "Baroque essentials", "the playlist's title");
