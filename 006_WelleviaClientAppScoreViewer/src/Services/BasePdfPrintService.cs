@@ -11,6 +11,7 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.ScoreViewer.Infrastructure;
@@ -188,7 +189,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             IsRunning = true;
             try
             {
-                await TryPrintAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
+                var printTaskInfo = await TryPrintAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
+                // Pages the server refused or that could not be downloaded: the print windows'
+                // error message says so.
+                if (printTaskInfo.Completion == TaskCompletionType.Failed)
+                {
+                    await DialogService.ShowError(AppResource.PurchaseItemUnavailable);
+                }
             }
             finally
             {

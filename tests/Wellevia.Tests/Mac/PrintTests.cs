@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -6,6 +8,7 @@ using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Extensions;
+using Wellevia.ClientApp.Core.Security;
 using Wellevia.ClientApp.Core.Services.Printing;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
@@ -13,14 +16,15 @@ using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using Wellevia.ClientApp.Mac.Views.Printing;
 using Wellevia.Shared;
+using Wellevia.Tests.Core;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// Prints a part from the work page of the running program against the server stand-in: a
-    /// paid part's pages stay unpaid, the print window is left by its Cancel, and a free part's
-    /// chosen pages are printed.
+    /// paid part's pages stay unpaid, the print window is left by its Cancel, a free part's
+    /// chosen pages are printed, and a free part's print that the server refuses says so.
     /// </summary>
     public class PrintTests
     {
@@ -145,6 +149,18 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => app.Log.Contains("print page 1?") && app.Log.Contains("print pages 1, 2?") && ServerLog.Count(@"/v3/print/pt-joplin-maple-pf-p2\b") > 0
                 && NSPrintOperation.LastRun?.Document is { } document && Regex.Matches(Encoding.Latin1.GetString(document), @"/Type\s*/Page\b").Count == 2, "the printed parts");
             Assert.True(ServerLog.Count(@"/v3/print/pt-joplin-maple-fl-p1\b") > 0);
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
+
+            // Three more parts opened use up Ben's five free parts: the server refuses the next free
+            // part's print, and the print window says so.
+            using var server = new HttpClient { BaseAddress = new System.Uri(CoreTestServices.ApiUrl) };
+            server.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", await Mvx.IoCProvider.Resolve<IAccessTokenProvider>().GetAccessToken());
+            foreach (var part in new[] { "pt-beethoven-24-vn", "pt-beethoven-24-pf", "pt-joplin-entertainer-pf" })
+                (await server.GetAsync($"v3/instrument/{part}/page/{part}-p1")).Dispose();
+            editionView = OpenEditionPrintWindow("ed-beethoven-27-2", 1);
+            var refused = Regex.Matches(app.Log, "Dialog \"Error\": Purchase item unavailable").Count;
+            app.Click(app.Part<RoundedButton>(editionView, "_btn"));
+            app.WaitUntil(() => app.Log.Contains("print pages 1, 2, 3?") && Regex.Matches(app.Log, "Dialog \"Error\": Purchase item unavailable").Count > refused, "the refused print's message");
         }
     }
 }
