@@ -181,6 +181,8 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Read(() => app.Window.BtnContextMenu));
             app.Pick("Logout");
             app.SignIn();
+            store = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
+            app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Count(stored => stored.Id == local || stored.Id == other.Id) == 2, "the pull's pages stored");
 
             // The You menu's Annotations: one row for the part, found by its title, opens it with both strokes.
             var annotations = app.OpenFromYouMenu<Wellevia.ClientApp.Core.ViewModels.User.UserAnnotationsViewModel>(Wellevia.ClientApp.Core.ViewModels.User.UserTabType.Annotations);
