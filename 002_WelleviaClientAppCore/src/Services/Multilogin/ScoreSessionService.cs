@@ -41,7 +41,8 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             {
                 // The session the server holds for this user; the limit is reached while it belongs to
                 // another device that has the score open.
-                var current = await _scoreSessionApi.Invoke(c => c.GetCurrentScoreSession(scoreSessionLimitResponseModel.DeviceId));
+                var current = await _scoreSessionApi.Invoke(c => c.GetCurrentScoreSession(scoreSessionLimitResponseModel.DeviceId))
+                              ?? new ScoreSessionLimitModel(); // none held: the score is available
                 if (current != null)
                 {
                     current.HasReachedLimits = current.DeviceId != scoreSessionLimitResponseModel.DeviceId
