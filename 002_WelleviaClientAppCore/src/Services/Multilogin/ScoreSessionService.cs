@@ -43,13 +43,10 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
                 // another device that has the score open.
                 var current = await _scoreSessionApi.Invoke(c => c.GetCurrentScoreSession(scoreSessionLimitResponseModel.DeviceId))
                               ?? new ScoreSessionLimitModel(); // none held: the score is available
-                if (current != null)
-                {
-                    current.HasReachedLimits = current.DeviceId != scoreSessionLimitResponseModel.DeviceId
-                                               && !string.IsNullOrEmpty(current.CurrentInstrumentId);
-                }
+                current.HasReachedLimits = current.DeviceId != scoreSessionLimitResponseModel.DeviceId
+                                           && !string.IsNullOrEmpty(current.CurrentInstrumentId);
 
-                _log.Trace($"Score session check for {instrumentName}: {(current?.HasReachedLimits == true ? "held by " + current.DeviceName : "available")}");
+                _log.Trace($"Score session check for {instrumentName}: {(current.HasReachedLimits ? "held by " + current.DeviceName : "available")}");
                 return current;
             }
             catch (PlatformInvokeException pe) when(pe.ResultType == ResultType.Unauthorized)
