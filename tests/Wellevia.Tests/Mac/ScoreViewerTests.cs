@@ -166,12 +166,18 @@ namespace Wellevia.Tests.Mac
             var local = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(earlier).Single()).Id;
             var store = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
             app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == local) == true, "the local stroke stored");
+            // A green flag on the page, from the bookmark bar.
+            app.OnMainThread(() => page.Click("Bookmarks"));
+            ViewerBookmarkTests.Press(app, page, Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Green);
+            var annotationStore = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentAnnotationDataStore>());
+            app.WaitUntil(() => annotationStore.FindBy(part).Result.SelectMany(annotation => annotation.Layers).SelectMany(layer => layer.Bookmarks ?? new List<Wellevia.ClientApp.ScoreViewer.Shared.Models.BookMarkDto>()).Any(), "the flag stored");
 
-            // Anna's other install drew on the same page, in a page and an annotation of its own.
+            // Anna's other install drew on the same page and put a red flag on it, on its own bookmark layer, in a page and an annotation of its own.
             var link = new LinkModel { LinkType = Wellevia.Shared.LinkType.Instrument, ResourceRef = part };
             var other = new DrawElementModel { Id = Guid.NewGuid().ToString(), LayerId = Guid.NewGuid().ToString(), Svg = "M 100 100 L 300 100", Color = "#ff0000", StrokeWidth = 4, Style = "Stroke", TimeAdded = DateTime.UtcNow };
             Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentAnnotationSyncApi>()).Push(new[] { new InstrumentAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = link, CreatedAt = DateTime.UtcNow,
-                Title = "Eine kleine Nachtmusik", Layers = new List<LayerModel> { new LayerModel { Id = other.LayerId, Name = "Bookmarks", IsVisible = true } } } }).Result);
+                Title = "Eine kleine Nachtmusik", BookmarkLayer = other.LayerId, Layers = new List<LayerModel> { new LayerModel { Id = other.LayerId, Name = "Bookmarks", IsVisible = true,
+                Bookmarks = new List<BookmarkModel> { new BookmarkModel { Id = Guid.NewGuid().ToString(), PageNumber = 1, BookMarkType = "BookMark", Color = Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Red } } } } } }).Result);
             Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationSyncApi>()).Push(new[] { new InstrumentPageAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = link,
                 CreatedAt = DateTime.UtcNow, PageNumber = 1, DrawElements = new List<DrawElementModel> { other } } }).Result);
 
@@ -204,6 +210,16 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => new[] { local, other.Id }.All(id => page.ViewModel().AnnotationViewModel.Layers.Any(layer => layer.DrawElements.Any(drawn => drawn.Id == id))), "both installs' strokes");
             store = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
             Assert.Empty(new[] { local, other.Id }.Except(app.Read(() => store.FindBy(part, 1).Result.DrawElements.Select(stored => stored.Id).ToList())));
+
+            // The two installs' bookmark layers are one: the bar shows both flags, the Layers list one "Bookmarks" that holds the other install's stroke too.
+            var bar = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.BookMarksTool>().Single());
+            Assert.Equal(new[] { "1:" + Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Green, "1:" + Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Red },
+                app.Read(() => bar.ViewModel.BookMarks.Select(mark => $"{mark.PageNumber}:{mark.ColorHex}").OrderBy(mark => mark).ToArray()));
+            var layers = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers.AnnotationLayers>().Single());
+            app.OnMainThread(() => page.Click("Layers"));
+            var listed = app.Read(() => layers.ViewModel.ListOfAnnotationLayers.Select(layer => (layer.LayerId, layer.Name)).ToList());
+            Assert.Equal(new[] { "Bookmarks" }, listed.Select(layer => layer.Name));
+            Assert.Equal(listed.Single().LayerId, app.Read(() => page.ViewModel().AnnotationViewModel.Layers.Single(layer => layer.DrawElements.Any(drawn => drawn.Id == other.Id)).Id));
         }
 
         [Fact]

@@ -58,7 +58,7 @@ namespace Wellevia.Tests.Mac
         }
 
         /// <summary>Presses the bookmark tool's button of the colour or text.</summary>
-        private static void Press(MacApp app, ScorePage page, string button) => app.OnMainThread(() =>
+        internal static void Press(MacApp app, ScorePage page, string button) => app.OnMainThread(() =>
             ((IButtonController)page.Find<BookMarksTool>().Single().Find<Button>().Single(item => Equals(item.CommandParameter, button) || item.Text == button)).SendClicked());
     }
 }
