@@ -122,7 +122,7 @@ namespace Wellevia.ClientApp.Mac.Delegates
             base.DidFinishLaunching(notification);
             ResolveServices();
             await _appStartFinished.Task;
-            await RunOnFirstStart();
+            await RunStartup();
             StarSyncService();
         }
 
@@ -148,13 +148,12 @@ namespace Wellevia.ClientApp.Mac.Delegates
         }
 
         /// <summary>
-        /// The first start after the install runs the startup steps (the app link that led to the
-        /// install opens); a failed step is logged and the app goes on.
+        /// Runs the startup steps (at the install's first start RunOnInstall opens the app link
+        /// that led to the install), then marks the first start done; a failed step is logged and
+        /// the app goes on.
         /// </summary>
-        private async Task RunOnFirstStart() {
+        private async Task RunStartup() {
             var deviceSettings = Mvx.IoCProvider.Resolve<IDeviceSettings>();
-            if (!deviceSettings.IsFirstRun)
-                return;
             try {
                 await Mvx.IoCProvider.Resolve<IStartup>().Run();
             }

@@ -13,7 +13,7 @@ namespace Wellevia.ClientApp.Mac.Views
     /// <summary>
     /// Rows of a library list or of search results: one cell for each item of the view model's Items,
     /// of the kind that shows that item (music, artist, playlist, content, playlist entry, a search's
-    /// section title, its view-all button, a recent search and an artist suggestion). Reaching the last row loads the next page.
+    /// section title, a recent search and an artist suggestion). Reaching the last row loads the next page.
     /// </summary>
     public class LibraryItemsViewSource : MvxTableViewSource
     {
@@ -66,8 +66,6 @@ namespace Wellevia.ClientApp.Mac.Views
                     return typeof(PlaylistCell);
                 case SearchItemTitleViewModel _:
                     return typeof(SearchResultTitleCell);
-                case SearchItemViewAllButtonViewModel _:
-                    return typeof(SearchResultShowAllCell);
                 case SearchRecentModel _:
                     return typeof(SearchResultRecentCell);
                 case string _:
