@@ -130,6 +130,12 @@ namespace Wellevia.Tests.Mac
                 app.WaitUntil(() => delete.StringValue == "Delete playlist", "the Delete playlist button");
                 app.Click(delete);
                 Assert.Same(list, app.WaitForViewModel<LibraryPlaylistsViewModel>());
+                // Its row goes from the playlists.
+                app.WaitUntil(() => !list.Items.OfType<PlaylistInfoViewModel>().Any(p => p.Title == renamed), "the deleted playlist to go");
+                var shown = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => table.GetView(0, row, true)).OfType<SearchResultPlaylistCell>().ToList())
+                    .Select(cell => app.Part<NSTextField>(cell, "txtFldTitle")).Select(title => app.Read(() => title.StringValue)).ToList();
+                Assert.Contains("Chamber evenings", shown);
+                Assert.DoesNotContain(renamed, shown);
                 Assert.ThrowsAny<Exception>(() => playlists.Invoke(api => api.Get(id)).Wait());
                 ServerLog.WaitUntilQuiet();
                 Assert.Equal(0, ServerLog.Count($"GET \\S+/v3/playlist/{id}/items - 404"));

@@ -1,16 +1,25 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using AppKit;
 using MvvmCross;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Carousel;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
+using Wellevia.ClientApp.Mac.Views.Popups;
 using Wellevia.ClientApp.Mac.Views.Printing;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.Platform.Contracts.Content;
+using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Shared;
 using Xunit;
 
@@ -20,7 +29,7 @@ namespace Wellevia.Tests.Mac
     /// The work page and its parts, opened from the discover screen's carousel in the running app;
     /// a part's movements button lists its movements, the page shows the related music, a part's
     /// library button saves and removes the work, its menu shares it, goes to its artist, prints all
-    /// its parts, prints and stores offline its first part, and the
+    /// its parts, adds it and its first part to a playlist, prints and stores offline its first part, and the
     /// related strip's "View all" lists the related works.
     /// </summary>
     public class WorkPageTests
@@ -127,6 +136,35 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
             app.Pick("Store offline");
             app.WaitUntil(() => app.Log.Contains("Successfully queued"), "the part queued");
+
+            // The menu's Add to playlist adds the work, and the part's, below the divider, its first part.
+            var playlists = Mvx.IoCProvider.Resolve<IPlatformInvoke<IPlaylistApi>>();
+            var name = "Work page " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var id = playlists.Invoke(api => api.Create(new PlaylistCreateModel { Title = name, Items = new List<PlaylistItemLinkModel>() })).Result.Id;
+            try
+            {
+                foreach (var entry in new[] { 0, 1 })
+                {
+                    app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
+                    app.WaitForViewModel<ContextMenuViewModel>();
+                    var entries = app.Part<NSTableView>(app.Screen, "tblView");
+                    var row = app.Read(() => Enumerable.Range(0, (int)entries.RowCount).Where(i => ((NSTextField)entries.GetView(0, i, false)).StringValue == "Add to playlist").ElementAt(entry));
+                    app.OnMainThread(() => entries.SelectRow(row, false));
+                    var add = app.WaitFor(() => app.Window.ActivePopups.OfType<AddToPlaylistPopup>().FirstOrDefault(), "the add-to-playlist popup");
+                    var rows = app.Part<NSTableView>(add, "tblView");
+                    var source = app.Read(() => (LibraryItemsTableSource<PlaylistInfoViewModel, AddToPlaylistCell>)rows.Source);
+                    app.WaitUntil(() => Enumerable.Range(0, (int)rows.RowCount).Any(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == name), "the playlist's row");
+                    var playlistRow = app.Read(() => Enumerable.Range(0, (int)rows.RowCount).First(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == name));
+                    app.OnMainThread(() => rows.SelectRow(playlistRow, false));
+                    app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
+                    Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.Count == entry + 1, TimeSpan.FromSeconds(10)));
+                }
+                Assert.Equal(new[] { "ed-mozart-525", "pt-mozart-525-score-v1" }, playlists.Invoke(api => api.GetItems(id)).Result.Select(item => item.Link.ResourceRef));
+            }
+            finally
+            {
+                playlists.Invoke(api => api.Delete(id, CancellationToken.None)).Wait();
+            }
 
             // A click on a part selects its row.
             app.Click(cells[2]);

@@ -24,7 +24,7 @@ namespace Wellevia.ClientApp.Core.Services.Menu
 
         /// <summary>
         /// The menu is opened for a part of the edition: Print all parts opens the edition's print
-        /// window, the part's entries run for the part, and the edition's own for its edition.
+        /// window, and the edition's other entries run for its edition (the part's run their own).
         /// </summary>
         public override async Task<bool> ExecuteEx(ContextMenuItemType menuType, object item)
         {
@@ -33,9 +33,6 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                 case ContextMenuItemType.PrintAllParts:
                     await ((EditionPrintCommand)Mvx.IoCProvider.IoCConstruct(typeof(EditionPrintCommand))).Execute(item as LinkModel);
                     return false;
-                case ContextMenuItemType.Print:
-                case ContextMenuItemType.StoreItemOffline:
-                    return await base.ExecuteEx(menuType, item);
                 default:
                     return await base.ExecuteEx(menuType, (item as InstrumentLinkModel)?.EditionLink ?? item);
             }

@@ -127,6 +127,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
             _completionSource?.TrySetResult(isDeleted);
             if (isDeleted)
             {
+                // The lists showing the user's playlists take the deleted one out.
+                _messenger.Publish(new PlaylistUpdatedMessage(PlaylistUpdateStatus.RemoveItem) { Playlists = new List<PlaylistModel> { PlaylistModel } });
                 await _navigationService.Close(this, _returnResult);
             }
         }
