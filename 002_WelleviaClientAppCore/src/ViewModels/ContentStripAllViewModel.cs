@@ -73,7 +73,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// Resource key for the hint text. It depends on _navLinkType, so reading it before Prepare
         /// or a bundle restore has set that field throws.
         /// </summary>
-        public string TextHintResource
+        public override string TextHintResource
         {
             get
             {

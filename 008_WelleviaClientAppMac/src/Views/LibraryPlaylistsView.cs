@@ -35,6 +35,8 @@ namespace Wellevia.ClientApp.Mac.Views
 
             set.Bind(this.CommandCreatePlaylist).For(v => v.Command).To(vm => vm.CreatePlaylistCommand);
             set.Bind(this.CommandCreatePlaylist).For(MvxMacPropertyBinding.NSView_Visible).To(vm => vm.IsVisibleNewPlaylist);
+            set.Bind(this.LblNoItems).To(vm => vm.NoItemsLabel);
+            set.Bind(this.LblNoItems).For(v => v.Hidden).To(vm => vm.HasAnyItems);
 
             tableView.Source = GetTableSource(tableView, DataContext as LibraryPlaylistsViewModel);
 

@@ -11,6 +11,7 @@ namespace Wellevia.ClientApp.Mac.Views
     using MvvmCross.Platforms.Mac.Binding.Views;
     using MvvmCross.Platforms.Mac.Views;
     using MvvmCross.ViewModels;
+    using Wellevia.ClientApp.Core.Utils;
     using Wellevia.ClientApp.Core.ViewModels.Library;
     using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
     using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -68,7 +69,7 @@ namespace Wellevia.ClientApp.Mac.Views
             }
 
             _searchField = new RoundedSearchField();
-            _searchField.TextField.PlaceholderString = (ViewModel as TViewModel)?.TextHintResource ?? string.Empty;
+            _searchField.TextField.PlaceholderString = Localization.Default.GetText((ViewModel as TViewModel)?.TextHintResource ?? string.Empty);
             _searchField.ClearCommand = (ViewModel as TViewModel)?.ClearSearchFieldCommand;
             viewSearchPlaceholder.AddSubviewFillXY(_searchField);
         }
@@ -123,6 +124,9 @@ namespace Wellevia.ClientApp.Mac.Views
             set.Bind(CommandCreatePlaylist).For(nameof(ViewWithCommand.Command)).To("CreatePlaylistCommand");
             tblView.Source = GetTableSource(tblView, ViewModel as TViewModel);
             set.Bind(CommandCreatePlaylist).For(MvxMacPropertyBinding.NSView_Visible).To("IsVisibleNewPlaylist");
+            // Lists with NoItemsLabel and HasAnyItems show the sentence while they have no rows.
+            set.Bind(LblNoItems).To("NoItemsLabel");
+            set.Bind(LblNoItems).For(v => v.Hidden).To("HasAnyItems");
 
             set.Apply();
 

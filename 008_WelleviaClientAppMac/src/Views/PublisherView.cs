@@ -9,6 +9,7 @@ using Plugin.Settings.Abstractions;
 
 
 using Wellevia.ClientApp.Core.Services;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core;
 using Wellevia.ClientApp.Mac.Services;
@@ -56,7 +57,7 @@ namespace Wellevia.ClientApp.Mac.Views
             // The search text is bound to the music section's filter, and the placeholder follows
             // that section's search placeholder.
             this.CreateBinding(_searchField).For(v => v.SearchText).To<PublisherViewModel>(vm => vm.LibraryModel.SearchTerm).Apply();
-            this.CreateBinding(_searchField).For(v => v.Placeholder).To<PublisherViewModel>(vm => vm.LibraryModel.TextHintResource).Apply();
+            _searchField.Placeholder = Localization.Default.GetText(((PublisherViewModel)ViewModel).LibraryModel.TextHintResource ?? string.Empty);
             // The field's clear button empties the search, which lists the whole library again.
             _searchField.ClearCommand = ((PublisherViewModel)ViewModel).LibraryModel.ClearSearchFieldCommand;
 

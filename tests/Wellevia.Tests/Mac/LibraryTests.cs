@@ -42,5 +42,26 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(new[] { "Eine kleine Nachtmusik", "Violin Partita No. 2 in D minor" }, works);
             Assert.StartsWith("Library", app.Read(() => library.Title));
         }
+
+        [Fact]
+        public void ASearchWithNoMatchesShowsTheNoItemsSentenceUntilRowsComeBack()
+        {
+            using var app = new MacApp();
+            app.SignIn();
+            app.OpenFromYouMenu<LibraryMusicViewModel>(UserTabType.Library);
+            var table = app.Part<NSTableView>(app.Screen, "tblView");
+            var noItems = app.Part<NSTextField>(app.Screen, "lblNoItems");
+            var field = app.Part<RoundedSearchField>(app.Screen, "_searchField");
+            var search = app.Read(() => field.TextField);
+            app.WaitUntil(() => table.RowCount == 2 && noItems.Hidden, "the two saved works, no sentence");
+            Assert.Equal("Search music", app.Read(() => search.PlaceholderString));
+
+            app.Type(search, "Zyxwv");
+            app.WaitUntil(() => table.RowCount == 0 && !noItems.Hidden, "no match");
+            Assert.Equal("There is no music in this library yet.", app.Read(() => noItems.StringValue));
+
+            app.Type(search, "Nachtmusik");
+            app.WaitUntil(() => table.RowCount == 1 && noItems.Hidden, "the match, no sentence");
+        }
     }
 }

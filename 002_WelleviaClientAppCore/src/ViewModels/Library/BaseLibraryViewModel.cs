@@ -117,7 +117,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
 
         public virtual int ItemsCount => _items.Count;
 
-        public virtual string TextHintResource => "search";
+        public virtual string TextHintResource => "Search";
 
         public IMvxCommand ClearSearchFieldCommand { get; }
 

@@ -53,6 +53,9 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
         {
             // The search field's text is the list's search term (each list's view model declares one).
             this.CreateBinding(_searchField).For(v => v.SearchText).To(nameof(ILibraryItemsViewModel<BaseItemViewModel>.SearchTerm)).Apply();
+            // The no-items sentence shows while the list has no rows.
+            this.CreateBinding(lblNoItems).To(nameof(ILibraryItemsViewModel<BaseItemViewModel>.NoItemsLabel)).Apply();
+            this.CreateBinding(lblNoItems).For(v => v.Hidden).To(nameof(ILibraryItemsViewModel<BaseItemViewModel>.HasAnyItems)).Apply();
         }
 
         public override void ViewDidAppear()
@@ -84,10 +87,10 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
                 {
                     var alert = NSAlert.WithMessage(
                         Localization.Default.GetText("AlertOptionsTitle"),
-                        Localization.Default.GetText("Sort"),
                         Localization.Default.GetText("SortArtistsBtnName"),
                         Localization.Default.GetText("SortTitlesBtnName"),
-                        Localization.Default.GetText("CloseButtonTitle"));
+                        Localization.Default.GetText("CloseButtonTitle"),
+                        Localization.Default.GetText("Sort"));
                     
                     alert.AlertStyle = NSAlertStyle.Warning;
 
