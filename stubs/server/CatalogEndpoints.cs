@@ -336,7 +336,7 @@ public static class CatalogEndpoints
 		.Select(e => (e, score: Store.Score(q, e.Title, s.Haystack(e)))).Where(h => h.score > 0 && (also == null || also(h.e)))
 		.OrderByDescending(h => h.score).ThenBy(h => h.e.Title).Select(h => new
 		{
-			editionId = h.e.SearchId, worktitleId = h.e.WorktitleId, score = h.score, coverImage = s.Asset(h.e.Cover), worktitleTitle = h.e.Title,
+			editionId = h.e.Id, worktitleId = h.e.WorktitleId, score = h.score, coverImage = s.Asset(h.e.Cover), worktitleTitle = h.e.Title,
 			workTitleSubTitle = h.e.SubTitle, workTitleContributerRefs = new List<string> { h.e.ArtistId }, workTitleContributers = new List<string> { s.Artist(h.e.ArtistId)?.Name },
 			instrumentationIcons = s.Icons(h.e.Parts.SelectMany(p => p.Uic)), editionInstrumentation = h.e.Instrumentation, publisher = s.PublisherLink(h.e.PublisherId),
 			genre = h.e.Genre, workTitleOpus = h.e.Opus, hasMultiInstruments = h.e.Parts.Count > 1, isIpRestricted = h.e.IpRestricted, slug = h.e.Id, isFeatured = false, featuredDisplayOrder = 0,

@@ -96,7 +96,7 @@ public static class LibraryEndpoints
 		g.MapPost("/v3/user/library/add", async (HttpContext c) =>
 		{
 			var u = Api.Auth(c, s);
-			var links = (await Api.Body<List<Link>>(c) ?? []).Select(s.Plain).ToList();
+			var links = await Api.Body<List<Link>>(c) ?? [];
 			if (links.FirstOrDefault(l => !s.Exists(l)) is { } bad) throw new HttpError(400, $"{bad.LinkType} {bad.ResourceRef} does not exist.");
 			foreach (var l in links.Where(l => !s.InLibrary(u, l))) u.Saved.Add(new Saved(l, DateTime.UtcNow));
 			return links.Select(l => Ref(u.Saved.First(x => x.Link.Same(l)))).ToList();
@@ -104,7 +104,7 @@ public static class LibraryEndpoints
 		g.MapDelete("/v3/user/library/remove", async (HttpContext c) =>
 		{
 			var u = Api.Auth(c, s);
-			var links = (await Api.Body<List<Link>>(c) ?? []).Select(s.Plain).ToList();
+			var links = await Api.Body<List<Link>>(c) ?? [];
 			return u.Saved.RemoveAll(x => links.Any(l => l.Same(x.Link))) > 0;
 		});
 		// The saved items and the followed playlists.

@@ -49,8 +49,6 @@ public class Edition
 	public bool Printable, IpRestricted;
 	public DateTime AddedAt;
 	public List<Part> Parts = new();
-	/// <summary>The edition's id as search answers carry it: their contract takes GUIDs only, so one made from the id.</summary>
-	[JsonIgnore] public string SearchId => new Guid(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Id))).ToString();
 }
 public class Playlist
 {
@@ -163,9 +161,7 @@ public partial class Store
 
 	public Artist Artist(string id) => Artists.FirstOrDefault(a => a.Id == id);
 	public Publisher Publisher(string id) => Publishers.FirstOrDefault(p => p.Id == id);
-	public Edition Edition(string id) => Editions.FirstOrDefault(e => e.Id == id || e.SearchId == id);
-	// A link to an edition found by search (its search id) is kept under the edition's own id.
-	public Link Plain(Link l) => l != null && Edition(l.ResourceRef) is { } e ? l with { ResourceRef = e.Id } : l;
+	public Edition Edition(string id) => Editions.FirstOrDefault(e => e.Id == id);
 	public Edition Worktitle(string id) => Editions.FirstOrDefault(e => e.WorktitleId == id);
 	public Part Part(string id) => Editions.SelectMany(e => e.Parts).FirstOrDefault(p => p.Id == id || p.VersionId == id);
 	public Playlist Playlist(string id) => Playlists.FirstOrDefault(p => p.Id == id);

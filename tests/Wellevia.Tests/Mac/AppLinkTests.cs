@@ -32,11 +32,11 @@ namespace Wellevia.Tests.Mac
             {
                 var discover = app.SignIn();
                 // A link to no page of the app leaves the screen as it is.
-                Open(app, "wellevia://nowhere/ed-mozart-525");
-                app.WaitUntil(() => app.Log.Contains("App link \"wellevia://nowhere/ed-mozart-525\""), "the unknown link");
+                Open(app, "wellevia://nowhere/ed000002-0000-0000-0000-000000052500");
+                app.WaitUntil(() => app.Log.Contains("App link \"wellevia://nowhere/ed000002-0000-0000-0000-000000052500\""), "the unknown link");
                 Assert.Same(discover, app.CurrentViewModel);
 
-                Open(app, "wellevia://work/ed-mozart-525");
+                Open(app, "wellevia://work/ed000002-0000-0000-0000-000000052500");
                 var edition = app.WaitForViewModel<EditionViewModel>();
                 app.WaitUntil(() => edition.WorktitleTitle == "Eine kleine Nachtmusik", "the linked work");
                 Open(app, "wellevia://work/ed-no-such-work");
@@ -44,7 +44,7 @@ namespace Wellevia.Tests.Mac
 
                 // A work shared from this install; the next install is led to the app by its link.
                 var share = Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>()
-                    .RunAsync(api => api.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-bach-1004" } })).Result;
+                    .RunAsync(api => api.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed000001-0000-0000-0000-000000100400" } })).Result;
                 Assert.Null(share.Error);
                 shareLink = Mvx.IoCProvider.Resolve<IUrlLinkParser>().GetSaveShareLink(share.Result.Id, LinkType.SharedMusic);
 
@@ -55,7 +55,7 @@ namespace Wellevia.Tests.Mac
                 app.Pick("Logout");
                 var login = app.WaitForViewModel<CustomLoginViewModel>();
                 var works = Regex.Matches(app.Log, "Presenter: showing \"EditionView\"").Count;
-                Open(app, "wellevia://work/ed-mozart-525");
+                Open(app, "wellevia://work/ed000002-0000-0000-0000-000000052500");
                 app.WaitUntil(() => Regex.Matches(app.Log, "Presenter: showing \"EditionView\"").Count > works, "the linked work, signed out");
                 app.WaitUntil(() => app.CurrentViewModel is CustomLoginViewModel && app.CurrentViewModel != login, "the sign-in");
             }
@@ -65,7 +65,7 @@ namespace Wellevia.Tests.Mac
             using (var web = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
                 Assert.Equal(HttpStatusCode.Redirect, web.GetAsync(CoreTestServices.ApiUrl + new Uri(shareLink).PathAndQuery.TrimStart('/')).Result.StatusCode);
             Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings settings = null;
-            const string linkedWork = @"GET \S+/v3/edition/ed-bach-1004 ";
+            const string linkedWork = @"GET \S+/v3/edition/ed000001-0000-0000-0000-000000100400 ";
             var asked = ServerLog.Count(linkedWork);
             using (var app = new MacApp(() => settings = new Wellevia.ClientApp.Mac.Infrastructure.DeviceSettings()))
             {

@@ -60,10 +60,10 @@ namespace Wellevia.Tests.Mac
             var rows = app.Read(() => Enumerable.Range(0, 3).Select(row => (SearchResultMusicCell)works.GetView(0, row, true)).ToList());
             var partita = rows.Single(row => app.Read(() => ((EditionItemViewModel)row.DataContext).Title) == "Violin Partita No. 2 in D minor");
             app.WaitUntil(() => ((EditionItemViewModel)partita.DataContext).IsSaved, "the saved partita");
-            var suite = rows.First(row => app.Read(() => ((EditionItemViewModel)row.DataContext).Link.ResourceRef) == "ed-bach-1007-aur");
+            var suite = rows.First(row => app.Read(() => ((EditionItemViewModel)row.DataContext).Link.ResourceRef) == "ed000001-0000-0000-0000-000000100701");
             var suiteItem = app.Read(() => (EditionItemViewModel)suite.DataContext);
             Assert.False(app.Read(() => suiteItem.IsSaved));
-            var link = new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-bach-1007-aur" };
+            var link = new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed000001-0000-0000-0000-000000100701" };
             try
             {
                 app.Click(app.Part<ViewWithCommand>(suite, "viewActionContainer"));

@@ -65,7 +65,7 @@ namespace Wellevia.Tests.Mac
                 Assert.Equal(renamed, playlists.Invoke(api => api.Get(id)).Result.Title);
 
                 // A part's menu adds the part to the playlist the user picks: the viola's, then the cello's.
-                AppLinkTests.Open(app, "wellevia://work/ed-mozart-525");
+                AppLinkTests.Open(app, "wellevia://work/ed000002-0000-0000-0000-000000052500");
                 app.WaitForViewModel<EditionViewModel>();
                 var parts = app.Part<NSTableView>(app.Screen, "tblParts");
                 app.WaitUntil(() => parts.RowCount == 5, "the work's parts");

@@ -33,7 +33,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
-            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-dvorak-96", LinkType.Edition)));
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000004-0000-0000-0000-000000009600", LinkType.Edition)));
             var work = app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount == 4 ? page : null, "the work page");
 
             // The work page's print control opens the print window at the edition and its parts.
@@ -63,7 +63,7 @@ namespace Wellevia.Tests.Mac
             var checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the checkout page");
             app.OnMainThread(() => checkout.ClosePopup(false));
 
-            var payments = (await Mvx.IoCProvider.Resolve<IPrintPaymentService>().GetActive(null, "ed-dvorak-96"))
+            var payments = (await Mvx.IoCProvider.Resolve<IPrintPaymentService>().GetActive(null, "ed000004-0000-0000-0000-000000009600"))
                 .Where(payment => payment.InstrumentRef == "pt-dvorak-96-vn1").ToList();
             Assert.Contains(payments, payment => payment.PrintTransactionStatus == PrintTransactionStatus.Waiting && payment.Pages.SequenceEqual(new[] { 0 }));
             Assert.DoesNotContain(payments, payment => payment.PrintTransactionStatus == PrintTransactionStatus.Success);
@@ -76,7 +76,7 @@ namespace Wellevia.Tests.Mac
 
             // Another work's print window lists its parts. Violin I is free: its page selection opens
             // the selector, where both its pages are chosen.
-            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", LinkType.Edition)));
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", LinkType.Edition)));
             app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page != work && page.PartsCount > 0 ? page : null, "the free work's page");
             app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
             print = app.WaitForViewModel<MainPrintViewModel>();
@@ -119,7 +119,7 @@ namespace Wellevia.Tests.Mac
             }
 
             // Beethoven's edition is not paid: its window shows its price (EUR 3.5 for its two parts).
-            var editionView = OpenEditionPrintWindow("ed-beethoven-24", 2);
+            var editionView = OpenEditionPrintWindow("ed000003-0000-0000-0000-000000002400", 2);
             var price = app.Part<NSTextField>(editionView, "lblPrice");
             var priceGroup = app.Part<NSView>(editionView, "viewPriceGroupContainer");
             app.WaitUntil(() => price.StringValue.EndsWith("3.5/2") && !priceGroup.Hidden, "the edition's price");
@@ -128,13 +128,13 @@ namespace Wellevia.Tests.Mac
 
             // Print All sends each unpaid part to its payment: each checkout page is closed unpaid.
             var paymentService = Mvx.IoCProvider.Resolve<IPrintPaymentService>();
-            var before = (await paymentService.GetActive(null, "ed-beethoven-24")).Length;
+            var before = (await paymentService.GetActive(null, "ed000003-0000-0000-0000-000000002400")).Length;
             app.Click(printAll);
             var checkout = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(), "the violin's checkout");
             app.OnMainThread(() => checkout.ClosePopup(false));
             var second = app.WaitFor(() => app.Window.ActivePopups.OfType<WebViewPopup>().FirstOrDefault(popup => popup != checkout), "the piano's checkout");
             app.OnMainThread(() => second.ClosePopup(false));
-            var payments = await paymentService.GetActive(null, "ed-beethoven-24");
+            var payments = await paymentService.GetActive(null, "ed000003-0000-0000-0000-000000002400");
             Assert.Equal(new[] { "pt-beethoven-24-vn", "pt-beethoven-24-pf" }, payments.Skip(before).Where(payment => payment.PrintTransactionLevel == PrintTransactionLevel.Instrument).Select(payment => payment.InstrumentRef));
             Assert.DoesNotContain(payments, payment => payment.PrintTransactionStatus == PrintTransactionStatus.Success);
             Assert.False(app.Read(() => priceGroup.Hidden));
@@ -142,7 +142,7 @@ namespace Wellevia.Tests.Mac
 
             // The maple rag's parts are free: the window shows no price, and Print All prints each
             // part's pages (the flute's one, then the piano's two).
-            editionView = OpenEditionPrintWindow("ed-joplin-maple", 2);
+            editionView = OpenEditionPrintWindow("ed000006-0000-0000-0000-000000000002", 2);
             priceGroup = app.Part<NSView>(editionView, "viewPriceGroupContainer");
             app.WaitUntil(() => priceGroup.Hidden, "the free edition's paid state");
             app.Click(app.Part<RoundedButton>(editionView, "_btn"));
@@ -157,7 +157,7 @@ namespace Wellevia.Tests.Mac
             server.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", await Mvx.IoCProvider.Resolve<IAccessTokenProvider>().GetAccessToken());
             foreach (var part in new[] { "pt-beethoven-24-vn", "pt-beethoven-24-pf", "pt-joplin-entertainer-pf" })
                 (await server.GetAsync($"v3/instrument/{part}/page/{part}-p1")).Dispose();
-            editionView = OpenEditionPrintWindow("ed-beethoven-27-2", 1);
+            editionView = OpenEditionPrintWindow("ed000003-0000-0000-0000-000000002702", 1);
             var refused = Regex.Matches(app.Log, "Dialog \"Error\": Purchase item unavailable").Count;
             app.Click(app.Part<RoundedButton>(editionView, "_btn"));
             app.WaitUntil(() => app.Log.Contains("print pages 1, 2, 3?") && Regex.Matches(app.Log, "Dialog \"Error\": Purchase item unavailable").Count > refused, "the refused print's message");

@@ -22,7 +22,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             ScoreViewerTests.OpenPart(app, "VIOLIN I");
-            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", Wellevia.Shared.LinkType.Edition)));
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", Wellevia.Shared.LinkType.Edition)));
             ScoreViewerTests.OpenPart(app, "CELLO");
 
             // The tracking goes up with the sync at the logout; signed in again, the You screen's Recently played lists the parts.

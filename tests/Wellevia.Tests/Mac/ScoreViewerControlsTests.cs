@@ -91,7 +91,7 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == text.Id) == true, "the stored text");
 
             // Opened again, the text comes back as a text.
-            app.OnMainThread(() => MvvmCross.Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", Wellevia.Shared.LinkType.Edition)));
+            app.OnMainThread(() => MvvmCross.Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", Wellevia.Shared.LinkType.Edition)));
             page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             var again = app.WaitFor(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).FirstOrDefault(element => element.Id == text.Id), "the text again");
             Assert.NotSame(text, again);

@@ -108,7 +108,7 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             app.SignIn("ben@example.com", "piano456");
             // The violin sonata's page, as the discover screen's strips open it.
-            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-beethoven-24", Wellevia.Shared.LinkType.Edition)));
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000003-0000-0000-0000-000000002400", Wellevia.Shared.LinkType.Edition)));
             OpenPart(app, "PIANO");
             var seats = app.Read(() => Mvx.IoCProvider.Resolve<IDynamicSeatsService>());
             Assert.True(app.Read(() => seats.IsSeatOccupied));

@@ -47,7 +47,7 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => store.FindBy(part).Result.SelectMany(annotation => annotation.Layers).SelectMany(layer => layer.Bookmarks).Count() == 4, "the marks stored");
 
             // Opened again, the part has its marks, and the page turn from the first page passes over the second.
-            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-mozart-525", Wellevia.Shared.LinkType.Edition)));
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", Wellevia.Shared.LinkType.Edition)));
             page = ScoreViewerTests.OpenPart(app, "FULL SCORE");
             app.WaitUntil(() => manager.Bookmarks.Count() == 4, "the marks read again");
             Assert.Equal(new[] { "1:BookMark:" + BookMarkColor.Blue, "1:BookMark:" + BookMarkColor.Red, "1:RepeatStart:", "2:Skip:" },

@@ -23,7 +23,7 @@ namespace Wellevia.Tests.Mac
             app.SignIn("ben@example.com", "piano456");
             // The hub connection is kept for the process (static); an earlier app of this test run left its own.
             app.Read(() => Mvx.IoCProvider.Resolve<IHubService>()).CloseConnectionAsync().Wait();
-            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed-beethoven-24", Wellevia.Shared.LinkType.Edition)));
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000003-0000-0000-0000-000000002400", Wellevia.Shared.LinkType.Edition)));
             var page = ScoreViewerTests.OpenPart(app, "PIANO");
             // The viewer's session (naming its hub connection) is opened.
             ServerLog.WaitUntilQuiet();

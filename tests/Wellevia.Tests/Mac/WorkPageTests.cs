@@ -137,7 +137,7 @@ namespace Wellevia.Tests.Mac
             var addToLibrary = app.Part<NSView>(cells[2], "viewCommandAddToLibrary");
             app.Click(addToLibrary);
             app.WaitUntil(() => !edition.IsSaved, "the work out of the library");
-            Assert.False(Mvx.IoCProvider.Resolve<ILibraryService>().CheckIsInLibrary(new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed-mozart-525" }).Result);
+            Assert.False(Mvx.IoCProvider.Resolve<ILibraryService>().CheckIsInLibrary(new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed000002-0000-0000-0000-000000052500" }).Result);
             app.Click(addToLibrary);
             app.WaitUntil(() => edition.IsSaved, "the work back in the library");
         }

@@ -46,6 +46,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
             _searchPlatform = Mvx.Resolve<IPlatformInvoke<ISearchApi>>();
             _searchOnChange = true;
             _recentSearchesAggregator = new RecentSearchesAggregator(_userProfileManager, term => FreeTextString = term);
+            // A recent search deleted from its row leaves the list the table shows as well.
+            _recentSearchesAggregator.RecentSearches.CollectionChanged += (s, e) => { if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove) RecentSearches.Remove((SearchRecentModel)e.OldItems[0]); };
             ClearFreeTextCommand = new MvxCommand(() => FreeTextString = string.Empty);
             LoadRecents();
         }
