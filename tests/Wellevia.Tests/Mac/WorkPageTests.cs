@@ -159,7 +159,7 @@ namespace Wellevia.Tests.Mac
                     app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
                     Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.Count == entry + 1, TimeSpan.FromSeconds(10)));
                 }
-                Assert.Equal(new[] { "ed-mozart-525", "pt-mozart-525-score-v1" }, playlists.Invoke(api => api.GetItems(id)).Result.Select(item => item.Link.ResourceRef));
+                Assert.Equal(new[] { "ed000002-0000-0000-0000-000000052500", "pt-mozart-525-score-v1" }, playlists.Invoke(api => api.GetItems(id)).Result.Select(item => item.Link.ResourceRef));
             }
             finally
             {
