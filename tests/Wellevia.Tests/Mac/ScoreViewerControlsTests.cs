@@ -23,6 +23,12 @@ namespace Wellevia.Tests.Mac
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             var width = app.Read(() => page.KdaView().Width);
 
+            // On the first page a fast drag from left to right turns no page, and the page stays where it was.
+            var right = app.Read(() => DrawnRight(page));
+            app.OnMainThread(() => page.Drag(3, Enumerable.Range(0, 5).Select(i => new Point(100 + 150 * i, 300)).ToArray()));
+            Assert.Equal(right, app.Read(() => DrawnRight(page)));
+            Assert.Equal(1, app.Read(() => page.KdaView().ViewState.PageCurrent));
+
             app.OnMainThread(() => page.Drag(1, new Point(width - 20, 300), new Point(width - 20, 300)));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
 
@@ -34,6 +40,48 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => page.Drag(2, Enumerable.Range(0, 5).Select(i => new Point(width - 100 - 150 * i, 300)).ToArray()));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page after the drag");
             Assert.InRange(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.TransX), 0, width / 2);
+        }
+
+        [Fact]
+        public void ADragAfterALongDragPansThePageByWhatWasDragged()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var view = app.Read(() => page.KdaView());
+            var effect = app.Read(() => view.Effects.OfType<TouchEffect>().Single());
+            // A drag as the mouse makes it, one step every 100 ms.
+            void SlowDrag(long id, params Point[] points)
+            {
+                for (var i = 0; i < points.Length; i++)
+                {
+                    var type = i == 0 ? TouchActionType.Pressed : i == points.Length - 1 ? TouchActionType.Released : TouchActionType.Moved;
+                    app.OnMainThread(() => effect.OnTouchAction(view, new TouchActionEventArgs(id, type, points[i], type != TouchActionType.Released)));
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+
+            // A drag of a second, then a shorter one: the second moves the page by what it dragged.
+            SlowDrag(1, Enumerable.Range(0, 11).Select(i => new Point(900 - 30 * i, 300)).ToArray());
+            var right = app.Read(() => DrawnRight(page));
+            SlowDrag(2, new Point(700, 300), new Point(670, 300), new Point(640, 300), new Point(610, 300), new Point(610, 300));
+            Assert.InRange(app.Read(() => DrawnRight(page)), right - 92, right - 88);
+
+            // A drag begun within half a second of the press before it pans all the same.
+            right = app.Read(() => DrawnRight(page));
+            app.OnMainThread(() => page.Drag(3, new Point(700, 300), new Point(670, 300), new Point(670, 300)));
+            System.Threading.Thread.Sleep(300);
+            SlowDrag(4, new Point(700, 300), new Point(670, 300), new Point(640, 300), new Point(610, 300), new Point(610, 300));
+            Assert.InRange(app.Read(() => DrawnRight(page)), right - 122, right - 118);
+        }
+
+        /// <summary>
+        /// How far right the score's dark paths reach, as the view paints them.
+        /// </summary>
+        private static int DrawnRight(Wellevia.ClientApp.ScoreViewer.Views.ScorePage page)
+        {
+            var pixels = page.Paint();
+            var all = pixels.Pixels;
+            return Enumerable.Range(0, all.Length).Where(i => all[i].Alpha == 255 && all[i].Red < 100 && all[i].Green < 100 && all[i].Blue < 100).Select(i => i % pixels.Width).DefaultIfEmpty().Max();
         }
 
         [Fact]
@@ -165,19 +213,12 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
-            // How far right the score's dark paths reach.
-            int DrawnRight()
-            {
-                var pixels = page.Paint();
-                var all = pixels.Pixels;
-                return Enumerable.Range(0, all.Length).Where(i => all[i].Alpha == 255 && all[i].Red < 100 && all[i].Green < 100 && all[i].Blue < 100).Select(i => i % pixels.Width).DefaultIfEmpty().Max();
-            }
             app.OnMainThread(() => page.Click("Page layout"));
             var twoPages = app.Read(() => page.Find<Button>().Single(button => button.Text == "2 pages"));
             Assert.True(app.Read(() => ((VisualElement)twoPages.Parent).IsVisible), "the page layout menu");
             app.OnMainThread(() => twoPages.Command.Execute(null));
             // The score's paths reach past the middle of where the second page stands beside the first.
-            app.WaitUntil(() => DrawnRight() > page.KdaView().ViewState.KdaRenderMatrix.MapPoint(page.KdaView().CurrentPage.PageModel.Width * 1.5f + 16, 0).X, "the second page beside the first");
+            app.WaitUntil(() => DrawnRight(page) > page.KdaView().ViewState.KdaRenderMatrix.MapPoint(page.KdaView().CurrentPage.PageModel.Width * 1.5f + 16, 0).X, "the second page beside the first");
         }
     }
 }

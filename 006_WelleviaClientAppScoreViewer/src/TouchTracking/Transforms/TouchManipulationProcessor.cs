@@ -216,16 +216,18 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                         // here.
                         info.PreviousPoint = info.NewPoint = location;
                         _longPressCancellationSource = new CancellationTokenSource();
+                        // Each press's timer holds its own source, so it never cancels a later press's.
+                        var longPressCancellationSource = _longPressCancellationSource;
                         // The long press timer runs off the UI thread. Cancelling its token ends
                         // the delay with an exception, so no long press event follows.
                         System.Threading.Tasks.Task.Factory.StartNew(async () =>
                         {
-                            await System.Threading.Tasks.Task.Delay(LongPressDelay, _longPressCancellationSource.Token);
+                            await System.Threading.Tasks.Task.Delay(LongPressDelay, longPressCancellationSource.Token);
                             // The long press is abandoned if the tap was cleared or a drag, zoom
                             // or two-finger gesture began during the wait.
                             if (0 == _tapCount || _twofingersInvoked || IsDragging || IsZooming)
                             {
-                                _longPressCancellationSource.Cancel();
+                                longPressCancellationSource.Cancel();
                                 return;
                             }
 
@@ -255,9 +257,11 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                             if(null != _longPressCancellationSource && !_longPressCancellationSource.IsCancellationRequested && MathHelpers.HasMinimalDelta(info.PreviousPoint, location, TouchEpsilon)) {
                                 _longPressCancellationSource.Cancel();
                             }
-                            // A discarded pan drops all tracking, so later moves from these ids
-                            // are ignored until the next press.
+                            // A discarded pan drops all tracking and ends the gesture, so later
+                            // moves and the release of these ids are ignored and the next press
+                            // starts a new one-finger gesture.
                             _touchDictionary.Clear();
+                            _fingerCount = 0;
                             ResetMatrix();
                             break;
                         }
@@ -293,6 +297,16 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                     if(_fingerCount == 1) {
                         _fingerCount--;
                         StopPanWatch();
+                        // A quick drag, timed by the pan's stopwatch, is a swipe: what it panned goes
+                        // back, and the swipe turns the page or leaves it where it was.
+                        var milliseconds = Math.Max(_paneVelocityStopwatch.Elapsed.TotalMilliseconds, 1);
+                        var pan = new TouchPannedEventArgs(info.ManipulationOrigin, new Point(location.X, location.Y),
+                            (location.X - info.ManipulationOrigin.X) / milliseconds, (location.Y - info.ManipulationOrigin.Y) / milliseconds);
+                        if (oldArgs.Type == TouchActionType.Released && pan.IsSwipe) {
+                            if (!PreventScrolling)
+                                MatrixChanged?.Invoke(SKMatrix.MakeTranslation((float)(info.ManipulationOrigin.X - info.NewPointF.X), (float)(info.ManipulationOrigin.Y - info.NewPointF.Y)));
+                            InvokeSwipeEvent(pan.Direction);
+                        }
 
                         //fire LongTouchReleased event if user was performing longtouch and released screen after that
                         if(oldArgs.Type == TouchActionType.Released && _firedNotReleasedLongTouch) {

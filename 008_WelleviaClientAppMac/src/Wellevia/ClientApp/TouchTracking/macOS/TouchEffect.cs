@@ -39,8 +39,6 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
         private CancellationTokenSource _scrollCancellationToken;
         private NSObject _keyDownMonitor;
         private NSObject _wheelMonitor;
-        private Point _dragStart;
-        private DateTime _dragStartTime;
 
         static TouchEffect()
         {
@@ -88,27 +86,6 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
                 Handle_WheelScrolled(_view, wheelEvent);
                 return wheelEvent;
             });
-            _effect.TouchAction += Effect_TouchAction;
-        }
-
-        /// <summary>
-        /// A fast drag that no tool took (once the score's gestures saw it) is a swipe, by the thresholds of a pan.
-        /// </summary>
-        private void Effect_TouchAction(object sender, TouchActionEventArgs args)
-        {
-            if (args.Type == TouchActionType.Pressed)
-            {
-                _dragStart = args.Location;
-                _dragStartTime = DateTime.UtcNow;
-            }
-            else if (args.Type == TouchActionType.Released && !args.Handled)
-            {
-                var milliseconds = Math.Max((DateTime.UtcNow - _dragStartTime).TotalMilliseconds, 1);
-                var pan = new ScoreViewer.TouchTracking.Transforms.TouchPannedEventArgs(_dragStart, args.Location,
-                    (args.Location.X - _dragStart.X) / milliseconds, (args.Location.Y - _dragStart.Y) / milliseconds);
-                if (pan.IsSwipe)
-                    HandleSwipe(args.Location, pan.DeltaX, pan.DeltaY);
-            }
         }
 
         private void Effect_AnnotationModeToggled(object sender, bool isInAnnotationsMode)
@@ -122,8 +99,6 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
             {
                 _view.RemoveGestureRecognizer(_touchRecognizer);
                 NSEvent.RemoveMonitor(_wheelMonitor);
-                if (_effect != null)
-                    _effect.TouchAction -= Effect_TouchAction;
             }
         }
 
