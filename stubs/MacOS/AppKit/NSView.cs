@@ -261,6 +261,15 @@ namespace AppKit
 			return new CGPoint(x, y);
 		}
 
+		/// <summary>The deepest shown view at the point (in the superview's coordinates): the last subview drawn there, else this view; null outside.</summary>
+		public virtual NSView HitTest(CGPoint aPoint)
+		{
+			if (Hidden || !_frame.Contains(aPoint))
+				return null;
+			var inside = new CGPoint(aPoint.X - _frame.X + _bounds.X, aPoint.Y - _frame.Y + _bounds.Y);
+			return Enumerable.Reverse(_subviews).Select(view => view.HitTest(inside)).FirstOrDefault(view => view != null) ?? this;
+		}
+
 		public virtual CGPoint ConvertPointFromView(CGPoint aPoint, NSView aView)
 		{
 			var from = aView?.OriginInWindow() ?? new CGPoint(0, 0);

@@ -16,6 +16,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
     using System.Threading;
     using CoreGraphics;
     using Foundation;
+    using Wellevia.ClientApp.Mac.Views.CustomControls.Renderers;
 
     public class TouchEffect : PlatformEffect
     {
@@ -85,7 +86,8 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
             // The wheel's events reach the app, not the view: a monitor of the app's events hands them on.
             _wheelMonitor = NSEvent.AddLocalMonitorForEventsMatchingMask(NSEventMask.ScrollWheel, wheelEvent =>
             {
-                Handle_WheelScrolled(_view, wheelEvent);
+                if (!IsOverPresetSymbolsPanel(wheelEvent))
+                    Handle_WheelScrolled(_view, wheelEvent);
                 return wheelEvent;
             });
             _effect.TouchAction += Effect_TouchAction;
@@ -152,6 +154,19 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
                     CallMouseScale(magnificationRecognizer.LocationInView(_view), magnificationRecognizer.Magnification * INTERNAL_MULTIPLIER);
                     break;
             }
+        }
+
+        /// <summary>
+        /// The wheel zooms the score only when turned over it: the preset symbol panel laid on the score keeps the wheel
+        /// turned over it, as the panel's suppress view does.
+        /// </summary>
+        private bool IsOverPresetSymbolsPanel(NSEvent wheelEvent)
+        {
+            var layers = _view.Superview;
+            for (var view = layers?.HitTest(layers.Superview?.ConvertPointFromView(wheelEvent.LocationInWindow, null) ?? wheelEvent.LocationInWindow); view != null; view = view.Superview)
+                if (view is PresetSymbolsViewRenderer)
+                    return true;
+            return false;
         }
 
         private void Handle_WheelScrolled(object sender, NSEvent e)
