@@ -1,7 +1,9 @@
 // Stand-in for Xamarin.Forms.Platform.MacOS (not served): Forms.Init puts the Mac platform services in place so the
 // served Xamarin.Forms runs here, and registers the exported effects and renderers (a page exported with a renderer of its own is hosted by it).
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.MacOS;
 
@@ -13,6 +15,10 @@ namespace Xamarin.Forms
 
 		public static void Init()
 		{
+			// Forms keeps its layout queue in statics: an ended app's main loop drops the queue's pending turn (as its
+			// process would end), so a start begins with an empty queue, as in a new process.
+			typeof(Layout).GetField("s_relayoutInProgress", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, false);
+			typeof(Layout).GetField("s_resolutionList", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, new List<KeyValuePair<Layout, int>>());
 			if (IsInitialized)
 				return;
 

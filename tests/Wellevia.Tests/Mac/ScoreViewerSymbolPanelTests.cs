@@ -45,10 +45,7 @@ namespace Wellevia.Tests.Mac
             Assert.True(app.Read(() => panel.IsVisible));
             Assert.False(app.Read(() => control.Superview.Hidden));
 
-            // A wheel turned over the open panel leaves the score's scale. Forms lays the shown panel out from its layout
-            // queue, which an earlier app of this test process may leave stalled (its main loop ended with the queue's
-            // turn pending): the score's layout is laid out here as that turn would.
-            app.OnMainThread(() => ((Xamarin.Forms.Layout)page.Content).ForceLayout());
+            // A wheel turned over the open panel leaves the score's scale.
             var scale = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX);
             app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.ScrollWheel, ScrollingDeltaY = 4, LocationInWindow = new CoreGraphics.CGPoint(300, 200) }));
             Assert.Equal(scale, app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX));
