@@ -58,7 +58,7 @@ namespace Wellevia.Tests.Mac
 
             app.Type(search, "Zyxwv");
             app.WaitUntil(() => table.RowCount == 0 && !noItems.Hidden, "no match");
-            Assert.Equal("There is no music in this library yet.", app.Read(() => noItems.StringValue));
+            Assert.Equal("There is no music here.", app.Read(() => noItems.StringValue));
 
             app.Type(search, "Nachtmusik");
             app.WaitUntil(() => table.RowCount == 1 && noItems.Hidden, "the match, no sentence");

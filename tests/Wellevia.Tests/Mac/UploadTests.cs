@@ -13,7 +13,8 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The uploads list of the You tab: its floating button uploads a chosen file, which the list
-    /// then shows under its title; the row's menu renames it (saved on the server) and deletes it.
+    /// then shows under its title, with no no-uploads sentence; the row's menu renames it (saved on
+    /// the server) and deletes it.
     /// </summary>
     public class UploadTests
     {
@@ -32,6 +33,9 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => uploads.Items.Any(item => item.Title == Path.GetFileNameWithoutExtension(file)), "the uploaded file in the list");
             // The title counts the uploads listed.
             Assert.Equal($"Your uploads ({app.Read(() => uploads.Items.Count)})", app.Read(() => uploads.Title));
+            // The no-uploads sentence goes as the first upload comes.
+            var noItems = app.Part<NSTextField>(app.Screen, "lblNoItems");
+            app.WaitUntil(() => noItems.Hidden, "the no-uploads sentence hidden");
             var id = app.Read(() => uploads.Items.First(item => item.Title == Path.GetFileNameWithoutExtension(file)).Id);
 
             // Rename: the row's menu, Edit, a new title saved in the upload popup.

@@ -241,6 +241,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			}
 
 			Items.Insert(0, new UploadsInfoViewModel(fileModel, OpenUpload));
+			HasAnyItems = Items.Count > 0;
 		}
 
 		private void OnFileUploadQueued(string userFileId)
