@@ -35,7 +35,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Shared.Services
                 var from = annotation.Layers.FirstOrDefault(layer => layer.Id == other.BookmarkLayer && layer != into);
                 if (into == null || from == null)
                     return;
-                into.Bookmarks = (into.Bookmarks ?? new List<BookMarkDto>()).Concat(from.Bookmarks ?? new List<BookMarkDto>()).ToList();
+                into.Bookmarks = (into.Bookmarks ?? new List<BookMarkDto>()).Concat(from.Bookmarks ?? new List<BookMarkDto>()).GroupBy(mark => mark.Id).Select(mark => mark.First()).ToList();
                 annotation.Layers.Remove(from);
                 joined[from.Id] = into.Id;
             });

@@ -175,18 +175,23 @@ namespace Wellevia.Tests.Mac
             // Anna's other install drew on the same page and put a red flag on it, on its own bookmark layer, in a page and an annotation of its own.
             var link = new LinkModel { LinkType = Wellevia.Shared.LinkType.Instrument, ResourceRef = part };
             var other = new DrawElementModel { Id = Guid.NewGuid().ToString(), LayerId = Guid.NewGuid().ToString(), Svg = "M 100 100 L 300 100", Color = "#ff0000", StrokeWidth = 4, Style = "Stroke", TimeAdded = DateTime.UtcNow };
-            Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentAnnotationSyncApi>()).Push(new[] { new InstrumentAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = link, CreatedAt = DateTime.UtcNow,
+            var theirs = new InstrumentAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = link, CreatedAt = DateTime.UtcNow,
                 Title = "Eine kleine Nachtmusik", BookmarkLayer = other.LayerId, Layers = new List<LayerModel> { new LayerModel { Id = other.LayerId, Name = "Bookmarks", IsVisible = true,
-                Bookmarks = new List<BookmarkModel> { new BookmarkModel { Id = Guid.NewGuid().ToString(), PageNumber = 1, BookMarkType = "BookMark", Color = Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Red } } } } } }).Result);
+                Bookmarks = new List<BookmarkModel> { new BookmarkModel { Id = Guid.NewGuid().ToString(), PageNumber = 1, BookMarkType = "BookMark", Color = Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Red } } } } };
+            Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentAnnotationSyncApi>()).Push(new[] { theirs }).Result);
             Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentPageAnnotationSyncApi>()).Push(new[] { new InstrumentPageAnnotationModel { Id = Guid.NewGuid().ToString(), Resource = link,
                 CreatedAt = DateTime.UtcNow, PageNumber = 1, DrawElements = new List<DrawElementModel> { other } } }).Result);
 
             // The logout pushes the local page; the sign-in pulls both installs' pages.
-            app.OpenYou();
-            ServerLog.WaitUntilQuiet();
-            app.Click(app.Read(() => app.Window.BtnContextMenu));
-            app.Pick("Logout");
-            app.SignIn();
+            void Relog()
+            {
+                app.OpenYou();
+                ServerLog.WaitUntilQuiet();
+                app.Click(app.Read(() => app.Window.BtnContextMenu));
+                app.Pick("Logout");
+                app.SignIn();
+            }
+            Relog();
             store = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
             app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Count(stored => stored.Id == local || stored.Id == other.Id) == 2, "the pull's pages stored");
 
@@ -220,6 +225,20 @@ namespace Wellevia.Tests.Mac
             var listed = app.Read(() => layers.ViewModel.ListOfAnnotationLayers.Select(layer => (layer.LayerId, layer.Name)).ToList());
             Assert.Equal(new[] { "Bookmarks" }, listed.Select(layer => layer.Name));
             Assert.Equal(listed.Single().LayerId, app.Read(() => page.ViewModel().AnnotationViewModel.Layers.Single(layer => layer.DrawElements.Any(drawn => drawn.Id == other.Id)).Id));
+
+            // A logout pushes the join; the other install, before it pulls the join, puts a pink flag on its layer and sends its annotation again: the next pull joins it once more, each flag once.
+            Relog();
+            ServerLog.WaitUntilQuiet();
+            theirs.Layers[0].Bookmarks.Add(new BookmarkModel { Id = Guid.NewGuid().ToString(), PageNumber = 1, BookMarkType = "BookMark", Color = Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Pink });
+            Assert.True(app.Read(() => Mvx.IoCProvider.Resolve<IInstrumentAnnotationSyncApi>()).Push(new[] { theirs }).Result);
+            Relog();
+            annotationStore = app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentAnnotationDataStore>());
+            app.WaitUntil(() => annotationStore.FindBy(part).Result.Single().Layers.Single().Bookmarks.Count > 2, "the other install's new flag pulled");
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", Wellevia.Shared.LinkType.Edition)));
+            page = OpenPart(app, "CELLO");
+            bar = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.BookMarksTool>().Single());
+            Assert.Equal(new[] { "1:" + Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Green, "1:" + Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Pink, "1:" + Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks.Models.BookMarkColor.Red },
+                app.Read(() => bar.ViewModel.BookMarks.Select(mark => $"{mark.PageNumber}:{mark.ColorHex}").OrderBy(mark => mark).ToArray()));
         }
 
         [Fact]
