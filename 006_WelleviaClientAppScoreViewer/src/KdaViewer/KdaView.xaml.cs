@@ -43,10 +43,14 @@ namespace KdaViewer
         private readonly KdaListView _listView;
 
         /// <summary>
-        /// A view for the navigation mode (or not).
+        /// A view for the navigation mode (or not). It starts where the score is read: its state
+        /// holds the page in view and the auto layout of the score's shared state, which follows
+        /// the view shown.
         /// </summary>
         public KdaView(bool isNavigationMode) : this()
         {
+            if (Mvx.IoCProvider.TryResolve(out IKdaViewState shown))
+                _viewState = new KdaViewState { PageCurrent = shown.CurrentPage, AutoLayout = (shown as KdaViewState)?.AutoLayout ?? false };
         }
 
         private KdaViewState _viewState;

@@ -2533,6 +2533,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 {
                     _rootLayout.Children.Insert(0, value);
                     value.Effects.Add(_touchEffect);
+                    // The score is rendered onto the new view's canvas.
+                    AnnotationCanvas?.CheckCanvasWidthAndHeight();
                 }
             }
         }

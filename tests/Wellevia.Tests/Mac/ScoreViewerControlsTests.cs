@@ -43,6 +43,31 @@ namespace Wellevia.Tests.Mac
         }
 
         [Fact]
+        public void TheNavigationButtonOnTheSecondPageShowsTheSecondPageInNavigationMode()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 124 }));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
+            var viewer = app.Read(() => page.KdaView());
+
+            // The navigation mode's view replaces the viewer's, on the same page, drawn.
+            app.OnMainThread(() => page.Click("Navigation"));
+            Assert.NotSame(viewer, app.Read(() => page.KdaView()));
+            Assert.Equal(2, app.Read(() => page.KdaView().ViewState.PageCurrent));
+            app.WaitUntil(() => page.Paint().Pixels.Any(pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100), "the second page drawn");
+
+            // The left arrow key turns back a page in it.
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 123 }));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 1, "the first page in navigation mode");
+
+            // Back leaves the navigation mode (its toolbar goes) on the page shown.
+            app.OnMainThread(() => page.Click("Back"));
+            Assert.False(app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.AnnotationStateToolbar>().Single().IsVisible));
+            Assert.Equal(1, app.Read(() => page.KdaView().ViewState.PageCurrent));
+        }
+
+        [Fact]
         public void ADragAfterALongDragPansThePageByWhatWasDragged()
         {
             using var app = new MacApp();
