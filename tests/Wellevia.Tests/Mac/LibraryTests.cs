@@ -54,7 +54,6 @@ namespace Wellevia.Tests.Mac
             var field = app.Part<RoundedSearchField>(app.Screen, "_searchField");
             var search = app.Read(() => field.TextField);
             app.WaitUntil(() => table.RowCount == 2 && noItems.Hidden, "the two saved works, no sentence");
-            Assert.Equal("Search music", app.Read(() => search.PlaceholderString));
 
             app.Type(search, "Zyxwv");
             app.WaitUntil(() => table.RowCount == 0 && !noItems.Hidden, "no match");

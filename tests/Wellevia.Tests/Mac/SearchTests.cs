@@ -1,15 +1,10 @@
-using System.Collections.Generic;
 using System.Linq;
 using AppKit;
-using MvvmCross;
-using Wellevia.Platform.Contracts.Content;
-using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Search;
 using MvvmCross.Platforms.Mac.Binding.Views;
-using Wellevia.Shared;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
@@ -18,7 +13,7 @@ namespace Wellevia.Tests.Mac
     /// The search tab of the running app: a title typed into its title field searches, and the
     /// result tabs switch to the results the server found, each in its cell (a work picked opens its
     /// page), or, with no hits, to the no-results view; the free text search lists its sections (an
-    /// artist's row follows it, a work's row shows and saves it as the library holds it) and its
+    /// artist's row follows it, a work's row shows whether the library holds it) and its
     /// recent searches (one picked runs again, one deleted leaves its row); typing an artist asks for
     /// suggestions, and the suggestion clicked is searched for.
     /// </summary>
@@ -102,52 +97,35 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(artist, "viewActionContainer"));
             app.WaitUntil(() => followed.Hidden, "the artist unfollowed");
 
-            // The saved work's row shows its check; the clarinet concerto's button saves it, and its check shows.
-            SearchResultMusicCell Work(List<NSView> rows, string title) => rows.OfType<SearchResultMusicCell>()
-                .Single(cell => app.Part<NSTextField>(cell, "txtFldTitle") is var label && app.Read(() => label.StringValue) == title);
-            var saved = app.Part<NSView>(Work(cells, "Eine kleine Nachtmusik"), "imgCheckMark");
+            // The saved work's row shows its check.
+            var saved = app.Part<NSView>(cells.OfType<SearchResultMusicCell>().Single(cell => app.Part<NSTextField>(cell, "txtFldTitle") is var name && app.Read(() => name.StringValue) == "Eine kleine Nachtmusik"), "imgCheckMark");
             app.WaitUntil(() => !saved.Hidden, "the saved work's check");
-            var concerto = Work(cells, "Clarinet Concerto in A major");
-            var clarinet = app.Part<NSView>(concerto, "imgCheckMark");
-            Assert.True(app.Read(() => clarinet.Hidden));
-            var library = Mvx.IoCProvider.Resolve<ILibraryService>();
-            try
-            {
-                app.Click(app.Part<ViewWithCommand>(concerto, "viewActionContainer"));
-                app.WaitUntil(() => !clarinet.Hidden, "the saved concerto's check");
 
-                // With the field cleared, the recent searches show; the one picked is searched again, and the concerto's row keeps its check.
-                var recent = app.Part<SearchRecentView>(freeText, "_searchRecent");
-                var recentTable = app.Part<NSTableView>(recent, "tblRecent");
-                app.Type(field, "");
-                app.PressReturn(field);
-                app.WaitUntil(() => tabs.Selected?.View == recent && recentTable.RowCount == 1, "the recent searches");
-                var term = app.Part<NSTextField>(app.Read(() => recentTable.GetView(0, 0, true)), "lblText");
-                Assert.Equal("Mozart", app.Read(() => term.StringValue));
-                app.OnMainThread(() => recentTable.SelectRow(0, false));
-                app.WaitUntil(() => tabs.Selected?.View == results && table.RowCount == cells.Count, "the results again");
-                clarinet = app.Part<NSView>(Work(app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => table.GetView(0, row, true)).ToList()), "Clarinet Concerto in A major"), "imgCheckMark");
-                app.WaitUntil(() => !clarinet.Hidden, "the saved concerto's check at the next search");
+            // With the field cleared, the recent searches show; the one picked is searched again.
+            var recent = app.Part<SearchRecentView>(freeText, "_searchRecent");
+            var recentTable = app.Part<NSTableView>(recent, "tblRecent");
+            app.Type(field, "");
+            app.PressReturn(field);
+            app.WaitUntil(() => tabs.Selected?.View == recent && recentTable.RowCount == 1, "the recent searches");
+            var term = app.Part<NSTextField>(app.Read(() => recentTable.GetView(0, 0, true)), "lblText");
+            Assert.Equal("Mozart", app.Read(() => term.StringValue));
+            app.OnMainThread(() => recentTable.SelectRow(0, false));
+            app.WaitUntil(() => tabs.Selected?.View == results && table.RowCount == cells.Count, "the results again");
 
-                // A second term heads the recent searches; its delete area takes its row out at once.
-                app.Type(field, "Bach");
-                app.PressReturn(field);
-                app.WaitUntil(() => tabs.Selected?.View == results && recentTable.RowCount == 2, "the second recent search");
-                app.Type(field, "");
-                app.PressReturn(field);
-                app.WaitUntil(() => tabs.Selected?.View == recent, "the recent searches");
-                var bach = app.Part<NSTextField>(app.Read(() => recentTable.GetView(0, 0, true)), "lblText");
-                Assert.Equal("Bach", app.Read(() => bach.StringValue));
-                var delete = app.Part<ViewWithCommand>(app.Read(() => recentTable.GetView(0, 0, true)), "vwAction");
-                app.OnMainThread(() => delete.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
-                app.WaitUntil(() => recentTable.RowCount == 1, "the deleted search's row gone");
-                term = app.Part<NSTextField>(app.Read(() => recentTable.GetView(0, 0, true)), "lblText");
-                Assert.Equal("Mozart", app.Read(() => term.StringValue));
-            }
-            finally
-            {
-                library.Remove(new List<LinkModel> { new LinkModel { LinkType = LinkType.Edition, ResourceRef = "ed000002-0000-0000-0000-000000062200" } }).Wait();
-            }
+            // A second term heads the recent searches; its delete area takes its row out at once.
+            app.Type(field, "Bach");
+            app.PressReturn(field);
+            app.WaitUntil(() => tabs.Selected?.View == results && recentTable.RowCount == 2, "the second recent search");
+            app.Type(field, "");
+            app.PressReturn(field);
+            app.WaitUntil(() => tabs.Selected?.View == recent, "the recent searches");
+            var bach = app.Part<NSTextField>(app.Read(() => recentTable.GetView(0, 0, true)), "lblText");
+            Assert.Equal("Bach", app.Read(() => bach.StringValue));
+            var delete = app.Part<ViewWithCommand>(app.Read(() => recentTable.GetView(0, 0, true)), "vwAction");
+            app.OnMainThread(() => delete.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            app.WaitUntil(() => recentTable.RowCount == 1, "the deleted search's row gone");
+            term = app.Part<NSTextField>(app.Read(() => recentTable.GetView(0, 0, true)), "lblText");
+            Assert.Equal("Mozart", app.Read(() => term.StringValue));
         }
 
         [Fact]

@@ -5,7 +5,6 @@ using System.Threading;
 using AppKit;
 using MvvmCross;
 using Wellevia.ClientApp.Core.ApiClient;
-using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Menu;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MvvmCross;
-using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Services.Library;
@@ -39,7 +38,7 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                 Items.Add(new ContextMenuItem(ContextMenuItemType.Divider, string.Empty, null, false));
                 var partItems = new InstrumentContextMenuProvider(paramater as LinkModel).Items;
                 // The part's entries run for the part; the menu's own provider runs the edition's.
-                partItems.ForEach(x => x.OkCommand = new MvxAsyncCommand(() => new InstrumentCommandsProvider(paramater).ExecuteEx(x.MenuType, paramater)));
+                partItems.ForEach(x => x.PrimillerSelectorFunc = () => new InstrumentCommandsProvider(paramater).ExecuteEx(x.MenuType, paramater));
                 Items.AddRange(partItems);
             }
         }

@@ -73,8 +73,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
             // The MenuItems setter already subscribes each item, so every item ends up with two
             // CompletionSource handlers.
             MenuItems.ForEach(SubscribeMenuItem);
-            // A picked entry runs its own command, else the menu's for the item the menu was opened for.
-            MenuItems.ForEach(x => x.OkCommand ??= new MvxAsyncCommand(() => _commandsProvider.ExecuteEx(x.MenuType, param)));
+            // A picked entry runs its own work, else its command for the item the menu was opened for.
+            MenuItems.ForEach(x => x.OkCommand = new MvxAsyncCommand(() => x.PrimillerSelectorFunc?.Invoke() ?? _commandsProvider.ExecuteEx(x.MenuType, param)));
             _allMenuItems = MenuItems;
         }
 
