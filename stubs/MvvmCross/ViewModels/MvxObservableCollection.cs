@@ -32,9 +32,13 @@ namespace MvvmCross.ViewModels
         {
             CheckReentrancy();
             var newItems = items.ToList();
-            Items.Clear();
-            foreach (var item in newItems)
-                Items.Add(item);
+            // Replacements made at once from two threads (a load's continuation and the view) leave one list, not both.
+            lock (Items)
+            {
+                Items.Clear();
+                foreach (var item in newItems)
+                    Items.Add(item);
+            }
             RaiseReset();
         }
 
