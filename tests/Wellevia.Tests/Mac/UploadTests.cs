@@ -36,6 +36,8 @@ namespace Wellevia.Tests.Mac
             // The no-uploads sentence goes as the first upload comes.
             var noItems = app.Part<NSTextField>(app.Screen, "lblNoItems");
             app.WaitUntil(() => noItems.Hidden, "the no-uploads sentence hidden");
+            // One row for the one upload, also where the list's page loads while it is made.
+            Assert.Single(app.Read(() => uploads.Items.Where(item => item.Title == Path.GetFileNameWithoutExtension(file)).ToList()));
             var id = app.Read(() => uploads.Items.First(item => item.Title == Path.GetFileNameWithoutExtension(file)).Id);
 
             // Rename: the row's menu, Edit, a new title saved in the upload popup.

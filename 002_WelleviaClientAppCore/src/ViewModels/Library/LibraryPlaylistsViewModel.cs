@@ -263,6 +263,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Library
             // The title count is refreshed only when something was removed from the list.
             if (playlistUpdateState.IsDeleted)
             {
+                HasAnyItems = Items.Count > 0;
                 UpdateTitleCount();
             }
 

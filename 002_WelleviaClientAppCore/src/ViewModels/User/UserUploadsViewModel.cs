@@ -106,7 +106,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
 				// Stops a result that arrived after cancellation from being returned.
 				cancellationToken.ThrowIfCancellationRequested();
+				// An upload already listed (inserted by OnApiFileCreated while this page loaded)
+				// is not listed twice.
 				var uploadsData = (searchResult?.Items ?? new List<UserFileRefModel>())
+					.Where(x => Items.All(listed => listed.Id != x.Id))
 					.Select((x) => new UploadsInfoViewModel(x, OpenUpload))
 					.ToList();
 
@@ -240,7 +243,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 				Title = Localization.Default.GetText("UploadsTitle") + $" ({Items.Count + 1})";
 			}
 
-			Items.Insert(0, new UploadsInfoViewModel(fileModel, OpenUpload));
+			// A page loaded meanwhile may list the upload already; HasAnyItems then sets the
+			// title's count right.
+			if (Items.All(listed => listed.Id != fileModel.Id))
+			{
+				Items.Insert(0, new UploadsInfoViewModel(fileModel, OpenUpload));
+			}
 			HasAnyItems = Items.Count > 0;
 		}
 
