@@ -152,7 +152,8 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
             }
         }
 
-        public IList<IPartModel> EditionParts { get; private set; }
+        /// <summary>The edition's parts; empty until the loader has them, so a navigator opened as the score opens lists none yet.</summary>
+        public IList<IPartModel> EditionParts { get; private set; } = new List<IPartModel>();
 
         public IList<IPartModel> PlaylistParts { get; private set; }
 
