@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace Wellevia.ClientApp.ScoreViewer.TouchTracking
@@ -26,13 +27,13 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking
         }
 
         /// <summary>
-        /// A key was pressed: each handler gets it until one handles it.
+        /// A key was pressed: each handler gets it until one handles it, the one registered last (the page shown last) first.
         /// </summary>
         public static void Raise(object sender, KeyPressEventArgs args)
         {
             EventHandler<KeyPressEventArgs>[] handlers;
             lock (Handlers)
-                handlers = Handlers.ToArray();
+                handlers = Handlers.AsEnumerable().Reverse().ToArray();
             foreach (var handler in handlers)
             {
                 handler(sender, args);

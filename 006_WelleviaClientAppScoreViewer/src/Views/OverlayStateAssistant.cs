@@ -5,8 +5,7 @@ using Xamarin.Forms;
 namespace Wellevia.ClientApp.ScoreViewer.Views
 {
     /// <summary>
-    /// The help overlay of the score page: while it is shown, short touches of the score are not
-    /// read as taps.
+    /// The help overlay of the score page: the touch that opens it is not read as a tap of the score.
     /// </summary>
     public class OverlayStateAssistant
     {

@@ -2613,11 +2613,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         }
 
         /// <summary>
-        /// In navigation mode a tap turns the page when it falls on a page navigation area.
+        /// A tap in navigation mode. The viewer's tap handler, which stays joined, already turns the page at a
+        /// navigation area and closes the mode's overlays (_matrixProcessor_Tapped), so nothing is done twice here.
         /// </summary>
         private void MatrixProcessorNavMode_Tapped(object sender, TouchTappedEventArgs e)
         {
-            CheckBoundsForPagePrevNext(new Point(e.TouchPoint.X * DisplayDensity, e.TouchPoint.Y * DisplayDensity));
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using MvvmCross.Navigation;
@@ -46,10 +47,11 @@ namespace Wellevia.Tests.Mac
         public void TheNavigationButtonOnTheSecondPageShowsTheSecondPageInNavigationMode()
         {
             using var app = new MacApp();
-            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var page = ScoreViewerTests.OpenPart(app, "FULL SCORE");
             app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 124 }));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
             var viewer = app.Read(() => page.KdaView());
+            var width = app.Read(() => viewer.Width);
 
             // The navigation mode's view replaces the viewer's, on the same page, drawn.
             app.OnMainThread(() => page.Click("Navigation"));
@@ -61,10 +63,37 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 123 }));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 1, "the first page in navigation mode");
 
-            // Back leaves the navigation mode (its toolbar goes) on the page shown.
+            // A click at the right edge turns one page on, and Escape leaves the mode as Back does.
+            app.OnMainThread(() => MouseClick(page, new Point(width - 20, 300)));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page by a click in navigation mode");
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal(2, app.Read(() => page.KdaView().ViewState.PageCurrent));
+            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 53 }));
+            Assert.False(app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.AnnotationStateToolbar>().Single().IsVisible));
+
+            // Back leaves the navigation mode (its toolbar goes) on the page shown; a click at the edge turns the page.
+            app.OnMainThread(() => page.Click("Navigation"));
             app.OnMainThread(() => page.Click("Back"));
             Assert.False(app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.AnnotationStateToolbar>().Single().IsVisible));
-            Assert.Equal(1, app.Read(() => page.KdaView().ViewState.PageCurrent));
+            Assert.Equal(2, app.Read(() => page.KdaView().ViewState.PageCurrent));
+            app.OnMainThread(() => MouseClick(page, new Point(width - 20, 300)));
+            app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 3, "the third page by a click in the viewer");
+        }
+
+        /// <summary>
+        /// A mouse click on the score view at the point (in the view's points), through the touch recognizer that the
+        /// Mac touch effect added to the view.
+        /// </summary>
+        private static void MouseClick(Wellevia.ClientApp.ScoreViewer.Views.ScorePage page, Point point)
+        {
+            static IEnumerable<NSView> Views(NSView view) => view.Subviews.SelectMany(Views).Prepend(view);
+            var recognizer = Views(NSApplication.SharedApplication.MainWindow.ContentView).SelectMany(view => view.GestureRecognizers)
+                .Single(candidate => candidate.GetType().Name == "TouchRecognizer");
+            var bounds = page.KdaView().Bounds;
+            var origin = recognizer.View.ConvertPointFromView(new CoreGraphics.CGPoint(0, 0), null);
+            var click = new NSEvent { LocationInWindow = new CoreGraphics.CGPoint(point.X + bounds.X - origin.X, point.Y + bounds.Y - origin.Y) };
+            recognizer.MouseDown(click);
+            recognizer.MouseUp(click);
         }
 
         [Fact]

@@ -191,6 +191,8 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                             _tapCount = 1;
                         } else
                             _tapCount = 2;
+                        // A new touch may be a tap again: the flag held only the touch under way when it was set.
+                        PreventShortTouchDetection = false;
                     }
 
                     // if there are 2 fingers, let's make sure other fingers are not present.Sometimes
@@ -720,7 +722,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         public event EventHandler<TouchLongPressedEventArgs> LongTouchEffectAction;
 
         /// <summary>
-        /// While set, taps are not reported.
+        /// Set while a touch is under way, that touch is not reported as a tap; the next press clears it.
         /// </summary>
         public bool PreventShortTouchDetection { get; set; }
 

@@ -16,6 +16,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
     using System.Threading;
     using CoreGraphics;
     using Foundation;
+    using Wellevia.ClientApp.Mac.Helpers;
     using Wellevia.ClientApp.Mac.Views.CustomControls.Renderers;
 
     public class TouchEffect : PlatformEffect
@@ -88,6 +89,14 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
                     Handle_WheelScrolled(_view, wheelEvent);
                 return wheelEvent;
             });
+            // So do the keys: Escape goes to the page's key handlers (leaving the navigation mode), and stops where one takes it.
+            _keyDownMonitor = NSEvent.AddLocalMonitorForEventsMatchingMask(NSEventMask.KeyDown, keyEvent =>
+            {
+                var args = new KeyPressEventArgs(KeyPressActionType.Escape);
+                if (keyEvent.KeyCode == (ushort)KeyboardKey.Escape && AppWideEventsFilter.IsConfiguredForCurrentPage(Element))
+                    KeyboardDispatcher.Raise(this, args);
+                return args.Handled ? null : keyEvent;
+            });
         }
 
         private void Effect_AnnotationModeToggled(object sender, bool isInAnnotationsMode)
@@ -101,6 +110,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
             {
                 _view.RemoveGestureRecognizer(_touchRecognizer);
                 NSEvent.RemoveMonitor(_wheelMonitor);
+                NSEvent.RemoveMonitor(_keyDownMonitor);
             }
         }
 
