@@ -21,10 +21,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // keeps the popup open with the name's validation message.
             OkCommand = new MvxCommand(() =>
             {
-                if (HasValidState)
-                    CompletionSource?.TrySetResult(true);
-                else if (string.IsNullOrWhiteSpace(Name))
+                if (string.IsNullOrWhiteSpace(Name))
                     ValidationMessage = Localization.Default.GetText("NameIsRequired");
+                else if (HasValidState)
+                    CompletionSource?.TrySetResult(true);
             });
             CancelCommand = new MvxCommand(() => CompletionSource?.TrySetResult(false));
             SetupViewModel();

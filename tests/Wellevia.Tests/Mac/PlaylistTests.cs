@@ -17,8 +17,8 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The user's playlists in the running app: a playlist created through its popup is listed,
-    /// and an opened playlist shows its header and its pieces.
+    /// The user's playlists in the running app: a playlist created through its popup is listed (a
+    /// blank name creates none), and an opened playlist shows its header and its pieces.
     /// </summary>
     public class PlaylistTests
     {
@@ -37,8 +37,18 @@ namespace Wellevia.Tests.Mac
             var name = "Sunday duets " + Guid.NewGuid().ToString("N").Substring(0, 6);
             app.Click(app.Part<ViewWithCommand>(app.Screen, "commandCreatePlaylist"));
             var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<CreatePlaylistPopup>().FirstOrDefault(), "the create-playlist popup");
-            app.Type(app.Part<NSTextField>(popup, "txtFldNamePlaylist"), name);
             var create = app.Part<NSView>(popup, "viewBtnCreatePlaylistContainer");
+            var validation = app.Part<NSTextField>(popup, "lblValidation");
+
+            // A name of only blanks creates nothing: the popup stays, with the name's message.
+            var count = app.Read(() => playlists.Items.Count);
+            app.Type(app.Part<NSTextField>(popup, "txtFldNamePlaylist"), " \t ");
+            app.OnMainThread(() => create.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            app.WaitUntil(() => validation.StringValue == "Please enter your name.", "the name's message");
+            Assert.Single(app.Read(() => app.Window.ActivePopups.OfType<CreatePlaylistPopup>().ToList()));
+            Assert.Equal(count, app.Read(() => playlists.Items.Count));
+
+            app.Type(app.Part<NSTextField>(popup, "txtFldNamePlaylist"), name);
             app.OnMainThread(() => create.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
             app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
             app.WaitFor(() => playlists.Items.OfType<PlaylistInfoViewModel>().FirstOrDefault(p => p.Title == name), "the created playlist in the list");
