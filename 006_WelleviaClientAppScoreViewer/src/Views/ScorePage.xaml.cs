@@ -3487,8 +3487,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             };
             _augmentedVideoTool = new AugmentedVideoTool();
             _augmentedVideoToggle = new CheckBox { IsVisible = false };
-            // The preset symbol panel shows and hides as its view model says (the palette's Preset symbols button, tapped again).
-            _presetSymbolsView = new PresetSymbolsView { IsVisible = false, BindingContext = palette.PresetSymbolsViewModel };
+            // The preset symbol panel shows and hides as its view model says (the palette's Preset symbols button, tapped again),
+            // in its own strip at the view's right edge, beside the score.
+            _presetSymbolsView = new PresetSymbolsView { IsVisible = false, WidthRequest = 320, HorizontalOptions = LayoutOptions.End, BindingContext = palette.PresetSymbolsViewModel };
             palette.PresetSymbolsViewModel.IsVisibleChanged += (sender, isVisible) => _presetSymbolsView.IsVisible = isVisible;
             foreach (var view in new View[] { _textViewTextEntry, _augmentedVideoToggle, _presetSymbolsView })
                 _rootLayout.Children.Add(view);

@@ -45,10 +45,13 @@ namespace Wellevia.Tests.Mac
             Assert.True(app.Read(() => panel.IsVisible));
             Assert.False(app.Read(() => control.Superview.Hidden));
 
-            // A wheel turned over the open panel leaves the score's scale.
+            // A wheel turned over the open panel, at the view's right edge, leaves the score's scale; turned over the score beside it, it zooms.
             var scale = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX);
-            app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.ScrollWheel, ScrollingDeltaY = 4, LocationInWindow = new CoreGraphics.CGPoint(300, 200) }));
+            void Wheel(int x, int y) => app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.ScrollWheel, ScrollingDeltaY = 4, LocationInWindow = new CoreGraphics.CGPoint(x, y) }));
+            Wheel(1300, 450);
             Assert.Equal(scale, app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX));
+            Wheel(300, 200);
+            Assert.NotEqual(scale, app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX));
 
             // A colour clicked in the panel's strip (the fifth, red), before any symbol, becomes the colour of the symbol picked next.
             var colours = app.Read(() => Descendants(control).OfType<PresetSymbolColorPickerCellView>().ToList());
