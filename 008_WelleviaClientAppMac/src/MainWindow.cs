@@ -111,6 +111,9 @@ namespace Wellevia.ClientApp.Mac
             private set => _btnHelp = value;
         }
 
+        public bool PreviousSongEnabled { get; set; }
+        public bool NextSongEnabled { get; set; }
+
         public Func<NavigationType, Task<bool>> OnNavigate
         {
             set => _onNavigate = value;

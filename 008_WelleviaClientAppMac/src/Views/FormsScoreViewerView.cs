@@ -133,8 +133,8 @@ namespace Wellevia.ClientApp.Mac.Views
 
         protected override void ConfigToolbar(MainWindow mainWindow)
         {
-            mainWindow.SegmentControlBackForward.SetEnabled(false, 0);
-            mainWindow.SegmentControlBackForward.SetEnabled(false, 1);
+            mainWindow.PreviousSongEnabled = false;
+            mainWindow.NextSongEnabled = false;
             // The toolbar's Help opens the score viewer's help, with the score viewer's tutorials.
             mainWindow.BtnHelp.Hidden = !IsToolbarHelpPossiblyVisible;
             mainWindow.BtnHelp.Command = new MvvmCross.Commands.MvxAsyncCommand(() =>

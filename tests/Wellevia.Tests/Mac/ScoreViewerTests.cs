@@ -109,6 +109,7 @@ namespace Wellevia.Tests.Mac
             app.SignIn("ben@example.com", "piano456");
             // The violin sonata's page, as the discover screen's strips open it.
             app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000003-0000-0000-0000-000000002400", Wellevia.Shared.LinkType.Edition)));
+            var edition = app.WaitForViewModel<EditionViewModel>();
             OpenPart(app, "PIANO");
             var seats = app.Read(() => Mvx.IoCProvider.Resolve<IDynamicSeatsService>());
             Assert.True(app.Read(() => seats.IsSeatOccupied));
@@ -120,9 +121,11 @@ namespace Wellevia.Tests.Mac
             Assert.True(ServerLog.Count(@"POST \S+/v3/dynamicSeats/assignSeat ") >= claims + 2);
             Assert.True(app.Read(() => seats.IsSeatOccupied));
 
-            // Leaving the score for the discover screen gives the seat back.
-            app.Click(app.Read(() => app.Window.BtnTabDiscover));
-            app.WaitForViewModel<MainViewModel>();
+            // The window's Back (its segment enabled) leaves the score for the work's page and gives the seat back.
+            Assert.True(app.Read(() => app.Window.SegmentControlBackForward.IsEnabled(0)));
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
             app.WaitUntil(() => !seats.IsSeatOccupied, "the seat given back");
         }
 
