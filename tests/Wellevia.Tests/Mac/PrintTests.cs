@@ -158,9 +158,9 @@ namespace Wellevia.Tests.Mac
             foreach (var part in new[] { "pt-beethoven-24-vn", "pt-beethoven-24-pf", "pt-joplin-entertainer-pf" })
                 (await server.GetAsync($"v3/instrument/{part}/page/{part}-p1")).Dispose();
             editionView = OpenEditionPrintWindow("ed000003-0000-0000-0000-000000002702", 1);
-            var refused = Regex.Matches(app.Log, "Dialog \"Error\": Purchase item unavailable").Count;
+            var refused = Regex.Matches(app.Log, "Dialog \"Error\": This item is not available").Count;
             app.Click(app.Part<RoundedButton>(editionView, "_btn"));
-            app.WaitUntil(() => app.Log.Contains("print pages 1, 2, 3?") && Regex.Matches(app.Log, "Dialog \"Error\": Purchase item unavailable").Count > refused, "the refused print's message");
+            app.WaitUntil(() => app.Log.Contains("print pages 1, 2, 3?") && Regex.Matches(app.Log, "Dialog \"Error\": This item is not available").Count > refused, "the refused print's message");
         }
     }
 }

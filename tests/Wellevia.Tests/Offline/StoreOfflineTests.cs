@@ -82,12 +82,14 @@ namespace Wellevia.Tests.Offline
             var status = app.Part<NSTextField>(app.Read(() => list.GetView(0, 0, true)), "lblStatus");
             Assert.Equal("Available offline", app.Read(() => status.StringValue));
 
-            // Its menu (the row's menu button) deletes it: the list is empty and the pages are gone.
+            // Its menu (the row's menu button) deletes it: the list is empty, says so, and the pages are gone.
             app.Click(app.Part<ViewWithCommand>(app.Read(() => list.GetView(0, 0, true)), "viewActionContainer"));
             app.Pick("Delete");
             app.WaitForViewModel<UserOfflineViewModel>();
             list = app.Part<NSTableView>(app.Screen, "tblView");
-            app.WaitUntil(() => list.RowCount == 0, "the part out of the list");
+            var noItems = app.Part<NSTextField>(app.Screen, "lblNoItems");
+            app.WaitUntil(() => list.RowCount == 0 && !noItems.Hidden, "the part out of the list, the sentence shown");
+            Assert.Equal("You have no music stored offline.", app.Read(() => noItems.StringValue));
             Assert.False(await Mvx.IoCProvider.Resolve<IScoreDiskCacheFactory>().Get(keys.Get(id)).ExistsAsync(keys.Get("pt-joplin-maple-pf-p2")));
         }
     }

@@ -225,7 +225,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		{
 			// The reload is not awaited, so the handler returns at once and any failure is not
 			// seen here.
-			_offlineAggregator.ReloadCurrentPageAsync(CancellationToken.None);
+			_offlineAggregator.ReloadCurrentPageAsync(CancellationToken.None).ContinueWith(_ => HasAnyItems = Items.Count > 0);
 		}
 		
 		private void UpdateItem(KdaStoreItem item)
