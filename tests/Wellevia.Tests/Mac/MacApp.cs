@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -213,7 +214,9 @@ namespace Wellevia.Tests.Mac
             }
             finally
             {
-                // The next run starts as a new process would: no windows, no app delegate.
+                // The next run starts as a new process would: no windows, no app delegate, no region
+                // read from a culture a test set.
+                CultureInfo.CurrentCulture.ClearCachedData();
                 foreach (var window in NSApplication.SharedApplication.Windows)
                     window.Close();
                 NSApplication.SharedApplication.Delegate = null;

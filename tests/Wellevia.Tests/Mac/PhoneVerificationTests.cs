@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AppKit;
@@ -5,13 +7,16 @@ using MvvmCross;
 using Wellevia.ClientApp.Core.Services.PhoneVerification;
 using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Popups;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// Phone verification as the app asks for it, typed and clicked through its screens: the number
-    /// gets a PIN, a wrong PIN is refused, the PIN sent again verifies the number.
+    /// Phone verification as the app asks for it, typed and clicked through its screens, under a
+    /// British locale (the screen starts on +44): typed digits enable Send, a country picked from
+    /// the filtered list sets the prefix, the number gets a PIN, a wrong PIN is refused, the PIN
+    /// sent again verifies the number.
     /// </summary>
     public class PhoneVerificationTests
     {
@@ -21,11 +26,33 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             app.SignIn();
             Task<bool> verified = null;
-            app.OnMainThread(() => verified = Mvx.IoCProvider.Resolve<IPhoneVerifier>().ShowPhoneVerification());
+            app.OnMainThread(() =>
+            {
+                // The start reads the country from the culture (LANG=en_GB.UTF-8 gives en-GB).
+                CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+                CultureInfo.CurrentCulture.ClearCachedData();
+                verified = Mvx.IoCProvider.Resolve<IPhoneVerifier>().ShowPhoneVerification();
+            });
             var phone = app.WaitForViewModel<PhoneVerificationViewModel>();
             var screen = app.Screen;
+            var prefix = app.Part<NSTextField>(screen, "txtFldPhoneCode");
+            var send = app.Part<ViewWithCommand>(screen, "viewCommandSend");
+            Assert.Equal("+44", app.Read(() => prefix.StringValue));
+            Assert.False(app.Read(() => send.Enabled));
             app.Type(app.Part<NSTextField>(screen, "txtFldPhoneInputNumber"), "7700900456");
-            app.Click(app.Part<NSView>(screen, "viewCommandSend"));
+            Assert.True(app.Read(() => send.Enabled));
+
+            app.Click(app.Part<NSView>(screen, "viewCommandPhoneCode"));
+            var list = app.WaitFor(() => app.Window.ActivePopups.OfType<CountryCodeListView>().LastOrDefault(), "the country list");
+            var table = app.Part<NSTableView>(list, "tableView");
+            app.WaitUntil(() => table.RowCount > 200, "the countries");
+            app.Type(app.Part<NSTextField>(app.Part<UnderlinedSearchField>(list, "_searchField"), "searchField"), "Irel");
+            app.WaitUntil(() => table.RowCount == 1, "the filtered countries");
+            Assert.Equal("Ireland", app.Part<NSTextField>(app.Read(() => table.GetView(0, 0, true)), "lblCountryName").StringValue);
+            app.OnMainThread(() => table.SelectRow(0, false));
+            app.WaitUntil(() => prefix.StringValue == "+353", "the picked country's prefix");
+            Assert.True(app.Read(() => send.Enabled));
+            app.Click(send);
 
             var pin = app.WaitForViewModel<PinVerificationViewModel>();
             var pinScreen = app.Screen;

@@ -91,7 +91,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         /// prefilled with a prefix containing "+" would fail this rule on Send.
         /// </summary>
         [RegexValidation("PhoneVerification_ThatIsNotRealNumber", "^[\\d]+$", MessageSeverity.Error, Order = 1)]
-        public string Phone { get => _phone; set => SetProperty(ref _phone, value); }
+        public string Phone { get => _phone; set { if (SetProperty(ref _phone, value)) RaisePropertyChanged(nameof(CanSend)); } }
         /// <summary>
         /// The country prefix and the typed digits are joined without a separator. With a prefix
         /// "+44" and digits "7700900123" this gives "+447700900123", and that string is what gets
@@ -229,8 +229,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         }
 
         /// <summary>
-        /// CanSend depends on the country as well as on Phone, so it is raised by hand here.
-        /// Nothing raises it when Phone changes.
+        /// CanSend depends on the country as well as on Phone, so it is raised by hand here when
+        /// the country changes, as Phone's setter raises it when the digits change.
         /// </summary>
         private void SetPhoneCodeWithFlag(CountryPhoneInfo countryPhoneInfo)
         {

@@ -69,7 +69,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
         public bool CanSubmit => !_phoneVerificationService.IsValidCountryCode(_twoLetterCountryCode) || IsPinValid;
         public bool IsPinValid => !string.IsNullOrEmpty(_pinCode);
 
-        public string PinCode { get => _pinCode; set => SetProperty(ref _pinCode, value); }
+        public string PinCode { get => _pinCode; set { if (SetProperty(ref _pinCode, value)) RaisePropertyChanged(nameof(CanSubmit)); } }
         public string PinCodeValidationMessage { get => _pinCodeValidationMessage; set => SetProperty(ref _pinCodeValidationMessage, value); }
 
         public override void Prepare(UserPhoneNumberModel parameter)

@@ -21,6 +21,9 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
         protected override void SetBindings()
         {
+            BindControl(lblFlag, vm => vm.FlagMoji);
+            BindControl(lblCountryName, vm => vm.LocalizedName);
+            BindControl(lblCountryPhoneCode, vm => vm.FormattedPhoneCode);
         }
 
         [Outlet]

@@ -40,6 +40,8 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
             bindingSet.Bind(_searchField).For(nameof(UnderlinedSearchField.StringValue)).To(vm => vm.SearchFilter);
             bindingSet.Apply();
+            // Each key typed in the field filters the list.
+            _searchField.Edited += (sender, args) => ((CountryCodeListViewModel)ViewModel).SearchFilter = _searchField.StringValue;
 
             // The source is attached after the bindings are applied, so the table starts with the
             // binding state already in place.

@@ -9,7 +9,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 		AppKit.NSView searchViewPlaceholder { get; set; }
 
 		[Foundation.Outlet]
-		AppKit.NSTableView tableView { get; set; }
+		Wellevia.ClientApp.Mac.TableSources.WelleviaTableView tableView { get; set; }
 
 		[Foundation.Outlet]
 		Wellevia.ClientApp.Mac.Views.CustomControls.ViewWithCommand viewContent { get; set; }
