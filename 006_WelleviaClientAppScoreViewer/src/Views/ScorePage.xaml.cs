@@ -2637,14 +2637,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         }
 
         /// <summary>
-        /// Moves the score so that the given point of the page sits in the middle of the view.
+        /// Moves the score so that its content (the pages laid out) sits in the middle of the view,
+        /// shifted by the point, in the view's pixels: (0, 0) centres it.
         /// </summary>
         private void CenterCanvasToPoint(float x, float y)
         {
-            var matrix = KdaView.ViewState.KdaRenderMatrix;
-            matrix.TransX = (float) (KdaView.Width * DisplayDensity / 2) - x * matrix.ScaleX;
-            matrix.TransY = (float) (KdaView.Height * DisplayDensity / 2) - y * matrix.ScaleY;
-            KdaView.ViewState.KdaRenderMatrix = matrix;
+            var bounds = Mvx.IoCProvider.Resolve<IContentBoundsService>();
+            var dx = (float) (KdaView.Width * DisplayDensity - bounds.Left - bounds.Right) / 2 + x;
+            var dy = (float) (KdaView.Height * DisplayDensity - bounds.Top - bounds.Bottom) / 2 + y;
+            bounds.SetContentBounds(bounds.Left + dx, bounds.Top + dy, bounds.Right + dx, bounds.Bottom + dy);
+            TranslateCanvas3D(dx, dy);
         }
 
         private IEnumerable<int> GetVisiblePages()

@@ -58,6 +58,14 @@ namespace Wellevia.Tests.Mac
             Assert.NotSame(viewer, app.Read(() => page.KdaView()));
             Assert.Equal(2, app.Read(() => page.KdaView().ViewState.PageCurrent));
             app.WaitUntil(() => page.Paint().Pixels.Any(pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100), "the second page drawn");
+            // Whole and in the middle of the view, as at fit (and so after Back).
+            var height = app.Read(() => viewer.Height);
+            void AssertPageCentred()
+            {
+                var shown = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.MapRect(SkiaSharp.SKRect.Create(page.KdaView().CurrentPage.PageModel.Width, page.KdaView().CurrentPage.PageModel.Height)));
+                Assert.True(shown.Left > -1 && shown.Top > -1 && shown.Right < width + 1 && shown.Bottom < height + 1 && System.Math.Abs(shown.MidX - width / 2) < 1, $"the page at {shown}");
+            }
+            AssertPageCentred();
 
             // The left arrow key turns back a page in it.
             app.OnMainThread(() => NSApplication.SharedApplication.SendEvent(new NSEvent { Type = NSEventType.KeyDown, KeyCode = 123 }));
@@ -76,6 +84,7 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => page.Click("Back"));
             Assert.False(app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.AnnotationStateToolbar>().Single().IsVisible));
             Assert.Equal(2, app.Read(() => page.KdaView().ViewState.PageCurrent));
+            AssertPageCentred();
             app.OnMainThread(() => MouseClick(page, new Point(width - 20, 300)));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 3, "the third page by a click in the viewer");
         }
