@@ -3353,7 +3353,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _suitableForScoreOptionsToolbarTracker = new VisibilityTracker { IsVisible = false };
             _bottomToolbarVisibilityTracker = new VisibilityTracker { VerticalOptions = LayoutOptions.End };
             _customOverlayToggleView = new CustomOverlayToggleView { IsVisible = false };
-            _navigationOptionsView = new NavigationOptionsView { IsVisible = false };
+            _navigationOptionsView = new NavigationOptionsView { IsVisible = false, IsNavigationModeActive = false };
             _navBottomSheet = new NavBottomSheet { IsVisible = false, VerticalOptions = LayoutOptions.End };
             _setupAnnotationsToolbarOverlay = new ContentView { IsVisible = false };
             _dsOverlay = new ContentView { IsVisible = false };
@@ -3403,6 +3403,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavbarView.AnnotationModeTappedEvent += NavbarViewOnAnnotationModeTapped;
             NavbarView.PagesTappedEvent += (sender, e) => KdaView.IsListViewVisible = !KdaView.IsListViewVisible;
             var navigatorTapGesture = new TapGestureRecognizer();
+            // Navigator_Tapped reads the navbar's visibility from _navbarWithSubNavBar, split here from NavbarView: it follows NavbarView as the button is clicked.
+            navigatorTapGesture.Tapped += (sender, e) => _navbarWithSubNavBar.IsVisible = NavbarView.IsVisible;
             navigatorTapGesture.Tapped += Navigator_Tapped;
             NavbarView.GetNavButton().TapGestureRecognizers.Add(navigatorTapGesture);
             _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start };

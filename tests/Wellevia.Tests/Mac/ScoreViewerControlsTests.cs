@@ -4,6 +4,7 @@ using AppKit;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.ScoreViewer.Controls;
 using Wellevia.ClientApp.ScoreViewer.TouchTracking;
 using Wellevia.Tests.ScoreViewer;
 using Xamarin.Forms;
@@ -52,6 +53,12 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
             var viewer = app.Read(() => page.KdaView());
             var width = app.Read(() => viewer.Width);
+
+            // Back on the fresh page changes nothing: the mode is off until the Navigation button turns it on.
+            (bool, AnnotationPalette) Shown() => (page.Find<TitleBar>().Single().IsVisible, page.Find<PaletteView>().Single().Position);
+            var shown = app.Read(Shown);
+            app.OnMainThread(() => page.Click("Back"));
+            Assert.Equal(shown, app.Read(Shown));
 
             // The navigation mode's view replaces the viewer's, on the same page, drawn.
             app.OnMainThread(() => page.Click("Navigation"));

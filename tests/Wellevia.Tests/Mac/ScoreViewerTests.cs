@@ -72,7 +72,8 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             var page = OpenPart(app, "VIOLIN I");
 
-            // The navbar's Navigator button shows the navigator over the score; its parts tab lists the parts of the edition.
+            // After Annotate, the navbar's Navigator button shows the navigator over the score; its parts tab lists the parts of the edition.
+            app.OnMainThread(() => page.Click("Annotate"));
             var button = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
             app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
             var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
