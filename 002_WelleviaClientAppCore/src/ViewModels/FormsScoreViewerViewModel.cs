@@ -49,6 +49,20 @@ namespace Wellevia.ClientApp.Core.ViewModels
             await OpenScore();
         }
 
+        /// <summary>
+        /// Shown again after it left the screen and closed its score (the window's Forward after Back),
+        /// the page opens the score anew: its seat is claimed again and its score session opened.
+        /// </summary>
+        public override void ViewAppearing()
+        {
+            base.ViewAppearing();
+            if (_isClosed)
+            {
+                _isClosed = false;
+                _ = OpenScore();
+            }
+        }
+
         readonly IMvxMessenger _messenger;
         readonly IDynamicSeatsService _dynamicSeatsService;
         KdaSettings _settings;
@@ -57,6 +71,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         bool _isVisible;
         NavLink _link;
         IScorePage _player;
+        bool _isClosed;
 
 
         public FormsScoreViewerViewModel(IMvxNavigationService navigationService
@@ -185,6 +200,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         public async Task CloseScore()
         {
+            _isClosed = true;
             if (_player != null)
             {
                 await _player.AbortScoreDownload();

@@ -128,6 +128,16 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Window.SegmentControlBackForward);
             Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
             app.WaitUntil(() => !seats.IsSeatOccupied, "the seat given back");
+
+            // The window's Forward shows the score again, on a seat claimed anew; Back gives it back again.
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 1);
+            app.Click(app.Window.SegmentControlBackForward);
+            app.WaitForViewModel<FormsScoreViewerViewModel>();
+            app.WaitUntil(() => seats.IsSeatOccupied, "the seat claimed again");
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
+            app.WaitUntil(() => !seats.IsSeatOccupied, "the seat given back again");
         }
 
         [Fact]
