@@ -2512,6 +2512,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         private NavBarViewModel NavBarViewModel;
         private NavbarView NavbarView;
         private NavbarWithSubNavBar _navbarWithSubNavBar;
+        private TapGestureRecognizer NavigatorTapGesture;
         private TapGestureRecognizer CloserTapGesture;
         private TapGestureRecognizer OpenTapGesture;
 
@@ -2562,6 +2563,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _matrixProcessor.MouseScrolled -= MatrixProcessorMouseScrolled;
             _matrixProcessor.DoubleTapped += _matrixProcessor_DoubleTapped;
             _titleBar.InViewerMode = true;
+            // The viewer's Navigator button shows again with its own tap, which Navigation_Mode_Tapped gave to the dynamic symbols.
+            NavbarView.GetNavButton().IsVisible = true;
+            NavbarView.GetNavButtonInNavigationMode().IsVisible = false;
+            NavbarView.GetNavButton().TapGestureRecognizers.Clear();
+            NavbarView.GetNavButton().TapGestureRecognizers.Add(NavigatorTapGesture);
         }
 
         /// <summary>
@@ -3404,11 +3410,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavbarView.AnnotationModeTappedEvent += AnnotationModeTapped;
             NavbarView.AnnotationModeTappedEvent += NavbarViewOnAnnotationModeTapped;
             NavbarView.PagesTappedEvent += (sender, e) => KdaView.IsListViewVisible = !KdaView.IsListViewVisible;
-            var navigatorTapGesture = new TapGestureRecognizer();
+            NavigatorTapGesture = new TapGestureRecognizer();
             // Navigator_Tapped reads the navbar's visibility from _navbarWithSubNavBar, split here from NavbarView: it follows NavbarView as the button is clicked.
-            navigatorTapGesture.Tapped += (sender, e) => _navbarWithSubNavBar.IsVisible = NavbarView.IsVisible;
-            navigatorTapGesture.Tapped += Navigator_Tapped;
-            NavbarView.GetNavButton().TapGestureRecognizers.Add(navigatorTapGesture);
+            NavigatorTapGesture.Tapped += (sender, e) => _navbarWithSubNavBar.IsVisible = NavbarView.IsVisible;
+            NavigatorTapGesture.Tapped += Navigator_Tapped;
+            NavbarView.GetNavButton().TapGestureRecognizers.Add(NavigatorTapGesture);
             _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start };
             DynamicSymbols = _navbarWithSubNavBar.DynamicSymbols;
             DynamicSymbols.BindingContext = _viewModelCopy.AnnotationViewModel.DynamicSymbolsViewModel;

@@ -72,9 +72,12 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             var page = OpenPart(app, "VIOLIN I");
 
-            // After Annotate, the navbar's Navigator button shows the navigator over the score; its parts tab lists the parts of the edition.
-            app.OnMainThread(() => page.Click("Annotate"));
+            // After Annotate, and the navigation mode left by Back, the navbar's Navigator button shows the navigator over the score;
+            // its parts tab lists the parts of the edition.
+            foreach (var text in new[] { "Annotate", "Navigation", "Back" })
+                app.OnMainThread(() => page.Click(text));
             var button = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
+            Assert.True(app.Read(() => button.IsVisible));
             app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
             var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
             var navigator = app.Read(() => (NavigatorPopupViewModel)popup.ViewModel);
