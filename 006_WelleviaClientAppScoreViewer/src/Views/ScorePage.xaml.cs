@@ -2042,11 +2042,23 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         }
 
         /// <summary>
-        /// The navigator's parts and playlists show over the score.
+        /// The navigator's parts and playlists show over the score; as the popup closes, the page's navigator
+        /// closes too, so that the next click on the Navigator button opens both again.
         /// </summary>
         private void ShowNavigatorPopup()
         {
-            Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<NavigatorPopupViewModel>();
+            var navigationService = Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>();
+            EventHandler<MvvmCross.Navigation.EventArguments.IMvxNavigateEventArgs> closed = null;
+            closed = (sender, e) =>
+            {
+                if (!(e.ViewModel is NavigatorPopupViewModel))
+                    return;
+                navigationService.AfterClose -= closed;
+                if (!NavModeActive && !_navigatorView.IsClosed)
+                    Navigator_Tapped(this, EventArgs.Empty);
+            };
+            navigationService.AfterClose += closed;
+            navigationService.Navigate<NavigatorPopupViewModel>();
         }
 
         private void NavigatorAutoplayHandler(object sender, bool enabled)

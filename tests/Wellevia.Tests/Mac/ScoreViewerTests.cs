@@ -101,6 +101,15 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => page.ResourceId == "pt-mozart-525-va" && !page.ViewModel().IsLoading, "the viola part");
             Assert.Empty(app.Read(() => app.Window.ActivePopups));
             Assert.Contains(app.Read(() => page.Paint()).Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
+
+            // On the viola's page, the Navigator opens the popup after it closed by the part chosen, then by its own close control.
+            for (var i = 0; i < 2; i++)
+            {
+                app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+                popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator again");
+                app.Click(app.Part<ViewWithCommand>(popup, "Content"));
+                Assert.Empty(app.Read(() => app.Window.ActivePopups));
+            }
         }
 
         [Fact]

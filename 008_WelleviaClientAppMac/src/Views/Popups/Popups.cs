@@ -276,8 +276,12 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         private NavigatorPopupViewModel TypedViewModel => ViewModel as NavigatorPopupViewModel;
 
+        /// <summary>
+        /// A click on the popup's view outside its controls closes it.
+        /// </summary>
         protected override void InitializeBindings()
         {
+            Content.Command = TypedViewModel.CloseCommand;
         }
 
         protected override ViewWithCommand ViewContent
