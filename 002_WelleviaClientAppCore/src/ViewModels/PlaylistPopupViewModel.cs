@@ -65,9 +65,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public bool IsPublic { get => Mode == PlaylistMode.Public; }
 
         /// <summary>
-        /// Why the playlist can't be created yet; empty while there is nothing to tell.
+        /// Why the playlist can't be created yet; empty while there is nothing to tell. Raised on
+        /// each set: the popup empties its label as the name is typed, so a second Create shows it again.
         /// </summary>
-        public string ValidationMessage { get => _validationMessage; set => SetProperty(ref _validationMessage, value); }
+        public string ValidationMessage { get => _validationMessage; set { _validationMessage = value; RaisePropertyChanged(); } }
         private string _validationMessage;
 
         #endregion

@@ -12,13 +12,14 @@ namespace Wellevia.ClientApp.Mac.Helpers
         public CountryIsoToLocalizedNameService() { }
 
         /// <summary>
-        /// The country's name in the user's language; the code itself when it names no country.
+        /// The country's name in English, the app's language (DisplayName gives the country's own
+        /// name here, e.g. "Deutschland"); the code itself when it names no country.
         /// </summary>
         public string GetLocalizedName(string countryTwoLetterIsoCode)
         {
             try
             {
-                return new RegionInfo(countryTwoLetterIsoCode).DisplayName;
+                return new RegionInfo(countryTwoLetterIsoCode).EnglishName;
             }
             catch (ArgumentException)
             {

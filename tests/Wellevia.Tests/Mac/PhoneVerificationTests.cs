@@ -46,11 +46,11 @@ namespace Wellevia.Tests.Mac
             var list = app.WaitFor(() => app.Window.ActivePopups.OfType<CountryCodeListView>().LastOrDefault(), "the country list");
             var table = app.Part<NSTableView>(list, "tableView");
             app.WaitUntil(() => table.RowCount > 200, "the countries");
-            app.Type(app.Part<NSTextField>(app.Part<UnderlinedSearchField>(list, "_searchField"), "searchField"), "Irel");
+            app.Type(app.Part<NSTextField>(app.Part<UnderlinedSearchField>(list, "_searchField"), "searchField"), "Germ");
             app.WaitUntil(() => table.RowCount == 1, "the filtered countries");
-            Assert.Equal("Ireland", app.Part<NSTextField>(app.Read(() => table.GetView(0, 0, true)), "lblCountryName").StringValue);
+            Assert.Equal("Germany", app.Part<NSTextField>(app.Read(() => table.GetView(0, 0, true)), "lblCountryName").StringValue);
             app.OnMainThread(() => table.SelectRow(0, false));
-            app.WaitUntil(() => prefix.StringValue == "+353", "the picked country's prefix");
+            app.WaitUntil(() => prefix.StringValue == "+49", "the picked country's prefix");
             Assert.True(app.Read(() => send.Enabled));
             app.Click(send);
 

@@ -40,11 +40,14 @@ namespace Wellevia.Tests.Mac
             var create = app.Part<NSView>(popup, "viewBtnCreatePlaylistContainer");
             var validation = app.Part<NSTextField>(popup, "lblValidation");
 
-            // A name of only blanks creates nothing: the popup stays, with the name's message.
+            // A name of only blanks creates nothing: the popup stays, with the name's message each time.
             var count = app.Read(() => playlists.Items.Count);
-            app.Type(app.Part<NSTextField>(popup, "txtFldNamePlaylist"), " \t ");
-            app.OnMainThread(() => create.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
-            app.WaitUntil(() => validation.StringValue == "Please enter your name.", "the name's message");
+            foreach (var blank in new[] { " \t ", "  " })
+            {
+                app.Type(app.Part<NSTextField>(popup, "txtFldNamePlaylist"), blank);
+                app.OnMainThread(() => create.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+                app.WaitUntil(() => validation.StringValue == "Please enter your name.", "the name's message");
+            }
             Assert.Single(app.Read(() => app.Window.ActivePopups.OfType<CreatePlaylistPopup>().ToList()));
             Assert.Equal(count, app.Read(() => playlists.Items.Count));
 
