@@ -48,9 +48,10 @@ namespace AppKit
 			Init();
 			var app = SharedApplication;
 			// Each run of Main launches the program afresh (a test process may run it more than once):
-			// the windows and the delegate of an earlier run are dropped.
+			// the windows, the event monitors and the delegate of an earlier run are dropped.
 			lock (app._windows)
 				app._windows.Clear();
+			NSEvent.DropLocalMonitors();
 			app.MainWindow = app.KeyWindow = null;
 			app.Active = app.Hidden = false;
 			app.Delegate = null;

@@ -71,6 +71,13 @@ namespace AppKit
 			}
 		}
 
+		/// <summary>The local monitors of an earlier run of the program go with it.</summary>
+		internal static void DropLocalMonitors()
+		{
+			lock (_localMonitors)
+				_localMonitors.Clear();
+		}
+
 		public static void RemoveMonitor(NSObject eventMonitor)
 		{
 			if (eventMonitor is Monitor monitor)
