@@ -39,6 +39,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         private readonly MvxObservableCollectionEx<DynamicSymbolCollectionItemViewModel> _dynamicSymbols = new MvxObservableCollectionEx<DynamicSymbolCollectionItemViewModel>();
         private readonly Dictionary<DynamicSymbolType, DynamicSymbolCollectionItemViewModel> _symbols = new Dictionary<DynamicSymbolType, DynamicSymbolCollectionItemViewModel>();
         private EventHandler<DynamicSymbolType> _selectedSymbolTypeChanged;
+        private readonly Task _settingsLoaded;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DynamicSymbolsService(IDataStore<DynamicSymbolsSettings> dataStoreSettings)
@@ -48,9 +49,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             _dynamicSymbolSvgDictionary = SvgDynamicSymbolService.DynamicSymbols;
             SelectedDynamicSymbol = new DynamicSymbolSelection(this);
 
-            // Fire and forget. _settings is null until initialization completes, so the setters
-            // can throw if called before then.
-            Task.Run(InitializeAsync);
+            // Fire and forget; Init waits for it. _settings is null until initialization
+            // completes, so the setters can throw if called before then.
+            _settingsLoaded = Task.Run(InitializeAsync);
         }
 
         public string SelectedColor
@@ -141,10 +142,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         }
 
         /// <summary>
-        /// Loads the stored settings, or stores the defaults when there are none, then fills the
-        /// menu.
+        /// Fills the menu once the stored settings are loaded, on the caller's thread: the menu
+        /// items and the SelectedSymbolTypeChanged handlers belong to the main loop.
         /// </summary>
         public async Task Init()
+        {
+            await _settingsLoaded;
+            PopulateItems();
+        }
+
+        /// <summary>
+        /// Loads the stored settings, or stores the defaults when there are none.
+        /// </summary>
+        private async Task InitializeAsync()
         {
             var stored = await _dataStoreSettings.GetItemsAsync().ConfigureAwait(false);
             _settings = stored?.FirstOrDefault();
@@ -159,10 +169,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 };
                 await _dataStoreSettings.AddOrUpdateItemAsync(_settings).ConfigureAwait(false);
             }
-            PopulateItems();
         }
-
-        private Task InitializeAsync() => Init();
 
         public Task<int> SaveSettings()
         {
