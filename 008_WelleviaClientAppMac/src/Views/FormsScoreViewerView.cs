@@ -123,12 +123,13 @@ namespace Wellevia.ClientApp.Mac.Views
             _errorReporter.DiskStorageFull -= ErrorReporter_DiskStorageFull;
             _scorePage.BindingContextChanged -= ScorePage_BindingContextChangedHandler;
 
-            await ViewModel.CloseScore();
             ViewModel.Dispose();
 
             ReleaseDesignerOutlets();
             SubviewsDispose();
             base.ViewDidDisappear();
+            // The views go before the score closes: the window's Forward may show the page again meanwhile.
+            await ViewModel.CloseScore();
         }
 
         protected override void ConfigToolbar(MainWindow mainWindow)

@@ -123,7 +123,7 @@ namespace Wellevia.Tests.Mac
             // The violin sonata's page, as the discover screen's strips open it.
             app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000003-0000-0000-0000-000000002400", Wellevia.Shared.LinkType.Edition)));
             var edition = app.WaitForViewModel<EditionViewModel>();
-            OpenPart(app, "PIANO");
+            var page = OpenPart(app, "PIANO");
             var seats = app.Read(() => Mvx.IoCProvider.Resolve<IDynamicSeatsService>());
             Assert.True(app.Read(() => seats.IsSeatOccupied));
             Assert.Equal("sg-conservatoire", app.Read(() => seats.CurrentSeatGroupRef));
@@ -146,6 +146,16 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Window.SegmentControlBackForward);
             app.WaitForViewModel<FormsScoreViewerViewModel>();
             app.WaitUntil(() => seats.IsSeatOccupied, "the seat claimed again");
+
+            // Back and at once Forward, before the score has closed: the page shown again still draws with the pen.
+            foreach (var segment in new[] { 0, 1 })
+                app.OnMainThread(() => { app.Window.SegmentControlBackForward.SelectedSegment = segment; app.Window.SegmentControlBackForward.PerformClick(null); });
+            app.WaitForViewModel<FormsScoreViewerViewModel>();
+            ServerLog.WaitUntilQuiet();
+            var drawn = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Count());
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Xamarin.Forms.Point(600 + 20 * i, 400)).ToArray()));
+            Assert.Equal(drawn + 1, app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Count()));
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
             app.Click(app.Window.SegmentControlBackForward);
             Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
