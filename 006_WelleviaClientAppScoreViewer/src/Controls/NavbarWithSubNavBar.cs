@@ -13,12 +13,19 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
     private readonly NavBarViewModel _viewModel;
     private readonly NavDefaultViewItemCollection _defaultItems = new NavDefaultViewItemCollection();
     private readonly StackLayout _utilityItems = new StackLayout { Orientation = StackOrientation.Horizontal };
+    private bool _shownForDynamicSymbols;
 
     public NavbarWithSubNavBar(NavBarViewModel viewModel)
     {
       _viewModel = viewModel;
       BackButton = new Button { Text = "Back" };
       DynamicSymbols = new DynamicSymbolsView { IsVisible = false };
+      // The bar shows while its dynamic symbols menu is open, and hides again as the menu closes when it showed for it.
+      DynamicSymbols.PropertyChanged += (sender, e) =>
+      {
+        if (e.PropertyName == nameof(IsVisible) && (DynamicSymbols.IsVisible ? !IsVisible : _shownForDynamicSymbols))
+          IsVisible = _shownForDynamicSymbols = DynamicSymbols.IsVisible;
+      };
       NavDefaultView = new NavDefaultView(_defaultItems, _utilityItems);
       _viewModel.PropertyChanged += ViewModelPropertyChanged;
       Content = new StackLayout { Children = { BackButton, NavDefaultView, DynamicSymbols } };

@@ -146,13 +146,25 @@ namespace Wellevia.Tests.Mac
             var menu = app.Read(() => page.Find<DynamicSymbolsView>().Single());
             var control = app.Read(() => Descendants(app.Window.ContentView).OfType<DynamicSymbolsViewControl>().Single());
 
-            // After another tool, the first click chooses the dynamic symbol tool, the second opens its menu.
+            // After Annotate and another tool, the first click chooses the dynamic symbol tool, the second opens its menu.
+            app.OnMainThread(() => page.Click("Annotate"));
             app.OnMainThread(() => page.Click("Pen"));
             app.OnMainThread(() => page.Click("Dynamic symbols"));
             Assert.False(app.Read(() => menu.IsVisible));
             app.OnMainThread(() => page.Click("Dynamic symbols"));
             Assert.True(app.Read(() => menu.IsVisible));
-            Assert.False(app.Read(() => control.Superview.Hidden));
+            // Shown with every view that holds it, up to the page and the window's view.
+            bool Shown() => app.Read(() =>
+            {
+                for (var view = (Xamarin.Forms.Element)menu; view is Xamarin.Forms.VisualElement shown; view = view.Parent)
+                    if (!shown.IsVisible)
+                        return false;
+                for (NSView view = control; view != null; view = view.Superview)
+                    if (view.Hidden)
+                        return false;
+                return true;
+            });
+            Assert.True(Shown());
 
             // A symbol clicked in the menu becomes the selected symbol type.
             var service = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IDynamicSymbolsService>());
@@ -164,6 +176,15 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(cell, "DynamicSymbolsClickableView"));
             Assert.Equal(type, app.Read(() => service.SelectedSymbolType));
             Assert.True(app.Read(() => symbol.IsSelected));
+
+            // Closed, it hides with the bar that showed for it; the navigation mode's Navigator button shows it again.
+            var host = app.Read(() => page.Find<NavbarWithSubNavBar>().Single());
+            app.OnMainThread(() => page.Click("Dynamic symbols"));
+            Assert.False(app.Read(() => menu.IsVisible || host.IsVisible));
+            app.OnMainThread(() => page.Click("Navigation"));
+            var button = app.Read(() => page.Find<NavbarView>().Single().GetNavButtonInNavigationMode());
+            app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+            Assert.True(Shown());
         }
     }
 }
