@@ -18,7 +18,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
     public NavbarWithSubNavBar(NavBarViewModel viewModel)
     {
       _viewModel = viewModel;
-      BackButton = new Button { Text = "Back" };
+      BackButton = new Button { Text = "Back", IsVisible = false };
       DynamicSymbols = new DynamicSymbolsView { IsVisible = false };
       // The bar shows while its dynamic symbols menu is open, and hides again as the menu closes when it showed for it.
       DynamicSymbols.PropertyChanged += (sender, e) =>
