@@ -19,7 +19,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
     {
       _viewModel = viewModel;
       BackButton = new Button { Text = "Back", IsVisible = false };
-      DynamicSymbols = new DynamicSymbolsView { IsVisible = false };
+      // The native menu tells no size (its nib is absent): its rows (the colours, the symbol strip with its arrows, the size slider) get a height here.
+      DynamicSymbols = new DynamicSymbolsView { IsVisible = false, HeightRequest = 110 };
       // The bar shows while its dynamic symbols menu is open, and hides again as the menu closes when it showed for it.
       DynamicSymbols.PropertyChanged += (sender, e) =>
       {

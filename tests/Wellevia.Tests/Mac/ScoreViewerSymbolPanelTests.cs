@@ -165,6 +165,16 @@ namespace Wellevia.Tests.Mac
                 return true;
             });
             Assert.True(Shown());
+            // Open, its control has a real size on the view that shows the score, and its cells lie within it.
+            Assert.True(app.Read(() =>
+            {
+                var screen = control.Superview;
+                while (screen.Superview != app.Window.ContentView)
+                    screen = screen.Superview;
+                var frame = new CoreGraphics.CGRect(screen.ConvertPointFromView(new CoreGraphics.CGPoint(0, 0), control), control.Frame.Size);
+                return !frame.IsEmpty && screen.Bounds.Contains(frame)
+                    && Descendants(control).OfType<DynamicSymbolCellView>().All(cell => control.Bounds.Contains(control.ConvertPointFromView(new CoreGraphics.CGPoint(0, 0), cell)));
+            }));
 
             // A symbol clicked in the menu becomes the selected symbol type.
             var service = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<IDynamicSymbolsService>());
