@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.MacOS (not served): the base of the renderers, an NSView that holds a Forms
-// element, follows its bounds and visibility, and tells subclasses of element and property changes. Effects added to the element are
+// element, follows its bounds and visibility (and lets clicks through while it is input transparent), and tells subclasses of element and property changes. Effects added to the element are
 // attached to this view.
 using System.ComponentModel;
 using AppKit;
@@ -49,6 +49,9 @@ namespace Xamarin.Forms.Platform.MacOS
 			if (e.PropertyName == VisualElement.IsVisibleProperty.PropertyName)
 				Hidden = !Element.IsVisible;
 		}
+
+		/// <summary>An input transparent element takes no clicks: the hit test passes through it (and its children) to the views below.</summary>
+		public override NSView HitTest(CGPoint aPoint) => Element != null && Element.InputTransparent ? null : base.HitTest(aPoint);
 
 		/// <summary>The native control an effect works on: the view itself (view renderers hand on their control).</summary>
 		protected virtual NSView EffectControl => this;

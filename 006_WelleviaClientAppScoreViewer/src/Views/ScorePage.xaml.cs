@@ -3365,8 +3365,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _buttonFrame = new Frame { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.End };
             _completeCancelFrameTemporarily = new StackLayout { IsVisible = false };
             _stackLayoutCompleteCancel = new StackLayout { Orientation = StackOrientation.Horizontal, IsVisible = false };
-            _navBarLayersBtn = new Button { Text = "Layers" };
-            _bookmarkIconButton = new Button { Text = "Bookmarks", IsVisible = false };
+            // Each in its own corner beside the score: the Layers button at the navbar's right end (laid over the navbar), the bookmark
+            // icon at the bottom right, where the bookmark control's own icon is.
+            _navBarLayersBtn = new Button { Text = "Layers", WidthRequest = 80, HeightRequest = 40, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start };
+            _bookmarkIconButton = new Button { Text = "Bookmarks", IsVisible = false, WidthRequest = 80, HeightRequest = 40, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.End };
             _bookmarkIconButton.Clicked += BookmarkIconButton_Clicked;
             _bottomToolbar = new ContentView { VerticalOptions = LayoutOptions.End };
             _bottomExportToolbar = new ContentView { IsVisible = false };
@@ -3481,12 +3483,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
             foreach (var view in new View[] { _pagePrevNavigationArea, _pageNextNavigationArea, _kdaViewDoubleTapNavigationArea, _paletteBackground,
                          _songLayoutHint, _fullPageHintLabel, _prevButtonFrame, _nextButtonFrame, _buttonFrame, _completeCancelFrameTemporarily,
-                         _stackLayoutCompleteCancel, _navBarLayersBtn, _bookmarkIconButton, _bottomToolbar, _bottomExportToolbar,
+                         _stackLayoutCompleteCancel, _bookmarkIconButton, _bottomToolbar, _bottomExportToolbar,
                          _suitableForScoreOptionsToolbarTracker, _setupAnnotationsToolbarOverlay, _dsOverlay, _annotationsActionsButtonsOverlay,
                          _suggestionPopup, _navBarLayersListView, _textViewLasso, _paletteView, _pageIndicator, _backButtonNavBar, _navigationHintOverlay, _bookmarkControl, _annotationLayers, _addAnnotationLayer,
                          _titleBar, _navigatorView, _instrumentReactionView, _autoPlayBanner, _bottomTextToolView, AnnotationStateToolbar, _checkmark,
                          _bottomToolbarVisibilityTracker, _customOverlayToggleView, _navigationOptionsView, _navBottomSheet,
-                         NavbarView, _navbarWithSubNavBar })
+                         NavbarView, _navBarLayersBtn, _navbarWithSubNavBar })
                 _rootLayout.Children.Add(view);
 
             BindingContext = _viewModelCopy;

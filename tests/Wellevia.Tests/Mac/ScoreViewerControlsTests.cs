@@ -54,6 +54,9 @@ namespace Wellevia.Tests.Mac
             var viewer = app.Read(() => page.KdaView());
             var width = app.Read(() => viewer.Width);
 
+            // On the fresh page a click at the score's middle reaches the score, one at the navbar's Navigator that button.
+            AssertClicksReachTheScoreAndTheNavigator(app, page);
+
             // Back on the fresh page changes nothing: the mode is off until the Navigation button turns it on.
             (bool, AnnotationPalette) Shown() => (page.Find<TitleBar>().Single().IsVisible, page.Find<PaletteView>().Single().Position);
             var shown = app.Read(Shown);
@@ -94,6 +97,33 @@ namespace Wellevia.Tests.Mac
             AssertPageCentred();
             app.OnMainThread(() => MouseClick(page, new Point(width - 20, 300)));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 3, "the third page by a click in the viewer");
+        }
+
+        /// <summary>
+        /// Hit tests from the window, as the host routes a click: at the score's middle it finds the score, at the navbar's
+        /// Navigator the navbar's view of that button.
+        /// </summary>
+        private static void AssertClicksReachTheScoreAndTheNavigator(MacApp app, Wellevia.ClientApp.ScoreViewer.Views.ScorePage page)
+        {
+            Point Centre(VisualElement element)
+            {
+                var centre = new Point(element.Width / 2, element.Height / 2);
+                for (; element != null; element = element.Parent as VisualElement)
+                    centre = centre.Offset(element.X, element.Y);
+                return centre;
+            }
+            // The views of the window's content from the top down, and the Forms elements of the hit view's renderer and its superviews.
+            IEnumerable<Element> Hit(Point point)
+            {
+                var hit = app.Window.ContentView.Subviews.Reverse().Select(view => view.HitTest(new CoreGraphics.CGPoint(point.X, point.Y))).FirstOrDefault(view => view != null);
+                for (var view = hit; view != null; view = view.Superview)
+                    if (view.GetType().GetProperty("Element")?.GetValue(view) is Element element)
+                        yield return element;
+            }
+            var score = app.Read(() => page.KdaView());
+            Assert.Contains(score, app.Read(() => Hit(Centre(score)).ToList()));
+            var navigator = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
+            Assert.Contains(navigator, app.Read(() => Hit(Centre(navigator)).ToList()));
         }
 
         /// <summary>
