@@ -3,6 +3,7 @@
 // platform effects attach; the page is laid out to the controller's view size (the screen size while the view has
 // none) and told when it appears and disappears.
 using System.Collections.Generic;
+using System.Linq;
 using AppKit;
 using CoreGraphics;
 
@@ -84,7 +85,10 @@ namespace Xamarin.Forms.Platform.MacOS
 				AddRenderers(child);
 		}
 
-		/// <summary>The element's renderer view goes into its parent's renderer view (the page's view at the top).</summary>
+		/// <summary>
+		/// The element's renderer view goes into its parent's renderer view (the page's view at the top), below the view of the next
+		/// sibling that has one, so the native views keep the order of the Forms children (a child inserted at the start goes at the bottom).
+		/// </summary>
 		private void AddRenderer(Element element)
 		{
 			if (!(element is VisualElement visualElement) || _renderers.ContainsKey(element))
@@ -95,7 +99,9 @@ namespace Xamarin.Forms.Platform.MacOS
 			renderer.SetElement(visualElement);
 			_renderers[element] = renderer;
 			var parentView = element.Parent != null && _renderers.TryGetValue(element.Parent, out var parentRenderer) ? parentRenderer.NativeView : View;
-			parentView.AddSubview(renderer.NativeView);
+			var next = element.Parent == null ? null : ((IElementController)element.Parent).LogicalChildren.SkipWhile(child => child != element).Skip(1)
+				.Select(child => _renderers.TryGetValue(child, out var sibling) ? sibling.NativeView : null).FirstOrDefault(view => view?.Superview == parentView);
+			parentView.AddSubview(renderer.NativeView, next == null ? NSWindowOrderingMode.Above : NSWindowOrderingMode.Below, next);
 		}
 
 		private void OnDescendantAdded(object sender, ElementEventArgs e) => AddRenderer(e.Element);

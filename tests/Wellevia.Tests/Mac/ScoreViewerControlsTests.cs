@@ -97,6 +97,7 @@ namespace Wellevia.Tests.Mac
             AssertPageCentred();
             app.OnMainThread(() => MouseClick(page, new Point(width - 20, 300)));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 3, "the third page by a click in the viewer");
+            AssertClicksReachTheScoreAndTheNavigator(app, page);
         }
 
         /// <summary>
