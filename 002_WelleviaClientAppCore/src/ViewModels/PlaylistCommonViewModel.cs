@@ -309,7 +309,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 _pieces = playlistItems.Count;
                 RaisePropertyChanged(() => Pieces);
 
-                var musicItems = playlistItems
+                // The chosen sort orders the pieces: by title, or the last added (the playlist keeps
+                // them in the order added) first.
+                var sort = SortViewModel?.SelectedItem?.Type;
+                var musicItems = (sort == SortMenuItemType.TitleAscending ? playlistItems.OrderBy(o => o?.Title) : sort == SortMenuItemType.RecentFirst ? playlistItems.Reverse() : playlistItems)
                                  .Where(o => o != null)
                                  .Select(o => new MusicItemViewModel(o, NavigateToLink, _libraryService))
                                  .Cast<BaseItemViewModel>()

@@ -18,7 +18,8 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The user's playlists in the running app: a playlist created through its popup is listed (a
-    /// blank name creates none), and an opened playlist shows its header and its pieces.
+    /// blank name creates none), and an opened playlist shows its header and its pieces; another's
+    /// playlist sorts its pieces by title from its Sort menu.
     /// </summary>
     public class PlaylistTests
     {
@@ -68,6 +69,20 @@ namespace Wellevia.Tests.Mac
                 .Select(row => app.Part<NSTextField>(app.Read(() => (PlaylistCell)table.GetView(0, row, true)), "txtFldTitle").StringValue).ToList();
             Assert.Equal(app.Read(() => playlist.Items.OfType<MusicItemViewModel>().Select(item => item.Title).ToList()), titles);
             Assert.Contains("String Quartet No. 12 in F major", titles);
+
+            // Another's playlist: its Sort menu's Title (A-Z) lists its pieces by title.
+            AppLinkTests.Open(app, "wellevia://playlist/pl-mozart");
+            var mozart = app.WaitFor(() => app.CurrentViewModel is PlaylistViewModel shown && shown.Title == "Mozart favourites" ? shown : null, "another's playlist");
+            table = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => table.RowCount == 3, "its three pieces");
+            app.Click(app.Part<RoundedButton>(app.Screen, "_sortButton"));
+            var sorts = app.Part<NSTableView>(app.WaitFor(() => app.Window.ActivePopups.OfType<SortMenuPopup>().LastOrDefault(), "the sort menu"), "_tblView");
+            var byTitle = app.Read(() => mozart.SortViewModel.MenuItems.FindIndex(item => item.Title == "Title (A-Z)"));
+            app.Click(app.Part<NSView>(app.Read(() => sorts.GetView(0, byTitle, true)), "viewContent"));
+            var sorted = new[] { "Clarinet Concerto in A major", "Eine kleine Nachtmusik", "Piano Sonata No. 11 in A major" };
+            app.WaitUntil(() => mozart.Items.OfType<MusicItemViewModel>().Select(item => item.Title).SequenceEqual(sorted), "the pieces by title");
+            Assert.Equal(sorted, Enumerable.Range(0, 3)
+                .Select(row => app.Part<NSTextField>(app.Read(() => (PlaylistCell)table.GetView(0, row, true)), "txtFldTitle").StringValue));
         }
     }
 }

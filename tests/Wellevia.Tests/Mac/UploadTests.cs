@@ -2,19 +2,24 @@ using System.IO;
 using System.Linq;
 using AppKit;
 using Foundation;
+using MvvmCross;
+using Wellevia.ClientApp.Core.ApiClient;
+using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.Platform.Contracts.Profiles;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The uploads list of the You tab: its floating button uploads a chosen file, which the list
-    /// then shows under its title, with no no-uploads sentence; the row's menu renames it (saved on
-    /// the server) and deletes it.
+    /// The uploads list of the You tab: its Sort button's alert sorts the uploads by artist; its
+    /// floating button uploads a chosen file, which the list then shows under its title, with no
+    /// no-uploads sentence; the row's menu renames it (saved on the server) and deletes it.
     /// </summary>
     public class UploadTests
     {
@@ -23,7 +28,20 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn("ben@example.com", "piano456");
+            // Two uploads with their artists, made before the list opens, which lists the later first.
+            var api = Mvx.IoCProvider.Resolve<IPlatformInvoke<IUploadApi>>();
+            var tag = " " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+            var made = new[] { ("Zeta etude" + tag, "Anton Arensky"), ("Alpha minuet" + tag, "Zoe Zimmer") }
+                .Select(upload => api.Invoke2(a => a.CreateFile(new UserFileCreateModel { Title = upload.Item1, Artist = upload.Item2 })).Result.Id).ToList();
             var uploads = app.OpenFromYouMenu<UserUploadsViewModel>(UserTabType.Uploads);
+
+            // The Sort button's alert, answered with its first choice (by artist), lists them by artist.
+            var rows = app.Part<NSTableView>(app.Screen, "tblView");
+            string[] Made() => Enumerable.Range(0, (int)rows.RowCount).Select(row => ((UploadsInfoViewModel)((LibraryItemsTableSource<UploadsInfoViewModel, UploadCell>)rows.Source).GetItemAt(row)).Title)
+                .Where(title => title.EndsWith(tag)).ToArray();
+            app.WaitUntil(() => Made().SequenceEqual(new[] { "Alpha minuet" + tag, "Zeta etude" + tag }), "the two uploads, the later first");
+            app.Click(app.Part<RoundedButton>(app.Screen, "_sortButton"));
+            app.WaitUntil(() => Made().SequenceEqual(new[] { "Zeta etude" + tag, "Alpha minuet" + tag }), "the uploads by artist");
 
             var file = Path.Combine(Path.GetTempPath(), "Etude in C " + System.Guid.NewGuid().ToString("N").Substring(0, 6) + ".pdf");
             File.WriteAllBytes(file, System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
@@ -56,6 +74,8 @@ namespace Wellevia.Tests.Mac
             app.Pick("Delete");
             app.WaitUntil(() => ServerLog.Count(@"Request finished HTTP/1.1 DELETE http://\S+/v3/uploads/" + id + " - 200") == 1
                 && uploads.Items.All(item => item.Id != id), "the upload deleted and gone from the list");
+            foreach (var upload in made)
+                api.Invoke2(a => a.RemoveUpload(upload)).Wait();
         }
     }
 }

@@ -17,6 +17,8 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                 { SortMenuType.Music, () => new SortMusicMenuProvider() },
                 { SortMenuType.Artists, () => new SortArtistsMenuProvider() },
                 { SortMenuType.Playlists, () => new SortPlaylistsMenuProvider() },
+                // Uploads sort as music does: by title, the most recent first, or by artist.
+                { SortMenuType.Uploads, () => new SortMusicMenuProvider() },
             }; 
         }
 

@@ -66,6 +66,9 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
 			// Pages come from the offline store of the item service, not from annotations.
 			_offlineAggregator = new LibraryDataAggregator<OfflineItemViewModel>(FetchItemsPage);
+			// The items sort as music does; a sort entry chosen lists them anew, so sorted.
+			SortViewModel = new SortMenuViewModel(SortMenuType.Music);
+			SortViewModel.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(SortMenuViewModel.SelectedItem)) _ = Reload(); };
 			_title = Localization.Default.GetText("StoredOffline");
 		}
 
@@ -154,10 +157,13 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			cancellationToken.ThrowIfCancellationRequested();
 
 			var searchTerm = viewOptions?.Filter?.Trim();
+			var sort = SortViewModel.SelectedItem?.Type;
 			var result = (items ?? Enumerable.Empty<KdaStoreItem>())
 				.Where(x => x.IsOfflineAvailable || x.IsDownloaded)
 				.Where(x => string.IsNullOrEmpty(searchTerm) || x.Title?.IndexOf(searchTerm, StringComparison.OrdinalIgnoreCase) >= 0)
-				.OrderBy(x => x.Title)
+				// The chosen sort: the latest stored first, else by artist or (as before any choice) by title.
+				.OrderByDescending(x => sort == SortMenuItemType.RecentFirst ? x.QueuedAt : null)
+				.ThenBy(x => sort == SortMenuItemType.ArtistAscending ? x.Artist : x.Title)
 				.Select(x => new OfflineItemViewModel(_uploadService, x, OpenItem))
 				.ToList();
 
@@ -190,7 +196,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
 		private async Task ExecuteOpenSortMenu(object sender)
 		{
-			// No sort menu is set for offline items, so there is nothing to open then.
 			if (SortViewModel != null)
 			{
 				await _dialogService.ShowContextMenu(SortViewModel, sender);

@@ -55,6 +55,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			_dialogService = dialogService;
 
 			OpenSortMenu = new MvxCommand<object>(OpenSortViewModel);
+			SortViewModel.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(SortMenuViewModel.SelectedItem)) SortUploads(); };
 			ClearSearchFieldCommand = new MvxCommand(ClearSearchField);
 			// Picks a file and uploads it; the list shows it once the server has created it.
 			UploadFileCommand = new MvxAsyncCommand(() => _uploadService.UploadPieceOfMusic(OnApiFileCreated, OnFileUploadQueued));
@@ -184,16 +185,21 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 		}
 
 		/// <summary>
-		/// Shows the sort menu; a picked entry sorts the uploads from the first page.
+		/// Shows the sort menu; a picked entry sorts the uploads (SortUploads).
 		/// </summary>
 		private async void OpenSortViewModel(object sender)
 		{
-			if (!await _dialogService.ShowContextMenu(SortViewModel, sender) || SortViewModel.SelectedItem == null)
-			{
-				return;
-			}
+			await _dialogService.ShowContextMenu(SortViewModel, sender);
+		}
 
-			ViewOptions.SortField = SortViewModel.SelectedItem.Type.ToString();
+		/// <summary>
+		/// The sort entry chosen (in the sort menu or the view's alert) lists the uploads anew from
+		/// the first page, the server sorting them by its field; recent first is the server's own order.
+		/// </summary>
+		private async void SortUploads()
+		{
+			var type = SortViewModel.SelectedItem?.Type;
+			ViewOptions.SortField = type == SortMenuItemType.ArtistAscending ? "Artist" : type == SortMenuItemType.TitleAscending ? "Title" : null;
 			await Reload();
 		}
 
