@@ -50,6 +50,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 await _navigateHandler(new NavLink(publisherLink.Id, LinkType.Publisher, publisherLink.Name));
             });
 
+            // A click on the row opens the stored part in the score viewer.
+            SelectCommand = new MvxAsyncCommand(() => _navigateHandler(new NavLink(_item.Id, (LinkType)_item.ResourceType, _item.Title)));
+
             // The row's menu runs its entries for the stored item it shows then.
             ShowContextMenuCommand = new MvxAsyncCommand<object>(sender => dialogService.ShowContextMenu(ContextMenu = new ContextMenuViewModel(LinkType.Instrument, ContextMenuType.Downloaded, new LinkModel { LinkType = (LinkType)_item.ResourceType, ResourceRef = _item.Id }), sender));
 

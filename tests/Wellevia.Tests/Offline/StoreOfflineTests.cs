@@ -15,6 +15,7 @@ using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using Wellevia.ClientApp.ScoreViewer.Views;
 using Wellevia.Shared;
 using Wellevia.Tests.Mac;
 using Xunit;
@@ -23,8 +24,8 @@ namespace Wellevia.Tests.Offline
 {
     /// <summary>
     /// Storing a part offline in the running app: the part's menu queues it, the background
-    /// download caches its pages, the You tab's offline list shows it downloaded, and its menu
-    /// deletes it with its pages.
+    /// download caches its pages, the You tab's offline list shows it downloaded, a click on its row
+    /// opens it in the score viewer, and its menu deletes it with its pages.
     /// </summary>
     public class StoreOfflineTests
     {
@@ -81,6 +82,17 @@ namespace Wellevia.Tests.Offline
             Assert.Equal(NSCellStateValue.On, app.Read(() => arrow.State));
             var status = app.Part<NSTextField>(app.Read(() => list.GetView(0, 0, true)), "lblStatus");
             Assert.Equal("Available offline", app.Read(() => status.StringValue));
+
+            // A click on the row opens the stored part in the score viewer; the window's Back goes back to the list.
+            app.Click(app.Part<ViewWithCommand>(app.Read(() => list.GetView(0, 0, true)), "contentView"));
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == id, "the stored part in the viewer");
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            app.WaitForViewModel<UserOfflineViewModel>();
+            list = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => list.RowCount == 1, "the stored part listed again");
 
             // Its menu (the row's menu button) deletes it: the list is empty, says so, and the pages are gone.
             app.Click(app.Part<ViewWithCommand>(app.Read(() => list.GetView(0, 0, true)), "viewActionContainer"));
