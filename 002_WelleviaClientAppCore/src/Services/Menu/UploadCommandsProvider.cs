@@ -1,8 +1,11 @@
 using System;
 using System.Threading.Tasks;
+using MvvmCross.Plugin.Messenger;
 using MvvmCross.Plugin.PictureChooser;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.Infrastructure;
+using Wellevia.ClientApp.Core.Messages;
+using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
@@ -45,8 +48,8 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         }
 
         /// <summary>
-        /// For untyped items: but for an upload's edit or delete, false, so callers must fall through to other
-        /// providers.
+        /// For untyped items: but for an upload's edit or delete, or Upload a file, false, so callers must fall
+        /// through to other providers.
         /// </summary>
         public async Task<bool> ExecuteCommandAsync(ContextMenuItemType menuType, object item)
         {
@@ -59,6 +62,9 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                     return true;
                 case ContextMenuItemType.UploadFileDelete:
                     return await ((UploadFileDeleteCommand)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(UploadFileDeleteCommand))).ExecuteForUploadInfo(item);
+                // Upload a file starts an upload, whichever row's menu offers it.
+                case ContextMenuItemType.UploadMore:
+                    return await ExecuteCommandAsync(menuType, item as LinkModel);
 
                 default:
                     return false;
@@ -72,11 +78,12 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         public Task<bool> ExecuteEx(ContextMenuItemType menuType, object item) => ExecuteCommandAsync(menuType, item);
 
         /// <summary>
-        /// Picks a file and uploads it; ends once the upload is queued.
+        /// Picks a file and uploads it; ends once the upload is queued. The lists of uploads are told
+        /// of each file made, as the list's own upload button adds it.
         /// </summary>
         private async Task RequestUploadClicked()
         {
-            await MvvmCross.Mvx.Resolve<IUploadService>().UploadPieceOfMusic(null, null);
+            await MvvmCross.Mvx.Resolve<IUploadService>().UploadPieceOfMusic(file => MvvmCross.Mvx.Resolve<IMvxMessenger>().Publish(new UploadsChangedMessage(this, CRUDType.Create, file.Id, file.UserFileId)), null);
         }
     }
 }
