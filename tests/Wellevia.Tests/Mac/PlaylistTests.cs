@@ -3,9 +3,11 @@ using System.Linq;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Library;
+using Wellevia.ClientApp.Core.ViewModels.User;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -19,7 +21,7 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The user's playlists in the running app: a playlist created through its popup is listed (a
     /// blank name creates none), and an opened playlist shows its header and its pieces; another's
-    /// playlist sorts its pieces by title from its Sort menu.
+    /// playlist sorts its pieces by title from its Sort menu and is saved from its menu.
     /// </summary>
     public class PlaylistTests
     {
@@ -83,6 +85,14 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => mozart.Items.OfType<MusicItemViewModel>().Select(item => item.Title).SequenceEqual(sorted), "the pieces by title");
             Assert.Equal(sorted, Enumerable.Range(0, 3)
                 .Select(row => app.Part<NSTextField>(app.Read(() => (PlaylistCell)table.GetView(0, row, true)), "txtFldTitle").StringValue));
+
+            // Its menu's Save to library saves it: the user's playlists list it.
+            app.WaitUntil(() => !app.Window.BtnContextMenu.Hidden, "the menu button");
+            app.Click(app.Window.BtnContextMenu);
+            app.Pick("Save to library");
+            var saved = app.OpenFromYouMenu<LibraryPlaylistsViewModel>(UserTabType.Playlist);
+            app.WaitFor(() => saved.Items.OfType<PlaylistInfoViewModel>().FirstOrDefault(p => p.Title == "Mozart favourites"), "the saved playlist in the user's playlists");
+            Mvx.IoCProvider.Resolve<IPlatformInvoke<IUserProfileApi>>().Invoke2(api => api.PlaylistUnfollow("pl-mozart")).Wait();
         }
     }
 }

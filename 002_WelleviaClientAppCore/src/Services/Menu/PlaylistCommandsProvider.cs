@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Wellevia.ClientApp.Core.ApiClient;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Services.Commands;
+using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Platform.Contracts.Playlists;
@@ -45,6 +46,11 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                 case ContextMenuItemType.Share:
                     await ((ShareCommand)Mvx.IoCProvider.IoCConstruct(typeof(ShareCommand))).ShareAnnotation(link);
                     return false;
+                // A playlist is kept in the library by following it, as its row's library button does.
+                case ContextMenuItemType.SaveToLibrary:
+                    return !await Mvx.Resolve<ILibraryService>().FollowPlaylist(link);
+                case ContextMenuItemType.RemoveFromLibrary:
+                    return !await Mvx.Resolve<ILibraryService>().UnfollowPlaylist(link);
                 default:
                     return true;
             }
