@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Utils;
@@ -295,6 +298,28 @@ namespace Wellevia.ClientApp.Core.ViewModels
         protected override Task GetItems()
         {
             return PopulateInfo();
+        }
+
+        /// <summary>
+        /// Asks first; a confirmed delete removes the playlist on the server, and the lists showing
+        /// the user's playlists take it out. Null when not confirmed, else whether it was deleted.
+        /// </summary>
+        protected async Task<bool?> ConfirmAndDeletePlaylist()
+        {
+            var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+            var confirmed = await dialogService.ShowAsync(AppResource.Playlist_ConfirmationRemove, AppResource.DeletePlaylist, AppResource.Delete, AppResource.Cancel);
+            var playlistId = NavLink?.Id?.ToString();
+            if (confirmed != true || playlistId == null)
+            {
+                return null;
+            }
+
+            var isDeleted = await _playlistPlatform.Invoke(api => api.Delete(playlistId, CancellationToken.None));
+            if (isDeleted)
+            {
+                _messenger.Publish(new PlaylistUpdatedMessage(PlaylistUpdateStatus.RemoveItem) { Playlists = new List<PlaylistModel> { PlaylistModel } });
+            }
+            return isDeleted;
         }
 
         private async Task PopulateInfo()

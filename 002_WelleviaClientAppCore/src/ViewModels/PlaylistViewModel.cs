@@ -73,14 +73,16 @@ namespace Wellevia.ClientApp.Core.ViewModels
         }
 
         /// <summary>
-        /// The header's remove button: its tooltip, and whether it is hidden; only a playlist the
-        /// user can edit can be removed.
+        /// The header's remove button: its tooltip, whether it is hidden (only the user's own
+        /// playlist can be removed, as on its edit screen) and its delete.
         /// </summary>
         public string PlaylistRemoveTooltip => AppResource.DeletePlaylist;
 
         public bool RemoveButtonHidden { get; set; } = true;
 
-        public bool HeaderRemoveButtonHidden => !CanEdit;
+        public bool HeaderRemoveButtonHidden => !IsOwner;
+
+        public IMvxCommand DeletePlaylistCommand { get; private set; }
 
         public IMvxCommand FollowCommand { get; private set; }
         public IMvxCommand Share { get; private set; }
@@ -117,6 +119,12 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public override void SetupLayout()
         {
             EditDetailsCommand = new MvxCommand(EditCommandHandler);
+            // A deleted playlist's page closes.
+            DeletePlaylistCommand = new MvxAsyncCommand(async () =>
+            {
+                if (await ConfirmAndDeletePlaylist() == true)
+                    await _navigationService.Close(this);
+            });
         }
 
         public override async void ViewAppearing()

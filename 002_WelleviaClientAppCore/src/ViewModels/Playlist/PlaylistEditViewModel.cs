@@ -115,20 +115,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
         /// </summary>
         private async Task DeletePlaylist()
         {
-            var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
-            var confirmed = await dialogService.ShowAsync(AppResource.Playlist_ConfirmationRemove, AppResource.DeletePlaylist, AppResource.Delete, AppResource.Cancel);
-            if (confirmed != true || PlaylistId == null)
+            var isDeleted = await ConfirmAndDeletePlaylist();
+            if (isDeleted == null)
             {
                 return;
             }
 
-            var isDeleted = await _playlistPlatform.Invoke(api => api.Delete(PlaylistId, CancellationToken.None));
-            _returnResult = new NavigationReturnResult { IsDeleted = isDeleted, IsSuccedded = isDeleted };
-            _completionSource?.TrySetResult(isDeleted);
-            if (isDeleted)
+            _returnResult = new NavigationReturnResult { IsDeleted = isDeleted.Value, IsSuccedded = isDeleted.Value };
+            _completionSource?.TrySetResult(isDeleted.Value);
+            if (isDeleted == true)
             {
-                // The lists showing the user's playlists take the deleted one out.
-                _messenger.Publish(new PlaylistUpdatedMessage(PlaylistUpdateStatus.RemoveItem) { Playlists = new List<PlaylistModel> { PlaylistModel } });
                 await _navigationService.Close(this, _returnResult);
             }
         }

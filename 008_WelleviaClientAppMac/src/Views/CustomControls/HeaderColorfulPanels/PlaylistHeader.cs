@@ -57,8 +57,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 							 .SubscribeTo(TotalDuration, totalDuration => TotalDuration.StringValue = $"{totalDuration.MMSSStandardFormatted()}");
 
 			// Updates are applied only after the list has loaded, and the value is read when
-			// IsLocallySaved changes.
-			playlistViewModel.WhenAnyValue(vm => vm.IsLocallySaved)
+			// IsLocallySaved, the list's load or the owner changes; until then the button is hidden.
+			RemoveButton.Hidden = true;
+			playlistViewModel.WhenAnyValue(vm => vm.IsLocallySaved, vm => vm.ListIsLoaded, vm => vm.IsOwner, (isLocallySaved, listIsLoaded, isOwner) => isLocallySaved)
 							 .Where(_ => playlistViewModel.ListIsLoaded)
 							 .SubscribeTo(RemoveButton, isLocallySaved =>
 							 {
@@ -66,12 +67,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels
 								 RemoveButton.IsFavoriteList = false;
 								 RemoveButton.ToolTip = playlistViewModel.PlaylistRemoveTooltip;
 								 RemoveButton.Image = ClientApp.Core.Resources.Images.Icons.TrashIcon.ToNSImage();
-								 RemoveButton.Hidden =  playlistViewModel.RemoveButtonHidden;
-
-								 // RemoveButtonHidden is read for Hidden above and then
-								 // overwritten here, so the new value shows on the next emission.
 								 playlistViewModel.RemoveButtonHidden = playlistViewModel.HeaderRemoveButtonHidden;
+								 RemoveButton.Hidden =  playlistViewModel.RemoveButtonHidden;
 							 });
+			// A click deletes the playlist, after the confirmation the edit screen's Delete playlist asks.
+			RemoveButton.Activated += (sender, e) => playlistViewModel.DeletePlaylistCommand.Execute(null);
 		}
 	}
 }
