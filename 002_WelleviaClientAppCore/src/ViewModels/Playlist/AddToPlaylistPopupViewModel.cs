@@ -56,6 +56,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Playlist
                     Complete(true);
                 }
             });
+            // The X ends the popup with nothing added.
+            CancelCommand = new MvxCommand(() => Complete(false));
             PlaylistListEmptyLabelText = Localization.Default.GetText("CreatePlaylist_EmptyList"); 
         }
 
