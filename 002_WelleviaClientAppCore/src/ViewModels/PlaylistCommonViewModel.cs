@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Utils;
@@ -297,6 +300,28 @@ namespace Wellevia.ClientApp.Core.ViewModels
             return PopulateInfo();
         }
 
+        /// <summary>
+        /// Asks first; a confirmed delete removes the playlist on the server, and the lists showing
+        /// the user's playlists take it out. Null when not confirmed, else whether it was deleted.
+        /// </summary>
+        protected async Task<bool?> ConfirmAndDeletePlaylist()
+        {
+            var dialogService = Mvx.IoCProvider.Resolve<IDialogService>();
+            var confirmed = await dialogService.ShowAsync(AppResource.Playlist_ConfirmationRemove, AppResource.DeletePlaylist, AppResource.Delete, AppResource.Cancel);
+            var playlistId = NavLink?.Id?.ToString();
+            if (confirmed != true || playlistId == null)
+            {
+                return null;
+            }
+
+            var isDeleted = await _playlistPlatform.Invoke(api => api.Delete(playlistId, CancellationToken.None));
+            if (isDeleted)
+            {
+                _messenger.Publish(new PlaylistUpdatedMessage(PlaylistUpdateStatus.RemoveItem) { Playlists = new List<PlaylistModel> { PlaylistModel } });
+            }
+            return isDeleted;
+        }
+
         private async Task PopulateInfo()
         {
             IsSkeleton = true;
@@ -309,7 +334,10 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 _pieces = playlistItems.Count;
                 RaisePropertyChanged(() => Pieces);
 
-                var musicItems = playlistItems
+                // The chosen sort orders the pieces: by title, or the last added (the playlist keeps
+                // them in the order added) first.
+                var sort = SortViewModel?.SelectedItem?.Type;
+                var musicItems = (sort == SortMenuItemType.TitleAscending ? playlistItems.OrderBy(o => o?.Title) : sort == SortMenuItemType.RecentFirst ? playlistItems.Reverse() : playlistItems)
                                  .Where(o => o != null)
                                  .Select(o => new MusicItemViewModel(o, NavigateToLink, _libraryService))
                                  .Cast<BaseItemViewModel>()
