@@ -532,12 +532,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         }
 
         /// <summary>
-        /// If there is no connection, cancel the current download and set the processing score back to pending
+        /// If there is no connection while downloads run, cancel the current download and set the processing score back to pending
         /// </summary>
         private void OnConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
             _log.Info("OnConnectivityChanged");
-            if (e.IsConnected == false)
+            if (e.IsConnected == false && _isRunning)
             {
                 CancelCurrentTask();
                 // This blocks the connectivity event thread until the store update has finished.

@@ -162,6 +162,7 @@ namespace Wellevia.ClientApp.Mac.Views
             // Online the strips show, offline the offline view.
             set.Bind(stripsContainer).For(MvxMacPropertyBinding.NSView_Visible).To(x => x.IHaveInternet);
             set.Bind(viewOfflineContainer).For(MvxMacPropertyBinding.NSView_Hidden).To(x => x.IHaveInternet);
+            set.Bind(_offlineView).For(v => v.DataContext).To(x => x.OfflineStateViewModel);
             set.Bind(PersonalizeButton).For(nameof(ViewWithCommand.Command)).To(x => x.OpenInstrumentSelectionPopup);
             set.Bind(this).For(nameof(RibbonSource)).To(x => x.RibbonModel.Source);
 

@@ -11,8 +11,14 @@ namespace Plugin.Connectivity
     public static class CrossConnectivity
     {
         private static readonly Lazy<IConnectivity> _current = new Lazy<IConnectivity>(() => new NetworkConnectivity());
+        private static IConnectivity _set;
 
-        public static IConnectivity Current => _current.Value;
+        /// <summary>The machine's connectivity, unless a test set another (such as a network that goes offline).</summary>
+        public static IConnectivity Current
+        {
+            get => _set ?? _current.Value;
+            set => _set = value;
+        }
     }
 
     /// <summary>

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using AppKit;
+using Plugin.Connectivity;
+using Plugin.Connectivity.Abstractions;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
@@ -9,7 +12,8 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The discover screen's strips in the running app: a tile shows its item's title, and the
-    /// strip's "view all" label opens the whole list.
+    /// strip's "view all" label opens the whole list. Offline the screen shows its notice instead,
+    /// whose Try again loads the strips again.
     /// </summary>
     public class DiscoverTilesTests
     {
@@ -34,6 +38,70 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => viewAll.MouseDown(null));
             var all = app.WaitForViewModel<ContentStripAllViewModel>();
             app.WaitUntil(() => all.Items.Count > 0, "the strip's items");
+        }
+
+        [Fact]
+        public void TheOfflineNoticeShowsOnlyOfflineAndItsTryAgainLoadsTheStripsAgain()
+        {
+            var network = new Network();
+            CrossConnectivity.Current = network;
+            try
+            {
+                using var app = new MacApp();
+                app.SignIn();
+                bool Shown(NSView notice) => !app.Read(() => notice.Hidden);
+                NSView Notice() => app.Part<NSView>(app.Screen, "viewOfflineContainer");
+                Assert.False(Shown(Notice()));
+                app.OpenYou();
+                Assert.False(Shown(Notice()));
+
+                // The network goes: the discover screen shows its notice (and loads what it can).
+                app.Click(app.Window.BtnTabDiscover);
+                app.WaitForViewModel<MainViewModel>();
+                var notice = Notice();
+                const string load = @"POST \S+/v3/strip/composers ";
+                var loads = ServerLog.Count(load);
+                app.OnMainThread(() => network.Change(false));
+                app.WaitUntil(() => !notice.Hidden && ServerLog.Count(load) > loads, "the offline notice");
+
+                // Its Try again loads the strips again.
+                loads = ServerLog.Count(load);
+                app.Click(app.Part<ViewWithCommand>(app.Part<OfflineView>(app.Screen, "_offlineView"), "viewCommand"));
+                app.WaitUntil(() => ServerLog.Count(load) > loads, "the strips loaded again");
+
+                // Offline, the You screen shows its notice too.
+                app.OpenYou();
+                Assert.True(Shown(Notice()));
+            }
+            finally
+            {
+                CrossConnectivity.Current = null;
+            }
+        }
+
+        /// <summary>A network the test takes away, as the system would report it.</summary>
+        private sealed class Network : IConnectivity
+        {
+            public event ConnectivityChangedEventHandler ConnectivityChanged;
+
+            public event ConnectivityTypeChangedEventHandler ConnectivityTypeChanged;
+
+            public bool IsConnected { get; private set; } = true;
+
+            public IEnumerable<ConnectionType> ConnectionTypes => new[] { ConnectionType.Desktop };
+
+            public IEnumerable<ulong> Bandwidths => new ulong[0];
+
+            public void Change(bool connected)
+            {
+                IsConnected = connected;
+                ConnectivityChanged?.Invoke(this, new ConnectivityChangedEventArgs { IsConnected = connected });
+                ConnectivityTypeChanged?.Invoke(this, new ConnectivityTypeChangedEventArgs { IsConnected = connected, ConnectionTypes = ConnectionTypes });
+            }
+
+            public void Dispose()
+            {
+            }
         }
     }
 }

@@ -22,6 +22,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         public OfflineView()
         {
             NSBundle.MainBundle.LoadNibNamed(nameof(OfflineView), this, out _);
+            Initialize();
         }
 
         public OfflineView(IntPtr handle) : base(handle)
@@ -46,10 +47,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         ViewWithCommand viewCommand { get; set; }
 
         /// <summary>
-        /// Does nothing; nothing shown here calls it or InitializeBindings.
+        /// Sets the view up once its outlets are connected: its texts and its button's command.
         /// </summary>
         private void Initialize()
         {
+            InitializeBindings();
         }
 
         /// <summary>
