@@ -57,6 +57,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             var set = this.CreateBindingSet<NewFilterView, NewFilterViewModel>();
             set.Bind(this).For(nameof(CanSaveFilter)).To(vm => vm.CanSaveFilter);
             set.Bind(txtFld).To(vm => vm.TitleString);
+            set.Bind(btnClear).To(vm => vm.ClearTitleStringCommand);
             // The message stays hidden while the name is valid, so it is shown only for an invalid
             // name.
             set.Bind(validationLabel).For(v => v.Hidden).ToExpression(vm => string.IsNullOrWhiteSpace(vm.TitleValidationMessage));
