@@ -50,6 +50,7 @@ namespace Wellevia.ClientApp.Core.Models
         public PrintNavLink PrintLink => new PrintNavLink
         {
             EditionId = Edition?.Id,
+            Title = Edition?.Title,
             InstrumentId = Part.Id,
             InstrumentVersionId = Part.InstrumentVersionRef ?? Part.Id,
             InstrumentTitle = Part.Title,

@@ -108,6 +108,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// <param name="parameter">The parameter.</param>
         public override void Setup(PrintNavLink parameter)
         {
+            // The base gives the window its work's title, artist, cover and instrument title.
+            base.Setup(parameter);
             // Parameters must be set before the status call below, because Price and the icon
             // setup read the price of Parameters.
             Parameters = parameter;

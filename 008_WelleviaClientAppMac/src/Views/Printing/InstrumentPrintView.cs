@@ -44,6 +44,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             };
             // The page selection opens the page selector of the instrument.
             viewPageSelection.Command = TypedViewModel?.NavigateToPageSelectCommand;
+            // The header shows the work's title and opens the edition's print page.
+            worktitleLabel.StringValue = TypedViewModel?.Title ?? string.Empty;
+            worktitleContainer.Command = TypedViewModel?.NavigateToEditionCommand;
         }
 
         protected override void SetElementsAppearance()
