@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using AppKit;
+using CoreGraphics;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -11,9 +12,9 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The discover screen's strips in the running app: a tile shows its item's title, and the
-    /// strip's "view all" label opens the whole list. Offline the screen shows its notice instead,
-    /// whose Try again loads the strips again.
+    /// The discover screen's strips in the running app: a tile shows its item's title, the strip's
+    /// arrows page it, and the strip's "view all" label opens the whole list. Offline the screen
+    /// shows its notice instead, whose Try again loads the strips again.
     /// </summary>
     public class DiscoverTilesTests
     {
@@ -31,6 +32,19 @@ namespace Wellevia.Tests.Mac
             var title = app.Read(() => label.StringValue);
             Assert.Equal(app.Read(() => ((ContentItemViewModel)((StripCellSource)items.DataSource).Items.First()).Title), title);
             Assert.NotEmpty(title);
+
+            // The arrows page the strip, within its tiles: laid out 400 points wide over tiles 1000
+            // wide (the stand-in lays nothing out), Next shows the next 400 points, then the last
+            // 400, and Prev goes back a page.
+            var strip = app.Read(() => items.EnclosingScrollView);
+            app.OnMainThread(() => (strip.Frame, items.Frame) = (new CGRect(0, 0, 400, 240), new CGRect(0, 0, 1000, 240)));
+            var pages = new List<double>();
+            foreach (var arrow in new[] { "btnNext", "btnNext", "btnPrev" })
+            {
+                app.Click(app.Part<ViewWithCommand>(cell, arrow));
+                pages.Add(app.Read(() => (double)strip.ContentView.Bounds.X));
+            }
+            Assert.Equal(new[] { 400d, 600, 200 }, pages);
 
             // The "view all" label opens the strip's whole list.
             var viewAll = app.Part<WelleviaTextField>(cell, "lblViewAll");

@@ -8,7 +8,7 @@ namespace Wellevia.ClientApp.Mac.Views.Base
     public abstract partial class BaseScrollViewWithPaging : NSScrollView
     {
         /// <summary>
-        /// Raised with an array of positions; the scroll view itself never raises it.
+        /// Raised with an array of positions, as a page scroll ends.
         /// </summary>
         public event EventHandler<ScrollPosition[]> Scrolled;
 
@@ -106,7 +106,7 @@ namespace Wellevia.ClientApp.Mac.Views.Base
         {
             CGPoint scrollPoint = CenteredScrollPoint(ContentView);
 
-            scrollPoint.X = ContentView.Frame.X;
+            scrollPoint.X = ContentView.Bounds.X + ContentView.Frame.Width;
 
             ScrollToPosition(scrollPoint);
         }
@@ -115,19 +115,22 @@ namespace Wellevia.ClientApp.Mac.Views.Base
         {
             var scrollPoint = CenteredScrollPoint(ContentView);
 
-            scrollPoint.X = ContentView.Frame.X;
+            scrollPoint.X = ContentView.Bounds.X - ContentView.Frame.Width;
 
             ScrollToPosition(scrollPoint);
         }
 
         /// <summary>
-        /// The bounds origin is set directly and then handed to ReflectScrolledClipView, which does
-        /// nothing here.
+        /// The bounds origin is set directly, within the document, and then handed to
+        /// ReflectScrolledClipView, which does nothing here; Scrolled tells where it stands.
         /// </summary>
         private void ScrollToPosition(CGPoint scrollPoint)
         {
+            var end = (ContentView.DocumentView?.Frame.Width ?? 0) - ContentView.Bounds.Width;
+            scrollPoint.X = (nfloat)Math.Max(0, Math.Min(scrollPoint.X, end));
             ContentView.SetBoundsOrigin(scrollPoint);
             ReflectScrolledClipView(ContentView);
+            Scrolled?.Invoke(this, new[] { scrollPoint.X <= 0 ? ScrollPosition.Start : scrollPoint.X >= end ? ScrollPosition.End : ScrollPosition.SomwhereInTheMiddle });
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using Foundation;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Views;
 using MvvmCross.Binding.ExtensionMethods;
+using MvvmCross.Commands;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Extensions;
@@ -32,6 +33,11 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
             var set = this.CreateBindingSet<StripCell, ContentStripViewModel>();
             set.Bind(this).For(nameof(Items)).To(vm => vm.StripItems);
             set.Apply();
+
+            // The arrows page the strip's scroll view, which takes the collection view's place.
+            var scroll = collectionView.SetupScrollView();
+            btnNext.Command = new MvxCommand(scroll.ScrollPageForward);
+            btnPrev.Command = new MvxCommand(scroll.ScrollPageBackward);
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using AppKit;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Extensions;
 using Wellevia.ClientApp.Mac.TableSources.Cells.Base;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -86,11 +87,13 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 
             // The strip scrolls sideways only: horizontal bounce is allowed and vertical bounce is
             // turned off.
-            var scrScroll = new StripHorizontalScroll { DocumentView = collectionView };
+            var scrScroll = collectionView.SetupScrollView();
             scrScroll.HorizontalScrollElasticity = NSScrollElasticity.Allowed;
             scrScroll.VerticalScrollElasticity = NSScrollElasticity.None;
 
             scrScroll.Scrolled += ScrollView_Scrolled;
+            btnNext.Command = new MvxCommand(scrScroll.ScrollPageForward);
+            btnPrev.Command = new MvxCommand(scrScroll.ScrollPageBackward);
 
             // A freshly shown strip starts at its left edge, so only the next button is enabled
             // until a scroll event reports otherwise.
