@@ -61,8 +61,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         }
 
         /// <summary>
-        /// Initialization happens only when the style becomes dark; until then, cell events and the
-        /// thumbnail click are not wired.
+        /// When the style becomes dark the cell events are wired anew (the bindings wired them
+        /// first, with the check area's click).
         /// </summary>
         public override NSBackgroundStyle BackgroundStyle
         {
@@ -93,8 +93,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search
             BindControl(txtFldTitle, vm => vm.Name);
             BindControl(viewContentClickable, vm => vm.SelectCommand);
             BindControl(viewActionContainer, vm => vm.LibrarySaveToggleCommand);
-            // The check mark shows on a followed artist.
+            // The check mark shows on a followed artist; its area saves or removes the artist.
             BindVisibility(imgCheckMark, vm => vm.IsSaved);
+            Initialize();
         }
         #endregion
 
