@@ -250,6 +250,9 @@ namespace Wellevia.ClientApp.Mac.Views
 
             set.Bind (artistLabel).To (vm => vm.Artist).WithConversion("StringValue");
             set.Bind (publisherLabel).To(vm => vm.Publisher).WithConversion("StringValue");
+            // The names open the artist's and the publisher's pages.
+            set.Bind (artistButton).For (v => v.Command).To (x => x.ShowArtistCommand);
+            set.Bind (publisherButton).For (v => v.Command).To (x => x.ShowPublisherCommand);
 
             set.Bind (lblCopyright).For (v => v.Hidden).To (vm => vm.CopyrightTitle).WithConversion("IsEmpty").WithFallback(0);
             set.Bind (lblCopyright).To (vm => vm.CopyrightTitle).WithConversion("StringValue");

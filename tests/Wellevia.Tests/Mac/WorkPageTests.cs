@@ -28,8 +28,8 @@ namespace Wellevia.Tests.Mac
     /// The work page and its parts, opened from the discover screen's carousel in the running app;
     /// a part's movements button lists its movements, the page shows the related music, a part's
     /// library button saves and removes the work, its menu shares it, goes to its artist, prints all
-    /// its parts, adds it and its first part to a playlist, prints and stores offline its first part, and the
-    /// related strip's "View all" lists the related works.
+    /// its parts, adds it and its first part to a playlist, prints and stores offline its first part, the
+    /// artist's name goes to its artist too, and the related strip's "View all" lists the related works.
     /// </summary>
     public class WorkPageTests
     {
@@ -92,15 +92,18 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Window.SegmentControlBackForward);
             Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
 
-            // The menu's Go to artist opens the work's artist; Back returns to the work.
-            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
-            app.Pick("Go to artist");
-            app.WaitForViewModel<ArtistViewModel>();
-            var artist = app.Part<ArtistHeader>(app.Screen, "_header");
-            app.WaitUntil(() => artist.Title.StringValue == "Wolfgang Amadeus Mozart", "the work's artist");
-            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
-            app.Click(app.Window.SegmentControlBackForward);
-            Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
+            // The menu's Go to artist, and the artist's name on the page, open the work's artist; Back returns to the work.
+            foreach (var goToArtist in new Action[] { () => { app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation")); app.Pick("Go to artist"); },
+                () => app.Click(app.Part<ViewWithCommand>(app.Screen, "artistButton")) })
+            {
+                goToArtist();
+                app.WaitForViewModel<ArtistViewModel>();
+                var artist = app.Part<ArtistHeader>(app.Screen, "_header");
+                app.WaitUntil(() => artist.Title.StringValue == "Wolfgang Amadeus Mozart", "the work's artist");
+                app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+                app.Click(app.Window.SegmentControlBackForward);
+                Assert.Same(edition, app.WaitForViewModel<EditionViewModel>());
+            }
 
             // The menu's Print all parts opens the print window at the work's parts, with its Print All; Cancel returns to the work.
             app.Click(app.Part<ViewWithCommand>(app.Screen, "viewWithCommandInstrumentation"));
