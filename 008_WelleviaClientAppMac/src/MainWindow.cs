@@ -242,13 +242,12 @@ namespace Wellevia.ClientApp.Mac
         }
 
         /// <summary>
-        /// The Search tab: no editing, the context menu stays.
+        /// The Search tab: no editing; the context menu button as the search screen's view sets it.
         /// </summary>
         void ActiveSearchSectionToolbar()
         {
             _btnEdit.Hidden = true;
             _btnDone.Hidden = true;
-            _btnContextMenu.Hidden = false;
         }
 
         void ActiveOnlyBackForwardToolbar()

@@ -28,13 +28,14 @@ namespace Wellevia.Tests.Mac
 
             app.Click(window.BtnTabSearch);
             app.WaitForViewModel<SearchExViewModel>();
-            // The search tab shows its context menu button, the discover screen does not.
-            Assert.False(app.Read(() => window.BtnContextMenu.Hidden));
+            // Only the You tab shows the context menu button: not the search tab, nor the discover screen.
+            Assert.True(app.Read(() => window.BtnContextMenu.Hidden));
 
             app.Click(window.BtnTabYou);
             var you = app.WaitForViewModel<MyLibraryViewModel>();
             Assert.IsType<MyLibraryView>(app.Screen);
             app.WaitUntil(() => you.IsRegistered, "the signed-in user's library");
+            Assert.False(app.Read(() => window.BtnContextMenu.Hidden));
 
             app.Click(window.BtnTabDiscover);
             var discover = app.WaitForViewModel<MainViewModel>();
