@@ -83,6 +83,7 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                 ForgotPasswordViewModel>();
             set.Bind(_emailInput).For(v => v.StringValue).To(vm => vm.Email);
             set.Bind(_submit).For(v => v.Command).To(vm => vm.SubmitCommand);
+            set.Bind(_navigationView).For(v => v.BackCommand).To(vm => vm.BackCommand);
             set.Bind(_submit).For(v => v.Enabled).To(vm => vm.CanSubmit);
             set.Bind(resetPasswordLabel).For(v => v.StringValue).To(vm => vm.PasswordResetConfirmation);
             set.Apply();
