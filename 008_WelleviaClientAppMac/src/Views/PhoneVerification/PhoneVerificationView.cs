@@ -207,6 +207,12 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
                .For(v => v.StringValue)
                .To(vm => vm.Phone);
 
+            // The titles, the Send button's label and the country's flag.
+            set.Bind(lblNavigationTitle).For(v => v.StringValue).To(vm => vm.HeaderTitleText);
+            set.Bind(txtFldTitle).For(v => v.StringValue).To(vm => vm.TitleText);
+            set.Bind(txtFldSend).For(v => v.StringValue).To(vm => vm.SendButtonText);
+            set.Bind(txtFldFlag).For(v => v.StringValue).To(vm => vm.Moji);
+
             set.Apply();
 
             // This runs after Apply, so the validation button gets its icon only once all bindings
