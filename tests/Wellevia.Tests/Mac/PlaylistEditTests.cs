@@ -10,6 +10,7 @@ using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Library;
 using Wellevia.ClientApp.Core.ViewModels.Playlist;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
+using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.Search;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -117,6 +118,10 @@ namespace Wellevia.Tests.Mac
                     Assert.True(items.Source.AcceptDrop(items, info, 0, NSTableViewDropOperation.Above));
                 });
                 Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.First().Link.ResourceRef.StartsWith("pt-mozart-525-vc"), TimeSpan.FromSeconds(10)));
+
+                // Each row shows its piece's title, in the row's cell.
+                Assert.Equal(new[] { "Eine kleine Nachtmusik", "Eine kleine Nachtmusik" },
+                    Enumerable.Range(0, 2).Select(row => app.Read(() => items.GetView(0, row, true).ViewWithType<LibraryCellView>()?.TxtFldTitle.StringValue)));
 
                 // The first row's check box picks the cello's part; Remove removes it.
                 app.Click(app.Part<NSButton>(app.Read(() => (PlaylistEditCell)items.GetView(0, 0, true)), "btnCheck"));

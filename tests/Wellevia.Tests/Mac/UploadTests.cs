@@ -7,6 +7,7 @@ using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
+using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.MyLibrary;
@@ -37,7 +38,8 @@ namespace Wellevia.Tests.Mac
 
             // The Sort button's alert, answered with its first choice (by artist), lists them by artist.
             var rows = app.Part<NSTableView>(app.Screen, "tblView");
-            string[] Made() => Enumerable.Range(0, (int)rows.RowCount).Select(row => ((UploadsInfoViewModel)((LibraryItemsTableSource<UploadsInfoViewModel, UploadCell>)rows.Source).GetItemAt(row)).Title)
+            // The titles as the rows show them, in each row's cell.
+            string[] Made() => Enumerable.Range(0, (int)rows.RowCount).Select(row => rows.GetView(0, row, true).ViewWithType<LibraryCellView>()?.TxtFldTitle.StringValue ?? "")
                 .Where(title => title.EndsWith(tag)).ToArray();
             app.WaitUntil(() => Made().SequenceEqual(new[] { "Alpha minuet" + tag, "Zeta etude" + tag }), "the two uploads, the later first");
             app.Click(app.Part<RoundedButton>(app.Screen, "_sortButton"));

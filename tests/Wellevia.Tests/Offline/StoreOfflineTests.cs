@@ -8,6 +8,7 @@ using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
 using Wellevia.ClientApp.Core.ViewModels.User;
+using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.MyLibrary;
@@ -76,8 +77,7 @@ namespace Wellevia.Tests.Offline
             app.WaitForViewModel<UserOfflineViewModel>();
             var list = app.Part<NSTableView>(app.Screen, "tblView");
             app.WaitUntil(() => list.RowCount == 1, "the stored part");
-            var row = app.Read(() => (OfflineItemViewModel)((LibraryItemsTableSource<OfflineItemViewModel, OfflineCell>)list.Source).GetItemAt(0));
-            Assert.Equal("Maple Leaf Rag", row.Title);
+            Assert.Equal("Maple Leaf Rag", app.Read(() => list.GetView(0, 0, true).ViewWithType<LibraryCellView>()?.TxtFldTitle.StringValue));
             var arrow = app.Part<NSButton>(app.Read(() => list.GetView(0, 0, true)), "viewArrow");
             Assert.Equal(NSCellStateValue.On, app.Read(() => arrow.State));
             var status = app.Part<NSTextField>(app.Read(() => list.GetView(0, 0, true)), "lblStatus");

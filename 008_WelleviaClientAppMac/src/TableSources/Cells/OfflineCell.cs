@@ -37,6 +37,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
         protected override void SetBindings()
         {
+            base.SetBindings();
             using (var set = this.CreateBindingSet<OfflineCell, OfflineItemViewModel>())
             {
                 BindControl(lblStatus, vm => vm.Status);

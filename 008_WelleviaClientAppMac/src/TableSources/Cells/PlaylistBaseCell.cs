@@ -17,6 +17,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
         protected override void SetBindings()
         {
+            base.SetBindings();
         }
     }
 }

@@ -28,6 +28,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
         protected override void SetBindings()
         {
+            base.SetBindings();
             using (var set = this.CreateBindingSet<PlaylistEditCell, PlaylistInfoViewModel>())
             {
                 // The check container and the content view share IsEditing; the extra argument on

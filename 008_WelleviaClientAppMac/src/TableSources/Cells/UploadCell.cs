@@ -42,6 +42,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
         protected override void SetBindings()
         {
+            base.SetBindings();
             using (var set = this.CreateBindingSet<UploadCell, UploadsInfoViewModel>())
             {
                 BindControl(contentView, vm => vm.PreviewCommand);
