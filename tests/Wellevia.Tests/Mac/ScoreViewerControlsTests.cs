@@ -54,8 +54,8 @@ namespace Wellevia.Tests.Mac
             var viewer = app.Read(() => page.KdaView());
             var width = app.Read(() => viewer.Width);
 
-            // On the fresh page a click at the score's middle reaches the score, one at the navbar's Navigator that button.
-            AssertClicksReachTheScoreAndTheNavigator(app, page);
+            // On the fresh page a click at the score's middle or edges reaches the score, one at the navbar's Navigator that button.
+            AssertClicksReachTheScoreAndTheNavbar(app, page);
 
             // Back on the fresh page changes nothing: the mode is off until the Navigation button turns it on.
             (bool, AnnotationPalette) Shown() => (page.Find<TitleBar>().Single().IsVisible, page.Find<PaletteView>().Single().Position);
@@ -97,14 +97,14 @@ namespace Wellevia.Tests.Mac
             AssertPageCentred();
             app.OnMainThread(() => MouseClick(page, new Point(width - 20, 300)));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 3, "the third page by a click in the viewer");
-            AssertClicksReachTheScoreAndTheNavigator(app, page);
+            AssertClicksReachTheScoreAndTheNavbar(app, page);
         }
 
         /// <summary>
-        /// Hit tests from the window, as the host routes a click: at the score's middle it finds the score, at the navbar's
-        /// Navigator the navbar's view of that button.
+        /// Hit tests from the window, as the host routes a click: at the score's middle and near its left and right edges (over
+        /// the page-turn strips) it finds the score, at the navbar's Navigator the navbar's view of that button.
         /// </summary>
-        private static void AssertClicksReachTheScoreAndTheNavigator(MacApp app, Wellevia.ClientApp.ScoreViewer.Views.ScorePage page)
+        private static void AssertClicksReachTheScoreAndTheNavbar(MacApp app, Wellevia.ClientApp.ScoreViewer.Views.ScorePage page)
         {
             Point Centre(VisualElement element)
             {
@@ -122,7 +122,9 @@ namespace Wellevia.Tests.Mac
                         yield return element;
             }
             var score = app.Read(() => page.KdaView());
-            Assert.Contains(score, app.Read(() => Hit(Centre(score)).ToList()));
+            var edge = app.Read(() => score.Width / 2 - 20);
+            foreach (var x in new[] { 0, -edge, edge })
+                Assert.Contains(score, app.Read(() => Hit(Centre(score).Offset(x, 0)).ToList()));
             var navigator = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
             Assert.Contains(navigator, app.Read(() => Hit(Centre(navigator)).ToList()));
         }

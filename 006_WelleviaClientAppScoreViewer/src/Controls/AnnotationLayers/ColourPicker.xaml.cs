@@ -41,7 +41,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
 
         /// <summary>
         /// Builds the colour swatch the markup would hold: a round box filling the view that takes the
-        /// view's background colour; tapping it chooses it.
+        /// view's background colour; tapping the view chooses it (a BoxView takes no clicks on the Mac).
         /// </summary>
         private void InitializeComponent()
         {
@@ -49,7 +49,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
             swatch.SetBinding(BoxView.ColorProperty, new Binding(nameof(BackgroundColor), source: this));
             var tap = new TapGestureRecognizer();
             tap.Tapped += ColourPickerSelection;
-            swatch.GestureRecognizers.Add(tap);
+            GestureRecognizers.Add(tap);
             Content = swatch;
         }
     }

@@ -1,6 +1,8 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.MacOS;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(BoxView), typeof(Wellevia.ClientApp.Mac.Views.CustomControls.Renderers.MacBoxViewRenderer))]
+
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 {
     /// <summary>

@@ -2,6 +2,8 @@ using AppKit;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.MacOS;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Frame), typeof(Wellevia.ClientApp.Mac.Views.CustomControls.Renderers.MacFrameRenderer))]
+
 namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 {
     /// <summary>
