@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.MacOS (not served): the platform services Xamarin.Forms asks the host for —
 // main-loop invoke and timers on the Foundation main run loop, named font sizes of macOS, hashes, streams, the app's
-// file store. Native sizes are measured from the size requests (and the text for labels), as no native views exist.
+// file store. Native sizes are measured from the size requests (and the text for labels and buttons), as no native views exist.
 using System;
 using System.IO;
 using System.Linq;
@@ -102,19 +102,20 @@ namespace Xamarin.Forms.Platform.MacOS
 		public void QuitApplication() => NSRunLoop.Main.Stop();
 
 		/// <summary>
-		/// The size requests where set; a label without requests gets its text's extent at its font size.
+		/// The size requests where set; a label or a button without requests gets its text's extent at its font size.
 		/// </summary>
 		public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
 		{
 			var width = view.WidthRequest >= 0 ? view.WidthRequest : 0;
 			var height = view.HeightRequest >= 0 ? view.HeightRequest : 0;
-			if (view is Label label && !string.IsNullOrEmpty(label.Text))
+			var (text, fontSize) = view is Label label ? (label.Text, label.FontSize) : view is Button button ? (button.Text, button.FontSize) : (null, 0);
+			if (!string.IsNullOrEmpty(text))
 			{
-				var lines = label.Text.Split('\n');
+				var lines = text.Split('\n');
 				if (view.WidthRequest < 0)
-					width = Math.Min(lines.Max(l => l.Length) * label.FontSize * 0.6, widthConstraint);
+					width = Math.Min(lines.Max(l => l.Length) * fontSize * 0.6, widthConstraint);
 				if (view.HeightRequest < 0)
-					height = lines.Length * label.FontSize * 1.2;
+					height = lines.Length * fontSize * 1.2;
 			}
 			return new SizeRequest(new Size(width, height));
 		}

@@ -54,7 +54,7 @@ namespace Wellevia.Tests.Mac
             var viewer = app.Read(() => page.KdaView());
             var width = app.Read(() => viewer.Width);
 
-            // On the fresh page a click at the score's middle or edges reaches the score, one at the navbar's Navigator that button.
+            // On the fresh page a click at the score's middle or edges reaches the score, one at the navbar's Navigator or Annotate that button.
             AssertClicksReachTheScoreAndTheNavbar(app, page);
 
             // Back on the fresh page changes nothing: the mode is off until the Navigation button turns it on.
@@ -102,7 +102,7 @@ namespace Wellevia.Tests.Mac
 
         /// <summary>
         /// Hit tests from the window, as the host routes a click: at the score's middle and near its left and right edges (over
-        /// the page-turn strips) it finds the score, at the navbar's Navigator the navbar's view of that button.
+        /// the page-turn strips) it finds the score, at the navbar's Navigator and Annotate the navbar's view of that button.
         /// </summary>
         private static void AssertClicksReachTheScoreAndTheNavbar(MacApp app, Wellevia.ClientApp.ScoreViewer.Views.ScorePage page)
         {
@@ -125,8 +125,9 @@ namespace Wellevia.Tests.Mac
             var edge = app.Read(() => score.Width / 2 - 20);
             foreach (var x in new[] { 0, -edge, edge })
                 Assert.Contains(score, app.Read(() => Hit(Centre(score).Offset(x, 0)).ToList()));
-            var navigator = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
-            Assert.Contains(navigator, app.Read(() => Hit(Centre(navigator)).ToList()));
+            var navbar = app.Read(() => page.Find<NavbarView>().Single());
+            foreach (var button in app.Read(() => new VisualElement[] { navbar.GetNavButton(), navbar.Find<Button>().Single(candidate => candidate.Text == "Annotate") }))
+                Assert.Contains(button, app.Read(() => Hit(Centre(button)).ToList()));
         }
 
         /// <summary>
