@@ -4,7 +4,14 @@
 // (red, green, blue bytes), a 32-bit curve count and the curves. A curve is its type byte (0 move,
 // 1 line, 2 cubic) and one point (three for a cubic); a point is its offset from the point written
 // before it in the picture, two signed 16-bit values. The page's first picture is the music; a
-// music page has a second one, its footer.
+// music page has a second one, its footer. An uploaded PDF's page is drawn from the paths of its
+// content (below); its text and images are not drawn.
+using System.Globalization;
+using System.IO.Compression;
+using System.Numerics;
+using System.Text;
+using System.Text.RegularExpressions;
+
 namespace Wellevia.Server;
 
 public static class KdaPageWriter
@@ -28,6 +35,8 @@ public static class KdaPageWriter
 	class Picture
 	{
 		public readonly List<((byte R, byte G, byte B) Color, List<(byte Type, (int X, int Y)[] Points)> Curves)> Paths = new();
+		/// <summary>The page's height; an upload's page takes its own aspect.</summary>
+		public int H = Height;
 		List<(byte, (int, int)[])> Current => Paths[^1].Curves;
 		public Picture Path((byte, byte, byte) color) { Paths.Add((color, new())); return this; }
 		public Picture Move(int x, int y) { Current.Add((0, [(x, y)])); return this; }
@@ -47,7 +56,7 @@ public static class KdaPageWriter
 	{
 		w.Write(Version);
 		w.Write((ushort)Width);
-		w.Write((ushort)Height);
+		w.Write((ushort)p.H);
 		w.Write(p.Paths.Count);
 		var last = (X: 0, Y: 0);
 		foreach (var (color, curves) in p.Paths)
@@ -108,4 +117,109 @@ public static class KdaPageWriter
 
 	/// <summary>The footer: a rule and the page's mark, in grey.</summary>
 	static Picture Footer(string name) => new Picture().Rect(Grey, 100, 1660, 1040, 1).Rect(Grey, 600, 1680, 20 + 10 * (name[^1] - 'a'), 14);
+
+	/// <summary>
+	/// Page number (from 1) of an uploaded PDF: its MediaBox fitted to the page's width, and the paths its
+	/// content streams fill or stroke (m l c v y re h; f F f* B B* b b* S s; w, q Q cm, g G rg RG k K), a
+	/// stroke as the outline of its segments. Null for a page the file doesn't have.
+	/// </summary>
+	public static byte[] Pdf(byte[] file, int number)
+	{
+		var text = Encoding.Latin1.GetString(file);
+		var objects = new Dictionary<string, string>();
+		foreach (Match m in Regex.Matches(text, @"(\d+)\s+\d+\s+obj\b(.*?)\bendobj", RegexOptions.Singleline)) objects[m.Groups[1].Value] = m.Groups[2].Value;
+		var page = objects.Values.Where(o => Regex.IsMatch(o, @"/Type\s*/Page\b")).ElementAtOrDefault(number - 1);
+		if (page == null) return null;
+		var box = Regex.Match(page, @"/MediaBox\s*\[([^\]]*)\]") is { Success: true } own ? own : Regex.Match(text, @"/MediaBox\s*\[([^\]]*)\]");
+		float[] b = box.Success ? box.Groups[1].Value.Split((char[])null, StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray() : [0, 0, 612, 792];
+		var scale = Width / (b[2] - b[0]);
+		var picture = new Picture { H = (int)((b[3] - b[1]) * scale) };
+		var content = string.Concat(Regex.Matches(Regex.Match(page, @"/Contents\s*(\[[^\]]*\]|\d+\s+\d+\s+R)").Groups[1].Value, @"(\d+)\s+\d+\s+R")
+			.Select(r => Stream(objects.GetValueOrDefault(r.Groups[1].Value)) + "\n"));
+
+		// The page's top left is (0, 0); the PDF's y goes up.
+		var ctm = new Matrix3x2(scale, 0, 0, -scale, -b[0] * scale, b[3] * scale);
+		(byte, byte, byte) fill = (0, 0, 0), stroke = (0, 0, 0);
+		var width = 1f;
+		var saved = new Stack<(Matrix3x2, (byte, byte, byte), (byte, byte, byte), float)>();
+		var path = new List<(byte Type, Vector2[] Points)>();
+		var a = new List<float>();
+		Vector2 P(int i) => Vector2.Transform(new(a[i], a[i + 1]), ctm);
+		void Add(byte type, params Vector2[] points) => path.Add((type, points));
+		(int, int) Point(Vector2 v) => (Math.Clamp((int)MathF.Round(v.X), -8000, 8000), Math.Clamp((int)MathF.Round(v.Y), -8000, 8000));
+		(byte, byte, byte) Color(int n) => n == 1 ? ((byte)(a[0] * 255), (byte)(a[0] * 255), (byte)(a[0] * 255))
+			: n == 3 ? ((byte)(a[0] * 255), (byte)(a[1] * 255), (byte)(a[2] * 255))
+			: ((byte)((1 - a[0]) * (1 - a[3]) * 255), (byte)((1 - a[1]) * (1 - a[3]) * 255), (byte)((1 - a[2]) * (1 - a[3]) * 255));
+		void Fill()
+		{
+			if (path.Count > 0) picture.Path(fill).Paths[^1].Curves.AddRange(path.Select(c => (c.Type, c.Points.Select(Point).ToArray())));
+		}
+		void Stroke()
+		{
+			// Each segment (a cubic in eight) as a quad of the line's width, all turning the same way.
+			var half = MathF.Max(width * MathF.Sqrt(MathF.Abs(ctm.GetDeterminant())), 1) / 2;
+			var outline = picture.Path(stroke).Paths[^1].Curves;
+			var at = Vector2.Zero;
+			foreach (var (type, points) in path)
+			{
+				var from = at;
+				var ends = type == 2 ? Enumerable.Range(1, 8).Select(i => i / 8f).Select(t => (1 - t) * (1 - t) * (1 - t) * from + 3 * (1 - t) * (1 - t) * t * points[0] + 3 * (1 - t) * t * t * points[1] + t * t * t * points[2]) : points.Take(1);
+				foreach (var end in ends)
+				{
+					if (type != 0 && end != at)
+					{
+						var n = Vector2.Normalize(new Vector2(at.Y - end.Y, end.X - at.X)) * half;
+						outline.AddRange(new[] { at + n, end + n, end - n, at - n }.Select((v, i) => ((byte)(i == 0 ? 0 : 1), new[] { Point(v) })));
+					}
+					at = end;
+				}
+			}
+		}
+		var start = Vector2.Zero;
+		foreach (Match t in Regex.Matches(content, @"\((?:\\.|[^\\)])*\)|<<|>>|<[^>]*>|/[^\s/\[\]()<>]+|[-+]?(?:\d+\.?\d*|\.\d+)|[A-Za-z'""*]+|\S"))
+		{
+			if (float.TryParse(t.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var x)) { a.Add(x); continue; }
+			if (!char.IsLetter(t.Value[0]) && t.Value[0] is not '\'' and not '"') continue;
+			var current = path.Count > 0 ? path[^1].Points[^1] : start;
+			switch (t.Value)
+			{
+				case "q": saved.Push((ctm, fill, stroke, width)); break;
+				case "Q": if (saved.Count > 0) (ctm, fill, stroke, width) = saved.Pop(); break;
+				case "cm": ctm = new Matrix3x2(a[0], a[1], a[2], a[3], a[4], a[5]) * ctm; break;
+				case "w": width = a[0]; break;
+				case "g" or "rg" or "k": fill = Color(a.Count); break;
+				case "G" or "RG" or "K": stroke = Color(a.Count); break;
+				case "m": Add(0, start = P(0)); break;
+				case "l": Add(1, P(0)); break;
+				case "c": Add(2, P(0), P(2), P(4)); break;
+				case "v": Add(2, current, P(0), P(2)); break;
+				case "y": Add(2, P(0), P(2), P(2)); break;
+				case "h": Add(1, start); break;
+				case "re":
+					Add(0, start = P(0));
+					foreach (var (dx, dy) in new[] { (a[2], 0f), (a[2], a[3]), (0f, a[3]), (0f, 0f) })
+						Add(1, Vector2.Transform(new(a[0] + dx, a[1] + dy), ctm));
+					break;
+				case "f" or "F" or "f*": Fill(); path.Clear(); break;
+				case "S": Stroke(); path.Clear(); break;
+				case "s": Add(1, start); Stroke(); path.Clear(); break;
+				case "B" or "B*": Fill(); Stroke(); path.Clear(); break;
+				case "b" or "b*": Add(1, start); Fill(); Stroke(); path.Clear(); break;
+				case "n": path.Clear(); break;
+			}
+			a.Clear();
+		}
+		var bytes = new MemoryStream();
+		Write(new BinaryWriter(bytes), picture);
+		return bytes.ToArray();
+	}
+
+	/// <summary>An object's stream, inflated where it is Flate-encoded; empty where it has none.</summary>
+	static string Stream(string obj)
+	{
+		var m = Regex.Match(obj ?? "", @"stream\r?\n(.*?)\r?\n?endstream", RegexOptions.Singleline);
+		if (!m.Success || !obj.Contains("/FlateDecode")) return m.Success ? m.Groups[1].Value : "";
+		using var inflated = new StreamReader(new ZLibStream(new MemoryStream(Encoding.Latin1.GetBytes(m.Groups[1].Value)), CompressionMode.Decompress), Encoding.Latin1);
+		return inflated.ReadToEnd();
+	}
 }

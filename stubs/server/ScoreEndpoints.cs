@@ -77,8 +77,8 @@ public static class ScoreEndpoints
 			var f = ReadableUpload(s, c, id);
 			return Enumerable.Range(1, f.Pages).Select(n => new { id = $"{f.Id}-p{n}", pageId = $"{f.Id}-p{n}", pageNumber = n, isBlankPage = false, isMusicPage = true }).ToList();
 		});
-		g.MapGet("/v3/uploads/{id}/pages/{pageId}", (HttpContext c, string id, string pageId) => UploadPage(ReadableUpload(s, c, id)));
-		g.MapGet("/v3/user/uploads/{id}/page/{pageId}", (HttpContext c, string id, string pageId) => UploadPage(ReadableUpload(s, c, id)));
+		g.MapGet("/v3/uploads/{id}/pages/{pageId}", (HttpContext c, string id, string pageId) => UploadPage(ReadableUpload(s, c, id), pageId));
+		g.MapGet("/v3/user/uploads/{id}/page/{pageId}", (HttpContext c, string id, string pageId) => UploadPage(ReadableUpload(s, c, id), pageId));
 
 		// Score sessions: at most Settings.MaxScoreSessions open per user; the oldest is pushed out
 		// and its device hears "MultiLogin" on the hub.
@@ -382,7 +382,9 @@ public static class ScoreEndpoints
 		return s.Uploads.GetValueOrDefault(f.UserFileId) ?? throw new HttpError(404, "The shared upload was removed.", 2);
 	}
 
-	static IResult UploadPage(Upload f) => f.Data == null ? throw new HttpError(404, "The upload has no content yet.", 5) : Results.Bytes(f.Data, f.ContentType ?? "application/octet-stream");
+	/// <summary>The upload's page as the renderer draws it from the uploaded PDF (page ids end in "-p" and its number).</summary>
+	static IResult UploadPage(Upload f, string pageId) => f.Data == null ? throw new HttpError(404, "The upload has no content yet.", 5)
+		: Results.Bytes(KdaPageWriter.Pdf(f.Data, int.TryParse(pageId[(pageId.LastIndexOf("-p") + 2)..], out var n) ? n : 0) ?? throw new HttpError(404, "The page was not found.", 2), "application/octet-stream");
 
 	static object SessionModel(ScoreSession x, bool force) => new { currentInstrumentId = x.InstrumentId, instrumentId = x.InstrumentId, deviceId = x.DeviceId, deviceName = x.DeviceName, signalrConnectionId = x.ConnectionId, forceOpen = force, userId = x.UserId };
 

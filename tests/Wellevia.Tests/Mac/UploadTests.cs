@@ -3,6 +3,7 @@ using System.Linq;
 using AppKit;
 using Foundation;
 using MvvmCross;
+using SkiaSharp;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary;
@@ -12,6 +13,8 @@ using Wellevia.ClientApp.Mac.TableSources.Cells;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.MyLibrary;
 using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.ClientApp.ScoreViewer.Views;
+using Wellevia.Tests.ScoreViewer;
 using Wellevia.Platform.Contracts.Profiles;
 using Xunit;
 
@@ -20,7 +23,8 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The uploads list of the You tab: its Sort button's alert sorts the uploads by artist; its
     /// floating button uploads a chosen file, which the list then shows under its title, with no
-    /// no-uploads sentence; the row's menu renames it (saved on the server) and deletes it.
+    /// no-uploads sentence; a click on its row opens it in the score viewer; the row's menu renames
+    /// it (saved on the server) and deletes it.
     /// </summary>
     public class UploadTests
     {
@@ -46,7 +50,10 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => Made().SequenceEqual(new[] { "Zeta etude" + tag, "Alpha minuet" + tag }), "the uploads by artist");
 
             var file = Path.Combine(Path.GetTempPath(), "Etude in C " + System.Guid.NewGuid().ToString("N").Substring(0, 6) + ".pdf");
-            File.WriteAllBytes(file, System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
+            // One page: a staff of five stroked lines and a filled note.
+            File.WriteAllBytes(file, System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n1 0 obj << /Type /Catalog /Pages 2 0 R >> endobj\n"
+                + "2 0 obj << /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 595 842] >> endobj\n3 0 obj << /Type /Page /Parent 2 0 R /Contents 4 0 R >> endobj\n"
+                + "4 0 obj << >>\nstream\n2 w 0 G 60 700 m 535 700 l 60 710 m 535 710 l 60 720 m 535 720 l 60 730 m 535 730 l 60 740 m 535 740 l S 0 g 200 712 16 10 re f\nendstream\nendobj\n%%EOF\n"));
             NSSavePanel.NextChoice = NSUrl.FromFilename(file);
             app.Click(app.Part<ViewWithCommand>(app.Screen, "commandFloatingButton"));
 
@@ -60,9 +67,25 @@ namespace Wellevia.Tests.Mac
             Assert.Single(app.Read(() => uploads.Items.Where(item => item.Title == Path.GetFileNameWithoutExtension(file)).ToList()));
             var id = app.Read(() => uploads.Items.First(item => item.Title == Path.GetFileNameWithoutExtension(file)).Id);
 
-            // Rename: the row's menu, Edit, a new title saved in the upload popup.
             var table = app.Part<NSTableView>(app.Screen, "tblView");
             UploadCell Row() => app.Read(() => (UploadCell)table.GetView(0, uploads.Items.ToList().FindIndex(item => item.Id == id), true));
+            // A click on its row opens it in the score viewer, its page drawn; the window's Back goes back to the list.
+            app.Click(app.Part<NSView>(Row(), "contentView"));
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == id, "the upload in the viewer");
+            // The staff's five lines are drawn across the page: five runs of rows dark over a quarter of the view's width.
+            using (var drawn = app.Read(() => page.Paint()))
+            {
+                var lines = Enumerable.Range(0, drawn.Height).Where(y => Enumerable.Range(0, drawn.Width).Count(x => drawn.GetPixel(x, y).Red < 100) > drawn.Width / 4).ToList();
+                Assert.Equal(5, lines.Count(y => !lines.Contains(y - 1)));
+            }
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            uploads = app.WaitForViewModel<UserUploadsViewModel>();
+            table = app.Part<NSTableView>(app.Screen, "tblView");
+
+            // Rename: the row's menu, Edit, a new title saved in the upload popup.
             app.Click(app.Part<ViewWithCommand>(Row(), "viewActionContainer"));
             app.Pick("Edit");
             var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<UploadPopupView>().FirstOrDefault(), "the upload popup");

@@ -53,7 +53,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         }
 
         [Outlet]
-        NSView contentView { get; set; }
+        ViewWithCommand contentView { get; set; }
 
         /// <summary>
         /// The row's menu button.
