@@ -158,7 +158,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
 		private Task OpenUpload(UserFileRefModel file)
 		{
-			return _uploadService.NavigateToUpload(file.Id);
+			return _uploadService.NavigateToUpload(file.UserFileId);
 		}
 
 		private async Task Reload()
