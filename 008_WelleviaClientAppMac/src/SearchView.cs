@@ -33,6 +33,7 @@ namespace Wellevia.ClientApp.Mac
         private UnderlinedSearchField _artistSearchField;
         private bool _isArtistSearchFieldFocused;
         private LayoutSearchState _state;
+        private bool _isOnline;
 
         #endregion
 
@@ -99,9 +100,21 @@ namespace Wellevia.ClientApp.Mac
                 if (_state != value)
                 {
                     _state = value;
-                    _tabcontrol.SelectAt((int)value);
+                    _tabcontrol.SelectAt((int)(_isOnline ? value : LayoutSearchState.Offline));
                 }
                 SetArtistSuggesionVisibility(); 
+            }
+        }
+
+        /// <summary>
+        /// Offline, the offline tab shows its notice in place of the state's tab.
+        /// </summary>
+        public bool IsOnline
+        {
+            set
+            {
+                _isOnline = value;
+                _tabcontrol.SelectAt((int)(value ? _state : LayoutSearchState.Offline));
             }
         }
 
@@ -116,6 +129,9 @@ namespace Wellevia.ClientApp.Mac
         {
             var bindingSet = this.CreateBindingSet<SearchView, BaseSearchViewModel>();
             bindingSet.Bind(this).For(nameof(State)).To(viewModel => viewModel.State);
+            // The offline notice shows while offline; its Try again runs the search's reconnect.
+            bindingSet.Bind(this).For(nameof(IsOnline)).To("OfflineStateViewModel.IsOnline");
+            bindingSet.Bind(_searchOfflineView.OfflineView).For(v => v.DataContext).To("OfflineStateViewModel");
             bindingSet.Apply();
 
             _searchResultsView.ViewModel = ViewModel as BaseSearchViewModel;
@@ -160,6 +176,7 @@ namespace Wellevia.ClientApp.Mac
             _searchResultsView = _searchResults.ViewWithType<SearchResultsView>();
             _searchNoResultsView = _searchNoResults.ViewWithType<SearchNoResultsView>();
             _searchOfflineView = _searchOffline.ViewWithType<SearchOfflineView>();
+            _searchOfflineView.InitializeCustomViews();
             _searchRecentView = _searchRecent.ViewWithType<SearchRecentView>();
             AddStateTabs();
 

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using Plugin.Connectivity;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Tutorials;
@@ -91,6 +92,12 @@ namespace Wellevia.ClientApp.Core.ViewModels {
 
             TitleSearch = new TitleSearchViewModel();
             FreeTextSearch = new FreeTextSearchViewModel();
+            // The searches' offline notices follow the network.
+            CrossConnectivity.Current.ConnectivityChanged += (sender, e) =>
+            {
+                _ = TitleSearch.OfflineStateViewModel.UpdateStatusIfOnlineAsync();
+                _ = FreeTextSearch.OfflineStateViewModel.UpdateStatusIfOnlineAsync();
+            };
 
             HelpCommand = new MvvmCross.Commands.MvxAsyncCommand(() => _tutorialPopupService.ShowTutorialPopupAsync(TutorialArea.Search));
             FilterOptionsCommand = new MvvmCross.Commands.MvxAsyncCommand(() => _navigationService.Navigate<FilterSelectionViewModel>());

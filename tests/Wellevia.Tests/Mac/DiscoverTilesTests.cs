@@ -5,7 +5,9 @@ using CoreGraphics;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
+using Wellevia.ClientApp.Mac.Views.Search;
 using Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover;
 using Xunit;
 
@@ -14,7 +16,7 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The discover screen's strips in the running app: a tile shows its item's title, the strip's
     /// arrows page it, and the strip's "view all" label opens the whole list. Offline the screen
-    /// shows its notice instead, whose Try again loads the strips again.
+    /// shows its notice instead, whose Try again loads the strips again; so does the search tab.
     /// </summary>
     public class DiscoverTilesTests
     {
@@ -68,6 +70,10 @@ namespace Wellevia.Tests.Mac
                 Assert.False(Shown(Notice()));
                 app.OpenYou();
                 Assert.False(Shown(Notice()));
+                app.Click(app.Window.BtnTabSearch);
+                app.WaitForViewModel<SearchExViewModel>();
+                var tabs = app.Part<NSTabView>(app.Part<SearchView>(app.Screen, "_titleSearchView"), "_tabcontrol");
+                Assert.IsType<SearchBlankView>(app.Read(() => tabs.Selected?.View));
 
                 // The network goes: the discover screen shows its notice (and loads what it can).
                 app.Click(app.Window.BtnTabDiscover);
@@ -86,6 +92,18 @@ namespace Wellevia.Tests.Mac
                 // Offline, the You screen shows its notice too.
                 app.OpenYou();
                 Assert.True(Shown(Notice()));
+
+                // So does the search tab, with its texts, until the network comes back.
+                app.Click(app.Window.BtnTabSearch);
+                app.WaitForViewModel<SearchExViewModel>();
+                var search = app.Part<SearchView>(app.Screen, "_titleSearchView");
+                tabs = app.Part<NSTabView>(search, "_tabcontrol");
+                var offline = app.Part<SearchOfflineView>(search, "_searchOffline");
+                Assert.Same(offline, app.Read(() => tabs.Selected?.View));
+                var texts = new[] { "lblTitle", "lblDescription", "lblButton" }.Select(label => app.Part<NSTextField>(app.Read(() => offline.OfflineView), label));
+                Assert.Equal(new[] { "You are offline", "Please check your connection", "Try again" }, texts.Select(text => app.Read(() => text.StringValue)));
+                app.OnMainThread(() => network.Change(true));
+                Assert.IsType<SearchBlankView>(app.Read(() => tabs.Selected?.View));
             }
             finally
             {
