@@ -2,6 +2,7 @@ using System.Linq;
 using Foundation;
 using AppKit;
 using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;
 using Wellevia.ClientApp.Mac.Views.Base;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -152,6 +153,7 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
         protected override void InitializeCustomViews()
         {
             viewCommandNavigationCancel.Command = ((PhoneVerificationViewModel)ViewModel).CancelCommand;
+            lblNavigationCancel.StringValue = AppResource.Cancel;
 
             // The send button gets a new message instance, while cancel and phone code reuse
             // shared messages from Messages.PhoneVerification.
@@ -207,11 +209,12 @@ namespace Wellevia.ClientApp.Mac.Views.PhoneVerification
                .For(v => v.StringValue)
                .To(vm => vm.Phone);
 
-            // The titles, the Send button's label and the country's flag.
+            // The titles, the Send button's label, the country's flag and the footer.
             set.Bind(lblNavigationTitle).For(v => v.StringValue).To(vm => vm.HeaderTitleText);
             set.Bind(txtFldTitle).For(v => v.StringValue).To(vm => vm.TitleText);
             set.Bind(txtFldSend).For(v => v.StringValue).To(vm => vm.SendButtonText);
             set.Bind(txtFldFlag).For(v => v.StringValue).To(vm => vm.Moji);
+            set.Bind(txtFldDisclaimer).For(v => v.StringValue).To(vm => vm.FooterText);
 
             set.Apply();
 
