@@ -124,7 +124,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public string PrintHintNavigateLabel { set => SetProperty(ref _printHintNavigateLabel, value); }
 
-        public string PrintForLabel { set => SetProperty(ref _printForLabel, value); }
+        public string PrintForLabel { get => _printForLabel; set => SetProperty(ref _printForLabel, value); }
 
         public string PrintHintLabel { get; private set; }
 

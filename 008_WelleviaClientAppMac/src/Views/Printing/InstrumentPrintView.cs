@@ -3,6 +3,7 @@ using AppKit;
 using CoreAnimation;
 using CoreGraphics;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -47,6 +48,17 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // The header shows the work's title and opens the edition's print page.
             worktitleLabel.StringValue = TypedViewModel?.Title ?? string.Empty;
             worktitleContainer.Command = TypedViewModel?.NavigateToEditionCommand;
+            // The part's title and cover, the time left on its print, its price until it is paid,
+            // and the print button's label.
+            var set = this.CreateBindingSet<InstrumentPrintView, InstrumentPrintViewModel>();
+            set.Bind(lblTitle).For(v => v.StringValue).To(vm => vm.InstrumentTitle);
+            set.Bind(imgCover).For(v => v.ImagePath).To(vm => vm.Cover);
+            set.Bind(lblTime).For(v => v.StringValue).To(vm => vm.RemainedPrintTimeLabel);
+            set.Bind(lblPrintFor).For(v => v.StringValue).To(vm => vm.PrintForLabel);
+            set.Bind(lblPrice).For(v => v.StringValue).To(vm => vm.Price);
+            set.Bind(viewPriceGroupContainer).For(v => v.Hidden).To(vm => vm.IsPaid);
+            set.Bind(_callPrintApiButton).For(v => v.StringValue).To(vm => vm.OkButtonLabel);
+            set.Apply();
         }
 
         protected override void SetElementsAppearance()
