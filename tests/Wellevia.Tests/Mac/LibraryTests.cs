@@ -13,8 +13,9 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The library tab of the running app: the You screen's menu lists the library's areas, and
-    /// its Library entry opens the works the user saved on the server.
+    /// The library tab of the running app: the You screen's menu lists the library's areas (with
+    /// no sign-up area for a signed-in user), and its Library entry opens the works the user saved
+    /// on the server.
     /// </summary>
     public class LibraryTests
     {
@@ -27,6 +28,9 @@ namespace Wellevia.Tests.Mac
             app.WaitForViewModel<MyLibraryViewModel>();
             var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
             app.WaitUntil(() => menu.RowCount > 0, "the library menu");
+            // Signed in, the screen shows no sign-up area.
+            var signUp = app.Part<NSView>(app.Screen, "viewContainerUnregisteredUser");
+            Assert.True(app.Read(() => signUp.Hidden));
 
             var source = app.Read(() => (LibraryItemsTableSource<MyLibraryMenuItem, MyLibraryMenuItemView>)menu.Source);
             var row = app.Read(() => Enumerable.Range(0, (int)menu.RowCount).Single(i => ((MyLibraryMenuItem)source.GetItemAt(i)).TabType == UserTabType.Library));

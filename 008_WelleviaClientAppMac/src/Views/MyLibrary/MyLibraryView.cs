@@ -187,8 +187,10 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
 
             bindingSet.Bind(_menuItemsSource).For(v => v.ItemsSource).To(vm => vm.MyLibraryMenuItems);
 
-            // The offline notice shows while offline, its Try again reloads the strip.
+            // The offline notice shows while offline, its Try again reloads the strip; the sign-up
+            // area shows while the user is not registered.
             bindingSet.Bind(this).For(nameof(IsOnline)).To(vm => vm.IsOnline);
+            bindingSet.Bind(this).For(nameof(IsRegistered)).To(vm => vm.IsRegistered);
             bindingSet.Bind(_offlineView).For(v => v.DataContext).To(vm => vm.OfflineStateViewModel);
 
             bindingSet.Apply();
