@@ -3365,7 +3365,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _buttonFrame = new Frame { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.End };
             _completeCancelFrameTemporarily = new StackLayout { IsVisible = false };
             _stackLayoutCompleteCancel = new StackLayout { Orientation = StackOrientation.Horizontal, IsVisible = false };
-            // Each in its own corner beside the score: the Layers button at the navbar's right end (laid over the navbar), the bookmark
+            // Each in its own corner beside the score: the Layers button at the top bar's right end (beside the navbar), the bookmark
             // icon at the bottom right, where the bookmark control's own icon is.
             _navBarLayersBtn = new Button { Text = "Layers", WidthRequest = 80, HeightRequest = 40, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start };
             _bookmarkIconButton = new Button { Text = "Bookmarks", IsVisible = false, WidthRequest = 80, HeightRequest = 40, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.End };
@@ -3384,22 +3384,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _suggestionPopup = new ContentView { IsVisible = false };
             _navBarLayersListView = new ListView { IsVisible = false };
             _textViewLasso = new Entry { IsVisible = false };
-            _paletteView = new PaletteView { VerticalOptions = LayoutOptions.Start };
+            _paletteView = new PaletteView { VerticalOptions = LayoutOptions.Start, Margin = new Thickness(0, 40, 0, 0) };
             _pageIndicator = new PageIndicator { VerticalOptions = LayoutOptions.End, HorizontalOptions = LayoutOptions.Center };
             _pagePrevButton = new PageNavigationButton { IsVisible = false, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center, Content = new Label { Text = "<" } };
             _pageNextButton = new PageNavigationButton { IsVisible = false, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Center, Content = new Label { Text = ">" } };
-            _backButtonNavBar = new BackButtonNavBar { VerticalOptions = LayoutOptions.Start };
+            // The top bar, 40 high: the Back bar at its left end, the navbar beside it, the Layers button at its right end. Below it the
+            // palette, or the navbar's sub bar, which takes the palette's place; the panels and menus opened from the bars lie below both.
+            _backButtonNavBar = new BackButtonNavBar { VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Start, WidthRequest = 80, HeightRequest = 40 };
             _navigationHintOverlay = new NavigationHintOverlay { InputTransparent = true };
             _bookmarkControl = new BookmarkControl { IsVisible = false, VerticalOptions = LayoutOptions.End };
             _bookmarkControl.BookmarksToolView.ViewLayerstapped += BookmarkControl_ViewLayersTapped;
             _bookmarkControl.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(IsVisible)) UpdateBookmarkIconVisibility(); };
             _navBarLayersBtn.Clicked += BookmarkControl_ViewLayersTapped;
-            _annotationLayers = new AnnotationLayers { IsVisible = false };
+            _annotationLayers = new AnnotationLayers { IsVisible = false, Margin = new Thickness(0, 80, 0, 0) };
             _annotationLayers.AnnotationLayersUpdated += AnnotationLayers_AnnotationLayersUpdated;
             _annotationLayers.OnCloseTapped += AnnotationLayers_OnCloseTapped;
             _annotationLayers.OnModifyLayerTapped += AnnotationLayers_OnModifyLayerTapped;
             _annotationLayers.OnAddLayerTapped += AnnotationLayers_OnAddLayerTapped;
-            _addAnnotationLayer = new AddAnnotationLayer { IsVisible = false };
+            _addAnnotationLayer = new AddAnnotationLayer { IsVisible = false, Margin = new Thickness(0, 80, 0, 0) };
             _addAnnotationLayer.OnClose += AddAnnotationLayer_OnClose;
             _addAnnotationLayer.OnLayerModified += AddAnnotationLayer_OnLayerModified;
 
@@ -3417,7 +3419,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _bottomTextToolView.TextEntryFinished += TextToolView_TextEntryFinished;
 
             NavBarViewModel = new NavBarViewModel();
-            NavbarView = new NavbarView { VerticalOptions = LayoutOptions.Start };
+            NavbarView = new NavbarView { VerticalOptions = LayoutOptions.Start, HeightRequest = 40, Margin = new Thickness(80, 0, 80, 0) };
             NavbarView.SaveOfflineButton.Clicked += StoreOffline_Tapped;
             NavbarView.NavbarButtonTappedEvent += CloseDynamicSymbols;
             NavbarView.NavigationModeTappedEvent += Navigation_Mode_Tapped;
@@ -3429,7 +3431,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             NavigatorTapGesture.Tapped += (sender, e) => _navbarWithSubNavBar.IsVisible = NavbarView.IsVisible;
             NavigatorTapGesture.Tapped += Navigator_Tapped;
             NavbarView.GetNavButton().TapGestureRecognizers.Add(NavigatorTapGesture);
-            _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start };
+            _navbarWithSubNavBar = new NavbarWithSubNavBar(NavBarViewModel) { IsVisible = false, VerticalOptions = LayoutOptions.Start, Margin = new Thickness(0, 40, 0, 0) };
             DynamicSymbols = _navbarWithSubNavBar.DynamicSymbols;
             DynamicSymbols.BindingContext = _viewModelCopy.AnnotationViewModel.DynamicSymbolsViewModel;
             CloserTapGesture = new TapGestureRecognizer();
@@ -3472,7 +3474,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             }
             _paletteView.Content = new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = paletteButtons, IsVisible = false };
             // The page layout menu: one entry a layout, shown while the palette's view model says.
-            var pageLayoutMenu = new StackLayout { IsVisible = false, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start };
+            var pageLayoutMenu = new StackLayout { IsVisible = false, HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start, Margin = new Thickness(0, 80, 0, 0) };
             pageLayoutMenu.SetBinding(IsVisibleProperty, new Binding(nameof(AnnotationXamarinViewModel.PageLayoutMenuIsVisible)) { Source = palette });
             foreach (var item in palette.PageLayoutMenuItems)
                 pageLayoutMenu.Children.Add(new Button { Text = item.LayoutName, Command = item.LayoutCommand });
@@ -3513,7 +3515,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _augmentedVideoToggle = new CheckBox { IsVisible = false };
             // The preset symbol panel shows and hides as its view model says (the palette's Preset symbols button, tapped again),
             // in its own strip at the view's right edge, beside the score.
-            _presetSymbolsView = new PresetSymbolsView { IsVisible = false, WidthRequest = 320, HorizontalOptions = LayoutOptions.End, BindingContext = palette.PresetSymbolsViewModel };
+            _presetSymbolsView = new PresetSymbolsView { IsVisible = false, WidthRequest = 320, HorizontalOptions = LayoutOptions.End, Margin = new Thickness(0, 80, 0, 0), BindingContext = palette.PresetSymbolsViewModel };
             palette.PresetSymbolsViewModel.IsVisibleChanged += (sender, isVisible) => _presetSymbolsView.IsVisible = isVisible;
             foreach (var view in new View[] { _textViewTextEntry, _augmentedVideoToggle, _presetSymbolsView })
                 _rootLayout.Children.Add(view);

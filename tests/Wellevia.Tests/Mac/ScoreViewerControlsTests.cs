@@ -98,13 +98,33 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => MouseClick(page, new Point(width - 20, 300)));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 3, "the third page by a click in the viewer");
             AssertClicksReachTheScoreAndTheNavbar(app, page);
+
+            // After Annotate a click reaches the palette's Pen; the Layers button opens the layers panel, and a click reaches its Close.
+            app.OnMainThread(() => page.Click("Annotate"));
+            AssertAClickReaches(app, app.Read(() => page.Find<PaletteView>().Single().Find<Button>().Single(button => button.Text == "Pen")));
+            app.OnMainThread(() => ((IButtonController)((Grid)page.Content).Children.OfType<Button>().Single(button => button.Text == "Layers")).SendClicked());
+            AssertAClickReaches(app, app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers.AnnotationLayers>().Single().Find<Button>().Single(button => button.Text == "Close")));
         }
 
         /// <summary>
         /// Hit tests from the window, as the host routes a click: at the score's middle and near its left and right edges (over
-        /// the page-turn strips) it finds the score, at the navbar's Navigator and Annotate the navbar's view of that button.
+        /// the page-turn strips) it finds the score, at the navbar's Navigator and Annotate and at the Back bar's Back that button.
         /// </summary>
         private static void AssertClicksReachTheScoreAndTheNavbar(MacApp app, Wellevia.ClientApp.ScoreViewer.Views.ScorePage page)
+        {
+            var score = app.Read(() => page.KdaView());
+            var edge = app.Read(() => score.Width / 2 - 20);
+            foreach (var x in new[] { 0, -edge, edge })
+                AssertAClickReaches(app, score, x);
+            var navbar = app.Read(() => page.Find<NavbarView>().Single());
+            foreach (var button in app.Read(() => new VisualElement[] { navbar.GetNavButton(), navbar.Find<Button>().Single(candidate => candidate.Text == "Annotate"), page.Find<BackButtonNavBar>().Single().Content }))
+                AssertAClickReaches(app, button);
+        }
+
+        /// <summary>
+        /// A hit test from the window, as the host routes a click, at the element's centre (x to its right) finds the element's view.
+        /// </summary>
+        private static void AssertAClickReaches(MacApp app, VisualElement element, double x = 0)
         {
             Point Centre(VisualElement element)
             {
@@ -121,13 +141,7 @@ namespace Wellevia.Tests.Mac
                     if (view.GetType().GetProperty("Element")?.GetValue(view) is Element element)
                         yield return element;
             }
-            var score = app.Read(() => page.KdaView());
-            var edge = app.Read(() => score.Width / 2 - 20);
-            foreach (var x in new[] { 0, -edge, edge })
-                Assert.Contains(score, app.Read(() => Hit(Centre(score).Offset(x, 0)).ToList()));
-            var navbar = app.Read(() => page.Find<NavbarView>().Single());
-            foreach (var button in app.Read(() => new VisualElement[] { navbar.GetNavButton(), navbar.Find<Button>().Single(candidate => candidate.Text == "Annotate") }))
-                Assert.Contains(button, app.Read(() => Hit(Centre(button)).ToList()));
+            Assert.Contains(element, app.Read(() => Hit(Centre(element).Offset(x, 0)).ToList()));
         }
 
         /// <summary>
