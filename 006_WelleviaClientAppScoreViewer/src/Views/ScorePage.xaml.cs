@@ -3439,7 +3439,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             OpenTapGesture = new TapGestureRecognizer();
             OpenTapGesture.Tapped += OpenDynamicSymbols;
 
-            AnnotationStateToolbar = new AnnotationStateToolbar { IsVisible = false, VerticalOptions = LayoutOptions.End };
+            AnnotationStateToolbar = new AnnotationStateToolbar { IsVisible = false, VerticalOptions = LayoutOptions.End, HorizontalOptions = LayoutOptions.Start };
             AnnotationStateToolbar.UndoButton.Clicked += UndoTapped;
             AnnotationStateToolbar.RedoButton.Clicked += RedoTapped;
             foreach (var colour in new[] { Color.Black, Color.Red, Color.Blue, Color.Green })

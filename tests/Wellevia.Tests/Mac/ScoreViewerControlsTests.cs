@@ -68,6 +68,8 @@ namespace Wellevia.Tests.Mac
             Assert.NotSame(viewer, app.Read(() => page.KdaView()));
             Assert.Equal(2, app.Read(() => page.KdaView().ViewState.PageCurrent));
             app.WaitUntil(() => page.Paint().Pixels.Any(pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100), "the second page drawn");
+            // A click reaches the reaction button, beside the mode's toolbar.
+            AssertAClickReaches(app, app.Read(() => page.Find<InstrumentReactionView>().Single().Content));
             // Whole and in the middle of the view, as at fit (and so after Back).
             var height = app.Read(() => viewer.Height);
             void AssertPageCentred()
