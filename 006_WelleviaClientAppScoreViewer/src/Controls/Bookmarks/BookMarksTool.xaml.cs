@@ -60,7 +60,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
             var bar = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 8 };
             foreach (var color in new[] { BookMarkColor.Red, BookMarkColor.Pink, BookMarkColor.Blue, BookMarkColor.Green })
             {
-                var button = new Button { BackgroundColor = Color.FromHex(color), CommandParameter = color };
+                var button = new Button { BackgroundColor = Color.FromHex(color), CommandParameter = color, WidthRequest = 32, HeightRequest = 32 };
                 button.SetBinding(Button.CommandProperty, nameof(BookMarksToolViewModel.AddBookMark));
                 bar.Children.Add(button);
             }
