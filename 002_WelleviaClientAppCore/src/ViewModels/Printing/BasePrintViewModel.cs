@@ -122,7 +122,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         public string RemainedPrintTimeLabel { get; private set; }
 
-        public string PrintHintNavigateLabel { set => SetProperty(ref _printHintNavigateLabel, value); }
+        public string PrintHintNavigateLabel { get => _printHintNavigateLabel; set => SetProperty(ref _printHintNavigateLabel, value); }
 
         public string PrintForLabel { get => _printForLabel; set => SetProperty(ref _printForLabel, value); }
 
@@ -146,6 +146,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
             _parameters = parameter;
             PrintForLabel = $"{(IsInstrument ? AppResource.PrintForInstrument : AppResource.PrintFor)} {(IsInstrument ? parameter.InstrumentTitle : parameter.Title)}";
+            PrintHintNavigateLabel = IsInstrument ? AppResource.PrintFullEdition_ClickAbove : AppResource.PrintInstrumentParts_ClickAbove;
 
             Artist = _parameters.Artist;
             Title = _parameters.Title;

@@ -4,6 +4,7 @@ using CoreAnimation;
 using CoreGraphics;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -58,6 +59,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             set.Bind(lblPrice).For(v => v.StringValue).To(vm => vm.Price);
             set.Bind(viewPriceGroupContainer).For(v => v.Hidden).To(vm => vm.IsPaid);
             set.Bind(_callPrintApiButton).For(v => v.StringValue).To(vm => vm.OkButtonLabel);
+            // The hint under the header: the edition's page, where the full edition prints.
+            set.Bind(navigateHintLabel).For(v => v.StringValue).To(vm => vm.PrintHintNavigateLabel);
             set.Apply();
         }
 
@@ -115,6 +118,11 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             // The print button fills its place in the layout.
             _callPrintApiButton = new RoundedButton(viewButton);
+            // The headings of the print period and the layers, select all and the page selection.
+            lblPrintPeriod.StringValue = AppResource.PrintPeriod;
+            layersLabel.StringValue = AppResource.PrintLayers;
+            lblSelectAll.StringValue = AppResource.SelectAll;
+            pageSelectorLabel.StringValue = AppResource.ViewPageSelection;
         }
 
         /// <summary>The view this screen sits in gets the dark print background.</summary>
