@@ -118,6 +118,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         public void StartPrintTimer(TimeSpan remainedPrintTime)
         {
             _printTimeUpdater.Start(remainedPrintTime, () => RaisePropertyChanged(nameof(RemainedPrintTime)));
+            RaisePropertyChanged(nameof(RemainedPrintTime));
         }
 
         public void StopPrintTimer()

@@ -2,6 +2,7 @@ using System;
 using AppKit;
 using CoreGraphics;
 using Foundation;
+using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.ExtensionMethods;
 using MvvmCross.Platforms.Mac.Binding;
 using MvvmCross.Platforms.Mac.Views;
@@ -49,6 +50,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         protected override void SetBindings()
         {
             BindControl(title, vm => vm.Title);
+            // The print time left, as it counts down, in timerLabel.
+            new MvxFluentBindingDescription<PrintInstrumentCell, InstrumentViewModel>(this, this).For(nameof(RemainedPrintTime)).To(vm => vm.RemainedPrintTime).Apply();
         }
 
         protected override void SetupCellView()
