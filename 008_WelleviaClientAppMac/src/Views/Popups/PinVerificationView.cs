@@ -1,4 +1,5 @@
 using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels.PhoneVerification;
 using Wellevia.ClientApp.Mac.UIKitLikeExtensions;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
@@ -51,6 +52,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 			_oneTimePasswordView = new OneTimePasswordView();
 			viewPlaceholderPIN.AddSubviewFillXY(_oneTimePasswordView);
 			_oneTimePasswordView.SetActionOnEnterKey(((PinVerificationViewModel)ViewModel).SubmitCommand);
+			lblNavigationCancel.StringValue = AppResource.Cancel;
 		}
 
 		protected override void InitializeBindings()
