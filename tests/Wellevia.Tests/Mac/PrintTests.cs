@@ -85,6 +85,9 @@ namespace Wellevia.Tests.Mac
             var parts = app.Part<NSTableView>(editionView, "layersTableView");
             var violin = app.WaitFor(() => Enumerable.Range(0, (int)parts.RowCount).Select(row => parts.GetView(0, row, true) as PrintInstrumentCell)
                 .FirstOrDefault(cell => cell?.Subviews.OfType<NSTextField>().Any(field => field.StringValue == "Violin I") == true), "the edition's parts");
+            // With no print time running, the row offers its print button, not a countdown.
+            var (printButton, timer) = (app.Part<ViewWithCommand>(violin, "printButton"), app.Part<NSTextField>(violin, "timerLabel"));
+            Assert.True(app.Read(() => printButton.Enabled && timer.Hidden));
             app.Click(violin);
             var instrumentView = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the instrument");
             app.Click(app.Part<ViewWithCommand>(instrumentView, "viewPageSelection"));
