@@ -3382,7 +3382,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _annotationsActionsButtonsOverlay = new ContentView { IsVisible = false };
             _pageViewButtonsOverlay = new ContentView { IsVisible = false, VerticalOptions = LayoutOptions.End };
             _suggestionPopup = new ContentView { IsVisible = false };
-            _navBarLayersListView = new ListView { IsVisible = false };
             _textViewLasso = new Entry { IsVisible = false };
             _paletteView = new PaletteView { VerticalOptions = LayoutOptions.Start, Margin = new Thickness(0, 40, 0, 0) };
             _pageIndicator = new PageIndicator { VerticalOptions = LayoutOptions.End, HorizontalOptions = LayoutOptions.Center };
@@ -3401,6 +3400,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _annotationLayers.OnCloseTapped += AnnotationLayers_OnCloseTapped;
             _annotationLayers.OnModifyLayerTapped += AnnotationLayers_OnModifyLayerTapped;
             _annotationLayers.OnAddLayerTapped += AnnotationLayers_OnAddLayerTapped;
+            // The layers list that the palette's Layers shows is the panel's, shown with it and closed with it.
+            _navBarLayersListView = _annotationLayers.LayersListView;
             _addAnnotationLayer = new AddAnnotationLayer { IsVisible = false, Margin = new Thickness(0, 80, 0, 0) };
             _addAnnotationLayer.OnClose += AddAnnotationLayer_OnClose;
             _addAnnotationLayer.OnLayerModified += AddAnnotationLayer_OnLayerModified;
@@ -3465,7 +3466,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                          ("Eraser", palette.EraserIconTapped), ("Lasso", palette.LassoIconTapped), ("Move", palette.MoveIconTapped), ("Text", palette.TextIconTapped),
                          ("Preset symbols", palette.PresetSymbolIconTapped), ("Dynamic symbols", palette.DynamicSymbolIconTapped) })
                 paletteButtons.Children.Add(new Button { Text = text, Command = command });
-            foreach (var (text, handler) in new (string, EventHandler)[] { ("Undo", UndoTapped), ("Redo", RedoTapped), ("Layers", LayersTapped),
+            foreach (var (text, handler) in new (string, EventHandler)[] { ("Undo", UndoTapped), ("Redo", RedoTapped), ("Layers", (EventHandler)BookmarkControl_ViewLayersTapped + LayersTapped),
                          ("Colour", ColourPickerTapped), ("Pen size", PenSizePickerTapped), ("Import annotations", ImportAnnotationsTapped), ("Delete selection", LassoDeleteTapped), ("Page layout", PageLayoutTapped), ("Close", HidePalletTapped) })
             {
                 var button = new Button { Text = text };
@@ -3487,7 +3488,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                          _songLayoutHint, _fullPageHintLabel, _prevButtonFrame, _nextButtonFrame, _buttonFrame, _completeCancelFrameTemporarily,
                          _stackLayoutCompleteCancel, _bookmarkIconButton, _bottomToolbar, _bottomExportToolbar,
                          _suitableForScoreOptionsToolbarTracker, _setupAnnotationsToolbarOverlay, _dsOverlay, _annotationsActionsButtonsOverlay,
-                         _suggestionPopup, _navBarLayersListView, _textViewLasso, _paletteView, _pageIndicator, _backButtonNavBar, _navigationHintOverlay, _bookmarkControl, _annotationLayers, _addAnnotationLayer,
+                         _suggestionPopup, _textViewLasso, _paletteView, _pageIndicator, _backButtonNavBar, _navigationHintOverlay, _bookmarkControl, _annotationLayers, _addAnnotationLayer,
                          _titleBar, _navigatorView, _instrumentReactionView, _autoPlayBanner, _bottomTextToolView, AnnotationStateToolbar, _checkmark,
                          _bottomToolbarVisibilityTracker, _customOverlayToggleView, _navigationOptionsView, _navBottomSheet,
                          NavbarView, _navBarLayersBtn, _navbarWithSubNavBar })

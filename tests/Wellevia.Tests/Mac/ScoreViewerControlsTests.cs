@@ -105,7 +105,15 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => page.Click("Annotate"));
             AssertAClickReaches(app, app.Read(() => page.Find<PaletteView>().Single().Find<Button>().Single(button => button.Text == "Pen")));
             app.OnMainThread(() => ((IButtonController)((Grid)page.Content).Children.OfType<Button>().Single(button => button.Text == "Layers")).SendClicked());
-            AssertAClickReaches(app, app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers.AnnotationLayers>().Single().Find<Button>().Single(button => button.Text == "Close")));
+            var close = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers.AnnotationLayers>().Single().Find<Button>().Single(button => button.Text == "Close"));
+            AssertAClickReaches(app, close);
+            // The palette's Layers opens the same panel; once it is closed a click at the score's middle reaches the score again.
+            app.OnMainThread(() => ((IButtonController)close).SendClicked());
+            Button PaletteButton(string text) => page.Find<PaletteView>().Single().Find<Button>().Single(button => button.Text == text);
+            app.OnMainThread(() => ((IButtonController)PaletteButton("Layers")).SendClicked());
+            AssertAClickReaches(app, close);
+            app.OnMainThread(() => ((IButtonController)close).SendClicked());
+            AssertAClickReaches(app, app.Read(() => page.KdaView()));
         }
 
         /// <summary>
@@ -126,7 +134,7 @@ namespace Wellevia.Tests.Mac
         /// <summary>
         /// A hit test from the window, as the host routes a click, at the element's centre (x to its right) finds the element's view.
         /// </summary>
-        private static void AssertAClickReaches(MacApp app, VisualElement element, double x = 0)
+        internal static void AssertAClickReaches(MacApp app, VisualElement element, double x = 0)
         {
             Point Centre(VisualElement element)
             {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using MvvmCross;
 using SkiaSharp;
+using Wellevia.ClientApp.ScoreViewer.Controls;
 using Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers;
 using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Views;
@@ -13,7 +14,7 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// The viewer's annotation layers in the running app: the layer list's own controls.
+    /// The viewer's annotation layers in the running app: the layers panel's own controls, opened by the viewer's Layers buttons.
     /// </summary>
     public class ViewerLayerTests
     {
@@ -23,9 +24,20 @@ namespace Wellevia.Tests.Mac
             using var app = new MacApp();
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
             var layers = app.Read(() => page.Find<AnnotationLayers>().Single());
-            // The layer list, from the viewer's Layers button; its "+" adds a layer.
-            app.OnMainThread(() => page.Click("Layers"));
-            app.OnMainThread(() => ((IButtonController)layers.Find<Button>().Single(button => button.Text == "+")).SendClicked());
+            void Press(Button button) => app.OnMainThread(() => ((IButtonController)button).SendClicked());
+            // The layers panel, opened by the top bar's Layers button or (after Annotate) the palette's: it shows, and a click at its "+" reaches that button.
+            var topBarLayers = app.Read(() => ((Grid)page.Content).Children.OfType<Button>().Single(button => button.Text == "Layers"));
+            var paletteLayers = app.Read(() => page.Find<PaletteView>().Single().Find<Button>().Single(button => button.Text == "Layers"));
+            var add = app.Read(() => layers.Find<Button>().Single(button => button.Text == "+"));
+            var close = app.Read(() => layers.Find<Button>().Single(button => button.Text == "Close"));
+            void Open(Button button)
+            {
+                Press(button);
+                Assert.True(app.Read(() => layers.IsVisible), "the layers panel");
+                ScoreViewerControlsTests.AssertAClickReaches(app, add);
+            }
+            Open(topBarLayers);
+            Press(add);
             // The dialog is made ready for a new layer on the thread pool.
             ServerLog.WaitUntilQuiet();
             var dialog = app.Read(() => page.Find<AddAnnotationLayer>().Single());
@@ -37,11 +49,14 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => ((IButtonController)create).SendClicked());
             var manager = app.Read(() => Mvx.IoCProvider.Resolve<IBookmarkManager>());
             var bowings = app.WaitFor(() => manager.Layers.FirstOrDefault(layer => layer.Name == "Bowings"), "the added layer");
+            Assert.False(app.Read(() => layers.IsVisible), "the panel closed with the dialog");
 
             // Tapping the new layer's row makes it the one drawn on.
+            app.OnMainThread(() => page.Click("Annotate"));
+            Open(paletteLayers);
             var list = app.Read(() => layers.Find<ListView>().Single());
             app.OnMainThread(() => list.NotifyRowTapped(Row(layers, bowings.Id), null));
-            app.OnMainThread(() => ((IButtonController)layers.Find<Button>().Single(button => button.Text == "Close")).SendClicked());
+            Press(close);
             app.OnMainThread(() => page.Click("Pen"));
             var before = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
             app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 400)).ToArray()));
@@ -51,6 +66,7 @@ namespace Wellevia.Tests.Mac
             Assert.True(drawn > 0, "the stroke is drawn");
 
             // The row's show/hide action hides the layer, and shows it again.
+            Open(topBarLayers);
             app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Show/Hide"));
             Assert.True(app.Read(() => StrokePixels(page)) < drawn, "the hidden layer's stroke is not drawn");
             app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Show/Hide"));
@@ -68,9 +84,11 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().First()).SendClicked());
             Assert.Equal("Fingerings", app.Read(() => manager.Layers.Single(layer => layer.Id == bowings.Id).Name));
 
-            // Delete: the layer goes; the next stroke goes to another layer, shown.
+            // Delete: the layer goes; once the panel is closed, the next stroke goes to another layer, shown.
+            Open(paletteLayers);
             app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Delete"));
             app.WaitUntil(() => manager.Layers.All(layer => layer.Id != bowings.Id) && page.ViewModel().AnnotationViewModel.Layers.All(layer => layer.Id != bowings.Id), "the layer deleted");
+            Press(close);
             var shown = app.Read(() => StrokePixels(page));
             app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 400)).ToArray()));
             Assert.True(app.Read(() => StrokePixels(page)) > shown, "the stroke after the delete is drawn");

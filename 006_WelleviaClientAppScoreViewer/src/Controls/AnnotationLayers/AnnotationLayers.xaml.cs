@@ -40,6 +40,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
         public AnnotationLayerMode AnnotationLayerMode { get; private set; }
 
         /// <summary>
+        /// The list of layers, shown in the panel.
+        /// </summary>
+        public ListView LayersListView { get; private set; }
+
+        /// <summary>
         /// Shows the layer list, loaded afresh, for the given page.
         /// </summary>
         public void SetPresenter(int pageNumber, BookmarkState bookmarkState)
@@ -206,6 +211,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers
                     return cell;
                 })
             };
+            LayersListView = list;
             list.SetBinding(ListView.ItemsSourceProperty, nameof(AnnotationLayerViewModel.ListOfAnnotationLayers));
             list.ItemTapped += (sender, e) =>
             {
