@@ -17,6 +17,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
       set => SetValue(PositionProperty, value);
     }
 
+    /// <summary>A closed palette takes no room, so it takes no clicks from the score below the top bar.</summary>
+    protected override SizeRequest OnMeasure(double widthConstraint, double heightConstraint) =>
+      Position == AnnotationPalette.Upper ? base.OnMeasure(widthConstraint, heightConstraint) : new SizeRequest();
+
     public bool LockScroll
     {
       get => Content is ScrollView scrollView && !scrollView.IsEnabled;

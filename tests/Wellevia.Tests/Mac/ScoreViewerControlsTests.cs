@@ -113,7 +113,11 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => ((IButtonController)PaletteButton("Layers")).SendClicked());
             AssertAClickReaches(app, close);
             app.OnMainThread(() => ((IButtonController)close).SendClicked());
-            AssertAClickReaches(app, app.Read(() => page.KdaView()));
+            var score = app.Read(() => page.KdaView());
+            AssertAClickReaches(app, score);
+            // The palette's Close closes it: a click just below the top bar, where the palette was, reaches the score.
+            app.OnMainThread(() => ((IButtonController)PaletteButton("Close")).SendClicked());
+            AssertAClickReaches(app, score, 0, app.Read(() => 48 - score.Height / 2));
         }
 
         /// <summary>
@@ -132,9 +136,9 @@ namespace Wellevia.Tests.Mac
         }
 
         /// <summary>
-        /// A hit test from the window, as the host routes a click, at the element's centre (x to its right) finds the element's view.
+        /// A hit test from the window, as the host routes a click, at the element's centre (x to its right, y below it) finds the element's view.
         /// </summary>
-        internal static void AssertAClickReaches(MacApp app, VisualElement element, double x = 0)
+        internal static void AssertAClickReaches(MacApp app, VisualElement element, double x = 0, double y = 0)
         {
             Point Centre(VisualElement element)
             {
@@ -151,7 +155,7 @@ namespace Wellevia.Tests.Mac
                     if (view.GetType().GetProperty("Element")?.GetValue(view) is Element element)
                         yield return element;
             }
-            Assert.Contains(element, app.Read(() => Hit(Centre(element).Offset(x, 0)).ToList()));
+            Assert.Contains(element, app.Read(() => Hit(Centre(element).Offset(x, y)).ToList()));
         }
 
         /// <summary>
