@@ -1,6 +1,7 @@
 using AppKit;
 using Foundation;
 using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Helpers;
 using Wellevia.ClientApp.Core.ViewModels.Printing;
@@ -115,6 +116,14 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             set.Bind(_btn).For(v => v.StringValue).To(vm => vm.OkButtonLabel);
             set.Bind(lblPrice).For(v => v.StringValue).To(vm => vm.Price);
             set.Bind(viewPriceGroupContainer).For(v => v.Hidden).To(vm => vm.IsPaid);
+            // The work's title, artist and cover, 'Print for ...', the time left on its print and the
+            // hint that a part prints from its row.
+            set.Bind(lblTitle).For(v => v.StringValue).To(vm => vm.Title);
+            set.Bind(lblArtist).For(v => v.StringValue).To(vm => vm.Artist);
+            set.Bind(imgCover).For(v => v.ImagePath).To(vm => vm.Cover);
+            set.Bind(lblPrintFor).For(v => v.StringValue).To(vm => vm.PrintForLabel);
+            set.Bind(lblTime).For(v => v.StringValue).To(vm => vm.RemainedPrintTimeLabel);
+            set.Bind(printIndividualPartsLabel).For(v => v.StringValue).To(vm => vm.PrintHintNavigateLabel);
             set.Apply();
         }
 
@@ -123,6 +132,9 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // The print button fills its place in the layout and sends what its place sends.
             _btn = new RoundedButton(viewButton) { Message = WorktitlePrintViewModel.OpenPrintMessage };
             _btn.Layer.BackgroundColor = Colors.DarkBlueGrey.CGColor;
+            // The headings of the print period and of the parts the full edition holds.
+            lblPrintPeriod.StringValue = AppResource.PrintPeriod;
+            editionIncludesLabel.StringValue = AppResource.Print_FullEditionIncludes;
 
             // Required as after dragging the stack, and then dragging the scrollview with content
             // makes unrestrainable increase in size of stack.
