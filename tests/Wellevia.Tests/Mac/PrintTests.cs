@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -15,6 +16,7 @@ using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using Wellevia.ClientApp.Mac.Views.Printing;
+using Wellevia.Platform.Contracts.Print;
 using Wellevia.Shared;
 using Wellevia.Tests.Core;
 using Xunit;
@@ -83,8 +85,9 @@ namespace Wellevia.Tests.Mac
             tabs = app.Part<NSTabView>(app.Screen, "tabView");
             var editionView = app.WaitFor(() => tabs.Selected?.ViewController as WorktitlePrintView, "the edition");
             var parts = app.Part<NSTableView>(editionView, "layersTableView");
-            var violin = app.WaitFor(() => Enumerable.Range(0, (int)parts.RowCount).Select(row => parts.GetView(0, row, true) as PrintInstrumentCell)
+            PrintInstrumentCell ViolinRow() => app.WaitFor(() => Enumerable.Range(0, (int)parts.RowCount).Select(row => parts.GetView(0, row, true) as PrintInstrumentCell)
                 .FirstOrDefault(cell => cell?.Subviews.OfType<NSTextField>().Any(field => field.StringValue == "Violin I") == true), "the edition's parts");
+            var violin = ViolinRow();
             // With no print time running, the row offers its print button, not a countdown.
             var (printButton, timer) = (app.Part<ViewWithCommand>(violin, "printButton"), app.Part<NSTextField>(violin, "timerLabel"));
             Assert.True(app.Read(() => printButton.Enabled && timer.Hidden));
@@ -103,6 +106,19 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => NSPrintOperation.LastRun?.Document != null && app.Log.Contains("print pages 1, 2"), "the printed pages");
             var pdf = Encoding.Latin1.GetString(NSPrintOperation.LastRun.Document);
             Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
+
+            // Violin I paid on its own (the test's own call; the part is free, so its payment succeeds):
+            // its row on the edition's page counts down the payment's print time, not the print button.
+            await Mvx.IoCProvider.Resolve<IPrintPaymentService>().CreatePayment(new PrintPaymentRequest { EditionRef = "ed000002-0000-0000-0000-000000052500",
+                InstrumentVersionRef = "pt-mozart-525-vn1-v1", Level = PrintTransactionLevel.Instrument.ToString(), Pages = new List<int>() });
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "cancel"));
+            app.WaitFor(() => app.CurrentViewModel as WorktitleViewModel, "the free work's page");
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
+            tabs = app.Part<NSTabView>(app.Screen, "tabView");
+            parts = app.Part<NSTableView>(app.WaitFor(() => tabs.Selected?.ViewController as WorktitlePrintView, "the edition"), "layersTableView");
+            violin = ViolinRow();
+            (printButton, timer) = (app.Part<ViewWithCommand>(violin, "printButton"), app.Part<NSTextField>(violin, "timerLabel"));
+            app.WaitUntil(() => !timer.Hidden && Regex.IsMatch(timer.StringValue, @"^71\d:\d\d$") && !printButton.Enabled, "Violin I's print time");
         }
 
         [Fact]

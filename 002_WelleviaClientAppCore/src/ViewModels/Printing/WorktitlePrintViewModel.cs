@@ -176,10 +176,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
 
         protected override void SetupViewPrintStatus()
         {
-            // An active edition payment, once read, stands for the edition's print status.
+            // An active edition payment, once read, stands for the edition's print status; a part paid
+            // on its own counts down its own payment.
             PrintPaymentResponse paidEdition = null;
-            ActivePrintRequests?.GetLatestSucceededPayments(out paidEdition, out _);
-            Parts.ForEach(item => UpdatePrintItemStatusAction(item, paidEdition ?? _editionPayment));
+            IList<PrintPaymentResponse> paidParts = new List<PrintPaymentResponse>();
+            ActivePrintRequests?.GetLatestSucceededPayments(out paidEdition, out paidParts);
+            Parts.ForEach(item => UpdatePrintItemStatusAction(item, paidEdition ?? paidParts.FirstOrDefault(paid => paid.InstrumentVersionRef == item.Version) ?? _editionPayment));
 
             // A part is paid when it is free or an active payment covers it.
             Parts.ForEach(item => item.PrintStatus = new PartPrintStatus(_partPrices?.FirstOrDefault(price => price.InstrumentRef == item.PrintLink.InstrumentId || price.InstrumentVersionRef == item.Version), IsEditionPurchased(item.Version)));
@@ -231,8 +233,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         }
 
         /// <summary>
-        /// Applies the edition's payment to a part: a payment that is still active starts the
-        /// part's countdown.
+        /// Applies the edition's payment, or the part's own, to a part: a payment that is still
+        /// active starts the part's countdown.
         /// </summary>
         private void UpdatePrintItemStatusAction(InstrumentViewModel item, PrintPaymentResponse editionPayment)
         {
