@@ -89,7 +89,7 @@ public static class LibraryEndpoints
 			return new
 			{
 				contentStripRef = "recentlyplayed", title = "Recently played", area = Area.Main, contentStripType = 0,
-				items = Recent(s, u).Where(l => Store.Matches(s.Resolve(l).Edition, f)).Select((l, i) => s.StripItem(l, i)).ToList(),
+				items = Recent(s, u, true).Where(l => Store.Matches(s.Resolve(l).Edition, f)).Select((l, i) => s.StripItem(l, i)).ToList(),
 			};
 		});
 
@@ -366,10 +366,11 @@ public static class LibraryEndpoints
 	static IEnumerable<Playlist> Own(Store s, User u) => s.Playlists.Where(p => p.OwnerType == OwnerType.User && p.OwnerId == u.Id).OrderByDescending(p => p.CreatedAt);
 	static IEnumerable<Playlist> Followed(Store s, User u) => u.Followed.Select(s.Playlist).Where(p => p != null);
 
-	/// <summary>Music the user opened, newest first, from the tracking items the app pushed.</summary>
-	static IEnumerable<Link> Recent(Store s, User u) => s.SyncData("trackinginfo", u.Id)
+	/// <summary>What the user opened, newest first, from the tracking items the app pushed and the playlists' visits:
+	/// the music (links to an edition), or with all each link that still exists (uploads and playlists too).</summary>
+	static IEnumerable<Link> Recent(Store s, User u, bool all = false) => s.SyncData("trackinginfo", u.Id)
 		.Select(t => (link: t["resource"]?.Deserialize<Link>(Json.Options), at: (DateTime?)t["startLogging"] ?? DateTime.MinValue))
-		.Where(t => t.link != null && s.Resolve(t.link).Edition != null).OrderByDescending(t => t.at)
+		.Where(t => t.link != null && (all ? s.Exists(t.link) : s.Resolve(t.link).Edition != null)).OrderByDescending(t => t.at)
 		.Select(t => t.link).DistinctBy(l => (l.LinkType, l.ResourceRef));
 
 	static void Visit(Store s, User u, Playlist p) => Push(s, "trackinginfo", u.Id,

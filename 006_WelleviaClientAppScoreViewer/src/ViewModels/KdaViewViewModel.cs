@@ -80,7 +80,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 
 		/// <summary>
 		/// The page shown: a score's first page shown records its opening for the user's tracking
-		/// (recently played), each later page is added to that record.
+		/// (recently played), an upload's as the upload, any other as its part; each later page is
+		/// added to that record.
 		/// </summary>
 		public async Task GoToPageAsync(int pageNumber)
 		{
@@ -90,7 +91,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
 			if (_trackedResource != context.ResourceId)
 			{
 				_trackedResource = context.ResourceId;
-				_trackingDto = await _trackingInfoService.Value.Create(context.ResourceId, Guid.NewGuid().ToString("n"), score.Item.IpAddress, (int)Wellevia.Shared.LinkType.Instrument, pageNumber);
+				_trackingDto = await _trackingInfoService.Value.Create(context.ResourceId, Guid.NewGuid().ToString("n"), score.Item.IpAddress, (int)(score.SourceType is Shared.Enums.ScoreSourceType.User or Shared.Enums.ScoreSourceType.UserFileRef
+					? Wellevia.Shared.LinkType.Uploads : Wellevia.Shared.LinkType.Instrument), pageNumber);
 				return;
 			}
 			await _trackingInfoService.Value.Track(_trackingDto, pageNumber);

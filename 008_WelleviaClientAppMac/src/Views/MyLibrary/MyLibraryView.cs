@@ -139,9 +139,6 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
             _profileHeader.Command = _myLibraryViewModel.EditProfileComand;
 
             _stripView = new StripView();
-            // The strip reads the view model's StripItemModels collection directly, so later changes
-            // to it reach the strip without a binding.
-            _stripView.ItemsSource = _myLibraryViewModel.StripItemModels;
             viewContainerCarousel.AddSubview(_stripView);
 
             _offlineView = new OfflineView();
@@ -186,6 +183,13 @@ namespace Wellevia.ClientApp.Mac.Views.MyLibrary
             bindingSet.Bind(viewCommandNewUpload).For(nameof(ViewWithCommand.Command)).To(vm => vm.UploadMusicCommand);
 
             bindingSet.Bind(_menuItemsSource).For(v => v.ItemsSource).To(vm => vm.MyLibraryMenuItems);
+
+            // The strip shows the user's recent uploads or playlists under its title; its View all
+            // opens the whole list.
+            bindingSet.Bind(_stripView).For(nameof(StripView.ItemsSource)).To(vm => vm.StripItemModels);
+            bindingSet.Bind(_stripView).For(nameof(StripView.TitleStringValue)).To(vm => vm.StripListTitle);
+            bindingSet.Bind(_stripView).For(nameof(StripView.IsViewAllVisible)).To(vm => vm.IsStripViewAllVisible);
+            bindingSet.Bind(_stripView).For(nameof(StripView.ViewAllCommand)).To(vm => vm.ViewAllStripItemsCommand);
 
             // The offline notice shows while offline, its Try again reloads the strip; the sign-up
             // area shows while the user is not registered.

@@ -82,6 +82,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         private          bool                                 _isRegistered;
         private          bool                                 _isHelpVisible;
         private          ContextMenuViewModel                 _contextMenu;
+        private          MvxObservableCollectionEx<ContentItemViewModel> _stripItemModels;
         private          List<MvxSubscriptionToken>           _subscriptionTokens;
         private          LibraryStripMode                     _libraryStripMode;
         private          NavLink                              _contentStripNavLink;
@@ -252,7 +253,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         public MvxObservableCollectionEx<MyLibraryMenuItem> MyLibraryMenuItems { get; set; }
 
-        public MvxObservableCollectionEx<ContentItemViewModel> StripItemModels { get; set; }
+        public MvxObservableCollectionEx<ContentItemViewModel> StripItemModels
+        {
+            get => _stripItemModels;
+            set => SetProperty(ref _stripItemModels, value);
+        }
 
         public bool HasStripItems
         {

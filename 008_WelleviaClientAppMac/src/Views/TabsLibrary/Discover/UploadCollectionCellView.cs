@@ -37,6 +37,9 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
         /// </summary>
         public void SetupView(ContentItemViewModel model)
         {
+            lblTitle.StringValue = model?.Title ?? string.Empty;
+            lblDescription.StringValue = model?.Sub ?? string.Empty;
+            lblInstruments.StringValue = model?.Info ?? string.Empty;
         }
 
         private void SetInstrumentImage(AppKit.NSImageView imageView, ContentItemViewModel model, int position)
