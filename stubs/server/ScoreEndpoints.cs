@@ -111,9 +111,9 @@ public static class ScoreEndpoints
 		g.MapGet("/v3/scoresessions/editiontitle/{id}", (HttpContext c, string id) =>
 		{
 			Api.Auth(c, s);
-			// A preview's session names its token: the title is that of the part it previews.
+			// A preview's session names its token: the title is that of the part it previews; an upload's is the upload's.
 			var e = s.Part(s.PreviewTokens.FirstOrDefault(t => t.Id == id)?.InstrumentId ?? id)?.Edition ?? s.Edition(id);
-			return Results.Text(Api.Found(e, "The instrument").Title);
+			return Results.Text(e?.Title ?? Api.Found(s.Uploads.Values.FirstOrDefault(x => x.Id == id || x.UserFileId == id), "The instrument").Title);
 		});
 
 		// Institution seats: only users the seed names as members of a seat group have one. The group's feature

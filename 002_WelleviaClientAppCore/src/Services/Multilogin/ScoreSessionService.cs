@@ -103,6 +103,10 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
             }
         }
 
+        /// <summary>
+        /// The title of the score the session holds; empty when it has none or the server names none
+        /// (the takeover is then told without it).
+        /// </summary>
         public async Task<string> GetCurrentSessionInstrumentName(string id)
         {
             if (string.IsNullOrEmpty(id))
@@ -110,7 +114,15 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
                 return string.Empty;
             }
 
-            return await _scoreSessionApi.Invoke(c => c.GetEditionTitle(id));
+            try
+            {
+                return await _scoreSessionApi.Invoke(c => c.GetEditionTitle(id));
+            }
+            catch (PlatformInvokeException exception)
+            {
+                _log.Warn($"{LoggingConstants.ScoreSessionException} - {LoggingConstants.Message}: {exception.Message}", exception);
+                return string.Empty;
+            }
         }
 
         private string _deviceId => _deviceInfoService.GetDeviceId();
