@@ -97,6 +97,8 @@ namespace Wellevia.ClientApp.Core.Extensions
                 [LinkType.Annotation] = OpenSharedAnnotationAction,
                 [LinkType.Subscription] = (link, url, navigation) => Mvx.IoCProvider.Resolve<IBillingService>().ShowKitePurchaseDescription(),
                 [LinkType.SharedMusic] = AcceptShareAction,
+                // An upload opens in the score viewer, as from the user's uploads.
+                [LinkType.Uploads] = OpenUploadAction,
             };
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -235,6 +237,18 @@ namespace Wellevia.ClientApp.Core.Extensions
         {
             var shareLink = Mvx.IoCProvider.Resolve<Utils.IUrlLinkParser>().GetSaveShareLink(shareId, LinkType.SharedMusic);
             return ((AcceptShareCommand)Mvx.IoCProvider.IoCConstruct(typeof(AcceptShareCommand))).Execute(shareLink);
+        }
+
+        /// <summary>
+        /// An upload's link names the user's reference to it; the upload opens by its file.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static async Task OpenUploadAction(NavLink link, string userFileRefId, IMvxNavigationService navigationService)
+        {
+            var uploadService = Mvx.IoCProvider.Resolve<IUploadService>();
+            var upload = await uploadService.GetUploadInfo(userFileRefId);
+            if (upload != null)
+                await uploadService.NavigateToUpload(upload.UserFileId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -51,6 +51,7 @@ namespace Wellevia.ClientApp.Core.Models
         {
             EditionId = Edition?.Id,
             Title = Edition?.Title,
+            Artist = Edition?.ArtistName,
             Cover = Cover,
             InstrumentId = Part.Id,
             InstrumentVersionId = Part.InstrumentVersionRef ?? Part.Id,

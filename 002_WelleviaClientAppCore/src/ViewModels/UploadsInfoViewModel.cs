@@ -65,12 +65,13 @@ namespace Wellevia.ClientApp.Core.ViewModels
     }
 
     /// <summary>
-    /// Only CreatedAt is announced after the swap; the other properties read the new item but raise
-    /// no notification.
+    /// The row's title, artist and date are announced after the swap, so the row shows the edit.
     /// </summary>
     public void UpdateItem(UserFileRefModel userFileModel)
     {
       _item = userFileModel;      
+      RaisePropertyChanged(nameof(Title));
+      RaisePropertyChanged(nameof(Artist));
       RaisePropertyChanged(nameof(CreatedAt));
     }
 

@@ -79,12 +79,14 @@ namespace Wellevia.ClientApp.Mac.Views
         protected override bool IsToolbarContextMenuVisible => true;
 
         /// <summary>
-        /// The toolbar's menu button shows the playlist's menu, whose Share shares the playlist.
+        /// The toolbar's menu button shows the playlist's menu, whose Share shares the playlist; the
+        /// menu of another's playlist saves it to the library or removes it.
         /// </summary>
         protected override void ShowContextMenu(object sender, EventArgs e)
         {
             var link = new Wellevia.Platform.Contracts.Content.LinkModel { LinkType = Wellevia.Shared.LinkType.Playlist, ResourceRef = (ViewModel as PlaylistViewModel)?.PlaylistModel?.Id };
-            MvvmCross.Mvx.IoCProvider.Resolve<Core.Services.IDialogService>().ShowContextMenu(new Core.ViewModels.Menu.ContextMenuViewModel(Wellevia.Shared.LinkType.Playlist, Core.ViewModels.Menu.ContextMenuType.PlaylistAsItemOwned, link), sender);
+            var type = (ViewModel as PlaylistViewModel)?.IsOwner == true ? Core.ViewModels.Menu.ContextMenuType.PlaylistAsItemOwned : Core.ViewModels.Menu.ContextMenuType.PlaylistAsItem;
+            MvvmCross.Mvx.IoCProvider.Resolve<Core.Services.IDialogService>().ShowContextMenu(new Core.ViewModels.Menu.ContextMenuViewModel(Wellevia.Shared.LinkType.Playlist, type, link), sender);
         }
 
         protected override bool IsToolbarBtnEditVisible => true;

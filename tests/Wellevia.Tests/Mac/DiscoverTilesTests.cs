@@ -89,9 +89,17 @@ namespace Wellevia.Tests.Mac
                 app.Click(app.Part<ViewWithCommand>(app.Part<OfflineView>(app.Screen, "_offlineView"), "viewCommand"));
                 app.WaitUntil(() => ServerLog.Count(load) > loads, "the strips loaded again");
 
-                // Offline, the You screen shows its notice too.
+                // Offline, the You screen shows its notice too; while it is shown, the notice follows
+                // the network, and the network's return loads the strip.
                 app.OpenYou();
-                Assert.True(Shown(Notice()));
+                notice = Notice();
+                Assert.True(Shown(notice));
+                const string strip = @"POST \S+/v1/user/\S+/library/recentlyplayed ";
+                loads = ServerLog.Count(strip);
+                app.OnMainThread(() => network.Change(true));
+                app.WaitUntil(() => notice.Hidden && ServerLog.Count(strip) > loads, "the notice gone and the strip loaded");
+                app.OnMainThread(() => network.Change(false));
+                app.WaitUntil(() => !notice.Hidden, "the notice again");
 
                 // So does the search tab, with its texts, until the network comes back.
                 app.Click(app.Window.BtnTabSearch);

@@ -162,6 +162,13 @@ namespace Wellevia.Tests.Mac
         });
 
         /// <summary>Picks the entry of the context menu the screen shows.</summary>
+        public string[] MenuEntries()
+        {
+            WaitForViewModel<ContextMenuViewModel>();
+            var entries = Part<NSTableView>(Screen, "tblView");
+            return Read(() => Enumerable.Range(0, (int)entries.RowCount).Select(i => ((NSTextField)entries.GetView(0, i, false)).StringValue).ToArray());
+        }
+
         public void Pick(string title)
         {
             WaitForViewModel<ContextMenuViewModel>();

@@ -3,7 +3,6 @@ using System.Linq;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
-using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Library;
@@ -21,7 +20,8 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The user's playlists in the running app: a playlist created through its popup is listed (a
     /// blank name creates none), and an opened playlist shows its header and its pieces; another's
-    /// playlist sorts its pieces by title from its Sort menu and is saved from its menu.
+    /// playlist sorts its pieces by title from its Sort menu and is saved from its menu, whose entry
+    /// then removes it.
     /// </summary>
     public class PlaylistTests
     {
@@ -92,7 +92,17 @@ namespace Wellevia.Tests.Mac
             app.Pick("Save to library");
             var saved = app.OpenFromYouMenu<LibraryPlaylistsViewModel>(UserTabType.Playlist);
             app.WaitFor(() => saved.Items.OfType<PlaylistInfoViewModel>().FirstOrDefault(p => p.Title == "Mozart favourites"), "the saved playlist in the user's playlists");
-            Mvx.IoCProvider.Resolve<IPlatformInvoke<IUserProfileApi>>().Invoke2(api => api.PlaylistUnfollow("pl-mozart")).Wait();
+
+            // Once saved, its menu removes it from the library.
+            AppLinkTests.Open(app, "wellevia://playlist/pl-mozart");
+            app.WaitFor(() => app.CurrentViewModel is PlaylistViewModel shown && shown.Title == "Mozart favourites" ? shown : null, "the saved playlist");
+            app.WaitUntil(() => !app.Window.BtnContextMenu.Hidden, "the menu button");
+            app.Click(app.Window.BtnContextMenu);
+            Assert.Equal(new[] { "Remove from library", "Share" }, app.MenuEntries());
+            const string unfollow = @"DELETE \S+/v3/user/playlist/unfollow/pl-mozart ";
+            var unfollows = ServerLog.Count(unfollow);
+            app.Pick("Remove from library");
+            app.WaitUntil(() => ServerLog.Count(unfollow) > unfollows, "the playlist removed from the library");
         }
     }
 }

@@ -19,7 +19,8 @@ using Xunit;
 namespace Wellevia.Tests.Mac
 {
     /// <summary>
-    /// Recently played: the parts the user opened, on the You screen, and the upload opened, on its strip.
+    /// Recently played: the parts the user opened, on the You screen, and the upload opened, on its
+    /// strip, whose tile opens it again.
     /// </summary>
     public class RecentlyPlayedTests
     {
@@ -71,6 +72,14 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => recent.Items.Count == 0, "no part of a Partita played");
             app.Type(app.Read(() => search.TextField), "Nachtmusik");
             app.WaitUntil(() => recent.Items.Count >= 2, "the Nachtmusik parts again");
+
+            // The upload's tile opens it in the score viewer.
+            app.OpenYou();
+            tiles = app.Part<NSCollectionView>(app.Part<StripView>(app.Screen, "_stripView"), "collectionView");
+            app.Click(app.WaitFor(() => tiles.ItemAtIndex(0)?.View as UploadCollectionCellView, "the upload's tile"));
+            viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == upload, "the upload opened from its tile");
             api.Invoke2(a => a.RemoveUpload(upload)).Wait();
         }
     }

@@ -24,6 +24,8 @@ namespace Wellevia.Tests.Mac
                 app.WaitUntil(() => !app.Window.BtnContextMenu.Hidden, "the menu button");
                 var before = NSSharingServicePicker.LastShown;
                 app.Click(app.Window.BtnContextMenu);
+                // The user's own playlist is not saved to her library: its menu only shares.
+                Assert.Equal(new[] { "Share" }, app.MenuEntries());
                 app.Pick("Share");
                 var picker = app.WaitFor(() => NSSharingServicePicker.LastShown != before ? NSSharingServicePicker.LastShown : null, "the share menu");
                 link = picker.Items[0].ToString();

@@ -23,8 +23,8 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The uploads list of the You tab: its Sort button's alert sorts the uploads by artist; its
     /// floating button uploads a chosen file, which the list then shows under its title, with no
-    /// no-uploads sentence; a click on its row opens it in the score viewer; the row's menu renames
-    /// it (saved on the server) and deletes it.
+    /// no-uploads sentence, and no artist; a click on its row opens it in the score viewer; the row's
+    /// menu renames it (saved on the server, shown on its row) and deletes it.
     /// </summary>
     public class UploadTests
     {
@@ -69,6 +69,10 @@ namespace Wellevia.Tests.Mac
 
             var table = app.Part<NSTableView>(app.Screen, "tblView");
             UploadCell Row() => app.Read(() => (UploadCell)table.GetView(0, uploads.Items.ToList().FindIndex(item => item.Id == id), true));
+            // Its row shows its title and, as it has no artist, no artist, whichever row's cell shows it.
+            LibraryCellView Cell() => table.GetView(0, uploads.Items.ToList().FindIndex(item => item.Id == id), true)?.ViewWithType<LibraryCellView>();
+            app.WaitUntil(() => Cell()?.TxtFldTitle.StringValue == Path.GetFileNameWithoutExtension(file), "the upload's row");
+            Assert.Equal("", app.Read(() => Cell().TxtFldSubtitle.StringValue));
             // A click on its row opens it in the score viewer, its page drawn; the window's Back goes back to the list.
             app.Click(app.Part<NSView>(Row(), "contentView"));
             var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
@@ -84,6 +88,7 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Window.SegmentControlBackForward);
             uploads = app.WaitForViewModel<UserUploadsViewModel>();
             table = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => Cell() != null, "the upload's row again");
 
             // Rename: the row's menu, Edit, a new title saved in the upload popup.
             app.Click(app.Part<ViewWithCommand>(Row(), "viewActionContainer"));
@@ -93,6 +98,7 @@ namespace Wellevia.Tests.Mac
             app.Type(title, "Etude in C, fingered");
             app.Click(app.Part<NSView>(popup, "_btnUpload"));
             app.WaitUntil(() => ServerLog.Count(@"Request finished HTTP/1.1 PUT http://\S+/v3/uploads/" + id + " - 200") == 1 && uploads.Items.Any(item => item.Id == id && item.Title == "Etude in C, fingered"), "the renamed upload");
+            app.WaitUntil(() => Cell().TxtFldTitle.StringValue == "Etude in C, fingered", "the row's new title");
 
             // Delete: the row's menu, Delete, confirmed.
             app.Click(app.Part<ViewWithCommand>(Row(), "viewActionContainer"));

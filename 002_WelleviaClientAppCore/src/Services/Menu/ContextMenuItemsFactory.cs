@@ -24,7 +24,7 @@ namespace Wellevia.ClientApp.Core.Services.Menu
 
         /// <summary>
         /// Starts as save; once the library answers that the item is already there, the entry turns
-        /// into remove.
+        /// into remove: at once when the library is loaded, so the menu shows the entry it holds.
         /// </summary>
         public ContextMenuItem SaveOrRemoveFromLibraryMenuItem(LinkModel link)
         {
@@ -38,7 +38,7 @@ namespace Wellevia.ClientApp.Core.Services.Menu
                         item.MenuType = ContextMenuItemType.RemoveFromLibrary;
                         item.Title = AppResource.RemoveFromLibrary;
                     }
-                });
+                }, TaskContinuationOptions.ExecuteSynchronously);
             }
 
             return item;

@@ -31,10 +31,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
             {
                 case LinkType.Playlist:
                     {
-                        // An owned playlist request becomes the variant without delete, and any
-                        // other playlist request adds the None entry.
-                        menu.Add(type == ContextMenuType.PlaylistAsItemOwned
-                            ? ContextMenuType.PlaylistAsItem
+                        // An owned playlist request keeps the variant without delete, another's
+                        // playlist its save entry, and any other playlist request adds the None entry.
+                        menu.Add(type == ContextMenuType.PlaylistAsItemOwned || type == ContextMenuType.PlaylistAsItem
+                            ? type
                             : ContextMenuType.None);
 
                         break;

@@ -30,9 +30,9 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
             lblStatus.Font = NSFont.SystemFontOfSize(12);
             lblStatus.TextColor = Colors.GreenEvsanor;
-            // Shows the in-queue text until the bound Status value replaces it, so a freshly shown
-            // row is not blank.
-            lblStatus.StringValue = AppResource.DownloadStatus_Pending;
+            // Shows the item's state, or the in-queue text until the bound Status value replaces
+            // it, so a freshly shown row is not blank; a row shown again keeps its item's state.
+            lblStatus.StringValue = ViewModel?.Status ?? AppResource.DownloadStatus_Pending;
         }
 
         protected override void SetBindings()

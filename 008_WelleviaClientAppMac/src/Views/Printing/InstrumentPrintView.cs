@@ -46,6 +46,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             };
             // The page selection opens the page selector of the instrument.
             viewPageSelection.Command = TypedViewModel?.NavigateToPageSelectCommand;
+            // Select all selects or clears all the print layers, as on the page selector.
+            viewCommandSelectAll.Command = TypedViewModel?.Layers?.ClickSelectAllLayersSection;
             // The header shows the work's title and opens the edition's print page.
             worktitleLabel.StringValue = TypedViewModel?.Title ?? string.Empty;
             worktitleContainer.Command = TypedViewModel?.NavigateToEditionCommand;

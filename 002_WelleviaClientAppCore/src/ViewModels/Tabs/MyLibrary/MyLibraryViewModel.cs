@@ -426,6 +426,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
                 _messenger.Subscribe<UploadsChangedMessage>(UploadChangeHandler),
                 _messenger.Subscribe<OfflineChangedMessage>(OnOfflineItemChanged)
             }.ToList();
+            MvvmCross.Mvx.IoCProvider.Resolve<IConnectivitySettings>().ConnectivityChanged += OnConnectivityChanged;
         }
 
         private void Unsubscribe()
@@ -433,6 +434,16 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
             // Disposing a token removes its subscription. The list is rebuilt on the next
             // ViewAppearing.
             _subscriptionTokens?.ForEach(x => x.Dispose());
+            MvvmCross.Mvx.IoCProvider.Resolve<IConnectivitySettings>().ConnectivityChanged -= OnConnectivityChanged;
+        }
+
+        /// <summary>
+        /// While the screen is shown, its offline notice and its strip follow the network.
+        /// </summary>
+        private async void OnConnectivityChanged(object sender, Plugin.Connectivity.Abstractions.ConnectivityChangedEventArgs e)
+        {
+            IsOnline = e.IsConnected;
+            await SetContentStripItems();
         }
 
         private async void OnOfflineItemChanged(OfflineChangedMessage message)

@@ -1,5 +1,6 @@
 using AppKit;
 using MvvmCross.Binding.BindingContext;
+using Wellevia.ClientApp.Mac.Converters;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 
 namespace Wellevia.ClientApp.Mac.TableSources.Cells.Base
@@ -42,7 +43,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells.Base
             {
                 set.Bind(CellContent.ImgView).For(nameof(MvxCachedImageView.ImagePath)).To("Cover");
                 set.Bind(CellContent.TxtFldTitle).To("Title");
-                set.Bind(CellContent.TxtFldSubtitle).To("Artist");
+                set.Bind(CellContent.TxtFldSubtitle).To("Artist").WithConversion<WhiteSpaceToEmptyStringConverter>();
             }
         }
     }
