@@ -861,6 +861,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
             _matrixProcessor.PreventShortTouchDetection = true;
             _annotationLayers.JustOpenedLayerGuid = Guid.Empty;
             _bookmarkControl.JustSelectedBookmarkGuid = Guid.Empty;
+            if (DynamicSymbols.IsVisible)
+                CloseDynamicSymbols(sender, e);
             ConfigureAnnotationLayersNavMode();
             AnalyticsShared.GetInstance().TrackAnnotationsLayersManagerOpen();
             _navBarLayersBtn.BackgroundColor= KdaView.ViewState.AccentColor.BGRtoRGB().ToColor();

@@ -118,6 +118,13 @@ namespace Wellevia.Tests.Mac
             // The palette's Close closes it: a click just below the top bar, where the palette was, reaches the score.
             app.OnMainThread(() => ((IButtonController)PaletteButton("Close")).SendClicked());
             AssertAClickReaches(app, score, 0, app.Read(() => 48 - score.Height / 2));
+            // The navigation mode's Navigator opens the dynamic symbols menu; after Back the palette's Layers opens the panel, and a click reaches its Close.
+            app.OnMainThread(() => page.Click("Navigation"));
+            var navigator = app.Read(() => page.Find<NavbarView>().Single().GetNavButtonInNavigationMode());
+            app.OnMainThread(() => ((TapGestureRecognizer)navigator.TapGestureRecognizers.Single()).SendTapped(navigator));
+            app.OnMainThread(() => page.Click("Back"));
+            app.OnMainThread(() => ((IButtonController)PaletteButton("Layers")).SendClicked());
+            AssertAClickReaches(app, close);
         }
 
         /// <summary>
