@@ -6,6 +6,7 @@ using Wellevia.ClientApp.Core.ApiClient.Extensions;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
+using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Navigation;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
@@ -246,9 +247,18 @@ namespace Wellevia.ClientApp.Core.Extensions
         static async Task OpenUploadAction(NavLink link, string userFileRefId, IMvxNavigationService navigationService)
         {
             var uploadService = Mvx.IoCProvider.Resolve<IUploadService>();
-            var upload = await uploadService.GetUploadInfo(userFileRefId);
-            if (upload != null)
-                await uploadService.NavigateToUpload(upload.UserFileId);
+            try
+            {
+                var upload = await uploadService.GetUploadInfo(userFileRefId);
+                if (upload != null)
+                    await uploadService.NavigateToUpload(upload.UserFileId);
+            }
+            catch (PlatformInvokeException ex)
+            {
+                // A refused link (signed out, unknown, another user's upload) tells why it can't open.
+                if (!await ex.ShowDialogAsync(DialogService, AppResource.SharedUpload_OpenErrorGenericMessage))
+                    await DialogService.ShowError(AppResource.SharedUpload_OpenErrorGenericMessage);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

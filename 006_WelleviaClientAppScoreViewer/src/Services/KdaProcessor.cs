@@ -24,6 +24,7 @@ using Wellevia.ClientApp.ScoreViewer.Shared.Helpers;
 using SkiaSharp;
 using System.Linq;
 using Wellevia.ClientApp.Core;
+using Wellevia.ClientApp.Core.Messages;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.Utils;
 using Plugin.Connectivity.Abstractions;
@@ -242,6 +243,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 _log.Info($"DownloadItemAsync: DownloadItemAsync");
                 await DownloadRemoteItem(kdaItem);
             }
+
+            // The lists that show the item follow its new state.
+            var stored = await _kdaItemStore.GetItemAsync(kdaItem.Id);
+            if (stored != null)
+                _messenger.Publish(new OfflineChangedMessage(this, stored, MessageType.ItemStatusChanged));
         }
 
         /// <summary>

@@ -41,6 +41,9 @@ namespace Wellevia.Tests.Mac
                 app.WaitUntil(() => edition.WorktitleTitle == "Eine kleine Nachtmusik", "the linked work");
                 Open(app, "wellevia://work/ed-no-such-work");
                 app.WaitUntil(() => app.Log.Contains("Dialog \"Error\""), "the load error");
+                // An upload link the server refuses shows why, and the app stays up.
+                Open(app, "wellevia://upload/uf-made-up-1");
+                app.WaitUntil(() => app.Log.Contains("Dialog \"Error\": The shared upload could not be opened."), "the upload's error");
 
                 // A work shared from this install; the next install is led to the app by its link.
                 var share = Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>()

@@ -1,6 +1,7 @@
 using System.Linq;
 using AppKit;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Menu;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
@@ -18,6 +19,17 @@ namespace Wellevia.Tests.Mac
             using (var app = new MacApp())
             {
                 app.SignIn();
+                // The first menu after the start, on a playlist in her library: its entry reads
+                // Remove, the work it runs, once the library is read.
+                AppLinkTests.Open(app, "wellevia://playlist/pl-baroque");
+                app.WaitUntil(() => !app.Window.BtnContextMenu.Hidden && app.CurrentViewModel is PlaylistViewModel, "the menu button");
+                app.Click(app.Window.BtnContextMenu);
+                app.WaitForViewModel<ContextMenuViewModel>();
+                var entries = app.Part<NSTableView>(app.Screen, "tblView");
+                app.WaitUntil(() => ((NSTextField)entries.GetView(0, 0, false)).StringValue == "Remove from library", "the library's entry");
+                Assert.Equal(new[] { "Remove from library", "Share" }, app.MenuEntries());
+                app.Pick("Share");
+
                 AppLinkTests.Open(app, "wellevia://playlist/pl-anna-chamber");
                 var playlist = app.WaitForViewModel<PlaylistViewModel>();
                 app.WaitUntil(() => playlist.PlaylistModel?.Title == "Chamber evenings", "the playlist");

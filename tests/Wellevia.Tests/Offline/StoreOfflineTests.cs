@@ -35,9 +35,6 @@ namespace Wellevia.Tests.Offline
         {
             using var app = new MacApp();
             app.SignIn("ben@example.com", "piano456");
-            // Billing answers unpaid: the test's own call gives the user the subscription the background download needs.
-            await Mvx.IoCProvider.Resolve<IUserProfileManager>().SaveSubscriptionReceiptLocal(new ReceiptModel
-                { Type = StoreType.Stripe, State = ReceiptState.Valid, ExpiredAt = DateTime.UtcNow.AddDays(1) });
 
             // A work from the discover screen's new releases; its piano part's menu stores the part offline.
             var strips = app.Part<NSTableView>(app.Screen, "tblStrips");
@@ -58,15 +55,7 @@ namespace Wellevia.Tests.Offline
             app.Pick("Store offline");
             app.WaitUntil(() => app.Log.Contains("Successfully queued"), "the part queued");
 
-            // The background download caches the part's two pages.
-            var id = edition.Parts[1].Version;
-            var items = Mvx.IoCProvider.Resolve<IKdaItemDataStore>();
-            app.WaitUntil(() => items.GetItemAsync(id).Result?.DownloadStatus == (int)DownloadStatus.Downloaded, "the download");
-            var keys = Mvx.IoCProvider.Resolve<ICacheKeyGenerator>();
-            var cache = Mvx.IoCProvider.Resolve<IScoreDiskCacheFactory>().Get(keys.Get(id));
-            Assert.True(await cache.ExistsAsync(keys.Get("pt-joplin-maple-pf-p2")));
-
-            // The You tab's offline list shows it, downloaded.
+            // The You tab's offline list shows it, waiting for its download.
             app.Click(app.Window.BtnTabYou);
             app.WaitForViewModel<MyLibraryViewModel>();
             var menu = app.Part<NSTableView>(app.Screen, "tblMenuItems");
@@ -78,10 +67,29 @@ namespace Wellevia.Tests.Offline
             var list = app.Part<NSTableView>(app.Screen, "tblView");
             app.WaitUntil(() => list.RowCount == 1, "the stored part");
             Assert.Equal("Maple Leaf Rag", app.Read(() => list.GetView(0, 0, true).ViewWithType<LibraryCellView>()?.TxtFldTitle.StringValue));
+            string Status()
+            {
+                var field = app.Part<NSTextField>(app.Read(() => list.GetView(0, 0, true)), "lblStatus");
+                return app.Read(() => field.StringValue);
+            }
+            Assert.Equal("Pending", Status());
+
+            // Billing answers unpaid: the test's own call gives the user the subscription the background
+            // download needs. The download caches the part's two pages, and the shown row follows it.
+            await Mvx.IoCProvider.Resolve<IUserProfileManager>().SaveSubscriptionReceiptLocal(new ReceiptModel
+                { Type = StoreType.Stripe, State = ReceiptState.Valid, ExpiredAt = DateTime.UtcNow.AddDays(1) });
+            var id = edition.Parts[1].Version;
+            var items = Mvx.IoCProvider.Resolve<IKdaItemDataStore>();
+            app.WaitUntil(() => items.GetItemAsync(id).Result?.DownloadStatus == (int)DownloadStatus.Downloaded, "the download");
+            var keys = Mvx.IoCProvider.Resolve<ICacheKeyGenerator>();
+            Assert.True(await Mvx.IoCProvider.Resolve<IScoreDiskCacheFactory>().Get(keys.Get(id)).ExistsAsync(keys.Get("pt-joplin-maple-pf-p2")));
+            for (var tries = 0; Status() != "Available offline"; tries++)
+            {
+                Assert.True(tries < 100, "the row shows the download");
+                System.Threading.Thread.Sleep(100);
+            }
             var arrow = app.Part<NSButton>(app.Read(() => list.GetView(0, 0, true)), "viewArrow");
             Assert.Equal(NSCellStateValue.On, app.Read(() => arrow.State));
-            var status = app.Part<NSTextField>(app.Read(() => list.GetView(0, 0, true)), "lblStatus");
-            Assert.Equal("Available offline", app.Read(() => status.StringValue));
 
             // A click on the row opens the stored part in the score viewer; the window's Back goes back to the list.
             app.Click(app.Part<ViewWithCommand>(app.Read(() => list.GetView(0, 0, true)), "contentView"));

@@ -14,9 +14,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
     {
         public TaskCompletionSource<bool> CompletionSource;
         private bool _isSelected;
+        private string _title;
 
         /// <summary>
-        /// Title, icon, type and enabled state cannot change after construction.
+        /// Icon and enabled state cannot change after construction; the title is told to the menu
+        /// when it changes.
         /// </summary>
         public ContextMenuItem(ContextMenuItemType type, string title, string icon, bool enabled, bool isDestructive = false)
         {
@@ -42,7 +44,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
             Title = title;
         }
 
-        public string Title { get; set; }
+        public string Title { get => _title; set => SetProperty(ref _title, value); }
 
         public string Icon { get; set; }
 

@@ -25,13 +25,18 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         public override NSView GetViewForItem(NSTableView tableView, NSTableColumn tableColumn, nint row)
         {
-            return new WelleviaTextField
+            var item = _items[(int)row];
+            var title = new WelleviaTextField
             {
-                StringValue = _items[(int)row].Title ?? string.Empty,
+                StringValue = item.Title ?? string.Empty,
                 Editable = false,
                 Bordered = false,
                 DrawsBackground = false
             };
+            // An entry decided after the menu draws (save or remove, once the library is read)
+            // shows its new title.
+            item.PropertyChanged += (sender, e) => title.InvokeOnMainThread(() => title.StringValue = item.Title ?? string.Empty);
+            return title;
         }
 
         public override bool ShouldSelectRow(NSTableView tableView, nint row) => _items[(int)row].Enabled;
