@@ -3004,12 +3004,16 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 palette.Layers.Clear();
                 foreach (var layer in _bookmarkManager.Layers)
                     palette.Layers.Add(new DrawingLayer(layer.Id, palette.Layers.Count) { IsVisible = layer.IsVisible });
-                palette.SetCurrentLayer(settings.LayerId ?? _bookmarkManager.BookmarkLayer?.Id);
+                palette.SetCurrentLayer(settings.LayerId ?? (_bookmarkManager.Layers.FirstOrDefault(layer => layer.IsActive) ?? _bookmarkManager.BookmarkLayer)?.Id);
                 AnnotationCanvas.History.Forget();
 
                 var viewState = KdaView.ViewState;
                 _annotationLayers.Init(viewState, _bookmarkManager);
                 _annotationLayers.ViewModel.AnnotationLayersUpdated += AnnotationLayerViewModel_AnnotationLayersUpdated;
+                // The layer drawn on is, as the layers' list makes a chosen one, shown and marked active.
+                _annotationLayers.ViewModel.LoadLayers();
+                if (_annotationLayers.ViewModel.ListOfAnnotationLayers.Any(layer => layer.LayerId == palette.CurrentLayerId))
+                    _annotationLayers.ViewModel.SetupActiveLayer(palette.CurrentLayerId, false);
                 _bookmarkControl.BookmarksToolView.Init(_bookmarkManager, viewState);
                 _annotationLayerManager.ReloadBookmarks();
 
@@ -3043,12 +3047,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         }
 
         /// <summary>
-        /// The layers' list changed which layers show: the annotations of the hidden ones are not
-        /// drawn, and the choice is kept with the layers.
+        /// The layers' list changed which layers show and which one is active: the annotations of
+        /// the hidden ones are not drawn, and the choice is kept with the layers.
         /// </summary>
         private void AnnotationLayerViewModel_AnnotationLayersUpdated(object sender, AnnotationLayersUpdatedEventArgs e)
         {
             var palette = _viewModelCopy.AnnotationViewModel;
+            var chosen = _annotationLayers.ViewModel.ListOfAnnotationLayers.Any(layer => layer.IsActive);
             foreach (var listed in _annotationLayers.ViewModel.ListOfAnnotationLayers)
             {
                 var drawingLayer = palette.Layers.FirstOrDefault(layer => layer.Id == listed.LayerId);
@@ -3057,6 +3062,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 var stored = _bookmarkManager.Layers.FirstOrDefault(layer => layer.Id == listed.LayerId);
                 if (stored != null && stored.IsVisible != listed.IsVisible)
                     stored.IsVisible = listed.IsVisible;
+                if (stored != null && chosen)
+                    stored.IsActive = listed.IsActive;
                 if (listed.IsActive)
                     palette.SetCurrentLayer(listed.LayerId);
             }

@@ -23,13 +23,19 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
-            var layers = app.Read(() => page.Find<AnnotationLayers>().Single());
+            AnnotationLayers layers = null;
+            ListView list = null;
+            Button topBarLayers = null, paletteLayers = null, add = null, close = null;
             void Press(Button button) => app.OnMainThread(() => ((IButtonController)button).SendClicked());
             // The layers panel, opened by the top bar's Layers button or (after Annotate) the palette's: it shows, and a click at its "+" reaches that button.
-            var topBarLayers = app.Read(() => ((Grid)page.Content).Children.OfType<Button>().Single(button => button.Text == "Layers"));
-            var paletteLayers = app.Read(() => page.Find<PaletteView>().Single().Find<Button>().Single(button => button.Text == "Layers"));
-            var add = app.Read(() => layers.Find<Button>().Single(button => button.Text == "+"));
-            var close = app.Read(() => layers.Find<Button>().Single(button => button.Text == "Close"));
+            void Find() => app.OnMainThread(() =>
+            {
+                layers = page.Find<AnnotationLayers>().Single();
+                (list, add, close) = (layers.Find<ListView>().Single(), layers.Find<Button>().Single(button => button.Text == "+"), layers.Find<Button>().Single(button => button.Text == "Close"));
+                topBarLayers = ((Grid)page.Content).Children.OfType<Button>().Single(button => button.Text == "Layers");
+                paletteLayers = page.Find<PaletteView>().Single().Find<Button>().Single(button => button.Text == "Layers");
+            });
+            Find();
             void Open(Button button)
             {
                 Press(button);
@@ -54,7 +60,6 @@ namespace Wellevia.Tests.Mac
             // Tapping the new layer's row makes it the one drawn on.
             app.OnMainThread(() => page.Click("Annotate"));
             Open(paletteLayers);
-            var list = app.Read(() => layers.Find<ListView>().Single());
             app.OnMainThread(() => list.NotifyRowTapped(Row(layers, bowings.Id), null));
             Press(close);
             app.OnMainThread(() => page.Click("Pen"));
@@ -64,6 +69,21 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(bowings.Id, stroke.LayerId);
             var drawn = app.Read(() => StrokePixels(page));
             Assert.True(drawn > 0, "the stroke is drawn");
+
+            // Left with the window's Back and opened again, the part draws on that layer, shown and marked active in the panel.
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            Find();
+            Open(topBarLayers);
+            Assert.Equal(new[] { bowings.Id }, app.Read(() => layers.ViewModel.ListOfAnnotationLayers.Where(layer => layer.DisplayActiveTickIcon).Select(layer => layer.LayerId).ToArray()));
+            Press(close);
+            Assert.Equal(drawn, app.Read(() => StrokePixels(page)));
+            before = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 450)).ToArray()));
+            Assert.Equal(bowings.Id, app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).Except(before).Single()).LayerId);
+            Assert.True(app.Read(() => StrokePixels(page, 450)) > 0, "the stroke after the reopen is drawn");
 
             // The row's show/hide action hides the layer, and shows it again.
             Open(topBarLayers);
@@ -106,14 +126,14 @@ namespace Wellevia.Tests.Mac
             ((IMenuItemController)cell.ContextActions.Single(item => item.Text == action)).Activate();
         }
 
-        /// <summary>The pixels of the pen's blue-grey along the stroke's line.</summary>
-        private static int StrokePixels(ScorePage page)
+        /// <summary>The pixels of the pen's blue-grey along a stroke's line at y.</summary>
+        private static int StrokePixels(ScorePage page, int y = 400)
         {
             var pixels = page.Paint();
             var scale = Device.Info.ScalingFactor;
             return Enumerable.Range((int)(600 * scale), (int)(120 * scale)).Count(x =>
             {
-                var pixel = pixels.GetPixel(x, (int)(400 * scale));
+                var pixel = pixels.GetPixel(x, (int)(y * scale));
                 return pixel.Red < 200 && pixel.Blue > pixel.Red;
             });
         }
