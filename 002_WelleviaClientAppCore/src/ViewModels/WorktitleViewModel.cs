@@ -367,8 +367,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             _cachedParts.Clear();
             foreach (var part in partsList)
             {
-                // A part's library button saves or removes its edition.
-                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink) { LibrarySaveToggleCommand = SaveCommand, SelectHandler = info => NavigateToLink(new NavLink(info.ResourceId, info.LinkType, part.Title)) });
+                // A part's library button saves or removes its edition; the part opens by its
+                // instrument link, whose stored item is keyed by the part's version.
+                _cachedParts.Add(new InstrumentViewModel(part, model, NavigateToLink) { LibrarySaveToggleCommand = SaveCommand, SelectHandler = _ => NavigateToLink(new InstrumentNavLink(part, model)) });
             }
             _parts = _cachedParts.ToList();
 

@@ -65,7 +65,7 @@ namespace Wellevia.Tests.Mac
             var recent = app.OpenFromYouMenu<RecentlyItemsViewModel>(UserTabType.Activity);
             var table = app.Part<NSTableView>(app.Screen, "tblView");
             app.WaitUntil(() => table.RowCount >= 2, "the parts played");
-            Assert.Equal(new[] { "pt-mozart-525-vc", "pt-mozart-525-vn1" }, app.Read(() => recent.Items.Take(2).Select(item => item.Item.Link.ResourceRef).ToArray()));
+            Assert.Equal(new[] { "pt-mozart-525-vc-v1", "pt-mozart-525-vn1-v1" }, app.Read(() => recent.Items.Take(2).Select(item => item.Item.Link.ResourceRef).ToArray()));
 
             var search = app.Part<RoundedSearchField>(app.Screen, "_searchField");
             app.Type(app.Read(() => search.TextField), "Partita");

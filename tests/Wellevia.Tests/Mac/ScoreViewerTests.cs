@@ -101,7 +101,7 @@ namespace Wellevia.Tests.Mac
 
             // The viola chosen among the parts is shown.
             app.OnMainThread(() => viola.SelectCommand.Execute(null));
-            app.WaitUntil(() => page.ResourceId == "pt-mozart-525-va" && !page.ViewModel().IsLoading, "the viola part");
+            app.WaitUntil(() => page.ResourceId == "pt-mozart-525-va-v1" && !page.ViewModel().IsLoading, "the viola part");
             Assert.Empty(app.Read(() => app.Window.ActivePopups));
             Assert.Contains(app.Read(() => page.Paint()).Pixels, pixel => pixel.Alpha == 255 && pixel.Red < 100 && pixel.Green < 100 && pixel.Blue < 100);
 

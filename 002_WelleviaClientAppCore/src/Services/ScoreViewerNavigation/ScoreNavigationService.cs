@@ -358,7 +358,7 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
                 EditionParts = parts
                     .Select(part => (IPartModel) new PartViewModel(part, edition) { SelectHandler = OpenPartAsync })
                     .ToList();
-                CurrentEditionPartIndex = parts.ToList().FindIndex(part => part.Id == instrumentId || part.InstrumentRef == instrumentId);
+                CurrentEditionPartIndex = parts.ToList().FindIndex(part => part.Id == instrumentId || part.InstrumentRef == instrumentId || part.InstrumentVersionRef == instrumentId);
                 EditionPartsLoaded?.Invoke(this, true);
             }
             catch (PlatformInvokeException exception)

@@ -49,10 +49,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Navigator
         }
 
         /// <summary>
-        /// A new instance is built on every read, so it reflects the current Part.
+        /// A new instance is built on every read, so it reflects the current Part. The part opens
+        /// by its instrument version, which its stored item and annotations are known by.
         /// </summary>
         public ScoreOpenInfoModel ScoreOpenInfo =>
-            new ScoreOpenInfoModel(LinkType.Instrument, Part.Id);
+            new ScoreOpenInfoModel(LinkType.Instrument, Part.InstrumentVersionRef ?? Part.Id);
 
         public string Cover => Part.CoverImage?.Url;
 

@@ -135,7 +135,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 
 		/// <summary>
 		/// Opens the annotated part in the score viewer, as its work's page opens it (the
-		/// annotation is kept under the part's own id).
+		/// annotation is kept under the part's version id).
 		/// </summary>
 		private Task OpenAnnotation(AnnotationModel annotation)
 		{
