@@ -16,9 +16,13 @@ using Wellevia.ClientApp.Core.ViewModels.Printing;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
 using Wellevia.ClientApp.Mac.Views.Printing;
+using Wellevia.ClientApp.ScoreViewer.Controls.AnnotationLayers;
+using Wellevia.ClientApp.ScoreViewer.KdaViewer;
 using Wellevia.Platform.Contracts.Print;
 using Wellevia.Shared;
 using Wellevia.Tests.Core;
+using Wellevia.Tests.ScoreViewer;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
@@ -26,7 +30,8 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// Prints a part from the work page of the running program against the server stand-in: a
     /// paid part's pages stay unpaid, the print window is left by its Cancel, a free part's
-    /// chosen pages are printed, and a free part's print that the server refuses says so.
+    /// chosen pages are printed, a layer made in the viewer is listed on its part's print page,
+    /// and a free part's print that the server refuses says so.
     /// </summary>
     public class PrintTests
     {
@@ -80,6 +85,18 @@ namespace Wellevia.Tests.Mac
             // the selector, where both its pages are chosen.
             app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", LinkType.Edition)));
             app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page != work && page.PartsCount > 0 ? page : null, "the free work's page");
+            // Anna adds a layer to Violin I in the viewer, opened from the work's page.
+            var score = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var panel = app.Read(() => score.Find<AnnotationLayers>().Single());
+            app.OnMainThread(() => score.Click("Layers"));
+            app.OnMainThread(() => ((IButtonController)panel.Find<Button>().Single(button => button.Text == "+")).SendClicked());
+            ServerLog.WaitUntilQuiet();
+            var dialog = app.Read(() => score.Find<AddAnnotationLayer>().Single());
+            app.OnMainThread(() => dialog.Find<Entry>().Single().Text = "Bowings");
+            app.OnMainThread(() => ((IButtonController)dialog.Find<Button>().Single(button => button.Text == "Create new layer")).SendClicked());
+            app.WaitUntil(() => Mvx.IoCProvider.Resolve<IBookmarkManager>().Layers.Any(layer => layer.Name == "Bowings"), "the layer");
+            app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", LinkType.Edition)));
+            app.WaitFor(() => app.CurrentViewModel is WorktitleViewModel page && page.PartsCount > 0 ? page : null, "the free work's page");
             app.Click(app.Part<ViewWithCommand>(app.Screen, "print"));
             print = app.WaitForViewModel<MainPrintViewModel>();
             tabs = app.Part<NSTabView>(app.Screen, "tabView");
@@ -106,6 +123,23 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => NSPrintOperation.LastRun?.Document != null && app.Log.Contains("print pages 1, 2"), "the printed pages");
             var pdf = Encoding.Latin1.GetString(NSPrintOperation.LastRun.Document);
             Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
+
+            // Back at the part's print page, its layers table lists the layer with the viewer's bookmark
+            // layer; Select all's mark shows while all are selected, and a click on the layer's row selects it.
+            app.Click(app.Part<ViewWithCommand>(selector, "navigateToInstrumentContainer"));
+            instrumentView = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the instrument");
+            var layers = app.Part<NSTableView>(instrumentView, "tbl");
+            var bowings = app.WaitFor(() => Enumerable.Range(0, (int)layers.RowCount).Select(row => layers.GetView(0, row, true) as PrintLayerCell)
+                .FirstOrDefault(cell => cell?.Subviews.OfType<NSTextField>().Any(field => field.StringValue == "Bowings") == true), "the layer's row");
+            var (selectAll, mark, listed) = (app.Part<ViewWithCommand>(instrumentView, "viewCommandSelectAll"), app.Part<NSBox>(instrumentView, "boxCheckMarkSelectAll"), print.InstrumentPrintWindow.Layers);
+            string[] Selected() => app.Read(() => listed.Items.Where(layer => layer.IsSelected).Select(layer => layer.Title).ToArray());
+            Assert.True(app.Read(() => mark.Hidden));
+            app.Click(selectAll);
+            Assert.True(Selected().SequenceEqual(new[] { "Bookmarks", "Bowings" }) && !app.Read(() => mark.Hidden));
+            app.Click(selectAll);
+            Assert.True(app.Read(() => mark.Hidden));
+            app.Click(app.Part<ViewWithCommand>(bowings, "viewCommand"));
+            Assert.Equal(new[] { "Bowings" }, Selected());
 
             // Violin I paid on its own (the test's own call; the part is free, so its payment succeeds):
             // its row on the edition's page counts down the payment's print time, not the print button.

@@ -46,14 +46,23 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             };
             // The page selection opens the page selector of the instrument.
             viewPageSelection.Command = TypedViewModel?.NavigateToPageSelectCommand;
-            // Select all selects or clears all the print layers, as on the page selector.
-            viewCommandSelectAll.Command = TypedViewModel?.Layers?.ClickSelectAllLayersSection;
+            // Select all selects or clears all the print layers, as on the page selector; its mark
+            // shows while all are selected, read again at each change of the layers.
+            var layers = TypedViewModel?.Layers;
+            viewCommandSelectAll.Command = layers?.ClickSelectAllLayersSection;
+            boxCheckMarkSelectAll.Hidden = !(layers?.AreAllLayersSelected ?? false);
+            if (layers != null)
+                layers.PropertyChanged += (sender, args) => boxCheckMarkSelectAll.Hidden = !layers.AreAllLayersSelected;
+            // The part's layers, one row each; a row's click selects its layer.
+            var rows = new PrintItemTableSource<PrintLayerItemModel, PrintLayerCell> { TableView = tbl, Owner = this };
+            tbl.Source = rows;
             // The header shows the work's title and opens the edition's print page.
             worktitleLabel.StringValue = TypedViewModel?.Title ?? string.Empty;
             worktitleContainer.Command = TypedViewModel?.NavigateToEditionCommand;
             // The part's title and cover, the time left on its print, its price until it is paid,
             // and the print button's label.
             var set = this.CreateBindingSet<InstrumentPrintView, InstrumentPrintViewModel>();
+            set.Bind(rows).For(v => v.ItemsSource).To(vm => vm.Layers.Items);
             set.Bind(lblTitle).For(v => v.StringValue).To(vm => vm.InstrumentTitle);
             set.Bind(imgCover).For(v => v.ImagePath).To(vm => vm.Cover);
             set.Bind(lblTime).For(v => v.StringValue).To(vm => vm.RemainedPrintTimeLabel);
@@ -206,7 +215,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         private NSLayoutConstraint tableHeightConstraint { get; set; }
 
         [Outlet]
-        private NSTableView tbl { get; set; }
+        private Wellevia.ClientApp.Mac.TableSources.WelleviaTableView tbl { get; set; }
 
         [Outlet]
         private ViewWithCommand viewButton { get; set; }
