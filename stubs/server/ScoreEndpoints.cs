@@ -236,14 +236,17 @@ public static class ScoreEndpoints
 			var u = Api.Auth(c, s);
 			return Request(Api.Found(s.PrintRequests.GetValueOrDefault(printRequestId) is { } r && r.UserId == u.Id ? r : null, "The print request"));
 		});
+		// A page, or its layer image ("<page id>_<n>"): the layers' renderer is not rebuilt, so the
+		// layer image is a plain transparent one of the page's size.
 		g.MapPost("/v3/print/{pageId}", (HttpContext c, string pageId) =>
 		{
 			var u = Api.Auth(c, s);
 			var token = c.Request.Headers["print.token"].ToString();
 			var r = s.PrintRequests.Values.FirstOrDefault(x => x.Jwt == token && x.UserId == u.Id && x.Expires > DateTime.UtcNow) ?? throw new HttpError(403, "The print token is not valid.");
-			var (part, number) = PageOf(s, pageId);
+			var ids = pageId.Split('_');
+			var (part, number) = PageOf(s, ids[0]);
 			if (part.Id != r.InstrumentRef || (r.Pages.Count > 0 && !r.Pages.Contains(number))) throw new HttpError(403, "The page is not part of the print request.");
-			var bytes = s.PageBytes(part.Pages[number - 1], out var type) ?? throw new HttpError(404, "The page file is missing.", 2);
+			var bytes = s.PageBytes(ids.Length > 1 ? "layer" : part.Pages[number - 1], out var type) ?? throw new HttpError(404, "The page file is missing.", 2);
 			return Results.Bytes(bytes, type);
 		});
 		g.MapDelete("/v3/print", (HttpContext c) =>

@@ -30,8 +30,8 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// Prints a part from the work page of the running program against the server stand-in: a
     /// paid part's pages stay unpaid, the print window is left by its Cancel, a free part's
-    /// chosen pages are printed, a layer made in the viewer is listed on its part's print page,
-    /// and a free part's print that the server refuses says so.
+    /// chosen pages are printed, a layer made in the viewer is listed on its part's print page and
+    /// printed over the pages, and a free part's print that the server refuses says so.
     /// </summary>
     public class PrintTests
     {
@@ -126,6 +126,7 @@ namespace Wellevia.Tests.Mac
 
             // Back at the part's print page, its layers table lists the layer with the viewer's bookmark
             // layer; Select all's mark shows while all are selected, and a click on the layer's row selects it.
+            var printed = NSPrintOperation.LastRun;
             app.Click(app.Part<ViewWithCommand>(selector, "navigateToInstrumentContainer"));
             instrumentView = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the instrument");
             var layers = app.Part<NSTableView>(instrumentView, "tbl");
@@ -140,6 +141,14 @@ namespace Wellevia.Tests.Mac
             Assert.True(app.Read(() => mark.Hidden));
             app.Click(app.Part<ViewWithCommand>(bowings, "viewCommand"));
             Assert.Equal(new[] { "Bowings" }, Selected());
+
+            // Its print prints both pages, each with the layer's image over it.
+            app.WaitUntil(() => print.InstrumentPrintWindow.IsPaid, "the free part's print state");
+            var layerImages = ServerLog.Count(@"/v3/print/pt-mozart-525-vn1-p2_2 - 200\b");
+            app.Click(app.Part<RoundedButton>(instrumentView, "_callPrintApiButton"));
+            app.WaitUntil(() => NSPrintOperation.LastRun != printed && NSPrintOperation.LastRun?.Document != null
+                && ServerLog.Count(@"/v3/print/pt-mozart-525-vn1-p2_2 - 200\b") > layerImages, "the part printed with its layer's images");
+            Assert.Equal(2, Regex.Matches(Encoding.Latin1.GetString(NSPrintOperation.LastRun.Document), @"/Type\s*/Page\b").Count);
 
             // Violin I paid on its own (the test's own call; the part is free, so its payment succeeds):
             // its row on the edition's page counts down the payment's print time, not the print button.
