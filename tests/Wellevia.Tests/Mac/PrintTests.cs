@@ -117,6 +117,12 @@ namespace Wellevia.Tests.Mac
             foreach (var index in new[] { 0, 1 })
                 app.Click(app.Part<ViewWithCommand>(app.Read(() => pages.ItemAtIndex(index).View), "clickCommandView"));
             Assert.Equal(new[] { 1, 2 }, print.PageSelectorWindow.Pages.SelectedNumbers);
+            // The selector lists the layer too, the viewer's bookmark layer beside it in its count.
+            PrintLayerCell BowingsRow(NSTableView layers) => app.WaitFor(() => Enumerable.Range(0, (int)layers.RowCount).Select(row => layers.GetView(0, row, true) as PrintLayerCell)
+                .FirstOrDefault(cell => cell?.Subviews.OfType<NSTextField>().Any(field => field.StringValue == "Bowings") == true), "the layer's row");
+            BowingsRow(app.Part<NSTableView>(selector, "layersTableView"));
+            var count = app.Part<NSTextField>(selector, "layersCount");
+            Assert.Equal(2, app.Read(() => count.IntValue));
 
             // Proceeding takes the free payment and prints the two pages.
             app.Click(app.Part<ViewWithCommand>(selector, "proceedContainer"));
@@ -129,9 +135,7 @@ namespace Wellevia.Tests.Mac
             var printed = NSPrintOperation.LastRun;
             app.Click(app.Part<ViewWithCommand>(selector, "navigateToInstrumentContainer"));
             instrumentView = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the instrument");
-            var layers = app.Part<NSTableView>(instrumentView, "tbl");
-            var bowings = app.WaitFor(() => Enumerable.Range(0, (int)layers.RowCount).Select(row => layers.GetView(0, row, true) as PrintLayerCell)
-                .FirstOrDefault(cell => cell?.Subviews.OfType<NSTextField>().Any(field => field.StringValue == "Bowings") == true), "the layer's row");
+            var bowings = BowingsRow(app.Part<NSTableView>(instrumentView, "tbl"));
             var (selectAll, mark, listed) = (app.Part<ViewWithCommand>(instrumentView, "viewCommandSelectAll"), app.Part<NSBox>(instrumentView, "boxCheckMarkSelectAll"), print.InstrumentPrintWindow.Layers);
             string[] Selected() => app.Read(() => listed.Items.Where(layer => layer.IsSelected).Select(layer => layer.Title).ToArray());
             Assert.True(app.Read(() => mark.Hidden));

@@ -215,6 +215,23 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             // Proceeding prints the chosen pages once paid, else pays for them.
             InitCommand(proceedContainer, new MvxAsyncCommand(() => TypedViewModel.IsPaid ? TypedViewModel.PrintCommand.ExecuteAsync() : TypedViewModel.PayCommand.ExecuteAsync()));
 
+            // The part's layers, one row each (a row's click selects its layer); as they load and
+            // are chosen, the layers section, its count and the selected count follow them.
+            var layers = new PrintItemTableSource<PrintLayerItemModel, PrintLayerCell> { TableView = layersTableView, Owner = this };
+            layersTableView.Source = layers;
+            layers.ItemsSource = TypedViewModel.Layers?.Items;
+            void ShowLayers()
+            {
+                HasLayers = TypedViewModel.Layers.HasLayers;
+                layersCount.IntValue = TypedViewModel.Layers.TotalLayers;
+                selectedLayersLabel.StringValue = string.Format(AppResource.LayersCount, TypedViewModel.Layers.TotalLayersSelected);
+            }
+            if (TypedViewModel.Layers != null)
+            {
+                ShowLayers();
+                TypedViewModel.Layers.PropertyChanged += (sender, args) => InvokeOnMainThread(ShowLayers);
+            }
+
             // The pages collection shows the view model's pages, again after each change of them.
             _pagesSource.ItemsSource = TypedViewModel.Pages?.Items;
             if (TypedViewModel.Pages != null)
@@ -516,7 +533,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         [Outlet]
         private NSLayoutConstraint layersTableHeightConstraint { get; set; }
         [Outlet]
-        private NSTableView layersTableView { get; set; }
+        private Wellevia.ClientApp.Mac.TableSources.WelleviaTableView layersTableView { get; set; }
         [Outlet]
         private ViewWithCommand navigateToInstrumentContainer { get; set; }
         [Outlet]
