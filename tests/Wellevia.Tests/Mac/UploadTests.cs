@@ -105,7 +105,14 @@ namespace Wellevia.Tests.Mac
             app.Pick("Delete");
             app.WaitUntil(() => ServerLog.Count(@"Request finished HTTP/1.1 DELETE http://\S+/v3/uploads/" + id + " - 200") == 1
                 && uploads.Items.All(item => item.Id != id), "the upload deleted and gone from the list");
-            foreach (var upload in made)
+
+            // An upload deleted elsewhere, still listed: its row's click tells it can't open, and the program stays.
+            api.Invoke2(a => a.RemoveUpload(made[0])).Wait();
+            id = made[0];
+            app.Click(app.Part<NSView>(Row(), "contentView"));
+            app.WaitUntil(() => app.Log.Contains("Dialog \"Error\": The shared upload could not be opened."), "the gone upload's message");
+            Assert.Same(uploads, app.CurrentViewModel);
+            foreach (var upload in made.Skip(1))
                 api.Invoke2(a => a.RemoveUpload(upload)).Wait();
         }
     }

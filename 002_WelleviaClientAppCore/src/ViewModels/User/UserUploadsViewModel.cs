@@ -9,7 +9,10 @@ using MvvmCross.ViewModels;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Infrastructure;
 using Wellevia.ClientApp.Core.Messages;
+using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
+using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Utils;
@@ -156,9 +159,18 @@ namespace Wellevia.ClientApp.Core.ViewModels.User
 			}
 		}
 
-		private Task OpenUpload(UserFileRefModel file)
+		private async Task OpenUpload(UserFileRefModel file)
 		{
-			return _uploadService.NavigateToUpload(file.UserFileId);
+			try
+			{
+				await _uploadService.NavigateToUpload(file.UserFileId);
+			}
+			catch (PlatformInvokeException ex)
+			{
+				// An upload gone or refused since the list was read tells why it can't open, as its link does.
+				if (!await ex.ShowDialogAsync(_dialogService, AppResource.SharedUpload_OpenErrorGenericMessage))
+					await _dialogService.ShowError(AppResource.SharedUpload_OpenErrorGenericMessage);
+			}
 		}
 
 		private async Task Reload()
