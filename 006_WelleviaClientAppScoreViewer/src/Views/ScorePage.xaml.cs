@@ -3001,19 +3001,24 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 foreach (var skipped in _bookmarkManager.Bookmarks.Where(bookmark => bookmark.BookMarkType == Controls.Bookmarks.Models.BookMarkType.Skip))
                     BookmarkManager_PageSkipStateChanged(_bookmarkManager, new PageSkipStateChangedArgs(skipped.PageNumber, true));
                 var palette = _viewModelCopy.AnnotationViewModel;
+                var current = settings.LayerId ?? (_bookmarkManager.Layers.FirstOrDefault(layer => layer.IsActive) ?? _bookmarkManager.BookmarkLayer)?.Id;
+                // The layer drawn on is shown and marked active; the others stay shown or hidden as stored.
+                foreach (var layer in _bookmarkManager.Layers)
+                {
+                    layer.IsActive = layer.Id == current;
+                    layer.IsVisible = layer.IsVisible || layer.IsActive;
+                }
                 palette.Layers.Clear();
                 foreach (var layer in _bookmarkManager.Layers)
                     palette.Layers.Add(new DrawingLayer(layer.Id, palette.Layers.Count) { IsVisible = layer.IsVisible });
-                palette.SetCurrentLayer(settings.LayerId ?? (_bookmarkManager.Layers.FirstOrDefault(layer => layer.IsActive) ?? _bookmarkManager.BookmarkLayer)?.Id);
+                palette.SetCurrentLayer(current);
                 AnnotationCanvas.History.Forget();
 
                 var viewState = KdaView.ViewState;
                 _annotationLayers.Init(viewState, _bookmarkManager);
                 _annotationLayers.ViewModel.AnnotationLayersUpdated += AnnotationLayerViewModel_AnnotationLayersUpdated;
-                // The layer drawn on is, as the layers' list makes a chosen one, shown and marked active.
                 _annotationLayers.ViewModel.LoadLayers();
-                if (_annotationLayers.ViewModel.ListOfAnnotationLayers.Any(layer => layer.LayerId == palette.CurrentLayerId))
-                    _annotationLayers.ViewModel.SetupActiveLayer(palette.CurrentLayerId, false);
+                _annotationLayers.ViewModel.ActiveLayer = _annotationLayers.ViewModel.ListOfAnnotationLayers.FirstOrDefault(layer => layer.LayerId == current);
                 _bookmarkControl.BookmarksToolView.Init(_bookmarkManager, viewState);
                 _annotationLayerManager.ReloadBookmarks();
 

@@ -69,6 +69,11 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(bowings.Id, stroke.LayerId);
             var drawn = app.Read(() => StrokePixels(page));
             Assert.True(drawn > 0, "the stroke is drawn");
+            // The other layer, hidden as Bowings was chosen, is shown again from its row.
+            var other = app.Read(() => manager.Layers.First(layer => layer.Id != bowings.Id).Id);
+            Open(topBarLayers);
+            app.OnMainThread(() => RowAction(list, layers, other, "Show/Hide"));
+            Press(close);
 
             // Left with the window's Back and opened again, the part draws on that layer, shown and marked active in the panel.
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
@@ -77,6 +82,7 @@ namespace Wellevia.Tests.Mac
             Find();
             Open(topBarLayers);
             Assert.Equal(new[] { bowings.Id }, app.Read(() => layers.ViewModel.ListOfAnnotationLayers.Where(layer => layer.DisplayActiveTickIcon).Select(layer => layer.LayerId).ToArray()));
+            Assert.True(app.Read(() => layers.ViewModel.ListOfAnnotationLayers.Single(layer => layer.LayerId == other).IsVisible), "the other layer still shown");
             Press(close);
             Assert.Equal(drawn, app.Read(() => StrokePixels(page)));
             before = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
