@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using AppKit;
-using MvvmCross.Platforms.Mac.Binding.Views;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac;
@@ -31,9 +30,21 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandInstrument"));
             app.WaitForViewModel<InstrumentsFilterViewModel>();
             var table = app.Part<NSTableView>(app.Screen, "tblView");
-            var source = app.Read(() => (MvxTableViewSource)table.Source);
-            var violin = app.Read(() => Enumerable.Range(0, (int)table.RowCount).First(row => ((InstrumentFilterItem)source.GetItemAt(row)).Name == "Violin"));
+            app.WaitUntil(() => table.RowCount > 0, "the instruments");
+            // Each row shows its instrument's name; the chosen one's count controls show its count.
+            var names = RowNames(app, table);
+            Assert.Equal(new[] { "Full score", "Violin", "Viola", "Cello", "Piano", "Flute", "Clarinet" }, names);
+            var violin = names.IndexOf("Violin");
             app.OnMainThread(() => table.SelectRow(violin, false));
+            var violinCell = app.Read(() => table.GetView(0, violin, true));
+            app.Click(app.Part<NSButton>(violinCell, "btnIncrement"));
+            var countControls = app.Part<NSView>(violinCell, "viewCountControl");
+            var violinCount = app.Part<NSTextField>(violinCell, "lblCount");
+            Assert.Equal((false, "2"), app.Read(() => (countControls.Hidden, violinCount.StringValue)));
+            // Narrowed by a search, the rows show the instruments found.
+            app.Type(app.Part<NSTextField>(app.Screen, "txtFldSearch"), "vio");
+            app.WaitUntil(() => table.RowCount == 2, "the instruments found");
+            Assert.Equal(new[] { "Violin", "Viola" }, RowNames(app, table));
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
             app.Click(app.Window.SegmentControlBackForward);
             app.WaitUntil(() => app.CurrentViewModel == filters, "the filter screen");
@@ -89,16 +100,25 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandGroup"));
             app.WaitForViewModel<EnsemblesFilterViewModel>();
             var table = app.Part<NSTableView>(app.Screen, "tblView");
-            var source = app.Read(() => (MvxTableViewSource)table.Source);
             var count = app.Part<NSTextField>(app.Screen, "lblGroupCount");
             app.WaitUntil(() => table.RowCount > 0, "the ensembles");
-            var names = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => ((EnsembleFilterItem)source.GetItemAt(row)).Name).ToList());
+            var names = RowNames(app, table);
             Assert.Equal(new[] { "Solo", "Duo", "String quartet", "String orchestra" }, names);
             app.OnMainThread(() => table.SelectRow(names.IndexOf("Solo"), false));
             app.WaitUntil(() => count.StringValue == "1", "the chosen ensemble counted");
+            // The chosen row, and only it, shows its selection indicator.
+            var indicators = Enumerable.Range(0, names.Count).Select(row => app.Part<NSBox>(app.Read(() => table.GetView(0, row, true)), "boxSelectionIndicator")).ToList();
+            Assert.Equal(new[] { false, true, true, true }, app.Read(() => indicators.Select(box => box.Hidden).ToArray()));
 
             Assert.Equal(new[] { "Piano Sonata No. 11 in A major", "Piano Sonata No. 14 in C-sharp minor" }, ApplyAndSearchSonata(app, search, filters).OrderBy(title => title));
         }
+
+        /// <summary>The name each row of the table shows in its cell's label (null for a row with no cell).</summary>
+        private static List<string> RowNames(MacApp app, NSTableView table) =>
+            Enumerable.Range(0, (int)app.Read(() => table.RowCount))
+                .Select(row => app.Read(() => table.GetView(0, row, true)))
+                .Select(cell => cell == null ? null : app.Part<NSTextField>(cell, "lbl"))
+                .Select(label => label == null ? null : app.Read(() => label.StringValue)).ToList();
 
         /// <summary>Signs in and opens the filter screen from the search tab's filter button.</summary>
         private static (SearchExViewModel, FilterSelectionViewModel) OpenFilters(MacApp app)

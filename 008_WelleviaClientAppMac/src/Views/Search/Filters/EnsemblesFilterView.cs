@@ -44,6 +44,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         private void SetupView()
         {
             ActiveFilterCount = 0;
+            // Each ensemble's row is its cell, as the layout's column names it.
+            if (tblView.TableColumns().Length == 0)
+                tblView.AddColumn(new NSTableColumn(nameof(GoupCell)));
             tblView.Source = new MvvmCross.Platforms.Mac.Binding.Views.MvxTableViewSource(tblView)
             {
                 // A click on an ensemble's row selects it, or unselects it.

@@ -55,6 +55,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         protected override void SetBindings()
         {
             base.SetBindings();
+            BindControl(lbl, vm => vm.Name);
+            BindVisibility(boxSelectionIndicator, vm => vm.IsSelected);
         }
         #endregion
 

@@ -72,7 +72,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             // Every handler below reads ViewModel, so nothing is wired while it is null.
             if (ViewModel == null) return;
 
-            lbl.StringValue = ViewModel.Name;
+            BindControl(lbl, vm => vm.Name);
             
             // Each call to SetBindings adds another handler; a reused cell runs all of them on
             // every change.

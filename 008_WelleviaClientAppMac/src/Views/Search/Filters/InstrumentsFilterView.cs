@@ -90,6 +90,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             if (TypedViewModel == null) return;
             var set = this.CreateBindingSet<InstrumentsFilterView, InstrumentsFilterViewModel>();
             var instrumentsSource = new MvxTableViewSource(tblView);
+            // Each instrument's row is its cell, as the layout's column names it.
+            if (tblView.TableColumns().Length == 0)
+                tblView.AddColumn(new NSTableColumn(nameof(InstrumentCell)));
             tblView.Source = instrumentsSource;
             // A click on an instrument's row selects it, or unselects it.
             instrumentsSource.SelectionChangedCommand = new MvvmCross.Commands.MvxCommand<InstrumentFilterItem>(item => item.ClickCommand.Execute(null));
