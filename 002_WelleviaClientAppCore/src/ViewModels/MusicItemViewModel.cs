@@ -44,6 +44,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
                 await navigateHandler(new NavLink(item.Publisher.Id, LinkType.Publisher, item.Publisher.Name));
             });
+            // A row's click opens its item by its link, as a library row does: a part in the viewer,
+            // an edition's page, an upload.
+            SelectCommand = new MvxAsyncCommand(() => _navigateHandler(new NavLink(Link?.ResourceRef ?? ItemId, Type, Title)));
         }
 
         public MusicItemModel Model => _item;

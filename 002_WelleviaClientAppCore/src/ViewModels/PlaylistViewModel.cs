@@ -38,6 +38,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         public bool HoneyComb => _honeyComb;
 
+        /// <summary>
+        /// The id of the playlist, from the link the page opened with, known before the playlist loads.
+        /// </summary>
+        public string PlaylistId => NavLink?.Id?.ToString();
+
         public bool IsPublic => PlaylistModel?.Mode == Wellevia.Shared.PlaylistMode.Public;
 
         public IMvxCommand EditDetailsCommand { get; private set; }

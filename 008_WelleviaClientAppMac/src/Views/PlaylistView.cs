@@ -84,7 +84,7 @@ namespace Wellevia.ClientApp.Mac.Views
         /// </summary>
         protected override void ShowContextMenu(object sender, EventArgs e)
         {
-            var link = new Wellevia.Platform.Contracts.Content.LinkModel { LinkType = Wellevia.Shared.LinkType.Playlist, ResourceRef = (ViewModel as PlaylistViewModel)?.PlaylistModel?.Id };
+            var link = new Wellevia.Platform.Contracts.Content.LinkModel { LinkType = Wellevia.Shared.LinkType.Playlist, ResourceRef = (ViewModel as PlaylistViewModel)?.PlaylistId };
             var type = (ViewModel as PlaylistViewModel)?.IsOwner == true ? Core.ViewModels.Menu.ContextMenuType.PlaylistAsItemOwned : Core.ViewModels.Menu.ContextMenuType.PlaylistAsItem;
             MvvmCross.Mvx.IoCProvider.Resolve<Core.Services.IDialogService>().ShowContextMenu(new Core.ViewModels.Menu.ContextMenuViewModel(Wellevia.Shared.LinkType.Playlist, type, link), sender);
         }
@@ -210,7 +210,11 @@ namespace Wellevia.ClientApp.Mac.Views
             _sortButton.Command = new MvxCommand(() => viewModel.OpenSortMenu.Execute(_sortButton));
 
             tblView.BackgroundColor = Colors.Background;
-            tblView.Source = new LibraryItemsViewSource(viewModel, tblView);
+            tblView.Source = new LibraryItemsViewSource(viewModel, tblView)
+            {
+                // A row's click opens its item.
+                SelectionChangedCommand = new MvxCommand<BaseItemViewModel>(item => item.SelectCommand?.Execute())
+            };
 
             // The backing field is set, not the property, so the search field's Hidden state is
             // left as is at this point.

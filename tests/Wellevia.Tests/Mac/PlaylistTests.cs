@@ -3,6 +3,7 @@ using System.Linq;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Library;
@@ -12,6 +13,7 @@ using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.ClientApp.ScoreViewer.Views;
 using Wellevia.Shared;
 using Xunit;
 
@@ -19,9 +21,10 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The user's playlists in the running app: a playlist created through its popup is listed (a
-    /// blank name creates none), and an opened playlist shows its header and its pieces; another's
-    /// playlist sorts its pieces by title from its Sort menu and is saved from its menu, whose entry
-    /// then removes it.
+    /// blank name creates none), and an opened playlist shows its header and its pieces, a part's row
+    /// opening the part in the viewer; another's playlist sorts its pieces by title from its Sort menu
+    /// and is saved from its menu (picked before the page has its playlist), whose entry then removes
+    /// it, and an edition's row opens the edition's page.
     /// </summary>
     public class PlaylistTests
     {
@@ -72,6 +75,12 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(app.Read(() => playlist.Items.OfType<MusicItemViewModel>().Select(item => item.Title).ToList()), titles);
             Assert.Contains("String Quartet No. 12 in F major", titles);
 
+            // A click on a part's row opens that part in the score viewer.
+            app.OnMainThread(() => table.SelectRow(titles.IndexOf("Violin Sonata No. 5 in F major"), false));
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId?.StartsWith("pt-beethoven-24-vn") == true, "the violin part in the viewer");
+
             // Another's playlist: its Sort menu's Title (A-Z) lists its pieces by title.
             AppLinkTests.Open(app, "wellevia://playlist/pl-mozart");
             var mozart = app.WaitFor(() => app.CurrentViewModel is PlaylistViewModel shown && shown.Title == "Mozart favourites" ? shown : null, "another's playlist");
@@ -86,16 +95,20 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(sorted, Enumerable.Range(0, 3)
                 .Select(row => app.Part<NSTextField>(app.Read(() => (PlaylistCell)table.GetView(0, row, true)), "txtFldTitle").StringValue));
 
-            // Its menu's Save to library saves it: the user's playlists list it.
-            app.WaitUntil(() => !app.Window.BtnContextMenu.Hidden, "the menu button");
-            app.Click(app.Window.BtnContextMenu);
+            // Its menu, picked before the page has its playlist, saves it: the user's playlists list it.
+            app.OnMainThread(() =>
+            {
+                Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("pl-mozart", LinkType.Playlist));
+                Assert.Null(((PlaylistViewModel)app.CurrentViewModel).PlaylistModel);
+                app.Window.BtnContextMenu.PerformClick(null);
+            });
             app.Pick("Save to library");
             var saved = app.OpenFromYouMenu<LibraryPlaylistsViewModel>(UserTabType.Playlist);
             app.WaitFor(() => saved.Items.OfType<PlaylistInfoViewModel>().FirstOrDefault(p => p.Title == "Mozart favourites"), "the saved playlist in the user's playlists");
 
             // Once saved, its menu removes it from the library.
             AppLinkTests.Open(app, "wellevia://playlist/pl-mozart");
-            app.WaitFor(() => app.CurrentViewModel is PlaylistViewModel shown && shown.Title == "Mozart favourites" ? shown : null, "the saved playlist");
+            var mozart2 = app.WaitFor(() => app.CurrentViewModel is PlaylistViewModel shown && shown.Title == "Mozart favourites" ? shown : null, "the saved playlist");
             app.WaitUntil(() => !app.Window.BtnContextMenu.Hidden, "the menu button");
             app.Click(app.Window.BtnContextMenu);
             Assert.Equal(new[] { "Remove from library", "Share" }, app.MenuEntries());
@@ -103,6 +116,13 @@ namespace Wellevia.Tests.Mac
             var unfollows = ServerLog.Count(unfollow);
             app.Pick("Remove from library");
             app.WaitUntil(() => ServerLog.Count(unfollow) > unfollows, "the playlist removed from the library");
+
+            // A click on an edition's row opens the edition's page.
+            table = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => table.RowCount == 3, "its pieces");
+            app.OnMainThread(() => table.SelectRow(mozart2.Items.OfType<MusicItemViewModel>().ToList().FindIndex(item => item.Title == "Eine kleine Nachtmusik"), false));
+            var edition = app.WaitForViewModel<EditionViewModel>();
+            app.WaitUntil(() => edition.WorktitleTitle == "Eine kleine Nachtmusik", "the edition's page");
         }
     }
 }
