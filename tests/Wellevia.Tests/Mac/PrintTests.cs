@@ -117,32 +117,49 @@ namespace Wellevia.Tests.Mac
             foreach (var index in new[] { 0, 1 })
                 app.Click(app.Part<ViewWithCommand>(app.Read(() => pages.ItemAtIndex(index).View), "clickCommandView"));
             Assert.Equal(new[] { 1, 2 }, print.PageSelectorWindow.Pages.SelectedNumbers);
+            // The pages header counts the part's pages and the chosen ones.
+            var (pagesCount, chosenCount) = (app.Part<NSTextField>(selector, "pagesCount"), app.Part<NSTextField>(selector, "selectedPagesCount"));
+            app.WaitUntil(() => pagesCount.StringValue == "2" && chosenCount.StringValue == "2 pages", "the pages header's counts");
             // The selector lists the layer too, the viewer's bookmark layer beside it in its count.
             PrintLayerCell BowingsRow(NSTableView layers) => app.WaitFor(() => Enumerable.Range(0, (int)layers.RowCount).Select(row => layers.GetView(0, row, true) as PrintLayerCell)
                 .FirstOrDefault(cell => cell?.Subviews.OfType<NSTextField>().Any(field => field.StringValue == "Bowings") == true), "the layer's row");
-            BowingsRow(app.Part<NSTableView>(selector, "layersTableView"));
+            var selectorBowings = BowingsRow(app.Part<NSTableView>(selector, "layersTableView"));
             var count = app.Part<NSTextField>(selector, "layersCount");
             Assert.Equal(2, app.Read(() => count.IntValue));
+            // The layer's row clicked twice is cleared again: its mark hides, and the print leaves the layer out.
+            var (rowClick, rowMark) = (app.Part<ViewWithCommand>(selectorBowings, "viewCommand"), app.Part<NSBox>(selectorBowings, "boxCheckMarkSelectAll"));
+            app.Click(rowClick);
+            Assert.False(app.Read(() => rowMark.Hidden));
+            app.Click(rowClick);
+            Assert.True(app.Read(() => rowMark.Hidden));
+            var selectorLayerImages = ServerLog.Count(@"/v3/print/pt-mozart-525-vn1-p\d_\d - 200\b");
 
-            // Proceeding takes the free payment and prints the two pages.
+            // Proceeding takes the free payment and prints the two pages, without the layer's images.
             app.Click(app.Part<ViewWithCommand>(selector, "proceedContainer"));
             app.WaitUntil(() => NSPrintOperation.LastRun?.Document != null && app.Log.Contains("print pages 1, 2"), "the printed pages");
+            ServerLog.WaitUntilQuiet();
+            Assert.Equal(selectorLayerImages, ServerLog.Count(@"/v3/print/pt-mozart-525-vn1-p\d_\d - 200\b"));
             var pdf = Encoding.Latin1.GetString(NSPrintOperation.LastRun.Document);
             Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
 
             // Back at the part's print page, its layers table lists the layer with the viewer's bookmark
-            // layer; Select all's mark shows while all are selected, and a click on the layer's row selects it.
+            // layer; Select all's mark shows once each row's click has selected its layer, Select all
+            // then clears them and the rows' marks with its own, and a click on the layer's row selects it.
             var printed = NSPrintOperation.LastRun;
             app.Click(app.Part<ViewWithCommand>(selector, "navigateToInstrumentContainer"));
             instrumentView = app.WaitFor(() => tabs.Selected?.ViewController as InstrumentPrintView, "the instrument");
-            var bowings = BowingsRow(app.Part<NSTableView>(instrumentView, "tbl"));
+            var table = app.Part<NSTableView>(instrumentView, "tbl");
+            var bowings = BowingsRow(table);
+            var rows = app.Read(() => Enumerable.Range(0, (int)table.RowCount).Select(row => (PrintLayerCell)table.GetView(0, row, true)).ToArray());
+            var rowMarks = rows.Select(row => app.Part<NSBox>(row, "boxCheckMarkSelectAll")).ToArray();
             var (selectAll, mark, listed) = (app.Part<ViewWithCommand>(instrumentView, "viewCommandSelectAll"), app.Part<NSBox>(instrumentView, "boxCheckMarkSelectAll"), print.InstrumentPrintWindow.Layers);
             string[] Selected() => app.Read(() => listed.Items.Where(layer => layer.IsSelected).Select(layer => layer.Title).ToArray());
             Assert.True(app.Read(() => mark.Hidden));
-            app.Click(selectAll);
+            foreach (var row in rows)
+                app.Click(app.Part<ViewWithCommand>(row, "viewCommand"));
             Assert.True(Selected().SequenceEqual(new[] { "Bookmarks", "Bowings" }) && !app.Read(() => mark.Hidden));
             app.Click(selectAll);
-            Assert.True(app.Read(() => mark.Hidden));
+            Assert.True(Selected().Length == 0 && app.Read(() => mark.Hidden && rowMarks.All(rowMark => rowMark.Hidden)));
             app.Click(app.Part<ViewWithCommand>(bowings, "viewCommand"));
             Assert.Equal(new[] { "Bowings" }, Selected());
 

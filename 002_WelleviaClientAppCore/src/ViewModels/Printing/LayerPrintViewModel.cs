@@ -95,8 +95,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         /// </summary>
         public void OnClickSelectAllLayersSection()
         {
-            // Updates the backing field without raising AreAllLayersSelected; the view learns the
-            // parent state through the item changes and LayerSelectedChange.
+            // Updates the backing field, the items, and then tells the view of the parent state.
             if (this._areAllLayersSelected)
             {
                 this._areAllLayersSelected = false;
@@ -107,6 +106,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                 this._areAllLayersSelected = true;
                 _layers.ToList().ForEach(x => x.IsSelected = true);
             }
+            RaisePropertyChanged(nameof(AreAllLayersSelected));
         }
         
         /// <summary>

@@ -216,15 +216,18 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             InitCommand(proceedContainer, new MvxAsyncCommand(() => TypedViewModel.IsPaid ? TypedViewModel.PrintCommand.ExecuteAsync() : TypedViewModel.PayCommand.ExecuteAsync()));
 
             // The part's layers, one row each (a row's click selects its layer); as they load and
-            // are chosen, the layers section, its count and the selected count follow them.
+            // are chosen, the layers section (only when it comes or goes, so a list the user
+            // collapsed stays so), its count, the selected count and Select all's mark follow them.
             var layers = new PrintItemTableSource<PrintLayerItemModel, PrintLayerCell> { TableView = layersTableView, Owner = this };
             layersTableView.Source = layers;
             layers.ItemsSource = TypedViewModel.Layers?.Items;
             void ShowLayers()
             {
-                HasLayers = TypedViewModel.Layers.HasLayers;
+                if (_haslayers != TypedViewModel.Layers.HasLayers)
+                    HasLayers = TypedViewModel.Layers.HasLayers;
                 layersCount.IntValue = TypedViewModel.Layers.TotalLayers;
                 selectedLayersLabel.StringValue = string.Format(AppResource.LayersCount, TypedViewModel.Layers.TotalLayersSelected);
+                selectAllLayersCheckMark.Hidden = !TypedViewModel.Layers.AreAllLayersSelected;
             }
             if (TypedViewModel.Layers != null)
             {
@@ -232,10 +235,20 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 TypedViewModel.Layers.PropertyChanged += (sender, args) => InvokeOnMainThread(ShowLayers);
             }
 
-            // The pages collection shows the view model's pages, again after each change of them.
+            // The pages collection shows the view model's pages, again after each change of them;
+            // the pages header shows their count and the chosen count, as they load and are chosen.
             _pagesSource.ItemsSource = TypedViewModel.Pages?.Items;
+            void ShowPages()
+            {
+                pagesCount.IntValue = TypedViewModel.Pages.TotalPages;
+                selectedPagesCount.StringValue = string.Format(AppResource.PagesCount, TypedViewModel.Pages.TotalPagesSelected);
+            }
             if (TypedViewModel.Pages != null)
-                TypedViewModel.Pages.Items.CollectionChanged += (sender, args) => InvokeOnMainThread(pagesCollectionView.ReloadData);
+            {
+                ShowPages();
+                TypedViewModel.Pages.Items.CollectionChanged += (sender, args) => InvokeOnMainThread(() => { pagesCollectionView.ReloadData(); ShowPages(); });
+                TypedViewModel.PropertyChanged += (sender, args) => { if (args.PropertyName == nameof(PageSelectorViewModel.TotalPages)) InvokeOnMainThread(ShowPages); };
+            }
         }
 
         protected override void SetElementsAppearance()

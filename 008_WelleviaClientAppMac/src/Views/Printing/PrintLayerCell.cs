@@ -21,6 +21,10 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             BindControl(lblTitle, vm => vm.Title);
             BindControl(lblNumber, vm => vm.Order);
+            // A click runs the item's Click, which toggles the layer and tells the list; the mark
+            // follows the item's choice, whichever control made it.
+            BindControl(viewCommand, vm => vm.Click);
+            BindVisibility(boxCheckMarkSelectAll, vm => vm.IsSelected);
         }
 
         protected override void SetupCellView()
@@ -28,16 +32,6 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             base.SetupCellView();
 
             viewCommand.Identifier = "PRINT_LAYER";
-            // The item toggles only while the check-mark box is hidden. After the toggle, the
-            // box's visibility is resynced to the new IsChecked value.
-            viewCommand.Callback = (view) =>
-            {
-                if (boxCheckMarkSelectAll.Hidden)
-                {
-                    ViewModel.IsSelected = !ViewModel.IsSelected;
-                    boxCheckMarkSelectAll.Hidden = !ViewModel.IsSelected;
-                }
-            };
 
             // The initial state follows the model: the mark shows only when IsChecked is true.
             // This reads DataContext, so the model must be set before the cell is attached.
