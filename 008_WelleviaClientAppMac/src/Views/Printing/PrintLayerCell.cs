@@ -21,9 +21,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             BindControl(lblTitle, vm => vm.Title);
             BindControl(lblNumber, vm => vm.Order);
-            // A click runs the item's Click, which toggles the layer and tells the list; the mark
-            // follows the item's choice, whichever control made it.
-            BindControl(viewCommand, vm => vm.Click);
+            // The mark follows the item's choice, whichever control made it.
             BindVisibility(boxCheckMarkSelectAll, vm => vm.IsSelected);
         }
 
@@ -32,6 +30,13 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
             base.SetupCellView();
 
             viewCommand.Identifier = "PRINT_LAYER";
+            // A click runs the item's Click, which toggles the layer and tells the list. After the
+            // toggle, the box's visibility is resynced to the new IsChecked value.
+            viewCommand.Callback = (view) =>
+            {
+                ViewModel.Click.Execute(null);
+                boxCheckMarkSelectAll.Hidden = !ViewModel.IsSelected;
+            };
 
             // The initial state follows the model: the mark shows only when IsChecked is true.
             // This reads DataContext, so the model must be set before the cell is attached.
