@@ -22,7 +22,7 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The user's playlists in the running app: the You screen's New playlist button makes one (an
     /// empty name is refused with its message), the edit screen's Done saves its new name, a
-    /// part's menu adds the part to it, the playlists list shows the followed playlists followed and
+    /// part's menu adds the part to it, its page's part row opens the part, the playlists list shows the followed playlists followed and
     /// the user's own without a follow button, a row dragged on the edit screen reorders it, and a
     /// row's check box picks its item, which the delete button, then titled Remove, removes; with
     /// nothing picked it deletes the playlist and the app goes back to the playlists.
@@ -103,6 +103,24 @@ namespace Wellevia.Tests.Mac
 
                 var ownRow = app.Read(() => Enumerable.Range(0, (int)table.RowCount).First(i => (list.Items[i] as PlaylistInfoViewModel)?.Title == renamed));
                 app.Click(app.Part<ViewWithCommand>(app.Read(() => table.GetView(0, ownRow, true)), "viewContentClickable"));
+                app.WaitForViewModel<PlaylistViewModel>();
+                // A click on a part's row opens that part in the score viewer, kept under its version as its work page opens it.
+                var pieces = app.Part<NSTableView>(app.Screen, "tblView");
+                app.WaitUntil(() => pieces.RowCount == 2, "the playlist's two parts");
+                app.OnMainThread(() => pieces.SelectRow(0, false));
+                var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+                var page = app.Part<Wellevia.ClientApp.ScoreViewer.Views.ScorePage>(app.Read(() => app.Screen), "_scorePage");
+                app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == "pt-mozart-525-va-v1", "the viola part in the viewer");
+                app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+                app.Click(app.Window.SegmentControlBackForward);
+                app.WaitForViewModel<PlaylistViewModel>();
+                // A link that names the part by its own id opens it under the same key.
+                AppLinkTests.Open(app, "wellevia://instrument/pt-mozart-525-va");
+                viewer = app.WaitFor(() => app.CurrentViewModel as FormsScoreViewerViewModel is { } shown && shown != viewer ? shown : null, "the viewer again");
+                page = app.Part<Wellevia.ClientApp.ScoreViewer.Views.ScorePage>(app.Read(() => app.Screen), "_scorePage");
+                app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == "pt-mozart-525-va-v1", "the viola part by its own id");
+                app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+                app.Click(app.Window.SegmentControlBackForward);
                 app.WaitForViewModel<PlaylistViewModel>();
                 app.WaitUntil(() => !app.Window.BtnEdit.Hidden, "the Edit button");
                 app.Click(app.Window.BtnEdit);

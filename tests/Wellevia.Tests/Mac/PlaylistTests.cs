@@ -13,7 +13,6 @@ using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.Popups;
-using Wellevia.ClientApp.ScoreViewer.Views;
 using Wellevia.Shared;
 using Xunit;
 
@@ -21,8 +20,8 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The user's playlists in the running app: a playlist created through its popup is listed (a
-    /// blank name creates none), and an opened playlist shows its header and its pieces, a part's row
-    /// opening the part in the viewer; another's playlist sorts its pieces by title from its Sort menu
+    /// blank name creates none), and an opened playlist shows its header and its pieces; another's
+    /// playlist sorts its pieces by title from its Sort menu
     /// and is saved from its menu (picked before the page has its playlist), whose entry then removes
     /// it, and an edition's row opens the edition's page.
     /// </summary>
@@ -74,12 +73,6 @@ namespace Wellevia.Tests.Mac
                 .Select(row => app.Part<NSTextField>(app.Read(() => (PlaylistCell)table.GetView(0, row, true)), "txtFldTitle").StringValue).ToList();
             Assert.Equal(app.Read(() => playlist.Items.OfType<MusicItemViewModel>().Select(item => item.Title).ToList()), titles);
             Assert.Contains("String Quartet No. 12 in F major", titles);
-
-            // A click on a part's row opens that part in the score viewer.
-            app.OnMainThread(() => table.SelectRow(titles.IndexOf("Violin Sonata No. 5 in F major"), false));
-            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
-            var page = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
-            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId?.StartsWith("pt-beethoven-24-vn") == true, "the violin part in the viewer");
 
             // Another's playlist: its Sort menu's Title (A-Z) lists its pieces by title.
             AppLinkTests.Open(app, "wellevia://playlist/pl-mozart");

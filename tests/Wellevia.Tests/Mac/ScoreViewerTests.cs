@@ -71,6 +71,7 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             var page = OpenPart(app, "VIOLIN I");
+            var violin = app.Read(() => page.ResourceId);
 
             // After Annotate, and the navigation mode left by Back, the navbar's Navigator button shows the navigator over the score;
             // its parts tab lists the parts of the edition.
@@ -113,6 +114,31 @@ namespace Wellevia.Tests.Mac
                 app.Click(app.Part<ViewWithCommand>(popup, "Content"));
                 Assert.Empty(app.Read(() => app.Window.ActivePopups));
             }
+
+            // The navigator marks the viola current, and its row of the part it opened from opens that part again.
+            app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+            popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator on the viola");
+            navigator = app.Read(() => (NavigatorPopupViewModel)popup.ViewModel);
+            Assert.Equal(new[] { "Viola" }, app.Read(() => navigator.Parts.Parts.Where(part => part.IsCurrentOpened).Select(part => part.Title).ToArray()));
+            tabs = app.Part<BaseViewController[]>(popup, "_tabViews");
+            parts = app.Part<NSTableView>(app.WaitFor(() => tabs[0], "the parts tab"), "parts");
+            var first = app.Read(() => navigator.Parts.Parts.ToList().FindIndex(part => part.ScoreOpenInfo.ResourceId == violin));
+            app.OnMainThread(() => parts.SelectRow(first, false));
+            app.WaitUntil(() => page.ResourceId == violin && !page.ViewModel().IsLoading, "the first part again");
+
+            // A playlist's edition item opens its work's page.
+            app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+            popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator on the first part");
+            navigator = app.Read(() => (NavigatorPopupViewModel)popup.ViewModel);
+            playlistsButton = app.Part<SearchTabbedButton>(popup, "_playlistsTabButton");
+            app.OnMainThread(() => playlistsButton.OnClickAction());
+            tabs = app.Part<BaseViewController[]>(popup, "_tabViews");
+            playlistParts = app.Part<NSTableView>(app.WaitFor(() => tabs[1], "the playlists tab"), "selectedPlaylistParts");
+            app.WaitUntil(() => playlistParts.RowCount == 3, "the playlist's three parts");
+            var quartet = app.Read(() => navigator.Playlists.PlaylistContent.ToList().FindIndex(part => part.Title == "String Quartet No. 12 in F major"));
+            app.OnMainThread(() => playlistParts.SelectRow(quartet, false));
+            var work = app.WaitForViewModel<EditionViewModel>();
+            app.WaitUntil(() => work.WorktitleTitle == "String Quartet No. 12 in F major", "the quartet's page");
         }
 
         [Fact]

@@ -13,6 +13,7 @@ using Wellevia.ClientApp.Core.Services.Multilogin;
 using Wellevia.ClientApp.Core.Services.UserProfile;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
+using MvvmCross;
 using MvvmCross.Logging;
 using Wellevia.Shared;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
@@ -359,6 +360,13 @@ namespace Wellevia.ClientApp.Core.Services.PreviewScore
                     return false;
                 }
 
+                // A part is kept under its version whichever id its link carries: the part's edition
+                // model, read for the link, keys its stored item.
+                if (link.LinkType == LinkType.Instrument && (link as InstrumentNavLink)?.InstrumentModel == null
+                    && (await Mvx.IoCProvider.Resolve<IScorePrepareService>().LoadResourceModelAsync(new ScoreOpenInfoModel(link.LinkType, link.Link))).ResourceModel is Platform.Contracts.Music.InstrumentEditionModel part)
+                {
+                    link = new InstrumentNavLink(part.Instrument, part.Edition);
+                }
                 settings.Model = await _kdaStoreItemService.GetOrCreate(link, settings);
                 return settings.Model != null;
             }

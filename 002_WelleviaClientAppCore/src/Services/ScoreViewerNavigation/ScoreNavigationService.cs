@@ -8,6 +8,7 @@ using MvvmCross.Logging;
 using MvvmCross.Navigation;
 using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Services.Library;
 using Wellevia.ClientApp.Core.Services.PreviewScore;
@@ -15,6 +16,7 @@ using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
+using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
 using Wellevia.ClientApp.ScoreViewer.Shared.Models;
 using Wellevia.Platform.Contracts.Music;
 using Wellevia.Platform.Contracts.Playlists;
@@ -130,11 +132,11 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
             private set
             {
                 _editionPartIndex = value;
-                // Out-of-range or negative indexes are still stored but mark no part as current;
-                // earlier parts keep their IsCurrent flag.
-                if (EditionParts != null && value < EditionParts.Count && value >= 0)
+                // The part at the index is marked current, every other part not; an out-of-range or
+                // negative index marks none.
+                for (var index = 0; EditionParts != null && index < EditionParts.Count; index++)
                 {
-                    EditionParts[value].IsCurrentOpened = true;
+                    EditionParts[index].IsCurrentOpened = index == value;
                 }
             }
         }
@@ -145,9 +147,9 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
             private set
             {
                 _playlistPartIndex = value;
-                if (PlaylistParts != null && value < PlaylistParts.Count && value >= 0)
+                for (var index = 0; PlaylistParts != null && index < PlaylistParts.Count; index++)
                 {
-                    PlaylistParts[value].IsCurrentOpened = true;
+                    PlaylistParts[index].IsCurrentOpened = index == value;
                 }
             }
         }
@@ -315,12 +317,29 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
             PlaylistPartsLoaded?.Invoke(this, true);
         }
 
+        /// <summary>
+        /// Opens a part picked in the navigator in the page as the viewer opens a link (its settings
+        /// and stored item prepared, so it is kept and named as that part), and marks it current;
+        /// an item that is no part (an edition) opens what its link names.
+        /// </summary>
         private async Task OpenPartAsync(ScoreOpenInfoModel openInfo)
         {
             ScorePageOpening?.Invoke(this, openInfo);
-            if (_scorePage != null)
+            var link = new NavLink(openInfo.ResourceId, openInfo.LinkType);
+            if (openInfo.LinkType == LinkType.Edition)
             {
-                await _scorePage.Open(openInfo);
+                await _navigationService.NavigateToLink(link);
+                return;
+            }
+
+            var settings = Mvx.IoCProvider.Resolve<KdaSettings>();
+            await Mvx.IoCProvider.Resolve<IScoreViewerModeManager>().SetMode(link, settings);
+            if (_scorePage != null && await Mvx.IoCProvider.Resolve<IPreviewService>().PerformChecksAndPrepareScore(settings, link))
+            {
+                await _scorePage.Open(new ScoreOpenInfoModel(openInfo.LinkType, settings.Model.Id));
+                bool Opened(IPartModel part) => part.ScoreOpenInfo.ResourceId == openInfo.ResourceId || part.ScoreOpenInfo.ResourceId == settings.Model.Id;
+                CurrentEditionPartIndex = EditionParts.ToList().FindIndex(Opened);
+                CurrentPlaylistPartIndex = PlaylistParts?.ToList().FindIndex(Opened) ?? -1;
             }
         }
 

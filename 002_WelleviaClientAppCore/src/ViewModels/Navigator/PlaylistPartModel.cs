@@ -50,10 +50,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Navigator
         public string Title => Item.Title;
 
         /// <summary>
-        /// A new instance is built on every read.
+        /// A new instance is built on every read; the item opens what its link names.
         /// </summary>
         public ScoreOpenInfoModel ScoreOpenInfo =>
-            new ScoreOpenInfoModel(LinkType.Instrument, Item.Id);
+            new ScoreOpenInfoModel(Item.Link?.LinkType ?? LinkType.Instrument, Item.Link?.ResourceRef ?? Item.Id);
 
         public string Cover => (Item.CoverImage ?? Item.Cover)?.Url;
 
