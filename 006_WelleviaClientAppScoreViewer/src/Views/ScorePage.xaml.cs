@@ -3002,12 +3002,17 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                     BookmarkManager_PageSkipStateChanged(_bookmarkManager, new PageSkipStateChangedArgs(skipped.PageNumber, true));
                 var palette = _viewModelCopy.AnnotationViewModel;
                 var current = settings.LayerId ?? (_bookmarkManager.Layers.FirstOrDefault(layer => layer.IsActive) ?? _bookmarkManager.BookmarkLayer)?.Id;
-                // The layer drawn on is shown and marked active; the others stay shown or hidden as stored.
+                // The layer drawn on is shown and marked active, and stored so, as the bookmark tool
+                // reads the layers again from the store; the others stay shown or hidden as stored.
+                var changed = false;
                 foreach (var layer in _bookmarkManager.Layers)
                 {
+                    changed |= layer.IsActive != (layer.Id == current) || !layer.IsVisible && layer.Id == current;
                     layer.IsActive = layer.Id == current;
                     layer.IsVisible = layer.IsVisible || layer.IsActive;
                 }
+                if (changed)
+                    await _bookmarkManager.Save();
                 palette.Layers.Clear();
                 foreach (var layer in _bookmarkManager.Layers)
                     palette.Layers.Add(new DrawingLayer(layer.Id, palette.Layers.Count) { IsVisible = layer.IsVisible });

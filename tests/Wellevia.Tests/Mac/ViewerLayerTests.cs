@@ -69,13 +69,14 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(bowings.Id, stroke.LayerId);
             var drawn = app.Read(() => StrokePixels(page));
             Assert.True(drawn > 0, "the stroke is drawn");
-            // The other layer, hidden as Bowings was chosen, is shown again from its row.
+            // The other layer, hidden as Bowings was chosen, is shown again from its row, and Bowings is hidden.
             var other = app.Read(() => manager.Layers.First(layer => layer.Id != bowings.Id).Id);
             Open(topBarLayers);
             app.OnMainThread(() => RowAction(list, layers, other, "Show/Hide"));
+            app.OnMainThread(() => RowAction(list, layers, bowings.Id, "Show/Hide"));
             Press(close);
 
-            // Left with the window's Back and opened again, the part draws on that layer, shown and marked active in the panel.
+            // Left with the window's Back and opened again, the part draws on that layer, shown (and stored so) and marked active in the panel.
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
             app.Click(app.Window.SegmentControlBackForward);
             page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
@@ -83,6 +84,7 @@ namespace Wellevia.Tests.Mac
             Open(topBarLayers);
             Assert.Equal(new[] { bowings.Id }, app.Read(() => layers.ViewModel.ListOfAnnotationLayers.Where(layer => layer.DisplayActiveTickIcon).Select(layer => layer.LayerId).ToArray()));
             Assert.True(app.Read(() => layers.ViewModel.ListOfAnnotationLayers.Single(layer => layer.LayerId == other).IsVisible), "the other layer still shown");
+            Assert.True(app.Read(() => layers.ViewModel.ListOfAnnotationLayers.Single(layer => layer.LayerId == bowings.Id).IsVisible && manager.Layers.Single(layer => layer.Id == bowings.Id).IsVisible), "the current layer shown");
             Press(close);
             Assert.Equal(drawn, app.Read(() => StrokePixels(page)));
             before = app.Read(() => page.ViewModel().AnnotationViewModel.Layers.SelectMany(layer => layer.DrawElements).ToList());
