@@ -7,6 +7,7 @@ using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json;
 using MvvmCross;
 using Wellevia.ClientApp.Core.Exceptions;
+using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Models.DynamicSeats;
 using Wellevia.ClientApp.Core.Resources;
@@ -187,6 +188,13 @@ namespace Wellevia.ClientApp.Core.ViewModels
             {
                 // A token the server refuses (a preview that is not valid) shows why; the page closes.
                 await _dialogService.ShowError(e.Message);
+                await _navigationService.Close(this);
+            }
+            catch (PlatformInvokeException e)
+            {
+                // A part the server refuses (an unknown part) shows why, else the generic error; the page closes.
+                if (!await e.ShowDialogAsync(_dialogService))
+                    await _dialogService.ShowError(AppResource.SomethingWentWrong);
                 await _navigationService.Close(this);
             }
             finally

@@ -19,7 +19,7 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// App links: a link opened with the running app opens its work (a work the server doesn't know
-    /// shows the load error), signed in or signed out; the first start after an install opens the
+    /// shows the load error, as does a part it doesn't know), signed in or signed out; the first start after an install opens the
     /// work whose shared link was opened (on the web, from this machine) before the install.
     /// </summary>
     public class AppLinkTests
@@ -44,6 +44,11 @@ namespace Wellevia.Tests.Mac
                 // An upload link the server refuses shows why, and the app stays up.
                 Open(app, "wellevia://upload/uf-made-up-1");
                 app.WaitUntil(() => app.Log.Contains("Dialog \"Error\": The shared upload could not be opened."), "the upload's error");
+                // So does a link to a part the server doesn't know: the viewer closes.
+                var errors = Regex.Matches(app.Log, "Dialog \"Error\": Something went wrong.").Count;
+                Open(app, "wellevia://instrument/pt-zz-none");
+                app.WaitUntil(() => Regex.Matches(app.Log, "Dialog \"Error\": Something went wrong.").Count > errors, "the part's error");
+                app.WaitUntil(() => app.CurrentViewModel is EditionViewModel, "the viewer closed");
 
                 // A work shared from this install; the next install is led to the app by its link.
                 var share = Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>()
