@@ -142,6 +142,60 @@ namespace Wellevia.Tests.Mac
         }
 
         [Fact]
+        public void AfterAPlaylistsPartOfAnotherWorkTheNavigatorListsThatWorksPartsWithItMarked()
+        {
+            using var app = new MacApp();
+            app.SignIn("ben@example.com", "piano456");
+            // Ben's playlist holding the maple rag's flute part (both his parts here count among his five free parts).
+            var playlistApi = Mvx.IoCProvider.Resolve<IPlatformInvoke<IPlaylistApi>>();
+            var title = "Rags " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var id = playlistApi.Invoke(api => api.Create(new Wellevia.Platform.Contracts.Playlists.PlaylistCreateModel { Title = title })).Result.Id;
+            try
+            {
+                playlistApi.Invoke(api => api.PlaylistAdd(id, new[] { new Wellevia.Platform.Contracts.Playlists.PlaylistItemLinkModel
+                    { LinkType = Wellevia.Shared.LinkType.Instrument, ResourceRef = "pt-joplin-maple-fl", ResourceOwnerRef = "ed000006-0000-0000-0000-000000000002" } })).Wait();
+                app.OnMainThread(() => Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000003-0000-0000-0000-000000002400", Wellevia.Shared.LinkType.Edition)));
+                var page = OpenPart(app, "PIANO");
+                foreach (var text in new[] { "Annotate", "Navigation", "Back" })
+                    app.OnMainThread(() => page.Click(text));
+                var button = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
+                NavigatorPopupViewModel Navigator()
+                {
+                    app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+                    var shown = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
+                    return app.Read(() => (NavigatorPopupViewModel)shown.ViewModel);
+                }
+                // The playlists tab: the playlist's flute opens.
+                var navigator = Navigator();
+                var popup = app.Read(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().Single());
+                var playlistsButton = app.Part<SearchTabbedButton>(popup, "_playlistsTabButton");
+                app.OnMainThread(() => playlistsButton.OnClickAction());
+                var tabs = app.Part<BaseViewController[]>(popup, "_tabViews");
+                var playlistsTab = app.WaitFor(() => tabs[1], "the playlists tab");
+                var playlists = app.Part<NSTableView>(playlistsTab, "playlists");
+                app.WaitUntil(() => Enumerable.Range(0, (int)playlists.RowCount).Any(row => ((NSTableCellView)playlists.GetView(0, row, false)).TextField.StringValue == title), "the playlist");
+                app.OnMainThread(() => playlists.SelectRow(Enumerable.Range(0, (int)playlists.RowCount).First(row => ((NSTableCellView)playlists.GetView(0, row, false)).TextField.StringValue == title), false));
+                var playlistParts = app.Part<NSTableView>(playlistsTab, "selectedPlaylistParts");
+                app.WaitUntil(() => playlistParts.RowCount == 1, "the playlist's part");
+                app.OnMainThread(() => playlistParts.SelectRow(0, false));
+                app.WaitUntil(() => page.ResourceId.StartsWith("pt-joplin-maple-fl") && !page.ViewModel().IsLoading, "the flute part");
+
+                // The navigator's parts are the rag's, the flute marked; the playlist marks its flute too.
+                navigator = Navigator();
+                app.WaitUntil(() => navigator.Parts.Parts.Select(part => part.Title).SequenceEqual(new[] { "Flute", "Piano" }), "the rag's parts");
+                Assert.Equal(new[] { "Flute" }, app.Read(() => navigator.Parts.Parts.Where(part => part.IsCurrentOpened).Select(part => part.Title).ToArray()));
+                popup = app.Read(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().Single());
+                playlistsButton = app.Part<SearchTabbedButton>(popup, "_playlistsTabButton");
+                app.OnMainThread(() => playlistsButton.OnClickAction());
+                app.WaitUntil(() => navigator.Playlists.PlaylistContent.Count == 1 && navigator.Playlists.PlaylistContent[0].IsCurrentOpened, "the playlist's flute marked");
+            }
+            finally
+            {
+                playlistApi.Invoke(api => api.Delete(id, System.Threading.CancellationToken.None)).Wait();
+            }
+        }
+
+        [Fact]
         public void AMemberOfASeatGroupReadsOnASeatClaimedAsTheScoreOpensAndGivenBackAsItCloses()
         {
             using var app = new MacApp();

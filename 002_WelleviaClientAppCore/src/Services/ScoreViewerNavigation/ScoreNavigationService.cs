@@ -319,8 +319,8 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
 
         /// <summary>
         /// Opens a part picked in the navigator in the page as the viewer opens a link (its settings
-        /// and stored item prepared, so it is kept and named as that part), and marks it current;
-        /// an item that is no part (an edition) opens what its link names.
+        /// and stored item prepared, so it is kept and named as that part), lists the parts of its
+        /// edition and marks it current; an item that is no part (an edition) opens what its link names.
         /// </summary>
         private async Task OpenPartAsync(ScoreOpenInfoModel openInfo)
         {
@@ -337,10 +337,20 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
             if (_scorePage != null && await Mvx.IoCProvider.Resolve<IPreviewService>().PerformChecksAndPrepareScore(settings, link))
             {
                 await _scorePage.Open(new ScoreOpenInfoModel(openInfo.LinkType, settings.Model.Id));
-                bool Opened(IPartModel part) => part.ScoreOpenInfo.ResourceId == openInfo.ResourceId || part.ScoreOpenInfo.ResourceId == settings.Model.Id;
-                CurrentEditionPartIndex = EditionParts.ToList().FindIndex(Opened);
-                CurrentPlaylistPartIndex = PlaylistParts?.ToList().FindIndex(Opened) ?? -1;
+                _currentKdaStoreItem = settings.Model;
+                await LoadEditionPartsAsync(_cts?.Token ?? CancellationToken.None);
+                CurrentPlaylistPartIndex = PlaylistParts?.ToList().FindIndex(IsCurrentPart) ?? -1;
             }
+        }
+
+        /// <summary>
+        /// Whether a part's link names the open part: its stored item, or the part by its own or its version id.
+        /// </summary>
+        private bool IsCurrentPart(IPartModel part)
+        {
+            var id = part.ScoreOpenInfo.ResourceId;
+            var instrument = _instrumentEditionModel?.Instrument;
+            return id == _currentKdaStoreItem?.Id || instrument != null && (id == instrument.Id || id == instrument.InstrumentRef || id == instrument.InstrumentVersionRef);
         }
 
         private async Task SelectPlaylistAsync(PlaylistModel playlist)
@@ -443,7 +453,7 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
                 PlaylistParts = items
                     .Select((item, position) => (IPartModel) new PlaylistPartModel(item, position) { SelectHandler = OpenPartAsync })
                     .ToList();
-                CurrentPlaylistPartIndex = items.ToList().FindIndex(item => item.Id == _currentKdaStoreItem?.Id);
+                CurrentPlaylistPartIndex = PlaylistParts.ToList().FindIndex(IsCurrentPart);
                 PlaylistPartsLoaded?.Invoke(this, true);
             }
             catch (PlatformInvokeException exception)
