@@ -98,8 +98,9 @@ namespace Wellevia.ClientApp.Core.Extensions
                 [LinkType.Annotation] = OpenSharedAnnotationAction,
                 [LinkType.Subscription] = (link, url, navigation) => Mvx.IoCProvider.Resolve<IBillingService>().ShowKitePurchaseDescription(),
                 [LinkType.SharedMusic] = AcceptShareAction,
-                // An upload opens in the score viewer, as from the user's uploads.
+                // An upload, and one put in a playlist, opens in the score viewer, as from the user's uploads.
                 [LinkType.Uploads] = OpenUploadAction,
+                [LinkType.UploadInPlaylist] = OpenUploadAction,
             };
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -3,6 +3,7 @@ using System.Linq;
 using AppKit;
 using MvvmCross;
 using MvvmCross.Navigation;
+using Wellevia.ClientApp.Core.ApiClient;
 using Wellevia.ClientApp.Core.Extensions;
 using Wellevia.ClientApp.Core.Services;
 using Wellevia.ClientApp.Core.ViewModels;
@@ -13,6 +14,8 @@ using Wellevia.ClientApp.Mac.Views;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels;
 using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.Platform.Contracts.Profiles;
+using Wellevia.Platform.Contracts.Playlists;
 using Wellevia.Shared;
 using Xunit;
 
@@ -116,6 +119,21 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => table.SelectRow(mozart2.Items.OfType<MusicItemViewModel>().ToList().FindIndex(item => item.Title == "Eine kleine Nachtmusik"), false));
             var edition = app.WaitForViewModel<EditionViewModel>();
             app.WaitUntil(() => edition.WorktitleTitle == "Eine kleine Nachtmusik", "the edition's page");
+
+            // An upload put in the created playlist opens in the viewer from the playlist's row.
+            var uploads = Mvx.IoCProvider.Resolve<IPlatformInvoke<IUploadApi>>();
+            var upload = uploads.Invoke2(a => a.CreateFile(new UserFileCreateModel { Title = "Duet sketch" })).Result.Id;
+            uploads.Invoke2(a => a.UploadFileContent(upload, new System.Net.Http.ByteArrayContent(System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n1 0 obj << /Type /Page >> endobj\n%%EOF\n")), default)).Wait();
+            var created = app.Read(() => playlists.Items.OfType<PlaylistInfoViewModel>().First(p => p.Title == name).ParsedLink.Link);
+            Mvx.IoCProvider.Resolve<IPlatformInvoke<IPlaylistApi>>().Invoke(a => a.PlaylistAdd(created, new[] { new PlaylistItemLinkModel { LinkType = LinkType.UploadInPlaylist, ResourceRef = upload } })).Wait();
+            AppLinkTests.Open(app, "wellevia://playlist/" + created);
+            app.WaitUntil(() => app.CurrentViewModel is PlaylistViewModel shown && shown.Title == name, "the created playlist");
+            table = app.Part<NSTableView>(app.Screen, "tblView");
+            app.WaitUntil(() => table.RowCount == 1, "its upload");
+            app.OnMainThread(() => table.SelectRow(0, false));
+            var viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+            var page = app.Part<Wellevia.ClientApp.ScoreViewer.Views.ScorePage>(app.Read(() => app.Screen), "_scorePage");
+            app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == upload, "the upload in the viewer");
         }
     }
 }
