@@ -36,6 +36,9 @@ namespace Wellevia.Tests.Mac
             Assert.Equal(new[] { "Full score", "Violin", "Viola", "Cello", "Piano", "Flute", "Clarinet" }, names);
             var violin = names.IndexOf("Violin");
             app.OnMainThread(() => table.SelectRow(violin, false));
+            Assert.Equal(new[] { "", "1", "", "", "", "", "" }, RowCounts(app, table));
+            // The Viola row's own click picks it; each row shows its own instrument's count, whichever cell shows it.
+            app.Click(app.Part<ViewWithCommand>(app.Read(() => table.GetView(0, names.IndexOf("Viola"), true)), "viewCommand"));
             var violinCell = app.Read(() => table.GetView(0, violin, true));
             app.Click(app.Part<NSButton>(violinCell, "btnIncrement"));
             var countControls = app.Part<NSView>(violinCell, "viewCountControl");
@@ -45,6 +48,12 @@ namespace Wellevia.Tests.Mac
             app.Type(app.Part<NSTextField>(app.Screen, "txtFldSearch"), "vio");
             app.WaitUntil(() => table.RowCount == 2, "the instruments found");
             Assert.Equal(new[] { "Violin", "Viola" }, RowNames(app, table));
+            Assert.Equal(new[] { "2", "1" }, RowCounts(app, table));
+            app.Click(app.Part<NSButton>(app.Read(() => table.GetView(0, 1, true)), "btnIncrement"));
+            app.Click(app.Part<ViewWithCommand>(app.Read(() => table.GetView(0, 1, true)), "viewCommand"));
+            app.Type(app.Part<NSTextField>(app.Screen, "txtFldSearch"), "");
+            app.WaitUntil(() => table.RowCount == 7, "all the instruments");
+            Assert.Equal(new[] { "", "2", "", "", "", "", "" }, RowCounts(app, table));
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
             app.Click(app.Window.SegmentControlBackForward);
             app.WaitUntil(() => app.CurrentViewModel == filters, "the filter screen");
@@ -90,6 +99,15 @@ namespace Wellevia.Tests.Mac
             Assert.Equal("Strings", app.Read(() => savedName.StringValue));
             app.Click(app.Part<ViewWithCommand>(row, "viewCommand"));
             Assert.Equal(new[] { "Violin Sonata No. 5 in F major" }, ApplyAndSearchSonata(app, search, filters, back: false));
+            // The filter used again carries the count set: its Violin row shows 2.
+            app.Click(app.Part<NSButton>(app.Screen, "btnFilterActive"));
+            app.WaitForViewModel<FilterSelectionViewModel>();
+            app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandInstrument"));
+            app.WaitForViewModel<InstrumentsFilterViewModel>();
+            table = app.Part<NSTableView>(app.Screen, "tblView");
+            app.Type(app.Part<NSTextField>(app.Screen, "txtFldSearch"), "vio");
+            app.WaitUntil(() => table.RowCount == 2, "the instruments found");
+            Assert.Equal(new[] { "2", "" }, RowCounts(app, table));
         }
 
         [Fact]
@@ -119,6 +137,12 @@ namespace Wellevia.Tests.Mac
                 .Select(row => app.Read(() => table.GetView(0, row, true)))
                 .Select(cell => cell == null ? null : app.Part<NSTextField>(cell, "lbl"))
                 .Select(label => label == null ? null : app.Read(() => label.StringValue)).ToList();
+
+        /// <summary>The count each row of the table shows in its cell.</summary>
+        private static List<string> RowCounts(MacApp app, NSTableView table) =>
+            Enumerable.Range(0, (int)app.Read(() => table.RowCount))
+                .Select(row => app.Part<NSTextField>(app.Read(() => table.GetView(0, row, true)), "lblCount"))
+                .Select(label => app.Read(() => label.StringValue)).ToList();
 
         /// <summary>Signs in and opens the filter screen from the search tab's filter button.</summary>
         private static (SearchExViewModel, FilterSelectionViewModel) OpenFilters(MacApp app)

@@ -187,11 +187,14 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         }
 
         /// <summary>
-        /// Only IsSelected changes move an item into or out of SelectedItems; other property
-        /// changes are ignored.
+        /// Only IsSelected changes move an item into or out of SelectedItems; a selected item's
+        /// count goes into the filter; other property changes are ignored.
         /// </summary>
         private void ItemChangedHandler(object sender, PropertyChangedEventArgs e)
         {
+            if (e.PropertyName == nameof(InstrumentFilterItem.Count) && sender is InstrumentFilterItem counted && counted.IsSelected)
+                _currentFilter?.AddOrUpdateInstrument(counted.Uic, counted.Name, counted.Count);
+
             if (e.PropertyName != nameof(InstrumentFilterItem.IsSelected))
                 return;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using AppKit;
 using CoreGraphics;
@@ -12,6 +13,9 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 {
     public partial class InstrumentCell : BaseTableViewCell<InstrumentFilterItem>
     {
+        private InstrumentFilterItem _item;
+        private PropertyChangedEventHandler _itemChanged;
+
         public void AlterBackgroundColor(nint rowIndex)
         {
             // Odd rows get the full alert background colour; even rows get the same colour with
@@ -67,6 +71,20 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                 this.btnDecrement.Enabled = false;
         }
 
+        /// <summary>
+        /// A reused cell leaves the item it showed for the row's item, and shows its count,
+        /// controls and click.
+        /// </summary>
+        public override void ViewDidMoveToSuperview()
+        {
+            base.ViewDidMoveToSuperview();
+            if (_item != null) _item.PropertyChanged -= _itemChanged;
+            _item = Superview == null || _itemChanged == null ? null : ViewModel;
+            if (_item == null) return;
+            _item.PropertyChanged += _itemChanged;
+            _itemChanged(_item, new PropertyChangedEventArgs(nameof(InstrumentFilterItem.Count)));
+        }
+
         protected override void SetBindings()
         {
             // Every handler below reads ViewModel, so nothing is wired while it is null.
@@ -74,11 +92,11 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
 
             BindControl(lbl, vm => vm.Name);
             
-            // Each call to SetBindings adds another handler; a reused cell runs all of them on
-            // every change.
-            ViewModel.PropertyChanged += (sender, args) => 
+            // The handler follows the item the cell shows (ViewDidMoveToSuperview); a pick or a
+            // count change shows on the row.
+            _itemChanged = (sender, args) =>
             {
-                if (args.PropertyName != nameof(InstrumentFilterItem.Count)) return;
+                if (args.PropertyName != nameof(InstrumentFilterItem.Count) && args.PropertyName != nameof(InstrumentFilterItem.IsSelected)) return;
                 this.btnDecrement.Enabled = ViewModel.Count > 0;
                 this.lblCount.StringValue = ViewModel.Count.ToString();
                 var isSelection = true;
@@ -102,7 +120,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                     ((CustomControls.ViewWithCommand)viewCommand).Callback = (obj) =>
                     {
 
-                        viewSelectable(isSelection);
+                        viewSelectable(!ViewModel.IsSelected);
                         this.IsSelected = false;
                     };
                 }
@@ -111,7 +129,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                     ((CustomControls.ViewWithCommand)viewCommand).Callback = (obj) =>
                     {
                         IsSelected = false;
-                        viewSelectable(isSelection);
+                        viewSelectable(!ViewModel.IsSelected);
 
                     };
                 }
