@@ -201,10 +201,16 @@ namespace KdaViewer
         /// <summary>
         /// Subscribes to the new page model before sizing, because UpdateCellHeight reads
         /// PageModel.
+        /// A cell the list lets go of has no page model: nothing to subscribe to or size.
         /// </summary>
         protected override void OnBindingContextChanged()
         {
             var content = PageModel;
+            if (content == null)
+            {
+                base.OnBindingContextChanged();
+                return;
+            }
             content.PropertyChanged += item_PropertyChanged;
 
             UpdateCellHeight();

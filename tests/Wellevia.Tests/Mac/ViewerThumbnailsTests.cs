@@ -1,7 +1,12 @@
 using System.Linq;
 using System.Threading;
 using KdaViewer;
+using MvvmCross;
 using SkiaSharp;
+using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.ClientApp.ScoreViewer.Controls;
+using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Wellevia.Tests.ScoreViewer;
 using Xamarin.Forms;
 using Xunit;
@@ -42,6 +47,32 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => list.NotifyRowTapped(1, cells[1]));
             app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
             Assert.False(app.Read(() => list.IsVisible));
+        }
+
+        [Fact]
+        public void ThePagesButtonAfterAPartSwitchedInTheNavigatorListsThatPartsPages()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLA");
+            app.OnMainThread(() => page.Click("Pages"));
+            var list = app.Read(() => page.KdaView().Find<KdaListView>().Single());
+            Assert.Equal(2, app.Read(() => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<KdaCell>().ToList()).Count);
+            app.OnMainThread(() => page.Click("Pages"));
+
+            // The navigator's parts tab switches to the full score; Pages then lists its four pages.
+            var button = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
+            app.OnMainThread(() => ((TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+            var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
+            var navigator = app.Read(() => (NavigatorPopupViewModel)popup.ViewModel);
+            var score = app.WaitFor(() => navigator.Parts?.Parts.FirstOrDefault(part => part.Title == "Full score"), "the edition's parts");
+            app.OnMainThread(() => score.SelectCommand.Execute(null));
+            app.WaitUntil(() => page.ResourceId == score.ScoreOpenInfo.ResourceId && !page.ViewModel().IsLoading, "the full score");
+            app.OnMainThread(() => page.Click("Pages"));
+            // The app runs on: the full score's thumbnails come.
+            app.WaitUntil(() => !list.IsLoading, "the thumbnails");
+            var pages = app.Read(() => Mvx.IoCProvider.Resolve<IScoreContext>().Score.Pages.ToList());
+            Assert.Equal(4, pages.Count);
+            Assert.Equal(pages, app.Read(() => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<KdaCell>().Select(cell => cell.PageModel).ToList()));
         }
     }
 }
