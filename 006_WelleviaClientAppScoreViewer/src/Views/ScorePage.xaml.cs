@@ -3028,6 +3028,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                 _annotationLayerManager.ReloadBookmarks();
 
                 viewState.PageCurrent = Math.Max(1, settings.StartingPage);
+                // The score opens on its page, not under the page list of the score shown before.
+                KdaView.IsListViewVisible = false;
                 KdaView.PerformLayoutDebounced();
                 await AnnotationCanvas.LoadPages(pages.Select(page => page.PageNumber));
                 _isPageReady = true;

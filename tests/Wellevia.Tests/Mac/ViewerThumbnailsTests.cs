@@ -57,9 +57,8 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => page.Click("Pages"));
             var list = app.Read(() => page.KdaView().Find<KdaListView>().Single());
             Assert.Equal(2, app.Read(() => ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<KdaCell>().ToList()).Count);
-            app.OnMainThread(() => page.Click("Pages"));
 
-            // The navigator's parts tab switches to the full score; Pages then lists its four pages.
+            // The navigator's parts tab switches to the full score, shown on its page; Pages then lists its four pages.
             var button = app.Read(() => page.Find<NavbarView>().Single().GetNavButton());
             app.OnMainThread(() => ((TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
             var popup = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
@@ -67,6 +66,7 @@ namespace Wellevia.Tests.Mac
             var score = app.WaitFor(() => navigator.Parts?.Parts.FirstOrDefault(part => part.Title == "Full score"), "the edition's parts");
             app.OnMainThread(() => score.SelectCommand.Execute(null));
             app.WaitUntil(() => page.ResourceId == score.ScoreOpenInfo.ResourceId && !page.ViewModel().IsLoading, "the full score");
+            Assert.False(app.Read(() => list.IsVisible), "the page list left open");
             app.OnMainThread(() => page.Click("Pages"));
             // The app runs on: the full score's thumbnails come.
             app.WaitUntil(() => !list.IsLoading, "the thumbnails");
