@@ -65,6 +65,14 @@ namespace Wellevia.ClientApp.Mac.Views
 
         public override void ViewWillAppear()
         {
+            // Shown again after it left the screen (Back, or the close of the screen over it), the
+            // viewer hosts its page anew, as the new view that Forward builds does.
+            if (_scoreView?.Superview == null)
+            {
+                InitializeCustomViews();
+                InitializeBindings();
+            }
+
             using (var a = new NSAutoreleasePool())
             {
 #if MAC_APPSTORE

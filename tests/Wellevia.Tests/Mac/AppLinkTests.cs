@@ -10,6 +10,7 @@ using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Core.ViewModels.Onboarding;
 using Wellevia.Tests.Core;
+using Wellevia.Tests.ScoreViewer;
 using Wellevia.Platform.Contracts;
 using Wellevia.Platform.Contracts.Content;
 using Wellevia.Shared;
@@ -19,7 +20,7 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// App links: a link opened with the running app opens its work (a work the server doesn't know
-    /// shows the load error, as does a part it doesn't know), signed in or signed out; the first start after an install opens the
+    /// shows the load error, as does a part it doesn't know, over a viewer then shown again), signed in or signed out; the first start after an install opens the
     /// work whose shared link was opened (on the web, from this machine) before the install.
     /// </summary>
     public class AppLinkTests
@@ -39,16 +40,22 @@ namespace Wellevia.Tests.Mac
                 Open(app, "wellevia://work/ed000002-0000-0000-0000-000000052500");
                 var edition = app.WaitForViewModel<EditionViewModel>();
                 app.WaitUntil(() => edition.WorktitleTitle == "Eine kleine Nachtmusik", "the linked work");
-                Open(app, "wellevia://work/ed-no-such-work");
-                app.WaitUntil(() => app.Log.Contains("Dialog \"Error\""), "the load error");
-                // An upload link the server refuses shows why, and the app stays up.
-                Open(app, "wellevia://upload/uf-made-up-1");
-                app.WaitUntil(() => app.Log.Contains("Dialog \"Error\": The shared upload could not be opened."), "the upload's error");
-                // So does a link to a part the server doesn't know: the viewer closes.
+                // A link to a part the server doesn't know shows the error: its viewer closes, and the viewer under it
+                // shows its score again, a click at its right edge turning the page.
+                var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
                 var errors = Regex.Matches(app.Log, "Dialog \"Error\": Something went wrong.").Count;
                 Open(app, "wellevia://instrument/pt-zz-none");
                 app.WaitUntil(() => Regex.Matches(app.Log, "Dialog \"Error\": Something went wrong.").Count > errors, "the part's error");
-                app.WaitUntil(() => app.CurrentViewModel is EditionViewModel, "the viewer closed");
+                app.WaitUntil(() => app.CurrentViewModel is FormsScoreViewerViewModel viewer && !viewer.IsScorePageInitInProgress, "the viewer under it");
+                app.OnMainThread(() => ScoreViewerControlsTests.MouseClick(page, new Xamarin.Forms.Point(page.KdaView().Width - 20, 300)));
+                app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
+
+                var loadErrors = Regex.Matches(app.Log, "Dialog \"Error\"").Count;
+                Open(app, "wellevia://work/ed-no-such-work");
+                app.WaitUntil(() => Regex.Matches(app.Log, "Dialog \"Error\"").Count > loadErrors, "the load error");
+                // An upload link the server refuses shows why, and the app stays up.
+                Open(app, "wellevia://upload/uf-made-up-1");
+                app.WaitUntil(() => app.Log.Contains("Dialog \"Error\": The shared upload could not be opened."), "the upload's error");
 
                 // A work shared from this install; the next install is led to the app by its link.
                 var share = Mvx.IoCProvider.Resolve<IPlatformInvoke<IShareApi>>()

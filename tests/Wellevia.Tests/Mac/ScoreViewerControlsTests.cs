@@ -169,7 +169,7 @@ namespace Wellevia.Tests.Mac
         /// A mouse click on the score view at the point (in the view's points), through the touch recognizer that the
         /// Mac touch effect added to the view.
         /// </summary>
-        private static void MouseClick(Wellevia.ClientApp.ScoreViewer.Views.ScorePage page, Point point)
+        internal static void MouseClick(Wellevia.ClientApp.ScoreViewer.Views.ScorePage page, Point point)
         {
             static IEnumerable<NSView> Views(NSView view) => view.Subviews.SelectMany(Views).Prepend(view);
             var recognizer = Views(NSApplication.SharedApplication.MainWindow.ContentView).SelectMany(view => view.GestureRecognizers)
