@@ -19,6 +19,7 @@ using Wellevia.ClientApp.Core.ViewModels.Navigator;
 using Wellevia.ClientApp.Core.Services.DynamicSeats;
 using Wellevia.ClientApp.Core.Services.Settings;
 using Wellevia.ClientApp.Core.Services.Tutorials;
+using Wellevia.ClientApp.Core.Utils;
 using Wellevia.ClientApp.ScoreViewer.Shared.Enums;
 using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.ClientApp.ScoreViewer.Shared.KdaViewer;
@@ -181,6 +182,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 // The navigator lists the parts of the score's edition and the user's playlists,
                 // and opens a part chosen there in the same page.
                 var scoreNavigation = Mvx.IoCProvider.Resolve<IScoreNavigationService>();
+                // An upload's navigator lists the upload itself.
+                Mvx.IoCProvider.Resolve<NavigatorPopupOptions>().LinkType = _link.LinkType;
                 scoreNavigation.SetCurrentKdaStoreItem(Player, _settings.Model);
                 scoreNavigation.StartPartsLoaderTask();
             }

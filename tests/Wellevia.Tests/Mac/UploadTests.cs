@@ -23,7 +23,7 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The uploads list of the You tab: its Sort button's alert sorts the uploads by artist; its
     /// floating button uploads a chosen file, which the list then shows under its title, with no
-    /// no-uploads sentence, and no artist; a click on its row opens it in the score viewer; the row's
+    /// no-uploads sentence, and no artist; a click on its row opens it in the score viewer, whose navigator lists it; the row's
     /// menu renames it (saved on the server, shown on its row) and deletes it.
     /// </summary>
     public class UploadTests
@@ -84,6 +84,18 @@ namespace Wellevia.Tests.Mac
                 var lines = Enumerable.Range(0, drawn.Height).Where(y => Enumerable.Range(0, drawn.Width).Count(x => drawn.GetPixel(x, y).Red < 100) > drawn.Width / 4).ToList();
                 Assert.Equal(5, lines.Count(y => !lines.Contains(y - 1)));
             }
+            // The navigator's parts tab lists the upload itself, marked, and asks for no edition's parts.
+            foreach (var text in new[] { "Annotate", "Navigation", "Back" })
+                app.OnMainThread(() => page.Click(text));
+            var button = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.NavbarView>().Single().GetNavButton());
+            app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+            var navigator = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
+            var tabs = app.Part<Wellevia.ClientApp.Mac.Views.BaseViewController[]>(navigator, "_tabViews");
+            var parts = app.Part<NSTableView>(app.WaitFor(() => tabs[0], "the parts tab"), "parts");
+            app.WaitUntil(() => parts.RowCount == 1, "the upload's row");
+            Assert.True(app.Read(() => ((NavigatorPopupViewModel)navigator.ViewModel).Parts.Parts.Single().IsCurrentOpened));
+            Assert.Equal(0, ServerLog.Count(@"GET \S+/v3/edition/instrument/" + id + " "));
+            app.Click(app.Part<ViewWithCommand>(navigator, "Content"));
             app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
             app.Click(app.Window.SegmentControlBackForward);
             uploads = app.WaitForViewModel<UserUploadsViewModel>();
