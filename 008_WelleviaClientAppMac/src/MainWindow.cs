@@ -221,9 +221,10 @@ namespace Wellevia.ClientApp.Mac
                 _stackToolbar.RemoveArrangedSubview(SegmentControlBackForward);
                 _rightButtonsStackViewContainer.RemoveArrangedSubview(_viewBtnHelp);
             }
-            else if (viewModelType == typeof(PlaylistViewModel) || viewModelType == typeof(Core.ViewModels.Playlist.PlaylistEditViewModel))
+            else if (viewModelType == typeof(PlaylistViewModel) || viewModelType == typeof(Core.ViewModels.Playlist.PlaylistEditViewModel)
+                || viewModelType == typeof(Core.ViewModels.Search.FilterSelectionViewModel))
             {
-                // The playlist screens keep the edit, done and menu buttons their view's toolbar shows.
+                // The playlist and filter screens keep the edit, done and menu buttons their view's toolbar shows.
             }
             else
             {

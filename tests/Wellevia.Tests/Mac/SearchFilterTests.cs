@@ -17,7 +17,7 @@ namespace Wellevia.Tests.Mac
     /// is applied with Done, and the title search finds only works for it. The chosen filter is
     /// saved under a name (a name too short is refused with its message) and listed on the saved
     /// filters screen; with a filter chosen the active filter button and reset show, and a saved
-    /// filter picked from its row is used again.
+    /// filter picked from its row is used again, its instrument shown as a tag.
     /// </summary>
     public class SearchFilterTests
     {
@@ -26,7 +26,8 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             var (search, filters) = OpenFilters(app);
-            Assert.False(app.Read(() => app.Window.BtnDone.Enabled));
+            // The window's Done shows as the screen opens, disabled while no filter is chosen.
+            Assert.Equal((false, false), app.Read(() => (app.Window.BtnDone.Hidden, app.Window.BtnDone.Enabled)));
             app.Click(app.Part<ViewWithCommand>(app.Screen, "viewCommandInstrument"));
             app.WaitForViewModel<InstrumentsFilterViewModel>();
             var table = app.Part<NSTableView>(app.Screen, "tblView");
@@ -108,6 +109,9 @@ namespace Wellevia.Tests.Mac
             app.Type(app.Part<NSTextField>(app.Screen, "txtFldSearch"), "vio");
             app.WaitUntil(() => table.RowCount == 2, "the instruments found");
             Assert.Equal(new[] { "2", "" }, RowCounts(app, table));
+            // The screen shows the instrument picked as its tag, with its count.
+            var tags = app.Part<NSStackView>(app.Screen, "stackSelectedInstruments");
+            app.WaitUntil(() => tags.Views.OfType<InstrumentFilterItemView>().Select(tag => tag.LblInstrument.StringValue + " " + tag.LblCount.StringValue).SequenceEqual(new[] { "Violin 2" }), "the picked instrument's tag");
         }
 
         [Fact]

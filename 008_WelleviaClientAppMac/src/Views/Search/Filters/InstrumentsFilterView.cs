@@ -51,7 +51,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
         /// </summary>
         public MvxObservableCollection<InstrumentFilterItem> SelectedItems
         {
-            set { value.CollectionChanged += SelectedItems_CollectionChanged; }
+            set
+            {
+                value.CollectionChanged += SelectedItems_CollectionChanged;
+                // The items picked before the screen opened show as tags too.
+                SelectedItems_CollectionChanged(value, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            }
         }
 
         public override void ViewDidLoad()
