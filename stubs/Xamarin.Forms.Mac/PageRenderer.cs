@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.MacOS (not served): the view controller that hosts a Forms page. Each visual
 // element of the page gets its exported renderer or a plain renderer view (nested as the elements are), so Forms lays them out and their
 // platform effects attach; the page is laid out to the controller's view size (the screen size while the view has
-// none) and told when it appears and disappears.
+// none) and told when it appears and disappears; released, it lets the page go.
 using System.Collections.Generic;
 using System.Linq;
 using AppKit;
@@ -114,6 +114,14 @@ namespace Xamarin.Forms.Platform.MacOS
 				renderer.NativeView.RemoveFromSuperview();
 				renderer.NativeView.Dispose();
 			}
+		}
+
+		/// <summary>A released renderer lets its page go (its renderers and effects with it).</summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && Element != null)
+				SetElement(null);
+			base.Dispose(disposing);
 		}
 
 		private void LayoutPage()

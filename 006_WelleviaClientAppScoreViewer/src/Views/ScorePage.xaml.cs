@@ -201,6 +201,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
         public void OnDisappearingExternal()
         {
             OnDisappearing();
+            _autoPlayBanner.AutoPlayBannerNextTapped -= AutoPlayBannerNextTapHandler;
         }
 
         protected override void OnAppearing()
@@ -3015,7 +3016,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
                     await _bookmarkManager.Save();
                 palette.Layers.Clear();
                 foreach (var layer in _bookmarkManager.Layers)
-                    palette.Layers.Add(new DrawingLayer(layer.Id, palette.Layers.Count) { IsVisible = layer.IsVisible });
+                    palette.Layers.Add(new DrawingLayer(layer.Id, palette.Layers.Count) { IsVisible = layer.IsVisible, IsCurrent = layer.Id == current });
                 palette.SetCurrentLayer(current);
                 AnnotationCanvas.History.Forget();
 

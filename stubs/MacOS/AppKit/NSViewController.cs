@@ -80,6 +80,8 @@ namespace AppKit
 
 		public NSViewController ParentViewController { get; private set; }
 
+		public NSViewController[] ChildViewControllers => _children.ToArray();
+
 		public virtual void AddChildViewController(NSViewController childViewController) { InsertChildViewController(childViewController, _children.Count); }
 
 		public virtual void InsertChildViewController(NSViewController childViewController, nint index)

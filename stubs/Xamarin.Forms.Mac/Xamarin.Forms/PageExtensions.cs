@@ -10,9 +10,9 @@ namespace Xamarin.Forms
 		public static NSViewController CreateViewController(this Page page)
 		{
 			Forms.Init();
-			// A page hosted alone is the main page of an application of its own, as embedding makes it.
-			if (!(page.RealParent is Application))
-				Application.Current = new Application { MainPage = page };
+			// A page hosted alone is the main page of an application of its own, as embedding makes it; hosted
+			// (again), its application is the current one.
+			Application.Current = page.RealParent as Application ?? new Application { MainPage = page };
 			// The page's exported renderer, or the plain one.
 			var renderer = Xamarin.Forms.Internals.Registrar.Registered.GetHandlerForObject<PageRenderer>(page) ?? new PageRenderer();
 			renderer.SetElement(page);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -41,14 +42,24 @@ namespace Wellevia.Tests.Mac
                 var edition = app.WaitForViewModel<EditionViewModel>();
                 app.WaitUntil(() => edition.WorktitleTitle == "Eine kleine Nachtmusik", "the linked work");
                 // A link to a part the server doesn't know shows the error: its viewer closes, and the viewer under it
-                // shows its score again, a click at its right edge turning the page.
-                var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+                // shows its score again, a click at its right edge turning the page, an arrow key one page, the wheel
+                // zooming it; its palette marks the layer drawn on.
+                var page = ScoreViewerTests.OpenPart(app, "FULL SCORE");
                 var errors = Regex.Matches(app.Log, "Dialog \"Error\": Something went wrong.").Count;
                 Open(app, "wellevia://instrument/pt-zz-none");
                 app.WaitUntil(() => Regex.Matches(app.Log, "Dialog \"Error\": Something went wrong.").Count > errors, "the part's error");
                 app.WaitUntil(() => app.CurrentViewModel is FormsScoreViewerViewModel viewer && !viewer.IsScorePageInitInProgress, "the viewer under it");
                 app.OnMainThread(() => ScoreViewerControlsTests.MouseClick(page, new Xamarin.Forms.Point(page.KdaView().Width - 20, 300)));
                 app.WaitUntil(() => page.KdaView().ViewState.PageCurrent == 2, "the second page");
+                app.OnMainThread(() => AppKit.NSApplication.SharedApplication.SendEvent(new AppKit.NSEvent { Type = AppKit.NSEventType.KeyDown, KeyCode = 124 }));
+                app.WaitUntil(() => page.KdaView().ViewState.PageCurrent > 2, "the third page");
+                System.Threading.Thread.Sleep(500);
+                Assert.Equal(3, app.Read(() => page.KdaView().ViewState.PageCurrent));
+                var scale = app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX);
+                app.OnMainThread(() => AppKit.NSApplication.SharedApplication.SendEvent(new AppKit.NSEvent { Type = AppKit.NSEventType.ScrollWheel, ScrollingDeltaY = 4, LocationInWindow = new CoreGraphics.CGPoint(300, 200) }));
+                Assert.True(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX) > scale * 1.05, "zoomed by the wheel");
+                Assert.Equal("Bookmarks", app.Read(() => Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.KdaViewer.IBookmarkManager>().Layers
+                    .Single(layer => layer.Id == page.ViewModel().AnnotationViewModel.Layers.Single(drawn => drawn.IsCurrent).Id).Name));
 
                 var loadErrors = Regex.Matches(app.Log, "Dialog \"Error\"").Count;
                 Open(app, "wellevia://work/ed-no-such-work");

@@ -108,6 +108,7 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
         {
             if (_view != null)
             {
+                _effect.AnnotationModeToggled -= Effect_AnnotationModeToggled;
                 _view.RemoveGestureRecognizer(_touchRecognizer);
                 NSEvent.RemoveMonitor(_wheelMonitor);
                 NSEvent.RemoveMonitor(_keyDownMonitor);
