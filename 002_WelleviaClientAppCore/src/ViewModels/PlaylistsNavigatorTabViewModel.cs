@@ -155,7 +155,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         private void ScoreNavigationService_PlaylistsLoaded(object sender, bool isSuccessfullyLoaded)
         {
-            ImportPartsFromService();
+            Dispatcher.RequestMainThreadAction(ImportPartsFromService);
             
             RaisePropertyChanged(() => IsEmpty);
             RaisePropertyChanged(() => IsContentEmpty);
@@ -163,7 +163,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
 
         private void ScoreNavigationService_PlaylistPartsLoaded(object sender, bool isSuccessfullyLoaded)
         {
-            ImportPartsFromService();
+            Dispatcher.RequestMainThreadAction(ImportPartsFromService);
             
             RaisePropertyChanged(() => IsContentEmpty);
         }

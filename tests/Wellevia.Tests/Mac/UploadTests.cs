@@ -23,7 +23,8 @@ namespace Wellevia.Tests.Mac
     /// <summary>
     /// The uploads list of the You tab: its Sort button's alert sorts the uploads by artist; its
     /// floating button uploads a chosen file, which the list then shows under its title, with no
-    /// no-uploads sentence, and no artist; a click on its row opens it in the score viewer, whose navigator lists it; the row's
+    /// no-uploads sentence, and no artist; a click on its row opens it in the score viewer, whose navigator lists it, its playlists tab
+    /// opening (with the parts of a playlist a part's navigator chose, each once); the row's
     /// menu renames it (saved on the server, shown on its row) and deletes it.
     /// </summary>
     public class UploadTests
@@ -84,23 +85,66 @@ namespace Wellevia.Tests.Mac
                 var lines = Enumerable.Range(0, drawn.Height).Where(y => Enumerable.Range(0, drawn.Width).Count(x => drawn.GetPixel(x, y).Red < 100) > drawn.Width / 4).ToList();
                 Assert.Equal(5, lines.Count(y => !lines.Contains(y - 1)));
             }
-            // The navigator's parts tab lists the upload itself, marked, and asks for no edition's parts.
-            foreach (var text in new[] { "Annotate", "Navigation", "Back" })
-                app.OnMainThread(() => page.Click(text));
-            var button = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.NavbarView>().Single().GetNavButton());
-            app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
-            var navigator = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
+            // The navigator's parts tab lists the upload itself, marked, and asks for no edition's parts; its
+            // playlists tab opens, with no playlist as none was loaded.
+            ScoreViewerNavigatorPopup Navigator(ScorePage shown)
+            {
+                foreach (var text in new[] { "Annotate", "Navigation", "Back" })
+                    app.OnMainThread(() => shown.Click(text));
+                var button = app.Read(() => shown.Find<Wellevia.ClientApp.ScoreViewer.Controls.NavbarView>().Single().GetNavButton());
+                app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+                return app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
+            }
+            Wellevia.ClientApp.Mac.Views.BaseViewController PlaylistsTab(ScoreViewerNavigatorPopup shown)
+            {
+                var button = app.Part<SearchTabbedButton>(shown, "_playlistsTabButton");
+                app.OnMainThread(() => button.OnClickAction());
+                var shownTabs = app.Part<Wellevia.ClientApp.Mac.Views.BaseViewController[]>(shown, "_tabViews");
+                return app.WaitFor(() => shownTabs[1], "the playlists tab");
+            }
+            string[] Rows(NSTableView rows) => Enumerable.Range(0, (int)rows.RowCount).Select(row => ((NSTableCellView)rows.GetView(0, row, false)).TextField.StringValue).ToArray();
+            var navigator = Navigator(page);
             var tabs = app.Part<Wellevia.ClientApp.Mac.Views.BaseViewController[]>(navigator, "_tabViews");
             var parts = app.Part<NSTableView>(app.WaitFor(() => tabs[0], "the parts tab"), "parts");
             app.WaitUntil(() => parts.RowCount == 1, "the upload's row");
             Assert.True(app.Read(() => ((NavigatorPopupViewModel)navigator.ViewModel).Parts.Parts.Single().IsCurrentOpened));
             Assert.Equal(0, ServerLog.Count(@"GET \S+/v3/edition/instrument/" + id + " "));
-            app.Click(app.Part<ViewWithCommand>(navigator, "Content"));
-            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
-            app.Click(app.Window.SegmentControlBackForward);
-            uploads = app.WaitForViewModel<UserUploadsViewModel>();
-            table = app.Part<NSTableView>(app.Screen, "tblView");
-            app.WaitUntil(() => Cell() != null, "the upload's row again");
+            var noPlaylists = app.Part<NSTableView>(PlaylistsTab(navigator), "playlists");
+            Assert.Empty(app.Read(() => Rows(noPlaylists)));
+            // The navigator closed, the window's Back goes back to the list.
+            void BackToTheList()
+            {
+                app.Click(app.Part<ViewWithCommand>(navigator, "Content"));
+                app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+                app.Click(app.Window.SegmentControlBackForward);
+                uploads = app.WaitForViewModel<UserUploadsViewModel>();
+                table = app.Part<NSTableView>(app.Screen, "tblView");
+                app.WaitUntil(() => Cell() != null, "the upload's row again");
+            }
+            ScorePage Opened(string resourceId)
+            {
+                viewer = app.WaitForViewModel<FormsScoreViewerViewModel>();
+                var shown = app.Part<ScorePage>(app.Read(() => app.Screen), "_scorePage");
+                app.WaitUntil(() => shown.ResourceId?.StartsWith(resourceId) == true && !viewer.IsScorePageInitInProgress, resourceId);
+                return shown;
+            }
+            BackToTheList();
+
+            // A part's navigator shows a playlist's parts; the upload opened then shows them once in its playlists tab.
+            AppLinkTests.Open(app, "wellevia://instrument/pt-joplin-maple-pf");
+            page = Opened("pt-joplin-maple-pf");
+            var playlists = app.Part<NSTableView>(PlaylistsTab(navigator = Navigator(page)), "playlists");
+            app.WaitUntil(() => Rows(playlists).Contains("Practice list"), "Ben's playlist");
+            app.OnMainThread(() => playlists.SelectRow(System.Array.IndexOf(Rows(playlists), "Practice list"), false));
+            var playlistParts = app.Part<NSTableView>(PlaylistsTab(navigator), "selectedPlaylistParts");
+            app.WaitUntil(() => playlistParts.RowCount == 2, "the playlist's parts");
+            BackToTheList();
+            app.Click(app.Part<NSView>(Row(), "contentView"));
+            playlistParts = app.Part<NSTableView>(PlaylistsTab(navigator = Navigator(Opened(id))), "selectedPlaylistParts");
+            app.WaitUntil(() => playlistParts.RowCount >= 2, "the playlist's parts again");
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal(2, app.Read(() => playlistParts.RowCount));
+            BackToTheList();
 
             // Rename: the row's menu, Edit, a new title saved in the upload popup.
             app.Click(app.Part<ViewWithCommand>(Row(), "viewActionContainer"));

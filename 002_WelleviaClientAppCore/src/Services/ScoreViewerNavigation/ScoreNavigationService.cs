@@ -159,7 +159,8 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
 
         public IList<IPartModel> PlaylistParts { get; private set; }
 
-        public IList<PlaylistInfoViewModel> Playlists { get; private set; }
+        /// <summary>The user's playlists; empty until the loader has them (an upload's loader loads none).</summary>
+        public IList<PlaylistInfoViewModel> Playlists { get; private set; } = new List<PlaylistInfoViewModel>();
 
         public bool IsAutoplayEditionParts
         {
