@@ -212,6 +212,9 @@ namespace Wellevia.ClientApp.Mac
         protected override void ConfigToolbar(MainWindow mainWindow)
         {
             base.ConfigToolbar(mainWindow);
+            // Shown again, the screen keeps the fields as they were wired the first time.
+            if (_titleSearchField != null)
+                return;
             _titleSearchField = _titleField.ViewWithType<UnderlinedSearchField>();
             // The title or free text search this screen shows, which the field searches in.
             var titleSearchViewModel = ViewModel as TitleSearchViewModel;

@@ -122,6 +122,8 @@ namespace Wellevia.ClientApp.Mac.Views
             mainWindow.BtnHelp.Command = null;
             mainWindow.BtnEdit.Hidden = !IsToolbarBtnEditVisible;
             mainWindow.BtnDone.Hidden = !IsToolbarBtnDoneVisible;
+            // A screen's Done is enabled unless the screen says otherwise (Filters, as a filter is chosen).
+            mainWindow.BtnDone.Enabled = true;
 
             UnsubscribeToolbarEventHandlers(mainWindow);
             mainWindow.BtnContextMenu.Activated += this.ShowContextMenu;

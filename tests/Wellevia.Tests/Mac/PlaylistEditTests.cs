@@ -21,7 +21,7 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The user's playlists in the running app: the You screen's New playlist button makes one (an
-    /// empty name is refused with its message), the edit screen's Done saves its new name, a
+    /// empty name is refused with its message), the edit screen's Done (also after the Filters screen's) saves its new name, a
     /// part's menu adds the part to it, its page's part row opens the part, the playlists list shows the followed playlists followed and
     /// the user's own without a follow button, a row dragged on the edit screen reorders it, and a
     /// row's check box picks its item, which the delete button, then titled Remove, removes; with
@@ -34,6 +34,14 @@ namespace Wellevia.Tests.Mac
         {
             using var app = new MacApp();
             app.SignIn();
+            // The Filters screen's Done, disabled as no filter is chosen there, is enabled again on the edit screen.
+            app.Click(app.Window.BtnTabSearch);
+            app.WaitForViewModel<SearchExViewModel>();
+            app.Click(app.Part<NSButton>(app.Screen, "btnFilterInactive"));
+            app.WaitForViewModel<Wellevia.ClientApp.Core.ViewModels.Search.FilterSelectionViewModel>();
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            app.WaitForViewModel<SearchExViewModel>();
             app.OpenYou();
             var newPlaylist = app.Part<ViewWithCommand>(app.Screen, "viewCommandNewPlaylist");
             app.WaitUntil(() => !newPlaylist.Hidden, "the New playlist button");
@@ -60,7 +68,7 @@ namespace Wellevia.Tests.Mac
                 var title = app.Part<NSTextField>(app.Screen, "txtFld1");
                 app.WaitUntil(() => title.StringValue == name, "the playlist's name");
                 app.Type(title, renamed);
-                app.WaitUntil(() => !app.Window.BtnDone.Hidden, "the Done button");
+                app.WaitUntil(() => !app.Window.BtnDone.Hidden && app.Window.BtnDone.Enabled, "the Done button");
                 app.Click(app.Window.BtnDone);
                 app.WaitUntil(() => !(app.CurrentViewModel is PlaylistEditViewModel), "the edit screen to close");
                 Assert.Equal(renamed, playlists.Invoke(api => api.Get(id)).Result.Title);
@@ -81,7 +89,7 @@ namespace Wellevia.Tests.Mac
                     app.WaitUntil(() => Enumerable.Range(0, (int)rows.RowCount).Any(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == renamed), "the playlist's row");
                     var row = app.Read(() => Enumerable.Range(0, (int)rows.RowCount).First(i => ((PlaylistInfoViewModel)source.GetItemAt(i)).Title == renamed));
                     app.OnMainThread(() => rows.SelectRow(row, false));
-                    app.WaitUntil(() => app.Window.ActivePopups.Count == 0, "the popup to close");
+                    app.WaitUntil(() => !app.Window.ActivePopups.OfType<AddToPlaylistPopup>().Any(), "the popup to close");
                     Assert.True(SpinWait.SpinUntil(() => playlists.Invoke(api => api.GetItems(id)).Result.Count == part - 2, TimeSpan.FromSeconds(10)));
                 }
 

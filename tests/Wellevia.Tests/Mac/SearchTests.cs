@@ -1,6 +1,7 @@
 using System.Linq;
 using AppKit;
 using Wellevia.ClientApp.Core.ViewModels;
+using Wellevia.ClientApp.Core.ViewModels.Search;
 using Wellevia.ClientApp.Mac;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Search;
@@ -14,7 +15,7 @@ namespace Wellevia.Tests.Mac
     /// result tabs switch to the results the server found, each in its cell (a work picked opens its
     /// page), or, with no hits, to the no-results view; the free text search lists its sections (an
     /// artist's row follows it, a work's row shows whether the library holds it) and its
-    /// recent searches (one picked runs again, one deleted leaves its row); typing an artist asks for
+    /// recent searches (one picked runs again, one deleted leaves its row), a Return sending one search also after the Filters screen; typing an artist asks for
     /// suggestions, and the suggestion clicked is searched for.
     /// </summary>
     public class SearchTests
@@ -126,6 +127,22 @@ namespace Wellevia.Tests.Mac
             app.WaitUntil(() => recentTable.RowCount == 1, "the deleted search's row gone");
             term = app.Part<NSTextField>(app.Read(() => recentTable.GetView(0, 0, true)), "lblText");
             Assert.Equal("Mozart", app.Read(() => term.StringValue));
+
+            // Shown again after the title search's Filters screen, the screen sends one search a Return.
+            var titleTab = app.Part<SearchTabbedButton>(app.Screen, "_tabButton1");
+            app.OnMainThread(() => titleTab.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            app.Click(app.Part<NSButton>(app.Screen, "btnFilterInactive"));
+            app.WaitForViewModel<FilterSelectionViewModel>();
+            app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
+            app.Click(app.Window.SegmentControlBackForward);
+            app.WaitForViewModel<SearchExViewModel>();
+            app.OnMainThread(() => tabButton.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            var searches = ServerLog.Count(@"Request finished HTTP/1.1 POST \S+/v3/search/all ");
+            app.Type(field, "Mozart");
+            app.PressReturn(field);
+            app.WaitUntil(() => tabs.Selected?.View == results, "the results once more");
+            ServerLog.WaitUntilQuiet();
+            Assert.Equal(searches + 1, ServerLog.Count(@"Request finished HTTP/1.1 POST \S+/v3/search/all "));
         }
 
         [Fact]
