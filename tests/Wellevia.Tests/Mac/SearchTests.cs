@@ -137,6 +137,7 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Window.SegmentControlBackForward);
             app.WaitForViewModel<SearchExViewModel>();
             app.OnMainThread(() => tabButton.GestureRecognizers.Single().State = NSGestureRecognizerState.Ended);
+            ServerLog.WaitUntilQuiet();
             var searches = ServerLog.Count(@"Request finished HTTP/1.1 POST \S+/v3/search/all ");
             app.Type(field, "Mozart");
             app.PressReturn(field);
