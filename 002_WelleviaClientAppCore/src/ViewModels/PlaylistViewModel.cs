@@ -167,13 +167,24 @@ namespace Wellevia.ClientApp.Core.ViewModels
             try
             {
                 // The edit screen loads the same playlist and saves the changes itself; it tells
-                // this page when it deleted the playlist, and the page closes before it does.
+                // this page when it deleted the playlist, and the page closes before it does, or
+                // what it saved.
                 var edit = (PlaylistEditViewModel)Mvx.IoCProvider.IoCConstruct(typeof(PlaylistEditViewModel));
                 edit.CompletionSource = new System.Threading.Tasks.TaskCompletionSource<bool>();
                 edit.Prepare(NavLink);
                 await _navigationService.Navigate(edit);
-                if (await edit.CompletionSource.Task && edit.ReturnResult?.IsDeleted == true)
+                if (!await edit.CompletionSource.Task)
+                    return;
+                if (edit.ReturnResult?.IsDeleted == true)
                     await _navigationService.Close(this);
+                else
+                {
+                    // Update state of Playlist model: the page shows the playlist as saved, the window's
+                    // title too (it reads the title the page opened with, BaseViewModel's).
+                    PlaylistModel.Title = Title = ((BaseViewModel)this).Title = edit.Title;
+                    PlaylistModel.Description = Description = edit.Description;
+                    RaisePropertyChanged(nameof(PlaylistModel));
+                }
             }
             catch (Exception ex) 
             {

@@ -174,6 +174,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // Both lists are replaced on every load event, whichever of the two changed.
             _playlists.ReplaceWith(_scoreNavigationService.Playlists);
             _playlistParts.ReplaceWith(_scoreNavigationService.PlaylistParts);
+            // The open part's row is selected among the parts just listed.
+            RaisePropertyChanged(nameof(CurrentPartIndex));
             
             // An empty playlist list is taken as still loading, so no playlists at all also shows
             // the skeleton.

@@ -21,7 +21,7 @@ namespace Wellevia.Tests.Mac
 {
     /// <summary>
     /// The user's playlists in the running app: the You screen's New playlist button makes one (an
-    /// empty name is refused with its message), the edit screen's Done (also after the Filters screen's) saves its new name, a
+    /// empty name is refused with its message), the edit screen's Done (also after the Filters screen's) saves its new name, shown on its page after the page's Edit, a
     /// part's menu adds the part to it, its page's part row opens the part, the playlists list shows the followed playlists followed and
     /// the user's own without a follow button, a row dragged on the edit screen reorders it, and a
     /// row's check box picks its item, which the delete button, then titled Remove, removes; with
@@ -129,7 +129,18 @@ namespace Wellevia.Tests.Mac
                 app.WaitUntil(() => !viewer.IsScorePageInitInProgress && page.ResourceId == "pt-mozart-525-va-v1", "the viola part by its own id");
                 app.OnMainThread(() => app.Window.SegmentControlBackForward.SelectedSegment = 0);
                 app.Click(app.Window.SegmentControlBackForward);
-                app.WaitForViewModel<PlaylistViewModel>();
+                var shownPlaylist = app.WaitForViewModel<PlaylistViewModel>();
+                // The page's Edit saves a new name, which the page's header and the window's title then show.
+                app.WaitUntil(() => !app.Window.BtnEdit.Hidden, "the Edit button");
+                app.Click(app.Window.BtnEdit);
+                app.WaitForViewModel<PlaylistEditViewModel>();
+                title = app.Part<NSTextField>(app.Screen, "txtFld1");
+                app.WaitUntil(() => title.StringValue == renamed, "the playlist's name");
+                app.Type(title, renamed += " II");
+                app.Click(app.Window.BtnDone);
+                Assert.Same(shownPlaylist, app.WaitForViewModel<PlaylistViewModel>());
+                var header = app.Part<Wellevia.ClientApp.Mac.Views.CustomControls.HeaderColorfulPanels.PlaylistHeader>(app.Screen, "_descriptionPanel");
+                app.WaitUntil(() => header.Title.StringValue == renamed && app.Window.Title == renamed, "the new name on the page");
                 app.WaitUntil(() => !app.Window.BtnEdit.Hidden, "the Edit button");
                 app.Click(app.Window.BtnEdit);
                 var editing = app.WaitForViewModel<PlaylistEditViewModel>();

@@ -24,8 +24,9 @@ namespace Wellevia.Tests.Mac
     /// The uploads list of the You tab: its Sort button's alert sorts the uploads by artist; its
     /// floating button uploads a chosen file, which the list then shows under its title, with no
     /// no-uploads sentence, and no artist; a click on its row opens it in the score viewer, whose navigator lists it, its playlists tab
-    /// opening (with the parts of a playlist a part's navigator chose, each once); the row's
-    /// menu renames it (saved on the server, shown on its row) and deletes it.
+    /// opening (with the parts of a playlist a part's navigator chose, each once, none selected, where
+    /// the part's navigator selected the part); the row's menu renames it (saved on the server, shown on its row and in its
+    /// navigator) and deletes it.
     /// </summary>
     public class UploadTests
     {
@@ -130,21 +131,31 @@ namespace Wellevia.Tests.Mac
             }
             BackToTheList();
 
-            // A part's navigator shows a playlist's parts; the upload opened then shows them once in its playlists tab.
+            // A part's navigator shows a playlist's parts, the part open selected; the upload opened then shows them once in its
+            // playlists tab, none selected.
+            var playlistApi = Mvx.IoCProvider.Resolve<IPlatformInvoke<IPlaylistApi>>();
+            var rags = "Rags" + tag;
+            var ragsId = playlistApi.Invoke(a => a.Create(new Wellevia.Platform.Contracts.Playlists.PlaylistCreateModel { Title = rags })).Result.Id;
+            playlistApi.Invoke(a => a.PlaylistAdd(ragsId, new[] {
+                new Wellevia.Platform.Contracts.Playlists.PlaylistItemLinkModel { LinkType = Wellevia.Shared.LinkType.Edition, ResourceRef = "ed000003-0000-0000-0000-000000002702" },
+                new Wellevia.Platform.Contracts.Playlists.PlaylistItemLinkModel { LinkType = Wellevia.Shared.LinkType.Instrument, ResourceRef = "pt-joplin-maple-pf", ResourceOwnerRef = "ed000006-0000-0000-0000-000000000002" } })).Wait();
             AppLinkTests.Open(app, "wellevia://instrument/pt-joplin-maple-pf");
             page = Opened("pt-joplin-maple-pf");
             var playlists = app.Part<NSTableView>(PlaylistsTab(navigator = Navigator(page)), "playlists");
-            app.WaitUntil(() => Rows(playlists).Contains("Practice list"), "Ben's playlist");
-            app.OnMainThread(() => playlists.SelectRow(System.Array.IndexOf(Rows(playlists), "Practice list"), false));
+            app.WaitUntil(() => Rows(playlists).Contains(rags), "Ben's playlist");
+            app.OnMainThread(() => playlists.SelectRow(System.Array.IndexOf(Rows(playlists), rags), false));
             var playlistParts = app.Part<NSTableView>(PlaylistsTab(navigator), "selectedPlaylistParts");
-            app.WaitUntil(() => playlistParts.RowCount == 2, "the playlist's parts");
+            app.WaitUntil(() => playlistParts.RowCount == 2 && playlistParts.SelectedRow == 1, "the playlist's parts, the piano's selected");
             BackToTheList();
             app.Click(app.Part<NSView>(Row(), "contentView"));
             playlistParts = app.Part<NSTableView>(PlaylistsTab(navigator = Navigator(Opened(id))), "selectedPlaylistParts");
             app.WaitUntil(() => playlistParts.RowCount >= 2, "the playlist's parts again");
             System.Threading.Thread.Sleep(500);
             Assert.Equal(2, app.Read(() => playlistParts.RowCount));
+            Assert.Equal(-1, app.Read(() => playlistParts.SelectedRow));
+            Assert.DoesNotContain(app.Read(() => ((NavigatorPopupViewModel)navigator.ViewModel).Playlists.PlaylistContent.ToList()), part => part.IsCurrentOpened);
             BackToTheList();
+            playlistApi.Invoke(a => a.Delete(ragsId, System.Threading.CancellationToken.None)).Wait();
 
             // Rename: the row's menu, Edit, a new title saved in the upload popup.
             app.Click(app.Part<ViewWithCommand>(Row(), "viewActionContainer"));
@@ -155,6 +166,12 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Part<NSView>(popup, "_btnUpload"));
             app.WaitUntil(() => ServerLog.Count(@"Request finished HTTP/1.1 PUT http://\S+/v3/uploads/" + id + " - 200") == 1 && uploads.Items.Any(item => item.Id == id && item.Title == "Etude in C, fingered"), "the renamed upload");
             app.WaitUntil(() => Cell().TxtFldTitle.StringValue == "Etude in C, fingered", "the row's new title");
+            // Opened again, its navigator names it by its new title (over its instrumentation, none).
+            app.Click(app.Part<NSView>(Row(), "contentView"));
+            tabs = app.Part<Wellevia.ClientApp.Mac.Views.BaseViewController[]>(navigator = Navigator(Opened(id)), "_tabViews");
+            parts = app.Part<NSTableView>(app.WaitFor(() => tabs[0], "the parts tab"), "parts");
+            app.WaitUntil(() => Rows(parts).SequenceEqual(new[] { "Etude in C, fingered\n" }), "the upload's new title in the navigator");
+            BackToTheList();
 
             // Delete: the row's menu, Delete, confirmed.
             app.Click(app.Part<ViewWithCommand>(Row(), "viewActionContainer"));

@@ -9,6 +9,7 @@ using Wellevia.ClientApp.Core.Models;
 using Wellevia.ClientApp.Core.Resources;
 using Wellevia.ClientApp.Core.Services.Commands;
 using Wellevia.ClientApp.Core.ViewModels.Menu;
+using Wellevia.ClientApp.ScoreViewer.Shared.Interfaces;
 using Wellevia.Platform.Contracts.Content;
 using Plugin.Settings.Abstractions;
 
@@ -55,10 +56,11 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         {
             switch (menuType)
             {
-                // An upload of the list is renamed in the upload popup, or deleted once confirmed.
+                // An upload of the list is renamed in the upload popup (its stored item too, when it was opened), or deleted once confirmed.
                 case ContextMenuItemType.UploadFileEdit when item is ViewModels.UploadsInfoViewModel upload:
                     await ((UploadFileEditCommand)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(UploadFileEditCommand)))
-                        .Execute(new LinkModel { LinkType = Wellevia.Shared.LinkType.Uploads, ResourceRef = upload.Id }, null);
+                        .Execute(new LinkModel { LinkType = Wellevia.Shared.LinkType.Uploads, ResourceRef = upload.Id },
+                            await MvvmCross.Mvx.IoCProvider.Resolve<IKdaItemDataStore>().GetItemAsync(upload.Id));
                     return true;
                 case ContextMenuItemType.UploadFileDelete:
                     return await ((UploadFileDeleteCommand)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(UploadFileDeleteCommand))).ExecuteForUploadInfo(item);

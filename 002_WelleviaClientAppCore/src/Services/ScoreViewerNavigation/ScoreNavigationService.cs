@@ -234,6 +234,8 @@ namespace Wellevia.ClientApp.Core.Services.ScoreViewerNavigation
                         if (LinkType == LinkType.UploadInPlaylist ||
                             LinkType == LinkType.Uploads)
                         {
+                            // An upload has no edition: the part opened before it is no longer current.
+                            _instrumentEditionModel = null;
                             PopulatePartsForUploads();
                             return;
                         }
