@@ -56,7 +56,7 @@ namespace Wellevia.ClientApp.Core.Services.Menu
         {
             switch (menuType)
             {
-                // An upload of the list is renamed in the upload popup (its stored item too, when it was opened), or deleted once confirmed.
+                // An upload of the list is renamed in the upload popup (its stored item too, so the viewer shows the new title), or deleted once confirmed.
                 case ContextMenuItemType.UploadFileEdit when item is ViewModels.UploadsInfoViewModel upload:
                     await ((UploadFileEditCommand)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(UploadFileEditCommand)))
                         .Execute(new LinkModel { LinkType = Wellevia.Shared.LinkType.Uploads, ResourceRef = upload.Id },
