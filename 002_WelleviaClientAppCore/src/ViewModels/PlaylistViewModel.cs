@@ -180,8 +180,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 else
                 {
                     // Update state of Playlist model: the page shows the playlist as saved, the window's
-                    // title too (it reads the title the page opened with, BaseViewModel's).
-                    PlaylistModel.Title = Title = ((BaseViewModel)this).Title = edit.Title;
+                    // title too (it reads the title the page opened with, BaseViewModel's), and so does
+                    // the page's link, which a next edit screen opens with.
+                    PlaylistModel.Title = Title = ((BaseViewModel)this).Title = NavLink.Title = edit.Title;
                     PlaylistModel.Description = Description = edit.Description;
                     RaisePropertyChanged(nameof(PlaylistModel));
                 }

@@ -172,6 +172,13 @@ namespace AppKit
         /// <summary>Selects one row (the delegate may refuse it) and tells the delegate, as a click on the row would.</summary>
         public virtual void SelectRow(nint row, bool byExtendingSelection)
         {
+            // A row below 0 selects none: unless extending, the selection is cleared.
+            if (row < 0 && !byExtendingSelection && _selected.Count > 0)
+            {
+                _selected.Clear();
+                SelectionChanged();
+                return;
+            }
             if (row < 0 || row >= _rows.Count || !ShouldSelect(row))
                 return;
             if (!byExtendingSelection || !AllowsMultipleSelection)

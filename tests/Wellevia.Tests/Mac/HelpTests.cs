@@ -3,6 +3,7 @@ using AppKit;
 using Wellevia.ClientApp.Core.ViewModels;
 using Wellevia.ClientApp.Mac.Views.CustomControls;
 using Wellevia.ClientApp.Mac.Views.Popups;
+using Wellevia.Tests.ScoreViewer;
 using Xunit;
 
 namespace Wellevia.Tests.Mac
@@ -17,7 +18,22 @@ namespace Wellevia.Tests.Mac
         public void ToolbarHelpOpensTheScoreViewersHelpAndTutorials()
         {
             using var app = new MacApp();
-            ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            var score = app.Read(() => app.Window.Title);
+            Assert.False(app.Read(() => app.Window.BtnHelp.Hidden));
+            // The navigator, on its playlists tab, leaves the score's title and Help in the window, when it shows and after it closes.
+            foreach (var text in new[] { "Annotate", "Navigation", "Back" })
+                app.OnMainThread(() => page.Click(text));
+            var button = app.Read(() => page.Find<Wellevia.ClientApp.ScoreViewer.Controls.NavbarView>().Single().GetNavButton());
+            app.OnMainThread(() => ((Xamarin.Forms.TapGestureRecognizer)button.TapGestureRecognizers.Single()).SendTapped(button));
+            var navigator = app.WaitFor(() => app.Window.ActivePopups.OfType<ScoreViewerNavigatorPopup>().FirstOrDefault(), "the navigator");
+            var playlistsButton = app.Part<SearchTabbedButton>(navigator, "_playlistsTabButton");
+            app.OnMainThread(() => playlistsButton.OnClickAction());
+            var tabs = app.Part<Wellevia.ClientApp.Mac.Views.BaseViewController[]>(navigator, "_tabViews");
+            app.WaitFor(() => tabs[1], "the playlists tab");
+            Assert.Equal(score, app.Read(() => app.Window.Title));
+            app.Click(app.Part<ViewWithCommand>(navigator, "Content"));
+            Assert.Equal(score, app.Read(() => app.Window.Title));
             Assert.False(app.Read(() => app.Window.BtnHelp.Hidden));
             app.Click(app.Window.BtnHelp);
 

@@ -144,6 +144,8 @@ namespace Wellevia.Tests.Mac
                 app.WaitUntil(() => !app.Window.BtnEdit.Hidden, "the Edit button");
                 app.Click(app.Window.BtnEdit);
                 var editing = app.WaitForViewModel<PlaylistEditViewModel>();
+                // The edit screen opened again is titled with the saved name.
+                app.WaitUntil(() => app.Window.Title == renamed, "the edit screen's title");
                 var items = app.Part<NSTableView>(app.Screen, "tblView");
                 app.WaitUntil(() => items.RowCount == 2, "the playlist's two parts");
                 app.OnMainThread(() =>

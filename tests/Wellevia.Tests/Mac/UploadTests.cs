@@ -146,6 +146,12 @@ namespace Wellevia.Tests.Mac
             app.OnMainThread(() => playlists.SelectRow(System.Array.IndexOf(Rows(playlists), rags), false));
             var playlistParts = app.Part<NSTableView>(PlaylistsTab(navigator), "selectedPlaylistParts");
             app.WaitUntil(() => playlistParts.RowCount == 2 && playlistParts.SelectedRow == 1, "the playlist's parts, the piano's selected");
+            // Back to the playlists, one without the piano's part shows its parts with none selected.
+            app.Click(app.Part<ViewWithCommand>(PlaylistsTab(navigator), "backBtn"));
+            app.OnMainThread(() => playlists.SelectRow(System.Array.IndexOf(Rows(playlists), "Practice list"), false));
+            var content = app.Read(() => ((NavigatorPopupViewModel)navigator.ViewModel).Playlists);
+            app.WaitUntil(() => content.PlaylistContent.Count == 2 && content.PlaylistContent[1].Title == "Piano Sonata No. 14 in C-sharp minor"
+                && playlistParts.RowCount == 2 && playlistParts.SelectedRow == -1, "Ben's practice list, no part selected");
             BackToTheList();
             app.Click(app.Part<NSView>(Row(), "contentView"));
             playlistParts = app.Part<NSTableView>(PlaylistsTab(navigator = Navigator(Opened(id))), "selectedPlaylistParts");

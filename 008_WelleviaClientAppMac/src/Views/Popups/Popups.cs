@@ -509,6 +509,15 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
         protected override bool IsToolbarHelpPossiblyVisible => false;
 
+        /// <summary>
+        /// The tab shows in the navigator over the viewer: it sets only whether Help shows, and the
+        /// window's title and Help's command stay the viewer's.
+        /// </summary>
+        protected override void ConfigToolbar(MainWindow mainWindow)
+        {
+            mainWindow.BtnHelp.Hidden = !IsToolbarHelpPossiblyVisible;
+        }
+
         [Outlet]
         private ViewWithCommand autoPlay { get; set; }
         [Outlet]

@@ -69,6 +69,15 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         /// </summary>
         protected override bool IsToolbarHelpPossiblyVisible => TypedViewModel is PlaylistsNavigatorTabViewModel;
 
+        /// <summary>
+        /// The tab shows in the navigator over the viewer: it sets only whether Help shows, and the
+        /// window's title and Help's command stay the viewer's.
+        /// </summary>
+        protected override void ConfigToolbar(MainWindow mainWindow)
+        {
+            mainWindow.BtnHelp.Hidden = !IsToolbarHelpPossiblyVisible;
+        }
+
         #region Public Methods
 
         public override void ViewDidAppear()
