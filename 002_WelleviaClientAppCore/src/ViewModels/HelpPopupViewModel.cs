@@ -25,6 +25,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
             Title = Resources.AppResource.Help;
             // The tutorials button opens the area's video tutorials.
             OpenTutorialsCommand = new MvxAsyncCommand(() => _tutorialPopupService.ShowTutorialPopupAsync(_tutorialArea));
+            // The close button ends the popup's task, which takes it off the window.
+            CancelCommand = new MvxCommand(() => CompletionSource?.TrySetResult(false));
         }
 
         public IMvxCommand OpenTutorialsCommand { get; }

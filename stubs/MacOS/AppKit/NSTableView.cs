@@ -75,6 +75,9 @@ namespace AppKit
             var stale = _selected.Where(r => r >= count).ToList();
             foreach (var row in stale)
                 _selected.Remove(row);
+            // The rows that stay selected are drawn selected.
+            for (var r = 0; r < _rows.Count; r++)
+                _rows[r].Selected = _selected.Contains(r);
         }
 
         public virtual void ReloadData(NSIndexSet rowIndexes, NSIndexSet columnIndexes)

@@ -38,6 +38,11 @@ namespace Wellevia.Tests.Mac
             app.Click(app.Window.BtnHelp);
 
             var help = app.WaitFor(() => app.Window.ActivePopups.OfType<HelpPopupView>().LastOrDefault(), "the help");
+            // Its close button takes it off the window; Help opens it again.
+            app.Click(app.Part<NSButton>(help, "btnClose"));
+            app.WaitUntil(() => !app.Window.ActivePopups.OfType<HelpPopupView>().Any(), "the help closed");
+            app.Click(app.Window.BtnHelp);
+            help = app.WaitFor(() => app.Window.ActivePopups.OfType<HelpPopupView>().LastOrDefault(), "the help");
             var title = app.Part<NSTextField>(help, "lblHelpTitle");
             Assert.Equal("Help", app.Read(() => title.StringValue));
             app.Click(app.Part<ViewWithCommand>(help, "btnTutorial"));

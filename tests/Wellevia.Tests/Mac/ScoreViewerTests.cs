@@ -188,6 +188,15 @@ namespace Wellevia.Tests.Mac
                 playlistsButton = app.Part<SearchTabbedButton>(popup, "_playlistsTabButton");
                 app.OnMainThread(() => playlistsButton.OnClickAction());
                 app.WaitUntil(() => navigator.Playlists.PlaylistContent.Count == 1 && navigator.Playlists.PlaylistContent[0].IsCurrentOpened, "the playlist's flute marked");
+                // Chosen again from the tab's list, the playlist reloads its flute's row drawn selected.
+                tabs = app.Part<BaseViewController[]>(popup, "_tabViews");
+                playlistsTab = app.WaitFor(() => tabs[1], "the playlists tab");
+                playlists = app.Part<NSTableView>(playlistsTab, "playlists");
+                playlistParts = app.Part<NSTableView>(playlistsTab, "selectedPlaylistParts");
+                var shown = app.Read(() => playlistParts.GetRowView(0, false));
+                app.OnMainThread(() => playlists.SelectRow(Enumerable.Range(0, (int)playlists.RowCount).First(row => ((NSTableCellView)playlists.GetView(0, row, false)).TextField.StringValue == title), false));
+                app.WaitUntil(() => navigator.Playlists.ViewType == PlaylistsNavigatorViewType.PlaylistContent && playlistParts.GetRowView(0, false) is NSTableRowView row
+                    && row != shown && row.Selected, "the flute's row drawn selected");
             }
             finally
             {
