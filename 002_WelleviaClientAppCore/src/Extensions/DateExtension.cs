@@ -21,8 +21,8 @@ namespace Wellevia.ClientApp.Core.Extensions
 					$"1 {UtilsStrings.Day_Upper} {UtilsStrings.Left_Upper}",
 				var difference when difference.Days >= 2 =>
 					$"{difference.Days} {UtilsStrings.Days_Lower} {UtilsStrings.Left_Upper}",
-				var difference when difference.Days < 0 => $"{UtilsStrings.Exp_Lower}",
-				var difference when difference.Minutes < 1 && difference.Seconds < 60 =>
+				var difference when difference < TimeSpan.Zero => $"{UtilsStrings.Exp_Lower}",
+				var difference when difference.TotalMinutes < 1 && difference.Seconds < 60 =>
 					$"{UtilsStrings.Min_Upper} {UtilsStrings.Left_Upper}",
 				var difference when difference.TotalHours < 2 && difference.TotalHours >= 1 =>
 					$"1 {UtilsStrings.Hour_Upper} {UtilsStrings.Left_Upper}",
