@@ -51,13 +51,10 @@ namespace Wellevia.ClientApp.Core.Infrastructure
                         long length = fileStream.Length;
                         long lenthInKB = length / 1024;
                         long sizeInMB = lenthInKB / 1024;
-                        // Example: a 26,521,600-byte file is 25 MiB plus 307,200 bytes, so only
-                        // the last 307,200 bytes are read.
-                        long bytesFromOverSizeInMB = length % (1024 * 1024);
+                        // Size of the tail that is read from a large file: the last 1 MiB.
+                        long bytesFromOverSizeInMB = 1024 * 1024;
 
-                        // From 21 MiB up, only the part past the last whole MiB is sent, padded
-                        // with zeros to 1 MiB. An exact multiple of 1 MiB reads nothing and sends
-                        // all zeros.
+                        // From 21 MiB up, only the last 1 MiB of the file is sent.
                         if (sizeInMB > 20)
                         {
                             var buffer = new byte[1024 * 1024];
