@@ -44,7 +44,7 @@ namespace Wellevia.ClientApp.Core.Models
 
             set
             {
-                this._partNumber = value;
+                this.SetProperty(ref this._partNumber, value);
             }
         }
 
