@@ -29,8 +29,7 @@ namespace Wellevia.ClientApp.Core.Navigation
         public Action<MenuItem> OnDeselected { get; set; }
 
         /// <summary>
-        /// This assigns the backing field directly. Bindings get a change notification only if
-        /// something raises PropertyChanged for this property.
+        /// Raises PropertyChanged when the selection changes.
         /// </summary>
         public bool IsSelected
         {
@@ -41,7 +40,7 @@ namespace Wellevia.ClientApp.Core.Navigation
 
             set
             {
-                this._isSelected = value;
+                this.SetProperty(ref this._isSelected, value);
             }
         }
     }
