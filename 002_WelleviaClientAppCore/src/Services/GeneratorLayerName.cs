@@ -25,7 +25,7 @@ namespace Wellevia.ClientApp.Core.Services
 				return layer.Name;
 			}
 
-			// Each pass reads Associations[0], so every pass adds the same entry again.
+			// Each pass reads Associations[i] and adds one entry for it.
 			for (var i = 0; i < layer.Associations.Count; i++)
 			{
 				var renderingLayers = layer.Lineage.Where(x => x?.Type?.Contains(LayerType.Rendering) == true).ToList();
@@ -38,18 +38,18 @@ namespace Wellevia.ClientApp.Core.Services
 				
 				// Checks the index is in range; a null trigger or target makes the comparison
 				// false and ends up throwing below.
-				if (layer.Associations[0]?.Trigger?.LayerGroupIndex > actionLayers.Count - 1)
+				if (layer.Associations[i]?.Trigger?.LayerGroupIndex > actionLayers.Count - 1)
 				{
 					return string.Empty;
 				}
 				
-				if (layer.Associations[0]?.Target?.LayerGroupIndex > renderingLayers.Count - 1)
+				if (layer.Associations[i]?.Target?.LayerGroupIndex > renderingLayers.Count - 1)
 				{
 					return string.Empty;
 				}
 				
-				var action = actionLayers[layer.Associations[0].Trigger.LayerGroupIndex].Type?.Split('.').Last() ?? string.Empty;
-				var target = renderingLayers[layer.Associations[0].Target.LayerGroupIndex].Type?.Split('.').Last() ?? string.Empty;
+				var action = actionLayers[layer.Associations[i].Trigger.LayerGroupIndex].Type?.Split('.').Last() ?? string.Empty;
+				var target = renderingLayers[layer.Associations[i].Target.LayerGroupIndex].Type?.Split('.').Last() ?? string.Empty;
 
 				if (string.IsNullOrWhiteSpace(action) || string.IsNullOrWhiteSpace(target))
 				{
