@@ -52,6 +52,11 @@ namespace Wellevia.ClientApp.Core.Services
                 // does not break the caller.
                 _log.ErrorException(ex.Message, ex);                
             }
+            finally
+            {
+                httpResponse?.Dispose();
+                httpClient.Dispose();
+            }
 
             return imageData;
         }
