@@ -76,7 +76,8 @@ namespace Wellevia.ClientApp.Core.Services.Multilogin
                 _connecting = ConnectAsync(new CancellationToken());
             }
 
-            // Subscribes on each Initialize call, so calling it again adds another handler.
+            // Removes any earlier subscription first, so calling Initialize again keeps one handler.
+            _connectivitySettings.ConnectivityChanged -= ConnectivityChanged;
             _connectivitySettings.ConnectivityChanged += ConnectivityChanged;
         }
 
