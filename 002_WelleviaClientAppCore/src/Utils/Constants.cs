@@ -273,7 +273,7 @@ namespace Wellevia.ClientApp.Core.Utils
 			/// Alpha-Numeric pattern, allows multiline, allows Spaces, Digits Only
 			/// example " åà•ø∑¨‘ƒß2  l.^p0  äffrom 763 d6fgh"
 			/// </summary>
-			public const string AlphaNumericWithSpacesExceptDigitsOnly = @"^([\d\s*]*(\p{L})+[\d\s*]*)+$";
+			public const string AlphaNumericWithSpacesExceptDigitsOnly = @"^[\d\s*]*\p{L}[\p{L}\d\s*]*$";
 			/// <summary>
 			/// At least six characters, with one digit, one upper-case and one lower-case letter.
 			/// </summary>
