@@ -17,13 +17,13 @@ namespace Wellevia.ClientApp.Core.Utils
 		{
 			var code = p.CurrencyCode;
 
-			// RegionInfo(LCID) can throw for cultures that have no region, which would fail the
-			// whole lookup.
-			bool FilterCulture(System.Globalization.CultureInfo x) => new RegionInfo(x.LCID).ISOCurrencySymbol == code;
+			// RegionInfo can throw for cultures that have no region, so such cultures are
+			// skipped in the lookup.
+			bool FilterCulture(System.Globalization.CultureInfo x) => TryGetRegion(x)?.ISOCurrencySymbol == code;
 
 			var regInfo =
 				CultureInfo.GetCultures(CultureTypes.SpecificCultures)
-					.Select(x => new { cInfo = x, rInfo = new RegionInfo(x.LCID) })
+					.Select(x => new { cInfo = x, rInfo = TryGetRegion(x) })
 					.First(x => FilterCulture(x.cInfo)).rInfo;
 
 			return regInfo.CurrencySymbol;
@@ -37,11 +37,23 @@ namespace Wellevia.ClientApp.Core.Utils
 		{
             var regInfo =
                 CultureInfo.GetCultures(CultureTypes.SpecificCultures)
-                .Select(x => new { culture = x, region = new RegionInfo(x.LCID) })
-                .First(x => x.region.ISOCurrencySymbol == currencyCode)
+                .Select(x => new { culture = x, region = TryGetRegion(x) })
+                .First(x => x.region != null && x.region.ISOCurrencySymbol == currencyCode)
                 .region;
 
             return regInfo.CurrencySymbol;
         }
+
+		private static RegionInfo TryGetRegion(CultureInfo culture)
+		{
+			try
+			{
+				return new RegionInfo(culture.Name);
+			}
+			catch (System.ArgumentException)
+			{
+				return null;
+			}
+		}
 	}
 }
