@@ -27,13 +27,12 @@ namespace Wellevia.ClientApp.Core.Validation.Provider.Impl
         }
 
         /// <summary>
-        /// Only readable and writable properties of reference type are checked, so value-type
-        /// properties such as int are skipped by this filter.
+        /// Only readable and writable properties are checked, of reference and value type alike.
         /// </summary>
         public void SetupValidation<TModel>(TModel model) where TModel : class
         {
             var properties = model.GetType().GetProperties()
-                .Where(w => w.PropertyType.IsClass && w.CanRead && w.CanWrite);
+                .Where(w => w.CanRead && w.CanWrite);
 
             foreach (PropertyInfo propertyInfo in properties)
             {
