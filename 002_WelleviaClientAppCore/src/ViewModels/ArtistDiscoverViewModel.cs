@@ -30,7 +30,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
     }
 
     /// <summary>
-    /// Not re-raised when strips are added, so bindings keep the first value read.
+    /// Re-raised when strips are added, so bindings pick up the new value.
     /// </summary>
     public bool HasItems => ContentStrips.Count > 0;
 
@@ -60,6 +60,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // The continuation may run off the UI thread, and strips are added again on every call
             // to Populate.
             _contentStrips.AddRange(t.Result);
+            RaisePropertyChanged(nameof(HasItems));
           });
     }
 
