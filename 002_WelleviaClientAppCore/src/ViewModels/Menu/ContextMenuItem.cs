@@ -12,7 +12,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Menu
     /// </summary>
     public class ContextMenuItem : MvxNotifyPropertyChanged
     {
-        public TaskCompletionSource<bool> CompletionSource;
+        private TaskCompletionSource<bool> _completionSource;
+        public TaskCompletionSource<bool> CompletionSource
+        {
+            get => _completionSource;
+            set => SetProperty(ref _completionSource, value);
+        }
         private bool _isSelected;
         private string _title;
 
