@@ -81,7 +81,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
                                                              {
                                                                 Flags = _loginParams.Flags,
                                                                 PostAuthNavLink = _loginParams.PostAuthNavLink,
-                                                                Email = Email.Trim()
+                                                                Email = Email?.Trim()
                                                              });
                                         });
         }
