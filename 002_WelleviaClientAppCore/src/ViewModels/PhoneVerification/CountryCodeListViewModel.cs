@@ -58,6 +58,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.PhoneVerification
                 _cancellationTokenSource?.Cancel();
                 _cancellationTokenSource = new CancellationTokenSource();
                 _searchFilter = value;
+                RaisePropertyChanged(nameof(SearchFilter));
                 // A 600 ms pause debounces typing; the continuation is not awaited and ignores the
                 // token, relying on the checks inside PopulateItems.
                 Task.Delay(600).ContinueWith(_ => PopulateItems());
