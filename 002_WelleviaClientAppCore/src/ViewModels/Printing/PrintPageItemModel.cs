@@ -73,7 +73,17 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             }
         }
         
-        public string RemainedPrintTime { get; private set; }
+        private string _remainedPrintTime;
+
+        public string RemainedPrintTime
+        {
+            get => _remainedPrintTime;
+            private set
+            {
+                _remainedPrintTime = value;
+                RaisePropertyChanged(() => RemainedPrintTime);
+            }
+        }
 
         public void StartPrintTimer(TimeSpan remainedPrintTime)
         {
