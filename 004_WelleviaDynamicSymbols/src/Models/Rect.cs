@@ -35,10 +35,9 @@ namespace Wellevia.DynamicSymbols.Models
         public Point End => new Point(_right, _bottom);
 
         /// <summary>
-        /// Corner order is top-left, bottom-left, bottom-right, bottom-right again, because End
-        /// repeats (right, bottom); (right, top) is never listed.
+        /// Corner order is top-left, bottom-left, bottom-right, top-right.
         /// </summary>
-        public Point[] Points => new Point[] {Start, new Point(_left, _bottom), new Point(_right, _bottom), End};
+        public Point[] Points => new Point[] {Start, new Point(_left, _bottom), End, new Point(_right, _top)};
 
         /// <summary>
         /// Edges are stored as given, without checking that left is less than right or that top is
