@@ -98,11 +98,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
       _borderPaint.Color = ((Color) GetValue(BorderColorProperty)).ToSKColor().WithAlpha((byte) ((double) GetValue(BorderOpacityProperty) * 255));
 
       var canvas = e.Surface.Canvas;
-      // Radius is half the shorter side, so the circles stay centred and inside a non-square view;
-      // a 100 by 60 view gives 30.
-      var radius = Math.Min(e.Info.Width, e.Info.Height) / 2.0f;
-      var lineY = radius;
-      var lineX = radius;
+      // The circles are centred in the view and bounded by half its shorter side, so they stay
+      // inside a non-square view; a 100 by 60 view gives 30.
+      var lineY = e.Info.Height / 2.0f;
+      var lineX = e.Info.Width / 2.0f;
 
       // Calculate maximum radius
       var maxRadius = Math.Min(lineX, lineY) - (float) GetValue(StrokeWidthProperty) - MaxSize;
@@ -129,12 +128,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls
       if ((bool) GetValue(ExternalCircleVisibleProperty))
       {
         // The fill is drawn before the stroke so the border stays visible on top of it.
-        canvas.DrawCircle(radius, radius, currentRadius, _circlePaint);
-        canvas.DrawCircle(radius, radius, currentRadius, _borderPaint);
+        canvas.DrawCircle(lineX, lineY, currentRadius, _circlePaint);
+        canvas.DrawCircle(lineX, lineY, currentRadius, _borderPaint);
       }
 
       if ((bool) GetValue(InternalCircleVisibleProperty))
-        canvas.DrawCircle(radius, radius, middleRadius, _circlePaint);
+        canvas.DrawCircle(lineX, lineY, middleRadius, _circlePaint);
     }
   }
 }
