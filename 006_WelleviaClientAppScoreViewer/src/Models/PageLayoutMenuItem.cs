@@ -57,7 +57,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Models
 
         public bool IsSelected
         {
-            set => SetProperty(ref _isSelected, value);
+            set
+            {
+                if (SetProperty(ref _isSelected, value))
+                    OnPropertyChanged(nameof(LayoutIcon));
+            }
             get => _isSelected;
         }
 
