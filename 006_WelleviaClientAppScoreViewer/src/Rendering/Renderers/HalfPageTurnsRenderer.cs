@@ -44,8 +44,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       _leftPath.Close();
 
       _rightPath = new SKPath();
-      // The right path is the same left-pointing shape shifted by one width, not a mirror image.
-      _rightPath.AddPath(_leftPath, scrollMarkWidth, 0);
+      // The right path is the mirror image of the left one, shifted by one width.
+      _rightPath.MoveTo(scrollMarkWidth, 0);
+      _rightPath.RLineTo(scrollMarkWidth, scrollMarkHeight);
+      _rightPath.RLineTo(-scrollMarkWidth, scrollMarkHeight);
+      _rightPath.Close();
 
       _paint = new SKPaint
       {
