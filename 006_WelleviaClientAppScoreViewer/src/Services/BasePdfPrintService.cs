@@ -93,7 +93,18 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                     // popup is shown.
                     PrintProgressChanged += (o, args) => loadingPopup?.PostProgress(progress: args.TotalPages == 0 ? 0 : (double) args.CachedPages / args.TotalPages);
                     loadingPopup = await Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLoadingPopup($"Preparing to print page{(pageNumbers?.Count > 1 ? "s" : string.Empty)} {string.Join(", ", pageNumbers)}...");
-                    return await TryPrintToDeviceAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
+                    try
+                    {
+                        return await TryPrintToDeviceAsync(instrumentVersionId, pageNumbers, layers, scaleMode);
+                    }
+                    catch
+                    {
+                        if (loadingPopup != null)
+                        {
+                            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Close(loadingPopup);
+                        }
+                        throw;
+                    }
                 }
             );
             // The popup exists only when the user confirmed; it is disposed after the print call
