@@ -247,9 +247,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                         .GetResult(),
                     Padding = (selectedDynamicSymbolsMaxTextLength - dynamicSymbolKeyValuePair.Value.Length) / 2
                 },
-                !_settings.SelectedSymbolType.HasFlag(dynamicSymbolKey)
-                    ? item => SelectedSymbolType = dynamicSymbolKey
-                    : (Action<DynamicSymbolCollectionItemViewModel>)(item => SelectedSymbolType = DynamicSymbolType.None));
+                item => SelectedSymbolType =
+                    !_settings.SelectedSymbolType.HasFlag(dynamicSymbolKey)
+                        ? dynamicSymbolKey
+                        : DynamicSymbolType.None);
 
                 dynamicSymbol.IconPath = dynamicSymbolKeyValuePair.Value;
                 dynamicSymbol.Type = dynamicSymbolKey;
