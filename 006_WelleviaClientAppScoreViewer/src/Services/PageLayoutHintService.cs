@@ -74,10 +74,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             var cancellationToken = _suggestionCts.Token;
             try
             {
-                // Modes outside the list for the current orientation return at once, with no delay
-                // and no events raised.
+                // Modes outside the list for the current orientation return at once, with no delay,
+                // after requesting a hide of any popup an earlier call may have left showing.
                 if (!_suggestionEligibleLayoutModes.Contains(layoutMode))
+                {
+                    SuggestionHideRequested?.Invoke(this, EventArgs.Empty);
                     return;
+                }
 
                 // Waits 1500 ms first, so a quick run of layout changes only raises a popup for
                 // the last one.
