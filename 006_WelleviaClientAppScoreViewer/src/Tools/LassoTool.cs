@@ -150,7 +150,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
         {
             // On the first Moved of a drag, neither flag is set yet, so a deep-cloned snapshot of
             // the selected elements is stored as the state to undo back to.
-            if (!_moveHistoryItemCreated && !_scaleRotateHistoryItemCreated)
+            if (_lassoHost.SelectedCount != 0 && !_moveHistoryItemCreated && !_scaleRotateHistoryItemCreated)
             {
                 var childMatrix = _annotationManager.DrawElements.ToList()
                 .Where(x => x.IsInLasso)
@@ -253,6 +253,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Tools
         public void ResetLasso(bool releaseFocus = false)
         {
             _lassoPenInitiated = false;
+            _moveHistoryItemCreated = false;
+            _scaleRotateHistoryItemCreated = false;
             _viewState.LassoActive = false;
             _lassoHost.Deselect();
             _lassoPenProcessor?.ResetLassoPenProcessor();
