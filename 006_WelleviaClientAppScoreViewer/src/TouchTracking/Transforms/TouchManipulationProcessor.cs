@@ -37,8 +37,8 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
         private SKSize _canvasInfo;
         private CancellationTokenSource _fCts;
         /// <summary>
-        /// Finger count can be changed from the long press task, so it is volatile; it stays
-        /// between 0 and 2 because releases only decrement from 1 or 2.
+        /// Finger count can be changed from the long press task, so it is volatile; releases
+        /// decrement it from any positive count, so it returns to 0 once all fingers are lifted.
         /// </summary>
         private volatile int _fingerCount = 0;
         private bool _twofingersInvoked;
@@ -341,8 +341,8 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                     // if both fingers (2) are released let's update the standard matrix, cause we cannot rotate
                     // (otherwise zoomed image will be blurry and look bad, "rotation" of the images don't hold any real value
                     // given to reading/viewing music scores)
-                    if(_fingerCount == 2) {
-                        // Lifting one of two fingers ends the pinch but leaves one finger tracked.
+                    if(_fingerCount >= 2) {
+                        // Lifting a finger while two or more are down ends the pinch and keeps the rest tracked.
                         _fingerCount--;
                         IsZooming = false;
                         // the pinch is completed, so we should update the standard matrix and clear the scale/rotation
