@@ -106,7 +106,7 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
                 case PresetSymbolChangeType.Favorites:
                     // Union drops items already present in Items, so a symbol listed both here and
                     // in ViewOptions.Data is marked only once.
-                    var items = Items.Union(ViewOptions.Data).Select(x => x as PresetSymbolCollectionItemViewModel);
+                    var items = (ViewOptions != null ? Items.Union(ViewOptions.Data) : Items.AsEnumerable()).Select(x => x as PresetSymbolCollectionItemViewModel);
 
                     void Mark(IEnumerable<PresetSymbolCollectionItemViewModel> presetSymbols)
                     {
