@@ -88,9 +88,8 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels.PresetSymbols
             switch (changeType)
             {
                 case PresetSymbolChangeType.Favorites:
-                    // Throws if the settings hold no favourites list; there is no null check here,
-                    // unlike in Mark.
-                    var favoritePresetSymbols = favoriteSymbolIds.Select(x => PresetSymbolCollection.Get(x)).ToList();
+                    // A missing favourites list gives an empty list, as in Mark.
+                    var favoritePresetSymbols = favoriteSymbolIds?.Select(x => PresetSymbolCollection.Get(x)).ToList() ?? new List<PresetSymbolModel>();
                     var itemsFavorites = favoritePresetSymbols.Select(CreatePresetSymbol).ToList();
 
                     void Mark(IEnumerable<PresetSymbolCollectionItemViewModel> presetSymbols)
