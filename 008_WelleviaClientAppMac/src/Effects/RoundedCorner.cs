@@ -20,8 +20,8 @@ namespace Wellevia.ClientApp.Mac.Effects
         protected override void OnAttached()
         {
             // The effect does nothing when there is no native control or the element is not a
-            // Forms View. In that case _view stays null and any later property change would fail
-            // inside AdjustRadius.
+            // Forms View. In that case _view stays null and any later property change is
+            // ignored.
             if (Control == null || !(Element is View view))
             {
                 return;
@@ -37,6 +37,10 @@ namespace Wellevia.ClientApp.Mac.Effects
         protected override void OnElementPropertyChanged(PropertyChangedEventArgs args)
         {
             base.OnElementPropertyChanged(args);
+            if (_view == null)
+            {
+                return;
+            }
             // The corner mask and the radius are both re-read when any of these five properties
             // change.
             if (args.PropertyName == RoundedCorners.TopLeftProperty.PropertyName
