@@ -177,10 +177,8 @@ namespace Wellevia.ClientApp.Mac.Infrastructure
 
                     context.SetRenderingIntent(CGColorRenderingIntent.Default);
 
-                    // Flips the y axis so the page, drawn bottom-up, is not upside down in the
-                    // bitmap.
-                    context.TranslateCTM(0, layout.Height);
-                    context.ScaleCTM(scale, -scale);
+                    // The bitmap and the page share bottom-up coordinates, so no flip is needed.
+                    context.ScaleCTM(scale, scale);
                     context.DrawPDFPage(page);
                     image = context.ToImage();
                 }
