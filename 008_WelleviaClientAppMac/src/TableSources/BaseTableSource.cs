@@ -65,12 +65,14 @@ namespace Wellevia.ClientApp.Mac.TableSources
                     // These row indexes were read before the trim. Inside one
                     // BeginUpdates/EndUpdates batch they can refer to rows that the trim above
                     // already removed.
-                    if (itemFrostingViewIndex != -1)
+                    if (itemFrostingViewIndex != -1 && itemFrostingViewIndex < value)
                     {
                         TableView.RemoveRows(NSIndexSet.FromIndex(itemFrostingViewIndex), default(NSTableViewAnimation));
                     }
-                    if (itemLoadingIndicatorIndex != -1)
+                    if (itemLoadingIndicatorIndex != -1 && itemLoadingIndicatorIndex < value)
                     {
+                        // The frosting row removed above moves this row up by one.
+                        if (itemFrostingViewIndex != -1 && itemFrostingViewIndex < itemLoadingIndicatorIndex) itemLoadingIndicatorIndex--;
                         TableView.RemoveRows(NSIndexSet.FromIndex(itemLoadingIndicatorIndex), default(NSTableViewAnimation));
                     }
                     TableView.EndUpdates();
