@@ -41,8 +41,8 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
         public System.Windows.Input.ICommand Command { set; private get; }
 
         /// <summary>
-        /// This subscribes to check.Activated on every superview move, so a cell moved more than
-        /// once runs Command more than once per activation.
+        /// This subscribes to check.Activated on every superview move, replacing any earlier
+        /// subscription, so Command runs once per activation.
         /// </summary>
         public override void ViewDidMoveToSuperview()
         {
@@ -51,6 +51,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             // Starts every cell in the unselected look, whatever the bound IsSelected value is.
             viewCheckContainer.Layer.BackgroundColor = NSColor.FromRgb(0x84, 0x00, 0xFF).CGColor;
             SetState(false);
+            check.Activated -= Check_Activated;
             check.Activated += Check_Activated;
         }
 
