@@ -43,15 +43,15 @@ namespace Wellevia.ClientApp.Mac.UIKitLikeExtensions
             // there is an existing height constraint that needs to be removed
             if (textField.TranslatesAutoresizingMaskIntoConstraints == false)
             {
-                var current = textField.Constraints.Where(x => x.FirstAttribute == NSLayoutAttribute.NoAttribute).FirstOrDefault();
+                var current = textField.Constraints.Where(x => x.FirstAttribute == NSLayoutAttribute.Height).FirstOrDefault();
                 if (current != null)
                 {
-                    parent.RemoveConstraint(current);
+                    textField.RemoveConstraint(current);
                 }
                 // Scales the current intrinsic height by new over old line count, e.g. 20 points
                 // at 1 line with lineCount 3 gives 60.
-                heightConstraint = textField.IntrinsicContentSize.Height * lineCount / oldCount;
-                parent.AddConstraint(NSLayoutConstraint.Create(textField, NSLayoutAttribute.Height, NSLayoutRelation.Equal, 1, heightConstraint));
+                heightConstraint = textField.IntrinsicContentSize.Height * lineCount / Math.Max(oldCount, 1);
+                textField.AddConstraint(NSLayoutConstraint.Create(textField, NSLayoutAttribute.Height, NSLayoutRelation.Equal, 1, heightConstraint));
             }
         }
     }
