@@ -46,10 +46,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 var circleView = new Circle(circleViewFrame);
                 circleView.WantsLayer = true;
 
-                // The first dot starts active. All others keep an unset fill until IsActive is
-                // assigned.
-                if (i == 0)
-                    circleView.IsActive = true;
+                // The first dot starts active. All others start inactive.
+                circleView.IsActive = i == 0;
 
                 this.AddSubview(circleView);
                 _circles.Add(circleView);
@@ -61,6 +59,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         public void SetActiveIndex(int index)
         {
             // An index outside 0..count−1 leaves every dot inactive.
+            if (_circles == null)
+                DrawCircles();
             for(int i = 0; i < _circles.Count; i++)
             {
                 var circle = _circles[i];
