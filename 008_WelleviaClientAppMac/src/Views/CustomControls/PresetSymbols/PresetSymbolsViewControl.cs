@@ -46,6 +46,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         private bool _isInternetAvailable;
         private NSImage _currentLeftImageState;
         private NSImage _currentRightImageState;
+        private bool _isInitialized;
         #endregion
 
         #region Outlets
@@ -349,7 +350,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
             ColorSizeLbl.Font = ApplicationFontHelper.SemiBoldFontWithSize(14);
             ColorSizeLbl.TextColor = ApplicationThemeHelper.ApplicationThemeDarkPurpleColor;
 
-            // Subscribed on each Initialize, so every move into a window adds another handler.
+            // Subscribed once, when Initialize runs on the first move into a window.
             var scrollView = ColorPickerCollectionView.EnclosingScrollView as PresetSymbolColorHorizontalScroll;
             scrollView.Scrolled += ScrollView_Scrolled;
         }
@@ -533,16 +534,17 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         }
 
         /// <summary>
-        /// A null window means the view is being removed, so setup is skipped; each move into a
-        /// window runs Initialize again.
+        /// A null window means the view is being removed, so setup is skipped; only the first
+        /// move into a window runs Initialize.
         /// </summary>
         public override void ViewWillMoveToWindow(NSWindow newWindow)
         {
-            if (newWindow == null)
+            if (newWindow == null || _isInitialized)
             {
                 return;
             }
 
+            _isInitialized = true;
             Initialize();
         }
         #endregion
