@@ -61,7 +61,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
         #region Private Methods
         private void SetupView()
         {
-            TabLine.FillColor = ApplicationThemeHelper.ApplicationThemeBlueColor;
+            TabLine.FillColor = Enabled ? SelectedColor : NSColor.Clear;
         }
         #endregion
 
