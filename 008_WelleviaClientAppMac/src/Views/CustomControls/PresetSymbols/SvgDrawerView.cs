@@ -134,12 +134,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols
 					// The view is resized to the picture's bounds times the scale; a 20 by 30
 					// picture at scale 1.5 gives 30 by 45.
 					this.Frame = new CGRect(0, 0, svg.Picture.CullRect.Width  * _scaleSize, svg.Picture.CullRect.Height * _scaleSize);
-				}, async () =>
-				{
-					//change frame after layer changed
-					surface.Canvas.SetMatrix(SKMatrix.MakeScale(_scaleSize, _scaleSize));
-					surface.Canvas.DrawPicture(svg.Picture);
 				});
+				surface.Canvas.SetMatrix(SKMatrix.MakeScale(_scaleSize, _scaleSize));
+				surface.Canvas.DrawPicture(svg.Picture);
 			}
         }
         #endregion
