@@ -44,12 +44,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers.ListRenderers
 				}
 
 				// Searches the main window for the header text field whose title is the first
-				// column identifier. First throws if none matches, so the null check below never
-				// sees null.
-				var viewFor = NSApplication.SharedApplication.MainWindow.ContentView;
+				// column identifier. The result is null if none matches or there is no main
+				// window, and the null check below skips it.
+				var viewFor = NSApplication.SharedApplication.MainWindow?.ContentView;
 
-				var headerView = viewFor.SubviewsOfType<NSTextField>
-										 ().First(tf => tf.Cell.Title == TABLE_FIRST_COLUMN_IDENTIFIER);
+				var headerView = viewFor?.SubviewsOfType<NSTextField>
+										 ().FirstOrDefault(tf => tf.Cell.Title == TABLE_FIRST_COLUMN_IDENTIFIER);
 				if (headerView != null)
 				{
 					var attrs = new NSStringAttributes()
