@@ -268,10 +268,10 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
             
             viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Left, NSLayoutRelation.GreaterThanOrEqual, viewContent, NSLayoutAttribute.Left, 1.0f, 4.0f));
             viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Left, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Left, 1.0f, 8.0f));
-            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Right, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Right, 1.0f, 8.0f));
-            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Right, NSLayoutRelation.LessThanOrEqual, viewContent, NSLayoutAttribute.Right, 1.0f, 4.0f));
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Right, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Right, 1.0f, -8.0f));
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Right, NSLayoutRelation.LessThanOrEqual, viewContent, NSLayoutAttribute.Right, 1.0f, -4.0f));
             
-            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Bottom, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Top, 1.0f, 0.0f));
+            viewContent.AddConstraint(NSLayoutConstraint.Create(view, NSLayoutAttribute.Bottom, NSLayoutRelation.Equal, viewContent, NSLayoutAttribute.Bottom, 1.0f, 0.0f));
         }
 
         /// <summary>
@@ -317,13 +317,15 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
 
         /// <summary>
-        /// The redraw is queued on the main thread, since the enabled state may change off it.
+        /// The restyling and redraw are queued on the main thread, since the enabled state may change off it.
         /// </summary>
         protected override void StateEnabledChanged(bool currentValue)
         {
-            SetEnabledStateDependentSettings();
-            
-            InvokeOnMainThread(() => NeedsDisplay = true);
+            InvokeOnMainThread(() =>
+            {
+                SetEnabledStateDependentSettings();
+                NeedsDisplay = true;
+            });
         }
 
         [Outlet]
