@@ -18,6 +18,8 @@ namespace AppKit
 
         public event EventHandler Activated;
 
+        /// <summary>No field editor edits a control here.</summary>
+        public virtual NSText CurrentEditor => null;
         public virtual NSCell Cell { get => _cell ??= CreateCell(); set => _cell = value; }
         protected virtual NSCell CreateCell() => new NSCell();
 

@@ -98,6 +98,9 @@ namespace Foundation
 		/// <summary>Size of the text on one line per paragraph: half an em a character, 1.2 em a line.</summary>
 		public CGSize Size => Measure(nfloat.MaxValue);
 
+		/// <summary>Nothing is drawn here.</summary>
+		public void DrawString(CGRect rect) { }
+
 		public CGRect BoundingRectWithSize(CGSize size, NSStringDrawingOptions options)
 		{
 			var measured = Measure(options.HasFlag(NSStringDrawingOptions.UsesLineFragmentOrigin) ? size.Width : nfloat.MaxValue);

@@ -62,12 +62,26 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 
         public override void DrawWithFrame(CGRect cellFrame, NSView inView)
         {
-            // This uppercases the stored StringValue itself on every draw, not just the rendering.
-            StringValue = StringValue.ToUpper();
+            // Only the rendering is uppercased (see DrawInteriorWithFrame); StringValue is left as stored.
             var size = CellSizeForBounds(cellFrame);
 
             cellFrame.Y = cellFrame.Height / 2 - size.Height / 2 + 8;
             base.DrawWithFrame(cellFrame, inView);
+        }
+
+        public override void DrawInteriorWithFrame(CGRect cellFrame, NSView inView)
+        {
+            var upper = StringValue.ToUpper();
+            if (upper == StringValue || (inView is NSControl control && control.CurrentEditor != null))
+            {
+                base.DrawInteriorWithFrame(cellFrame, inView);
+                return;
+            }
+            using (var shown = new NSMutableAttributedString(AttributedStringValue))
+            {
+                shown.Replace(new NSRange(0, shown.Length), upper);
+                shown.DrawString(TitleRectForBounds(cellFrame));
+            }
         }
 
         public override void EditWithFrame(CGRect aRect, NSView inView, NSText editor, NSObject delegateObject,
