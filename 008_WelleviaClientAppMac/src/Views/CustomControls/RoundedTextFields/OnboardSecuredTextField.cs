@@ -133,7 +133,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 					_line.Colors = new CGColor[]
 						{
 							_line.Colors[ 0 ],
-							_releasedLineColor
+							_releasedLineColor ?? _line.Colors[ 0 ]
 						};
 					break;
 
@@ -141,7 +141,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 					_line.Colors = new CGColor[]
 						{
 							_line.Colors[ 0 ],
-							_focusedLineColor
+							_focusedLineColor ?? _line.Colors[ 0 ]
 						};
 					break;
 
@@ -149,7 +149,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 					_line.Colors = new CGColor[]
 						{
 							_line.Colors[ 0 ],
-							_validationErrorLineColor
+							_validationErrorLineColor ?? _line.Colors[ 0 ]
 						};
 					break;
 			}
@@ -167,7 +167,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 			_line.Colors = new CGColor[]
 				{
 					BackgroundColor.CGColor,
-					_releasedLineColor
+					_releasedLineColor ?? BackgroundColor.CGColor
 				};
 
 			_line.MasksToBounds = true;
