@@ -139,7 +139,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 					_line.Colors = new CGColor[]
 						{
 							_line.Colors[ 0 ],
-							_releasedLineColor
+							_releasedLineColor ?? _line.Colors[ 0 ]
 						};
 					break;
 
@@ -147,7 +147,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 					_line.Colors = new CGColor[]
 						{
 							_line.Colors[ 0 ],
-							_focusedLineColor
+							_focusedLineColor ?? _line.Colors[ 0 ]
 						};
 					break;
 
@@ -155,7 +155,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 					_line.Colors = new CGColor[]
 						{
 							_line.Colors[ 0 ],
-							_validationErrorLineColor
+							_validationErrorLineColor ?? _line.Colors[ 0 ]
 						};
 					break;
 			}
@@ -173,7 +173,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.RoundedTextFields
 			_line.Colors = new CGColor[]
 				{
 					BackgroundColor.CGColor,
-					_releasedLineColor
+					_releasedLineColor ?? BackgroundColor.CGColor
 				};
 
 			_line.MasksToBounds = true;
