@@ -32,7 +32,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
                 // Dots below the current value are drawn "on"; with value 3, dots 0 to 2 are on.
                 var imgName = (i < (int)DoubleValue ? "ScreeningDifficulty_PurpleBlueDotOn" : "ScreeningDifficulty_PurpleBlueDot") + ".png";
                 var img = NSImage.ImageNamed(imgName);
-                var rect = new CGRect(0, i * (aRect.Height / ticks), tickRect.Width, tickRect.Height);
+                var rect = new CGRect(i * (aRect.Width / ticks), 0, tickRect.Width, tickRect.Height);
                 img.Draw(rect, CGRect.Empty, NSCompositingOperation.SourceOver, 1, true, null);
             }
 
