@@ -65,6 +65,12 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         {
             // The value is treated as a local file path, not a web URL.
             var videoUrl = NSUrl.CreateFileUrl(new string[] { currentURL });
+            if (Player != null)
+            {
+                Player.Pause();
+                Player.RemoveObserver(this, TimeControlStatusKeyPath);
+                Player.Dispose();
+            }
             var tutorialVideoPlayer = new AVPlayer(videoUrl);
 
             Player = tutorialVideoPlayer;
