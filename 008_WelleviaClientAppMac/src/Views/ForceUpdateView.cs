@@ -189,7 +189,7 @@ namespace Wellevia.ClientApp.Mac.Views
                 // give it one.
                 var heightConstraint = webView.Constraints.First(x => x.FirstAttribute == NSLayoutAttribute.Height);
 
-                var height = await webView.EvaluateJavaScriptAsync("document.height");
+                var height = await webView.EvaluateJavaScriptAsync("document.documentElement.scrollHeight");
                 // The constraint is left unchanged when the script result is not a number, for
                 // example undefined.
                 if (height is NSNumber number)
