@@ -96,9 +96,9 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             get => _currentStep;
             set
             {
-                // Toggle runs only when the value changes, so an initial step equal to the field's
-                // default never builds or shows its StepView until another step is set first.
-                if (_currentStep != value)
+                // Toggle runs when the value changes, or while no StepView has been built yet, so
+                // an initial step equal to the field's default still builds and shows its StepView.
+                if (_currentStep != value || _steps.Count == 0)
                 {
                     _currentStep = value;
                     Toggle();
