@@ -160,7 +160,14 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         
         public string CoverImagePath
         {
-            set => _coverImagePath = value;
+            set
+            {
+                _coverImagePath = value;
+                if (!string.IsNullOrEmpty(_coverImagePath))
+                {
+                    cover.Image = NSImage.ImageNamed(System.IO.Path.GetFileNameWithoutExtension(_coverImagePath));
+                }
+            }
         }
         
         /// <summary>
@@ -195,8 +202,8 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
                 });
             });
             
-            // The cover is only loaded here, with the extension removed, so "cover.png" is looked
-            // up as "cover". A path set after AwakeFromNib does not change the image.
+            // The cover is loaded here and when CoverImagePath is set, with the extension removed,
+            // so "cover.png" is looked up as "cover".
             if (!string.IsNullOrEmpty(_coverImagePath))
             {
                 cover.Image = NSImage.ImageNamed(System.IO.Path.GetFileNameWithoutExtension(_coverImagePath));
