@@ -107,6 +107,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         private TutorialAVPlayerView VideoPlayerView { get; set; }
 
         private NSString _timeControlStatusKeyPath;
+        private bool _isObservingTimeControlStatus;
         protected override ViewWithCommand ViewContent { get { return PopupContentView; } }
 
         /// <summary>
@@ -138,6 +139,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             // Initial makes the observer fire once straight away with the current status, and New
             // puts that status under the change-new key read in ObserveValue.
             VideoPlayerView.Player.AddObserver(this, _timeControlStatusKeyPath, NSKeyValueObservingOptions.New | NSKeyValueObservingOptions.Initial, IntPtr.Zero);
+            _isObservingTimeControlStatus = true;
             CancelClickAreaView.AddMouseEnteredAction(() =>
             {
                 CancelImg.Image = NSImage.ImageNamed("tutorial_close;popupClose.png");
@@ -156,7 +158,12 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         {
             if (e.PropertyName == nameof(TutorialViewModel.CurrentUrl) && ViewModel is TutorialViewModel tutorial)
             {
+                // The observer moves to the new player that the tutorial's URL makes.
+                if (_isObservingTimeControlStatus)
+                    VideoPlayerView.Player.RemoveObserver(this, _timeControlStatusKeyPath);
                 VideoPlayerView.TutorialURL = tutorial.CurrentUrl;
+                if (_isObservingTimeControlStatus)
+                    VideoPlayerView.Player.AddObserver(this, _timeControlStatusKeyPath, NSKeyValueObservingOptions.New | NSKeyValueObservingOptions.Initial, IntPtr.Zero);
                 VideoPlayerView.TutorialName = tutorial.Tutorials.FirstOrDefault(t => t.IsSelected)?.Title;
             }
         }
@@ -167,7 +174,22 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             // fallback if the name does not parse.
             PopupContentView.Layer.BackgroundColor = ColorConverter.TryParseStringEnum("White", NSColor.White).CGColor;
             TitleLbl.Layer.BackgroundColor = ColorConverter.TryParseStringEnum("White", NSColor.White).CGColor;
+            if (!_isObservingTimeControlStatus && _timeControlStatusKeyPath != null)
+            {
+                VideoPlayerView.Player.AddObserver(this, _timeControlStatusKeyPath, NSKeyValueObservingOptions.New | NSKeyValueObservingOptions.Initial, IntPtr.Zero);
+                _isObservingTimeControlStatus = true;
+            }
             base.ViewDidAppear();
+        }
+
+        public override void ViewDidDisappear()
+        {
+            if (_isObservingTimeControlStatus)
+            {
+                VideoPlayerView.Player.RemoveObserver(this, _timeControlStatusKeyPath);
+                _isObservingTimeControlStatus = false;
+            }
+            base.ViewDidDisappear();
         }
 
         public override void ObserveValue(NSString keyPath, NSObject ofObject, NSDictionary change, nint context)
@@ -500,6 +522,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
 
                 // Raising the selection change by hand lets the bound view model see the new part,
                 // since selecting in code does not pass through the user's click path.
+                parts.SelectRow(value, false);
                 mvxTableviewDelegate.SelectionChanged(parts, null);
                 parts.EnsureIndexIsVisibleOnScroll(value, rowView, skeletonView);
             }
