@@ -33,7 +33,7 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             // gives the fade from opaque to clear.
             var colors = new CGColor[] { NSColor.FromRgb(red, green, blue).ColorWithAlphaComponent(1.0f).CGColor, new CGColor(red, green, blue, 0) };
             var strokeGradient = new CAGradientLayer();
-            strokeGradient.Frame = Frame;
+            strokeGradient.Frame = Bounds;
             strokeGradient.Colors = colors;
             strokeGradient.Locations = new NSNumber[] { new NSNumber(0), new NSNumber(1) };
             strokeGradient.StartPoint = new CGPoint(0, 0.5);
@@ -52,9 +52,9 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
             animationShapeLayer.LineWidth = SpinnerConstants.AnimationShapeLayerLineWidth;
             animationShapeLayer.LineCap = SpinnerConstants.AnimationShapeLayerLineCap;
             animationShapeLayer.Frame = new CGRect(0, 0, Frame.Width, Frame.Height);
-            // The ellipse starts at the frame centre, with a side length of
+            // The ellipse is centred in the frame, with a side length of
             // AnimationShapePathRadius.
-            animationShapeLayer.Path = CGPath.EllipseFromRect(new CGRect(Frame.Width / 2, Frame.Height / 2, SpinnerConstants.AnimationShapePathRadius, SpinnerConstants.AnimationShapePathRadius));
+            animationShapeLayer.Path = CGPath.EllipseFromRect(new CGRect((Frame.Width - SpinnerConstants.AnimationShapePathRadius) / 2, (Frame.Height - SpinnerConstants.AnimationShapePathRadius) / 2, SpinnerConstants.AnimationShapePathRadius, SpinnerConstants.AnimationShapePathRadius));
 
             animationShapeLayer.StrokeEnd = SpinnerConstants.AnimationShapeLayerStrokeEnd;
 
