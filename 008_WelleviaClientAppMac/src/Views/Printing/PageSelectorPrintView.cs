@@ -33,6 +33,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         private PrintPagesCollectionSource _pagesSource;
         private SelectableCollectionViewDelegate _pagesDelegate;
         private SelectedPagesSource _selectedPagesSource;
+        private NSIndexPath _previewIndexPath;
+        private bool _isSaveRatioSubscribed;
         protected override bool IsToolbarVisible => false;
         protected PageSelectorViewModel TypedViewModel => (PageSelectorViewModel)ViewModel;
         /// <summary>
@@ -319,11 +321,16 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                         {
                             // This handler stores the ratio chosen in the preview back on the
                             // clicked item, then reloads every path so the strip redraws.
-                            previewSelectedPage.OnSaveRatio += (page, ratio) =>
+                            _previewIndexPath = indexPath;
+                            if (!_isSaveRatioSubscribed)
                             {
-                                _selectedPagesSource.SetRatio(indexPath, ratio);
-                                _selectedPagesSource.ReloadItems(_selectedPagesSource.Paths);
-                            };
+                                _isSaveRatioSubscribed = true;
+                                previewSelectedPage.OnSaveRatio += (page, ratio) =>
+                                {
+                                    _selectedPagesSource.SetRatio(_previewIndexPath, ratio);
+                                    _selectedPagesSource.ReloadItems(_selectedPagesSource.Paths);
+                                };
+                            }
 
                             // Page is cleared first and assigned last, after the scratch flag and
                             // the frame have been set.
