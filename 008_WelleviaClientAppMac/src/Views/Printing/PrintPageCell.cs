@@ -127,8 +127,20 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
 
         #region Styling
 
+        public override void AwakeFromNib()
+        {
+            base.AwakeFromNib();
+            ApplyStyleToViews();
+        }
+
         public void ApplyStyleToViews()
         {
+            if (cover == null || pageNumberLabel == null || remainedPrintTimeLabel == null
+                || remainedPrintTimeContainer == null || pageSelectedPlaceHolder == null)
+            {
+                return;
+            }
+
             // Sets Border
             cover.Layer.BorderColor = Colors.DisabledColor.CGColor;
             // Setting Layer properties assumes the views are layer-backed; on a view without a
