@@ -42,6 +42,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                 // Drops the old constraints on this cell that point at the collection view as the
                 // second item, so re-adding it does not stack conflicting constraints.
                 view.RemoveConstraints(view.Constraints.Where(x => x.SecondItem != null && x.SecondItem.Equals(collectionView)).ToArray());
+                collectionView.RemoveConstraints(collectionView.Constraints.Where(x => x.SecondItem == null && x.FirstAttribute == NSLayoutAttribute.Height && collectionView.Equals(x.FirstItem)).ToArray());
 
                 // With insets of 91 on both sides, a cell 600 points wide leaves the score view
                 // 600 - 2×91 = 418 points.
