@@ -100,7 +100,7 @@ namespace Wellevia.ClientApp.Mac.Views
             Boolean.TryParse(CrossSettings.Current.GetValueOrDefault("CanShowDiscoverTab", string.Empty), out bool canShow);
             _shouldHideDiscoverTab = !canShow;
 
-            viewBtnLibraryContainer.Hidden = _shouldHideDiscoverTab;
+            viewBtnDiscoverContainer.Hidden = _shouldHideDiscoverTab;
             // Index 1 is chosen when Discover is hidden or the publisher has music, otherwise
             // index 0.
             tabView.SelectAt((_shouldHideDiscoverTab || ((PublisherViewModel)ViewModel).DiscoveryAvailable) ? 1 : 0);
@@ -141,7 +141,7 @@ namespace Wellevia.ClientApp.Mac.Views
 			set
 			{
 				_shouldHideDiscoverTab = value;
-                viewBtnLibraryContainer.Hidden = _shouldHideDiscoverTab;
+                viewBtnDiscoverContainer.Hidden = _shouldHideDiscoverTab;
 				// Selects the second tab when hiding, otherwise the first.
 				tabView.SelectAt (_shouldHideDiscoverTab ? 1 : 0);
 			}
