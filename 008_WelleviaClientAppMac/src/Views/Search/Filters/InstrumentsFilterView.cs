@@ -202,8 +202,12 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
                     case NotifyCollectionChangedAction.Move:
                         break;
                     case NotifyCollectionChangedAction.Reset:
-                        // A Reset clears no existing tags; it only adds or refreshes the items
-                        // still in the collection, so tags of dropped items remain.
+                        // A Reset removes all existing tags, then adds the items still in the
+                        // collection.
+                        foreach (var oldModel in new List<InstrumentFilterItem>(_selectedInstrumentModelAndViewPair.Keys))
+                        {
+                            RemoveSelectedItemFromStackView(oldModel);
+                        }
                         foreach (InstrumentFilterItem model in TypedViewModel.SelectedItems)
                         {
                             AddOrUpdateSelecteditemInStackView(model);
