@@ -6,8 +6,8 @@ using Foundation;
 namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 {
 	/// <summary>
-	/// Collection view item for the lozenge cell. The Register name ties it to its nib, and none of
-	/// the constructors passes arguments on to a base constructor.
+	/// Collection view item for the lozenge cell. The Register name ties it to its nib, and the
+	/// coder, flag and handle constructors pass their arguments on to a base constructor.
 	/// </summary>
 	[Register("LozengeCollectionCellItem")]
 	public class LozengeCollectionCellItem : NSCollectionViewItem
@@ -17,13 +17,13 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		public LozengeCollectionCellItem() { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public LozengeCollectionCellItem(NSCoder coder) { }
+		public LozengeCollectionCellItem(NSCoder coder) : base(coder) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected LozengeCollectionCellItem(NSObjectFlag t) { }
+		protected LozengeCollectionCellItem(NSObjectFlag t) : base(t) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal LozengeCollectionCellItem(IntPtr handle) { }
+		protected internal LozengeCollectionCellItem(IntPtr handle) : base(handle) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LozengeCollectionCellItem(string nibNameOrNull, NSBundle nibBundleOrNull) { }
