@@ -17,13 +17,13 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		public LozengeCollectionOfflineCellItem() { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public LozengeCollectionOfflineCellItem(NSCoder coder) { }
+		public LozengeCollectionOfflineCellItem(NSCoder coder) : base(coder) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected LozengeCollectionOfflineCellItem(NSObjectFlag t) { }
+		protected LozengeCollectionOfflineCellItem(NSObjectFlag t) : base(t) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal LozengeCollectionOfflineCellItem(IntPtr handle) { }
+		protected internal LozengeCollectionOfflineCellItem(IntPtr handle) : base(handle) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LozengeCollectionOfflineCellItem(string nibNameOrNull, NSBundle nibBundleOrNull) { }
