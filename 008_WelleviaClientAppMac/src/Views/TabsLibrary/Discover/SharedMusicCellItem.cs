@@ -21,13 +21,13 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		public SharedMusicCellItem() { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SharedMusicCellItem(NSCoder coder) { }
+		public SharedMusicCellItem(NSCoder coder) : base(coder) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected SharedMusicCellItem(NSObjectFlag t) { }
+		protected SharedMusicCellItem(NSObjectFlag t) : base(t) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal SharedMusicCellItem(IntPtr handle) { }
+		protected internal SharedMusicCellItem(IntPtr handle) : base(handle) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SharedMusicCellItem(string nibNameOrNull, NSBundle nibBundleOrNull) { }
