@@ -16,13 +16,13 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		public WorktitleCollectionCellItem() { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public WorktitleCollectionCellItem(NSCoder coder) { }
+		public WorktitleCollectionCellItem(NSCoder coder) : base(coder) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected WorktitleCollectionCellItem(NSObjectFlag t) { }
+		protected WorktitleCollectionCellItem(NSObjectFlag t) : base(t) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal WorktitleCollectionCellItem(IntPtr handle) { }
+		protected internal WorktitleCollectionCellItem(IntPtr handle) : base(handle) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public WorktitleCollectionCellItem(string nibNameOrNull, NSBundle nibBundleOrNull) { }
