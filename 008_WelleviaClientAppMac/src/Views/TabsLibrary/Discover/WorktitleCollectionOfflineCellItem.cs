@@ -17,13 +17,13 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		public WorktitleCollectionOfflineCellItem() { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public WorktitleCollectionOfflineCellItem(NSCoder coder) { }
+		public WorktitleCollectionOfflineCellItem(NSCoder coder) : base(coder) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected WorktitleCollectionOfflineCellItem(NSObjectFlag t) { }
+		protected WorktitleCollectionOfflineCellItem(NSObjectFlag t) : base(t) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal WorktitleCollectionOfflineCellItem(IntPtr handle) { }
+		protected internal WorktitleCollectionOfflineCellItem(IntPtr handle) : base(handle) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public WorktitleCollectionOfflineCellItem(string nibNameOrNull, NSBundle nibBundleOrNull) { }
