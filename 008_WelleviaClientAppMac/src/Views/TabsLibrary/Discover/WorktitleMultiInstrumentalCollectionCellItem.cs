@@ -17,13 +17,13 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
 		public WorktitleMultiInstrumentalCollectionCellItem() { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public WorktitleMultiInstrumentalCollectionCellItem(NSCoder coder) { }
+		public WorktitleMultiInstrumentalCollectionCellItem(NSCoder coder) : base(coder) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected WorktitleMultiInstrumentalCollectionCellItem(NSObjectFlag t) { }
+		protected WorktitleMultiInstrumentalCollectionCellItem(NSObjectFlag t) : base(t) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal WorktitleMultiInstrumentalCollectionCellItem(IntPtr handle) { }
+		protected internal WorktitleMultiInstrumentalCollectionCellItem(IntPtr handle) : base(handle) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public WorktitleMultiInstrumentalCollectionCellItem(string nibNameOrNull, NSBundle nibBundleOrNull) { }
