@@ -139,6 +139,11 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
                 case NSGestureRecognizerState.Changed:
                     CallMouseScale(magnificationRecognizer.LocationInView(_view), magnificationRecognizer.Magnification * INTERNAL_MULTIPLIER);
                     break;
+                case NSGestureRecognizerState.Ended:
+                case NSGestureRecognizerState.Cancelled:
+                case NSGestureRecognizerState.Failed:
+                    _cancelationTokenSource?.Cancel();
+                    break;
             }
         }
 
@@ -184,9 +189,10 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
             this._effect?.OnScaleGesture(locationInWindow.ToPoint(), this._view.Bounds.ToRectangle(), (float)scaleDelta);
             _cancelationTokenSource?.Cancel();
             _cancelationTokenSource = new CancellationTokenSource();
+            var scaleToken = _cancelationTokenSource;
             Device.StartTimer(TimeSpan.FromMilliseconds(0), () =>
             {
-                if (_cancelationTokenSource.IsCancellationRequested)
+                if (scaleToken.IsCancellationRequested)
                 {
                     _touchRecognizer.EnableGestures();
                     return false;
@@ -206,9 +212,10 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
             _effect?.OnScroll(location, this._view.Bounds.ToRectangle(), 0, delta);
             _scrollCancellationToken?.Cancel();
             _scrollCancellationToken = new CancellationTokenSource();
+            var scrollToken = _scrollCancellationToken;
             Device.StartTimer(TimeSpan.FromMilliseconds(1000), () =>
             {
-                if (_scrollCancellationToken.IsCancellationRequested) { return false; }
+                if (scrollToken.IsCancellationRequested) { return false; }
 
                 _mouseScrollsCount = 0;
                 this._effect?.OnScrollStopped();
@@ -224,9 +231,10 @@ namespace Wellevia.ClientApp.TouchTracking.macOS
             this._effect?.OnScroll(location, this._view.Bounds.ToRectangle(), 0, delta);
             _scrollCancellationToken?.Cancel();
             _scrollCancellationToken = new CancellationTokenSource();
+            var scrollToken = _scrollCancellationToken;
             Device.StartTimer(TimeSpan.FromMilliseconds(200), () =>
             {
-                if (_scrollCancellationToken.IsCancellationRequested) { return false; }
+                if (scrollToken.IsCancellationRequested) { return false; }
                 _mouseScrollsCount = 0;
                 this._effect?.OnScrollStopped();
                 return false;
