@@ -137,7 +137,7 @@ using System;
              // Focus and visible pages are set before the current page so that subscribers to
              // CurrentPageChanged see a consistent state.
              UpdateCurrentFocusedPageIndex(startingPage);
-             UpdateVisiblePageNumbers(new[] { startingPage });
+             UpdateVisiblePageNumbers(new[] { startingPage + 1 });
              UpdateCurrentPage(startingPage + 1);
 
              if (IsNavigationMode)
