@@ -25,16 +25,16 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         }
 
-        public TabbedButton(NSCoder coder)
+        public TabbedButton(NSCoder coder) : base(coder)
         {
 
         }
 
-        protected internal TabbedButton(IntPtr handle)
+        protected internal TabbedButton(IntPtr handle) : base(handle)
         {
         }
 
-        protected TabbedButton(NSObjectFlag t)
+        protected TabbedButton(NSObjectFlag t) : base(t)
         {
         }
 
