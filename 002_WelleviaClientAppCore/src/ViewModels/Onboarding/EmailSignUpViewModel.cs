@@ -222,7 +222,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Onboarding
 
         public IMvxAsyncCommand NextCommand { get; }
 
-        [RequiredValidation("NameIsRequired", MessageSeverity.Error, Order = 1), RegexValidation("NameAlphaRequired", @"^([\d\s*]*(\p{L})+[\d\s*]*)+$", MessageSeverity.Error, Order = 2), StringLengthValidation(1, 250, "NameLengthValidation", MessageSeverity.Error, Order = 3)]
+        [RequiredValidation("NameIsRequired", MessageSeverity.Error, Order = 1), RegexValidation("NameAlphaRequired", @"^[\d\s*]*\p{L}[\p{L}\d\s*]*$", MessageSeverity.Error, Order = 2), StringLengthValidation(1, 250, "NameLengthValidation", MessageSeverity.Error, Order = 3)]
         public string Name
         {
             get => _onboardingModel.Name;

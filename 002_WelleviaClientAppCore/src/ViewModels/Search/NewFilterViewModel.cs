@@ -56,7 +56,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Search
         /// <summary>
         /// Title
         /// </summary>
-        [RegexValidation("NameAlphaRequired", @"^([\d\s*]*(\p{L})+[\d\s*]*)+$", MessageSeverity.Error, Order = 1)]
+        [RegexValidation("NameAlphaRequired", @"^[\d\s*]*\p{L}[\p{L}\d\s*]*$", MessageSeverity.Error, Order = 1)]
         [StringLengthValidation(TitleFieldMinimumLength, 250, "NameLengthValidation", MessageSeverity.Error, Order = 2)]
         public string TitleString
         {

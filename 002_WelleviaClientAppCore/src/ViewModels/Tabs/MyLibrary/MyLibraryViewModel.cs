@@ -181,7 +181,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
         /// letter. For example, "2Pac" passes and "123" fails.
         /// </summary>
         [RequiredValidation("NameIsRequired", MessageSeverity.Error, Order = 1)]
-        [RegexValidation("NameAlphaRequired", "^([\\d\\s*]*(\\p{L})+[\\d\\s*]*)+$", MessageSeverity.Error, Order = 2)]
+        [RegexValidation("NameAlphaRequired", "^[\\d\\s*]*\\p{L}[\\p{L}\\d\\s*]*$", MessageSeverity.Error, Order = 2)]
         [StringLengthValidation(1, 250, "NameLengthValidation", MessageSeverity.Error, Order = 3)]
         public string FullName
         {
