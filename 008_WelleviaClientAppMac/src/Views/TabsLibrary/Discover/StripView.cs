@@ -18,6 +18,7 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
     public partial class StripView : CustomViewBase<StripView>
     {
         StripCellSource _stripSource;
+        private bool _isScrollSetUp;
         public StripView() : base()
         {
         }
@@ -78,12 +79,18 @@ namespace Wellevia.ClientApp.Mac.Views.TabsLibrary.Discover
         }
 
         /// <summary>
-        /// Runs on every superview change, so each move wraps the collection view again and adds
-        /// another Scrolled handler.
+        /// Only the first move into a superview wraps the collection view and adds the Scrolled
+        /// handler.
         /// </summary>
         public override void ViewDidMoveToSuperview()
         {
             base.ViewDidMoveToSuperview();
+            if (_isScrollSetUp)
+            {
+                return;
+            }
+
+            _isScrollSetUp = true;
 
             // The strip scrolls sideways only: horizontal bounce is allowed and vertical bounce is
             // turned off.
