@@ -19,6 +19,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         private ICommand _editingEndHandler;
 
         private bool _makeTransparent;
+        private bool _isSetUp;
 
         private NSColor TransparentColor => NSColor.Clear;
         
@@ -132,11 +133,16 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
         
         /// <summary>
-        /// Runs on every move to a superview, so handlers and tracking areas are added again each
-        /// time the view is re-parented.
+        /// Only the first move to a superview adds the handlers and the tracking area.
         /// </summary>
         public override void ViewDidMoveToSuperview()
         {
+            if (_isSetUp)
+            {
+                return;
+            }
+
+            _isSetUp = true;
             CornerRadius = 2;
             var backgroundColor = NSColor.FromRgba(0.98f, 0.98f, 0.98f, 1.00f);
             SetBackgroundColorForLayers(backgroundColor);
