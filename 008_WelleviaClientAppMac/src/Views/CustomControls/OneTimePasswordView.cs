@@ -25,6 +25,7 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         /// </summary>
         private readonly NSTextField[] _placeholders = new NSTextField[6];
         private readonly NSBox[] _underlines = new NSBox[6];
+        private bool _isInitialized;
         private readonly NSMutableParagraphStyle _paragraphAttribute = new NSMutableParagraphStyle();
         private readonly NSStringAttributes _stringAttribute = new NSStringAttributes();
         private readonly NSStringAttributes _lastCharAttribute = new NSStringAttributes();
@@ -83,13 +84,15 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
 
         #region NSView
         /// <summary>
-        /// Setup runs only when the view is added to a window. Moving it to a window again repeats
-        /// CreateDecorations and subscribes SetupText a second time.
+        /// Setup runs only the first time the view is added to a window.
         /// </summary>
         public override void ViewWillMoveToWindow(NSWindow newWindow)
         {
-            if (newWindow != null)
+            if (newWindow != null && !_isInitialized)
+            {
+                _isInitialized = true;
                 InitView();
+            }
         } 
         #endregion
 
