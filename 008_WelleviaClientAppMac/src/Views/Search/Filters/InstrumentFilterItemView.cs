@@ -65,8 +65,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
             lblCount.Hidden = _model.Count <= 0;
             lblInstrument.StringValue = _model.Name;
             lblCount.IntValue = _model.Count;
-            // Each time the view moves into a window another subscription is added, so the handler
-            // can run more than once per change.
+            // An earlier subscription is taken off first, so the handler runs once per change.
+            _model.PropertyChanged -= InstrumentFilterItemChangeHandler;
             _model.PropertyChanged += InstrumentFilterItemChangeHandler;
         }
 
