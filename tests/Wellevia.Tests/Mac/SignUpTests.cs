@@ -46,7 +46,13 @@ namespace Wellevia.Tests.Mac
             app.Type(app.Part<OnBoardingSecuredInputView>(content, "_repeatePasswordInputView").EditField, "Cello4ever");
             app.Click(next);
             app.WaitUntil(() => content.CurrentStep == EmailSignUpStep.UserDetails, "the profile step");
-            app.Type(app.Part<OnBoardingInputView>(content, "_nameInputView").EditField, "Nora");
+            // Letters followed by a sign the name rule refuses get the rule's message promptly.
+            var name = app.Part<OnBoardingInputView>(content, "_nameInputView").EditField;
+            app.Type(name, new string('A', 30) + "!");
+            app.Click(next);
+            app.WaitUntil(() => signUp.NameValidationMessage != null, "the name's message");
+            Assert.Equal(EmailSignUpStep.UserDetails, app.Read(() => content.CurrentStep));
+            app.Type(name, "Nora");
             app.Click(next);
 
             var profiles = Mvx.IoCProvider.Resolve<IUserProfileManager>();
