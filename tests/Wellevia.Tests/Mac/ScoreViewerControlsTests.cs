@@ -252,6 +252,22 @@ namespace Wellevia.Tests.Mac
             // It never gets smaller than the view fits the page.
             app.OnMainThread(() => { for (var i = 0; i < 10; i++) effect.OnScaleGesture(pointer, view.Bounds, -2f); });
             Assert.InRange(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX), fitted.ScaleX * 0.999, fitted.ScaleX * 1.001);
+
+            // A pinch on the trackpad, in two steps, zooms in; once it ends, the score's touches work again.
+            static IEnumerable<NSView> Views(NSView shown) => shown.Subviews.SelectMany(Views).Prepend(shown);
+            var pinch = app.Read(() => Views(app.Window.ContentView).SelectMany(shown => shown.GestureRecognizers).OfType<NSMagnificationGestureRecognizer>().Single());
+            var touches = app.Read(() => pinch.View.GestureRecognizers.Single(candidate => candidate.GetType().Name == "TouchRecognizer"));
+            app.OnMainThread(() =>
+            {
+                pinch.LocationInWindow = new CoreGraphics.CGPoint(pointer.X, pointer.Y);
+                pinch.Magnification = 0.05f;
+                pinch.State = NSGestureRecognizerState.Began;
+                pinch.State = NSGestureRecognizerState.Changed;
+                pinch.State = NSGestureRecognizerState.Changed;
+                pinch.State = NSGestureRecognizerState.Ended;
+            });
+            Assert.True(app.Read(() => page.KdaView().ViewState.KdaRenderMatrix.ScaleX) > fitted.ScaleX * 1.05, "zoomed by the pinch");
+            app.WaitUntil(() => touches.Enabled, "the score's touches after the pinch");
         }
 
         [Fact]
