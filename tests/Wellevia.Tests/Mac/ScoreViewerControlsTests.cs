@@ -211,6 +211,15 @@ namespace Wellevia.Tests.Mac
             System.Threading.Thread.Sleep(300);
             SlowDrag(4, new Point(700, 300), new Point(670, 300), new Point(640, 300), new Point(610, 300), new Point(610, 300));
             Assert.InRange(app.Read(() => DrawnRight(page)), right - 122, right - 118);
+
+            // After three fingers pressed and lifted, a one-finger drag pans the page again.
+            foreach (var type in new[] { TouchActionType.Pressed, TouchActionType.Released })
+                foreach (var finger in new long[] { 5, 6, 7 })
+                    app.OnMainThread(() => effect.OnTouchAction(view, new TouchActionEventArgs(finger, type, new Point(500 + 20 * finger, 300), type != TouchActionType.Released)));
+            System.Threading.Thread.Sleep(700);
+            right = app.Read(() => DrawnRight(page));
+            SlowDrag(8, new Point(700, 300), new Point(670, 300), new Point(640, 300), new Point(610, 300), new Point(610, 300));
+            Assert.InRange(app.Read(() => DrawnRight(page)), right - 92, right - 88);
         }
 
         /// <summary>
