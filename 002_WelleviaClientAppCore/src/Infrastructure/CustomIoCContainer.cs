@@ -129,7 +129,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         /// </summary>
         public void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class
         {
-            this.RegisterSingleton(typeof(TInterface), (object)theObject);
+            this.RegisterSingleton(typeof(TInterface), theObject);
         }
 
         public void RegisterSingleton(Type interfaceType, object theObject)
@@ -137,7 +137,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
             // IsInstanceOfType returns false for null, so a null instance also throws here.
             if (!interfaceType.IsInstanceOfType(theObject))
                 throw new InvalidOperationException(string.Format("Type {0} is not assignable from the object",
-                    (object)interfaceType.FullName));
+                    interfaceType.FullName));
             this.InternalSetResolver(interfaceType, new SingletonResolver(theObject));
         }
 
@@ -355,20 +355,20 @@ namespace Wellevia.ClientApp.Core.Infrastructure
         /// </summary>
         private void InternalSetResolver(Type interfaceType, IResolver resolver)
         {
-            var flag = false;
-            List<Action> actionList;
+            var hasWaiters = false;
+            List<Action> waiters;
             lock (this._lockObject)
             {
                 this._resolvers[interfaceType] = resolver;
-                if (this._waiters.TryGetValue(interfaceType, out actionList))
-                    flag = true;
+                if (this._waiters.TryGetValue(interfaceType, out waiters))
+                    hasWaiters = true;
             }
 
             // Waiters are never removed from _waiters, so each later registration of the same type
             // runs them again.
-            if (!flag)
+            if (!hasWaiters)
                 return;
-            foreach (var action in actionList)
+            foreach (var action in waiters)
                 action();
         }
 

@@ -49,21 +49,21 @@ namespace Wellevia.ClientApp.Core.Infrastructure
                     using (var fileStream = new FileStream(logFilePath, FileMode.Open, FileAccess.Read, FileShare.Read, 64 * 1024))
                     {
                         long length = fileStream.Length;
-                        long lenthInKB = length / 1024;
-                        long sizeInMB = lenthInKB / 1024;
+                        long lengthInKB = length / 1024;
+                        long sizeInMB = lengthInKB / 1024;
                         // Size of the tail that is read from a large file: the last 1 MiB.
-                        long bytesFromOverSizeInMB = 1024 * 1024;
+                        long tailLengthInBytes = 1024 * 1024;
 
                         // From 21 MiB up, only the last 1 MiB of the file is sent.
                         if (sizeInMB > 20)
                         {
-                            var buffer = new byte[1024 * 1024];
+                            var buffer = new byte[tailLengthInBytes];
 
-                            fileStream.Position = length - bytesFromOverSizeInMB;
+                            fileStream.Position = length - tailLengthInBytes;
 
                             // A single Read may return fewer bytes than requested. A short read is
                             // treated as a failure and is not retried.
-                            if (fileStream.Read(buffer, 0, (int)bytesFromOverSizeInMB) != bytesFromOverSizeInMB)
+                            if (fileStream.Read(buffer, 0, (int)tailLengthInBytes) != tailLengthInBytes)
                             {
                                 throw new IOException("Fail to read the log file correctly");
                             }

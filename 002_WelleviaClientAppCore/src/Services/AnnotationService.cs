@@ -179,8 +179,8 @@ namespace Wellevia.ClientApp.Core.Services
             {
                 // Any provisional layers left in the stored annotation are dropped so that at most
                 // one provisional layer is saved.
-                var layers = existAnnotation.Layers.Where(l2 => !l2.IsProvisional).ToList();
-                var provisionalLayer = annotation.Layers.FirstOrDefault(l3 => l3.IsProvisional);
+                var layers = existAnnotation.Layers.Where(l => !l.IsProvisional).ToList();
+                var provisionalLayer = annotation.Layers.FirstOrDefault(l => l.IsProvisional);
                 if (provisionalLayer != null) layers.Add(provisionalLayer);
                 toSave.Layers = layers;
                 layer = toSave.Layers.FirstOrDefault(l => l.IsProvisional);

@@ -14,7 +14,7 @@ namespace Wellevia.ClientApp.Core.Services
         /// <summary>
         /// Static, so one registry is shared by every instance of the service.
         /// </summary>
-        private static InstrumentRegistry _list;
+        private static InstrumentRegistry _registry;
 
         /// <summary>
         /// The registry is filled once from the server's instrument list, in the server's order;
@@ -22,24 +22,24 @@ namespace Wellevia.ClientApp.Core.Services
         /// </summary>
         public IList<InstrumentRecord> List()
         {
-            if (_list != null)
-                return _list;
+            if (_registry != null)
+                return _registry;
 
             var searchApi = Mvx.IoCProvider.Resolve<IPlatformInvoke<ISearchApi>>();
             var result = Task.Run(() => searchApi.Invoke(api => api.GetAllFilterInstruments(default(CancellationToken)))).GetAwaiter().GetResult();
 
-            var list = new InstrumentRegistry();
+            var registry = new InstrumentRegistry();
             var order = 0;
             foreach (var item in result?.Items ?? Enumerable.Empty<FilterInstrumentItem>())
             {
                 if (int.TryParse(item.Id, out var uic))
-                    list.Add(item.DisplayText, uic, order++);
+                    registry.Add(item.DisplayText, uic, order++);
             }
 
             // An empty answer is not kept, so the next call asks the server again.
-            if (list.Count > 0)
-                _list = list;
-            return list;
+            if (registry.Count > 0)
+                _registry = registry;
+            return registry;
         }
     }
 }

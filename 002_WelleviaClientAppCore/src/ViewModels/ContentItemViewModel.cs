@@ -154,9 +154,8 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         private async void HandleShowPlaylistOwnerCommand()
         {
-            ItemModel value = _itemModel;
-            string value2 = JsonConvert.SerializeObject(value);
-            base.LogDebug("HandleShowPlaylistOwnerCommand", new StringBuilder().Append("value : ").Append(value2).ToString());
+            string itemModelJson = JsonConvert.SerializeObject(_itemModel);
+            base.LogDebug("HandleShowPlaylistOwnerCommand", new StringBuilder().Append("value : ").Append(itemModelJson).ToString());
             // The owner is a publisher or an artist; other owners have no page of their own.
             PlaylistModel playlist = _itemModel as PlaylistModel;
             if (string.IsNullOrEmpty(playlist?.OwnerProfileRef))
@@ -217,36 +216,35 @@ namespace Wellevia.ClientApp.Core.ViewModels
                 Type = itemModel.Link.LinkType;
             }
             // Strip items carry the display fields; other items have only id, cover and link.
-            StripItemModel value = itemModel as StripItemModel;
-            string value2 = JsonConvert.SerializeObject(itemModel);
-            base.LogDebug("Populate", new StringBuilder().Append("itemModel=").Append(value2)
+            StripItemModel stripItem = itemModel as StripItemModel;
+            string itemModelJson = JsonConvert.SerializeObject(itemModel);
+            base.LogDebug("Populate", new StringBuilder().Append("itemModel=").Append(itemModelJson)
                 .ToString());
             base.LogDebug("Populate", new StringBuilder().Append("itemModel.Link?.LinkType = ").Append(itemModel.Link?.LinkType).ToString());
-            Artist = value?.Artist?.Name;
-            Creator = value?.OwnerName;
+            Artist = stripItem?.Artist?.Name;
+            Creator = stripItem?.OwnerName;
             // Publisher items show the artist as the header when it is not blank; otherwise the
             // strip header is used, then the sub title.
-            Header = (((!string.IsNullOrWhiteSpace(Artist)) && Type == LinkType.Publisher) ? Artist : (value?.Header ?? value?.SubTitle));
-            Sub = value?.Sub ?? value?.SubTitle;
-            Publisher = value?.Publisher?.Name;
-            Genre = (value?.Genre != null && value.Genre.Count > 0) ? string.Join(", ", value.Genre) : null;
-            Opus = value?.Opus;
+            Header = (((!string.IsNullOrWhiteSpace(Artist)) && Type == LinkType.Publisher) ? Artist : (stripItem?.Header ?? stripItem?.SubTitle));
+            Sub = stripItem?.Sub ?? stripItem?.SubTitle;
+            Publisher = stripItem?.Publisher?.Name;
+            Genre = (stripItem?.Genre != null && stripItem.Genre.Count > 0) ? string.Join(", ", stripItem.Genre) : null;
+            Opus = stripItem?.Opus;
             // Artist items never show an opus.
             if (base.Type == LinkType.Artist)
             {
                 Opus = null;
             }
-            IsIpRestricted = value?.IsIpRestricted ?? false;
-            HasMultiInstruments = value?.HasMultiInstruments ?? false;
-            string header = Header;
-            string value4 = JsonConvert.SerializeObject(value?.InstrumentationIcons);
-            base.LogDebug("Populate", new StringBuilder().Append("header=").Append(header).Append("itemModel.InstrumentationIcons=").Append(value4)
+            IsIpRestricted = stripItem?.IsIpRestricted ?? false;
+            HasMultiInstruments = stripItem?.HasMultiInstruments ?? false;
+            string iconsJson = JsonConvert.SerializeObject(stripItem?.InstrumentationIcons);
+            base.LogDebug("Populate", new StringBuilder().Append("header=").Append(Header).Append("itemModel.InstrumentationIcons=").Append(iconsJson)
                 .ToString());
-            if (value?.InstrumentationIcons != null && value.InstrumentationIcons.Count > 0)
+            if (stripItem?.InstrumentationIcons != null && stripItem.InstrumentationIcons.Count > 0)
             {
-                InstrumentationIcons = value.InstrumentationIcons.Select(icon => new InstrumentationModel(icon, null)).ToList();
+                InstrumentationIcons = stripItem.InstrumentationIcons.Select(icon => new InstrumentationModel(icon, null)).ToList();
                 // At most two icons are shown; with 3 or more, the first 2 are kept and
-                // HasMultiInstruments is set. With 2 or fewer the flag keeps its previous value.
+                // HasMultiInstruments is set. With 2 or fewer the flag keeps its previous stripItem.
                 if (InstrumentationIcons != null && InstrumentationIcons?.Count > 2)
                 {
                     InstrumentationIcons = InstrumentationIcons.Take(2).ToList();
@@ -256,9 +254,9 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // The cover also serves as the header cover, since items carry only one image.
             Cover = itemModel.Cover?.Url;
             HeaderCover = itemModel.Cover?.Url;
-            _ownerLogo = value?.OwnerLogo;
-            OwnerLogo = value?.OwnerLogo?.Url;
-            Info = value?.Instrumentation;
+            _ownerLogo = stripItem?.OwnerLogo;
+            OwnerLogo = stripItem?.OwnerLogo?.Url;
+            Info = stripItem?.Instrumentation;
             base.LogDebug("Populate", $"cover = {Cover}");
         }
 
@@ -286,8 +284,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             // An asset is created only when it has a URI; otherwise it stays null so the image
             // fallbacks apply.
             itemModel.Cover = offlineItemModel.Cover ?? (storeItem.Cover != null ? new AssetModel { Url = storeItem.Cover } : null);
-            ItemModel itemModel2 = itemModel;
-            Populate(itemModel2);
+            Populate(itemModel);
         }
 
         /// <summary>
@@ -306,8 +303,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             itemModel.OwnerLogo = playlistModel.OwnerLogo;
             itemModel.Followers = playlistModel.Followers;
             itemModel.Cover = playlistModel.Cover;
-            ItemModel itemModel2 = itemModel;
-            Populate(itemModel2);
+            Populate(itemModel);
             IsOwner = playlistModel.OwnerType == PlaylistOwnerType.User;
         }
 

@@ -11,7 +11,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
         private readonly long _id;
         private readonly TouchActionType _type;
         private readonly bool _isInContact;
-        private readonly long _type2;
+        private readonly long _pointerDeviceType;
         private readonly float _scaleDelta;
         private readonly float _scrollDelta;
         private TouchAttributes _touchAttributes;
@@ -23,7 +23,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
             _isInContact = isInContact;
             Location = location;
             // The device type is kept as a raw number and is not interpreted here.
-            _type2 = pointerDeviceType;
+            _pointerDeviceType = pointerDeviceType;
             _scaleDelta = scaleDelta;
             _scrollDelta = scrollDelta;
         }
@@ -31,7 +31,7 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking {
         public long Id { [MethodImpl(MethodImplOptions.NoInlining)] get => _id; }
         public TouchActionType Type { [MethodImpl(MethodImplOptions.NoInlining)] get => _type; }
         public bool IsInContact { [MethodImpl(MethodImplOptions.NoInlining)] get => _isInContact; }
-        public long PointerDeviceType { [MethodImpl(MethodImplOptions.NoInlining)] get => _type2; }
+        public long PointerDeviceType { [MethodImpl(MethodImplOptions.NoInlining)] get => _pointerDeviceType; }
         public float ScaleDelta { [MethodImpl(MethodImplOptions.NoInlining)] get => _scaleDelta; }
         public float ScrollDelta { [MethodImpl(MethodImplOptions.NoInlining)] get => _scrollDelta; }
         /// <summary>

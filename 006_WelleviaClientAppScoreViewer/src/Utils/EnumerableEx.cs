@@ -12,13 +12,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
         public static IEnumerable<int> Range(int from, int to)
         {
             var step = 1;
-            var num = from;
-            while (num < to)
+            var current = from;
+            while (current < to)
             {
-                yield return num;
-                // Checked addition throws OverflowException instead of wrapping when num reaches
+                yield return current;
+                // Checked addition throws OverflowException instead of wrapping when current reaches
                 // int.MaxValue.
-                num = checked(num + step);
+                current = checked(current + step);
             }
         }
     }

@@ -347,11 +347,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
 
                     // The stored inside piece is the Skia intersection of the element polygon with
                     // the lasso, not the filtered point list.
-                    var p = elementInside.Op(_completedLassoPath, SKPathOp.Intersect);
+                    var insidePart = elementInside.Op(_completedLassoPath, SKPathOp.Intersect);
 
-                    insidePointsList.Add(listForUsingAsOutside.Select(point => point).ToList());
+                    insidePointsList.Add(listForUsingAsOutside.ToList());
 
-                    insidePaths.Add(p);
+                    insidePaths.Add(insidePart);
                 }
             }
             else
@@ -403,12 +403,12 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
 
                 // Difference keeps the part of the element outside the lasso. The Reset afterwards
                 // clears only the temporary polygon, not the result.
-                var p = elementOutside.Op(_completedLassoPath, SKPathOp.Difference);
+                var outsidePart = elementOutside.Op(_completedLassoPath, SKPathOp.Difference);
 
                 elementOutside.Reset();
 
 
-                outsidePaths.Add(p);
+                outsidePaths.Add(outsidePart);
             }
             else
             {

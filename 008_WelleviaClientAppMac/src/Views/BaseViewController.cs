@@ -22,7 +22,7 @@ namespace Wellevia.ClientApp.Mac.Views
     public abstract class BaseViewController : MvxViewController
     {
         public IList<LinkTextModel> _ribbonSource;
-        private RibbonView tc;
+        private RibbonView _ribbonView;
 
         protected BaseViewController(string nibName) : base(nibName, null)
         {
@@ -60,7 +60,7 @@ namespace Wellevia.ClientApp.Mac.Views
 
             InitializeBindings();
 
-            if (tc is not null)
+            if (_ribbonView is not null)
             {
                 SetRibbonText();
             }
@@ -165,7 +165,7 @@ namespace Wellevia.ClientApp.Mac.Views
         protected virtual bool IsToolbarBtnEditVisible => false;
         protected virtual bool IsToolbarBtnDoneVisible => false;
 
-        protected RibbonView RibbonView { set => tc = value; }
+        protected RibbonView RibbonView { set => _ribbonView = value; }
 
         private void SetRibbonText()
         {
@@ -176,13 +176,13 @@ namespace Wellevia.ClientApp.Mac.Views
             }
 
             // With no view yet there is nothing to show the ribbon in.
-            if (tc is null || View is null)
+            if (_ribbonView is null || View is null)
             {
                 return;
             }
 
             // The ribbon's label joins the plain and clickable pieces of the source.
-            tc.Label.Source = _ribbonSource;
+            _ribbonView.Label.Source = _ribbonSource;
             View.NeedsLayout = true;
         }
 
@@ -193,12 +193,12 @@ namespace Wellevia.ClientApp.Mac.Views
             {
                 // A throwaway text view measures the cached string at one line; the ribbon's
                 // bounds width is set to that width.
-                var c = new NSTextView()
+                var measuringView = new NSTextView()
                 {
                     Alignment = NSTextAlignment.Center,
-                    Value = this.tc.Label.StringValue
+                    Value = this._ribbonView.Label.StringValue
                 };
-                this.tc.Bounds = new CoreGraphics.CGRect(this.tc.Bounds.X, this.tc.Bounds.Y, c.FittingSize.Width, this.tc.Bounds.Height);
+                this._ribbonView.Bounds = new CoreGraphics.CGRect(this._ribbonView.Bounds.X, this._ribbonView.Bounds.Y, measuringView.FittingSize.Width, this._ribbonView.Bounds.Height);
             }
             catch (Exception)
             {

@@ -91,14 +91,14 @@ namespace Wellevia.ClientApp.Mac.Views
 
             if (tblView.Superview.Superview != null)
             {
-                var v = tblView.Superview.Superview;
-                // Only the first bottom constraint is checked; if it points at v itself, it is
-                // replaced by one pinning v to its superview's bottom.
-                var constraints = v.Constraints.Where(x => x.FirstAttribute == NSLayoutAttribute.Bottom).ToArray();
-                if (constraints.Length > 0 && constraints[0].SecondItem == v)
+                var container = tblView.Superview.Superview;
+                // Only the first bottom constraint is checked; if it points at container itself, it is
+                // replaced by one pinning container to its superview's bottom.
+                var constraints = container.Constraints.Where(x => x.FirstAttribute == NSLayoutAttribute.Bottom).ToArray();
+                if (constraints.Length > 0 && constraints[0].SecondItem == container)
                 {
-                    v.RemoveConstraint(constraints[0]);
-                    v.AddConstraint(NSLayoutConstraint.Create(v, NSLayoutAttribute.Bottom, NSLayoutRelation.Equal, v.Superview, NSLayoutAttribute.Bottom, 1.0f, 0));
+                    container.RemoveConstraint(constraints[0]);
+                    container.AddConstraint(NSLayoutConstraint.Create(container, NSLayoutAttribute.Bottom, NSLayoutRelation.Equal, container.Superview, NSLayoutAttribute.Bottom, 1.0f, 0));
                 }
             }
         }

@@ -33,7 +33,7 @@ namespace Wellevia.Tests.Mac
             var signUp = app.WaitForViewModel<EmailSignUpViewModel>();
             var screen = app.Screen;
             var content = app.Part<EmailSignUpContentView>(screen, "_contentView");
-            var next = app.Part<NSView>(screen, "_nextBth");
+            var next = app.Part<NSView>(screen, "_nextBtn");
             app.Click(app.Read(() => content.CheckBox));
             app.Type(app.Part<OnBoardingInputView>(content, "_emailInputView").EditField, $"nora-{Guid.NewGuid():N}@example.com");
             app.Type(app.Part<OnBoardingSecuredInputView>(content, "_passwordInputView").EditField, "Cello4ever");

@@ -115,10 +115,10 @@ namespace Wellevia.ClientApp.Core.Services.Commands
             // share
             if (userFileRef != null)
             {
-                var valueTuple = await _sharePlatform.RunAsync(a => a.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Uploads, ResourceRef = userFileRef.Id } }));
-                if (valueTuple.Error == null)
+                var shareResult = await _sharePlatform.RunAsync(a => a.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Uploads, ResourceRef = userFileRef.Id } }));
+                if (shareResult.Error == null)
                 {
-                    var shareInfo = valueTuple.Result;
+                    var shareInfo = shareResult.Result;
                     return await ShareUserFileAndSync(userFileRef, shareInfo);
                 }
                 else
@@ -205,13 +205,13 @@ namespace Wellevia.ClientApp.Core.Services.Commands
                         // ref is what gets shared.
                         if (copyUserFileRef.UserFileRef != null)
                         {
-                            var copyUserFileRef2 = copyUserFileRef.UserFileRef;
-                            var valueTuple2 = await _sharePlatform.RunAsync(async a =>
-                                                  await a.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Uploads, ResourceRef = copyUserFileRef2.Id } }));
-                            if (valueTuple2.Error == null)
+                            var copiedFileRef = copyUserFileRef.UserFileRef;
+                            var shareResult = await _sharePlatform.RunAsync(async a =>
+                                                  await a.Save(new ShareInfo { Link = new LinkModel { LinkType = LinkType.Uploads, ResourceRef = copiedFileRef.Id } }));
+                            if (shareResult.Error == null)
                             {
-                                var shareInfo = valueTuple2.Result;
-                                success = await ShareForNewItemAndSync(copyUserFileRef2, shareInfo);
+                                var shareInfo = shareResult.Result;
+                                success = await ShareForNewItemAndSync(copiedFileRef, shareInfo);
                                 // The "item created" notice is shown even if the share step
                                 // returned false, since the copy already exists by then.
                                 await _dialogService.ShowAsync(AppResource.AddUploadToLibraryMessage,

@@ -265,7 +265,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 		}
 
 		/// <summary>Grabs the score viewer view model and sets up the session expiration warning</summary>
-		private void GrabScoreViewerViewModel(object obj, IMvxNavigateEventArgs navigatedEventArgs)
+		private void GrabScoreViewerViewModel(object sender, IMvxNavigateEventArgs navigatedEventArgs)
 		{
 			var viewModel = navigatedEventArgs.ViewModel;
 
@@ -294,7 +294,7 @@ namespace Wellevia.ClientApp.Core.Services.DynamicSeats
 			});
 		}
 
-		private void ShowDialogForSeatLoss(object obj, IMvxNavigateEventArgs navigatedEventArgs)
+		private void ShowDialogForSeatLoss(object sender, IMvxNavigateEventArgs navigatedEventArgs)
 		{
 			// Skip if we still received the message after the seat was given up
 			if (_occupiedSeatModel == null || IsSeatOccupied)

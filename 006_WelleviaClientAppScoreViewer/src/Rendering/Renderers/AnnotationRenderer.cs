@@ -43,15 +43,15 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       }
     }
 
-    private void DrawSingleDrawElement(SKCanvas canvas, DrawElement drawPath, PageModel pageData)
+    private void DrawSingleDrawElement(SKCanvas canvas, DrawElement drawElement, PageModel pageData)
     {
-      var dePath = drawPath.SkPath;
+      var dePath = drawElement.SkPath;
 
       // Synchronization of DrawElement on Max Page Size Change
       var renderingFactor = pageData?.RenderingFactor ?? 1;
 
       var originalPageBounds = pageData?.OriginalBounds;
-      var currentPageBounds = _scoreContext.GetPageMetaData(drawPath.PageNumber)?.ContentBounds;
+      var currentPageBounds = _scoreContext.GetPageMetaData(drawElement.PageNumber)?.ContentBounds;
 
       if (originalPageBounds == null || currentPageBounds == null)
         return;
@@ -62,38 +62,38 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
         dePath.Transform(SKMatrix.CreateScaleTranslation(renderingFactor, renderingFactor, 0, -(float)originalPageBounds.Value.Top * renderingFactor), dePath);
 
       // Elements lying wholly above or below the current content bounds are not drawn.
-      if (drawPath.Bounds.Bottom < currentPageBounds.Value.Top || drawPath.Bounds.Top > currentPageBounds.Value.Bottom)
+      if (drawElement.Bounds.Bottom < currentPageBounds.Value.Top || drawElement.Bounds.Top > currentPageBounds.Value.Bottom)
         return;
 
-      using var ptn = _annotationProvider.CreateBaseSkPaint(drawPath);
-      ptn.Typeface = _scoreContext.GetCurrentPaint()?.Typeface ?? ptn.Typeface;
+      using var paint = _annotationProvider.CreateBaseSkPaint(drawElement);
+      paint.Typeface = _scoreContext.GetCurrentPaint()?.Typeface ?? paint.Typeface;
 
       // Duplicate point handling, once an element: the element is marked simplified after it
-      if (dePath.PointCount > 1 && !drawPath.IsSimplified)
+      if (dePath.PointCount > 1 && !drawElement.IsSimplified)
       {
-        PurgeDuplicatePoint(drawPath, ptn.StrokeWidth);
-        drawPath.IsSimplified = true;
+        PurgeDuplicatePoint(drawElement, paint.StrokeWidth);
+        drawElement.IsSimplified = true;
       }
-      canvas.DrawPath(dePath, ptn);
+      canvas.DrawPath(dePath, paint);
 
       if (dePath.VerbCount > 1)
       {
-        MigrateDrawElement(pageData, drawPath, dePath, ptn);
+        MigrateDrawElement(pageData, drawElement, dePath, paint);
       }
     }
 
     private void PurgeDuplicatePoint(DrawElement drawElement, float strokeWidth)
     {
-      var (a, a1) = (drawElement.SkPath.Points[drawElement.SkPath.PointCount - 2], drawElement.SkPath.LastPoint);
+      var (previousPoint, lastPoint) = (drawElement.SkPath.Points[drawElement.SkPath.PointCount - 2], drawElement.SkPath.LastPoint);
       // When the last two points are more than a stroke width apart, the bounds are resynced;
       // otherwise the last point is dropped as a duplicate.
-      if (SKPoint.Distance(a1, a) > strokeWidth)
+      if (SKPoint.Distance(lastPoint, previousPoint) > strokeWidth)
         drawElement.SyncBoundsI();
       else
         drawElement.SkPath.RemoveLastPoint();
     }
 
-    private void MigrateDrawElement(PageModel pageData, DrawElement drawPath, SKPath dePath, SKPaint ptn)
+    private void MigrateDrawElement(PageModel pageData, DrawElement drawElement, SKPath dePath, SKPaint paint)
     {
       // The path is rebuilt from its points only, so any curve segments become straight lines.
       var pPath = new SKPath();
@@ -106,11 +106,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       }
 
       pPath.FillType = dePath.FillType;
-      drawPath.SkPath = pPath;
+      drawElement.SkPath = pPath;
       double originalPageTop = pageData.OriginalBounds?.Top ?? 0;
-      drawPath.SkPath.Transform(SKMatrix.CreateScaleTranslation(pageData.RenderingFactor ?? 1, pageData.RenderingFactor ?? 1, 0, -(float)originalPageTop * (float)(pageData.RenderingFactor ?? 1)));
-      drawPath.SyncBoundsI();
-      using var directPaint = _annotationProvider.CreateBaseSkPaint(drawPath);
+      drawElement.SkPath.Transform(SKMatrix.CreateScaleTranslation(pageData.RenderingFactor ?? 1, pageData.RenderingFactor ?? 1, 0, -(float)originalPageTop * (float)(pageData.RenderingFactor ?? 1)));
+      drawElement.SyncBoundsI();
+      using var directPaint = _annotationProvider.CreateBaseSkPaint(drawElement);
       directPaint.Typeface = _scoreContext.GetCurrentPaint()?.Typeface ?? directPaint.Typeface;
     }
   }

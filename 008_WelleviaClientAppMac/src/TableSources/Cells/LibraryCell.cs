@@ -65,7 +65,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
             // Instrument icons
             var iconsSource = new InstrumentsIconsDataSource(collectionImgDescriptions);
             collectionImgDescriptions.DataSource = iconsSource;
-            bindingSet.Bind(iconsSource).For(nameof(InstrumentsIconsDataSource.ItemsSource)).To((ContentItemViewModel vm1) => vm1.InstrumentationIcons).Apply();
+            bindingSet.Bind(iconsSource).For(nameof(InstrumentsIconsDataSource.ItemsSource)).To((ContentItemViewModel vm) => vm.InstrumentationIcons).Apply();
         }
     }
 }

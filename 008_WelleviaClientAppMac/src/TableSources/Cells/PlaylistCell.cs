@@ -98,7 +98,7 @@ namespace Wellevia.ClientApp.Mac.TableSources.Cells
 
             bindingSet.Bind(collectionImgDescriptions)
                 .For(v => v.ItemsSource)
-                .To((MusicItemViewModel vm1) => vm1.InstrumentationIcons)
+                .To((MusicItemViewModel vm) => vm.InstrumentationIcons)
                 .WithConversion(new ListImageToElementCollectionConverter<InstrumentIconTemplateCollection>(this.collectionImgDescriptions, this.constraintInstrumentIconCollectionWidth), new object()).Apply();
         }
     }

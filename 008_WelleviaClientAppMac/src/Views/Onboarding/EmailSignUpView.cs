@@ -12,11 +12,11 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
     public partial class EmailSignUpView : BaseOnboardingView
     {
         /// <summary>
-        /// Built in InitializeViews; InitializeBindings binds _nextBth, so it has to run after
+        /// Built in InitializeViews; InitializeBindings binds _nextBtn, so it has to run after
         /// InitializeViews.
         /// </summary>
         private EmailSignUpContentView _contentView;
-        private RoundedButton _nextBth;
+        private RoundedButton _nextBtn;
         private OnboardingNavigationView _navigationView;
 
         public EmailSignUpView() : base()
@@ -47,11 +47,11 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
         {
             var bindingSet = this.CreateBindingSet<EmailSignUpView, EmailSignUpViewModel>();
 
-            bindingSet.Bind(_nextBth)
+            bindingSet.Bind(_nextBtn)
                      .For(x => x.StringValue)
                      .To(x => x.NextButtonText);
 
-            bindingSet.Bind(_nextBth)
+            bindingSet.Bind(_nextBtn)
                       .For(v => v.Command)
                       .To(vm => vm.NextCommand);
 
@@ -76,21 +76,21 @@ namespace Wellevia.ClientApp.Mac.Views.Onboarding
             // disabled.
             _contentView.OnCheckBoxClicked += OnCheckBoxClicked;
 
-            _nextBth = new RoundedButton
+            _nextBtn = new RoundedButton
             {
                 Enabled = false,
             };
-            actionBtn.AddSubviewFillXY(_nextBth);
+            actionBtn.AddSubviewFillXY(_nextBtn);
 
 
             // Making the next button the window default lets Return request the magic link, but
             // only after consent has enabled it.
-            this.Window.SetDefaultButtonCell(_nextBth.Handle);
+            this.Window.SetDefaultButtonCell(_nextBtn.Handle);
         }
 
         private void OnCheckBoxClicked(object sender, bool selected)
         {
-            _nextBth.Enabled = selected;
+            _nextBtn.Enabled = selected;
         }
 
         [Outlet]

@@ -58,9 +58,9 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers.ListRenderers
 									Font = headerView.Cell.Font
 								};
 					headerView.Cell.AttributedStringValue = new NSAttributedString("COMFIRST OPEN", attrs);
-					var headerView2 = viewFor.SubviewsOfType<NSView>().First(_ => _.Identifier == TABLE_FIRST_COLUMN_IDENTIFIER);
-					headerView2.UpdateTrackingAreas();
-					headerView2.NeedsDisplay = true;
+					var firstColumnView = viewFor.SubviewsOfType<NSView>().First(_ => _.Identifier == TABLE_FIRST_COLUMN_IDENTIFIER);
+					firstColumnView.UpdateTrackingAreas();
+					firstColumnView.NeedsDisplay = true;
 				}
 			}
 		}
