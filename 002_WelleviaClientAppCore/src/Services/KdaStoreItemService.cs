@@ -172,7 +172,6 @@ namespace Wellevia.ClientApp.Core.Services
         private async Task<DataStoreResult?> ShowStopStoreOfflineMethodIfAny(IEnumerable<KdaStoreItem> kdaStoreItems)
         {
             bool showErrorDialog = false;
-            bool alreadyStoredOfflineContent = false;
 
             DataStoreResult? dataStoreResult = null;
 

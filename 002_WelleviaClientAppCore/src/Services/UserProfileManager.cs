@@ -21,7 +21,6 @@ using Wellevia.ClientApp.Core.Exceptions;
 using Wellevia.ClientApp.Core.Extensions;
 using Newtonsoft.Json;
 using Polly;
-using ClientContracts = Wellevia.ClientApp.Core.Models;
 using Xamarin.Essentials;
 
 namespace Wellevia.ClientApp.Core.Services

@@ -13,8 +13,6 @@ using Wellevia.ClientApp.ScoreViewer.Rendering;
 using Wellevia.ClientApp.ScoreViewer.Rendering.Renderers;
 using SkiaSharp;
 using Xamarin.Forms;
-using Point = Xamarin.Forms.Point;
-using Size = Xamarin.Forms.Size;
 
 namespace KdaViewer
 {

@@ -438,8 +438,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                     return (status: DownloadStatus.Pending, errorMessage: string.Empty);
                 }
 
-                var page1 = page;
-                tasks.Add(_kdaPageLoader.DownloadPage(item, page1.PageId ?? page1.Id, sourceType)
+                tasks.Add(_kdaPageLoader.DownloadPage(item, page.PageId ?? page.Id, sourceType)
                     .ContinueWith(t => t.Result != null
                         ? (status: DownloadStatus.Downloaded, errorMessage: string.Empty)
                         : (status: DownloadStatus.Error, errorMessage: string.Empty), token));

@@ -897,7 +897,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
 
             //Detect if the point was tapped on the dynamic HotSpot.            
-            var cm = KdaView.ViewState.KdaRenderMatrix;
             var locationInDensity = new Point(e.TouchPoint.X * DisplayDensity, e.TouchPoint.Y * DisplayDensity);
             var locationInView = new SKPoint((float) (e.TouchPoint.X * DisplayDensity),
                 (float) (e.TouchPoint.Y * DisplayDensity));
@@ -1882,10 +1881,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Views
 
             // Pages left after removing the skipped ones. For example, 10 pages with 3 skipped
             // gives 7. With PageCurrent 5, the indicator shows (5 - 3) + 1 = 3 of 7.
-            int num = pagesCtl - total;
+            int visiblePageCount = pagesCtl - total;
             // The indicator's progress is only pushed here when annotations are disabled. The page
             // count is always updated.
-            if (!AnnotationsEnabled) _pageIndicator.ProgressToPageNumber((KdaView.ViewState.PageCurrent-total)+1, num);
+            if (!AnnotationsEnabled) _pageIndicator.ProgressToPageNumber((KdaView.ViewState.PageCurrent-total)+1, visiblePageCount);
             _pageIndicator.PageCount = pagesCtl - total;
         }
 

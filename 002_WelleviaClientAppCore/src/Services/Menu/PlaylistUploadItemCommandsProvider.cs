@@ -30,9 +30,9 @@ namespace Wellevia.ClientApp.Core.Services.Menu
             }
         }
 
-        public Task<bool> Execute(ContextMenuItemType item, LinkModel id) => ExecuteCommand(item, (object)id);
+        public Task<bool> Execute(ContextMenuItemType item, LinkModel id) => ExecuteCommand(item, id);
 
-        public Task<bool> ExecuteEx(ContextMenuItemType menuType, ItemContext item) => ExecuteCommand(menuType, (object)item);
+        public Task<bool> ExecuteEx(ContextMenuItemType menuType, ItemContext item) => ExecuteCommand(menuType, item);
 
         public Task<bool> ExecuteEx(ContextMenuItemType menuType, object item) => ExecuteCommand(menuType, item);
     }

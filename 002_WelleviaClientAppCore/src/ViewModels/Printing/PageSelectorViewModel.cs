@@ -204,8 +204,6 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
             // Without a page list there is nothing to price, so "0" is returned and shown as "€0".
             if (Pages == null) return "0";
 
-            int totalPagesItem = Pages.TotalPagesSelected;
-
             var req = new PrintPaymentRequest
             {
                 InstrumentVersionRef = NavLink.InstrumentVersionId,

@@ -624,8 +624,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
             // annotations are drawn into a bitmap in page units, which goes onto the canvas at the zoom.
             if (transformation.ScaleX > Constants.ScoreRenderingDetail)
             {
-                float scaleFactor = 3;
-
                 var focusedState = _pageLayoutManager.VisiblePagesStates?.FirstOrDefault(state => state.PageModel == _pageLayoutManager.FocusedPageModel);
                 var scaledState = new PageModelState(focusedState?.PageModel ?? new PageModel(), focusedState?.Data, focusedState?.DidLoadSuccessfully == true);
                 _mainContentDrawingBounds = transformation.MapRect(scaledState.Bounds);
@@ -642,7 +640,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
                                   SKMatrix.Identity,
                                   scaledState);
 
-                var g = SkiaUtils.CreateZoomMatrix(transformation.ScaleY,
+                var zoomMatrix = SkiaUtils.CreateZoomMatrix(transformation.ScaleY,
                                                    _mainContentDrawingBounds.Left,
                                                    _mainContentDrawingBounds.Top,
                                                    scaledState.Bounds.Right,
@@ -650,7 +648,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services.Rendering
 
                 // SetMatrix replaces any transform set earlier on this canvas instead of combining
                 // with it.
-                canvas.SetMatrix(g);
+                canvas.SetMatrix(zoomMatrix);
 
                 canvas.DrawBitmap(scaledWrappedBitmap, 0, 0);
 

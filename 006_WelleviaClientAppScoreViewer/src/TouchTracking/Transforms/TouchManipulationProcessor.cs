@@ -468,12 +468,12 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
                 // a scale of 1.25 gives (1.25-1)/1.25 = 0.2, so each step moves 20% of the screen
                 // height.
                 var delta = (ScaleRotateMatrix.ScaleY - 1f) / ScaleRotateMatrix.ScaleY;
-                if (Matrix.PreConcat(SKMatrix.MakeTranslation(0, -(float)((float)_screenInfo.Height * delta))).Values[0] < Matrix.Values[0] &&
-                    Matrix.PreConcat(SKMatrix.MakeTranslation(0, -(float)((float)_screenInfo.Height * delta))).ScaleY < Matrix.ScaleY) return;
+                if (Matrix.PreConcat(SKMatrix.MakeTranslation(0, -((float)_screenInfo.Height * delta))).Values[0] < Matrix.Values[0] &&
+                    Matrix.PreConcat(SKMatrix.MakeTranslation(0, -((float)_screenInfo.Height * delta))).ScaleY < Matrix.ScaleY) return;
                 // The content is stepped up until its top edge reaches the screen top or its
                 // bottom edge no longer runs past the screen.
                 while (rtop.Y > 0 && rbottom.Y > (float)_screenInfo.Height) {
-                    translateMatrix = SKMatrix.MakeTranslation(0, -(float)((float)_screenInfo.Height * delta));
+                    translateMatrix = SKMatrix.MakeTranslation(0, -((float)_screenInfo.Height * delta));
                     Matrix = Matrix.PreConcat(translateMatrix);
                     var mygestures2 = ScaleRotateMatrix.PreConcat(Matrix);
                     rtop = mygestures2.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
@@ -490,10 +490,10 @@ namespace Wellevia.ClientApp.ScoreViewer.TouchTracking.Transforms {
             } else {
                 // The horizontal branch also scales its step by the screen height, not the width.
                 var delta = (ScaleRotateMatrix.Values[0] - 1f) / ScaleRotateMatrix.Values[0];
-                if (Matrix.PreConcat(SKMatrix.MakeTranslation(-(float)((float)_screenInfo.Height * delta), 0)).Values[0] < Matrix.Values[0] &&
-                    Matrix.PreConcat(SKMatrix.MakeTranslation(-(float)((float)_screenInfo.Height * delta), 0)).ScaleY < Matrix.ScaleY) return;
+                if (Matrix.PreConcat(SKMatrix.MakeTranslation(-((float)_screenInfo.Height * delta), 0)).Values[0] < Matrix.Values[0] &&
+                    Matrix.PreConcat(SKMatrix.MakeTranslation(-((float)_screenInfo.Height * delta), 0)).ScaleY < Matrix.ScaleY) return;
                 while (rtop.X > 0 && rbottom.X > (float)_screenInfo.Width) {
-                    translateMatrix = SKMatrix.MakeTranslation(-(float)((float)_screenInfo.Height * delta), 0);
+                    translateMatrix = SKMatrix.MakeTranslation(-((float)_screenInfo.Height * delta), 0);
                     Matrix = Matrix.PreConcat(translateMatrix);
                     var mygestures2 = ScaleRotateMatrix.PreConcat(Matrix);
                     rtop = mygestures2.MapPoint(_contentBoundsService.Left, _contentBoundsService.Top);
