@@ -100,7 +100,7 @@ namespace Wellevia.ClientApp.Core.Infrastructure
 				{
 					// Confirming keeps the first 20 files; for example, 27 picked leaves 20 and
 					// drops 7.
-					files.RemoveRange(20, files.Count - MaximumNumberOfFilesAllowed);
+					files.RemoveRange(MaximumNumberOfFilesAllowed, files.Count - MaximumNumberOfFilesAllowed);
 				}
 				else
 				{
