@@ -46,8 +46,7 @@ namespace Wellevia.ClientApp.Mac.Views.Search.Filters
               lblTime.Hidden = true;
 
           };
-          // This handler is added on each SetBindings call, so a reused cell may remove its entity
-          // more than once.
+          // SetBindings runs once a cell (BaseTableViewCell), so the handler is added once.
           btnDelete.Activated += (sender, e) =>
           {
               ViewModel.DeleteCommand.Execute(null);
