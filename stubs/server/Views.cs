@@ -1,5 +1,5 @@
 // Stand-in for the service's backend: the JSON shapes it answers with, named as the client's
-// contracts (003 Platform.Contracts, 005 Shared) name their fields; built from the store.
+// contracts (Wellevia.Platform.Contracts, Wellevia.Shared) name their fields; built from the store.
 using System.Text.Json.Nodes;
 
 namespace Wellevia.Server;
