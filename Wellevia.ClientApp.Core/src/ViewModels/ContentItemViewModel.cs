@@ -244,7 +244,7 @@ namespace Wellevia.ClientApp.Core.ViewModels
             {
                 InstrumentationIcons = stripItem.InstrumentationIcons.Select(icon => new InstrumentationModel(icon, null)).ToList();
                 // At most two icons are shown; with 3 or more, the first 2 are kept and
-                // HasMultiInstruments is set. With 2 or fewer the flag keeps its previous stripItem.
+                // HasMultiInstruments is set. With 2 or fewer the flag keeps its previous value.
                 if (InstrumentationIcons != null && InstrumentationIcons?.Count > 2)
                 {
                     InstrumentationIcons = InstrumentationIcons.Take(2).ToList();
