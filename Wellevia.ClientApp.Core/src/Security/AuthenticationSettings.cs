@@ -10,9 +10,9 @@ namespace Wellevia.ClientApp.Core.Security
         }
 
         #region Properties
-        public string ClientId { get; }
-        public string ClientSecret { get; }
-        public string Scope { get; }
+        public string ClientId { get; } = Utils.Constants.SocialAuthSettings.ClientId;
+        public string ClientSecret { get; } = Utils.Constants.SocialAuthSettings.ClientSecret;
+        public string Scope { get; } = Utils.Constants.SocialAuthSettings.AuthScope;
         /// <summary>
         /// Built on first read and cached, so the value is fixed by the base passed to the
         /// constructor.
