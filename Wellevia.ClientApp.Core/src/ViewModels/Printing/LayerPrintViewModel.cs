@@ -70,10 +70,10 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
         }
         
         /// <summary>
-        /// Representation of all the layers in string format
+        /// Representation of the selected layers in string format
         /// </summary>
         public string SelectedLayers => Items == null ?
-            string.Empty : string.Join(", ", Items.Select(x => x.Title).ToList());
+            string.Empty : string.Join(", ", Items.Where(x => x.IsSelected).Select(x => x.Title).ToList());
 
         public async Task Setup(string instrumentVersionId)
         {
