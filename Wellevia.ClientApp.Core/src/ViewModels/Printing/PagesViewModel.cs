@@ -233,7 +233,7 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                     // 1,2,3,5,7,8 becomes "1-3,5,7-8".
                     if (i > 0 && pageNumber - 1 == list[i - 1])
                     {
-                        if (i + 1 == list.Count || list[i] - 1 != list[i + 1])
+                        if (i + 1 == list.Count || list[i] + 1 != list[i + 1])
                             selectionString.Append("-" + pageNumber);
                     }
                     else
