@@ -18,15 +18,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.PresetSymbols.TableSource
 
         public override void SetupView(IPresetSymbolCollectionItemViewModel model, PresetSymbolCellView view)
         {
+            // The last item asks for the next page, a plain symbol or a group.
+            PerformLoadMore(model);
+
             if (model is PresetSymbolCollectionItemViewModel presetVm)
             {
                 view.PresetSymbolDrawerView.SvgViewModel = presetVm;
                 // The remove badge is hidden here; the common tab uses it instead.
                 view.PresetRemoveImg.Hidden = true;
-
-                // Called only for plain symbols, so a page made only of groups does not ask for
-                // more.
-                PerformLoadMore(model);
 
                 view.PresetSymbolClickView.Command = new MvvmCross.Commands.MvxCommand<object>((value) =>
                 {
