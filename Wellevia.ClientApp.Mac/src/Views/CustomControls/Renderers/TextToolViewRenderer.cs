@@ -34,8 +34,8 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
 
 			if (e.NewElement != null)
 			{	// Subscribe
-				// The native control is made only once; later elements reuse it without creating
-				// new handlers.
+				// The native control is made only once; later elements reuse it, and the handlers
+				// removed for the old element are added again.
 				if (Control == null)
 				{   // instantiate the native control and assign it to the Control property with
 					// the SetNativeControl method
@@ -44,11 +44,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls.Renderers
                     // The view is built only after SetNativeControl, so Control is already set for
                     // the lines below.
                     textToolViewControl.CreateView(e.NewElement.CreateTextViewModel().TextCreationModel);
-
-                    Control.TextEntryFinished += Control_TextEntryFinished;
-					Control.ColorChosenChanged += ColorChosen_ValueChanged;
-					Control.SliderPositionChanged += TextSizeSlider_ValueChanged;
 				}
+
+				Control.TextEntryFinished += Control_TextEntryFinished;
+				Control.ColorChosenChanged += ColorChosen_ValueChanged;
+				Control.SliderPositionChanged += TextSizeSlider_ValueChanged;
 			}
 
 		}
