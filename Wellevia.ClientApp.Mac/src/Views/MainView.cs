@@ -103,11 +103,10 @@ namespace Wellevia.ClientApp.Mac.Views
                     {
                         if (i.Identifier == "carouselContinueListeningTrack")
                         {
-                            // Only the first carousel view model and the first profile item view
-                            // are used, whichever item matched.
+                            // The first carousel view model goes to the matched item view.
                             if (vm.CarouselPages[0] is SnipReadCarouselViewModel Sr)
                             {
-                                (_carouselView.ProfileItemViews[0] as ContinueListeningTrackItemView).ViewModel = Sr;
+                                (i as ContinueListeningTrackItemView).ViewModel = Sr;
                                 var size = (content.Superview as ControlScrollView).ContentSize;
                                 // The scroll content height is set to 365 while the strips table
                                 // gets 385.
@@ -119,7 +118,7 @@ namespace Wellevia.ClientApp.Mac.Views
                             }
                             else
                             {
-                                (_carouselView.ProfileItemViews[0] as ContinueListeningTrackItemView).ViewModel = null;
+                                (i as ContinueListeningTrackItemView).ViewModel = null;
                             }
                         }
                     }
