@@ -48,6 +48,15 @@ namespace Wellevia.Tests.Mac
             var create = app.Part<NSView>(popup, "viewBtnCreatePlaylistContainer");
             var validation = app.Part<NSTextField>(popup, "lblValidation");
 
+            // Public and private each read against their button, chosen or not: the label's colour is never the button's.
+            var toggles = new[] { "Public", "Private" }.Select(mode => (button: app.Part<NSView>(popup, "viewBtn" + mode), label: app.Part<NSTextField>(popup, "lblBtn" + mode))).ToList();
+            foreach (var chosen in toggles)
+            {
+                app.Click(chosen.button);
+                foreach (var (button, label) in toggles)
+                    Assert.NotEqual(app.Read(() => button.Layer.BackgroundColor), app.Read(() => label.TextColor.CGColor));
+            }
+
             // A name of only blanks creates nothing: the popup stays, with the name's message each time.
             var count = app.Read(() => playlists.Items.Count);
             foreach (var blank in new[] { " \t ", "  " })

@@ -252,13 +252,13 @@ namespace Wellevia.ClientApp.Mac.Views.Popups
         private void SetActiveToggleButton(NSView view, NSTextField label)
         {
             view.Layer.BackgroundColor = NSColor.FromHex(PlayerColors.WhiteColor).CGColor;
-            label.TextColor = NSColor.White;
+            label.TextColor = NSColor.Black;
         }
 
         private void SetInactiveToggleButton(NSView view, NSTextField label)
         {
             view.Layer.BackgroundColor = NSColor.FromHex(PlayerColors.BlackColor).CGColor;
-            label.TextColor = NSColor.Black;
+            label.TextColor = NSColor.White;
         }
 
         #endregion
