@@ -57,8 +57,8 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         }
 
         /// <summary>
-        /// Write-only; each set subscribes to property changes once, then updates the action image
-        /// and shows the check mark only when saved.
+        /// Write-only; each set subscribes to the current view model's property changes once, then
+        /// updates the action image and shows the check mark only when saved.
         /// </summary>
         public bool IsUnderlyingItemSaved
         {
@@ -128,16 +128,18 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         }
 
         /// <summary>
-        /// Guards against subscribing to PropertyChanged more than once per cell.
+        /// The view model the cell listens to: one at a time, moved when the cell is reused.
         /// </summary>
-        private bool isInitialized;
+        private EditionItemViewModel _subscribedViewModel;
         private void Initialize()
         {
-            if (isInitialized)
+            if (_subscribedViewModel == ViewModel)
                 return;
 
+            if (_subscribedViewModel != null)
+                _subscribedViewModel.PropertyChanged -= ViewModel_PropertyChanged;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
-            isInitialized = true;
+            _subscribedViewModel = ViewModel;
         }
 
         /// <summary>A change of the item's saved state updates the action image and the check mark.</summary>
