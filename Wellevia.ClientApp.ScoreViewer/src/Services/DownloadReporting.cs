@@ -24,13 +24,13 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         public void ImageDownloaded(string taskId)
         {
             // Reports for unknown task ids are ignored; InitReportInfo must run first.
-            if (!_downloadTasks.ContainsKey(taskId))
+            if (!_downloadTasks.TryGetValue(taskId, out var task))
                 return;
 
-            var task = _downloadTasks[taskId];
-            // Changes the stored model in place; the AddOrUpdate that follows writes back the same
-            // reference.
-            task.ImagesDownloaded++;
+            // Changes the stored model in place, one report at a time; the AddOrUpdate that
+            // follows writes back the same reference.
+            lock (_syncRoot)
+                task.ImagesDownloaded++;
             _downloadTasks.AddOrUpdate(taskId, key => task, (key, existingVal) => task);
             InvokeProgressUpdate(task);
         }
@@ -47,10 +47,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReportSuccess(string taskId)
         {
-            if (!_downloadTasks.ContainsKey(taskId))
+            if (!_downloadTasks.TryGetValue(taskId, out var task))
                 return;
 
-            var task = _downloadTasks[taskId];
             task.EndTime = DateTime.Now;
             task.IsCompleted = true;
             _downloadTasks.AddOrUpdate(taskId, key => task, (key, existingVal) => task);
@@ -64,10 +63,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
         /// <param name="error">Exception that caused the download error.</param>
         public void ReportError(Exception error, string taskId)
         {
-            if (!_downloadTasks.ContainsKey(taskId))
+            if (!_downloadTasks.TryGetValue(taskId, out var task))
                 return;
 
-            var task = _downloadTasks[taskId];
             task.EndTime = DateTime.Now;
             task.IsCompleted = false;
             // Keeps the full exception text, stack trace included, for the report.
