@@ -1,25 +1,22 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Wellevia.ClientApp.ScoreViewer.Utils
 {
     public static class ListExtensions
     {
         /// <summary>
-        /// Each group starts at i and yields every count-th item from there; it does not yield a
-        /// contiguous chunk. With five items and count 2, it yields {0,2,4}, {2,4}, {4}.
+        /// Consecutive groups of count items, the last one shorter when they run out. With five
+        /// items and count 2, it yields {0,1}, {2,3}, {4}.
         /// </summary>
         public static IEnumerable<IEnumerable<T>> Split<T>(this IList<T> source, int count)
         {
             for (var i = 0; i < source.Count; i += count)
             {
-                yield return source.Skip(i, count);
+                yield return source.Skip(i).Take(count);
             }
         }
 
-        /// <summary>
-        /// Yields source[start], source[start + step] and so on; step must be positive or the loop
-        /// never ends.
-        /// </summary>
         /// <summary>
         /// The index of the first item the comparer finds equal to the item, or -1.
         /// </summary>
@@ -33,6 +30,10 @@ namespace Wellevia.ClientApp.ScoreViewer.Utils
             return -1;
         }
 
+        /// <summary>
+        /// Yields source[start], source[start + step] and so on; step must be positive or the loop
+        /// never ends.
+        /// </summary>
         public static IEnumerable<T> Skip<T>(this IList<T> source, int start, int step)
         {
             for (var i = start; i < source.Count; i += step)
