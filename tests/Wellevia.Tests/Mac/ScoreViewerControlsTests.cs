@@ -301,6 +301,9 @@ namespace Wellevia.Tests.Mac
             Assert.InRange(start.Y / scale, 480, 510);
             var store = app.Read(() => MvvmCross.Mvx.IoCProvider.Resolve<Wellevia.ClientApp.ScoreViewer.Shared.Interfaces.IInstrumentPageAnnotationDataStore>());
             app.WaitUntil(() => store.FindBy(part, 1).Result?.DrawElements?.Any(stored => stored.Id == text.Id) == true, "the stored text");
+            // Drawn on the page, the text keeps its letters' outlines, one or more contours a letter.
+            app.WaitUntil(() => text.IsSimplified, "the text drawn");
+            Assert.True(app.Read(() => Contours(text.SkPath)) >= 5, "the letters' outlines");
 
             // Opened again, the text comes back as a text.
             app.OnMainThread(() => MvvmCross.Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", Wellevia.Shared.LinkType.Edition)));
@@ -309,6 +312,15 @@ namespace Wellevia.Tests.Mac
             Assert.NotSame(text, again);
             Assert.Equal(Wellevia.ClientApp.ScoreViewer.Models.DrawElementType.Text, app.Read(() => again.DrawElementType));
             Assert.Equal("dolce", app.Read(() => again.Text));
+        }
+
+        static int Contours(SkiaSharp.SKPath path)
+        {
+            using var iterator = path.CreateRawIterator();
+            var (points, count) = (new SkiaSharp.SKPoint[4], 0);
+            for (var verb = iterator.Next(points); verb != SkiaSharp.SKPathVerb.Done; verb = iterator.Next(points))
+                count += verb == SkiaSharp.SKPathVerb.Move ? 1 : 0;
+            return count;
         }
 
         [Fact]

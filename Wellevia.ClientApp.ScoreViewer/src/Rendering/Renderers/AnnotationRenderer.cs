@@ -76,7 +76,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Rendering.Renderers
       }
       canvas.DrawPath(dePath, paint);
 
-      if (dePath.VerbCount > 1)
+      // Only drawn strokes are rebuilt; a text's or a symbol's outlines keep their contours.
+      if (dePath.VerbCount > 1 && drawElement.DrawElementType == DrawElementType.Path)
       {
         MigrateDrawElement(pageData, drawElement, dePath, paint);
       }
