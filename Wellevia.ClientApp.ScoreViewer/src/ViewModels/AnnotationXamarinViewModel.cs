@@ -957,6 +957,9 @@ namespace Wellevia.ClientApp.ScoreViewer.ViewModels
                     {
                         SetHighlightedIconStatus(PenSelection.Highlighter);
                         SetPenSizeAndColorOpacity();
+                        // The highlighter draws with its stored blend mode and alpha.
+                        SelectedBlendMode = _penSettings.HighlighterBlendMode;
+                        SelectedAlpha = _penSettings.Alpha;
                         break;
                     }
 

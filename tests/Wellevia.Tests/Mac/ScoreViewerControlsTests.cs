@@ -314,6 +314,30 @@ namespace Wellevia.Tests.Mac
             Assert.Equal("dolce", app.Read(() => again.Text));
         }
 
+        [Fact]
+        public void TheHighlighterChosenLastStillHighlightsWhenTheScoreIsOpenedAgain()
+        {
+            using var app = new MacApp();
+            var page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            app.OnMainThread(() => page.Click("Annotate"));
+            app.OnMainThread(() => page.Click("Pen"));
+            app.OnMainThread(() => page.Click("Highlighter"));
+
+            // Opened again, the highlighter is the tool, and its stroke multiplies half-transparent over the notes.
+            app.OnMainThread(() => MvvmCross.Mvx.IoCProvider.Resolve<IMvxNavigationService>().NavigateToLink(new NavLink("ed000002-0000-0000-0000-000000052500", Wellevia.Shared.LinkType.Edition)));
+            page = ScoreViewerTests.OpenPart(app, "VIOLIN I");
+            app.OnMainThread(() => page.Click("Annotate"));
+            var palette = app.Read(() => page.ViewModel().AnnotationViewModel);
+            app.WaitUntil(() => palette.HighlighterIconSelected, "the highlighter chosen");
+            var earlier = app.Read(() => palette.Layers.SelectMany(layer => layer.DrawElements).ToList());
+            app.OnMainThread(() => page.Drag(1, Enumerable.Range(0, 7).Select(i => new Point(600 + 20 * i, 300)).ToArray()));
+            var paint = app.Read(() => palette.Layers.SelectMany(layer => layer.DrawElements).Except(earlier).Single().SkPaint);
+            Assert.Equal(SkiaSharp.SKBlendMode.Multiply, paint.BlendMode);
+            Assert.True(paint.Color.Alpha < 255, "half-transparent");
+            // The pen again, for the sessions after this one.
+            app.OnMainThread(() => page.Click("Pen"));
+        }
+
         static int Contours(SkiaSharp.SKPath path)
         {
             using var iterator = path.CreateRawIterator();
