@@ -791,8 +791,8 @@ namespace Wellevia.ClientApp.Core.Services
 
             var storeItems = await _kdaItemStore.GetItemsAsync();
 
-            // Items not stored offline are replaced by a matching downloadable item, which may be
-            // null.
+            // Items not stored offline are replaced by a matching downloadable item, if one
+            // matches.
             if (!kdaStoreItem.IsOfflineAvailable && parameter.StoreItems != null)
             {
                 var downloadableStoreItems = await _kdaItemStore.GetAllDownloadableItems();
@@ -802,7 +802,7 @@ namespace Wellevia.ClientApp.Core.Services
                          || parameter.StoreItems
                             .Any(_i => _i.StoreItemId.Equals(_.Id, StringComparison.InvariantCultureIgnoreCase)));
 
-                kdaStoreItem = selectedStoreItem;
+                kdaStoreItem = selectedStoreItem ?? kdaStoreItem;
             }
 
             var instrumentVersionId = _kdaItemStore.CheckIfInstrumentVersionOfflineAvailable(parameter.Link);
@@ -816,7 +816,6 @@ namespace Wellevia.ClientApp.Core.Services
 
             using (await ShowProgress())
             {
-                // kdaStoreItem may be null here when no downloadable item matched.
                 var offlineContentStatus = await _kdaItemStore.GetOfflineContentStatus(kdaStoreItem);
 
                 // Partially downloaded content also counts, and lifts the preview time limit.

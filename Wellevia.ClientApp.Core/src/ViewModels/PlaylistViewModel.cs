@@ -98,10 +98,11 @@ namespace Wellevia.ClientApp.Core.ViewModels
         /// </summary>
         protected override async void OnOwnerSet()
         {
-            // Order matters: SetupOwnerSettings runs after this and sets HoneyComb to false, so
-            // HoneyComb always ends up false here.
+            // Order matters: for the owner, SetupOwnerSettings runs after this and sets HoneyComb
+            // to false.
             SetupPublicSettings();
-            SetupOwnerSettings();
+            if (IsOwner)
+                SetupOwnerSettings();
             FollowCommand = new MvxCommand(FollowCommandHandler);
 
             if (IsOwner)

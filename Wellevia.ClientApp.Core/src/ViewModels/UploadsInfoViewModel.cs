@@ -65,11 +65,15 @@ namespace Wellevia.ClientApp.Core.ViewModels
     }
 
     /// <summary>
-    /// The row's title, artist and date are announced after the swap, so the row shows the edit.
+    /// The row's fields are announced and its flags worked out again after the swap, so the row
+    /// shows the edit.
     /// </summary>
     public void UpdateItem(UserFileRefModel userFileModel)
     {
       _item = userFileModel;      
+      UpdateOptions();
+      RaisePropertyChanged(nameof(Cover));
+      RaisePropertyChanged(nameof(Instruments));
       RaisePropertyChanged(nameof(Title));
       RaisePropertyChanged(nameof(Artist));
       RaisePropertyChanged(nameof(CreatedAt));

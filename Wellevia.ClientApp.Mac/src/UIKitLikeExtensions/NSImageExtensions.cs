@@ -35,10 +35,13 @@ namespace Wellevia.ClientApp.Mac.UIKitLikeExtensions
             tintColor.Set();
             new CGRect(0, 0, tintImage.Size.Width, tintImage.Size.Height).Fill(CoreGraphics.CGBlendMode.SourceIn);
             tintImage.UnlockFocus();
-            foreach (var i in image.Representations())
+            // The tinted copy is drawn back into the image itself.
+            image.LockFocus();
+            foreach (var i in tintImage.Representations())
             {
                 i.Draw(new CGRect(x: 0, y: 0, width: image.Size.Width, height: image.Size.Height));
             }
+            image.UnlockFocus();
         }
 
         public enum ImageScaleType

@@ -111,12 +111,12 @@ namespace Wellevia.ClientApp.Mac.Views
                 }
             );
             tryTextField.LineBreakMode = NSLineBreakMode.ByTruncatingTail;
-            tryTextField.MaximumNumberOfLines = 3;
+            tryTextField.MaximumNumberOfLines = 4;
             tryTextField.PreferredMaxLayoutWidth = 383.0f;
             tryTextField.SizeToFit ();
-            // With a 14 pt font and at most 3 lines, text that needs more room than the visible
-            // area measures taller than 59 points and gets the "more" link; anything at or below
-            // 59 points fits and hides it.
+            // With a 14 pt font the field measures up to 4 lines, one more than the visible 3, so
+            // text that needs more room than the visible area measures taller than 59 points and
+            // gets the "more" link; anything at or below 59 points fits and hides it.
             if (tryTextField.Frame.Height > 59f)
             {
                 LblMore.Hidden = false;

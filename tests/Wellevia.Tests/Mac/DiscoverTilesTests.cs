@@ -47,6 +47,10 @@ namespace Wellevia.Tests.Mac
                 pages.Add(app.Read(() => (double)strip.ContentView.Bounds.X));
             }
             Assert.Equal(new[] { 400d, 600, 200 }, pages);
+            // The wheel: a vertical turn is dropped, and a sideways one after it still scrolls.
+            app.OnMainThread(() => strip.ScrollWheel(new NSEvent { Type = NSEventType.ScrollWheel, DeltaY = 4, ScrollingDeltaY = 4 }));
+            app.OnMainThread(() => strip.ScrollWheel(new NSEvent { Type = NSEventType.ScrollWheel, DeltaX = -40, ScrollingDeltaX = -40 }));
+            Assert.Equal(240d, app.Read(() => (double)strip.ContentView.Bounds.X));
 
             // The "view all" label opens the strip's whole list.
             var viewAll = app.Part<WelleviaTextField>(cell, "lblViewAll");

@@ -37,9 +37,13 @@ namespace Wellevia.Tests.Mac
             app.Type(name, "");
             Assert.Equal("Please enter your name.", app.Read(() => message.StringValue));
             Assert.False(app.Read(() => save.Enabled));
+            // A description typed under the empty name leaves the save off.
+            var description = app.Part<NSTextField>(header, "lblEditDescription");
+            app.Type(description, "Violinist");
+            Assert.False(app.Read(() => save.Enabled));
 
             app.Type(name, "Anna  Weber ");
-            app.Type(app.Part<NSTextField>(header, "lblEditDescription"), "Violinist and violist in a community orchestra.");
+            app.Type(description, "Violinist and violist in a community orchestra.");
             var picture = Path.Combine(Path.GetTempPath(), $"avatar-{Guid.NewGuid():N}.png");
             File.WriteAllBytes(picture, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1, 2, 3 });
             NSSavePanel.NextChoice = NSUrl.FromFilename(picture);

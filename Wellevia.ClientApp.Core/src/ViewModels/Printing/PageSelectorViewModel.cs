@@ -239,9 +239,12 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                 double previousPrice = 0;
                 double.TryParse(_calculatedPrice, out previousPrice);
 
+                // A newer request cancels this one, so a slower, older price never overwrites it.
+                _cts?.Cancel();
+                var cts = _cts = new CancellationTokenSource();
                 string price = await CalculatePrice();
 
-                if (price != null)
+                if (price != null && !cts.IsCancellationRequested)
                 {
                     _calculatedPrice = price;
                     double.TryParse(_calculatedPrice, out double parsedPrice);

@@ -167,9 +167,8 @@ namespace Wellevia.ClientApp.Core.ViewModels.Printing
                     }
                 }
 
-                // Calls First on RangeBubbles, so an empty collection throws here even though the
-                // fill step above was skipped.
-                var currentPage = this.Items.FirstOrDefault(x => x.Number == this.RangeBubbles.First().FirstPage);
+                // An empty collection has no first page, so no page gets the zoom handler.
+                var currentPage = this.Items.FirstOrDefault(x => x.Number == this.RangeBubbles.FirstOrDefault()?.FirstPage);
                 if (currentPage != null)
                     currentPage.OnZoomPage += this.PageItem_OnZoomPage;
             }

@@ -84,6 +84,12 @@ namespace Wellevia.ClientApp.Mac.Views.Base
             {
                 base.ScrollWheel(theEvent);
             }
+            else
+            {
+                // A dropped event scrolls nothing, so no bounds change resets the lock; the next
+                // event decides the direction again.
+                _isScrollingHorizontally = null;
+            }
         }
 
         #endregion

@@ -233,14 +233,14 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls
         }
 
         /// <summary>
-        /// Edit mode follows the description being non-empty; it can switch edit mode off even
-        /// while a valid name is being edited.
+        /// Edit mode follows the description being non-empty, and needs a name; it can switch edit
+        /// mode off even while a valid name is being edited.
         /// </summary>
         void LblEditDescription_Changed (object sender, EventArgs e)
         {
             ProfileDescription = lblEditDescription.StringValue;
             ProfileDescriptionChanged?.Invoke (this, EventArgs.Empty);
-            IsEditMode = lblEditDescription.StringValue.Length > 0;
+            IsEditMode = lblEditDescription.StringValue.Length > 0 && !string.IsNullOrEmpty (Name);
         }
 
         #endregion

@@ -8,11 +8,11 @@ namespace Wellevia.ClientApp.Mac.Views.CustomControls {
     
 	public partial class RibbonView : NSView
 	{
-        public NSView Content { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public NSImageView Image { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public NSView Content { [MethodImpl(MethodImplOptions.NoInlining)] get => viewContent; }
+        public NSImageView Image { [MethodImpl(MethodImplOptions.NoInlining)] get => imgRibbon; }
         public TextViews.CustomAreaClickableTextField Label { [MethodImpl(MethodImplOptions.NoInlining)] get => lblRibbon; }
 
-        public ViewWithCommand ClickableView { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public ViewWithCommand ClickableView { [MethodImpl(MethodImplOptions.NoInlining)] get => viewCommand; }
         
         /// <summary>
         /// Used when the runtime wraps an existing native instance.

@@ -76,19 +76,16 @@ namespace Wellevia.ClientApp.Mac.Views.Search
         }
 
         /// <summary>
-        /// Only a true value changes anything; false does not unhide the containers, so a reused
-        /// cell keeps them hidden.
+        /// A restricted item hides the containers and an unrestricted one shows them again, so a
+        /// reused cell follows its item.
         /// </summary>
         public bool IsRestricted
         {
             set
             {
-                if(value)
-                {
-                    viewContentClickable.Hidden = true;
-                    viewCheckContainer.Hidden = true;
-                    viewActionContainer.Hidden = true;
-                }
+                viewContentClickable.Hidden = value;
+                viewCheckContainer.Hidden = value;
+                viewActionContainer.Hidden = value;
             }
         }
 

@@ -45,6 +45,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
             // Not null-checked, unlike bookmarkManager; a null view state fails on the next line
             // with NullReferenceException.
             _kdaViewState = kdaViewState;
+            // Falls back to a log that discards output, so _log is never null when the handlers
+            // run.
+            _log = Mvx.IoCProvider?.Resolve<IMvxLogProvider>().GetLogFor<BookMarksToolViewModel>() ?? MvxLog.Instance;
             // Handlers are attached before LoadBookmarks so a layer update raised while loading
             // still refreshes the toolbar flags.
             kdaViewState.CurrentPageChanged += HandleCurrentPageChange;
@@ -52,9 +55,6 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
             // A mark added or removed changes the page's toggles at once.
             bookmarkManager.BookmarksModified += HandleBookmarkLayerChanged;
             _ = bookmarkManager.Load();
-            // Falls back to a log that discards output, so _log is never null when the handlers
-            // run.
-            _log = Mvx.IoCProvider?.Resolve<IMvxLogProvider>().GetLogFor<BookMarksToolViewModel>() ?? MvxLog.Instance;
         }
 
         /// <summary>
