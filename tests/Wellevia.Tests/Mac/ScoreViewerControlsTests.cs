@@ -216,7 +216,7 @@ namespace Wellevia.Tests.Mac
             foreach (var type in new[] { TouchActionType.Pressed, TouchActionType.Released })
                 foreach (var finger in new long[] { 5, 6, 7 })
                     app.OnMainThread(() => effect.OnTouchAction(view, new TouchActionEventArgs(finger, type, new Point(500 + 20 * finger, 300), type != TouchActionType.Released)));
-            System.Threading.Thread.Sleep(700);
+            System.Threading.Thread.Sleep(1500);
             right = app.Read(() => DrawnRight(page));
             SlowDrag(8, new Point(700, 300), new Point(670, 300), new Point(640, 300), new Point(610, 300), new Point(610, 300));
             Assert.InRange(app.Read(() => DrawnRight(page)), right - 92, right - 88);
