@@ -42,8 +42,8 @@ namespace Wellevia.ClientApp.ScoreViewer.Controls.Bookmarks
         public BookMarksToolViewModel(IBookmarkManager bookmarkManager, IKdaViewState kdaViewState)
         {
             _bookmarkManager = bookmarkManager ?? throw new ArgumentNullException(nameof(bookmarkManager));
-            // Not null-checked, unlike bookmarkManager; a null view state fails on the next line
-            // with NullReferenceException.
+            // Not null-checked, unlike bookmarkManager; a null view state fails with
+            // NullReferenceException where its handlers are attached.
             _kdaViewState = kdaViewState;
             // Falls back to a log that discards output, so _log is never null when the handlers
             // run.
