@@ -3,6 +3,7 @@ namespace Wellevia.ClientApp.Mac.UIKitLikeExtensions
     using System;
     using AppKit;
     using CoreGraphics;
+    using Foundation;
     using MvvmCross;
     using MvvmCross.Logging;
 
@@ -67,7 +68,7 @@ namespace Wellevia.ClientApp.Mac.UIKitLikeExtensions
                 throw new ArgumentException("Image name is required");
             }
 
-            var primaryPath = "pack://application:,,,/";
+            var primaryPath = $"{NSBundle.MainBundle.ResourcePath}/";
             var folderName = string.Empty;
             if (string.IsNullOrWhiteSpace(imageFolder) == false)
             {

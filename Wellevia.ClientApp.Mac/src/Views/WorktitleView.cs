@@ -202,7 +202,9 @@ namespace Wellevia.ClientApp.Mac.Views
 
                     CalculateMoreSection ();
 
+                    tblParts.RowHeight = 50f;
                     tblParts.Source = new WorktitlePartsSource { TableView = tblParts, ParentTableHeight = constraintHeightTblParts, ItemsSource = ((WorktitleViewModel)ViewModel).Parts };
+                    tblParts.ReloadData ();
                 } else {
                     constraintHeightTblParts.Constant = 0f;
                     viewContainerBtnViewAllParts.Hidden = true;

@@ -181,8 +181,9 @@ namespace KdaViewer
                     }
                     else
                     {
-                        // With no stream yet, the cell waits for the provider's event and marks
-                        // the page as blank.
+                        // With no stream yet, the cell waits for the provider's event, once
+                        // however often it appears, and marks the page as blank.
+                        _thumbnailProvider.ThumbnailAvailable -= OnThumbnailAvailable;
                         _thumbnailProvider.ThumbnailAvailable += OnThumbnailAvailable;
 
                         PageModel.IsBlankPage = true;
@@ -261,6 +262,7 @@ namespace KdaViewer
                     {
                         thumbImage.Source = ImageSource.FromStream(imgStreamFunction);
                         PageModel.IsBlankPage = false;
+                        _thumbnailProvider.ThumbnailAvailable -= OnThumbnailAvailable;
                     }
                 }
             }

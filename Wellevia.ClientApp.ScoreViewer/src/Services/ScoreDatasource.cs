@@ -165,7 +165,7 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
             }
             
             // The current page is taken regardless of its state; workers skip it unless it is
-            // NotReady or DownloadFailed.
+            // NotReady, DownloadFailed or Cancel.
             PageModel[] highPriorityPages = _pages.Where(p => p.PageNumber == _currentPage.PageNumber).ToArray();
             // Look-ahead covers the current index up to LoadAheadNumber past it, e.g. index 3
             // gives 3 to 7, and only pages still NotReady or cancelled by an earlier token.
@@ -276,11 +276,11 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 return;
             }
 
-            // A cancelled run marks every page Cancel so the next scheduling pass picks them up
-            // again as look-ahead pages.
+            // A cancelled run marks every page not yet ready Cancel so the next scheduling pass
+            // picks them up again as look-ahead pages.
             if (state.CancellationToken.IsCancellationRequested)
             {
-                foreach (var page in _pages)
+                foreach (var page in _pages.Where(p => p.ProcessState != PageProcessStates.ReadyToRender))
                 {
                     page.ProcessState = PageProcessStates.Cancel;
                 }
@@ -331,9 +331,9 @@ namespace Wellevia.ClientApp.ScoreViewer.Services
                 {
                     try
                     {
-                        // Pages already downloading, prerendering, ready or cancelled are dequeued
-                        // and skipped without work.
-                        if (page.ProcessState == PageProcessStates.NotReady || page.ProcessState == PageProcessStates.DownloadFailed)
+                        // Pages already downloading, prerendering or ready are dequeued and skipped
+                        // without work; pages a cancelled run left are loaded again.
+                        if (page.ProcessState == PageProcessStates.NotReady || page.ProcessState == PageProcessStates.DownloadFailed || page.ProcessState == PageProcessStates.Cancel)
                         {
                             downloadState.CancellationToken.ThrowIfCancellationRequested();
                             

@@ -1,5 +1,6 @@
 using Foundation;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using Wellevia.ClientApp.Core.Infrastructure;
@@ -114,6 +115,7 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         #region Private Fields
         private Action<PagesRangeItemModel> _onItemClicked;
         private Func<PagesRangeItemModel, Task> _onItemDoubleClicked;
+        private readonly Dictionary<PagesRangeCell, Tuple<PagesRangeItemModel, EventHandler>> _selectionHandlers = new Dictionary<PagesRangeCell, Tuple<PagesRangeItemModel, EventHandler>>();
         #endregion
 
         public SelectedPagesSource(NSCollectionView collectionView, string itemIdentifier)
@@ -128,9 +130,13 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
         {
             base.SetupView(model, view);
 
-            // A new handler is attached on every SetupView and never detached. A reused cell or a
-            // re-run setup adds handlers that keep old views alive and restyle them.
-            model.IsSelectedChanged += (s, e) =>
+            // The cell's handler from its previous setup is detached first, so a reused cell or a
+            // re-run setup keeps one handler, for the item it shows now.
+            if (_selectionHandlers.TryGetValue(view, out var previous))
+            {
+                previous.Item1.IsSelectedChanged -= previous.Item2;
+            }
+            EventHandler handler = (s, e) =>
             {
                 if (view?.PagesNumberLabel != null)
                 {
@@ -145,6 +151,8 @@ namespace Wellevia.ClientApp.Mac.Views.Printing
                     );
                 }
             };
+            model.IsSelectedChanged += handler;
+            _selectionHandlers[view] = Tuple.Create(model, handler);
         }
 
         /// <summary>

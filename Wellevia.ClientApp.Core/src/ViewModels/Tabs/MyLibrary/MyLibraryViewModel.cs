@@ -858,8 +858,11 @@ namespace Wellevia.ClientApp.Core.ViewModels.Tabs.MyLibrary
 
         private async Task ReloadMenuItems()
         {
-            var (uploadsStrip, _, _) = await GetUploadsStripItems();
-            var (playlistsStrip, _, _) = await GetPlaylistsStripItems();
+            // The strips are read as SetContentStripItems reads them: from the API while online,
+            // narrowed to the user's instruments.
+            var userFilter = new FilterOptionsV2 { Filters = await GetInstrumentFilter() };
+            var (uploadsStrip, _, _) = await GetUploadsStripItems(IsOnline, userFilter);
+            var (playlistsStrip, _, _) = await GetPlaylistsStripItems(IsOnline, userFilter);
 
             FillMenuItems();
 
